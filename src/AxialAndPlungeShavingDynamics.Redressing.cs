@@ -1,0 +1,172 @@
+using System.Collections.Generic;
+using System.Linq.Expressions;
+
+using System.ComponentModel;
+
+using CALLEMEX.Gears.MeshingGears.Cylindrical;
+using CALLEMEX.Gears.Tooth.FlankShape;
+using CALLEMEX.Gears.System;
+using CALLEMEX.Gears.Tooth.Form;
+using CALLEMEX.Gears.Tooth.ToothThicknessDesign;
+using CALLEMEX.Gears.Units;
+using CALLEMEX.Gears.Variable;
+
+using CALLEMEX.Geometry;
+
+using CALLEMEX.Graphics;
+
+using CALLEMEX.Materials;
+using CALLEMEX.MathUtility;
+
+using CALLEMEX.MastaAPIUtility;
+
+using CALLEMEX.Utility;
+using CALLEMEX.Utility.ExtensionMethods;
+using CALLEMEX.Utility.Property;
+using static CALLEMEX.Utility.ValueWithUnit;
+
+using CALLEMEX.UtilityGUI.Charts;
+using UI = CALLEMEX.UtilityGUI.Controls.Table;
+
+using dd = CALLEMEX.Drawing.Displayable;
+using colours = CALLEMEX.Graphics.Colours;
+
+using CALLEMEX.Gears.Manufacturing.Cylindrical;
+
+using static CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics;
+using CALLEMEX.Utility.ExceptionUtilities;
+
+
+namespace CALLEMEX
+{
+    [Description("Shaving Dynamics Calculation for Designed Gears")]
+    public abstract partial class HVD<GT> : BOD<GT> where GT : OOD
+    {
+        #region Redressing Results
+
+        /// <summary>
+        /// Shows the shaving profile start setting, falling back to the designed gear's start of
+        /// active profile when it is not set.
+        /// </summary>
+        [ExpandableProperty("Start of Shaving Profile")]
+        public FFL<STM> StartOfShavingProfile => DesignedGearZone(
+            manufacturingResult.StartOfShavingProfileSetting, DesignedGear.StartOfActiveProfile, "from the designed gear");
+        /// <summary>
+        /// Shows the shaving profile end setting, falling back to the designed gear's end of active
+        /// profile when it is not set.
+        /// </summary>
+        [ExpandableProperty("End of Shaving Profile")]
+        public FFL<STM> EndOfShavingProfile => DesignedGearZone(
+            manufacturingResult.EndOfShavingProfileSetting, DesignedGear.EndOfActiveProfile, "from the designed gear");
+
+        /// <summary>
+        /// Only the designed-gear redressing is kept by this calculation; redressingProfiles yields
+        /// just that type.
+        /// </summary>
+        [ExpandableProperty("Redressing")]
+        public NOD<GT> Redressing => manufacturingResult.RedressingDatas[RedressingType.DesignedGear];
+
+        [NamedObjectList("Redressing Settings")]
+        public override IReadOnlyList<IOD<GT>> RedressingSettings
+        {
+            // Builds a new wrapper list on every read, in the same order as
+            // Redressing.Redressings, so edits to the list do not feed back into the result.
+            get
+            {
+                var a = new List<IOD<GT>>();
+                for (var i = 0; i < Redressing.Redressings.Count; i++)
+                {
+                    var r = new IOD<GT>(Redressing.Redressings[i]);
+                    a.Add(r);
+                }
+                return a;
+            }
+        }
+
+        /// <summary>
+        /// With no dressing tools yet, an empty chart is returned so the property can still be
+        /// displayed.
+        /// </summary>
+        [SFL("Redressing Chart")]
+        public Chart2dDefinition RedressingChart => manufacturingResult.DressingTools == null ? new Chart2dDefinition("") :
+            RedressingOf(manufacturingResult.DressingTools[RedressingType.DesignedGear], Redressing)
+                .CreateChart("", manufacturingResult.ChartSettings);
+
+        [SFL("Selected Redressing")]
+        public override ListWithSelectedItem<GT> CurrentSelectedRedressing
+        {
+            // Stores the chosen tool only when it is a different object, so reselecting the same
+            // item raises no change notification.
+            set
+            {
+                if (!ReferenceEquals(manufacturingResult.DressingTools[RedressingType.DesignedGear], value.SelectedItem))
+                {
+                    manufacturingResult.DressingTools[RedressingType.DesignedGear] = value.SelectedItem;
+                    onPropertyChanged();
+                }
+            }
+            // The choices come from the current dressing tool and redressing data; the selection
+            // comes from the redressing's SelectedRedressings.
+            get
+            {
+                var d = Redressing;
+                var selected = d.SelectedRedressings;
+                var designedGear = manufacturingResult.DressingTools[RedressingType.DesignedGear];
+                return new ListWithSelectedItem<GT>(RedressingOf(designedGear, d), selected);
+            }
+        }
+
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties
+        {
+            get
+            {
+                foreach (var p in base.invalidReportableProperties)
+                    yield return p;
+
+                // Redressing outputs are reported when redressing is enabled, and always for
+                // 5-axis generation grinding.
+                if (!NoRedressing || Is5AxisGenerationGrinding)
+                {
+                    yield return () => RedressingChart;
+                    yield return () => RedressingSettings;
+                    yield return () => CurrentSelectedRedressing;
+                }
+
+                // The shaving profile limits are reported as invalid only for 5-axis generation
+                // grinding.
+                if (Is5AxisGenerationGrinding)
+                {
+                    yield return () => StartOfShavingProfile;
+                    yield return () => EndOfShavingProfile;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Recalculates from the overridable settings, so a user override of allowance, tolerance
+        /// or profile limits takes effect here.
+        /// </summary>
+        protected override void calculateRedressing()
+        {
+            manufacturingResult.RedressingDatas[RedressingType.DesignedGear] = CreateDesignedGearDressing(
+                manufacturingResult.Gear,
+                manufacturingResult.Parameters,
+                OverridableBase<double>.GetValue(RedressingAllowance),
+                RedressingMethod,
+                OverridableBase<double>.GetValue(RedressingTolerance),
+                OverridableBase<double>.GetValue(manufacturingResult.StartOfShavingProfileSetting),
+                OverridableBase<double>.GetValue(manufacturingResult.EndOfShavingProfileSetting));
+        }
+
+        protected override IEnumerable<RedressingType> redressingProfiles
+        {
+            get
+            {
+                yield return RedressingType.DesignedGear;
+            }
+        }
+
+        #endregion
+
+    }
+}

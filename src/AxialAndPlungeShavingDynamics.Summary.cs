@@ -1,0 +1,71 @@
+using System.Linq.Expressions;
+
+
+using CALLEMEX.Gears.MeshingGears.Cylindrical;
+using CALLEMEX.Gears.Tooth.FlankShape;
+using CALLEMEX.Gears.System;
+using CALLEMEX.Gears.Tooth.Form;
+using CALLEMEX.Gears.Tooth.ToothThicknessDesign;
+using CALLEMEX.Gears.Units;
+using CALLEMEX.Gears.Variable;
+
+using CALLEMEX.Geometry;
+
+using CALLEMEX.Graphics;
+
+using CALLEMEX.Materials;
+using CALLEMEX.MathUtility;
+
+using CALLEMEX.MastaAPIUtility;
+
+using CALLEMEX.Utility;
+using CALLEMEX.Utility.ExtensionMethods;
+using CALLEMEX.Utility.Property;
+using static CALLEMEX.Utility.ValueWithUnit;
+
+using CALLEMEX.UtilityGUI.Charts;
+using UI = CALLEMEX.UtilityGUI.Controls.Table;
+
+using dd = CALLEMEX.Drawing.Displayable;
+using colours = CALLEMEX.Graphics.Colours;
+
+using CALLEMEX.Gears.Manufacturing.Cylindrical;
+
+using static CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics;
+using CALLEMEX.Utility.ExceptionUtilities;
+
+namespace CALLEMEX
+{
+    public abstract partial class HVD<GT>
+    {
+
+        /// <summary>
+        /// Parameters are applied first, since the defaults below read the gear from the
+        /// manufacturing result.
+        /// </summary>
+        protected HVD(GOD<GT> definition) : base(definition)
+        {
+            setParameters(definition.Parameters);
+            // A zero override is treated as unset and replaced by the gear's active profile limit.
+            // As a result an explicit zero cannot be kept.
+            if (manufacturingResult.EndOfShavingProfileSetting.OverrideValue == 0d)
+                manufacturingResult.EndOfShavingProfileSetting.OverrideValue = manufacturingResult.Gear.EndOfActiveProfile;
+            if (manufacturingResult.StartOfShavingProfileSetting.OverrideValue == 0d)
+                manufacturingResult.StartOfShavingProfileSetting.OverrideValue = manufacturingResult.Gear.StartOfActiveProfile;
+        }
+
+        /// <summary>
+        /// Redressing status is merged only outside 5-axis generation grinding, and only once
+        /// redressing data exists.
+        /// </summary>
+        protected override void updateStatus(HAL status)
+        {
+            base.updateStatus(status);
+            if (!Is5AxisGenerationGrinding)
+            {
+                if (Redressing != null)
+                    status.Update(Redressing.Status);
+            }
+        }
+    }
+}

@@ -1,0 +1,558 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Linq.Expressions;
+using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
+using CALLEMEX.Materials;
+using CALLEMEX.Utility.Property;
+using CALLEMEX.Utility.Translation;
+using static CALLEMEX.SCV;
+
+namespace CALLEMEX
+{
+	[Description("ISO 6336 Abstract Metal Gear Single Flank Rating")]
+	public abstract class DBG : YBG
+	{
+		static readonly TranslatableString0Parameters DED = "For flame and induction hardened materials, it is assumed that the root is also hardened in the calculation of the parameters influencing tooth root strength.";
+		static readonly TranslatableString0Parameters UED = "The Relative Surface Factor has been calculated using method C from ISO 6336-3:1996, as the material type is not specified in method B.";
+		static readonly TranslatableString0Parameters MED = "The Relative Notch Sensitivity Factor is undefined as the Root Fillet Radius is unknown. Method D has been used which assumes a value of 1.0.";
+		static readonly TranslatableString0Parameters EED = "Invalid material type to calculate the material factor specified in ISO/TR 15144-1:2014 page 32.";
+		[ParameterDescription("slip-layer thickness relevant material strength type", "slip layer value", "stress value")]
+		static readonly TranslatableString3Parameters JED = "Slip-layer thickness not defined for this material type and {0}. The slip-layer thickness of {1} has been used which requires a {0} of {2}.";
+
+		readonly TBG QED;
+
+		protected abstract double NKV();
+
+		protected DBG(FBG P, KBG TT)
+			: base(P, TT)
+		{
+			QED = new TBG(FYUT);
+		}
+
+		public new FBG IKGT
+		{
+			get => (FBG)base.IKGT;
+			set => base.IKGT = value;
+		}
+
+		public new KBG FUV
+		{
+			get => (KBG)base.FUV;
+			set => base.FUV = value;
+		}
+
+		public new XBG PKGT
+		{
+			get => (XBG)base.PKGT;
+			set => base.PKGT = value;
+		}
+
+		public double AKO => IKGT.AKO;
+
+		[SFL("Base Pitch Deviation", "f<sub>pb</sub>", MeasurementType.Length)]
+		public double GSUT => IKGT.HQMT.UM;
+
+		public int DSUT => IKGT.SJMT.EXL;
+
+		public int USUT => IKGT.SJMT.JXL;
+
+		[SFL("Moment of Inertia per Unit Face Width", "J<sup>*</sup>", MeasurementType.MomentOfInertiaPerUnitFaceWidth)]
+		public double MSUT
+		{
+			get
+			{
+				var Hint = TWO - DTUT * 2;
+				var Hupper = HWO;
+				var Hlower = TWO;
+
+				// The inner and outer radii are taken from absolute values and then ordered, so
+				// the moment stays non-negative whichever sign the diameters carry.
+				var radiusInner = Math.Min(Math.Abs(Hint), Math.Abs(Hupper + Hlower) / 2);
+				var radiusOuter = Math.Max(Math.Abs(Hint), Math.Abs(Hupper + Hlower) / 2);
+				var moment = Math.Pow(radiusOuter / 2, 4) - Math.Pow(radiusInner / 2, 4);
+
+				// A NaN AKO is read as 0, which makes the second annulus apply whenever Hint is
+				// non-zero.
+				var Hsn = double.IsNaN(AKO) ? 0 : AKO;
+
+				if (Math.Abs(Hint) > Math.Abs(Hsn))
+				{
+					radiusInner = Math.Min(Math.Abs(Hint), Math.Abs(Hsn));
+					radiusOuter = Math.Max(Math.Abs(Hint), Math.Abs(Hsn));
+					// The second ring is scaled by GTUT / JRV, so it contributes in proportion to
+					// that width ratio.
+					moment += GTUT / JRV * (Math.Pow(radiusOuter / 2, 4) - Math.Pow(radiusInner / 2, 4));
+				}
+
+				// The result is 0.5 * XBP.FT * SDV.GWHT times the summed fourth-power radius
+				// terms.
+				return 0.5 * XBP.FT * SDV.GWHT * moment;
+			}
+		}
+
+		[SFL("Relative Individual Gear Mass per Unit Face Width Referenced To Line Of Action", "m<sup>*</sup>", MeasurementType.RelativeMassPerUnitFaceWidth)]
+		public double OCDT => MSUT / (DGTT * DGTT);
+
+		public double ESUT
+		{
+			get
+			{
+				// Each cached factor is computed on first read under its own key and reused
+				// afterwards, so a later change to its inputs is not seen until the cache entry is
+				// cleared.
+				if (!Cache.FT("YalphaForMaxBasePitchDeviation", out var value))
+					Cache["YalphaForMaxBasePitchDeviation"] = value = QSUT(FUV.TGMT);
+				return value;
+			}
+		}
+
+		public double JSUT
+		{
+			get
+			{
+				if (!Cache.FT("Yalpha", out var value))
+					Cache["Yalpha"] = value = QSUT(FUV.PRV);
+				return value;
+			}
+		}
+
+		public double RSUT
+		{
+			get
+			{
+				if (!Cache.FT("Yf", out var value))
+					Cache["Yf"] = value = QSUT(FUV.GGMT);
+				return value;
+			}
+		}
+
+		public double KSUT
+		{
+			get
+			{
+				// A zero or negative face width would make the ratio undefined, so it is rejected
+				// before any arithmetic.
+				if (JRV <= 0)
+					throw new InvalidOperationException("Face Width has to be greater than 0!");
+
+				// Equal widths, or the PKGT.LAGT flag, skip the correction entirely and give
+				// exactly 1.
+				if (GTUT == JRV || PKGT.LAGT)
+					return 1;
+
+				// J.9 ISO 1328 - 1: 1997
+				var ratio = Math.Min(1.2, Math.Max(0.2, GTUT / JRV));
+
+				// DHV is floored at 1, so the exponential term is never below exp(0.2), about
+				// 1.22, and the size of the correction is bounded even for very small ratios of
+				// DTUT to UBO.
+				var DHV = Math.Max(1, DTUT / UBO);
+				return 1 + Math.Log(ratio) / (5 * Math.Exp(DHV / 5));
+			}
+		}
+
+		public double CSUT => (YDL - TWO) / 2 / UBO + WHUT;
+
+		protected override double IKV => XSUT * Math.Sqrt(FUV.VXTT * FUV.YJMT * FUV.PUV);
+
+		protected override double WJV()
+		{
+			return PLG.LYY.SJUT ? IHMT(FSUT.FT, FSUT.XT, OKGT, this, FailureModes.Bending) : base.WJV();
+		}
+
+		[ExpandableProperty("Mean Stress Influence Factor Calculation", UVL.ContactStress)]
+		public HBG FSUT => new HBG(this);
+
+		[SFL("Life Factor For Contact Stress", "Z<sub>NT</sub>", MeasurementType.MechanicalStressFactors)]
+		public override double YJV => base.YJV;
+
+		[SFL("Life Factor For Static Contact Stress", "Z<sub>NT(Stat)</sub>", MeasurementType.MechanicalStressFactors)]
+		public override double BJV => base.BJV;
+
+		[SFL("Life Factor For Reference Contact Stress", "Z<sub>NT(Ref)</sub>", MeasurementType.MechanicalStressFactors)]
+		public override double ZJV => base.ZJV;
+
+		[SFL("Single Pair Tooth Contact Factor", "Z<sub>B</sub>, Z<sub>D</sub>", MeasurementType.MechanicalStressFactors)]
+		public double XSUT
+		{
+			get
+			{
+				if (AGY)
+					return 1;
+
+				// Theta is computed before the branches because two of them fall back to it; every
+				// path except the RKV and AGY ones is floored at 1.
+				var thetaf = PKV(1);
+				var settingEnabled = PLG.LYY.YJUT;
+
+				if (FUV.AJMT == 0)
+					return Math.Max(1, thetaf);
+
+				// With the setting off, a FUV.FYGT above 2.0 uses the unreduced theta rather than
+				// interpolating with FUV.AJMT.
+				if (!settingEnabled && FUV.FYGT > 2.0)
+					return Math.Max(1, thetaf);
+
+				if (FUV.AJMT >= 1)
+					return RKV;
+
+				return QKV(thetaf);
+			}
+		}
+
+		protected virtual double QKV(double P)
+		{
+			// Linear interpolation between P, when FUV.AJMT is 0, and 1, when FUV.AJMT is 1; for
+			// example P = 1.2 with FUV.AJMT = 0.5 gives 1.1.
+			return Math.Max(1, P - FUV.AJMT * (P - 1));
+		}
+
+		protected virtual double RKV => 1;
+
+		protected internal virtual double PKV(int P = 1)
+		{
+			var paired = FUV.OTGT(this);
+			var beta0 = Math.Sqrt(KWP.RT(IKGT.RTUT / UYO) - 1);
+			var beta1 = Math.Sqrt(KWP.RT(paired.IKGT.RTUT / paired.UYO) - 1);
+			var length0 = 2 * XBP.FT / IKGT.QHTT;
+			var length1 = 2 * XBP.FT / paired.IKGT.QHTT;
+			// Each flank subtracts whole multiples of its length term from its own beta: this gear
+			// uses P of them and the paired gear uses FUV.FYGT - P, so both remaining terms must
+			// stay positive for the square root to be real.
+			var remaining0 = beta0 - P * length0;
+			var remaining1 = beta1 - (FUV.FYGT - P) * length1;
+			var thetaf = Math.Tan(FUV.DDUT) / Math.Sqrt(remaining0 * remaining1);
+			return thetaf;
+		}
+
+		protected override double MJV()
+		{
+			// A zero SRV returns 0 directly without reading the other two factors.
+			if (SRV == 0)
+				return 0;
+			return SRV * CIUT * FIUT;
+		}
+
+		[Category("Bending")]
+		[SFL("Shot Peening Bending Stress Benefit", MeasurementType.MechanicalStress)]
+		public double ASUT => XJV;
+
+		public override double XJV => SDV.NFMT ? FYUT.XJV : 0;
+
+		[SFL("Life Factor For Bending Stress", "Y<sub>NT</sub>", MeasurementType.MechanicalStressFactors)]
+		public override double SJV => base.SJV;
+
+		[SFL("Life Factor For Static Bending Stress", "Y<sub>NT(Stat)</sub>", MeasurementType.MechanicalStressFactors)]
+		public override double HQV => base.HQV;
+
+		[SFL("Life Factor For Reference Bending Stress", "Y<sub>NT(Ref)</sub>", MeasurementType.MechanicalStressFactors)]
+		public override double TQV => base.TQV;
+
+		[SFL("Relative Notch Sensitivity Factor", "Y<sub>&delta;relT</sub>", MeasurementType.MechanicalStressFactors)]
+		[Description("A value of 1 will be shown when using a Custom SN Curve and the 'Apply Derating Factors to Custom SN Curve' on the gear's material is deselected.")]
+		public double ISUT => IHMT(OSUT, ARV, OKGT, this, FailureModes.Bending);
+
+		[Description("A value of 1 will be shown when using a Custom SN Curve and the 'Apply Derating Factors to Custom SN Curve' on the gear's material is deselected.")]
+		[SFL("Relative Surface Factor", "Y<sub>RrelT</sub>", MeasurementType.MechanicalStressFactors)]
+		public double XPGT => IHMT(YSUT, BSUT, OKGT, this, FailureModes.Bending);
+
+		[Description("A value of 1 will be shown when using a Custom SN Curve and the 'Apply Derating Factors to Custom SN Curve' on the gear's material is deselected.")]
+		[SFL("Size Factor (Tooth Root)", "Y<sub>X</sub>", MeasurementType.MechanicalStressFactors)]
+		public double PSUT
+		{
+			get
+			{
+				return IHMT(ZSUT, SSUT, OKGT, this, FailureModes.Bending);
+			}
+		}
+
+		public double NSUT(FailureModes P)
+		{
+			return P == FailureModes.Bending ? FJV : CJV;
+		}
+
+		[SFL("Relative Notch Sensitivity Factor for Reference Stress", "Y<sub>&delta;relT(Ref)</sub>", MeasurementType.MechanicalStressFactors)]
+		[Description("A value of 1 will be shown when using a Custom SN Curve and the 'Apply Derating Factors to Custom SN Curve' on the gear's material is deselected.")]
+		public double OSUT
+		{
+			get
+			{
+				// When YKGT is false, or DJV is NaN, the factor is reported as 1; the NaN case
+				// matches the status warning about method D.
+				if (!YKGT)
+					return 1;
+
+				if (double.IsNaN(DJV))
+					return 1;
+
+				// The reference sensitivity uses qs = (1 + 2 * YLDT) / 5, compared against a fixed
+				// qs of 1.2; for example YLDT = 2 gives qsref = 1.0.
+				var qsref = (1 + 2 * YLDT) / 5;
+				var qst = 1.2;
+				return (1 + Math.Sqrt(VSUT * 1000 * qsref)) / (1 + Math.Sqrt(VSUT * 1000 * qst));
+			}
+		}
+
+		public double VSUT => QED.UT;
+
+		string LSUT => QED.MT;
+
+		double WSUT => QED.ET;
+
+		protected virtual TBP XRV => QED.JT;
+
+		[SFL("Relative Surface Factor for Static Stress", "Y<sub>RrelT(Stat)</sub>", MeasurementType.MechanicalStressFactors)]
+		[Description("This always has the value 1")]
+		public double BSUT => 1;
+
+		[Description("This always has the value 1")]
+		[SFL("Static Size Factor (Tooth Root)", "Y<sub>X(Stat)</sub>", MeasurementType.MechanicalStressFactors)]
+		public double SSUT => 1;
+
+		[Description("A value of 1 will be shown when using a Custom SN Curve and the 'Apply Derating Factors to Custom SN Curve' on the gear's material is deselected.")]
+		[SFL("Work Hardening Factor", "Z<sub>W</sub>", MeasurementType.MechanicalStressFactors)]
+		public double DFDT => !WKGT ? 1 : NKV();
+
+		public double HHMT => 1 / (JRV * UBO) * XJMT * NPGT * FUV.WJMT;
+
+		public AHD FYUT => IKGT.SDV;
+
+		public override WHD SDV => FYUT;
+
+		[Description("This always has the value 1")]
+		[SFL("Lubricant Factor for Static Stress", "Z<sub>L(Stat)</sub>", MeasurementType.MechanicalStressFactors)]
+		public double THMT => 1;
+
+		[Description("A value of 1 will be shown when using a Custom SN Curve and the 'Apply Derating Factors to Custom SN Curve' on the gear's material is deselected.")]
+		[SFL("Lubricant Factor for Reference Stress", "Z<sub>L(Ref)</sub>", MeasurementType.MechanicalStressFactors)]
+		public double GHMT => !WKGT ? 1 : FUV.KGMT + 4 * (1 - FUV.KGMT) / KWP.RT(1.2 + 134 / FUV.YUB.CCDG);
+
+		[SFL("Velocity Factor for Static Stress", "Z<sub>V(Stat)</sub>", MeasurementType.MechanicalStressFactors)]
+		[Description("This always has the value 1")]
+		public double DHMT => 1;
+
+		[SFL("Roughness Factor for Reference Stress", "Z<sub>R(Ref)</sub>", MeasurementType.MechanicalStressFactors)]
+		[Description("A value of 1 will be shown when using a Custom SN Curve and the 'Apply Derating Factors to Custom SN Curve' on the gear's material is deselected.")]
+		public double UHMT => !WKGT ? 1 : Math.Pow(3e-6 / FUV.ORV, FUV.CGMT);
+
+		[SFL("Roughness Factor for Static Stress", "Z<sub>R(Stat)</sub>", MeasurementType.MechanicalStressFactors)]
+		[Description("This always has the value 1")]
+		public double MHMT => 1;
+
+		[SFL("Velocity Factor for Reference Stress", "Z<sub>V(Ref)</sub>", MeasurementType.MechanicalStressFactors)]
+		[Description("A value of 1 will be shown when using a Custom SN Curve and the 'Apply Derating Factors to Custom SN Curve' on the gear's material is deselected.")]
+		public double EHMT => !WKGT ? 1 : FUV.KGMT + 0.02 + 2 * (0.98 - FUV.KGMT) / Math.Sqrt(0.8 + 32 / FUV.ADUT);
+
+		[Description("A value of 1 will be shown when using a Custom SN Curve and the 'Apply Derating Factors to Custom SN Curve' on the gear's material is deselected.")]
+		[SFL("Roughness Factor", "Z<sub>R</sub>", MeasurementType.MechanicalStressFactors)]
+		public override double OKV => IHMT(UHMT, MHMT, OKGT, this, FailureModes.ContactFatigue);
+
+		[Description("A value of 1 will be shown when using a Custom SN Curve and the 'Apply Derating Factors to Custom SN Curve' on the gear's material is deselected.")]
+		[SFL("Lubricant Factor", "Z<sub>L</sub>", MeasurementType.MechanicalStressFactors)]
+		public double BCDT => IHMT(GHMT, THMT, OKGT, this, FailureModes.ContactFatigue);
+
+		[Description("A value of 1 will be shown when using a Custom SN Curve and the 'Apply Derating Factors to Custom SN Curve' on the gear's material is deselected.")]
+		[SFL("Velocity Factor", "Z<sub>V</sub>", MeasurementType.MechanicalStressFactors)]
+		public double JHMT
+		{
+			get
+			{
+				if (!Cache.FT("VelocityFactor", out var value))
+					Cache["VelocityFactor"] = value = IHMT(EHMT, DHMT, OKGT, this, FailureModes.ContactFatigue);
+				return value;
+			}
+		}
+
+		[Description("A value of 1 will be shown when using a Custom SN Curve and the 'Apply Derating Factors to Custom SN Curve' on the gear's material is deselected.")]
+		[SFL("Size Factor", "Z<sub>X</sub>", MeasurementType.MechanicalStressFactors)]
+		public override double GQV => !WKGT
+			? 1
+			: Cache.LT("SizeFactorContact", OHMT);
+
+		public double QHMT
+		{
+			get
+			{
+				if (!WKGT)
+					return 1;
+				// Below 130 the value is held at 1.2 and above 470 at 1.0; in between it falls
+				// linearly by 1/1700 per unit, for example 300 gives 1.1.
+				if (FUV.FGMT < 130)
+					return 1.2; // 12A.15
+				if (FUV.FGMT > 470)
+					return 1.0;
+
+				// 12A.16 modified
+				return 1.2 - (FUV.FGMT - 130) / 1700;
+			}
+		}
+
+		[SFL("Size Factor for Static Stress", "Z<sub>X(Stat)</sub>", MeasurementType.MechanicalStressFactors)]
+		[Description("This always has the value 1")]
+		public double RHMT => 1;
+
+		virtual protected double FRV()
+		{
+			if (!WKGT)
+				return 1;
+
+			return 1;
+		}
+
+		[SFL("Size Factor for Reference Contact Stress", "Z<sub>X(Ref)</sub>", MeasurementType.MechanicalStressFactors)]
+		[Description("A value of 1 will be shown when using a Custom SN Curve and the 'Apply Derating Factors to Custom SN Curve' on the gear's material is deselected.")]
+		public double KHMT => FRV();
+
+		public double CHMT(double P)
+		{
+			return !NAGT ? FUV.NUUT(P) : FUV.PUUT(P);
+		}
+
+		public double BNGT
+		{
+			get
+			{
+				// The checks are ordered, and the first match wins, so a material that sets more
+				// than one flag takes the earliest value.
+				if (SDV.GFV)
+					return 1.5;
+
+				if (SDV.MFV)
+					return 0.5;
+
+				if (SDV.HFV)
+					return SDV.PFMT >= 0.25 ? 0.95 : 1.0;
+
+				if (FYUT.JFMT)
+					return 0.65;
+
+				return 1.0;
+			}
+		}
+
+		protected override void updateStatus(HAL status)
+		{
+			base.updateStatus(status);
+
+			// When WSUT lies outside the range of the slip-layer curve, the nearer end is used,
+			// and the warning reports the stress that end corresponds to.
+			if (!XRV.JT.ContainsDistance(WSUT))
+			{
+				double value, Y;
+
+				if (WSUT < XRV.ZT)
+					Y = XRV.ZT;
+				else
+					Y = XRV.ST;
+
+				value = XRV.RT(Y);
+
+				status.JT(JED, LSUT, SD.TEQG(value, true), MU.TEQG(Y, true));
+			}
+
+			status.TT<DBG, double>(this, x => x.JTUT).AT(4E-5, 0);
+			if (FYUT.ZKV(ISOMaterialClasses.InductionOrFlameHardened))
+				status.QT(DED);
+			if (FYUT.ZKV(ISOMaterialClasses.Other))
+				status.QT(UED);
+			if (double.IsNaN(DJV) && HGUT)
+				status.JT(MED);
+			// This warns when BNGT fell through to the default value 1.0; the HFV case with PFMT
+			// below 0.25 also yields 1.0 but is excluded here.
+			if (BNGT == 1.0 && (!SDV.HFV || SDV.PFMT >= 0.25))
+				status.JT(EED);
+		}
+
+		public double FHMT
+		{
+			get
+			{
+				// The value is scaled to mega units first, fed through a quadratic centred at
+				// 18.45 * 97 mega units, and returned rescaled by 1e-6; its minimum is 1.5e-6.
+				var H0 = OJV / 1e6;
+				var HN = H0 / 97 - 18.45;
+				var HMed = (1.0 / 18) * HN * HN + 1.5;
+				return HMed * 1e-6;
+			}
+		}
+
+		[SFL("Addendum Contact Ratio", "&epsilon;", MeasurementType.MechanicalStressFactors, UVL.AddendumContactRatio)]
+		public double XHMT
+		{
+			get
+			{
+				// ISO 6336-2:2019(E) S.26
+				var epsilon_alpha_1 = QHTT / (2 * XBP.FT) * (Math.Sqrt(KWP.RT(RTUT / UYO) - 1) - Math.Tan(FUV.DDUT));
+
+				return epsilon_alpha_1;
+			}
+		}
+
+		[SFL("Profile Form Deviation", "f<sub>f&alpha;</sub>", MeasurementType.Length)]
+		public double AHMT => IKGT.RRV.PG;
+
+		protected override IEnumerable<Expression<GXL>> invalidReportableProperties
+		{
+			get
+			{
+				foreach (var property in base.invalidReportableProperties)
+					yield return property;
+				if (!WOL.CT(UVL.AddendumContactRatio))
+					yield return () => XGUT;
+				if (!SDV.NFMT)
+					yield return () => ASUT;
+				if (HGUT)
+					yield return () => SRV;
+				if (FUV.PKGT.RCUT)
+					yield return () => XSUT;
+			}
+		}
+
+		public static double IHMT(double P, double TT, double GT, LVG DT, FailureModes UT)
+		{
+			// The curve parameters for the given failure mode are taken from DT's material, not
+			// necessarily this gear's, so the caller chooses which gear supplies them.
+			var speN = DT.SDV.XXMT(UT);
+			var speL = DT.SDV.ECV(UT);
+			return XIP.IHMT(P, TT, GT, speN, speL);
+		}
+
+		public override double WGV(FailureModes P)
+		{
+			// Only the three multiple-teeth and point-contact modes are redirected to mesh values;
+			// every other mode defers to the base implementation.
+			return P == FailureModes.MultipleTeethContactFatigueDynamic ? FUV.DOGT : P == FailureModes.MultipleTeethContactFatigueStatic ? FUV.UQUT : P != FailureModes.PittingPointContactFatigue ? base.WGV(P) : FUV.YUMT;
+		}
+
+		protected override double YGV(FailureModes P)
+		{
+			// Only contact fatigue, bending and static bending have a defined factor of 1; all
+			// other modes give NaN.
+			return P == FailureModes.ContactFatigue || P == FailureModes.Bending || P == FailureModes.BendingStatic ? 1 : double.NaN;
+		}
+
+		public double PHMT(double P)
+		{
+			// A third of each limit is used; the larger tolerable value, divided by the
+			// load-sharing term and by P, becomes the result.
+			var limitContact = SGV(FailureModes.ContactFatigue).NXMT / 3;
+			var limitBending = SGV(FailureModes.Bending).NXMT / 3;
+			var tolerableContact = KJV(limitContact, false);
+			var tolerableBending = QJV(limitBending, false);
+			// With FUV.FYGT = 1 the multiplier is 1.0, and it grows by 0.75 per unit of contact
+			// ratio.
+			var varAlpha = FUV.YHMT(true, true) * (0.75 * FUV.FYGT + 0.25);
+			return Math.Max(tolerableContact, tolerableBending) / varAlpha / P;
+		}
+
+		public double NHMT(double P)
+		{
+			var coverRatioOffset = 0.3;
+			return coverRatioOffset * PHMT(P);
+		}
+
+		private double OHMT() => IHMT(KHMT, RHMT, OKGT, this, FailureModes.ContactFatigue);
+	}
+}

@@ -1,0 +1,1423 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.ComponentModel;
+using System.Linq.Expressions;
+
+using CALLEMEX.Gears;
+using CALLEMEX.Materials;
+using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
+using CALLEMEX.UtilityGUI.Databases;
+using CALLEMEX.MathUtility;
+using System.Runtime.CompilerServices;
+using CALLEMEX.Utility;
+using CALLEMEX.Utility.Property;
+using CALLEMEX.Drawing.Graph;
+using CALLEMEX.Gears.GearDesigns.Cylindrical;
+
+namespace CALLEMEX
+{
+    public partial class DZU : JCU,RNV,XYM,CYM,JMM,EYM,KGM,JYM,JLU
+    {
+        [SFL("Transverse Pressure Angle", "&alpha;<sub>t</sub>", MeasurementType.Angle)]
+        public double DVGT
+        {
+            get
+            {
+                return QTGT.DVGT;
+            }
+        }
+        [SFL("Normal Pressure Angle", "&alpha;<sub>n</sub>", MeasurementType.Angle)]
+        public double JBO
+        {
+            get
+            {
+                return QTGT.JBO;
+            }
+        }
+        public string KLFT
+        {
+            get
+            {
+                if (MBO == 0)
+                    return "-";
+                return FLFT.ToString();
+            }
+        }
+        public Hand CLFT
+        {
+            get
+            {
+                // With no meshes the hand defaults to Left. Depending on the mesh count from
+                // XBP.NT, the set's stored hand is returned either reversed through P() or as
+                // stored.
+                List<QYU> meshes = PBRT<QYU>();
+                if (meshes == null)
+                {
+                    return Hand.Left;
+                }
+
+                int meshCount = meshes.Count;
+                if (!XBP.NT(meshCount))
+                {
+                    return QTGT.OWKT.P();
+                }
+                else
+                {
+                    return QTGT.OWKT;
+                }
+            }
+            // Flips the set's stored hand only when the effective hand differs from the requested
+            // value. The flip is based on YYTT's hand, not on value, which is correct only because
+            // there are exactly two hands.
+            set
+            {
+                if (CLFT != value)
+                {
+                    QTGT.OWKT = QTGT.YYTT.CLFT == Hand.Right ? Hand.Left : Hand.Right;
+                }
+            }
+        }
+        [SFL("Hand")]
+        public Hand FLFT
+        {
+            get
+            {
+                // For an AGY gear the hand shown is the opposite of CLFT. The setter applies the
+                // same inversion, so reading back a value that was just set gives that value.
+                if (AGY)
+                {
+                    if (CLFT != Hand.Left)
+                    {
+                        return Hand.Left;
+                    }
+                    return Hand.Right;
+                }
+                return CLFT;
+            }
+            set
+            {
+                if (AGY)
+                {
+                    CLFT = value != Hand.Left ? Hand.Left : Hand.Right;
+                }
+                else
+                {
+                    CLFT = value;
+                }
+            }
+        }
+
+        [SFL("Face Width", "b", MeasurementType.Length)]
+        public override double JRV
+        {
+            get
+            {
+                return base.JRV;
+            }
+            set
+            {
+                base.JRV = value;
+            }
+        }
+
+        [SFL("Helix Angle", "&beta;", MeasurementType.Angle)]
+        public double MBO
+        {
+            get
+            {
+                return QTGT.MBO;
+            }
+        }
+
+        public double BNJT
+        {
+            get
+            {
+                // A left hand is reported as a negative signed helix angle. For example, a 20°
+                // angle on a left-hand gear is returned as -20°.
+                if (CLFT == Hand.Left)
+                {
+                    return -MBO;
+                }
+                return MBO;
+            }
+            set
+            {
+                // A value that XBP.ZG treats as zero leaves the hand as it was, because a zero
+                // angle has no hand. The magnitude is always stored unsigned, and the sign lives
+                // only in the hand.
+                if (!XBP.ZG(0, value))
+                {
+                    CLFT = value < 0 ? Hand.Left : Hand.Right;
+                }
+                QTGT.MBO = Math.Abs(value);
+
+            }
+        }
+        public double LNJT
+        {
+            get
+            {
+                if (EBO)
+                {
+                    return -XSGT;
+                }
+                return XSGT;
+            }
+        }
+
+        public double XSGT
+        {
+            get { return QTGT.XSGT; }
+        }
+
+        public double RBO {
+
+            get {
+                return Math.Abs(SYO);
+            }
+            // The cast truncates toward zero, so 23.7 stores 23. The getter returns the absolute
+            // value, which hides the sign of SYO.
+            set {
+                SYO = (int)value;
+            }
+        }
+        [SFL("Normal Module", "m<sub>n</sub>", MeasurementType.Length)]
+        public double UBO
+        {
+            get { return QTGT.UBO; }
+        }
+
+        [Description("Sets the number of teeth of meshing gears to the value that gives the current speed ratio. Adjusts the normal module to maintain the current sum of profile shift.")]
+        [TNV("Changes gear set normal module and number of teeth of other gears in gear set.")]
+        [Browsable(false)]
+        public int XLFT
+        {
+            get
+            {
+                return SYO;
+            }
+            // Derives every gear's tooth count from the value given through the gear set's ratio
+            // to this gear, rounding each count to the nearest integer and taking its absolute
+            // value. The normal module is then scaled using the smallest gear's first mesh, so the
+            // factor returned by BXFT stays in step with the new tooth sum. Example: if that
+            // factor rises from 1.0 to 1.1, the module is multiplied by 1.1.
+            set
+            {
+
+
+                List<int> teeth = new List<int>();
+                foreach (DZU gear in QTGT.NTGT)
+                {
+                    teeth.Add((int)Math.Abs(Math.Round(value / QTGT.IMFT(gear, this))));
+                }
+
+                // When several gears share the lowest count, IndexOf returns the first of them,
+                // and that gear's mesh sets the module ratio.
+                int minimumTeeth = teeth.Min();
+                int minimumIndex = teeth.IndexOf(minimumTeeth);
+                DZU smallestGear = QTGT.NTGT[minimumIndex];
+                QYU mesh = smallestGear.JTGT.First();
+                double currentFactor = mesh.BXFT(MBO, JBO, mesh.MFFT);
+                DZU otherGear = mesh.OTGT(smallestGear);
+                int otherIndex = QTGT.NTGT.IndexOf(otherGear);
+                // ZBV multiplies each count, so the sum is a signed combination of the two gears'
+                // counts rather than a plain total.
+                double teethSum = smallestGear.ZBV * minimumTeeth + otherGear.ZBV * teeth[otherIndex];
+                double newFactor = mesh.BXFT(MBO, JBO, mesh.MFFT, teethSum);
+                double moduleRatio = newFactor / currentFactor;
+                // KWRT and RWRT wrap the writes to the tooth counts and the module. The counts are
+                // set in between, before the module is scaled.
+                QTGT.KWRT();
+                for (int index = 0; index < QTGT.NTGT.Count; index++)
+                {
+                    DZU designGear = QTGT.NTGT[index];
+                    int gearTeeth = teeth[index];
+                    designGear.SYO = gearTeeth;
+                }
+                QTGT.UBO *= moduleRatio;
+                QTGT.RWRT();
+            }
+        }
+        [Description("Changing the number of teeth with this property will adjust the gear set's normal module to maintain the current sum of profile shift. Only available for gear pairs.")]
+        [TNV("Changes gear set normal module.")]
+        [Browsable(false)]
+        public int ALFT
+        {
+            get
+            {
+                return SYO;
+            }
+            set
+            {
+                // The module is kept in step only when this gear has more than one mesh and EHGT
+                // is false. In every other case only the tooth count changes.
+                if (JTGT.GT(1) && !QTGT.EHGT())
+                {
+                    QYU mesh = JTGT.FirstOrDefault();
+                    double currentFactor = mesh.BXFT(MBO, JBO, mesh.MFFT);
+                    double newFactor = mesh.BXFT(
+                        MBO, JBO, mesh.MFFT, value+mesh.OTGT(this).SYO);
+                    double moduleRatio = newFactor / currentFactor;
+                    QTGT.UBO *= moduleRatio;
+                }
+                SYO = value;
+            }
+        }
+        public override IEnumerable<TKG> QGL
+        {
+            get
+            {
+                yield return RSFT.VCL;
+                if (!FSFT)
+                {
+                    yield return RSFT.SCL(1);
+                }
+            }
+        }
+
+        public IEnumerable<JQM> BWKT
+        {
+            get
+            {
+                if (QTGT.YWKT)
+                {
+                    foreach (IKG item in QTGT.YDKT)
+                    {
+                        yield return item.PCW(this, -1);
+                    }
+                }
+            }
+        }
+
+        [Browsable(false)]
+        public JQM IKL
+        {
+            get
+            {
+                return (JQM)QTGT.IKL.PCW(this, -1);
+            }
+        }
+        [Browsable(false)]
+        public JKD ILFT
+        {
+            get
+            {
+                if (!QTGT.CXCT)
+                {
+                    return null;
+                }
+
+                return PLFT();
+            }
+        }
+
+        public JKD PLFT()
+        {
+            if (QTGT.SQFT == null)
+                return null;
+            return (JKD)QTGT.SQFT.PCW(this, -1);
+        }
+
+        [Description("ISO 21771 4.4.5 Equation 29")]
+        [SFL("Normal Base Pitch", "p<sub>bn</sub>", MeasurementType.Length)]
+        public double CTUT
+        {
+            get
+            {
+                return QTGT.CTUT;
+            }
+        }
+        [Description("ISO 21771 4.4.5 Equation 28")]
+        [SFL("Transverse Base Pitch", "p<sub>bt</sub>", MeasurementType.Length)]
+        public double KTUT
+        {
+            get
+            {
+                return QTGT.KTUT;
+            }
+        }
+
+        public double DGTT
+        {
+            get
+            {
+                // A cached value of zero means "not computed". IOO resets it to zero, so a base
+                // radius that truly computes to zero is worked out again on every read.
+                double a = CZM;
+                if (a == 0)
+                {
+                    CZM = a = CGM.GT(this);
+                }
+                return a;
+            }
+        }
+        [SFL("Base Diameter", "d<sub>b</sub>", MeasurementType.Length)]
+        public double UYO
+        {
+            get
+            {
+                return 2 * DGTT;
+            }
+        }
+        public double NLFT
+        {
+            get
+            {
+                return Math.Abs(UYO);
+            }
+        }
+
+        public double OLFT(QYU P, double TT)
+        {
+            double diameter;
+            double thickness = 0;
+
+            // When DVFT is set, the diameter is taken directly from HWO and the tooth thickness
+            // check below is skipped.
+            if (DVFT)
+            {
+                return HWO;
+            }
+            if (!P.OTGT(this).AGY)
+            {
+                // Against a mate that is not AGY, the diameter is clamped through XBP.YT and
+                // scaled by ZBV, and the normal thickness at that diameter is then measured.
+                diameter = ZBV * XBP.YT(UYO, 2 * P.TDUT * Math.Sin(P.DDUT));
+                thickness = PWFT(diameter);
+            }
+            else
+            {
+                diameter = CGM.HU(this, OverridableBase<double>.TGUG((OverridableBase<double>)JSFT.WTXT.ROXT)).Max * 2;
+            }
+            // If the thickness falls below the limit TT, the diameter is replaced by the one at
+            // which the thickness equals TT. On the AGY path the thickness stays 0, so any
+            // positive TT always takes this replacement.
+            if (thickness < TT)
+            {
+                diameter = RSFT.PPFT.KMXT(TT);
+            }
+            return diameter;
+        }
+
+        public double VLFT(QYU P)
+        {
+            return SLFT(P) - QWO;
+        }
+
+        public double OLFT(QYU P)
+        {
+            return 2 * P.TDUT * QHTT / (QHTT + P.OACT(this).QHTT);
+        }
+
+        public double LLFT(QYU P)
+        {
+            double allowance = QTGT.VMFT.HJXT(QTGT.UBO);
+            return WLFT(allowance, P);
+        }
+
+        public double WLFT(double P, QYU TT)
+        {
+            // When the available range is smaller than the allowance P, this returns the mate's
+            // profile shift coefficient that makes room for it. Otherwise it returns the mate's
+            // current value.
+            if (VLFT(TT) < P)
+            {
+                double requiredDiameter = QWO + P;
+                // Subtracting 1e-6 moves the target diameter just inside the limit, so the result
+                // does not land exactly on the boundary.
+                double mateDiameter = RYFT(TT, requiredDiameter) - 0.000001;
+                DZU mate = TT.OTGT(this);
+                // The mate's diameter is converted to a shift coefficient by dividing by twice its
+                // module and subtracting its tip alteration term. For example, with a 0.6
+                // difference, a module of 2 and a term of 0, the result is 0.15.
+                double shiftCoefficient = (mateDiameter - mate.YDL) / (2 * mate.UBO) - OverridableBase<double>.TGUG((OverridableBase<double>)mate.JSFT.WNJT.JOXT);
+
+                return shiftCoefficient;
+            }
+            return TT.OTGT(this).RSFT.PPFT.ZYHT;
+        }
+
+        [SFL("Tip Form Diameter", "d<sub>Fa</sub>", MeasurementType.Length)]
+        public double LOV { get { return WKL.ICL; } }
+        public double YLFT
+        {
+            get
+            {
+                return Math.Abs(LOV);
+            }
+        }
+
+        public double BLFT(QYU P, double TT)
+        {
+            DZU mate = P.OTGT(this);
+            double thickness = CGM.BG(this, TT);
+            double mateRadius = RYFT(P, 2 * TT) / 2;
+            double mateThickness = CGM.BG(mate, mateRadius);
+            return 1 - mateThickness / (P.IJMT(mate) * thickness);
+        }
+
+        public IEnumerable<UZP> ZLFT(QYU P, int TT)
+        {
+            DZU mate = P.OTGT(this);
+            double tipDiameter = WKL.ICL;
+            // The same expression as OLFT(P) and ZDL(P) for a mesh that is not YCFT.
+            double centreDistance = 2 * P.TDUT * QHTT / (QHTT + P.OACT(this).QHTT);
+            // TT + 1 points are produced, evenly spaced over the mate's diameters from NUKT to
+            // this gear's tip. TT must not be zero, because each step divides by it.
+            for (int i = 0; i <= TT; i++)
+            {
+                double mateDiameter = mate.NUKT + i * (tipDiameter - mate.NUKT) / TT;
+                double diameter = RYFT(P, mateDiameter);
+                double rollAngle = Math.Asin(diameter / (2 * P.TDUT * QHTT));
+
+                double thickness = 0;
+                double leftAngle = 0;
+                double rightAngle = 0;
+                thickness = CGM.BG(this, diameter / 2);
+                double allowance = QTGT.VMFT.HJXT(QTGT.UBO);
+                if (diameter < ZDL(P))
+                {
+                    FindingPoint center = new FindingPoint();
+                    double matePressureAngle =
+                        CGM.NG(P.OACT(this), diameter / 2);
+                    center.Location = new P3(centreDistance / 2 - DCU.NT.RG(diameter / 2) * Math.Tan(matePressureAngle), 0, 0);
+                    P3 contactPoint = new P3(centreDistance / 2 + DCU.NT.RG(diameter / 2) * Math.Tan(matePressureAngle), 0, 0);
+                    FindingPoint flankPoint = new FindingPoint();
+                    P3 mateFlank = CGM.BG(P.OACT(this), JSFT.WTXT.ROXT, contactPoint.Y);
+                    P3 offset = contactPoint - center.Location;
+                    flankPoint.Location = center.Location + offset.WXNG(mateFlank.QN);
+
+                    // A NaN result from WLFT marks that the mate's range cannot take the
+                    // allowance. In that case the flank point is rotated and the diameter and roll
+                    // angle are worked out again.
+                    if (double.IsNaN(WLFT(P.OACT(this).RSFT.PPFT.GWXT.IKWT(), P)))
+                    {
+                        offset = flankPoint.Location - center.Location;
+                        flankPoint.Location = center.Location + offset.WXNG(CGM.BG(P.OACT(this), P.OACT(this).RSFT.PPFT.GWXT.INJT)._);
+                        diameter = RYFT(P, center.Location, flankPoint.Location);
+                        rollAngle = Math.Asin(diameter / (2 * P.TDUT * QHTT));
+                    }
+                    else
+                    {
+                        diameter = RYFT(P, center.Location, flankPoint.Location);
+                    }
+
+                    double leftReference = CGM.NG(this, diameter / 2 + LZK.GWXT);
+                    leftAngle = leftReference - CGM.KU(this, diameter / 2);
+
+                    rightAngle = CGM.NG(this, diameter / 2 - LZK.GWXT) - leftAngle;
+                }
+                else
+                {
+                    thickness = CGM.BG(this, diameter / 2);
+                    // Outside the region up to ZDL, the left and right angles share the same
+                    // allowance term. Only their roll terms differ.
+                    leftAngle = UBO * ZBV * .5 * XBP.FT * allowance / UYO +
+                           ZBV * (.5 * Math.PI * P.TDUT * Math.Sin(P.WCFT(rollAngle))
+                                 - P.OACT(this).LOV / 2 * Math.Sin(CGM.KU(P.OACT(this), P.OACT(this).LOV)));
+
+                    rightAngle = UBO * ZBV * .5 * XBP.FT * allowance / UYO +
+                           ZBV * (.5 * Math.PI * QHTT * Math.Sin(WKL.XGXT.TT.rhT.SMVT(diameter / 2))
+                                 - QHTT * Math.Sin(WKL.XGXT.TT.rhT.SMVT(diameter / 2)));
+                }
+                yield return new UZP
+                {
+                    EWXT = thickness,
+                    IWXT = leftAngle,
+                    JWXT = rightAngle
+                };
+
+            }
+
+        }
+
+
+        public double SLFT(QYU P)
+        {
+            DZU mate = P.OTGT(this);
+            return mate.RYFT(P, mate.LOV);
+        }
+        public double HWFT(QYU P)
+        {
+            return CGM.ED(this, SLFT(P));
+        }
+
+        public double IDQT(QYU P)
+        {
+            return Math.Min(LOV, KYFT(P));
+        }
+
+        public double PMUT(QYU P)
+        {
+            return Math.Max(QWO, SLFT(P));
+        }
+        [SFL("Root Form Diameter", "d<sub>Ff</sub>", MeasurementType.Length)]
+        public double QWO { get { return WKL.PCL; } }
+        public double TWFT
+        {
+            get
+            {
+                return Math.Abs(QWO);
+            }
+        }
+
+        [Browsable(false)]
+        public STM GWFT
+        {
+            get
+            {
+                return STM.EGO(this, GJQT);
+            }
+        }
+        [Description("This is the SAP diameter closest to the root form diameter. For an internal gear this will be the largest diameter.")]
+        public double GJQT
+        {
+            get
+            {
+                if (!JTGT.Any())
+                {
+                    return double.NaN;
+                }
+                // Takes the smallest start of active profile over all meshes. With no meshes the
+                // result is NaN, and anything that depends on it becomes NaN too.
+                return JTGT.Min(PMUT);
+            }
+
+        }
+
+        public double DWFT
+        {
+            get
+            {
+                // UBO is the divisor, so a zero module gives infinity or NaN.
+                return UWFT / UBO;
+            }
+        }
+        public double UWFT
+        {
+            get
+            {
+                return Math.Abs(IQQT - QWO);
+            }
+        }
+
+        public double MWFT
+        {
+            get
+            {
+                return EWFT / UBO;
+            }
+        }
+        public double EWFT
+        {
+            get
+            {
+                // For an AGY gear the tip form diameter takes the role of the root form diameter,
+                // so the result is measured from the base diameter on either side.
+                double formDiameter = AGY ? LOV : QWO;
+                return formDiameter - UYO;
+            }
+        }
+
+        public double IQQT
+        {
+            get { return GJQT; }
+        }
+        double KGM.XNV
+        {
+            get
+            {
+                return JWFT;
+            }
+        }
+        public double JWFT
+        {
+            get
+            {
+                if (FSFT)
+                {
+                    return KSFT.FGXT.FUQT;
+                }
+                return
+                    OverridableBase<double>.TGUG((OverridableBase<double>)JSFT.WTXT[RSFT.VCL.TT()]);
+            }
+        }
+
+        [Description("The Normal Thickness at Mean Metal at half way between tip and root diameter")]
+        public double QWFT
+        {
+            get
+            {
+                return CGM.QG(this, (HWO + TWO) / 2,
+                OverridableBase<double>.TGUG((OverridableBase<double>)JSFT.WTXT.ROXT));
+            }
+        }
+
+        [Description("The Normal Thickness at Mean Metal at the Tip Form Diameter")]
+        public double RWFT
+        {
+            get
+            {
+                return CGM.QG(this,
+                         LOV, OverridableBase<double>.TGUG((OverridableBase<double>)JSFT.WTXT.ROXT));
+            }
+        }
+
+        [Description("The Normal Thickness at Mean Metal at the Root Form Diameter")]
+        public double KWFT
+        {
+            get
+            {
+                return CGM.QG(this,
+                         QWO, OverridableBase<double>.TGUG((OverridableBase<double>)JSFT.WTXT.ROXT));
+            }
+        }
+
+        public double CWFT(QYU P)
+        {
+            return FWFT(P, P.TDUT);
+        }
+
+        public double FWFT(QYU P, double TT)
+        {
+            return ZBV * (TT * Math.Sin(P.WCFT(TT)) - P.OACT(this).LOV / 2 * Math.Sin(CGM.KU(P.OACT(this), P.OACT(this).LOV)));
+        }
+
+        public bool ECL
+        {
+            get { return WKL.ECL; }
+        }
+        public double JCL
+        {
+            get { return WKL.JCL; }
+        }
+
+        public double ZDL(QYU P)
+        {
+            if (P.YCFT)
+            {
+                return FYFT;
+            }
+            return 2 * P.TDUT * QHTT / (QHTT + P.OACT(this).QHTT);
+        }
+
+        public double GOJT
+        {
+            get { return CGM.NT(this, JWFT); }
+        }
+
+        public double XWFT
+        {
+            get
+            {
+                return Math.Cos(XSGT) * AWFT;
+            }
+        }
+
+        public double AWFT
+        {
+            get
+            {
+                double baseThickness = IWFT(UYO);
+                return baseThickness;
+            }
+        }
+
+        public double IWFT(double P)
+        {
+            return CGM.RG(this,P, JWFT);
+        }
+
+        public double PWFT(double P)
+        {
+            return CGM.QG(this, P, JWFT);
+        }
+
+        private double NWFT(double P, double TT)
+        {
+            double pressureAngle = CGM.NG(this, P);
+            // Half the base pitch at diameter P, taken from the pressure angle there. SYO must not
+            // be zero.
+            double halfPitch = Math.Cos(pressureAngle) * Math.Abs(P) * XBP.FT / Math.Abs(SYO);
+            return halfPitch - CGM.QG(this, P, TT);
+        }
+
+        public override void ReplaceItem(object oldItem, object newItem)
+        {
+            if (newItem is AHD)
+            {
+                FYUT = (AHD)newItem;
+                return;
+            }
+            if (newItem is JHD)
+            {
+                JIUT = (JHD)newItem;
+                return;
+            }
+            if (newItem is GSG)
+            {
+                XYUT = (GSG)newItem;
+                return;
+            }
+        }
+
+        public bool OWFT
+        {
+            get { return VBM; }
+            set
+            {
+                VBM = value;
+                onPropertyChanged();
+            }
+        }
+
+        [ExpandableProperty("Material")]
+        [Browsable(false)]
+        public override TTD SDV
+        {
+            // A metal gear reports XYUT, while a plastic gear picks its material through VWFT
+            // using the default rating method. The setter dispatches on the runtime type, and any
+            // type other than the three expected ones throws.
+            get
+            {
+                if (VHUT)
+                {
+                    return XYUT;
+                }
+                return VWFT(PLG.LYY.MJUT);
+            }
+            set
+            {
+                if (value is JHD)
+                {
+                    JIUT = (JHD)value;
+                }
+                else if (value is AHD)
+                {
+                    FYUT = (AHD)value;
+                }
+                else if (value is GSG)
+                {
+                    XYUT = (GSG)value;
+                }
+                else
+                {
+                    throw new ArgumentException("Unexpected material type");
+                }
+            }
+        }
+
+        private TTD VWFT(CylindricalGearRatingMethods P)
+        {
+            if (P == CylindricalGearRatingMethods.Plastic)
+            {
+                return JIUT;
+            }
+            else
+            {
+                return FYUT;
+            }
+        }
+        [Category("Material")]
+        [Browsable(true)]
+        public DatabaseWithSelectedItem PHGT
+        {
+            get
+            {
+                return new DatabaseWithSelectedItem(VHD.Instance, (LTW)FYUT);
+            }
+            set
+            {
+                FYUT = (AHD)value.SelectedItem;
+            }
+        }
+
+        public AHD FYUT
+        {
+            get
+            {
+                // When OWFT is set, the material is shared from the gear set, and the local field
+                // is neither read nor filled.
+                if (OWFT)
+                {
+                    return QTGT.CDGT.AHGT;
+                }
+                else
+                {
+                    // On first read a null field is filled from the defaults. The setter's
+                    // hadMaterial check then skips LTGT, so a lazy initialisation does not count
+                    // as a change.
+                    if (ENM == null)
+                        FYUT = LDM.LYY.FYUT;
+                    return ENM;
+                }
+            }
+            set
+            {
+                // Recalculation runs only when a material is being replaced, not when one is first
+                // assigned.
+                bool hadMaterial = ENM != null;
+                LWFT(value);
+                if (hadMaterial)
+                {
+                    LTGT();
+                }
+            }
+        }
+
+        public void LWFT(AHD P)
+        {
+            // The handler is detached from the old material before the new one is checked. A null
+            // argument therefore throws only after the old material has already been unhooked.
+            if (ENM != null)
+            {
+                ENM.UNS(this, IHGT);
+            }
+            if (P == null)
+            {
+                throw new InvalidOperationException("Attempt to set gear material to null");
+            }
+            else
+            {
+                ENM = P;
+                ENM.DNS(this, IHGT);
+            }
+        }
+
+        [Description("Chooses whether the gear material is metal or plastic")]
+        [Category("Material")]
+        public MetalPlasticType OHUT
+        {
+            get { return QBM; }
+            set
+            {
+                if (QBM != value)
+                {
+                    QBM = value;
+                    LTGT();
+                }
+            }
+        }
+        public bool VHUT
+        {
+            get { return OHUT == MetalPlasticType.Metal; }
+        }
+
+        public bool WWFT
+        {
+            get
+            {
+                PlasticMaterialClasses pMaterialClasses =
+                    XYUT.KRMT.PRMT;
+                switch (pMaterialClasses)
+                {
+                    case PlasticMaterialClasses.Unfilled:
+                    case PlasticMaterialClasses.Glass:
+                    case PlasticMaterialClasses.Graphite:
+                    case PlasticMaterialClasses.Aramid:
+                        return true;
+                    default:
+                        return false;
+                }
+            }
+        }
+
+        public bool FMUT
+        {
+            get
+            {
+                PlasticMaterialClasses pMaterialClasses =
+                    XYUT.KRMT.PRMT;
+                if (pMaterialClasses == PlasticMaterialClasses.PolyamideBlend)
+                {
+                    return true;
+                }
+                else
+                {
+                    return false;
+                }
+            }
+        }
+        public override double OGL(FailureModes P)
+        {
+            // Each material kind accepts only its own failure modes, and any other mode throws.
+            // Within the metal modes, the default branch cannot be reached.
+            if (VHUT)
+            {
+                if (!ERMT.Contains(P))
+                {
+                    throw new ArgumentException("Invalid failure mode.");
+                }
+                switch (P)
+                {
+                    case FailureModes.Bending:
+                        return QTGT.CDGT.YSTT;
+                    case FailureModes.Pitting:
+                        return QTGT.CDGT.BSTT;
+                    case FailureModes.Contact:
+                        return QTGT.CDGT.NSTT;
+                    default:
+                        return 1.0;
+
+                }
+            }
+            else
+            {
+                if (!KLRT.Contains(P))
+                {
+                    throw new ArgumentException("Invalid failure mode.");
+                }
+                return base.OGL(P);
+            }
+        }
+
+        public IEnumerable<FailureModes> ERMT
+        {
+            get
+            {
+                yield return FailureModes.Bending;
+                yield return FailureModes.Pitting;
+                yield return FailureModes.Contact;
+            }
+        }
+        public IEnumerable<FailureModes> KLRT
+        {
+            get
+            {
+                yield return FailureModes.FlankTemperatureFrictionalWear;
+                yield return FailureModes.RootTemperatureFrictionalWear;
+                yield return FailureModes.MeltingTemperature;
+            }
+        }
+        [Category("Material")]
+        [Browsable(true)]
+        public DatabaseWithSelectedItem OHGT
+        {
+            get
+            {
+                return new DatabaseWithSelectedItem(CHD.Instance, (LTW)JIUT);
+            }
+            set
+            {
+                JIUT = (JHD)value.SelectedItem;
+            }
+        }
+
+        public JHD JIUT
+        {
+            get
+            {
+                if (OWFT)
+                {
+                    return QTGT.CDGT.NHGT;
+                }
+                if (MBM == null)
+                    JIUT = LDM.LYY.JIUT;
+                return MBM;
+            }
+            set
+            {
+                bool hadMaterial = MBM != null;
+                YWFT(value);
+                if (hadMaterial)
+                {
+                    LTGT();
+                }
+            }
+        }
+
+        public void YWFT(JHD P)
+        {
+            if (MBM != null)
+            {
+                MBM.UNS(this, IHGT);
+            }
+            if (P == null)
+            {
+                throw new InvalidOperationException("Attempt to set gear material to null");
+            }
+            else
+            {
+                MBM = P;
+                MBM.DNS(this, IHGT);
+            }
+        }
+
+        public double TUL
+        {
+            get
+            {
+                return Math.Abs(HWO - TWO) / 2;
+            }
+        }
+        public override double DGL(CCU P)
+        {
+            QYU mesh = P as QYU;
+            // The roll length runs from the start of active profile to ZDL, and each end is given
+            // as the half chord 0.5·√(d² − db²). Both diameters must be at least the base
+            // diameter, or the result is NaN.
+            double endLength = 0.5 * Math.Sqrt(ZDL(mesh) * ZDL(mesh) - UYO * UYO);
+            double startDiameter = PMUT(mesh);
+            double startLength = 0.5 * Math.Sqrt(startDiameter * startDiameter - UYO * UYO);
+            double rollLength = ZBV * (endLength - startLength);
+            return rollLength;
+        }
+
+        public override string CGV(GearFlanks P)
+        {
+            if (P == GearFlanks.FlankA)
+            {
+                return "Left";
+            }
+            if (P == GearFlanks.FlankB)
+            {
+                return "Right";
+            }
+            return "Worst";
+        }
+
+        // These are use for the VDI Calculations
+        [Category("Plastic Tooth Temperature Calculations")]
+        [SFL("Root Heat Transfer Coefficient", "k <sub>&theta;,FuB </sub>", MeasurementType.HeatTransferCoefficient)]
+        [Description("The Heat Transfer Coefficient of the Tooth Root depends on the lubrication type and the material-pairing i.e. plastic/steel, plastic/plastic, etc. Its values were obtained from Table 3 in VDI 2736-2: 2014.")]
+        public Overridable<double> ZYUT
+        {
+            get
+            {
+                // The calculated value is refreshed on every read, while an override is kept. Max
+                // throws when JTGT is empty.
+                double max = JTGT.Max(JHXT);
+                ABM.SetCalculatedValue(max);
+                return ABM;
+            }
+            set
+            {
+                ABM = value;
+            }
+        }
+        [Description("The Heat Transfer Coefficient of the Tooth Flank depends on the lubrication type and the material-pairing i.e. plastic/steel, plastic/plastic, etc. Its values were obtained from Table 3 in VDI 2736-2: 2014.")]
+        [SFL("Flank Heat Transfer Coefficient", "k <sub>&theta;,Fla</sub>", MeasurementType.HeatTransferCoefficient)]
+        [Category("Plastic Tooth Temperature Calculations")]
+        public Overridable<double> SYUT
+        {
+            get
+            {
+                double max = JTGT.Max(QHXT);
+                IBM.SetCalculatedValue(max);
+                return IBM;
+            }
+            set
+            {
+                IBM = value;
+            }
+        }
+
+        // Tooth Area = root or flank
+        private double BWFT(QYU P, ToothArea TT)
+        {
+            VDI2736LubricantType lubricantType = QTGT.YUB.ZXDG;
+            // With no lubricant type specified the coefficient is 0. Otherwise the value depends
+            // on the tooth area and on whether both gears in the mesh are metal.
+            if (lubricantType == VDI2736LubricantType.Unspecified)
+            {
+                return 0;
+            }
+            if (TT == ToothArea.FLANK)
+            {
+                if (P.ITGT.VHUT && P.PTGT.VHUT)
+                {
+                    return 2100;
+                }
+                else
+                {
+                    return 900;
+                }
+            }
+            else
+            {
+                if (P.ITGT.VHUT && P.PTGT.VHUT)
+                {
+                    return 9000;
+                }
+                else
+                {
+                    return 6300;
+                }
+            }
+        }
+
+        [SFL("Permissible Linear Wear", "W<sub>zul</sub>", MeasurementType.Length)]
+        [Description("VDI 2736-2 states that the permissible linear wear for a plastic gear may be determined as a percentage of its normal module (10% to 20%). The value here was calculated as 15% of the normal module, and it may be overridden by the user.")]
+        [Category("Frictional Wear for Plastic Gear")]
+        public Overridable<double> RGUT
+        {
+            get
+            {
+                // The calculated value is 15% of the normal module, so a module of 2 gives 0.3.
+                PBM.SetCalculatedValue(0.15 * UBO);
+                return PBM;
+            }
+            set
+            {
+                PBM = value;
+                LTGT();
+            }
+        }
+
+        public override void IOO()
+        {
+            base.IOO();
+            WKL.IOO();
+            if (QTGT.YWKT && IKL != null)
+            {
+                ((DynamicReportablePropertyCached)IKL).IOO();
+            }
+            // Resetting the cache to zero makes DGTT compute the base radius again on its next
+            // read.
+            CZM = 0;
+        }
+
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties
+        {
+            get
+            {
+                yield return TYH.YPWT(P => P.PWFT(default(double)));
+                yield return TYH.ZPWT(P => P.PWFT(default(double)));
+                yield return TYH.YPWT(P => P.JCL);
+                yield return TYH.YPWT(P => P.LOV);
+                yield return TYH.YPWT(P => P.ECL);
+                yield return TYH.YPWT(P => P.QWO);
+                yield return TYH.YPWT(P => P.GJQT);
+                yield return TYH.YPWT(P => P.QHXT);
+                yield return TYH.YPWT(P => P.ILFT);
+                yield return TYH.YPWT(P => P.IKL);
+                yield return TYH.YPWT(P => P.KWHT);
+                yield return TYH.YPWT(P => P.CWHT);
+                yield return TYH.YPWT(p => p.JHXT(default(QYU)));
+                yield return TYH.YPWT(p => p.TXXT(default(QYU)));
+                yield return TYH.YPWT(p => p.SXXT(default(QYU)));
+                yield return TYH.YPWT(P => P.QAB);
+                yield return TYH.YPWT(P => P.WAB);
+                yield return TYH.YPWT(P => P.XSGT);
+                yield return TYH.ZPWT(P => P.JCL);
+                yield return TYH.ZPWT(P => P.LOV);
+                yield return TYH.ZPWT(P => P.ECL);
+                yield return TYH.ZPWT(P => P.QWO);
+                yield return TYH.ZPWT(P => P.GJQT);
+                yield return TYH.ZPWT(P => P.QHXT);
+                yield return TYH.ZPWT(P => P.ILFT);
+                yield return TYH.ZPWT(P => P.IKL);
+                yield return TYH.ZPWT(P => P.KWHT);
+                yield return TYH.ZPWT(P => P.CWHT);
+                yield return TYH.ZPWT(p => p.JHXT(default(QYU)));
+                yield return TYH.ZPWT(p => p.TXXT(default(QYU)));
+                yield return TYH.ZPWT(p => p.SXXT(default(QYU)));
+                yield return TYH.ZPWT(P => P.QAB);
+                yield return TYH.ZPWT(P => P.WAB);
+                yield return TYH.ZPWT(P => P.XSGT);
+            }
+        }
+
+        protected override IEnumerable<Expression<GXL>> readOnlyProperties
+        {
+            get
+            {
+                yield return TYH.YPWT(P => P.CLFT);
+                yield return TYH.YPWT(P => P.DVGT);
+                yield return TYH.YPWT(P => P.KLFT);
+                yield return TYH.ZPWT(P => P.CLFT);
+                yield return TYH.ZPWT(P => P.DVGT);
+                yield return TYH.ZPWT(P => P.KLFT);
+            }
+        }
+        public override bool ZTL(JCU P, StringBuilder TT)
+        {
+            DZU other = (DZU)P;
+            bool b = base.ZTL(P, TT);
+            b = b && AGV.ET(JSFT.CCXT, other.JSFT.CCXT, TT);
+            b = b && AGV.ET(JSFT.KCXT, other.JSFT.KCXT, TT);
+            return b;
+        }
+
+        public override string LDV
+        {
+            get
+            {
+                string b = base.LDV + AGY.ToString();
+                if (OTL)
+                {
+                    b += VTL;
+                }
+                return b;
+            }
+        }
+        // This will change the unit without changing the value
+        public override void RKO(double P, double TT)
+        {
+            base.RKO(P,TT);
+            double scale = Math.Abs(P);
+            if (DVFT)
+            {
+                KWHT = new Overridable<double>(
+                    OverridableBase<double>.TGUG((OverridableBase<double>)KWHT) * scale);
+            }
+            if (UVFT)
+            {
+                CWHT = new Overridable<double>(
+                    OverridableBase<double>.TGUG((OverridableBase<double>)CWHT) * scale);
+            }
+            foreach (DTM thicknessSpec in
+                     new DTM[] { JSFT, HRET })
+            {
+                if (thicknessSpec.QVB.Overridden)
+                {
+                    thicknessSpec.QVB = new Overridable<double>(
+                        OverridableBase<double>.TGUG(thicknessSpec.QVB) * scale);
+                }
+                EMM tolerances = thicknessSpec.KCXT;
+                foreach (
+                    ToleranceMeasurement measurement in EMM.ADE)
+                {
+                    // Only tolerance kinds that hold a length are scaled. A profile shift
+                    // coefficient is dimensionless, and the other kinds carry no value of their
+                    // own here. An unknown kind throws, so a new enum member has to be placed in
+                    // one of these groups.
+                    switch (thicknessSpec.UYTT(measurement))
+                    {
+                        case ThicknessType.SpecifiedElsewhere:
+                        case ThicknessType.SpecifiedExternally:
+                        case ThicknessType.Unspecified:
+                        case ThicknessType.ProfileShiftCoefficient:
+                            break;
+                        case ThicknessType.NormalThickness:
+                        case ThicknessType.ChordalSpan:
+                        case ThicknessType.OverBalls:
+                        case ThicknessType.TransverseThickness:
+                        case ThicknessType.ProfileShift:
+                        case ThicknessType.NormalThicknessAtDiameter:
+                        case ThicknessType.TransverseThicknessAtDiameter:
+                            tolerances[measurement] *= scale;
+                            break;
+                        default:
+                            throw JMV.EG<ThicknessType>(thicknessSpec.UYTT(measurement));
+                    }
+                }
+                // The tolerances are written back after the loop so the spec receives the whole
+                // scaled set at once.
+                thicknessSpec.KCXT = tolerances;
+            }
+            BHM backlash = LJET.OGXT;
+            foreach (RelativeMeasurements measurement in
+                     BHM.ADE)
+            {
+                // Don't scale unspecified backlash
+                BacklashTypes backlashType =
+                    LJET.ZKL.AZO(measurement);
+                // An unspecified backlash has no value to keep, so scaling it would only create
+                // one. The scaled value is read through the specification for its own backlash
+                // type.
+                if (backlashType != BacklashTypes.Unspecified)
+                {
+                    backlash[measurement] = LJET.YKL(backlashType).ROZ(measurement)
+                         * scale;
+                }
+            }
+            // The scaled backlash is assigned back as a whole so the change goes through the
+            // property setter.
+            LJET.OGXT = backlash;
+        }
+
+        [Browsable(false)]
+        public XMM ZWFT
+        {
+            get
+            {
+                if (NBM == null)
+                {
+                    ZWFT = new XMM(LDM.LYY.VLXT);
+                }
+                return NBM;
+            }
+
+            set
+            {
+                // The change handler is moved from the old object to the new one, so only the
+                // current object can trigger a recalculation. Assigning the same object does
+                // nothing, which avoids subscribing twice.
+                if (NBM != value)
+                {
+                    if (NBM != null)
+                    {
+                        NBM.AU -= SHFT;
+                    }
+
+                    NBM = value;
+
+                    if (NBM != null)
+                    {
+                        NBM.AU += SHFT;
+                    }
+                }
+            }
+        }
+
+        private void SHFT(object P, EventArgs TT)
+        {
+            QTGT.FTL();
+        }
+
+        public double SWFT
+        {
+            get
+            {
+                return
+                    Cache.LT("Tooth Thickness Tolerance Calculated",
+                             RHXT);
+            }
+        }
+
+        private double HYFT(CylindricalGearRatingMethods P)
+        {
+            if (QTGT.NMFT == GearFitSystems.DIN3967)
+            {
+                return ZWFT.BSXT(this);
+            }
+            else
+            {
+                int grade = P == CylindricalGearRatingMethods.Plastic ?
+                    PLUT.QXL : SJMT.QXL;
+                // The grade is mapped to a class as 17 − grade. For example, grade 10 gives class
+                // 7 and uses IZM, class 4 or lower uses NZM, and classes 5 and 6 use PZM. The
+                // factor of 0.001 scales the result.
+                int toleranceClass = 17 - grade;
+                if (toleranceClass >= 7)
+                {
+                    return ((AWP)IZM).RT(UBO) * 0.001;
+                }
+                else if (toleranceClass <= 4)
+                {
+                    return ((AWP)NZM).RT(UBO) * 0.001;
+                }
+                else
+                {
+                    return ((AWP)PZM).RT(UBO) * 0.001;
+                }
+            }
+        }
+        public DZU TYFT(QYU P)
+        {
+            return P.OTGT(this);
+        }
+
+        public BEM CGRT(double P, QYU TT, CylindricalFlanks GT, double DT, double UT, bool MT)
+        {
+            // Gears with a clone index on the mesh are rejected before the call is passed on.
+            if (TT.FTGT > -1 || TT.XTGT > -1)
+                throw new InvalidOperationException("This method not ready for Clone Gears");
+            return CGRT(P, -1, TT, GT, DT, UT, TT.WFFT(MT));
+        }
+    }
+}

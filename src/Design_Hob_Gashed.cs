@@ -1,0 +1,1523 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq.Expressions;
+
+using Utils = CALLEMEX.Utility.Utils;
+using CALLEMEX.Gears;
+using CALLEMEX.Gears.GearDesigns.Cylindrical;
+using CALLEMEX.Gears.Manufacturing.Cylindrical;
+using CALLEMEX.Geometry.TwoD;
+using CALLEMEX.MathUtility;
+using CALLEMEX.MathUtility.RootFinding;
+using CALLEMEX.Utility;
+using CALLEMEX.Utility.Property;
+using CALLEMEX.Utility.UnitsAndMeasurements;
+using XMLTags = CALLEMEX.Gears.XMLTags;
+using MeasurementType = CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType;
+using static CALLEMEX.Utility.Globals;
+using static CALLEMEX.Gears.Globals;
+using static CALLEMEX.MathUtility.Globals;
+using static System.Math;
+using CALLEMEX.Utility.CALLEMEXMessaging;
+using CALLEMEX.Utility.Translation;
+using CALLEMEX.Gears.PointListExport;
+
+namespace CALLEMEX
+{
+    /// <summary>
+    /// The design of a gashed cylindrical gear hob
+    /// </summary>
+    ///
+    [Description("Cylindrical Gear Hob Design")]
+    public sealed class Design_Hob_Gashed : Design_Hob
+    {
+        #region ==Fields==
+
+        [SerializedName("BladeRelief")]
+        private double _bladeRelief;
+        [SerializedName("HasProtuberance")]
+        private bool _hasProtuberance;
+        [SerializedName("HobEdgeType")]
+        private HobEdgeTypes _hobEdgeType;
+        private double _edgeHeight;
+        [SerializedName("FlatTipWidth")]
+        private double _flatTipWidth;
+        [SerializedName("Protuberance")]
+        private double _protuberance;
+        [SerializedName("SemiToppingAngle")]
+        private double _semiToppingAngle;
+        [SerializedName("SemiToppingHeight")]
+        private double _semiToppingHeight;
+        [SerializedName("HasSemiToppingBlade")]
+        private bool _hasSemiToppingBlade;
+        [SerializedName("ProtuberanceHeight")]
+        private double _protuberanceHeight;
+        [SerializedName("ProtuberanceTolerance")]
+        private double _protuberanceTolerance;
+        [SerializedName("ProtuberanceHeightTolerance")]
+        private double _protuberanceHeightTolerance;
+        [SerializedName("EdgeRadiusTolerance")]
+        private double _edgeRadiusTolerance;
+        [SerializedName("AddendumTolerance")]
+        private double _addendumTolerance;
+        [SerializedName("NormalThicknessTolerance")]
+        private double _normalThicknessTolerance;
+        [SerializedName("SemiToppingBladeHeightTolerance")]
+        private double _semiToppingBladeHeightTolerance;
+        [SerializedName("SemiToppingAngleTolerance")]
+        private double _semiToppingAngleTolerance;
+        [SerializedName("ProtuberanceAngle")]
+        private double _protuberanceAngle = 0.09;
+        [SerializedName("NumberOfGashes")]
+        private int _numberOfGashes = 17;
+        [SerializedName("TipControlDistance")]
+        private double _tipControlDistance = 1e-05;
+        [SerializedName("BladeControlDistance")]
+        private double _bladeControlDistance = 1e-05;
+
+        #endregion
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="Design_Hob_Gashed"/> class.
+        /// This constructor should be called by NamedDatabase.Create only
+        /// </summary>
+        [System.Obsolete("This constructor should be called by NamedDatabase.Create only.")]
+        public Design_Hob_Gashed()
+        {
+            OutsideDiameter = 0.1;
+            NormalModule = 0.0041;
+            PressureAngle = UnitConversions.ToRadians(20);
+
+
+            // The default tooth geometry is set before the protuberance flag. The HasProtuberance
+            // setter reads ProtuberanceHeight and the edge height, which depend on it.
+            NormalThickness = new Overridable<double>(0.007063, true);
+            TipHeightFromRefHeight = 0.0118;
+            SemiToppingHeight = 11.543e-3;
+            SemiTippingAngle = UnitConversions.ToRadians(52.2);
+            TipHeightFromReferenceHeight = 0.00743;
+            EdgeRadius = 1.2e-3;
+            HasProtuberance = true;
+            ProtuberanceInMillimetres = 4.2e-5;
+            ProtuberanceAngleGamma = UnitConversions.ToRadians(5.0);
+            WormType = WormType.ZA;
+            // The relief is set last because it depends on OutsideDiameter and NumberOfGashes.
+            SecondaryBladeRelief = defaultSecondaryBladeRelief;
+        }
+
+        /// <summary>
+        /// A copy contructor
+        /// </summary>
+        /// <param name="rhs"></param>
+        public Design_Hob_Gashed(Design_Hob_Gashed rhs) : base(rhs)
+        {
+        }
+
+        #region ==Translatable Strings==
+
+        private static readonly TranslatableString0Parameters _strDesignTypeName =
+            "Hob";
+
+        private static readonly TranslatableString0Parameters _strInternalGearsCannotBeHobbed =
+            "Hobbing cannot be used to manufacture Internal Gears.";
+
+        #endregion
+
+        #region ==Internally Limited Properties==
+        [CALLEMEXAttribute(
+            DisplayName = "Actual Protuberance",
+            UnitsType = MeasurementType.Distance,
+            Options = new string[] { XMLSettingOption.LENGTH_IN_INCHES_ONLY_IF_XML_USES_INCHES }
+            )]
+        [Category("Edge Design Parameters")]
+        public double ActualProtuberance
+        { get { return NominalHobDesign.ActualProtuberance; } }
+
+        /// <summary>
+        /// The angle of the start of the protuberance section of the hob
+        /// </summary>
+        [CALLEMEXAttribute(UnitsType = MeasurementType.Angle,
+                      Abbreviation = "&gamma;<sub>0</sub>",
+        DisplayName = "Protuberance Angle"
+        )]
+        [Category("Edge Design Parameters")]
+        [Description("This is the angle of the protuberance from the main section of the blade. In the hob normal section.")]
+        [GreaterThanValue(0.0, double.MaxValue)]
+        public double ProtuberanceAngleGamma
+        {
+            get
+            {
+                // With a spline edge, gamma is stored directly. Otherwise it is derived as
+                // PressureAngle − alpha, so gamma and alpha always sum to the pressure angle.
+                if (HobEdgeType == HobEdgeTypes.CatmullRomSpline)
+                    return _protuberanceAngle;
+                return PressureAngle - ProtuberancePressureAngleAlpha;
+            }
+            set
+            {
+                if (HobEdgeType == HobEdgeTypes.CatmullRomSpline)
+                {
+                    _protuberanceAngle = value;
+                    OnChanged();
+                }
+                else
+                {
+                    // Because alpha = PressureAngle − gamma, the allowed alpha range [min, max]
+                    // maps to the gamma range [PressureAngle − max, PressureAngle − min].
+                    if (value < PressureAngle - NominalHobDesign.MaximumProtuberancePressureAngle || value > PressureAngle - NominalHobDesign.MinimumProtuberancePressureAngle)
+                    {
+                        var strMessage = "The angle of the protuberance blade relative to the main blade cannot be negative or make the protuberance blade go beyond vertical. The valid range is " +
+                             ((IUnit)CurrentUnits.Angle).ToDisplayString(PressureAngle - NominalHobDesign.MaximumProtuberancePressureAngle, true) + " to " +
+                             ((IUnit)CurrentUnits.Angle).ToDisplayString(PressureAngle - NominalHobDesign.MinimumProtuberancePressureAngle, true);
+
+                        throw new ArgumentOutOfRangeException("ProtuberanceAngleGamma", strMessage);
+                    }
+                    // The value is stored through alpha, which checks the range again and updates
+                    // the protuberance height when the edge type is None.
+                    ProtuberancePressureAngleAlpha = PressureAngle - value;
+                }
+
+            }
+        }
+        public override double ProtuberancePressureAngleAlpha
+        {
+            get
+            {
+                // With no edge design, alpha comes from the nominal hob shape rather than from
+                // stored values.
+                if (HobEdgeType == HobEdgeTypes.None)
+                {
+                    return NominalHobDesign.ProtuberancePressureAngleAlpha;
+                }
+
+                return PressureAngle - ProtuberanceAngleGamma;
+            }
+            set
+            {
+                if (value < NominalHobDesign.MinimumProtuberancePressureAngle || value > NominalHobDesign.MaximumProtuberancePressureAngle)
+                {
+                    string strMessage = "The protuberance pressure angle must be greater than the minimum protuberance blade pressure angle and less than the main blade pressure angle nearest the hob tip. " +
+                         "The valid range is " + ((IUnit)CurrentUnits.Angle).ToDisplayString(NominalHobDesign.MinimumProtuberancePressureAngle, true) + " to " +
+                         ((IUnit)CurrentUnits.Angle).ToDisplayString(NominalHobDesign.MaximumProtuberancePressureAngle, true);
+                    throw new ArgumentOutOfRangeException("ProtuberanceAngleAlpha", strMessage);
+                }
+
+                // With no edge type, the angle is not stored. Instead the protuberance height that
+                // produces this angle is set, and alpha is then read back from the nominal shape.
+                if (HobEdgeType == HobEdgeTypes.None)
+                {
+                    ProtuberanceHeight = NominalHobDesign.GetPressureAngleAtProtuberance(value);
+                }
+                else
+                {
+                    ProtuberanceAngleGamma = PressureAngle - value;
+                }
+            }
+        }
+        #endregion
+
+        #region ==External Design Parameters==
+
+
+        /// <summary>
+        /// The number of gashes around the hob
+        /// </summary>
+        [CALLEMEXAttribute(
+            DisplayName = "Number of Gashes",
+            UnitsType = MeasurementType.Ratio1
+        )]
+        [Category("Cutter Design Details")]
+        public int NumberOfGashes
+        {
+            get { return _numberOfGashes; }
+            set { _numberOfGashes = value; OnChanged(); }
+        }
+
+        /// <summary>
+        /// Equivalent to blade relief in common hob design terms (input blade relief rounding for manufactured tools)
+        /// </summary>
+        [CALLEMEXAttribute(
+            DisplayName = "Blade Relief",
+            Abbreviation = "k",
+            UnitsType = MeasurementType.Distance
+        )]
+        [Category("Cutter Design Details")]
+        public double SecondaryBladeRelief
+        {
+            get => _bladeRelief;
+            set { _bladeRelief = value; OnChanged(); }
+        }
+
+
+
+
+        /// <summary>
+        /// This is the default at an 11° relief angle. The status check warns outside the range
+        /// from 10° to 12°. All three values follow OutsideDiameter and NumberOfGashes.
+        /// </summary>
+        private double defaultSecondaryBladeRelief => GetSecondaryBladeRelief(UnitConversions.ToRadians(11));
+
+        private double MaxSecondaryBladeRelief => GetSecondaryBladeRelief(UnitConversions.ToRadians(12));
+        private double MinSecondaryBladeRelief => GetSecondaryBladeRelief(UnitConversions.ToRadians(10));
+
+        /// <summary>
+        /// The relief is one gash pitch on the outside diameter times the tangent of the relief
+        /// angle. For example, with D = 0.1 and 17 gashes, π·0.1/17 ≈ 0.01848. At 11° that gives ≈
+        /// 0.003592, at 10° ≈ 0.003259 and at 12° ≈ 0.003928.
+        /// </summary>
+        private double GetSecondaryBladeRelief(double reliefAngle)
+        {
+            return Pi * OutsideDiameter / NumberOfGashes * Tan(reliefAngle);
+        }
+
+
+        #endregion
+
+        #region ==Design Parameters==
+        [CALLEMEXAttribute(
+            DisplayName = "Hob Edge Type"
+        )]
+        [Category("Edge Design Parameters")]
+        [Description("Select different Hob Edge Types to get different ways to control the shape and size of the cutter tip, " +
+            "and therefore the gear root fillet shape.")]
+        public HobEdgeTypes HobEdgeType
+        {
+            get { return _hobEdgeType; }
+            set
+            {
+                if (_hobEdgeType != value)
+                {
+                    // The edge height must be copied before _hobEdgeType changes. While the type
+                    // is None, EdgeHeight reads the nominal blade height. This carries the
+                    // protuberance end over as the spline edge height.
+                    if (_hobEdgeType == HobEdgeTypes.None &&
+                        value == HobEdgeTypes.CatmullRomSpline)
+                    {
+                        // Copy the end of the protuberance section
+                        // to be used as the edge height.
+                        if (HasProtuberance)
+                        {
+                            EdgeHeight = ProtuberanceHeight;
+                        }
+                    }
+
+                    _hobEdgeType = value;
+
+
+                    OnChanged();
+                }
+            }
+        }
+
+
+        [SerializedName("EdgeHeight")]
+        double EdgeHeight
+        {
+            get
+            {
+                // While the type is None, each read overwrites the stored field with the nominal
+                // blade height. A later switch to a spline edge therefore starts from the latest
+                // nominal value.
+                if (HobEdgeType == HobEdgeTypes.None)
+                {
+                    _edgeHeight = NominalHobDesign.ToothBladeHeight;
+                }
+                return _edgeHeight;
+            }
+            set { _edgeHeight = value; }
+        }
+
+        [CALLEMEXAttribute(
+            DisplayName = "Edge Height",
+            UnitsType = MeasurementType.Distance
+            )]
+        [Description("This is the height of the edge circle from the tip.")]
+        [Category("Edge Design Parameters")]
+        public override double EdgeRadiusInMillimetres
+        {
+            get { return EdgeHeight; }
+            set
+            {
+                // With a spline edge, an edge height above the protuberance height raises the
+                // protuberance height to match. This writes the field, with a single OnChanged
+                // afterwards. For other edge types it throws.
+                if (HasProtuberance && value > ProtuberanceHeight)
+                {
+                    if (HobEdgeType == HobEdgeTypes.CatmullRomSpline)
+                    {
+                        _protuberanceHeight = value;
+                    }
+                    else
+                    {
+                        throw new InvalidOperationException("Edge Height cannot exceed protuberance height of:" +
+                                                            ((IUnit)CurrentUnits.Distance).ToDisplayString(ProtuberanceHeight, true));
+                    }
+                }
+                else if (value <= 0)
+                {
+                    throw new InvalidOperationException("Edge height must be greater than zero.");
+                }
+                EdgeHeight = value;
+                OnChanged();
+            }
+        }
+
+        /// <summary>
+        /// Whether the bulge at the top of the hob tooth profile is present
+        /// </summary>
+        [Category("Edge Design Parameters")]
+        [CALLEMEXAttribute(DisplayName = "Has Protuberance?")]
+        public override bool HasProtuberance
+        {
+            get { return _hasProtuberance; }
+            set
+            {
+                if (_hasProtuberance != value)
+                {
+                    // The field is set before ProtuberanceHeight is assigned, so the OnChanged
+                    // calls that follow already see the protuberance as present.
+                    _hasProtuberance = value;
+
+                    if (value)
+                    {
+                        // The previous height is kept so that, with no edge type, it can act as a
+                        // lower bound.
+                        var oldVal = ProtuberanceHeight;
+
+                        ProtuberanceHeight = EdgeRadiusInMillimetres;
+
+                        if (HobEdgeType == HobEdgeTypes.None)
+                        {
+                            // The height is set at least 1% above the nominal protuberance point
+                            // height, or at the previous height if that is larger.
+                            ProtuberanceHeight = Math.Max(NominalHobDesign.ProtuberancePointBladeHeight * 1.01, oldVal);
+                        }
+
+                    }
+                    OnChanged();
+                }
+            }
+        }
+
+
+        /// <summary>
+        /// How wide the flat top of the hob tooth is
+        /// </summary>
+        [CALLEMEXAttribute(
+            DisplayName = "Flat Tip Width",
+            UnitsType = MeasurementType.Distance
+            )]
+        [Category("Edge Design Parameters")]
+        [Description("The width of the flat top of the hob tooth.")]
+        public override double TipFilletRadiusInMillimetres
+        {
+            get
+            {
+                if (HobEdgeType == HobEdgeTypes.None)
+                {
+                    return NominalHobDesign.FlatTipWidth;
+                }
+                return _flatTipWidth;
+            }
+            set
+            {
+                _flatTipWidth = value;
+                OnChanged();
+            }
+        }
+
+        [CALLEMEXAttribute(
+            DisplayName = "Tip Control Distance",
+            UnitsType = MeasurementType.Distance
+            )]
+        [Category("Edge Design Parameters")]
+        [Description("One of the parameters that controls the shape of hob tip that cuts the fillet on the gear.")]
+        public double TipControlDistance
+        {
+            get { return _tipControlDistance; }
+            set { _tipControlDistance = value; OnChanged(); }
+        }
+
+
+        [Description("One of the parameters that controls the shape of the hob tip which cuts the fillet on the gear.")]
+        [Category("Edge Design Parameters")]
+        [CALLEMEXAttribute(
+            DisplayName = "Blade Control Distance",
+            UnitsType = MeasurementType.Distance
+            )]
+        public double BladeControlDistance
+        {
+            get { return _bladeControlDistance; }
+            set { _bladeControlDistance = value; OnChanged(); }
+        }
+
+        [Category("Edge Design Parameters")]
+        [Description("This ratio controls the position of the centre of the hob cutting tip curve.")]
+        [CALLEMEXAttribute(DisplayName = "Control Distance Ratio", UnitsType = MeasurementType.Ratio1,
+            Options = new string[] { XMLSettingOption.LENGTH_IN_INCHES_ONLY_IF_XML_USES_INCHES })]
+        public double ControlDistanceRatio
+        {
+            get
+            {
+                // This is the ratio of blade to tip control distance. It is not finite when the
+                // tip control distance is zero.
+                return _bladeControlDistance / _tipControlDistance;
+            }
+            // This splits the current total control distance so that blade/tip equals the new
+            // ratio while the total stays the same. For example, with a total of 0.004 and a ratio
+            // of 3, tip = 0.004/4 = 0.001 and blade = 0.004·3/4 = 0.003.
+            set
+            {
+                var total = OverallControlDistance * GearDimensions.PNT;
+                _tipControlDistance = total / (value + 1.0);
+                _bladeControlDistance = total * (value / (value + 1.0));
+                OnChanged();
+            }
+        }
+        
+        [Description("This ratio controls the depth of the centre of the hob cutting tip curve.")]
+        [Category("Edge Design Parameters")]
+        [CALLEMEXAttribute(DisplayName = "Control Distance Relative Length", UnitsType = MeasurementType.Ratio1,
+            Options = new string[] { XMLSettingOption.LENGTH_IN_INCHES_ONLY_IF_XML_USES_INCHES })]
+        public double OverallControlDistance
+        {
+            get
+            {
+                // This is the sum of both control distances, made relative by GearDimensions.PNT.
+                // The ControlDistanceRatio setter multiplies it back by PNT to get the absolute
+                // total.
+                return (_bladeControlDistance + _tipControlDistance) / GearDimensions.PNT;
+            }
+            // Both distances are scaled by the same factor, so their ratio is kept. For example,
+            // going from 2 to 3 multiplies each distance by 1.5.
+            set
+            {
+                var oldVal = OverallControlDistance;
+                _bladeControlDistance *= (value / oldVal);
+                _tipControlDistance *= (value / oldVal);
+                OnChanged();
+            }
+        }
+
+        [Category("Edge Design Parameters")]
+        [Description("This is the length of the flat section of the protuberance blade.")]
+        [CALLEMEXAttribute(
+            DisplayName = "Protuberance Length",
+            UnitsType = MeasurementType.Distance
+        )]
+        public double ProtuberanceLength
+        {
+            get { return NominalHobDesign.ProtuberanceLength; }
+        }
+        #endregion
+
+       
+        #region ==Overridden Design Properties==
+
+        /// <summary>
+        /// Read only string with the gear type name
+        /// </summary>
+        public override TranslatableString0Parameters DesignTypeName => _strDesignTypeName;
+
+        #endregion
+
+        #region ==Design Manipulation==
+
+        /// <summary>
+        /// Resets the design to the default
+        /// </summary>
+        public override void ResetToDefault()
+        {
+            // The manufacture modes are cleared first, so the edge changes below are not
+            // overridden by specific-mode reporting.
+            if (IsInSpecificAAManufactureMode)
+            {
+                IsInSpecificAAManufactureMode = false;
+            }
+
+            if (IsInSpecificMaximumMode)
+            {
+                IsInSpecificMaximumMode = false;
+            }
+
+            if (HobEdgeType == HobEdgeTypes.None)
+            {
+                if (HasProtuberance)
+                {
+                    var protuberanceHeight = ProtuberanceHeight;
+                    // Switching to a spline edge copies the protuberance height into the edge
+                    // height. The edge radius is then set explicitly to the same value. This path
+                    // returns early and leaves the tip control distance to the OnChanged solve.
+                    HobEdgeType = HobEdgeTypes.CatmullRomSpline;
+                    EdgeRadiusInMillimetres = protuberanceHeight;
+                    BladeControlDistance = 0.5 * NominalHobDesign.InsideEdgeConstructionChord;
+                    TipFilletRadiusInMillimetres = 0.0;
+                    return;
+                }
+
+                // Estimate the edge from the nominal hob design
+                var toothHeight = NominalHobDesign.ToothBladeHeight;
+                HobEdgeType = HobEdgeTypes.CatmullRomSpline;
+                EdgeRadiusInMillimetres = toothHeight;
+                BladeControlDistance = 0.5 * NominalHobDesign.InsideEdgeConstructionChord;
+                TipControlDistance = 0.5 * NominalHobDesign.OutsideEdgeConstructionChord;
+            }
+        }
+        #endregion
+
+        #region ==Constraints==
+
+        /// <summary>
+        /// Value constraints for properties
+        /// </summary>
+        /// <remarks>
+        /// All properties in components must have constraints implemented otherwise
+        /// the component will never show a valid design
+        /// </remarks>
+        public override IValueEditConstraint[] ValueConstraints
+        {
+            get
+            {
+                // The array size must match the number of constraints added below: 3 common ones
+                // plus either 4 with a protuberance or 1 without. That makes 7 or 4.
+                IValueEditConstraint[] constr =
+                    new IValueEditConstraint[HasProtuberance ? 7 : 4];
+                int i = 0;
+
+                DoubleRange bladeControlDistanceRange = new DoubleRange(
+                    0.0001,
+                    NominalHobDesign.InsideEdgeConstructionChord);
+                constr[i++] = CreateValueConstraint(this, (x => x.BladeControlDistance), bladeControlDistanceRange, 1e-6);
+
+                var maximumFlatTipWidth = FlatTipWidthLimits.Calculate(CutterProperties.TipThickness, CutterProperties.TipAngle).Maximum;
+                DoubleRange filletRadiusRange = new DoubleRange(0.000001, maximumFlatTipWidth);
+
+                constr[i++] = CreateValueConstraint(this, (x => x.TipFilletRadiusInMillimetres), filletRadiusRange, 0.01e-3);
+
+                constr[i++] = CreateValueConstraint(this, (x => x.AddendumHeight), new DoubleRange(0.75 * TipHeightFromReferenceHeight, 1.25 * TipHeightFromReferenceHeight), 1e-7);
+
+              
+
+                if (HasProtuberance)
+                {
+                    // The upper limit is kept 0.0001 rad below the pressure angle, so the
+                    // protuberance blade angle stays below the main blade angle.
+                    DoubleRange protAngleRangeGamma = new DoubleRange(0, PressureAngle - 0.0001);
+
+                    constr[i++] = CreateValueConstraint(this,
+                                                        (x => x.ProtuberanceAngleGamma),
+                                                        protAngleRangeGamma,
+                                                        0.1 * protAngleRangeGamma.Max);
+
+                    // The allowed range is relative to the current value, from half to double. It
+                    // therefore moves as the value is edited.
+                    constr[i++] = CreateValueConstraint(this,
+                                                        (x => x.ProtuberanceInMillimetres),
+                                                        new DoubleRange(0.5 * ProtuberanceInMillimetres, 2 * ProtuberanceInMillimetres),
+                                                        0.002 * NormalModule);
+
+                    constr[i++] = CreateValueConstraint(this,
+                                                        (x => x.ProtuberanceHeightFromEdgeDesign),
+                                                        new DoubleRange(0, Math.Max(ProtuberanceHeight, EdgeRadiusInMillimetres)),
+                                                        0.01 * NormalModule);
+
+                    constr[i++] = CreateValueConstraint(this,
+                                                        (x => x.EdgeRadiusInMillimetres),
+                                                        new DoubleRange(0.5 * EdgeRadiusInMillimetres, ProtuberanceHeight),
+                                                        0.01 * NormalModule);
+                }
+                else
+                {
+                    // BladeControlDistance is set for the duration of the range calculation and
+                    // then restored. Each assignment fires OnChanged.
+                    double controlDistance = BladeControlDistance;
+                    BladeControlDistance = 0.9 * NominalHobDesign.InsideEdgeConstructionChord;
+                    var controlDistanceRange = new DoubleRange(1e-6, NominalHobDesign.OutsideEdgeConstructionChord);
+                    BladeControlDistance = controlDistance;
+                    constr[i++] = CreateValueConstraint(this, (x => x.TipControlDistance), controlDistanceRange, 1e-6);
+                }
+
+                return constr;
+            }
+        }
+
+        /// <summary>
+        /// This finds the tip control distance at which the maximum-material design's protuberance
+        /// equals the nominal protuberance. It throws if there is no protuberance. If the root
+        /// finder returns NaN, the current tip control distance is kept.
+        /// </summary>
+        private void SetTipEdgeControlDistanceAtMaxMaterialEdgeRadius()
+        {
+            if (!HasProtuberance)
+            {
+                throw new InvalidOperationException("No protuberance desired. ");
+            }
+
+            // Ensure the derived designs are re created
+            Cache.Clear();
+
+            // The root is searched between 1e-9 and 0.2 with tolerances of 1e-9.
+            IRootFinder rootFinder = new BracketingSafeNewtonsMethod(new ConstructionDelegate(GetControlDistance), new DoubleRange(1.0E-9, 0.2), 1E-09, 1E-09);
+            double controlDistance = rootFinder.Solve();
+            if (!double.IsNaN(controlDistance))
+            {
+                // This writes the field rather than the TipControlDistance property. The property
+                // setter calls OnChanged, which would start this solve again.
+                _tipControlDistance = controlDistance;
+            }
+        }
+
+        /// <summary>
+        /// This is the residual for the root finder: maximum-material protuberance minus nominal
+        /// protuberance for trial tip control distance P. It is zero at the wanted P. The extra
+        /// params are not used.
+        /// </summary>
+        private double GetControlDistance(double P, params object[] TT)
+        {
+            INominalHobDesign maxMaterial = NominalHobDesign.GetMaximumMaterialDesign(P, BladeControlDistance);
+            double H = NominalHobDesign.GetProtuberance(maxMaterial) - NominalHobDesign.Protuberance;
+            return H;
+        }      
+
+        #endregion
+
+        #region ==Strategies==
+
+        [CALLEMEXAttribute(DisplayName = "Has Semi Topping Blade?")]
+        [Description("Determines if the hob has a semi topping blade.")]
+        public override bool HasSemiToppingBlade
+        {
+            get { return _hasSemiToppingBlade; }
+            set
+            {
+                if (_hasSemiToppingBlade != value)
+                {
+                    _hasSemiToppingBlade = value;
+                    if (_hasSemiToppingBlade)
+                    {
+                        // When the semi-topping blade is turned on, a stored height outside the
+                        // range from nominal top height to tip height is replaced. The replacement
+                        // is the smaller of (tip − PNT), tip, and (top + 2e-3).
+                        if (SemiToppingHeight > TipHeightFromRefHeight ||
+                            SemiToppingHeight < NominalHobDesign.TopHeightFromReferenceHeight)
+                        {
+                            SemiToppingHeight = Min(TipHeightFromRefHeight - GearDimensions.PNT, Min(TipHeightFromRefHeight, NominalHobDesign.TopHeightFromReferenceHeight + 2e-3));
+                        }
+
+                        // The angle must lie strictly between the pressure angle and 99% of the
+                        // nominal maximum. Otherwise it is reset to the middle of that range. The
+                        // field is written directly, with one OnChanged at the end.
+                        var ValidAps = new DoubleRange(PressureAngle, 0.99 * NominalHobDesign.MaxPressureAngle);
+                        if (!ValidAps.ContainsStrictly(_semiToppingAngle))
+                        {
+                            _semiToppingAngle = ValidAps.Middle;
+                        }
+                    }
+                    OnChanged();
+                }
+            }
+        }
+
+       
+
+        #endregion
+
+        public double ReferenceDiameter
+        {
+            get { return NominalHobDesign.RDiaH; }
+        }
+
+        #region ==Report Properties==
+
+        protected override IEnumerable<Expression<PropertyGetter>> readOnlyProperties
+        {
+            get
+            {
+                foreach (var property in base.readOnlyProperties)
+                {
+                    yield return property;
+                }
+
+                // ProtuberanceLength can be yielded twice when there is no edge type and there is
+                // a protuberance.
+                if (HobEdgeType == HobEdgeTypes.None)
+                {
+                    yield return () => ProtuberanceLength;
+                    yield return () => TipFilletRadiusInMillimetres;
+                    yield return () => EdgeRadiusInMillimetres;
+                }
+
+                if (HasProtuberance)
+                {
+                    yield return () => ProtuberanceLength;
+                    yield return () => TipControlDistance;
+                }
+
+                // With this setting active, the mode flags and the tolerances are never offered as
+                // editable.
+                if (XMLSettings.IsActive(XMLSettingOption.READ_ONLY_MANUFACTURING_MODES))
+                {
+                    yield break;
+                }
+
+                yield return () => IsInSpecificMaximumMode;
+                yield return () => IsInSpecificAAManufactureMode;
+
+                if (IsInSpecificMaximumMode)
+                {
+                    foreach (var property in toleranceProperties)
+                    {
+                        yield return property;
+                    }
+                }
+            }
+        }
+
+        protected override IEnumerable<Expression<PropertyGetter>> invalidReportableProperties
+        {
+            get
+            {
+                foreach (var property in base.invalidReportableProperties)
+                {
+                    yield return property;
+                }
+
+                yield return () => WormType;
+
+                if (HobEdgeType == HobEdgeTypes.None)
+                {
+                    yield return () => TipControlDistance;
+                    yield return () => BladeControlDistance;
+                    yield return () => OverallControlDistance;
+                    yield return () => ControlDistanceRatio;
+                    yield return () => ProtuberanceHeightFromEdgeDesign;
+                }
+                else if (HobEdgeType == HobEdgeTypes.CatmullRomSpline)
+                {
+                    yield return () => EdgeRadius;
+                    yield return () => IsInSpecificAAManufactureMode;
+                    yield return () => HasFullEdgeRadius;
+                }
+
+                if (!HasProtuberance)
+                {
+                    yield return () => ProtuberanceLength;
+                    yield return () => ProtuberanceHeight;
+                    yield return () => ProtuberanceAngleGamma;
+                    yield return () => ProtuberanceInMillimetres;
+                    yield return () => ProtuberanceFactor;
+                }
+
+                if (!HasSemiToppingBlade)
+                {
+                    yield return () => SemiTippingAngle;
+                    yield return () => SemiToppingHeight;
+                    yield return () => SemiToppingStart;
+                }
+
+                // In specific maximum mode, only the tolerances whose feature is absent are
+                // invalid. Outside it, all tolerances are invalid.
+                if (IsInSpecificMaximumMode)
+                {
+                    if (!HasSemiToppingBlade)
+                    {
+                        yield return () => SemiTippingAngleTolerance;
+                        yield return () => SemiToppingBladeHeightTolerance;
+                    }
+
+                    if (!HasProtuberance)
+                    {
+                        yield return () => ProtuberanceHeightTolerance;
+                        yield return () => ProtuberanceTolerance;
+                    }
+
+                    if (HobEdgeType == HobEdgeTypes.CatmullRomSpline)
+                    {
+                        yield return () => EdgeRadiusTolerance;
+                    }
+                }
+                else
+                {
+                    foreach (var property in toleranceProperties)
+                    {
+                        yield return property;
+                    }
+                }
+
+                // In AA manufacture mode, all edge, protuberance and semi-topping inputs are
+                // reported as invalid.
+                if (IsInSpecificAAManufactureMode)
+                {
+                    yield return () => HasProtuberance;
+                    yield return () => ProtuberanceHeight;
+                    yield return () => ProtuberanceAngleGamma;
+                    yield return () => HobEdgeType;
+                    yield return () => EdgeRadius;
+                    yield return () => HasFullEdgeRadius;
+                    yield return () => HasSemiToppingBlade;
+                    yield return () => SemiTippingAngle;
+                    yield return () => SemiToppingHeight;
+                    yield return () => SemiToppingStart;
+                    yield return () => TipFilletRadiusInMillimetres;
+                    yield return () => EdgeRadiusInMillimetres;
+                    yield return () => BladeControlDistance;
+                    yield return () => OverallControlDistance;
+                    yield return () => ControlDistanceRatio;
+                    yield return () => TipControlDistance;
+                    yield return () => ProtuberanceInMillimetres;
+                    yield return () => ProtuberanceFactor;
+                }
+            }
+        }
+
+        private IEnumerable<Expression<PropertyGetter>> toleranceProperties
+        {
+            get
+            {
+                yield return () => SemiTippingAngleTolerance;
+                yield return () => SemiToppingBladeHeightTolerance;
+                yield return () => AddendumTolerance;
+                yield return () => NormalThicknessTolerance;
+                yield return () => EdgeRadiusTolerance;
+                yield return () => ProtuberanceHeightTolerance;
+                yield return () => ProtuberanceTolerance;
+            }
+        }
+
+        #endregion
+
+        [Description("This is the greatest distance of protuberance of the cutter tip, perpendicular to the main blade in the hob normal plane.")]
+        [CALLEMEXAttribute(DisplayName = "Protuberance", Abbreviation = "&sigma;<sub>P</sub>", 
+         UnitsType = MeasurementType.Distance)]
+        [GreaterThanValue(0.0, double.MaxValue)]
+        [Category("Edge Design Parameters")]
+        public override double ProtuberanceInMillimetres
+        {
+            // This reads as zero when there is no protuberance, but the stored value is kept for
+            // when it is turned back on.
+            get { return _hasProtuberance ? _protuberance : 0; }
+            set
+            {
+                // Negative or NaN values throw only while the protuberance is on. Otherwise they
+                // are silently ignored and the stored value is kept.
+                if (value < 0 || double.IsNaN(value))
+                {
+                    if (HasProtuberance)
+                    {
+                        throw new ArgumentOutOfRangeException("Protuberance", "Protuberance value must be greater than zero: ");
+                    }
+                    return;
+                }
+                // OnChanged fires only on a real change, which avoids starting the control
+                // distance solve again.
+                if (_protuberance != value)
+                {
+                    _protuberance = value; OnChanged();
+                }
+            }
+        }
+
+        /// <summary>
+        /// The hob protuberance factored by normal module size
+        /// </summary>
+        [Category("Edge Design Parameters")]
+        [Description("This is the greatest distance the protuberance and fillet section project from the plane of the blade face, factored by normal module.")]
+        [CALLEMEXAttribute(DisplayName = "Protuberance Factor", Abbreviation = "", UnitsType = MeasurementType.Ratio1)]
+        public double ProtuberanceFactor
+        {
+            // This is the protuberance divided by the normal module. For example, 0.000042 /
+            // 0.0041 ≈ 0.0102.
+            get { return ProtuberanceInMillimetres / NormalModule; }
+            set { ProtuberanceInMillimetres = value * NormalModule; }
+        }
+
+        #region __EVENT_HANDLERS__
+
+        public override void OnChanged()
+        {
+            if (!IsInSpecificAAManufactureMode &&
+                HobEdgeType == HobEdgeTypes.CatmullRomSpline &&
+                HasProtuberance)
+            {
+                // This re-solves the tip control distance on every change while a spline edge with
+                // a protuberance is active. It keeps the maximum-material protuberance equal to
+                // the nominal one. It is skipped in specific AA manufacture mode, where the edge
+                // inputs are reported as invalid.
+                SetTipEdgeControlDistanceAtMaxMaterialEdgeRadius();
+
+            }
+            base.OnChanged();
+        }
+
+        #endregion
+
+        #region ==Protuberance, Semi Topping and Tolerances==
+
+        [Category("Edge Design Parameters")]
+        [CALLEMEXAttribute(DisplayName = "Protuberance Height", Abbreviation = "H<sub>p</sub>", UnitsType = MeasurementType.Distance)]
+        [Description("This is the height below the hob tip at which the protuberance blade starts.")]
+        public override double ProtuberanceHeight
+        {
+            get { return _protuberanceHeight; }
+            set { _protuberanceHeight = value; OnChanged(); }
+        }
+
+        [Description("This is the height below the hob tip at which the semi-topping blade starts.")]
+        [CALLEMEXAttribute(DisplayName = "Semi Topping Height", Abbreviation = "h<sub>aps</sub>", UnitsType = MeasurementType.Distance)]
+        public double SemiToppingHeight
+        {
+            get { return _semiToppingHeight; }
+            set { _semiToppingHeight = value; OnChanged(); }
+        }
+
+        [CALLEMEXAttribute(DisplayName = "Semi Topping Start", Abbreviation = "h<sub>2</sub>", UnitsType = MeasurementType.Distance)]
+        [Description("This is the distance of the start of the semi-topping blade relative to the hob datum.")]
+        public override double SemiToppingStart
+        {
+            // This is relative to the hob datum. The start and the height always differ by
+            // TipHeightFromReferenceHeight.
+            get { return SemiToppingHeight - TipHeightFromReferenceHeight; }
+            set { SemiToppingHeight = value + TipHeightFromReferenceHeight; }
+        }
+
+        [Description("The angle of the semi-topping blade from the vertical.")]
+        [CALLEMEXAttribute(DisplayName = "Semi Topping Pressure Angle", Abbreviation = "&alpha;<sub>ps</sub>", UnitsType = MeasurementType.Angle)]
+        public override double SemiTippingAngle
+        {
+            get { return _semiToppingAngle; }
+            set { _semiToppingAngle = value; OnChanged(); }
+        }
+
+        [Description("The semi topping pressure angle may vary by ± half this value.")]
+        [CALLEMEXAttribute(DisplayName = "Semi Topping Pressure Angle Tolerance", UnitsType = MeasurementType.AngleSmall)]
+        public double SemiTippingAngleTolerance
+        {
+            get { return _semiToppingAngleTolerance; }
+            set { _semiToppingAngleTolerance = value; OnChanged(); }
+        }
+
+        [CALLEMEXAttribute(DisplayName = "Semi Topping Blade Height Tolerance", UnitsType = MeasurementType.Distance)]
+        [Description("This is the tolerance of the start of the semi topping blade height relative to the hob reference diameter. This is independent of the Addendum tolerance.The semi topping blade height angle may vary by ± half this value.")]
+        public double SemiToppingBladeHeightTolerance
+        {
+            get { return _semiToppingBladeHeightTolerance; }
+            set { _semiToppingBladeHeightTolerance = value; OnChanged(); }
+        }
+
+        [Description("The addendum may vary by ± half this value.")]
+        [CALLEMEXAttribute(DisplayName = "Addendum Tolerance", UnitsType = MeasurementType.Distance)]
+        public double AddendumTolerance
+        {
+            get { return _addendumTolerance; }
+            set { _addendumTolerance = value; OnChanged(); }
+        }
+
+        [Description("The normal thickness may vary by ± half this value.")]
+        [CALLEMEXAttribute(DisplayName = "Normal Thickness Tolerance", UnitsType = MeasurementType.Distance)]
+        public double NormalThicknessTolerance
+        {
+            get { return _normalThicknessTolerance; }
+            set { _normalThicknessTolerance = value; OnChanged(); }
+        }
+
+        [CALLEMEXAttribute(DisplayName = "Edge Radius Tolerance", UnitsType = MeasurementType.Distance)]
+        [Description("The tip edge radius may vary by ± half this value.")]
+        [Category("Edge Design Parameters")]
+        public double EdgeRadiusTolerance
+        {
+            get { return _edgeRadiusTolerance; }
+            set { _edgeRadiusTolerance = value; OnChanged(); }
+        }
+
+        [Category("Edge Design Parameters")]
+        [Description("The protuberance height may vary by ± half this value.")]
+        [CALLEMEXAttribute(DisplayName = "Protuberance Height Tolerance", UnitsType = MeasurementType.Distance)]
+        public double ProtuberanceHeightTolerance
+        {
+            get { return _protuberanceHeightTolerance; }
+            set { _protuberanceHeightTolerance = value; OnChanged(); }
+        }
+
+        [CALLEMEXAttribute(DisplayName = "Protuberance Tolerance", UnitsType = MeasurementType.Distance)]
+        [Category("Edge Design Parameters")]
+        [Description("The protuberance may vary by ± half this value.")]
+        public double ProtuberanceTolerance
+        {
+            get { return _protuberanceTolerance; }
+            set { _protuberanceTolerance = value; OnChanged(); }
+        }
+
+        [CALLEMEXAttribute(DisplayName = "Protuberance Height Relative to Edge Height", UnitsType = MeasurementType.Distance)]
+        [Browsable(false)]
+        [Description("This is the height below the end of the edge circle, at which the protuberance blade starts from the main blade.")]
+        [Category("Edge Design Parameters")]
+        public double ProtuberanceHeightFromEdgeDesign
+        {
+            // This is the protuberance height measured below the end of the edge circle. The
+            // setter adds the edge height back.
+            get { return _protuberanceHeight - EdgeHeight; }
+            set { ProtuberanceHeight = value + EdgeHeight; }
+        }
+
+        #endregion
+
+        #region ==Nominal Hob Shape==
+
+        /// <summary>
+        /// Calculated properties of the nominal hob shape
+        /// </summary>
+        [ExpandableProperty("Nominal Hob Shape")]
+        [Browsable(false)]
+        public NominalHobDesign NominalHobDesign
+        {
+            get
+            {
+                NominalHobDesign result;
+                if (!Cache.TryGetValue("NominalHobDesign", out result))
+                {
+                    // This is built once and cached under its key until the cache is cleared.
+                    // Derived designs build their own copies from this object.
+                    Cache["NominalHobDesign"] = result = new NominalHobDesign(this);
+                }
+                return result;
+            }
+        }
+        #endregion
+
+        /// <summary>
+        /// Read only nominal rack derived from ISO approximation to the hob blade profile.
+        /// </summary>
+        [ExpandableProperty("Nominal Rack Shape")]
+        [Browsable(false)]
+        public override IRackDesign ToRack => NominalHobDesign;
+
+        #region ==Min Max Design==
+
+        public override IToothSurfaceDesign MaxDesign => MaxHobDesign;
+
+        /// <summary>
+        /// Calculated properties of the maximum material hob shape
+        /// </summary>
+        [ExpandableProperty("Maximum Hob Material Shape")]
+        [Browsable(false)]
+        public NominalHobDesign MaxHobDesign
+        {
+            get
+            {
+                if (!IsInSpecificMaximumMode)
+                {
+                    // Outside specific maximum mode, the maximum, minimum and highest-SAP designs
+                    // are all the nominal design.
+                    return NominalHobDesign;
+                }
+
+                NominalHobDesign result;
+                if (!Cache.TryGetValue("MaxHobDesign", out result))
+                {
+                    // This is maximum material. The tooth is thicker, with a higher addendum, a
+                    // smaller edge radius, more protuberance, a higher protuberance start, an
+                    // earlier semi-topping start and a larger semi-topping angle. Each change is
+                    // half the tolerance, because the tolerances are total bands.
+                    var design = new NominalHobDesign(this);
+                    design.EdgeRadius -= EdgeRadiusTolerance * 0.5;
+                    design.Protuberance += ProtuberanceTolerance * 0.5;
+                    design.ProtuberanceHeight += ProtuberanceHeightTolerance * 0.5;
+                    design.TipHeightFromReferenceHeight += AddendumTolerance * 0.5;
+                    design.NormalThickness += NormalThicknessTolerance * 0.5;
+                    design.SemiToppingStart -= SemiToppingBladeHeightTolerance * 0.5;
+                    design.SemiTippingAngle += _semiToppingAngleTolerance * 0.5;
+                    Cache["MaxHobDesign"] = result = design;
+                }
+                return result;
+            }
+        }
+        #endregion
+
+        public override IToothSurfaceDesign MinDesign => MinHobDesign;
+
+        #region ==Min Hob Design and Multi Start Hobs==
+
+        /// <summary>
+        /// Calculated properties of the Minimum material hob shape
+        /// </summary>
+        [Browsable(false)]
+        [ExpandableProperty("Minimum Hob Material Shape")]
+        public NominalHobDesign MinHobDesign
+        {
+            get
+            {
+                if (!IsInSpecificMaximumMode)
+                {
+                    return NominalHobDesign;
+                }
+
+                NominalHobDesign result;
+                if (!Cache.TryGetValue("MinHobDesign", out result))
+                {
+                    // This is the exact mirror of the maximum-material design. Each tolerance half
+                    // is applied with the opposite sign.
+                    var design = new NominalHobDesign(this);
+                    design.EdgeRadius += EdgeRadiusTolerance * 0.5;
+                    design.Protuberance -= ProtuberanceTolerance * 0.5;
+                    design.ProtuberanceHeight -= ProtuberanceHeightTolerance * 0.5;
+                    design.TipHeightFromReferenceHeight -= AddendumTolerance * 0.5;
+                    design.NormalThickness -= NormalThicknessTolerance * 0.5;
+                    design.SemiToppingStart += SemiToppingBladeHeightTolerance * 0.5;
+                    design.SemiTippingAngle -= _semiToppingAngleTolerance * 0.5;
+                    Cache["MinHobDesign"] = result = design;
+                }
+
+                return result;
+            }
+        }
+
+        #region ==Manufacturing Hobs==
+
+        public override IToothSurfaceDesign HighSAPDesign { get { return HighestSAPHob; } }
+
+        public NominalHobDesign HighestSAPHob
+        {
+            get
+            {
+                if (!IsInSpecificMaximumMode)
+                {
+                    return NominalHobDesign;
+                }
+
+                NominalHobDesign result;
+                if (!Cache.TryGetValue("HighestSAPHob", out result))
+                {
+                    // This matches the maximum-material design except that the addendum is reduced
+                    // by half its tolerance rather than increased.
+                    var design = new NominalHobDesign(this);
+                    design.EdgeRadius -= EdgeRadiusTolerance * 0.5;
+                    design.Protuberance += ProtuberanceTolerance * 0.5;
+                    design.ProtuberanceHeight += ProtuberanceHeightTolerance * 0.5;
+                    design.TipHeightFromReferenceHeight -= AddendumTolerance * 0.5;
+                    design.NormalThickness += NormalThicknessTolerance * 0.5;
+                    design.SemiToppingStart -= SemiToppingBladeHeightTolerance * 0.5;
+                    design.SemiTippingAngle += _semiToppingAngleTolerance * 0.5;
+                    Cache["HighestSAPHob"] = result = design;
+                }
+                return result;
+            }
+        }
+
+        #endregion
+        #endregion
+
+
+
+        #region ==Report Generation==
+
+        protected override ExcelPackage GenerateExcelReport()
+        {
+            ExcelPackage result = new PointListExcelFactory();
+
+            // There are five columns: two label columns, then maximum, average (nominal) and
+            // minimum.
+            result.AddWorksheet(Name, 5);
+            result.FormatRow("", "", "Maximum", "Average", "Minimum");
+            // Every row lists the maximum, nominal and minimum designs in that order, matching the
+            // header row.
+            Columns.Add<NominalHobDesign>(result, x => x.TipHeightFromReferenceHeight, MaxHobDesign, NominalHobDesign, MinHobDesign);
+
+            Columns.Add<NominalHobDesign>(result, x => x.TopHeightFromReferenceHeight, MaxHobDesign, NominalHobDesign, MinHobDesign);
+            Columns.Add<NominalHobDesign>(result, x => x.TipHeightFromRefHeight, MaxHobDesign, NominalHobDesign, MinHobDesign);
+            Columns.Add<NominalHobDesign>(result, x => x.NormalThickness, MaxHobDesign, NominalHobDesign, MinHobDesign);
+
+            if (HasSemiToppingBlade)
+            {
+                Columns.Add<NominalHobDesign>(result, x => x.HasHobSemiTopping, MaxHobDesign, NominalHobDesign, MinHobDesign);
+                Columns.Add<NominalHobDesign>(result, x => x.SemiToppingStart, MaxHobDesign, NominalHobDesign, MinHobDesign);
+                Columns.Add<NominalHobDesign>(result, x => x.SemiToppingHeight, MaxHobDesign, NominalHobDesign, MinHobDesign);
+                Columns.Add<NominalHobDesign>(result, x => x.SemiTippingAngle, MaxHobDesign, NominalHobDesign, MinHobDesign);
+            }
+
+            if (HasProtuberance)
+            {
+                Columns.Add<NominalHobDesign>(result, x => x.Protuberance, MaxHobDesign, NominalHobDesign, MinHobDesign);
+                Columns.Add<NominalHobDesign>(result, x => x.ActualProtuberance, MaxHobDesign, NominalHobDesign, MinHobDesign);
+                Columns.Add<NominalHobDesign>(result, x => x.ProtuberancePressureAngleAlpha, MaxHobDesign, NominalHobDesign, MinHobDesign);
+                Columns.Add<NominalHobDesign>(result, x => x.ProtuberanceHeight, MaxHobDesign, NominalHobDesign, MinHobDesign);
+                Columns.Add<NominalHobDesign>(result, x => x.ProtuberanceLength, MaxHobDesign, NominalHobDesign, MinHobDesign);
+            }
+            if (HobEdgeType == HobEdgeTypes.None)
+            {
+                Columns.Add<NominalHobDesign>(result, x => x.EdgeRadius, MaxHobDesign, NominalHobDesign, MinHobDesign);
+            }
+
+            Columns.Add<NominalHobDesign>(result, x => x.TopEdgeRadius, MaxHobDesign, NominalHobDesign, MinHobDesign);
+
+            return result;
+        }
+
+        #endregion
+
+        #region ==Status==
+
+        protected override void updateStatus(ObjectStatus status)
+        {
+            base.updateStatus(status);
+            // The remaining checks are skipped during an update. Each failed count check also
+            // stops the later checks.
+            if (IsBeingUpdated)
+            {
+                return;
+            }
+
+            if (StatusChecks.CheckInteger(status, this, x => x.NumberOfStarts).ErrorIfLessThan(1.0, 0.0))
+            {
+                return;
+            }
+
+            if (StatusChecks.CheckInteger(status, this, x => x.NumberOfGashes).ErrorIfLessThanValue<int>(1, 0.0))
+            {
+                return;
+            }
+
+            if (IsInSpecificAAManufactureMode)
+            {
+                foreach (SpecificGearLink gearLink in SpecificGears)
+                {
+                    if (gearLink.Gear != null && gearLink.Status.HasErrors)
+                    {
+                        status.AddChildStatus(gearLink.Status);
+                    }
+                }
+            }
+
+            NumericHelpers.WarnIfOutsideRange(StatusChecks.CheckDouble(status, this, x => x.SecondaryBladeRelief),
+                                              new DoubleRange(MinSecondaryBladeRelief, MaxSecondaryBladeRelief));
+        }
+
+        protected override bool CanManufacture(GearToManufacture gear, bool checkOnly, string context, ObjectStatus status)
+        {
+            bool result = base.CanManufacture(gear, checkOnly, context, status);
+            // Internal gears always add an error to the status. The returned result is the base
+            // result.
+            if (gear.GearType == InternalExternalType.Internal)
+            {
+                StatusChecks.AddError(status, _strInternalGearsCannotBeHobbed);
+            }
+            return result;
+        }
+
+        #endregion
+
+        #region ==Design From Gear==
+
+        public override void SetDesignFromGear(CylindricalGearDesign gear, HobbingAllowances allowances, ProtuberanceSpecification protuberanceSpecification,
+                                               HobbingSettings settings, SemiToppingSpecification semiTopping = null)
+        {
+            var geometry = (CylindricalGearGeometry)gear;
+
+            NormalModule = geometry.NormalModule;
+            // The root diameter is adjusted by an allowance given in multiples of the normal
+            // module. The tip height comes from half the gear's outside-to-root depth plus the tip
+            // clearance allowance.
+            double adjustedRootDiameter = gear.RootDiameter + geometry.NormalModule * allowances.RootDiameterAllowanceFactor;
+            TipHeightFromRefHeight = 0.5 * (gear.OutsideDiameter - adjustedRootDiameter) + allowances.TipClearanceFactor * geometry.NormalModule;
+            PressureAngle = geometry.PressureAngle;
+
+            double hobAddendum = CylindricalGearFormulae.ReferenceDiameter(geometry) / 2.0 - adjustedRootDiameter / 2.0;
+            // This is the space width on the reference circle. For example, with m = 0.004,
+            // π·0.004 − 0.006283 ≈ 0.006283.
+            double spaceWidth = Pi * geometry.NormalModule - gear.NormalThickness;
+            SetThicknessAndAddendum(spaceWidth, hobAddendum);
+
+            // A protuberance of zero or close to it switches the protuberance off. Otherwise the
+            // protuberance, the edge radius and then the default angle are set in that order,
+            // because the default angle depends on the nominal shape.
+            if (AreClose(protuberanceSpecification.Protuberance, 0.0))
+            {
+                HasProtuberance = false;
+            }
+            else
+            {
+                HasProtuberance = true;
+                ProtuberanceInMillimetres = protuberanceSpecification.Protuberance;
+                EdgeRadius = protuberanceSpecification.EdgeRadius;
+                ProtuberancePressureAngleAlpha = GetDefaultProtuberancePressureAngle();
+            }
+
+            if (HasProtuberance)
+            {
+                // Each pass shrinks the edge radius by 5% until the protuberance height reaches
+                // the nominal top edge radius. The loop ends only once that condition holds,
+                // because nothing else in the loop changes the comparison.
+                while (ProtuberanceHeight < NominalHobDesign.TopEdgeRadius)
+                {
+                    EdgeRadius = EdgeRadius * 0.95;
+                }
+            }
+
+            // This runs whether or not there is a protuberance. It sets the edge radius to the
+            // specified value, limited by the reference diameter.
+            EdgeRadius = Min(protuberanceSpecification.EdgeRadius, ReferenceDiameter);
+
+            if (semiTopping == null)
+            {
+                // Without a semi-topping specification, the semi-topping start is placed at the
+                // tip height with a 45° angle. The blade flag is left unchanged.
+                SemiToppingHeight = TipHeightFromRefHeight;
+                SemiTippingAngle = UnitConversions.ToRadians(45);
+            }
+            else
+            {
+                double semiToppingDiameter = semiTopping.Diameter;
+                // The semi-topping base diameter is converted to an equivalent normal pressure
+                // angle at the reference diameter, through the reference helix angle.
+                double semiToppingBaseDiameter = Cos(semiTopping.PressureAngle) * semiToppingDiameter;
+                double referenceDiameter = CylindricalGearFormulae.ReferenceDiameter(geometry);
+                double transversePressureAngle = Acos(semiToppingBaseDiameter / referenceDiameter);
+                double referenceHelixAngle = CylindricalGearFormulae.HelixAngleAtDiameter(gear, referenceDiameter);
+                double normalPressureAngle = Atan(Tan(transversePressureAngle) * Cos(referenceHelixAngle));
+
+                // The semi topping angle is rounded to the nearest whole degree
+                SemiTippingAngle = UnitConversions.ToRadians(NumericHelpers.RoundToNearest(UnitConversions.ToDegrees(normalPressureAngle), 1.0));
+
+                // After rounding, the transverse angle and base diameter are recomputed from the
+                // rounded angle, so the start height matches the angle actually used.
+                double roundedTransverseAngle = Atan(Tan(SemiTippingAngle) / Cos(referenceHelixAngle));
+                double roundedBaseDiameter = referenceDiameter * Cos(roundedTransverseAngle);
+                double rollAngle = Acos(roundedBaseDiameter / semiToppingDiameter);
+                double gearPressureAngle = CylindricalGearFormulae.PressureAngleAtDiameter(gear, referenceDiameter);
+                double radialOffset = referenceDiameter / 2.0 - semiToppingDiameter / 2.0 * Cos(rollAngle - roundedTransverseAngle);
+                double transverseThickness = (double)NormalThickness / Cos(referenceHelixAngle);
+                double angularOffset = rollAngle - roundedTransverseAngle - semiTopping.AngleOffset;
+                double transversePitch = CylindricalGearFormulae.TransversePitch(NormalModule, referenceHelixAngle);
+                double rackHeight = CylindricalGearFormulae.HeightForSpaceWidth(spaceWidth, NormalModule, PressureAngle);
+
+                double tangentialOffset = -referenceDiameter / 2.0 * angularOffset - transversePitch / 2.0
+                                          + (transverseThickness / 2.0 + rackHeight * Tan(gearPressureAngle))
+                                          - radialOffset / Tan(roundedTransverseAngle);
+                // These lines intersect the semi-topping flank with the main rack flank. The start
+                // lies that far below the rack height.
+                double intersectionOffset = radialOffset - tangentialOffset / Tan(roundedTransverseAngle);
+                double intersectionHeight = intersectionOffset / (1.0 - Tan(gearPressureAngle) / Tan(roundedTransverseAngle));
+                double semiToppingStart = rackHeight - intersectionHeight;
+
+                SemiToppingHeight = semiToppingStart + TipHeightFromReferenceHeight;
+                // The flag is set last. Its setter clamps the height only if the height is out of
+                // range.
+                HasSemiToppingBlade = true;
+            }
+
+            SecondaryBladeRelief = defaultSecondaryBladeRelief;
+        }
+
+        private double GetDefaultProtuberancePressureAngle()
+        {
+            // The candidate angles are whole degrees, from at least 5° up to the ceiling of the
+            // nominal minimum protuberance pressure angle, with an upper bound from the floor of
+            // the value shown. An empty or inverted range gives no steps.
+            var angleRangeInDegrees = DoubleRange.CreateRangeExplicit(
+                Math.Max((int)Math.Ceiling(UnitConversions.ToDegrees(NominalHobDesign.MinimumProtuberancePressureAngle)), 5),
+                (int)Math.Floor(UnitConversions.ToDegrees(NominalHobDesign.InsideEdgeConstructionChord)));
+
+            // The steps are half a degree. For example, a range from 5 to 9 has a spread of 4,
+            // which gives 8 steps.
+            int numberOfSteps = (int)Math.Round(angleRangeInDegrees.Spread / 0.5);
+            if (numberOfSteps > 0)
+            {
+                foreach (double angleInDegrees in EnumerableUtils.AsSequence<double>(angleRangeInDegrees.GriddedValues(numberOfSteps, false)))
+                {
+                    double protuberancePressureAngle = PressureAngle - UnitConversions.ToRadians(angleInDegrees);
+                    double protuberanceHeight = NominalHobDesign.GetPressureAngleAtProtuberance(protuberancePressureAngle);
+                    // The first angle whose protuberance height does not exceed the tip height is
+                    // returned. If none qualifies, the middle of the valid range is used.
+                    if (!(protuberanceHeight > TipHeightFromReferenceHeight))
+                    {
+                        return protuberancePressureAngle;
+                    }
+                }
+            }
+
+            var validRange = new DoubleRange(NominalHobDesign.MinimumProtuberancePressureAngle, NominalHobDesign.MaximumProtuberancePressureAngle);
+            return validRange.Middle;
+        }
+
+        #endregion
+
+        #region ==Conversions==
+
+        public Design_Shaper CreateEquivalentShaper(double helixAngle)
+        {
+            var shaper = NamedDatabase.Create<Design_Shaper>();
+            // The very large tooth count makes the shaper behave almost as a rack with the hob's
+            // profile.
+            shaper.NumberOfTeeth = 10000.0;
+            shaper.NormalModule = NormalModule;
+            shaper.PressureAngle = PressureAngle;
+            shaper.HelixAngle = helixAngle;
+            shaper.Hand = helixAngle > 0 ? Hand.Right : Hand.Left;
+            shaper.Tooth.NormalThickness.Specified = new Overridable<double>(NormalThickness.Value, true);
+            // The shaper's tip is measured from its own datum, so its addendum is taken off the
+            // hob tip height.
+            shaper.TipHeightFromDatum = TipHeightFromReferenceHeight - (double)shaper.Tooth.AddendumFactor.Specified * NormalModule;
+            shaper.TipRadius = EdgeRadius;
+            shaper.EdgeType = ShaperEdgeTypes.SingleCircle;
+
+            if (HasProtuberance && ProtuberanceInMillimetres > 0)
+            {
+                shaper.HasProtuberance = true;
+                shaper.ProtuberanceInMillimetres = ProtuberanceInMillimetres;
+                // The protuberance height and tip radius are then taken from, or limited by, the
+                // shaper's own limits.
+                shaper.ProtuberanceHeight = shaper.Limits.ProtuberanceHeight;
+                shaper.TipRadius = Math.Min(shaper.Limits.MaximumTipRadius, shaper.TipRadius);
+            }
+            else
+            {
+                shaper.TipRadius = Math.Min(shaper.Limits.MaximumTipRadius, shaper.TipRadius);
+            }
+
+            shaper.HasSemiTopping = false;
+            return shaper;
+        }
+
+        public static Design_Hob_Gashed CreateFromDataSheet(HobDataSheet dataSheet)
+        {
+            var hob = NamedDatabase.Create<Design_Hob_Gashed>();
+            hob.TipHeightFromReferenceHeight = dataSheet.Addendum;
+            hob.Dedendum = dataSheet.Dedendum;
+            hob.PressureAngle = dataSheet.PressureAngle;
+
+            if (dataSheet.NormalModule != 0)
+            {
+                hob.NormalModule = dataSheet.NormalModule;
+            }
+            else
+            {
+                // If no normal module is given, it is derived from the module, the lead angle and
+                // the pressure angle.
+                hob.NormalModule = dataSheet.Module * Math.Cos(dataSheet.LeadAngle) / Math.Cos(hob.PressureAngle);
+            }
+
+            hob.NormalThickness = new Overridable<double>();
+
+            // A tip radius of zero means a full edge radius is used.
+            if (dataSheet.TipRadius != 0)
+            {
+                hob.EdgeRadius = dataSheet.TipRadius;
+            }
+            else
+            {
+                hob.HasFullEdgeRadius = true;
+            }
+
+            hob.ProtuberanceInMillimetres = dataSheet.Protuberance;
+            hob.ProtuberanceAngleGamma = dataSheet.ProtuberanceAngle;
+            hob.HasSemiToppingBlade = true;
+            // The semi-topping blade is turned on before its start and angle are set, so any
+            // clamping by the setter is replaced by the data sheet values.
+            hob.SemiToppingStart = dataSheet.SemiToppingStart;
+            hob.SemiTippingAngle = dataSheet.SemiToppingAngle;
+            return hob;
+        }
+
+        #endregion
+    }
+}

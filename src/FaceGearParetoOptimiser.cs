@@ -1,0 +1,102 @@
+using System.ComponentModel;
+using CALLEMEX.FaceGear.Analysis.Optimisation;
+using CALLEMEX.FaceGear.Ratings;
+using CALLEMEX.FaceGear.Optimisation;
+using CALLEMEX.UtilityGUI.Databases;
+using System.Collections.Generic;
+using System.Linq;
+using CALLEMEX.Utility.Property;
+
+namespace CALLEMEX
+{
+	/// <summary>
+	/// Specialised <see cref="StandardParetoOptimiser"/> for <see cref="FaceGearPairDesignSpaceSearchStrategy"/>.
+	/// </summary>
+	[Description("Face Gear Set Pareto Optimiser")]
+	public sealed class FaceGearParetoOptimiser : StandardParetoOptimiser
+	{
+		/// <summary>
+		/// Constructor.
+		/// </summary>
+		/// <param name="ratings"><see cref="GearSetRating"/> instance.</param>
+		public FaceGearParetoOptimiser(GearSetDesignRating ratings)
+			: base(ratings)
+		{
+			// Only the strategy that matches the kind of rating is given a default: duty cycle
+			// ratings get the duty cycle database default and all other ratings get the plain one,
+			// so the other field keeps whatever the base constructor set.
+			if (ratings is FaceGearSetDutyCycleRating)
+				_dutyCycleDesignSpaceSearchStrategy = ParetoFaceGearDutyCycleDesignSpaceSearchStrategyDatabase.Instance.Default;
+			else
+				_designSpaceSearchStrategy = ParetoFaceGearDesignSpaceSearchStrategyDatabase.Instance.Default;
+		}
+
+		/// <summary>
+		/// The <see cref="ParetoOptimisationStrategy"/> to use in this <see cref="ParetoOptimiser" />.
+		/// </summary>
+		/// <remarks>The property is a edit database entry control.</remarks>
+		/// <value>The <see cref="ParetoOptimisationStrategy"/> to be used.</value>
+		[CALLEMEX.Utility.Property.AutomaticDescriptionBrowsableProperty("Design Space Search Strategy")]
+		public override DatabaseWithSelectedItem DesignSpaceSearchStrategyEntry
+		{
+			// Both entry properties hand over DesignSpaceSearchStrategy as the selected item, each
+			// paired with its own database, and both setters write back to that same property.
+			get { return new DatabaseWithSelectedItem(ParetoFaceGearDesignSpaceSearchStrategyDatabase.Instance, DesignSpaceSearchStrategy); }
+			set
+			{
+				// Change notification is raised before the strategy is replaced, so listeners are
+				// told before the value changes.
+				NotifyStartOfItemChanged(null);
+				DesignSpaceSearchStrategy = (ParetoOptimisationStrategy)value.SelectedItem;
+			}
+		}
+
+		/// <summary>
+		/// The <see cref="ParetoOptimisationStrategy"/> to use in this <see cref="ParetoOptimiser" />.
+		/// </summary>
+		/// <remarks>The property is a edit database entry control.</remarks>
+		/// <value>The <see cref="ParetoOptimisationStrategy"/> to be used.</value>
+		[CALLEMEX.Utility.Property.AutomaticDescriptionBrowsableProperty("Design Space Search Strategy (Duty Cycle)")]
+		public override DatabaseWithSelectedItem DutyCycleDesignSpaceSearchStrategyEntry
+		{
+			// This getter pairs the duty cycle database with DesignSpaceSearchStrategy, the same
+			// property the plain entry above uses.
+			get { return new DatabaseWithSelectedItem(ParetoFaceGearDutyCycleDesignSpaceSearchStrategyDatabase.Instance, DesignSpaceSearchStrategy); }
+			set
+			{
+				NotifyStartOfItemChanged(null);
+				DesignSpaceSearchStrategy = (ParetoOptimisationStrategy)value.SelectedItem;
+			}
+		}
+
+		#region SummaryReports
+
+		/// <summary>
+		/// Gets the detailed <see cref="FaceGearSetDesignGridRating"/> summarising the optimised <see cref="FaceGearSet"/>.
+		/// </summary>
+		/// <value>Detailed <see cref="FaceGearSetDesignGridRating"/> for the optimised <see cref="FaceGearSet"/>.</value>
+		[ReadOnly(true)]
+		[ExpandableProperty("Selected Candidate Geometry")]
+		public new FaceGearSetDesignGridRating DetailedRatingAnalysisForTheBestFound
+		{
+			// The cast throws InvalidCastException if the base holds a rating of another type, and
+			// returns null if the base returns null.
+			get { return (FaceGearSetDesignGridRating)base.DetailedRatingAnalysisForTheBestFound; }
+		}
+
+		/// <summary>
+		/// Gets all candidates found during the search.
+		/// </summary>
+		/// <value>All candidates.</value>
+		[NamedObjectList("Candidate Gear Sets")]
+		public new IReadOnlyList<FaceGearSetDesignGridRating> Candidates => base.Candidates.Cast<FaceGearSetDesignGridRating>().ToList();
+
+		/// <summary>
+		/// Gets all candidates evaluated during the search.
+		/// </summary>
+		/// <value>All evaluated candidates.</value>
+		[NamedObjectList("All Candidate Gear Sets")]
+		public new IReadOnlyList<FaceGearSetDesignGridRating> AllEvaluatedCandidates => base.AllEvaluatedCandidates.Cast<FaceGearSetDesignGridRating>().ToList();
+		#endregion
+	}
+}

@@ -1,0 +1,828 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Xml;
+using CALLEMEX.MastaAPIUtility;
+using CALLEMEX.MathUtility;
+using CALLEMEX.Utility.Property;
+using CALLEMEX.Utility.Storage;
+using CALLEMEX.Utility.Translation;
+
+using CALLEMEX.Gears;
+
+namespace CALLEMEX
+{
+   /// <summary>
+   /// Mesh FE Model
+   /// </summary>
+   [System.ComponentModel.Description("Cylindrical Gear Mesh FE Model")]
+   public sealed class GKU : RQU
+   {
+      private YTU _meshBendingStiffnessesWrtContact;
+
+      #region Constructor
+      /// <summary>
+      /// Constructor
+      /// </summary>
+      /// <param name="gearSet"></param>
+      /// <param name="residual"></param>
+      public GKU(QYU gearSet, RKU residual)
+         : base(gearSet, residual)
+      {
+      }
+      
+      /// <summary>
+      /// Constructor
+      /// </summary>
+      /// <param name="node">Xml node to construct object from</param>
+      /// <param name="topLevelMaster">Object that owns this object or this object if it is EvaluationMaster</param>
+      /// <param name="gearMeshResidual"></param>
+      public GKU(XmlElement node, CCU topLevelMaster, RKU gearMeshResidual)
+         : base(node, topLevelMaster, gearMeshResidual)
+      {
+         const string meshBendingStiffnessesWrtContactXmlName = "MeshBendingStiffnessesWrtContact";
+
+         XmlElement meshBendingStiffnessesWrtContactXmlNode = node[meshBendingStiffnessesWrtContactXmlName];
+
+         // Stored stiffnesses are read only when this child element exists and the version check
+         // returns no message. On any message a warning goes to the analysis case log and the
+         // store stays null, to be rebuilt on demand by GetContactStiffnesses.
+         if (meshBendingStiffnessesWrtContactXmlNode != null)
+         {
+            #region Read in the MeshBendingStiffnessesWrtContact
+            string readError = gearMeshResidual.ReadXmlNodeversion(node);
+
+            //make sure the node is the right version
+            if (readError != "")
+            {
+               QTV topLevelNode = HRV.GetTopLevelNode(node.OwnerDocument);
+
+               PXL.WarningFormat(topLevelNode.AnalysisCaseLog, __ErrorCouldNotReadMeshFEData,
+                   GearSet.FullName, TheGearMeshResidual.Name, readError);
+
+            }
+            else
+            {
+               YTU meshBendingStiffnesses = new YTU(this, meshBendingStiffnessesWrtContactXmlNode);
+               _meshBendingStiffnessesWrtContact = meshBendingStiffnesses;
+            }
+            #endregion Read in the MeshBendingStiffnessesWrtContact
+         }
+      }
+
+      #endregion Constructor
+
+      #region Protected Methods
+
+      /// <summary>
+      /// Protected method WriteInXmlElement method
+      /// </summary>
+      /// <param name="node">Xml element to fill</param>
+      protected override void WriteInXmlElement(XmlElement node)
+      {
+         base.WriteInXmlElement(node);
+
+         // Written only when stiffnesses are held. The element name must match the one the XML
+         // constructor reads.
+         if (_meshBendingStiffnessesWrtContact != null)
+         {
+            XmlElement meshBendingStiffnessNode = HRV.CreateChildElement(node, "MeshBendingStiffnessesWrtContact");
+
+            _meshBendingStiffnessesWrtContact.WriteInXmlElement(meshBendingStiffnessNode);
+         }
+
+         HRV.WriteValue(node, "MaterialRatingType", PLG.Instance.RatingStandard);
+      }
+
+      #endregion Protected Methods
+
+      #region properties
+
+      /// <summary>
+      /// Gets GearSet gear
+      /// </summary>
+      public new QYU GearSet
+      {
+         get { return (QYU)base.GearSet; }
+      }
+
+
+      [ParameterDescription("real name", "gear set name", "problem")]
+      private static readonly TranslatableString3Parameters __ErrorCouldNotReadMeshFEData = "Could not read in mesh FE Data for '{0}/{1}' ({2})";//~
+
+      /// <summary>
+      /// Gets input gear
+      /// </summary>
+      public new WRU InputGearRotationResidual
+      {
+         get { return (WRU)base.InputGearRotationResidual; }
+      }
+
+      /// <summary>
+      /// Gets output gear
+      /// </summary>
+      public WRU OutputGearRotationResidual
+      {
+         get { return (WRU)base.OutputGearRotationResidual; }
+      }
+
+      /// <summary>
+      /// Gets mesh residual
+      /// </summary>
+      public RKU TheGearMeshResidual
+      {
+         get { return (RKU)base.TheGearMeshResidual; }
+      }
+           
+
+      /// <summary>
+      /// performs a forced refresh
+      /// </summary>
+      public override void ForceRefresh()
+      {
+         try
+         {
+            // InvalidateCache runs before DIRT is set, so the stiffness store is dropped here
+            // unless DIRT was already true. While Refresh runs, any further InvalidateCache call
+            // keeps the store.
+            InvalidateCache();
+            TheGearMeshResidual.DIRT=true;
+
+            Refresh();
+         }
+         finally
+         {
+            // Reset even when Refresh throws, so later invalidations clear the stiffnesses again.
+            TheGearMeshResidual.DIRT = false;
+         }
+      }
+
+      #endregion properties
+
+      #region Residual overridables
+
+      /// <summary>
+      /// Residual overridable for Gear compression
+      /// </summary>
+      /// <param name="flank"></param>
+      /// <returns></returns>
+      public override int GetGearCompressionResidual(GearFlanks flank)
+      {
+         return GetMeshAlignments(flank.DetermineCylindricalFlanks()).Count;
+      }
+      
+      #endregion Residual overridables
+
+      #region FE
+
+      /// <summary>
+      /// used for catching exceptions
+      /// </summary>
+      [ParameterDescription("Gear Name")]
+      private static readonly TranslatableString1Parameter __GetRolldistanceExceptionString1 = "Couldn't find suitable roll distance in '{0}'.";//~
+
+      /// <summary>
+      /// used for catching exceptions
+      /// </summary>
+      [ParameterDescription("Gear Mesh")]
+      private static readonly TranslatableString1Parameter __GetRolldistanceExceptionString2 = "Possible solution: Try increasing number of rotations for '{0}'.";//~
+
+      /// <summary>
+      /// Gets roll angle #
+      /// </summary>
+      /// <param name="rolldistance"></param>
+      /// <param name="flank"></param>
+      /// <param name="contactResidual"></param>
+      /// <returns></returns>
+      public int GetRolldistanceResidual(double rolldistance, GearFlanks flank, int contactResidual)
+      {
+         List<ZEM> alignments = GetMeshAlignments(flank.DetermineCylindricalFlanks());
+         int counter = -1;
+
+         // Bands are walked from counter -1. Band -1 covers everything below the first alignment's
+         // roll distance, the last index covers everything above the last one, and each index in
+         // between covers the open gap up to its successor. Both outer bands offer the first and
+         // last alignment as candidates, so the two ends of the list are treated as neighbours. At
+         // least one alignment is needed, or alignments[0] throws.
+         for (; counter != alignments.Count; counter++)
+         {
+            List<int> range;
+            DoubleRange test;
+            if (counter == -1)
+            {
+               range = new List<int> {0, alignments.Count - 1};
+               test = new DoubleRange(double.NegativeInfinity, alignments[0].MeshPoint.RollDistance);
+            }
+            else if (counter == alignments.Count - 1)
+            {
+               range = new List<int>{0, alignments.Count - 1};
+               test = new DoubleRange(alignments[alignments.Count - 1].MeshPoint.RollDistance, double.PositiveInfinity);
+            }
+            else
+            {
+               range = new List<int>{counter, counter + 1};
+               test = new DoubleRange(alignments[counter].MeshPoint.RollDistance, alignments[counter + 1].MeshPoint.RollDistance);
+            }               
+
+            if (test.ContainsStrictly(rolldistance))
+            {
+               double difference = double.PositiveInfinity;
+               int minI = -1;
+               // A candidate qualifies only if its contact number, taken with the offset roll
+               // settings, equals contactResidual. The nearer one wins, and a tie keeps the first
+               // listed because the comparison is strict. For example, alignments at 0, 1 and 2
+               // with rolldistance 1.4 fall in band 1 with candidates 1 and 2; if both qualify, 1
+               // wins at 0.4 against 0.6.
+               foreach (int i in range)
+               {
+                  if (GearSet.GetContactNumber(alignments[i].MeshPoint.RollDistance, RollSettingsWithOffset()) == contactResidual)
+                  {
+                     double tempDiff = Math.Abs(alignments[i].MeshPoint.RollDistance - rolldistance);
+                     if (tempDiff < difference)                     
+                     {
+                        difference = tempDiff;
+                        minI = i;
+                     }
+                  }
+               }
+
+               if (minI < 0)
+               {
+                  // The extra hint about the number of rotations is added only when every
+                  // alignment has the same contact number.
+                  List<int> allRotationResidual = alignments.Select(GetContactNumber).ToList();
+
+                  if (allRotationResidual.Max() == allRotationResidual.Min())
+                  {
+                     throw new GearAnalysisException(__GetRolldistanceExceptionString1.Format(Name) 
+                        + Environment.NewLine + __GetRolldistanceExceptionString2.Format(Name));
+                  }
+                  else
+                  {
+                     throw new GearAnalysisException(__GetRolldistanceExceptionString1.Format(Name));
+                  }
+               }
+               // CalculateContactStiffness sets FirstSlice to contactNumber * SlicesPerContact, so
+               // dividing gives the contact number back; for example 30 / 10 gives 3. This call
+               // also computes and caches the input gear's stiffnesses if they are not held yet.
+               int lastRotation = GetContactStiffnesses(InputGearRotationResidual, flank)[minI].FirstSlice / SlicesPerContact;
+               if (lastRotation != contactResidual)
+               {
+                  throw new GearAnalysisException(__GetRolldistanceExceptionString1.Format(Name));
+               }
+               return minI;
+            }
+         }
+         // Reached only when no band contains rolldistance.
+         throw new InvalidOperationException(__GetRolldistanceExceptionString1.Format(Name));
+      }
+
+      private int GetContactNumber(ZEM alignment)
+      {
+         return GearSet.GetContactNumber(alignment.MeshPoint.RollDistance, RollSettingsWithOffset());
+      }
+
+      /// <summary>
+      /// Gets roll angle #
+      /// </summary>
+      /// <param name="rolldistance"></param>
+      /// <param name="flank"></param>
+      /// <param name="contactResidual"></param>
+      /// <returns></returns>
+      public BGU GetContactResidual(double rolldistance, GearFlanks flank, int contactResidual)
+      {
+         int rolldistanceResidual = GetRolldistanceResidual(rolldistance, flank, contactResidual);
+         BGU res = (BGU)GetContactStiffnesses(InputGearRotationResidual, flank)[rolldistanceResidual];
+
+         return res;
+      }
+
+      /// <summary>
+      /// Gets roll angle #
+      /// </summary>
+      /// <param name="rolldistance"></param>
+      /// <param name="flank"></param>
+      /// <param name="contacrosidual"></param>
+      /// <returns></returns>
+      public BGU GetOutputContactResidual(double rolldistance, GearFlanks flank, int contacrosidual)
+      {
+         // The index is found against the input gear's stiffnesses and reused for the output gear.
+         // Both arrays are sized from the same alignment count for the flank.
+         int rotrosidual = GetRolldistanceResidual(rolldistance, flank, contacrosidual);
+
+         BGU res = (BGU)GetContactStiffnesses(OutputGearRotationResidual, flank)[rotrosidual];
+
+         return res;
+      }
+
+      /// <summary>
+      /// Gets mesh alignments
+      /// </summary>
+      /// <param name="flank"></param>
+      /// <returns></returns>
+      public List<ZEM> GetMeshAlignments(CylindricalFlanks flank)
+      {
+         // Cached per flank under "MeshAlignments" plus the flank name. Alignments use the
+         // settings without offset, while contact numbers use the settings with offset.
+         return Cache.GetOrAdd<List<ZEM>>("MeshAlignments" + flank, () => GearSet.GetMeshLineLengths(AnalysisSegment, flank, 0d, 0d, RollSettingsWithoutOffset()));
+      }
+
+      #region IOxDataModel Members
+
+      /// <summary>
+      /// Gets IOxDataModel
+      /// </summary>
+      /// <returns></returns>
+      public override YIN GetOutputFaces()
+      {
+         // The data size is raised only while the writers are set up, then restored before return.
+         // For example, 40 roll angles give 21.
+         int previousSize = TheGearMeshResidual.DataSize;
+
+         // make sure we have enough data
+         TheGearMeshResidual.Resize(GearSet.RollAngleCount / 2 + 1);
+
+         YIN result = new YIN();
+
+         YIN inputWriter = InputGearRotationResidual.RotationMeshWriter;
+         // Both writers are set up from the left flank, whatever flank is analysed.
+         double inputAngle = GetLocalRootAngle(CylindricalFlanks.Left);
+         EZP rotation = EZP.Identity;
+         QZP position = LeftSideFlankAForInitialMesh();
+         EZP translation = new EZP(ref position);
+         inputWriter.SetTransform(inputAngle, ref rotation, ref translation);
+
+         YIN outputWriter = OutputGearRotationResidual.RotationMeshWriter;
+         double outputAngle = GetOutputLocalRootAngle(CylindricalFlanks.Left);
+         rotation = EZP.Identity;
+         position = RightSideFlankAForInitialMesh();
+         translation = new EZP(ref position);
+         outputWriter.SetTransform(outputAngle, ref rotation, ref translation);
+
+         result.Add(InputGearRotationResidual.RotationMeshWriter);
+         result.Add(OutputGearRotationResidual.RotationMeshWriter);
+
+         FlankChanging(true);
+                  
+         TheGearMeshResidual.Resize(previousSize);
+         return result;
+      }
+
+      #endregion
+
+      #region IRefreshable
+
+      /// <summary>
+      /// Invalidates the cache
+      /// </summary>
+      public override void InvalidateCache()
+      {
+         base.InvalidateCache();
+
+         // While DIRT is set, computed stiffnesses survive cache invalidation.
+         if (!TheGearMeshResidual.DIRT)
+         {
+            ClearRollAngleResults();            
+         }
+      }
+
+      /// <summary>
+      /// Used only for the client end if a recalculation is not necessary
+      /// </summary>
+      private void ClearRollAngleResults()
+      {        
+         // Disposes and nulls the store. A second call does nothing, so Dispose and
+         // InvalidateCache can both reach it.
+         if (_meshBendingStiffnessesWrtContact != null)
+         {
+            _meshBendingStiffnessesWrtContact.Dispose();
+            _meshBendingStiffnessesWrtContact = null;
+         }
+      }
+
+      #endregion IRefreshable
+
+      #region IDisposable
+
+      /// <summary>
+      /// Use this if you are holding on to large memory structures
+      /// or other resources.  Once disposed the object is invalid.
+      /// 
+      /// Dispose is called by CALLEMEX code when closing projects or gears.
+      /// </summary>
+      public override void Dispose()
+      {
+         base.Dispose();
+
+         ClearRollAngleResults();         
+      }
+
+      #endregion // IDisposable
+
+      private double duration;
+      //in seconds
+
+      /// <summary>
+      /// Gets the time taken in seconds to complete a mesh analysis.
+      /// </summary>
+      public double Duration
+      {
+         get
+         {
+            return duration;
+         }
+         set { duration = value;}
+      }
+
+      /// <summary>
+      /// Gets mesh period
+      /// </summary>
+      public override int MeshPeriod()
+      {
+         return GearSet.MeshPeriod;
+      }
+
+      /// <summary>
+      /// Gets mean contact ratio
+      /// </summary>
+      public override double MeanContactRatio()
+      {
+         // Half the input gear's contact ratio; for example 3.2 gives 1.6.
+         return InputGearRotationResidual.Gear.ContactRatio / 2d;
+      }
+
+      /// <summary>
+      /// Gets offset angle
+      /// </summary>
+      public override double OffsetAngle()
+      {
+         return 0d;
+      }
+
+      /// <summary>
+      /// Gets left side FlankA for initial mesh
+      /// </summary>
+      public override QZP LeftSideFlankAForInitialMesh()
+      {
+         return new QZP(InputGearRotationResidual.Gear.GetGeometry(InputGearRotationResidual.MeasurementFlank).X, InputGearRotationResidual.Gear.GetGeometry(InputGearRotationResidual.MeasurementFlank).Y, 0d);
+      }
+
+      /// <summary>
+      /// Gets right side FlankA for initial mesh
+      /// </summary>
+      public override QZP RightSideFlankAForInitialMesh()
+      {
+         // The output gear sits at the basic centre distance along the third coordinate, and the
+         // input gear at zero.
+         return new QZP(OutputGearRotationResidual.Gear.GetGeometry(OutputGearRotationResidual.MeasurementFlank).X, OutputGearRotationResidual.Gear.GetGeometry(OutputGearRotationResidual.MeasurementFlank).Y, GearSet.BasicCenterDistance);
+      }
+
+      /// <summary>
+      /// Overrides the mesh settings of every gear rotation residual
+      /// </summary>
+      /// <param name="numberOfRotations"></param>
+      /// <param name="profileElements"></param>
+      /// <param name="faceElements"></param>
+      /// <param name="radialElements"></param>
+      /// <param name="rootElements"></param>
+      /// <param name="rimElements"></param>
+      public void OverrideMeshSettings(int numberOfRotations, int profileElements, int faceElements, int radialElements, int rootElements, int rimElements)
+      {
+         // Applies to every rotation residual. NumberOfRotations gets both the value and the
+         // Overridden flag.
+         foreach (WRU residual in GearRotationResiduals.Cast<WRU>())
+         {
+            residual.NumberOfRotations.OverrideValue = numberOfRotations;
+            residual.NumberOfRotations.Overridden = true;
+            residual.ProfileElements = profileElements;
+            residual.FaceElements = faceElements;
+            residual.RadialElements = radialElements;
+            residual.RootElements = rootElements;
+            residual.RimElements = rimElements;
+         }
+      }
+
+      /// <summary>
+      /// Gets mesh summary
+      /// </summary>
+      /// <param name="flankA"></param>
+      /// <param name="_FlankB"></param>
+      /// <returns></returns>
+      public override string GetMeshSummary(GearFlanks flankA, GearFlanks _FlankB)
+      {
+         CylindricalFlanks lFlank = flankA.DetermineCylindricalFlanks();
+         CylindricalFlanks rFlank = _FlankB.DetermineCylindricalFlanks();
+
+         string txt = "";
+         EZP transform = EZP.Identity;
+         // Rotations are written before translations, with the input gear before the output gear
+         // in each.
+         txt += InputGearRotationResidual.RotationMeshWriter.Writer.WriteRotation(GetLocalRootAngle(lFlank), ref transform);
+         transform = EZP.Identity;
+         txt += OutputGearRotationResidual.RotationMeshWriter.Writer.WriteRotation(GetOutputLocalRootAngle(rFlank), ref transform);
+
+         QZP position = LeftSideFlankAForInitialMesh();
+         transform = new EZP(ref position);
+         txt += InputGearRotationResidual.RotationMeshWriter.Writer.WriteTranslation(ref transform);
+         position = RightSideFlankAForInitialMesh();
+         transform = new EZP(ref position);
+         txt += OutputGearRotationResidual.RotationMeshWriter.Writer.WriteTranslation(ref transform);
+
+         return txt;
+      }
+
+      private FTM RollSettingsWithoutOffset()
+      {
+         return new FTM(true, GearSet, 0d, false, false, TheGearMeshResidual, TheGearMeshResidual.GearMesh.BasePitch);
+      }
+
+      private FTM RollSettingsWithOffset()
+      {
+         return new FTM(true, GearSet, GearSet.RollOffset, true, true, TheGearMeshResidual, TheGearMeshResidual.GearMesh.BasePitch);
+      }
+
+      private FTM RollSettingsWithoutWrapping()
+      {
+         return new FTM(true, GearSet, GearSet.RollOffset, true, false, TheGearMeshResidual, TheGearMeshResidual.GearMesh.BasePitch);
+      }
+
+      private double GetLocalRootAngle(CylindricalFlanks flank)
+      {
+         JCU gear = InputGearRotationResidual.Gear;
+         BEM rollPosition = gear.GetRollPosition(0d, GearSet.InputFacePosition, GearSet, flank, 0d, 0d, RollSettingsWithoutOffset());
+         double tolerance = 1.5e-05;
+         double meshSize = KWP.GetValue(MeshSize);
+         // For example, a mesh size of 2 and a base radius of 30 give 2 * 1.5e-05 / 30 = 1e-06.
+         // Abs keeps this positive whatever the sign of BaseRadius.
+         double offset = meshSize * tolerance / Math.Abs(gear.BaseRadius);
+         // Adds half the backlash angle, scaled by mesh size.
+         offset += meshSize * CGM.ToAngle(GearSet.InputGear, OverridableBase<double>.ValueOf(GearSet.Accuracy.Backlash.MeanAverage)) / 2d;
+         // The roll position is counted in pitches, so it is multiplied by the angular pitch.
+         double angle = rollPosition.Angle * gear.AngularPitch + gear.GetReferenceAngle(0d, GearSet.InputFacePosition) + offset;
+         // Internal gears step back one further pitch on top of the pitch removed for every gear.
+         if (gear.IsInternal)
+         {
+            angle -= gear.AngularPitch;
+         }
+         angle -= gear.AngularPitch;
+         return angle;
+      }
+
+      private double GetOutputLocalRootAngle(CylindricalFlanks flank)
+      {
+         JCU gear = OutputGearRotationResidual.Gear;
+         BEM rollPosition = gear.GetRollPosition(0d, GearSet.OutputFacePosition, GearSet, flank, 0d, 0d, RollSettingsWithoutOffset());
+         double angle = rollPosition.Angle * gear.AngularPitch + gear.GetReferenceAngle(0d, GearSet.OutputFacePosition);
+         if (GearSet.IsInternal)
+         {
+            // For an internal gear set the output gear turns by half its tooth count in pitches.
+            angle += gear.NumberOfTeeth * 0.5 * gear.AngularPitch;
+         }
+         if (gear.IsInternal)
+         {
+            angle -= gear.AngularPitch;
+         }
+         // Any non-zero phase offset moves the output back by a whole tooth count of pitches.
+         if (GearSet.GearMesh.PhaseOffset != 0d)
+         {
+            angle -= gear.NumberOfTeeth * gear.AngularPitch;
+         }
+         angle -= gear.AngularPitch;
+         angle += gear.AngularPitch;
+         return angle;
+      }
+
+      /// <summary>
+      /// Gets the contact stiffnesses of a gear rotation residual
+      /// </summary>
+      /// <param name="residual"></param>
+      /// <param name="flank"></param>
+      /// <returns></returns>
+      [WUL]
+      public XHU[] GetContactStiffnesses(PQU residual, GearFlanks flank)
+      {
+         return GetContactStiffnesses(residual, flank, TaskProgress.NullTaskProgress);
+      }
+
+      /// <summary>
+      /// Gets the contact stiffnesses of a gear rotation residual, calculating them if needed
+      /// </summary>
+      /// <param name="residual"></param>
+      /// <param name="flank"></param>
+      /// <param name="progress"></param>
+      /// <returns></returns>
+      [WUL]
+      public XHU[] GetContactStiffnesses(PQU residual, GearFlanks flank, TaskProgress progress)
+      {
+         EnsureMeshBendingStiffnesses();
+         // Stiffnesses are computed once per gear and flank, and later calls return the cached
+         // array.
+         if (!_meshBendingStiffnessesWrtContact.Contains(residual.Gear, flank))
+         {
+            // An aborted run returns a one-element array holding null and caches nothing, so the
+            // next call computes again.
+            if (progress.IsAborting)
+            {
+               return new XHU[1];
+            }
+            XHU[] stiffnesses = CalculateContactStiffnesses(residual.Gear, flank, progress);
+            if (progress.IsAborting)
+            {
+               return new XHU[1];
+            }
+            _meshBendingStiffnessesWrtContact.Add(stiffnesses, residual, flank);
+         }
+         return _meshBendingStiffnessesWrtContact.Get(residual.Gear, flank);
+      }
+
+      private void EnsureMeshBendingStiffnesses()
+      {
+         if (_meshBendingStiffnessesWrtContact == null)
+         {
+            _meshBendingStiffnessesWrtContact = new YTU(this);
+         }
+      }
+
+      private BGU[] CalculateContactStiffnesses(JCU gear, GearFlanks flank, TaskProgress progress)
+      {
+         if (progress == null)
+         {
+            progress = TaskProgress.NullTaskProgress;
+         }
+         string error;
+         if (!CanCalculateStiffness(gear, out error))
+         {
+            throw new GearAnalysisException(error);
+         }
+         // One stiffness per mesh alignment of the flank.
+         int count = GetGearCompressionResidual(flank);
+         BGU[] stiffnesses = new BGU[count];
+         using (TaskProgress task = progress.CreateNewTask("Calculating contact stiffness for " + gear.Name + " " + flank.DetermineCylindricalFlanks() + " Flank", count, true, false, false))
+         {
+            // Each iteration writes only its own index, so parallel iterations never share a slot.
+            // Entries skipped after an abort stay null, but progress still advances so the task
+            // reaches count.
+            Action<int, ParallelLoopState> calculate = (index, state) =>
+            {
+               task.UpdateStatus("Deriving " + gear.Name + " Contact Stiffness for roll angle #: " + (index + 1).ToString());
+               if (!task.IsAborting)
+               {
+                  stiffnesses[index] = CalculateContactStiffness(gear, index, flank);
+               }
+               task.IncrementProgress(1);
+            };
+            if (DQV.Instance.UseMultithreading)
+            {
+               OHV.Default.For(0, count, calculate);
+            }
+            else
+            {
+               for (int index = 0; index < count; index++)
+               {
+                  // The loop state is not used, so null is passed.
+                  calculate(index, null);
+               }
+            }
+         }
+         return stiffnesses;
+      }
+
+      /// <summary>
+      /// Updates the stiffnesses of all gear rotation residuals for a flank
+      /// </summary>
+      /// <param name="flank"></param>
+      /// <param name="progress"></param>
+      public void UpdateStiffness(GearFlanks flank, TaskProgress progress)
+      {
+         EnsureMeshBendingStiffnesses();
+         using (TaskProgress task = progress.CreateNewTask("Updating Stiffness", 2L, false, false, false))
+         {
+            // Every residual is done for the one flank, in parallel.
+            OHV.Default.ForEach(GearRotationResiduals.Cast<PQU>(), residual => GetContactStiffnesses(residual, flank, task), true);
+         }
+      }
+
+      /// <summary>
+      /// Updates the stiffnesses of the gear rotation residuals for both flanks
+      /// </summary>
+      /// <param name="progress"></param>
+      public void UpdateAllStiffnesses(TaskProgress progress)
+      {
+         EnsureMeshBendingStiffnesses();
+         List<GearFlanks> flanks = new List<GearFlanks> { GearFlanks.FlankA, GearFlanks.FlankB };
+         // Zip pairs the first residual with FlankA and the second with FlankB, and it stops at
+         // the shorter list, so at most two calculations run.
+         IEnumerable<Tuple<PQU, GearFlanks>> pairs = GearRotationResiduals.Zip(flanks, (residual, flank) => new Tuple<PQU, GearFlanks>((PQU)residual, flank));
+         using (TaskProgress task = progress.CreateNewTask("Updating Stiffness", 4L, false, false, false))
+         {
+            OHV.Default.ForEach(pairs, pair => GetContactStiffnesses(pair.Item1, pair.Item2, task), true);
+         }
+      }
+
+      /// <summary>
+      /// Gets whether stiffnesses are held for a flank
+      /// </summary>
+      /// <param name="flank"></param>
+      /// <returns></returns>
+      public bool HasStiffnesses(CylindricalFlanks flank)
+      {
+         if (_meshBendingStiffnessesWrtContact == null)
+         {
+            return false;
+         }
+         return _meshBendingStiffnessesWrtContact.Contains(flank.DetermineGearFlanks());
+      }
+
+      /// <summary>
+      /// Gets the results of the gear set, if any
+      /// </summary>
+      public RKD GearSetResults
+      {
+         get
+         {
+            // Null when the mesh residual holds no results.
+            if (!TheGearMeshResidual.HasResults)
+            {
+               return null;
+            }
+            return (RKD)TheGearMeshResidual.Results.ComponentResults.Find(GearSet);
+         }
+      }
+
+      /// <summary>
+      /// Gets the boundaries of the contact slices
+      /// </summary>
+      /// <param name="rollDistance"></param>
+      /// <param name="contact"></param>
+      /// <param name="flank"></param>
+      /// <returns></returns>
+      public QYU.OWU GetContactSliceBoundaries(double rollDistance, int contact, CylindricalFlanks flank)
+      {
+         QYU.OWU lines = GearSet.GetContactLines(rollDistance, contact, flank, SlicesPerContact, true, true, TheGearMeshResidual);
+         return lines;
+      }
+
+      /// <summary>
+      /// Gets the centres of the contact slices
+      /// </summary>
+      /// <param name="rollDistance"></param>
+      /// <param name="contact"></param>
+      /// <param name="flank"></param>
+      /// <returns></returns>
+      public QYU.OWU GetContactSliceCentres(double rollDistance, int contact, CylindricalFlanks flank)
+      {
+         QYU.OWU lines = GearSet.GetContactLines(rollDistance, contact, flank, SlicesPerContact, false, true, TheGearMeshResidual);
+         return lines;
+      }
+
+      private BGU CalculateContactStiffness(JCU gear, int rollAngleIndex, GearFlanks flank)
+      {
+         DZU gearGeometry = (DZU)gear;
+         WRU rotationResidual = (WRU)GetRotationResidual(gear);
+         CylindricalFlanks cylindricalFlank = flank.DetermineCylindricalFlanks();
+         double rollDistance = GetMeshAlignments(cylindricalFlank)[rollAngleIndex].MeshPoint.RollDistance;
+         int contactNumber = GearSet.GetContactNumber(rollDistance, RollSettingsWithOffset());
+         int firstSlice = contactNumber * SlicesPerContact;
+         bool isOutputGear = ReferenceEquals(gear, OutputGearRotationResidual.Gear);
+         BGU stiffness = new BGU(rotationResidual, flank, firstSlice, contactNumber, isOutputGear);
+         // The contact number is worked out again without wrapping. If wrapping raised it, the
+         // roll distance is moved back by whole revolutions of the input gear. For example, a
+         // difference of 1 with 20 teeth and a base pitch of 5 subtracts 100.
+         int unwrappedContactNumber = GearSet.GetContactNumber(rollDistance, RollSettingsWithoutWrapping());
+         if (contactNumber > unwrappedContactNumber)
+         {
+            rollDistance -= (contactNumber - unwrappedContactNumber) * GearSet.InputGear.NumberOfTeeth * GearSet.InputGear.BasePitch;
+         }
+         bool isInputGear = ReferenceEquals(gear, GearSet.InputGear);
+         int contactIndex = 0;
+         // Slices are filled contact by contact, so contactIndex equals contact * SlicesPerContact
+         // + slice. A contact number of 0 fills no slices.
+         for (int contact = 0; contact < contactNumber; contact++)
+         {
+            QYU.OWU centres = GetContactSliceCentres(rollDistance, contact, cylindricalFlank);
+            QYU.OWU boundaries = GetContactSliceBoundaries(rollDistance, contact, cylindricalFlank);
+            for (int slice = 0; slice < SlicesPerContact; slice++)
+            {
+               // The input gear takes the input points and any other gear takes the output points.
+               UZP centre = isInputGear ? centres.Points[slice].InputPoint : centres.Points[slice].OutputPoint;
+               QZP position = gearGeometry.GetPosition(GearSet, centre.Y, centre.X, cylindricalFlank);
+               SGU contactSlice = stiffness.GetContact(contactIndex);
+               contactSlice.Position = position;
+               contactSlice.ContactIndex = contact;
+               contactSlice.SliceIndex = slice;
+               UZP start = isInputGear ? boundaries.Points[slice].InputPoint : boundaries.Points[slice].OutputPoint;
+               // Boundaries hold one more point than centres; slice i runs from boundary i to
+               // boundary i + 1.
+               UZP end = isInputGear ? boundaries.Points[slice + 1].InputPoint : boundaries.Points[slice + 1].OutputPoint;
+               contactSlice.Line = new EBM(start, end);
+               contactIndex++;
+            }
+         }
+         stiffness.SetReference(rotationResidual.RollAngleReference);
+         return stiffness;
+      }
+                  
+      #endregion
+   }
+}

@@ -1,0 +1,1118 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Xml;
+using CALLEMEX.Geometry.TwoD;
+using CALLEMEX.Gears.GearDesigns.Cylindrical;
+using CALLEMEX.Gears.Rating.Cylindrical;
+using CALLEMEX.MastaAPIUtility;
+using CALLEMEX.Materials;
+using CALLEMEX.MathUtility;
+using CALLEMEX.Utility.Property;
+using CALLEMEX.Utility.Translation;
+
+namespace CALLEMEX
+{
+	[Description("Cylindrical Gear Design")]
+	public partial class GearDesignUnit : GearDesign, GearModifierHost, CentrifugalLoadHost, GearRatingUnitHost, GearSurfaceRoughnessHost, GearToolImpactHost, GearFlashTemperatureHost, IPrintableReport, GearRatingUnitStandardsHost
+	{
+		public const string PropertiesCategory = "Surface Roughness";
+
+		private static readonly TranslatableString0Parameters GearMustBeMountedOnCylindricalShaft;
+		private static readonly TranslatableString0Parameters ToothThicknessReductionInfluenceNote;
+		private static readonly TranslatableString0Parameters MinimumMaterialQualityGrade2NotMet;
+		private static readonly TranslatableString0Parameters MinimumMaterialQualityGradeMQNotMet;
+		private static readonly TranslatableString0Parameters SurfaceHardnessTooLow;
+		private static readonly TranslatableString0Parameters MaterialIsInvalid;
+		private static readonly TranslatableString0Parameters SelectValidManufacturingConfiguration;
+
+		[ParameterDescription("Gear Name")]
+		private static readonly TranslatableString1Parameter ExistingCutterConvertedToManufacturingConfiguration;
+		
+		[ParameterDescription("quality grade", "standard name")]
+		private static readonly TranslatableString2Parameters MaximumQualityGradeExceeded;
+
+		[XMLPropertyOrElement("WebThickness")]
+		double webThickness;
+
+		[XMLPropertyOrElement("WebCentreOffset")]
+		double webOffset;
+
+		[XMLPropertyOrElement("TipAlterationCoefficient")]
+		double tipAlteration;
+
+		[XMLPropertyOrElement("UserSpecifiedTipDiameter")]
+		double userSpecifiedTipDiameter;
+
+		[XMLPropertyOrElement("UseUserSpecifiedTipDiameter")]
+		bool useUserSpecifiedTipDiameter;
+
+		[XMLPropertyOrElement("UseUserSpecifiedRootDiameter")]
+		bool useUserSpecifiedRootDiameter;
+
+		[XMLPropertyOrElement("UserSpecifiedRootDiameter")]
+		double userSpecifiedRootDiameter;
+
+		IsoGearMaterial isoMaterial;
+
+		AgmaGearMaterial agmaMaterial;
+
+		PlasticGearMaterial plasticMaterial;
+
+		SurfaceRoughnessProperties surfaceRoughnessProperties;
+
+		AccuracyGradesISO1328 iso1328AccuracyGrades;
+
+		AccuracyGradesAGMA20151 agma20151AccuracyGrades;
+
+		[XMLPropertyOrElement("UseUserSpecifiedFactorForYeildPointUnderCompression")]
+		bool useUserSpecifiedFactorForYeildPointUnderCompression;
+
+		SystemOfFitsSettings systemOfFits;
+
+		[XMLPropertyOrElement("Positions")]
+		[XMLIgnore]
+		protected AxialPositionList positions;
+
+		GeometrySpecificationType geometrySpecificationType;
+
+		const string SimplifiedManufacturingElement = "SimplifiedManufacturing";
+		const string DallatiaDataSheetChangeLogElement = "DallatiaDataSheetChangeLog";
+		const string DallatiaDataSheetNotesElement = "DallatiaDataSheetNotes";
+		const string DallatiaDataSheetToleranceSettings = "DallatiaDataSheetToleranceSettings";
+		const string ShapeSourceAttribute = "ShapeSource";
+		const string IsoMaterialNameElement = "ISOMaterialName";
+		const string AGMAMaterialNameElement = "AGMAMaterialName";
+		const string PlasticMaterialNameElement = "PlasticMaterialName";
+		const string DetailedManufacturingElement = "DetailedManufacturing";
+		const string FitsSystemAttribute = "SystemOfFits";
+		const string AccuracyGradeISOAttribute = "ISO1328AccuracyGrades";
+		const string AccuracyGradeAgmaAttribute = "AGMA20151AccuracyGrades";
+		const string FinishedToothThicknessElement = "FinishedToothThickness";
+		const string RoughToothThicknessElement = "RoughToothThickness";
+		const string FinishStockSpecificationElement = "FinishStockSpecification";
+		const string SurfaceRoughnessPropertiesElement = "SurfaceRoughnessProperties";
+
+		[XMLIgnore]
+		double temporaryValue;
+
+		const string MgcTitle = "Gear Details With Micro Geometry Charts";
+		internal const string HighestPointOfFewestToothContacts = "Highest Point of Fewest Tooth Contacts";
+		internal const string LowestPointOfFewestToothContacts = "Lowest Point of Fewest Tooth Contacts";
+
+		private static readonly TwoListProfile TransitionMatchFitDinRoundnessToleranceValues;
+		private static readonly TwoListProfile TransitionMatchFitDinStraightnessToleranceValues;
+		private static readonly TwoListProfile LocationClearanceFitDinRoundnessToleranceValues;
+
+		PartChangeLog changeLog;
+		DataSheetNotes notes;
+		DataSheetToleranceSettings toleranceSettings;
+		ShaftMountingDetails mountingDetails;
+		readonly SimplifiedManufacturing simplifiedManufacturing;
+		DetailedManufacturing detailedManufacturing;
+		FinishedToothThicknessSpecification finishedToothThickness;
+		RoughToothThicknessSpecification roughToothThickness;
+		FinishStockSpecification finishStock;
+		double storedValue;
+
+		[XMLPropertyOrElement("RimThicknessFactorOfWholeDepth")]
+		double whDepthRatio = 1.2;
+
+		[XMLPropertyOrElement("ThermalContactCoefficient")]
+		Overridable<double> thermalContactCoefficient = new Overridable<double>(13600, true);
+
+		[XMLPropertyOrElement("InternalExternalType")]
+		InternalExternalType internalExternalType = InternalExternalType.External;
+
+		[XMLPropertyOrElement("MetaPlasticType")]
+		MetalPlasticType metaPlasticType = MetalPlasticType.Metal;
+
+		[XMLPropertyOrElement("UserSpecifiedFactorForYeildPointUnderCompression")]
+		double userSpecifiedFactorForYeildPointUnderCompression = 1.1;
+
+		[XMLPropertyOrElement("RootHeatTransferCoefficient")]
+		Overridable<double> rootHeatTransferCoefficient = new Overridable<double>();
+
+		[XMLPropertyOrElement("FlankHeatTransferCoefficient")]
+		Overridable<double> flankHeatTransferCoefficient = new Overridable<double>();
+
+		[XMLPropertyOrElement("PermissibleLinearWear")]
+		Overridable<double> permissibleLinearWear = new Overridable<double>();
+
+		[XMLPropertyOrElement("UseDefaultDesignMaterial")]
+		bool useDefaultDesignMaterial = true;
+
+		[XMLPropertyOrElement("RadiiOfCurvatureAtTip")]
+		Overridable<double> radiiOfCurvatureAtTip = new Overridable<double>();
+
+		[XMLIgnore]
+		readonly CutterRange cutterRange = new CutterRange();
+
+		[XMLPropertyOrElement("MaximumTipDiameter")]
+		double maximumTipDiameter = double.PositiveInfinity;
+
+		protected internal GearDesignUnit(GearRatingUnit gearSet, int numberOfTeeth, LightweightDesignParameters defaults)
+			: base(gearSet)
+		{
+			// simplifiedManufacturing is created before the thickness specifications, and the
+			// finished thickness is created before the rough and finish stock ones. Each later
+			// specification reads the earlier ones.
+			simplifiedManufacturing = new SimplifiedManufacturing(this);
+			SetNumberOfTeeth(numberOfTeeth);
+			FinishedToothThickness = FinishedToothThicknessSpecification.CreateDefault(this);
+			RoughToothThickness = RoughToothThicknessSpecification.CreateDefault(this, cutterRange, ShapingCutterProtuberanceMode);
+			FinishStock = FinishStockSpecification.CreateDefault(this, roughToothThickness, FinishedToothThickness.GetThicknessTolerance(), cutterRange, defaults.UseFinishStock);
+			SurfaceRoughness = new SurfaceRoughnessProperties();
+			FYUT = IsoGearMaterialDatabase.Instance.DefaultItem;
+			JIUT = AgmaGearMaterialDatabase.Instance.DefaultItem;
+			XYUT = PlasticGearMaterialDatabase.Instance.DefaultItem;
+			ISO1328AccuracyGrades = new AccuracyGradesISO1328();
+			AGMA20151AccuracyGrades = new AccuracyGradesAGMA20151();
+
+			// The first gear in a set takes the fit system from the defaults, and later gears
+			// follow the set so that all gears share one system.
+			var standard = gearSet.Gears.Count == 0
+				? defaults.FitSystem
+				: gearSet.FitSystem;
+			if (standard == GearFitSystems.DIN3967)
+			{
+				FinishedToothThickness.DoNotCalculateBestAvailableAccuracy = true;
+			}
+
+			ZWFT = new SystemOfFitsSettings(defaults.SystemOfFitsDefaults);
+			this.UIType = "Cylindrical Gear";
+		}
+
+		/// <summary>
+		/// Loads a cylindrical gear design from xml
+		/// </summary>
+		public GearDesignUnit(GearRatingUnit gearSet, XmlElement element)
+			: base(gearSet)
+		{
+			// Attribute-mapped fields are deserialised first. The nested objects below are then
+			// built from child elements, falling back to the gear element itself when a child
+			// element is absent.
+			XmlSerializer.Deserialize(element, this);
+			simplifiedManufacturing = new SimplifiedManufacturing(element[SimplifiedManufacturingElement] ?? element, this);
+			SurfaceRoughness = XmlFactory<SurfaceRoughnessProperties>.Create(element[SurfaceRoughnessPropertiesElement] ?? element);
+			LoadMaterials(element);
+			LoadAccuracyGrades(element);
+			LoadManufacturingDetailsFromXml(element);
+			LoadDataSheetSettings(element);
+
+			Point2D pointXml;
+			// A single legacy Position value seeds the axial position list.
+			if (XmlSerializer.TryRead(element, "Position", out pointXml))
+				positions = new AxialPositionList(pointXml);
+			// The gear set is notified only after every part has been loaded.
+			gearSet.OnGearLoaded(this);
+		}
+
+		static GearDesignUnit()
+		{
+			GearMustBeMountedOnCylindricalShaft = (TranslatableString0Parameters)"The gear must be mounted on a cylindrical shaft diameter. Change the definition of the shaft profile to include the gear web or move the gear or the shaft conical section.";
+			ToothThicknessReductionInfluenceNote = (TranslatableString0Parameters)"The influence of tooth thickness reduction on bending strength should be taken into account (ISO 6336).";
+			MinimumMaterialQualityGrade2NotMet = (TranslatableString0Parameters)"The minimum material quality grade 2 according to standard ISO 81400-4:2005 has not been met.";
+			MinimumMaterialQualityGradeMQNotMet = (TranslatableString0Parameters)"The minimum material quality grade MQ according to standard ISO 81400-4:2005 has not been met.";
+			SurfaceHardnessTooLow = (TranslatableString0Parameters)"Material surface hardness is too low, core hardness must be in the range 28-45 HRC for this application, according to standard ISO 81400-4:2005";
+			MaterialIsInvalid = (TranslatableString0Parameters)"The material is invalid.";
+			SelectValidManufacturingConfiguration = (TranslatableString0Parameters)"Please select a valid manufacturing configuration.";
+			ExistingCutterConvertedToManufacturingConfiguration = (TranslatableString1Parameter)"{0} geometry specification was using an Existing Cutter and has been converted to a Manufacturing Configuration.";
+			MaximumQualityGradeExceeded = (TranslatableString2Parameters)"The maximum quality grade ({0}) according to the {1} standard has been exceeded.";
+
+			// Each of these profiles pairs a first value with a tolerance value. The three tables
+			// share their first two rows and diverge after that.
+			TransitionMatchFitDinRoundnessToleranceValues = new TwoListProfile(true);
+			TransitionMatchFitDinRoundnessToleranceValues.Add(new Point2D(0.05, 1.885));
+			TransitionMatchFitDinRoundnessToleranceValues.Add(new Point2D(0.02, 0.754));
+			TransitionMatchFitDinRoundnessToleranceValues.Add(new Point2D(0.012, 0.113));
+			TransitionMatchFitDinRoundnessToleranceValues.Add(new Point2D(0.008, 0.07));
+			TransitionMatchFitDinRoundnessToleranceValues.Add(new Point2D(0.005, 0.047));
+			TransitionMatchFitDinRoundnessToleranceValues.Add(new Point2D(0.003, 0.03));
+			TransitionMatchFitDinRoundnessToleranceValues.Add(new Point2D(0.002, 0.022));
+			TransitionMatchFitDinRoundnessToleranceValues.Add(new Point2D(0.00125, 0.015));
+			TransitionMatchFitDinRoundnessToleranceValues.Add(new Point2D(0.0008, 0.011));
+			TransitionMatchFitDinRoundnessToleranceValues.Add(new Point2D(0.0005, 0.007));
+			TransitionMatchFitDinRoundnessToleranceValues.Add(new Point2D(0.0004, 0.006));
+			TransitionMatchFitDinRoundnessToleranceValues.Add(new Point2D(0.0003, 0.005));
+			TransitionMatchFitDinRoundnessToleranceValues.Add(new Point2D(0.0002, 0.003));
+
+			TransitionMatchFitDinStraightnessToleranceValues = new TwoListProfile(true);
+			TransitionMatchFitDinStraightnessToleranceValues.Add(new Point2D(0.05, 1.885));
+			TransitionMatchFitDinStraightnessToleranceValues.Add(new Point2D(0.02, 0.754));
+			TransitionMatchFitDinStraightnessToleranceValues.Add(new Point2D(0.012, 0.226));
+			TransitionMatchFitDinStraightnessToleranceValues.Add(new Point2D(0.008, 0.151));
+			TransitionMatchFitDinStraightnessToleranceValues.Add(new Point2D(0.005, 0.094));
+			TransitionMatchFitDinStraightnessToleranceValues.Add(new Point2D(0.003, 0.061));
+			TransitionMatchFitDinStraightnessToleranceValues.Add(new Point2D(0.002, 0.044));
+			TransitionMatchFitDinStraightnessToleranceValues.Add(new Point2D(0.00125, 0.03));
+			TransitionMatchFitDinStraightnessToleranceValues.Add(new Point2D(0.0008, 0.021));
+
+			LocationClearanceFitDinRoundnessToleranceValues = new TwoListProfile(true);
+			LocationClearanceFitDinRoundnessToleranceValues.Add(new Point2D(0.05, 1.885));
+			LocationClearanceFitDinRoundnessToleranceValues.Add(new Point2D(0.02, 0.754));
+			LocationClearanceFitDinRoundnessToleranceValues.Add(new Point2D(0.012, 0.452));
+			LocationClearanceFitDinRoundnessToleranceValues.Add(new Point2D(0.008, 0.302));
+			LocationClearanceFitDinRoundnessToleranceValues.Add(new Point2D(0.005, 0.188));
+		}
+
+		ToothFlankShape CreateFlankShape(ToothFlankShapeOptions options, int pointCount)
+		{
+			// When there are no options the result is null instead of a shape, so callers must
+			// handle the null.
+			if (ShapeOptionsBase.AreEqual(options, null))
+			{
+				return null;
+			}
+			var result = new ToothFlankShape(options, pointCount, 5, 5, 80);
+			result.Owner = this;
+			return result;
+		}
+
+		public ToothFlankShape InvoluteFlankShape
+		{
+			get
+			{
+				return new InvoluteFlankShapeCalculation(this, FlankShapeOptions, IKL.Settings.Resolution, 1000);
+			}
+		}
+
+		public ToothFlankShape InvoluteRightFlankShape
+		{
+			get
+			{
+				return Cache.GetOrAdd<ToothFlankShape>("InvoluteRightFlankShape", CreateInvoluteRightFlankShape);
+			}
+		}
+
+		public ToothFlankShapeOptions FlankShapeOptions
+		{
+			get { return WKL.FlankShapeOptions; }
+		}
+
+		[Browsable(false)]
+		public double PressureAngle
+		{
+			get
+			{
+				return ShapeOptionsBase.AreEqual(FlankShapeOptions, null) ? double.NaN : FlankShapeOptions.PressureAngle;
+			}
+		}
+
+		[Browsable(false)]
+		public double NormalPressureAngle
+		{
+			// The tangent of the pressure angle is scaled by the cosine of MBO. A NaN pressure
+			// angle carries through to the result as NaN.
+			get { return System.Math.Atan(System.Math.Tan(PressureAngle) * System.Math.Cos(MBO)); }
+		}
+
+		public double ThicknessAtExtent(ToleranceExtents extent)
+		{
+			return WKL.ThicknessAtExtent(extent);
+		}
+
+		[Browsable(false)]
+		public Iso6336Geometry RatingGeometry
+		{
+			get
+			{
+				// AGMA surface-durability-only rating is mapped onto the bending-only geometry, so
+				// both share one cached geometry entry.
+				CylindricalGearRatingMethods ratingMethod = CylindricalGearRatingSettings.Default.RatingMethod;
+				if (ratingMethod == CylindricalGearRatingMethods.AGMASurfaceDurabilityOnly)
+					ratingMethod = CylindricalGearRatingMethods.AGMABendingOnly;
+				return GetIso6336Geometry(ratingMethod);
+			}
+		}
+
+		/// <summary>
+		/// Provides access to the loaded ISO geometry cache
+		/// </summary>
+		public Iso6336Geometry GetIso6336Geometry(CylindricalGearRatingMethods ratingType)
+		{
+			// The cache key includes the rating method, so each method keeps its own geometry
+			// object. The entry has to be removed from Cache to force a rebuild after design
+			// changes.
+			var geomCacheName = "Iso6336GeometryFor" + EnumHelper.GetXmlName(ratingType);
+			Iso6336Geometry val;
+			if (Cache.TryGet(geomCacheName, out val))
+				return val;
+			if (FSFT)
+			{
+				val = new SplineIso6336Geometry(this, ratingType);
+				Cache[geomCacheName] = val;
+			}
+			else if (ratingType == CylindricalGearRatingMethods.AGMA20151 && (IsInternal || PYFT == GeometrySpecificationType.PinionTypeCutter))
+			{
+				val = new CutterIso6336Geometry(this, ratingType);
+				Cache[geomCacheName] = val;
+			}
+			else
+			{
+				val = new RackIso6336Geometry(this, ratingType);
+				Cache[geomCacheName] = val;
+			}
+
+			return val;
+		}
+
+		public ToleranceExtents ActualMeasurementValuesToleranceExtent
+		{
+			get
+			{
+				// With FSFT set, the extent comes from the KSFT measurement type, and the
+				// rating-settings choice is ignored.
+				if (FSFT)
+				{
+					switch (KSFT.ThicknessMeasurement)
+					{
+					case TolerancedMetalMeasurements.MinimumThickness:
+						return ToleranceExtents.Minimum;
+					case TolerancedMetalMeasurements.AverageThickness:
+						return ToleranceExtents.Average;
+					case TolerancedMetalMeasurements.MaximumThickness:
+						return ToleranceExtents.Maximum;
+					default:
+						throw EnumHelper.UnexpectedValue(KSFT.ThicknessMeasurement);
+					}
+				}
+				// When the tolerance band between maximum and minimum finished thickness is
+				// narrower than 5% of UBO, the nominal thickness is rated instead of the selected
+				// extent. For example, with UBO = 4 the band must reach 0.2 before the configured
+				// extent is used. The AlwaysUseSelectedToothThickness setting bypasses this
+				// shortcut.
+				if (!CylindricalGearRatingSettings.Default.AlwaysUseSelectedToothThickness && OverridableBase<double>.ValueOf(FinishedToothThickness.Thicknesses.MaximumThickness) - OverridableBase<double>.ValueOf(FinishedToothThickness.Thicknesses.MinimumThickness) < 0.05 * UBO)
+				{
+					return ToleranceExtents.Nominal;
+				}
+				switch (CylindricalGearRatingSettings.Default.ToothThicknessForRating)
+				{
+				case ToothThicknesses.DesignThickness:
+					return ToleranceExtents.Nominal;
+				case ToothThicknesses.MinimumThickness:
+					return ToleranceExtents.Minimum;
+				case ToothThicknesses.AverageThickness:
+					return ToleranceExtents.Average;
+				case ToothThicknesses.MaximumThickness:
+					return ToleranceExtents.Maximum;
+				default:
+					throw EnumHelper.UnexpectedValue(CylindricalGearRatingSettings.Default.ToothThicknessForRating);
+				}
+			}
+		}
+
+		public double MeasuredMetalThickness
+		{
+			get
+			{
+				if (FSFT)
+				{
+					return KSFT.ToothThickness.Nominal;
+				}
+				return OverridableBase<double>.ValueOf(FinishedToothThickness.Thicknesses[ToleranceExtentIndex.Of(ActualMeasurementValuesToleranceExtent)]);
+			}
+		}
+
+		public double ThicknessWithFinishStock
+		{
+			// Stock per flank is doubled because finish stock sits on both flanks of the tooth.
+			// For example, 0.1 per flank on a measured thickness of 5 gives 5.2.
+			get { return MeasuredMetalThickness + OverridableBase<double>.ValueOf(FinishStock.StockPerFlank.MeanAverage) * 2; }
+		}
+
+		public double ToothFormFactor(FlankPosition position)
+		{
+			return RatingGeometry.ToothFormFactor(position);
+		}
+
+		public double StressCorrectionFactor(FlankPosition position)
+		{
+			return RatingGeometry.StressCorrectionFactor(position);
+		}
+
+		public double MeanProfileFlankRadiusOfCurvature
+		{
+			get { return RatingGeometry.MeanProfileFlankRadiusOfCurvature; }
+		}
+
+		public double MeanFlankRadiusOfCurvature
+		{
+			get { return RatingGeometry.MeanFlankRadiusOfCurvature; }
+		}
+
+		internal void LoadDetailedManufacturing(XmlElement element)
+		{
+			XmlElement detailedElement = element[DetailedManufacturingElement];
+			if (detailedElement != null)
+			{
+				detailedManufacturing = new DetailedManufacturing(detailedElement, this);
+			}
+		}
+
+		internal bool ReadGeometrySpecification(XmlElement element)
+		{
+			// An existing-cutter specification is never stored. The method returns false so the
+			// caller can convert it, and geometrySpecificationType keeps its previous value.
+			var type1 = GeometrySpecificationType.ExistingCutter;
+			var type = GeometrySpecificationType.BasicRack;
+			if (element.HasAttribute(ShapeSourceAttribute))
+			{
+				type = XmlSerializer.ReadAttribute<GeometrySpecificationType>(element, ShapeSourceAttribute);
+			}
+			else
+			{
+				bool flag;
+				if (XmlSerializer.TryRead(element, "usePinionTypeCutter", out flag) && flag)
+					type = GeometrySpecificationType.PinionTypeCutter;
+				if (XmlSerializer.TryRead(element, "UseExistingCutter", out flag) && flag)
+					type = type1;
+			}
+			if (type == type1)
+			{
+				return false;
+			}
+			geometrySpecificationType = type;
+			return true;
+		}
+
+		void LoadMaterials(XmlElement element)
+		{
+			var context = XmlSerializer.GetLoadContext(element.OwnerDocument);
+			FYUT = IsoGearMaterialDatabase.Instance.Get(context, XmlSerializer.ReadAttribute<string>(element, IsoMaterialNameElement));
+			JIUT = AgmaGearMaterialDatabase.Instance.Get(context, XmlSerializer.ReadAttribute<string>(element, AGMAMaterialNameElement));
+			string plasticMaterialName;
+			// The plastic material name is optional on load and falls back to the database
+			// default. The ISO and AGMA names, by contrast, are read unconditionally.
+			XYUT = XmlSerializer.TryRead(element, PlasticMaterialNameElement, out plasticMaterialName)
+				? PlasticGearMaterialDatabase.Instance.Get(context, plasticMaterialName)
+				: PlasticGearMaterialDatabase.Instance.DefaultItem;
+			// The thermal contact coefficient is replaced only when both the flag and the value
+			// are present. Otherwise the field initialiser's default of 13600 stays in place.
+			if (element.HasAttribute("UseUserSpecifiedThermalContactCoefficient") && element.HasAttribute("UserSpecifiedThermalContactCoefficient"))
+			{
+				double userSpecifiedValue = XmlSerializer.ReadAttribute<double>(element, "UserSpecifiedThermalContactCoefficient");
+				bool useUserSpecifiedValue = XmlSerializer.ReadAttribute<bool>(element, "UseUserSpecifiedThermalContactCoefficient");
+				thermalContactCoefficient = new Overridable<double>(userSpecifiedValue, useUserSpecifiedValue);
+			}
+			// Files written before UseDefaultDesignMaterial existed infer the flag instead. It is
+			// true only when all three materials are the same instances as the lightweight
+			// defaults.
+			if (!element.HasAttribute("UseDefaultDesignMaterial"))
+			{
+				useDefaultDesignMaterial = false;
+				if (ReferenceEquals(FYUT, LightweightDesignParameters.Default.FYUT) &&
+					ReferenceEquals(JIUT, LightweightDesignParameters.Default.JIUT) &&
+					ReferenceEquals(XYUT, LightweightDesignParameters.Default.XYUT))
+				{
+					useDefaultDesignMaterial = true;
+				}
+			}
+		}
+
+		void LoadAccuracyGrades(XmlElement element)
+		{
+			XmlElement xmlElement2 = element[AccuracyGradeISOAttribute];
+			if (xmlElement2 != null)
+			{
+				ISO1328AccuracyGrades = new AccuracyGradesISO1328(xmlElement2);
+			}
+			XmlElement xmlElement3 = element[AccuracyGradeAgmaAttribute];
+			if (xmlElement3 != null)
+			{
+				AGMA20151AccuracyGrades = new AccuracyGradesAGMA20151(xmlElement3);
+			}
+		}
+
+		void LoadManufacturingDetailsFromXml(XmlElement element)
+		{
+			XmlElement xmlElement2;
+			if (XmlSerializer.TryGetElement(element, FitsSystemAttribute, out xmlElement2))
+			{
+				ZWFT = new SystemOfFitsSettings(xmlElement2);
+			}
+			
+			var eq = element[FinishedToothThicknessElement];
+			
+			if (eq != null)
+			{
+				FinishedToothThickness = FinishedToothThicknessSpecification.FromXml(eq, this);
+			}
+			else
+			{
+				// Without a FinishedToothThickness child element, the thickness is read from the
+				// gear element itself, which supports the flat layout.
+				FinishedToothThickness = FinishedToothThicknessSpecification.FromXml(element, this);
+			}
+			var qwer = element[RoughToothThicknessElement];
+			if (qwer != null)
+				RoughToothThickness = RoughToothThicknessSpecification.FromXml(qwer, this, cutterRange, ShapingCutterProtuberanceMode);
+			else
+			{
+				RoughToothThickness = RoughToothThicknessSpecification.CreateDefault(this, cutterRange, ShapingCutterProtuberanceMode);
+				// When no rough thickness is stored, a finished-thickness shaper protuberance
+				// override is carried over. It is carried over as a non-overridden value, so it
+				// acts as the starting default rather than an active override.
+				if (FinishedToothThickness.ShaperCutterProtuberance.Overridden)
+					roughToothThickness.ShaperCutterProtuberance = new Overridable<double>(FinishedToothThickness.ShaperCutterProtuberance.OverrideValue, false);
+			}
+
+			// Finish stock is built after both tooth thickness specifications because it takes the
+			// rough specification and the finished thickness tolerance.
+			var ums = element[FinishStockSpecificationElement];
+			FinishStock = ums != null
+				? FinishStockSpecification.FromXml(ums, this, roughToothThickness, finishedToothThickness.GetThicknessTolerance(), cutterRange)
+				: FinishStockSpecification.CreateDefault(this, roughToothThickness, finishedToothThickness.GetThicknessTolerance(), cutterRange, false);
+		}
+
+		void LoadDataSheetSettings(XmlElement element)
+		{
+			XmlElement e = element[DallatiaDataSheetToleranceSettings];
+
+			if (e != null)
+			{
+				toleranceSettings = new DataSheetToleranceSettings(e, this);
+			}
+
+			e = element[DallatiaDataSheetNotesElement];
+
+			if (e != null)
+			{
+				notes = new DataSheetNotes(e);
+			}
+
+			e = element[DallatiaDataSheetChangeLogElement];
+
+			if (e != null)
+			{
+				changeLog = new PartChangeLog(e);
+			}
+		}
+
+		public override string LODXmlBaseElementName
+		{
+			get { return "CylindricalGearDesign"; }
+		}
+
+		public void ApplyDefaults(LightweightDesignParameters defaults)
+		{
+			FYUT = defaults.FYUT;
+			JIUT = defaults.JIUT;
+			XYUT = defaults.XYUT;
+			ISO1328AccuracyGrades.PitchGrade = defaults.AccuracyGrade;
+			ISO1328AccuracyGrades.ProfileGrade = defaults.AccuracyGrade;
+			ISO1328AccuracyGrades.HelixGrade = defaults.AccuracyGrade;
+			ISO1328AccuracyGrades.RunoutGrade = defaults.AccuracyGrade;
+			SurfaceRoughness.RootRoughness = defaults.RootRoughness;
+			SurfaceRoughness.FlankRoughness = defaults.FlankRoughness;
+			RSFT.BasicRack.Apply(new BasicRackSettings { HelixAngle = defaults.HelixAngle, NormalPressureAngle = defaults.NormalPressureAngle });
+			ZWFT = new SystemOfFitsSettings(defaults.SystemOfFitsDefaults);
+		}
+
+		public double GetToleranceWithCyclicPitchRuleApplied(int toothIndex)
+		{
+			return QTGT.GetToleranceWithCyclicPitchRule(this, toothIndex, QTGT.CyclicPitchRule);
+		}
+
+		public override Point3D GetToothPosition(int toothIndex)
+		{
+			return new Point3D(GetAxialPosition(toothIndex).X, GetAxialPosition(toothIndex).Y, GetToothAxialCentre(toothIndex) - JRV / 2);
+		}
+
+		public AxialPositionList Positions
+		{
+			get
+			{
+				if (positions == null)
+				{
+					positions = new AxialPositionList(NumberOfTeeth + 1);
+				}
+				return positions;
+			}
+			set { positions = value; }
+		}
+
+		public Point2D GetAxialPosition(int toothIndex)
+		{
+			// Returns the default point rather than throwing when no positions are stored or the
+			// index lies beyond the list, so callers can read positions for teeth that have never
+			// been set.
+			if (positions == null || toothIndex + 1 >= positions.Count)
+				return Point2D.Default;
+			// Stored positions are offset by one: slot 0 is kept apart from the teeth, so tooth
+			// index 0 reads slot 1. A list for a 20-tooth gear therefore holds 21 entries.
+			return positions[toothIndex + 1];
+		}
+
+		public void SetAxialPosition(int toothIndex, Point2D position)
+		{
+			Point2D old = GetAxialPosition(toothIndex);
+			// The old position is read before the set, because the set overwrites it. The
+			// notification is raised only when the set reports a change and the value really
+			// differs.
+			if (TrySetAxialPosition(toothIndex, position) && Point2D.Differ(old, position))
+			{
+				OnAxialPositionsChanged();
+			}
+		}
+
+		protected virtual void OnAxialPositionsChanged()
+		{
+			QTGT.InvalidatePositions();
+		}
+
+		/// <summary>
+		/// Returns true only when the list was created, resized or actually changed. The caller
+		/// relies on this to decide whether to raise the change notification.
+		/// </summary>
+		public virtual bool TrySetAxialPosition(int toothIndex, Point2D position)
+		{
+			// A missing list or one shorter than the tooth count plus one is always rewritten.
+			// This keeps the index below from running past the end after the tooth count has
+			// grown.
+			if (positions == null ||
+				positions.Count < NumberOfTeeth + 1 ||
+				!positions[toothIndex + 1].IsSameAs(position))
+			{
+				if (positions == null)
+				{
+					positions = new AxialPositionList(NumberOfTeeth + 1);
+				}
+				else if (positions.Count != NumberOfTeeth + 1)
+				{
+					var newCopy = new AxialPositionList(NumberOfTeeth + 1);
+					for (int i = 0; i < Math.Min(positions.Count, newCopy.Count); i++)
+					{
+						newCopy[i] = positions[i];
+					}
+					positions = newCopy;
+				}
+				positions[toothIndex + 1] = position;
+				return true;
+			}
+			return false;
+		}
+
+		public void SetToleranceWithCyclicPitchRuleApplied(int toothIndex, Point2D position)
+		{
+			positions.SetPosition(toothIndex, position);
+		}
+
+		public override void WriteXml(XmlElement element)
+		{
+			base.WriteXml(element);
+			XmlSerializer.WriteAttribute(element, IsoMaterialNameElement, FYUT.Name);
+			XmlSerializer.WriteAttribute(element, AGMAMaterialNameElement, JIUT.Name);
+			XmlSerializer.WriteAttribute(element, PlasticMaterialNameElement, XYUT.Name);
+			XmlSerializer.WriteAttribute(element, ShapeSourceAttribute, geometrySpecificationType);
+
+			// Simplified manufacturing is always written, while detailed manufacturing is written
+			// only once it exists.
+			XmlChildWriter.Write(simplifiedManufacturing, element, SimplifiedManufacturingElement, null, false, false);
+
+			if (detailedManufacturing != null)
+			{
+				XmlChildWriter.Write(detailedManufacturing, element, DetailedManufacturingElement, null, false, false);
+			}
+			XmlChildWriter.Write(ZWFT, element, FitsSystemAttribute, null, false, false);
+			ISO1328AccuracyGrades.WriteXml(element, AccuracyGradeISOAttribute);
+			AGMA20151AccuracyGrades.WriteXml(element, AccuracyGradeAgmaAttribute);
+			// The fields are preferred over the properties when writing. The properties are used
+			// only when a field is null.
+			XmlChildWriter.Write((finishedToothThickness ?? FinishedToothThickness),
+				element, FinishedToothThicknessElement, null, false, false);
+
+			XmlChildWriter.Write((roughToothThickness ?? RoughToothThickness),
+				element, RoughToothThicknessElement, null, false, false);
+
+			XmlChildWriter.Write((finishStock ?? FinishStock),
+				element, FinishStockSpecificationElement, null, false, false);
+
+			XmlChildWriter.Write(SurfaceRoughness, element, SurfaceRoughnessPropertiesElement, null, false, false);
+			// Data sheet sections are written only when they were loaded or created, so files
+			// without them stay unchanged on save.
+			if (changeLog != null)
+			{
+				XmlChildWriter.Write(OIFT, element, DallatiaDataSheetChangeLogElement, null, false, false);
+			}
+			if (notes != null)
+			{
+				XmlChildWriter.Write(EZFT, element, DallatiaDataSheetNotesElement, null, false, false);
+			}
+			if (toleranceSettings != null)
+			{
+				XmlChildWriter.Write(MZFT, element, DallatiaDataSheetToleranceSettings, null, false, false);
+			}
+		}
+
+		internal override void Destroy()
+		{
+			DestroyToothThicknessSpecifications();
+			QTGT.DestroyHelpers();
+			// Subscriptions are removed so that released materials and grade objects stop calling
+			// back into this destroyed gear.
+			isoMaterial?.Unsubscribe(this, OnMaterialChanged);
+			plasticMaterial?.Unsubscribe(this, OnMaterialChanged);
+			agmaMaterial?.Unsubscribe(this, OnMaterialChanged);
+
+			if (ZWFT != null)
+				ZWFT.Changed -= OnAccuracyChanged;
+			AGMA20151AccuracyGrades.Changed -= OnAccuracyChanged;
+			ISO1328AccuracyGrades.Changed -= OnAccuracyChanged;
+			if (detailedManufacturing != null)
+				KSFT.Destroy();
+
+			WebSurface = null;
+			base.Destroy();
+		}
+
+		void DestroyToothThicknessSpecifications()
+		{
+			// These calls assume all three specifications were assigned, which both constructors
+			// do.
+			finishedToothThickness.Release();
+			roughToothThickness.Release();
+			finishStock.Release();
+		}
+
+		public new List<GearDesignUnit> GearDesigns
+		{
+			// Returns a new list on each call, so changes to the list do not reach the base
+			// collection.
+			get { return base.GearDesigns.Cast<GearDesignUnit>().ToList(); }
+		}
+
+		public FlankPosition GetFlankPosition(GearDesignUnit gear, int toothIndex = -1, int flankIndex = -1)
+		{
+			return (FlankPosition)(object)base.GetFlankPosition(gear, toothIndex, flankIndex);
+		}
+
+		[ExpandableProperty(PropertiesCategory)]
+		public SurfaceRoughnessProperties SurfaceRoughness
+		{
+			get { return surfaceRoughnessProperties; }
+			set
+			{
+				ChangeNotifier.SetAndSubscribe(value, ref surfaceRoughnessProperties, OnSurfaceRoughnessChanged);
+			}
+		}
+
+		public DoubleRange EffectiveWebOffsetRange
+		{
+			get { return Cache.GetOrAdd<DoubleRange>("EffectiveWebOffsetRange", CalculateEffectiveWebOffsetRange); }
+		}
+
+		private DoubleRange TargetWebOffsetRange
+		{
+			get
+			{
+				DoubleRange effectiveRange = OOFT;
+				if (NOFT != null)
+				{
+					effectiveRange = effectiveRange.Intersection(NOFT);
+				}
+				// The range is narrowed by half the web thickness at each end, so the web centre
+				// keeps the whole web inside the range.
+				effectiveRange.Min += RealWebThickness / 2.0;
+				effectiveRange.Max -= RealWebThickness / 2.0;
+				// Rounding can leave Min just above Max when the web exactly fills the range. In
+				// that case the range collapses to one point instead of being invalid.
+				if (!effectiveRange.IsValid && NumericComparison.AreClose(effectiveRange.Min, effectiveRange.Max))
+				{
+					effectiveRange.Max = effectiveRange.Min;
+				}
+				return effectiveRange;
+			}
+		}
+
+		bool ShaftLeavesRoomForWeb
+		{
+			get
+			{
+				if (!IsMounted)
+					return false;
+				var gearShaftConeDiameter = IsInternal ? HousingDiameter : BoreDiameter;
+				return NumericComparison.IsLess(gearShaftConeDiameter / 2.0, TSJT, 1E-09, 0.0);
+			}
+		}
+
+		bool WebThinnerThanFaceWidth
+		{
+			get
+			{
+				if (!ShaftLeavesRoomForWeb || !IsMountingCylindrical)
+				{
+					return false;
+				}
+
+				double gearShaftConeDiameter = IsInternal ? HousingDiameter : BoreDiameter;
+
+				// When the shaft radius reaches within an eighth of TUL of TSJT, the rim would be
+				// too thin for a separate web.
+				if (gearShaftConeDiameter / 2.0 >= TSJT - 0.125 * TUL)
+				{
+					return false;
+				}
+				if (LOFT)
+				{
+					return true;
+				}
+				return !NumericComparison.AreEqual(EffectiveWebThickness, JRV, 1E-06);
+			}
+		}
+
+		bool RimClearsShaft
+		{
+			get
+			{
+				if (!WebThinnerThanFaceWidth)
+				{
+					return false;
+				}
+				// The rim-top radius is TSJT less WOFT times TUL. The rim clears the shaft only
+				// when the shaft radius is strictly below it.
+				double whTopDiameter = TSJT - WOFT * TUL;
+				double gearShaftConeDiameter = IsInternal ? HousingDiameter : BoreDiameter;
+				return NumericComparison.IsLess(gearShaftConeDiameter / 2.0, whTopDiameter, 1E-09, 0);
+			}
+		}
+
+		bool IsMountingCylindrical
+		{
+			get
+			{
+				return IsMounted && NOFT.Spread > 0;
+			}
+		}
+
+		bool WebThicknessApplies
+		{
+			get
+			{
+				if (!IsMounted)
+					return false;
+				if (!ShaftLeavesRoomForWeb || !IsMountingCylindrical)
+					return false;
+				if (!LOFT)
+					return true;
+				return RimClearsShaft;
+			}
+		}
+
+		bool WebThicknessDeterminedByShaft
+		{
+			get
+			{
+				if (!LOFT)
+					return false;
+				if (RimClearsShaft)
+					return false;
+				if (!IsMountingCylindrical || !ShaftLeavesRoomForWeb)
+					return false;
+				// The web thickness is taken as set by the shaft only when the cylindrical span
+				// differs from the effective web thickness.
+				return !NumericComparison.AreEqual(NOFT.Spread, EffectiveWebThickness, 1E-06);
+			}
+		}
+
+		public bool IsWebSpecifiable
+		{
+			get
+			{
+				return IsMounted && ShaftLeavesRoomForWeb && !WebThicknessDeterminedByShaft && HasEffectiveWeb;
+			}
+		}
+
+		[Browsable(true), Category("Web")]
+		public string CantMakeWebExplaination
+		{
+			get
+			{
+				if (!IsMounted)
+					return "Web not available while gear isn't mounted";
+				if (!ShaftLeavesRoomForWeb)
+					return "Shaft diameter leaves no room for a web";
+				if (WebThicknessDeterminedByShaft)
+					return "Web thickness determined by shaft profile";
+				if (HasEffectiveWeb)
+					return "Web active";
+				if (!IsMountingCylindrical)
+					return "Gear shaft mounting not cylindrical";
+				if (!WebThinnerThanFaceWidth)
+					return "Web Thickness equals face width";
+				if (!RimClearsShaft)
+					return "Specified Rim Thickness overlaps shaft diameter";
+				return "";
+			}
+		}
+
+		[Category("Web"), Browsable(true)]
+		public double RealWebThickness
+		{
+			get
+			{
+				if (HasEffectiveWeb)
+				{
+					// The web can never be thicker than the cylindrical mounting span NOFT.
+					return System.Math.Min(EffectiveWebThickness, NOFT.Spread);
+				}
+				return JRV;
+			}
+		}
+
+		public bool HasEffectiveWeb
+		{
+			get { return Cache.GetOrAdd<bool>("HasEffectiveWeb", CalculateHasEffectiveWeb); }
+		}
+
+		bool NeedWebAdjustment
+		{
+			get
+			{
+				return WebThicknessDeterminedByShaft || WebThinnerThanFaceWidth && RimClearsShaft;
+			}
+		}
+
+		[Category("Web")]
+		public double ThinnedWebOffset
+		{
+			get
+			{
+				if (!HasEffectiveWeb)
+					return SpecifiedWebOffset;
+				return TargetWebOffsetRange.Clip(SpecifiedWebOffset);
+			}
+			set { SpecifiedWebOffset = value; }
+		}
+
+		public double SpecifiedWebOffset
+		{
+			get
+			{
+				// The offset magnitude is limited to half the space left beside the web, and its
+				// sign is kept. For example, with JRV = 40, a web of 20 and webOffset = -15, the
+				// result is -10.
+				var cc = (JRV - SpecifiedWebThickness) / 2d;
+				return System.Math.Sign(webOffset) * System.Math.Min(System.Math.Abs(webOffset), cc);
+			}
+			set
+			{
+				webOffset = value;
+				InvalidateWebSurface();
+			}
+		}
+
+		public double SpecifiedWebThickness
+		{
+			get
+			{
+				// A zero or oversized stored thickness means the web takes the full JRV. The
+				// setter rejects those values, but loaded files may still contain them.
+				if (webThickness == 0 || webThickness > JRV)
+				{
+					return JRV;
+				}
+				return webThickness;
+			}
+			set
+			{
+				if (value <= 0)
+				{
+					throw new ArgumentException("Web Thickness must be greater than zero.");
+				}
+				if (value > JRV)
+				{
+					throw new ArgumentException("Web Thickness must be less than the Face Width.");
+				}
+				webThickness = value;
+				InvalidateWebSurface();
+			}
+		}
+
+		public double MinimumRimThickness
+		{
+			// The rim minimum is the larger of 0.125 times TUL and the WOFT ratio times TUL.
+			get { return System.Math.Max(0.125 * TUL, WOFT * TUL); }
+		}
+
+		[Category("Web")]
+		public double EffectiveWebThickness
+		{
+			get
+			{
+				if (!WebThicknessApplies)
+				{
+					return JRV;
+				}
+				return SpecifiedWebThickness;
+			}
+
+			set { SpecifiedWebThickness = value; }
+		}
+
+		[Category("Web")]
+		public double RimThickness
+		{
+			get
+			{
+				if (!IsMounted)
+				{
+					// Unmounted gears with no configuration use the ratio-based minimum. Otherwise
+					// they use 3.5 times UBO.
+					if (QTGT.Configuration == null)
+					{
+						return MinimumRimThickness;
+					}
+					return UBO * 3.5;
+				}
+				if (HasEffectiveWeb)
+				{
+					double innerMinimum = MinimumRimThickness;
+					if (IsMounted)
+					{
+						double gearShaftConeDiameter = IsInternal ? HousingDiameter : BoreDiameter;
+						// With a web, the rim is limited by the space between TSJT and the shaft
+						// radius.
+						innerMinimum = System.Math.Min(innerMinimum, TSJT - gearShaftConeDiameter / 2);
+					}
+					return innerMinimum;
+				}
+				return TSJT - VOFT / 2;
+			}
+			// The setter stores a ratio to TUL, so the stored value follows later changes to TUL.
+			set { WOFT = value / TUL; }
+		}
+
+		public double RimThicknessRatio
+		{
+			get { return RimThickness / UBO; }
+		}
+
+		public double StandardMinimumRimThickness
+		{
+			get
+			{
+				if (QTGT.Design.ApplicationSettings.TransmissionApplication == TransmissionApplications.WindTurbine &&
+					QTGT.Design.ApplicationSettings.WindTurbineStandard == WindTurbineStandards.ISO81400_4)
+				{
+					// Under ISO 81400-4 for wind turbines, internal gears need a rim of 3.5 times
+					// UBO and planets need 3 times UBO. The planet check comes second, so it wins
+					// when both apply. All other gears, and all other applications, have no
+					// minimum.
+					double minimumRimThickness = 0;
+					if (IsInternal)
+					{
+						minimumRimThickness = 3.5 * UBO;
+					}
+					if (IsPlanet)
+					{
+						minimumRimThickness = 3 * UBO;
+					}
+					return minimumRimThickness;
+				}
+				return 0;
+			}
+		}
+	}
+}

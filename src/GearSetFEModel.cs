@@ -1,0 +1,524 @@
+namespace CALLEMEX
+{
+
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using System.Diagnostics;
+    using System.Linq;
+    using System.Linq.Expressions;
+    using System.Text;
+
+    using System.Xml;
+
+    using CALLEMEX.Gears;
+    using CALLEMEX.Gears.FEModel;
+    using CALLEMEX.MastaAPIUtility;
+    using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
+    using CALLEMEX.NodalAnalysis;
+    using CALLEMEX.Utility;
+    using CALLEMEX.Utility.Property;
+    using CALLEMEX.Utility.Translation;
+
+    /// <summary>
+    /// Abstract FE model of a gear set; it holds per-gear FE models and per-mesh interfaces, and
+    /// clears its cached stiffnesses, coefficients and database entry on dispose.
+    /// </summary>
+    [Description( "Gear Set FE Model" )]
+    [WriteStateLoad( Exclude = true )]
+    [ReadStateLoad( typeof( XmlElement ), typeof( GearSetDesign ), Exclude = true )]
+    public abstract class GearSetFEModel : DesignItem, IResettable, ICopyPasteable<ItemKey>, IXmlExportable, IDesignObject, IStateSerializable, IVersionable, IReportable, INodalAnalysisModel, IDisposable, IGearSetFEModel
+    {
+        private bool isActive;
+        [Transient]
+        private FEToolSettings toolSettings;
+        [StateField( "ElementOrder" )]
+        private ElementOrder elementOrder;
+        private bool isSelected;
+
+        public abstract IEnumerable<SurfaceWithBlock> LeftFlanks { get; }
+        public abstract IEnumerable<SurfaceWithBlock> RightFlanks { get; }
+        public abstract List<DesignItem> Meshes { get; }
+
+        [StateField("NumberOfCoupledTeethEitherSide")]
+        protected int numberOfCoupledTeethEitherSide = -1;
+        [StateField( "Comment" )]
+        private string comment = "";
+
+        protected GearSetFEModel( XmlElement element, GearSetDesign design ) : base( element, design )
+        {
+        }
+
+        protected GearSetFEModel( GearSetDesign design ) : base( design, false )
+        {
+        }
+
+        protected GearSetFEModel( GearSetDesign design, ElementOrder elementOrder ) : this( design )
+        {
+            this.elementOrder = elementOrder;
+        }
+
+        [ParameterDescription( "gear name" )]
+        private static readonly TranslatableString1Parameter noFlankStiffnessModel = (TranslatableString1Parameter)"{0} does not have a calculated flank stiffness model, which is required when using Advanced LTCA";
+        public static readonly TranslatableString0Parameters EarlierVersionMessage = (TranslatableString0Parameters)"FE Model created with an earlier version of MASTA";
+
+        /// <summary>
+        /// Passes only when every left flank has stiffness; an empty flank set counts as passing.
+        /// </summary>
+        public bool AllFlanksHaveStiffnessList => LeftFlanks.All( SurfaceWithBlockExtensions.HasStiffness );
+
+        /// <summary>
+        /// Passes only when every right flank has stiffness; an empty flank set counts as passing.
+        /// </summary>
+        public bool AllFlanksHaveStiffnessFunction => RightFlanks.All( SurfaceWithBlockExtensions.HasStiffness );
+
+        /// <summary>
+        /// True when either side is complete, so one side without stiffness data is enough to fail
+        /// the other check but not this one.
+        /// </summary>
+        public bool AllFlanksHaveStiffness => AllFlanksHaveStiffnessList || AllFlanksHaveStiffnessFunction;
+
+        /// <summary>
+        /// Each child element must carry a GearID attribute that resolves to a GearFEModel; the
+        /// cast throws if the item is of another type.
+        /// </summary>
+        public void ReadData( XmlElement input )
+        {
+            XmlElement gears = input[ "Gears" ];
+            foreach (XmlElement gear in gears.Cast<XmlElement>())
+            {
+                GearFEModel obj = (GearFEModel)GetItemById( XmlHelper.ReadAttribute<int>( gear, "GearID" ), -1 );
+                obj.ReadData(gear);
+            }
+        }
+
+        public virtual bool UseFZ { get { return false; } set { ;} }
+
+        /// <summary>
+        /// Returns an empty string when the owning database is at or above the FE model version,
+        /// otherwise the earlier-version message.
+        /// </summary>
+        public virtual string GenerateValidityMessage( XmlElement element )
+        {
+            MastaDB thisdoc = XmlHelper.GetDatabase( element.OwnerDocument );
+            if ( thisdoc.Version < Versioning.FEModelVersion )
+            {
+                return EarlierVersionMessage.ToString() ;
+            }
+            else
+                return "";
+        }
+
+        [NamedObjectList( "Mesh FE Models" )]
+        public IReadOnlyList<GearSetFEInterface> MeshInSetFEModels
+        {
+            get { return this.MeshFEModels; }
+        }
+        /// <summary>
+        /// Builds a new list on every call, so changes made to the returned list are not reflected
+        /// in the model.
+        /// </summary>
+        public new List<GearSetFEInterface> MeshFEModels => base.MeshFEModels.Cast<GearSetFEInterface>().ToList();
+
+        [DebuggerBrowsable( DebuggerBrowsableState.Never )]
+        public List<GearSetFEInterface> MeshFEModelsSorted => CollectionUtility.Sorted( MeshFEModels, ( first, second ) => first.Name.CompareTo( second.Name ) );
+        #region Corrected coupling
+        [PropertySheetField( "Number of Coupled Teeth Either Side", MeasurementType.Number ) ]
+        public virtual int NumberOfCoupledTeethEitherSide
+        {
+            get
+            {
+                // Turns the unset marker into 0 without raising a change notification.
+                if ( numberOfCoupledTeethEitherSide == -1 )
+                {
+                    numberOfCoupledTeethEitherSide = 0;
+                }
+
+                return numberOfCoupledTeethEitherSide;
+            }
+            set
+            {
+                if ( numberOfCoupledTeethEitherSide != value )
+                {
+                    numberOfCoupledTeethEitherSide = value;
+                    ItemHasChanged();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Sets the field without calling ItemHasChanged and skips the -1 to 0 normalisation, so
+        /// passing -1 here leaves the value unset.
+        /// </summary>
+        public void SetNumberOfCoupledTeethEitherSide( int value )
+        {
+            numberOfCoupledTeethEitherSide = value;
+        }
+
+        #endregion Corrected coupling
+        #region ElementOrder
+
+        [PropertySheetField( "Element Order", MeasurementType.Number )]
+        public virtual ElementOrder ElementOrder
+        {
+            get
+            {
+                // Element order only applies to Advanced LTCA; any other usage always reports
+                // Linear, whatever is stored.
+                if (Usage != FEModelUsage.AdvancedLtca)
+                {
+
+                    return ElementOrder.Linear;
+                }
+                return this.elementOrder;
+            }
+            set
+            {
+                // The stored value is kept even when the getter overrides it, and a change is
+                // raised even when the value is the same.
+                this.elementOrder = value;
+                ItemHasChanged();
+            }
+        }
+
+        #endregion ElementOrder
+
+        protected override IEnumerable<Expression<PropertyReference>> invalidReportableProperties
+        {
+            get
+            {
+                foreach ( Expression<PropertyReference> property in base.invalidReportableProperties )
+                {
+                    yield return property;
+                }
+                // Element order is listed as an invalid property for non-LTCA usage, which matches
+                // the getter forcing it to Linear.
+                if (Usage != FEModelUsage.AdvancedLtca)
+                {
+                    yield return () => ElementOrder;
+                       
+                }
+            }
+        }
+
+        #region generate fe
+
+        public void ClearMeshStiffnesses()
+        {
+            foreach ( GearSetFEInterface m in MeshFEModels )
+            {
+                m.ClearStiffnesses();
+            }  
+        }
+
+        protected override void Dispose( bool disposing )
+        {
+            if ( disposing )
+            {
+                // Mesh stiffnesses are cleared before gear stiffnesses and both stress flanks, and
+                // only then is the model removed from the design's FE database.
+                ClearMeshStiffnesses();
+                ClearStiffnesses();
+                ClearStressInfluenceCoefficients( GearFlanks.FlankA );
+                ClearStressInfluenceCoefficients( GearFlanks.FlankB );
+                // false is passed so no database gets created during dispose; the Remove call is
+                // skipped when none exists.
+                GearSetFEModelDatabase database = Design.GetFEModelDatabase( false );
+                database?.Remove( Key );
+            }
+            base.Dispose( disposing );
+        }
+
+        public FEToolSettings ToolSettings
+        {
+            get
+            {
+                if ( this.toolSettings == null )
+                {
+                    // Created lazily with the default analysis tool so callers never get null.
+                    this.toolSettings = new FEToolSettings( default( FeAnalysisTool ) );
+                }
+                return this.toolSettings;
+            }
+            set
+            {
+                this.toolSettings = value;
+            }
+        }
+
+        public override IEnumerable<DesignItem> RelatedItems
+        {
+            get
+            {
+                // Related items come from the database that matches this model's usage; when that
+                // database does not exist the result is empty.
+                GearSetFEModelDatabase database = Usage == FEModelUsage.AdvancedLtca ? Design.GetFEModelDatabase( false ) : Design.GetTiffFEModelDatabase( false );
+                if ( database == null )
+                {
+                    return Enumerable.Empty<DesignItem>();
+                }
+                IEnumerable<DesignItem> items = database.AllItems;
+                return items;
+            }
+        }
+
+        protected sealed override GearSetDesignBase CreateGearSetDesign( GearSetDefinition definition, GearSetModes modes )
+        {
+            throw new Exception( "The method or operation is not implemented." );
+        }
+
+        protected sealed override GearDesignBase CreateGearDesign( string name )
+        {
+            throw new Exception( "The method or operation is not implemented." );
+        }
+
+        public bool IsActive
+        {
+            get { return this.isActive; }
+            set
+            {
+                if ( this.isActive != value )
+                {
+                    this.isActive = value;
+                }
+            }
+        }
+
+        public void ClearStiffnesses()
+        {
+            foreach ( GearFEModel gear in Gears )
+            {
+                gear.ClearStiffnesses();
+            }
+        }
+
+        public void ClearStressInfluenceCoefficients( GearFlanks flank )
+        {
+            foreach ( GearFEModel gear in Gears )
+            {
+                gear.ClearStressInfluenceCoefficients( flank );
+            }
+        }
+
+        [PropertySheetField( "Generate Stiffness From FE", HideName = true )]
+        [Browsable(false)]
+        public TaskRequest GenerateStiffnessTask => new TaskRequest("", RunGenerateStiffnesses){ TaskCentric=true, ProgressReportTitle= "Calculating Gear Stiffness" };
+
+        [WriteApiMethod(ApiName ="CalculateStiffnessFromFE")]
+        public void GenerateStiffnesses() { GenerateStiffnesses( TaskProgress.NullTaskProgress ); }
+
+        [WriteApiMethod(ApiName ="CalculateStiffnessFromFE")]
+        public void GenerateStiffnesses( TaskProgress progress )
+        {
+            // Runs one task per gear; the last argument turns on parallel execution only in a
+            // 64-bit process.
+            ParallelExecutor.Default.ForEach(Gears,
+                (m, state) =>
+                                                   {
+                                                       // Break stops new iterations from starting, but the
+                                                       // current gear still runs its generation after
+                                                       // Break.
+                                                       if(progress.IsAborting)
+                                                           state.Break();
+                                                       m.GenerateStiffnesses(progress);
+                                                       
+                                                   }, Environment.Is64BitProcess);
+        }
+        /// <summary>
+        /// By default only flank A gets stress coefficients; overrides can add more flanks.
+        /// </summary>
+        protected virtual List<GearFlanks> StressFlanks => new List<GearFlanks>{GearFlanks.FlankA};
+
+        [PropertySheetField( "Generate Stress Influence Coefficients From FE", HideName = true )]
+        [Browsable(false)]
+        public TaskRequest GenerateInfluenceCoefficientsTask => new TaskRequest( "", RunGenerateInfluenceCoefficients ){ TaskCentric = true, ProgressReportTitle = "Calculating Stress Influence Coefficients" };
+
+        public void GenerateInfluenceCoefficients(TaskProgress progress )
+        {
+            // Flanks run in parallel, and each flank also runs its gears in parallel, so the two
+            // loops nest.
+            ParallelExecutor.Default.ForEach(this.StressFlanks,
+                (f, state) =>
+                    {
+                        if ( progress.IsAborting )
+                            state.Break();
+                        GenerateInfluenceCoefficients(f, progress);
+                    }, true);
+            
+        }
+
+        public void GenerateInfluenceCoefficients( GearFlanks flank, TaskProgress progress )
+        {
+            ParallelExecutor.Default.ForEach(Gears,
+                m => m.GenerateInfluenceCoefficients( flank, progress ), true);
+
+        }
+
+        public void RemoveStiffnessFromFE()
+        {
+            ClearAllResults();
+        }
+
+        #endregion generate fe
+
+        #region member data consumed by other objects
+
+        [NamedObjectList( "Gear FE Models" )]
+        public IReadOnlyList<GearFEModel> GearFEModels
+        {
+            get { return Gears; }
+        }
+
+        public new List<GearFEModel> Gears => base.Gears.Cast<GearFEModel>().ToList();
+
+        [DebuggerBrowsable( DebuggerBrowsableState.Never )]
+        public List<GearFEModel> GearsSorted => CollectionUtility.Sorted( Gears, ( first, second ) => first.Name.CompareTo( second.Name ) );
+
+        public bool AllGearsHaveStiffness
+        {
+            get
+            {
+                // Gathers the missing-stiffness messages and reports success only when there are
+                // none; with no gears this is true.
+                MessageList messages = new MessageList();
+                CheckGearsHaveStiffness( messages );
+                return !messages.HasMessages;
+            }
+        }
+
+        public void GenerateFEData( TaskProgress progress )
+        {
+            try
+            {
+                foreach ( GearFEModel gear in Gears )
+                {
+                    // Each gear gets its own subtask with two steps: stiffness generation, then
+                    // influence coefficients for the worst flank.
+                    using ( TaskProgress task = progress.CreateNewTask( "Generating FE Data for " + gear.Design.Name, 2, true, false, false ) )
+                    {
+                        // An abort is checked before each step and ends the whole loop, so later
+                        // gears are left without data.
+                        if ( task.IsAborting )
+                        {
+                            return;
+                        }
+                        gear.GenerateStiffnesses( task );
+                        if ( task.IsAborting )
+                        {
+                            return;
+                        }
+                        gear.GenerateInfluenceCoefficients( GearFlanks.Worst, task );
+                    }
+                }
+            }
+            catch ( GearAnalysisException )
+            {
+            }
+        }
+
+        public void CheckGearsHaveStiffness( MessageList message )
+        {
+            foreach (GearFEModel m in Gears)
+            {
+                // Gears that have no flank stiffness model each add one message naming the gear.
+                if ( m.FlankStiffness == null )
+                {
+                    TranslatedMessages.Add( message, noFlankStiffnessModel, m.Name );
+                }
+            }
+        }
+
+        [PropertySheetField( "Comment" )]
+        [XmlHandle]
+        public string Comment { get => comment; set => comment = value; }
+        public bool IsSelected { get => isSelected; set => isSelected = value; }
+
+        #endregion member data consumed by other objects
+
+        void IResettable.Reset()
+        {
+            ClearAllResults();
+        }
+
+        public ItemKey Key
+        {
+            // The key is the name alone, so two models with the same name give equal keys.
+            get { return new ItemKey( Name ); }
+            set { Name = value.Name; }
+        }
+
+        public bool IsIdentical( ICopyPasteable<ItemKey> other )
+        {
+            GearSetFEModel model = other as GearSetFEModel;
+            // 1e-08 and 1e-07 are the tolerances passed to the design comparison.
+            return model != null && DesignComparer.AreEqual( this, model, new StringBuilder(), 1e-08, 1e-07 );
+        }
+
+        public void Paste( ICopyPasteable<ItemKey> source )
+        {
+            GearSetFEModel model = source as GearSetFEModel;
+            // Paste does nothing when the source is not a set FE model or is already identical, so
+            // no change notification is raised in that case.
+            if ( model != null && !IsIdentical( source ) )
+            {
+                using ( PooledXmlDocument pooled = new PooledXmlDocument() )
+                {
+                    XmlDocument document = pooled.Document;
+                    // The source is exported to XML and read back into this instance, so only
+                    // serialised state is carried over.
+                    XmlExporter.Export( (IXmlExportable)source, document, false );
+                    StateSerializer.Read( this, document[ "Item" ], null );
+                }
+                ItemHasChanged();
+            }
+        }
+
+        ICopyPasteable<ItemKey> ICopyPasteable<ItemKey>.Copy()
+        {
+            using ( PooledXmlDocument pooled = new PooledXmlDocument() )
+            {
+                XmlDocument document = pooled.Document;
+                StateSerializer.Write( this, document, "Clone", null, false, false );
+                // Built through the (XmlElement, GearSetDesign) constructor of the runtime type,
+                // so every subclass needs that constructor.
+                ICopyPasteable<ItemKey> copy = ReadStateLoad.CreateInstance<ICopyPasteable<ItemKey>>( GetType(), new object[] { document[ "Clone" ], Design } );
+                return copy;
+            }
+        }
+
+        public HistoryTracker History
+        {
+            get { throw new NotSupportedException( "History tracking is not supported for Gear FE models." ); }
+        }
+
+        public bool SupportsHistory
+        {
+            get { return false; }
+        }
+
+        public virtual void SetUsage( FEModelUsage usage )
+        {
+            // This base type accepts only Advanced LTCA; other usages must be handled by an
+            // override.
+            if ( usage != FEModelUsage.AdvancedLtca )
+            {
+                throw new NotSupportedException( "Gear set only supports LTCA for FE models" );
+            }
+        }
+
+        public virtual FEModelUsage Usage
+        {
+            get { return FEModelUsage.AdvancedLtca; }
+        }
+
+        private void RunGenerateStiffnesses( TaskProgress progress )
+        {
+            this.GenerateStiffnesses( progress );
+        }
+
+        private void RunGenerateInfluenceCoefficients( TaskProgress progress )
+        {
+            GenerateInfluenceCoefficients( progress );
+        }
+    }
+}

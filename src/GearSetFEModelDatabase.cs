@@ -1,0 +1,109 @@
+namespace CALLEMEX
+{
+
+    using System;
+    using System.Xml;
+
+    using CALLEMEX.Gears.FEModel;
+    using CALLEMEX.MastaAPIUtility;
+    using CALLEMEX.Utility;
+    using CALLEMEX.Utility.Reflection;
+
+    /// <summary>
+    /// Holds the FE models of one gear set, either for Advanced LTCA or for TIFF, as chosen when it
+    /// is constructed.
+    /// </summary>
+    public sealed class GearSetFEModelDatabase : ItemDatabase<GearSetFEModel>
+    {
+        private readonly bool tiff;
+        private readonly GearSetDesign design;
+
+        public GearSetFEModelDatabase( XmlElement element, GearSetDesign design, bool ttif, TaskProgress progress ) : this( design, ttif )
+        {
+            base.LoadFromXml( element, progress );
+        }
+
+        public GearSetFEModelDatabase( GearSetDesign design, bool ttif )
+        {
+            tiff = ttif;
+            this.design = design;
+        }
+
+        [Obsolete( "This constructor is to be used through Activator.CreateInstance by Database.Clone() only and should never be used outside of that context.")]
+        protected GearSetFEModelDatabase( GearSetFEModelDatabase other )
+        {
+            // Copying is refused on purpose, so Clone on this database always throws.
+            throw new NotSupportedException("A gear set FE model database cannot be copied.");
+        }
+
+        private static readonly TypeReference editorReference = new TypeReference( CallemexAssembly.GearsGUI, "CALLEMEX.GearsGUI.GearSetFEModelEditor" );
+
+        public GearSetDesign Design
+        {
+            get { return this.design; }
+        }
+
+        public override GearSetFEModel NewItem => null;
+
+        public override string DefaultItemName => "None";
+
+        /// <summary>
+        /// The new-item name and the database name both depend on the TIFF flag.
+        /// </summary>
+        public override string NewItemName => Usage == FEModelUsage.AdvancedLtca ? "New FE Model" : "New FE Model for TIFF";
+
+        public override string Name => Usage == FEModelUsage.AdvancedLtca ? "FE Model Database" : "FE Model Database for TIFF";
+
+        /// <summary>
+        /// The model gets this database's usage before it is added, so the non-LTCA check inside
+        /// SetUsage runs first.
+        /// </summary>
+        public override GearSetFEModel CreateItem( ItemKey key )
+        {
+            GearSetFEModel res = Design.NewGearSetFEModel();
+            res.SetUsage( Usage );
+            Add( key, res );
+            return res;
+        }
+
+
+        public GearSetFEModel NewTiffGearSet( ItemKey key )
+        {
+            GearSetFEModel res = Design.NewGearSetFEModel();
+            // Sets the usage to TIFF whatever this database's own usage is.
+            res.SetUsage( FEModelUsage.Tiff2D );
+            Add( key, res );
+            return res;
+        }
+
+        public FEModelUsage Usage => IsTiff ? FEModelUsage.Tiff2D : FEModelUsage.AdvancedLtca;
+
+        public bool IsTiff => tiff;
+
+        public override GearSetFEModel CreateItem( XmlElement element, TaskProgress progress )
+        {
+            string str1;
+            // An item whose Type attribute is "None" stands for no model and is returned as null.
+            if ( XmlHelper.TryReadAttribute<string>( element, "Type", out str1 ) && str1 == "None" )
+            {
+                return null;
+            }
+
+            // Accepts both a wrapped FEModel child and the bare element.
+            XmlElement modelElement = element[ "FEModel" ] ?? element;
+
+            GearSetFEModel set = Design.CreateGearSetFEModel( modelElement );
+            set.ReadData( modelElement );
+            base.ReadItemState( set, element );
+
+            return set;
+        }
+
+        public override EditorDescriptor Editor => (EditorDescriptor)editorReference.Resolve();
+
+        public override bool CanMakeNew => false;
+
+        public override bool AllowLink => true;
+
+    }
+}

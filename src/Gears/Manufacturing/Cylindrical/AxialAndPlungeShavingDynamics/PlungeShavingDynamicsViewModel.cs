@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq.Expressions;
+using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
+using CALLEMEX.Utility.Property;
+using CALLEMEX.Utility.Translation;
+
+namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
+{
+    [Description("Plunge Shaving Dynamics View Model")]
+    public class PlungeShavingDynamicsViewModel : ShavingDynamicsViewModel<FlankReport>, ISettingsChangedCallBack
+    {
+        private static readonly TranslatableString0Parameters gearZPlaneGreaterThanFaceWidthRange =
+            "The gear analysis Z plane is greater than the maximum gear face width.";
+        private static readonly TranslatableString0Parameters gearZPlaneLessThanFaceWidthRange =
+            "The gear analysis Z plane is less than the minimum gear face width.";
+
+        public PlungeShavingDynamicsViewModel()
+            : base(CylindricalMftFinishingMethods.PlungeShaving)
+        {
+            PlungeShavingDynamicsSettings settings = PlungeShavingDynamicsSettings.Instance;
+            // Adds this view model to the singleton settings' Changed callbacks without replacing
+            // the existing ones. The singleton keeps a reference to this instance from then on.
+            settings.Changed = CallBacks.Combine(settings.Changed, (ISettingsChangedCallBack)this);
+        }
+
+        void ISettingsChangedCallBack.CallBack(object sender)
+        {
+            // The calculation is told first, so the property-changed refresh reads the updated
+            // results.
+            Calculation.SettingsChanged(null, new EventArgs());
+            onPropertyChanged();
+        }
+
+        protected override ShavingDynamicsGearCalculation<FlankReport> createGearCalculation(GearConfiguration<FlankReport> data)
+        {
+            return ShavingDynamicsGearCalculation.Create(data);
+        }
+
+        protected override ShavingDynamicsGearCalculation<FlankReport> shavingDynamicsCalculation
+        {
+            get
+            {
+                // With no configuration there is nothing to analyse. Otherwise reading
+                // PlungeAnalysis creates it on first access.
+                if (shavingDynamicsConfiguration == null)
+                {
+                    return null;
+                }
+                return shavingDynamicsConfiguration.PlungeAnalysis;
+            }
+        }
+
+        [ShortName("Transverse Plane on Gear for Analysis", MeasurementType.LengthShort)]
+        public double GearAnalysisZPlane
+        {
+            get
+            {
+                // The plane is measured from one end of the face width, while the stored offset is
+                // relative to mid face. With a face width of 20 and an offset of -4, the plane is
+                // at 6.
+                return Calculation.Configuration.ZPlaneOffset + Calculation.Configuration.Gear.FaceWidth / 2;
+            }
+            set
+            {
+                // An unchanged value skips both validation and notification.
+                if (GearAnalysisZPlane != value)
+                {
+                    // Valid range is 0 to the face width inclusive. An out-of-range value throws
+                    // before the offset is touched.
+                    if (value > Calculation.Configuration.Gear.FaceWidth)
+                    {
+                        throw new ArgumentException(gearZPlaneGreaterThanFaceWidthRange.ToString());
+                    }
+                    if (value < 0)
+                    {
+                        throw new ArgumentException(gearZPlaneLessThanFaceWidthRange.ToString());
+                    }
+                    // Converts back to a mid-face offset, so setting 15 with a face width of 20
+                    // stores 5.
+                    Calculation.Configuration.ZPlaneOffset = value - Calculation.Configuration.Gear.FaceWidth / 2;
+                    onPropertyChanged(() => GearAnalysisZPlane);
+                }
+            }
+        }
+
+        [ExpandableProperty("Settings")]
+        public PlungeShavingDynamicsSettings Settings
+        {
+            get
+            {
+                return PlungeShavingDynamicsSettings.Instance;
+            }
+        }
+
+        protected override IEnumerable<Expression<PropertyGetter>> invalidReportableProperties
+        {
+            get
+            {
+                foreach (Expression<PropertyGetter> property in base.invalidReportableProperties)
+                {
+                    yield return property;
+                }
+                // GearAnalysisZPlane is added to this list unless the section is CustomSpecify.
+                if (PlungeShavingDynamicsSettings.Instance.Section != PlungeShavingDynamicsSettings.PlungeShavingDynamicsSection.CustomSpecify)
+                {
+                    yield return () => GearAnalysisZPlane;
+                }
+            }
+        }
+
+        public override string Name
+        {
+            get
+            {
+                return "Plunge Shaving Dynamics Analysis";
+            }
+        }
+
+        protected override ShaverDesign createNewShaverBasedOnCurrent()
+        {
+            // The new shaver is a copy of the configuration's current shaver.
+            return ShaverFactory.CreateCopy(Calculation.Configuration.Shaver);
+        }
+    }
+}

@@ -1,0 +1,291 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving.CADModels;
+using CALLEMEX.Gears.Workers.Gear_XML;
+using CALLEMEX.MastaAPIUtility;
+using CALLEMEX.MathUtility;
+using CALLEMEX.MathUtility.Charts;
+using CALLEMEX.Utility;
+using CALLEMEX.Utility.Property;
+using CALLEMEX.Utility.Report;
+using CALLEMEX.UtilityGUI.Charts;
+
+namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
+{
+    [Description("Plunge Shaver Calculation")]
+    public class PlungeShaverViewModel : ViewModelObjectBase, INotifyPropertyChanged, IDisposable, INotifiable
+    {
+        private List<SurfacePointForChart> inputGearFlanksIncludingMicrogeometry = new List<SurfacePointForChart>();
+        private GearLoadedOnTheSideOfAnInputEdge gearConjugateShaverLoadedOnTheSideOfAnInputEdge;
+        private RealShaverDataChartViewModel realShaverOutputViewModel;
+
+        private readonly PlungeShaveDataProvider plungeShaverInputs;
+
+        public PlungeShaverViewModel([NotNull] Gear inputGear, [NotNull] IShaver existingShaver)
+        {
+            // The shaver passed in is cast to ToothSurfaceGearFactory, so an IShaver of any other
+            // type throws InvalidCastException here. The copy becomes the design gear shared by
+            // the inputs and the ideal-shaver simulation.
+            var inputToDesignGear = new ToothSurfaceGearFactory((ToothSurfaceGearFactory)existingShaver);
+            plungeShaverInputs = new PlungeShaveDataProvider(inputGear, existingShaver, inputToDesignGear);
+
+            GearConjugateShaverOutputViewModel = new GearLoadedOnTheSideOfAnInputEdge(this, inputToDesignGear);
+            RealShaverOutputViewModel = new RealShaverDataChartViewModel(this, existingShaver);
+
+            // Subscribing to the shared dirty-gear notifier ties this instance to it until Dispose
+            // runs, so every instance built must be disposed.
+            var gearStatus = GearStatus.DirtyGearInstance;
+            // Removing duplicates before adding keeps a single callback per instance, even when
+            // the subscription is repeated.
+            gearStatus.Changed = gearStatus.Changed.GetInvocationListWithNoDuplicates(this);
+        }
+
+        #region INPC implementation
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public static PlungeShaverViewModel CreatePlungeShaverViewModelForTest(Gear inputGear)
+        {
+            var existingShaver = PlungeShaveDataProvider.GetExistingShaverForTest(inputGear);
+
+            return new PlungeShaverViewModel(inputGear, existingShaver);
+        }
+
+        void INotifiable.CallBack(object sender)
+        {
+            // Only a dirty-gear notice clears the simulation results. Any other notice, such as a
+            // change from a child view model, only drops the cached flank points.
+            if (sender == GearStatus.DirtyGearInstance)
+            {
+                RealShaverOutputViewModel.Clean(true);
+                GearConjugateShaverOutputViewModel.Clean(true);
+            }
+            // Assigning through the property, not the field, also raises the change events for the
+            // points, end planes, HasInputData and the chart definition that depend on it.
+            InputGearFlanksIncludingMicrogeometry = new List<SurfacePointForChart>();
+            onPropertyChanged();
+        }
+
+        public void Dispose()
+        {
+            // Removing the callback from the shared dirty-gear notifier stops later gear changes
+            // from calling back into a disposed view model.
+            var gearStatus = GearStatus.DirtyGearInstance;
+            gearStatus.Changed = gearStatus.Changed.RemoveFromInvocationList(this);
+        }
+        #endregion
+
+        #region Create Analytical Gear
+
+        [ExpandableProperty("Inputs")]
+        public PlungeShaveDataProvider PlungeShaverInputs=>plungeShaverInputs;
+
+        public List<SurfacePointForChart> InputGearFlanksIncludingMicrogeometry
+        {
+            get => inputGearFlanksIncludingMicrogeometry;
+            set
+            {
+                // The incoming sequence is copied, so later changes to the caller's list do not
+                // reach the chart. A null value throws here.
+                inputGearFlanksIncludingMicrogeometry = value.ToList();
+
+                onPropertyChanged(() => InputGearFlanksIncludingMicrogeometry);
+                onPropertyChanged(() => GearPointsOfInterestForChart);
+                onPropertyChanged(() => HasInputData);
+                onPropertyChanged(() => InputGearChartDefinition);
+            }
+        }
+
+        public List<PointForChart3dDefinition> GearPointsOfInterest
+        {
+            get
+            {
+                // Tooth surfaces are rebuilt from the current inputs on every read, so the points
+                // always follow the latest gear and shaver data, at the cost of recomputing each
+                // time.
+                var toothSurfaces = new ToothSurfaces(plungeShaverInputs.Gear, plungeShaverInputs.ShaverData.PitchDiameter, plungeShaverInputs.ShaverData.PressureAngle);
+
+                // Profile points of interest are placed with true and tip rounding control points
+                // with false, and that order is kept in the list returned.
+                var gearProfilePoints = plungeShaverInputs.ShaverData.GearProfilePointsOfInterest.Select(P => toothSurfaces.GetGearPointOnTheInvoluteTooth(P, true)).ToList();
+                gearProfilePoints.AddRange(plungeShaverInputs.ShaverData.TipRoundingControlPoints.Select(P => toothSurfaces.GetGearPointOnTheInvoluteTooth(P, false)));
+                return gearProfilePoints.Select(P => new PointForChart3dDefinition(new InvolutePoint(P.RollAngle, P.Z, P.XsiL))).ToList();
+            }
+        }
+
+        /// <summary>
+        /// Returns a fresh copy, so a chart holding this list is not affected when the points are
+        /// recomputed.
+        /// </summary>
+        public List<PointForChart3dDefinition> GearPointsOfInterestForChart => GearPointsOfInterest.ToList();
+
+        public List<double> GearEndPlanes
+        {
+            get
+            {
+                var result = new List<double>();
+                // The two planes are centred on zero. A face width of 20 gives planes at -10 and
+                // 10.
+                result.Add(-plungeShaverInputs.GeometryData.FaceWidth / 2d);
+                result.Add(plungeShaverInputs.GeometryData.FaceWidth / 2d);
+                return result;
+            }
+        }
+        #endregion
+
+
+        /// <summary>
+        /// Call this after the inputs change. The chart stays empty (HasInputData false) until it
+        /// runs. It advances the progress token by one step.
+        /// </summary>
+        public void UpdateInputGearSurfaceData([NotNull] TaskProgress token)
+        {
+            var toothSurfaces = InputGearToothSurfaces;
+            // Both flank surfaces come first, followed by one surface holding all points including
+            // the bottom.
+            InputGearFlanksIncludingMicrogeometry = toothSurfaces.TransformLeftAndRightFlankInto3dSurfacesForChart().ToEnumerable()
+                .Concat(new[] { toothSurfaces.GetAllSurfacePointsIncludingBottom() }).ToList();
+
+            token.IncrementProgress();
+        }
+
+        public ToothSurfaces InputGearToothSurfaces => new ToothSurfaces(PlungeShaverInputs.Gear, plungeShaverInputs.ShaverData.PitchDiameter,
+            plungeShaverInputs.ShaverData.PressureAngle);
+
+        [ExpandableProperty("Simulation of ideal shaver conjugate to the designed gear")]
+        public GearLoadedOnTheSideOfAnInputEdge GearConjugateShaverOutputViewModel
+        {
+            get => gearConjugateShaverLoadedOnTheSideOfAnInputEdge;
+            set
+            {
+                // Swapping the child moves this instance's callback from the old child to the new
+                // one, so a replaced child can no longer raise a stale callback. Setting null only
+                // unsubscribes.
+                if (gearConjugateShaverLoadedOnTheSideOfAnInputEdge != value)
+                {
+                    if (gearConjugateShaverLoadedOnTheSideOfAnInputEdge != null)
+                    {
+                        var staleGearGeometry = gearConjugateShaverLoadedOnTheSideOfAnInputEdge;
+                        staleGearGeometry.Changed = staleGearGeometry.Changed.RemoveFromInvocationList(this);
+                    }
+                    gearConjugateShaverLoadedOnTheSideOfAnInputEdge = value;
+
+                    if (gearConjugateShaverLoadedOnTheSideOfAnInputEdge != null)
+                    {
+                        var conjugateShaverGeometry = gearConjugateShaverLoadedOnTheSideOfAnInputEdge;
+                        conjugateShaverGeometry.Changed = conjugateShaverGeometry.Changed.GetInvocationListWithNoDuplicates(this);
+                    }
+
+                    onPropertyChanged();
+                    onPropertyChanged(() => GearConjugateShaverOutputViewModel);
+                }
+            }
+        }
+
+        public RealShaverDataChartViewModel RealShaverOutputViewModel
+        {
+            get => realShaverOutputViewModel;
+            set
+            {
+                // Works the same way as the ideal-shaver setter: unsubscribe from the old child,
+                // subscribe to the new one, and only when the instance really changes.
+                if (realShaverOutputViewModel != value)
+                {
+                    if (realShaverOutputViewModel != null)
+                    {
+                        var realShaverGeometry = realShaverOutputViewModel;
+                        realShaverGeometry.Changed = realShaverGeometry.Changed.RemoveFromInvocationList(this);
+                    }
+
+                    realShaverOutputViewModel = value;
+
+                    if (realShaverOutputViewModel != null)
+                    {
+                        var outputViewModel = realShaverOutputViewModel;
+                        outputViewModel.Changed = outputViewModel.Changed.GetInvocationListWithNoDuplicates(this);
+                    }
+
+                    onPropertyChanged();
+                    onPropertyChanged(() => RealShaverOutputViewModel);
+                }
+            }
+        }
+
+        public bool HasInputData => inputGearFlanksIncludingMicrogeometry.Any();
+
+        public Chart3dDefinition InputGearChartDefinition
+        {
+            get
+            {
+                Chart3dDefinition definition = new Chart3dDefinition("Input Gear Tooth Surface")
+                {
+                    Data = InputGearFlanksIncludingMicrogeometry,
+                    Points = GearPointsOfInterestForChart,
+                    YPlanes = GearEndPlanes,
+                    XAxis =
+                    {
+                        Measurement = MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Length
+                    },
+                    YAxis =
+                    {
+                        Measurement = MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Length,
+                        Title = "Face Width"
+                    },
+                    ZAxis =
+                    {
+                        Measurement = MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Length
+                    },
+                    ChartLegendDefinition =
+                    {
+                        Visible = false
+                    }
+                };
+                return definition;
+            }
+        }
+
+        public override string Name => "Plunge Shaver View Model";
+
+        /// <summary>
+        /// Status starts at Information and then takes in each simulation's status, so a warning or
+        /// error in either child is shown at this level.
+        /// </summary>
+        protected override void updateStatus(Status status)
+        {
+            base.updateStatus(status);
+            status.SetStatus(StatusLevel.Information, null);
+            if (GearConjugateShaverOutputViewModel != null)
+            {
+                status.AddStatus(GearConjugateShaverOutputViewModel.Status);
+            }
+
+            if (RealShaverOutputViewModel != null)
+            {
+                status.AddStatus(RealShaverOutputViewModel.Status);
+            }
+        }
+
+        /// <summary>
+        /// The inputs are reported as a related status owner, not merged into this status.
+        /// </summary>
+        public override IEnumerable<IStatusOwner> RelatedStatusOwners
+        {
+            get
+            {
+                yield return plungeShaverInputs;
+            }
+        }
+
+        protected void onPropertyChanged([NotNull] System.Linq.Expressions.Expression<PropertySelector> expression)
+        {
+            PropertyChanged.Raise(this, expression);
+        }
+
+        /// <summary>
+        /// A new micro-geometry view model is created on every read, all sharing the same shaver
+        /// data.
+        /// </summary>
+        public PlungeShaverMicroGeometryViewModel GearMicroGeometryViewModel => new PlungeShaverMicroGeometryViewModel(plungeShaverInputs.ShaverData);
+    }
+}

@@ -1,0 +1,233 @@
+using System;
+using System.ComponentModel;
+using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
+
+namespace CALLEMEX
+{
+    /// <summary> Cylindrical Accuracy Grader With Profile Form And Slope
+    /// </summary>
+    [System.ComponentModel.Description("Cylindrical Accuracy Grader With Profile Form And Slope")]
+    public abstract class HMM : CMM
+    {
+        protected HMM(JMM design) : base(design)
+        {
+        }
+
+        protected HMM(JMM design, double scale) : base(design, scale)
+        {
+        }
+
+
+        [SFL("Total Cumulative Pitch Deviation", "F<sub>p</sub>", MeasurementType.Length)]
+        public abstract double TotalCumulativePitchDeviation
+        {
+            get;
+        }
+
+        [SFL("Profile Form Deviation", "f<sub>f&alpha;</sub>", MeasurementType.Length)]
+        public abstract double ProfileFormDeviation
+        {
+            get;
+        }
+
+        [SFL("Profile Slope Deviation", "f<sub>H&alpha;</sub>", MeasurementType.Length)]
+        public abstract double ProfileSlopeDeviation
+        {
+            get;
+        }
+
+        [SFL("Helix Slope Deviation", "f<sub>H&beta;</sub>", MeasurementType.Length)]
+        public abstract double HelixSlopeDeviation
+        {
+            get;
+        }
+
+        [SFL("Helix Form Deviation", "f<sub>f&beta;</sub>", MeasurementType.Length)]
+        public abstract double HelixFormDeviation
+        {
+            get;
+        }
+
+        public abstract double ProfileTotalDeviation
+        {
+            get;
+        }
+
+        public abstract double HelixTotalDeviation
+        {
+            get;
+        }
+
+        [SFL("Cumulative Pitch Deviation", "F<sub>pk</sub>", MeasurementType.Length)]
+        public abstract double CumulativePitchDeviation
+        {
+            get;
+        }
+
+        public abstract double PitchDeviation
+        {
+            get;
+        }
+
+        public abstract double RunoutTolerance
+        {
+            get;
+        }
+
+        public abstract double ToothToothPitchTolerance
+        {
+            get;
+        }
+
+        public abstract double PitchVariationTolerance
+        {
+            get;
+        }
+
+        public abstract double TotalPitchTolerance
+        {
+            get;
+        }
+
+        public abstract double IndividualPitchDeviation
+        {
+            get;
+        }
+
+        public abstract double ToothToothElementCompositeTolerance
+        {
+            get;
+        }
+
+        public abstract double ToothToothUnelementCompositeTolerance
+        {
+            get;
+        }
+
+        public abstract double TotalCompositeTolerance
+        {
+            get;
+        }
+
+        public double ReferenceProfileFormDeviation
+        {
+            get
+            {
+                // Helix slope deviation over the converted IU.
+                return HelixSlopeDeviation / SCV.SD.TIQG.QXY(IU);
+            }
+        }
+
+        public double EffectiveProfileFormDeviation
+        {
+            get
+            {
+                // A user-supplied profile form value, when enabled, replaces the computed one.
+                if (NU.PSXT)
+                {
+                    return NU.AHMT;
+                }
+                return ProfileFormDeviation;
+            }
+        }
+        /// <summary>
+        /// When WU is set values are returned unrounded.
+        /// </summary>
+        public double RoundTolerance(double target)
+        {
+            if (WU)
+            {
+                return target;
+            }
+            return RoundToleranceValue(target);
+        }
+
+        /// <summary>
+        /// Over 1e-5 rounds to six places; 5e-6 to 1e-5 rounds to half steps of 1e-6, e.g. 7.3e-6
+        /// becomes 7.5e-6; smaller rounds to seven places.
+        /// </summary>
+        public static double RoundToleranceValue(double target)
+        {
+            // Metric values are scaled to one unit before rounding and converted back after.
+            if (YDM.LYY.JWXT == CALLEMEX.Utility.UnitsAndMeasurements.MeasurementSystem.Metric)
+            {
+                target = SCV.SU.QOQG.QXY(target) * 0.000001;
+            }
+
+            if (target > 0.00001)
+            {
+                target = Math.Round(target, 6, MidpointRounding.AwayFromZero);
+            }
+            else if (target > 0.000005)
+            {
+                target = Math.Round(target * 2d, 6, MidpointRounding.AwayFromZero) / 2d;
+            }
+            else
+            {
+                target = Math.Round(target, 7, MidpointRounding.AwayFromZero);
+            }
+
+            if (YDM.LYY.JWXT == CALLEMEX.Utility.UnitsAndMeasurements.MeasurementSystem.Metric)
+            {
+                target = SCV.SU.QOQG.RXY(target * 1000000);
+            }
+            return target;
+        }
+
+        public int PitchDeviationQualityGrade(double target)
+        {
+            return CMM.VU(target, PitchDeviation);
+        }
+
+        public int ToothToothPitchTolerancequalitygrade(double target)
+        {
+            return CMM.VU(target, ToothToothPitchTolerance);
+        }
+
+        public int TotalPitchTolerancequalitygrade(double target)
+        {
+            return CMM.VU(target, TotalPitchTolerance);
+        }
+
+        public int PitchVariationTolerancequalitygrade(double target)
+        {
+            return CMM.VU(target, PitchVariationTolerance);
+        }
+
+        public int RunoutTolerancequalitygrade(double target)
+        {
+            return CMM.VU(target, RunoutTolerance);
+        }
+
+        public int IndividualPitchDeviationQualityGrade(double target)
+        {
+            return CMM.VU(target, IndividualPitchDeviation);
+        }
+
+        public int ToothToothElementComposite(double target)
+        {
+            return CMM.VU(target, ToothToothElementCompositeTolerance);
+        }
+
+        public int ToothToothunelementComposite(double target)
+        {
+            return CMM.VU(target, ToothToothUnelementCompositeTolerance);
+        }
+
+        public int TotalCompositeToleranceQualityGrade(double target)
+        {
+            return CMM.VU(target, TotalCompositeTolerance);
+        }
+
+        [Description("The closest integer to the number of teeth divided by 8. The smallest useful value is 2.")]
+        public int PtcheightBasket
+        {
+            get
+            {
+                // Tooth count taken as absolute, so internal gears with negative counts work; e.g.
+                // 45 teeth gives 45/8 = 5.6, rounded to 6.
+                return (int)Math.Round(Math.Abs(CGM.LG(FU)) / 8d);
+            }
+        }
+    }
+}

@@ -1,0 +1,128 @@
+namespace CALLEMEX
+{
+	using System.Linq;
+	using CALLEMEX.Gears.GearDesigns.Bevel;
+	using CALLEMEX.Materials;
+	using CALLEMEX.Utility.Translation;
+
+	/// <summary>
+	/// Represents an Hypoid or Bevel Gear ratings, according to the AGMA Standards.
+	/// </summary>
+	[System.ComponentModel.Description("AGMA Gleason Conical Gear Set Rating")]
+	public abstract class HVG : XOG
+	{
+		#region Fields
+
+		private static readonly TranslatableString0Parameters misalignmentMethodNotSupported =
+			(TranslatableString0Parameters)"The AGMA Rating Standard includes no option to calculate the Load Distribution Factor from the misalignment.";
+
+		private static readonly TranslatableString0Parameters automotiveMountingNotSupported =
+			(TranslatableString0Parameters)("The current Load Distribution Factor Method is 'Determined From Application and Mounting', The Gleason" +
+											" Rating Standard includes no recommendation for an automotive application including two non-straddle mounted gears.");
+
+		#endregion Fields
+
+		#region Constructors
+
+		/// <summary>
+		/// Create a new instance of the <see cref="HVG"/> class.
+		/// </summary>
+		/// <param name="P">The <see cref="LNU"/> associated with this GearSetRating.</param>
+		/// <param name="TT">The <see cref="LDU"/> associated with this GearSetRating.</param>
+		protected HVG(LNU P, LDU TT) : base(P, TT)
+		{
+		}
+
+		protected HVG(LNU P, LDU TT, OverrideRatingMethods GT) : base(P, TT, GT)
+		{
+		}
+
+		protected HVG(System.Xml.XmlElement P, LNU TT) : base(P, TT)
+		{
+		}
+
+		#endregion Constructors
+
+		#region Methods
+
+		/// <inheritdoc />
+		protected override void updateStatus(HAL status)
+		{
+			// The load distribution warnings are added to the status before the base class updates
+			// it.
+			checkLoadDistributionFactorMethods(status);
+			base.updateStatus(status);
+		}
+
+		private void checkLoadDistributionFactorMethods(HAL status)
+		{
+			foreach (OVU mesh in MFW.JTGT)
+			{
+				// Each mesh is checked on its own, so this warning is added once for every mesh
+				// that meets all five conditions.
+				if (!LBDT && VBDT && mesh.DZDT == CALLEMEX.Gears.GearDesigns.Conical.LoadDistributionFactorMethods.FromTable &&
+					MFW.CDGT.TEB.TCUT == TransmissionApplications.Automotive && mesh.QBGT == 0)
+				{
+					status.ET(automotiveMountingNotSupported);
+				}
+
+				// Unlike the automotive check, this one ignores LBDT and depends only on VBDT and
+				// the mesh's method.
+				if (!VBDT && mesh.DZDT == CALLEMEX.Gears.GearDesigns.Conical.LoadDistributionFactorMethods.FromMisAlignment)
+				{
+					status.ET(misalignmentMethodNotSupported);
+				}
+			}
+		}
+
+		public bool VZDT
+		{
+			get
+			{
+				// True if either bending failure mode is selected. ZJG.P is called once for each
+				// mode that gets tested.
+				return ZJG.P(this).Contains(FailureModes.BendingFatigue) ||
+						ZJG.P(this).Contains(FailureModes.StaticBending);
+			}
+		}
+
+		public bool LZDT
+		{
+			get
+			{
+				return ZJG.P(this).Contains(FailureModes.MicroPitting) ||
+						ZJG.P(this).Contains(FailureModes.ContactFatigue);
+			}
+		}
+
+		#endregion Methods
+
+		#region Properties
+		public new GLU MFW
+		{
+			get
+			{
+				// Throws InvalidCastException if the base MFW is not a GLU.
+				return (GLU)base.MFW;
+			}
+		}
+		public new System.Collections.Generic.IReadOnlyList<SOG> JTGT
+		{
+			get
+			{
+				// Builds a new list on every call, so changes to the result never reach the base
+				// list. Cast throws if any element is not a SOG.
+				return base.JTGT.Cast<SOG>().ToList();
+			}
+		}
+		public new System.Collections.Generic.IReadOnlyList<BOG> NTGT
+		{
+			get
+			{
+				return base.NTGT.Cast<BOG>().ToList();
+			}
+		}
+
+		#endregion Properties
+	}
+}

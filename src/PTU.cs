@@ -1,0 +1,111 @@
+namespace CALLEMEX
+{
+    [System.ComponentModel.DescriptionAttribute("Gear Stiffness")]
+    public abstract class PTU : CALLEMEX.MPN
+    {
+        private PQU meshPair;
+
+        // Constant
+        private readonly int variablesPerNode = 5;
+
+        protected PTU(PQU pair)
+        {
+            this.LVQT = pair;
+        }
+
+        /// <summary>
+        /// The XML attributes are read before the pair is assigned, so LVQT is still null while
+        /// HRV.UG and JQW run.
+        /// </summary>
+        protected PTU(PQU pair, System.Xml.XmlElement element)
+        {
+            HRV.UG<PTU>(element, this);
+            JQW(element, CALLEMEX.MastaAPIUtility.TaskProgress.NullTaskProgress);
+
+            this.LVQT = pair;
+        }
+
+
+        #region Properties
+        /// <summary>
+        /// Returns false since a Gear Stiffness Element connects 2 meshes
+        /// </summary>
+        public override bool UYV
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Returns false since a Gear Stiffness Element can have NO sign reversal
+        /// </summary>
+        public override bool MYV
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Return Variables per node i.e. the number of Nodal DOF for the Stiffness element.
+        /// </summary>
+        public int VVQT
+        {
+            get
+            {
+                return variablesPerNode;
+            }
+        }
+
+        /// <summary>
+        /// Children are never created from XML for this element, so reaching this always throws.
+        /// </summary>
+        protected override JPN EYV(MPN parent, System.Xml.XmlElement element)
+        {
+            throw new System.InvalidOperationException("!");
+        }
+
+
+        /// <summary>
+        /// Returns the parent gear of the meshes
+        /// </summary>
+        public JCU RIV
+        {
+            get
+            {
+                return LVQT.MFW;
+            }
+        }
+
+        /// <summary>
+        /// Gets the pair or mesh to which this applies to
+        /// </summary>
+        public PQU LVQT
+        {
+            get
+            {
+                return meshPair;
+            }
+
+            set
+            {
+                meshPair = value;
+            }
+        }
+
+        /// <summary>
+        /// Returns true since a Gear Stiffness Element has user defined Coordinate Systems.
+        /// </summary>
+        public override bool JYV
+        {
+            get
+            {
+                return true;
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Linq.Expressions;
+
+using CALLEMEX.Gears;
+using CALLEMEX.Gears.GearDesigns.Cylindrical;
+using CALLEMEX.Utility.Property;
+using CALLEMEX.MathUtility;
+
+namespace CALLEMEX
+{
+    [Description("Cylindrical Gear Set Design")]
+    public partial class PWU : DCU, FXG, RNV
+    {
+        #region Methods
+
+        /// <summary>
+        /// Yields one suggestion as soon as applying the change makes the other pair satisfy the
+        /// current status; otherwise falls back to the combined suggestions from OJFT.
+        /// </summary>
+        private IEnumerable<AOV> DDP(HAL hal, PWU other)
+        {
+            // The selector is taken before the status check so the same change can be offered for
+            // this pair.
+            var f = other.FQFT();
+
+            if (other.PJFT(Status))
+            {
+                yield return f(this);
+                yield break;
+            }
+
+            foreach (var j in OJFT(x => x.FQFT(), hal, other))
+                yield return j;
+        }
+
+        private IEnumerable<AOV> DQP(Func<PWU, Func<PWU, XSV>> selector, HAL hal, PWU other)
+        {
+            // Only acts when the other pair is not already on DIN 3967; a pair already on it
+            // yields nothing.
+            if (other.NMFT != GearFitSystems.DIN3967)
+            {
+                other.NMFT = GearFitSystems.DIN3967;
+                // Every gear gets allowance series cd so the fit system and series change
+                // together.
+                VUV.QD(other.NTGT, y => y.ZWFT.NSXT = DIN3967AllowanceSeries.cd);
+
+                var j = selector(other);
+
+                if (other.PJFT(hal))
+                {
+                    var v = new List<AOV>();
+
+                    // The fit system change is listed first, then the selector's change only if
+                    // YERG holds, then one series change per gear.
+                    v.Add(XSV.LERG(this, x => x.NMFT, other.NMFT));
+
+                    var jq = j(this);
+
+                    if (jq.YERG)
+                        v.Add(jq);
+
+                    // Indexes both gear lists with the same i, so both pairs must have the same
+                    // gear count.
+                    for (int i = 0; i < NTGT.Count; i++)
+                        v.Add(XSV.LERG(NTGT[i].ZWFT, x => x.NSXT, other.NTGT[i].ZWFT.NSXT));
+
+                    yield return new IOV(v.ToArray()) { WXY = true };
+                }
+            }
+        }
+
+        private IEnumerable<AOV> DUP(HAL hal, PWU other)
+        {
+
+            var tss = new List<AOV>();
+
+            if (LJFT)
+                tss.Add(new FOV(WJFT, "Use calculated tip and root diameters"));
+
+            // Changes accumulate on other, so each later check tests all earlier changes together
+            // and tss grows.
+            other.JQFT();
+
+            if (!XBP.WG(other.UBO, UBO, 1e-9))
+                tss.Add(XSV.LERG(this, x => x.UBO, other.UBO));
+
+            if (other.PJFT(Status))
+                yield return new IOV(tss.ToArray());
+
+            other.VJFT();
+
+            if (other.NTGT.Any(y => y.QSFT.PPFT is PDM pdm && pdm.DLXT == BasicRackProfiles.ISO53ProfileA))
+                tss.Add(new FOV(VJFT, $"change basic rack profiles to {JMV.ZT(BasicRackProfiles.ISO53ProfileA)}"));
+
+            if (other.PJFT(Status))
+            {
+                yield return new IOV(tss.ToArray());
+                yield break;
+            }
+
+            if (!YYTT.JSFT.WNJT.PKL(ToleranceMeasurement.Nominal))
+            {
+                other.AQFT();
+
+                if (other.PJFT(Status))
+                {
+                    tss.Add(XSV.LERG(YYTT, x => x.JSFT.WNJT.JOXT, other.YYTT.JSFT.WNJT.JOXT));
+                    yield return new IOV(tss.ToArray());
+                    yield break;
+                }
+            }
+
+            // The fit system fallback only applies when no fit system is set.
+            if (other.NMFT == default(GearFitSystems))
+            {
+                other.NMFT = GearFitSystems.DIN3967;
+                VUV.QD(other.NTGT, y => y.ZWFT.NSXT = DIN3967AllowanceSeries.cd);
+
+                if (other.PJFT(hal))
+                {
+                    tss.Add(XSV.LERG(this, x => x.NMFT, other.NMFT));
+
+                    for (int i = 0; i < NTGT.Count; i++)
+                        tss.Add(XSV.LERG(NTGT[i].ZWFT, x => x.NSXT, other.NTGT[i].ZWFT.NSXT));
+
+                    yield return new IOV(tss.ToArray()) { WXY = true };
+                    yield break;
+                }
+            }
+        }
+
+        private IEnumerable<AOV> EEQ(HAL hal, PWU other)
+        {
+            other.CQFT();
+
+            if (other.PJFT(Status))
+            {
+                yield return XSV.LERG(this, x => x.JBO, other.JBO);
+                yield break;
+            }
+
+            foreach (var fj in OJFT(x => x.CQFT(), hal, other))
+                yield return fj;
+        }
+
+        private IEnumerable<AOV> SuggestRatingMethod(HAL hal, PWU other)
+        {
+            other.DQFT();
+
+            if (other.PJFT(hal))
+                yield return new FOV(DQFT, SOM.ToString());
+        }
+
+        private IEnumerable<AOV> EFQ(HAL hal, PWU other)
+        {
+            if (!YYTT.JSFT.WNJT.PKL(ToleranceMeasurement.Nominal))
+            {
+                other.AQFT(EHGT());
+
+                // The suggested value is wrapped as an Overridable built from the other pair's
+                // result, with the flag set to true.
+                if (other.PJFT(hal))
+                    yield return XSV.LERG(YYTT, x => x.JSFT.WNJT.JOXT, new Overridable<double>(OverridableBase<double>.TGUG(other.YYTT.JSFT.WNJT.JOXT), true, null, null));
+            }
+        }
+
+        #endregion
+    }
+}

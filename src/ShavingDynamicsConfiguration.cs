@@ -1,0 +1,89 @@
+using System.ComponentModel;
+using CALLEMEX.Utility.Property;
+
+namespace CALLEMEX
+{
+    /// <summary>
+    /// Holds one conventional and one plunge configuration, both built from the same generation
+    /// parameters. Each calculation is created only on its first read.
+    /// </summary>
+    [Description("Shaving Dynamics Configuration")]
+    public sealed class ShavingDynamicsConfiguration
+    {
+        private readonly GearConfiguration<ConventionalReport> configurationConventional;
+        private readonly GearConfiguration<FlankReport> configurationPlunge;
+
+        private ShavingDynamicsGearCalculation<ConventionalReport> mConventionalShavingDynamics;
+        private ShavingDynamicsGearCalculation<FlankReport> mPlungeShavingDynamics;
+
+        public ShavingDynamicsConfiguration(GearGenerationParameters parameters)
+        {
+            configurationConventional = new GearConfiguration<ConventionalReport>(parameters);
+            configurationPlunge = new GearConfiguration<FlankReport>(parameters);
+        }
+
+        /// <summary>
+        /// Creating a new instance of the conventional shaving dynamics
+        /// </summary>
+        [ExpandableProperty("Conventional Shaving Dynamics")]
+        [Browsable(false)]
+        public ShavingDynamicsGearCalculation<ConventionalReport> ConventionalAnalysis
+        {
+            get
+            {
+                // Creation goes through the setter so the field is filled and later reads return
+                // the same instance. Setting the property to null makes the next read build a
+                // fresh one.
+                if (!conventionalAnalysisExists)
+                {
+                    ConventionalAnalysis = ShavingDynamicsGearCalculation.Create(configurationConventional);
+                }
+                return mConventionalShavingDynamics;
+            }
+            set
+            {
+                mConventionalShavingDynamics = value;
+            }
+        }
+
+        /// <summary>
+        /// Creating a new instance of the plunge shaving dynamics
+        /// </summary>
+        [ExpandableProperty("Plunge Shaving Dynamics")]
+        [Browsable(false)]
+        public ShavingDynamicsGearCalculation<FlankReport> PlungeAnalysis
+        {
+            get
+            {
+                if (!plungeExists)
+                {
+                    PlungeAnalysis = ShavingDynamicsGearCalculation.Create(configurationPlunge);
+                }
+                return mPlungeShavingDynamics;
+            }
+            set
+            {
+                mPlungeShavingDynamics = value;
+            }
+        }
+
+        /// <summary>
+        /// These flags read the fields directly, so checking them never triggers creation.
+        /// </summary>
+        public bool conventionalAnalysisExists
+        {
+            get
+            {
+                return mConventionalShavingDynamics != null;
+            }
+        }
+
+        public bool plungeExists
+        {
+            get
+            {
+                return mPlungeShavingDynamics != null;
+            }
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System.ComponentModel;
+using System.Linq.Expressions;
+
+using CALLEMEX.MastaAPIUtility;
+using CALLEMEX.MastaAPIUtility.Datasets;
+
+using CALLEMEX.MathUtility;
+using CALLEMEX.UtilityGUI;
+using CALLEMEX.UtilityGUI.Charts;
+using CALLEMEX.UtilityGUI.Dialogs;
+using CALLEMEX.UtilityGUI.DynamicUI;
+using CALLEMEX.UtilityGUI.Windows;
+using CALLEMEX.UtilityGUI.Report;
+
+
+using _Vector2 = global::OpenTK.Vector2;
+using _Vector3 = global::OpenTK.Vector3;
+using _Matrix4 = global::OpenTK.Matrix4;
+
+namespace CALLEMEX
+{
+    /// <summary>
+    /// Routine for calculating gear mounting errors.
+    /// </summary>
+    [System.ComponentModel.Description("Gear Mounting Error")]
+    public sealed class YID : NND
+    {
+        /// <summary>
+        /// Read-only view of LTJT, reporting whether the mounting is error-free.
+        /// </summary>
+        public bool ZSET
+        {
+            get
+            {
+                return LTJT;
+            }
+        }
+    }
+}

@@ -1,0 +1,493 @@
+using CALLEMEX.Gears;
+using CALLEMEX.GleasonCALLEMEXLink;
+using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
+using CALLEMEX.MathUtility;
+using CALLEMEX.Utility.Property;
+using CALLEMEX.Utility.UnitsAndMeasurements;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Xml;
+using Math = System.Math;
+namespace CALLEMEX
+{
+	/// <summary>Represents a pair of Gleason Zerol bevel gears.</summary>
+	[Description("Zerol Bevel Gear Set Design")]
+	public sealed class ACU : JVU
+	{
+		private ZerolBevelGleasonToothTaperOption toothTaperOption;
+
+		public ACU()
+			: this(37, 10)
+		{
+			// These values are set after the chained (37, 10) constructor has built the wheel and
+			// pinion, so GAGT and DAGT already exist here.
+			GAGT.JRV = 0.015;
+			DAGT.JRV = 0.015;
+		}
+
+		public ACU(int P, params int[] TT)
+			: base(P, TT)
+		{
+		}
+
+		public ACU(XmlElement P)
+			: base(P)
+		{
+			// Only loads that set WQL map the stored MDFT onto the zerol option; any other MDFT
+			// leaves the option at its default value.
+			if (WQL)
+			{
+				if (MDFT == SpiralBevelToothTaper.UserSpecified)
+				{
+					toothTaperOption = ZerolBevelGleasonToothTaperOption.UserSpecified;
+				}
+				else if (MDFT == SpiralBevelToothTaper.Standard)
+				{
+					toothTaperOption = ZerolBevelGleasonToothTaperOption.DuplexGleasonOld;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Retrieves the collection of Zerol bevel wheels and pinion in this gear set
+		/// </summary>
+		[NamedObjectList("Zerol Bevel Gears", new UVL[0], Interleave = true)]
+		public IReadOnlyList<NCU> NTGT => base.NTGT.Cast<NCU>().ToList();
+
+		/// <summary>
+		/// Retrieves the collection of Zerol bevel meshes in this gear set
+		/// </summary>
+		[NamedObjectList("Zerol Bevel Meshes", new UVL[0], Interleave = true)]
+		public IReadOnlyList<ICU> MWRT => EWRT<ICU>();
+
+		public override JCU AHL(XmlElement P)
+		{
+			return new NCU(this, P);
+		}
+
+		/// <summary>Called when a new default gear mesh is required</summary>
+		protected override CCU IHL()
+		{
+			return new ICU(this);
+		}
+
+		/// <summary>Called when a new specific gear mesh is required</summary>
+		protected override void IHL(JCU P, JCU TT, int GT, int DT)
+		{
+			new ICU((NCU)P, (NCU)TT, GT, DT);
+		}
+
+		/// <remarks>Returns a gear blank with some default properties.</remarks>
+		public override RNU GDL()
+		{
+			NCU pinion = new NCU(this, true);
+			QDW(pinion);
+			return pinion;
+		}
+
+		/// <summary>Called when a new gear set design is required</summary>
+		/// <returns>a mesh of gears suitable for this style of gear set</returns>
+		public override CXG MHL(LDU P)
+		{
+			return new WXG(this, (UUU)P);
+		}
+
+		/// <summary>Called when a saved gear set design is required</summary>
+		/// <returns>an initialized mesh of gears</returns>
+		public override CXG UHL(XmlElement P)
+		{
+			return new WXG(P, this);
+		}
+
+		/// <summary>
+		/// Entry 0 of IFCT holds the wheel, because DDL adds the wheel before any pinion.
+		/// </summary>
+		public NCU GAGT => (NCU)IFCT[0];
+
+		public NCU DAGT => (NCU)base.DAGT;
+
+		protected override void DDL(int P, params int[] TT)
+		{
+			NCU nCU = new NCU(this, false);
+			nCU.SYO = P;
+			nCU.Name = "Wheel";
+			QDW(nCU);
+			// Pinions are named "Pinion 1", "Pinion 2" and so on, in the order TT lists them; if
+			// TT is empty, only the wheel is added.
+			int num = 1;
+			int[] array = TT;
+			foreach (int sYO in array)
+			{
+				NCU nCU2 = new NCU(this, true);
+				nCU2.SYO = sYO;
+				nCU2.Name = "Pinion " + num;
+				num++;
+				QDW(nCU2);
+			}
+		}
+
+		protected override SpiralBevelRootLineTilt UDL
+		{
+			get
+			{
+				if (LQL)
+				{
+					return SpiralBevelRootLineTilt.AboutMeanPoint;
+				}
+				return SpiralBevelRootLineTilt.AboutLargeEnd;
+			}
+		}
+
+		protected override IEnumerable<Expression<GXL>> MDL
+		{
+			get
+			{
+				foreach (Expression<GXL> item in base.MDL)
+				{
+					yield return item;
+				}
+				// Listed alongside the base settings so that a change to WZRT is handled like any
+				// other design setting.
+				yield return () => WZRT;
+			}
+		}
+
+		/// <summary>
+		/// Describes the reason for any difference in the current tooth tapers to other tooth tapers
+		/// for this gear set.
+		/// </summary>
+		[SFL("Tooth Taper - Zerol", new UVL[0])]
+		[Category("Main")]
+		[Description("If not 'User-Specified' dedendum angles are calculated. If 'User-Specified' dedendum angles must be specified.")]
+		public ZerolBevelGleasonToothTaperOption WZRT {
+			get { return toothTaperOption; }
+			// AWRT runs after every assignment, including when the value is the same as before.
+			set { toothTaperOption = value; AWRT(); } }
+
+		public override ToothTaper EDL()
+		{
+			if (LQL)
+			{
+				return RHFT(JDL());
+			}
+			// Any value not listed here throws, so a newly added enum member must also be mapped
+			// in JDL.
+			return WZRT switch
+			{
+				ZerolBevelGleasonToothTaperOption.UserSpecified => ToothTaper.Duplex,
+				ZerolBevelGleasonToothTaperOption.FinePitch => ToothTaper.Duplex,
+				ZerolBevelGleasonToothTaperOption.CoarsePitch => ToothTaper.TiltedRootLine,
+				ZerolBevelGleasonToothTaperOption.DuplexGleasonOld => ToothTaper.Standard,
+				_ => throw JMV.EG<ZerolBevelGleasonToothTaperOption>(WZRT),
+			};
+		}
+
+		protected override SpiralBevelToothTaper JDL()
+		{
+			if (LQL)
+			{
+				return base.JDL();
+			}
+			return WZRT switch
+			{
+				ZerolBevelGleasonToothTaperOption.UserSpecified => SpiralBevelToothTaper.UserSpecified,
+				ZerolBevelGleasonToothTaperOption.FinePitch => SpiralBevelToothTaper.Duplex,
+				ZerolBevelGleasonToothTaperOption.CoarsePitch => SpiralBevelToothTaper.TiltedRootLine,
+				ZerolBevelGleasonToothTaperOption.DuplexGleasonOld => SpiralBevelToothTaper.Standard,
+				_ => throw JMV.EG<ZerolBevelGleasonToothTaperOption>(WZRT),
+			};
+		}
+
+		/// <summary>
+		/// The range is given in degrees and converted to SI units, which gives radians.
+		/// </summary>
+		public override DoubleRange QDL => new DoubleRange(20.0, 25.0).ToSIUnitsFrom(SCV.TT.OKQG);
+
+		/// <summary>
+		/// Gets whether or not the first order coefficient of friction factor is used in the calculations.
+		/// </summary>
+		/// <returns>
+		/// True if the first order coefficient of friction factor is used; otherwise, false.
+		/// </returns>
+		public sealed override bool RDL => !PXCT;
+
+		public override HRG ZHL(UXG P)
+		{
+			throw new Exception("The method or operation is not implemented.");
+		}
+
+		/// <summary>
+		///  Gets and sets the mean spiral angle 
+		/// </summary>
+		[SFL("Mean Spiral Angle", "&psi;", MeasurementType.Angle, new UVL[0])]
+		[TJL]
+		[Browsable(false)]
+		public override double KDL {
+			// Zerol gears have a zero mean spiral angle at the set level, so this property is
+			// read-only.
+			get { return 0; } set { throw new InvalidOperationException("Cannot set. "); } }
+
+		[SFL("Minimum Number Of Teeth for Recommended Tooth Proportions", new UVL[0])]
+		public override int CDL => 13;
+
+		public override double FDL => 2.0;
+
+		public override double XDL => 2.188;
+
+		public override double ADL => 0.54;
+
+		/// <summary>
+		/// 0.002 in is stored in metres so it can be added directly to ISCT and NSCT, which are in
+		/// SI units.
+		/// </summary>
+		private double ClearanceAllowance => 0.002.InchesToMetres();
+
+		/// <remarks>Zero-length clearances are not acceptable</remarks>
+		public override double IDL => WZRT switch
+		{
+			ZerolBevelGleasonToothTaperOption.UserSpecified => ClearanceAllowance,
+			_ => 0.0,
+		};
+
+		public override double PDL
+		{
+			get
+			{
+				if (LQL)
+				{
+					return base.PDL;
+				}
+				// The sum of the two dedendum angles: each side is atan((ISCT or NSCT + 0.002 in)
+				// / GXCT), plus the ZZRT correction once per gear.
+				return Math.Atan((ISCT + ClearanceAllowance) / GXCT) + Math.Atan((NSCT + ClearanceAllowance) / GXCT) + 2.0 * ZZRT;
+			}
+		}
+
+		public override double NDL
+		{
+			get
+			{
+				if (LQL)
+				{
+					return base.NDL;
+				}
+				// Caps the sum at 1.2 × WSCT but never lets it exceed PDL. For example, with WSCT
+				// = 0.05 rad and PDL = 0.055 rad, the result is 0.055 rather than 0.06.
+				return Math.Min(1.2 * WSCT, PDL);
+			}
+		}
+
+		public override double ODL
+		{
+			get
+			{
+				// When GTL or DTL is set, the values take precedence over the LQL and taper-option
+				// branches and come straight from the gears' YEL.
+				if (GTL || DTL)
+				{
+					return DAGT.YEL;
+				}
+				if (LQL)
+				{
+					return base.ODL;
+				}
+				if (WZRT == ZerolBevelGleasonToothTaperOption.UserSpecified)
+				{
+					// For a user-specified taper, the ZZRT correction is added to AUL.
+					return AUL + ZZRT;
+				}
+				return base.ODL;
+			}
+		}
+
+		public override double VDL
+		{
+			get
+			{
+				if (GTL || DTL)
+				{
+					return GAGT.YEL;
+				}
+				if (LQL)
+				{
+					return base.VDL;
+				}
+				if (WZRT == ZerolBevelGleasonToothTaperOption.UserSpecified)
+				{
+					// The same ZZRT correction as in ODL is applied here to XUL.
+					return XUL + ZZRT;
+				}
+				return base.VDL;
+			}
+		}
+
+		private double DedendumAngleCorrection(double P)
+		{
+			// Every term below is divided by num, which is twice GXCT over GBO.
+			double num = 2.0 * GXCT / GBO;
+			double num2 = P / num;
+			// Divides by the wheel's JRV in inches and by num, so JRV and GXCT must be non-zero;
+			// the square root needs IQL·sin(GQL) to be non-negative.
+			num2 -= 300.0 / (DAGT.JRV.MetresToInches() * num) * Math.Sqrt(GAGT.IQL.MetresToInches() * Math.Sin(DAGT.GQL));
+			num2 -= 14.0 * FZCT / num;
+			// The bracketed quantity is in minutes of arc: it is divided by 60 to give degrees,
+			// then converted to radians.
+			return (num2 / 60.0).ToRadians();
+		}
+
+		public double ZZRT
+		{
+			get
+			{
+				TBP interpolator = new TBP();
+				// The three points (20°, 22.5°, 25°) match the 20–25 range returned by QDL, so NWO
+				// in degrees is expected to fall inside that span.
+				interpolator.BT(new UZP(20.0, DedendumAngleCorrection(6668.0)));
+				interpolator.BT(new UZP(22.5, DedendumAngleCorrection(4868.0)));
+				interpolator.BT(new UZP(25.0, DedendumAngleCorrection(3412.0)));
+				// NWO is in radians and the table is keyed in degrees, so NWO is converted before
+				// interpolating.
+				return interpolator.RT(NWO.ToDegrees());
+			}
+		}
+
+		/// <remarks>The reportable properties of this class are ReportedPropertyAttribute decorated
+		/// readable accessors whose value changes upon a change in a setting in this gear set or any
+		/// of its gears.</remarks>
+		protected override IEnumerable<Expression<GXL>> invalidReportableProperties
+		{
+			get
+			{
+				foreach (Expression<GXL> item in base.invalidReportableProperties)
+				{
+					yield return item;
+				}
+				// WZRT is reported when LQL is true and MDFT otherwise, which is the reverse of
+				// the branches EDL and JDL use for WZRT.
+				if (LQL)
+				{
+					yield return () => WZRT;
+				}
+				else
+				{
+					yield return () => MDFT;
+				}
+				yield return () => MZCT;
+			}
+		}
+
+		public override bool LDL(bool P)
+		{
+			if (!GTL)
+			{
+				if (!DTL)
+				{
+					// Returns true only when neither GTL nor DTL is set and the cutter method is
+					// face milled.
+					return XUFT == CutterMethod.FaceMilled;
+				}
+				return false;
+			}
+			return false;
+		}
+	}
+	/// <summary>Represents a meshing of zerol bevel gears.</summary>
+	[Description("Zerol Bevel Gear Mesh Design")]
+	public sealed class ICU : XOU  {
+
+	internal ICU(NCU P, NCU TT, int GT, int DT)
+			: base(P, TT, GT, DT)
+		{
+		}
+
+		public ICU(ACU P)
+			: base(P)
+		{
+		}
+
+		[NamedObjectList("Zerol Bevel Gears", new UVL[0], Interleave = true)]
+		[Browsable(false)]
+		public IReadOnlyList<NCU> NTGT => base.NTGT.Cast<NCU>().ToList();
+
+		[NamedObjectList("Zerol Bevel Meshed Gears", new UVL[0], Interleave = true)]
+		[Browsable(false)]
+		public IReadOnlyList<OCU> SZRT => base.SZRT.Cast<OCU>().ToList();
+
+		[ExpandableProperty("Zerol Bevel Gear Set", new UVL[0])]
+		[Browsable(false)]
+		public ACU QTGT => (ACU)base.QTGT;
+
+		public NCU GAGT => (NCU)base.GAGT;
+
+		public NCU DAGT => (NCU)base.DAGT;
+
+		public OCU EIGT => (OCU)CCM;
+
+		public OCU QIGT => (OCU)FCM;
+
+		/// <summary>
+		/// CCM pairs with GAGT and FCM pairs with DAGT; EIGT and QIGT return them in that order.
+		/// </summary>
+		protected override void WDL()
+		{
+			CCM = new OCU(this, GAGT);
+			FCM = new OCU(this, DAGT);
+		}
+	}
+
+	/// <summary>Represents a meshing of tapered bevel gears.</summary>
+	public sealed class PCU : LKU
+	{
+		public PCU()
+		{
+		}
+	}
+	/// <summary>Represents a Gleason Zerol bevel gear</summary>
+	[Description("Zerol Bevel Gear Design")]
+	public sealed class NCU : YOU
+	{
+		public NCU(ACU P, bool TT)
+			: base(P, TT)
+		{
+			SDV = UHD.Instance.QFV;
+		}
+
+		public NCU(ACU P, XmlElement TT)
+			: base(P, TT)
+		{
+		}
+
+		public new ACU QTGT => (ACU)base.QTGT;
+
+		[Description("This is the spiral angle at the geometric mean cone distance of the gear blank")]
+		[SFL("Mean Spiral Angle", "&psi;", MeasurementType.Angle, new UVL[0])]
+		public override double KDL
+		{
+			get
+			{
+				// When GTL or DTL is set, the spiral angle is reported as 0.
+				if (QTGT.GTL || QTGT.DTL)
+				{
+					return 0.0;
+				}
+				return EUL(TOCT);
+			}
+		}
+
+		/// <remarks>Instances of gear objects that are in a gear set or mesh must validate the
+		/// gear set or mesh so that these gear instances do not have extraneous warnings and errors.</remarks>
+		protected override void updateValidityMessage(HAL status, bool stopOnFirstError, bool stopOnFirstErrorOrWarning, bool isTemporaryStatus)
+		{
+			// The set is validated first so that the gear's own status does not carry messages
+			// belonging to the set.
+			if (QTGT.YQL)
+			{
+				TVCT(status);
+			}
+			base.updateValidityMessage(status, stopOnFirstError, stopOnFirstErrorOrWarning, isTemporaryStatus);
+		}
+	}
+}
