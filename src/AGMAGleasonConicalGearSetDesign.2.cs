@@ -30,7 +30,7 @@ namespace CALLEMEX
 {
     [Description("AGMA Gleason Conical Gear Set Design")]
     [DesignObject]
-    public abstract class AGMAGleasonConicalGearSetDesign : ConicalGearSetDesign, IPropertyValueSetter
+    public abstract partial class AGMAGleasonConicalGearSetDesign : IPropertyValueSetter
     {
 
         [SerializeAs("SpiralBevelDesignMethod")]
@@ -302,7 +302,7 @@ namespace CALLEMEX
 
 
         [NamedObjectList("Meshes", DoNotInspectDerivedPropertyReturnTypes = true)]
-        public IReadOnlyList<AGMAGleasonConicalMeshDesign> Meshes
+        public new IReadOnlyList<AGMAGleasonConicalMeshDesign> Meshes
         {
             get { return GetMeshes<AGMAGleasonConicalMeshDesign>(); }
         }
@@ -315,11 +315,6 @@ namespace CALLEMEX
         public new AGMAGleasonConicalGearDesign[] Gears
         {
             get { return base.Gears.Cast<AGMAGleasonConicalGearDesign>().ToArray(); }
-        }
-
-        public new AGMAGleasonConicalGearDesign Wheel
-        {
-            get { return (AGMAGleasonConicalGearDesign)base.Wheel; }
         }
 
         /// <summary>
@@ -371,8 +366,6 @@ namespace CALLEMEX
             set { throw new InvalidOperationException("Cannot set mean normal module for an agma gleason gearset, it is readonly"); }
         }
 
-
-        protected virtual SpiralBevelToothTaper DefaultToothTaper() => _Tapering;
 
         public SpiralBevelToothTaper ToothTapering(int index)
         {
@@ -796,117 +789,6 @@ namespace CALLEMEX
                 yield return () => Module;
                 yield return () => WheelPitchDiameter;
                 yield return () => ManufacturingMethod;
-            }
-        }
-
-        protected override IEnumerable<Expression<Read>> invalidReportableProperties
-        {
-            get
-            {
-                foreach (var p in base.invalidReportableProperties)
-                {
-                    yield return p;
-                }
-
-                // Kimos properties are hidden unless the design is Kimos. Export is also hidden
-                // until a KIP file has been stored.
-                if (!IsKimos)
-                {
-                    yield return () => SelectKIPFile;
-                    yield return () => ExportKIPData;
-                    yield return () => ExtraData;
-                }
-                else if (_kipFileData == null)
-                {
-                    yield return () => ExportKIPData;
-                }
-
-                if (!IsGleasonGems)
-                {
-                    yield return () => GEMSData;
-                }
-
-                if (!IsGleason)
-                {
-                    yield return () => GleasonDimensionSheet;
-                    yield return () => GleasonStressReport;
-                    yield return () => CageIntegratedLauncher;
-                    yield return () => SHL;
-                }
-
-                if (!UsesAGMARating)
-                {
-                    yield return () => ReliabilityFactorBending;
-                    yield return () => ReliabilityFactorContact;
-                    yield return () => SafetyRequirementsAGMA;
-                }
-
-                if (!UsesGleasonRating)
-                {
-                    yield return () => GleasonMinimumFactorOfSafetyBending;
-                    yield return () => GleasonMinimumFactorOfSafetyContact;
-                    yield return () => GleasonSafetyRequirements;
-                }
-
-                // When both Gleason factors are overridden, the safety requirement no longer
-                // affects anything, so it is hidden. The AGMA check below does the same.
-                if (UsesGleasonRating && GleasonMinimumFactorOfSafetyBending.Overridden && GleasonMinimumFactorOfSafetyContact.Overridden)
-                {
-                    yield return () => GleasonSafetyRequirements;
-                }
-
-                if (UsesAGMARating && ReliabilityFactorBending.Overridden && ReliabilityFactorContact.Overridden)
-                {
-                    yield return () => SafetyRequirementsAGMA;
-                }
-
-                // Face hobbing hides taper and topland, because the taper is forced. Face milling
-                // hides the blade group and epicycloid values, which would all come from zero
-                // blade groups.
-                if (ManufacturingMethod == CutterMethod.FaceHobbing)
-                {
-                    yield return () => ToothTaper;
-                    yield return () => RequiredMinToplandToModuleFactor;
-                }
-                else
-                {
-                    yield return () => NumberOfBladeGroups;
-                    yield return () => EpicycloidBaseCircleRadius;
-                }
-
-                // Rating inputs are shown only when results exist, rating is available and rating
-                // is not suppressed.
-                if (!(HasRatingResults && IsRatingAvailable && !IsRatingSuppressed))
-                {
-                    yield return () => ReliabilityFactorBending;
-                    yield return () => GleasonMinimumFactorOfSafetyBending;
-                    yield return () => ReliabilityFactorContact;
-                    yield return () => GleasonMinimumFactorOfSafetyContact;
-                    yield return () => GleasonSafetyRequirements;
-                    yield return () => SafetyRequirementsAGMA;
-                }
-            }
-        }
-
-        protected override IEnumerable<Expression<Read>> readOnlyProperties
-        {
-            get
-            {
-                foreach (var p in base.readOnlyProperties)
-                {
-                    yield return p;
-                }
-
-                // Exactly one of module and wheel pitch diameter is an input; the other is shown
-                // read-only.
-                if (InputMod)
-                {
-                    yield return () => WheelPitchDiameter;
-                }
-                else
-                {
-                    yield return () => Module;
-                }
             }
         }
 
@@ -1711,13 +1593,6 @@ namespace CALLEMEX
 
 
         #region Pinion offset angle in Root Plane
-
-        [Reportable("Pitch Limit Pressure Angle", "&phi;<sub>01</sub>", MeasurementType.Angle)]
-        public virtual double LimitPressureAngle
-        {
-            get { return 0; }
-        }
-
 
         [Reportable("Pinion Offset Angle in Root Plane", "&epsilon;'<sub>R</sub>", MeasurementType.Angle)]
         public virtual double OffsetAngleInRootPlane

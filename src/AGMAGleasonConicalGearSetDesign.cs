@@ -17,9 +17,8 @@ namespace CALLEMEX
     using System.Xml;
     using System.Xml.Linq;
 
-    [Description("Bevel Gear Set Design")]
     [DesignSerializable]
-    public abstract class AGMAGleasonConicalGearSetDesign : BevelGearSetDesign
+    public abstract partial class AGMAGleasonConicalGearSetDesign : BevelGearSetDesign
     {
         // Fields
         [XmlSerializedName("RootLineTiltMethod")]
@@ -85,15 +84,6 @@ namespace CALLEMEX
         private ToothProportionsInputMethod _toothProportionsInputMethod = ToothProportionsInputMethod.OldGleasonFactors;
 
         // Methods
-        protected AGMAGleasonConicalGearSetDesign(XElement elem, AGMAGleasonConicalGearGeometryMethods geometryMethod)
-            : base(elem, geometryMethod) { }
-
-        protected AGMAGleasonConicalGearSetDesign(XmlElement elem)
-            : base(elem) { }
-
-        protected AGMAGleasonConicalGearSetDesign(int pinionTeeth, params int[] teeth)
-            : base(pinionTeeth, teeth) { }
-
         [ParameterDescription("Gear Name")]
         private static readonly TranslatableString1Parameter TooFewTeeth = (TranslatableString1Parameter)"{0} has too few teeth. ";
         [ParameterDescription("Gear name", "min number of teeth")]
@@ -206,11 +196,6 @@ namespace CALLEMEX
                 num2 /= 1.0 - ((this.StandardSumOfDedendumAngles * num) * Math.Tan(this.PressureAngle) * Math.Cos(this.SpiralAngle) / MathHelper.Pi);
                 return num2;
             }
-        }
-
-        public new List<AGMAGleasonConicalMeshDesign> Meshes
-        {
-            get { return base.Meshes.Cast<AGMAGleasonConicalMeshDesign>().ToList(); }
         }
 
         public List<AGMAGleasonConicalMeshDesign> AllMeshes
@@ -1610,6 +1595,17 @@ namespace CALLEMEX
                         break;
                 }
                 yield return () => this.WheelFinishCutterPointWidth;
+
+                // Exactly one of module and wheel pitch diameter is an input; the other is shown
+                // read-only.
+                if (InputMod)
+                {
+                    yield return () => WheelPitchDiameter;
+                }
+                else
+                {
+                    yield return () => Module;
+                }
             }
         }
 
@@ -1803,6 +1799,84 @@ namespace CALLEMEX
                 {
                     yield return () => this.StrengthFactor;
                 }
+
+                // Kimos properties are hidden unless the design is Kimos. Export is also hidden
+                // until a KIP file has been stored.
+                if (!IsKimos)
+                {
+                    yield return () => SelectKIPFile;
+                    yield return () => ExportKIPData;
+                    yield return () => ExtraData;
+                }
+                else if (_kipFileData == null)
+                {
+                    yield return () => ExportKIPData;
+                }
+
+                if (!IsGleasonGems)
+                {
+                    yield return () => GEMSData;
+                }
+
+                if (!IsGleason)
+                {
+                    yield return () => GleasonDimensionSheet;
+                    yield return () => GleasonStressReport;
+                    yield return () => CageIntegratedLauncher;
+                    yield return () => SHL;
+                }
+
+                if (!UsesAGMARating)
+                {
+                    yield return () => ReliabilityFactorBending;
+                    yield return () => ReliabilityFactorContact;
+                    yield return () => SafetyRequirementsAGMA;
+                }
+
+                if (!UsesGleasonRating)
+                {
+                    yield return () => GleasonMinimumFactorOfSafetyBending;
+                    yield return () => GleasonMinimumFactorOfSafetyContact;
+                    yield return () => GleasonSafetyRequirements;
+                }
+
+                // When both Gleason factors are overridden, the safety requirement no longer
+                // affects anything, so it is hidden. The AGMA check below does the same.
+                if (UsesGleasonRating && GleasonMinimumFactorOfSafetyBending.Overridden && GleasonMinimumFactorOfSafetyContact.Overridden)
+                {
+                    yield return () => GleasonSafetyRequirements;
+                }
+
+                if (UsesAGMARating && ReliabilityFactorBending.Overridden && ReliabilityFactorContact.Overridden)
+                {
+                    yield return () => SafetyRequirementsAGMA;
+                }
+
+                // Face hobbing hides taper and topland, because the taper is forced. Face milling
+                // hides the blade group and epicycloid values, which would all come from zero
+                // blade groups.
+                if (ManufacturingMethod == GleasonCALLEMEXLink.CutterMethod.FaceHobbing)
+                {
+                    yield return () => ToothTaper;
+                    yield return () => RequiredMinToplandToModuleFactor;
+                }
+                else
+                {
+                    yield return () => NumberOfBladeGroups;
+                    yield return () => EpicycloidBaseCircleRadius;
+                }
+
+                // Rating inputs are shown only when results exist, rating is available and rating
+                // is not suppressed.
+                if (!(HasRatingResults && IsRatingAvailable && !IsRatingSuppressed))
+                {
+                    yield return () => ReliabilityFactorBending;
+                    yield return () => GleasonMinimumFactorOfSafetyBending;
+                    yield return () => ReliabilityFactorContact;
+                    yield return () => GleasonMinimumFactorOfSafetyContact;
+                    yield return () => GleasonSafetyRequirements;
+                    yield return () => SafetyRequirementsAGMA;
+                }
             }
         }
 
@@ -1849,7 +1923,8 @@ namespace CALLEMEX
         /// acos(cos(phi) * sqrt(cos^2(psi) + tan^2(phi))). For psi = 0 this gives acos(sqrt(cos^2 +
         /// sin^2)) = 0.
         /// </summary>
-        public double LimitPressureAngle
+        [ReportProperty("Pitch Limit Pressure Angle", "&phi;<sub>01</sub>", MeasurementType.Angle, new UnitVisibilityLevel[0])]
+        public virtual double LimitPressureAngle
         {
             get
             {
@@ -2478,7 +2553,7 @@ namespace CALLEMEX
         /// Imported designs, and face milling with direct input, default to a user taper so that
         /// the given dedendum angles are kept.
         /// </summary>
-        protected override SpiralBevelToothTaper DefaultToothTaper()
+        protected virtual SpiralBevelToothTaper DefaultToothTaper()
         {
             if (this.IsKimosOrGEMS)
             {
@@ -2488,7 +2563,7 @@ namespace CALLEMEX
             {
                 return SpiralBevelToothTaper.UserSpecified;
             }
-            return base.DefaultToothTaper();
+            return _Tapering;
         }
 
         /// <summary>

@@ -33,7 +33,8 @@ using colours = CALLEMEX.Graphics.Colours;
 
 using CALLEMEX.Gears.Manufacturing.Cylindrical;
 
-using static CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics;
+using CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics;
+using CALLEMEX.Gears.Manufacturing.Cylindrical.ShaveForNoise;
 using CALLEMEX.Utility.ExceptionUtilities;
 
 

@@ -31,7 +31,7 @@ using colours = CALLEMEX.Graphics.Colours;
 
 using CALLEMEX.Gears.Manufacturing.Cylindrical;
 
-using static CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics;
+using CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics;
 using CALLEMEX.Utility.ExceptionUtilities;
 
 namespace CALLEMEX

@@ -9,6 +9,7 @@ using CALLEMEX.UtilityGUI.Charts;
 
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics;
+using CALLEMEX.Gears.Manufacturing.Cylindrical.ShaveForNoise;
 
 namespace CALLEMEX
 {

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Linq.Expressions;
 using CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics;
+using CALLEMEX.Gears.Manufacturing.Cylindrical.ShaveForNoise;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.UtilityGUI.Charts;

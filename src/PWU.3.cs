@@ -11,7 +11,6 @@ using CALLEMEX.MathUtility;
 
 namespace CALLEMEX
 {
-    [Description("Cylindrical Gear Set Design")]
     public partial class PWU : DCU, FXG, RNV
     {
         #region Methods

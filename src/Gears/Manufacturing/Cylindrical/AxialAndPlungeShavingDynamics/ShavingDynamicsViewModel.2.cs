@@ -10,6 +10,7 @@ using CALLEMEX.UtilityGUI.Charts;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Report;
 using CALLEMEX.Utility.Translation;
+using CALLEMEX.Gears.Manufacturing.Cylindrical.ShaveForNoise;
 
 namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
 {
