@@ -1,0 +1,8 @@
+namespace CALLEMEX.Gears
+{
+    public enum ContactInfluenceMethod
+    {
+        LoveInfluenceMethod,
+        None,
+    }
+}

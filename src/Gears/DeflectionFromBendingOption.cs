@@ -1,0 +1,10 @@
+namespace CALLEMEX.Gears
+{
+    public enum DeflectionFromBendingOption
+    {
+        AccurateCalculation,
+        BasicISO,
+        EstimatedFromFEModel,
+        None,
+    }
+}

@@ -1,0 +1,7 @@
+namespace CALLEMEX.Materials.Efficiency
+{
+    public enum EfficiencyRatingMethod
+    {
+        Average,
+    }
+}

@@ -1,0 +1,11 @@
+namespace CALLEMEX.NodalAnalysis
+{
+    public enum ElementOrder
+    {
+        FirstOrder,
+        Linear,
+        Quad,
+        Quadratic,
+        SecondOrder,
+    }
+}
