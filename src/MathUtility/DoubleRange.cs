@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace CALLEMEX.MathUtility
+{
+    public class DoubleRange
+    {
+        public DoubleRange(double min, double max)
+        {
+            Min = min;
+            Max = max;
+        }
+
+        public DoubleRange() : this(double.NaN, double.NaN) { }
+
+        public DoubleRange(double value) : this(value, value) { }
+
+        public DoubleRange(DoubleRange other) : this(other.Min, other.Max) { }
+
+        public DoubleRange(params double[] values) : this((IEnumerable<double>)values) { }
+
+        public DoubleRange(IEnumerable<double> values)
+        {
+            var list = values.ToList();
+            Min = list.Count == 0 ? double.NaN : list.Min();
+            Max = list.Count == 0 ? double.NaN : list.Max();
+        }
+
+        public static DoubleRange CreateRangeExplicit(double min, double max) => new DoubleRange(min, max);
+
+        public double Min { get; set; }
+        public double Max { get; set; }
+        public double Spread => Max - Min;
+        public double Middle => 0.5 * (Min + Max);
+        public bool IsInvalidDueToNaN => double.IsNaN(Min) || double.IsNaN(Max);
+        public bool IsValid => !IsInvalidDueToNaN && Min <= Max;
+
+        public bool IsValidAndNonZero(double tolerance = 0.0) => IsValid && Spread > tolerance;
+        public bool IsValidNotAllNegativeAndNonZero() => IsValidAndNonZero() && Max > 0.0;
+
+        public bool ContainsDistance(double value) => value >= Min && value <= Max;
+        public bool ContainsStrictly(double value) => value > Min && value < Max;
+        public bool ContainsApproximately(double value, double tolerance) => value >= Min - tolerance && value <= Max + tolerance;
+
+        public double Clip(double value) => Math.Max(Min, Math.Min(Max, value));
+        public double Normalised(double value) => (value - Min) / Spread;
+        public double Denormalised(double fraction) => Min + fraction * Spread;
+
+        // Wraps the value into [Min, Max) by whole spreads.
+        public double Wrap(double value) => value - Math.Floor((value - Min) / Spread) * Spread;
+
+        public DoubleRange Shift(double offset) => new DoubleRange(Min + offset, Max + offset);
+
+        public void ExpandToInclude(double value)
+        {
+            if (double.IsNaN(value)) return;
+            if (double.IsNaN(Min) || value < Min) Min = value;
+            if (double.IsNaN(Max) || value > Max) Max = value;
+        }
+
+        public void ExpandToInclude(DoubleRange other)
+        {
+            ExpandToInclude(other.Min);
+            ExpandToInclude(other.Max);
+        }
+
+        public DoubleRange ExpandedToInclude(DoubleRange other)
+        {
+            var result = new DoubleRange(this);
+            result.ExpandToInclude(other);
+            return result;
+        }
+
+        public DoubleRange ExpandedToInclude(double value)
+        {
+            var result = new DoubleRange(this);
+            result.ExpandToInclude(value);
+            return result;
+        }
+
+        // Moves each end inwards by the factor of the spread.
+        public void ContractByFactor(double factor)
+        {
+            double delta = factor * Spread;
+            Min += delta;
+            Max -= delta;
+        }
+
+        public DoubleRange IntersectionExact(DoubleRange other) => new DoubleRange(Math.Max(Min, other.Min), Math.Min(Max, other.Max));
+
+        // An empty overlap gives NaN limits.
+        public DoubleRange Intersection(DoubleRange other)
+        {
+            DoubleRange result = IntersectionExact(other);
+            return result.Min <= result.Max ? result : new DoubleRange(double.NaN, double.NaN);
+        }
+
+        public IEnumerable<double> GriddedValues(int count, bool includeEnd)
+        {
+            double step = Spread / count;
+            for (int i = 0; i < count; i++)
+                yield return Min + i * step;
+            if (includeEnd)
+                yield return Max;
+        }
+
+        public IEnumerable<DoubleRange> GriddedRanges(int count)
+        {
+            double step = Spread / count;
+            for (int i = 0; i < count; i++)
+                yield return new DoubleRange(Min + i * step, i == count - 1 ? Max : Min + (i + 1) * step);
+        }
+
+        public static DoubleRange operator *(double factor, DoubleRange range) => new DoubleRange(factor * range.Min, factor * range.Max);
+
+        public override string ToString() => $"[{Min}, {Max}]";
+    }
+}

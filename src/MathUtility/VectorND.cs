@@ -1,0 +1,48 @@
+using System;
+using System.Linq;
+
+namespace CALLEMEX.MathUtility
+{
+    public class VectorND : MatrixMxN
+    {
+        public VectorND(int length) : base(length, 1) { }
+
+        public VectorND(double[] data, bool copy = true) : base(data.Length, 1)
+        {
+            for (int i = 0; i < data.Length; i++)
+                this[i] = data[i];
+        }
+
+        public VectorND(params double[] data) : this(data, true) { }
+
+        public int Length => Rows;
+
+        public double this[int index]
+        {
+            get => this[index, 0];
+            set => this[index, 0] = value;
+        }
+
+        public double MaximumAbsValue => Data.Max(v => Math.Abs(v));
+
+        public VectorND IYDG(int offset, int size) => new VectorND(Data.Skip(offset).Take(size).ToArray(), false);
+
+        public static VectorND SOIT(MatrixMxN m, VectorND v)
+        {
+            var result = new VectorND(m.Rows);
+            for (int i = 0; i < m.Rows; i++)
+            {
+                double s = 0.0;
+                for (int j = 0; j < m.Columns; j++)
+                    s += m[i, j] * v[j];
+                result[i] = s;
+            }
+            return result;
+        }
+
+        public static VectorND SOIT(VectorND v, double factor) => new VectorND(v.Data.Select(x => x * factor).ToArray(), false);
+
+        public static bool TRGT(VectorND a, VectorND b) =>
+            ReferenceEquals(a, b) || (!ReferenceEquals(a, null) && !ReferenceEquals(b, null) && a.Data.SequenceEqual(b.Data));
+    }
+}

@@ -1,0 +1,6 @@
+namespace CALLEMEX
+{
+    public struct Point2D
+    {
+    }
+}

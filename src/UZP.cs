@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace CALLEMEX
+{
+    public struct UZP : IEquatable<UZP>
+    {
+        public static readonly UZP KOA = new UZP(0.0, 0.0);
+        public static readonly UZP COA = new UZP(double.NaN, double.NaN);
+
+        public UZP(double x, double y)
+        {
+            QOA = x;
+            ROA = y;
+        }
+
+        public double QOA { get; set; }
+        public double ROA { get; set; }
+        public double X => QOA;
+        public double Y => ROA;
+
+        public double this[int index] => index == 0 ? QOA : index == 1 ? ROA : throw new IndexOutOfRangeException();
+
+        public double XEY => Math.Sqrt(QOA * QOA + ROA * ROA);
+        public double PXET => Math.Atan2(ROA, QOA);
+        public bool GVDG => double.IsNaN(QOA) || double.IsNaN(ROA);
+        public bool IJUG => GVDG;
+        public bool SEUG => GVDG || double.IsInfinity(QOA) || double.IsInfinity(ROA);
+
+        public static UZP FUCT(UZP a, UZP b) => new UZP(a.QOA + b.QOA, a.ROA + b.ROA);
+        public static UZP HVIT(UZP a, UZP b) => new UZP(a.QOA - b.QOA, a.ROA - b.ROA);
+        public static UZP SOIT(double s, UZP a) => new UZP(s * a.QOA, s * a.ROA);
+        public static UZP SOIT(UZP a, double s) => SOIT(s, a);
+        public static UZP EYDG(UZP a, double s) => new UZP(a.QOA / s, a.ROA / s);
+        public static UZP YEUG(double radius, double angle) => new UZP(radius * Math.Cos(angle), radius * Math.Sin(angle));
+
+        public double MYDG(UZP other) => QOA * other.QOA + ROA * other.ROA;
+        public UZP LUUG() => EYDG(this, XEY);
+        public UZP GEY() => new UZP(-QOA, -ROA);
+        public UZP GJUG() => new UZP(-QOA, ROA);
+        public UZP TJUG() => new UZP(QOA, -ROA);
+        public UZP DJUG(double dx, double dy) => new UZP(QOA + dx, ROA + dy);
+        public QZP WOIT(double z = 0.0) => new QZP(QOA, ROA, z);
+        public List<UZP> CT() => new List<UZP> { this };
+        public bool UJUG(UZP other) => Equals(other);
+
+        public UZP PT(double angle)
+        {
+            double c = Math.Cos(angle), s = Math.Sin(angle);
+            return new UZP(c * QOA - s * ROA, s * QOA + c * ROA);
+        }
+
+        public UZP IUY(double angle, UZP centre) => FUCT(HVIT(this, centre).PT(angle), centre);
+
+        // The point on the line through this and other whose ROA is y.
+        public UZP QJUG(UZP other, double y)
+        {
+            double t = (y - ROA) / (other.ROA - ROA);
+            return new UZP(QOA + t * (other.QOA - QOA), y);
+        }
+
+        // The parameter along the line from this (0) to other (1) at which QOA is x.
+        public double EJUG(UZP other, double x) => (x - QOA) / (other.QOA - QOA);
+
+        // Removes the mean of the ROA values.
+        public static UZP[] PJUG(UZP[] points)
+        {
+            if (points.Length == 0) return points;
+            double mean = points.Average(p => p.ROA);
+            return points.Select(p => new UZP(p.QOA, p.ROA - mean)).ToArray();
+        }
+
+        public bool Equals(UZP other) => QOA.Equals(other.QOA) && ROA.Equals(other.ROA);
+        public override bool Equals(object obj) => obj is UZP other && Equals(other);
+        public override int GetHashCode() => QOA.GetHashCode() * 397 ^ ROA.GetHashCode();
+        public override string ToString() => $"({QOA}, {ROA})";
+    }
+}

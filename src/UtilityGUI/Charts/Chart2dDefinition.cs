@@ -1,0 +1,6 @@
+namespace CALLEMEX.UtilityGUI.Charts
+{
+    public class Chart2dDefinition
+    {
+    }
+}
