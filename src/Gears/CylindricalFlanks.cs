@@ -1,0 +1,9 @@
+namespace CALLEMEX.Gears
+{
+    public enum CylindricalFlanks
+    {
+        Left,
+        Right,
+        Worst
+    }
+}

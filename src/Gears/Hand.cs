@@ -1,0 +1,8 @@
+namespace CALLEMEX.Gears
+{
+    public enum Hand
+    {
+        Left,
+        Right
+    }
+}

@@ -1,0 +1,8 @@
+namespace CALLEMEX.Geometry.TwoD
+{
+    public enum InternalExternalType
+    {
+        External,
+        Internal
+    }
+}

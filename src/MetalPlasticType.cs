@@ -1,0 +1,8 @@
+namespace CALLEMEX
+{
+    public enum MetalPlasticType
+    {
+        Metal,
+        Plastic
+    }
+}
