@@ -1,0 +1,9 @@
+namespace CALLEMEX
+{
+    public enum LicenseFeature
+    {
+        AGMAScuffing,
+        ISOAndDINScuffing,
+        Micropitting
+    }
+}
