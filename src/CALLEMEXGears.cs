@@ -196,7 +196,7 @@ namespace CALLEMEX
         }
         /// <param name="applyDeratingFactors">Apply Derating Factors (KA KV KHbeta KHalpha).</param>
         /// <param name="percentile">Distribution percentile.</param>
-        public double Damage(FailureModes mode, bool applyDeratingFactors = true, double percentile = 1)
+        public virtual double Damage(FailureModes mode, bool applyDeratingFactors = true, double percentile = 1)
         {
             var cycles = CyclesToFailure(mode, applyDeratingFactors, percentile);
 

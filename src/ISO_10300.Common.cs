@@ -17,7 +17,7 @@ namespace CALLEMEX
     /// Spiral Bevel Gear Single Flank Rating
     /// </summary>
     [System.ComponentModel.Description("Spiral Bevel Gear Single Flank Rating")]
-    public abstract class SpiralBevelRating : GearSingleFlankRating
+    public abstract class SpiralBevelRating : JFG
     {
         /// <summary>
         /// Hardness Ratio Factor for Contact [-]

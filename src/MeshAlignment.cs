@@ -6,7 +6,7 @@ namespace CALLEMEX
     /// Mesh alignment of two gears in mesh.
     /// </summary>
     [Description("Mesh Alignment")]
-    public sealed class MeshAlignment
+    public class MeshAlignment
     {
         /// <summary>
         /// Both gears are fixed at construction; only time, rotation and flank assignments can

@@ -1,0 +1,109 @@
+using System.ComponentModel;
+using CALLEMEX.Gears;
+using CALLEMEX.Materials;
+
+namespace CALLEMEX
+{
+    /// <summary>
+    /// Single flank rating base shared by the cylindrical, conical and spiral bevel ratings. Each
+    /// pair of members below (LGV and CalculatedStress, WGV and GetSafetyFactor, ...) answers the
+    /// same question under two names and falls back on the other, so a rating overrides one of
+    /// each pair.
+    /// </summary>
+    [Description("Gear Single Flank Rating")]
+    public abstract class JFG : GearSingleFlankRating
+    {
+        protected JFG(QXG gear, MeshSingleFlankRating meshRating) : base(gear, meshRating) { }
+
+        public QXG IKGT { get => Gear; set => Gear = value; }
+
+        public MeshSingleFlankRating FUV { get => MeshRating; set => MeshRating = value; }
+
+        public MeshSingleFlankRating Mesh { get => MeshRating; set => MeshRating = value; }
+
+        public RXG PKGT { get => Rating; set => Rating = value; }
+
+        public object Flank { get; set; }
+
+        public double Cycles => NumberOfLoadCycles;
+
+        public double TZO => Torque;
+
+        public double TTO => RotationSpeed;
+
+        public virtual TTD ZGV => BaseMaterial;
+
+        public virtual GearMaterial BaseMaterial => ZGV as GearMaterial;
+
+        public sealed override TTD Material => ZGV;
+
+        public virtual double LGV(FailureModes mode) => CalculatedStress(mode);
+
+        public virtual double CalculatedStress(FailureModes mode) => LGV(mode);
+
+        public sealed override double GetStress(FailureModes mode) => LGV(mode);
+
+        /// <summary>
+        /// Cycles to failure; by default worked back from the damage, which is the applied
+        /// cycles divided by the cycles to failure.
+        /// </summary>
+        public virtual double ESO(FailureModes mode, bool applyDeratingFactors = true, double percentile = 1) =>
+            NumberOfLoadCycles / Damage(mode, applyDeratingFactors, percentile);
+
+        public sealed override double CyclesToFailure(FailureModes mode, bool applyDeratingFactors = true, double percentile = 1) =>
+            ESO(mode, applyDeratingFactors, percentile);
+
+        public virtual double WGV(FailureModes mode) => GetSafetyFactor(mode);
+
+        public virtual double GetSafetyFactor(FailureModes mode) => WGV(mode);
+
+        public sealed override double SafetyFactor(FailureModes mode) => WGV(mode);
+
+        public virtual double VGV(FailureModes mode) => GetStaticLimit(mode);
+
+        public virtual double GetStaticLimit(FailureModes mode) => base.StaticStressLimit(mode);
+
+        public sealed override double StaticStressLimit(FailureModes mode) => VGV(mode);
+
+        /// <summary>
+        /// The stress the S-N curve is read at; by default the calculated stress.
+        /// </summary>
+        protected virtual double YGV(FailureModes mode) => LGV(mode);
+
+        protected sealed override double ReferenceStress(FailureModes mode) => YGV(mode);
+
+        /// <summary>
+        /// Cycles the flank survives at the given stress; by default the applied cycles over the
+        /// damage with the stress scaled from the reference stress to the given one.
+        /// </summary>
+        protected virtual double BGV(FailureModes mode, double stress) =>
+            NumberOfLoadCycles / Damage(mode, true, stress / YGV(mode));
+
+        protected sealed override double CyclesAtStress(FailureModes mode, double stress) => BGV(mode, stress);
+
+        /// <summary>
+        /// S-N curve of the flank; by default the material curve without derating.
+        /// </summary>
+        public virtual XIP SGV(FailureModes mode) => ZGV.SGV(mode, 1, 1);
+
+        public sealed override XIP SNCurve(FailureModes mode) => SGV(mode);
+
+        /// <summary>
+        /// The curve in the spiral bevel form; ratings that do not have one give null, as the
+        /// spiral bevel ratings do for modes without a curve.
+        /// </summary>
+        public virtual SNCurve GetSNCurve(FailureModes mode) => null;
+
+        /// <summary>
+        /// Required safety factor; NaN where the rating defines none, as for unrated modes.
+        /// </summary>
+        protected virtual double GetRequiredSafetyFactor(FailureModes mode) => double.NaN;
+
+        /// <summary>
+        /// Reliability at a safety factor; NaN where the rating defines no reliability curve.
+        /// </summary>
+        protected virtual double GetReliability(FailureModes mode, double safetyFactor) => double.NaN;
+
+        public virtual CIP HEO(FailureModes mode, ZQG options, bool extended = true) => SafetyFactorItem(mode, options, extended);
+    }
+}
