@@ -1,5 +1,4 @@
-// Stand-in for WW.Cad.Model.Entities.DxfLine of the WW.Cad DXF library: a straight line (DXF LINE).
-using System.IO;
+// Stand-in for WW.Cad.Model.Entities.DxfLine of the WW.Cad DXF library: a straight line.
 using WW.Math;
 
 namespace WW.Cad.Model.Entities
@@ -15,17 +14,5 @@ namespace WW.Cad.Model.Entities
         public Point2D Start { get; set; }
 
         public Point2D End { get; set; }
-
-        internal override void Write(TextWriter writer)
-        {
-            Pair(writer, 0, "LINE");
-            Pair(writer, 8, Layer);
-            Pair(writer, 10, Start.X);
-            Pair(writer, 20, Start.Y);
-            Pair(writer, 30, 0.0);
-            Pair(writer, 11, End.X);
-            Pair(writer, 21, End.Y);
-            Pair(writer, 31, 0.0);
-        }
     }
 }
