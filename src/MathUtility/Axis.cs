@@ -1,0 +1,9 @@
+namespace CALLEMEX.MathUtility
+{
+    public enum Axis
+    {
+        X,
+        Y,
+        Z
+    }
+}
