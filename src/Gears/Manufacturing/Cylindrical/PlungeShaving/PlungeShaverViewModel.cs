@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using JetBrains.Annotations;
 using CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving.CADModels;
 using CALLEMEX.Gears.Workers.Gear_XML;
 using CALLEMEX.MastaAPIUtility;

@@ -1,0 +1,9 @@
+using System;
+
+namespace CALLEMEX
+{
+    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.Struct | AttributeTargets.ReturnValue | AttributeTargets.Field)]
+    public sealed class CEG : Attribute
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using CALLEMEX.Utility.Report;
+
+namespace CALLEMEX
+{
+    public interface CLV
+    {
+        UZV JTV(CustomReporterDisplayTypes type);
+    }
+}

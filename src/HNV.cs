@@ -1,0 +1,9 @@
+namespace CALLEMEX
+{
+    public interface HNV
+    {
+        QUL SCL();
+
+        void HFL(QUL state);
+    }
+}

@@ -1,0 +1,7 @@
+namespace CALLEMEX
+{
+    public interface OEV
+    {
+        string Name { get; }
+    }
+}

@@ -1,0 +1,4 @@
+namespace CALLEMEX
+{
+    public delegate object PropertyGetter();
+}

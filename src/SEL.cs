@@ -1,0 +1,9 @@
+using System;
+
+namespace CALLEMEX
+{
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class SEL : Attribute
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace CALLEMEX
+{
+    public sealed class SerializedNameAttribute : BJV
+    {
+        public SerializedNameAttribute(string name)
+            : base(name)
+        {
+        }
+    }
+}

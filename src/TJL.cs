@@ -1,0 +1,9 @@
+using System;
+
+namespace CALLEMEX
+{
+    [AttributeUsage(AttributeTargets.Property)]
+    public sealed class TJL : Attribute
+    {
+    }
+}

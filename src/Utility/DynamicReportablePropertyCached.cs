@@ -1,0 +1,21 @@
+using CALLEMEX.Utility.Property;
+
+namespace CALLEMEX.Utility
+{
+    public abstract class DynamicReportablePropertyCached : DynamicReportableProperty
+    {
+        public HGV Cache { get; } = new HGV();
+
+        public virtual DynamicReportablePropertyCached CacheLockOwner => this;
+
+        public virtual void IOO()
+        {
+            Cache.AT();
+        }
+
+        public void ClearCache()
+        {
+            IOO();
+        }
+    }
+}
