@@ -1,0 +1,12 @@
+namespace CALLEMEX
+{
+    public enum HardnessType
+    {
+        Brinell,
+        RockwellB,
+        RockwellC,
+        VickersHardnessHV,
+        HB = Brinell,
+        Rockwell = RockwellC,
+    }
+}

@@ -1,0 +1,10 @@
+namespace CALLEMEX
+{
+    public enum NurbsInterpolatorParameterMethod
+    {
+        Uniform,
+        ChordLength,
+        Centripetal,
+        EqualSpan,
+    }
+}

@@ -1,0 +1,14 @@
+namespace CALLEMEX
+{
+    public enum TransmissionApplications
+    {
+        Industrial,
+        Automotive,
+        Aircraft,
+        Marine,
+        MainPropulsion,
+        WindTurbine,
+        Other,
+        Wind = WindTurbine,
+    }
+}
