@@ -37,13 +37,11 @@ using CALLEMEX.MathUtility.ComplexEquationSolvers;
 using CALLEMEX.Hardware.Fit;
 using CALLEMEX.Drawing;
 using Prodige.Drawing;
-using CALLEMEX.Nevron.Chart;
 using CALLEMEX.Comparison;
 using CALLEMEX.GraphicUtility;
 using CALLEMEX.Drawing.MathTypes;
 using CALLEMEX.StateInterpreter.Components;
 using CALLEMEX.Thermology.Cooling;
-using Prodige.Drawing.Symbols;
 using Buffer = CALLEMEX.GraphicUtility.Buffer;
 namespace CALLEMEX
 {
