@@ -230,7 +230,7 @@ namespace CALLEMEX
     } // class GearDesignComponent
 
     [Description("Gear Mesh Design")]
-    public abstract class GearMeshDesign : GearDesignComponent, IGearMeshDesign
+    public abstract class GearMeshDesign : CCU, IGearMeshDesign
     {
         [XmlSerialized("CloneIDA")]
         private int _pinionID = -1;

@@ -1,0 +1,7 @@
+namespace CALLEMEX
+{
+    public interface ARG
+    {
+        ARG LHV { get; }
+    }
+}

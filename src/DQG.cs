@@ -1,0 +1,9 @@
+namespace CALLEMEX
+{
+    public interface DQG
+    {
+        MQG LSO();
+
+        MQG WSO();
+    }
+}

@@ -1,0 +1,52 @@
+using System.Xml;
+using CALLEMEX.Gears;
+
+namespace CALLEMEX
+{
+    /// <summary>
+    /// Gear Set Design under the names of the mesh design; the set finds its meshes through its gears.
+    /// </summary>
+    public abstract class GearSetDesign : DCU
+    {
+        protected GearSetDesign()
+        {
+        }
+
+        protected GearSetDesign(XmlElement e) : base(e)
+        {
+        }
+
+        public JCU GetGearFromID(int ID) => GetGearWithID(ID);
+
+        public CCU GetGearMesh(int pinionID, int wheelID, int pinionCloneID, int wheelCloneID) => getMesh(pinionID, wheelID, pinionCloneID, wheelCloneID);
+
+        public void AddMesh(CCU mesh)
+        {
+            // Nothing to hold: each gear keeps its meshes and WheelPairs gathers them from the gears.
+        }
+
+        public void RemoveMesh(CCU mesh) => notifyDeletion(mesh);
+
+        /// <summary>
+        /// Reliability factor for bending, AGMA 2003-C10.
+        /// </summary>
+        public static double GetAGMABendingReliabilityFactor(SafetyRequirementsAGMA requirement)
+        {
+            switch (requirement)
+            {
+                case SafetyRequirementsAGMA.OneFailureIn10000:
+                    return 1.5;
+                case SafetyRequirementsAGMA.OneFailureIn1000:
+                    return 1.2;
+                case SafetyRequirementsAGMA.OneFailureIn100:
+                    return 1.0;
+                case SafetyRequirementsAGMA.OneFailureIn10:
+                    return 0.85;
+                case SafetyRequirementsAGMA.OneFailureIn2:
+                    return 0.7;
+                default:
+                    throw EnumUtility.UnhandledEnumException(requirement);
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CALLEMEX
+{
+    public interface JLU
+    {
+        JQM IKL { get; }
+    }
+}

@@ -1,0 +1,17 @@
+namespace CALLEMEX
+{
+    public interface JMM
+    {
+        double HWO { get; }
+
+        double JRV { get; }
+
+        double MBO { get; }
+
+        FMM QRV { get; }
+
+        double RBO { get; }
+
+        double UBO { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace CALLEMEX
+{
+    public interface JYM : EYM
+    {
+        double LOV { get; }
+
+        double QWO { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CALLEMEX
+{
+    public interface VTW
+    {
+        void PWY(LTW item);
+    }
+}
