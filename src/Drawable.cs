@@ -1,6 +1,9 @@
 namespace CALLEMEX
 {
-    public class Drawable
+    public class Drawable : VYM
     {
+        public Drawable() { }
+
+        public Drawable(object content, bool fitToView = false) : base(content, fitToView) { }
     }
 }

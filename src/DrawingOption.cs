@@ -1,6 +1,9 @@
+using System.Drawing;
+
 namespace CALLEMEX
 {
-    public class DrawingOption
+    public class DrawingOption : LYM
     {
+        public DrawingOption(string name, bool selected, Color colour) : base(name, selected, colour) { }
     }
 }

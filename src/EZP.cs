@@ -35,6 +35,7 @@ namespace CALLEMEX
         public double NT(EZP other) => QOA * other.QOA + ROA * other.ROA + IOA * other.IOA;
         public double RQUG(EZP other) => Math.Acos(Math.Max(-1.0, Math.Min(1.0, NT(other) / (Length * other.Length))));
         public EZP DYDG(ref EZP other) => SOIT(this, other);
+        public EZP GEY() => new EZP(-QOA, -ROA, -IOA);
         public EZP MQUG(double? x, double? y, double? z) => new EZP(x ?? QOA, y ?? ROA, z ?? IOA);
 
         public EZP WJUG(double angle)

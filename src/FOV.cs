@@ -1,6 +1,18 @@
+using System;
+
 namespace CALLEMEX
 {
-    public class FOV
+    // A command: the action it runs and its label.
+    public class FOV : QRE
     {
+        public FOV(Action action, string label)
+        {
+            Action = action;
+            Label = label;
+        }
+
+        public Action Action { get; }
+        public string Label { get; }
+        public string CommandDescription { get; set; }
     }
 }

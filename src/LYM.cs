@@ -1,6 +1,19 @@
+using System.Drawing;
+
 namespace CALLEMEX
 {
+    // A drawing option: its name, whether it is on by default, and its colour.
     public class LYM
     {
+        public LYM(string name, bool selected, Color colour)
+        {
+            UT = name;
+            Selected = selected;
+            MT = colour;
+        }
+
+        public string UT { get; }
+        public bool Selected { get; set; }
+        public Color MT { get; set; }
     }
 }

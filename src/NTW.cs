@@ -1,6 +1,9 @@
+using System.Windows.Forms;
+
 namespace CALLEMEX
 {
-    public class NTW
+    // An editor panel.
+    public class NTW : UserControl
     {
     }
 }

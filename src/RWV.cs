@@ -2,6 +2,7 @@ using System;
 
 namespace CALLEMEX
 {
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Method | AttributeTargets.Field)]
     public sealed class RWV : Attribute
     {
     }

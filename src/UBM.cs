@@ -2,5 +2,6 @@ namespace CALLEMEX
 {
     public interface UBM
     {
+        VYM EOV(params string[] options);
     }
 }

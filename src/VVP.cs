@@ -1,6 +1,32 @@
+using System;
+using System.Drawing;
+using CALLEMEX.MathUtility;
+
 namespace CALLEMEX
 {
+    // A colour scale: the value range ET spread over the colours MT.
     public class VVP
     {
+        public VVP()
+        {
+            MT = new Color[0];
+        }
+
+        public VVP(DoubleRange range, Color[] colours)
+        {
+            ET = range;
+            MT = colours;
+        }
+
+        public DoubleRange ET { get; }
+        public Color[] MT { get; }
+
+        public Color get_XT(double value)
+        {
+            if (MT.Length == 0 || ET == null) return Color.Empty;
+            double f = ET.Spread == 0.0 ? 0.0 : ET.Normalised(value);
+            int index = (int)Math.Round(Math.Max(0.0, Math.Min(1.0, f)) * (MT.Length - 1));
+            return MT[index];
+        }
     }
 }

@@ -112,6 +112,16 @@ namespace CALLEMEX.MathUtility
                 yield return new DoubleRange(Min + i * step, i == count - 1 ? Max : Min + (i + 1) * step);
         }
 
+        public DoubleRange ToSIUnitsFrom(KFV unit) => new DoubleRange(unit.RXY(Min), unit.RXY(Max));
+        public DoubleRange ToSIUnitsFromCurrentUnitFor(GFV measurement) => ToSIUnitsFrom(measurement.QMQG);
+        public DoubleRange FromSIUnitsToCurrentUnitFor(GFV measurement) => new DoubleRange(measurement.QXY(Min), measurement.QXY(Max));
+
+        public void CheckRangeStrictly(string name, double value, MastaAPIUtility.UnitsAndMeasurements.MeasurementType type, string suffix)
+        {
+            if (!(value >= Min && value <= Max))
+                throw new ArgumentOutOfRangeException(name, value, $"{name} must be between {Min} and {Max} ({type}){suffix}");
+        }
+
         public static DoubleRange operator *(double factor, DoubleRange range) => new DoubleRange(factor * range.Min, factor * range.Max);
 
         public override string ToString() => $"[{Min}, {Max}]";
