@@ -2,6 +2,7 @@ namespace CALLEMEX
 {
     using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
     using System;
+    using System.Linq;
 
     /// <summary>
     /// The measured quantities that values are shown in, each with its display unit.
@@ -41,5 +42,9 @@ namespace CALLEMEX
         public static readonly GFV ZD = new GFV(MeasurementType.SafetyFactor, new KFV("", 1.0));
 
         public static readonly GFV RT = new GFV(MeasurementType.Damage, new KFV("%", 0.01));
+
+        // The first quantity above of that measurement type, else null.
+        public static GFV For(MeasurementType P) =>
+            typeof(SCV).GetFields().Select(field => field.GetValue(null)).OfType<GFV>().FirstOrDefault(quantity => quantity.Type == P);
     }
 }

@@ -1,0 +1,45 @@
+namespace CALLEMEX
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq.Expressions;
+    using System.Reflection;
+
+    /// <summary>
+    /// A value suggested for a property of an object, which the user may apply.
+    /// </summary>
+    public class XSV : AOV
+    {
+        private XSV(object owner, LambdaExpression property, object value)
+        {
+            Owner = owner;
+            Property = property;
+            Value = value;
+        }
+
+        public object Owner { get; }
+
+        public LambdaExpression Property { get; }
+
+        public object Value { get; }
+
+        public string PropertyName => (Property.Body as MemberExpression)?.Member.Name;
+
+        public static XSV LERG<T, P, V>(T owner, Expression<Func<T, P>> TT, V GT) => new XSV(owner, TT, GT);
+
+        // As LERG, but null when the property already holds the value.
+        public static XSV VERG<T, P, V>(T owner, Expression<Func<T, P>> TT, V GT) =>
+            EqualityComparer<object>.Default.Equals(TT.Compile()(owner), GT) ? null : new XSV(owner, TT, GT);
+
+        // Sets the property to the suggested value.
+        public void Apply()
+        {
+            var member = (MemberExpression)Property.Body;
+            object target = member.Expression is ParameterExpression
+                ? Owner
+                : Expression.Lambda(member.Expression, Property.Parameters).Compile().DynamicInvoke(Owner);
+            if (member.Member is PropertyInfo property) property.SetValue(target, Value);
+            else ((FieldInfo)member.Member).SetValue(target, Value);
+        }
+    }
+}
