@@ -27,7 +27,7 @@ namespace CALLEMEX
     [Description( "Gear Set FE Model" )]
     [WriteStateLoad( Exclude = true )]
     [ReadStateLoad( typeof( XmlElement ), typeof( GearSetDesign ), Exclude = true )]
-    public abstract class GearSetFEModel : DesignItem, IResettable, ICopyPasteable<ItemKey>, IXmlExportable, IDesignObject, IStateSerializable, IVersionable, IReportable, INodalAnalysisModel, IDisposable, IGearSetFEModel
+    public abstract class GearSetFEModel : WQU, IResettable, ICopyPasteable<ItemKey>, IXmlExportable, IDesignObject, IStateSerializable, IVersionable, IReportable, INodalAnalysisModel, IDisposable, IGearSetFEModel
     {
         private bool isActive;
         [Transient]

@@ -379,7 +379,7 @@ namespace CALLEMEX
     /// Node of a conical gear bending stiffness element
     /// </summary>
     [Description("Conical Gear Bending Stiffness Node")]
-    public sealed class ConicalGearBendingStiffnessNode : GearBendingStiffnessNode
+    public sealed class ConicalGearBendingStiffnessNode : FHU
     {
         public ConicalGearBendingStiffnessNode(TGU stiffness, in QZP position)
             : base(stiffness, in position)
