@@ -1,3 +1,5 @@
+using System;
+
 namespace CALLEMEX
 {
     public class HGV : MGV<string, object>
@@ -6,5 +8,11 @@ namespace CALLEMEX
         {
             this[key] = value;
         }
+
+        public T GetOrAdd<T>(string key, Func<T> calculate) => LT(key, calculate);
+
+        public T GetOrSetCached<T>(string key, Func<T> calculate) => LT(key, calculate);
+
+        public bool TryGetValue<T>(string key, out T value) => FT(key, out value);
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
@@ -60,15 +61,41 @@ namespace CALLEMEX
 
         public PropertyTraits PropertyTraits { get; set; }
 
+        public PropertyInfo PropertyInfo { get; private set; }
+
+        public IEnumerable<Attribute> AllAttributes => PropertyInfo == null ? Enumerable.Empty<Attribute>() : PropertyInfo.GetCustomAttributes(true).Cast<Attribute>();
+
+        public string DescriptionWithHTMLUnits => string.IsNullOrEmpty(Symbol) ? Name : Name + " " + Symbol;
+
+        public object VG(object owner) => PropertyInfo.GetValue(owner, null);
+
+        private const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
+
+        private static IEnumerable<SFL> Labels(Type type, bool inherited)
+        {
+            foreach (PropertyInfo property in type.GetProperties(inherited ? Flags : Flags | BindingFlags.DeclaredOnly))
+            {
+                SFL label = property.GetCustomAttributes(typeof(SFL), true).OfType<SFL>().FirstOrDefault();
+                if (label == null)
+                    continue;
+                label.PropertyInfo = property;
+                yield return label;
+            }
+        }
+
         public static SFL ED(Type type, string name)
         {
-            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
-            SFL label = type.GetProperties(flags)
-                .Select(p => p.GetCustomAttribute<SFL>(true))
-                .FirstOrDefault(a => a != null && a.Name == name);
+            SFL label = Labels(type, true).FirstOrDefault(a => a.Name == name) ?? Labels(type, true).FirstOrDefault(a => a.PropertyInfo.Name == name);
             if (label == null)
                 throw new ArgumentException("No property of " + type.Name + " is labelled \"" + name + "\".", nameof(name));
             return label;
         }
+
+        public static SFL ED(object owner, string name) => ED(owner.GetType(), name);
+
+        public static IEnumerable<string> QD(object owner, bool inherited = true) => Labels(owner.GetType(), inherited).Select(a => a.PropertyInfo.Name).Distinct();
+
+        public static IEnumerable<SFL> FD(object owner, PropertyRequirements requirements, Type[] propertyTypes) =>
+            Labels(owner.GetType(), true).Where(a => propertyTypes.Contains(a.PropertyInfo.PropertyType));
     }
 }

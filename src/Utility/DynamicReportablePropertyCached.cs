@@ -10,12 +10,24 @@ namespace CALLEMEX.Utility
 
         public virtual void IOO()
         {
-            Cache.AT();
+            lock (CacheLockOwner)
+                Cache.AT();
         }
 
         public void ClearCache()
         {
             IOO();
+        }
+
+        public void NotifyCagePropertyChanged()
+        {
+            onPropertyChanged();
+        }
+
+        protected override void onPropertyChanged()
+        {
+            IOO();
+            base.onPropertyChanged();
         }
     }
 }
