@@ -1,6 +1,7 @@
 namespace CALLEMEX
 {
-    public class ETE
+    // A single smooth piece of a plane curve.
+    public abstract class ETE : GSM
     {
     }
 }

@@ -1,4 +1,5 @@
-using CALLEMEX.Gears.GearDesigns.Cylindrical.ThicknessStockAndBacklash;
+using CALLEMEX.Gears.GearDesigns.Cylindrical.MicroGeometry;
+using CALLEMEX.Gears.LTCA;
 using CALLEMEX.NodalAnalysis;
 
 namespace CALLEMEX

@@ -1,6 +1,187 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CALLEMEX.MathUtility;
+
 namespace CALLEMEX
 {
-    public class GSM
+    // A plane curve given by its point at each parameter of TRange. Derivatives, sampling,
+    // trimming and intersections are worked out numerically; derived curves may do better.
+    public abstract class GSM
     {
+        private const int Samples = 200;
+
+        public abstract DoubleRange TRange { get; }
+        public abstract UZP VQ(double t);
+
+        public static bool XC(GSM a, GSM b) => ReferenceEquals(a, b);
+        public static bool IC(GSM a, GSM b) => !ReferenceEquals(a, b);
+
+        public virtual UZP LQ(double t) => VQ(t);
+        public UZP ER => VQ(TRange.Min);
+        public UZP JR => VQ(TRange.Max);
+        public UZP CR => VQ(TRange.Middle);
+        public QZP FD(double t) => VQ(t).WOIT();
+        public IEnumerable<GSM> UU => new[] { this };
+        public GSM KK() => (GSM)MemberwiseClone();
+
+        // The derivative of the given order by central differences (order 0 is the point).
+        public virtual UZP DerivativeAt(double t, int order)
+        {
+            if (order == 0) return VQ(t);
+            double h = 1e-4 * Math.Max(1.0, Math.Abs(TRange.Spread));
+            return UZP.EYDG(UZP.HVIT(DerivativeAt(t + h, order - 1), DerivativeAt(t - h, order - 1)), 2.0 * h);
+        }
+
+        public EZP DK(double t, int order)
+        {
+            UZP d = DerivativeAt(t, order);
+            return new EZP(d.QOA, d.ROA, 0.0);
+        }
+
+        public double SK(double t) => DerivativeAt(t, 1).PXET;
+        public UZP QR => DerivativeAt(TRange.Max, 1).LUUG();
+
+        public CEN HU(int count) =>
+            new CEN(TRange.GriddedValues(Math.Max(1, count - 1), true).Select(VQ));
+
+        // Parameters from count equal steps, each step halved up to depth times while its
+        // midpoint lies further than the tolerances from the chord.
+        public IEnumerable<double> PR(int count, int depth, double tolerance, double relativeTolerance)
+        {
+            var grid = TRange.GriddedValues(Math.Max(1, count), true).ToList();
+            var result = new List<double> { grid[0] };
+            for (int i = 1; i < grid.Count; i++)
+                Refine(grid[i - 1], grid[i], depth, tolerance, relativeTolerance, result);
+            return result;
+        }
+
+        private void Refine(double a, double b, int depth, double tolerance, double relativeTolerance, List<double> result)
+        {
+            double m = 0.5 * (a + b);
+            UZP pa = VQ(a), pb = VQ(b);
+            UZP chordMiddle = UZP.EYDG(UZP.FUCT(pa, pb), 2.0);
+            double deviation = UZP.HVIT(VQ(m), chordMiddle).XEY;
+            if (depth > 0 && deviation > tolerance + relativeTolerance * UZP.HVIT(pb, pa).XEY)
+            {
+                Refine(a, m, depth - 1, tolerance, relativeTolerance, result);
+                Refine(m, b, depth - 1, tolerance, relativeTolerance, result);
+            }
+            else
+                result.Add(b);
+        }
+
+        public List<UZP> IR(int count, int depth, double tolerance, double relativeTolerance) =>
+            PR(count, depth, tolerance, relativeTolerance).Select(VQ).ToList();
+
+        // The part over the parameters from min to max.
+        public virtual ETE VJ(double min, double max, bool extend) => new Piece(this, new DoubleRange(min, max));
+        public GSM VJ(DoubleRange range, bool extend) => VJ(range.Min, range.Max, extend);
+
+        // The piece from the start to the parameter.
+        public ETE MU(double t) => new Piece(this, new DoubleRange(TRange.Min, t));
+
+        public double BD(double radius) => Roots(t => VQ(t).XEY - radius, false).DefaultIfEmpty(double.NaN).First();
+
+        // Parameters where the polar angle (order 0) or the tangent angle (order 1) is the angle.
+        public IEnumerable<double> RD(double angle, int order) =>
+            Roots(t => Math.IEEERemainder((order == 0 ? VQ(t).PXET : SK(t)) - angle, 2.0 * Math.PI), true);
+
+        // The parameter halfway along the arc length of the range.
+        public double AD(DoubleRange range)
+        {
+            var ts = range.GriddedValues(Samples, true).ToList();
+            var lengths = new List<double> { 0.0 };
+            for (int i = 1; i < ts.Count; i++)
+                lengths.Add(lengths[i - 1] + UZP.HVIT(VQ(ts[i]), VQ(ts[i - 1])).XEY);
+            double half = 0.5 * lengths[lengths.Count - 1];
+            int k = lengths.FindIndex(l => l >= half);
+            if (k <= 0) return ts[0];
+            double f = (half - lengths[k - 1]) / (lengths[k] - lengths[k - 1]);
+            return ts[k - 1] + f * (ts[k] - ts[k - 1]);
+        }
+
+        // Crossings with the other curve, refined by Newton steps from the crossing polyline segments.
+        public List<GRN> SQ(GSM other)
+        {
+            var result = new List<GRN>();
+            var s = TRange.GriddedValues(Samples, true).ToList();
+            var t = other.TRange.GriddedValues(Samples, true).ToList();
+            var a = s.Select(VQ).ToList();
+            var b = t.Select(other.VQ).ToList();
+            for (int i = 1; i < a.Count; i++)
+                for (int j = 1; j < b.Count; j++)
+                {
+                    if (!SegmentsCross(a[i - 1], a[i], b[j - 1], b[j], out double u, out double v)) continue;
+                    double si = s[i - 1] + u * (s[i] - s[i - 1]), tj = t[j - 1] + v * (t[j] - t[j - 1]);
+                    for (int n = 0; n < 20; n++)
+                    {
+                        UZP f = UZP.HVIT(VQ(si), other.VQ(tj));
+                        UZP da = DerivativeAt(si, 1), db = other.DerivativeAt(tj, 1);
+                        double det = -da.QOA * db.ROA + db.QOA * da.ROA;
+                        if (det == 0.0 || f.XEY < 1e-14) break;
+                        si -= (-db.ROA * f.QOA + db.QOA * f.ROA) / det;
+                        tj -= (-da.ROA * f.QOA + da.QOA * f.ROA) / det;
+                    }
+                    if (!TRange.ContainsApproximately(si, 1e-12) || !other.TRange.ContainsApproximately(tj, 1e-12)) continue;
+                    UZP p = VQ(si);
+                    if (result.All(g => Math.Abs(g.UT - si) > 1e-9))
+                        result.Add(new GRN(si, tj, p));
+                }
+            return result;
+        }
+
+        private static bool SegmentsCross(UZP p1, UZP p2, UZP q1, UZP q2, out double u, out double v)
+        {
+            UZP r = UZP.HVIT(p2, p1), s = UZP.HVIT(q2, q1), qp = UZP.HVIT(q1, p1);
+            double cross = r.QOA * s.ROA - r.ROA * s.QOA;
+            u = v = double.NaN;
+            if (cross == 0.0) return false;
+            u = (qp.QOA * s.ROA - qp.ROA * s.QOA) / cross;
+            v = (qp.QOA * r.ROA - qp.ROA * r.QOA) / cross;
+            return u >= 0.0 && u <= 1.0 && v >= 0.0 && v <= 1.0;
+        }
+
+        // Roots of the function over TRange: sign changes on a grid, refined by bisection.
+        private IEnumerable<double> Roots(Func<double, double> f, bool angular)
+        {
+            var ts = TRange.GriddedValues(Samples, true).ToList();
+            double prevT = ts[0], prevF = f(prevT);
+            if (prevF == 0.0) yield return prevT;
+            for (int i = 1; i < ts.Count; i++)
+            {
+                double t = ts[i], ft = f(t);
+                if (ft == 0.0) yield return t;
+                else if (prevF * ft < 0.0 && (!angular || Math.Abs(prevF - ft) < Math.PI))
+                {
+                    double lo = prevT, hi = t, flo = prevF;
+                    for (int n = 0; n < 60; n++)
+                    {
+                        double m = 0.5 * (lo + hi), fm = f(m);
+                        if (flo * fm <= 0.0) hi = m;
+                        else { lo = m; flo = fm; }
+                    }
+                    yield return 0.5 * (lo + hi);
+                }
+                prevT = t;
+                prevF = ft;
+            }
+        }
+    
+        private sealed class Piece : ETE
+        {
+            private readonly GSM curve;
+            private readonly DoubleRange range;
+
+            public Piece(GSM curve, DoubleRange range)
+            {
+                this.curve = curve;
+                this.range = range;
+            }
+
+            public override DoubleRange TRange => range;
+            public override UZP VQ(double t) => curve.VQ(t);
+            public override UZP DerivativeAt(double t, int order) => curve.DerivativeAt(t, order);
+        }
     }
 }

@@ -1,6 +1,75 @@
+using System;
+using CALLEMEX.MathUtility;
+
 namespace CALLEMEX
 {
-    public class YHE
+    // The involute of the base circle of radius BaseRadius that leaves it at polar angle
+    // StartAngle and unwinds towards larger polar angles. The parameter is the radius.
+    public class YHE : ETE
     {
+        private readonly DoubleRange range;
+
+        public YHE(double baseRadius, double startAngle, DoubleRange radii = null)
+        {
+            BaseRadius = baseRadius;
+            StartAngle = startAngle;
+            range = radii ?? new DoubleRange(baseRadius, 3.0 * baseRadius);
+        }
+
+        public double BaseRadius { get; }
+        public double StartAngle { get; }
+        public override DoubleRange TRange => range;
+
+        // inv(a) = tan a - a.
+        public static double Inv(double pressureAngle) => Math.Tan(pressureAngle) - pressureAngle;
+
+        // The pressure angle at the diameter on the involute of the base diameter.
+        public static double VI(double baseDiameter, double diameter) => Math.Acos(baseDiameter / diameter);
+
+        // The involute through both points.
+        public static YHE WA(UZP first, UZP second)
+        {
+            double r1 = first.XEY, r2 = second.XEY;
+            double dPhi = first.PXET - second.PXET;
+            Func<double, double> f = rb => Inv(Math.Acos(rb / r1)) - Inv(Math.Acos(rb / r2)) - dPhi;
+            double lo = 0.0, hi = Math.Min(r1, r2);
+            for (int i = 0; i < 100; i++)
+            {
+                double m = 0.5 * (lo + hi);
+                if (f(lo) * f(m) <= 0.0) hi = m;
+                else lo = m;
+            }
+            double baseRadius = 0.5 * (lo + hi);
+            return new YHE(baseRadius, first.PXET - Inv(Math.Acos(baseRadius / r1)), new DoubleRange(Math.Min(r1, r2), Math.Max(r1, r2)));
+        }
+
+        public override UZP VQ(double radius)
+        {
+            double angle = WI(radius);
+            return new UZP(radius * Math.Cos(angle), radius * Math.Sin(angle));
+        }
+
+        // The polar angle at the radius.
+        public double WI(double radius) => StartAngle + Inv(Math.Acos(BaseRadius / radius));
+
+        // The pressure angle at the diameter.
+        public double CI(double diameter) => VI(2.0 * BaseRadius, diameter);
+
+        public double NI(double diameter) => 0.5 * diameter;
+        public UZP JI(double radius) => VQ(radius);
+
+        // The parameter at the roll angle.
+        public double SA(double roll) => BaseRadius * Math.Sqrt(1.0 + roll * roll);
+
+        // The parameter at the polar angle.
+        public double FI(double polarAngle)
+        {
+            double inv = polarAngle - StartAngle, a = Math.Pow(3.0 * inv, 1.0 / 3.0);
+            for (int i = 0; i < 50; i++)
+                a -= (Inv(a) - inv) / (Math.Tan(a) * Math.Tan(a));
+            return BaseRadius / Math.Cos(a);
+        }
+
+        public override ETE VJ(double min, double max, bool extend) => new YHE(BaseRadius, StartAngle, new DoubleRange(min, max));
     }
 }
