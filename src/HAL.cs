@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CALLEMEX.Utility.ModelValidation;
+using CALLEMEX.Utility.Translation;
+
+namespace CALLEMEX
+{
+    /// <summary>
+    /// The status of an object: the messages found by its checks, each with a severity, under the
+    /// name of the object it reports on.
+    /// </summary>
+    public class HAL : FXL
+    {
+        private readonly List<KeyValuePair<StatusItemSeverity, WXL>> items = new List<KeyValuePair<StatusItemSeverity, WXL>>();
+
+        public HAL()
+        {
+        }
+
+        public HAL(string name)
+        {
+            ETQ = name;
+        }
+
+        /// <summary>
+        /// The name of the object that the status reports on.
+        /// </summary>
+        public string ETQ { get; set; }
+
+        /// <summary>
+        /// The action that shows the object that the status reports on.
+        /// </summary>
+        public AOV KZRG { get; set; }
+
+        public IEnumerable<WXL> SZRG => ItemsOf(StatusItemSeverity.Error);
+
+        public IEnumerable<WXL> GSRG => ItemsOf(StatusItemSeverity.Warning);
+
+        public bool EHGT => SZRG.Any();
+
+        public bool ZBRT => EHGT || GSRG.Any();
+
+        public bool OPL => items.Count == 0;
+
+        public int TSRG => items.Count;
+
+        public WXL HVY(StatusItemSeverity severity, ITranslatableString0Parameters message)
+        {
+            var item = new WXL(severity, message);
+            items.Add(new KeyValuePair<StatusItemSeverity, WXL>(severity, item));
+            return item;
+        }
+
+        /// <summary>
+        /// Takes in the messages of another status, e.g. of a part of the object.
+        /// </summary>
+        public void FZRG(HAL other)
+        {
+            if (other != null && other != this)
+            {
+                items.AddRange(other.items);
+            }
+        }
+
+        public void JSRG(HAL other) => FZRG(other);
+
+        public void Update(HAL other) => FZRG(other);
+
+        public WXL ET(ITranslatableString0Parameters message) => HVY(StatusItemSeverity.Error, message);
+
+        public WXL JT(ITranslatableString0Parameters message) => HVY(StatusItemSeverity.Warning, message);
+
+        public WXL JT(ITranslatableString1Parameter message, object parameter) => JT(new TranslatableString0Parameters(message.Format(parameter)));
+
+        public void QSRG(Exception exception)
+        {
+            ET(new TranslatableString0Parameters(exception.Message));
+        }
+
+        /// <summary>
+        /// An object whose feature is not licensed reports an error.
+        /// </summary>
+        public void CZRG(UVL feature, string message)
+        {
+            if (!WOL.CT(feature))
+            {
+                ET(new TranslatableString0Parameters(message ?? WOL.FT(feature) + " is not licensed."));
+            }
+        }
+
+        /// <summary>
+        /// Runs the checks in turn, stopping after the first that leaves an error (or a warning)
+        /// when asked to, or after one that reports it cannot go on.
+        /// </summary>
+        public void LSRG(bool stopOnFirstError, bool stopOnFirstErrorOrWarning, params Func<FXL, bool>[] checks)
+        {
+            foreach (Func<FXL, bool> check in checks)
+            {
+                if (!check(this) || (stopOnFirstError && EHGT) || (stopOnFirstErrorOrWarning && ZBRT))
+                {
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The messages as a report table, under a title row when a title is given.
+        /// </summary>
+        public PRE QRB(string title = "", int columns = 1)
+        {
+            var table = new PRE();
+            if (!string.IsNullOrEmpty(title))
+            {
+                table.AXPT(title, columns + 1);
+            }
+            foreach (KeyValuePair<StatusItemSeverity, WXL> item in items.OrderByDescending(i => i.Key))
+            {
+                table.ONB(new object[] { item.Key, item.Value });
+            }
+            return table;
+        }
+
+        /// <summary>
+        /// The messages of one severity as text, after the name of the object when asked for.
+        /// </summary>
+        public string WOY(StatusItemSeverity severity, bool withName)
+        {
+            string messages = string.Join(" ", ItemsOf(severity));
+            return withName && !string.IsNullOrEmpty(ETQ) ? ETQ + ": " + messages : messages;
+        }
+
+        public override string ToString()
+        {
+            return string.Join(Environment.NewLine, items.Select(i => i.Key + ": " + i.Value));
+        }
+
+        private IEnumerable<WXL> ItemsOf(StatusItemSeverity severity) => items.Where(i => i.Key == severity).Select(i => i.Value);
+    }
+}

@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Reflection;
+
+namespace CALLEMEX.Utility
+{
+    /// <summary>
+    /// The base of the model objects: a name, a cache of calculated values, and a status that is
+    /// worked out on demand by updateStatus and kept until a property changes. The property lists
+    /// tell the reports which properties are hidden, read-only or cannot be reported now.
+    /// </summary>
+    public abstract class CALLEMEXObjectBase : HHV
+    {
+        private HAL status;
+
+        public HGV Cache { get; } = new HGV();
+
+        /// <summary>
+        /// The description of the object's class, else its class name.
+        /// </summary>
+        public virtual string Name => GetType().GetCustomAttribute<DescriptionAttribute>()?.Description ?? GetType().Name;
+
+        public HAL Status
+        {
+            get
+            {
+                if (status == null)
+                {
+                    var newStatus = new HAL(statusTitle);
+                    updateStatus(newStatus);
+                    status = newStatus;
+                }
+                return status;
+            }
+        }
+
+        public bool IsStatusUpToDate => status != null;
+
+        public virtual IEnumerable<HHV> RelatedStatusOwners => Enumerable.Empty<HHV>();
+
+        protected virtual string statusTitle => Name;
+
+        protected virtual IEnumerable<Expression<GXL>> invalidReportableProperties => Enumerable.Empty<Expression<GXL>>();
+
+        protected virtual IEnumerable<string> invalidReportablePropertyStrings => Enumerable.Empty<string>();
+
+        protected virtual IEnumerable<Expression<GXL>> readOnlyProperties => Enumerable.Empty<Expression<GXL>>();
+
+        protected virtual IEnumerable<Expression<GXL>> hiddenReportableProperties => Enumerable.Empty<Expression<GXL>>();
+
+        protected virtual bool allPropertiesAreInvalid => false;
+
+        public virtual ELV IsReadyToReport()
+        {
+            return Status.EHGT ? new ELV(false, Status.ToString()) : new ELV(true, string.Empty);
+        }
+
+        protected virtual void updateStatus(HAL status)
+        {
+        }
+
+        /// <summary>
+        /// Forgets the calculated values and the status, so both are worked out again when next
+        /// asked for.
+        /// </summary>
+        public virtual void IOO()
+        {
+            Cache.AT();
+            status = null;
+        }
+
+        protected virtual void onPropertyChanged()
+        {
+            IOO();
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace CALLEMEX.Utility
+{
+    public abstract class CallemexNotifiableObject : DynamicReportablePropertyCached
+    {
+    }
+}

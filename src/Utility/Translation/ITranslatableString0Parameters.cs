@@ -1,0 +1,7 @@
+namespace CALLEMEX.Utility.Translation
+{
+    public interface ITranslatableString0Parameters
+    {
+        string Format();
+    }
+}
