@@ -402,7 +402,7 @@ namespace CALLEMEX
         /// Each entry marks a property as not applicable for the current mesher and model usage.
         /// YKRT can be listed twice.
         /// </summary>
-        protected override System.Collections.Generic.IEnumerable<System.Linq.Expressions.Expression<GetValueDelegate>> invalidReportableProperties
+        protected override System.Collections.Generic.IEnumerable<System.Linq.Expressions.Expression<GXL>> invalidReportableProperties
         {
             get
             {
@@ -426,7 +426,7 @@ namespace CALLEMEX
             }
         }
 
-        protected override System.Collections.Generic.IEnumerable<System.Linq.Expressions.Expression<GetValueDelegate>> readOnlyProperties
+        protected override System.Collections.Generic.IEnumerable<System.Linq.Expressions.Expression<GXL>> readOnlyProperties
         {
             get
             {

@@ -13,6 +13,8 @@ namespace CALLEMEX
 {
     public partial class PWU : DCU, FXG, RNV
     {
+        private static readonly Utility.Translation.TranslatableString0Parameters SOM = "Reset cutter chamfers to default";
+
         #region Methods
 
         /// <summary>
@@ -70,6 +72,8 @@ namespace CALLEMEX
                 }
             }
         }
+
+        private IEnumerable<AOV> OJFT(Func<PWU, Func<PWU, XSV>> selector, HAL hal, PWU other) => DQP(selector, hal, other);
 
         private IEnumerable<AOV> DUP(HAL hal, PWU other)
         {

@@ -1,0 +1,7 @@
+namespace CALLEMEX
+{
+    public interface IRG
+    {
+        CKG VHV { get; }
+    }
+}

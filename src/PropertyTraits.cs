@@ -1,0 +1,11 @@
+using System;
+
+namespace CALLEMEX
+{
+    [Flags]
+    public enum PropertyTraits
+    {
+        None = 0,
+        NeverShow = 1
+    }
+}
