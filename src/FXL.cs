@@ -1,3 +1,4 @@
+using CALLEMEX.Utility.ModelValidation;
 using CALLEMEX.Utility.Translation;
 
 namespace CALLEMEX

@@ -4,11 +4,6 @@ namespace CALLEMEX
 {
     public class HGV : MGV<string, object>
     {
-        public void set_CT(string key, object value)
-        {
-            this[key] = value;
-        }
-
         public T GetOrAdd<T>(string key, Func<T> calculate) => LT(key, calculate);
 
         public T GetOrSetCached<T>(string key, Func<T> calculate) => LT(key, calculate);

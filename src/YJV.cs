@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Reflection;
 using System.Xml;
+using CALLEMEX.Utility;
 
 namespace CALLEMEX
 {

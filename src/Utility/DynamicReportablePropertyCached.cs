@@ -4,14 +4,12 @@ namespace CALLEMEX.Utility
 {
     public abstract class DynamicReportablePropertyCached : DynamicReportableProperty
     {
-        public HGV Cache { get; } = new HGV();
-
         public virtual DynamicReportablePropertyCached CacheLockOwner => this;
 
-        public virtual void IOO()
+        public override void IOO()
         {
             lock (CacheLockOwner)
-                Cache.AT();
+                base.IOO();
         }
 
         public void ClearCache()
@@ -22,12 +20,6 @@ namespace CALLEMEX.Utility
         public void NotifyCagePropertyChanged()
         {
             onPropertyChanged();
-        }
-
-        protected override void onPropertyChanged()
-        {
-            IOO();
-            base.onPropertyChanged();
         }
     }
 }

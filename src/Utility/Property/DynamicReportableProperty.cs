@@ -6,19 +6,8 @@ namespace CALLEMEX.Utility.Property
 {
     public abstract class DynamicReportableProperty : CALLEMEXObjectBase
     {
-        protected virtual IEnumerable<Expression<GXL>> invalidReportableProperties => Enumerable.Empty<Expression<GXL>>();
-
-        protected virtual IEnumerable<Expression<GXL>> readOnlyProperties => Enumerable.Empty<Expression<GXL>>();
-
-        protected virtual IEnumerable<Expression<GXL>> hiddenReportableProperties => Enumerable.Empty<Expression<GXL>>();
-
-        protected virtual IEnumerable<string> invalidReportablePropertyStrings => invalidReportableProperties.Select(NameOf);
-
-        public virtual IEnumerable<string> InvalidReportablePropertyStrings => invalidReportablePropertyStrings;
-
-        protected virtual void onPropertyChanged()
-        {
-        }
+        public virtual IEnumerable<string> InvalidReportablePropertyStrings =>
+            invalidReportableProperties.Select(NameOf).Concat(invalidReportablePropertyStrings).Distinct();
 
         private static string NameOf(Expression<GXL> property)
         {
