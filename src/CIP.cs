@@ -1,0 +1,69 @@
+using System;
+
+namespace CALLEMEX
+{
+    /// <summary>
+    /// Safety factor of one failure mode: the factor reached (OVZ), the factor required (BIDG),
+    /// the label of the mode (ITT), and the life and damage that go with it. This base serves the
+    /// static modes: unless set, the life is infinite while the factor is at least 1 and zero
+    /// below it, and the damage is zero or infinite accordingly. Fatigue items derive from it.
+    /// </summary>
+    public class CIP : IComparable
+    {
+        private double? damage;
+        private double? life;
+        private double? lifeAtReliability;
+
+        public double OVZ { get; set; } = double.NaN;
+
+        public double BIDG { get; set; } = double.NaN;
+
+        public string ITT { get; set; }
+
+        public bool YIDG { get; set; }
+
+        private double StaticLife => double.IsNaN(OVZ) ? double.NaN : OVZ < 1 ? 0 : double.PositiveInfinity;
+
+        public virtual double AFGT
+        {
+            get => damage ?? (double.IsNaN(OVZ) ? double.NaN : OVZ < 1 ? double.PositiveInfinity : 0);
+            set => damage = value;
+        }
+
+        /// <summary>
+        /// Life at the safety factor reached.
+        /// </summary>
+        public virtual double ZIDG
+        {
+            get => life ?? StaticLife;
+            set => life = value;
+        }
+
+        /// <summary>
+        /// Life at the reliability required.
+        /// </summary>
+        public virtual double SIDG
+        {
+            get => lifeAtReliability ?? StaticLife;
+            set => lifeAtReliability = value;
+        }
+
+        /// <summary>
+        /// The safety factor as a share of the required one, or the factor itself where none is
+        /// required.
+        /// </summary>
+        private double Margin => double.IsNaN(BIDG) || BIDG == 0 ? OVZ : OVZ / BIDG;
+
+        /// <summary>
+        /// Orders items from the least safe; an item without a figure (NaN) comes last.
+        /// </summary>
+        public int CompareTo(object obj)
+        {
+            if (!(obj is CIP other)) return 1;
+            double a = Margin, b = other.Margin;
+            if (double.IsNaN(a)) return double.IsNaN(b) ? 0 : 1;
+            if (double.IsNaN(b)) return -1;
+            return a.CompareTo(b);
+        }
+    }
+}
