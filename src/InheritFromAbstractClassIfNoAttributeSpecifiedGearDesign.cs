@@ -354,11 +354,11 @@ namespace CALLEMEX
         /// </summary>
         public virtual void ReadGearMeshDesignXml(XmlElement xml, GearSetDesign setDesign)
         {
-            XMLHelper.ReadToProperties<GearMeshDesign>(xml, this);
+            HRV.UG<GearMeshDesign>(xml, this);
 
-            int pinionGearID = XMLHelper.ReadAttribute<int>(xml, "PinionID");
+            int pinionGearID = HRV.ReadAttribute<int>(xml, "PinionID");
 
-            int wheelGearID = XMLHelper.ReadAttribute<int>(xml, "WheelID");
+            int wheelGearID = HRV.ReadAttribute<int>(xml, "WheelID");
 
             if (_pinionDesign == null)
             {
@@ -410,13 +410,13 @@ namespace CALLEMEX
         /// </summary>
         public void WriteToXML(XmlElement xmlParent)
         {
-            XmlElement element = XMLHelper.WriteSubElement(xmlParent, "GearMesh");
-            XMLHelper.WriteAttribute(element, "PinionID", Pinion.ID.ToString());
-            XMLHelper.WriteAttribute(element, "WheelID", Wheel.ID.ToString());
+            XmlElement element = HRV.WT(xmlParent, "GearMesh");
+            HRV.NT(element, "PinionID", Pinion.ID.ToString());
+            HRV.NT(element, "WheelID", Wheel.ID.ToString());
 
             WriteAdditionalXml(element);
 
-            AutoXmlFormatter.Format(element, this);
+            AUL.ET(element, this);
         }
 
         /// <summary>
@@ -669,9 +669,9 @@ namespace CALLEMEX
             }
         }
 
-        public virtual MathGraphics DrawingAtPhase(double phase, params string[] drawingOptions)
+        public virtual VYM DrawingAtPhase(double phase, params string[] drawingOptions)
         {
-            return new MathGraphics();
+            return new VYM();
         }
 
         public virtual string DrawingName => Name;

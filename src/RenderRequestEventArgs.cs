@@ -1,0 +1,14 @@
+using System;
+
+namespace CALLEMEX
+{
+    public class RenderRequestEventArgs : EventArgs
+    {
+        public RenderRequestEventArgs(GearDesignComponent component)
+        {
+            Component = component;
+        }
+
+        public GearDesignComponent Component { get; }
+    }
+}

@@ -1,0 +1,4 @@
+namespace CALLEMEX
+{
+    public delegate void RenderRequestEventHandler(object sender, RenderRequestEventArgs e);
+}
