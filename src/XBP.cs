@@ -76,7 +76,7 @@ namespace CALLEMEX
 
         public static double KE(double P, int TT) => Math.Round(P, TT);
 
-        public static double BU(double P) => P;
+        public static float BU(double P) => (float)P;
 
         public static double TM(double P) => P;
 

@@ -1,0 +1,66 @@
+namespace CALLEMEX
+{
+    using System;
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// A thread-safe cache of values by key.
+    /// </summary>
+    public class MGV<K, V>
+    {
+        private readonly Dictionary<K, V> values = new Dictionary<K, V>();
+
+        public V this[K P]
+        {
+            get
+            {
+                lock (values) return values[P];
+            }
+            set
+            {
+                lock (values) values[P] = value;
+            }
+        }
+
+        public void set_CT(K P, V TT) => this[P] = TT;
+
+        // True when the key holds a value.
+        public bool PT(K P)
+        {
+            lock (values) return values.ContainsKey(P);
+        }
+
+        public bool FT<T>(K P, out T TT)
+        {
+            lock (values)
+            {
+                if (values.TryGetValue(P, out V value) && value is T typed)
+                {
+                    TT = typed;
+                    return true;
+                }
+            }
+            TT = default(T);
+            return false;
+        }
+
+        // The cached value, calculated by TT and stored on first use.
+        public T LT<T>(K P, Func<T> TT)
+        {
+            if (FT(P, out T value)) return value;
+            value = TT();
+            lock (values) values[P] = (V)(object)value;
+            return value;
+        }
+
+        public void AT()
+        {
+            lock (values) values.Clear();
+        }
+
+        public void AT(K P)
+        {
+            lock (values) values.Remove(P);
+        }
+    }
+}
