@@ -65,7 +65,14 @@ namespace CALLEMEX
 
         public IEnumerable<Attribute> AllAttributes => PropertyInfo == null ? Enumerable.Empty<Attribute>() : PropertyInfo.GetCustomAttributes(true).Cast<Attribute>();
 
-        public string DescriptionWithHTMLUnits => string.IsNullOrEmpty(Symbol) ? Name : Name + " " + Symbol;
+        public string DescriptionWithHTMLUnits
+        {
+            get
+            {
+                string units = SCV.For(MeasurementType)?.QMQG.HTMLSymbolWithBrackets;
+                return string.IsNullOrEmpty(units) ? Name : Name + " " + units;
+            }
+        }
 
         public object VG(object owner) => PropertyInfo.GetValue(owner, null);
 

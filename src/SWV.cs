@@ -33,7 +33,7 @@ namespace CALLEMEX
             return table;
         }
 
-        public void AddIndicatorWhenTrue(GGL<bool> condition, string text)
+        public void AddIndicatorWhenTrue<TValue>(GGL<TValue> condition, string text)
         {
             items.Add(Tuple.Create(condition, text));
         }
