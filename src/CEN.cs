@@ -103,6 +103,8 @@ namespace CALLEMEX
 
         public double YNUG(double x) => XPUG(x, ExtrapolationOptions.Extrapolate, out _);
 
+        public double XPUG(double x, ExtrapolationOptions extrapolation) => XPUG(x, extrapolation, out _);
+
         // Linear interpolation in the points sorted by x.
         public double XPUG(double x, ExtrapolationOptions extrapolation, out double gradient)
         {

@@ -5,7 +5,7 @@ namespace CALLEMEX
     // A command: the action it runs and its label.
     public class FOV : AOV
     {
-        public FOV(Action action, string label)
+        public FOV(Action action, string label = null)
         {
             Action = action;
             Label = label;
@@ -14,5 +14,7 @@ namespace CALLEMEX
         public Action Action { get; }
         public string Label { get; }
         public string CommandDescription { get; set; }
+
+        public override void Perform() => Action();
     }
 }

@@ -1,6 +1,7 @@
 namespace CALLEMEX
 {
-    public class FZV
+    // Something that can be rendered as a picture, such as a drawing or a chart.
+    public interface FZV
     {
     }
 }

@@ -15,7 +15,19 @@ namespace CALLEMEX
         public MeasurementType Type { get; }
         public KFV QMQG { get; set; }
 
+        // The metric units this quantity is given in by the calculations that name them.
+        public KFV DIQG => QMQG;
+        public KFV OKQG => QMQG;
+        public KFV TIQG => QMQG;
+        public KFV QOQG => QMQG;
+        public KFV VXQG => QMQG;
+        public KFV KOQG => QMQG;
+        public KFV TPQG => QMQG;
+
         public double QXY(double siValue) => QMQG.QXY(siValue);
+
+        public string CXY(double siValue, bool withUnit) => TEQG(siValue, withUnit);
+        public string GEQG(double siValue, bool withUnit) => TEQG(siValue, withUnit);
 
         public string TEQG(double siValue, bool withUnit) =>
             QXY(siValue).ToString("G6", CultureInfo.CurrentCulture) + (withUnit && QMQG.Symbol.Length > 0 ? " " + QMQG.Symbol : "");

@@ -11,6 +11,8 @@ namespace CALLEMEX
 
         public string Symbol { get; }
         public double Scale { get; }
+        public string Name => Symbol;
+        public string HTMLSymbolWithBrackets => System.Net.WebUtility.HtmlEncode(SymbolWithBrackets);
         public string SymbolWithBrackets => Symbol.Length == 0 ? "" : "(" + Symbol + ")";
 
         public double QXY(double siValue) => siValue / Scale;

@@ -1,6 +1,44 @@
+using System;
+using CALLEMEX.Gears.GearDesigns.Conical;
+using CALLEMEX.MathUtility;
+
 namespace CALLEMEX
 {
-    public abstract class RJD
+    // A point of the tool surface, at tool angle YQ and blade parameter RR, taken to the
+    // workpiece by the member's machine setting.
+    public abstract class RJD : KED
     {
+        private DoubleRange workingRange;
+
+        protected RJD() : base(null, default(ActiveConicalFlank)) { }
+
+        protected RJD(BMD setting, ActiveConicalFlank flank) : base(setting, flank) { }
+
+        public override HNU FU => PJ.RD;
+
+        public double YQ { get; set; } = double.NaN;
+        public double RR { get; set; } = double.NaN;
+        public double UA { get; set; }
+        public double GA => Math.Sin(YQ);
+        public double DA => Math.Cos(YQ);
+
+        // The distance of the blade point from the tool axis.
+        public double DM => FU.VECT(0.0, RR, RM == ActiveConicalFlank.Drive).YT();
+
+        // The range searched for RR: the blade span of the flank unless set.
+        public DoubleRange KR
+        {
+            get => workingRange ?? new DoubleRange(0.0, FU.BECT(RM == ActiveConicalFlank.Drive));
+            set => workingRange = value;
+        }
+
+        // Marks the point and its fillet values for recalculation.
+        public void JA()
+        {
+            CM = false;
+            FM = false;
+        }
+
+        protected override void KU() => PJ.GU(this);
     }
 }

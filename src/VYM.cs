@@ -4,7 +4,7 @@ using Prodige.Drawing;
 namespace CALLEMEX
 {
     // Something that can be shown as a drawing: its content and the composite that holds it.
-    public class VYM
+    public class VYM : FZV
     {
         public VYM()
         {

@@ -14,6 +14,9 @@ namespace CALLEMEX.MathUtility
         public Vector6D(double x, double y, double z, double thetaX, double thetaY, double thetaZ)
             : base(new[] { x, y, z, thetaX, thetaY, thetaZ }, false) { }
 
+        public Vector6D(ref QZP position, ref EZP direction)
+            : this(position.QOA, position.ROA, position.IOA, direction.QOA, direction.ROA, direction.IOA) { }
+
         public Vector6D(Vector6D other) : base(other.Data, false) { }
 
         public double X { get => this[0]; set => this[0] = value; }

@@ -1,9 +1,11 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace CALLEMEX.MathUtility
 {
-    public class VectorND : MatrixMxN
+    public class VectorND : MatrixMxN, IEnumerable<double>
     {
         public VectorND(int length) : base(length, 1) { }
 
@@ -16,6 +18,7 @@ namespace CALLEMEX.MathUtility
         public VectorND(params double[] data) : this(data, true) { }
 
         public int Length => Rows;
+        public int CYL => Rows;
 
         public double this[int index]
         {
@@ -44,5 +47,8 @@ namespace CALLEMEX.MathUtility
 
         public static bool TRGT(VectorND a, VectorND b) =>
             ReferenceEquals(a, b) || (!ReferenceEquals(a, null) && !ReferenceEquals(b, null) && a.Data.SequenceEqual(b.Data));
+
+        public IEnumerator<double> GetEnumerator() => ((IEnumerable<double>)Data).GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using Nevron;
 using Nevron.GraphicsCore;
 
@@ -45,6 +46,8 @@ namespace CALLEMEX.UtilityGUI.Charts
         public IEnumerable<string> TooltipsFor(string name) => barTooltips[name];
 
         public void AddSeriesData(string name, IEnumerable<UZP> data) => series[name] = new List<UZP>(data);
+
+        public void AddSeriesData(string name, IEnumerable<Point2D> data) => AddSeriesData(name, data.Select(p => (UZP)p));
 
         public void AddSeriesData(CEN data) => AddSeriesData(data.Name ?? "", data);
 
