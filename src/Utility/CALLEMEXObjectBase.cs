@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -71,9 +72,21 @@ namespace CALLEMEX.Utility
             status = null;
         }
 
+        /// <summary>
+        /// Raised after a property of the object has changed.
+        /// </summary>
+        public event EventHandler Changed;
+
         protected virtual void onPropertyChanged()
         {
             IOO();
+            Changed?.Invoke(this, EventArgs.Empty);
         }
+
+        public virtual void OnChanged() => onPropertyChanged();
+
+        protected void MSW() => OnChanged();
+
+        protected void MSW(object sender, EventArgs e) => OnChanged();
     }
 }
