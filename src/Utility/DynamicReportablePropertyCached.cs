@@ -8,7 +8,7 @@ namespace CALLEMEX.Utility
 
         public override void IOO()
         {
-            lock (CacheLockOwner)
+            lock (CacheLockOwner ?? this)
                 base.IOO();
         }
 
