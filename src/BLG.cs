@@ -1,0 +1,114 @@
+using System.ComponentModel;
+using CALLEMEX.Gears;
+using CALLEMEX.Gears.GearDesigns.Cylindrical;
+using CALLEMEX.Gears.LTCA;
+using CALLEMEX.Gears.Rating.Cylindrical;
+using CALLEMEX.Materials;
+using CALLEMEX.Utility.Property;
+
+namespace CALLEMEX
+{
+    /// <summary>
+    /// A cylindrical gear mesh as a rating reads it: the values that the rating builder copies
+    /// from the gear set, the mesh and its load case before the rating runs.
+    /// </summary>
+    [Description("Cylindrical Rateable Mesh")]
+    public abstract class BLG : RXG
+    {
+        public string YDW { get; set; }
+
+        public bool GQB { get; set; }
+
+        public bool DCUT { get; set; }
+
+        public double HDUT { get; set; }
+
+        public double UDUT { get; set; }
+
+        public double GDUT { get; set; }
+
+        public double DDUT { get; set; }
+
+        public double UVGT { get; set; }
+
+        public ContactRatioDataSource MDUT { get; set; }
+
+        public double EDUT { get; set; }
+
+        public double JDDT { get; set; }
+
+        public double FYGT { get; set; }
+
+        public double SHDT { get; set; }
+
+        public bool AXGT { get; set; }
+
+        public double ECUT { get; set; }
+
+        public double LGB { get; set; }
+
+        public CylindricalMisalignmentDataSource UCUT { get; set; }
+
+        public double HTO { get; set; }
+
+        public TransmissionApplications TCUT { get; set; }
+
+        public WindTurbineStandards GCUT { get; set; }
+
+        public LGM QMUT { get; set; }
+
+        public LubricationMethods HCUT { get; set; }
+
+        public BAP YUB { get; set; }
+
+        public double NKUT { get; set; }
+
+        public double OKUT { get; set; }
+
+        public double LKUT { get; set; }
+
+        public double VKUT { get; set; }
+
+        public bool WKUT { get; set; }
+
+        public double BKUT { get; set; }
+
+        public CylindricalDataSource TRV { get; set; }
+
+        public bool ZKUT { get; set; }
+
+        public double SKUT { get; set; }
+
+        public double QCUT { get; set; }
+
+        public Overridable<double> JCUT { get; set; }
+
+        public bool RCUT { get; set; }
+
+        public CylindricalDataSource KCUT { get; set; }
+
+        public bool PKUT { get; set; }
+
+        public Overridable<double> NCUT { get; set; }
+
+        public double VCUT { get; set; }
+
+        public double LCUT { get; set; }
+
+        public CylindricalDataSource OCUT { get; set; }
+
+        public double CCUT { get; set; }
+
+        public bool FCUT { get; set; }
+
+        public string XCUT { get; set; }
+
+        public double ACUT { get; set; }
+
+        public bool ICUT { get; set; }
+
+        public string PCUT { get; set; }
+
+        public bool YKUT { get; set; }
+    }
+}
