@@ -27,7 +27,7 @@ namespace CALLEMEX
 
         public abstract UpdateRequirements DefaultUpdateRequirement { get; }
 
-        public event Action<YJV, UpdateRequirements> Changed;
+        public event Action<YJV, UpdateRequirements> SettingsChanged;
 
         private static string Folder => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "CALLEMEX", "Settings");
 
@@ -78,7 +78,8 @@ namespace CALLEMEX
         protected void ZFY(UpdateRequirements requirement)
         {
             Save();
-            Changed?.Invoke(this, requirement);
+            onPropertyChanged();
+            SettingsChanged?.Invoke(this, requirement);
         }
     }
 }
