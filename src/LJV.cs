@@ -12,7 +12,7 @@ namespace CALLEMEX
     public static class LJV
     {
         // P itself when no item of TT has that name, else P with the lowest free number appended after GT.
-        public static string CU(string P, IEnumerable TT, char GT = ' ', StringComparison DT = StringComparison.CurrentCulture)
+        public static string CU(this string P, IEnumerable TT, char GT = ' ', StringComparison DT = StringComparison.CurrentCulture)
         {
             var names = TT.Cast<object>().Select(NameOf).Where(name => name != null).ToList();
             if (!names.Any(name => string.Equals(name, P, DT))) return P;
@@ -40,7 +40,10 @@ namespace CALLEMEX
 
         public static string HG<T>(IEnumerable<T> P, string TT) => string.Join(TT, P);
 
-        public static bool KD(string P, string TT) => P != null && P.IndexOf(TT, StringComparison.OrdinalIgnoreCase) >= 0;
+        public static bool KD(this string P, string TT) => P != null && P.IndexOf(TT, StringComparison.OrdinalIgnoreCase) >= 0;
+
+        // P cut to at most TT characters, ending in an ellipsis when cut.
+        public static string NG(this string P, int TT) => P == null || P.Length <= TT ? P : P.Substring(0, Math.Max(0, TT - 3)) + "...";
 
         // The fields of a data file line, separated by spaces, tabs, commas or semicolons.
         public static string[] VT(string P) => P.Split(new[] { ' ', '\t', ',', ';' }, StringSplitOptions.RemoveEmptyEntries);

@@ -59,6 +59,8 @@ namespace CALLEMEX
 
         public bool BEUT { get; set; }
 
+        public bool UJUT { get; set; }
+
         public bool BJUT { get; set; }
 
         public bool NJUT { get; set; }

@@ -10,18 +10,19 @@ namespace CALLEMEX
         public WRE(object P, int TT = 1, int GT = 1)
         {
             Content = P;
-            ColumnSpan = TT;
-            RowSpan = GT;
+            HAPT = TT;
+            TAPT = GT;
         }
 
         public object Content { get; set; }
 
-        public int ColumnSpan { get; set; }
+        // Columns and rows the cell spans.
+        public int HAPT { get; set; }
 
-        public int RowSpan { get; set; }
+        public int TAPT { get; set; }
 
         public override string JCPT =>
-            "<td" + (ColumnSpan > 1 ? " colspan=\"" + ColumnSpan + "\"" : "") + (RowSpan > 1 ? " rowspan=\"" + RowSpan + "\"" : "") + ">"
+            "<td" + (HAPT > 1 ? " colspan=\"" + HAPT + "\"" : "") + (TAPT > 1 ? " rowspan=\"" + TAPT + "\"" : "") + ">"
             + (Content is MRE element ? element.JCPT : WebUtility.HtmlEncode(Content?.ToString())) + "</td>";
 
         public override string ToString() => Content?.ToString() ?? string.Empty;

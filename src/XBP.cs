@@ -121,7 +121,7 @@ namespace CALLEMEX
 
         public static bool SU(params double[] P) => P.Any(SU);
 
-        public static bool NG(double P, double TT) => Math.Abs(P) <= TT;
+        public static bool NG(this double P, double TT) => Math.Abs(P) <= TT;
 
         private static bool Close(double P, double TT, double absolute, double relative)
         {

@@ -23,6 +23,9 @@ namespace CALLEMEX
 
         public object Value { get; }
 
+        // True when applying the value would change the property.
+        public bool YERG => !Equals(Property.Compile().DynamicInvoke(Owner), Value);
+
         public string PropertyName => (Property.Body as MemberExpression)?.Member.Name;
 
         public static XSV LERG<T, P, V>(T owner, Expression<Func<T, P>> TT, V GT) => new XSV(owner, TT, GT);

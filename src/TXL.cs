@@ -1,0 +1,9 @@
+namespace CALLEMEX
+{
+    /// <summary>
+    /// An object whose properties are named through expressions.
+    /// </summary>
+    public interface TXL
+    {
+    }
+}
