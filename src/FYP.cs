@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using CALLEMEX.MathUtility;
 
 namespace CALLEMEX
 {
@@ -17,6 +18,9 @@ namespace CALLEMEX
         }
 
         public List<List<QZP>> RT { get; } = new List<List<QZP>>();
+
+        // The range of the values (IOA) of all points.
+        public DoubleRange JT => new DoubleRange(RT.SelectMany(line => line).Select(p => p.IOA));
 
         public void KT(IEnumerable<QZP> line) => RT.Add(line.ToList());
     }

@@ -25,6 +25,7 @@ namespace CALLEMEX
         public KFV TPQG => QMQG;
 
         public double QXY(double siValue) => QMQG.QXY(siValue);
+        public double RXY(double value) => QMQG.RXY(value);
 
         public string CXY(double siValue, bool withUnit) => TEQG(siValue, withUnit);
         public string GEQG(double siValue, bool withUnit) => TEQG(siValue, withUnit);

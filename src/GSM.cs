@@ -21,6 +21,11 @@ namespace CALLEMEX
         public UZP ER => VQ(TRange.Min);
         public UZP JR => VQ(TRange.Max);
         public UZP CR => VQ(TRange.Middle);
+        public UZP KR => JR;
+        public UZP RR => JR;
+        public EBM UR => new EBM(ER, JR);
+        public object GR { get; set; }
+        public IEnumerable<GSM> FlattenedToBasicCurves => UU;
         public QZP FD(double t) => VQ(t).WOIT();
         public IEnumerable<GSM> UU => new[] { this };
         public GSM KK() => (GSM)MemberwiseClone();
@@ -40,6 +45,13 @@ namespace CALLEMEX
         }
 
         public double SK(double t) => DerivativeAt(t, 1).PXET;
+
+        // The radius of curvature at the parameter.
+        public double PC(double t)
+        {
+            UZP d1 = DerivativeAt(t, 1), d2 = DerivativeAt(t, 2);
+            return Math.Pow(d1.XEY, 3) / Math.Abs(d1.QOA * d2.ROA - d1.ROA * d2.QOA);
+        }
         public UZP QR => DerivativeAt(TRange.Max, 1).LUUG();
 
         public CEN HU(int count) =>
