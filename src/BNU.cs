@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+
+namespace CALLEMEX
+{
+    /// <summary>
+    /// Conical Meshed Gear Design: one gear of a conical mesh as it is in that mesh.
+    /// </summary>
+    public abstract class BNU : RCU
+    {
+        private readonly WIU mesh;
+
+        private readonly RNU gear;
+
+        protected BNU(WIU P, RNU TT)
+        {
+            mesh = P;
+            gear = TT;
+        }
+
+        public WIU CMUT => mesh;
+
+        public RNU RIV => gear;
+
+        public LNU QTGT => mesh.QTGT;
+
+        public bool NAGT => gear.NAGT;
+
+        public double GQL => gear.GQL;
+
+        protected virtual IEnumerable<Expression<GXL>> MDL => Enumerable.Empty<Expression<GXL>>();
+
+        public virtual double AKL { get; set; }
+        public virtual double PQL { get; set; }
+        public virtual double VJL { get; set; }
+        public virtual double XKL { get; set; }
+        public double GACT { get; set; }
+        public double TACT { get; set; }
+        public double HACT { get; set; }
+        public double SXCT { get; set; }
+        public double JACT { get; set; }
+        public double QACT { get; set; }
+        public double KACT { get; set; }
+        public double RACT { get; set; }
+    }
+}

@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml;
+using System.Xml.Linq;
+using CALLEMEX.Gears;
+using CALLEMEX.Gears.GearDesigns.Bevel;
+
+namespace CALLEMEX
+{
+    /// <summary>
+    /// Bevel Gear Set Design.
+    /// </summary>
+    public abstract class JVU : LNU
+    {
+        protected JVU(int P, params int[] TT) : base(P, TT)
+        {
+        }
+
+        protected JVU(XmlElement P) : base(P)
+        {
+        }
+
+        protected JVU(XElement P, AGMAGleasonConicalGearGeometryMethods TT) : base(P, TT)
+        {
+        }
+
+        public IReadOnlyList<YOU> NTGT => Gears.Cast<YOU>().ToList();
+
+        public List<XOU> JTGT => WheelPairs.Cast<XOU>().ToList();
+
+        protected virtual SpiralBevelToothTaper JDL() => MDFT;
+
+        public virtual double KDL { get; set; }
+        public virtual double NDL { get; set; }
+        public virtual double ODL { get; set; }
+        public virtual double PDL { get; set; }
+        public virtual double VDL { get; set; }
+        public virtual double YUL { get; set; }
+        public SpiralBevelToothTaper MDFT { get; set; }
+        public ToothProportionsInputMethod YZCT { get; set; }
+        public double DVGT { get; set; }
+        public double NWO { get; set; }
+        public double TJL { get; set; }
+        public double HSCT { get; set; }
+        public double JSCT { get; set; }
+        public double LPKT { get; set; }
+        public double OBCT { get; set; }
+        public double QSCT { get; set; }
+        public double SZCT { get; set; }
+        public double TSCT { get; set; }
+        public double USCT { get; set; }
+        public double ZZCT { get; set; }
+    }
+}

@@ -1,0 +1,89 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml;
+using System.Xml.Linq;
+using CALLEMEX.Gears;
+using CALLEMEX.Gears.GearDesigns.Bevel;
+using CALLEMEX.GleasonCALLEMEXLink;
+using CALLEMEX.Utility.Property;
+
+namespace CALLEMEX
+{
+    /// <summary>
+    /// Hypoid Gear Set Design.
+    /// </summary>
+    public abstract class UAU : LNU
+    {
+        protected UAU(int P, params int[] TT) : base(P, TT)
+        {
+        }
+
+        protected UAU(XmlElement P) : base(P)
+        {
+        }
+
+        protected UAU(XElement P, AGMAGleasonConicalGearGeometryMethods TT) : base(P, TT)
+        {
+        }
+
+        public IReadOnlyList<OAU> NTGT => Gears.Cast<OAU>().ToList();
+
+        public OAU GAGT => NTGT.First(x => x.NAGT);
+
+        public double IPKT => OverridableBase<double>.TGUG(CPKT);
+
+        public double[] RJKT { get; set; }
+        public double[] SOKT { get; set; }
+        public double[] HVKT { get; set; }
+        public List<UZP> IOKT { get; set; }
+        public List<UZP> LOKT { get; set; }
+        public List<UZP> POKT { get; set; }
+        public List<UZP> VOKT { get; set; }
+        public TBM BOKT { get; set; }
+        public TBM ZOKT { get; set; }
+        public double COKT { get; set; }
+        public double FOKT { get; set; }
+        public Overridable<double> CPKT { get; set; }
+        public double KPKT { get; set; }
+        public double QPKT { get; set; }
+        public bool RPKT { get; set; }
+        public AGMAGleasonConicalGearGeometryMethods GDFT { get; set; }
+        public SpiralBevelToothTaper MDFT { get; set; }
+        public CutterMethod XUFT { get; set; }
+        public double RFKT { get; set; }
+        public double WDET { get; set; }
+        public double LBZ { get; set; }
+        public double OYGT { get; set; }
+        public double AAKT { get; set; }
+        public double BAKT { get; set; }
+        public double DFKT { get; set; }
+        public double DIKT { get; set; }
+        public double MIKT { get; set; }
+        public double UIKT { get; set; }
+        public double DNKT { get; set; }
+        public double GIKT { get; set; }
+        public double HIKT { get; set; }
+        public double HNKT { get; set; }
+        public double IAKT { get; set; }
+        public double IGDT { get; set; }
+        public double JNKT { get; set; }
+        public double KYGT { get; set; }
+        public double LAKT { get; set; }
+        public double MNKT { get; set; }
+        public double NAKT { get; set; }
+        public double PAKT { get; set; }
+        public double QRKT { get; set; }
+        public double YPKT { get; set; }
+        public double SAKT { get; set; }
+        public double SCKT { get; set; }
+        public double ZCKT { get; set; }
+        public double TIKT { get; set; }
+        public double UFKT { get; set; }
+        public double UNKT { get; set; }
+        public double VFKT { get; set; }
+        public double WAKT { get; set; }
+        public double XAKT { get; set; }
+        public double YAKT { get; set; }
+        public double ZAKT { get; set; }
+    }
+}

@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using System.Xml;
+using CALLEMEX.MathUtility;
+using CALLEMEX.Utility.Property;
+
+namespace CALLEMEX
+{
+    /// <summary>
+    /// Conical Gear Mesh Design: a mesh of a conical wheel and pinion, each with its meshed gear design.
+    /// </summary>
+    public abstract class WIU : CCU
+    {
+        protected BNU CCM;
+
+        protected BNU FCM;
+
+        protected WIU(DCU P) : base(P)
+        {
+        }
+
+        protected WIU(JCU P, JCU TT, int GT, int DT) : base(P, TT, GT, DT)
+        {
+            WDL();
+        }
+
+        public new LNU QTGT => (LNU)base.QTGT;
+
+        public override double WGL(JCU P) => (double)P.SYO / OTGT(P).SYO;
+
+        /// <summary>
+        /// Creates the meshed gear designs of the two gears.
+        /// </summary>
+        protected virtual void WDL()
+        {
+        }
+
+        public override void WHV(XmlElement P, DCU TT)
+        {
+            base.WHV(P, TT);
+            WDL();
+        }
+
+        public RNU GAGT => ((RNU)ITGT).NAGT ? (RNU)ITGT : (RNU)PTGT;
+
+        public RNU DAGT => ((RNU)ITGT).NAGT ? (RNU)PTGT : (RNU)ITGT;
+
+        public BNU EIGT => CCM;
+
+        public BNU QIGT => FCM;
+
+        public IReadOnlyList<BNU> SZRT => new[] { CCM, FCM };
+
+        protected virtual void TML(HAL status)
+        {
+        }
+
+        protected override void updateValidityMessage(HAL status, bool stopOnFirstError, bool stopOnFirstErrorOrWarning, bool isTemporaryStatus)
+        {
+            base.updateValidityMessage(status, stopOnFirstError, stopOnFirstErrorOrWarning, isTemporaryStatus);
+            TML(status);
+        }
+
+        public double DWET { get; set; }
+        public double LBZ { get; set; }
+        public virtual double LJL { get; set; }
+        public virtual double MEL { get; set; }
+        public virtual double TQL { get; set; }
+        public virtual double HDL { get; set; }
+        public virtual double GML { get; set; }
+        public virtual double HML { get; set; }
+        public virtual double BJL { get; set; }
+        public virtual double YJL { get; set; }
+        public virtual double XRL { get; set; }
+        public virtual DoubleRange SJL { get; set; }
+        public virtual bool UEL { get; set; }
+        public virtual bool VHL { get; set; }
+        public virtual Overridable<double> HQL { get; set; }
+    }
+}

@@ -1,0 +1,49 @@
+using CALLEMEX.Utility.Property;
+
+namespace CALLEMEX
+{
+    /// <summary>
+    /// Bevel Gear Mesh Design.
+    /// </summary>
+    public abstract class XOU : OVU
+    {
+        protected XOU(DCU P) : base(P)
+        {
+        }
+
+        protected XOU(JCU P, JCU TT, int GT, int DT) : base(P, TT, GT, DT)
+        {
+        }
+
+        public new YOU DAGT => (YOU)base.DAGT;
+
+        public new YOU GAGT => (YOU)base.GAGT;
+
+        public double BACT { get; set; }
+        public double YACT { get; set; }
+        public double WACT { get; set; }
+        public double BICT { get; set; }
+        public double ZICT { get; set; }
+        public double TPCT { get; set; }
+        public double GPCT { get; set; }
+        public double BLGT { get; set; }
+        public double LLGT { get; set; }
+        public double ZLGT { get; set; }
+        public double EICT { get; set; }
+        public double JNCT { get; set; }
+        public double HNCT { get; set; }
+        public double TNCT { get; set; }
+        public double KIGT { get; set; }
+        public double OYGT { get; set; }
+        public double FPCT { get; set; }
+        public double QPCT { get; set; }
+        public double SPCT { get; set; }
+        public double FTCT { get; set; }
+        public double XTCT { get; set; }
+        public Overridable<double> TLGT { get; set; }
+        public double EPCT { get; set; }
+        public double MPCT { get; set; }
+        public double ITFT { get; set; }
+        public double PTFT { get; set; }
+    }
+}
