@@ -771,7 +771,7 @@ namespace CALLEMEX
                         loadForce.JAL(GT);
                     }
 
-                    if (this.WOL.CT(UVL.UI_PhaseContactAnalysisResults))
+                    if (WOL.CT(UVL.UI_PhaseContactAnalysisResults))
                     {
                         // Lines cycle through six colours by index, so lines 0 and 6 share a
                         // colour.

@@ -24,13 +24,5 @@ namespace CALLEMEX
             : base(name, restrictions)
         {
         }
-
-        public ReportableAttribute(string name, Licence licence)
-            : base(name)
-        {
-            Licence = licence;
-        }
-
-        public Licence Licence { get; }
     }
 }

@@ -6,6 +6,7 @@ using CALLEMEX.MathUtility;
 using CALLEMEX.MathLibrary;
 using CALLEMEX.Utility.Display;
 using CALLEMEX.Utility.Reporting.Outline;
+using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Translation;
 using System;
 using System.Collections;
