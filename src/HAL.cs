@@ -45,6 +45,22 @@ namespace CALLEMEX
 
         public int TSRG => items.Count;
 
+        public IEnumerable<WXL> Errors => SZRG;
+
+        public IEnumerable<WXL> Warnings => GSRG;
+
+        public bool HasErrors => EHGT;
+
+        public bool HasError => EHGT;
+
+        public bool HasWarnings => GSRG.Any();
+
+        public bool HasWarning => HasWarnings;
+
+        public bool Okay => OPL;
+
+        public bool HasOK => OPL;
+
         public WXL HVY(StatusItemSeverity severity, ITranslatableString0Parameters message)
         {
             var item = new WXL(severity, message);
@@ -65,11 +81,23 @@ namespace CALLEMEX
 
         public void JSRG(HAL other) => FZRG(other);
 
+        /// <summary>
+        /// The errors and warnings of this status, to be taken into the status of an owner.
+        /// </summary>
+        public HAL AZRG()
+        {
+            var summary = new HAL(ETQ);
+            summary.items.AddRange(items.Where(i => i.Key == StatusItemSeverity.Error || i.Key == StatusItemSeverity.Warning));
+            return summary;
+        }
+
         public void Update(HAL other) => FZRG(other);
 
         public WXL ET(ITranslatableString0Parameters message) => HVY(StatusItemSeverity.Error, message);
 
         public WXL JT(ITranslatableString0Parameters message) => HVY(StatusItemSeverity.Warning, message);
+
+        public WXL AddWarning(ITranslatableString0Parameters message) => JT(message);
 
         public WXL JT(ITranslatableString1Parameter message, object parameter) => JT(new TranslatableString0Parameters(message.Format(parameter)));
 
@@ -129,6 +157,8 @@ namespace CALLEMEX
             string messages = string.Join(" ", ItemsOf(severity));
             return withName && !string.IsNullOrEmpty(ETQ) ? ETQ + ": " + messages : messages;
         }
+
+        public string ConvertToHtmlReport() => QRB(ETQ).JCPT;
 
         public override string ToString()
         {

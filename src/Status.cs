@@ -1,6 +1,18 @@
+using CALLEMEX.Utility.Translation;
+
 namespace CALLEMEX
 {
+    /// <summary>
+    /// The status object under the name that the manufacturing and bevel design classes use.
+    /// </summary>
     public class Status : HAL
     {
+        public void Add(HAL other) => FZRG(other);
+
+        public void AddStatus(HAL other) => FZRG(other);
+
+        public void StatusChangedEvent(HAL other) => FZRG(other);
+
+        public WXL AddInvalid(ITranslatableString0Parameters message) => ET(message);
     }
 }

@@ -12,6 +12,8 @@ namespace CALLEMEX.Utility.Translation
 
         public string TranslatableString { get; }
 
+        public string SFIT => TranslatableString;
+
         public string Format() => TranslatableString;
 
         public override string ToString() => TranslatableString;
