@@ -15,6 +15,8 @@ namespace CALLEMEX
     {
         private static readonly Utility.Translation.TranslatableString0Parameters SOM = "Reset cutter chamfers to default";
 
+        private const string OVM = "Create";
+
         #region Methods
 
         /// <summary>
