@@ -130,6 +130,10 @@ namespace CALLEMEX
             }
         }
 
+        // The cutter body, a cylinder of outer diameter P, inner diameter TT and length GT, for a drawing
+        // limited to the angles from DT through ET; the cylinder object has no angular range, so it is whole.
+        public static COM KU(double P, double TT, double GT, double DT, double ET) => new SNM(P, TT, GT, true);
+
         // Compiles what TT draws into the display list P, replacing the one it held.
         public static void MU(ref HWM P, Action TT)
         {
