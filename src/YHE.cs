@@ -32,7 +32,7 @@ namespace CALLEMEX
             double r1 = first.XEY, r2 = second.XEY;
             double dPhi = first.PXET - second.PXET;
             Func<double, double> f = rb => Inv(Math.Acos(rb / r1)) - Inv(Math.Acos(rb / r2)) - dPhi;
-            double lo = 0.0, hi = Math.Min(r1, r2);
+            double hi = Math.Min(r1, r2), lo = 1e-9 * hi;
             for (int i = 0; i < 100; i++)
             {
                 double m = 0.5 * (lo + hi);
