@@ -14,11 +14,6 @@ namespace CALLEMEX.MastaAPIUtility
 
         private bool aborting;
 
-        public TaskProgress(string title, long numberOfSteps, bool canAbort = false)
-            : this(null, title, numberOfSteps, canAbort)
-        {
-        }
-
         private TaskProgress(TaskProgress parent, string title, long numberOfSteps, bool canAbort)
         {
             this.parent = parent;
@@ -27,7 +22,7 @@ namespace CALLEMEX.MastaAPIUtility
             NumberOfSteps = numberOfSteps;
         }
 
-        public static TaskProgress NullTaskProgress => new TaskProgress(string.Empty, 0);
+        public static TaskProgress NullTaskProgress => new TaskProgress(null, string.Empty, 0, false);
 
         public string Title { get; }
 
@@ -43,7 +38,7 @@ namespace CALLEMEX.MastaAPIUtility
             set => aborting = value;
         }
 
-        public TaskProgress CreateNewTask(string title, long numberOfSteps, bool canAbort = false, bool indeterminate = false, bool silent = false)
+        public TaskProgress CreateNewTask(string title, long numberOfSteps = 0, bool canAbort = false, bool indeterminate = false, bool silent = false)
         {
             return new TaskProgress(this, title, numberOfSteps, canAbort);
         }

@@ -18,22 +18,42 @@ namespace CALLEMEX.Utility
 
         public HGV Cache { get; } = new HGV();
 
+        private string name;
+
         /// <summary>
-        /// The description of the object's class, else its class name.
+        /// The name given to the object, else the description of its class, else its class name.
         /// </summary>
-        public virtual string Name => GetType().GetCustomAttribute<DescriptionAttribute>()?.Description ?? GetType().Name;
+        public virtual string Name
+        {
+            get => name ?? GetType().GetCustomAttribute<DescriptionAttribute>()?.Description ?? GetType().Name;
+            set => name = value;
+        }
 
         public HAL Status
         {
             get
             {
-                if (status == null)
+                if (status != null)
                 {
-                    var newStatus = new HAL(statusTitle);
-                    updateStatus(newStatus);
-                    status = newStatus;
+                    return status;
                 }
-                return status;
+                // Held while it is filled, so a check that reads the status meanwhile sees the
+                // messages found so far instead of starting the update again.
+                var building = new HAL(statusTitle);
+                status = building;
+                try
+                {
+                    updateStatus(building);
+                }
+                catch
+                {
+                    if (status == building)
+                    {
+                        status = null;
+                    }
+                    throw;
+                }
+                return building;
             }
         }
 
