@@ -35,7 +35,7 @@ namespace CALLEMEX
             EqualityComparer<object>.Default.Equals(TT.Compile()(owner), GT) ? null : new XSV(owner, TT, GT);
 
         // Sets the property to the suggested value.
-        public void Apply()
+        public override void Perform()
         {
             var member = (MemberExpression)Property.Body;
             object target = member.Expression is ParameterExpression
