@@ -19,6 +19,8 @@ namespace CALLEMEX
 
         public List<WRE> PAPT { get; } = new List<WRE>();
 
+        public WRE this[int P] => PAPT[P];
+
         public WRE get_FCV(int P) => PAPT[P];
 
         public void FAPT(object P) => PAPT.Add(P as WRE ?? new WRE(P));

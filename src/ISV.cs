@@ -36,10 +36,14 @@ namespace CALLEMEX
         // At least P, less TT.
         public bool NT(double P, double TT) => Fail(Value < P - TT, "must not be less than " + Text(P));
 
-        public bool NT(Expression<Func<T, double>> P, double TT) => Fail(Value < Other(P) - TT, "must not be less than " + NameOf(P.Body));
+        public bool NT<O>(Expression<Func<T, O>> P, double TT) => Fail(Value < Other(P) - TT, "must not be less than " + NameOf(P.Body));
 
         // Greater than P, plus TT.
-        public bool VT(double P, double TT) => Fail(!(Value > P + TT), "must be greater than " + Text(P));
+        public bool VT<L>(L P, double TT)
+        {
+            double limit = Number(P);
+            return Fail(!(Value > limit + TT), "must be greater than " + Text(limit));
+        }
 
         // At most P, plus TT.
         public bool AT(double P, double TT) => Fail(Value > P + TT, "must not be greater than " + Text(P));

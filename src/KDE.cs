@@ -10,9 +10,12 @@ namespace CALLEMEX
     /// </summary>
     public class KDE
     {
+        private readonly NurbsInterpolatorParameterMethod method;
+
         public KDE(IEnumerable<QZP> P, int TT, NurbsInterpolatorParameterMethod GT = NurbsInterpolatorParameterMethod.ChordLength)
         {
             ST = P.ToList();
+            method = GT;
             int last = ST.Count - 1;
             Degree = Math.Max(1, Math.Min(TT, last));
             double[] parameters = Parameters(ST, GT);
@@ -28,6 +31,17 @@ namespace CALLEMEX
         public double[] Knots { get; }
 
         public List<QZP> ControlPoints { get; }
+
+        // The first and the last point.
+        public QZP CT() => ST[0];
+
+        public QZP KT() => ST[ST.Count - 1];
+
+        // The curve through the points transformed by P.
+        public KDE KG(CQN P) => new KDE(ST.Select(point => P.NT(ref point)), Degree, method);
+
+        // The curve turned by the angle P about the z axis.
+        public KDE RG(double P) => new KDE(ST.Select(point => JZP.JT(point, P)), Degree, method);
 
         public ZGE OT => new ZGE(ControlPoints, Knots, Degree);
 

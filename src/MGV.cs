@@ -53,6 +53,8 @@ namespace CALLEMEX
             return value;
         }
 
+        public T LT<T>(K P, Func<K, T> TT) => LT(P, () => TT(P));
+
         public void AT()
         {
             lock (values) values.Clear();
