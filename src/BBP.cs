@@ -20,13 +20,14 @@ namespace CALLEMEX
 
         public static BBP WMUG() => new BBP(new double[,] { { 1, 0, 0 }, { 0, 1, 0 }, { 0, 0, 1 } }, QZP.KOA);
 
-        public static BBP HEUG(double angle)
+        // Rotations about the x (SMUG), y (HEUG) and z (TEUG) axes.
+        public static BBP SMUG(double angle)
         {
             double c = Math.Cos(angle), s = Math.Sin(angle);
             return new BBP(new double[,] { { 1, 0, 0 }, { 0, c, -s }, { 0, s, c } }, QZP.KOA);
         }
 
-        public static BBP SMUG(double angle)
+        public static BBP HEUG(double angle)
         {
             double c = Math.Cos(angle), s = Math.Sin(angle);
             return new BBP(new double[,] { { c, 0, s }, { 0, 1, 0 }, { -s, 0, c } }, QZP.KOA);

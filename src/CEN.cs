@@ -8,6 +8,8 @@ namespace CALLEMEX
     // A named list of (x, y) points with the units and titles of its axes.
     public class CEN : List<UZP>
     {
+        private double? vpdg;
+
         public CEN()
         {
         }
@@ -33,8 +35,14 @@ namespace CALLEMEX
         public GFV JPUG { get; set; }
         public string MPUG { get; set; }
         public string EPUG { get; set; }
-        public double VPDG { get; set; }
         public double OPUG { get; set; }
+
+        // The largest x, unless set.
+        public double VPDG
+        {
+            get => vpdg ?? (Count == 0 ? double.NaN : this.Max(p => p.QOA));
+            set => vpdg = value;
+        }
 
         public bool SQIT => Count == 0;
         public bool DPUG() => Count > 0;
@@ -101,6 +109,7 @@ namespace CALLEMEX
             return result;
         }
 
+        public double GT(double x) => YNUG(x);
         public double YNUG(double x) => XPUG(x, ExtrapolationOptions.Extrapolate, out _);
 
         public double XPUG(double x, ExtrapolationOptions extrapolation) => XPUG(x, extrapolation, out _);

@@ -1,4 +1,5 @@
 using System;
+using CALLEMEX.MathUtility;
 
 namespace CALLEMEX
 {
@@ -38,17 +39,23 @@ namespace CALLEMEX
         public EZP GEY() => new EZP(-QOA, -ROA, -IOA);
         public EZP MQUG(double? x, double? y, double? z) => new EZP(x ?? QOA, y ?? ROA, z ?? IOA);
 
-        public EZP WJUG(double angle)
+        // Rotation about the z axis.
+        public EZP JT(double angle)
         {
             double c = Math.Cos(angle), s = Math.Sin(angle);
             return new EZP(c * QOA - s * ROA, s * QOA + c * ROA, IOA);
         }
 
-        public EZP Rotate(double angle)
+        // Rotation about the x axis.
+        public EZP WJUG(double angle)
         {
             double c = Math.Cos(angle), s = Math.Sin(angle);
             return new EZP(QOA, c * ROA - s * IOA, s * ROA + c * IOA);
         }
+
+        public EZP Rotate(double angle) => WJUG(angle);
+
+        public EZP VT(params Axis[] axes) => JZP.VT(this, axes);
 
         // Rotation about the axis through the origin (Rodrigues).
         public EZP SYDG(EZP axis, double angle)

@@ -1,4 +1,5 @@
 using System;
+using CALLEMEX.MathUtility;
 
 namespace CALLEMEX
 {
@@ -32,6 +33,7 @@ namespace CALLEMEX
 
         public QZP VQUG(double dx) => new QZP(QOA + dx, ROA, IOA);
         public QZP LQUG(double dz) => new QZP(QOA, ROA, IOA + dz);
+        public QZP VT(params Axis[] axes) => JZP.VT(this, axes);
         public QZP MQUG(double? x, double? y, double? z) => new QZP(x ?? QOA, y ?? ROA, z ?? IOA);
 
         public static EZP HVIT(QZP a, QZP b) => new EZP(a.QOA - b.QOA, a.ROA - b.ROA, a.IOA - b.IOA);
