@@ -12,7 +12,7 @@ namespace CALLEMEX
     /// </summary>
     public class HAL : FXL
     {
-        private readonly List<KeyValuePair<StatusItemSeverity, WXL>> items = new List<KeyValuePair<StatusItemSeverity, WXL>>();
+        private readonly List<WXL> items = new List<WXL>();
 
         public HAL()
         {
@@ -64,7 +64,7 @@ namespace CALLEMEX
         public WXL HVY(StatusItemSeverity severity, ITranslatableString0Parameters message)
         {
             var item = new WXL(severity, message);
-            items.Add(new KeyValuePair<StatusItemSeverity, WXL>(severity, item));
+            items.Add(item);
             return item;
         }
 
@@ -87,7 +87,7 @@ namespace CALLEMEX
         public HAL AZRG()
         {
             var summary = new HAL(ETQ);
-            summary.items.AddRange(items.Where(i => i.Key == StatusItemSeverity.Error || i.Key == StatusItemSeverity.Warning));
+            summary.items.AddRange(items.Where(i => i.Severity == StatusItemSeverity.Error || i.Severity == StatusItemSeverity.Warning));
             return summary;
         }
 
@@ -95,11 +95,7 @@ namespace CALLEMEX
 
         public WXL ET(ITranslatableString0Parameters message) => HVY(StatusItemSeverity.Error, message);
 
-        public WXL JT(ITranslatableString0Parameters message) => HVY(StatusItemSeverity.Warning, message);
-
-        public WXL AddWarning(ITranslatableString0Parameters message) => JT(message);
-
-        public WXL JT(ITranslatableString1Parameter message, object parameter) => JT(new TranslatableString0Parameters(message.Format(parameter)));
+        public WXL AddWarning(ITranslatableString0Parameters message) => HVY(StatusItemSeverity.Warning, message);
 
         public void QSRG(Exception exception)
         {
@@ -133,7 +129,8 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// The messages as a report table, under a title row when a title is given.
+        /// The messages as a report table, each message across the given number of columns after
+        /// its severity, under a title row when a title is given.
         /// </summary>
         public PRE QRB(string title = "", int columns = 1)
         {
@@ -142,9 +139,9 @@ namespace CALLEMEX
             {
                 table.AXPT(title, columns + 1);
             }
-            foreach (KeyValuePair<StatusItemSeverity, WXL> item in items.OrderByDescending(i => i.Key))
+            foreach (WXL item in items.OrderByDescending(i => i.Severity))
             {
-                table.ONB(new object[] { item.Key, item.Value });
+                table.ONB(item.Severity, new WRE(item, columns));
             }
             return table;
         }
@@ -162,9 +159,9 @@ namespace CALLEMEX
 
         public override string ToString()
         {
-            return string.Join(Environment.NewLine, items.Select(i => i.Key + ": " + i.Value));
+            return string.Join(Environment.NewLine, items.Select(i => i.Severity + ": " + i));
         }
 
-        private IEnumerable<WXL> ItemsOf(StatusItemSeverity severity) => items.Where(i => i.Key == severity).Select(i => i.Value);
+        private IEnumerable<WXL> ItemsOf(StatusItemSeverity severity) => items.Where(i => i.Severity == severity);
     }
 }
