@@ -54,6 +54,10 @@ namespace CALLEMEX
 
         public static string XD<T>(this IEnumerable<T> P, char TT) => string.Join(TT.ToString(), P);
 
+        // The rows of a table, one a line, with the cells of a row separated by TT.
+        public static string XD<T>(this T[,] P, char TT) =>
+            string.Join(Environment.NewLine, Enumerable.Range(0, P.GetLength(0)).Select(row => XD(HU(P, row), TT)));
+
         // True when no two items are equal.
         public static bool ST<T>(this IEnumerable<T> P)
         {
