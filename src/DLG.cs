@@ -1,3 +1,5 @@
+using System;
+using CALLEMEX.Geometry.TwoD;
 using CALLEMEX.Gears.Rating.Cylindrical;
 using CALLEMEX.Utility.Property;
 
@@ -8,7 +10,7 @@ namespace CALLEMEX
     /// gear design, its manufacture and its load case, held for the rateable mesh (CMUT) it
     /// belongs to.
     /// </summary>
-    public abstract class DLG : QXG
+    public abstract class DLG : QXG, EYM
     {
         protected DLG(BLG rateableMesh)
         {
@@ -49,7 +51,17 @@ namespace CALLEMEX
 
         public bool EBO { get; set; }
 
+        /// <summary>
+        /// Whether the gear is internal.
+        /// </summary>
         public bool AGY { get; set; }
+
+        public InternalExternalType QBO => AGY ? InternalExternalType.Internal : InternalExternalType.External;
+
+        /// <summary>
+        /// Number of teeth.
+        /// </summary>
+        public double RBO => Math.Abs(QHTT);
 
         public MetalPlasticType OHUT { get; set; }
 
