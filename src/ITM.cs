@@ -757,7 +757,7 @@ namespace CALLEMEX
             return CentreDistanceResiduals( angles );
         }
 
-        private CYP CentreDistanceJacobianFunction( VectorND angles )
+        private MatrixMxN CentreDistanceJacobianFunction( VectorND angles )
         {
             return CentreDistanceJacobian( angles.Data );
         }
@@ -767,7 +767,7 @@ namespace CALLEMEX
             return BacklashResiduals( angles );
         }
 
-        private CYP BacklashJacobianFunction( VectorND angles )
+        private MatrixMxN BacklashJacobianFunction( VectorND angles )
         {
             return BacklashJacobian( angles.Data );
         }

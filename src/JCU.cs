@@ -112,6 +112,35 @@ namespace CALLEMEX
         private readonly string UJM = "GearMountDetails";
 
         /// <summary>
+        /// Centre positions by clone index; slot 0 holds the gear itself (index -1).
+        /// </summary>
+        private readonly List<UZP> positions = new List<UZP>();
+
+        public UZP INFT(int P) => P + 1 < positions.Count ? positions[P + 1] : UZP.KOA;
+
+        /// <summary>
+        /// Moves a clone and tells the design only when the position really changed.
+        /// </summary>
+        public void PNFT(int P, UZP TT)
+        {
+            if (VKL(P, TT))
+                LTGT();
+        }
+
+        /// <summary>
+        /// Stores the position and returns whether it changed.
+        /// </summary>
+        public virtual bool VKL(int P, UZP TT)
+        {
+            if (P + 1 < positions.Count && positions[P + 1].UJUG(TT))
+                return false;
+            while (positions.Count <= P + 1)
+                positions.Add(UZP.KOA);
+            positions[P + 1] = TT;
+            return true;
+        }
+
+        /// <summary>
         /// Default constructor for the Gear class
         /// </summary>
         protected JCU(DCU P)

@@ -1,0 +1,7 @@
+namespace CALLEMEX
+{
+    public class WormGeometryParameter
+    {
+        public WormGeometryIterationSet WormGeometryIterationSettings { get; set; }
+    }
+}
