@@ -1,5 +1,8 @@
 namespace CALLEMEX
 {
+    /// <summary>
+    /// An object used only to lock on.
+    /// </summary>
     public sealed class XYO
     {
     }
