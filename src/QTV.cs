@@ -28,7 +28,8 @@ namespace CALLEMEX
 
         public HAL AnalysisCaseLog => AG;
 
-        public Dictionary<object, XmlElement> PG { get; } = new Dictionary<object, XmlElement>();
+        // The element each object was read from.
+        public Dictionary<object, XmlElement> PG { get; } = new Dictionary<object, XmlElement>(new SameObject());
 
         public static LBO CurrentVersion => new LBO(typeof(QTV).Assembly.GetName().Version);
 
@@ -46,5 +47,12 @@ namespace CALLEMEX
 
         // The key under which an item named in the document is found in the database.
         public T OG<T>(object P, T TT) => TT;
+
+        private sealed class SameObject : IEqualityComparer<object>
+        {
+            bool IEqualityComparer<object>.Equals(object x, object y) => ReferenceEquals(x, y);
+
+            public int GetHashCode(object obj) => RuntimeHelpers.GetHashCode(obj);
+        }
     }
 }

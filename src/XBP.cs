@@ -72,7 +72,9 @@ namespace CALLEMEX
 
         public static double ST(double P, double TT) => Math.Max(P, TT);
 
-        public static double CM(double P, double TT, double GT) => Math.Max(Math.Min(TT, GT), Math.Min(Math.Max(TT, GT), P));
+        // The angle from the radial line at radius TT of a line that drops to radius GT while the half-thickness
+        // angle grows by P: atan(P·GT / (TT − GT)).
+        public static double CM(double P, double TT, double GT) => Math.Atan2(P * GT, TT - GT);
 
         public static double KE(double P, int TT) => Math.Round(P, TT);
 
