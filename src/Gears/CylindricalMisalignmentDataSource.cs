@@ -1,0 +1,14 @@
+using System.ComponentModel;
+
+namespace CALLEMEX.Gears
+{
+    public enum CylindricalMisalignmentDataSource
+    {
+        [Description("Calculated by Standard")]
+        CalculatedByStandard,
+        [Description("User Specified")]
+        UserDefined,
+        [Description("Calculated")]
+        Calculated
+    }
+}

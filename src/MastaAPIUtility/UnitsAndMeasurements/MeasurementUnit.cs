@@ -1,0 +1,7 @@
+namespace CALLEMEX.MastaAPIUtility.UnitsAndMeasurements
+{
+    public enum MeasurementUnit
+    {
+        Percent
+    }
+}

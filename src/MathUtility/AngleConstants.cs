@@ -1,0 +1,7 @@
+namespace CALLEMEX.MathUtility
+{
+    public static class AngleConstants
+    {
+        public const double HalfTurnInRadians = MathFunctions.Pi;
+    }
+}

@@ -1,0 +1,7 @@
+namespace CALLEMEX.MathUtility
+{
+    public static class MathConstants
+    {
+        public const double Pi = MathFunctions.Pi;
+    }
+}

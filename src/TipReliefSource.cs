@@ -1,0 +1,10 @@
+using System.ComponentModel;
+
+namespace CALLEMEX
+{
+    public enum TipReliefSource
+    {
+        [Description("None")]
+        None
+    }
+}
