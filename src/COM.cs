@@ -9,7 +9,7 @@ namespace CALLEMEX
     {
         public string Name { get; set; }
         public Color HSL { get; set; } = Color.Gray;
-        public QLP AZL { get; } = new QLP();
+        public QLP AZL { get; set; } = new QLP();
         public List<COM> Children { get; } = new List<COM>();
 
         public void FGO(COM child) => Children.Add(child);

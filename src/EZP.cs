@@ -81,6 +81,7 @@ namespace CALLEMEX
         public static EZP SOIT(BBP m, EZP v) => m.PT(v);
         public static EZP SOIT(BBP m, ref EZP v) => m.PT(v);
         public static EZP Multiply(BBP m, EZP v) => m.PT(v);
+        public static EZP Multiply(EZP a, EZP b) => SOIT(a, b);
 
         public bool Equals(EZP other) => QOA.Equals(other.QOA) && ROA.Equals(other.ROA) && IOA.Equals(other.IOA);
         public override bool Equals(object obj) => obj is EZP other && Equals(other);

@@ -25,34 +25,36 @@ namespace CALLEMEX
         public UZP RR => JR;
         public EBM UR => new EBM(ER, JR);
         public object GR { get; set; }
-        public IEnumerable<GSM> FlattenedToBasicCurves => UU;
+        public IEnumerable<ETE> FlattenedToBasicCurves => UU;
         public QZP FD(double t) => VQ(t).WOIT();
-        public IEnumerable<GSM> UU => new[] { this };
+        public virtual IEnumerable<ETE> UU => this is ETE piece ? new[] { piece } : Enumerable.Empty<ETE>();
         public GSM KK() => (GSM)MemberwiseClone();
 
         // The derivative of the given order by central differences (order 0 is the point).
-        public virtual UZP DerivativeAt(double t, int order)
+        protected internal virtual UZP Derivative(double t, int order)
         {
             if (order == 0) return VQ(t);
             double h = 1e-4 * Math.Max(1.0, Math.Abs(TRange.Spread));
-            return UZP.EYDG(UZP.HVIT(DerivativeAt(t + h, order - 1), DerivativeAt(t - h, order - 1)), 2.0 * h);
+            return UZP.EYDG(UZP.HVIT(Derivative(t + h, order - 1), Derivative(t - h, order - 1)), 2.0 * h);
         }
 
         public EZP DK(double t, int order)
         {
-            UZP d = DerivativeAt(t, order);
+            UZP d = Derivative(t, order);
             return new EZP(d.QOA, d.ROA, 0.0);
         }
 
-        public double SK(double t) => DerivativeAt(t, 1).PXET;
+        public EZP DerivativeAt(double t, int order) => DK(t, order);
+
+        public double SK(double t) => Derivative(t, 1).PXET;
 
         // The radius of curvature at the parameter.
         public double PC(double t)
         {
-            UZP d1 = DerivativeAt(t, 1), d2 = DerivativeAt(t, 2);
+            UZP d1 = Derivative(t, 1), d2 = Derivative(t, 2);
             return Math.Pow(d1.XEY, 3) / Math.Abs(d1.QOA * d2.ROA - d1.ROA * d2.QOA);
         }
-        public UZP QR => DerivativeAt(TRange.Max, 1).LUUG();
+        public UZP QR => Derivative(TRange.Max, 1).LUUG();
 
         public CEN HU(int count) =>
             new CEN(TRange.GriddedValues(Math.Max(1, count - 1), true).Select(VQ));
@@ -129,7 +131,7 @@ namespace CALLEMEX
                     for (int n = 0; n < 20; n++)
                     {
                         UZP f = UZP.HVIT(VQ(si), other.VQ(tj));
-                        UZP da = DerivativeAt(si, 1), db = other.DerivativeAt(tj, 1);
+                        UZP da = Derivative(si, 1), db = other.Derivative(tj, 1);
                         double det = -da.QOA * db.ROA + db.QOA * da.ROA;
                         if (det == 0.0 || f.XEY < 1e-14) break;
                         si -= (-db.ROA * f.QOA + db.QOA * f.ROA) / det;
@@ -193,7 +195,7 @@ namespace CALLEMEX
 
             public override DoubleRange TRange => range;
             public override UZP VQ(double t) => curve.VQ(t);
-            public override UZP DerivativeAt(double t, int order) => curve.DerivativeAt(t, order);
+            protected internal override UZP Derivative(double t, int order) => curve.Derivative(t, order);
         }
     }
 }

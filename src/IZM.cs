@@ -22,7 +22,7 @@ namespace CALLEMEX
 
         public override UZP VQ(double t) => new UZP(JQ.QOA + UQ * Math.Cos(t), JQ.ROA + UQ * Math.Sin(t));
 
-        public override UZP DerivativeAt(double t, int order)
+        protected internal override UZP Derivative(double t, int order)
         {
             if (order == 0) return VQ(t);
             // Each derivative turns the radius vector a quarter turn.

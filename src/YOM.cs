@@ -10,8 +10,8 @@ namespace CALLEMEX
         public YOM(int rows, int columns, GFV xUnit, GFV yUnit, GFV valueUnit)
         {
             JCIT = new OVP[rows, columns];
-            XUnit = xUnit;
-            YUnit = yUnit;
+            TCIT = xUnit;
+            GCIT = yUnit;
             DCIT = valueUnit;
         }
 
@@ -37,14 +37,12 @@ namespace CALLEMEX
         public OVP[,] JCIT { get; }
         public int QCIT => JCIT.GetLength(0);
         public int RCIT => JCIT.GetLength(1);
-        public GFV XUnit { get; }
-        public GFV YUnit { get; }
         public GFV DCIT { get; set; }
         public string ECIT { get; set; }
         public string UCIT { get; set; }
         public string MCIT { get; set; }
-        public string TCIT { get; set; }
-        public string GCIT { get; set; }
+        public GFV TCIT { get; set; }
+        public GFV GCIT { get; set; }
         public DoubleRange PCIT { get; set; }
 
         // The range of the values, in SI units.

@@ -22,7 +22,7 @@ namespace CALLEMEX.UtilityGUI.Charts
         public string Header { get; set; }
         public ChartAxisDefinition XAxis { get; } = new ChartAxisDefinition("");
         public ChartAxisDefinition YAxis { get; } = new ChartAxisDefinition("");
-        public ChartLegendDefinition ChartLegendDefinition { get; } = new ChartLegendDefinition();
+        public ChartLegendDefinition ChartLegendDefinition { get; set; } = new ChartLegendDefinition();
         public List<(ChartAxisDefinition Axis, string Title, bool Primary)> AxisDefinitions { get; } = new List<(ChartAxisDefinition, string, bool)>();
         public List<(CALLEMEXAxis Axis, double Value, Color Colour, double From, double To, LinePattern Pattern, double Width)> ConstLines { get; } =
             new List<(CALLEMEXAxis, double, Color, double, double, LinePattern, double)>();

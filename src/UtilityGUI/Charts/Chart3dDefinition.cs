@@ -16,7 +16,7 @@ namespace CALLEMEX.UtilityGUI.Charts
         public ChartAxisDefinition XAxis { get; } = new ChartAxisDefinition("");
         public ChartAxisDefinition YAxis { get; } = new ChartAxisDefinition("");
         public ChartAxisDefinition ZAxis { get; } = new ChartAxisDefinition("");
-        public ChartLegendDefinition ChartLegendDefinition { get; } = new ChartLegendDefinition();
+        public ChartLegendDefinition ChartLegendDefinition { get; set; } = new ChartLegendDefinition();
         public IEnumerable<FYP> Data { get; set; } = new List<FYP>();
         public IEnumerable<PointForChart3dDefinition> Points { get; set; } = new List<PointForChart3dDefinition>();
         public IEnumerable<double> YPlanes { get; set; } = new List<double>();
