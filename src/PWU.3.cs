@@ -17,6 +17,16 @@ namespace CALLEMEX
 
         private const string OVM = "Create";
 
+        /// <summary>
+        /// The mesh between the gears with IDs P and TT, at clone GT of the first and DT of the
+        /// second; null when they do not mesh.
+        /// </summary>
+        public QYU FGGT(int P, int TT, int GT = -1, int DT = -1) => (QYU)GetGearWithID(P)?.PYRT(GetGearWithID(TT), GT, DT);
+
+        public void EGGT(JCU P) => removeGear(P);
+
+        public void SWKT(VQM P) => microGeometries.Add(P);
+
         #region Methods
 
         /// <summary>
