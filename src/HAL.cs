@@ -115,13 +115,14 @@ namespace CALLEMEX
 
         /// <summary>
         /// Runs the checks in turn, stopping after the first that leaves an error (or a warning)
-        /// when asked to, or after one that reports it cannot go on.
+        /// when asked to.
         /// </summary>
         public void LSRG(bool stopOnFirstError, bool stopOnFirstErrorOrWarning, params Func<FXL, bool>[] checks)
         {
             foreach (Func<FXL, bool> check in checks)
             {
-                if (!check(this) || (stopOnFirstError && EHGT) || (stopOnFirstErrorOrWarning && ZBRT))
+                check(this);
+                if ((stopOnFirstError && EHGT) || (stopOnFirstErrorOrWarning && ZBRT))
                 {
                     return;
                 }
