@@ -1,22 +1,42 @@
 using System.Collections.Generic;
 using System.Linq;
+using CALLEMEX.MathUtility;
 using Prodige.Drawing;
 
 namespace CALLEMEX
 {
-    // A group of drawing elements.
+    // A group of drawing elements, placed, turned and mirrored as one.
     public class TBM : WYM
     {
-        public List<WYM> Elements { get; } = new List<WYM>();
+        private double scaleX = 1.0, scaleY = 1.0;
+
+        public List<WYM> Elements { get; private set; } = new List<WYM>();
+        public bool KU { get; set; } = true;
 
         public void EM(WYM element) => Elements.Add(element);
 
-        public Group CU
+        // A copy that can be placed on its own; the elements themselves are shared.
+        public WYM GU()
+        {
+            var copy = (TBM)MemberwiseClone();
+            copy.Elements = new List<WYM>(Elements);
+            return copy;
+        }
+
+        // Mirrors the group in the axis: Axis.Y turns x into -x, Axis.X turns y into -y.
+        public void DU(Axis axis)
+        {
+            if (axis == Axis.Y) scaleX = -scaleX;
+            else if (axis == Axis.X) scaleY = -scaleY;
+        }
+
+        public override Element CU
         {
             get
             {
-                var group = new Group();
-                group.Elements.AddRange(Elements.OfType<TBM>().Select(e => (Element)e.CU));
+                var group = (Group)base.CU;
+                group.Scale(new Scaling(scaleX, scaleY));
+                group.Elements.AddRange(Elements.Select(e => e.CU));
                 return group;
             }
         }

@@ -14,8 +14,8 @@ namespace CALLEMEX
         {
             Content = content;
             FitToView = fitToView;
-            if (content is TBM group)
-                NAIT(group.CU);
+            if (content is WYM drawn)
+                NAIT(drawn.CU);
             else if (content is Element element)
                 NAIT(element);
         }
