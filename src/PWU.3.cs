@@ -27,6 +27,44 @@ namespace CALLEMEX
 
         public void SWKT(VQM P) => microGeometries.Add(P);
 
+        private readonly object microGeometryLock = new object();
+
+        /// <summary>
+        /// Active micro geometry; a default one is made on first read when there is none.
+        /// </summary>
+        [ExpandableProperty("Cylindrical Gear Set Micro Geometry")]
+        [Browsable(false)]
+        public VQM IKL
+        {
+            get
+            {
+                if (activeMicroGeometry != null)
+                    return activeMicroGeometry;
+                lock (microGeometryLock)
+                {
+                    if (activeMicroGeometry == null)
+                        IKL = BWKT(true)[0];
+                    return activeMicroGeometry;
+                }
+            }
+            set
+            {
+                if (value.MFW != this)
+                    throw new InvalidOperationException("Attempt to set incompatible micro geometry");
+                if (value == activeMicroGeometry)
+                    return;
+                bool hadActive = activeMicroGeometry != null;
+                lock (microGeometryLock)
+                {
+                    if (!microGeometries.Contains(value))
+                        throw new InvalidOperationException("Unknown micro geometry");
+                    activeMicroGeometry = value;
+                }
+                if (hadActive)
+                    LTV(activeMicroGeometry);
+            }
+        }
+
         #region Methods
 
         /// <summary>

@@ -1,0 +1,6 @@
+namespace CALLEMEX.Utility.Report
+{
+    public interface IReport
+    {
+    }
+}
