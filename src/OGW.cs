@@ -1,0 +1,162 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CALLEMEX.Utility;
+using CALLEMEX.Utility.Databases;
+
+namespace CALLEMEX
+{
+    /// <summary>
+    /// A database: items of one kind, each found by its name.
+    /// </summary>
+    public abstract class OGW<T> : CALLEMEXObjectBase where T : class, new()
+    {
+        private readonly Dictionary<YGW, T> items = new Dictionary<YGW, T>();
+
+        private bool filled;
+
+        protected OGW()
+        {
+        }
+
+        protected OGW(OGW<T> other)
+        {
+            foreach (KeyValuePair<YGW, T> item in other.table)
+            {
+                items[item.Key] = item.Value;
+            }
+
+            filled = true;
+        }
+
+        public virtual string DefaultItemName => "Default";
+
+        public virtual string NewItemName => "New Item";
+
+        public virtual string ReadableName => Name;
+
+        public virtual DatabaseCategory DatabaseCategory => DatabaseCategory.System;
+
+        public virtual NTW IRO => null;
+
+        /// <summary>
+        /// The items a new database starts with.
+        /// </summary>
+        protected virtual IEnumerable<T> XRO() => Enumerable.Empty<T>();
+
+        /// <summary>
+        /// Names of the items that are read-only.
+        /// </summary>
+        protected virtual IEnumerable<string> XFV => new[] { DefaultItemName };
+
+        /// <summary>
+        /// Items are made on first use, so that the default content is built only when needed.
+        /// </summary>
+        private Dictionary<YGW, T> table
+        {
+            get
+            {
+                if (!filled)
+                {
+                    filled = true;
+                    foreach (T item in XRO().ToList())
+                    {
+                        if (item is XTW<YGW> keyed && keyed.ROO != null && !items.ContainsKey(keyed.ROO))
+                        {
+                            items[keyed.ROO] = item;
+                        }
+                    }
+                }
+
+                return items;
+            }
+        }
+
+        public IEnumerable<T> XCV => table.Values;
+
+        public T this[YGW key] => table.TryGetValue(key, out T item) ? item : null;
+
+        public T this[string name] => this[new YGW(name)];
+
+        public T FCV(string name) => this[name];
+
+        public T get_FCV(string name) => this[name];
+
+        public virtual T AFV => FCV(DefaultItemName);
+
+        public bool MAV(string name) => table.ContainsKey(new YGW(name));
+
+        /// <summary>
+        /// Puts <paramref name="item"/> into the database under <paramref name="key"/>, in place of
+        /// any item of that name.
+        /// </summary>
+        public void JGO(YGW key, T item)
+        {
+            if (item is XTW<YGW> keyed)
+            {
+                keyed.ROO = key;
+                keyed.Name = key.Name;
+            }
+
+            table[key] = item;
+            OnChanged();
+        }
+
+        /// <summary>
+        /// Adds a new item named by <paramref name="P"/>.
+        /// </summary>
+        public virtual T EGO(YGW P)
+        {
+            T item = new T();
+            JGO(P, item);
+            return item;
+        }
+
+        public T EGO(string name) => EGO(new YGW(name));
+
+        /// <summary>
+        /// Makes a new item, lets <paramref name="P"/> fill it in (its key included) and adds it.
+        /// </summary>
+        protected T CRKG(Action<T> P)
+        {
+            T item = new T();
+            P(item);
+            YGW key = item is XTW<YGW> keyed && keyed.ROO != null ? keyed.ROO : new YGW(NewItemName);
+            JGO(key, item);
+            return item;
+        }
+
+        /// <summary>
+        /// Stores <paramref name="item"/>, adding it under its own key when the database does not hold it yet.
+        /// </summary>
+        public void WWY(T item)
+        {
+            if (!table.ContainsValue(item) && item is XTW<YGW> keyed)
+            {
+                table[keyed.ROO ?? new YGW(keyed.Name)] = item;
+            }
+
+            OnChanged();
+        }
+
+        public void LGL(T item, bool notify)
+        {
+            YGW key = table.FirstOrDefault(x => x.Value == item).Key;
+            if (key != null && table.Remove(key) && notify)
+            {
+                OnChanged();
+            }
+        }
+
+        /// <summary>
+        /// Tells the users of the database that <paramref name="item"/> is about to leave it.
+        /// </summary>
+        public void PWY(LTW item)
+        {
+            if (item is T)
+            {
+                OnChanged();
+            }
+        }
+    }
+}
