@@ -93,9 +93,10 @@ namespace CALLEMEX.Utility
         }
 
         /// <summary>
-        /// Raised after a property of the object has changed.
+        /// Called after a property of the object has changed; watchers combine their handlers
+        /// into it.
         /// </summary>
-        public event EventHandler Changed;
+        public EventHandler Changed { get; set; }
 
         protected virtual void onPropertyChanged()
         {
