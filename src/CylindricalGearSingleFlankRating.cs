@@ -454,10 +454,10 @@ namespace CALLEMEX {
     {
       // The absolute difference turns root finding into minimising. The search is held to p
       // between 0 and 100 with 1e-8 tolerances, and Log(p) is unbounded at the lower end.
-      Func<double, double> curve = p => 0.42718 - Math.Log(p) / 8.4419 - 1.5656 * RootsAndCoefficients.Root(p) + Math.Pow(p, 0.78063);
-      PointObjectiveFunction obj = new PointObjectiveFunction((x, args) => Math.Abs(curve(x) - safetyFactor));
-      Solver solver = new Solver(obj, new DoubleRange(0, 100), 1e-08, 1e-08);
-      return ((ISolver)solver).Solve().Value;
+      Func<double, double> curve = p => 0.42718 - Math.Log(p) / 8.4419 - 1.5656 * MathHelper.Root(p) + Math.Pow(p, 0.78063);
+      CRN obj = new CRN((x, args) => Math.Abs(curve(x) - safetyFactor));
+      YRN solver = new YRN(obj, new DoubleRange(0, 100), 1e-08, 1e-08);
+      return solver.FU();
     }
     /// <summary>
     /// A factor of 1.0 leaves the curve bounds unscaled when range factors are switched off for
@@ -1038,8 +1038,8 @@ namespace CALLEMEX {
       }
     }
 
-    [CanBeNull, MastaProperty("Geometry Data Source Status")]
-    public StatusSummary GeometryDataSourceStatus
+    [JetBrains.Annotations.CanBeNull, MastaProperty("Geometry Data Source Status")]
+    public PRE GeometryDataSourceStatus
     {
       get
       {

@@ -31,10 +31,10 @@ namespace CALLEMEX
 
         #region Fields
 
-        private HYG<MYG> profileShiftResults;
-        private HYG<UYG> helixAngleResults;
-        private HYG<DYG> normalModuleResults;
-        private HYG<UYG> pressureAngleResults;
+        private SafetyFactorOptimisationResultsPair<SafetyFactorOptimisationStepResultNumber> profileShiftResults;
+        private SafetyFactorOptimisationResultsPair<SafetyFactorOptimisationStepResultAngle> helixAngleResults;
+        private SafetyFactorOptimisationResultsPair<SafetyFactorOptimisationStepResultShortLength> normalModuleResults;
+        private SafetyFactorOptimisationResultsPair<SafetyFactorOptimisationStepResultAngle> pressureAngleResults;
 
         #endregion
 
@@ -271,7 +271,7 @@ namespace CALLEMEX
 
                     // A tight first solve fixes a width; a second solve with tolerance GT refines
                     // it when it also converges.
-                    XRN rootFinder = new XRN(function, range, 1e-10, DT);
+                    IRN rootFinder = new IRN(function, range, 1e-10, DT);
                     var root = rootFinder.CU();
                     double fw = TT;
                     BLUT.PDV(false);
@@ -279,7 +279,7 @@ namespace CALLEMEX
                     {
                         fw = root.QOA;
 
-                        rootFinder = new XRN(function, range, GT, DT);
+                        rootFinder = new IRN(function, range, GT, DT);
                         var cb = rootFinder.CU();
                         if (!double.IsNaN(cb.QOA))
                         {
@@ -363,14 +363,14 @@ namespace CALLEMEX
         /// Optimisation results
         /// </summary>
         [ExpandableProperty("Profile Shift Coefficient Optimisation Results")]
-        public HYG<MYG> XWUT => profileShiftResults;
+        public SafetyFactorOptimisationResultsPair<SafetyFactorOptimisationStepResultNumber> XWUT => profileShiftResults;
 
-        private HYG<MYG> CalculateProfileShiftResults()
+        private SafetyFactorOptimisationResultsPair<SafetyFactorOptimisationStepResultNumber> CalculateProfileShiftResults()
         {
             using (var gear = (PFG)BLUT.MJY(MFW.YUFT(null, false)))
             {
                 var pw = (PWU)gear.MFW;
-                return StepParameter<MYG>("Profile Shift", gear, () => OverridableBase<double>.TGUG(pw.YYTT.JSFT.WNJT.JOXT),
+                return StepParameter<SafetyFactorOptimisationStepResultNumber>("Profile Shift", gear, () => OverridableBase<double>.TGUG(pw.YYTT.JSFT.WNJT.JOXT),
                     x => pw.YYTT.JSFT.WNJT.JOXT = new Overridable<double>(x), Limits.BEXT<QYU>(x => x.MFFT), .1);
             }
         }
@@ -378,14 +378,14 @@ namespace CALLEMEX
         /// Optimisation results
         /// </summary>
         [ExpandableProperty("Helix Angle Optimisation Results")]
-        public HYG<UYG> IWUT => helixAngleResults;
+        public SafetyFactorOptimisationResultsPair<SafetyFactorOptimisationStepResultAngle> IWUT => helixAngleResults;
 
-        private HYG<UYG> CalculateHelixAngleResults()
+        private SafetyFactorOptimisationResultsPair<SafetyFactorOptimisationStepResultAngle> CalculateHelixAngleResults()
         {
             using (var gear = (PFG)BLUT.MJY(MFW.YUFT(null, false)))
             {
                 var pw = (PWU)gear.MFW;
-                return StepParameter<UYG>("Helix Angle", gear, () => pw.JEFT, x => pw.JEFT = x, DoubleRange.CreateRangeExplicit(0, pw.XSO), 1.0.ToRadians());
+                return StepParameter<SafetyFactorOptimisationStepResultAngle>("Helix Angle", gear, () => pw.JEFT, x => pw.JEFT = x, DoubleRange.CreateRangeExplicit(0, pw.XSO), 1.0.ToRadians());
             }
         }
 
@@ -393,26 +393,26 @@ namespace CALLEMEX
         /// Optimisation results
         /// </summary>
         [ExpandableProperty("Normal Module Optimisation Results")]
-        public HYG<DYG> NWUT => normalModuleResults;
+        public SafetyFactorOptimisationResultsPair<SafetyFactorOptimisationStepResultShortLength> NWUT => normalModuleResults;
 
         /// <summary>
         /// Optimisation results
         /// </summary>
         [NamedObjectList("All Normal Module Optimisation Results")]
-        public IReadOnlyList<TYG<DYG>> OWUT
+        public IReadOnlyList<SafetyFactorOptimisationResults<SafetyFactorOptimisationStepResultShortLength>> OWUT
         {
             get
             {
-                List<TYG<DYG>> results = new List<TYG<DYG>>();
+                List<SafetyFactorOptimisationResults<SafetyFactorOptimisationStepResultShortLength>> results = new List<SafetyFactorOptimisationResults<SafetyFactorOptimisationStepResultShortLength>>();
 
                 if (NWUT == null)
                     return results;
 
-                var cur = new DYG();
-                cur.QYUT(BLUT);
-                cur.RYUT = MFW.UBO;
+                var cur = new SafetyFactorOptimisationStepResultShortLength();
+                cur.SetSafetyFactors(BLUT);
+                cur.StepValue = MFW.UBO;
 
-                results.Add(new TYG<DYG>() { Name = "Current (Normal Module)", StepResults = new List<DYG> { cur } });
+                results.Add(new SafetyFactorOptimisationResults<SafetyFactorOptimisationStepResultShortLength>() { Name = "Current (Normal Module)", StepResults = new List<SafetyFactorOptimisationStepResultShortLength> { cur } });
 
                 results.Add(NWUT.ResultsWithoutWarnings);
 
@@ -425,13 +425,13 @@ namespace CALLEMEX
             }
         }
 
-        private HYG<DYG> CalculateNormalModuleResults()
+        private SafetyFactorOptimisationResultsPair<SafetyFactorOptimisationStepResultShortLength> CalculateNormalModuleResults()
         {
             using (var gear = (PFG)BLUT.MJY(MFW.YUFT(null, false)))
             {
                 var pw = (PWU)gear.MFW;
                 var validGearRange = pw.MQFT.Intersection(new DoubleRange(pw.HEFT, double.PositiveInfinity));
-                return StepParameter<DYG>("Normal Module", gear, () => pw.UBO, x => pw.UEFT = x, validGearRange, .00001);
+                return StepParameter<SafetyFactorOptimisationStepResultShortLength>("Normal Module", gear, () => pw.UBO, x => pw.UEFT = x, validGearRange, .00001);
             }
         }
 
@@ -439,14 +439,14 @@ namespace CALLEMEX
         /// Optimisation results
         /// </summary>
         [ExpandableProperty("Pressure Angle Optimisation Results")]
-        public HYG<UYG> LWUT => pressureAngleResults;
+        public SafetyFactorOptimisationResultsPair<SafetyFactorOptimisationStepResultAngle> LWUT => pressureAngleResults;
 
-        private HYG<UYG> CalculatePressureAngleResults()
+        private SafetyFactorOptimisationResultsPair<SafetyFactorOptimisationStepResultAngle> CalculatePressureAngleResults()
         {
             using (var gear = (PFG)BLUT.MJY(MFW.YUFT(null, false)))
             {
                 var pw = (PWU)gear.MFW;
-                return StepParameter<UYG>("Pressure Angle", gear, () => pw.JBO, x => pw.CEFT = x, Limits.BEXT<PWU>(z => z.JBO), 1.0.ToRadians());
+                return StepParameter<SafetyFactorOptimisationStepResultAngle>("Pressure Angle", gear, () => pw.JBO, x => pw.CEFT = x, Limits.BEXT<PWU>(z => z.JBO), 1.0.ToRadians());
             }
         }
 
@@ -458,8 +458,8 @@ namespace CALLEMEX
         /// recording results for each value that gives no error; steps that raise warnings are kept
         /// only in the full list.
         /// </summary>
-        HYG<T> StepParameter<T>(
-            string name, PFG gear, Func<double> getValue, Action<double> setValue, DoubleRange range, double step) where T : GYG, new()
+        SafetyFactorOptimisationResultsPair<T> StepParameter<T>(
+            string name, PFG gear, Func<double> getValue, Action<double> setValue, DoubleRange range, double step) where T : SafetyFactorOptimisationStepResult, new()
         {
             if (gear.MFW.EHGT())
                 return null;
@@ -472,10 +472,10 @@ namespace CALLEMEX
             {
                 setValue(x);
                 T gt = new T();
-                gt.RYUT = x;
+                gt.StepValue = x;
                 if (!gear.MFW.EHGT())
                 {
-                    gt.QYUT(gear);
+                    gt.SetSafetyFactors(gear);
                     if (!gear.MFW.HZRT())
                         withoutWarnings.Add(gt);
                     all.Add(gt);
@@ -510,35 +510,35 @@ namespace CALLEMEX
             evaluate(range.Max);
 
 
-            TYG<T> withoutWarningsResults = new TYG<T>();
+            SafetyFactorOptimisationResults<T> withoutWarningsResults = new SafetyFactorOptimisationResults<T>();
             withoutWarningsResults.Name = name + " (Without Warnings)";
             withoutWarningsResults.StepResults = withoutWarnings;
 
-            TYG<T> allResults = new TYG<T>();
+            SafetyFactorOptimisationResults<T> allResults = new SafetyFactorOptimisationResults<T>();
             allResults.Name = name;
             allResults.StepResults = all;
 
-            return new HYG<T> { Results = allResults, ResultsWithoutWarnings = withoutWarningsResults };
+            return new SafetyFactorOptimisationResultsPair<T> { Results = allResults, ResultsWithoutWarnings = withoutWarningsResults };
         }
 
         /// <summary>
         /// Optimisation results
         /// </summary>
         [NamedObjectList("All Helix Angle Optimisation Results")]
-        public IReadOnlyList<TYG<UYG>> ZWUT
+        public IReadOnlyList<SafetyFactorOptimisationResults<SafetyFactorOptimisationStepResultAngle>> ZWUT
         {
             get
             {
-                List<TYG<UYG>> results = new List<TYG<UYG>>();
+                List<SafetyFactorOptimisationResults<SafetyFactorOptimisationStepResultAngle>> results = new List<SafetyFactorOptimisationResults<SafetyFactorOptimisationStepResultAngle>>();
 
                 if (helixAngleResults == null)
                     return results;
 
-                var cur = new UYG();
-                cur.QYUT(BLUT);
-                cur.RYUT = MFW.MBO;
+                var cur = new SafetyFactorOptimisationStepResultAngle();
+                cur.SetSafetyFactors(BLUT);
+                cur.StepValue = MFW.MBO;
 
-                results.Add(new TYG<UYG>() { Name = "Current (Helix)", StepResults = new List<UYG> { cur } });
+                results.Add(new SafetyFactorOptimisationResults<SafetyFactorOptimisationStepResultAngle>() { Name = "Current (Helix)", StepResults = new List<SafetyFactorOptimisationStepResultAngle> { cur } });
 
                 results.Add(IWUT.ResultsWithoutWarnings);
 
@@ -553,21 +553,21 @@ namespace CALLEMEX
         /// Optimisation results
         /// </summary>
         [NamedObjectList("All Normal Pressure Angle Optimisation Results")]
-        public IReadOnlyList<TYG<UYG>> SWUT
+        public IReadOnlyList<SafetyFactorOptimisationResults<SafetyFactorOptimisationStepResultAngle>> SWUT
         {
             get
             {
-                List<TYG<UYG>> results = new List<TYG<UYG>>();
+                List<SafetyFactorOptimisationResults<SafetyFactorOptimisationStepResultAngle>> results = new List<SafetyFactorOptimisationResults<SafetyFactorOptimisationStepResultAngle>>();
 
                 if (pressureAngleResults == null)
                     return results;
 
                 {
-                    var cur = new UYG();
-                    cur.QYUT(BLUT);
-                    cur.RYUT = MFW.JBO;
+                    var cur = new SafetyFactorOptimisationStepResultAngle();
+                    cur.SetSafetyFactors(BLUT);
+                    cur.StepValue = MFW.JBO;
 
-                    results.Add(new TYG<UYG>() { Name = "Current (Normal Pressure Angle)", StepResults = new List<UYG> { cur } });
+                    results.Add(new SafetyFactorOptimisationResults<SafetyFactorOptimisationStepResultAngle>() { Name = "Current (Normal Pressure Angle)", StepResults = new List<SafetyFactorOptimisationStepResultAngle> { cur } });
                 }
 
                 results.Add(LWUT.ResultsWithoutWarnings);
@@ -583,11 +583,11 @@ namespace CALLEMEX
         /// Optimisation results
         /// </summary>
         [NamedObjectList("Helix Angle and Normal Pressure Angle Optimisation Results")]
-        public IReadOnlyList<TYG<UYG>> HYUT
+        public IReadOnlyList<SafetyFactorOptimisationResults<SafetyFactorOptimisationStepResultAngle>> HYUT
         {
             get
             {
-                List<TYG<UYG>> results = new List<TYG<UYG>>();
+                List<SafetyFactorOptimisationResults<SafetyFactorOptimisationStepResultAngle>> results = new List<SafetyFactorOptimisationResults<SafetyFactorOptimisationStepResultAngle>>();
                 results.AddRange(ZWUT);
                 results.AddRange(SWUT);
                 return results;
@@ -598,20 +598,20 @@ namespace CALLEMEX
         /// Optimisation results
         /// </summary>
         [NamedObjectList("All Profile Shift Optimisation Results")]
-        public IReadOnlyList<TYG<MYG>> TYUT
+        public IReadOnlyList<SafetyFactorOptimisationResults<SafetyFactorOptimisationStepResultNumber>> TYUT
         {
             get
             {
-                List<TYG<MYG>> results = new List<TYG<MYG>>();
+                List<SafetyFactorOptimisationResults<SafetyFactorOptimisationStepResultNumber>> results = new List<SafetyFactorOptimisationResults<SafetyFactorOptimisationStepResultNumber>>();
 
                 if (profileShiftResults == null)
                     return results;
 
-                var cur = new MYG();
-                cur.QYUT(BLUT);
-                cur.RYUT = OverridableBase<double>.TGUG(MFW.YYTT.JSFT.WNJT.JOXT);
+                var cur = new SafetyFactorOptimisationStepResultNumber();
+                cur.SetSafetyFactors(BLUT);
+                cur.StepValue = OverridableBase<double>.TGUG(MFW.YYTT.JSFT.WNJT.JOXT);
 
-                results.Add(new TYG<MYG>() { Name = "Current (Profile Shift)", StepResults = new List<MYG> { cur } });
+                results.Add(new SafetyFactorOptimisationResults<SafetyFactorOptimisationStepResultNumber>() { Name = "Current (Profile Shift)", StepResults = new List<SafetyFactorOptimisationStepResultNumber> { cur } });
 
                 results.Add(XWUT.ResultsWithoutWarnings);
 

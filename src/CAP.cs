@@ -1,0 +1,18 @@
+using System;
+
+namespace CALLEMEX
+{
+    /// <summary>
+    /// Fatigue safety factor item that also carries the item of the matching static mode.
+    /// </summary>
+    public sealed class CAP : CXP
+    {
+        public CAP(KXP cyclesToFailure, CIP staticItem, double duration, Func<double, double> lifeAtSafetyFactor)
+            : base(cyclesToFailure, duration, lifeAtSafetyFactor)
+        {
+            StaticItem = staticItem;
+        }
+
+        public CIP StaticItem { get; }
+    }
+}
