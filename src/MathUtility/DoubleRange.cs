@@ -124,6 +124,13 @@ namespace CALLEMEX.MathUtility
 
         public static DoubleRange operator *(double factor, DoubleRange range) => new DoubleRange(factor * range.Min, factor * range.Max);
 
+        public static bool operator ==(DoubleRange a, DoubleRange b) =>
+            ReferenceEquals(a, b) || (!ReferenceEquals(a, null) && !ReferenceEquals(b, null) && a.Min.Equals(b.Min) && a.Max.Equals(b.Max));
+
+        public static bool operator !=(DoubleRange a, DoubleRange b) => !(a == b);
+
+        public override bool Equals(object obj) => obj is DoubleRange other && this == other;
+        public override int GetHashCode() => Min.GetHashCode() * 397 ^ Max.GetHashCode();
         public override string ToString() => $"[{Min}, {Max}]";
     }
 }
