@@ -39,7 +39,9 @@ namespace CALLEMEX
 
         public bool EHGT => SZRG.Any();
 
-        public bool ZBRT => EHGT || GSRG.Any();
+        public bool HZRT => GSRG.Any();
+
+        public bool ZBRT => EHGT || HZRT;
 
         public bool OPL => items.Count == 0;
 
@@ -53,7 +55,9 @@ namespace CALLEMEX
 
         public bool HasError => EHGT;
 
-        public bool HasWarnings => GSRG.Any();
+        public bool HasWarnings => HZRT;
+
+        public bool HasErrorsOrWarnings => ZBRT;
 
         public bool HasWarning => HasWarnings;
 
