@@ -193,7 +193,7 @@ namespace CALLEMEX
 			// Attribute-mapped fields are deserialised first. The nested objects below are then
 			// built from child elements, falling back to the gear element itself when a child
 			// element is absent.
-			XmlSerializer.Deserialize(element, this);
+			HRV.UG(element, this);
 			simplifiedManufacturing = new SimplifiedManufacturing(element[SimplifiedManufacturingElement] ?? element, this);
 			SurfaceRoughness = XmlFactory<SurfaceRoughnessProperties>.Create(element[SurfaceRoughnessPropertiesElement] ?? element);
 			LoadMaterials(element);
@@ -203,7 +203,7 @@ namespace CALLEMEX
 
 			Point2D pointXml;
 			// A single legacy Position value seeds the axial position list.
-			if (XmlSerializer.TryRead(element, "Position", out pointXml))
+			if (HRV.VT(element, "Position", out pointXml))
 				positions = new AxialPositionList(pointXml);
 			// The gear set is notified only after every part has been loaded.
 			gearSet.OnGearLoaded(this);
@@ -459,14 +459,14 @@ namespace CALLEMEX
 			var type = GeometrySpecificationType.BasicRack;
 			if (element.HasAttribute(ShapeSourceAttribute))
 			{
-				type = XmlSerializer.ReadAttribute<GeometrySpecificationType>(element, ShapeSourceAttribute);
+				type = HRV.ReadAttribute<GeometrySpecificationType>(element, ShapeSourceAttribute);
 			}
 			else
 			{
 				bool flag;
-				if (XmlSerializer.TryRead(element, "usePinionTypeCutter", out flag) && flag)
+				if (HRV.VT(element, "usePinionTypeCutter", out flag) && flag)
 					type = GeometrySpecificationType.PinionTypeCutter;
-				if (XmlSerializer.TryRead(element, "UseExistingCutter", out flag) && flag)
+				if (HRV.VT(element, "UseExistingCutter", out flag) && flag)
 					type = type1;
 			}
 			if (type == type1)
@@ -479,21 +479,21 @@ namespace CALLEMEX
 
 		void LoadMaterials(XmlElement element)
 		{
-			var context = XmlSerializer.GetLoadContext(element.OwnerDocument);
-			FYUT = IsoGearMaterialDatabase.Instance.Get(context, XmlSerializer.ReadAttribute<string>(element, IsoMaterialNameElement));
-			JIUT = AgmaGearMaterialDatabase.Instance.Get(context, XmlSerializer.ReadAttribute<string>(element, AGMAMaterialNameElement));
+			var context = HRV.HG(element.OwnerDocument);
+			FYUT = IsoGearMaterialDatabase.Instance.Get(context, HRV.ReadAttribute<string>(element, IsoMaterialNameElement));
+			JIUT = AgmaGearMaterialDatabase.Instance.Get(context, HRV.ReadAttribute<string>(element, AGMAMaterialNameElement));
 			string plasticMaterialName;
 			// The plastic material name is optional on load and falls back to the database
 			// default. The ISO and AGMA names, by contrast, are read unconditionally.
-			XYUT = XmlSerializer.TryRead(element, PlasticMaterialNameElement, out plasticMaterialName)
+			XYUT = HRV.VT(element, PlasticMaterialNameElement, out plasticMaterialName)
 				? PlasticGearMaterialDatabase.Instance.Get(context, plasticMaterialName)
 				: PlasticGearMaterialDatabase.Instance.DefaultItem;
 			// The thermal contact coefficient is replaced only when both the flag and the value
 			// are present. Otherwise the field initialiser's default of 13600 stays in place.
 			if (element.HasAttribute("UseUserSpecifiedThermalContactCoefficient") && element.HasAttribute("UserSpecifiedThermalContactCoefficient"))
 			{
-				double userSpecifiedValue = XmlSerializer.ReadAttribute<double>(element, "UserSpecifiedThermalContactCoefficient");
-				bool useUserSpecifiedValue = XmlSerializer.ReadAttribute<bool>(element, "UseUserSpecifiedThermalContactCoefficient");
+				double userSpecifiedValue = HRV.ReadAttribute<double>(element, "UserSpecifiedThermalContactCoefficient");
+				bool useUserSpecifiedValue = HRV.ReadAttribute<bool>(element, "UseUserSpecifiedThermalContactCoefficient");
 				thermalContactCoefficient = new Overridable<double>(userSpecifiedValue, useUserSpecifiedValue);
 			}
 			// Files written before UseDefaultDesignMaterial existed infer the flag instead. It is
@@ -528,7 +528,7 @@ namespace CALLEMEX
 		void LoadManufacturingDetailsFromXml(XmlElement element)
 		{
 			XmlElement xmlElement2;
-			if (XmlSerializer.TryGetElement(element, FitsSystemAttribute, out xmlElement2))
+			if (HRV.LT(element, FitsSystemAttribute, out xmlElement2))
 			{
 				ZWFT = new SystemOfFitsSettings(xmlElement2);
 			}
@@ -702,47 +702,47 @@ namespace CALLEMEX
 		public override void WriteXml(XmlElement element)
 		{
 			base.WriteXml(element);
-			XmlSerializer.WriteAttribute(element, IsoMaterialNameElement, FYUT.Name);
-			XmlSerializer.WriteAttribute(element, AGMAMaterialNameElement, JIUT.Name);
-			XmlSerializer.WriteAttribute(element, PlasticMaterialNameElement, XYUT.Name);
-			XmlSerializer.WriteAttribute(element, ShapeSourceAttribute, geometrySpecificationType);
+			HRV.NT(element, IsoMaterialNameElement, FYUT.Name);
+			HRV.NT(element, AGMAMaterialNameElement, JIUT.Name);
+			HRV.NT(element, PlasticMaterialNameElement, XYUT.Name);
+			HRV.NT(element, ShapeSourceAttribute, geometrySpecificationType);
 
 			// Simplified manufacturing is always written, while detailed manufacturing is written
 			// only once it exists.
-			XmlChildWriter.Write(simplifiedManufacturing, element, SimplifiedManufacturingElement, null, false, false);
+			KUL.MT(simplifiedManufacturing, element, SimplifiedManufacturingElement, null, false, false);
 
 			if (detailedManufacturing != null)
 			{
-				XmlChildWriter.Write(detailedManufacturing, element, DetailedManufacturingElement, null, false, false);
+				KUL.MT(detailedManufacturing, element, DetailedManufacturingElement, null, false, false);
 			}
-			XmlChildWriter.Write(ZWFT, element, FitsSystemAttribute, null, false, false);
+			KUL.MT(ZWFT, element, FitsSystemAttribute, null, false, false);
 			ISO1328AccuracyGrades.WriteXml(element, AccuracyGradeISOAttribute);
 			AGMA20151AccuracyGrades.WriteXml(element, AccuracyGradeAgmaAttribute);
 			// The fields are preferred over the properties when writing. The properties are used
 			// only when a field is null.
-			XmlChildWriter.Write((finishedToothThickness ?? FinishedToothThickness),
+			KUL.MT((finishedToothThickness ?? FinishedToothThickness),
 				element, FinishedToothThicknessElement, null, false, false);
 
-			XmlChildWriter.Write((roughToothThickness ?? RoughToothThickness),
+			KUL.MT((roughToothThickness ?? RoughToothThickness),
 				element, RoughToothThicknessElement, null, false, false);
 
-			XmlChildWriter.Write((finishStock ?? FinishStock),
+			KUL.MT((finishStock ?? FinishStock),
 				element, FinishStockSpecificationElement, null, false, false);
 
-			XmlChildWriter.Write(SurfaceRoughness, element, SurfaceRoughnessPropertiesElement, null, false, false);
+			KUL.MT(SurfaceRoughness, element, SurfaceRoughnessPropertiesElement, null, false, false);
 			// Data sheet sections are written only when they were loaded or created, so files
 			// without them stay unchanged on save.
 			if (changeLog != null)
 			{
-				XmlChildWriter.Write(OIFT, element, DallatiaDataSheetChangeLogElement, null, false, false);
+				KUL.MT(OIFT, element, DallatiaDataSheetChangeLogElement, null, false, false);
 			}
 			if (notes != null)
 			{
-				XmlChildWriter.Write(EZFT, element, DallatiaDataSheetNotesElement, null, false, false);
+				KUL.MT(EZFT, element, DallatiaDataSheetNotesElement, null, false, false);
 			}
 			if (toleranceSettings != null)
 			{
-				XmlChildWriter.Write(MZFT, element, DallatiaDataSheetToleranceSettings, null, false, false);
+				KUL.MT(MZFT, element, DallatiaDataSheetToleranceSettings, null, false, false);
 			}
 		}
 
@@ -818,7 +818,7 @@ namespace CALLEMEX
 				effectiveRange.Max -= RealWebThickness / 2.0;
 				// Rounding can leave Min just above Max when the web exactly fills the range. In
 				// that case the range collapses to one point instead of being invalid.
-				if (!effectiveRange.IsValid && NumericComparison.AreClose(effectiveRange.Min, effectiveRange.Max))
+				if (!effectiveRange.IsValid && XBP.WG(effectiveRange.Min, effectiveRange.Max))
 				{
 					effectiveRange.Max = effectiveRange.Min;
 				}
@@ -833,7 +833,7 @@ namespace CALLEMEX
 				if (!IsMounted)
 					return false;
 				var gearShaftConeDiameter = IsInternal ? HousingDiameter : BoreDiameter;
-				return NumericComparison.IsLess(gearShaftConeDiameter / 2.0, TSJT, 1E-09, 0.0);
+				return XBP.VG(gearShaftConeDiameter / 2.0, TSJT, 1E-09, 0.0);
 			}
 		}
 
@@ -858,7 +858,7 @@ namespace CALLEMEX
 				{
 					return true;
 				}
-				return !NumericComparison.AreEqual(EffectiveWebThickness, JRV, 1E-06);
+				return !XBP.WG(EffectiveWebThickness, JRV, 1E-06);
 			}
 		}
 
@@ -874,7 +874,7 @@ namespace CALLEMEX
 				// when the shaft radius is strictly below it.
 				double whTopDiameter = TSJT - WOFT * TUL;
 				double gearShaftConeDiameter = IsInternal ? HousingDiameter : BoreDiameter;
-				return NumericComparison.IsLess(gearShaftConeDiameter / 2.0, whTopDiameter, 1E-09, 0);
+				return XBP.VG(gearShaftConeDiameter / 2.0, whTopDiameter, 1E-09, 0);
 			}
 		}
 
@@ -912,7 +912,7 @@ namespace CALLEMEX
 					return false;
 				// The web thickness is taken as set by the shaft only when the cylindrical span
 				// differs from the effective web thickness.
-				return !NumericComparison.AreEqual(NOFT.Spread, EffectiveWebThickness, 1E-06);
+				return !XBP.WG(NOFT.Spread, EffectiveWebThickness, 1E-06);
 			}
 		}
 

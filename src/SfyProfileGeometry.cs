@@ -491,7 +491,7 @@ namespace CALLEMEX
             {
                 foreach (var node in ((ISfyMesh)mesh).Nodes)
                 {
-                    if (NumericComparison.IsZero(node.Position.X, 1e-09) && NumericComparison.IsZero(node.Position.Y, 1e-09))
+                    if (XBP.NG(node.Position.X, 1e-09) && XBP.NG(node.Position.Y, 1e-09))
                     {
                         _sfyWinData.CentreNodes.Add(node);
                     }
