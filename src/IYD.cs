@@ -1,0 +1,109 @@
+using CALLEMEX.Utility.Translation;
+
+namespace CALLEMEX
+{
+    /// <summary>
+    /// A cutter of the cylindrical gear database: its module and pressure angle, edge radius and
+    /// tolerances, the drawings of its shape, and the checks and adjustments made when it cuts a
+    /// gear.
+    /// </summary>
+    public abstract class IYD : WGW
+    {
+        [BJV("NormalModule")]
+        private double normalModule;
+
+        [BJV("NormalPressureAngle")]
+        private double normalPressureAngle;
+
+        [BJV("EdgeRadius")]
+        private double edgeRadius;
+
+        [BJV("HasTolerances")]
+        private bool hasTolerances;
+
+        protected IYD() { }
+
+        protected IYD(IYD source) : base(source)
+        {
+            normalModule = source.normalModule;
+            normalPressureAngle = source.normalPressureAngle;
+            edgeRadius = source.edgeRadius;
+            hasTolerances = source.hasTolerances;
+        }
+
+        /// <summary>Normal module.</summary>
+        public double UBO
+        {
+            get => normalModule;
+            set { normalModule = value; OnChanged(); }
+        }
+
+        /// <summary>Normal pressure angle.</summary>
+        public double JBO
+        {
+            get => normalPressureAngle;
+            set { normalPressureAngle = value; OnChanged(); }
+        }
+
+        /// <summary>Edge radius.</summary>
+        public virtual double KPV
+        {
+            get => edgeRadius;
+            set { edgeRadius = value; OnChanged(); }
+        }
+
+        [SFL("Has Tolerances?")]
+        public virtual bool QNV
+        {
+            get => hasTolerances;
+            set { hasTolerances = value; OnChanged(); }
+        }
+
+        /// <summary>
+        /// Reference point of the cutter profile: half the gap at the reference line, which for a
+        /// tooth of half the pitch is a quarter of the pitch.
+        /// </summary>
+        public virtual UZP APV => new UZP(XBP.FT * UBO / 4, 0);
+
+        /// <summary>Name of the kind of cutter.</summary>
+        public abstract TranslatableString0Parameters JNV { get; }
+
+        public abstract XBD FPV { get; }
+
+        public abstract XBD MNV { get; }
+
+        public abstract XBD UNV { get; }
+
+        /// <summary>The values an optimiser may vary.</summary>
+        public abstract IUN[] TNV { get; }
+
+        public abstract void GNV();
+
+        /// <summary>
+        /// Adjusts the cutter to the gear it cuts; by default it needs no adjustment.
+        /// </summary>
+        public virtual void ENV(KGM gear, EZD constraints, XWD limits, SBD rim, FWD rolledLength = null) { }
+
+        /// <summary>
+        /// Checks the cutter against the gear and adds what it finds to the status; true when the
+        /// cutter can cut the gear. By default nothing is checked.
+        /// </summary>
+        protected virtual bool FNV(FZD gear, bool check, string name, HAL status) => true;
+
+        /// <summary>
+        /// The tip transition curve of the cutter at a point; a cutter whose tip has no
+        /// transition curve gives null.
+        /// </summary>
+        protected virtual LZM CNV(UZP point) => null;
+
+        /// <summary>
+        /// The status of the cutter for the gear.
+        /// </summary>
+        public HAL FAJT(FZD gear, bool check, string name)
+        {
+            var status = new HAL(name);
+            FNV(gear, check, name, status);
+            return status;
+        }
+    }
+}
