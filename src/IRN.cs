@@ -27,7 +27,17 @@ namespace CALLEMEX
         // First step away from a starting guess when looking for a sign change.
         public double WU { get; set; } = double.NaN;
 
-        public int UE { get; set; } = 200;
+        // Growth of the step between tries when looking for a sign change.
+        public double BU { get; set; } = 1.2;
+
+        // Most iterations when refining a bracket.
+        public int FD { get; set; } = 200;
+
+        // Set when the last search found a root.
+        public bool NM { get; private set; }
+
+        // Set when the last search found a root where the function is close to zero.
+        public bool RM { get; private set; }
 
         // When set, the root is looked for only inside the range.
         public bool CM { get; set; } = true;
@@ -44,6 +54,14 @@ namespace CALLEMEX
         }
 
         public double FU()
+        {
+            double root = Search();
+            NM = !double.IsNaN(root);
+            RM = NM && Math.Abs(Evaluate(root)) <= Math.Sqrt(tolerance);
+            return root;
+        }
+
+        private double Search()
         {
             double min = range.Min, max = range.Max;
             List<double> starts = guesses.Count > 0 ? guesses : new List<double> { 0.5 * (min + max) };
@@ -70,7 +88,7 @@ namespace CALLEMEX
                             return Refine(a, fa, b, fb);
                         a = b;
                         fa = fb;
-                        h *= 2.0;
+                        h *= BU;
                         if (CM && (a == min || a == max)) break;
                     }
                 }
@@ -99,7 +117,7 @@ namespace CALLEMEX
         private double FalsePosition(double a, double fa, double b, double fb)
         {
             int side = 0;
-            for (int i = 0; i < UE; i++)
+            for (int i = 0; i < FD; i++)
             {
                 double c = (a * fb - b * fa) / (fb - fa);
                 double fc = Evaluate(c);
@@ -131,7 +149,7 @@ namespace CALLEMEX
             }
             double c = a, fc = fa, d = b - a;
             bool bisected = true;
-            for (int i = 0; i < UE; i++)
+            for (int i = 0; i < FD; i++)
             {
                 if (Math.Abs(fb) <= tolerance || Math.Abs(b - a) <= stepTolerance) return b;
                 double s;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using CALLEMEX.Utility.ModelValidation;
 using CALLEMEX.Utility.Translation;
@@ -34,14 +35,31 @@ namespace CALLEMEX
         public string IBRG { get; set; }
 
         // The fixes that the message offers.
-        public Func<IEnumerable<AOV>> YBRG { get; set; }
+        public Func<IEnumerable<AOV>> Fixes { get; set; }
 
-        public IEnumerable<SPV> HZRG => YBRG?.Invoke() ?? Enumerable.Empty<AOV>();
+        public Func<IEnumerable<AOV>> YBRG { get => Fixes; set => Fixes = value; }
+
+        public IEnumerable<SPV> HZRG => Fixes?.Invoke() ?? Enumerable.Empty<AOV>();
 
         public bool UZRG => HZRG.Any();
 
         // Set once the first fix has been applied.
         public bool MZRG { get; private set; }
+
+        public void DZRG(IEnumerable<AOV> fixes)
+        {
+            AOV[] offered = fixes.ToArray();
+            Fixes = () => offered;
+        }
+
+        // Shows the message in the trace log.
+        public void VBRG()
+        {
+            string text = ToString();
+            if (Severity == StatusItemSeverity.Error) Trace.TraceError(text);
+            else if (Severity == StatusItemSeverity.Warning) Trace.TraceWarning(text);
+            else Trace.TraceInformation(text);
+        }
 
         public void EZRG()
         {

@@ -36,6 +36,8 @@ namespace CALLEMEX.Utility.UnitsAndMeasurements
 
         public static double RPMToRadiansPerSecond(double rpm) => rpm * 2.0 * Math.PI / 60.0;
 
+        public static double RadiansPerSecondToRPM(double radiansPerSecond) => radiansPerSecond * 60.0 / (2.0 * Math.PI);
+
         public static double PoundInchToNewtonMetre(double poundInches) => poundInches * NewtonsPerPound * MetresPerInch;
 
         public static double NewtonMetreToPoundInch(double newtonMetres) => newtonMetres / (NewtonsPerPound * MetresPerInch);

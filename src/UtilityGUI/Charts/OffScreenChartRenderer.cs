@@ -38,6 +38,8 @@ namespace CALLEMEX.UtilityGUI.Charts
             return bitmap;
         }
 
+        public RenderedChart AsImage(int width, int height) => new RenderedChart(AsBitmap(width, height));
+
         // The chart as an HTML image, under its name when withTitle is set.
         public string AsHtml(int width, int height, bool withTitle)
         {
@@ -50,6 +52,19 @@ namespace CALLEMEX.UtilityGUI.Charts
             }
             string image = $"<img width=\"{width}\" height=\"{height}\" alt=\"{WebUtility.HtmlEncode(name)}\" src=\"data:image/png;base64,{data}\" />";
             return withTitle ? $"<p>{WebUtility.HtmlEncode(name)}</p>{image}" : image;
+        }
+
+        // A drawn chart; MFPT is the image.
+        public sealed class RenderedChart : IDisposable
+        {
+            public RenderedChart(Bitmap image)
+            {
+                MFPT = image;
+            }
+
+            public Bitmap MFPT { get; }
+
+            public void Dispose() => MFPT.Dispose();
         }
     }
 }
