@@ -244,7 +244,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.ShaveForNoise
             }
         }
 
-        protected override void updateStatus(Utility.Status.HAL status)
+        protected override void updateStatus(HAL status)
         {
             base.updateStatus(status);
             // Further checks are skipped while the life tip diameter is invalid, since they depend
@@ -272,9 +272,9 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.ShaveForNoise
             }
         }
 
-        private bool IsLifeTipDiameterValid(Utility.Status.HAL status = null)
+        private bool IsLifeTipDiameterValid(HAL status = null)
         {
-            Utility.Status.HAL checkedStatus = status ?? new Utility.Status.HAL();
+            HAL checkedStatus = status ?? new HAL();
             // Checks that GMJT stands in the AT relation to DMJT, with 0 as the last argument.
             // When no status is passed, a throwaway status takes the messages.
             return !PXL.P(checkedStatus, this, x => x.GMJT).AT(x => x.DMJT, 0d);
