@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using CALLEMEX.Gears.RatingVDI2736;
 
 namespace CALLEMEX
 {
