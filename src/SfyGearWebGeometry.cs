@@ -32,8 +32,8 @@ namespace CALLEMEX
         /// Elements not used by the web, shared between the front and back parts.
         /// </summary>
         private int MT => _sfyWinData.NumberOfElements - (int)_sfyWinData.WebElementCount;
-        private int ET => ((ICache<string, object>)_cache).GetOrAdd<int>("numberOfElementsAtTheFrontOfWeb", () => X());
-        public double[] LengthOfElementsInWG => ((ICache<string, object>)_cache).GetOrAdd<double[]>("ElementLengths", () => O());
+        private int ET => ((MGV<string, object>)_cache).LT<int>("numberOfElementsAtTheFrontOfWeb", () => X());
+        public double[] LengthOfElementsInWG => ((MGV<string, object>)_cache).LT<double[]>("ElementLengths", () => O());
 
         public double[] WebElementLengths
         {
@@ -85,7 +85,7 @@ namespace CALLEMEX
 
         public void ClearCache()
         {
-            ((ICache<string, object>)_cache).Clear();
+            ((MGV<string, object>)_cache).AT();
         }
 
         private int X()

@@ -34,7 +34,7 @@ namespace CALLEMEX
         /// Built once per cache; the grid has FaceGridWidthCount points spread evenly over the
         /// profile curve's parameter range, so the count matches FaceNodes index for index.
         /// </summary>
-        public NodeSetSfy ProfileOrInvoluteNodes => ((ICache<string, object>)_cache).GetOrAdd<NodeSetSfy>("ProfileOrInvoluteNodes", () =>
+        public NodeSetSfy ProfileOrInvoluteNodes => ((MGV<string, object>)_cache).LT<NodeSetSfy>("ProfileOrInvoluteNodes", () =>
         {
             var nd = new NodeSetSfy();
             var profile = _invPlotter.ProfileCurve;
@@ -78,7 +78,7 @@ namespace CALLEMEX
         /// Each profile node is placed on the Y axis at its distance from the origin, keeping its
         /// mid-node flag, so radii are kept and angles dropped.
         /// </summary>
-        public NodeSetSfy InvoluteNodesRotatedToYAxis => ((ICache<string, object>)_cache).GetOrAdd<NodeSetSfy>("InvoluteNodesRotatedtoYaxis", () =>
+        public NodeSetSfy InvoluteNodesRotatedToYAxis => ((MGV<string, object>)_cache).LT<NodeSetSfy>("InvoluteNodesRotatedtoYaxis", () =>
         {
             var nd = new NodeSetSfy();
             foreach (var node in ProfileOrInvoluteNodes)
@@ -189,7 +189,7 @@ namespace CALLEMEX
         /// <summary>
         /// create transition fillet root nodes
         /// </summary>
-        public NodeSetSfy TransitionFilletRootNodes => ((ICache<string, object>)_cache).GetOrAdd<NodeSetSfy>("TransitionFilletRootNodes", () =>
+        public NodeSetSfy TransitionFilletRootNodes => ((MGV<string, object>)_cache).LT<NodeSetSfy>("TransitionFilletRootNodes", () =>
         {
             var nd = new NodeSetSfy();
 
