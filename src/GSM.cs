@@ -85,6 +85,15 @@ namespace CALLEMEX
                 result.Add(b);
         }
 
+        // The curve drawn as a polyline through the given number of points.
+        public WYM OQ(int count, PYM pen = null, DYM fill = null)
+        {
+            var line = new NBM(HU(count));
+            if (pen != null) line.EU.DT = pen;
+            if (fill != null) line.EU.UT = fill;
+            return line;
+        }
+
         public List<UZP> IR(int count, int depth, double tolerance, double relativeTolerance) =>
             PR(count, depth, tolerance, relativeTolerance).Select(VQ).ToList();
 
