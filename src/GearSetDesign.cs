@@ -20,6 +20,17 @@ namespace CALLEMEX
 
         public CCU GetGearMesh(int pinionID, int wheelID, int pinionCloneID, int wheelCloneID) => getMesh(pinionID, wheelID, pinionCloneID, wheelCloneID);
 
+        /// <summary>
+        /// True when <paramref name="A"/> has more teeth than <paramref name="B"/>, so that
+        /// <paramref name="B"/> is taken as the pinion of their mesh.
+        /// </summary>
+        public bool CompareGearPair(JCU A, JCU B) => A.SYO > B.SYO;
+
+        /// <summary>
+        /// Whether the set is free of errors.
+        /// </summary>
+        public bool IsValidated => SBRT();
+
         public void AddMesh(CCU mesh)
         {
             // Nothing to hold: each gear keeps its meshes and WheelPairs gathers them from the gears.

@@ -44,6 +44,7 @@ namespace CALLEMEX
         public double COKT { get; set; }
         public double FOKT { get; set; }
         public Overridable<double> CPKT { get; set; }
+        public Overridable<double> WCKT { get; set; }
         public double KPKT { get; set; }
         public double QPKT { get; set; }
         public bool RPKT { get; set; }
