@@ -370,12 +370,12 @@ namespace CALLEMEX
         {
             // Resolved from the current registry on every access, so the instance can change if
             // the registry does.
-            get { return DatabaseRegistry.Current.Get<CylindricalDesignConstraintsDatabase>(); }
+            get { return XGW.OT.GT<CylindricalDesignConstraintsDatabase>(); }
         }
 
-        protected override IEnumerable<CylindricalDesignConstraintsDatabaseEntry> CreateDefaultEntries()
+        protected override IEnumerable<CylindricalDesignConstraintsDatabaseEntry> GetInitialItems()
         {
-            yield return Create( DefaultItemName );
+            yield return CreateItem( DefaultItemName );
         }
 
         protected override void Validate()

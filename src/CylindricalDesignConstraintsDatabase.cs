@@ -310,7 +310,7 @@ namespace CALLEMEX
         #endregion
 
         #region Static Properties
-        public static CylindricalDesignConstraintsCollectionDatabase Instance => DatabaseRegistry.Instance.Get<CylindricalDesignConstraintsCollectionDatabase>();
+        public static CylindricalDesignConstraintsCollectionDatabase Instance => XGW.OT.GT<CylindricalDesignConstraintsCollectionDatabase>();
 
         #endregion
 
@@ -359,7 +359,7 @@ namespace CALLEMEX
         {
             base.doPostRestoreHouseKeeping();
 
-            foreach (var col in this.validUserValues.Where(x => x.IsReadOnly))
+            foreach (var col in this.Items.Where(x => x.IsReadOnly))
             {
                 // Read-only collections are rebuilt from GetInitialItems, so restored constraints
                 // whose property stubs have a fixed target type are removed here. ToList is needed
@@ -424,7 +424,7 @@ namespace CALLEMEX
             get => this.PickedConstraints.Name;
             // A name with no match in the database leaves the field null, and the getter then
             // falls back to the default collection. Duplicate names make SingleOrDefault throw.
-            set => this.PickedConstraints = CylindricalDesignConstraintsCollectionDatabase.Instance.validUserValues.SingleOrDefault(x => x.Name == value);
+            set => this.PickedConstraints = CylindricalDesignConstraintsCollectionDatabase.Instance.Items.SingleOrDefault(x => x.Name == value);
         }
 
         [ExpandablePropertyAttribute("Design Constraints")]

@@ -43,7 +43,7 @@ namespace CALLEMEX
 		/// <see cref="Utility.Utility[Database]"/>.
 		/// </remarks>
 		public static ParetoFaceGearDutyCycleDesignSpaceSearchStrategyDatabase Instance =>
-			CALLEMEXAnalysis.CurrentUtility.Database<ParetoFaceGearDutyCycleDesignSpaceSearchStrategyDatabase>();
+			XGW.OT.GT<ParetoFaceGearDutyCycleDesignSpaceSearchStrategyDatabase>();
 
 		/// <summary>
 		/// Gets the readable name of this <see cref="ParetoFaceGearDutyCycleDesignSpaceSearchStrategyDatabase"/> instance.
@@ -114,7 +114,7 @@ namespace CALLEMEX
 		/// <see cref="Utility.Utility[Database]"/>.
 		/// </remarks>
 		public static ParetoFaceGearDesignSpaceSearchStrategyDatabase Instance =>
-			CALLEMEXAnalysis.CurrentUtility.Database<ParetoFaceGearDesignSpaceSearchStrategyDatabase>();
+			XGW.OT.GT<ParetoFaceGearDesignSpaceSearchStrategyDatabase>();
 
 		/// <summary>
 		/// Gets the readable name of this <see cref="ParetoFaceGearDesignSpaceSearchStrategyDatabase"/> instance.

@@ -19,7 +19,7 @@ namespace CALLEMEX
             {
                 // Core hardness is held as Brinell and converted to the material's own hardness
                 // scale before the limit stress lookup.
-                double stress = Unit.Material.GetLimitStress(Unit.Grade, HardnessConversion.Convert(HardnessType.Brinell, Unit.Material.HardnessType, Unit.CoreHardness));
+                double stress = Unit.Material.GetLimitStress(Unit.Grade, IAP.KT(HardnessType.Brinell, Unit.Material.HardnessType, Unit.CoreHardness));
                 // Scaled after conversion, so the factor applies to the stress rather than to the
                 // hardness.
                 return stress * Unit.LimitStressFactor;
@@ -29,6 +29,6 @@ namespace CALLEMEX
         /// <summary>
         /// Unlike LimitStress, this value is not multiplied by LimitStressFactor.
         /// </summary>
-        public double LimitStressNumber => Unit.Material.GetLimitStressNumber(Unit.Grade, HardnessConversion.Convert(HardnessType.Brinell, Unit.Material.HardnessType, Unit.CoreHardness));
+        public double LimitStressNumber => Unit.Material.GetLimitStressNumber(Unit.Grade, IAP.KT(HardnessType.Brinell, Unit.Material.HardnessType, Unit.CoreHardness));
     }
 }

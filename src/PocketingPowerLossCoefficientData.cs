@@ -31,7 +31,7 @@ namespace CALLEMEX
     /// </summary>
     public static PocketingPowerLossCoefficientData Instance
     {
-      get { return Database.Current.GetInstance<PocketingPowerLossCoefficientData>(); }
+      get { return XGW.OT.GT<PocketingPowerLossCoefficientData>(); }
     }
 
     public override string Name
@@ -62,7 +62,7 @@ namespace CALLEMEX
     /// <summary>
     /// Creates the single default item each time it is enumerated.
     /// </summary>
-    protected override IEnumerable<CylindricalPocketingPowerLoss> modifiable()
+    protected override IEnumerable<CylindricalPocketingPowerLoss> GetInitialItems()
     {
       var item = CreateItem(DefaultItemName);
       yield return item;

@@ -1,0 +1,8 @@
+namespace CALLEMEX.Materials
+{
+    public enum AGMAMaterialApplications
+    {
+        General,
+        Critical
+    }
+}

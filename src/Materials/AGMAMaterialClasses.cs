@@ -1,0 +1,36 @@
+namespace CALLEMEX.Materials
+{
+    public enum AGMAMaterialClasses
+    {
+        None,
+        ThroughHardened,
+        CarburisedAndHardened,
+        FlameOrInductionHardenedTypeA,
+        FlameOrInductionHardenedTypeB,
+        NitridedThroughHardened,
+        NitridedChromeSteel,
+        Nitralloy135M,
+        Nitralloy135MHighCaseHardness,
+        DuctileIron60_40_18,
+        DuctileIron80_55_06,
+        DuctileIron100_70_03,
+        DuctileIron120_90_02,
+        GreyIronClass20,
+        GreyIronClass30,
+        GreyIronClass40,
+        AISI_8620,
+        AISI_8822,
+        AISI_9310,
+        SAE_AMS_4130,
+        DIN_16MnCr5,
+        DIN_18CrNiMo7_6,
+        DIN_20MnCr5,
+        DIN_34CrNiMo6,
+        BHD,
+        GHD,
+        HHD,
+        JHD,
+        LHD,
+        NHD
+    }
+}

@@ -1,0 +1,9 @@
+namespace CALLEMEX.Materials
+{
+    public enum AGMAMaterialGrade
+    {
+        Grade1,
+        Grade2,
+        Grade3
+    }
+}

@@ -1,0 +1,31 @@
+namespace CALLEMEX.Materials
+{
+    public enum PlasticMaterialClasses
+    {
+        Acetal,
+        POM,
+        POM_C,
+        PA12,
+        PA12G,
+        PA46,
+        PA66,
+        PA66_GF30,
+        ReinforcedPA66,
+        MoldedPA66,
+        CastPA66,
+        Polyamide_PARA,
+        PolyamideBlend,
+        PAI,
+        PBT,
+        PET,
+        PE_HMW1000,
+        PEEK,
+        PEEK_CF30,
+        PPA,
+        PPS,
+        Unfilled,
+        Glass,
+        Graphite,
+        Aramid
+    }
+}

@@ -1,0 +1,9 @@
+namespace CALLEMEX
+{
+    public enum Severity
+    {
+        Error,
+        Warning,
+        Note
+    }
+}
