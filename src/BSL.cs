@@ -15,11 +15,11 @@ namespace CALLEMEX
             this.typeName = typeName;
         }
 
-        // A new instance of the type, or null when its assembly is not there.
-        public object MT()
+        // A new editor of the type, or null when its assembly is not there.
+        public NTW MT()
         {
             Type type = Type.GetType(typeName + ", CALLEMEX." + assembly, false);
-            return type == null ? null : Activator.CreateInstance(type);
+            return type == null ? null : Activator.CreateInstance(type) as NTW;
         }
     }
 }

@@ -4,6 +4,6 @@ namespace CALLEMEX
 {
     public class DrawingOption : LYM
     {
-        public DrawingOption(string name, bool selected, Color colour) : base(name, selected, colour) { }
+        public DrawingOption(string name, bool checkedByDefault, Color colour) : base(name, checkedByDefault, colour) { }
     }
 }

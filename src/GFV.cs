@@ -27,10 +27,11 @@ namespace CALLEMEX
         public double QXY(double siValue) => QMQG.QXY(siValue);
         public double RXY(double value) => QMQG.RXY(value);
 
-        public string CXY(double siValue, bool withUnit) => TEQG(siValue, withUnit);
-        public string GEQG(double siValue, bool withUnit) => TEQG(siValue, withUnit);
+        public string CXY(double siValue, bool concatenateAndTrim = true) => TEQG(siValue, concatenateAndTrim);
+        public string GEQG(double siValue, bool concatenateAndTrim = true) => TEQG(siValue, concatenateAndTrim);
 
-        public string TEQG(double siValue, bool withUnit) =>
-            QXY(siValue).ToString("G6", CultureInfo.CurrentCulture) + (withUnit && QMQG.Symbol.Length > 0 ? " " + QMQG.Symbol : "");
+        // The value in the display unit, followed by the unit symbol when concatenateAndTrim is set.
+        public string TEQG(double siValue, bool concatenateAndTrim = true) =>
+            QXY(siValue).ToString("G6", CultureInfo.CurrentCulture) + (concatenateAndTrim && QMQG.Symbol.Length > 0 ? " " + QMQG.Symbol : "");
     }
 }

@@ -57,13 +57,13 @@ namespace CALLEMEX
         public UZP QR => Derivative(TRange.Max, 1).LUUG();
 
         public CEN HU(int count) =>
-            new CEN(TRange.GriddedValues(Math.Max(1, count - 1), true).Select(VQ));
+            new CEN(TRange.GriddedValues(Math.Max(1, count - 1)).Select(VQ));
 
         // Parameters from count equal steps, each step halved up to depth times while its
         // midpoint lies further than the tolerances from the chord.
         public IEnumerable<double> PR(int count, int depth, double tolerance, double relativeTolerance)
         {
-            var grid = TRange.GriddedValues(Math.Max(1, count), true).ToList();
+            var grid = TRange.GriddedValues(Math.Max(1, count)).ToList();
             var result = new List<double> { grid[0] };
             for (int i = 1; i < grid.Count; i++)
                 Refine(grid[i - 1], grid[i], depth, tolerance, relativeTolerance, result);
@@ -107,13 +107,13 @@ namespace CALLEMEX
         public double BD(double radius) => Roots(t => VQ(t).XEY - radius, false).DefaultIfEmpty(double.NaN).First();
 
         // Parameters where the polar angle (order 0) or the tangent angle (order 1) is the angle.
-        public IEnumerable<double> RD(double angle, int order) =>
+        public IEnumerable<double> RD(double angle, int order = 0) =>
             Roots(t => Math.IEEERemainder((order == 0 ? VQ(t).PXET : SK(t)) - angle, 2.0 * Math.PI), true);
 
         // The parameter halfway along the arc length of the range.
         public double AD(DoubleRange range)
         {
-            var ts = range.GriddedValues(Samples, true).ToList();
+            var ts = range.GriddedValues(Samples).ToList();
             var lengths = new List<double> { 0.0 };
             for (int i = 1; i < ts.Count; i++)
                 lengths.Add(lengths[i - 1] + UZP.HVIT(VQ(ts[i]), VQ(ts[i - 1])).XEY);
@@ -128,8 +128,8 @@ namespace CALLEMEX
         public List<GRN> SQ(GSM other)
         {
             var result = new List<GRN>();
-            var s = TRange.GriddedValues(Samples, true).ToList();
-            var t = other.TRange.GriddedValues(Samples, true).ToList();
+            var s = TRange.GriddedValues(Samples).ToList();
+            var t = other.TRange.GriddedValues(Samples).ToList();
             var a = s.Select(VQ).ToList();
             var b = t.Select(other.VQ).ToList();
             for (int i = 1; i < a.Count; i++)
@@ -168,7 +168,7 @@ namespace CALLEMEX
         // Roots of the function over TRange: sign changes on a grid, refined by bisection.
         private IEnumerable<double> Roots(Func<double, double> f, bool angular)
         {
-            var ts = TRange.GriddedValues(Samples, true).ToList();
+            var ts = TRange.GriddedValues(Samples).ToList();
             double prevT = ts[0], prevF = f(prevT);
             if (prevF == 0.0) yield return prevT;
             for (int i = 1; i < ts.Count; i++)

@@ -5,10 +5,10 @@ namespace CALLEMEX
     // A drawing option: its name, whether it is on by default, and its colour.
     public class LYM
     {
-        public LYM(string name, bool selected, Color colour)
+        public LYM(string name, bool checkedByDefault, Color colour)
         {
             UT = name;
-            Selected = selected;
+            Selected = checkedByDefault;
             MT = colour;
         }
 

@@ -32,7 +32,7 @@ namespace CALLEMEX
         // The parameter of the point of the curve nearest to the point.
         public double AQ(UZP point)
         {
-            var grid = TRange.GriddedValues(200, true).ToList();
+            var grid = TRange.GriddedValues(200).ToList();
             double best = grid.OrderBy(t => UZP.HVIT(VQ(t), point).XEY).First();
             double step = TRange.Spread / 200.0;
             for (int i = 0; i < 60; i++)

@@ -31,6 +31,13 @@ namespace CALLEMEX
         public double BT() => Math.Sqrt(QOA * QOA + ROA * ROA + IOA * IOA);
         public double YT() => Math.Sqrt(QOA * QOA + ROA * ROA);
 
+        // Rotation about the z axis.
+        public QZP JT(double angle)
+        {
+            double c = Math.Cos(angle), s = Math.Sin(angle);
+            return new QZP(c * QOA - s * ROA, s * QOA + c * ROA, IOA);
+        }
+
         public QZP VQUG(double dx) => new QZP(QOA + dx, ROA, IOA);
         public QZP LQUG(double dz) => new QZP(QOA, ROA, IOA + dz);
         public QZP VT(params Axis[] axes) => JZP.VT(this, axes);

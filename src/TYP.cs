@@ -23,7 +23,7 @@ namespace CALLEMEX
         }
 
         private static double[] Grid(DoubleRange range, int count) =>
-            count == 1 ? new[] { range.Min } : range.GriddedValues(count - 1, true).ToArray();
+            count == 1 ? new[] { range.Min } : range.GriddedValues(count - 1).ToArray();
 
         public VectorND ZTUG { get; }
         public VectorND STUG { get; }

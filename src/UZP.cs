@@ -40,7 +40,7 @@ namespace CALLEMEX
         public UZP GEY() => new UZP(-QOA, -ROA);
         public UZP GJUG() => new UZP(-QOA, ROA);
         public UZP TJUG() => new UZP(QOA, -ROA);
-        public UZP DJUG(double dx, double dy) => new UZP(QOA + dx, ROA + dy);
+        public UZP DJUG(double dx, double dy = 0.0) => new UZP(QOA + dx, ROA + dy);
         public QZP WOIT(double z = 0.0) => new QZP(QOA, ROA, z);
         public List<UZP> CT() => new List<UZP> { this };
         public bool UJUG(UZP other) => Equals(other);

@@ -96,13 +96,23 @@ namespace CALLEMEX.MathUtility
             return result.Min <= result.Max ? result : new DoubleRange(double.NaN, double.NaN);
         }
 
-        public IEnumerable<double> GriddedValues(int count, bool includeEnd)
+        // The ends of the given number of equal steps from Min to Max (steps + 1 values), or the
+        // middles of the steps when cellMiddles is set.
+        public IEnumerable<double> GriddedValues(int steps, bool cellMiddles = false) =>
+            GriddedValues(Min, Max, steps, cellMiddles, false, 1.0, 0.0);
+
+        // The same grid over [min, max]; reversed runs from max to min, and each fraction f of the
+        // way along is taken as f^exponent, then moved by offset.
+        public static IEnumerable<double> GriddedValues(double min, double max, int steps, bool cellMiddles = false,
+            bool reversed = false, double exponent = 1.0, double offset = 0.0)
         {
-            double step = Spread / count;
+            int count = cellMiddles ? steps : steps + 1;
             for (int i = 0; i < count; i++)
-                yield return Min + i * step;
-            if (includeEnd)
-                yield return Max;
+            {
+                double f = steps == 0 ? 0.0 : (i + (cellMiddles ? 0.5 : 0.0)) / steps;
+                if (reversed) f = 1.0 - f;
+                yield return min + Math.Pow(f, exponent) * (max - min) + offset;
+            }
         }
 
         public IEnumerable<DoubleRange> GriddedRanges(int count)
