@@ -23,16 +23,16 @@ namespace CALLEMEX
   /// Represents the results of contact and bending rating a pair of cylindrical gears
   /// </summary>
   [Description("Cylindrical Gear Mesh Rating")]
-  public sealed class CylindricalGearRatingResults : MeshRatingResults
+  public sealed class CylindricalGearRatingResults : JXG
   {
     private bool inputsOutOfDate;
 
-    public CylindricalGearRatingResults(CylindricalGearMeshRating mesh, CylindricalGearSetRatingSettings gearSetRating)
+    public CylindricalGearRatingResults(QYU mesh, YLG gearSetRating)
       : base(mesh, gearSetRating)
     {
     }
 
-    public CylindricalGearRatingResults(XmlElement element, CylindricalGearMeshRating mesh, CylindricalGearSetRatingSettings gearSetRating)
+    public CylindricalGearRatingResults(XmlElement element, QYU mesh, YLG gearSetRating)
       : base(element, mesh, gearSetRating)
     {
     }
@@ -43,7 +43,7 @@ namespace CALLEMEX
 
     [ExpandableProperty("Cylindrical Mesh Single Flank Rating")]
     [Browsable(false)]
-    public CylindricalMeshedLineOfActionRatingResults PureIsoScuffingResults
+    public TLG PureIsoScuffingResults
     {
       get
       {
@@ -59,19 +59,19 @@ namespace CALLEMEX
     }
 
     [ExpandableProperty("Mesh Load Case")]
-    public new CylindricalMeshedGearLoadCase DDGT => (CylindricalMeshedGearLoadCase)base.DDGT;
+    public new SDU DDGT => (SDU)base.DDGT;
 
     /// <summary>
     /// Returns an object which defines all the methods used in rating this mesh
     /// </summary>
     [ExpandableProperty("Gear Set Rating")]
-    public new CylindricalGearSetRatingSettings QTGT => (CylindricalGearSetRatingSettings)base.QTGT;
+    public new YLG QTGT => (YLG)base.QTGT;
 
-    public ISO6336MeshedGearRating ISOGearPairUpdatedStrength => (ISO6336MeshedGearRating)((MeshRatingResults)this).GAGT;
+    public ALG ISOGearPairUpdatedStrength => (ALG)((JXG)this).GAGT;
 
-    public ISO6336MeshedGearRating ISOPinionPairUpdatedStrength => (ISO6336MeshedGearRating)((MeshRatingResults)this).DAGT;
+    public ALG ISOPinionPairUpdatedStrength => (ALG)((JXG)this).DAGT;
 
-    public override bool IsActiveFlank(GearFlanks P)
+    public override bool IDV(GearFlanks P)
     {
       CylindricalFlanks a = P.ToCylindricalFlank();
       return DDGT.XVV == a;
@@ -119,11 +119,11 @@ namespace CALLEMEX
       }
     }
 
-    protected override IEnumerable<Expression<Func<object>>> invalidReportableProperties
+    protected override IEnumerable<Expression<GXL>> invalidReportableProperties
     {
       get
       {
-        foreach (Expression<Func<object>> property in base.invalidReportableProperties)
+        foreach (Expression<GXL> property in base.invalidReportableProperties)
         {
           yield return property;
         }
@@ -158,7 +158,7 @@ namespace CALLEMEX
     }
 
     [ExpandableProperty("ISO/DIN Cylindrical Mesh Single Flank Rating")]
-    public ISOMeshedLineOfActionRatingResults ISORatingResults
+    public ZBG ISORatingResults
     {
       get
       {
@@ -177,7 +177,7 @@ namespace CALLEMEX
       }
     }
 
-    public ISO6336LineOfActionRatingLib ISO2019RatingLib
+    public KBG ISO2019RatingLib
     {
       get
       {
@@ -194,11 +194,11 @@ namespace CALLEMEX
       }
     }
 
-    public ISO6336LineOfActionRatingLib ISO2006RatingLib
+    public KBG ISO2006RatingLib
     {
       get
       {
-        ISO6336LineOfActionRatingLib c;
+        KBG c;
 
         if (!Cache.FT("ISORatingLib2006", out c))
         {
@@ -226,7 +226,7 @@ namespace CALLEMEX
 
     [ExpandableProperty("Mesh Single Flank Rating")]
     [Browsable(false)]
-    public CylindricalMeshedLineOfActionRatingResults ISORatingForCurrentScuffingFlank
+    public TLG ISORatingForCurrentScuffingFlank
     {
       get
       {
@@ -269,7 +269,7 @@ namespace CALLEMEX
     /// </summary>
     /// <param name="P"></param>
     /// <returns></returns>
-    public ISOGearFlankLineOfActionRating GetISOScuffingResultsLib(ISO6336MeshedGearRating P)
+    public YBG GetISOScuffingResultsLib(ALG P)
     {
       // Matching is by reference against the gear and pinion ratings, and any other rating throws.
       // This method reads ISORatingResults, whereas GetRatingStrategy reads the plastic-aware
@@ -286,7 +286,7 @@ namespace CALLEMEX
       throw new InvalidOperationException("Couldn't find ISO 6336 rater for " + P.Name);
     }
 
-    public override IGearFlankSingleRating GetRatingStrategy(IMeshedGearRating P)
+    public override JFG UUV(YFG P)
     {
       if (P == ISOGearPairUpdatedStrength)
       {
@@ -315,7 +315,7 @@ namespace CALLEMEX
       }
     }
 
-    public AGMA2101GearFlankRatingLib GetAGMAScuffingResultsLib(ISO6336MeshedGearRating P)
+    public EWG GetAGMAScuffingResultsLib(ALG P)
     {
       if (P == ISOGearPairUpdatedStrength)
       {
@@ -330,11 +330,11 @@ namespace CALLEMEX
     }
 
     [ExpandableProperty("AGMA Cylindrical Mesh Single Flank Rating")]
-    public AGMA2101LineOfActionRatingLib AGMARatingLib
+    public CWG AGMARatingLib
     {
       get
       {
-        AGMA2101LineOfActionRatingLib j;
+        CWG j;
 
         if (!Cache.FT("AGMARatingLib", out j))
         {
@@ -415,7 +415,7 @@ namespace CALLEMEX
       {
         // The start of approach is evaluated on the member that is not DDGT.PTRT.MFW. The end of
         // recess evaluates the same GZFT on the other member.
-        CylindricalGearMeshInterface a = (MFW.ITGT != DDGT.PTRT.MFW) ? MFW.ITGT : MFW.PTGT;
+        DZU a = (MFW.ITGT != DDGT.PTRT.MFW) ? MFW.ITGT : MFW.PTGT;
         return a.GZFT(DDGT.MFW);
       }
     }
@@ -428,7 +428,7 @@ namespace CALLEMEX
       {
         // This picks the member that is DDGT.PTRT.MFW, the opposite of the choice made in
         // SlidingRatioAtStartOfApproach.
-        CylindricalGearMeshInterface a = (MFW.ITGT == DDGT.PTRT.MFW) ? MFW.ITGT : MFW.PTGT;
+        DZU a = (MFW.ITGT == DDGT.PTRT.MFW) ? MFW.ITGT : MFW.PTGT;
         return a.GZFT(DDGT.MFW);
       }
     }
@@ -437,12 +437,12 @@ namespace CALLEMEX
     [SFL("Mechanical Advantage", "M", MeasurementType.Number)]
     public double MechanicalAdvantage => MFW.MRUT;
 
-    public override Friction.IWithCoefficientOfFriction FrictionCoefficientObject()
+    public override WPP JUV()
     {
       return GetFrictionObjectForSpecifiedMethod(ISORatingForCurrentScuffingFlank.UCGT);
     }
 
-    protected override string CoefficientOfFrictionCalculationMethod
+    protected override string QUV
     {
       get
       {
@@ -459,27 +459,27 @@ namespace CALLEMEX
       }
     }
 
-    private Friction.IWithCoefficientOfFriction GetFrictionObjectForSpecifiedMethod(Gears.CoefficientOfFrictionCalculationMethod P)
+    private WPP GetFrictionObjectForSpecifiedMethod(Gears.CoefficientOfFrictionCalculationMethod P)
     {
       // a is ITGT when MFW.EKFT is set, otherwise PTGT, and b is always the other member as
       // returned by OTGT. Swapping a and b changes which tooth count and QAFT value come first.
-      CylindricalGearMeshInterface a = (MFW.EKFT) ? MFW.ITGT : MFW.PTGT;
-      CylindricalGearMeshInterface b = MFW.OTGT(a);
+      DZU a = (MFW.EKFT) ? MFW.ITGT : MFW.PTGT;
+      DZU b = MFW.OTGT(a);
 
       switch (P)
       {
         case Gears.CoefficientOfFrictionCalculationMethod.ISO14179Part1:
           double pinionISO14179BetaB = DDGT.QTGT.YUB.OCDG(ISORatingForCurrentScuffingFlank.EQV);
-          MaterialData pinonISO51790BetaB_Material = DDGT.ZGRT;
+          CSG pinonISO51790BetaB_Material = DDGT.ZGRT;
           // Tooth counts are truncated to int, and only half of MFW.QAFT(a) is passed.
-          return new SchlenkAndWerner((int)a.QHTT, (int)b.QHTT, 0.5 * MFW.QAFT(a), MFW.UVGT, pinionISO14179BetaB, pinonISO51790BetaB_Material, DDGT.QTGT.YUB.HXDG);
+          return new VSG((int)a.QHTT, (int)b.QHTT, 0.5 * MFW.QAFT(a), MFW.UVGT, pinionISO14179BetaB, pinonISO51790BetaB_Material, DDGT.QTGT.YUB.HXDG);
         case Gears.CoefficientOfFrictionCalculationMethod.ISO14179Part1WithSurfaceRoughness:
           double pinionISO14179BetaB_WithSurfaceRoughness = DDGT.QTGT.YUB.OCDG(ISORatingForCurrentScuffingFlank.EQV);
-          MaterialData gearISO51790BetaB_WithSurfaceRoughness_Material = DDGT.ZGRT;
+          CSG gearISO51790BetaB_WithSurfaceRoughness_Material = DDGT.ZGRT;
           // This is the arithmetic mean of both members' YHUT, each read through TGUG so any
           // override is used.
           double averageRMSSurfaceAFinishInNI = 0.5 * (OverridableBase<double>.TGUG(a.VNFT.YHUT) + OverridableBase<double>.TGUG(b.VNFT.YHUT));
-          return new SchlenkAndWerner((int)a.QHTT, (int)b.QHTT, 0.5 * MFW.QAFT(a), MFW.UVGT, pinionISO14179BetaB_WithSurfaceRoughness, averageRMSSurfaceAFinishInNI, gearISO51790BetaB_WithSurfaceRoughness_Material, DDGT.QTGT.YUB.HXDG);
+          return new VSG((int)a.QHTT, (int)b.QHTT, 0.5 * MFW.QAFT(a), MFW.UVGT, pinionISO14179BetaB_WithSurfaceRoughness, averageRMSSurfaceAFinishInNI, gearISO51790BetaB_WithSurfaceRoughness_Material, DDGT.QTGT.YUB.HXDG);
         case Gears.CoefficientOfFrictionCalculationMethod.ISO14179Part2:
           double averageRelativeCurvature = 0.5 * (a.VNFT.WPGT + b.VNFT.WPGT);
           double warren2KBetaB = ISORatingResults.EUMT;
@@ -487,22 +487,22 @@ namespace CALLEMEX
         case Gears.CoefficientOfFrictionCalculationMethod.ISO14179Part2MartinsModification:
           double aveg = 0.5 * (a.VNFT.WPGT + b.VNFT.WPGT);
           double martinsKBetaB = ISORatingResults.EUMT;
-          return new Warren1(DDGT.QTGT.YUB.LXDG, aveg, MFW.UVGT, martinsKBetaB, MFW.QTGT.XSGT, MFW.QTGT.DVGT, MFW.DDUT);
+          return new EZG(DDGT.QTGT.YUB.LXDG, aveg, MFW.UVGT, martinsKBetaB, MFW.QTGT.XSGT, MFW.QTGT.DVGT, MFW.DDUT);
         case Gears.CoefficientOfFrictionCalculationMethod.BenedictAndKelley:
           return new BenedictAndKelley(0.5 * (OverridableBase<double>.TGUG(a.VNFT.YHUT) + OverridableBase<double>.TGUG(b.VNFT.YHUT)), MFW.UVGT);
         case Gears.CoefficientOfFrictionCalculationMethod.DrozdovAndGavrikov:
-          return new DrozdovAndGavrikov(MFW.UVGT, 0.5 * MFW.QAFT(a));
+          return new JSG(MFW.UVGT, 0.5 * MFW.QAFT(a));
         case Gears.CoefficientOfFrictionCalculationMethod.ISOTC60:
           double HotniSpecificLubricantCoeff = PhysicsConstants.UT(MFW.TDUT, MFW.DDUT);
           // The sign argument is −1 when MFW.AGY is set and +1 otherwise.
           double ISOB10Approach = PhysicsConstants.P(a.ED(MFW.QAFT(a)), MFW.LNJT, HotniSpecificLubricantCoeff, (MFW.AGY) ? -1 : +1);
-          return new ISO14635_1(0.5 * (OverridableBase<double>.TGUG(a.VNFT.YHUT) + OverridableBase<double>.TGUG(b.VNFT.YHUT)), ISOB10Approach, MFW.UVGT);
+          return new FSG(0.5 * (OverridableBase<double>.TGUG(a.VNFT.YHUT) + OverridableBase<double>.TGUG(b.VNFT.YHUT)), ISOB10Approach, MFW.UVGT);
         case Gears.CoefficientOfFrictionCalculationMethod.Misharin:
-          return new Misharin();
+          return new XSG();
         case Gears.CoefficientOfFrictionCalculationMethod.OdonoghueAndCameron:
           double hotniSpecificLubricantCoeff = PhysicsConstants.UT(MFW.TDUT, MFW.DDUT);
           double accel = PhysicsConstants.P(a.ED(MFW.QAFT(a)), MFW.LNJT, hotniSpecificLubricantCoeff, (MFW.AGY) ? -1 : +1);
-          return new OdonoghueAndCameron(accel, 0.5 * (OverridableBase<double>.TGUG(a.VNFT.QEXT) + OverridableBase<double>.TGUG(b.VNFT.QEXT)));
+          return new ASG(accel, 0.5 * (OverridableBase<double>.TGUG(a.VNFT.QEXT) + OverridableBase<double>.TGUG(b.VNFT.QEXT)));
         case Gears.CoefficientOfFrictionCalculationMethod.UserSpecified:
           return new ConstantMeshFrictionCoefficient(DDGT.SGRT);
         default:
@@ -512,15 +512,15 @@ namespace CALLEMEX
       }
     }
 
-    public override EfficiencyRatingMethod EfficiencyRatingMethod => ISORatingForCurrentScuffingFlank.KUV;
+    public override EfficiencyRatingMethod KUV => ISORatingForCurrentScuffingFlank.KUV;
 
     /// <summary>
     /// Returns the mesh coefficient of friction for the scuffing flank.
     /// </summary>
     [SFL("Mesh Coefficient of Friction", "f<sub>m</sub>", MeasurementType.Number)]
-    public override double FrictionCoefficient => CalculateMeshCoefficientOfFrictionForSpecifiedSchedule(FrictionCoefficientObject());
+    public override double FrictionCoefficient => CalculateMeshCoefficientOfFrictionForSpecifiedSchedule(JUV());
 
-    private double CalculateMeshCoefficientOfFrictionForSpecifiedSchedule(Friction.IWithCoefficientOfFriction F)
+    private double CalculateMeshCoefficientOfFrictionForSpecifiedSchedule(WPP F)
     {
       // A null friction object yields NaN rather than an exception, and reports then show NaN.
       if (F == null)
@@ -542,7 +542,7 @@ namespace CALLEMEX
     {
       get
       {
-        Friction.IWithCoefficientOfFriction a =
+        WPP a =
           GetFrictionObjectForSpecifiedMethod(Gears.CoefficientOfFrictionCalculationMethod.ISO14179Part1);
         double b = CalculateMeshCoefficientOfFrictionForSpecifiedSchedule(a);
         return b;
@@ -555,7 +555,7 @@ namespace CALLEMEX
     {
       get
       {
-        Friction.IWithCoefficientOfFriction a = GetFrictionObjectForSpecifiedMethod(Gears.CoefficientOfFrictionCalculationMethod.ISO14179Part1WithSurfaceRoughness);
+        WPP a = GetFrictionObjectForSpecifiedMethod(Gears.CoefficientOfFrictionCalculationMethod.ISO14179Part1WithSurfaceRoughness);
         double b = CalculateMeshCoefficientOfFrictionForSpecifiedSchedule(a);
         return b;
       }
@@ -566,7 +566,7 @@ namespace CALLEMEX
     {
       get
       {
-        Friction.IWithCoefficientOfFriction a = GetFrictionObjectForSpecifiedMethod(Gears.CoefficientOfFrictionCalculationMethod.ISO14179Part2);
+        WPP a = GetFrictionObjectForSpecifiedMethod(Gears.CoefficientOfFrictionCalculationMethod.ISO14179Part2);
         double b = CalculateMeshCoefficientOfFrictionForSpecifiedSchedule(a);
         return b;
       }
@@ -577,7 +577,7 @@ namespace CALLEMEX
     {
       get
       {
-        Friction.IWithCoefficientOfFriction a = GetFrictionObjectForSpecifiedMethod(Gears.CoefficientOfFrictionCalculationMethod.ISO14179Part2MartinsModification);
+        WPP a = GetFrictionObjectForSpecifiedMethod(Gears.CoefficientOfFrictionCalculationMethod.ISO14179Part2MartinsModification);
         double b = CalculateMeshCoefficientOfFrictionForSpecifiedSchedule(a);
         return b;
       }
@@ -592,7 +592,7 @@ namespace CALLEMEX
     {
       get
       {
-        Friction.IWithCoefficientOfFriction a = GetFrictionObjectForSpecifiedMethod(Gears.CoefficientOfFrictionCalculationMethod.ISOTC60);
+        WPP a = GetFrictionObjectForSpecifiedMethod(Gears.CoefficientOfFrictionCalculationMethod.ISOTC60);
         double b = CalculateMeshCoefficientOfFrictionForSpecifiedSchedule(a);
         return b;
       }
@@ -603,7 +603,7 @@ namespace CALLEMEX
     {
       get
       {
-        Friction.IWithCoefficientOfFriction a = GetFrictionObjectForSpecifiedMethod(Gears.CoefficientOfFrictionCalculationMethod.DrozdovAndGavrikov);
+        WPP a = GetFrictionObjectForSpecifiedMethod(Gears.CoefficientOfFrictionCalculationMethod.DrozdovAndGavrikov);
         double b = CalculateMeshCoefficientOfFrictionForSpecifiedSchedule(a);
         return b;
       }
@@ -614,7 +614,7 @@ namespace CALLEMEX
     {
       get
       {
-        Friction.IWithCoefficientOfFriction a = GetFrictionObjectForSpecifiedMethod(Gears.CoefficientOfFrictionCalculationMethod.OdonoghueAndCameron);
+        WPP a = GetFrictionObjectForSpecifiedMethod(Gears.CoefficientOfFrictionCalculationMethod.OdonoghueAndCameron);
         double b = CalculateMeshCoefficientOfFrictionForSpecifiedSchedule(a);
         return b;
       }
@@ -637,7 +637,7 @@ namespace CALLEMEX
     public double GetCoefficientOfFrictionFor(double pitBeta)
     {
       double unsignedDistToPitchline = ISORatingForCurrentScuffingFlank.BZDT(pitBeta);
-      double gamma = ((ISOMeshedLineOfActionRatingResults)ISORatingForCurrentScuffingFlank).BJMT(pitBeta);
+      double gamma = ((ZBG)ISORatingForCurrentScuffingFlank).BJMT(pitBeta);
 
       // The cast holds because the BenedictAndKelley case in GetFrictionObjectForSpecifiedMethod
       // always returns a BenedictAndKelley.
@@ -648,7 +648,7 @@ namespace CALLEMEX
 
     public double GetCoefficientOfFrictionFor(double pitBeta, double torque)
     {
-      CylindricalMeshedLineOfActionRatingResults a = ISORatingForCurrentScuffingFlank;
+      TLG a = ISORatingForCurrentScuffingFlank;
       // The distance to the pitch line is made unsigned and held at no less than 0.5% of AAGT, so
       // friction at or near the pitch point never uses a zero distance. For example, with AAGT =
       // 40 any distance below 0.2 becomes 0.2.
@@ -663,11 +663,11 @@ namespace CALLEMEX
       return Math.Max(friction, 0.0);
     }
 
-    public override bool IsThisARaterWithoutErrors(out string errors)
+    public override bool RUV(out string errors)
     {
       errors = "";
       // errors starts empty and is filled through the ref argument by DG.
-      return FrictionCoefficientObject().DG(DDGT.SMUT(ITGT.MFW), AAGT, ref errors);
+      return JUV().DG(DDGT.SMUT(ITGT.MFW), AAGT, ref errors);
     }
 
     /// <summary>
@@ -691,20 +691,20 @@ namespace CALLEMEX
       {
         var c = new Chart2dDefinition("Mesh Coefficient of Friction at Diameter (Benedict and Kelley)");
         var d = new DoubleRange(ISORatingForCurrentScuffingFlank.DUUT, ISORatingForCurrentScuffingFlank.TUUT);
-        List<XYSeriesMeasured> instantaneousFrictionCoeffSeries = new List<XYSeriesMeasured>();
-        List<XYSeriesMeasured> averageFrictionCoeffSeries = new List<XYSeriesMeasured>();
+        List<UZP> instantaneousFrictionCoeffSeries = new List<UZP>();
+        List<UZP> averageFrictionCoeffSeries = new List<UZP>();
 
         // The active profile is split into 50 sub-ranges. The instantaneous value is taken at each
         // midpoint, while NaN averages are dropped, so the two series can have different point
         // counts.
         foreach (DoubleRange workingRamge in d.GriddedRanges(50))
         {
-          instantaneousFrictionCoeffSeries.Add(new XYSeriesMeasured(workingRamge.Middle, GetCoefficientOfFrictionFor(workingRamge.Middle)));
+          instantaneousFrictionCoeffSeries.Add(new UZP(workingRamge.Middle, GetCoefficientOfFrictionFor(workingRamge.Middle)));
 
           double averageWorkingFrictionCoeff = GetAverageFrictionCoeff(workingRamge.Min, workingRamge.Max);
           if(!double.IsNaN(averageWorkingFrictionCoeff))
           {
-            averageFrictionCoeffSeries.Add(new XYSeriesMeasured(workingRamge.Middle, averageWorkingFrictionCoeff));
+            averageFrictionCoeffSeries.Add(new UZP(workingRamge.Middle, averageWorkingFrictionCoeff));
           }
         }
 
@@ -728,7 +728,7 @@ namespace CALLEMEX
       // The distance to the pitch line is taken at Beta1 and gamma at Beta2, and the model is then
       // averaged between the two.
       double unsignedDistToPitchline = ISORatingForCurrentScuffingFlank.BZDT(Beta1);
-      double gamma = ((ISOMeshedLineOfActionRatingResults)ISORatingForCurrentScuffingFlank).BJMT(Beta2);
+      double gamma = ((ZBG)ISORatingForCurrentScuffingFlank).BJMT(Beta2);
 
       BenedictAndKelley FrictionObject = new BenedictAndKelley(ISORatingForCurrentScuffingFlank.JMUT, ISORatingForCurrentScuffingFlank.UVGT);
 
@@ -744,7 +744,7 @@ namespace CALLEMEX
     {
       get
       {
-        Friction.IWithCoefficientOfFriction a = GetFrictionObjectForSpecifiedMethod(Gears.CoefficientOfFrictionCalculationMethod.Misharin);
+        WPP a = GetFrictionObjectForSpecifiedMethod(Gears.CoefficientOfFrictionCalculationMethod.Misharin);
         double b = CalculateMeshCoefficientOfFrictionForSpecifiedSchedule(a);
         return b;
       }
@@ -764,7 +764,7 @@ namespace CALLEMEX
     /// Tooth counts are truncated to int, and half of MFW.DFFT is passed.
     /// </summary>
     [SFL("Load Intensity", "K", MeasurementType.ForcePerLength)]
-    public double LoadIntensity => SchlenkAndWerner.AG(DDGT.SMUT(ITGT.MFW), (int)ITGT.MFW.QHTT, (int)PTGT.MFW.QHTT, 0.5 * MFW.DFFT, MFW.UVGT);
+    public double LoadIntensity => VSG.AG(DDGT.SMUT(ITGT.MFW), (int)ITGT.MFW.QHTT, (int)PTGT.MFW.QHTT, 0.5 * MFW.DFFT, MFW.UVGT);
 
     private double GetNetWidth()
     {
@@ -796,7 +796,7 @@ namespace CALLEMEX
         if (!base.Cache.FT("MeshingTeethAverageOperatingTemperature", out d))
         {
           double e = 0.0;
-          double f = CylindricalGearDefaults.LYY.NEUT;
+          double f = PLG.LYY.NEUT;
 
           // The sum runs over i = 0 to NEUT − 1 and is divided by NEUT. If NEUT is zero the result
           // is 0/0, which is NaN, and that NaN is cached.
@@ -880,19 +880,19 @@ namespace CALLEMEX
 
     [Browsable(false)]
     [ExpandableProperty("Cylindrical Gear Mesh")]
-    public new CylindricalGearMeshRating MFW => (CylindricalGearMeshRating)base.MFW;
+    public new QYU MFW => (QYU)base.MFW;
 
     [NamedObjectListAttribute("Cylindrical Gear Ratings")]
     [Browsable(false)]
-    public new IReadOnlyList<ISO6336MeshedGearRating> NTGT => Enumerable.ToList(Enumerable.Cast<ISO6336MeshedGearRating>((System.Collections.IEnumerable)base.NTGT));
+    public new IReadOnlyList<ALG> NTGT => Enumerable.ToList(Enumerable.Cast<ALG>((System.Collections.IEnumerable)base.NTGT));
 
     /// <summary>
-    /// The library comes from the application-wide CylindricalGearDefaults.LYY.OJUT, not from this
+    /// The library comes from the application-wide PLG.LYY.OJUT, not from this
     /// set's QTGT.XKUT. AGMA2101 and any other unlisted value throw through EG().
     /// </summary>
-    private ISOMeshedLineOfActionRatingResults CalculateScuffingRatingObjectOnCurrentScuffingFlank()
+    private ZBG CalculateScuffingRatingObjectOnCurrentScuffingFlank()
     {
-      switch (CylindricalGearDefaults.LYY.OJUT.Value)
+      switch (PLG.LYY.OJUT.Value)
       {
         case CylindricalGearRatingMethods.DIN399041987:
           return DINLineOfActionRatingLib;
@@ -903,7 +903,7 @@ namespace CALLEMEX
         case CylindricalGearRatingMethods.ISO633620191:
           return ISO2019RatingLib;
         default:
-          throw CylindricalGearDefaults.LYY.OJUT.Value.EG();
+          throw PLG.LYY.OJUT.Value.EG();
       }
     }
   }
