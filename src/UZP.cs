@@ -41,6 +41,7 @@ namespace CALLEMEX
         public UZP GJUG() => new UZP(-QOA, ROA);
         public UZP TJUG() => new UZP(QOA, -ROA);
         public UZP DJUG(double dx, double dy = 0.0) => new UZP(QOA + dx, ROA + dy);
+        public UZP DJUG(UZP offset) => FUCT(this, offset);
         public QZP WOIT(double z = 0.0) => new QZP(QOA, ROA, z);
         public List<UZP> CT() => new List<UZP> { this };
         public bool UJUG(UZP other) => Equals(other);
