@@ -2,7 +2,7 @@ using System;
 
 namespace CALLEMEX
 {
-    // Marks a class of micro geometry inputs.
+    // Marks a reportable type: the same mark as ReportableTypeAttribute, which is sealed.
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class TUL : Attribute
     {
