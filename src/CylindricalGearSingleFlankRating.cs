@@ -221,7 +221,7 @@ namespace CALLEMEX {
     {
       get
       {
-        return CylindricalMethods.Arctan(HelixAngle, NormalPressureAngle);
+        return CGM.MT(HelixAngle, NormalPressureAngle);
       }
     }
     [MastaProperty("Base Transverse Pitch", "p<sub>bt</sub>", MeasurementType.LengthShort)]
@@ -998,7 +998,7 @@ namespace CALLEMEX {
     {
       get
       {
-        return CylindricalMethods.ArcLength(NormalModule, HelixAngle);
+        return MathConstants.Pi * CGM.CT(NormalModule, HelixAngle);
       }
     }
 
@@ -1007,7 +1007,7 @@ namespace CALLEMEX {
     {
       get
       {
-        return CylindricalMethods.Rise(NormalModule, HelixAngle);
+        return CGM.XT(1, NormalModule, HelixAngle);
       }
     }
 
@@ -1016,7 +1016,7 @@ namespace CALLEMEX {
     {
       get
       {
-        return CylindricalMethods.NormalToTransverseModule(NormalModule, HelixAngle);
+        return CGM.CT(NormalModule, HelixAngle);
       }
     }
 
@@ -1025,7 +1025,7 @@ namespace CALLEMEX {
     {
       get
       {
-        return CylindricalMethods.ArcLengthHelical(NormalModule);
+        return MathConstants.Pi * NormalModule;
       }
     }
     [MastaProperty("Geometry Data Source for Rating")]
