@@ -16,9 +16,9 @@ namespace CALLEMEX
         {
         }
 
-        public JCU GetGearFromID(int ID) => GetGearWithID(ID);
+        public GearDesign GetGearFromID(int ID) => (GearDesign)GetGearWithID(ID);
 
-        public CCU GetGearMesh(int pinionID, int wheelID, int pinionCloneID, int wheelCloneID) => getMesh(pinionID, wheelID, pinionCloneID, wheelCloneID);
+        public GearMeshDesign GetGearMesh(int pinionID, int wheelID, int pinionCloneID, int wheelCloneID) => (GearMeshDesign)getMesh(pinionID, wheelID, pinionCloneID, wheelCloneID);
 
         /// <summary>
         /// True when <paramref name="A"/> has more teeth than <paramref name="B"/>, so that

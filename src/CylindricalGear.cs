@@ -1,0 +1,8 @@
+using CALLEMEX.Gears.GearDesigns.Cylindrical;
+
+namespace CALLEMEX
+{
+    public abstract class CylindricalGear : Gear
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace CALLEMEX.Gears.GearDesigns.Cylindrical
+{
+    public abstract class Gear
+    {
+    }
+}
