@@ -6,17 +6,9 @@ namespace CALLEMEX
     {
         private const double CoincidenceTolerance = 1e-09;
 
-        public static UZP PT(UZP point, double angle)
-        {
-            double cos = Math.Cos(angle), sin = Math.Sin(angle);
-            return new UZP(cos * point.QOA - sin * point.ROA, sin * point.QOA + cos * point.ROA);
-        }
+        public static UZP PT(UZP point, double angle) => point.PT(angle);
 
-        public static UZP PT(UZP point, UZP centre, double angle)
-        {
-            UZP rotated = PT(new UZP(point.QOA - centre.QOA, point.ROA - centre.ROA), angle);
-            return new UZP(rotated.QOA + centre.QOA, rotated.ROA + centre.ROA);
-        }
+        public static UZP PT(UZP point, UZP centre, double angle) => point.IUY(angle, centre);
 
         public static double DT(UZP first, UZP second)
         {

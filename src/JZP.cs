@@ -4,6 +4,7 @@ using CALLEMEX.MathUtility;
 namespace CALLEMEX
 {
     // Point and vector helpers: the gear axis is z; angles about it are measured from x towards y.
+    // Rotations about z turn points as EZP.WJUG turns vectors.
     public static class JZP
     {
         public static bool CD(ref readonly QZP point) => double.IsNaN(point.QOA) || double.IsNaN(point.ROA) || double.IsNaN(point.IOA);
@@ -15,11 +16,11 @@ namespace CALLEMEX
         public static bool IsNaN(EZP vector) => CD(ref vector);
 
         // Radius about the z axis.
-        public static double YT(ref readonly QZP point) => Math.Sqrt(point.QOA * point.QOA + point.ROA * point.ROA);
+        public static double YT(ref readonly QZP point) => point.YT();
         public static double YT(QZP point) => YT(ref point);
 
         // Distance from the origin.
-        public static double BT(ref readonly QZP point) => Math.Sqrt(point.QOA * point.QOA + point.ROA * point.ROA + point.IOA * point.IOA);
+        public static double BT(ref readonly QZP point) => point.BT();
         public static double BT(QZP point) => BT(ref point);
 
         // Polar angle about the z axis.
@@ -27,19 +28,12 @@ namespace CALLEMEX
         public static double UG(QZP point) => UG(ref point);
         public static double TG(QZP point) => UG(ref point);
 
-        // Rotation about the z axis.
-        public static QZP JT(ref readonly QZP point, double angle)
-        {
-            double cos = Math.Cos(angle), sin = Math.Sin(angle);
-            return new QZP(cos * point.QOA - sin * point.ROA, sin * point.QOA + cos * point.ROA, point.IOA);
-        }
+        public static QZP JT(ref readonly QZP point, double angle) => new QZP(new EZP(point).WJUG(angle));
         public static QZP JT(QZP point, double angle) => JT(ref point, angle);
-        public static EZP JT(ref readonly EZP vector, double angle) => new EZP(JT(new QZP(vector), angle));
-        public static EZP JT(EZP vector, double angle) => JT(ref vector, angle);
-
-        // Turns a point as EZP.WJUG turns a vector.
-        public static QZP CT(ref readonly QZP point, double angle) => new QZP(new EZP(point).WJUG(angle));
-        public static QZP CT(QZP point, double angle) => CT(ref point, angle);
+        public static EZP JT(ref readonly EZP vector, double angle) => vector.WJUG(angle);
+        public static EZP JT(EZP vector, double angle) => vector.WJUG(angle);
+        public static QZP CT(ref readonly QZP point, double angle) => JT(in point, angle);
+        public static QZP CT(QZP point, double angle) => JT(ref point, angle);
 
         // Rotation about the x axis.
         public static EZP RT(EZP vector, double angle)
@@ -93,19 +87,18 @@ namespace CALLEMEX
 
         public static bool YG(ref readonly QZP first, ref readonly QZP second, double tolerance) => NG(in first, in second) <= tolerance;
 
-        public static double NT(ref readonly EZP first, ref readonly EZP second) => first.QOA * second.QOA + first.ROA * second.ROA + first.IOA * second.IOA;
+        public static double NT(ref readonly EZP first, ref readonly EZP second) => first.NT(second);
         public static double NT(EZP first, EZP second) => NT(ref first, ref second);
         public static double Dot(EZP first, EZP second) => NT(ref first, ref second);
 
-        public static double ST(EZP vector) => Math.Sqrt(NT(ref vector, ref vector));
+        public static double ST(EZP vector) => vector.Length;
         public static double Magnitude(EZP vector) => ST(vector);
-        public static double WT(ref readonly EZP vector) => Math.Sqrt(NT(in vector, in vector));
+        public static double WT(ref readonly EZP vector) => vector.Length;
         public static double WT(EZP vector) => WT(ref vector);
         public static double WT(ref readonly QZP point) => BT(in point);
 
         // Cross product.
-        public static EZP IT(ref readonly EZP first, ref readonly EZP second) =>
-            new EZP(first.ROA * second.IOA - first.IOA * second.ROA, first.IOA * second.QOA - first.QOA * second.IOA, first.QOA * second.ROA - first.ROA * second.QOA);
+        public static EZP IT(ref readonly EZP first, ref readonly EZP second) => EZP.SOIT(first, second);
         public static EZP IT(EZP first, EZP second) => IT(ref first, ref second);
 
         // The vector scaled to unit length when unit is set.
@@ -118,6 +111,6 @@ namespace CALLEMEX
         public static EZP HG(EZP vector, bool unit) => HG(ref vector, unit);
 
         // Angle between two vectors.
-        public static double AG(EZP first, EZP second) => Math.Acos(Math.Max(-1.0, Math.Min(1.0, NT(ref first, ref second) / (ST(first) * ST(second)))));
+        public static double AG(EZP first, EZP second) => first.RQUG(second);
     }
 }
