@@ -9,7 +9,7 @@ namespace CALLEMEX
     /// <summary>
     /// A database: items of one kind, each found by its name.
     /// </summary>
-    public abstract class OGW<T> : CALLEMEXObjectBase where T : class, new()
+    public abstract class OGW<T> : Database where T : class, new()
     {
         private readonly Dictionary<YGW, T> items = new Dictionary<YGW, T>();
 
