@@ -21,7 +21,7 @@ namespace CALLEMEX
     /// pushed back into the rating.
     /// </summary>
     [Description("Plastic SN Curve")]
-    public class PlasticSNCurve : Modifiable, IReportStatus
+    public class PlasticSNCurve : CALLEMEX.Utility.CALLEMEXObjectBase
     {
         private PlasticMaterialSpecification plasticSNCurve;   
 
@@ -497,11 +497,11 @@ namespace CALLEMEX
         /// The damage tables can be edited only while the matching custom curve is in use;
         /// otherwise they are derived and shown read-only.
         /// </summary>
-        protected override IEnumerable<Expression<PropertyGetter>> readOnlyProperties
+        protected override IEnumerable<Expression<GXL>> readOnlyProperties
         {
             get
             {
-                foreach (Expression<PropertyGetter> property in base.readOnlyProperties)
+                foreach (Expression<GXL> property in base.readOnlyProperties)
                     yield return property;
                 if (!plasticSNCurve.UsingCustomBending)
                     yield return () => bendingStressCycleDataToUse;
@@ -515,11 +515,11 @@ namespace CALLEMEX
         /// standard data, or for POM contact without a custom curve. Each full enumeration also
         /// raises a property-changed notification.
         /// </summary>
-        protected override IEnumerable<Expression<PropertyGetter>> invalidReportableProperties
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
             get
             {
-                foreach (Expression<PropertyGetter> property in base.invalidReportableProperties)
+                foreach (Expression<GXL> property in base.invalidReportableProperties)
                     yield return property;
                 if (!plasticSNCurve.UsingCustomBending)
                     yield return () => NumberOfBendingStressCycles;
@@ -535,7 +535,7 @@ namespace CALLEMEX
 
         public override string Name => "Plastic SN Curve";
 
-        public override IEnumerable<StatusOwner> RelatedStatusOwners
+        public override IEnumerable<HHV> RelatedStatusOwners
         {
             get
             {
@@ -547,13 +547,13 @@ namespace CALLEMEX
         /// Posts status messages about where the standard curve data comes from. A curve counts as
         /// default only when it is neither custom nor overridden by a user-specified stress number.
         /// </summary>
-        protected override void updateStatus(Indicator status)
+        protected override void updateStatus(HAL status)
         {
             base.updateStatus(status);
-            PlasticMaterialClasses materialClass = PlasticGearMaterial.Material.PlasticMaterialType;
+            PlasticMaterialClasses materialClass = PlasticGearMaterial.PlasticMaterialType;
             bool usingDefaultBending = !PlasticGearMaterial.UsingCustomBending && !PlasticGearMaterial.IsNominalStressNumberBendingSpecified;
             bool usingDefaultContact = !PlasticGearMaterial.UsingCustomContact && !PlasticGearMaterial.IsAllowableStressNumberContactSpecified;
-            string materialName = PlasticGearMaterial.Material.PlasticMaterialType.ToString();
+            string materialName = PlasticGearMaterial.PlasticMaterialType.ToString();
 
             // Interpolation needs at least two points, so either table with fewer rows is an error
             // regardless of material.
