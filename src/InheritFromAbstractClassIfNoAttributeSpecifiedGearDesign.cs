@@ -569,7 +569,7 @@ namespace CALLEMEX
         public virtual bool EssentiallyEquals(GearMeshDesign other, StringBuilder sb)
         {
             // Compares with tolerances of 1e-12 and 1e-09.
-            return ObjectComparer.EssentiallyEquals(this, other, sb, 1e-12, 1e-09);
+            return AGV.QT(this, other, sb, 1e-12, 1e-09);
         }
 
         public double GetAbsoluteTeethRatio(GearDesign gear)
