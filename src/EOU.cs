@@ -1,0 +1,11 @@
+using System.ComponentModel;
+
+namespace CALLEMEX
+{
+    [Description("Concept Gear Mesh Design")]
+    public sealed class EOU : CCU
+    {
+        // Ratio of the numbers of teeth of the gear and of the gear it meshes with.
+        public override double WGL(JCU P) => (double)P.SYO / OTGT(P).SYO;
+    }
+}
