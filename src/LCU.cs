@@ -23,7 +23,7 @@ namespace CALLEMEX
         Hand hand;
 
         /// <summary>
-        /// Type of the worm, as a property with default <see cref="WormType.Archimedean"/>
+        /// Type of the worm, as a property with default <see cref="WormType.ZA"/>
         /// </summary>
         [BJV("WormType")]
         WormType wormType;
@@ -383,7 +383,7 @@ namespace CALLEMEX
                     yield return exp;
 
                 // Archimedean worms report the normal pressure angle, others the axial one
-                if (GCJT == WormType.Archimedean)
+                if (GCJT == WormType.ZA)
                     yield return () => JBO;
                 else
                     yield return () => TSRT;
