@@ -13,19 +13,26 @@ namespace CALLEMEX
 
         protected WGW(WGW source) : base(source)
         {
-            UOO = source.UOO;
+            IsReadOnly = source.IsReadOnly;
         }
 
-        public bool UOO { get; set; }
+        /// <summary>
+        /// True for an item that the user may not change.
+        /// </summary>
+        public bool UOO
+        {
+            get => IsReadOnly;
+            set => IsReadOnly = value;
+        }
 
         /// <summary>
         /// <paramref name="user"/> starts to follow the changes of this item.
         /// </summary>
-        public void DNS(object user, EventHandler handler) => Changed += handler;
+        public void DNS(object user, EventHandler handler) => AddDependant(user, handler);
 
         /// <summary>
         /// <paramref name="user"/> stops following the changes of this item.
         /// </summary>
-        public void UNS(object user, EventHandler handler) => Changed -= handler;
+        public void UNS(object user, EventHandler handler) => RemoveDependant(user, handler);
     }
 }

@@ -1,22 +1,20 @@
 using System.Xml;
 using CALLEMEX.MastaAPIUtility;
-using CALLEMEX.Utility;
 
 namespace CALLEMEX
 {
     /// <summary>
     /// An item of a database, found there by its key.
     /// </summary>
-    public abstract class XTW<T> : CALLEMEXObjectBase, LTW
+    public abstract class XTW<T> : NamedDatabaseItem
     {
         protected XTW()
         {
         }
 
-        protected XTW(XTW<T> source)
+        protected XTW(XTW<T> source) : base(source)
         {
             ROO = source.ROO;
-            Name = source.Name;
         }
 
         /// <summary>
