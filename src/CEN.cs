@@ -45,6 +45,20 @@ namespace CALLEMEX
         }
 
         public bool SQIT => Count == 0;
+        public bool OPL => Count == 0;
+
+        // Whether y never rises as x rises.
+        public bool SPUG
+        {
+            get
+            {
+                var sorted = this.OrderBy(p => p.QOA).ToList();
+                return Enumerable.Range(1, Math.Max(0, sorted.Count - 1)).All(i => sorted[i].ROA <= sorted[i - 1].ROA);
+            }
+        }
+
+        // Whether two points share an x value.
+        public bool TTB => this.Select(p => p.QOA).Distinct().Count() < Count;
         public bool DPUG() => Count > 0;
         public IEnumerable<double> ZTUG => this.Select(p => p.QOA);
         public IEnumerable<double> STUG => this.Select(p => p.ROA);

@@ -26,6 +26,9 @@ namespace CALLEMEX.MathUtility
             set => this[index, 0] = value;
         }
 
+        // The Euclidean norm.
+        public double XEY() => Math.Sqrt(Data.Sum(v => v * v));
+
         public double MaximumAbsValue => Data.Max(v => Math.Abs(v));
 
         public VectorND IYDG(int offset, int size) => new VectorND(Data.Skip(offset).Take(size).ToArray(), false);
