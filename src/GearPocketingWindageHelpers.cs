@@ -92,7 +92,7 @@ namespace CALLEMEX
     private MeasuredGriddedData _rawPocketingPowerFlowLookup = new MeasuredGriddedData();
 
     [UnknownProperty( "ExtrapolationOptions" )]
-    private ExtrapolationOptions _volumeFlowExtrapolationOption = ExtrapolationOptions.Extrapolate;
+    private ExtrapolationOptions _volumeFlowExtrapolationOption = CALLEMEX.MathUtility.ExtrapolationOptions.Extrapolate;
 
     [UnknownProperty( "SlopeOfLinearEquationDefiningTheEffectOfGearFaceWidth" )]
     private double _widthSlope = 100;
