@@ -40,6 +40,13 @@ namespace CALLEMEX
         public bool IsPinion => NAGT;
 
         /// <summary>
+        /// The concave flank of the pinion and the convex flank of a wheel are their drive flanks.
+        /// </summary>
+        public ConicalFlanks MRCT(ActiveConicalFlank P) => (P == ActiveConicalFlank.Drive) == NAGT ? ConicalFlanks.Concave : ConicalFlanks.Convex;
+
+        public ActiveConicalFlank DRCT(ConicalFlanks P) => (P == ConicalFlanks.Concave) == NAGT ? ActiveConicalFlank.Drive : ActiveConicalFlank.Coast;
+
+        /// <summary>
         /// Takes the imported data of this gear; each kind of gear reads what it has.
         /// </summary>
         internal virtual void ALO(XElement element)
