@@ -9,6 +9,7 @@ namespace CALLEMEX
         }
 
         public string Name { get; }
+        public string DrawingName => Name;
         public TBM FIIT { get; } = new TBM();
 
         public VYM EOV(params string[] options) => new VYM(FIIT, true);
