@@ -41,7 +41,7 @@ namespace CALLEMEX
 
         public MPN REGT { get; protected set; }
 
-        public QZP LJIT { get; protected set; }
+        public QZP LJIT { get; set; }
 
         public int RDMG { get; set; }
 
