@@ -99,7 +99,7 @@ namespace CALLEMEX
 
         // The part over the parameters from min to max.
         public virtual ETE VJ(double min, double max, bool extend) => new Piece(this, new DoubleRange(min, max));
-        public GSM VJ(DoubleRange range, bool extend) => VJ(range.Min, range.Max, extend);
+        public GSM VJ(DoubleRange range, bool extend = false) => VJ(range.Min, range.Max, extend);
 
         // The piece from the start to the parameter.
         public ETE MU(double t) => new Piece(this, new DoubleRange(TRange.Min, t));

@@ -43,7 +43,16 @@ namespace CALLEMEX.MathUtility
         public bool ContainsStrictly(double value) => value > Min && value < Max;
         public bool ContainsApproximately(double value, double tolerance) => value >= Min - tolerance && value <= Max + tolerance;
 
-        public double Clip(double value) => Math.Max(Min, Math.Min(Max, value));
+        public double Clip(double value) => Clip(value, Min, Max);
+
+        public double Clip(double value, out bool clipped)
+        {
+            double result = Clip(value);
+            clipped = result != value;
+            return result;
+        }
+
+        public static double Clip(double value, double min, double max) => Math.Max(min, Math.Min(max, value));
         public double Normalised(double value) => (value - Min) / Spread;
         public double Denormalised(double fraction) => Min + fraction * Spread;
 
