@@ -41,6 +41,8 @@ namespace CALLEMEX
         /// </summary>
         public int ZBV => ITGT.ZBV * PTGT.ZBV;
 
+        public bool IsInternal => ZBV < 0;
+
         public double HDUT { get; set; }
         public double UBO { get; set; }
         public double JBO { get; set; }
@@ -75,6 +77,9 @@ namespace CALLEMEX
         public double JBUT { get; set; }
         public double IBUT { get; set; }
         public double PBUT { get; set; }
+        public double MRUT { get; set; }
+        public double FRUT { get; set; }
+        public double AZRT { get; set; }
         public bool EKFT { get; set; }
         public bool YCFT { get; set; }
         public bool VHUT { get; set; }
