@@ -71,16 +71,16 @@ namespace CALLEMEX
 		/// <summary>
 		/// Gets the <seealso cref="DatabaseEditorControlBase"/> to use to edit items in this <seealso cref="CALLEMEXDatabase"/>.
 		/// </summary>
-		public override DatabaseEditorControlBase EditorControl => ParetoOptimisationStrategyDatabaseEditorControl.Create<FaceGearSetDesignGridRating, FaceGearDutyCycleRatingAnalysis>();
+		public override NTW IRO => ParetoOptimisationStrategyDatabaseEditorControl.Create<TIU, HOG>();
 
 		/// <summary>
 		/// Default set of strategies.
 		/// </summary>
-		protected override IEnumerable<ParetoOptimisationStrategy> DefaultContents()
+		protected override IEnumerable<ParetoOptimisationStrategy> GetInitialItems()
 		{
 			// The only default entry is named after DefaultItemName, so a fresh database already
 			// holds the item that is selected by default.
-			yield return CreateNewItem(DefaultItemName);
+			yield return CreateItem(DefaultItemName);
 		}
 	}
 
@@ -142,16 +142,16 @@ namespace CALLEMEX
 		/// <summary>
 		/// Gets the <seealso cref="DatabaseEditorControlBase"/> to use to edit items in this <seealso cref="CALLEMEXDatabase"/>.
 		/// </summary>
-		public override DatabaseEditorControlBase EditorControl => ParetoOptimisationStrategyDatabaseEditorControl.Create<FaceGearSetDesignGridRating, FaceGearSetRatingAnalysis>();
+		public override NTW IRO => ParetoOptimisationStrategyDatabaseEditorControl.Create<TIU, TOG>();
 
 		/// <summary>
 		/// Default set of strategies.
 		/// </summary>
-		protected override IEnumerable<ParetoOptimisationStrategy> DefaultContents()
+		protected override IEnumerable<ParetoOptimisationStrategy> GetInitialItems()
 		{
 			// The only default entry takes its name from DefaultItemName, so the item that is
 			// selected by default is present even in an empty database.
-			yield return CreateNewItem(DefaultItemName);
+			yield return CreateItem(DefaultItemName);
 		}
 	}
 

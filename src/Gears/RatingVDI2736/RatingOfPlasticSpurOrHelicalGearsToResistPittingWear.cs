@@ -191,7 +191,7 @@ public abstract class PlasticVDI2736AbstractMeshSingleFlankRating
 
 #endregion methods that throw NotSupportedException
 
-	protected override IEnumerable<Expression<ObjectMemberExpressionGetter>> invalidReportableProperties {
+	protected override IEnumerable<Expression<GXL>> invalidReportableProperties {
 		get {
 			foreach ( var x in base.invalidReportableProperties ) {
 				yield return x;
@@ -482,24 +482,24 @@ public sealed class PlasticSNCurveForTheSpecifiedOperatingConditions : PlasticSN
 	}
 
 	[PropertyMetadata( "Flank Temperature", MeasurementType.Temperature )]
-	public override double FlankTemperature {
+	public override double FlankTemp {
 		get {
 			// Reads the current value of the gear rating's overridable temperature, so the base
 			// value written by the setter is not what this getter returns.
 			return OverridableBase<double>.GetValue( GearRating.FlankTemperature );
 		}
 		set {
-			base.FlankTemperature = value;
+			base.FlankTemp = value;
 		}
 	}
 
 	[PropertyMetadata( "Root Temperature", MeasurementType.Temperature )]
-	public override double RootTemperature {
+	public override double RootTemp {
 		get {
 			return OverridableBase<double>.GetValue( GearRating.RootTemperature );
 		}
 		set {
-			base.RootTemperature = value;
+			base.RootTemp = value;
 		}
 	}
 
@@ -513,7 +513,7 @@ public sealed class PlasticSNCurveForTheSpecifiedOperatingConditions : PlasticSN
 		}
 	}
 
-	protected override IEnumerable<Expression<ObjectMemberExpressionGetter>> invalidReportableProperties {
+	protected override IEnumerable<Expression<GXL>> invalidReportableProperties {
 		get {
 			foreach ( var x in base.invalidReportableProperties ) {
 				yield return x;
