@@ -123,9 +123,9 @@ namespace CALLEMEX
             TotalBacklash = totalBacklash;
         }
 
-        public new AGMAGleasonConicalMeshedGearDesign MeshedGearFor(ConicalGearDesign gear)
+        public new WVU MeshedGearFor(ConicalGearDesign gear)
         {
-            return (AGMAGleasonConicalMeshedGearDesign)base.MeshedGearFor(gear);
+            return (WVU)base.MeshedGearFor(gear);
         }
 
         public new AGMAGleasonConicalGearDesign Pinion => (AGMAGleasonConicalGearDesign)base.Pinion;
@@ -1057,12 +1057,12 @@ namespace CALLEMEX
             }
         }
 
-        public new System.Collections.Generic.IReadOnlyList<AGMAGleasonConicalMeshedGearDesign> MeshedGears
+        public new System.Collections.Generic.IReadOnlyList<WVU> MeshedGears
         {
             [System.Diagnostics.DebuggerHidden]
             get
             {
-                return base.MeshedGears.Cast<AGMAGleasonConicalMeshedGearDesign>().ToList();
+                return base.MeshedGears.Cast<WVU>().ToList();
             }
         }
 
@@ -1083,19 +1083,19 @@ namespace CALLEMEX
             }
         }
 
-        public AGMAGleasonConicalMeshedGearDesign MeshedPinion
+        public WVU MeshedPinion
         {
             get
             {
-                return (AGMAGleasonConicalMeshedGearDesign)PinionMeshedGear;
+                return (WVU)PinionMeshedGear;
             }
         }
 
-        public AGMAGleasonConicalMeshedGearDesign MeshedWheel
+        public WVU MeshedWheel
         {
             get
             {
-                return (AGMAGleasonConicalMeshedGearDesign)WheelMeshedGear;
+                return (WVU)WheelMeshedGear;
             }
         }
         #endregion

@@ -302,14 +302,14 @@ namespace CALLEMEX
 
 
         [NamedObjectList("Meshes", DoNotInspectDerivedPropertyReturnTypes = true)]
-        public new IReadOnlyList<AGMAGleasonConicalMeshDesign> Meshes
+        public new IReadOnlyList<AGMAGleasonConicalGearMeshDesign> Meshes
         {
-            get { return GetMeshes<AGMAGleasonConicalMeshDesign>(); }
+            get { return GetMeshes<AGMAGleasonConicalGearMeshDesign>(); }
         }
 
-        public new List<AGMAGleasonConicalMeshDesign> MeshList
+        public new List<AGMAGleasonConicalGearMeshDesign> MeshList
         {
-            get { return base.MeshList.Cast<AGMAGleasonConicalMeshDesign>().ToList(); }
+            get { return base.MeshList.Cast<AGMAGleasonConicalGearMeshDesign>().ToList(); }
         }
 
         public new AGMAGleasonConicalGearDesign[] Gears

@@ -198,11 +198,11 @@ namespace CALLEMEX
             }
         }
 
-        public List<AGMAGleasonConicalMeshDesign> AllMeshes
+        public List<AGMAGleasonConicalGearMeshDesign> AllMeshes
         {
             get
             {
-                return this.MeshesOfType<AGMAGleasonConicalMeshDesign>();
+                return this.MeshesOfType<AGMAGleasonConicalGearMeshDesign>();
             }
         }
 
@@ -238,11 +238,11 @@ namespace CALLEMEX
             }
         }
 
-        public new AGMAGleasonConicalMeshDesign FirstMesh
+        public new AGMAGleasonConicalGearMeshDesign FirstMesh
         {
             get
             {
-                return (AGMAGleasonConicalMeshDesign)(object)base.FirstMesh;
+                return (AGMAGleasonConicalGearMeshDesign)(object)base.FirstMesh;
             }
         }
 
@@ -253,7 +253,7 @@ namespace CALLEMEX
                 // The result is the mean of the mesh ratios. With no meshes it is 0/0, which gives
                 // NaN.
                 double num = 0.0;
-                foreach (AGMAGleasonConicalMeshDesign data in this.Meshes)
+                foreach (AGMAGleasonConicalGearMeshDesign data in this.Meshes)
                 {
                     num += data.Ratio;
                 }
@@ -289,7 +289,7 @@ namespace CALLEMEX
         /// </summary>
         [Description("Specifies how to distribute the backlash between the gears. If set to 'Auto' the rule used is dependent on the design method used. If the design method is 'Gleason' then the backlash is all distributed on the pinion. Otherwise the backlash is evenly distributed between the gears.")]
         [Category("Backlash")]
-        [ReportProperty("Backlash Distribution Rule", new UnitVisibilityLevel[0])]
+        [ReportProperty("Backlash Distribution Rule", new UVL[0])]
         public BacklashDistributionRule BacklashDistributionRuleSetting
         {
             get
@@ -315,7 +315,7 @@ namespace CALLEMEX
             }
         }
 
-        [ReportProperty("Backlash Used for Tooth Thickness Calculation", new UnitVisibilityLevel[0])]
+        [ReportProperty("Backlash Used for Tooth Thickness Calculation", new UVL[0])]
         [Category("Backlash")]
         public MaxMinMean BacklashUsedForToothThicknessCalculation
         {
@@ -404,9 +404,9 @@ namespace CALLEMEX
         }
 
         [Category("Inputs for Tooth Thickness")]
-        [ReportProperty("Ideal Circular Thickness Factor", "K / k<sub>3</sub>", MeasurementType.Number, new UnitVisibilityLevel[0])]
+        [ReportProperty("Ideal Circular Thickness Factor", "K / k<sub>3</sub>", MeasurementType.Number, new UVL[0])]
         [Description("This is the value corresponding to the ideal Wheel Finish Cutter Point Width. It will differ from the geometry calculated when the 'Wheel Finish Cutter Point Width Constraint' method is not 'None'. The calculated value is obtained from AGMA 2005-D03 (2003) figure 21. The value is based on equal stress for pinion and wheel.")]
-        public Overridable<double> IdealCircularThicknessFactor
+        public override Overridable<double> IdealCircularThicknessFactor
         {
             // A fresh Overridable is built on every read, so the calculated AGMA value always
             // follows the current tooth counts.
@@ -584,7 +584,7 @@ namespace CALLEMEX
         /// life. Any method that is not strength based throws on read.
         /// </summary>
         [Description("The strength factor defines the desired strength balance between pinion and wheel. A value of 0 corresponds to equal stress, a value of 0.18 corresponds to equal life. These values should be used as a guide when setting the strength factor. See the 'Strength Balance Obtained Drive' property on the results for a gear mesh to see what strength balance has been achieved.")]
-        [ReportProperty("Strength Factor", MeasurementType.Number, new UnitVisibilityLevel[0])]
+        [ReportProperty("Strength Factor", MeasurementType.Number, new UVL[0])]
         [Category("Inputs for Tooth Thickness")]
         public double StrengthFactor
         {
@@ -602,7 +602,7 @@ namespace CALLEMEX
                         return this._specifiedStrengthFactor;
 
                     default:
-                        throw Enums.Unhandled<ToothThicknessSpecificationMethod>(this.ToothThicknessSpecificationMethod);
+                        throw EnumUtility.UnhandledValue<ToothThicknessSpecificationMethod>(this.ToothThicknessSpecificationMethod);
                 }
             }
             set
@@ -616,7 +616,7 @@ namespace CALLEMEX
             }
         }
 
-        [ReportProperty("Circular Thickness Factor", "K / k<sub>3</sub>", MeasurementType.Number, new UnitVisibilityLevel[0])]
+        [ReportProperty("Circular Thickness Factor", "K / k<sub>3</sub>", MeasurementType.Number, new UVL[0])]
         [Browsable(false)]
         public double CircularThicknessFactor
         {
@@ -702,7 +702,7 @@ namespace CALLEMEX
         }
 
         [Category("Inputs for Tooth Thickness")]
-        [ReportProperty("Ideal Pinion Outer Transverse Circular Thickness", "t", MeasurementType.LengthShort, new UnitVisibilityLevel[0])]
+        [ReportProperty("Ideal Pinion Outer Transverse Circular Thickness", "t", MeasurementType.LengthShort, new UVL[0])]
         [Description("This is the value corresponding to the ideal Wheel Finish Cutter Point Width. It will differ from the geometry calculated when the 'Wheel Finish Cutter Point Width Constraint' method is not 'None'. The thickness specified is to be the actual thickness of the tooth. The thickness of the wheel will be calculated from this together with the specified backlash.")]
         public double PinionOuterTransverseCircularThickness
         {
@@ -740,7 +740,7 @@ namespace CALLEMEX
 
         [Category("Inputs for Tooth Thickness")]
         [Description("This is the value corresponding to the ideal Wheel Finish Cutter Point Width. It will differ from the geometry calculated when the 'Wheel Finish Cutter Point Width Constraint' method is not 'None'. The thickness specified is to be the actual thickness of the tooth. The thickness of the wheel will be calculated from this together with the specified backlash.")]
-        [ReportProperty("Ideal Pinion Mean Transverse Circular Thickness", "T", MeasurementType.LengthShort, new UnitVisibilityLevel[0])]
+        [ReportProperty("Ideal Pinion Mean Transverse Circular Thickness", "T", MeasurementType.LengthShort, new UVL[0])]
         public double PinionMeanTransverseCircularThickness
         {
             get
@@ -769,7 +769,7 @@ namespace CALLEMEX
         }
 
         [Category("Inputs for Tooth Thickness")]
-        [ReportProperty("Ideal Wheel Mean Slot Width", MeasurementType.LengthShort, new UnitVisibilityLevel[0])]
+        [ReportProperty("Ideal Wheel Mean Slot Width", MeasurementType.LengthShort, new UVL[0])]
         public double IdealWheelMeanSlotWidth
         {
             get
@@ -792,7 +792,7 @@ namespace CALLEMEX
         }
 
         [Category("Inputs for Tooth Thickness")]
-        [ReportProperty("Ideal Wheel Finish Cutter Point Width", "W<sub>g</sub>", MeasurementType.LengthShort, new UnitVisibilityLevel[0])]
+        [ReportProperty("Ideal Wheel Finish Cutter Point Width", "W<sub>g</sub>", MeasurementType.LengthShort, new UVL[0])]
         public double IdealWheelFinishCutterPointWidth
         {
             get
@@ -819,7 +819,7 @@ namespace CALLEMEX
         /// cutters take it from the Gleason cutter. All other methods use the calculated width.
         /// This value cannot be set.
         /// </summary>
-        [ReportProperty("Wheel Finish Cutter Point Width", "W<sub>g</sub>", MeasurementType.LengthShort, new UnitVisibilityLevel[0])]
+        [ReportProperty("Wheel Finish Cutter Point Width", "W<sub>g</sub>", MeasurementType.LengthShort, new UVL[0])]
         [Category("Inputs for Tooth Thickness")]
         public override double WheelFinishCutterPointWidth
         {
@@ -853,7 +853,7 @@ namespace CALLEMEX
         {
             get
             {
-                List<ToothThicknessSpecificationMethod> list = Enums.All<ToothThicknessSpecificationMethod>().ToList<ToothThicknessSpecificationMethod>();
+                List<ToothThicknessSpecificationMethod> list = EnumUtility.GetValues<ToothThicknessSpecificationMethod>().ToList<ToothThicknessSpecificationMethod>();
                 if (this.CutterMethod == GleasonCALLEMEXLink.CutterMethod.FaceMilling)
                 {
                     list.Remove(ToothThicknessSpecificationMethod.WheelMeanSlotWidth);
@@ -868,7 +868,7 @@ namespace CALLEMEX
             }
         }
 
-        [ReportProperty("Tooth Thickness Specification Method", new UnitVisibilityLevel[0])]
+        [ReportProperty("Tooth Thickness Specification Method", new UVL[0])]
         [TranslationNotes("Also changes Circular Thickness Factor.")]
         [Description("Defines the inputs and calculation used to specify the tooth thickness of the gears")]
         [Category("Inputs for Tooth Thickness")]
@@ -883,7 +883,7 @@ namespace CALLEMEX
                 ToothThicknessSpecificationMethod toothThicknessSpecificationMethod = this.ToothThicknessSpecificationMethod;
                 if (!allowableMethods.Contains(toothThicknessSpecificationMethod))
                 {
-                    toothThicknessSpecificationMethod = Lists.FirstItem<ToothThicknessSpecificationMethod>(allowableMethods);
+                    toothThicknessSpecificationMethod = SequenceExtensions.FirstItem<ToothThicknessSpecificationMethod>(allowableMethods);
                     this.ToothThicknessSpecificationMethod = toothThicknessSpecificationMethod;
                 }
                 return new EnumWithSelectedValue<ToothThicknessSpecificationMethod>(toothThicknessSpecificationMethod, allowableMethods);
@@ -919,7 +919,7 @@ namespace CALLEMEX
 
         [Description("Defines whether the cutter dimensions, point width for face milled, used in the calculation of the geometry is constrained.")]
         [Category("Inputs for Tooth Thickness")]
-        [ReportProperty("Round Cutter Specifications", new UnitVisibilityLevel[0])]
+        [ReportProperty("Round Cutter Specifications", new UVL[0])]
         public WheelFinishCutterPointWidthRestrictionMethod CutterPointWidthRestriction
         {
             get
@@ -984,7 +984,7 @@ namespace CALLEMEX
         }
 
         [Category("Main")]
-        [ReportProperty("Pressure Angle", "&phi;", MeasurementType.Angle, new UnitVisibilityLevel[0])]
+        [ReportProperty("Pressure Angle", "&phi;", MeasurementType.Angle, new UVL[0])]
         public double PressureAngle
         {
             get
@@ -1040,7 +1040,7 @@ namespace CALLEMEX
             }
         }
 
-        [ReportProperty("Allowable Scoring Index", "T<sub>a</sub>", MeasurementType.Temperature, new UnitVisibilityLevel[0])]
+        [ReportProperty("Allowable Scoring Index", "T<sub>a</sub>", MeasurementType.Temperature, new UVL[0])]
         [Category("Temperature")]
         public double AllowableScoringIndex
         {
@@ -1056,7 +1056,7 @@ namespace CALLEMEX
         }
 
         [Category("Rating")]
-        [ReportProperty("Factor Of Safety For Scoring", "L<sub>R</sub>", MeasurementType.Number, new UnitVisibilityLevel[0])]
+        [ReportProperty("Factor Of Safety For Scoring", "L<sub>R</sub>", MeasurementType.Number, new UVL[0])]
         public double FactorOfSafetyForScoring
         {
             get
@@ -1140,7 +1140,7 @@ namespace CALLEMEX
 
         [Category("Main")]
         [Description("Specifies whether the root line is tilted about the mean or outer section as compared to the corresponding standard taper gear set")]
-        [ReportProperty("Tooth Taper Root Line Tilt Method", new UnitVisibilityLevel[0])]
+        [ReportProperty("Tooth Taper Root Line Tilt Method", new UVL[0])]
         public SpiralBevelRootLineTilt RootLineTiltMethod
         {
             get
@@ -1301,7 +1301,7 @@ namespace CALLEMEX
             return true;
         }
 
-        [ReportProperty("Minimum Number Of Teeth for Recommended Tooth Proportions", new UnitVisibilityLevel[0])]
+        [ReportProperty("Minimum Number Of Teeth for Recommended Tooth Proportions", new UVL[0])]
         public virtual int MinNumberOfTeethForRecommendedToothProportions
         {
             get
@@ -1369,7 +1369,7 @@ namespace CALLEMEX
             }
         }
 
-        [ReportProperty("Diametral Pitch", "P<sub>d</sub>", MeasurementType.Number, new UnitVisibilityLevel[0])]
+        [ReportProperty("Diametral Pitch", "P<sub>d</sub>", MeasurementType.Number, new UVL[0])]
         [Description("The number of teeth per inch of pitch diameter")]
         public double DiametralPitch
         {
@@ -1389,7 +1389,7 @@ namespace CALLEMEX
             }
         }
 
-        [ReportProperty("Mean Circular Pitch", "p<sub>m</sub>", MeasurementType.LengthShort, new UnitVisibilityLevel[0])]
+        [ReportProperty("Mean Circular Pitch", "p<sub>m</sub>", MeasurementType.LengthShort, new UVL[0])]
         public double MeanCircularPitch
         {
             // The pitch scales linearly with the cone distance from the outer end to the mean
@@ -1400,7 +1400,7 @@ namespace CALLEMEX
             }
         }
 
-        [ReportProperty("Mean Diametral Pitch", "P<sub>dm</sub>", MeasurementType.Number, new UnitVisibilityLevel[0])]
+        [ReportProperty("Mean Diametral Pitch", "P<sub>dm</sub>", MeasurementType.Number, new UVL[0])]
         public double MeanDiametralPitch
         {
             get
@@ -1923,7 +1923,7 @@ namespace CALLEMEX
         /// acos(cos(phi) * sqrt(cos^2(psi) + tan^2(phi))). For psi = 0 this gives acos(sqrt(cos^2 +
         /// sin^2)) = 0.
         /// </summary>
-        [ReportProperty("Pitch Limit Pressure Angle", "&phi;<sub>01</sub>", MeasurementType.Angle, new UnitVisibilityLevel[0])]
+        [ReportProperty("Pitch Limit Pressure Angle", "&phi;<sub>01</sub>", MeasurementType.Angle, new UVL[0])]
         public virtual double LimitPressureAngle
         {
             get
@@ -1932,7 +1932,7 @@ namespace CALLEMEX
             }
         }
 
-        [ReportProperty("Wheel Inner Spiral Angle", "&psi;<sub>i</sub>", MeasurementType.Angle, new UnitVisibilityLevel[0])]
+        [ReportProperty("Wheel Inner Spiral Angle", "&psi;<sub>i</sub>", MeasurementType.Angle, new UVL[0])]
         public double WheelInnerSpiralAngle
         {
             get
@@ -1960,7 +1960,7 @@ namespace CALLEMEX
 
         public override Drawable CreateDrawable(string drawingName, params string[] selectedDrawingOptions)
         {
-            foreach (AGMAGleasonConicalMeshDesign mesh in this.Meshes)
+            foreach (AGMAGleasonConicalGearMeshDesign mesh in this.Meshes)
             {
                 if (drawingName == mesh.DrawingName)
                 {
@@ -1975,7 +1975,7 @@ namespace CALLEMEX
             get
             {
                 List<string> list = new List<string>();
-                foreach (AGMAGleasonConicalMeshDesign mesh in this.Meshes)
+                foreach (AGMAGleasonConicalGearMeshDesign mesh in this.Meshes)
                 {
                     list.Add(mesh.DrawingName);
                 }
@@ -2033,7 +2033,7 @@ namespace CALLEMEX
         }
 
         [Category("Inputs for Tooth Proportions")]
-        [ReportProperty("Tooth Proportions Input Method", new UnitVisibilityLevel[0])]
+        [ReportProperty("Tooth Proportions Input Method", new UVL[0])]
         [Description("Defines the method used to input the tooth proportions.")]
         public ToothProportionsInputMethod ToothProportionsInputMethod
         {
@@ -2068,7 +2068,7 @@ namespace CALLEMEX
 
         [Description("Use recommended values (Gleason: Working Depth Factor, Whole Depth Factor and Wheel Addendum Factor), (AGMA: Mean Depth Factor, Mean Clearance Factor, Mean Addendum Factor)")]
         [Category("Inputs for Tooth Proportions")]
-        [ReportProperty("Use Recommended Tooth Proportions?", new UnitVisibilityLevel[0])]
+        [ReportProperty("Use Recommended Tooth Proportions?", new UVL[0])]
         public bool UseRecommendedToothProportions
         {
             get
@@ -2086,7 +2086,7 @@ namespace CALLEMEX
         }
 
         [Category("Inputs for Tooth Proportions")]
-        [ReportProperty("Whole Depth Factor", "h<sub>t</sub>*", MeasurementType.Number, new UnitVisibilityLevel[0])]
+        [ReportProperty("Whole Depth Factor", "h<sub>t</sub>*", MeasurementType.Number, new UVL[0])]
         [Description("The whole depth at the outer section is given by the whole depth factor multiplied by the module, provided that the Tooth Taper Root Line Tilt Method is not set to About Mean Point.")]
         public double WholeDepthFactor
         {
@@ -2159,7 +2159,7 @@ namespace CALLEMEX
             }
         }
 
-        [ReportProperty("Working Depth Factor", "h<sub>k</sub>*", MeasurementType.Number, new UnitVisibilityLevel[0])]
+        [ReportProperty("Working Depth Factor", "h<sub>k</sub>*", MeasurementType.Number, new UVL[0])]
         [Description("The working depth at the outer section is given by the working depth factor multiplied by the module, provided that the Tooth Taper Root Line Tilt Method is not set to About Mean Point.")]
         [Category("Inputs for Tooth Proportions")]
         public double WorkingDepthFactor
@@ -2227,7 +2227,7 @@ namespace CALLEMEX
             }
         }
 
-        [ReportProperty("Wheel Addendum Factor", "a<sub>oG</sub>*", MeasurementType.Number, new UnitVisibilityLevel[0])]
+        [ReportProperty("Wheel Addendum Factor", "a<sub>oG</sub>*", MeasurementType.Number, new UVL[0])]
         [Description("Wheel addendum is the result of a function of the wheel addendum factor, the working depth factor the gear ratio and the gear set module")]
         [Category("Inputs for Tooth Proportions")]
         public double WheelAddendumFactor
@@ -2258,7 +2258,7 @@ namespace CALLEMEX
             return num2;
         }
 
-        [ReportProperty("Wheel Addendum Multiplier", MeasurementType.Number, new UnitVisibilityLevel[0])]
+        [ReportProperty("Wheel Addendum Multiplier", MeasurementType.Number, new UVL[0])]
         [Category("Inputs for Tooth Proportions")]
         [Description("Wheel addendum is equal to the product of the wheel addendum multiplier and the gear set module")]
         public double WheelAddendumMultiplier
@@ -2321,7 +2321,7 @@ namespace CALLEMEX
                         return false;
 
                     default:
-                        throw Enums.Unhandled<ToothProportionsInputMethod>(this.ToothProportionsInputMethod);
+                        throw EnumUtility.UnhandledValue<ToothProportionsInputMethod>(this.ToothProportionsInputMethod);
                 }
             }
         }
@@ -2360,7 +2360,7 @@ namespace CALLEMEX
 
         [Category("Inputs for Tooth Proportions")]
         [Description("The working depth at the mean section is calculated as the mean depth factor multiplied by the mean normal module, according to ANSI/AGMA 2005-D03, p25. Unless the Tooth Taper Root Line Tilt Method is not set to About Large End.")]
-        [ReportProperty("Mean Depth Factor", "k<sub>1</sub>", MeasurementType.Number, new UnitVisibilityLevel[0])]
+        [ReportProperty("Mean Depth Factor", "k<sub>1</sub>", MeasurementType.Number, new UVL[0])]
         public double MeanDepthFactor
         {
             get
@@ -2401,7 +2401,7 @@ namespace CALLEMEX
 
         [Description("The Clearance is calculated as the mean clearance factor multiplied by the mean working depth, according to ANSI/AGMA 2005-D03, p25")]
         [Category("Inputs for Tooth Proportions")]
-        [ReportProperty("Mean Clearance Factor", "k<sub>2</sub>", MeasurementType.Number, new UnitVisibilityLevel[0])]
+        [ReportProperty("Mean Clearance Factor", "k<sub>2</sub>", MeasurementType.Number, new UVL[0])]
         public double MeanClearanceFactor
         {
             get
@@ -2435,7 +2435,7 @@ namespace CALLEMEX
 
         [Category("Inputs for Tooth Proportions")]
         [Description("The Mean Addendum on the Wheel is calculated as the mean addendum factor multiplied by the mean working depth, according to ANSI/AGMA 2005-D03, p26")]
-        [ReportProperty("Mean Addendum Factor", "c<sub>1</sub>", MeasurementType.Number, new UnitVisibilityLevel[0])]
+        [ReportProperty("Mean Addendum Factor", "c<sub>1</sub>", MeasurementType.Number, new UVL[0])]
         public double MeanAddendumFactor
         {
             get
@@ -2476,7 +2476,7 @@ namespace CALLEMEX
             }
         }
 
-        [ReportProperty("Specified Pinion Dedendum Angle", MeasurementType.Angle, new UnitVisibilityLevel[0])]
+        [ReportProperty("Specified Pinion Dedendum Angle", MeasurementType.Angle, new UVL[0])]
         [Category("Inputs for Tooth Proportions")]
         public double SpecifiedPinionDedendumAngle
         {
@@ -2492,7 +2492,7 @@ namespace CALLEMEX
                 }
                 if (this.IsKimosOrGEMS)
                 {
-                    return Lists.FirstItem<AGMAGleasonConicalMeshDesign>(this.Meshes).Pinion.DedendumAngle;
+                    return SequenceExtensions.FirstItem<AGMAGleasonConicalGearMeshDesign>(this.Meshes).Pinion.DedendumAngle;
                 }
                 // Face hobbing reports zero specified dedendum angles.
                 if (this.CutterMethod == GleasonCALLEMEXLink.CutterMethod.FaceHobbing)
@@ -2514,7 +2514,7 @@ namespace CALLEMEX
         }
 
         [Category("Inputs for Tooth Proportions")]
-        [ReportProperty("Specified Wheel Dedendum Angle", MeasurementType.Angle, new UnitVisibilityLevel[0])]
+        [ReportProperty("Specified Wheel Dedendum Angle", MeasurementType.Angle, new UVL[0])]
         public double SpecifiedWheelDedendumAngle
         {
             get
@@ -2571,7 +2571,7 @@ namespace CALLEMEX
         /// depth factor of 2 gives 0.4.
         /// </summary>
         [Description("ISO 23509:2006 Table 4.")]
-        [ReportProperty("Profile Shift Coefficient", "x<sub>hm1</sub>", MeasurementType.Number, new UnitVisibilityLevel[0])]
+        [ReportProperty("Profile Shift Coefficient", "x<sub>hm1</sub>", MeasurementType.Number, new UVL[0])]
         public double ProfileShiftCoefficient
         {
             get
@@ -2580,7 +2580,7 @@ namespace CALLEMEX
             }
         }
 
-        [ReportProperty("Basic Crown Gear Addendum Factor", "k<sub>hap</sub>", MeasurementType.Number, new UnitVisibilityLevel[0])]
+        [ReportProperty("Basic Crown Gear Addendum Factor", "k<sub>hap</sub>", MeasurementType.Number, new UVL[0])]
         [Description("ISO 23509:2006 Table 4.")]
         public double BasicCrownGearAddendumFactor
         {
@@ -2590,7 +2590,7 @@ namespace CALLEMEX
             }
         }
 
-        [ReportProperty("Basic Crown Gear Dedendum Factor", "k<sub>hfp</sub>", MeasurementType.Number, new UnitVisibilityLevel[0])]
+        [ReportProperty("Basic Crown Gear Dedendum Factor", "k<sub>hfp</sub>", MeasurementType.Number, new UVL[0])]
         [Description("ISO 23509:2006 Table 4.")]
         public double BasicCrownGearDedendumFactor
         {
@@ -2601,7 +2601,7 @@ namespace CALLEMEX
             }
         }
 
-        [ReportProperty("Thickness Modification Coefficient (Theoretical)", "x<sub>smn</sub>", MeasurementType.Number, new UnitVisibilityLevel[0])]
+        [ReportProperty("Thickness Modification Coefficient (Theoretical)", "x<sub>smn</sub>", MeasurementType.Number, new UVL[0])]
         [Description("ISO 23509:2006 Table 4. This is the thickness modification coefficient without backlash")]
         public double ThicknessModificationCoefficientTheoretical
         {
@@ -2674,7 +2674,7 @@ namespace CALLEMEX
         /// width times tan(pinion dedendum angle). This is the reverse of WheelMeanAddendum when
         /// tilting about the mean point.
         /// </summary>
-        [ReportProperty("Outer Wheel Addendum", "h<sub>k</sub>", MeasurementType.LengthShort, new UnitVisibilityLevel[0])]
+        [ReportProperty("Outer Wheel Addendum", "h<sub>k</sub>", MeasurementType.LengthShort, new UVL[0])]
         [Category("Inputs for Tooth Proportions")]
         public double OuterWheelAddendum
         {
@@ -2754,7 +2754,7 @@ namespace CALLEMEX
                 }
                 if (this.IsKimosOrGEMS)
                 {
-                    return Lists.FirstItem<AGMAGleasonConicalMeshDesign>(this.Meshes).Pinion.OuterAddendum;
+                    return SequenceExtensions.FirstItem<AGMAGleasonConicalGearMeshDesign>(this.Meshes).Pinion.OuterAddendum;
                 }
                 if (this.IsTiltedAboutLargeEnd)
                 {
@@ -2799,7 +2799,7 @@ namespace CALLEMEX
             }
         }
 
-        [ReportProperty("Clearance", "c", MeasurementType.LengthShort, new UnitVisibilityLevel[0])]
+        [ReportProperty("Clearance", "c", MeasurementType.LengthShort, new UVL[0])]
         public override double Clearance
         {
             get
@@ -2833,7 +2833,7 @@ namespace CALLEMEX
             }
         }
 
-        [ReportProperty("Outer Whole Depth", "h<sub>t</sub>", MeasurementType.LengthShort, new UnitVisibilityLevel[0])]
+        [ReportProperty("Outer Whole Depth", "h<sub>t</sub>", MeasurementType.LengthShort, new UVL[0])]
         [Category("Inputs for Tooth Proportions")]
         public double OuterWholeDepth
         {
@@ -2875,7 +2875,7 @@ namespace CALLEMEX
         }
 
         [Category("Inputs for Tooth Proportions")]
-        [ReportProperty("Outer Working Depth", "h<sub>k</sub>", MeasurementType.LengthShort, new UnitVisibilityLevel[0])]
+        [ReportProperty("Outer Working Depth", "h<sub>k</sub>", MeasurementType.LengthShort, new UVL[0])]
         public sealed override double OuterWorkingDepth
         {
             get
@@ -2913,7 +2913,7 @@ namespace CALLEMEX
             }
         }
 
-        [ReportProperty("Mean Working Depth", "h", MeasurementType.LengthShort, new UnitVisibilityLevel[0])]
+        [ReportProperty("Mean Working Depth", "h", MeasurementType.LengthShort, new UVL[0])]
         public override double MeanWorkingDepth
         {
             get
@@ -2931,7 +2931,7 @@ namespace CALLEMEX
             }
         }
 
-        [ReportProperty("Mean Whole Depth", "h<sub>m</sub>", MeasurementType.LengthShort, new UnitVisibilityLevel[0])]
+        [ReportProperty("Mean Whole Depth", "h<sub>m</sub>", MeasurementType.LengthShort, new UVL[0])]
         public double MeanWholeDepth
         {
             get
@@ -3454,7 +3454,7 @@ namespace CALLEMEX
         private double CalculateAveragePinionPitchAngle()
         {
             double num = 0.0;
-            foreach (AGMAGleasonConicalMeshDesign mesh in this.Meshes)
+            foreach (AGMAGleasonConicalGearMeshDesign mesh in this.Meshes)
             {
                 num += mesh.Pinion.PitchAngle;
             }

@@ -27,7 +27,7 @@ namespace CALLEMEX
         protected override IEnumerable<string> XFV { get { yield return PCMT; yield return NCMT; } }
 
         /// <inheritdoc/>
-        public override THD AFV => BQG.LYY.LZTT == GearStandard.Gleason ? OCMT : VCMT;
+        public override THD AFV => BQG.LYY.LZTT == RatingMethods.Gleason ? OCMT : VCMT;
         /// <summary>
         /// Strongly typed alias to <see cref="NamedDatabase{T}.DefaultItem"/>. Where T is <see cref="THD"/>.
         /// </summary>
@@ -41,7 +41,7 @@ namespace CALLEMEX
         /// The default item name follows the active gear standard at the time it is read. It is not
         /// fixed when the database is created.
         /// </summary>
-        public override string DefaultItemName => BQG.LYY.LZTT == GearStandard.Gleason ? NCMT : PCMT;
+        public override string DefaultItemName => BQG.LYY.LZTT == RatingMethods.Gleason ? NCMT : PCMT;
         #region Construction
         public UHD() { }
 

@@ -15,6 +15,8 @@ namespace CALLEMEX {
     public abstract class WVU : BNU {
         protected WVU(WIU parent, RNU source) : base(parent, source) { }
 
+        public double GBO => base.QTGT.GBO;
+
         private static readonly TranslatableString0Parameters InvertedProfileMessage = (TranslatableString0Parameters)"The tooth profile is inverted.";
 
         private static readonly TranslatableString0Parameters ToplandNotCalculableMessage = (TranslatableString0Parameters)"The topland cannot be calculated.";

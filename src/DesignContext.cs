@@ -1,0 +1,7 @@
+namespace CALLEMEX
+{
+    public enum DesignContext
+    {
+        ConicalGearSetFE
+    }
+}

@@ -1,0 +1,10 @@
+namespace CALLEMEX.Utility.Zip
+{
+    public enum CompressionLevel
+    {
+        None,
+        BestSpeed,
+        Default,
+        BestCompression
+    }
+}
