@@ -752,7 +752,7 @@ namespace CALLEMEX
 			DG();
 		}
 
-		bool HasSameProfileGrid(JEM leadModification) => CALLEMEX.MathUtility.KWP.UT(leadModifications[0].AMGT.ZTUG, leadModification.AMGT.ZTUG);
+		bool HasSameProfileGrid(JEM leadModification) => CALLEMEX.KWP.UT(leadModifications[0].AMGT.ZTUG, leadModification.AMGT.ZTUG);
 
 		#endregion
 	}
