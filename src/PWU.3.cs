@@ -27,6 +27,9 @@ namespace CALLEMEX
 
         public void SWKT(VQM P) => microGeometries.Add(P);
 
+        // Whether the set is valid enough to be drawn.
+        public bool VHL => SBRT();
+
         private readonly object microGeometryLock = new object();
 
         /// <summary>
