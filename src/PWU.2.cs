@@ -40,7 +40,7 @@ namespace CALLEMEX
 
         [BJV("LtcaSettings")]
         [ExpandableProperty("LTCA Settings", UVL.ShowAllProperties)]
-        public WHM YQFT { get => PVM; private set => SSO.P(value, ref PVM, BEFT); }
+        public WHM YQFT { get => macroGeometryProperties; private set => SSO.P(value, ref macroGeometryProperties, BEFT); }
 
         #endregion // Cylindrical Gear Set Specifications
 
@@ -1220,9 +1220,9 @@ namespace CALLEMEX
 
         public override void FTL()
         {
-            if (XVM != null)
+            if (rootGear != null)
             {
-                XVM.JSFT.MQXT = ZUFT == AddendumModificationDistributionRule.Centre ? false : true;
+                rootGear.JSFT.MQXT = ZUFT == AddendumModificationDistributionRule.Centre ? false : true;
             }
 
             if (UYRT == false)
@@ -1448,7 +1448,7 @@ namespace CALLEMEX
 
         public KQG ZQFT
         {
-            get { return CVM; }
+            get { return coefficientOfFrictionHandler; }
         }
 
         public double XSO
@@ -1482,7 +1482,7 @@ namespace CALLEMEX
 
         public bool CXCT
         {
-            get { return MAM.Any(); }
+            get { return manufacturingConfigurations.Any(); }
         }
 
 
@@ -1493,13 +1493,13 @@ namespace CALLEMEX
 
                 // Creates a default configuration when none exists, so KSV is never empty and
                 // KSV[0] can always be read.
-                if (MAM.Count == 0)
+                if (manufacturingConfigurations.Count == 0)
                 {
                     var item = new KKD(this);
-                    MAM.Add(item);
+                    manufacturingConfigurations.Add(item);
                     item.Name = "Manufacturing Configuration";
                 }
-                return MAM;
+                return manufacturingConfigurations;
 
             }
         }
@@ -1509,11 +1509,11 @@ namespace CALLEMEX
         {
             get
             {
-                if (UAM == null)
+                if (activeManufacturingConfiguration == null)
                 {
-                    UAM = KSV[0];
+                    activeManufacturingConfiguration = KSV[0];
                 }
-                return UAM;
+                return activeManufacturingConfiguration;
             }
 
             // Adding a configuration that is not yet in the list also registers it, so the
@@ -1524,7 +1524,7 @@ namespace CALLEMEX
                 {
                     KSV.Add(value);
                 }
-                UAM = value;
+                activeManufacturingConfiguration = value;
             }
         }
 
@@ -1536,7 +1536,7 @@ namespace CALLEMEX
 
             // When configurations already exist, the name is made unique against KSV.
             configuration.Name = CXCT ? LJV.CU(name, KSV, ' ', System.StringComparison.CurrentCulture) : name;
-            MAM.Add(configuration);
+            manufacturingConfigurations.Add(configuration);
             return configuration;
         }
 
