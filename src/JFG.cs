@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using CALLEMEX.Gears;
 using CALLEMEX.Materials;
@@ -8,11 +9,13 @@ namespace CALLEMEX
     /// Single flank rating base shared by the cylindrical, conical and spiral bevel ratings. Each
     /// pair of members below (LGV and CalculatedStress, WGV and GetSafetyFactor, ...) answers the
     /// same question under two names and falls back on the other, so a rating overrides one of
-    /// each pair.
+    /// each pair; a rating that overrides neither gives NaN (or no material) for it.
     /// </summary>
     [Description("Gear Single Flank Rating")]
     public abstract class JFG : GearSingleFlankRating
     {
+        private bool inStress, inCycles, inSafety, inMaterial;
+
         protected JFG(QXG gear, MeshSingleFlankRating meshRating) : base(gear, meshRating) { }
 
         public QXG IKGT { get => Gear; set => Gear = value; }
@@ -31,15 +34,15 @@ namespace CALLEMEX
 
         public double TTO => RotationSpeed;
 
-        public virtual TTD ZGV => BaseMaterial;
+        public virtual TTD ZGV => Other(ref inMaterial, () => BaseMaterial, null);
 
-        public virtual GearMaterial BaseMaterial => ZGV as GearMaterial;
+        public virtual GearMaterial BaseMaterial => Other(ref inMaterial, () => ZGV, null) as GearMaterial;
 
         public sealed override TTD Material => ZGV;
 
-        public virtual double LGV(FailureModes mode) => CalculatedStress(mode);
+        public virtual double LGV(FailureModes mode) => Other(ref inStress, () => CalculatedStress(mode), double.NaN);
 
-        public virtual double CalculatedStress(FailureModes mode) => LGV(mode);
+        public virtual double CalculatedStress(FailureModes mode) => Other(ref inStress, () => LGV(mode), double.NaN);
 
         public sealed override double GetStress(FailureModes mode) => LGV(mode);
 
@@ -48,14 +51,14 @@ namespace CALLEMEX
         /// cycles divided by the cycles to failure.
         /// </summary>
         public virtual double ESO(FailureModes mode, bool applyDeratingFactors = true, double percentile = 1) =>
-            NumberOfLoadCycles / Damage(mode, applyDeratingFactors, percentile);
+            Other(ref inCycles, () => NumberOfLoadCycles / Damage(mode, applyDeratingFactors, percentile), double.NaN);
 
         public sealed override double CyclesToFailure(FailureModes mode, bool applyDeratingFactors = true, double percentile = 1) =>
             ESO(mode, applyDeratingFactors, percentile);
 
-        public virtual double WGV(FailureModes mode) => GetSafetyFactor(mode);
+        public virtual double WGV(FailureModes mode) => Other(ref inSafety, () => GetSafetyFactor(mode), double.NaN);
 
-        public virtual double GetSafetyFactor(FailureModes mode) => WGV(mode);
+        public virtual double GetSafetyFactor(FailureModes mode) => Other(ref inSafety, () => WGV(mode), double.NaN);
 
         public sealed override double SafetyFactor(FailureModes mode) => WGV(mode);
 
@@ -105,5 +108,17 @@ namespace CALLEMEX
         protected virtual double GetReliability(FailureModes mode, double safetyFactor) => double.NaN;
 
         public virtual CIP HEO(FailureModes mode, ZQG options, bool extended = true) => SafetyFactorItem(mode, options, extended);
+
+        /// <summary>
+        /// Answers from the other member of a pair, or gives the fallback when that member has
+        /// come back here because the rating overrides neither.
+        /// </summary>
+        private static T Other<T>(ref bool busy, Func<T> other, T fallback)
+        {
+            if (busy) return fallback;
+            busy = true;
+            try { return other(); }
+            finally { busy = false; }
+        }
     }
 }
