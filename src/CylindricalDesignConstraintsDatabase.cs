@@ -137,7 +137,7 @@ namespace CALLEMEX
         public DoubleRange UserVisibleRange
         {
             // Range is stored in SI units and is shown converted to the user's current unit.
-            get { return this.range.Denormalise(this.PropertyDefinition); }
+            get { var unit = this.PropertyDefinition.GetUnitInfo(); return unit == null ? this.range : this.range.FromSIUnitsToCurrentUnitFor(unit); }
             set
             {
                 var unit = this.PropertyDefinition.GetUnitInfo();
@@ -166,7 +166,7 @@ namespace CALLEMEX
             }
         }
 
-        protected override IEnumerable<Expression<ReportablePropertyGetter>> invalidReportableProperties
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
             get
             {
@@ -391,7 +391,7 @@ namespace CALLEMEX
     /// The DesignConstraints chosen in the Chosen Options.
     /// </summary>
     [Description("Selected Design Constraints Collection")]
-    public sealed class SelectedCylindricalDesignConstraints : InternalCacheComponent, IDatabaseItemDependant
+    public sealed class SelectedCylindricalDesignConstraints : YJV, IDatabaseItemDependant
     {
         private CylindricalDesignConstraintsCollection designConstraints;
 
@@ -455,7 +455,7 @@ namespace CALLEMEX
                     this.designConstraints.Changed += this.Recouple;
                 }
                 // Any change of selection requires modelled geometry to update.
-                onBasicUpdateRequirementChanged(this.DefaultUpdateRequirement);
+                ZFY(this.DefaultUpdateRequirement);
             }
         }
 
@@ -464,10 +464,10 @@ namespace CALLEMEX
             this.onPropertyChanged();
             // Edits inside the selected collection only require an ExternalCost update, a smaller
             // one than reselecting.
-            onBasicUpdateRequirementChanged(UpdateRequirements.ExternalCost);
+            ZFY(UpdateRequirements.ExternalCost);
         }
 
-        public static SelectedCylindricalDesignConstraints CurrentCylindricalDesignConstraints => ModelProvider.Model.Get<SelectedCylindricalDesignConstraints>();
+        public static SelectedCylindricalDesignConstraints CurrentCylindricalDesignConstraints => HQV.AHQG.GT<SelectedCylindricalDesignConstraints>();
 
         [PropertyDescriptionAttribute("Design Constraints Database", Shorthand = "Click to Edit Constraints")]
         public DatabaseWithSelectedItem PickedDesignConstraints

@@ -1,0 +1,7 @@
+namespace CALLEMEX
+{
+    public interface INamed
+    {
+        string Name { get; }
+    }
+}
