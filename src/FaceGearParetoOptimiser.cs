@@ -13,22 +13,22 @@ namespace CALLEMEX
 	/// Specialised <see cref="StandardParetoOptimiser"/> for <see cref="FaceGearPairDesignSpaceSearchStrategy"/>.
 	/// </summary>
 	[Description("Face Gear Set Pareto Optimiser")]
-	public sealed class FaceGearParetoOptimiser : StandardParetoOptimiser
+	public sealed class FaceGearParetoOptimiser : PEU
 	{
 		/// <summary>
 		/// Constructor.
 		/// </summary>
 		/// <param name="ratings"><see cref="GearSetRating"/> instance.</param>
-		public FaceGearParetoOptimiser(GearSetDesignRating ratings)
+		public FaceGearParetoOptimiser(PFG ratings)
 			: base(ratings)
 		{
 			// Only the strategy that matches the kind of rating is given a default: duty cycle
 			// ratings get the duty cycle database default and all other ratings get the plain one,
 			// so the other field keeps whatever the base constructor set.
-			if (ratings is FaceGearSetDutyCycleRating)
-				_dutyCycleDesignSpaceSearchStrategy = ParetoFaceGearDutyCycleDesignSpaceSearchStrategyDatabase.Instance.Default;
+			if (ratings is HOG)
+				QMRT = ParetoFaceGearDutyCycleDesignSpaceSearchStrategyDatabase.Instance.Default;
 			else
-				_designSpaceSearchStrategy = ParetoFaceGearDesignSpaceSearchStrategyDatabase.Instance.Default;
+				RMRT = ParetoFaceGearDesignSpaceSearchStrategyDatabase.Instance.Default;
 		}
 
 		/// <summary>
@@ -37,7 +37,7 @@ namespace CALLEMEX
 		/// <remarks>The property is a edit database entry control.</remarks>
 		/// <value>The <see cref="ParetoOptimisationStrategy"/> to be used.</value>
 		[CALLEMEX.Utility.Property.AutomaticDescriptionBrowsableProperty("Design Space Search Strategy")]
-		public override DatabaseWithSelectedItem DesignSpaceSearchStrategyEntry
+		public override DatabaseWithSelectedItem IYV
 		{
 			// Both entry properties hand over DesignSpaceSearchStrategy as the selected item, each
 			// paired with its own database, and both setters write back to that same property.
@@ -46,7 +46,7 @@ namespace CALLEMEX
 			{
 				// Change notification is raised before the strategy is replaced, so listeners are
 				// told before the value changes.
-				NotifyStartOfItemChanged(null);
+				DURT(null);
 				DesignSpaceSearchStrategy = (ParetoOptimisationStrategy)value.SelectedItem;
 			}
 		}
@@ -57,14 +57,14 @@ namespace CALLEMEX
 		/// <remarks>The property is a edit database entry control.</remarks>
 		/// <value>The <see cref="ParetoOptimisationStrategy"/> to be used.</value>
 		[CALLEMEX.Utility.Property.AutomaticDescriptionBrowsableProperty("Design Space Search Strategy (Duty Cycle)")]
-		public override DatabaseWithSelectedItem DutyCycleDesignSpaceSearchStrategyEntry
+		public override DatabaseWithSelectedItem PYV
 		{
 			// This getter pairs the duty cycle database with DesignSpaceSearchStrategy, the same
 			// property the plain entry above uses.
 			get { return new DatabaseWithSelectedItem(ParetoFaceGearDutyCycleDesignSpaceSearchStrategyDatabase.Instance, DesignSpaceSearchStrategy); }
 			set
 			{
-				NotifyStartOfItemChanged(null);
+				DURT(null);
 				DesignSpaceSearchStrategy = (ParetoOptimisationStrategy)value.SelectedItem;
 			}
 		}
@@ -77,11 +77,11 @@ namespace CALLEMEX
 		/// <value>Detailed <see cref="FaceGearSetDesignGridRating"/> for the optimised <see cref="FaceGearSet"/>.</value>
 		[ReadOnly(true)]
 		[ExpandableProperty("Selected Candidate Geometry")]
-		public new FaceGearSetDesignGridRating DetailedRatingAnalysisForTheBestFound
+		public new FaceGearSetDesignGridRating SDRT
 		{
 			// The cast throws InvalidCastException if the base holds a rating of another type, and
 			// returns null if the base returns null.
-			get { return (FaceGearSetDesignGridRating)base.DetailedRatingAnalysisForTheBestFound; }
+			get { return (FaceGearSetDesignGridRating)base.SDRT; }
 		}
 
 		/// <summary>
@@ -89,14 +89,14 @@ namespace CALLEMEX
 		/// </summary>
 		/// <value>All candidates.</value>
 		[NamedObjectList("Candidate Gear Sets")]
-		public new IReadOnlyList<FaceGearSetDesignGridRating> Candidates => base.Candidates.Cast<FaceGearSetDesignGridRating>().ToList();
+		public new IReadOnlyList<FaceGearSetDesignGridRating> HURT => base.HURT.Cast<FaceGearSetDesignGridRating>().ToList();
 
 		/// <summary>
 		/// Gets all candidates evaluated during the search.
 		/// </summary>
 		/// <value>All evaluated candidates.</value>
 		[NamedObjectList("All Candidate Gear Sets")]
-		public new IReadOnlyList<FaceGearSetDesignGridRating> AllEvaluatedCandidates => base.AllEvaluatedCandidates.Cast<FaceGearSetDesignGridRating>().ToList();
+		public new IReadOnlyList<FaceGearSetDesignGridRating> TURT => base.TURT.Cast<FaceGearSetDesignGridRating>().ToList();
 		#endregion
 	}
 }

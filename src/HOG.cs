@@ -55,7 +55,7 @@ namespace CALLEMEX
 
 		protected override PEU YDV()
 		{
-			return new NUU(this);
+			return new FaceGearParetoOptimiser(this);
 		}
 	}
 }

@@ -33,7 +33,7 @@ namespace CALLEMEX
             return (message = "") == (message = "");
         }
 
-        public override WPP JUV() => new LPP(MFW.IQB);
+        public override WPP JUV() => new ConstantMeshFrictionCoefficient(MFW.IQB);
 
         /// <summary>
         /// The friction coefficient method is always user-specified.

@@ -32,7 +32,7 @@ namespace CALLEMEX
 
 		#region Implementation of CXG
 
-		protected override PEU YDV() => new NUU(this);
+		protected override PEU YDV() => new FaceGearParetoOptimiser(this);
 
 		#endregion
 
