@@ -23,7 +23,7 @@ namespace CALLEMEX
     /// Conical gear set data.
     /// </summary>
     [Description("Conical Gear Set Design")]
-    public abstract class LNU : DCU, MGL
+    public abstract partial class LNU : DCU, MGL
     {
         /// <summary>
         /// True hand of the pinion.

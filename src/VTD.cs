@@ -101,7 +101,7 @@ namespace CALLEMEX
 			VTD vTD = (VTD)CreateDeepCopy();
 			// The copy is renamed before it is added to the set so its name is unique among the
 			// existing configurations.
-			vTD.Name = Utilities.MakeUniqueName(vTD.Name, base._GearSet.Gear_Set_Configurations, ' ', System.StringComparison.CurrentCulture);
+			vTD.Name = NameUtility.GetUniqueName(vTD.Name, base._GearSet.Gear_Set_Configurations, ' ', System.StringComparison.CurrentCulture);
 			base._GearSet.Gear_Set_Configurations.Add(vTD);
 			vTD.PerformAllCalculationComponentUpdates();
 			return vTD;

@@ -1,0 +1,23 @@
+namespace CALLEMEX
+{
+    public abstract partial class LNU
+    {
+        public virtual bool IsGleasonCAGELink => false;
+
+        public virtual bool IsKimosOrGEMS => false;
+
+        public virtual bool IsKimos => false;
+
+        public virtual bool IsGleasonGEMS => false;
+
+        /// <summary>
+        /// Whether the geometry comes from the Gleason CAGE link.
+        /// </summary>
+        public bool GTL => IsGleasonCAGELink;
+
+        /// <summary>
+        /// Whether the geometry comes from imported KIMoS or GEMS data.
+        /// </summary>
+        public bool DTL => IsKimosOrGEMS;
+    }
+}
