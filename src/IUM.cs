@@ -24,6 +24,8 @@ namespace CALLEMEX {
             {
                 get { return _otherGear; }
             }
+            public PUM DT => GearA;
+            public PUM UT => GearB;
             public double CentreDistance
             {
                 get { return _centreDistance; }

@@ -51,6 +51,12 @@ namespace CALLEMEX
             }
         }
 
+        public int IT { get => PlanetCount; set => PlanetCount = value; }
+
+        public double PT { get => PlanetCircleDiameter; set => PlanetCircleDiameter = value; }
+
+        public YQE HG() => CreateStatus();
+
         public bool HasSun
         {
             get { return Sun != null; }

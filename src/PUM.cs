@@ -84,6 +84,10 @@ namespace CALLEMEX
             }
         }
 
+        public int XT => ID;
+
+        public int AT { get => Teeth; set => Teeth = value; }
+
 
         /// <summary>
         /// Copies only the tooth count; ID, meshes and the internal flag stay as built.

@@ -124,6 +124,16 @@ namespace CALLEMEX
             get { return _meshes; }
         }
 
+        public double UT { get => NormalModule; set => NormalModule = value; }
+        public PUM ET(int P) => FindPUMForId(P);
+        public IEnumerable<PUM> JT => Parts;
+        public IEnumerable<IUM> CT => Meshes;
+        public IEnumerable<PUM> KT => InternalGears;
+        public IEnumerable<PUM> RT => ExternalGears;
+        public IEnumerable<NUM> QT => PlanetCarriers;
+        public YQE FT() => ReDesign();
+        public void XT() => ApplyRedesign();
+
         public YQE ReDesign()
         {
             var redesignAction = new FOV(ApplyRedesign, "Redesign");
