@@ -1281,10 +1281,10 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         /// <summary>
         /// Gets the blade point at blade parameter u, rotated about the cutter axis by the given angle
         /// </summary>
-        public Coordinate BladeInCutterSys(double angle, double u, bool R)
+        public QZP BladeInCutterSys(double angle, double u, bool R)
         {
             double rc = BladeRadius(u, R);
-            Coordinate r = new Coordinate(rc, 0, 0);
+            QZP r = new QZP(rc, 0, 0);
             double w = BladeAngle(R);
             switch (this.CuttingBladeType)
             {
@@ -1293,7 +1293,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
                         // Z is negative along the blade, so points further up the blade lie below
                         // the tip plane (z = 0).
                         double w1 = -u * Math.Cos(w);
-                        r = new Coordinate(r.X, r.Y, w1);
+                        r = new QZP(r.X, r.Y, w1);
                         break;
                     }
                 case CutterBladeType.CircularArc:
@@ -1301,13 +1301,13 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
                         PlanarCoordinate cutter_apex = RollingLengthFromCutterApex(R);
                         double d = RollingTipRadiusCutter(R);
                         double w1 = -(d * Math.Sin(w + (u / d)) - cutter_apex.Y);
-                        r = new Coordinate(r.X, r.Y, w1);
+                        r = new QZP(r.X, r.Y, w1);
                         break;
                     }
                 case CutterBladeType.Parabolic:
                     {
                         double w1 = -u * Math.Cos(w) + ParabolicCoeffCutter(R) * MathFunctions.Square(u - ParabolicApex(R)) * Math.Sin(w);
-                        r = new Coordinate(r.X, r.Y, w1);
+                        r = new QZP(r.X, r.Y, w1);
                         break;
                     }
             }
@@ -1320,36 +1320,36 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         /// <summary>
         /// Gets the tangent to the blade at blade parameter u, rotated about the cutter axis by the given angle
         /// </summary>
-        public Vector BladeTangentInCutterSys(double angle, double u, bool usetipradius, Hand hand)
+        public EZP BladeTangentInCutterSys(double angle, double u, bool usetipradius, Hand hand)
         {
             // The hand only flips the tangent's sign; the profile point itself does not depend on
             // hand.
             int h = hand == Hand.Right ? 1 : -1;
             int s = usetipradius ? 1 : -1;
-            Vector a = default(Vector);
+            EZP a = default(EZP);
             double d = BladeAngle(usetipradius);
-            Vector el;
+            EZP el;
             switch (this.CuttingBladeType)
             {
                 case CutterBladeType.CircularArc:
                     {
-                        el = new Vector(-Math.Cos(d + (u / RollingTipRadiusCutter(usetipradius))), 0, s * Math.Sin(d + (u / RollingTipRadiusCutter(usetipradius))));
-                        a = Vector.Multiply(h, ref el);
+                        el = new EZP(-Math.Cos(d + (u / RollingTipRadiusCutter(usetipradius))), 0, s * Math.Sin(d + (u / RollingTipRadiusCutter(usetipradius))));
+                        a = EZP.SOIT(h, ref el);
                         break;
                     }
                 case CutterBladeType.Straight:
                     {
-                        el = new Vector(-Math.Cos(d), 0, s * Math.Sin(d));
-                        a = Vector.Multiply(h, ref el);
+                        el = new EZP(-Math.Cos(d), 0, s * Math.Sin(d));
+                        a = EZP.SOIT(h, ref el);
                         break;
                     }
                 case CutterBladeType.Parabolic:
                     {
                         // Derivative of the parabolic profile with respect to u; it equals the
                         // straight-blade tangent at u = apex.
-                        el = new Vector(-(Math.Cos(d) - 2 * ParabolicCoeffCutter(usetipradius) * (u - ParabolicApex(usetipradius)) * Math.Sin(d)), 0,
+                        el = new EZP(-(Math.Cos(d) - 2 * ParabolicCoeffCutter(usetipradius) * (u - ParabolicApex(usetipradius)) * Math.Sin(d)), 0,
                         s * Math.Sin(d) + s * 2 * ParabolicCoeffCutter(usetipradius) * (u - ParabolicApex(usetipradius)) * Math.Cos(d));
-                        a = Vector.Multiply(h, ref el);
+                        a = EZP.SOIT(h, ref el);
                         break;
                     }
             }
@@ -1404,12 +1404,12 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         /// <summary>
         /// Gets the point on the edge radius at the given edge angle, rotated about the cutter axis by the given angle
         /// </summary>
-        public Coordinate EdgeRadiusInCutterSys(double angle, double theta, bool convex)
+        public QZP EdgeRadiusInCutterSys(double angle, double theta, bool convex)
         {
             double edgeRadius = EdgeRadius(convex);
             double radius = EdgeRadiusPointRadius(theta, convex);
             // Depth -r(1 - cos theta) puts the tip point (theta = 0) at z = 0.
-            Coordinate point = new Coordinate(radius, 0, -edgeRadius * (1 - Math.Cos(theta)));
+            QZP point = new QZP(radius, 0, -edgeRadius * (1 - Math.Cos(theta)));
             point = CutterRotation.Rotate(ref point, angle);
             return point;
         }
@@ -1443,12 +1443,12 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         /// <summary>
         /// Gets the tangent to the edge radius at the given edge angle, rotated about the cutter axis by the given angle
         /// </summary>
-        public Vector EdgeRadiusTangentInCutterSys(double angle, double theta, bool convex, Hand hand)
+        public EZP EdgeRadiusTangentInCutterSys(double angle, double theta, bool convex, Hand hand)
         {
             int h = hand == Hand.Right ? 1 : -1;
             int s = convex ? 1 : -1;
-            Vector direction = new Vector(-Math.Sin(theta), 0, s * Math.Cos(theta));
-            Vector tangent = Vector.Multiply(h, ref direction);
+            EZP direction = new EZP(-Math.Sin(theta), 0, s * Math.Cos(theta));
+            EZP tangent = EZP.SOIT(h, ref direction);
             tangent = CutterRotation.Rotate(ref tangent, angle);
             return tangent;
         }
@@ -1456,7 +1456,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         /// <summary>
         /// Gets the point on the toprem at parameter u, rotated about the cutter axis by the given angle
         /// </summary>
-        public Coordinate TopremInCutterSys(double angle, double u, bool convex)
+        public QZP TopremInCutterSys(double angle, double u, bool convex)
         {
             int s = convex ? 1 : -1;
             double bladeAngle = BladeAngle(convex);
@@ -1466,7 +1466,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
             // from the sharp point (u = 0) and the toprem length, using the same offset as
             // EdgeRadiusPointRadius.
             double topremStart = pointRadius - s * CutterSharpEdgeLength(convex) * (Math.Tan(bladeAngle) * Math.Cos(topremBladeAngle) - Math.Sin(topremBladeAngle));
-            Coordinate point = new Coordinate(topremStart - s * u * Math.Sin(topremBladeAngle), 0, -u * Math.Cos(topremBladeAngle));
+            QZP point = new QZP(topremStart - s * u * Math.Sin(topremBladeAngle), 0, -u * Math.Cos(topremBladeAngle));
             point = CutterRotation.Rotate(ref point, angle);
             return point;
         }
@@ -1474,14 +1474,14 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         /// <summary>
         /// Gets the tangent to the toprem, rotated about the cutter axis by the given angle
         /// </summary>
-        public Vector TopremTangentInCutterSys(double angle, bool convex, Hand hand)
+        public EZP TopremTangentInCutterSys(double angle, bool convex, Hand hand)
         {
             int s = convex ? 1 : -1;
             double bladeAngle = BladeAngle(convex);
             double topremBladeAngle = bladeAngle - TopremAngle(convex);
             int h = hand == Hand.Right ? 1 : -1;
-            Vector direction = new Vector(-Math.Cos(topremBladeAngle), 0, s * Math.Sin(topremBladeAngle));
-            Vector tangent = Vector.Multiply(h, ref direction);
+            EZP direction = new EZP(-Math.Cos(topremBladeAngle), 0, s * Math.Sin(topremBladeAngle));
+            EZP tangent = EZP.SOIT(h, ref direction);
             tangent = CutterRotation.Rotate(ref tangent, angle);
             return tangent;
         }
@@ -1489,11 +1489,11 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         /// <summary>
         /// Gets the normal to the blade, rotated about the cutter axis by the given angle
         /// </summary>
-        public Vector BladeNormalInCutterSys(bool convex, double angle)
+        public EZP BladeNormalInCutterSys(bool convex, double angle)
         {
             double bladeAngle = BladeAngle(convex);
             int s = convex ? 1 : -1;
-            Vector normal = new Vector(-s * Math.Sin(bladeAngle), 0, -Math.Cos(bladeAngle));
+            EZP normal = new EZP(-s * Math.Sin(bladeAngle), 0, -Math.Cos(bladeAngle));
             normal = CutterRotation.Rotate(ref normal, angle);
             return normal;
         }
@@ -1501,10 +1501,10 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         /// <summary>
         /// Gets the product of the blade normal and the blade tangent at blade parameter u
         /// </summary>
-        public Vector BladeBinormalInCutterSys(double angle, double u, bool convex, Hand hand)
+        public EZP BladeBinormalInCutterSys(double angle, double u, bool convex, Hand hand)
         {
-            Vector normal = BladeNormalInCutterSys(convex, angle);
-            Vector binormal = Vector.CrossProduct(ref normal, BladeTangentInCutterSys(angle, u, convex, hand));
+            EZP normal = BladeNormalInCutterSys(convex, angle);
+            EZP binormal = EZP.SOIT(ref normal, BladeTangentInCutterSys(angle, u, convex, hand));
             return binormal;
         }
 
@@ -1664,20 +1664,20 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
             return Adisk;
         }
         
-        private Coordinate[,] TipGrid
+        private QZP[,] TipGrid
         {
             get
             {
                 // Uses the same 2 deg to 360 deg angular range as BladeGrid, so the tip strip
                 // lines up with the blade surfaces.
                 DoubleRange range = new DoubleRange(UnitConversions.ToRadians(2), 2 * MathConstants.Pi);
-                Coordinate[,] grid = new Coordinate[NoOfAngularSteps + 1, 2];
+                QZP[,] grid = new QZP[NoOfAngularSteps + 1, 2];
                 double[] angles = range.GriddedValues(NoOfAngularSteps, false).ToArray();
 
                 for (int p = 0; p < grid.GetLength(0); p++)
                 {
-                    Coordinate lv1 = EdgeRadiusInCutterSys(angles[p], 0, true);
-                    Coordinate vl2 = EdgeRadiusInCutterSys(angles[p], 0, false);
+                    QZP lv1 = EdgeRadiusInCutterSys(angles[p], 0, true);
+                    QZP vl2 = EdgeRadiusInCutterSys(angles[p], 0, false);
                     grid[p, 0] = lv1;
                     grid[p, 1] = vl2;
                 }
@@ -1685,11 +1685,11 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
                 return grid;
             }
         }
-        private Coordinate[,] BladeGrid(bool P)
+        private QZP[,] BladeGrid(bool P)
         {
             // Grid columns: NoOfTipSteps + 1 edge-radius points followed by NoOfEdges blade
             // points. Rows are angular positions.
-            Coordinate[,] point = new Coordinate[NoOfAngularSteps + 1, NoOfTipSteps + NoOfEdges + 1];
+            QZP[,] point = new QZP[NoOfAngularSteps + 1, NoOfTipSteps + NoOfEdges + 1];
             ActiveConicalFlank gsfl_flank;
             // Same mapping as FlankFromBladeSide, written out in negated form.
             if (!(CuttingShaftAngleOutside && P) && (CuttingShaftAngleOutside || P))
@@ -1712,7 +1712,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
             {
                 for (int q = 0; q < NoOfTipSteps + 1; q++)
                 {
-                    Coordinate get_cfl_prec = EdgeRadiusInCutterSys(deg_interval[m], t_interval[q], P);
+                    QZP get_cfl_prec = EdgeRadiusInCutterSys(deg_interval[m], t_interval[q], P);
                     point[m, q] = get_cfl_prec;
                 }
             }
@@ -1729,7 +1729,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
                 // columns.
                 for (int s = NoOfTipSteps + 1; s < point.GetLength(1); s++)
                 {
-                    Coordinate fer = BladeInCutterSys(deg_interval[q], resfl_sprow[s - (NoOfTipSteps + 1)], P);
+                    QZP fer = BladeInCutterSys(deg_interval[q], resfl_sprow[s - (NoOfTipSteps + 1)], P);
                     point[q, s] = fer;
                 }
             }
@@ -1882,8 +1882,8 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
             {
                 bool monochrome = selectedDrawingOptions.Contains(DrawingNames.Monochrome);
                 DrawingPen drawingPen = new DrawingPen(monochrome ? Color.Black : Color.Aquamarine, 3);
-                Coordinate convexTip = TipPoint(true);
-                Coordinate concaveTip = TipPoint(false);
+                QZP convexTip = TipPoint(true);
+                QZP concaveTip = TipPoint(false);
                 DrawingFunctions.Line(group, new PlanarCoordinate(convexTip.X, convexTip.Y), new PlanarCoordinate(concaveTip.X, concaveTip.Y), drawingPen);
                 if(selectedDrawingOptions.Contains(DrawingNames.Measurements))
                 {
@@ -1909,8 +1909,8 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
             double[] angles = doubleRange.GriddedValues(NoOfTipSteps, false).ToArray();
             for(int i = 1; i < NoOfTipSteps + 1; i++)
             {
-                Coordinate start = EdgeRadiusInCutterSys(0, angles[i - 1], convex);
-                Coordinate end = EdgeRadiusInCutterSys(0, angles[i], convex);
+                QZP start = EdgeRadiusInCutterSys(0, angles[i - 1], convex);
+                QZP end = EdgeRadiusInCutterSys(0, angles[i], convex);
                 DrawingFunctions.Line(drawable, new PlanarCoordinate(start.X, start.Z), new PlanarCoordinate(end.X, end.Z), drawingPen);
             }
         }
@@ -2056,15 +2056,15 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
                 DrawingFunctions.DrawAngleTag(drawable, PlanarCoordinate.Add(topremStart, along), topremStart, angle, "Toprem Angle", PointWidthFont);
             }
         }
-        protected PlanarCoordinate ToPlanarXZ(in Coordinate X)
+        protected PlanarCoordinate ToPlanarXZ(in QZP X)
         {
             return new PlanarCoordinate(X.X, X.Z);
         }
-        protected Coordinate EdgeRadiusEndPoint(bool P)
+        protected QZP EdgeRadiusEndPoint(bool P)
         {
             return EdgeRadiusInCutterSys(0, EdgeRadiusSweepAngle(P), P);
         }
-        protected Coordinate TipPoint(bool P)
+        protected QZP TipPoint(bool P)
         {
             return EdgeRadiusInCutterSys(0, 0, P);
         }
@@ -2113,7 +2113,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         private PlanarCoordinate BladeStartPoint(bool convex)
         {
             double start = BladeStartParameter(FlankFromBladeSide(convex));
-            Coordinate point = BladeInCutterSys(0, start, convex);
+            QZP point = BladeInCutterSys(0, start, convex);
             return new PlanarCoordinate(point.X, point.Z);
         }
         /// <summary>
@@ -2121,7 +2121,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         /// </summary>
         private PlanarCoordinate BladeEndPoint(bool convex)
         {
-            Coordinate point = BladeInCutterSys(0, RangeOfLcUpBlade.Max, convex);
+            QZP point = BladeInCutterSys(0, RangeOfLcUpBlade.Max, convex);
             return new PlanarCoordinate(point.X, point.Z);
         }
         /// <summary>
@@ -2139,7 +2139,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
             // directly.
             double end = RangeOfLcUpBlade == null ? 10 : RangeOfLcUpBlade.Max;
             double u = start + fraction * (end - start);
-            Coordinate point = BladeInCutterSys(0, u, convex);
+            QZP point = BladeInCutterSys(0, u, convex);
             return new PlanarCoordinate(point.X, point.Z);
         }
 
