@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml;
+using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.MathUtility;
 
 namespace CALLEMEX
 {
     // A named list of (x, y) points with the units and titles of its axes.
-    public class CEN : List<UZP>
+    public class CEN : List<UZP>, RUL
     {
         private double? vpdg;
 
@@ -16,6 +18,12 @@ namespace CALLEMEX
 
         public CEN(IEnumerable<UZP> points) : base(points)
         {
+        }
+
+        // The curve that MT wrote into the element.
+        public CEN(XmlElement element)
+        {
+            KUL.JT(this, element, null);
         }
 
         public CEN(IEnumerable<double> xs, IEnumerable<double> ys) : base(xs.Zip(ys, (x, y) => new UZP(x, y)))
@@ -30,6 +38,7 @@ namespace CALLEMEX
             JPUG = yUnit;
         }
 
+        [BJV("Name")]
         public string Name { get; set; }
         public GFV TSDG { get; set; }
         public GFV JPUG { get; set; }
@@ -65,6 +74,21 @@ namespace CALLEMEX
         public DoubleRange HNUG => new DoubleRange(STUG);
         public double RPUG(int index) => this[index].QOA;
         public double KPUG(int index) => this[index].ROA;
+
+        // Writes the curve as the child element of the given name.
+        public XmlElement MT(XmlNode parent, string name, TaskProgress progress) => KUL.MT(this, parent, name);
+
+        public void AddExtraXmlTo(XmlElement element, TaskProgress progress, bool forComparison = false, bool isAutoSave = false)
+        {
+            foreach (UZP point in this)
+                KUL.MT(point, element, "Item");
+        }
+
+        public void ReadAdditionalXml(XmlElement element, TaskProgress progress)
+        {
+            Clear();
+            AddRange(element.ChildNodes.OfType<XmlElement>().Where(e => e.Name == "Item").Select(e => new UZP(e)));
+        }
 
         public void Add(double x, double y) => Add(new UZP(x, y));
         public void AddPoint(double x, double y) => Add(new UZP(x, y));

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml;
 
 namespace CALLEMEX
 {
@@ -15,7 +16,12 @@ namespace CALLEMEX
             ROA = y;
         }
 
+        // The point that was saved as the element's attributes.
+        public UZP(XmlElement element) : this(element.ReadAttribute<double>("X"), element.ReadAttribute<double>("Y")) { }
+
+        [BJV("X")]
         public double QOA { get; set; }
+        [BJV("Y")]
         public double ROA { get; set; }
         public double X => QOA;
         public double Y => ROA;

@@ -29,7 +29,9 @@ namespace CALLEMEX.MathUtility
 
         public static DoubleRange CreateRangeExplicit(double min, double max) => new DoubleRange(min, max);
 
+        [BJV("Min")]
         public double Min { get; set; }
+        [BJV("Max")]
         public double Max { get; set; }
         public double Spread => Max - Min;
         public double Middle => 0.5 * (Min + Max);
