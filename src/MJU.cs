@@ -1,6 +1,0 @@
-namespace CALLEMEX
-{
-    public abstract class MJU<T0, T1>
-    {
-    }
-}

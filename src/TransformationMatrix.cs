@@ -1,6 +1,0 @@
-namespace CALLEMEX
-{
-    public class TransformationMatrix
-    {
-    }
-}
