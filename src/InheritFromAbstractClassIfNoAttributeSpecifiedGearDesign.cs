@@ -162,7 +162,7 @@ namespace CALLEMEX
             Cache.RemoveIfContains("GeometryNoCutAway");
         }
 
-        protected virtual void updateValidityMessage(ValidityStatus status, bool stopOnFirstError, bool stopOnFirstErrorOrWarning, bool isTemporaryStatus)
+        protected virtual void updateValidityMessage(HAL status, bool stopOnFirstError, bool stopOnFirstErrorOrWarning, bool isTemporaryStatus)
         {
         }
 
@@ -771,7 +771,7 @@ namespace CALLEMEX
         /// </summary>
         public bool IsOneSideMesh => _pinionID > -1 || _wheelID > -1;
 
-        protected override void updateValidityMessage(ValidityStatus status, bool stopOnFirstError, bool stopOnFirstErrorOrWarning, bool isTemporaryStatus)
+        protected override void updateValidityMessage(HAL status, bool stopOnFirstError, bool stopOnFirstErrorOrWarning, bool isTemporaryStatus)
         {
             base.updateValidityMessage(status, stopOnFirstError, stopOnFirstErrorOrWarning, isTemporaryStatus);
 

@@ -16,9 +16,5 @@ namespace CALLEMEX
         public virtual void TGL(VJG P) => Render(new RenderRequestEventArgs(P.TT));
 
         public virtual COM PCO(bool forPrint) => new COM();
-
-        protected virtual void updateValidityMessage(HAL status, bool stopOnFirstError, bool stopOnFirstErrorOrWarning, bool isTemporaryStatus)
-        {
-        }
     }
 }
