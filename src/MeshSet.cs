@@ -16,7 +16,7 @@ namespace CALLEMEX
 
     [Description( "Conical Gear Set Load Distribution Analysis" )]
 
-    public sealed class ConicalGearSetLoadAnalysisUnit : ITU
+    public class ConicalGearSetLoadAnalysisUnit : ITU
 
     {
         private readonly EMD m_etc;

@@ -1,0 +1,9 @@
+namespace CALLEMEX
+{
+    /// <summary>
+    /// Marks a property object that can be drawn.
+    /// </summary>
+    public interface IDrawableProperty
+    {
+    }
+}

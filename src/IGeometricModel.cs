@@ -1,0 +1,9 @@
+using System.Drawing;
+
+namespace CALLEMEX
+{
+    public interface IGeometricModel
+    {
+        Color LineColor { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace CALLEMEX
+{
+    /// <summary>
+    /// Marks an object whose properties are reported.
+    /// </summary>
+    public interface IReportable
+    {
+    }
+}

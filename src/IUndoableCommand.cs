@@ -1,0 +1,9 @@
+namespace CALLEMEX
+{
+    public interface IUndoableCommand
+    {
+        void Undo();
+
+        void Redo();
+    }
+}
