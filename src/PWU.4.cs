@@ -49,6 +49,26 @@ namespace CALLEMEX
             set => machineHandler = value;
         }
 
+        public bool HZRT() => HasWarnings();
+
+        // The searches below try values through these setters and skip when nothing is wrong.
+        private bool CJFT(bool P) => !RQFT(P);
+
+        private void WRFT(double P) => UBO = P;
+
+        private void BRFT(double P) => JBO = P;
+
+        private void SRFT(double P) => MBO = P;
+
+        private void HKFT(double P) => YYTT.JSFT.WNJT.JOXT = new Overridable<double>(P);
+
+        // Suggestions to give another set the module, pressure angle or helix angle found here.
+        private XSV LRFT(PWU P) => XSV.LERG(P, x => x.UBO, UBO);
+
+        private XSV YRFT(PWU P) => XSV.LERG(P, x => x.JBO, JBO);
+
+        private XSV ZRFT(PWU P) => XSV.LERG(P, x => x.MBO, MBO);
+
         // A change inside the scuffing, micropitting, usage or LTCA settings changes the set.
         private void BEFT(object sender, EventArgs e) => AWRT();
     }
