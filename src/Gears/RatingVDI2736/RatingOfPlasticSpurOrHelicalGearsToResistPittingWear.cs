@@ -313,7 +313,7 @@ public sealed class PlasticSingleFlankRatingInMetalPlasticOrPlasticMetal : Plast
 	: base( plasticGear, meshRating ) { }
 
 	public PlasticSingleFlankRatingInMetalPlasticOrPlasticMetal(
-		MetalGear metalGear,
+		VDI2736MetalGear metalGear,
 		MetalPlasticOrPlasticMetalVDI2736GearMeshSingleFlankRating meshRating
 	)
 	: base( metalGear, meshRating ) { }
@@ -364,13 +364,13 @@ public sealed class MetalPlasticOrPlasticMetalVDI2736GearMeshSingleFlankRating :
 	}
 
 	protected override GearSingleFlankRating CreateGearSingleFlankRating(
-		Gear gear
+		QXG gear
 	) {
 		// A metal gear goes to the metal constructor. Anything else must be a
 		// PlasticGearRatingHelper, or the cast throws InvalidCastException.
-		if ( gear is MetalGear ) {
+		if ( gear is VDI2736MetalGear ) {
 			return new PlasticSingleFlankRatingInMetalPlasticOrPlasticMetal(
-				(MetalGear) gear,
+				(VDI2736MetalGear) gear,
 				this
 			);
 		}
@@ -474,7 +474,7 @@ public sealed class PlasticSNCurveForTheSpecifiedOperatingConditions : PlasticSN
 	[PropertyMetadata( "Lubricant" )]
 	public override VDI2736LubricantType Lubricant {
 		get {
-			return Mesh.Lubrication.LubricantType;
+			return Mesh.YUB.ZXDG;
 		}
 		set {
 			base.Lubricant = value;
@@ -580,7 +580,7 @@ public sealed class PlasticVDI2736GearMeshSingleFlankRating : PlasticVDI2736Abst
 		}
 	}
 
-	protected override GearSingleFlankRating CreateGearSingleFlankRating( Gear gear ) {
+	protected override GearSingleFlankRating CreateGearSingleFlankRating( QXG gear ) {
 		return new PlasticGearInPlasticPlasticGearMeshSingleFlankRating(
 			(PlasticGearRatingHelper) gear,
 			this
@@ -673,7 +673,7 @@ public sealed class PlasticVDI2736RateableMesh : PlasticVDI2736AbstractRateableM
 public sealed class ISO63362019GearSingleFlankRating : ISO63362006GearSingleFlankRating
 {
 	public ISO63362019GearSingleFlankRating(
-		ISO6336RateableMesh mesh,
+		TZG mesh,
 		CylindricalGear gear
 	) : base(
 		mesh,
