@@ -114,5 +114,20 @@ namespace CALLEMEX
 
         /// <summary>Pressure angle at the tip.</summary>
         public double IGUT => Math.Acos(Math.Abs(UYO / HWO));
+
+        /// <summary>Tangential force at the working pitch circle.</summary>
+        public double FTUT => 2 * TZO / ZDL;
+
+        /// <summary>
+        /// Roll distance of this gear at a position on the line of action, given as the roll
+        /// distance of the pinion of the mesh.
+        /// </summary>
+        private double RollDistanceAt(double position) => ReferenceEquals(FUV.ZKGT, this) ? position : FUV.NUUT(position);
+
+        /// <summary>Tangent of the pressure angle at a position on the line of action.</summary>
+        public double UTUT(double position) => RollDistanceAt(position) / DGTT;
+
+        /// <summary>Rolling velocity of the flank at a position on the line of action.</summary>
+        public double BTUT(double position) => Math.Abs(TTO) * RollDistanceAt(position);
     }
 }
