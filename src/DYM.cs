@@ -1,0 +1,7 @@
+namespace CALLEMEX
+{
+    // A fill of a drawn shape.
+    public abstract class DYM
+    {
+    }
+}

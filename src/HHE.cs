@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.Linq;
+using CALLEMEX.MathUtility;
+
+namespace CALLEMEX
+{
+    // A curve made of pieces joined end to end; each piece takes the span of its own parameter
+    // range in turn, from 0.
+    public class HHE : GSM
+    {
+        private readonly List<GSM> pieces;
+        private readonly List<double> starts = new List<double>();
+
+        public HHE(params GSM[] pieces) : this((IEnumerable<GSM>)pieces)
+        {
+        }
+
+        public HHE(IEnumerable<GSM> pieces)
+        {
+            this.pieces = pieces.Where(p => p != null).ToList();
+            double start = 0.0;
+            foreach (GSM piece in this.pieces)
+            {
+                starts.Add(start);
+                start += piece.TRange.Spread;
+            }
+            TRange = new DoubleRange(0.0, start);
+        }
+
+        public IReadOnlyList<GSM> Pieces => pieces;
+
+        public override DoubleRange TRange { get; }
+
+        public override IEnumerable<ETE> UU => pieces.SelectMany(p => p.UU);
+
+        public override UZP VQ(double t) => Derivative(t, 0);
+
+        protected internal override UZP Derivative(double t, int order)
+        {
+            int i = starts.Count - 1;
+            while (i > 0 && t < starts[i]) i--;
+            GSM piece = pieces[i];
+            return piece.Derivative(piece.TRange.Min + t - starts[i], order);
+        }
+    }
+}

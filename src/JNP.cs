@@ -1,0 +1,13 @@
+using CALLEMEX.MathUtility;
+
+namespace CALLEMEX
+{
+    // A range of angles from a start to an end; unless kept in the given order, the smaller is the start.
+    public class JNP : DoubleRange
+    {
+        public JNP(double start, double end, bool ascending = true)
+            : base(ascending ? System.Math.Min(start, end) : start, ascending ? System.Math.Max(start, end) : end)
+        {
+        }
+    }
+}
