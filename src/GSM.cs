@@ -104,7 +104,7 @@ namespace CALLEMEX
         // The piece from the start to the parameter.
         public ETE MU(double t) => new Piece(this, new DoubleRange(TRange.Min, t));
 
-        public double BD(double radius) => Roots(t => VQ(t).XEY - radius, false).DefaultIfEmpty(double.NaN).First();
+        public virtual double BD(double radius) => Roots(t => VQ(t).XEY - radius, false).DefaultIfEmpty(double.NaN).First();
 
         // Parameters where the polar angle (order 0) or the tangent angle (order 1) is the angle.
         public IEnumerable<double> RD(double angle, int order = 0) =>

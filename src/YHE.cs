@@ -49,6 +49,9 @@ namespace CALLEMEX
             return new UZP(radius * Math.Cos(angle), radius * Math.Sin(angle));
         }
 
+        // The parameter is the radius itself.
+        public override double BD(double radius) => radius >= BaseRadius ? radius : double.NaN;
+
         // The polar angle at the radius.
         public double WI(double radius) => StartAngle + Inv(Math.Acos(BaseRadius / radius));
 
