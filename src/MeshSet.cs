@@ -16,13 +16,13 @@ namespace CALLEMEX
 
     [Description( "Conical Gear Set Load Distribution Analysis" )]
 
-    public class ConicalGearSetLoadAnalysisUnit : ITU
+    public sealed class AGU : ITU
 
     {
         private readonly EMD m_etc;
 
 
-        public ConicalGearSetLoadAnalysisUnit( OTD set, UUU pair )
+        public AGU( OTD set, UUU pair )
             : base( (CKG)set, (LDU)pair, false )
         {
 
