@@ -1552,6 +1552,6 @@ namespace CALLEMEX
 
         [Browsable(false)]
         [SFL("Clear All Tooth Thickness Specifications", HideName = true)]
-        public QRE GRFT { get { return new FOV(UKFT, VVM); } }
+        public QRE GRFT { get { return new FOV(UKFT, ClearAllToothThicknessSpecificationsText); } }
     }
 }

@@ -69,6 +69,9 @@ namespace CALLEMEX
 
         private XSV ZRFT(PWU P) => XSV.LERG(P, x => x.MBO, MBO);
 
+        // Creates a manufacturing configuration and makes it the active one.
+        private void DKFT() => SQFT = HRFT();
+
         // A change inside the scuffing, micropitting, usage or LTCA settings changes the set.
         private void BEFT(object sender, EventArgs e) => AWRT();
     }
