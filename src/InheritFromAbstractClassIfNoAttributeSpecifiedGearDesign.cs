@@ -158,8 +158,8 @@ namespace CALLEMEX
         {
             // These literals are the same keys as GeometryFullCutAwayCacheID and GeometryCacheID.
             // This method removes the entries without disposing the drawings.
-            Cache.RemoveIfContains("Geometry");
-            Cache.RemoveIfContains("GeometryNoCutAway");
+            Cache.AT("Geometry");
+            Cache.AT("GeometryNoCutAway");
         }
 
         protected virtual void updateValidityMessage(HAL status, bool stopOnFirstError, bool stopOnFirstErrorOrWarning, bool isTemporaryStatus)
@@ -176,7 +176,7 @@ namespace CALLEMEX
         {
             string key = cutAwayState ? "Geometry" : "GeometryNoCutAway";
 
-            return Cache.LazyAdd<Drawing>(key, () => GetDefaultGeometryA(cutAwayState));
+            return Cache.GetOrAdd<Drawing>(key, () => GetDefaultGeometryA(cutAwayState));
         }
 
         public virtual Drawing GetDefaultGeometryA(bool cutAway)
@@ -627,11 +627,11 @@ namespace CALLEMEX
             throw new InvalidOperationException("Gear is not in this mesh. ");
         }
 
-        protected override IEnumerable<Expression<PropertyAccessor>> readOnlyProperties
+        protected override IEnumerable<Expression<GXL>> readOnlyProperties
         {
             get
             {
-                foreach (Expression<PropertyAccessor> property in base.readOnlyProperties)
+                foreach (Expression<GXL> property in base.readOnlyProperties)
                 {
                     yield return property;
                 }
@@ -853,11 +853,11 @@ namespace CALLEMEX
             }
         }
 
-        protected override IEnumerable<Expression<PropertyAccessor>> invalidReportableProperties
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
             get
             {
-                IEnumerable<Expression<PropertyAccessor>> properties = base.invalidReportableProperties;
+                IEnumerable<Expression<GXL>> properties = base.invalidReportableProperties;
                 // While the set is not validated, the three NVH contact-ratio ratings are listed
                 // as invalid to report.
                 properties = EnumerableExtensions.AppendIf(properties, !Set.IsValidated, () => MinimumApproxTransverseContactRatio);
