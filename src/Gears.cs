@@ -64,7 +64,7 @@ namespace CALLEMEX
         /// Gets the conical manufacturing analysis wrapper.
         /// </summary>
         [Ex("Conical Mesh Manufacturing Analysis")]
-        public DMD KLQT => (DMD)this.QTGT.ZWQT.PCW(this.MFW);
+        public DMD KLQT => (DMD)this.QTGT.ContactPointSet.PCW(this.MFW);
 
         public override GFV CVV => this.SCV.ET;
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
 using CALLEMEX.Utility.Property;
@@ -45,6 +46,17 @@ namespace CALLEMEX.Gears.GearDesigns.Bevel
         public double OuterConeDistance => GXCT;
 
         public double CutterRadius => VQL;
+
+        /// <summary>
+        /// The wheel, which is also the reference gear of a bevel set.
+        /// </summary>
+        public RNU Wheel => DAGT;
+
+        public RNU ReferenceGear => DAGT;
+
+        public List<CCU> MeshList => WheelPairs;
+
+        public CCU FirstMesh => WheelPairs.FirstOrDefault();
 
         /// <summary>
         /// The gears and meshes whose calculated values follow the CAGE data.
