@@ -5,7 +5,7 @@ using System.Linq.Expressions;
 using System.Xml;
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns.Conical;
-using CALLEMEX.SelderioCALLEMEXLink;
+using CALLEMEX.GleasonCALLEMEXLink;
 using CALLEMEX.MathUtility;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.UnitsAndMeasurements;
