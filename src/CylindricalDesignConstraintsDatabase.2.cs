@@ -184,7 +184,7 @@ namespace CALLEMEX
         private DesignConstraint AddConstraint( ExpandableValueExpression expression, int lowerBound, int upperBound )
         {
             DesignConstraint dc = new DesignConstraint( expression, this ) { IsUserDefined = false };
-            dc.WholeNumberRange = new WholeNumberRange( lowerBound, upperBound );
+            dc.WholeNumberRange = new IntRange( lowerBound, upperBound );
             dc.Severity = new EnumWithSelectedValue<StatusItemSeverity>( StatusItemSeverity.Warning );
             AddConstraint( dc );
             return dc;
@@ -208,13 +208,13 @@ namespace CALLEMEX
             return dc == null || !dc.Enabled ? double.PositiveInfinity : dc.Range.Max;
         }
 
-        public WholeNumberRange BoundsFor<P>( Expression<Func<P, int>> expression )
+        public IntRange BoundsFor<P>( Expression<Func<P, int>> expression )
         {
             DesignConstraint dc = ConstraintFor( expression );
 
             // A missing or disabled constraint yields the full int range, which acts as no
             // restriction.
-            return dc == null || !dc.Enabled ? new WholeNumberRange(int.MinValue, int.MaxValue) : dc.WholeNumberRange;
+            return dc == null || !dc.Enabled ? new IntRange(int.MinValue, int.MaxValue) : dc.WholeNumberRange;
         }
 
         public DoubleRange BoundsFor<P>( Expression<Func<P, double>> expression )
@@ -378,15 +378,15 @@ namespace CALLEMEX
             yield return CreateItem( DefaultItemName );
         }
 
-        protected override void Validate()
+        protected override void doPostRestoreHouseKeeping()
         {
-            base.Validate();
+            base.doPostRestoreHouseKeeping();
 
             // FirstEntry is taken as the reference holding the full set of constraints. Only
             // entries from the original database are brought in line with it.
-            CylindricalDesignConstraintsDatabaseEntry defaultEntry = FirstEntry;
+            CylindricalDesignConstraintsDatabaseEntry defaultEntry = Items.First();
 
-            foreach( CylindricalDesignConstraintsDatabaseEntry entry in Sequences.Filter( Entries, item => item.IsFromOriginalDatabase ) )
+            foreach( CylindricalDesignConstraintsDatabaseEntry entry in Items.Where( item => item.IsFromOriginalDatabase ) )
             {
                 // Make sure all new constraints are added.
                 foreach( DesignConstraint newConstraint in defaultEntry.Constraints.Where( constraint =>
@@ -398,7 +398,7 @@ namespace CALLEMEX
                 }
 
                 // Remove constraints whose member is not present anymore.
-                foreach( DesignConstraint conToRemove in Sequences.Filter( entry.Constraints,
+                foreach( DesignConstraint conToRemove in entry.Constraints.Where(
                     o => o.Expression.IsMissingMember ).ToList() )
                 {
                     // ToList above takes a snapshot, so removing entries does not modify the
@@ -441,13 +441,13 @@ namespace CALLEMEX
         /// <summary>
         /// Gets the editor for the specific database.
         /// </summary>
-        public override IDatabaseEditor GetEditor
+        public override IDatabaseEditorControl EditorControlTemplate
         {
             get
             {
                 // The editor type lives in the GUI assembly and is created by reference, so this
                 // assembly holds no compile-time dependency on it.
-                IDatabaseEditor result = (IDatabaseEditor) Editor.CreateInstance();
+                IDatabaseEditorControl result = (IDatabaseEditorControl) Editor.CreateInstance();
                 return result;
             }
         }
