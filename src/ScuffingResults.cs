@@ -10,26 +10,26 @@ namespace CALLEMEX
     [Description("Cylindrical Gear Scuffing Results")]
     public sealed class ScuffingResults
     {
-        private readonly List<ScuffingResultsRow> m_rows;
+        private readonly List<FVG> m_rows;
 
         public ScuffingResults()
         {
-            m_rows = new List<ScuffingResultsRow>();
+            m_rows = new List<FVG>();
         }
 
         /// <summary>
         /// Exposes the live list, so changes made through it bypass AddRow.
         /// </summary>
-        public List<ScuffingResultsRow> Rows { get { return m_rows; } }
+        public List<FVG> Rows { get { return m_rows; } }
 
         [Utility.Property.NamedObjectList("Scuffing Results Row")]
         [Browsable(false)]
-        public IReadOnlyList<ScuffingResultsRow> ResultsRows
+        public IReadOnlyList<FVG> ResultsRows
         {
             get
             {
                 // Sorted copy on each read; the stored order is left unchanged.
-                var rows = m_rows.OrderBy(x => x.RowOrderIndex).ToList();
+                var rows = m_rows.OrderBy(x => x).ToList();
                 return rows;
             }
         }
@@ -39,7 +39,7 @@ namespace CALLEMEX
             m_rows.Clear();
         }
 
-        public void AddRow(ScuffingResultsRow row)
+        public void AddRow(FVG row)
         {
             m_rows.Add(row);
         }
