@@ -4,9 +4,9 @@ namespace CALLEMEX.Gears
 {
     public enum CylindricalMisalignmentDataSource
     {
-        [Description("Calculated by Standard")]
+        [Description("Standard")]
         CalculatedByStandard,
-        [Description("User Specified")]
+        [Description("User-Specified")]
         UserDefined,
         [Description("Calculated")]
         Calculated
