@@ -763,7 +763,7 @@ namespace CALLEMEX
 
         #region Reportable Properties
 
-        protected override IEnumerable<Expression<Read>> newVisiblePropertyGetters
+        protected override IEnumerable<Expression<GXL>> newVisiblePropertyGetters
         {
             get
             {
@@ -777,7 +777,7 @@ namespace CALLEMEX
             }
         }
 
-        protected override IEnumerable<Expression<Read>> mainPropertyGetters
+        protected override IEnumerable<Expression<GXL>> mainPropertyGetters
         {
             get
             {
@@ -958,7 +958,7 @@ namespace CALLEMEX
             // every mesh. Its absence leaves the meshes as loaded.
             if (xmlElement.HasAttribute("LoadDistributionFactorFromMisalignment"))
             {
-                bool isFromMisalignment = XmlSerializationHelper.ReadAttribute<bool>(xmlElement, "LoadDistributionFactorFromMisalignment");
+                bool isFromMisalignment = HRV.ReadAttribute<bool>(xmlElement, "LoadDistributionFactorFromMisalignment");
 
 
                 if (isFromMisalignment)
@@ -998,7 +998,7 @@ namespace CALLEMEX
             // file is made positive.
             if (element.HasAttribute("WheelInnerCutterBladeAngleConvex"))
             {
-                Wheel.Cutter.InnerBladeAngleConvex = Math.Abs(XmlSerializationHelper.ReadAttribute<double>(element, "WheelInnerCutterBladeAngleConvex"));
+                Wheel.Cutter.InnerBladeAngleConvex = Math.Abs(HRV.ReadAttribute<double>(element, "WheelInnerCutterBladeAngleConvex"));
             }
 
 
@@ -1008,7 +1008,7 @@ namespace CALLEMEX
             {
                 foreach (var mesh in MeshList)
                 {
-                    mesh.IsCrowned = XmlSerializationHelper.ReadAttribute<bool>(element, "Crowned");
+                    mesh.IsCrowned = HRV.ReadAttribute<bool>(element, "Crowned");
 
                 }
             }
@@ -1017,7 +1017,7 @@ namespace CALLEMEX
             {
                 foreach (var mesh in MeshList)
                 {
-                    mesh.LoadDistributionMethod = XmlSerializationHelper.ReadAttribute<LoadDistributionFactorMethods>(element, "LoadDistributionMethod");
+                    mesh.LoadDistributionMethod = HRV.ReadAttribute<LoadDistributionFactorMethods>(element, "LoadDistributionMethod");
 
                 }
             }
@@ -1025,7 +1025,7 @@ namespace CALLEMEX
             {
                 foreach (var mesh in MeshList)
                 {
-                    mesh.LoadDistributionFactor = XmlSerializationHelper.ReadAttribute<double>(element, "LoadDistributionFactor");
+                    mesh.LoadDistributionFactor = HRV.ReadAttribute<double>(element, "LoadDistributionFactor");
 
                 }
             }

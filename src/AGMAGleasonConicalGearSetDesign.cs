@@ -369,8 +369,8 @@ namespace CALLEMEX
                 double num = this.CircularThicknessFactorFromWheelOuterThickness(this.CircularPitch);
                 double num2 = this.CircularThicknessFactorFromWheelOuterThickness(0.0);
                 DoubleRange searchRange = new DoubleRange(num, num2);
-                Optimisation optimisation = new Optimisation(new OptimisationFunction(this.StrengthBalanceErrorSquared), searchRange, 1E-06, 1E-06, Array.Empty<object>());
-                double optimum = ((OptimisationBase)optimisation).FindOptimum();
+                YRN optimisation = new YRN(new CRN(this.StrengthBalanceErrorSquared), searchRange, 1E-06, 1E-06, Array.Empty<object>());
+                double optimum = optimisation.FU();
                 // The optimum is stored as a specified override, so the designed value stays in
                 // use after the flag is cleared.
                 this.CircularThicknessFactor = optimum;
