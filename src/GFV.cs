@@ -14,6 +14,8 @@ namespace CALLEMEX
 
         public MeasurementType Type { get; }
         public KFV QMQG { get; set; }
+        public KFV CurrentUnit => QMQG;
+        public KFV Symbol => QMQG;
 
         // The metric units this quantity is given in by the calculations that name them.
         public KFV DIQG => QMQG;
@@ -26,6 +28,11 @@ namespace CALLEMEX
 
         public double QXY(double siValue) => QMQG.QXY(siValue);
         public double RXY(double value) => QMQG.RXY(value);
+
+        // The value in the display unit, without the unit.
+        public string Format(double siValue, bool trim = true) => TEQG(siValue, false);
+        public string FormatWithUnit(double siValue, bool trim = true) => TEQG(siValue, true);
+        public string ToDisplayString(double siValue, bool withUnit = true) => TEQG(siValue, withUnit);
 
         public string CXY(double siValue, bool concatenateAndTrim = true) => TEQG(siValue, concatenateAndTrim);
         public string GEQG(double siValue, bool concatenateAndTrim = true) => TEQG(siValue, concatenateAndTrim);

@@ -94,6 +94,20 @@ namespace CALLEMEX
             return line;
         }
 
+        // The adaptive samples of PR with the arc length up to each and its point.
+        public IEnumerable<Tuple<double, double, UZP>> WR(int count, double tolerance, double relativeTolerance)
+        {
+            double length = 0.0;
+            UZP? previous = null;
+            foreach (double t in PR(count, 10, tolerance, relativeTolerance))
+            {
+                UZP point = VQ(t);
+                if (previous.HasValue) length += UZP.HVIT(point, previous.Value).XEY;
+                previous = point;
+                yield return Tuple.Create(t, length, point);
+            }
+        }
+
         public List<UZP> IR(int count, int depth, double tolerance, double relativeTolerance) =>
             PR(count, depth, tolerance, relativeTolerance).Select(VQ).ToList();
 
