@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
@@ -6,7 +7,9 @@ using System.Xml;
 namespace CALLEMEX
 {
     /// <summary>
-    /// AGMA Gleason Conical Gear Design.
+    /// AGMA Gleason Conical Gear Design. The blank is worked out from the pitch cone (pitch angle,
+    /// mean pitch diameter, face width) and the outer addendum and dedendum, with the pitch apex at
+    /// the crossing point; hypoid gears override what their offset changes.
     /// </summary>
     public abstract class XVU : RNU
     {
@@ -24,5 +27,105 @@ namespace CALLEMEX
         public bool DSKT { get; set; }
         public double IIUT { get; set; }
         public KVU ZHFT { get; set; }
+
+        /// <summary>
+        /// Outer cone distance.
+        /// </summary>
+        protected double OuterConeDistance => JEL / (2.0 * Math.Sin(GQL));
+
+        /// <summary>
+        /// Outer pitch diameter: the mean pitch diameter plus the face width across the pitch cone.
+        /// </summary>
+        public override double JEL => CQL + JRV * Math.Sin(GQL);
+
+        /// <summary>
+        /// Outer tip diameter.
+        /// </summary>
+        public override double XEL => JEL + 2.0 * SDL * Math.Cos(GQL);
+
+        /// <summary>
+        /// Dedendum angle from the outer dedendum and outer cone distance.
+        /// </summary>
+        public override double YEL => Math.Atan(HUL / OuterConeDistance);
+
+        /// <summary>
+        /// Addendum angle: with uniform clearance it is the dedendum angle of the mating gear.
+        /// </summary>
+        public override double WEL => CMUT != null && EPGT is XVU mate ? mate.YEL : Math.Atan(SDL / OuterConeDistance);
+
+        protected override double REL() => SEL;
+
+        protected override double SEL => GQL + WEL;
+
+        public override double RJL() => GQL - YEL;
+
+        /// <summary>
+        /// Mean addendum and dedendum: the outer values less the taper over half the face width.
+        /// </summary>
+        public override double BEL => SDL - 0.5 * JRV * Math.Tan(WEL);
+
+        protected override double ZEL => HUL - 0.5 * JRV * Math.Tan(YEL);
+
+        public override double TJL => SDL + HUL;
+
+        protected override double LEL => TJL - SDL;
+
+        /// <summary>
+        /// Whole depth at the inner end of the face.
+        /// </summary>
+        protected override double HJL => TJL - JRV * (Math.Tan(WEL) + Math.Tan(YEL));
+
+        /// <summary>
+        /// A bevel gear has no offset: its pitch apex is the crossing point.
+        /// </summary>
+        public override double EJL => 0.0;
+
+        public override double NEL => 0.0;
+
+        /// <summary>
+        /// Mean point to crossing point: the mean pitch radius over tan(pitch angle), less the pitch
+        /// apex beyond the crossing point.
+        /// </summary>
+        public override double MJL => CQL / (2.0 * Math.Tan(GQL)) - EJL;
+
+        public override double AJL(RNU P) => MJL;
+
+        /// <summary>
+        /// Crown to crossing point at the outer and inner ends of the face.
+        /// </summary>
+        public override double DJL => OuterConeDistance * Math.Cos(GQL) - SDL * Math.Sin(GQL) - EJL;
+
+        public override double UJL => DJL - JRV * Math.Cos(SEL) / Math.Cos(WEL);
+
+        /// <summary>
+        /// Face and root apex beyond the crossing point.
+        /// </summary>
+        protected override double JJL => EJL + 0.5 * XEL / Math.Tan(SEL) - (DJL + EJL);
+
+        protected override double QJL => EJL + FJL.ROA / Math.Tan(RJL()) - (FJL.QOA + EJL);
+
+        public override double KEL => KDL;
+
+        /// <summary>
+        /// Both flanks of a bevel gear are cut at the normal pressure angle of the set.
+        /// </summary>
+        public override double OEL => JGL;
+
+        public override double VEL => JGL;
+
+        public override double CEL => OEL;
+
+        public override double FEL => VEL;
+
+        /// <summary>
+        /// Corners of the tooth in the axial section: outer tip, outer root, front tip, front root.
+        /// </summary>
+        public override UZP KJL => new UZP(DJL, 0.5 * XEL);
+
+        public override UZP FJL => new UZP(OuterConeDistance * Math.Cos(GQL) + HUL * Math.Sin(GQL) - EJL, 0.5 * JEL - HUL * Math.Cos(GQL));
+
+        public override UZP CJL => new UZP(KJL.QOA - JRV * Math.Cos(SEL) / Math.Cos(WEL), KJL.ROA - JRV * Math.Sin(SEL) / Math.Cos(WEL));
+
+        public override UZP XJL => new UZP(FJL.QOA - JRV * Math.Cos(RJL()) / Math.Cos(YEL), FJL.ROA - JRV * Math.Sin(RJL()) / Math.Cos(YEL));
     }
 }

@@ -1,4 +1,6 @@
+using System;
 using System.Xml;
+using CALLEMEX.Gears.GearDesigns.Conical;
 
 namespace CALLEMEX
 {
@@ -19,11 +21,44 @@ namespace CALLEMEX
 
         public new YOU EPGT => (YOU)base.EPGT;
 
+
+        /// <summary>
+        /// Spiral angle at a diameter: the teeth are taken as logarithmic spirals, whose spiral
+        /// angle is the same all along the face.
+        /// </summary>
+        public virtual double EUL(double diameter) => KDL;
+
+        /// <summary>
+        /// Whether the teeth are spiral.
+        /// </summary>
+        public virtual bool JUL => KDL != 0.0;
+
+        /// <summary>
+        /// The modification of this gear's flanks.
+        /// </summary>
+        public virtual IPU QUL() => new VPU(this);
+
+        /// <summary>
+        /// Adds the checks of the kind of gear to its status.
+        /// </summary>
+        public virtual void RUL(HAL status)
+        {
+        }
+
+        public virtual void RUL(MillFinishTreatment treatment)
+        {
+        }
+
+        protected override void updateValidityMessage(HAL status, bool stopOnFirstError, bool stopOnFirstErrorOrWarning, bool isTemporaryStatus)
+        {
+            base.updateValidityMessage(status, stopOnFirstError, stopOnFirstErrorOrWarning, isTemporaryStatus);
+            RUL(status);
+        }
+
         public double FOCT { get; set; }
         public double GOCT { get; set; }
         public double GRCT { get; set; }
         public double TRCT { get; set; }
-        public double JEL { get; set; }
         public double KRCT { get; set; }
         public double MBGT { get; set; }
         public double TOCT { get; set; }
