@@ -25,7 +25,7 @@ namespace CALLEMEX {
         }
 
         public DesignConstraint(DesignConstraint toBeCopied, DesignConstraints constraints) {
-            CALLEMEXLocalClipBoard.CopyCopyableProperties(this, toBeCopied);
+            KUL.UT(this, toBeCopied);
             // Copies the copyable values, then takes the new parent directly. designConstraintsKey
             // comes from the copied values.
             this.m_DesignConstraintsConstraints = constraints;
@@ -48,7 +48,7 @@ namespace CALLEMEX {
 
         #endregion
 
-        public bool checkValue(IInputUnitOfMeasurementChecking iInputUnitOfMeasurementChecking, ObjectStatus status, bool stopOnError, bool stopOnWarning, bool useGivenStatus) {
+        public bool checkValue(IInputUnitOfMeasurementChecking iInputUnitOfMeasurementChecking, HAL status, bool stopOnError, bool stopOnWarning, bool useGivenStatus) {
             // Precedence: && binds tighter than ||, so this is true when the severity is Error and
             // either stop flag is set, or when the severity is Warning and stopOnWarning is set.
             // Information-level failures never end the run early.
@@ -59,7 +59,7 @@ namespace CALLEMEX {
             foreach (MacroGeometryD1 macroGeometryD1 in iInputUnitOfMeasurementChecking.gearDescrption) {
                 // With useGivenStatus, every failure is reported into the caller's status instead
                 // of each item's own status.
-                ObjectStatus itemStatus = useGivenStatus ? status : ((CALLEMEXObjectBase)macroGeometryD1).Status;
+                HAL itemStatus = useGivenStatus ? status : ((CALLEMEXObjectBase)macroGeometryD1).Status;
                 if (!this.checkProperty(macroGeometryD1, itemStatus)) {
                     if (returnOnflag) {
                         return false;
@@ -68,7 +68,7 @@ namespace CALLEMEX {
                 }
             }
             foreach (MacroGeometryD2 macroGeometryD2 in iInputUnitOfMeasurementChecking.gearDescrption2) {
-                ObjectStatus itemStatus = useGivenStatus ? status : ((CALLEMEXObjectBase)macroGeometryD2).Status;
+                HAL itemStatus = useGivenStatus ? status : ((CALLEMEXObjectBase)macroGeometryD2).Status;
                 if (!this.checkProperty(macroGeometryD2, itemStatus)) {
                     if (returnOnflag) {
                         return false;
@@ -87,7 +87,7 @@ namespace CALLEMEX {
             return success;
         }
 
-        public bool checkProperty<P>(P aa, ObjectStatus status)
+        public bool checkProperty<P>(P aa, HAL status)
         {
             if (!this.ReportableFieldSelected)
             {
@@ -213,7 +213,7 @@ namespace CALLEMEX {
             return this.m_reportableFieldName;
         }
 
-        [FriendlyContract("Property", new UIType[0])]
+        [FriendlyContract("Property", new UVL[0])]
         public string Property {
             get{
                 return this.propertyPath.Name;
@@ -242,7 +242,7 @@ namespace CALLEMEX {
         [BinarySave("Range")]
         DoubleRange m_normalisedRange = new DoubleRange(0, 1);
 
-        [FriendlyContract("Range", new UIType[0])]
+        [FriendlyContract("Range", new UVL[0])]
         public DoubleRange LimitsD {
             get {
                 return this.m_normalisedRange.Denormalise(this.propertyPath);
@@ -262,7 +262,7 @@ namespace CALLEMEX {
             }
         }
 
-        [FriendlyContract("Integer Range", new UIType[0])]
+        [FriendlyContract("Integer Range", new UVL[0])]
         public IntegerRange LimitsI {
             get {
                 return this.m_integerRange;
@@ -273,7 +273,7 @@ namespace CALLEMEX {
             }
         }
 
-        [FriendlyContract("Unit", new UIType[0])]
+        [FriendlyContract("Unit", new UVL[0])]
         public string UnitsString {
             get {
                 var units_item = this.propertyPath.GetUnit();
