@@ -1,0 +1,7 @@
+namespace CALLEMEX
+{
+    public static class Constants
+    {
+        public const double Pi = XBP.FT;
+    }
+}

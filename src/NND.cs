@@ -1,0 +1,33 @@
+using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
+
+namespace CALLEMEX
+{
+    // A mounting error given by the runout, and its angle, measured on two check planes a distance apart.
+    public class NND
+    {
+        [BJV("IncludeMountingError")] private bool include;
+        [BJV("CheckPlaneDistance")] private double checkPlaneDistance;
+        [BJV("UpperRunout")] private double upperRunout;
+        [BJV("UpperRunoutAngle")] private double upperRunoutAngle;
+        [BJV("LowerRunout")] private double lowerRunout;
+        [BJV("LowerRunoutAngle")] private double lowerRunoutAngle;
+
+        [SFL("Include Mounting Error")]
+        public bool LTJT { get => include; set => include = value; }
+
+        [SFL("Distance Between Check Planes", MeasurementType.Length)]
+        public double VTJT { get => checkPlaneDistance; set => checkPlaneDistance = value; }
+
+        [SFL("Runout At Upper Check Plane", MeasurementType.LengthShort)]
+        public double ITJT { get => upperRunout; set => upperRunout = value; }
+
+        [SFL("Angle Of Runout At Upper Check Plane", MeasurementType.Angle)]
+        public double NTJT { get => upperRunoutAngle; set => upperRunoutAngle = value; }
+
+        [SFL("Runout At Lower Check Plane", MeasurementType.LengthShort)]
+        public double PTJT { get => lowerRunout; set => lowerRunout = value; }
+
+        [SFL("Angle Of Runout At Lower Check Plane", MeasurementType.Angle)]
+        public double OTJT { get => lowerRunoutAngle; set => lowerRunoutAngle = value; }
+    }
+}
