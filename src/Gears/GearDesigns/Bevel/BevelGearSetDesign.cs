@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
+using CALLEMEX.Gears.GearDesigns.Conical;
 using CALLEMEX.Utility.Property;
 
 namespace CALLEMEX.Gears.GearDesigns.Bevel
@@ -73,6 +74,44 @@ namespace CALLEMEX.Gears.GearDesigns.Bevel
                 yield return mesh;
             }
         }
+
+        public abstract double MeanNormalModule { get; set; }
+
+        public sealed override double MML
+        {
+            get => MeanNormalModule;
+            set => MeanNormalModule = value;
+        }
+
+        public abstract double CalculatedWheelFinishCutterPointWidth();
+
+        public sealed override double DML() => CalculatedWheelFinishCutterPointWidth();
+
+        public abstract double ProfileShiftCorrection(ConicalManufactureMethods manufactureMethod);
+
+        public sealed override double HEL(ConicalManufactureMethods method) => ProfileShiftCorrection(method);
+
+        public abstract double CutterTiltCorrection(ConicalManufactureMethods manufactureMethod);
+
+        public sealed override double TEL(ConicalManufactureMethods method) => CutterTiltCorrection(method);
+
+        /// <summary>
+        /// Sets up the design for the geometry method; the conical set calls it while it is built from XML.
+        /// </summary>
+        protected virtual void SetDesignMethod(AGMAGleasonConicalGearGeometryMethods method)
+        {
+        }
+
+        protected sealed override void FKL(AGMAGleasonConicalGearGeometryMethods geometryMethod) => SetDesignMethod(geometryMethod);
+
+        /// <summary>
+        /// Further reading of an imported design; the base reads nothing more.
+        /// </summary>
+        public virtual void ImportXml(XElement element)
+        {
+        }
+
+        public sealed override void WUL(XElement xElement) => ImportXml(xElement);
 
         public virtual UndoableChange CreateUndoAction(PropertyChange change, object newValue) => null;
     }
