@@ -32,6 +32,33 @@ namespace CALLEMEX.Gears.GearDesigns.Bevel
 
         public abstract bool IsAGMARating { get; }
 
+        public abstract bool IsStandardAGMA { get; }
+
+        public abstract bool IsStandardGleason { get; }
+
+        public abstract double WheelFinishCutterPointWidth { get; set; }
+
+        public abstract double MeanNormalPressureAngle { get; set; }
+
+        public abstract double PinionDrivePressureAngle { get; }
+
+        public abstract double PinionCoastPressureAngle { get; }
+
+        public abstract double WheelDrivePressureAngle { get; }
+
+        public abstract double WheelCoastPressureAngle { get; }
+
+        public abstract double Clearance { get; }
+
+        public abstract double OuterWorkingDepth { get; set; }
+
+        public abstract double MeanWorkingDepth { get; }
+
+        /// <summary>
+        /// Passes the design to the Gleason CAGE link.
+        /// </summary>
+        public abstract void UpdateGleasonDesign();
+
         public bool IsGleason => IsGleasonCAGELink;
 
         public bool IsHypoid => ZFCT;
