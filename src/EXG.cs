@@ -144,6 +144,16 @@ namespace CALLEMEX
         }
 
         /// <summary>
+        /// Cycles of a gear over the duty cycle: the sum, over the load case meshes, of the cycles
+        /// of that gear's load case rating in each.
+        /// </summary>
+        public override double EDV( XFG P )
+        {
+            IEnumerable<YFG> ratings = P is GXG duty ? duty.BFGT : P is YFG single ? new[] { single } : Enumerable.Empty<YFG>();
+            return ZFGT.Sum( mesh => mesh.NTGT.Where( ratings.Contains ).Sum( gear => mesh.EDV( gear ) ) );
+        }
+
+        /// <summary>
         /// Get individual mesh rating for each mesh
         /// </summary>
         /// <returns></returns>
