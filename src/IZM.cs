@@ -26,7 +26,7 @@ namespace CALLEMEX
 
         public UZP JQ => new UZP(centreX, centreY);
         public double UQ => radius;
-        public DoubleRange CQ => new DoubleRange(startAngle, endAngle);
+        public JNP CQ => new JNP(startAngle, endAngle, false);
         public override DoubleRange TRange => CQ;
         public override BasicCurveTypes QD => BasicCurveTypes.Arc;
 
