@@ -113,7 +113,7 @@ namespace CALLEMEX
 		protected override void YGO(XmlElement element)
 		{
 			base.YGO(element);
-			Reflector.ET(element, this);
+			HRV.UG(element, this);
 		}
 
 		#endregion ReportableProperty Members
