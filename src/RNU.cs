@@ -5,6 +5,7 @@ using System.Xml;
 using System.Xml.Linq;
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns.Conical;
+using CALLEMEX.Utility.Property;
 
 namespace CALLEMEX
 {
@@ -212,6 +213,113 @@ namespace CALLEMEX
         public virtual RSG EEL => null;
 
         /// <summary>
+        /// Outer pitch diameter, as the rating reads it.
+        /// </summary>
+        public virtual double IQL => JEL;
+
+        /// <summary>
+        /// Normal pressure angle of a flank.
+        /// </summary>
+        public double ZQCT(ActiveConicalFlank P) => P == ActiveConicalFlank.Drive ? OEL : VEL;
+
+        /// <summary>
+        /// The manufacture methods of this gear with the one it is cut by.
+        /// </summary>
+        public EnumWithSelectedValue<ConicalManufactureMethods> NTET => new EnumWithSelectedValue<ConicalManufactureMethods>(QQL, JQL(true));
+
+        /// <summary>
+        /// The sign that turns a normal distance into one out of the flank's material: concave
+        /// flanks face one way round the axis, convex flanks the other.
+        /// </summary>
+        public int NQCT(ConicalFlanks P) => P == ConicalFlanks.Concave ? 1 : -1;
+
+        public int NQCT(ActiveConicalFlank P) => NQCT(MRCT(P));
+
+        /// <summary>
+        /// The gear flank that a conical flank is reported as: the drive flank is flank A.
+        /// </summary>
+        public GearFlanks URCT(ConicalFlanks P) => DRCT(P) == ActiveConicalFlank.Drive ? GearFlanks.FlankA : GearFlanks.FlankB;
+
+        /// <summary>
+        /// A point about this gear's axis (x along the axis from the crossing point) turned into the
+        /// axial section: its axial position and its radius.
+        /// </summary>
+        public UZP RCCT(ref QZP P) => new UZP(P.QOA, Math.Sqrt(P.ROA * P.ROA + P.IOA * P.IOA));
+
+        public UZP RCCT(QZP P) => RCCT(ref P);
+
+        /// <summary>
+        /// A point of the axial section in the flank chart's coordinates: the distance along the
+        /// pitch cone from the mean point (towards the heel) and the height above the pitch cone.
+        /// </summary>
+        public UZP UCCT(UZP P)
+        {
+            double fromApex = P.QOA + EJL;
+            double along = fromApex * Math.Cos(GQL) + P.ROA * Math.Sin(GQL) - KVKT;
+            double height = -fromApex * Math.Sin(GQL) + P.ROA * Math.Cos(GQL);
+            return new UZP(along, height);
+        }
+
+        public UZP ZZO(ref QZP P) => UCCT(RCCT(ref P));
+
+        public UZP ZZO(QZP P) => ZZO(ref P);
+
+        /// <summary>
+        /// The point of the axial section at a distance along the pitch cone from the apex and a
+        /// height above the pitch cone.
+        /// </summary>
+        private UZP PitchConePoint(double coneDistance, double height)
+        {
+            return new UZP(coneDistance * Math.Cos(GQL) - height * Math.Sin(GQL) - EJL, coneDistance * Math.Sin(GQL) + height * Math.Cos(GQL));
+        }
+
+        /// <summary>
+        /// The corner of the measurement area inside the border: at the heel or toe, at the tip or
+        /// the root end of the working depth. Face width is taken along the pitch cone; the addendum
+        /// tapers with the addendum angle and the mate's addendum with its own.
+        /// </summary>
+        private UZP MeasurementCorner(TDD border, bool heel, bool tip)
+        {
+            double outerConeDistance = JEL / (2.0 * Math.Sin(GQL));
+            double coneDistance = heel
+                ? outerConeDistance - border.PercentOfFaceWidthAtHeel * JRV
+                : outerConeDistance - JRV + border.PercentOfFaceWidthAtToe * JRV;
+            double taper = outerConeDistance - coneDistance;
+            double addendum = SDL - taper * Math.Tan(WEL);
+            RNU mate = CMUT != null ? EPGT : null;
+            double mateAddendum = mate != null ? mate.SDL - taper * Math.Tan(mate.WEL) : HUL - taper * Math.Tan(YEL);
+            double workingDepth = addendum + mateAddendum;
+            double height = tip
+                ? addendum - border.PercentOfWorkingDepthAtTip * workingDepth
+                : addendum - workingDepth + border.PercentOfWorkingDepthAtRoot * workingDepth;
+            return PitchConePoint(coneDistance, height);
+        }
+
+        /// <summary>
+        /// Heel and toe corners of the measurement area at the root and at the tip.
+        /// </summary>
+        public UZP CKCT(TDD P) => MeasurementCorner(P, true, false);
+
+        public UZP FKCT(TDD P) => MeasurementCorner(P, true, true);
+
+        public UZP KKCT(TDD P) => MeasurementCorner(P, false, false);
+
+        public UZP XKCT(TDD P) => MeasurementCorner(P, false, true);
+
+        /// <summary>
+        /// The corners of the measurement area in turn round it (toe root, heel root, heel tip, toe
+        /// tip), or null when the border leaves no area.
+        /// </summary>
+        public List<UZP> OKCT(TDD P)
+        {
+            if (P.PercentOfFaceWidthAtHeel + P.PercentOfFaceWidthAtToe >= 1.0 || P.PercentOfWorkingDepthAtTip + P.PercentOfWorkingDepthAtRoot >= 1.0)
+            {
+                return null;
+            }
+            return new List<UZP> { KKCT(P), CKCT(P), FKCT(P), XKCT(P) };
+        }
+
+        /// <summary>
         /// Conical gears are not graded by the accuracy standards of cylindrical gears.
         /// </summary>
         public override FEG STL => null;
@@ -230,15 +338,15 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// The inner end of the pitch line of tooth P, about the gear axis (z along the axis from the
-        /// pitch apex).
+        /// The inner end of the pitch line of tooth P, about the gear axis (x along the axis from the
+        /// crossing point).
         /// </summary>
         public override QZP HGL(int P)
         {
             double innerConeDistance = JEL / (2.0 * Math.Sin(GQL)) - JRV;
             double radius = innerConeDistance * Math.Sin(GQL);
             double angle = 2.0 * Math.PI * P / SYO;
-            return new QZP(radius * Math.Cos(angle), radius * Math.Sin(angle), innerConeDistance * Math.Cos(GQL));
+            return new QZP(innerConeDistance * Math.Cos(GQL) - EJL, radius * Math.Cos(angle), radius * Math.Sin(angle));
         }
 
         /// <summary>

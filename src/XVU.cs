@@ -23,7 +23,6 @@ namespace CALLEMEX
 
         protected virtual IEnumerable<Expression<GXL>> ORL => Enumerable.Empty<Expression<GXL>>();
 
-        public virtual double IQL { get; set; }
         public bool DSKT { get; set; }
         public double IIUT { get; set; }
         public KVU ZHFT { get; set; }
