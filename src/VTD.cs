@@ -88,9 +88,9 @@ namespace CALLEMEX
 		{
 			// The copy is made by writing to XML and reading it back, so only serialised state
 			// survives the copy.
-			using (XmlDocumentWrapper cp = new XmlDocumentWrapper())
+			using (TemporaryXmlDocument cp = new TemporaryXmlDocument())
 			{
-				XmlDocument cD3 = cp.XmlDocument;
+				XmlDocument cD3 = cp.Document;
 				InitialiseXmlProperties(cD3);
 				return new VTD(cD3["GearSetImplementationDetail"], (DCU)base._GearSet);
 			}

@@ -130,16 +130,16 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         {
             using (TemporaryXmlDocument T = new TemporaryXmlDocument())
             {
-                PropertyXml.ToXml(P.ConvexBlade, T.Document, "ConvexBlade", null, false, false);
-                PropertyXml.FromXml(ConvexBlade, T.Document["ConvexBlade"], null);
+                KUL.MT(P.ConvexBlade, T.Document, "ConvexBlade", null, false, false);
+                KUL.JT(ConvexBlade, T.Document["ConvexBlade"], null);
             }
         }
         public void CopyConcaveBladeFrom(Cutter P)
         {
             using (TemporaryXmlDocument T = new TemporaryXmlDocument())
             {
-                PropertyXml.ToXml(P.ConcaveBlade, T.Document, "ConcaveBlade", null, false, false);
-                PropertyXml.FromXml(ConcaveBlade, T.Document["ConcaveBlade"], null);
+                KUL.MT(P.ConcaveBlade, T.Document, "ConcaveBlade", null, false, false);
+                KUL.JT(ConcaveBlade, T.Document["ConcaveBlade"], null);
             }
         }
 
