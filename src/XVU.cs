@@ -25,7 +25,7 @@ namespace CALLEMEX
 
         public bool DSKT { get; set; }
         public double IIUT { get; set; }
-        public KVU ZHFT { get; set; }
+        public KVU ZHFT { get; set; } = new KVU();
 
         /// <summary>
         /// Outer cone distance.

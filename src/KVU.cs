@@ -1,0 +1,35 @@
+using System;
+using CALLEMEX.Utility.Property;
+
+namespace CALLEMEX
+{
+    /// <summary>
+    /// The accuracy of a conical gear: its accuracy grade (ISO 17485) and its single pitch
+    /// deviation, worked out from the grade unless the user gives it.
+    /// </summary>
+    public class KVU
+    {
+        private readonly Overridable<double> singlePitchDeviation = new Overridable<double>();
+
+        /// <summary>
+        /// Accuracy grade.
+        /// </summary>
+        public int WBDT { get; set; } = 6;
+
+        /// <summary>
+        /// Single pitch deviation; its calculated value is set by the rating from AHFT.
+        /// </summary>
+        public Overridable<double> VCDT => singlePitchDeviation;
+
+        /// <summary>
+        /// Single pitch tolerance of the gear for the accuracy grade (ISO 17485): the value for
+        /// grade 4 from the tolerance diameter and the mean normal module, growing by √2 a grade,
+        /// the inverse of the grade that the rating works out from a deviation.
+        /// </summary>
+        public double AHFT(XVU P)
+        {
+            double meanNormalModule = P.CQL / P.SYO * Math.Cos(P.KDL);
+            return (0.003 * P.IIUT + 0.3 * meanNormalModule + 0.005) * Math.Pow(2.0, (WBDT - 4) / 2.0);
+        }
+    }
+}
