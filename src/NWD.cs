@@ -263,6 +263,9 @@ namespace CALLEMEX
 
 		#region Datum tooth thickness
 
+		// Normal pitch.
+		public double TAJT => XBP.FT * UBO;
+
 		[Description(
 			"The normal tooth thickness at the datum height, determines the maximum cutter working depth when roughing a gear to a particular tooth thickness.")]
 		[SFL("Normal Thickness", "S<sub>Pn</sub>", MeasurementType.Length)]

@@ -1714,7 +1714,7 @@ namespace CALLEMEX
 
         private double MatingGearReach(DZU mate)
         {
-            YBU meshing = mate.PYRT(RIV, -1, -1);
+            QYU meshing = (QYU)mate.PYRT(RIV, -1, -1);
 
             // Reach is the mate's mesh distance minus half its HWO diameter.
             return meshing.TDUT - mate.HWO / 2;

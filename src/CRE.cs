@@ -1,0 +1,7 @@
+namespace CALLEMEX
+{
+    // Marks the pinion finish machine settings (KDD).
+    public interface CRE
+    {
+    }
+}

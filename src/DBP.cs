@@ -1,0 +1,33 @@
+using System.Xml;
+
+namespace CALLEMEX
+{
+    // A flank error that follows a sine curve: its number of cycles, its amplitude and the angle it starts at.
+    public sealed class DBP
+    {
+        [BJV("NumberOfCycles")] private double cycles;
+        [BJV("Amplitude")] private double amplitude;
+        [BJV("StartingAngle")] private double startingAngle;
+
+        public DBP(double cycles, double amplitude, double startingAngle)
+        {
+            this.cycles = cycles;
+            this.amplitude = amplitude;
+            this.startingAngle = startingAngle;
+        }
+
+        public DBP(XmlElement element)
+        {
+            KUL.JT(this, element, null);
+        }
+
+        public double KG { get => cycles; set => cycles = value; }
+
+        public double RG { get => amplitude; set => amplitude = value; }
+
+        public double QG { get => startingAngle; set => startingAngle = value; }
+
+        // Writes the curve as the child element of the given name.
+        public XmlElement NT(XmlElement parent, string name) => KUL.MT(this, parent, name);
+    }
+}

@@ -1,0 +1,7 @@
+namespace CALLEMEX
+{
+    // A command that a property offers as a button (FOV, JOV).
+    public interface QRE
+    {
+    }
+}
