@@ -48,6 +48,26 @@ namespace CALLEMEX
 
         public double SK(double t) => Derivative(t, 1).PXET;
 
+        // The coordinates x (UK) and y (JK) as functions of the parameter.
+        public DGE UK => new TGE((t, n) => Derivative(t, n).QOA);
+        public DGE JK => new TGE((t, n) => Derivative(t, n).ROA);
+
+        // The direction angle of the derivative of the given order, as a function of the parameter.
+        public DGE DU(int order) => new TGE((t, n) => Angle(t, order, n));
+        public DGE KD(int order) => DU(order);
+
+        private double Angle(double t, int order, int n)
+        {
+            if (n == 0) return Derivative(t, order).PXET;
+            if (n == 1)
+            {
+                UZP d = Derivative(t, order), dd = Derivative(t, order + 1);
+                return (d.QOA * dd.ROA - d.ROA * dd.QOA) / d.MYDG(d);
+            }
+            double h = 1e-4 * Math.Max(1.0, Math.Abs(TRange.Spread));
+            return (Angle(t + h, order, n - 1) - Angle(t - h, order, n - 1)) / (2.0 * h);
+        }
+
         // The radius of curvature at the parameter.
         public double PC(double t)
         {
