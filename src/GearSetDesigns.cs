@@ -444,7 +444,7 @@ namespace CALLEMEX
             }
         }
 
-        public override Modification QUL()
+        public override IPU QUL()
         {
             return new VPU(this);
         }
