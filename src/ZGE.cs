@@ -87,6 +87,17 @@ namespace CALLEMEX
         }
 
         /// <summary>
+        /// The points of the curve at P equal parameter steps from the first parameter to the last.
+        /// </summary>
+        public IEnumerable<QZP> ZIIT(int P)
+        {
+            for (int i = 0; i < P; i++)
+            {
+                yield return PointAt(P == 1 ? LIIT : LIIT + (VIIT - LIIT) * i / (P - 1));
+            }
+        }
+
+        /// <summary>
         /// The cubic curve through TT points of this curve from parameter P.Min to P.Max.
         /// </summary>
         public ZGE WIIT(DoubleRange P, int TT)
