@@ -97,12 +97,12 @@ namespace CALLEMEX
             return new MFU(this);
         }
 
-        public override HypoidGearSetDesignInterface MHL(SmartMesh mesh)
+        public override CXG MHL(SmartMesh mesh)
         {
             return new ZXG(this, (UUU)mesh);
         }
 
-        public override HypoidGearSetDesignInterface UHL(XmlElement element)
+        public override CXG UHL(XmlElement element)
         {
             return new ZXG(element, this);
         }
