@@ -79,7 +79,7 @@ namespace CALLEMEX
 			set
 			{
 				this.m_Compound_Layer_Thickness = value;
-				NotifyOfChange();
+				OnChanged();
 			}
 		}
 
@@ -95,7 +95,7 @@ namespace CALLEMEX
 			set
 			{
 				this.m_Number_Of_U_Points_For_Interpolated_Surface = value;
-				NotifyOfChange();
+				OnChanged();
 			}
 		}
 
@@ -111,7 +111,7 @@ namespace CALLEMEX
 			set
 			{
 				this.m_Number_Of_V_Points_For_Interpolated_Surface = value;
-				NotifyOfChange();
+				OnChanged();
 			}
 		}
 
@@ -127,7 +127,7 @@ namespace CALLEMEX
 			set
 			{
 				this.m_Write_To_File_After_Solve = value;
-				NotifyOfChange();
+				OnChanged();
 			}
 		}
 
@@ -142,7 +142,7 @@ namespace CALLEMEX
 			set
 			{
 				this.m_File_Location_For_Contact_Chart = value;
-				NotifyOfChange();
+				OnChanged();
 			}
 		}
 
@@ -158,7 +158,7 @@ namespace CALLEMEX
 			set
 			{
 				this.m_Def_From_Bending_Option = value;
-				NotifyOfChange();
+				OnChanged();
 			}
 		}
 
@@ -174,7 +174,7 @@ namespace CALLEMEX
 			set
 			{
 				this.m_Single_Tooth_Stiffness = value;
-				NotifyOfChange();
+				OnChanged();
 			}
 		}
 
@@ -198,7 +198,7 @@ namespace CALLEMEX
 					throw new System.InvalidOperationException("Number of rows cannot be greater than 100. ");
 				}
 				this.m_NumberOfRowsForFlankGrid = value;
-				NotifyOfChange();
+				OnChanged();
 			}
 		}
 
@@ -222,7 +222,7 @@ namespace CALLEMEX
 					throw new System.InvalidOperationException("Number of columns cannot be greater than 100. ");
 				}
 				this.m_NumberOfColsForFlankGrid = value;
-				NotifyOfChange();
+				OnChanged();
 			}
 		}
 
@@ -246,7 +246,7 @@ namespace CALLEMEX
 					throw new System.InvalidOperationException("Number of rows cannot be greater than 100. ");
 				}
 				this.m_NumberOfRowsForFilletGrid = value;
-				NotifyOfChange();
+				OnChanged();
 			}
 		}
 
