@@ -12,13 +12,13 @@ namespace CALLEMEX
         [BJV("AxialRunoutAngle")] private double axialRunoutAngle;
 
         [SFL("Include Axial Runout")]
-        public bool HTJT { get => includeAxialRunout; set => includeAxialRunout = value; }
+        public bool HTJT { get => includeAxialRunout; set { includeAxialRunout = value; OnChanged(); } }
 
         [SFL("Axial Runout", MeasurementType.LengthShort)]
-        public double BHJT { get => axialRunout; set => axialRunout = value; }
+        public double BHJT { get => axialRunout; set { axialRunout = value; OnChanged(); } }
 
         [SFL("Angle Of Axial Runout", MeasurementType.Angle)]
-        public double ZHJT { get => axialRunoutAngle; set => axialRunoutAngle = value; }
+        public double ZHJT { get => axialRunoutAngle; set { axialRunoutAngle = value; OnChanged(); } }
 
         // Whether the runout of the axis is applied.
         public bool SHJT => LTJT;

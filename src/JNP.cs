@@ -9,5 +9,8 @@ namespace CALLEMEX
             : base(ascending ? System.Math.Min(start, end) : start, ascending ? System.Math.Max(start, end) : end)
         {
         }
+
+        // The same angles run the other way, from the end to the start.
+        public JNP DXY() => new JNP(Max, Min, false);
     }
 }

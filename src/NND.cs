@@ -1,9 +1,10 @@
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
+using CALLEMEX.Utility;
 
 namespace CALLEMEX
 {
     // A mounting error given by the runout, and its angle, measured on two check planes a distance apart.
-    public class NND
+    public class NND : CALLEMEXObjectBase
     {
         [BJV("IncludeMountingError")] private bool include;
         [BJV("CheckPlaneDistance")] private double checkPlaneDistance;
@@ -13,21 +14,21 @@ namespace CALLEMEX
         [BJV("LowerRunoutAngle")] private double lowerRunoutAngle;
 
         [SFL("Include Mounting Error")]
-        public bool LTJT { get => include; set => include = value; }
+        public bool LTJT { get => include; set { include = value; OnChanged(); } }
 
         [SFL("Distance Between Check Planes", MeasurementType.Length)]
-        public double VTJT { get => checkPlaneDistance; set => checkPlaneDistance = value; }
+        public double VTJT { get => checkPlaneDistance; set { checkPlaneDistance = value; OnChanged(); } }
 
         [SFL("Runout At Upper Check Plane", MeasurementType.LengthShort)]
-        public double ITJT { get => upperRunout; set => upperRunout = value; }
+        public double ITJT { get => upperRunout; set { upperRunout = value; OnChanged(); } }
 
         [SFL("Angle Of Runout At Upper Check Plane", MeasurementType.Angle)]
-        public double NTJT { get => upperRunoutAngle; set => upperRunoutAngle = value; }
+        public double NTJT { get => upperRunoutAngle; set { upperRunoutAngle = value; OnChanged(); } }
 
         [SFL("Runout At Lower Check Plane", MeasurementType.LengthShort)]
-        public double PTJT { get => lowerRunout; set => lowerRunout = value; }
+        public double PTJT { get => lowerRunout; set { lowerRunout = value; OnChanged(); } }
 
         [SFL("Angle Of Runout At Lower Check Plane", MeasurementType.Angle)]
-        public double OTJT { get => lowerRunoutAngle; set => lowerRunoutAngle = value; }
+        public double OTJT { get => lowerRunoutAngle; set { lowerRunoutAngle = value; OnChanged(); } }
     }
 }

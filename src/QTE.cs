@@ -27,6 +27,18 @@ namespace CALLEMEX
         // The segment from a point along a vector.
         public static QTE WA(UZP start, UZP vector) => new QTE(start, UZP.FUCT(start, vector));
 
+        // The vector from the start to the end.
+        public UZP EA => new UZP(endX - startX, endY - startY);
+
+        // The unit vector along the line.
+        public UZP XN => EA.LUUG();
+
+        // The vector of the length along the line.
+        public UZP KN(double length) => UZP.SOIT(length, XN);
+
+        // The line turned by the angle about the centre.
+        public QTE EN(double angle, UZP centre) => new QTE(ER.IUY(angle, centre), JR.IUY(angle, centre));
+
         public override DoubleRange TRange => new DoubleRange(0.0, 1.0);
         public override BasicCurveTypes QD => BasicCurveTypes.Line;
 
