@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Xml;
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns.Conical;
@@ -57,6 +58,7 @@ namespace CALLEMEX
         public double BUCT => GaugeLength;
         public double FJCT => PointWidth;
         public double ZUCT => BladeOffset;
+        public double DJCT => BladeOffset;
 
         public void OUCT() => Invalidate();
         public void ZHV(XmlElement P) => ToXml(P);
@@ -76,6 +78,38 @@ namespace CALLEMEX
         public EZP TJCT(bool convex, double angle) => BladeNormalInCutterSys(convex, angle);
         public QZP YECT(double angle, double theta, bool convex) => EdgeRadiusInCutterSys(angle, theta, convex);
         public EZP ZECT(double angle, double theta, bool convex, Hand hand) => EdgeRadiusTangentInCutterSys(angle, theta, convex, hand);
+        public double OECT(double u, bool convex) => BladeRadius(u, convex);
+
+        // Both blades as drawing objects.
+        public COM VFV
+        {
+            get
+            {
+                VNM cutter = new VNM { Name = Name };
+                cutter.FGO(ELQT(true));
+                cutter.FGO(ELQT(false));
+                return cutter;
+            }
+        }
+
+        // The blade as a flat face: the edge radius and the blade, then back along the blade body.
+        public COM ELQT(bool convex)
+        {
+            const int steps = 10;
+            var front = new List<QZP>();
+            double sweep = EdgeRadiusSweepAngle(convex);
+            for (int i = 0; i <= steps; i++)
+                front.Add(EdgeRadiusInCutterSys(0, sweep * i / steps, convex));
+            double start = BladeStartParameter(convex ? ConvexBladeFlank : ConcaveBladeFlank);
+            double end = RangeOfLcUpBlade.Max;
+            for (int i = 1; i <= steps; i++)
+                front.Add(BladeInCutterSys(0, start + (end - start) * i / steps, convex));
+            double back = BladeBackOffset(convex) * (convex ? 1 : -1);
+            var outline = new List<QZP>(front);
+            for (int i = front.Count - 1; i >= 0; i--)
+                outline.Add(new QZP(front[i].QOA + back, front[i].ROA, front[i].IOA));
+            return new FVM(outline) { Name = convex ? "Convex Blade" : "Concave Blade" };
+        }
         public QZP SECT(double angle, double u, bool convex) => TopremInCutterSys(angle, u, convex);
         public EZP HJCT(double angle, bool convex, Hand hand) => TopremTangentInCutterSys(angle, convex, hand);
     }

@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace CALLEMEX
+{
+    // A named set of finite element nodes, in order; an entry may be null to keep places aligned.
+    public sealed class NNN : List<ENN>
+    {
+        public NNN() { }
+
+        public NNN(IEnumerable<ENN> P) : base(P) { }
+
+        public string KG { get; set; }
+
+        public int TG => Count;
+
+        // The numbers of the nodes of the set.
+        public int[] ST => this.Where(node => node != null).Select(node => node.CQWT).ToArray();
+
+        // Adds a node unless the set holds it already.
+        public void ET(ENN P)
+        {
+            if (!Contains(P))
+                Add(P);
+        }
+
+        // Adds a new node at P; P2 marks it as skipped or merged.
+        public ENN JT(ref QZP P, bool P2)
+        {
+            ENN node = new ENN(ref P) { QEMG = P2 };
+            Add(node);
+            return node;
+        }
+
+        public void MT(ENN P) => Add(P);
+
+        public void QT(IEnumerable<ENN> P)
+        {
+            foreach (ENN node in P)
+                ET(node);
+        }
+
+        public void RT(IEnumerable<ENN> P) => AddRange(P);
+
+        public void XT(ENN P) => Remove(P);
+
+        public void FT() => Reverse();
+
+        // Rotates the nodes by P about the axis TT and writes each moved node as a deck line.
+        public string AG(double P, ref EZP TT)
+        {
+            double length = Math.Sqrt(TT.QOA * TT.QOA + TT.ROA * TT.ROA + TT.IOA * TT.IOA);
+            double kx = TT.QOA / length, ky = TT.ROA / length, kz = TT.IOA / length;
+            double c = Math.Cos(P), s = Math.Sin(P);
+            string lines = "";
+            foreach (ENN node in this.Where(node => node != null))
+            {
+                QZP v = node.FAUG;
+                double dot = kx * v.QOA + ky * v.ROA + kz * v.IOA;
+                node.FAUG = new QZP(
+                    v.QOA * c + (ky * v.IOA - kz * v.ROA) * s + kx * dot * (1 - c),
+                    v.ROA * c + (kz * v.QOA - kx * v.IOA) * s + ky * dot * (1 - c),
+                    v.IOA * c + (kx * v.ROA - ky * v.QOA) * s + kz * dot * (1 - c));
+                lines += Line(node);
+            }
+            return lines;
+        }
+
+        // Moves the nodes by P and writes each moved node as a deck line.
+        public string XG(ref EZP P)
+        {
+            string lines = "";
+            foreach (ENN node in this.Where(node => node != null))
+            {
+                node.FAUG = new QZP(node.FAUG.QOA + P.QOA, node.FAUG.ROA + P.ROA, node.FAUG.IOA + P.IOA);
+                lines += Line(node);
+            }
+            return lines;
+        }
+
+        private static string Line(ENN node) =>
+            "NMODIF," + (node.CQWT + 1) + "," + QEV.RT(node.FAUG.QOA) + "," + QEV.RT(node.FAUG.ROA) + "," + QEV.RT(node.FAUG.IOA) + Environment.NewLine;
+    }
+}
