@@ -17,8 +17,8 @@ namespace CALLEMEX
 	/// through the base indexer by RelativeMeasurements key.
 	/// </summary>
 	[Description("Toleranced Value Specification")]
-	public class TolerancedMetalValue<T> : ToleranceValue<T>
-		where T : ITolerancedMetalValue<T>
+	public class TolerancedMetalValue<T> : QSU<T>
+		where T : RSU<T>
 	{
 		protected const string Average = "Average (Mean)";
 		protected const string MinimumName = "Minimum";
@@ -27,7 +27,7 @@ namespace CALLEMEX
 
 		protected const string RangeDescription = "The difference between the Maximum and Minimum values.";
 
-		public TolerancedMetalValue(MeasurementSet<T> measurementSet) : base(measurementSet) { }
+		public TolerancedMetalValue(MEM<T> measurementSet) : base(measurementSet) { }
 
 		public virtual Overridable<double> MeanAverage { get { return this[RelativeMeasurements.Average]; } set { this[RelativeMeasurements.Average] = value; } }
 
@@ -51,15 +51,15 @@ namespace CALLEMEX
 		/// A measured quantity is read-only here, so each of the four is added to the base list
 		/// only when measuredRelativeValues marks it as measured.
 		/// </summary>
-		protected override IEnumerable<Expression<PropertyGetter>> readOnlyProperties
+		protected override IEnumerable<Expression<GXL>> readOnlyProperties
 		{
 			get
 			{
 				return base.readOnlyProperties
-					.ConcatIf(measuredRelativeValues.IsMeasured(RelativeMeasurements.Minimum), () => Minimum)
-					.ConcatIf(measuredRelativeValues.IsMeasured(RelativeMeasurements.Average), () => MeanAverage)
-					.ConcatIf(measuredRelativeValues.IsMeasured(RelativeMeasurements.Maximum), () => Maximum)
-					.ConcatIf(measuredRelativeValues.IsMeasured(RelativeMeasurements.Range), () => Spread);
+					.ConcatIf(measuredRelativeValues.JT(RelativeMeasurements.Minimum), () => Minimum)
+					.ConcatIf(measuredRelativeValues.JT(RelativeMeasurements.Average), () => MeanAverage)
+					.ConcatIf(measuredRelativeValues.JT(RelativeMeasurements.Maximum), () => Maximum)
+					.ConcatIf(measuredRelativeValues.JT(RelativeMeasurements.Range), () => Spread);
 			}
 		}
 	}

@@ -1,0 +1,8 @@
+namespace CALLEMEX
+{
+    using CALLEMEX.UtilityGUI.Charts;
+
+    public class JVV : ChartLegendDefinition
+    {
+    }
+}
