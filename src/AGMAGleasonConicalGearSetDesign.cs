@@ -872,7 +872,7 @@ namespace CALLEMEX
         [TranslationNotes("Also changes Circular Thickness Factor.")]
         [Description("Defines the inputs and calculation used to specify the tooth thickness of the gears")]
         [Category("Inputs for Tooth Thickness")]
-        public EnumWithSelectedValue<ToothThicknessSpecificationMethod> ToothThicknessSpecificationMethodSelection
+        public override EnumWithSelectedValue<ToothThicknessSpecificationMethod> ToothThicknessSpecificationMethodSelection
         {
             // When the method in use is no longer allowed, for example after a cutter change, the
             // getter switches to the first allowed method and stores it. Reading this property can

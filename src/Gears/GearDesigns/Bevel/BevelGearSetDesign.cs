@@ -26,6 +26,8 @@ namespace CALLEMEX.Gears.GearDesigns.Bevel
 
         public abstract Overridable<double> IdealCircularThicknessFactor { get; set; }
 
+        public abstract EnumWithSelectedValue<ToothThicknessSpecificationMethod> ToothThicknessSpecificationMethodSelection { get; set; }
+
         public abstract bool IsGleasonRating { get; }
 
         public abstract bool IsISORating { get; }
