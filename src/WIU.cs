@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Xml;
 using CALLEMEX.MathUtility;
@@ -58,6 +59,39 @@ namespace CALLEMEX
         {
             base.updateValidityMessage(status, stopOnFirstError, stopOnFirstErrorOrWarning, isTemporaryStatus);
             TML(status);
+        }
+
+
+        /// <summary>
+        /// The roll of a gear that closes a separation measured along the flank normal at a radius,
+        /// the tooth running at the spiral angle.
+        /// </summary>
+        public static double NTCT(double separation, double spiralAngle, double radius)
+        {
+            return separation / (radius * Math.Cos(spiralAngle));
+        }
+
+        /// <summary>
+        /// The approach along the flank normal, at a radius of the gear, that a roll of the gear
+        /// gives: the roll times the radius, projected through the spiral angle and the normal
+        /// pressure angle of its drive flank.
+        /// </summary>
+        public double OTCT(double roll, RNU gear, double radius)
+        {
+            return roll * radius * NormalProjection(gear);
+        }
+
+        /// <summary>
+        /// The torque on the gear of a load along the flank normal at a radius.
+        /// </summary>
+        public double LTCT(double load, RNU gear, double radius)
+        {
+            return load * radius * NormalProjection(gear);
+        }
+
+        private static double NormalProjection(RNU gear)
+        {
+            return Math.Cos(gear.KDL) * Math.Cos(gear.ZQCT(Gears.GearDesigns.Conical.ActiveConicalFlank.Drive));
         }
 
         public double DWET { get; set; }

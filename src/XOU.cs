@@ -19,6 +19,16 @@ namespace CALLEMEX
 
         public new YOU GAGT => (YOU)base.GAGT;
 
+
+        /// <summary>
+        /// The pinion's section distance of a section given by the wheel's: the pitch cones of a
+        /// bevel pair share their apex, so a section lies at the same cone distance on both.
+        /// </summary>
+        public virtual double TICT(double wheelSectionDistance)
+        {
+            return wheelSectionDistance;
+        }
+
         public double BACT { get; set; }
         public double YACT { get; set; }
         public double WACT { get; set; }

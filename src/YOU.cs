@@ -55,6 +55,15 @@ namespace CALLEMEX
             RUL(status);
         }
 
+
+        /// <summary>
+        /// Addendum and dedendum at a section, given by its cone distance: the outer values less
+        /// the taper from the outer end.
+        /// </summary>
+        public double LOCT(double coneDistance) => SDL - (JEL / (2.0 * Math.Sin(GQL)) - coneDistance) * Math.Tan(WEL);
+
+        public double WOCT(double coneDistance) => HUL - (JEL / (2.0 * Math.Sin(GQL)) - coneDistance) * Math.Tan(YEL);
+
         public double FOCT { get; set; }
         public double GOCT { get; set; }
         public double GRCT { get; set; }
