@@ -30,11 +30,14 @@ namespace CALLEMEX
         public virtual IEnumerable<ETE> UU => this is ETE piece ? new[] { piece } : Enumerable.Empty<ETE>();
         public GSM KK() => (GSM)MemberwiseClone();
 
+        // The step of the central differences: small against the parameter span.
+        private double Step => 1e-5 * Math.Max(Math.Abs(TRange.Spread), 1e-9);
+
         // The derivative of the given order by central differences (order 0 is the point).
         protected internal virtual UZP Derivative(double t, int order)
         {
             if (order == 0) return VQ(t);
-            double h = 1e-4 * Math.Max(1.0, Math.Abs(TRange.Spread));
+            double h = Step;
             return UZP.EYDG(UZP.HVIT(Derivative(t + h, order - 1), Derivative(t - h, order - 1)), 2.0 * h);
         }
 
@@ -64,7 +67,7 @@ namespace CALLEMEX
                 UZP d = Derivative(t, order), dd = Derivative(t, order + 1);
                 return (d.QOA * dd.ROA - d.ROA * dd.QOA) / d.MYDG(d);
             }
-            double h = 1e-4 * Math.Max(1.0, Math.Abs(TRange.Spread));
+            double h = Step;
             return (Angle(t + h, order, n - 1) - Angle(t - h, order, n - 1)) / (2.0 * h);
         }
 
@@ -74,6 +77,7 @@ namespace CALLEMEX
             UZP d1 = Derivative(t, 1), d2 = Derivative(t, 2);
             return Math.Pow(d1.XEY, 3) / Math.Abs(d1.QOA * d2.ROA - d1.ROA * d2.QOA);
         }
+
         public UZP QR => Derivative(TRange.Max, 1).LUUG();
 
         public CEN HU(int count) =>
