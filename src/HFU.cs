@@ -27,6 +27,29 @@ namespace CALLEMEX
 			return "Unknown";
 		}
 
+		/// <summary>
+		/// Worm gears are not graded by the accuracy standards of cylindrical gears.
+		/// </summary>
+		public override FEG STL => null;
+
+		/// <summary>
+		/// Start of the drawn tooth of clone P: the clone's centre, at the near end of the face
+		/// width, which is centred on the origin.
+		/// </summary>
+		public override QZP HGL(int P) => INFT(P).WOIT(-JRV / 2.0);
+
+		public override double KGL => MGL;
+
+		/// <summary>
+		/// The second flank is seen from the other side, so its face width axis runs the other way.
+		/// </summary>
+		public override bool XGL(Gears.GearFlanks P) => P == Gears.GearFlanks.FlankB;
+
+		/// <summary>
+		/// The wheel of a mesh is seen from the other side, so its profile axis runs the other way.
+		/// </summary>
+		public override bool AGL(CCU P) => P != null && P.PTGT == this;
+
 		public LCU QTGT
 		{
 			get

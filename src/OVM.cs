@@ -1,5 +1,3 @@
-using Prodige.Drawing;
-
 namespace CALLEMEX
 {
     // A solid swept by a plane profile along Z from 0 to the length, turning by the twist angle;
@@ -7,7 +5,7 @@ namespace CALLEMEX
     // worm wheel, and kept whole at mid length.
     public class OVM : COM
     {
-        public OVM(Element profile, double length, double twist, double endRadiusRatio = 1.0)
+        public OVM(CEN profile, double length, double twist, double endRadiusRatio = 1.0)
         {
             Profile = profile;
             Length = length;
@@ -15,7 +13,7 @@ namespace CALLEMEX
             EndRadiusRatio = endRadiusRatio;
         }
 
-        public Element Profile { get; }
+        public CEN Profile { get; }
 
         public double Length { get; }
 
