@@ -397,7 +397,7 @@ namespace CALLEMEX
         /// <summary>
         /// Draws the nominal cutter profile.
         /// </summary>
-        [ExposeMethodReturn]
+        [CWV]
         [MastaProperty("Nominal Cutter Drawing")]
         public Func<DrawingReport> DrawNominalCutter
         {
@@ -438,7 +438,7 @@ namespace CALLEMEX
             if (m_SpecifiedCutterProfile == null)
             {
                 Point2D start = NominalCutter.TipPoint;
-                BasicCurve startLine = StartLine(start);
+                ETE startLine = StartLine(start);
                 m_SpecifiedCutterProfile = new CustomCutterCurve(null, startLine, CutterFlankSections.TopLand) { DrawingOrigin = DrawingOrigin, NormalPressureAngle = NormalPressureAngle };
                 m_SpecifiedCutterProfile.SetStartOrientation(NominalCutter.TipPoint.Normal);
 
@@ -456,7 +456,7 @@ namespace CALLEMEX
                 {
                     Curve2D cutterFlankSection = NominalCutter.GetSection(section);
 
-                    BasicCurve curve = null;
+                    ETE curve = null;
                     if (cutterFlankSection != null)
                     {
                         curve = cutterFlankSection.FlattenedToBasicCurves.First();
@@ -502,25 +502,25 @@ namespace CALLEMEX
         /// </summary>
         /// <param name="start">The start point of the cutter</param>
         /// <returns>A line from the start of the cutter to the first flank section, or null if none is needed</returns>
-        protected virtual BasicCurve StartLine(Point2D start)
+        protected virtual ETE StartLine(Point2D start)
         {
             Curve2D line = NominalCutter.GetSection(FlankSections.TransitionLine) ?? NominalCutter.GetSection(FlankSections.MainProfile);
-            Point2D target = line.Curve.IntersectionWith(new Line2D(NominalCutter.StartPoint, NominalCutter.TipPoint));
+            Point2D target = line.Curve.IntersectionWith(QTE.MN(NominalCutter.StartPoint, NominalCutter.TipPoint));
             // A start point vertically aligned with the tip point needs no joining line.
             if (MathHelper.NearEqual(NominalCutter.StartPoint.X, NominalCutter.TipPoint.X))
             {
                 return null;
             }
-            return CurveBuilder.Join(NominalCutter.StartPoint, target);
+            return QTE.MN(NominalCutter.StartPoint, target);
         }
 
         /// <summary>
         /// Creates the ending line of the <see cref="CustomBlade"/>.
         /// </summary>
-        /// <returns>The <see cref="BasicCurve"/> representing the ending line of <see cref="CustomBlade"/>, or null if none is needed</returns>
-        protected BasicCurve GetTipCircle(Point2D CutterRootEnd)
+        /// <returns>The <see cref="ETE"/> representing the ending line of <see cref="CustomBlade"/>, or null if none is needed</returns>
+        protected ETE GetTipCircle(Point2D CutterRootEnd)
         {
-            BasicCurve bottomLand = NominalCutter.GetSection(FlankSections.TipCircle).FlattenedToBasicCurves.FirstOrDefault();
+            ETE bottomLand = NominalCutter.GetSection(FlankSections.TipCircle).FlattenedToBasicCurves.FirstOrDefault();
             // A nominal tip circle is used as-is. Otherwise a line joins the root end to the
             // nominal end point, unless they share the same X.
             if (bottomLand != null)
@@ -531,7 +531,7 @@ namespace CALLEMEX
             {
                 return null;
             }
-            return CurveBuilder.Join(CutterRootEnd, NominalCutter.EndPoint);
+            return QTE.MN(CutterRootEnd, NominalCutter.EndPoint);
         }
 
         void ICallBackable.CallBack(object context)
@@ -565,7 +565,7 @@ namespace CALLEMEX
                 // The custom blade must start where the nominal cutter starts. When the nominal
                 // start has moved, the first curve is rebuilt from the new start and its old start
                 // shifted by the same offset, and the next defined curve is rescaled to join it.
-                if (!PointComparison.EssentiallyEqual(this.m_SpecifiedCutterProfile.StartPoint, this.NominalCutter.StartPoint))
+                if (!HZP.XT(this.m_SpecifiedCutterProfile.StartPoint, this.NominalCutter.StartPoint))
                 {
                     CutterChanged = true;
                     Point2D profileRelativeOffset = Point2D.Difference(this.NominalCutter.StartPoint, this.m_SpecifiedCutterProfile.StartPoint);
@@ -579,7 +579,7 @@ namespace CALLEMEX
                 // Likewise, the last custom curve must end at the nominal end point. Its end is
                 // shifted by the same offset and the preceding defined curve is rescaled to keep
                 // the blade continuous.
-                if (!PointComparison.EssentiallyEqual(lastChild.EndPoint, NominalCutter.EndPoint))
+                if (!HZP.XT(lastChild.EndPoint, NominalCutter.EndPoint))
                 {
                     CutterChanged = true;
                     Point2D customBladeRelativeOffset = Point2D.Difference(NominalCutter.EndPoint, lastChild.EndPoint);
@@ -589,7 +589,7 @@ namespace CALLEMEX
                     lastChild.FindPreviousSection<CustomCutterCurve>(BasicCurveTypes.Undefined).ScaleAndMove();
                 }
 
-                if (!PointComparison.EssentiallyEqual(this.m_SpecifiedCutterProfile.DrawingOrigin, DrawingOrigin))
+                if (!HZP.XT(this.m_SpecifiedCutterProfile.DrawingOrigin, DrawingOrigin))
                 {
                     CutterChanged = true;
                     this.m_SpecifiedCutterProfile.ChildSections.OfType<CustomCutterCurve>().ToList().ForEach(SetDrawingOrigin);
@@ -652,9 +652,9 @@ namespace CALLEMEX
                 // Hides SpecifyCutterBlade when tolerances are set or for cutters other than ISO
                 // hobs and racks. With a custom blade, it hides HasTolerances and
                 // NormalPressureAngle. Without one, it hides CutterShapeDetails.
-                return EnumerableExtensions.ConcatIf(
-                    EnumerableExtensions.ConcatIf(
-                        EnumerableExtensions.ConcatIf(
+                return VUV.AT(
+                    VUV.AT(
+                        VUV.AT(
                             base.invalidReportableProperties,
                             HasTolerances || !(this is HobbingDesign_ISO) && !(this is RackCutterDesign),
                             () => SpecifyCutterBlade),
@@ -703,7 +703,7 @@ namespace CALLEMEX
             StatusReport status = new StatusReport();
             if (DesignParameterErrors)
             {
-                ReportExtensions.AddError(status, PleaseSelectACutter);
+                PXL.ET(status, PleaseSelectACutter);
                 return status;
             }
             ValidateGearData(gear, isRoughCutter, gearName, status);
@@ -741,7 +741,7 @@ namespace CALLEMEX
                 {
                     error = NormalErrorWords;
                 }
-                ReportItem patch = ReportExtensions.AddError(status, error, gearName, MeasurementUnits.Length.ToDisplayString(tol, true));
+                ReportItem patch = PXL.ET(status, error, gearName, MeasurementUnits.Length.ToDisplayString(tol, true));
                 // The corrections are built lazily when requested, so they read the gear and
                 // cutter values current at that time rather than at validation time.
                 patch.Corrections = () =>
@@ -772,7 +772,7 @@ namespace CALLEMEX
                             corrections.Add((PropertyCorrection)CorrectionFactory.Create<CylindricalRealCutterWizard, double, double>(this, x => x.ModuleOrDiametralPitch, cutterModule));
                         }
                     }
-                    return EnumerableExtensions.ReadOnly(corrections);
+                    return corrections.AsReadOnly();
                 };
             }
             // Errors and warnings of the cutter itself are attached beneath the compatibility

@@ -14,7 +14,7 @@ namespace CALLEMEX
     /// note also holds the chosen variant integers and rebuilds its text from them.
     /// </summary>
     [Description("Dallatia Data Sheet Note")]
-    public sealed class DallatiaDataSheetCombinedNote : ReportableObject, IHaveNameAndDescription, IHaveExtraXml, IHaveReadOnlyAdditionalProperties, INameNameDesc
+    public sealed class DallatiaDataSheetCombinedNote : ReportableObject, IHaveNameAndDescription, IImplementsSpecificXml, IHaveReadOnlyAdditionalProperties, INameNameDesc
     {
         #region Data Members
 
@@ -96,11 +96,11 @@ namespace CALLEMEX
         /// <summary>
         /// Needs the owner to be set, because removal and renumbering happen on the owning list.
         /// </summary>
-        public FunctionOperation RemoveNote
+        public FOV RemoveNote
         {
             get
             {
-                return new FunctionOperation(
+                return new FOV(
                     () =>
                         {
                             DallatiaDataSheetNotesObject.RemoveNote(this);
@@ -160,7 +160,7 @@ namespace CALLEMEX
             TheNote += " OR TES 029-" + finishProcessIntegers.LastItem() + ".";
         }
 
-        public FunctionOperation AddFinishProcessInteger
+        public FOV AddFinishProcessInteger
         {
             get
             {
@@ -208,7 +208,7 @@ namespace CALLEMEX
             }
         }
 
-        public FunctionOperation RemoveFinishProcessInteger
+        public FOV RemoveFinishProcessInteger
         {
             get
             {
@@ -275,7 +275,7 @@ namespace CALLEMEX
 
         #region Override Methods
 
-        protected override IEnumerable<System.Linq.Expressions.Expression<HideUnlessTrue>> readOnlyProperties
+        protected override IEnumerable<System.Linq.Expressions.Expression<GXL>> readOnlyProperties
         {
             get
             {
@@ -292,7 +292,7 @@ namespace CALLEMEX
                 }
             }
         }
-        protected override IEnumerable<System.Linq.Expressions.Expression<HideUnlessTrue>> invalidReportableProperties
+        protected override IEnumerable<System.Linq.Expressions.Expression<GXL>> invalidReportableProperties
         {
             get
             {

@@ -13,7 +13,7 @@ namespace CALLEMEX
     /// entry is note 1.
     /// </summary>
     [Description("Dallatia Data Sheet Notes")]
-    public sealed class DallatiaDataSheetNotes : ReportableObject, IHaveNameAndDescription, IHaveExtraXml, IHaveReadOnlyAdditionalProperties, INameNameDesc
+    public sealed class DallatiaDataSheetNotes : ReportableObject, IHaveNameAndDescription, IImplementsSpecificXml, IHaveReadOnlyAdditionalProperties, INameNameDesc
     {
         #region Public Static
         /// <summary>
@@ -60,7 +60,7 @@ namespace CALLEMEX
         /// </summary>
         public DallatiaDataSheetNotes(XmlElement node)
         {
-            ReadXml(node);
+            KUL.JT(this, node, null);
             ReadAdditionalXml(node, TaskProgress.NullTaskProgress);
         }
 
@@ -113,7 +113,7 @@ namespace CALLEMEX
             Renumber();
         }
 
-        public FunctionOperation AddNoteUser
+        public FOV AddNoteUser
         {
             get
             {
@@ -137,11 +137,11 @@ namespace CALLEMEX
             }
         }
 
-        public FunctionOperation AddNoteUserClicked
+        public FOV AddNoteUserClicked
         {
             get
             {
-                return new FunctionOperation(
+                return new FOV(
                     () =>
                     {
                         _dallatiaDataSheetCombinedNotes.Insert(0,
@@ -179,7 +179,7 @@ namespace CALLEMEX
 
         #endregion Xml
 
-        protected override IEnumerable<System.Linq.Expressions.Expression<HideUnlessTrue>> invalidReportableProperties
+        protected override IEnumerable<System.Linq.Expressions.Expression<GXL>> invalidReportableProperties
         {
             get
             {

@@ -1,0 +1,17 @@
+using System;
+
+namespace CALLEMEX
+{
+    public static class GearFormulas
+    {
+        // Pitch on the reference cylinder, p = pi m.
+        public static double Pitch(double module) => XBP.FT * module;
+
+        // The module of the normal base pitch at the pressure angle, m = pbn / (pi cos alpha).
+        public static double ModuleFromBasePitch(double normalBasePitch, double normalPressureAngle) =>
+            normalBasePitch / (XBP.FT * Math.Cos(normalPressureAngle));
+
+        // Normal base pitch, pbn = pi m cos alpha.
+        public static double NormalBasePitch(ICutGear gear) => XBP.FT * gear.ModuleOrDiametralPitch * Math.Cos(gear.NormalPressureAngle);
+    }
+}
