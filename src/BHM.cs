@@ -69,11 +69,11 @@ namespace CALLEMEX
         {
             get
             {
-                return measurements[QQG.P(P)];
+                return measurements[P.ToIndex()];
             }
             set
             {
-                measurements[QQG.P(P)] = value;
+                measurements[P.ToIndex()] = value;
             }
         }
 

@@ -222,7 +222,7 @@ namespace CALLEMEX
 
                 if (!state.MT)
                 {
-                    states[measurement.P()] = SEG.QT;
+                    states[measurement.ToIndex()] = SEG.QT;
 
                     CALLEMEX.Gears.ToleranceMeasurement tolerance = GetToleranceMeasurement(measurement, state);
                     if (surface[tolerance] == CALLEMEX.Gears.GearDesigns.Cylindrical.ThicknessType.SpecifiedElsewhere)
@@ -232,7 +232,7 @@ namespace CALLEMEX
                 }
                 else
                 {
-                    states[measurement.P()] = SEG.QT;
+                    states[measurement.ToIndex()] = SEG.QT;
                     surface.IOO();
                 }
             }
@@ -256,7 +256,7 @@ namespace CALLEMEX
         /// </summary>
         protected SEG PLTT(CALLEMEX.Gears.RelativeMeasurements P)
         {
-            return states[P.P()];
+            return states[P.ToIndex()];
         }
 
         /// <summary>
@@ -268,7 +268,7 @@ namespace CALLEMEX
             bool changed = false;
             foreach (CALLEMEX.Gears.RelativeMeasurements measurement in MMG)
             {
-                CALLEMEX.Gears.GearDesigns.Cylindrical.BacklashTypes type = backlashTypes[measurement.P()];
+                CALLEMEX.Gears.GearDesigns.Cylindrical.BacklashTypes type = backlashTypes[measurement.ToIndex()];
                 if (type != CALLEMEX.Gears.GearDesigns.Cylindrical.BacklashTypes.Unspecified)
                 {
                     changed |= VLTT(measurement, P);
@@ -354,7 +354,7 @@ namespace CALLEMEX
                 onFirst = !secondAllowed;
             bool useFirstSurface = onFirst;
             state = SEG.IT(state, useFirstSurface ? SEG.CT : SEG.FT);
-            states[P.P()] = state;
+            states[P.ToIndex()] = state;
             CALLEMEX.Gears.ToleranceMeasurement tolerance = GetToleranceMeasurement(P, state);
             JQG surface = useFirstSurface ? firstSurface : secondSurface;
             // An explicit result marks the surface thickness as set elsewhere, and ResetDerived
@@ -395,13 +395,13 @@ namespace CALLEMEX
         {
             get
             {
-                return backlashTypes[P.P()];
+                return backlashTypes[P.ToIndex()];
             }
             // Setting the same value again does nothing. A change triggers a full reset and
             // recalculation of the connected set.
             internal set
             {
-                if (backlashTypes[P.P()] != value)
+                if (backlashTypes[P.ToIndex()] != value)
                 {
                     SetBacklashType(P, value);
                 }
@@ -410,7 +410,7 @@ namespace CALLEMEX
 
         private void SetBacklashType(CALLEMEX.Gears.RelativeMeasurements measurement, CALLEMEX.Gears.GearDesigns.Cylindrical.BacklashTypes type)
         {
-            CALLEMEX.Gears.GearDesigns.Cylindrical.BacklashTypes previous = backlashTypes[measurement.P()];
+            CALLEMEX.Gears.GearDesigns.Cylindrical.BacklashTypes previous = backlashTypes[measurement.ToIndex()];
 
             // Setting a limit on a slot that was Unspecified is only allowed while JWTT still
             // permits it. Clearing a limit, or changing one that is already set, is always
@@ -423,7 +423,7 @@ namespace CALLEMEX
             //clear references to other backlash components and clear backlash values sprung from them
             YLTT();
 
-            this.backlashTypes[measurement.P()] = type;
+            this.backlashTypes[measurement.ToIndex()] = type;
 
             //calculate backlash values derived from this new official value
             BLTT();
