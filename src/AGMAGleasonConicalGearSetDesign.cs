@@ -678,7 +678,7 @@ namespace CALLEMEX
             }
         }
 
-        private IEnumerable<Expression<PropertyAccessor>> CutterDependentProperties
+        private IEnumerable<Expression<GXL>> CutterDependentProperties
         {
             get
             {
@@ -1520,11 +1520,11 @@ namespace CALLEMEX
         /// Properties that are derived in the current mode are marked read-only, so that the user
         /// edits only the input that drives the thickness.
         /// </summary>
-        protected override IEnumerable<Expression<PropertyAccessor>> readOnlyProperties
+        protected override IEnumerable<Expression<GXL>> readOnlyProperties
         {
             get
             {
-                foreach (Expression<PropertyAccessor> property in base.readOnlyProperties)
+                foreach (Expression<GXL> property in base.readOnlyProperties)
                 {
                     yield return property;
                 }
@@ -1670,11 +1670,11 @@ namespace CALLEMEX
             }
         }
 
-        protected override IEnumerable<Expression<PropertyAccessor>> designProperties
+        protected override IEnumerable<Expression<GXL>> designProperties
         {
             get
             {
-                foreach (Expression<PropertyAccessor> property in base.designProperties)
+                foreach (Expression<GXL> property in base.designProperties)
                 {
                     yield return property;
                 }
@@ -1691,11 +1691,11 @@ namespace CALLEMEX
             }
         }
 
-        protected override IEnumerable<Expression<PropertyAccessor>> summaryProperties
+        protected override IEnumerable<Expression<GXL>> summaryProperties
         {
             get
             {
-                foreach (Expression<PropertyAccessor> property in base.summaryProperties)
+                foreach (Expression<GXL> property in base.summaryProperties)
                 {
                     yield return property;
                 }
@@ -1725,17 +1725,17 @@ namespace CALLEMEX
             }
         }
 
-        protected override IEnumerable<Expression<PropertyAccessor>> invalidReportableProperties
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
             get
             {
-                foreach (Expression<PropertyAccessor> property in base.invalidReportableProperties)
+                foreach (Expression<GXL> property in base.invalidReportableProperties)
                 {
                     yield return property;
                 }
                 if (this.CutterDependentPropertiesInvalid)
                 {
-                    foreach (Expression<PropertyAccessor> property in this.CutterDependentProperties)
+                    foreach (Expression<GXL> property in this.CutterDependentProperties)
                     {
                         yield return property;
                     }
@@ -2816,11 +2816,11 @@ namespace CALLEMEX
             }
         }
 
-        protected override IEnumerable<Expression<PropertyAccessor>> hiddenReportableProperties
+        protected override IEnumerable<Expression<GXL>> hiddenReportableProperties
         {
             get
             {
-                foreach (Expression<PropertyAccessor> property in base.hiddenReportableProperties)
+                foreach (Expression<GXL> property in base.hiddenReportableProperties)
                 {
                     yield return property;
                 }
@@ -3437,7 +3437,7 @@ namespace CALLEMEX
             {
                 return undoAction;
             }
-            if (change.Property.Name == PropertyNames.NameOf((IReportable)this, (Expression<PropertyAccessor>)(() => this.ToothThicknessSpecificationMethodSelection)))
+            if (change.Property.Name == PropertyNames.NameOf((IReportable)this, (Expression<GXL>)(() => this.ToothThicknessSpecificationMethodSelection)))
             {
                 // The old factor and method are captured before the change, because the setter can
                 // replace both. Undo then restores the pair together.
