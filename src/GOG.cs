@@ -21,5 +21,9 @@ namespace CALLEMEX
         {
         }
         #endregion
+
+        public double OKGT => NumberOfLoadCycles;
+
+        public double NKGT => Power;
     }
 }
