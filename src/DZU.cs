@@ -1407,6 +1407,60 @@ namespace CALLEMEX
                 }
             }
         }
+        private CHM finishThickness;
+        private FHM roughThickness;
+        private PZU finishStock;
+        private KSU cutterSettings;
+        private IMM accuracyGrades;
+        private KMM plasticAccuracyGrades;
+        private Overridable<double> KWHTValue = new Overridable<double>();
+        private AHD ENM;
+        private bool VBM;
+        private Overridable<double> PBM = new Overridable<double>();
+
+        [SFL("Is Left Handed?")]
+        public bool EBO => CLFT == Hand.Left;
+
+        [SFL("Root Diameter", MeasurementType.Length)]
+        public double TWO => WKL.XCL;
+
+        public CHM JSFT => finishThickness ?? (finishThickness = CHM.EGO(this));
+
+        public FHM HRET => roughThickness ?? (roughThickness = FHM.KQXT(this, QTGT.ZQFT, HYTT));
+
+        public PZU LJET => finishStock ?? (finishStock = PZU.OTXT(this, HRET, JSFT, QTGT.ZQFT, true));
+
+        public KSU WKL => cutterSettings ?? (cutterSettings = new KSU(this));
+
+        public IMM SJMT
+        {
+            get => accuracyGrades ?? (accuracyGrades = new IMM());
+            set => accuracyGrades = value;
+        }
+
+        public KMM PLUT
+        {
+            get => plasticAccuracyGrades ?? (plasticAccuracyGrades = new KMM());
+            set => plasticAccuracyGrades = value;
+        }
+
+        public GSG XYUT { get; set; }
+
+        [SFL("Specified Tip Diameter", "d<sub>a</sub>", MeasurementType.Length)]
+        public Overridable<double> KWHT
+        {
+            get => KWHTValue;
+            set
+            {
+                KWHTValue = value;
+                onPropertyChanged();
+            }
+        }
+
+        public bool UVFT => CWHT.Overridden;
+
+        private double RHXT() => HYFT(PLG.LYY.MJUT);
+
         public DZU TYFT(QYU P)
         {
             return P.OTGT(this);
