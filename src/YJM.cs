@@ -1,6 +1,145 @@
+using System;
+using System.Xml;
+using CALLEMEX.Gears;
+
 namespace CALLEMEX
 {
-    public sealed class YJM
+    /// <summary>
+    /// Micro geometry of one flank of a cylindrical gear: its profile, lead and bias modifications
+    /// over the active profile (roll parameter 0 at the tip form diameter, 1 at the root form
+    /// diameter) and the face width.
+    /// </summary>
+    public sealed class YJM : CCG
     {
+        public YJM(JQM P) : base(P)
+        {
+        }
+
+        public YJM(XmlElement P, JQM TT) : base(P, TT)
+        {
+        }
+
+        /// <summary>
+        /// A copy of another flank's micro geometry for the given gear micro geometry.
+        /// </summary>
+        public YJM(YJM P, JQM TT) : base(Copy(P), TT)
+        {
+        }
+
+        private static XmlElement Copy(YJM source)
+        {
+            var document = new XmlDocument();
+            XmlElement root = document.CreateElement("Copy");
+            document.AppendChild(root);
+            source.ZHV(root, "Flank");
+            return root["Flank"];
+        }
+
+        public new JQM RIV => (JQM)base.RIV;
+
+        public new DZU IZO => (DZU)base.IZO;
+
+        public new OQM OUGT => (OQM)base.OUGT;
+
+        public new SJM VUGT => (SJM)base.VUGT;
+
+        public new VJM LUGT => (VJM)base.LUGT;
+
+        /// <summary>
+        /// The flank this micro geometry is on.
+        /// </summary>
+        public CylindricalFlanks ZRGT => RIV.OEAT == this ? CylindricalFlanks.Left : CylindricalFlanks.Right;
+
+        public CylindricalFlanks ETHT => ZRGT;
+
+        public override string CGV => ZRGT + " Flank";
+
+        private double BaseRadius => 0.5 * IZO.UYO;
+
+        private double RollDistanceAtDiameter(double diameter) => 0.5 * Math.Sqrt(Math.Max(0.0, diameter * diameter - IZO.UYO * IZO.UYO));
+
+        private double TipRollDistance => RollDistanceAtDiameter(IZO.LOV);
+
+        private double RootRollDistance => RollDistanceAtDiameter(IZO.QWO);
+
+        /// <summary>
+        /// Roll distance at a roll parameter, and the roll parameter of a roll distance.
+        /// </summary>
+        public override double HGV(double rollParameter) => TipRollDistance + rollParameter * (RootRollDistance - TipRollDistance);
+
+        public override double TGV(double rollDistance) => (rollDistance - TipRollDistance) / (RootRollDistance - TipRollDistance);
+
+        public override GFV GGV => SCV.SD;
+
+        public override string DGV => "Roll Distance";
+
+        public override GFV UGV => SCV.SD;
+
+        public override string MGV => "Diameter";
+
+        /// <summary>
+        /// Diameter at a roll parameter: the roll distance taken off the base circle.
+        /// </summary>
+        public override double EGV(double rollParameter)
+        {
+            double rollDistance = HGV(rollParameter);
+            return 2.0 * Math.Sqrt(rollDistance * rollDistance + BaseRadius * BaseRadius);
+        }
+
+        /// <summary>
+        /// Roll parameter at a diameter.
+        /// </summary>
+        public override double JGV(double diameter) => TGV(RollDistanceAtDiameter(diameter));
+
+        /// <summary>
+        /// Face width position of a face width factor, and the factor of a position.
+        /// </summary>
+        public override double QGV(double factor) => factor * IZO.JRV;
+
+        public override double RGV(double position) => position / IZO.JRV;
+
+        /// <summary>
+        /// Depth below the tip form circle at a roll parameter.
+        /// </summary>
+        public override double KGV(double rollParameter) => 0.5 * Math.Abs(IZO.LOV - EGV(rollParameter));
+
+        protected override VCG FGV() => new KEM(this, 0.5, null);
+
+        protected override ACG XGV() => new SJM(this);
+
+        protected override KCG AGV() => new VJM(this);
+
+        protected override VCG FGV(XmlElement element)
+        {
+            XmlElement node = element?["ProfileModification"];
+            return node != null ? new KEM(node, this) : FGV();
+        }
+
+        protected override ACG XGV(XmlElement element)
+        {
+            XmlElement node = element?["LeadModification"];
+            return node != null ? new SJM(node, this) : XGV();
+        }
+
+        protected override KCG AGV(XmlElement element)
+        {
+            XmlElement node = element?["BiasModification"];
+            return node != null ? new VJM(node, this) : AGV();
+        }
+
+        /// <summary>
+        /// Total modification at a face width position and a roll distance.
+        /// </summary>
+        public double TZQT(double faceWidthPosition, double rollDistance)
+        {
+            double rollParameter = TGV(rollDistance);
+            double faceFactor = RGV(faceWidthPosition);
+            return OUGT.BTV(rollParameter) + VUGT.BTV(faceFactor) + LUGT.BTV(rollParameter, faceFactor);
+        }
+
+        /// <summary>
+        /// Puts right any evaluation or relief limits that have crossed.
+        /// </summary>
+        public bool ZUGT() => VUGT.ZUGT();
     }
 }
