@@ -155,6 +155,10 @@ namespace CALLEMEX
 
 		public double CSUT => (YDL - TWO) / 2 / UBO + WHUT;
 
+		public double TWO => IKGT.TWO;
+
+		public double WHUT => IKGT.WHUT;
+
 		protected override double IKV => XSUT * Math.Sqrt(FUV.VXTT * FUV.YJMT * FUV.PUV);
 
 		protected override double WJV()
