@@ -54,6 +54,32 @@ namespace CALLEMEX
 
         public override string CGV => ZRGT + " Flank";
 
+        /// <summary>
+        /// Whether this is the left flank, and whether it is the right one.
+        /// </summary>
+        public bool FDAT => ZRGT == CylindricalFlanks.Left;
+
+        public bool XDAT => ZRGT == CylindricalFlanks.Right;
+
+        /// <summary>
+        /// Roll distances of the profile evaluation limits.
+        /// </summary>
+        public double HZFT => OUGT.XQAT.Min;
+
+        public double JBFT => OUGT.XQAT.Max;
+
+        /// <summary>
+        /// The measured micro geometry map of the flank, when it has one.
+        /// </summary>
+        public QEM UUAT { get; set; }
+
+        public bool GUAT => UUAT != null;
+
+        /// <summary>
+        /// The largest depth that the profile and lead modifications take off.
+        /// </summary>
+        public double GEGT => OUGT.GEGT + VUGT.GEGT;
+
         private double BaseRadius => 0.5 * IZO.UYO;
 
         private double RollDistanceAtDiameter(double diameter) => 0.5 * Math.Sqrt(Math.Max(0.0, diameter * diameter - IZO.UYO * IZO.UYO));
