@@ -1,0 +1,7 @@
+namespace CALLEMEX
+{
+    public class BlankRow : MRE
+    {
+        public override string JCPT => "<br/>";
+    }
+}

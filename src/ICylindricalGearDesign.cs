@@ -1,0 +1,7 @@
+namespace CALLEMEX
+{
+    public interface ICylindricalGearDesign
+    {
+        CylindricalGear Gear { get; }
+    }
+}
