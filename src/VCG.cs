@@ -141,10 +141,18 @@ namespace CALLEMEX
         /// Roll distances of the starts of the linear and parabolic tip reliefs.
         /// </summary>
         [SFL("Start Of Linear Tip Relief Roll Distance", MeasurementType.Length)]
-        public double YQAT => REGT.HGV(StartFactor(JRAT, 0.0));
+        public double YQAT
+        {
+            get => REGT.HGV(StartFactor(JRAT, 0.0));
+            set => JRAT = REGT.EGV(REGT.TGV(value));
+        }
 
         [SFL("Start Of Parabolic Tip Relief Roll Distance", MeasurementType.Length)]
-        public double HRAT => REGT.HGV(StartFactor(XRAT, 0.0));
+        public double HRAT
+        {
+            get => REGT.HGV(StartFactor(XRAT, 0.0));
+            set => XRAT = REGT.EGV(REGT.TGV(value));
+        }
 
         /// <summary>
         /// Roll distances of the evaluation range.
