@@ -140,7 +140,7 @@ namespace CALLEMEX
 	}
 
 	[Description("Gear Set Manufacturing Configuration Setup")]
-	public sealed class WYU : HDV
+	public sealed class WYU : HDV, ICylindricalManufacturingSetupOptions
 	{
 		#region Fields
 		private readonly PWU gearSet;

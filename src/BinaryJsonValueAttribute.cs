@@ -1,0 +1,10 @@
+namespace CALLEMEX
+{
+    public sealed class BinaryJsonValueAttribute : BJV
+    {
+        public BinaryJsonValueAttribute(string name)
+            : base(name)
+        {
+        }
+    }
+}
