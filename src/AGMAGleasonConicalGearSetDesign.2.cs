@@ -8,6 +8,7 @@ using System.Linq.Expressions;
 using System.Windows;
 using System.Xml;
 using System.Xml.Linq;
+using JetBrains.Annotations;
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns.Bevel;
 using CALLEMEX.Gears.GearDesigns.Conical;

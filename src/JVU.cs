@@ -10,7 +10,7 @@ namespace CALLEMEX
     /// <summary>
     /// Bevel Gear Set Design.
     /// </summary>
-    public abstract class JVU : LNU
+    public abstract class JVU : ConicalGearSetDesign
     {
         protected JVU(int P, params int[] TT) : base(P, TT)
         {

@@ -12,7 +12,7 @@ namespace CALLEMEX {
 	using Utility.UnitsAndMeasurements;
 
 	[Description("Klingelnberg Conical Gear Set Design")]
-	public abstract class SXU : LNU {
+	public abstract class SXU : ConicalGearSetDesign {
 
 		[BJV("WheelPitchDiameter")]
 		double wheelPitchDiameter;

@@ -12,7 +12,7 @@ namespace CALLEMEX
     /// <summary>
     /// Hypoid Gear Set Design.
     /// </summary>
-    public abstract class UAU : LNU
+    public abstract class UAU : ConicalGearSetDesign
     {
         protected UAU(int P, params int[] TT) : base(P, TT)
         {

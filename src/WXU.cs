@@ -16,7 +16,7 @@ namespace CALLEMEX
     /// A design for Klingelnberg cyclo-palloid conical gears
     /// </summary>
     [System.ComponentModel.Description("Klingelnberg Conical Gear Design")]
-    abstract public class WXU : RNU
+    abstract public class WXU : ConicalGearDesign
     {
         [BJV("LookUpFlankRoughness")]
         private bool lookUpFlankRoughness = true;

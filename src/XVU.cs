@@ -11,7 +11,7 @@ namespace CALLEMEX
     /// mean pitch diameter, face width) and the outer addendum and dedendum, with the pitch apex at
     /// the crossing point; hypoid gears override what their offset changes.
     /// </summary>
-    public abstract class XVU : RNU
+    public abstract class XVU : ConicalGearDesign
     {
         protected XVU(LNU P, bool TT) : base(P, TT)
         {

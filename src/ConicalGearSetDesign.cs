@@ -1,0 +1,23 @@
+using System.Xml;
+using System.Xml.Linq;
+using CALLEMEX.Gears.GearDesigns.Bevel;
+
+namespace CALLEMEX
+{
+    public abstract class ConicalGearSetDesign : LNU
+    {
+        protected ConicalGearSetDesign(int P, params int[] TT) : base(P, TT)
+        {
+        }
+
+        protected ConicalGearSetDesign(XmlElement P) : base(P)
+        {
+        }
+
+        protected ConicalGearSetDesign(XElement P, AGMAGleasonConicalGearGeometryMethods TT) : base(P, TT)
+        {
+        }
+
+        public static XElement GearElement(bool findWheel, XElement xElement) => FFCT(findWheel, xElement);
+    }
+}

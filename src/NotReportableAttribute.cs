@@ -1,0 +1,12 @@
+using System;
+
+namespace CALLEMEX
+{
+    /// <summary>
+    /// Marks a property that is left out of reports.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
+    public sealed class NotReportableAttribute : Attribute
+    {
+    }
+}
