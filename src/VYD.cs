@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using CALLEMEX.Gears.Manufacturing.Cylindrical;
+using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
+using CALLEMEX.Utility.Property;
+using CALLEMEX.Utility.Translation;
+
+namespace CALLEMEX
+{
+    // A gashed hob: the rack of the hob teeth, the gashes round it and the shape of the tooth edge.
+    [Description("Cylindrical Gear Hob")]
+    public sealed class VYD : NWD
+    {
+        private static readonly TranslatableString0Parameters sToolName = "Hob";
+
+        [BJV("NumberOfGashes")]
+        private int numberOfGashes = 12;
+        [BJV("EdgeType")]
+        private HobEdgeTypes edgeType = HobEdgeTypes.Arc;
+        [BJV("TipControlDistance")]
+        private double tipControlDistance = double.NaN;
+        [BJV("BladeControlDistance")]
+        private double bladeControlDistance = double.NaN;
+        [BJV("Height")]
+        private double height;
+        [BJV("FlatTipWidth")]
+        private double flatTipWidth;
+        [BJV("EdgeHeight")]
+        private double edgeHeight;
+        [BJV("ProtuberanceAngle")]
+        private double protuberanceAngle;
+        [BJV("HasSemiTopping")]
+        private bool hasSemiTopping;
+        [BJV("HasProtuberance")]
+        private bool hasProtuberance;
+        [BJV("Protuberance")]
+        private double protuberance;
+        [BJV("ProtuberanceHeight")]
+        private double protuberanceHeight;
+        [BJV("SemiToppingAngle")]
+        private double semiToppingAngle;
+        [BJV("SemiToppingStart")]
+        private double semiToppingStart;
+
+        [Obsolete("This constructor should be called by NamedDatabase.Create only.")]
+        public VYD()
+        {
+        }
+
+        public VYD(VYD P) : base(P)
+        {
+            numberOfGashes = P.numberOfGashes;
+            edgeType = P.edgeType;
+            tipControlDistance = P.tipControlDistance;
+            bladeControlDistance = P.bladeControlDistance;
+            height = P.height;
+            flatTipWidth = P.flatTipWidth;
+            edgeHeight = P.edgeHeight;
+            protuberanceAngle = P.protuberanceAngle;
+            hasSemiTopping = P.hasSemiTopping;
+            hasProtuberance = P.hasProtuberance;
+            protuberance = P.protuberance;
+            protuberanceHeight = P.protuberanceHeight;
+            semiToppingAngle = P.semiToppingAngle;
+            semiToppingStart = P.semiToppingStart;
+        }
+
+        public override TranslatableString0Parameters JNV => sToolName;
+
+        [SFL("Number of Gashes")]
+        public int BAJT
+        {
+            get => numberOfGashes;
+            set { numberOfGashes = value; OnChanged(); }
+        }
+
+        [SFL("Edge Type")]
+        public HobEdgeTypes DIJT
+        {
+            get => edgeType;
+            set { edgeType = value; OnChanged(); }
+        }
+
+        [SFL("Tip Control Distance", MeasurementType.Length)]
+        public double MIJT
+        {
+            get => tipControlDistance;
+            set { tipControlDistance = value; OnChanged(); }
+        }
+
+        [SFL("Blade Control Distance", MeasurementType.Length)]
+        public double EIJT
+        {
+            get => bladeControlDistance;
+            set { bladeControlDistance = value; OnChanged(); }
+        }
+
+        // The axial position of the hob section that is cut with.
+        [SFL("Height", MeasurementType.Length)]
+        public double ZAJT
+        {
+            get => height;
+            set { height = value; OnChanged(); }
+        }
+
+        public override double RPV { get => flatTipWidth; set { flatTipWidth = value; OnChanged(); } }
+        public override double XPV { get => edgeHeight; set { edgeHeight = value; OnChanged(); } }
+        public override double IPV { get => protuberanceAngle; set { protuberanceAngle = value; OnChanged(); } }
+        public override bool PPV { get => hasSemiTopping; set { hasSemiTopping = value; OnChanged(); } }
+        public override bool NPV { get => hasProtuberance; set { hasProtuberance = value; OnChanged(); } }
+        public override double OPV { get => protuberance; set { protuberance = value; OnChanged(); } }
+        public override double VPV { get => protuberanceHeight; set { protuberanceHeight = value; OnChanged(); } }
+        public override double LPV { get => semiToppingAngle; set { semiToppingAngle = value; OnChanged(); } }
+        public override double WPV { get => semiToppingStart; set { semiToppingStart = value; OnChanged(); } }
+
+        [Browsable(false)]
+        [ExpandableProperty("Nominal Hob Shape")]
+        public IBD VVJT
+        {
+            get
+            {
+                return Cache.LT("NominalHobDesign", () => new IBD(this));
+            }
+        }
+
+        public override RBD CPV => VVJT;
+        public override XBD FPV => VVJT;
+        public override XBD MNV => VVJT;
+        public override XBD UNV => VVJT;
+
+        public override IUN[] TNV => new IUN[0];
+
+        // The hob has no tolerance designs to update.
+        public override void GNV()
+        {
+        }
+
+        protected override IEnumerable<System.Linq.Expressions.Expression<GXL>> invalidReportableProperties
+        {
+            get
+            {
+                foreach (var P in base.invalidReportableProperties)
+                    yield return P;
+                if (DIJT == HobEdgeTypes.Arc)
+                {
+                    yield return () => MIJT;
+                    yield return () => EIJT;
+                }
+            }
+        }
+
+        // A hob read from a tool data file: each line holds a saved name and its value.
+        public static VYD DPJT(MCV P)
+        {
+#pragma warning disable CS0618
+            var hob = new VYD();
+#pragma warning restore CS0618
+            var fields = new List<FieldInfo>();
+            for (Type type = typeof(VYD); type != null; type = type.BaseType)
+                fields.AddRange(type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly));
+            foreach (string line in P.Lines)
+            {
+                string[] parts = line.Split(new[] { '=', '\t', ',' }, 2);
+                if (parts.Length != 2)
+                    continue;
+                string name = parts[0].Trim();
+                FieldInfo field = fields.FirstOrDefault(f => f.GetCustomAttribute<BJV>()?.Name == name);
+                if (field == null)
+                    continue;
+                string text = parts[1].Trim();
+                if (field.FieldType.IsEnum)
+                    field.SetValue(hob, Enum.Parse(field.FieldType, text));
+                else if (field.FieldType == typeof(int) || field.FieldType == typeof(double) || field.FieldType == typeof(bool))
+                    field.SetValue(hob, Convert.ChangeType(text, field.FieldType, CultureInfo.InvariantCulture));
+            }
+            return hob;
+        }
+    }
+}
