@@ -163,7 +163,7 @@ namespace CALLEMEX
                 }
                 // Only one scale's grades are reportable at a time. Which set is hidden depends on
                 // VZTT.
-                if (YDM.LYY.VZTT == EWM.JDT)
+                if (YDM.LYY.VZTT == CALLEMEX.Gears.QualityGradeTypes.NewAGMA)
                 {
                     yield return () => KSXT;
                     yield return () => CSXT;
