@@ -45,7 +45,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
         #endregion
 
         public event PropertyChangedEventHandler PropertyChanged;
-        protected void onPropertyChanged(Expression<PropertySelector> expression)
+        protected void onPropertyChanged(Expression<GXL> expression)
         {
             // The parameterless overload runs first, then PropertyChanged is raised for the member
             // named by the expression.

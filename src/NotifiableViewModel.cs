@@ -1,0 +1,6 @@
+namespace CALLEMEX
+{
+    public abstract class NotifiableViewModel : ViewModelBase
+    {
+    }
+}

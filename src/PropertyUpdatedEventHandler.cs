@@ -1,0 +1,4 @@
+namespace CALLEMEX
+{
+    public delegate void PropertyUpdatedEventHandler(object sender, PropertyUpdatedEventArgs e);
+}
