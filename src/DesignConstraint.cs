@@ -283,9 +283,9 @@ namespace CALLEMEX {
             }
         }
 
-        protected override IEnumerable<Expression<PropertyGetter>> invalidReportableProperties {
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties {
             get {
-                foreach (Expression<PropertyGetter> property in base.invalidReportableProperties) {
+                foreach (Expression<GXL> property in base.invalidReportableProperties) {
                     yield return property;
                 }
                 // Hides whichever range does not match the property's value type, so the user
@@ -306,9 +306,9 @@ namespace CALLEMEX {
             }
         }
 
-        protected override IEnumerable<Expression<PropertyGetter>> readOnlyProperties {
+        protected override IEnumerable<Expression<GXL>> readOnlyProperties {
             get {
-                foreach (Expression<PropertyGetter> property in base.readOnlyProperties) {
+                foreach (Expression<GXL> property in base.readOnlyProperties) {
                     yield return property;
                 }
                 // If Information is not an allowed severity, the constraint cannot be switched
@@ -415,7 +415,7 @@ namespace CALLEMEX {
                 if (this.m_DesignConstraintsConstraints == null) {
                     // After loading, only the key is restored. The parent set is looked up by that
                     // key the first time it is needed.
-                    m_DesignConstraintsConstraints = DesignConstraintsDatabase.Instance[this.designConstraintsKey];
+                    m_DesignConstraintsConstraints = CylindricalDesignConstraintsDatabase.Instance[this.designConstraintsKey];
                 }
                 return this.m_DesignConstraintsConstraints;
             }

@@ -7,18 +7,20 @@ namespace CALLEMEX
 {
     public static class SequenceExtensions
     {
-        public static IEnumerable<T> Reversed<T>(IEnumerable<T> P) => P.Reverse();
+        public static IEnumerable<T> Reversed<T>(this IEnumerable<T> P) => P.Reverse();
 
-        public static List<T> Reversed<T>(List<T> P)
+        public static List<T> Reversed<T>(this List<T> P)
         {
             var result = new List<T>(P);
             result.Reverse();
             return result;
         }
 
-        public static T FirstItem<T>(IEnumerable<T> P) => P.DG();
+        public static T FirstItem<T>(this IEnumerable<T> P) => P.DG();
 
-        public static T LastItem<T>(IEnumerable<T> P) => P.WT();
+        public static T LastItem<T>(this IEnumerable<T> P) => P.WT();
+
+        public static bool HasItems<T>(this IEnumerable<T> P) => P.Any();
 
         public static IEnumerable<T> Append<T>(IEnumerable<T> P, IEnumerable<T> TT) => P.Concat(TT);
 

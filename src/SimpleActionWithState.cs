@@ -1,0 +1,12 @@
+using System;
+
+namespace CALLEMEX
+{
+    public class SimpleActionWithState : ActionWithState
+    {
+        public SimpleActionWithState(Action action)
+            : base(action)
+        {
+        }
+    }
+}
