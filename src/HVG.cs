@@ -68,7 +68,7 @@ namespace CALLEMEX
 
 				// Unlike the automotive check, this one ignores LBDT and depends only on VBDT and
 				// the mesh's method.
-				if (!VBDT && mesh.DZDT == CALLEMEX.Gears.GearDesigns.Conical.LoadDistributionFactorMethods.FromMisAlignment)
+				if (!VBDT && mesh.DZDT == CALLEMEX.Gears.GearDesigns.Conical.LoadDistributionFactorMethods.FromMisalignment)
 				{
 					status.ET(misalignmentMethodNotSupported);
 				}
@@ -120,6 +120,36 @@ namespace CALLEMEX
 			get
 			{
 				return base.NTGT.Cast<BOG>().ToList();
+			}
+		}
+
+		private readonly CALLEMEX.Utility.Property.Overridable<double> bendingSizeFactor = new CALLEMEX.Utility.Property.Overridable<double>();
+
+		private readonly CALLEMEX.Utility.Property.Overridable<double> contactSizeFactor = new CALLEMEX.Utility.Property.Overridable<double>();
+
+		/// <summary>
+		/// Size factor for bending, AGMA 2003: 0.4867 + 0.008339 m<sub>et</sub> (m<sub>et</sub> in mm, 1.6 to 50), 0.5 below 1.6 mm.
+		/// </summary>
+		public CALLEMEX.Utility.Property.Overridable<double> HLGT
+		{
+			get
+			{
+				double module = ((XOG)this).MFW.GBO * 1000;
+				bendingSizeFactor.SetCalculatedValue(module < 1.6 ? 0.5 : 0.4867 + 0.008339 * System.Math.Min(module, 50));
+				return bendingSizeFactor;
+			}
+		}
+
+		/// <summary>
+		/// Size factor for pitting, AGMA 2003: 0.00492 b + 0.4375 (b in mm, 12.7 to 114.3), 0.5 below and 1 above.
+		/// </summary>
+		public CALLEMEX.Utility.Property.Overridable<double> TLGT
+		{
+			get
+			{
+				double faceWidth = ((XOG)this).MFW.DAGT.JRV * 1000;
+				contactSizeFactor.SetCalculatedValue(faceWidth < 12.7 ? 0.5 : faceWidth > 114.3 ? 1 : 0.00492 * faceWidth + 0.4375);
+				return contactSizeFactor;
 			}
 		}
 

@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Xml;
+using CALLEMEX.Gears.Rating.Iso10300;
+using CALLEMEX.Utility.Property;
+
+namespace CALLEMEX
+{
+    /// <summary>
+    /// Bevel mesh rating: Gleason, AGMA 2003 or ISO 10300 (method B1 or B2), as the set rating
+    /// selects.
+    /// </summary>
+    [Description("Bevel Gear Mesh Rating")]
+    public abstract class ZAG : SOG
+    {
+        protected ZAG(XOU P, LAG TT) : base(P, TT) { }
+
+        protected ZAG(XmlElement P, XOU TT, LAG GT) : base(P, TT, GT) { }
+
+        [Browsable(false)]
+        public new XOU MFW => (XOU)base.MFW;
+
+        public new LAG QTGT => (LAG)base.QTGT;
+
+        /// <summary>True where the mesh has straight bevel geometry.</summary>
+        protected virtual bool AUV => false;
+
+        [ExpandableProperty("ISO 10300 Bevel Mesh Single Flank Rating Method B1")]
+        public IPG BYDT => KZDT;
+
+        [ExpandableProperty("ISO 10300 Bevel Mesh Single Flank Rating Method B2")]
+        public XPG ZYDT => (XPG)HMV;
+
+        [ExpandableProperty("Gleason Spiral Bevel Mesh Single Flank Rating")]
+        public UIG SYDT => Cache.LT("GleasonSpiralBevelMeshSingleFlankRating", P => new UIG(ZVGT));
+
+        [ExpandableProperty("AGMA Spiral Bevel Mesh Single Flank Rating")]
+        public GIG AYDT => Cache.LT("AGMASpiralBevelMeshSingleFlankRating", P => new GIG(ZVGT));
+
+        protected override NPG HMV => Cache.LT("iso10300BevelMeshSingleFlankRatingMethodB2", P => new XPG(XZDT));
+
+        protected override EPG TMV(bool P) => Cache.LT("virtualCylindricalGearSetForPittingMethodB1", TT =>
+            new BevelVirtualCylindricalGearSet(MFW, P, MFW.WTFT));
+
+        protected override JPG DMV(bool P) => Cache.LT("virtualCylindricalGearSetIso10300MethodB2", TT =>
+            new BevelVirtualCylindricalGearPair(MFW, P));
+
+        /// <summary>
+        /// The rateable spiral bevel pair of the Gleason and AGMA ratings, built once from the
+        /// design and load case.
+        /// </summary>
+        public RIG ZVGT
+        {
+            get
+            {
+                if (!Cache.FT("RateableGleasonPair", out RIG pair))
+                {
+                    pair = new RIG
+                    {
+                        YIY = Name,
+                        WAGT = { Name = GAGT.Name, OKGT = EDV(GAGT), TTO = DDGT.QGRT(GAGT.DDGT), HTO = GAGT.DDGT.HTO, TZO = DDGT.SMUT(GAGT.MFW) },
+                        YAGT = { Name = DAGT.Name, OKGT = EDV(DAGT), TTO = DDGT.QGRT(DAGT.DDGT), HTO = DAGT.DDGT.HTO, TZO = DDGT.SMUT(DAGT.MFW) }
+                    };
+                    if (QTGT.VZDT && QTGT.LZDT)
+                    {
+                        pair.GBO = QTGT.MFW.GBO;
+                        pair.HYGT = Math.Min(MFW.GAGT.JRV, MFW.DAGT.JRV);
+                        pair.KDL = MFW.GAGT.KDL;
+                        pair.NWO = MFW.QTGT.MRL;
+                        pair.YBDT = YBDT;
+                        pair.BBDT = Math.Max(DDGT.ITGT.EQV, DDGT.PTGT.EQV);
+                        pair.ZBDT = OverridableBase<double>.TGUG(MFW.ZBDT);
+                        pair.PUV = MFW.PUV;
+                        pair.HLGT = QTGT.HLGT;
+                        pair.TLGT = QTGT.TLGT;
+                        pair.OYGT = MFW.QTGT.OYGT;
+                        pair.SYGT = MFW.PTFT;
+                        pair.UBGT = MFW.UBGT;
+                        pair.JMV = MFW.JMV;
+                        pair.ZUTT = TZDT();
+                        pair.SBDT = QTGT.MFW.KDFT;
+                        pair.HZDT = QTGT.MFW.QDFT;
+                        foreach (var (gear, design) in new[] { (pair.WAGT, MFW.GAGT), (pair.YAGT, MFW.DAGT) })
+                        {
+                            gear.VWGT = design.VWGT;
+                            gear.WBDT = design.ZHFT.WBDT;
+                            gear.JRV = design.JRV;
+                            gear.SDV = (THD)design.SDV;
+                            gear.SYO = design.SYO;
+                            gear.MYO = design.IQL;
+                        }
+                    }
+                    Cache["RateableGleasonPair"] = pair;
+                }
+                return pair;
+            }
+        }
+
+        /// <summary>Gleason where the set selects it, else ISO 10300 (B1 or B2), else AGMA 2003.</summary>
+        public override DOG FUV
+        {
+            get
+            {
+                if (QTGT.VBDT)
+                {
+                    return SYDT;
+                }
+                if (QTGT.LBDT)
+                {
+                    return BQG.LYY.ZZTT == ISO10300RatingMethod.B1 ? (DOG)BYDT : ZYDT;
+                }
+                return AYDT;
+            }
+        }
+
+        public override JFG UUV(YFG P)
+        {
+            if ((object)P == GAGT)
+            {
+                return FUV.ZKGT;
+            }
+            if ((object)P == DAGT)
+            {
+                return FUV.SKGT;
+            }
+            throw new InvalidOperationException("Couldn't find rater for " + P.Name);
+        }
+
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties
+        {
+            get
+            {
+                foreach (Expression<GXL> expression in base.invalidReportableProperties)
+                {
+                    yield return expression;
+                }
+                if (!QTGT.VBDT)
+                {
+                    yield return () => SYDT;
+                }
+                if (QTGT.VBDT || QTGT.LBDT)
+                {
+                    yield return () => AYDT;
+                }
+                if (!(QTGT.LBDT && BQG.LYY.ZZTT == ISO10300RatingMethod.B1))
+                {
+                    yield return () => BYDT;
+                }
+                if (!(QTGT.LBDT && BQG.LYY.ZZTT == ISO10300RatingMethod.B2))
+                {
+                    yield return () => ZYDT;
+                }
+            }
+        }
+    }
+}
