@@ -27,7 +27,7 @@ namespace CALLEMEX
                 case CylindricalMftFinishingMethods.PlungeShaving:
                     return Licence.IsLicensed(LicenceFeature.PlungeShaving);
                 default:
-                    throw EnumErrors.Unhandled<CylindricalMftFinishingMethods>(method);
+                    throw JMV.EG<CylindricalMftFinishingMethods>(method);
             }
         }
 
@@ -51,7 +51,7 @@ namespace CALLEMEX
                     // Plunge shaving never has tool design, whatever the licence.
                     return false;
                 default:
-                    throw EnumErrors.Unhandled<CylindricalMftFinishingMethods>(method);
+                    throw JMV.EG<CylindricalMftFinishingMethods>(method);
             }
         }
     }
@@ -67,7 +67,7 @@ namespace CALLEMEX
                 case CylindricalMftRoughingMethods.Shaping:
                     return Licence.IsLicensed(LicenceFeature.CylindricalShaping);
                 default:
-                    throw EnumErrors.Unhandled<CylindricalMftRoughingMethods>(method);
+                    throw JMV.EG<CylindricalMftRoughingMethods>(method);
             }
         }
 
@@ -80,7 +80,7 @@ namespace CALLEMEX
                 case CylindricalMftRoughingMethods.Shaping:
                     return Licence.IsLicensed(LicenceFeature.ShaperCutterDesign);
                 default:
-                    throw EnumErrors.Unhandled<CylindricalMftRoughingMethods>(method);
+                    throw JMV.EG<CylindricalMftRoughingMethods>(method);
             }
         }
     }
@@ -101,7 +101,7 @@ namespace CALLEMEX
                 case SimulationTypes.VirtualMaxThickness:
                     return true;
                 default:
-                    throw EnumErrors.Unhandled<SimulationTypes>(simulationType);
+                    throw JMV.EG<SimulationTypes>(simulationType);
             }
         }
 
@@ -127,7 +127,7 @@ namespace CALLEMEX
                     // There is no section beyond the tip, so callers must stop before TipCircle.
                     throw new InvalidEnumArgumentException("Cannot get the flank section beyond the tip.");
                 default:
-                    throw EnumErrors.Unhandled<FlankSections>(section);
+                    throw JMV.EG<FlankSections>(section);
             }
         }
 
@@ -151,7 +151,7 @@ namespace CALLEMEX
                 case FlankSections.RootCircle:
                     throw new InvalidEnumArgumentException("Cannot get the flank section beyond the root.");
                 default:
-                    throw EnumErrors.Unhandled<FlankSections>(section);
+                    throw JMV.EG<FlankSections>(section);
             }
         }
     }

@@ -19,7 +19,7 @@ namespace CALLEMEX
 
         private Func<CSD> _gear;
         private Cutter _cutter;
-        private NormalSectionResult _contactLineResult;
+        private NSD _contactLineResult;
         private ManufacturedGear _referenceGear;
         private bool _hasConformalSection;
         private SimulationStatus _cache_RightFlank;
@@ -48,7 +48,7 @@ namespace CALLEMEX
         public static readonly TranslatableString0Parameters FILLET_NOTCHED = (TranslatableString0Parameters)"The fillet is notched - bending strength will be compromised.";
 
         protected void init(Func<CSD> gear,
-            NormalSectionResult contactLineResult,
+            NSD contactLineResult,
             bool hasConformalSection,
             ManufacturedGear referenceGear,
             VerticalCalculation vCalculation,
@@ -68,7 +68,7 @@ namespace CALLEMEX
             Cache.AT();
         }
 
-        public void init(VirtualGearDefinition vGear, NormalSectionResult contactLineResult, bool hasConformalSection, ManufacturedGear referenceGear, VerticalCalculation vCalc)
+        public void init(VirtualGearDefinition vGear, NSD contactLineResult, bool hasConformalSection, ManufacturedGear referenceGear, VerticalCalculation vCalc)
         {
             Func<KKM> getIdealisedShape;
             // A conformal section takes its idealised shape from the design result; a finishing
@@ -123,7 +123,7 @@ namespace CALLEMEX
             get { return _contactLineResult.LHET; }
         }
 
-        protected NormalSectionResult ContactLineResult
+        protected NSD ContactLineResult
         {
             get { return _contactLineResult; }
         }
