@@ -135,7 +135,7 @@ namespace CALLEMEX
 		public static double RollLengthAtDiameter(this EquivalentSpurMeshComponent gear, double diameter)
 		{
 			// The diameter must not be smaller than the base diameter, or the square root is NaN.
-			double rollLength = Math.Sqrt(MathsExtensions.Square(diameter) - MathsExtensions.Square(GearCalculations.BaseDiameter(gear))) / Math.Cos(GearCalculations.BaseLeadAngle(gear));
+			double rollLength = Math.Sqrt(CALLEMEX.MathUtility.MathFunctions.Square(diameter) - CALLEMEX.MathUtility.MathFunctions.Square(GearCalculations.BaseDiameter(gear))) / Math.Cos(GearCalculations.BaseLeadAngle(gear));
 			return rollLength;
 		}
 
