@@ -54,11 +54,11 @@ namespace CALLEMEX
 		[XMLPropertyOrElement("UserSpecifiedRootDiameter")]
 		double userSpecifiedRootDiameter;
 
-		IsoGearMaterial isoMaterial;
+		AHD isoMaterial;
 
-		AgmaGearMaterial agmaMaterial;
+		JHD agmaMaterial;
 
-		PlasticGearMaterial plasticMaterial;
+		GSG plasticMaterial;
 
 		SurfaceRoughnessProperties surfaceRoughnessProperties;
 
@@ -69,7 +69,7 @@ namespace CALLEMEX
 		[XMLPropertyOrElement("UseUserSpecifiedFactorForYeildPointUnderCompression")]
 		bool useUserSpecifiedFactorForYeildPointUnderCompression;
 
-		SystemOfFitsSettings systemOfFits;
+		XMM systemOfFits;
 
 		[XMLPropertyOrElement("Positions")]
 		[XMLIgnore]
@@ -106,7 +106,7 @@ namespace CALLEMEX
 		private static readonly TwoListProfile LocationClearanceFitDinRoundnessToleranceValues;
 
 		PartChangeLog changeLog;
-		DataSheetNotes notes;
+		DallatiaDataSheetNotes notes;
 		DataSheetToleranceSettings toleranceSettings;
 		ShaftMountingDetails mountingDetails;
 		readonly SimplifiedManufacturing simplifiedManufacturing;
@@ -164,9 +164,9 @@ namespace CALLEMEX
 			RoughToothThickness = RoughToothThicknessSpecification.CreateDefault(this, cutterRange, ShapingCutterProtuberanceMode);
 			FinishStock = FinishStockSpecification.CreateDefault(this, roughToothThickness, FinishedToothThickness.GetThicknessTolerance(), cutterRange, defaults.UseFinishStock);
 			SurfaceRoughness = new SurfaceRoughnessProperties();
-			FYUT = IsoGearMaterialDatabase.Instance.DefaultItem;
-			JIUT = AgmaGearMaterialDatabase.Instance.DefaultItem;
-			XYUT = PlasticGearMaterialDatabase.Instance.DefaultItem;
+			FYUT = VHD.Instance.AFV;
+			JIUT = CHD.Instance.AFV;
+			XYUT = ESG.Instance.AFV;
 			ISO1328AccuracyGrades = new AccuracyGradesISO1328();
 			AGMA20151AccuracyGrades = new AccuracyGradesAGMA20151();
 
@@ -180,7 +180,7 @@ namespace CALLEMEX
 				FinishedToothThickness.DoNotCalculateBestAvailableAccuracy = true;
 			}
 
-			ZWFT = new SystemOfFitsSettings(defaults.SystemOfFitsDefaults);
+			ZWFT = new XMM(defaults.SystemOfFitsDefaults);
 			this.UIType = "Cylindrical Gear";
 		}
 
@@ -320,7 +320,7 @@ namespace CALLEMEX
 			{
 				// AGMA surface-durability-only rating is mapped onto the bending-only geometry, so
 				// both share one cached geometry entry.
-				CylindricalGearRatingMethods ratingMethod = CylindricalGearRatingSettings.Default.RatingMethod;
+				CylindricalGearRatingMethods ratingMethod = RatingSettings.Instance.RatingMethod;
 				if (ratingMethod == CylindricalGearRatingMethods.AGMASurfaceDurabilityOnly)
 					ratingMethod = CylindricalGearRatingMethods.AGMABendingOnly;
 				return GetIso6336Geometry(ratingMethod);
@@ -383,11 +383,11 @@ namespace CALLEMEX
 				// extent. For example, with UBO = 4 the band must reach 0.2 before the configured
 				// extent is used. The AlwaysUseSelectedToothThickness setting bypasses this
 				// shortcut.
-				if (!CylindricalGearRatingSettings.Default.AlwaysUseSelectedToothThickness && OverridableBase<double>.ValueOf(FinishedToothThickness.Thicknesses.MaximumThickness) - OverridableBase<double>.ValueOf(FinishedToothThickness.Thicknesses.MinimumThickness) < 0.05 * UBO)
+				if (!RatingSettings.Instance.AlwaysUseChosenToothThicknessForBendingStrength && OverridableBase<double>.ValueOf(FinishedToothThickness.Thicknesses.MaximumThickness) - OverridableBase<double>.ValueOf(FinishedToothThickness.Thicknesses.MinimumThickness) < 0.05 * UBO)
 				{
 					return ToleranceExtents.Nominal;
 				}
-				switch (CylindricalGearRatingSettings.Default.ToothThicknessForRating)
+				switch (RatingSettings.Instance.ChosenToothThicknessForBendingStrength)
 				{
 				case ToothThicknesses.DesignThickness:
 					return ToleranceExtents.Nominal;
@@ -398,7 +398,7 @@ namespace CALLEMEX
 				case ToothThicknesses.MaximumThickness:
 					return ToleranceExtents.Maximum;
 				default:
-					throw EnumHelper.UnexpectedValue(CylindricalGearRatingSettings.Default.ToothThicknessForRating);
+					throw EnumHelper.UnexpectedValue(RatingSettings.Instance.ChosenToothThicknessForBendingStrength);
 				}
 			}
 		}
@@ -480,14 +480,14 @@ namespace CALLEMEX
 		void LoadMaterials(XmlElement element)
 		{
 			var context = HRV.HG(element.OwnerDocument);
-			FYUT = IsoGearMaterialDatabase.Instance.Get(context, HRV.ReadAttribute<string>(element, IsoMaterialNameElement));
-			JIUT = AgmaGearMaterialDatabase.Instance.Get(context, HRV.ReadAttribute<string>(element, AGMAMaterialNameElement));
+			FYUT = VHD.Instance.FCV(HRV.ReadAttribute<string>(element, IsoMaterialNameElement));
+			JIUT = CHD.Instance.FCV(HRV.ReadAttribute<string>(element, AGMAMaterialNameElement));
 			string plasticMaterialName;
 			// The plastic material name is optional on load and falls back to the database
 			// default. The ISO and AGMA names, by contrast, are read unconditionally.
 			XYUT = HRV.VT(element, PlasticMaterialNameElement, out plasticMaterialName)
-				? PlasticGearMaterialDatabase.Instance.Get(context, plasticMaterialName)
-				: PlasticGearMaterialDatabase.Instance.DefaultItem;
+				? ESG.Instance.FCV(plasticMaterialName)
+				: ESG.Instance.AFV;
 			// The thermal contact coefficient is replaced only when both the flag and the value
 			// are present. Otherwise the field initialiser's default of 13600 stays in place.
 			if (element.HasAttribute("UseUserSpecifiedThermalContactCoefficient") && element.HasAttribute("UserSpecifiedThermalContactCoefficient"))
@@ -530,7 +530,7 @@ namespace CALLEMEX
 			XmlElement xmlElement2;
 			if (HRV.LT(element, FitsSystemAttribute, out xmlElement2))
 			{
-				ZWFT = new SystemOfFitsSettings(xmlElement2);
+				ZWFT = new XMM(xmlElement2);
 			}
 			
 			var eq = element[FinishedToothThicknessElement];
@@ -579,7 +579,7 @@ namespace CALLEMEX
 
 			if (e != null)
 			{
-				notes = new DataSheetNotes(e);
+				notes = new DallatiaDataSheetNotes(e);
 			}
 
 			e = element[DallatiaDataSheetChangeLogElement];
@@ -607,7 +607,7 @@ namespace CALLEMEX
 			SurfaceRoughness.RootRoughness = defaults.RootRoughness;
 			SurfaceRoughness.FlankRoughness = defaults.FlankRoughness;
 			RSFT.BasicRack.Apply(new BasicRackSettings { HelixAngle = defaults.HelixAngle, NormalPressureAngle = defaults.NormalPressureAngle });
-			ZWFT = new SystemOfFitsSettings(defaults.SystemOfFitsDefaults);
+			ZWFT = new XMM(defaults.SystemOfFitsDefaults);
 		}
 
 		public double GetToleranceWithCyclicPitchRuleApplied(int toothIndex)
