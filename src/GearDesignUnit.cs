@@ -62,9 +62,9 @@ namespace CALLEMEX
 
 		SurfaceRoughnessProperties surfaceRoughnessProperties;
 
-		AccuracyGradesISO1328 iso1328AccuracyGrades;
+		IMM iso1328AccuracyGrades;
 
-		AccuracyGradesAGMA20151 agma20151AccuracyGrades;
+		KMM agma20151AccuracyGrades;
 
 		[XMLPropertyOrElement("UseUserSpecifiedFactorForYeildPointUnderCompression")]
 		bool useUserSpecifiedFactorForYeildPointUnderCompression;
@@ -167,8 +167,8 @@ namespace CALLEMEX
 			FYUT = VHD.Instance.AFV;
 			JIUT = CHD.Instance.AFV;
 			XYUT = ESG.Instance.AFV;
-			ISO1328AccuracyGrades = new AccuracyGradesISO1328();
-			AGMA20151AccuracyGrades = new AccuracyGradesAGMA20151();
+			ISO1328AccuracyGrades = new IMM();
+			AGMA20151AccuracyGrades = new KMM();
 
 			// The first gear in a set takes the fit system from the defaults, and later gears
 			// follow the set so that all gears share one system.
@@ -516,12 +516,12 @@ namespace CALLEMEX
 			XmlElement xmlElement2 = element[AccuracyGradeISOAttribute];
 			if (xmlElement2 != null)
 			{
-				ISO1328AccuracyGrades = new AccuracyGradesISO1328(xmlElement2);
+				ISO1328AccuracyGrades = new IMM(xmlElement2);
 			}
 			XmlElement xmlElement3 = element[AccuracyGradeAgmaAttribute];
 			if (xmlElement3 != null)
 			{
-				AGMA20151AccuracyGrades = new AccuracyGradesAGMA20151(xmlElement3);
+				AGMA20151AccuracyGrades = new KMM(xmlElement3);
 			}
 		}
 
