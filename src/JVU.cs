@@ -5,6 +5,8 @@ using System.Xml.Linq;
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns.Bevel;
 
+using CALLEMEX.Utility.Property;
+
 namespace CALLEMEX
 {
     /// <summary>
@@ -38,6 +40,13 @@ namespace CALLEMEX
         public virtual double YUL { get; set; }
         public SpiralBevelToothTaper MDFT { get; set; }
         public ToothProportionsInputMethod YZCT { get; set; }
+        /// <summary>
+        /// Reliability factors of the rating, for bending and for contact.
+        /// </summary>
+        public Overridable<double> KDFT { get; set; } = new Overridable<double>();
+
+        public Overridable<double> QDFT { get; set; } = new Overridable<double>();
+
         public double DVGT { get; set; }
         public double NWO { get; set; }
         public double TJL { get; set; }

@@ -1,5 +1,7 @@
+using System;
 using CALLEMEX.Gears.GearDesigns.Conical;
 using CALLEMEX.Gears.Rating.Iso10300;
+using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Translation;
 
 namespace CALLEMEX
@@ -30,6 +32,55 @@ namespace CALLEMEX
         public new XVU DAGT => (XVU)base.DAGT;
 
         public new XVU GAGT => (XVU)base.GAGT;
+
+
+        private readonly Overridable<double> lengthwiseCurvatureFactor = new Overridable<double>();
+
+        /// <summary>
+        /// Dynamic factor and temperature factor of the rating: the user's values, the rating
+        /// working out the others.
+        /// </summary>
+        public Overridable<double> PUV { get; set; } = new Overridable<double>();
+
+        public Overridable<double> UBGT { get; set; } = new Overridable<double>();
+
+        /// <summary>
+        /// Hardness ratio factor; 1 for gears of equal hardness.
+        /// </summary>
+        public double JMV { get; set; } = 1.0;
+
+        /// <summary>
+        /// Elastic coefficient of the pair's materials.
+        /// </summary>
+        public double PTFT { get; set; }
+
+        /// <summary>
+        /// Lengthwise curvature factor for bending (AGMA 2003): 1 for straight and zerol teeth, for
+        /// spiral teeth 0.211 (rc / Am)^q + 0.789 with q = 0.279 / log10(sin βm), from the cutter
+        /// radius and the wheel's mean cone distance and mean spiral angle.
+        /// </summary>
+        public Overridable<double> ZBDT
+        {
+            get
+            {
+                if (!lengthwiseCurvatureFactor.Overridden)
+                {
+                    lengthwiseCurvatureFactor.SetCalculatedValue(LengthwiseCurvatureFactor());
+                }
+                return lengthwiseCurvatureFactor;
+            }
+        }
+
+        private double LengthwiseCurvatureFactor()
+        {
+            double spiralAngle = Math.Abs(DAGT.KDL);
+            if (spiralAngle < 1e-9)
+            {
+                return 1.0;
+            }
+            double exponent = 0.279 / Math.Log10(Math.Sin(spiralAngle));
+            return 0.211 * Math.Pow(QTGT.VQL / DAGT.KVKT, exponent) + 0.789;
+        }
 
         public double ATFT { get; set; }
         public LoadDistributionFactorMethods DZDT { get; set; }

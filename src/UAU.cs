@@ -32,6 +32,13 @@ namespace CALLEMEX
 
         public double IPKT => OverridableBase<double>.TGUG(CPKT);
 
+        /// <summary>
+        /// Reliability factors of the rating, for bending and for contact.
+        /// </summary>
+        public Overridable<double> KDFT { get; set; } = new Overridable<double>();
+
+        public Overridable<double> QDFT { get; set; } = new Overridable<double>();
+
         public double[] RJKT { get; set; }
         public double[] SOKT { get; set; }
         public double[] HVKT { get; set; }

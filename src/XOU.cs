@@ -54,6 +54,5 @@ namespace CALLEMEX
         public double EPCT { get; set; }
         public double MPCT { get; set; }
         public double ITFT { get; set; }
-        public double PTFT { get; set; }
     }
 }
