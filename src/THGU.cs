@@ -17,7 +17,7 @@ namespace CALLEMEX
 		protected override JPN EYV(MPN options)
 		{
 			QZP settings = default(QZP);
-			return new GGU(this, ref settings);
+			return new ConicalGearBendingStiffnessNode(this, in settings);
 		}
 		public override VTU HVV(int index)
 		{
