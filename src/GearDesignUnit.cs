@@ -60,7 +60,7 @@ namespace CALLEMEX
 
 		GSG plasticMaterial;
 
-		SurfaceRoughnessProperties surfaceRoughnessProperties;
+		BSU surfaceRoughnessProperties;
 
 		IMM iso1328AccuracyGrades;
 
@@ -163,7 +163,7 @@ namespace CALLEMEX
 			FinishedToothThickness = FinishedToothThicknessSpecification.CreateDefault(this);
 			RoughToothThickness = RoughToothThicknessSpecification.CreateDefault(this, cutterRange, ShapingCutterProtuberanceMode);
 			FinishStock = FinishStockSpecification.CreateDefault(this, roughToothThickness, FinishedToothThickness.GetThicknessTolerance(), cutterRange, defaults.UseFinishStock);
-			SurfaceRoughness = new SurfaceRoughnessProperties();
+			SurfaceRoughness = new BSU();
 			FYUT = VHD.Instance.AFV;
 			JIUT = CHD.Instance.AFV;
 			XYUT = ESG.Instance.AFV;
@@ -195,7 +195,7 @@ namespace CALLEMEX
 			// element is absent.
 			HRV.UG(element, this);
 			simplifiedManufacturing = new SimplifiedManufacturing(element[SimplifiedManufacturingElement] ?? element, this);
-			SurfaceRoughness = XmlFactory<SurfaceRoughnessProperties>.Create(element[SurfaceRoughnessPropertiesElement] ?? element);
+			SurfaceRoughness = XmlFactory<BSU>.Create(element[SurfaceRoughnessPropertiesElement] ?? element);
 			LoadMaterials(element);
 			LoadAccuracyGrades(element);
 			LoadManufacturingDetailsFromXml(element);
@@ -314,7 +314,7 @@ namespace CALLEMEX
 		}
 
 		[Browsable(false)]
-		public Iso6336Geometry RatingGeometry
+		public GSU RatingGeometry
 		{
 			get
 			{
@@ -330,28 +330,28 @@ namespace CALLEMEX
 		/// <summary>
 		/// Provides access to the loaded ISO geometry cache
 		/// </summary>
-		public Iso6336Geometry GetIso6336Geometry(CylindricalGearRatingMethods ratingType)
+		public GSU GetIso6336Geometry(CylindricalGearRatingMethods ratingType)
 		{
 			// The cache key includes the rating method, so each method keeps its own geometry
 			// object. The entry has to be removed from Cache to force a rebuild after design
 			// changes.
 			var geomCacheName = "Iso6336GeometryFor" + EnumHelper.GetXmlName(ratingType);
-			Iso6336Geometry val;
+			GSU val;
 			if (Cache.TryGet(geomCacheName, out val))
 				return val;
 			if (FSFT)
 			{
-				val = new SplineIso6336Geometry(this, ratingType);
+				val = new DSU(this, ratingType);
 				Cache[geomCacheName] = val;
 			}
 			else if (ratingType == CylindricalGearRatingMethods.AGMA20151 && (IsInternal || PYFT == GeometrySpecificationType.PinionTypeCutter))
 			{
-				val = new CutterIso6336Geometry(this, ratingType);
+				val = new QLU(this, ratingType);
 				Cache[geomCacheName] = val;
 			}
 			else
 			{
-				val = new RackIso6336Geometry(this, ratingType);
+				val = new HSU(this, ratingType);
 				Cache[geomCacheName] = val;
 			}
 
@@ -789,7 +789,7 @@ namespace CALLEMEX
 		}
 
 		[ExpandableProperty(PropertiesCategory)]
-		public SurfaceRoughnessProperties SurfaceRoughness
+		public BSU SurfaceRoughness
 		{
 			get { return surfaceRoughnessProperties; }
 			set
