@@ -51,14 +51,16 @@ namespace CALLEMEX
         protected override void FIV()
         {
             if (!(helixError is null))
-                helixError.Changed -= this;
+                helixError.Changed -= OnErrorChanged;
             if (!(offsetError is null))
-                offsetError.Changed -= this;
+                offsetError.Changed -= OnErrorChanged;
             VYD hob = VHJT;
             helixError = new CND(hob);
             offsetError = new IND(hob);
-            helixError.Changed += this;
-            offsetError.Changed += this;
+            helixError.Changed += OnErrorChanged;
+            offsetError.Changed += OnErrorChanged;
         }
+
+        private void OnErrorChanged(object sender, System.EventArgs e) => onPropertyChanged();
     }
 }

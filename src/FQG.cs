@@ -1,0 +1,24 @@
+using System;
+using System.Collections.Generic;
+
+namespace CALLEMEX
+{
+    // The finite element models and the calculation a gear set design is analysed in: the design
+    // it is active for, the order of its gears and meshes, and the required safety factors.
+    public interface FQG
+    {
+        DCU CSO { get; }
+
+        // The gears by ID, with the ID of the gear each is mounted on, -1 for none.
+        List<Tuple<int, int>> FHV { get; }
+
+        List<BEG> XHV { get; }
+
+        JNV KHV(DCU P);
+
+        double EHV { get; }
+        double JHV { get; }
+        double QHV { get; }
+        double RHV { get; }
+    }
+}
