@@ -1,7 +1,12 @@
+using System.Collections.Generic;
+using System.Linq;
+
 namespace CALLEMEX
 {
     public abstract class ConicalGearMeshDesign : WIU
     {
+        private double totalBacklash;
+
         protected ConicalGearMeshDesign(DCU P) : base(P)
         {
         }
@@ -9,5 +14,59 @@ namespace CALLEMEX
         protected ConicalGearMeshDesign(JCU P, JCU TT, int GT, int DT) : base(P, TT, GT, DT)
         {
         }
+
+        public ConicalGearDesign Pinion => (ConicalGearDesign)GAGT;
+
+        public ConicalGearDesign Wheel => (ConicalGearDesign)DAGT;
+
+        public IReadOnlyList<JCU> AllLevelGears => NTGT;
+
+        public IReadOnlyList<BNU> MeshedGears => SZRT;
+
+        public BNU MeshedGearFor(ConicalGearDesign gear) => SZRT.First(m => m.RIV == gear);
+
+        public BNU PinionMeshedGear => MeshedGearFor(Pinion);
+
+        public BNU WheelMeshedGear => MeshedGearFor(Wheel);
+
+        public ConicalGearSetDesign DesignSettings => (ConicalGearSetDesign)QTGT;
+
+        /// <summary>
+        /// The hypoid offset of the set; zero for a bevel set.
+        /// </summary>
+        public double Offset => QTGT.LJL;
+
+        /// <summary>
+        /// The right-hand mesh whose geometry stands for this left-hand one, if any.
+        /// </summary>
+        public ConicalGearMeshDesign MirroredRight { get; set; }
+
+        public bool LeftHandGeometry => MirroredRight != null;
+
+        /// <summary>
+        /// Whether the total backlash was last set automatically, and the value it had before.
+        /// </summary>
+        public bool NewAutomaticTotalBacklash_ { get; set; }
+
+        public double PreviousTotalBacklash_ { get; set; }
+
+        public double TotalBacklash
+        {
+            get { return totalBacklash; }
+            set
+            {
+                if (totalBacklash != value)
+                {
+                    NewAutomaticTotalBacklash_ = NewAutomaticTotalBacklash_ && value == PreviousTotalBacklash_;
+                    totalBacklash = value;
+                    SetValid_NotOutputed();
+                }
+            }
+        }
+
+        /// <summary>
+        /// The design is still valid but its results are out of date.
+        /// </summary>
+        protected void SetValid_NotOutputed() => OnChanged();
     }
 }

@@ -19,5 +19,20 @@ namespace CALLEMEX
         }
 
         public static XElement GearElement(bool findWheel, XElement xElement) => FFCT(findWheel, xElement);
+
+        public bool IsGleasonGems => IsGleasonGEMS;
+
+        public double WheelPitchDiameter
+        {
+            get { return NQL; }
+            set { NQL = value; }
+        }
+
+        /// <summary>
+        /// Set when the user has turned the rating of this set off.
+        /// </summary>
+        public bool IsRatingSuppressed { get; set; }
+
+        protected void NotifyPropertyChanged() => OnChanged();
     }
 }

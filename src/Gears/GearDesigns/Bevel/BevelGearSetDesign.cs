@@ -69,6 +69,8 @@ namespace CALLEMEX.Gears.GearDesigns.Bevel
 
         public bool UsesAGMARating => IsAGMARating;
 
+        public bool UsesGleasonRating => IsGleasonRating;
+
         public bool HasRatingResults => SBRT();
 
         public double MeanConeDistance => UXCT;

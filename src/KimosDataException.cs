@@ -1,0 +1,12 @@
+using System;
+
+namespace CALLEMEX
+{
+    public class KimosDataException : Exception
+    {
+        public KimosDataException(string message)
+            : base(message)
+        {
+        }
+    }
+}
