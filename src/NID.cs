@@ -26,6 +26,9 @@ namespace CALLEMEX
 
         }
 
+        // The total modification has no single profile result.
+        protected override List<UZP> ZAV(bool p, TaskProgress TT) => new List<UZP>();
+
         /// <summary>
         /// Runs the calculation on the flank given by p at Z plane index FYET - 1, so FYET must be
         /// at least 1.

@@ -17,7 +17,7 @@ namespace CALLEMEX
 
         private WAD leadCalculation;
 
-        private MID profileCalculation;
+        private WormProfileModification profileCalculation;
 
         //cutter calculation
         private NXD cutterCalculation;
@@ -84,13 +84,13 @@ namespace CALLEMEX
         {
             get
             {
-                profileCalculation = new MID(PYET);
+                profileCalculation = new WormProfileModification(PYET);
                 return profileCalculation.OYET;
             }
         }
 
         [ExpandableProperty("Worm Grinding Process Profile Calculation")]
-        public MID MZET
+        public WormProfileModification MZET
         {
             get
             {
