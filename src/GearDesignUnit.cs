@@ -111,9 +111,9 @@ namespace CALLEMEX
 		ShaftMountingDetails mountingDetails;
 		readonly SimplifiedManufacturing simplifiedManufacturing;
 		DetailedManufacturing detailedManufacturing;
-		FinishedToothThicknessSpecification finishedToothThickness;
-		RoughToothThicknessSpecification roughToothThickness;
-		FinishStockSpecification finishStock;
+		CHM finishedToothThickness;
+		FHM roughToothThickness;
+		PZU finishStock;
 		double storedValue;
 
 		[XMLPropertyOrElement("RimThicknessFactorOfWholeDepth")]
@@ -160,9 +160,9 @@ namespace CALLEMEX
 			// specification reads the earlier ones.
 			simplifiedManufacturing = new SimplifiedManufacturing(this);
 			SetNumberOfTeeth(numberOfTeeth);
-			FinishedToothThickness = FinishedToothThicknessSpecification.CreateDefault(this);
-			RoughToothThickness = RoughToothThicknessSpecification.CreateDefault(this, cutterRange, ShapingCutterProtuberanceMode);
-			FinishStock = FinishStockSpecification.CreateDefault(this, roughToothThickness, FinishedToothThickness.GetThicknessTolerance(), cutterRange, defaults.UseFinishStock);
+			FinishedToothThickness = CHM.CreateDefault(this);
+			RoughToothThickness = FHM.CreateDefault(this, cutterRange, ShapingCutterProtuberanceMode);
+			FinishStock = PZU.CreateDefault(this, roughToothThickness, FinishedToothThickness.GetThicknessTolerance(), cutterRange, defaults.UseFinishStock);
 			SurfaceRoughness = new BSU();
 			FYUT = VHD.Instance.AFV;
 			JIUT = CHD.Instance.AFV;
@@ -537,20 +537,20 @@ namespace CALLEMEX
 			
 			if (eq != null)
 			{
-				FinishedToothThickness = FinishedToothThicknessSpecification.FromXml(eq, this);
+				FinishedToothThickness = CHM.FromXml(eq, this);
 			}
 			else
 			{
 				// Without a FinishedToothThickness child element, the thickness is read from the
 				// gear element itself, which supports the flat layout.
-				FinishedToothThickness = FinishedToothThicknessSpecification.FromXml(element, this);
+				FinishedToothThickness = CHM.FromXml(element, this);
 			}
 			var qwer = element[RoughToothThicknessElement];
 			if (qwer != null)
-				RoughToothThickness = RoughToothThicknessSpecification.FromXml(qwer, this, cutterRange, ShapingCutterProtuberanceMode);
+				RoughToothThickness = FHM.FromXml(qwer, this, cutterRange, ShapingCutterProtuberanceMode);
 			else
 			{
-				RoughToothThickness = RoughToothThicknessSpecification.CreateDefault(this, cutterRange, ShapingCutterProtuberanceMode);
+				RoughToothThickness = FHM.CreateDefault(this, cutterRange, ShapingCutterProtuberanceMode);
 				// When no rough thickness is stored, a finished-thickness shaper protuberance
 				// override is carried over. It is carried over as a non-overridden value, so it
 				// acts as the starting default rather than an active override.
@@ -562,8 +562,8 @@ namespace CALLEMEX
 			// rough specification and the finished thickness tolerance.
 			var ums = element[FinishStockSpecificationElement];
 			FinishStock = ums != null
-				? FinishStockSpecification.FromXml(ums, this, roughToothThickness, finishedToothThickness.GetThicknessTolerance(), cutterRange)
-				: FinishStockSpecification.CreateDefault(this, roughToothThickness, finishedToothThickness.GetThicknessTolerance(), cutterRange, false);
+				? PZU.FromXml(ums, this, roughToothThickness, finishedToothThickness.GetThicknessTolerance(), cutterRange)
+				: PZU.CreateDefault(this, roughToothThickness, finishedToothThickness.GetThicknessTolerance(), cutterRange, false);
 		}
 
 		void LoadDataSheetSettings(XmlElement element)
