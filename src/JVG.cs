@@ -80,7 +80,7 @@ namespace CALLEMEX
             if (manufacturedGear is null)
                 return;
 
-            if (!manufacturedGear.YEET || !JQD.P(manufacturedGear.PEET) || ((CALLEMEX.Utility.CALLEMEXObjectBase)manufacturedGear.WJET).Status.EHGT)
+            if (!manufacturedGear.YEET || !manufacturedGear.PEET.IsLicensed() || ((CALLEMEX.Utility.CALLEMEXObjectBase)manufacturedGear.WJET).Status.EHGT)
                 return;
 
             RSD design = manufacturedGear.OQET;
