@@ -58,7 +58,7 @@ namespace CALLEMEX
 			// QFAT is set.
 			if (!showOverlay && (int)result.QLV == 0 && result.CAQT(this) && settings.QFAT)
 				DrawEndSlice(result, settings, section);
-			foreach (FGU slice in section.SPQT.Cast<FGU>())
+			foreach (ConicalMeshLoadedContactLine slice in section.SPQT.Cast<ConicalMeshLoadedContactLine>())
 			{
 				if (!showOverlay)
 				{
@@ -74,7 +74,7 @@ namespace CALLEMEX
 		{
 			// First or Last with a predicate throws InvalidOperationException when no slice has
 			// RVV above zero; VRL picks which end of the section is used.
-			FGU slice = MFW.VRL ? section.SPQT.Cast<FGU>().Last(s => s.RVV > 0) : section.SPQT.Cast<FGU>().First(s => s.RVV > 0);
+			ConicalMeshLoadedContactLine slice = MFW.VRL ? section.SPQT.Cast<ConicalMeshLoadedContactLine>().Last(s => s.RVV > 0) : section.SPQT.Cast<ConicalMeshLoadedContactLine>().First(s => s.RVV > 0);
 			using (new QVM.GVM())
 			{
 				BBP origin;
@@ -90,7 +90,7 @@ namespace CALLEMEX
 				JXQT(section, settings);
 			}
 		}
-		private void DrawSlice(QGU result, GRM settings, FGU slice)
+		private void DrawSlice(QGU result, GRM settings, ConicalMeshLoadedContactLine slice)
 		{
 			BBP origin = slice.VWQT(MFW);
 			EZP axis = EZP.SOIT(origin, EZP.YVOT);
@@ -102,7 +102,7 @@ namespace CALLEMEX
 				slice.PVQT(this, settings);
 			}
 		}
-		private void DrawRotatedSlice(QGU result, GRM settings, FGU slice)
+		private void DrawRotatedSlice(QGU result, GRM settings, ConicalMeshLoadedContactLine slice)
 		{
 			WTD limits = slice.HWQT.KT;
 			BBP origin = slice.VWQT(MFW);
@@ -118,7 +118,7 @@ namespace CALLEMEX
 		private void DrawSurface(QGU result, GRM settings, RGU section)
 		{
 			// Throws InvalidOperationException if no slice has RVV above zero.
-			BBP origin = section.SPQT.Cast<FGU>().Last(s => s.RVV > 0).VWQT(MFW);
+			BBP origin = section.SPQT.Cast<ConicalMeshLoadedContactLine>().Last(s => s.RVV > 0).VWQT(MFW);
 			using (new QVM.GVM())
 			{
 				QVM.HG(origin);
