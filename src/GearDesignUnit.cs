@@ -152,7 +152,7 @@ namespace CALLEMEX
 		[XMLPropertyOrElement("MaximumTipDiameter")]
 		double maximumTipDiameter = double.PositiveInfinity;
 
-		protected internal GearDesignUnit(GearRatingUnit gearSet, int numberOfTeeth, LightweightDesignParameters defaults)
+		protected internal GearDesignUnit(GearRatingUnit gearSet, int numberOfTeeth, LDM defaults)
 			: base(gearSet)
 		{
 			// simplifiedManufacturing is created before the thickness specifications, and the
@@ -180,7 +180,7 @@ namespace CALLEMEX
 				FinishedToothThickness.DoNotCalculateBestAvailableAccuracy = true;
 			}
 
-			ZWFT = new XMM(defaults.SystemOfFitsDefaults);
+			ZWFT = new XMM(defaults.VLXT);
 			this.UIType = "Cylindrical Gear";
 		}
 
@@ -502,9 +502,9 @@ namespace CALLEMEX
 			if (!element.HasAttribute("UseDefaultDesignMaterial"))
 			{
 				useDefaultDesignMaterial = false;
-				if (ReferenceEquals(FYUT, LightweightDesignParameters.Default.FYUT) &&
-					ReferenceEquals(JIUT, LightweightDesignParameters.Default.JIUT) &&
-					ReferenceEquals(XYUT, LightweightDesignParameters.Default.XYUT))
+				if (ReferenceEquals(FYUT, LDM.LYY.FYUT) &&
+					ReferenceEquals(JIUT, LDM.LYY.JIUT) &&
+					ReferenceEquals(XYUT, LDM.LYY.XYUT))
 				{
 					useDefaultDesignMaterial = true;
 				}
@@ -595,7 +595,7 @@ namespace CALLEMEX
 			get { return "CylindricalGearDesign"; }
 		}
 
-		public void ApplyDefaults(LightweightDesignParameters defaults)
+		public void ApplyDefaults(LDM defaults)
 		{
 			FYUT = defaults.FYUT;
 			JIUT = defaults.JIUT;
@@ -607,7 +607,7 @@ namespace CALLEMEX
 			SurfaceRoughness.RootRoughness = defaults.RootRoughness;
 			SurfaceRoughness.FlankRoughness = defaults.FlankRoughness;
 			RSFT.BasicRack.Apply(new BasicRackSettings { HelixAngle = defaults.HelixAngle, NormalPressureAngle = defaults.NormalPressureAngle });
-			ZWFT = new XMM(defaults.SystemOfFitsDefaults);
+			ZWFT = new XMM(defaults.VLXT);
 		}
 
 		public double GetToleranceWithCyclicPitchRuleApplied(int toothIndex)
