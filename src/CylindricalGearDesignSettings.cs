@@ -229,9 +229,9 @@ namespace CALLEMEX
                 // given as a short length.
                 if (ProfileReliefMeasurement == CylindricalGearProfileMeasurementType.RollAngle)
                 {
-                    return Measurements.Angle;
+                    return SCV.TT;
                 }
-                return Measurements.LengthShort;
+                return SCV.SU;
             }
         }
 
@@ -267,9 +267,9 @@ namespace CALLEMEX
                 // profile axis values always share a unit.
                 if (ProfileReliefMeasurement == CylindricalGearProfileMeasurementType.RollAngle)
                 {
-                    return Measurements.Angle;
+                    return SCV.TT;
                 }
-                return Measurements.LengthShort;
+                return SCV.SU;
             }
         }
 

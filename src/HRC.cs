@@ -115,23 +115,23 @@ namespace CALLEMEX
 				// the unit chosen by the global profile measurement type.
 				if (REGT.IGV == CylindricalGearOption.Yes)
 				{
-					valStr = UnitsNative.MD.TEQG(EHAT, true);
+					valStr = SCV.MD.TEQG(EHAT, true);
 				}
 				else
 				{
 					switch (YDM.LYY.EWXT)
 					{
 						case CylindricalGearProfileMeasurementType.Diameter:
-							valStr = UnitsNative.SD.TEQG(MWXT.EEW, true);
+							valStr = SCV.SD.TEQG(MWXT.EEW, true);
 							break;
 						case CylindricalGearProfileMeasurementType.Radius:
-							valStr = UnitsNative.SD.TEQG(MWXT.OXV, true);
+							valStr = SCV.SD.TEQG(MWXT.OXV, true);
 							break;
 						case CylindricalGearProfileMeasurementType.RollAngle:
-							valStr = UnitsNative.TT.TEQG(MWXT.NSDT, true);
+							valStr = SCV.TT.TEQG(MWXT.NSDT, true);
 							break;
 						case CylindricalGearProfileMeasurementType.RollDistance:
-							valStr = UnitsNative.SD.TEQG(MWXT.CNXT, true);
+							valStr = SCV.SD.TEQG(MWXT.CNXT, true);
 							break;
 						default:
 							throw JMV.EG(YDM.LYY.EWXT);
@@ -466,7 +466,7 @@ namespace CALLEMEX
 			{
 				if (!REGT.IZO.VZFT(value))
 				{
-					throw new ArgumentException("Face Width Position must be between 0 and the face width of the gear (" + UnitsNative.SD.TEQG(REGT.JRV, true) + ")");
+					throw new ArgumentException("Face Width Position must be between 0 and the face width of the gear (" + SCV.SD.TEQG(REGT.JRV, true) + ")");
 				}
 				// The face-width position is converted back into a factor so the 0 to 1 check in
 				// BHAT still applies.
@@ -508,11 +508,11 @@ namespace CALLEMEX
 				String valStr;
 				if (REGT.IGV == CylindricalGearOption.Yes)
 				{
-					valStr = UnitsNative.MD.TEQG(YHAT, true);
+					valStr = SCV.MD.TEQG(YHAT, true);
 				}
 				else
 				{
-					valStr = UnitsNative.SD.TEQG(ZHAT, true);
+					valStr = SCV.SD.TEQG(ZHAT, true);
 				}
 				return base.Name + " " + valStr;
 			}

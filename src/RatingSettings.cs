@@ -783,7 +783,7 @@ namespace CALLEMEX
 
         #region IReportable Members
 
-        protected override IEnumerable<Expression<ReportablePropertyGetter>> invalidReportableProperties
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
             get
             {
