@@ -43,6 +43,13 @@ namespace CALLEMEX
 
         public bool IsInternal => ZBV < 0;
 
+
+        /// <summary>
+        /// Operating pitch diameter of a gear of the mesh: the centre distance shared in the ratio
+        /// of the tooth counts, an internal gear's count being negative.
+        /// </summary>
+        public double QAFT(DZU P) => Math.Abs(2.0 * HDUT * P.SYO / (ITGT.SYO + PTGT.SYO));
+
         public double HDUT { get; set; }
         public double UBO { get; set; }
         public double JBO { get; set; }

@@ -47,6 +47,8 @@ namespace CALLEMEX
         /// </summary>
         public ConicalFlanks MRCT(ActiveConicalFlank P) => (P == ActiveConicalFlank.Drive) == NAGT ? ConicalFlanks.Concave : ConicalFlanks.Convex;
 
+        public ConicalFlanks YQCT(ActiveConicalFlank P) => MRCT(P);
+
         public ActiveConicalFlank DRCT(ConicalFlanks P) => (P == ConicalFlanks.Concave) == NAGT ? ActiveConicalFlank.Drive : ActiveConicalFlank.Coast;
 
         /// <summary>
