@@ -661,6 +661,9 @@ namespace CALLEMEX
             return Result;
         }
 
+        // The gear of the ID.
+        public DZU GWRT(int id) => (DZU)GetGearWithID(id);
+
         /// <summary>
         /// Creates a new gear
         /// </summary>
