@@ -314,6 +314,19 @@ namespace CALLEMEX
     [Description("Gear Contact Stiffness Node")]
     public abstract partial class GearContactStiffnessNode : GearStiffnessNode
     {
+        private int FVU, XVU;
+
+        protected GearContactStiffnessNode(MPN stiffness, in QZP position)
+        {
+            REGT = stiffness;
+            LJIT = position;
+        }
+
+        /// <summary>
+        /// The span of the node's contact line on the flank.
+        /// </summary>
+        public abstract EBM EVV { get; }
+
         public int PositionIndex
         {
             get { return FVU; }
@@ -446,6 +459,8 @@ namespace CALLEMEX
     [Description("Conical Gear Contact Stiffness Node")]
     public sealed partial class ConicalGearContactStiffnessNode : GearContactStiffnessNode
     {
+        private XGU VWU;
+
         public ConicalGearContactStiffnessNode(DGU stiffness, in QZP position)
             : base(stiffness, in position)
         {
