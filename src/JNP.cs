@@ -10,6 +10,12 @@ namespace CALLEMEX
         {
         }
 
+        // The angle at the start of the range.
+        public double UKVT => Min;
+
+        // The angle at the end of the range.
+        public double IFIT => Max;
+
         // The same angles run the other way, from the end to the start.
         public JNP DXY() => new JNP(Max, Min, false);
     }
