@@ -1,0 +1,9 @@
+namespace CALLEMEX
+{
+    /// <summary>
+    /// Where a long operation such as reading a file reports its progress.
+    /// </summary>
+    public interface IStatusCallBack
+    {
+    }
+}
