@@ -108,7 +108,7 @@ namespace CALLEMEX
 		PartChangeLog changeLog;
 		DallatiaDataSheetNotes notes;
 		DataSheetToleranceSettings toleranceSettings;
-		ShaftMountingDetails mountingDetails;
+		NJG mountingDetails;
 		readonly SimplifiedManufacturing simplifiedManufacturing;
 		DetailedManufacturing detailedManufacturing;
 		CHM finishedToothThickness;
