@@ -1,0 +1,216 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CALLEMEX.Gears.Manufacturing.Cylindrical;
+using CALLEMEX.MathUtility;
+
+namespace CALLEMEX
+{
+    // The transverse form of the right flank of a tooth, as the curves of its sections from the
+    // tip circle down to the root circle; the whole form is the curve through them in that order.
+    public sealed class KKM : GSM
+    {
+        private const int Samples = 50;
+        private readonly GSM[] sections = new GSM[6];
+
+        public KKM() : this(0.0)
+        {
+        }
+
+        // A form of a gear with P teeth.
+        public KKM(double P)
+        {
+            VU = P;
+        }
+
+        public KKM(KKM P)
+        {
+            Array.Copy(P.sections, sections, sections.Length);
+            VU = P.VU;
+            UM = P.UM;
+        }
+
+        // The form of a blank of radius P over half the pitch of a gear with TT teeth.
+        public static KKM EM(double P, double TT)
+        {
+            var form = new KKM(TT);
+            form.BU = new IZM(UZP.KOA, Math.Abs(P), new JNP(Math.PI / 2.0 - form.OU, Math.PI / 2.0, false));
+            return form;
+        }
+
+        // The length rolled along the curve P up to a parameter, from its start if TT, else from its end.
+        public static DGE OJ(GSM P, bool TT) => new TGE((t, order) =>
+        {
+            double from = TT ? P.TRange.Min : P.TRange.Max;
+            if (order == 0)
+                return TT ? ArcLength(P, from, t) : ArcLength(P, t, from);
+            const double h = 1e-6;
+            double speed(double u) => Math.Sqrt(Math.Pow(P.Derivative(u, 1).QOA, 2) + Math.Pow(P.Derivative(u, 1).ROA, 2)) * (TT ? 1 : -1);
+            if (order == 1)
+                return speed(t);
+            return (speed(t + h) - speed(t - h)) / (2 * h);
+        });
+
+        private static double ArcLength(GSM curve, double a, double b)
+        {
+            const int steps = 200;
+            double h = (b - a) / steps, sum = 0.0;
+            for (int i = 0; i <= steps; i++)
+            {
+                UZP d = curve.Derivative(a + i * h, 1);
+                double speed = Math.Sqrt(d.QOA * d.QOA + d.ROA * d.ROA);
+                sum += (i == 0 || i == steps ? 1 : i % 2 == 1 ? 4 : 2) * speed;
+            }
+            return sum * h / 3.0;
+        }
+
+        public GSM this[FlankSections P]
+        {
+            get => sections[(int)P];
+            set => sections[(int)P] = value;
+        }
+
+        public GSM BU { get => this[FlankSections.TipCircle]; set => this[FlankSections.TipCircle] = value; }
+        public GSM ZU { get => this[FlankSections.ChamferProfile]; set => this[FlankSections.ChamferProfile] = value; }
+        public GSM SU { get => this[FlankSections.MainProfile]; set => this[FlankSections.MainProfile] = value; }
+        public GSM HM { get => this[FlankSections.TransitionLine]; set => this[FlankSections.TransitionLine] = value; }
+        public GSM TM { get => this[FlankSections.FilletProfile]; set => this[FlankSections.FilletProfile] = value; }
+        public GSM GM { get => this[FlankSections.RootCircle]; set => this[FlankSections.RootCircle] = value; }
+
+        // The number of teeth.
+        public double VU { get; set; }
+
+        // Half the angular pitch.
+        public double OU => Math.PI / VU;
+
+        // True for an internal gear.
+        public bool UM { get; set; }
+
+        // The sections there are, from the tip down.
+        public IEnumerable<GSM> HX => sections.Where(section => section != null);
+
+        public HHE DM => new HHE(TM);
+
+        private HHE Whole => new HHE(HX);
+
+        public override DoubleRange TRange => Whole.TRange;
+
+        public override UZP VQ(double t) => Whole.VQ(t);
+
+        protected internal override UZP Derivative(double t, int order) => Whole.Derivative(t, order);
+
+        public override IEnumerable<ETE> UU => Whole.UU;
+
+        private static IEnumerable<UZP> Points(GSM curve) => curve == null ? Enumerable.Empty<UZP>() : curve.HU(Samples);
+
+        private static double Radius(IEnumerable<UZP> points, bool outer)
+        {
+            var radii = points.Select(p => p.XEY).ToList();
+            if (radii.Count == 0)
+                return double.NaN;
+            return outer ? radii.Max() : radii.Min();
+        }
+
+        // The radius where the main profile starts at the root, else the innermost radius.
+        public double EE => Radius(SU != null ? Points(SU) : HX.SelectMany(Points), false);
+
+        // The radius where the main profile ends at the tip, else the outermost radius.
+        public double JE => Radius(SU != null ? Points(SU) : HX.SelectMany(Points), true);
+
+        // The tip and the root radius.
+        public double KE => Radius(HX.SelectMany(Points), true);
+        public double QE => Radius(HX.SelectMany(Points), false);
+
+        // The ends of the main profile at the root and at the tip.
+        public UZP LE => SU == null ? UZP.COA : (SU.ER.XEY <= SU.JR.XEY ? SU.ER : SU.JR);
+        public UZP GE => SU == null ? UZP.COA : (SU.ER.XEY <= SU.JR.XEY ? SU.JR : SU.ER);
+
+        // True when the tooth has a chamfer at the tip.
+        public bool WE => ZU != null;
+
+        // The angle from the vertical, in degrees, of the line from the tip form point to the tip point.
+        public double VE
+        {
+            get
+            {
+                if (ZU == null)
+                    return double.NaN;
+                UZP inner = ZU.ER.XEY <= ZU.JR.XEY ? ZU.ER : ZU.JR;
+                UZP outer = ZU.ER.XEY <= ZU.JR.XEY ? ZU.JR : ZU.ER;
+                return Math.Atan2(Math.Abs(outer.QOA - inner.QOA), outer.ROA - inner.ROA) * 180.0 / Math.PI;
+            }
+        }
+
+        // The distance of P from the form in the transverse plane.
+        public double AM(ref QZP P) => FM(ref P, out QZP _);
+
+        // The distance of P from the form, with the nearest point of the form at P's height; the
+        // nearest point is QZP.KOA when the form is empty.
+        public double FM(ref QZP P, out QZP TT)
+        {
+            TT = QZP.KOA;
+            var curves = HX.ToList();
+            if (curves.Count == 0)
+                return double.NaN;
+            double x = P.QOA, y = P.ROA, best = double.PositiveInfinity;
+            UZP nearest = UZP.COA;
+            foreach (GSM curve in curves)
+            {
+                DoubleRange range = curve.TRange;
+                double step = (range.Max - range.Min) / Samples, bestT = range.Min, bestD = double.PositiveInfinity;
+                for (int i = 0; i <= Samples; i++)
+                {
+                    double t = range.Min + i * step;
+                    UZP q = curve.VQ(t);
+                    double d = (q.QOA - x) * (q.QOA - x) + (q.ROA - y) * (q.ROA - y);
+                    if (d < bestD) { bestD = d; bestT = t; }
+                }
+                double lo = Math.Max(range.Min, bestT - step), hi = Math.Min(range.Max, bestT + step);
+                for (int i = 0; i < 60; i++)
+                {
+                    double a = lo + (hi - lo) / 3.0, b = hi - (hi - lo) / 3.0;
+                    UZP qa = curve.VQ(a), qb = curve.VQ(b);
+                    double da = (qa.QOA - x) * (qa.QOA - x) + (qa.ROA - y) * (qa.ROA - y);
+                    double db = (qb.QOA - x) * (qb.QOA - x) + (qb.ROA - y) * (qb.ROA - y);
+                    if (da < db) hi = b; else lo = a;
+                }
+                UZP found = curve.VQ(0.5 * (lo + hi));
+                double distance = (found.QOA - x) * (found.QOA - x) + (found.ROA - y) * (found.ROA - y);
+                if (distance < best) { best = distance; nearest = found; }
+            }
+            TT = new QZP(nearest.QOA, nearest.ROA, P.IOA);
+            return Math.Sqrt(best);
+        }
+
+        // This form cut onto the form P: the sections this process made, and P's where it made none.
+        public KKM JM(KKM P)
+        {
+            var form = new KKM(this);
+            for (int i = 0; i < sections.Length; i++)
+            {
+                if (form.sections[i] == null)
+                    form.sections[i] = P.sections[i];
+            }
+            return form;
+        }
+
+        // The form in the normal section of a helical gear of helix angle P at the reference radius
+        // TT: the width at each radius shrinks by the cosine of the helix angle at that radius.
+        public KKM RJ(double P, double TT)
+        {
+            var form = new KKM(this);
+            for (int i = 0; i < sections.Length; i++)
+            {
+                if (sections[i] == null)
+                    continue;
+                var points = sections[i].HU(Samples).Select(p =>
+                {
+                    double helix = Math.Atan(Math.Tan(P) * p.XEY / TT);
+                    return new UZP(p.QOA * Math.Cos(helix), p.ROA);
+                }).ToList();
+                form.sections[i] = new HHE(points.Zip(points.Skip(1), QTE.MN));
+            }
+            return form;
+        }
+    }
+}
