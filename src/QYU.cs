@@ -50,6 +50,47 @@ namespace CALLEMEX
         /// </summary>
         public double QAFT(DZU P) => Math.Abs(2.0 * HDUT * P.SYO / (ITGT.SYO + PTGT.SYO));
 
+
+        /// <summary>
+        /// Torque on the first gear of a load along the line of action: the load times its base
+        /// radius.
+        /// </summary>
+        public double QFFT(double load) => load * 0.5 * ITGT.UYO;
+
+
+        /// <summary>
+        /// Normal module per unit centre distance for a helix angle, a normal pressure angle, a sum
+        /// of profile shift coefficients and a signed sum of tooth counts (by default this mesh's):
+        /// a / mn = Σz cos(αt) / (2 cos(β) cos(αwt)), with inv(αwt) = inv(αt) + 2 tan(αn) Σx / Σz.
+        /// </summary>
+        public double BXFT(double helixAngle, double normalPressureAngle, double profileShiftSum, double teethSum = double.NaN)
+        {
+            if (double.IsNaN(teethSum))
+            {
+                teethSum = ITGT.ZBV * Math.Abs(ITGT.SYO) + PTGT.ZBV * Math.Abs(PTGT.SYO);
+            }
+            double transversePressureAngle = Math.Atan(Math.Tan(normalPressureAngle) / Math.Cos(helixAngle));
+            double involute = Math.Tan(transversePressureAngle) - transversePressureAngle + 2.0 * Math.Tan(normalPressureAngle) * profileShiftSum / teethSum;
+            double workingPressureAngle = transversePressureAngle;
+            for (int iteration = 0; iteration < 50; iteration++)
+            {
+                double error = Math.Tan(workingPressureAngle) - workingPressureAngle - involute;
+                double slope = Math.Tan(workingPressureAngle) * Math.Tan(workingPressureAngle);
+                if (slope <= 0.0)
+                {
+                    break;
+                }
+                double step = error / slope;
+                workingPressureAngle -= step;
+                if (Math.Abs(step) < 1e-14)
+                {
+                    break;
+                }
+            }
+            double centreDistancePerModule = teethSum * Math.Cos(transversePressureAngle) / (2.0 * Math.Cos(helixAngle) * Math.Cos(workingPressureAngle));
+            return 1.0 / Math.Abs(centreDistancePerModule);
+        }
+
         public double HDUT { get; set; }
         public double UBO { get; set; }
         public double JBO { get; set; }
