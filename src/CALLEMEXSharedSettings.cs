@@ -22,6 +22,12 @@ namespace CALLEMEX
         {
         }
 
+        // Saved in a file named after the settings class; a change needs a recalculation unless a
+        // settings class says otherwise.
+        protected override string fileName => GetType().Name;
+
+        public override UpdateRequirements DefaultUpdateRequirement => UpdateRequirements.Calculation;
+
         private IEnumerable<FieldInfo> SavedFields()
         {
             for (Type type = GetType(); type != null && type != typeof(YJV); type = type.BaseType)
