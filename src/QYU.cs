@@ -91,6 +91,30 @@ namespace CALLEMEX
             return 1.0 / Math.Abs(centreDistancePerModule);
         }
 
+
+        /// <summary>
+        /// Length of the involute of a gear's active flank (VDI 2736-2), from the start of active
+        /// profile, where the mate's tip form circle meets it, to its own tip form circle; the arc
+        /// of an involute from the base circle to roll distance ξ is ξ² / (2 rb).
+        /// </summary>
+        public double RXFT(DZU P)
+        {
+            DZU mate = OTGT(P);
+            double baseRadius = 0.5 * Math.Abs(P.UYO);
+            double workingPressureAngle = Math.Acos(Math.Min(1.0, baseRadius / (0.5 * QAFT(P))));
+            double pitchRoll = 0.5 * QAFT(P) * Math.Sin(workingPressureAngle);
+            double matePitchRoll = 0.5 * QAFT(mate) * Math.Sin(workingPressureAngle);
+            double tipRoll = RollDistance(P, P.LOV);
+            double mateTipRoll = RollDistance(mate, mate.LOV);
+            double startRoll = IsInternal ? pitchRoll - matePitchRoll + mateTipRoll : pitchRoll + matePitchRoll - mateTipRoll;
+            return Math.Abs(tipRoll * tipRoll - startRoll * startRoll) / (2.0 * baseRadius);
+        }
+
+        private static double RollDistance(DZU gear, double diameter)
+        {
+            return 0.5 * Math.Sqrt(Math.Max(0.0, diameter * diameter - gear.UYO * gear.UYO));
+        }
+
         public double HDUT { get; set; }
         public double UBO { get; set; }
         public double JBO { get; set; }
