@@ -562,7 +562,7 @@ namespace CALLEMEX
 
             // JCDT is set only for method C; for other pitting factor methods it is not assigned
             // here.
-            if (this.BQG.LYY.TSTT == PittingFactorCalculationMethod.MethodC)
+            if (BQG.LYY.TSTT == PittingFactorCalculationMethod.MethodC)
             {
                 rating.JCDT = MFW.GGFT;
             }
