@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CALLEMEX.Gears;
+using CALLEMEX.MathUtility;
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
 using CALLEMEX.Gears.Rating.Cylindrical;
 using CALLEMEX.Utility.Translation;
@@ -93,11 +94,10 @@ namespace CALLEMEX
 
 
         /// <summary>
-        /// Length of the involute of a gear's active flank (VDI 2736-2), from the start of active
-        /// profile, where the mate's tip form circle meets it, to its own tip form circle; the arc
-        /// of an involute from the base circle to roll distance ξ is ξ² / (2 rb).
+        /// Roll distances of a gear's active flank: from the start of active profile, where the
+        /// mate's tip form circle meets it, to its own tip form circle.
         /// </summary>
-        public double RXFT(DZU P)
+        public DoubleRange SAFT(DZU P)
         {
             DZU mate = OTGT(P);
             double baseRadius = 0.5 * Math.Abs(P.UYO);
@@ -107,7 +107,17 @@ namespace CALLEMEX
             double tipRoll = RollDistance(P, P.LOV);
             double mateTipRoll = RollDistance(mate, mate.LOV);
             double startRoll = IsInternal ? pitchRoll - matePitchRoll + mateTipRoll : pitchRoll + matePitchRoll - mateTipRoll;
-            return Math.Abs(tipRoll * tipRoll - startRoll * startRoll) / (2.0 * baseRadius);
+            return new DoubleRange(Math.Min(startRoll, tipRoll), Math.Max(startRoll, tipRoll));
+        }
+
+        /// <summary>
+        /// Length of the involute of a gear's active flank (VDI 2736-2); the arc of an involute from
+        /// the base circle to roll distance ξ is ξ² / (2 rb).
+        /// </summary>
+        public double RXFT(DZU P)
+        {
+            DoubleRange active = SAFT(P);
+            return (active.Max * active.Max - active.Min * active.Min) / Math.Abs(P.UYO);
         }
 
         private static double RollDistance(DZU gear, double diameter)
