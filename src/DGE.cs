@@ -58,9 +58,9 @@ namespace CALLEMEX
         }
         public static DGE UG(DGE a, double b) => DG(1.0 / b, a);
 
-        // Functions of a function, each derivative by the chain rule.
-        public DGE DD() => Chain(Math.Sin, f => f.GD());
-        public DGE GD() => Chain(Math.Cos, f => DG(-1.0, f.DD()));
+        // Functions of a function (sine, cosine, tangent, arcsine), each derivative by the chain rule.
+        public DGE GD() => Chain(Math.Sin, f => f.DD());
+        public DGE DD() => Chain(Math.Cos, f => DG(-1.0, f.GD()));
         public static DGE TG(DGE f) => f.Chain(Math.Tan, g => { DGE tan = TG(g); return ST(DG(tan, tan), 1.0); });
         public DGE ED() => Chain(Math.Asin, f => UG(Constant(1.0), Sqrt(HG(Constant(1.0), DG(f, f)))));
 
