@@ -1,0 +1,10 @@
+namespace CALLEMEX
+{
+    public sealed class XmlForSerialisationAttribute : BJV
+    {
+        public XmlForSerialisationAttribute(string name)
+            : base(name)
+        {
+        }
+    }
+}
