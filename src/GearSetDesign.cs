@@ -20,6 +20,10 @@ namespace CALLEMEX
 
         public GearMeshDesign GetGearMesh(int pinionID, int wheelID, int pinionCloneID, int wheelCloneID) => (GearMeshDesign)getMesh(pinionID, wheelID, pinionCloneID, wheelCloneID);
 
+        public GearSetFEModel NewGearSetFEModel() => (GearSetFEModel)CreateDefaultFEModel();
+
+        public GearSetFEModel CreateGearSetFEModel(XmlElement element) => (GearSetFEModel)CreateFEModel(element);
+
         /// <summary>
         /// True when <paramref name="A"/> has more teeth than <paramref name="B"/>, so that
         /// <paramref name="B"/> is taken as the pinion of their mesh.
