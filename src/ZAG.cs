@@ -76,7 +76,7 @@ namespace CALLEMEX
                         pair.PUV = MFW.PUV;
                         pair.HLGT = QTGT.HLGT;
                         pair.TLGT = QTGT.TLGT;
-                        pair.OYGT = MFW.QTGT.OYGT;
+                        pair.OYGT = MFW.OYGT;
                         pair.SYGT = MFW.PTFT;
                         pair.UBGT = MFW.UBGT;
                         pair.JMV = MFW.JMV;
