@@ -23,7 +23,7 @@ namespace CALLEMEX
   /// Represents the results of contact and bending rating a pair of cylindrical gears
   /// </summary>
   [Description("Cylindrical Gear Mesh Rating")]
-  public sealed class CylindricalGearRatingResults : JXG
+  public class CylindricalGearRatingResults : JXG
   {
     private bool inputsOutOfDate;
 
