@@ -8,6 +8,8 @@ namespace CALLEMEX
     {
         public abstract double LT(double t, int order);
 
+        public double LT(double t) => LT(t, 0);
+
         public double PG(double t) => LT(t, 0);
 
         // The value, as a root finder's function.

@@ -39,6 +39,9 @@ namespace CALLEMEX
         // The line turned by the angle about the centre.
         public QTE EN(double angle, UZP centre) => new QTE(ER.IUY(angle, centre), JR.IUY(angle, centre));
 
+        // The same segment as a plain line.
+        public static implicit operator EBM(QTE line) => new EBM(line.ER, line.JR);
+
         public override DoubleRange TRange => new DoubleRange(0.0, 1.0);
         public override BasicCurveTypes QD => BasicCurveTypes.Line;
 
