@@ -21,6 +21,17 @@ namespace CALLEMEX
 
         public int TeethCount => SYO;
 
+        public Geometry.TwoD.InternalExternalType InternalExternal => ZBV < 0 ? Geometry.TwoD.InternalExternalType.Internal : Geometry.TwoD.InternalExternalType.External;
+
+        /// <summary>
+        /// Lets the gear go: its watchers are dropped and its drawings released.
+        /// </summary>
+        internal virtual void Destroy()
+        {
+            DisposeEvents();
+            Dispose();
+        }
+
         public double NumberOfTeeth(CCU mesh) => SYO;
 
         public string GetCloneDescriptor(int cloneID) => CBRT(cloneID);
