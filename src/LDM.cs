@@ -44,5 +44,21 @@ namespace CALLEMEX
         public RWD BLXT { get; set; } = new RWD();
 
         public RWD ZLXT(bool P) => P ? BLXT : finishCutterCreation;
+
+        public GearFitSystems FitSystem { get => NMFT; set => NMFT = value; }
+
+        // The ISO 1328 grade of pitch, profile, helix and runout.
+        public int AccuracyGrade { get; set; } = 7;
+
+        public double FlankRoughness { get; set; } = 3e-6;
+
+        public double RootRoughness { get; set; } = 3e-6;
+
+        // The basic rack of new gears.
+        public double HelixAngle { get; set; }
+
+        public double NormalPressureAngle { get; set; } = 20.0 * System.Math.PI / 180.0;
+
+        public bool UseFinishStock { get; set; }
     }
 }
