@@ -1,0 +1,10 @@
+namespace CALLEMEX
+{
+    public sealed class PersistentField : BJV
+    {
+        public PersistentField(string name)
+            : base(name)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace CALLEMEX.Utility.Property
+{
+    public sealed class AutomaticDescriptionBrowsableProperty : CALLEMEX.SFL
+    {
+        public AutomaticDescriptionBrowsableProperty(string name)
+            : base(name)
+        {
+        }
+    }
+}
