@@ -38,6 +38,13 @@ namespace CALLEMEX
             MT = nz;
         }
 
+        // A half turn about the z axis.
+        public void AT()
+        {
+            x = -x;
+            UT = -UT;
+        }
+
         public void QT(double dx, double dy, double dz)
         {
             x += dx;
