@@ -58,7 +58,7 @@ namespace CALLEMEX
         private CylindricalBacklashInputOptions BacklashInputOptions
         {
             get { return m_backlashInputOptions; }
-            set { Subscriptions.Replace( value, ref m_backlashInputOptions, OnBacklashInputOptionsChanged ); }
+            set { SSO.P( value, ref m_backlashInputOptions, OnBacklashInputOptionsChanged ); }
         }
 
         private AngularBacklash PinionAngularBacklash
@@ -105,7 +105,7 @@ namespace CALLEMEX
                     return Backlashes[FromArrayIndex( value )];
                 case BacklashTypes.AngularBacklash:
                     // Only the first gear's angular backlash is returned for the pair.
-                    return Sequences.FirstItem( AngularBacklashes );
+                    return SequenceExtensions.FirstItem( AngularBacklashes );
                 case BacklashTypes.Unspecified:
                     return null;
                 default:

@@ -587,7 +587,7 @@ namespace CALLEMEX
 			profileModification = new KEM(HG, factorOfFaceWidth, cs);
 		}
 
-		private List<double> ProfileCorrectionValues => ST.LT("ProfileCorrectionValues", CalculateProfileCorrectionValues);
+		private List<double> ProfileCorrectionValues => Cache.LT("ProfileCorrectionValues", CalculateProfileCorrectionValues);
 		
 		#endregion
 

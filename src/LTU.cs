@@ -78,6 +78,7 @@ namespace CALLEMEX
             }
         }
         private readonly RHU compliance;
+        private readonly FHU[] GT;
 
         /// <summary>
         /// Stress compliance.

@@ -46,50 +46,50 @@ namespace CALLEMEX
 		/// </summary>
 		private WID Deviations => new WID(gear, measuredPoints, leadRange, evaluationRange, isLeftFlank);
 
-		[SFL("Total Helix Deviation", "F<sub>&beta;</sub> ",IIP)]
+		[SFL("Total Helix Deviation", "F<sub>&beta;</sub> ", LengthVeryShort)]
 		public double PNET => Deviations.NT;
 
-		[SFL("Helix Form Deviation", "f<sub>f&beta;</sub>",IIP)]
+		[SFL("Helix Form Deviation", "f<sub>f&beta;</sub>", LengthVeryShort)]
 		public double NNET => Deviations.PT;
 
-		[SFL("Helix Slope Deviation", "f<sub>H&beta;</sub>",IIP)]
+		[SFL("Helix Slope Deviation", "f<sub>H&beta;</sub>", LengthVeryShort)]
 		public double ONET => Deviations.IT;
 
-		[SFL("Total Helix Deviation ISO 1328-1:1995(E) Quality Grade Obtained",IZL)]
+		[SFL("Total Helix Deviation ISO 1328-1:1995(E) Quality Grade Obtained", Number)]
 		public double VNET => gear.HQMT.YG(PNET);
 
-		[SFL("Total Helix Deviation ANSI/AGMA 2015-1-A01 Quality Grade Obtained", IZL)]
+		[SFL("Total Helix Deviation ANSI/AGMA 2015-1-A01 Quality Grade Obtained", Number)]
 		public double LNET => gear.NLUT.YG(PNET);
 
-		[SFL("Helix Form Deviation ISO 1328-1:1995(E) Quality Grade Obtained",IZL)]
+		[SFL("Helix Form Deviation ISO 1328-1:1995(E) Quality Grade Obtained", Number)]
 		public double WNET => gear.HQMT.HD(NNET);
 
-		[SFL("Helix Form Deviation ANSI/AGMA 2015-1-A01 Quality Grade Obtained", IZL)]
+		[SFL("Helix Form Deviation ANSI/AGMA 2015-1-A01 Quality Grade Obtained", Number)]
 		public double YNET => gear.NLUT.HD(NNET);
 
-		[SFL("Helix Slope Deviation ISO 1328-1:1995(E) Quality Grade Obtained",IZL)]
+		[SFL("Helix Slope Deviation ISO 1328-1:1995(E) Quality Grade Obtained", Number)]
 		public double BNET => gear.HQMT.TD(ONET);
 
-		[SFL("Helix Slope Deviation ANSI/AGMA 2015-1-A01 Quality Grade Obtained", IZL)]
+		[SFL("Helix Slope Deviation ANSI/AGMA 2015-1-A01 Quality Grade Obtained", Number)]
 		public double ZNET => gear.NLUT.TD(ONET);
 
-		[SFL("Helix Deviation ISO 1328-1:1995(E) Quality Grade Designed", IZL)]
+		[SFL("Helix Deviation ISO 1328-1:1995(E) Quality Grade Designed", Number)]
 		public double SNET => gear.SJMT.JXL;
 
-		[SFL("Helix Deviation ANSI/AGMA 2015-1-A01 Quality Grade Designed", IZL)]
+		[SFL("Helix Deviation ANSI/AGMA 2015-1-A01 Quality Grade Designed", Number)]
 		public double HOET => gear.PLUT.JXL;
 
 		/// <summary>
 		/// Takes the largest of the total, slope and form grades, so the achieved grade is the
 		/// worst of the three. Example: grades 6, 8 and 7 give 8.
 		/// </summary>
-		[SFL("Achieved Lead ISO 1328-1:1995(E) Quality Grade", IZL)]
+		[SFL("Achieved Lead ISO 1328-1:1995(E) Quality Grade", Number)]
 		public double TOET => Math.Max(Math.Max(VNET, BNET), WNET);
 
 		/// <summary>
 		/// Same worst-of-three rule as the ISO grade, applied to the AGMA grades.
 		/// </summary>
-		[SFL("Achieved Lead ANSI/AGMA 2015-1-A01 Quality Grade", IZL)]
+		[SFL("Achieved Lead ANSI/AGMA 2015-1-A01 Quality Grade", Number)]
 		public double GOET => Math.Max(Math.Max(LNET, ZNET), YNET);
 
 		[NamedObjectList("Manufactured ISO 1328-1:1995(E) Quality Grades")]

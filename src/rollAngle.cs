@@ -26,7 +26,7 @@ namespace CALLEMEX
         {
             get
             {
-                return EnumUtil.ToString(accuracyType);
+                return JMV.ZT(accuracyType);
             }
         }
         public rollAngle(AccuracyType type, List<double> deviation)
