@@ -159,7 +159,7 @@ namespace CALLEMEX
             }
         }
 
-        protected virtual void CheckDesignLevelChecks(TemporaryStatus status)
+        protected virtual void CheckDesignLevelChecks(HAL status)
         {
             if (!CanCheckCutterEdgeRadii)
                 return;
@@ -650,7 +650,7 @@ namespace CALLEMEX
         /// The same property can be yielded by more than one branch, for example
         /// LoadDistributionFactor and TemperatureFactor, so consumers must tolerate duplicates.
         /// </summary>
-        protected override IEnumerable<Expression<PropertyGetter>> invalidReportableProperties
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
             get
             {
@@ -723,7 +723,7 @@ namespace CALLEMEX
             }
         }
 
-        protected override void updateValidityMessage(TemporaryStatus status, bool stopOnFirstError, bool stopOnFirstErrorOrWarning, bool isTemporaryStatus)
+        protected override void updateValidityMessage(HAL status, bool stopOnFirstError, bool stopOnFirstErrorOrWarning, bool isTemporaryStatus)
         {
             // The design-level checks run only when no error has been recorded yet. After an
             // earlier error the cutter-radius errors are not added. The base checks always run
@@ -756,7 +756,7 @@ namespace CALLEMEX
             }
         }
 
-        protected override IEnumerable<Expression<PropertyGetter>> readOnlyProperties
+        protected override IEnumerable<Expression<GXL>> readOnlyProperties
         {
             get
             {
@@ -767,7 +767,7 @@ namespace CALLEMEX
             }
         }
 
-        protected override IEnumerable<Expression<PropertyGetter>> redesignProperties
+        protected override IEnumerable<Expression<GXL>> redesignProperties
         {
             get
             {

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Linq.Expressions;
+using System.Xml;
 
 namespace CALLEMEX
 {
@@ -12,6 +14,19 @@ namespace CALLEMEX
         }
 
         protected ConicalGearMeshDesign(JCU P, JCU TT, int GT, int DT) : base(P, TT, GT, DT)
+        {
+        }
+
+        public override void WHV(XmlElement P, DCU TT)
+        {
+            base.WHV(P, TT);
+            ReadXml(P, null);
+        }
+
+        /// <summary>
+        /// Further reading of a mesh from its element, after its saved members are read.
+        /// </summary>
+        public virtual void ReadXml(XmlElement node, IStatusCallBack statusBar)
         {
         }
 
@@ -68,5 +83,10 @@ namespace CALLEMEX
         /// The design is still valid but its results are out of date.
         /// </summary>
         protected void SetValid_NotOutputed() => OnChanged();
+
+        /// <summary>
+        /// The properties that a redesign of the mesh sets.
+        /// </summary>
+        protected virtual IEnumerable<Expression<GXL>> redesignProperties => Enumerable.Empty<Expression<GXL>>();
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Linq;
 using CALLEMEX.Gears.GearDesigns.Bevel;
@@ -34,5 +35,7 @@ namespace CALLEMEX
         public bool IsRatingSuppressed { get; set; }
 
         protected void NotifyPropertyChanged() => OnChanged();
+
+        public IReadOnlyList<T> GetMeshes<T>() where T : CCU => getMeshes<T>();
     }
 }
