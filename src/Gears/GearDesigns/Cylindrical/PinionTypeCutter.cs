@@ -581,7 +581,7 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 		protected override void updateStatus(StatusReport status)
 		{
 			// Coefficients outside ±5 stop all further checks.
-			if (StatusHelper.For(status, this, x => x.gear.inputTolerances.profileShiftCoefficient.nominal).IsOutsideRange(-5, 5))
+			if (PXL.P(status, this, x => x.gear.inputTolerances.profileShiftCoefficient.nominal).IsOutsideRange(-5, 5))
 			{
 				return;
 			}
@@ -592,32 +592,32 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 			{
 				if (gear.isInternal)
 				{
-					var tooManyTeeth = StatusHelper.AddError(status, s_tooManyTeethForInternalGear);
+					var tooManyTeeth = PXL.ET(status, s_tooManyTeethForInternalGear);
 					tooManyTeeth.getSuggestions = suggestNumberOfTeethForInternalGear;
 					return;
 				}
 
 				double minimum = Math.Max(toothThicknessProfileShiftLimit, interferenceProfileShiftLimit);
-				if (StatusHelper.For(status, this, x => x.profileShiftCoefficient).IsBelow(minimum, 1E-08))
+				if (PXL.P(status, this, x => x.profileShiftCoefficient).IsBelow(minimum, 1E-08))
 				{
 					return;
 				}
 			}
 			else
 			{
-				if (StatusHelper.For(status, this, x => x.profileShiftCoefficient).IsBelow(toothThicknessProfileShiftLimit, 1E-08))
+				if (PXL.P(status, this, x => x.profileShiftCoefficient).IsBelow(toothThicknessProfileShiftLimit, 1E-08))
 				{
 					return;
 				}
 
-				if (StatusHelper.For(status, this, x => x.profileShiftCoefficient).IsAbove(interferenceProfileShiftLimit, 1E-08))
+				if (PXL.P(status, this, x => x.profileShiftCoefficient).IsAbove(interferenceProfileShiftLimit, 1E-08))
 				{
 					return;
 				}
 
 				if (sumOfTeeth != 0 && Math.Abs(workingCentreDistance) < gear.minimumCentreDistance)
 				{
-					StatusHelper.AddWarning(status, s_cutterInterference);
+					PXL.JT(status, s_cutterInterference);
 					return;
 				}
 			}
@@ -626,12 +626,12 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 			{
 				if (sumOfTeeth == 0)
 				{
-					var pointedWithoutTeethSum = StatusHelper.AddError(status, s_pointedTip);
+					var pointedWithoutTeethSum = PXL.ET(status, s_pointedTip);
 					pointedWithoutTeethSum.getSuggestions = suggestRootForPointedTip;
 					return;
 				}
 
-				var pointed = StatusHelper.AddError(status, s_pointedTip);
+				var pointed = PXL.ET(status, s_pointedTip);
 				if (!hasZeroToothSum)
 				{
 					pointed.getSuggestions = suggestDefaultProfileShiftCoefficient;
@@ -644,7 +644,7 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 			// specified root.
 			if (MathFunctions.IsGreaterThan(workingCentreDistance - tipRadius - gearRootDiameter / 2, 0, 1E-07, 0))
 			{
-				StatusHelper.AddError(status, s_insufficientTeethOnCutter);
+				PXL.ET(status, s_insufficientTeethOnCutter);
 			}
 
 			base.updateStatus(status);

@@ -966,7 +966,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
 
         private bool reportFinishStockStatus(SummaryStatus status)
         {
-            return StatusHelper.ForProperty(this, x => x.FinishStockSpecification)
+            return PXL.P(this, x => x.FinishStockSpecification)
                 .Bind(spec => new Func<IStatusCollector, bool>(spec.ReportIssues))
                 .Invoke(status);
         }
