@@ -25,6 +25,9 @@ namespace CALLEMEX
 
         public override GearFlanks AYV => ZIGT ? GearFlanks.Driving : GearFlanks.Coast;
 
+        // The settings of the tooth contact analysis of the load case.
+        public PPU YFV { get; set; } = new PPU();
+
         /// <summary>
         /// Same sign rule as the other mesh load cases: a value (a gear B value is first mapped to
         /// gear A) is valid only when its product with ITGT.MFW.ZBV is strictly positive.

@@ -59,6 +59,8 @@ namespace CALLEMEX
 
         public JCU RIV => Gear;
 
+        public string Name => ZRGT + " node (" + PFQT + ", " + NFQT + ") of tooth " + FYET;
+
         public void YFQT(BinaryReader reader) => ReadInfluenceVectors(reader);
 
         public IEnumerable<byte> BFQT() => GetInfluenceVectorBytes();

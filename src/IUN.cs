@@ -16,5 +16,8 @@ namespace CALLEMEX
         /// The range the value may take.
         /// </summary>
         public DoubleRange WT { get; set; }
+
+        // The range as it is reported.
+        public DoubleRange XT => WT;
     }
 }

@@ -47,6 +47,9 @@ namespace CALLEMEX
 
         public int JDMG { get; set; }
 
+        // The node as a finite element node: its position and its place in the global order.
+        public ENN MDMG => new ENN(LJIT) { CQWT = JDMG };
+
         /// <summary>
         /// Position of the node in the coordinates of its flank.
         /// </summary>

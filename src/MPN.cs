@@ -9,6 +9,9 @@ namespace CALLEMEX
     /// </summary>
     public abstract class MPN : CALLEMEXObjectBase
     {
+        // The name stiffness elements are given.
+        public const string WTMG = "Gear Stiffness";
+
         public List<JPN> DGMG { get; } = new List<JPN>();
 
         public JPN this[int index] => DGMG[index];

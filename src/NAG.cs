@@ -57,6 +57,9 @@ namespace CALLEMEX
 
         public double YOGT => VirtualGear.YOGT;
 
+        // The transverse pressure angle of the virtual cylindrical gear.
+        public double WOGT => VirtualGear.DVGT;
+
         public double SOGT => VirtualGear.SOGT;
 
         public double ZOGT => VirtualGear.ZOGT;

@@ -37,6 +37,9 @@ namespace CALLEMEX
 
         public double SPGT { get; set; }
 
+        // The operating oil temperature.
+        public double FVGT { get; set; }
+
         /// <summary>Effective face width.</summary>
         public double UVGT => BPGT.UVGT;
 

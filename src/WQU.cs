@@ -92,6 +92,11 @@ namespace CALLEMEX
         /// </summary>
         public List<RQU> JTGT => Meshes.Cast<RQU>().ToList();
 
+        public List<ORG> MeshFEModels => Meshes;
+
+        // The options the decks of the model are written with.
+        public HIN GIRT { get; } = new HIN();
+
         /// <summary>
         /// Discards what the mesh models have calculated, after a change that makes it stale.
         /// </summary>
