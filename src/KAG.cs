@@ -20,6 +20,8 @@ namespace CALLEMEX
         public KAG(NAG P, CAG TT) : base(P, TT)
         { }
 
+        public double NKGT => Power;
+
         /// <summary>
         /// 转换为KN型准齿条行参数基类
         /// </summary>
