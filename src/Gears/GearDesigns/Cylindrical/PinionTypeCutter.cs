@@ -226,7 +226,7 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 		/// Radius reached by going along the tangent from the edge-round centre to the base circle
 		/// and then one edge radius further.
 		/// </summary>
-		private double effectiveTipRadius => Math.Sqrt(StaticFunctions.Squared(MathFunctions.PythagoreanLeg(tipRadius - edgeRadius, baseRadius) + edgeRadius) + StaticFunctions.Squared(baseRadius));
+		private double effectiveTipRadius => Math.Sqrt(KWP.RT(MathFunctions.PythagoreanLeg(tipRadius - edgeRadius, baseRadius) + edgeRadius) + KWP.RT(baseRadius));
 
 		/// <summary>
 		/// The tip is limited by two things: the gear root it has to reach across the centre
@@ -268,8 +268,8 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 			// Solve for the depth h below the tip at which the tooth half thickness closes to
 			// zero, within (1e-8, tip-base]. A failed solve counts as 0, and the result is never
 			// below 1e-6.
-			NewtonRaphson nr = new NewtonRaphson(new SolverFunction(calculateThickness), new DoubleRange(1E-8, tipRadius - baseRadius), 1E-09, 1E-09);
-			double maxAngle = nr.Solve();
+			IRN nr = new IRN(new CRN(calculateThickness), new DoubleRange(1E-8, tipRadius - baseRadius), 1E-09, 1E-09);
+			double maxAngle = nr.FU();
 			if (double.IsNaN(maxAngle))
 			{
 				maxAngle = 0;
@@ -330,7 +330,7 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 
 		protected override double CalculateCuttingDepth()
 		{
-			var depth = gear.signFactor * Math.Sqrt(StaticFunctions.Squared(2 * workingCentreDistance * Math.Sin(workingTransversePressureAngle) - MathFunctions.PythagoreanLeg(effectiveTipDiameter, baseDiameter)) + StaticFunctions.Squared(gear.cuttingStroke));
+			var depth = gear.signFactor * Math.Sqrt(KWP.RT(2 * workingCentreDistance * Math.Sin(workingTransversePressureAngle) - MathFunctions.PythagoreanLeg(effectiveTipDiameter, baseDiameter)) + KWP.RT(gear.cuttingStroke));
 			return depth;
 		}
 
@@ -373,7 +373,7 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 					double edgeCentreAngle = centreAngle - rollAngle + halfThicknessAngle;
 					// Edge-round centre placed from the y axis, rotated by the involute roll and
 					// half thickness angles.
-					Point2D edgeCentre = PointRotation.Rotate(new Point2D(0, edgeCentreRadius), -edgeCentreAngle);
+					Point2D edgeCentre = HZP.PT(new Point2D(0, edgeCentreRadius), -edgeCentreAngle);
 					double tipX = MathFunctions.Pi / 2 - (rollAngle - halfThicknessAngle);
 					ArcCurve retVal;
 					if (isZeroTopLand || residualFilletUndercut > 0)
@@ -385,7 +385,7 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 							// direction of its end tangent.
 							tipX = MathFunctions.Pi / 2 - 1E-09;
 							var curveList = new List<Curve>();
-							var topCurve = new ArcCurve(edgeCentre, radius, new AngleRange(MathFunctions.Pi / 2 - edgeCentreAngle, MathFunctions.Pi / 2 - tipX, false));
+							var topCurve = new ArcCurve(edgeCentre, radius, new JNP(MathFunctions.Pi / 2 - edgeCentreAngle, MathFunctions.Pi / 2 - tipX, false));
 							curveList.Add(topCurve);
 							var prevEndPoint = topCurve.endPoint;
 							var flankLength = addendum + dedendum;
@@ -407,7 +407,7 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 						}
 					}
 
-					retVal = new ArcCurve(edgeCentre, radius, new AngleRange(MathFunctions.Pi / 2 - edgeCentreAngle, MathFunctions.Pi / 2 - tipX, false));
+					retVal = new ArcCurve(edgeCentre, radius, new JNP(MathFunctions.Pi / 2 - edgeCentreAngle, MathFunctions.Pi / 2 - tipX, false));
 					tipCurve = retVal;
 					Cache["CutterTip"] = retVal;
 
@@ -547,7 +547,7 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 		[StandardReference("ISO 21771:2007", "131", CallemexNote = "Use the standard equation rearranged using equation 17 to get the result in Roll Distance.")]
 		protected override double calculateRollDistance()
 		{
-			double tipTangentLength = Math.Sqrt(StaticFunctions.Squared(effectiveTipRadius) - StaticFunctions.Squared(baseRadius));
+			double tipTangentLength = Math.Sqrt(KWP.RT(effectiveTipRadius) - KWP.RT(baseRadius));
 			// Tip tangent length scaled by the roll ratio, subtracted from the path a·sin(αw).
 			double rollDistance = workingCentreDistance * Math.Sin(workingTransversePressureAngle) - ToothCountToolCalculations.RollRatio(this) * tipTangentLength;
 			return rollDistance * gear.signFactor;
@@ -718,7 +718,7 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 		{
 			// rmax = rb·√(tan²α+1) = rb/cosα, where inv α equals the half thickness angle
 			// (including undercut) at the base circle.
-			return Math.Sqrt(StaticFunctions.Squared(Math.Tan(MathFunctions.InverseInvolute(baseThicknessHalfAngle + residualFilletUndercutRollLength / baseRadius))) + 1) * baseRadius;
+			return Math.Sqrt(KWP.RT(Math.Tan(MathFunctions.InverseInvolute(baseThicknessHalfAngle + residualFilletUndercutRollLength / baseRadius))) + 1) * baseRadius;
 		}
 
 		private IEnumerable<Suggestion> suggestNumberOfTeethForInternalGear()
