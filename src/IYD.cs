@@ -1,3 +1,6 @@
+using System;
+using System.Linq;
+using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Translation;
 
 namespace CALLEMEX
@@ -64,6 +67,22 @@ namespace CALLEMEX
         /// tooth of half the pitch is a quarter of the pitch.
         /// </summary>
         public virtual UZP APV => new UZP(XBP.FT * UBO / 4, 0);
+
+        // The edge curves of a cutter defined by its own curves; the cutter is defined so when it has any.
+        public IWD CAJT { get; set; }
+
+        public bool KAJT => CAJT != null && CAJT.Any();
+
+        // The numbers of points the main blade and the fillet of the cutter shape are drawn with.
+        public Overridable<int> EAJT { get; set; } = new Overridable<int>(KRM.AT);
+
+        public Overridable<int> UAJT { get; set; } = new Overridable<int>(KRM.NT);
+
+        // The base pitch.
+        public double GAJT => XBP.FT * UBO * Math.Cos(JBO);
+
+        // The design the highest start of active profile is cut with.
+        public virtual XBD RNV => UNV;
 
         /// <summary>Name of the kind of cutter.</summary>
         public abstract TranslatableString0Parameters JNV { get; }

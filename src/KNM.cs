@@ -2,7 +2,7 @@ namespace CALLEMEX
 {
     /// <summary>
     /// A point of a flank surface: its position (UM), normal (EM) and the two surface tangents
-    /// (JM, QM), with its surface parameters (LU, WU).
+    /// (JM, QM), with its surface parameters (LU, WU) and curvatures (XU, AU, IU).
     /// </summary>
     public interface KNM
     {
@@ -17,5 +17,12 @@ namespace CALLEMEX
         double LU { get; }
 
         double WU { get; }
+
+        // The normal curvatures of the surface along the two tangents and its twist.
+        double XU { get; }
+
+        double AU { get; }
+
+        double IU { get; }
     }
 }
