@@ -20,6 +20,9 @@ namespace CALLEMEX
 
         public static DGE Constant(double value) => new LTE(value);
 
+        // The parameter itself.
+        public static readonly DGE Identity = new Of((t, n) => n == 0 ? t : n == 1 ? 1.0 : 0.0);
+
         // Sum.
         public static DGE ST(DGE a, DGE b) => new Of((t, n) => a.LT(t, n) + b.LT(t, n));
         public static DGE ST(DGE a, double b) => ST(a, Constant(b));

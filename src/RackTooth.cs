@@ -371,7 +371,7 @@ namespace CALLEMEX
       {
          TransformationMatrix screw;
          UnitVector axis = UnitVector.ZAxis;
-         screw = new TransformationMatrix( ref axis, new DerivativeFunction( this.LeadFunction ), this.HandSign * System.Math.Abs( this.Face ) / 2.0 / Constants.Pi );
+         screw = new TransformationMatrix( ref axis, new HGE( this.LeadFunction ), this.HandSign * System.Math.Abs( this.Face ) / 2.0 / Constants.Pi );
          return screw;
       }
       /// <summary>
@@ -414,7 +414,7 @@ namespace CALLEMEX
       /// </summary>
       private double LeadFunction( double angle, int order )
       {
-         return Polynomial.Identity.Evaluate( this.HandSign * angle, order );
+         return DGE.Identity.LT( this.HandSign * angle, order );
       }
 
       #endregion

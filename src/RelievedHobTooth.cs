@@ -73,13 +73,13 @@ namespace CALLEMEX
       /// </summary>
       public override TransformationMatrix Positioning(double angle)
       {
-         Polynomial relief = Polynomial.Multiply(Polynomial.Identity, -Offset);
+         DGE relief = DGE.DG(DGE.Identity, -Offset);
          bool XAxis = true;
          double direction = XAxis ? -1 : 1;
          double hand = IsLeftHand ? -1 : 1;
-         TransformationMatrix offsetting = new TransformationMatrix(new Polynomial[]{ 
-            Polynomial.Multiply(Polynomial.Multiply(direction, relief), System.Math.Cos(angle)), 
-            Polynomial.Multiply(Polynomial.Multiply(direction * hand, relief), System.Math.Sin(angle)),
+         TransformationMatrix offsetting = new TransformationMatrix(new DGE[]{ 
+            DGE.DG(DGE.DG(direction, relief), System.Math.Cos(angle)), 
+            DGE.DG(DGE.DG(direction * hand, relief), System.Math.Sin(angle)),
             null,
             null,
          });
