@@ -133,9 +133,9 @@ namespace CALLEMEX
             ParametricCurve tooth = cutter.Teeth.ElementAt<IGeometryString>( count - i - 1 ) as ParametricCurve;
             AffineTransform turnX, turnY;
             ParametricCurve placed;
-            UnitVector axis = UnitVector.XAxis;
+            EZP axis = new EZP(1.0, 0.0, 0.0);
             turnX = new AffineTransform( new Matrix4( ref axis, System.Math.PI ) );
-            axis = UnitVector.YAxis;
+            axis = EZP.BVOT;
             turnY = new AffineTransform( new Matrix4( ref axis, System.Math.PI ) );
             // Order of products: turn about X, then about Y, then shift; changing it moves the
             // flank to a different place.
@@ -163,7 +163,7 @@ namespace CALLEMEX
             ParametricCurve tooth = cutter.Teeth.ElementAt<IGeometryString>( i ) as ParametricCurve;
             AffineTransform turnX;
             ParametricCurve placed;
-            UnitVector axis = UnitVector.XAxis;
+            EZP axis = new EZP(1.0, 0.0, 0.0);
             turnX = new AffineTransform( new Matrix4( ref axis, System.Math.PI ) );
             placed = tooth.Transform( AffineTransform.Product( shift, turnX ) ) as ParametricCurve;
             curves.Add( placed );
@@ -253,7 +253,7 @@ namespace CALLEMEX
                AffineTransform turn;
                IGeometryString result;
                rolled = this.Roll( curves[i], first ) as ParametricCurve;
-               UnitVector axis = UnitVector.YAxis;
+               EZP axis = EZP.BVOT;
                turn = new AffineTransform( new Matrix4( ref axis, sign * System.Math.PI / 2.0 ) );
                result = rolled.Transform( turn );
                shaped.Add( result );
@@ -321,20 +321,20 @@ namespace CALLEMEX
          firstShift = new AffineTransform( new Matrix4( ref offset ) );
          offset = new Point3( this.rack.Module * Constants.Pi / 2.0, pitchRadius, 0.0 );
          secondShift = new AffineTransform( new Matrix4( ref offset ) );
-         UnitVector axis;
+         EZP axis;
          if (first)
          {
             ParametricCurve curve = line as ParametricCurve;
-            axis = UnitVector.XAxis;
+            axis = new EZP(1.0, 0.0, 0.0);
             AffineTransform turnX = new AffineTransform( new Matrix4( ref axis, System.Math.PI ) );
             ParametricCurve placed = curve.Transform( AffineTransform.Product( firstShift, turnX ) ) as ParametricCurve;
             curves.Add( placed );
          } else
          {
             ParametricCurve curve = line as ParametricCurve;
-            axis = UnitVector.XAxis;
+            axis = new EZP(1.0, 0.0, 0.0);
             AffineTransform turnX = new AffineTransform( new Matrix4( ref axis, System.Math.PI ) );
-            axis = UnitVector.YAxis;
+            axis = EZP.BVOT;
             AffineTransform turnY = new AffineTransform( new Matrix4( ref axis, System.Math.PI ) );
             ParametricCurve placed = curve.Transform( AffineTransform.Product( AffineTransform.Product( secondShift, turnY ), turnX ) ) as ParametricCurve;
             curves.Add( placed );
@@ -356,9 +356,9 @@ namespace CALLEMEX
       protected AffineTransform Orientation()
       {
          AffineTransform first, second, result;
-         UnitVector axis = UnitVector.YAxis;
+         EZP axis = EZP.BVOT;
          first = new AffineTransform( new Matrix4( ref axis, -Constants.Pi / 2.0 ) );
-         axis = UnitVector.XAxis;
+         axis = new EZP(1.0, 0.0, 0.0);
          second = new AffineTransform( new Matrix4( ref axis, -Constants.Pi / 2.0 ) );
          result = AffineTransform.Product( first, second );
          return result;
@@ -370,7 +370,7 @@ namespace CALLEMEX
       protected TransformationMatrix ScrewMotion()
       {
          TransformationMatrix screw;
-         UnitVector axis = UnitVector.ZAxis;
+         EZP axis = EZP.ZVOT;
          screw = new TransformationMatrix( ref axis, new HGE( this.LeadFunction ), this.HandSign * System.Math.Abs( this.Face ) / 2.0 / Constants.Pi );
          return screw;
       }
