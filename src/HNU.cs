@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Xml;
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns.Conical;
+using CALLEMEX.MathUtility;
 
 namespace CALLEMEX
 {
@@ -58,9 +60,17 @@ namespace CALLEMEX
         public double BUCT => GaugeLength;
         public double FJCT => PointWidth;
         public double ZUCT => BladeOffset;
+        public TopremEntryType JMCT { get => TopremEntryType; set => TopremEntryType = value; }
+        public DoubleRange MJCT { get => RangeOfLcUpBlade; set => RangeOfLcUpBlade = value; }
+
+        public event EventHandler QXM { add => OnModelChanged += value; remove => OnModelChanged -= value; }
         public double DJCT => BladeOffset;
 
         public void OUCT() => Invalidate();
+        public void HMCT(bool convex, double angle) => SetBladeAngle(convex, angle);
+        public void VUCT(HNU P) => CopyConvexBladeFrom(P);
+        public TopremLetter IMCT(ActiveConicalFlank P) => GetTopremLetter(P);
+        public double PECT(ActiveConicalFlank P) => BladeParameterWithToprem(P);
         public void ZHV(XmlElement P) => ToXml(P);
         public QZP SJCT(bool P) => TipPoint(P);
         public double NMCT(double P, ConicalFlanks TT) => SphericalRadius(P, TT);
