@@ -40,37 +40,37 @@ namespace CALLEMEX
 
 		private static bool debugTracking = YHW.RT(CMV.HD) == AssemblyType.Development;
 
-		public abstract WQU CreateDefaultFEModel();
+		public abstract WQU YSV();
 
-		public abstract WQU CreateFEModel(XmlElement element);
+		public abstract WQU BSV(XmlElement element);
 
-		public abstract List<CKG> getMicroGeometries(GearSetModes mode);
+		public abstract List<CKG> ZSV(GearSetModes mode);
 
-		public abstract List<CKG> getMicroGeometriesByType(Type type);
+		public abstract List<CKG> SSV(Type type);
 
-		public abstract CKG getInjectedMicroGeometry(GearSetModes mode);
+		public abstract CKG HHL(GearSetModes mode);
 
-		public abstract void setInjectedMicroGeometry(GearSetModes mode, CKG microGeometry);
+		public abstract void THL(GearSetModes mode, CKG microGeometry);
 
-		public abstract LDU GetNonmodifiedLoadedDataDistributionFromMicroGeometryWithEdgeKernel();
+		public abstract LDU GHL();
 
-		public abstract LDU CreateLoadDistribution(XmlElement element);
+		public abstract LDU DHL(XmlElement element);
 
-		public abstract CXG CreateAnalysisResult(XmlElement element);
+		public abstract CXG UHL(XmlElement element);
 
-		public abstract CXG CreateAnalysisResult(LDU loadDistribution);
+		public abstract CXG MHL(LDU loadDistribution);
 
-		public abstract UXG GetResultByName(string name);
+		public abstract UXG EHL(string name);
 
-		protected abstract void removeMicroGeometry(CKG microGeometry, GearSetModes mode);
+		protected abstract void CHL(CKG microGeometry, GearSetModes mode);
 
-		public abstract JCU inflateAndAddOrReplaceGear(XmlElement element);
+		public abstract JCU AHL(XmlElement element);
 
-		protected abstract CCU createMesh();
+		protected abstract CCU IHL();
 
-		protected abstract void inflateGearSetSpecificsFromXML(XmlElement e);
+		protected abstract void PHL(XmlElement e);
 
-		public abstract HRG CreateResultDisplay(UXG result);
+		public abstract HRG ZHL(UXG result);
 
 		public abstract List<LYM> OptionsForDrawing(string drawing);
 
@@ -84,9 +84,9 @@ namespace CALLEMEX
 
 		public abstract List<string> AvailableContinuousAnimatableDrawings { get; }
 
-		protected abstract JCU getPinion();
+		protected abstract JCU CTL();
 
-		protected abstract void createMeshBetween(JCU pinion, JCU wheel, int coneAndCylinderCurveCloneIDForPinion, int coneAndCylinderCurveCloneIDForWheel);
+		protected abstract void IHL(JCU pinion, JCU wheel, int coneAndCylinderCurveCloneIDForPinion, int coneAndCylinderCurveCloneIDForWheel);
 
 		protected DCU()
 		{
@@ -129,7 +129,7 @@ namespace CALLEMEX
 			}
 		}
 
-		public FQG FEModelsAndCalc
+		public FQG LVRT
 		{
 			get
 			{
@@ -166,9 +166,9 @@ namespace CALLEMEX
 			{
 				throw new InvalidOperationException("Method only valid for gear pairs.");
 			}
-			LDU loadedDataDistributionFromMicroGeometryWithEdgeKernel = this.GetNonmodifiedLoadedDataDistributionFromMicroGeometryWithEdgeKernel();
+			LDU loadedDataDistributionFromMicroGeometryWithEdgeKernel = this.GHL();
 			ORG oRG = loadedDataDistributionFromMicroGeometryWithEdgeKernel.Meshes[0];
-			cxg = this.CreateAnalysisResult(loadedDataDistributionFromMicroGeometryWithEdgeKernel);
+			cxg = this.MHL(loadedDataDistributionFromMicroGeometryWithEdgeKernel);
 			cxg.JTGT[0].UAGT(speed, posw, normalLoad);
 			return cxg;
 		}
@@ -177,7 +177,7 @@ namespace CALLEMEX
 		{
 			foreach (XmlElement e2 in e["Gears"].Cast<XmlElement>())
 			{
-				this.inflateAndAddOrReplaceGear(e2);
+				this.AHL(e2);
 			}
 		}
 
@@ -204,7 +204,7 @@ namespace CALLEMEX
 				CCU ccu = this.getMesh(pinionID, wheelID, coneAndCylinderCurveCloneIDForPinion, coneAndCylinderCurveCloneIDForWheel);
 				if (ccu == null)
 				{
-					ccu = this.createMesh();
+					ccu = this.IHL();
 				}
 				ccu.WHV(e2, this);
 			}
@@ -232,11 +232,11 @@ namespace CALLEMEX
 			this.inflateFEModelFrom(e, true, progress);
 		}
 
-		protected virtual void inflateToolBladeExtensions(XmlElement e)
+		protected virtual void VSV(XmlElement e)
 		{
 		}
 
-		public virtual void inflateAdditionalSafetyOptions(XmlElement e)
+		public virtual void LSV(XmlElement e)
 		{
 		}
 
@@ -244,11 +244,11 @@ namespace CALLEMEX
 		{
 			get
 			{
-				if (this.FEModelsAndCalc == null)
+				if (this.LVRT == null)
 				{
 					return false;
 				}
-				return this.FEModelsAndCalc.CSO == this;
+				return this.LVRT.CSO == this;
 			}
 		}
 
@@ -263,12 +263,12 @@ namespace CALLEMEX
 			string activeTag = forComplete ? DCU.ActiveTiffFeModelTag : DCU.ActiveFeModelTag;
 			XmlElement xmlElement = e[itemTag];
 			WQU gfg = null;
-			YQU dataBase = null;
+			GearSetFEModelDatabase dataBase = null;
 			if (xmlElement != null)
 			{
 				try
 				{
-					dataBase = new YQU(xmlElement, this, forComplete, progress);
+					dataBase = new GearSetFEModelDatabase(xmlElement, this, forComplete, progress);
 					string name = HRV.ReadAttribute<string>(xmlElement, activeTag);
 					gfg = dataBase[name];
 				}
@@ -326,7 +326,7 @@ namespace CALLEMEX
 			return DCU.debugReferenceStacktracesAndCreationTime.HTKG();
 		}
 
-		protected virtual void writeCalculatedDataTo(XmlElement e, bool includeCalculatedStuff)
+		protected virtual void YGO(XmlElement e, bool includeCalculatedStuff)
 		{
 			if (includeCalculatedStuff)
 			{
@@ -351,7 +351,7 @@ namespace CALLEMEX
 		/// </summary>
 		public void writeFeModelsTo(XmlElement e, bool forComplete)
 		{
-			YQU yqu = forComplete ? this.feModelsForComplete : this.feModels;
+			GearSetFEModelDatabase yqu = forComplete ? this.feModelsForComplete : this.feModels;
 			if (yqu != null)
 			{
 				WQU h = forComplete ? this.ActiveTiffFEModel : this.ActiveFEModel;
@@ -363,7 +363,7 @@ namespace CALLEMEX
 			}
 		}
 
-		public virtual CKG CreateMicroGeometry(XmlElement microGeometryXml)
+		public virtual CKG WSV(XmlElement microGeometryXml)
 		{
 			throw new InvalidOperationException("LoadGearSetImplementationDetailFrom not implemented");
 		}
@@ -432,7 +432,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				return this.useDeviations;
+				return this.QHL;
 			}
 		}
 
@@ -453,7 +453,7 @@ namespace CALLEMEX
 			}
 		}
 
-		public virtual bool useDeviations
+		public virtual bool QHL
 		{
 			get
 			{
@@ -469,7 +469,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				if (!this.useDeviations)
+				if (!this.QHL)
 				{
 					return false;
 				}
@@ -481,7 +481,7 @@ namespace CALLEMEX
 		{
 			CKG result;
 
-			foreach (CKG ckg in this.getMicroGeometries(mode))
+			foreach (CKG ckg in this.ZSV(mode))
 			{
 				if (ckg.Name == name)
 				{
@@ -496,7 +496,7 @@ namespace CALLEMEX
 		public CKG GetMicroGeometryByGuidAndMicroGeomType(Guid id, Type type)
 		{
 			CKG result;
-			foreach (CKG ckg in this.getMicroGeometriesByType(type))
+			foreach (CKG ckg in this.SSV(type))
 			{
 				if (ckg.HOO == id)
 				{
@@ -508,7 +508,7 @@ namespace CALLEMEX
 			return result;
 		}
 
-		protected virtual CKG createInjectionDefault(GearSetModes mode)
+		protected virtual CKG KHL(GearSetModes mode)
 		{
 			throw new InvalidOperationException("ImplementationDetail unknown for this gear set");
 		}
@@ -519,10 +519,10 @@ namespace CALLEMEX
 		/// </summary>
 		public CKG GetInjection(GearSetModes mode)
 		{
-			CKG ckg = this.createInjectionDefault(mode);
-			if (this.getInjectedMicroGeometry(mode) == null)
+			CKG ckg = this.KHL(mode);
+			if (this.HHL(mode) == null)
 			{
-				this.setInjectedMicroGeometry(mode, ckg);
+				this.THL(mode, ckg);
 			}
 
 			return ckg;
@@ -540,16 +540,16 @@ namespace CALLEMEX
 		/// </summary>
 		public void RemoveInjection(CKG injection, GearSetModes mode)
 		{
-			this.removeMicroGeometry(injection, mode);
-			if (this.getInjectedMicroGeometry(mode) == injection)
+			this.CHL(injection, mode);
+			if (this.HHL(mode) == injection)
 			{
-				if (this.getMicroGeometries(mode).Count == 0)
+				if (this.ZSV(mode).Count == 0)
 				{
-					this.setInjectedMicroGeometry(mode, null);
+					this.THL(mode, null);
 				}
 				else
 				{
-					this.setInjectedMicroGeometry(mode, this.getMicroGeometries(mode)[0]);
+					this.THL(mode, this.ZSV(mode)[0]);
 				}
 			}
 			injection.Dispose();
@@ -573,6 +573,8 @@ namespace CALLEMEX
 				this.MicroGeometryModified(micro);
 			}
 		}
+
+		public JRG CDGT => this.GearSetTransmissionErrorSetup;
 
 		[Browsable(false)]
 		[ExpandableProperty("Transmission Properties (Gears)")]
@@ -627,12 +629,12 @@ namespace CALLEMEX
 			}
 		}
 
-		public virtual DCU CreateDuplicate(bool includeCalculatedStuff = false)
+		public virtual DCU FHL(bool includeCalculatedStuff = false)
 		{
 			return this.Duplicate(includeCalculatedStuff);
 		}
 
-		public virtual DCU CreateCopy(bool includeCalculatedStuff)
+		public virtual DCU XHL(bool includeCalculatedStuff)
 		{
 			return this.Duplicate(includeCalculatedStuff);
 		}
@@ -657,7 +659,7 @@ namespace CALLEMEX
 		{
 			DCU gearSetDesign = DCU.CreateObject(serializerOfOther);
 			gearSetDesign.AssignTransmissionErrorSetup(this.GearSetTransmissionErrorSetup);
-			gearSetDesign.FEModelsAndCalc = this.FEModelsAndCalc;
+			gearSetDesign.LVRT = this.LVRT;
 			if (includeCalculatedStuff)
 			{
 				XmlElement element = serializerOfOther.PG[gearSetDesign];
@@ -679,9 +681,9 @@ namespace CALLEMEX
 			if (gearSetDesign != null)
 			{
 				gearSetDesign.inflateIDsFromXML(e);
-				gearSetDesign.inflateGearSetSpecificsFromXML(e);
-				gearSetDesign.inflateToolBladeExtensions(e);
-				gearSetDesign.inflateAdditionalSafetyOptions(e);
+				gearSetDesign.PHL(e);
+				gearSetDesign.VSV(e);
+				gearSetDesign.LSV(e);
 			}
 			return gearSetDesign;
 		}
@@ -691,7 +693,7 @@ namespace CALLEMEX
 			RQV xmlSerializer = (RQV)(object)HRV.HG(e.OwnerDocument);
 			xmlSerializer.BD();
 			this.inflateFromXML(e);
-			this.updateBasedOnGeometryOnly();
+			this.FTL();
 		}
 
 		public void inflateFromMeshesOnlyWithoutGeometryVerification(XmlElement e)
@@ -699,7 +701,7 @@ namespace CALLEMEX
 			RQV xmlSerializer = (RQV)(object)HRV.HG(e.OwnerDocument);
 			xmlSerializer.BD();
 			this.inflateMeshesFromXML(e);
-			this.updateBasedOnGeometryOnly();
+			this.FTL();
 		}
 
 		/// <summary>
@@ -813,7 +815,7 @@ namespace CALLEMEX
 				XmlElement xmlElement = HRV.WT(node, "GearSetDesign");
 				HRV.NT(xmlElement, "Type", this.XmlName);
 				AUL.ET(xmlElement, this, false, (Type)null);
-				this.writeCalculatedDataTo(xmlElement, includeCalculatedStuff);
+				this.YGO(xmlElement, includeCalculatedStuff);
 
 				XmlElement xmlElement2 = HRV.WT(xmlElement, "Gears");
 				foreach (JCU jcu in this.Gears)
@@ -854,7 +856,7 @@ namespace CALLEMEX
 		public override void Dispose()
 		{
 			base.Dispose();
-			this.FEModelsAndCalc = null;
+			this.LVRT = null;
 			foreach (YRG yrg in this.GetOptimizationSetups())
 			{
 				yrg.Dispose();
@@ -867,7 +869,7 @@ namespace CALLEMEX
 			{
 				jcu.PTL();
 			}
-			this.NotifyDispose();
+			this.OHL();
 			this.feModels?.Dispose();
 			this.feModelsForComplete?.Dispose();
 			this.transmissionErrorSetup?.PWY(this);
@@ -877,7 +879,7 @@ namespace CALLEMEX
 			}
 		}
 
-		public virtual void NotifyDispose()
+		public virtual void OHL()
 		{
 		}
 
@@ -898,7 +900,7 @@ namespace CALLEMEX
 			this.removeGear(gear, -1);
 			this.RecalculateAll();
 			gear.PTL();
-			this.updateBasedOnGeometryOnly();
+			this.FTL();
 		}
 
 		internal void notifyDeletion(CCU mesh)
@@ -940,6 +942,8 @@ namespace CALLEMEX
 
 		[NamedObjectList("Gears", DoNotInspectDerivedPropertyReturnTypes = true)]
 		[Browsable(false)]
+		public IReadOnlyList<JCU> NTGT => this.Gears;
+
 		public IReadOnlyList<JCU> Gears
 		{
 			get
@@ -1073,7 +1077,7 @@ namespace CALLEMEX
 		}
 
 		[SFL("Long Name")]
-		public string FullName2
+		public string OYY
 		{
 			get
 			{
@@ -1128,12 +1132,12 @@ namespace CALLEMEX
 		protected List<P> getMeshes<P>() where P : CCU
 		{
 			List<CCU> wheelPairs = this.WheelPairs;
-			if (this.FEModelsAndCalc != null)
+			if (this.LVRT != null)
 			{
-				List<BEG> tSET = this.FEModelsAndCalc.XHV;
+				List<BEG> tSET = this.LVRT.XHV;
 				if (tSET.Count == wheelPairs.Count)
 				{
-					List<P> list = VUV.UG<CCU>(this.FEModelsAndCalc.XHV.Select(new Func<BEG, CCU>(this.getMeshWithPair<P>))).Cast<P>().ToList<P>();
+					List<P> list = VUV.UG<CCU>(this.LVRT.XHV.Select(new Func<BEG, CCU>(this.getMeshWithPair<P>))).Cast<P>().ToList<P>();
 					if (list.Count == wheelPairs.Count)
 					{
 						return list;
@@ -1156,7 +1160,7 @@ namespace CALLEMEX
 			oldPinion.ZHV(xmlElement);
 			xmlElement[oldPinion.RLO].SetAttribute("GearID", num.ToString());
 
-			JCU jcu = this.inflateAndAddOrReplaceGear(xmlElement.ChildNodes.OfType<XmlElement>().First<XmlElement>());
+			JCU jcu = this.AHL(xmlElement.ChildNodes.OfType<XmlElement>().First<XmlElement>());
 			// The mesh descriptions must be captured before the meshes are deleted below, because
 			// after that they can no longer be read from oldPinion.
 			List<BEG> list = oldPinion.JTGT
@@ -1182,10 +1186,10 @@ namespace CALLEMEX
 			jcu.IGL(wheelID, oldPinion);
 			foreach (BEG beg in list)
 			{
-				this.AddMesh(beg.P, beg.TT, beg.GT, beg.DT);
+				this.DYRT(beg.P, beg.TT, beg.GT, beg.DT);
 			}
 			this.RecalculateAll();
-			this.updateBasedOnGeometryOnly();
+			this.FTL();
 		}
 
 		/// <summary>
@@ -1203,12 +1207,12 @@ namespace CALLEMEX
 			newGear.PGL(oldGear);
 			foreach (Tuple<int, int, int, int> tuple in list)
 			{
-				this.AddMesh(tuple.Item1, tuple.Item2, tuple.Item3, tuple.Item4);
+				this.DYRT(tuple.Item1, tuple.Item2, tuple.Item3, tuple.Item4);
 			}
 			this.RecalculateAll();
 		}
 
-		protected virtual IEnumerable<AOV> GetAutomaticFixes(HAL status)
+		protected virtual IEnumerable<AOV> WHL(HAL status)
 		{
 			return Enumerable.Empty<AOV>();
 		}
@@ -1266,7 +1270,7 @@ namespace CALLEMEX
 				if (fixableMessage == null & flag)
 				{
 					bool hadErrors = this.EHGT();
-					AOV action = this.GetAutomaticFixes(this.Status).FirstOrDefault((AOV a) => !a.WXY);
+					AOV action = this.WHL(this.Status).FirstOrDefault((AOV a) => !a.WXY);
 					if (action != null)
 					{
 						action.Perform();
@@ -1326,7 +1330,7 @@ namespace CALLEMEX
 		/// </summary>
 		protected override void updateValidityMessage(HAL status, bool stopOnFirstError, bool stopOnFirstErrorOrWarning, bool isTemporaryStatus)
 		{
-			if (this.IsMesh)
+			if (this.TTL)
 			{
 				status.FZRG(this.TransmissionErrorCalculation.Status);
 			}
@@ -1540,7 +1544,7 @@ namespace CALLEMEX
 					this.activeFEModel = value;
 					if (this.activeFEModel != null)
 					{
-						YQU feModelDataBase = this.getFeModelDataBaseCreateOnDemand(true);
+						GearSetFEModelDatabase feModelDataBase = this.getFeModelDataBaseCreateOnDemand(true);
 						if (!feModelDataBase.MAV(value))
 						{
 							feModelDataBase.FGO(value);
@@ -1578,7 +1582,7 @@ namespace CALLEMEX
 					this.activeTiffFEModel = value;
 					if (this.activeTiffFEModel != null)
 					{
-						YQU tiffFeModelDataBase = this.getTiffFeModelDataBaseCreateOnDemand(true);
+						GearSetFEModelDatabase tiffFeModelDataBase = this.getTiffFeModelDataBaseCreateOnDemand(true);
 						if (!tiffFeModelDataBase.MAV(value))
 						{
 							tiffFeModelDataBase.FGO(value);
@@ -1589,20 +1593,20 @@ namespace CALLEMEX
 			}
 		}
 
-		public YQU getTiffFeModelDataBaseCreateOnDemand(bool createOnDemand)
+		public GearSetFEModelDatabase getTiffFeModelDataBaseCreateOnDemand(bool createOnDemand)
 		{
 			if (createOnDemand && this.feModelsForComplete == null)
 			{
-				this.feModelsForComplete = new YQU(this, true);
+				this.feModelsForComplete = new GearSetFEModelDatabase(this, true);
 			}
 			return this.feModelsForComplete;
 		}
 
-		public YQU getFeModelDataBaseCreateOnDemand(bool createOnDemand)
+		public GearSetFEModelDatabase getFeModelDataBaseCreateOnDemand(bool createOnDemand)
 		{
 			if (createOnDemand && this.feModels == null)
 			{
-				this.feModels = new YQU(this, false);
+				this.feModels = new GearSetFEModelDatabase(this, false);
 			}
 			return this.feModels;
 		}
@@ -1629,13 +1633,13 @@ namespace CALLEMEX
 
 		public WQU AddNewFEModel()
 		{
-			this.ActiveFEModel = this.getFeModelDataBaseCreateOnDemand(true).EGO(new YGW("New FE Model"));
+			this.ActiveFEModel = this.getFeModelDataBaseCreateOnDemand(true).CreateItem(new YGW("New FE Model"));
 			return this.ActiveFEModel;
 		}
 
 		public WQU AddNewTiffFEModel()
 		{
-			this.ActiveTiffFEModel = this.getTiffFeModelDataBaseCreateOnDemand(true).AIRT(new YGW("New TIFF FE Model"));
+			this.ActiveTiffFEModel = this.getTiffFeModelDataBaseCreateOnDemand(true).NewTiffGearSet(new YGW("New TIFF FE Model"));
 			return this.ActiveTiffFEModel;
 		}
 
@@ -1647,12 +1651,12 @@ namespace CALLEMEX
 			}
 		}
 
-		public virtual VYM CreateGearSetDrawing(params string[] selectedDrawingOptions)
+		public virtual VYM EOV(params string[] selectedDrawingOptions)
 		{
 			return new VYM();
 		}
 
-		public override YQE ReportHeader()
+		public virtual YQE ReportHeader()
 		{
 			return new YQE(new object[]
 			{
@@ -1716,7 +1720,7 @@ namespace CALLEMEX
 			}
 		}
 
-		public virtual bool IsMesh
+		public virtual bool TTL
 		{
 			get
 			{
@@ -1752,7 +1756,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				return this.IsMesh && this.TransmissionErrorCalculation.EHGT;
+				return this.TTL && this.TransmissionErrorCalculation.EHGT;
 			}
 		}
 
@@ -1782,12 +1786,12 @@ namespace CALLEMEX
 			}
 		}
 
-		public UZV GetReporter(CustomReporterDisplayTypes g)
+		public UZV JTV(CustomReporterDisplayTypes g)
 		{
 			return this;
 		}
 
-		public virtual bool CanReorderGears
+		public virtual bool ETL
 		{
 			get
 			{
@@ -1820,15 +1824,15 @@ namespace CALLEMEX
 		/// </summary>
 		public void ReorderGears()
 		{
-			if (this.FEModelsAndCalc == null)
+			if (this.LVRT == null)
 			{
 				return;
 			}
-			if (!this.CanReorderGears)
+			if (!this.ETL)
 			{
 				throw new InvalidOperationException("Cannot reorder gears in this type of gear set");
 			}
-			List<Tuple<int, int>> tSET = this.FEModelsAndCalc.FHV;
+			List<Tuple<int, int>> tSET = this.LVRT.FHV;
 			this.gears = VUV.UG<JCU>((from p in tSET
 					where p.Item2 == -1
 					select p.Item1).Select(new Func<int, JCU>(this.GetGearWithID))).ToList<JCU>();
@@ -1840,11 +1844,11 @@ namespace CALLEMEX
 
 		public JNV GetConfigurationItem()
 		{
-			if (this.FEModelsAndCalc == null)
+			if (this.LVRT == null)
 			{
 				return null;
 			}
-			return this.FEModelsAndCalc.KHV(this);
+			return this.LVRT.KHV(this);
 		}
 
 		/// <summary>
@@ -1852,58 +1856,58 @@ namespace CALLEMEX
 		/// to the three factors below.
 		/// </summary>
 		[SFL("Required Safety Factor for Contact", MeasurementType.Number)]
-		public double RequiredSafetyFactorForContact
+		public double EHV
 		{
 			get
 			{
-				if (this.FEModelsAndCalc == null)
+				if (this.LVRT == null)
 				{
-					return this.DefaultRequiredSafetyFactorForContact;
+					return this.JTL;
 				}
-				return this.FEModelsAndCalc.EHV;
+				return this.LVRT.EHV;
 			}
 		}
 
 		[SFL("Required Safety Factor for Bending", MeasurementType.Number)]
-		public double RequiredSafetyFactorForBending
+		public double JHV
 		{
 			get
 			{
-				if (this.FEModelsAndCalc == null)
+				if (this.LVRT == null)
 				{
-					return this.DefaultRequiredSafetyFactorForBending;
+					return this.QTL;
 				}
-				return this.FEModelsAndCalc.JHV;
+				return this.LVRT.JHV;
 			}
 		}
 
 		[SFL("Required Safety Factor for Static Contact", MeasurementType.Number)]
-		public double RequiredSafetyFactorStaticContactCalculated
+		public double QHV
 		{
 			get
 			{
-				if (this.FEModelsAndCalc == null)
+				if (this.LVRT == null)
 				{
-					return this.DefaultRequiredSafetyFactorForStaticContact;
+					return this.RTL;
 				}
-				return this.FEModelsAndCalc.QHV;
+				return this.LVRT.QHV;
 			}
 		}
 
 		[SFL("Required Safety Factor for Static Bending", MeasurementType.Number)]
-		public double RequiredSafetyFactorStaticBendingCalculated
+		public double RHV
 		{
 			get
 			{
-				if (this.FEModelsAndCalc == null)
+				if (this.LVRT == null)
 				{
-					return this.DefaultRequiredSafetyFactorForStaticBending;
+					return this.KTL;
 				}
-				return this.FEModelsAndCalc.RHV;
+				return this.LVRT.RHV;
 			}
 		}
 
-		public virtual double DefaultRequiredSafetyFactorForContact
+		public virtual double JTL
 		{
 			get
 			{
@@ -1911,7 +1915,7 @@ namespace CALLEMEX
 			}
 		}
 
-		public virtual double DefaultRequiredSafetyFactorForBending
+		public virtual double QTL
 		{
 			get
 			{
@@ -1919,7 +1923,7 @@ namespace CALLEMEX
 			}
 		}
 
-		public virtual double DefaultRequiredSafetyFactorForStaticContact
+		public virtual double RTL
 		{
 			get
 			{
@@ -1927,7 +1931,7 @@ namespace CALLEMEX
 			}
 		}
 
-		public virtual double DefaultRequiredSafetyFactorForStaticBending
+		public virtual double KTL
 		{
 			get
 			{
@@ -1939,24 +1943,35 @@ namespace CALLEMEX
 		{
 			get
 			{
-				return this.getPinion();
+				return this.CTL();
 			}
 		}
 
-		public virtual void updateBasedOnGeometryOnly()
+		public virtual void FTL()
 		{
 			this.RecalculateAll();
 		}
 
-		public void AddMesh(JCU pinion, JCU wheel, int coneAndCylinderCurveCloneIDForPinion, int coneAndCylinderCurveCloneIDForWheel)
+		/// <summary>
+		/// Scales every gear of the set, radially by P and axially by TT.
+		/// </summary>
+		public virtual void RKO(double P, double TT)
 		{
-			this.createMeshBetween(pinion, wheel, coneAndCylinderCurveCloneIDForPinion, coneAndCylinderCurveCloneIDForWheel);
+			foreach (JCU jcu in this.Gears)
+			{
+				jcu.RKO(P, TT);
+			}
+		}
+
+		public void DYRT(JCU pinion, JCU wheel, int coneAndCylinderCurveCloneIDForPinion = -1, int coneAndCylinderCurveCloneIDForWheel = -1)
+		{
+			this.IHL(pinion, wheel, coneAndCylinderCurveCloneIDForPinion, coneAndCylinderCurveCloneIDForWheel);
 			pinion.QTGT.InvokeRecalculationRequired(UpdateRequirements.All, true);
 		}
 
-		public void AddMesh(int pinionID, int wheelID, int coneAndCylinderCurveCloneIDForPinion, int coneAndCylinderCurveCloneIDForWheel)
+		public void DYRT(int pinionID, int wheelID, int coneAndCylinderCurveCloneIDForPinion, int coneAndCylinderCurveCloneIDForWheel)
 		{
-			this.AddMesh(this.GetGearWithID(pinionID), this.GetGearWithID(wheelID), coneAndCylinderCurveCloneIDForPinion, coneAndCylinderCurveCloneIDForWheel);
+			this.DYRT(this.GetGearWithID(pinionID), this.GetGearWithID(wheelID), coneAndCylinderCurveCloneIDForPinion, coneAndCylinderCurveCloneIDForWheel);
 		}
 
 		public IEnumerable<YTW> EnumerateSetupItems()
@@ -2069,7 +2084,7 @@ namespace CALLEMEX
 			}
 		}
 
-		public virtual bool SupportsContactRatioRatings
+		public virtual bool ATL
 		{
 			get
 			{
@@ -2083,22 +2098,22 @@ namespace CALLEMEX
 			{
 				// All three NVH ratings are hidden from reports for types that do not support
 				// contact ratio ratings.
-				IEnumerable<Expression<GXL>> arg = VUV.AT<Expression<GXL>>(base.invalidReportableProperties, !this.SupportsContactRatioRatings, new Expression<GXL>[]
+				IEnumerable<Expression<GXL>> arg = VUV.AT<Expression<GXL>>(base.invalidReportableProperties, !this.ATL, new Expression<GXL>[]
 				{
 					() => this.TransverseContactRatioRatingForNVH
 				});
-				IEnumerable<Expression<GXL>> arg2 = VUV.AT<Expression<GXL>>(arg, !this.SupportsContactRatioRatings, new Expression<GXL>[]
+				IEnumerable<Expression<GXL>> arg2 = VUV.AT<Expression<GXL>>(arg, !this.ATL, new Expression<GXL>[]
 				{
 					() => this.ContactRatioRatingForNVH
 				});
-				return VUV.AT<Expression<GXL>>(arg2, !this.SupportsContactRatioRatings, new Expression<GXL>[]
+				return VUV.AT<Expression<GXL>>(arg2, !this.ATL, new Expression<GXL>[]
 				{
 					() => this.AxialContactRatioRatingForNVH
 				});
 			}
 		}
 
-		public virtual bool AreGearsLinked(JCU gear1, JCU gear2)
+		public virtual bool ITL(JCU gear1, JCU gear2)
 		{
 			return false;
 		}
@@ -2143,7 +2158,7 @@ namespace CALLEMEX
 
 		private FZV createDefaultDrawing()
 		{
-			VYM result = this.CreateGearSetDrawing(Array.Empty<string>());
+			VYM result = this.EOV(Array.Empty<string>());
 			return result;
 		}
 
@@ -2156,11 +2171,11 @@ namespace CALLEMEX
 
 		private WQU activeFEModel;
 
-		private YQU feModels;
+		private GearSetFEModelDatabase feModels;
 
 		private WQU activeTiffFEModel;
 
-		private YQU feModelsForComplete;
+		private GearSetFEModelDatabase feModelsForComplete;
 
 		private FQG feModelsAndCalculator;
 

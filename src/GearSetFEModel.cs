@@ -27,7 +27,7 @@ namespace CALLEMEX
     [Description( "Gear Set FE Model" )]
     [WriteStateLoad( Exclude = true )]
     [ReadStateLoad( typeof( XmlElement ), typeof( GearSetDesign ), Exclude = true )]
-    public abstract class GearSetFEModel : WQU, IResettable, ICopyPasteable<ItemKey>, IXmlExportable, IDesignObject, IStateSerializable, IVersionable, IReportable, INodalAnalysisModel, IDisposable, IGearSetFEModel
+    public abstract class GearSetFEModel : WQU, IResettable, ICopyPasteable<YGW>, IXmlExportable, IDesignObject, IStateSerializable, IVersionable, IReportable, INodalAnalysisModel, IDisposable, IGearSetFEModel
     {
         private bool isActive;
         [Transient]
@@ -440,21 +440,21 @@ namespace CALLEMEX
             ClearAllResults();
         }
 
-        public ItemKey Key
+        public YGW Key
         {
             // The key is the name alone, so two models with the same name give equal keys.
-            get { return new ItemKey( Name ); }
+            get { return new YGW( Name ); }
             set { Name = value.Name; }
         }
 
-        public bool IsIdentical( ICopyPasteable<ItemKey> other )
+        public bool IsIdentical( ICopyPasteable<YGW> other )
         {
             GearSetFEModel model = other as GearSetFEModel;
             // 1e-08 and 1e-07 are the tolerances passed to the design comparison.
             return model != null && DesignComparer.AreEqual( this, model, new StringBuilder(), 1e-08, 1e-07 );
         }
 
-        public void Paste( ICopyPasteable<ItemKey> source )
+        public void Paste( ICopyPasteable<YGW> source )
         {
             GearSetFEModel model = source as GearSetFEModel;
             // Paste does nothing when the source is not a set FE model or is already identical, so
@@ -473,7 +473,7 @@ namespace CALLEMEX
             }
         }
 
-        ICopyPasteable<ItemKey> ICopyPasteable<ItemKey>.Copy()
+        ICopyPasteable<YGW> ICopyPasteable<YGW>.Copy()
         {
             using ( PooledXmlDocument pooled = new PooledXmlDocument() )
             {
@@ -481,7 +481,7 @@ namespace CALLEMEX
                 StateSerializer.Write( this, document, "Clone", null, false, false );
                 // Built through the (XmlElement, GearSetDesign) constructor of the runtime type,
                 // so every subclass needs that constructor.
-                ICopyPasteable<ItemKey> copy = ReadStateLoad.CreateInstance<ICopyPasteable<ItemKey>>( GetType(), new object[] { document[ "Clone" ], Design } );
+                ICopyPasteable<YGW> copy = ReadStateLoad.CreateInstance<ICopyPasteable<YGW>>( GetType(), new object[] { document[ "Clone" ], Design } );
                 return copy;
             }
         }

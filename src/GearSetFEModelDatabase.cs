@@ -16,14 +16,14 @@ namespace CALLEMEX
     public sealed class GearSetFEModelDatabase : ItemDatabase<GearSetFEModel>
     {
         private readonly bool tiff;
-        private readonly GearSetDesign design;
+        private readonly DCU design;
 
-        public GearSetFEModelDatabase( XmlElement element, GearSetDesign design, bool ttif, TaskProgress progress ) : this( design, ttif )
+        public GearSetFEModelDatabase( XmlElement element, DCU design, bool ttif, TaskProgress progress ) : this( design, ttif )
         {
             base.LoadFromXml( element, progress );
         }
 
-        public GearSetFEModelDatabase( GearSetDesign design, bool ttif )
+        public GearSetFEModelDatabase( DCU design, bool ttif )
         {
             tiff = ttif;
             this.design = design;
@@ -38,7 +38,7 @@ namespace CALLEMEX
 
         private static readonly TypeReference editorReference = new TypeReference( CallemexAssembly.GearsGUI, "CALLEMEX.GearsGUI.GearSetFEModelEditor" );
 
-        public GearSetDesign Design
+        public DCU Design
         {
             get { return this.design; }
         }
@@ -58,18 +58,18 @@ namespace CALLEMEX
         /// The model gets this database's usage before it is added, so the non-LTCA check inside
         /// SetUsage runs first.
         /// </summary>
-        public override GearSetFEModel CreateItem( ItemKey key )
+        public override GearSetFEModel CreateItem( YGW key )
         {
-            GearSetFEModel res = Design.NewGearSetFEModel();
+            GearSetFEModel res = (GearSetFEModel)Design.YSV();
             res.SetUsage( Usage );
             Add( key, res );
             return res;
         }
 
 
-        public GearSetFEModel NewTiffGearSet( ItemKey key )
+        public GearSetFEModel NewTiffGearSet( YGW key )
         {
-            GearSetFEModel res = Design.NewGearSetFEModel();
+            GearSetFEModel res = (GearSetFEModel)Design.YSV();
             // Sets the usage to TIFF whatever this database's own usage is.
             res.SetUsage( FEModelUsage.Tiff2D );
             Add( key, res );
@@ -84,7 +84,7 @@ namespace CALLEMEX
         {
             string str1;
             // An item whose Type attribute is "None" stands for no model and is returned as null.
-            if ( XmlHelper.TryReadAttribute<string>( element, "Type", out str1 ) && str1 == "None" )
+            if ( HRV.VT<string>( element, "Type", out str1 ) && str1 == "None" )
             {
                 return null;
             }
@@ -92,7 +92,7 @@ namespace CALLEMEX
             // Accepts both a wrapped FEModel child and the bare element.
             XmlElement modelElement = element[ "FEModel" ] ?? element;
 
-            GearSetFEModel set = Design.CreateGearSetFEModel( modelElement );
+            GearSetFEModel set = (GearSetFEModel)Design.BSV( modelElement );
             set.ReadData( modelElement );
             base.ReadItemState( set, element );
 

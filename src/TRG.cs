@@ -1,0 +1,4 @@
+namespace CALLEMEX
+{
+    public delegate void TRG(object sender, GRG e);
+}

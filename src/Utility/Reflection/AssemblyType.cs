@@ -1,0 +1,9 @@
+namespace CALLEMEX.Utility.Reflection
+{
+    public enum AssemblyType
+    {
+        Release,
+        Development,
+        Test
+    }
+}

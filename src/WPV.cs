@@ -1,0 +1,9 @@
+namespace CALLEMEX
+{
+    /// <summary>
+    /// A design that holds FE models.
+    /// </summary>
+    public interface WPV
+    {
+    }
+}
