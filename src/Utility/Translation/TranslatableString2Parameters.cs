@@ -3,7 +3,7 @@ namespace CALLEMEX.Utility.Translation
     /// <summary>
     /// A message shown to the user with two parameters, written {0} and {1} in the text.
     /// </summary>
-    public class TranslatableString2Parameters
+    public class TranslatableString2Parameters : ITranslatableString2Parameters
     {
         public TranslatableString2Parameters(string text)
         {

@@ -3,7 +3,7 @@ namespace CALLEMEX.Utility.Translation
     /// <summary>
     /// A message shown to the user with three parameters, written {0}, {1} and {2} in the text.
     /// </summary>
-    public class TranslatableString3Parameters
+    public class TranslatableString3Parameters : ITranslatableString3Parameters
     {
         public TranslatableString3Parameters(string text)
         {
