@@ -1,0 +1,12 @@
+namespace CALLEMEX.MathUtility
+{
+    public enum InterpolationMethods
+    {
+        Linear,
+        Brent,
+        Newton,
+        Akima,
+        Combi,
+        FindBestX
+    }
+}
