@@ -101,6 +101,14 @@ namespace CALLEMEX
 
         public WXL AddWarning(ITranslatableString0Parameters message) => HVY(StatusItemSeverity.Warning, message);
 
+        public WXL AddWarning(ITranslatableString1Parameter message, object parameter) => AddWarning(new TranslatableString0Parameters(message.Format(parameter)));
+
+        public WXL AddError(ITranslatableString0Parameters message) => ET(message);
+
+        public WXL AddInfo(ITranslatableString0Parameters message) => HVY(StatusItemSeverity.Information, message);
+
+        public WXL AddInfo(ITranslatableString1Parameter message, object parameter) => AddInfo(new TranslatableString0Parameters(message.Format(parameter)));
+
         public void QSRG(Exception exception)
         {
             ET(new TranslatableString0Parameters(exception.Message));
