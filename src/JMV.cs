@@ -18,7 +18,7 @@ namespace CALLEMEX
         public static string ST<T>(T P) => P.ToString();
 
         // The [Description] text of the value, else its name with underscores as spaces.
-        public static string ZT<T>(T P) => Attribute<T, DescriptionAttribute>(P)?.Description ?? P.ToString().Replace('_', ' ');
+        public static string ZT<T>(this T P) => Attribute<T, DescriptionAttribute>(P)?.Description ?? P.ToString().Replace('_', ' ');
 
         public static TranslatableString0Parameters MT<T>(T P) => ZT(P);
 

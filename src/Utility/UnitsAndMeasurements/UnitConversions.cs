@@ -10,6 +10,8 @@ namespace CALLEMEX.Utility.UnitsAndMeasurements
 
         public static double ToRadians(double degrees) => degrees * Math.PI / 180.0;
 
+        public static double ToRadians(double degrees, double minutes, double seconds) => ToRadians(degrees + minutes / 60.0 + seconds / 3600.0);
+
         public static double ToDegrees(double radians) => radians * 180.0 / Math.PI;
 
         public static double InchesToMetres(double inches) => inches * MetresPerInch;
