@@ -34,6 +34,17 @@ namespace CALLEMEX
             foreach (T item in P) TT(item);
         }
 
+        // Runs TT for every item, in parallel when GT is set; TT may stop the loop through its state.
+        public void ET<T>(IEnumerable<T> P, Action<T, ParallelLoopState> TT, bool GT)
+        {
+            if (GT)
+            {
+                Parallel.ForEach(P, TT);
+                return;
+            }
+            Parallel.ForEach(P, new ParallelOptions { MaxDegreeOfParallelism = 1 }, TT);
+        }
+
         public void ForEach<T>(IEnumerable<T> P, Action<T> TT, bool GT) => ET(P, TT, GT);
     }
 }
