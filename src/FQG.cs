@@ -14,7 +14,14 @@ namespace CALLEMEX
 
         List<BEG> XHV { get; }
 
-        JNV KHV(DCU P);
+        // The name the models and calculation are shown under.
+        string CHV { get; }
+
+        // The configuration item of a design, gear or mesh.
+        JNV KHV(KNV P);
+
+        // The mounting details of a gear.
+        NJG MHV(JCU P);
 
         double EHV { get; }
         double JHV { get; }
