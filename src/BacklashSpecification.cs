@@ -36,9 +36,9 @@ namespace CALLEMEX
         /// and the gear set persist.
         /// </summary>
         [Serialisation.Transient]
-        private AngularBacklash m_pinionAngularBacklash;
+        private QGM m_pinionAngularBacklash;
         [Serialisation.Transient]
-        private AngularBacklash m_wheelAngularBacklash;
+        private QGM m_wheelAngularBacklash;
         [Serialisation.Transient]
         private List<Backlash> m_allMeasurementsBacklashes;
         private CylindricalBacklashInputOptions m_backlashInputOptions;
@@ -51,8 +51,8 @@ namespace CALLEMEX
             // Going through the property setter subscribes OnBacklashInputOptionsChanged. The
             // casts assume both gears carry the cylindrical thickness specification.
             BacklashInputOptions = new CylindricalBacklashInputOptions(
-                ( (CylindricalGearToothThicknessSpecification) gearSet.Pinion.ToothThicknessSpecification ).BacklashInputOptions,
-                ( (CylindricalGearToothThicknessSpecification) gearSet.Wheel.ToothThicknessSpecification ).BacklashInputOptions );
+                ( (DTM) gearSet.Pinion.ToothThicknessSpecification ).JQXT,
+                ( (DTM) gearSet.Wheel.ToothThicknessSpecification ).JQXT );
         }
 
         private CylindricalBacklashInputOptions BacklashInputOptions
@@ -61,24 +61,24 @@ namespace CALLEMEX
             set { SSO.P( value, ref m_backlashInputOptions, OnBacklashInputOptionsChanged ); }
         }
 
-        private AngularBacklash PinionAngularBacklash
+        private QGM PinionAngularBacklash
         {
             get
             {
                 // Gears[0] is solved with the flag false and Gears[1] with true. This assumes a
                 // two-gear set in that order.
                 if( m_pinionAngularBacklash == null )
-                    m_pinionAngularBacklash = new AngularBacklash( new AngularBacklashSolver( this, m_gearSet.Gears[0], false ) );
+                    m_pinionAngularBacklash = new QGM( new AngularBacklashSolver( this, m_gearSet.Gears[0], false ) );
                 return m_pinionAngularBacklash;
             }
         }
 
-        private AngularBacklash WheelAngularBacklash
+        private QGM WheelAngularBacklash
         {
             get
             {
                 if( m_wheelAngularBacklash == null )
-                    m_wheelAngularBacklash = new AngularBacklash( new AngularBacklashSolver( this, m_gearSet.Gears[1], true ) );
+                    m_wheelAngularBacklash = new QGM( new AngularBacklashSolver( this, m_gearSet.Gears[1], true ) );
                 return m_wheelAngularBacklash;
             }
         }
@@ -177,6 +177,8 @@ namespace CALLEMEX
             get { return Backlashes[FromArrayIndex( BacklashTypes.NormalBacklash )]; }
         }
 
+        internal Backlash WTXT => WorkingNormalBacklash;
+
         /// <summary>
         /// Circumferential Backlash of gear pair is the width of the tooth space minus the thickness of
         /// the mating gear tooth on the pitch circles.
@@ -217,28 +219,28 @@ namespace CALLEMEX
                 if( m_allMeasurementsBacklashes == null )
                     m_allMeasurementsBacklashes = new List<Backlash>( 4 )
                     {
-                        new Backlash( BacklashCalculation.Normal( this, m_gearSet ) ),
-                        new Backlash( BacklashCalculation.Circumferential( this, m_gearSet ) ),
-                        new Backlash( BacklashCalculation.CircumferentialReference( this, m_gearSet ) ),
-                        new Backlash( BacklashCalculation.Radial( this, m_gearSet ) ),
+                        new Backlash( GEM.FT( this, m_gearSet ) ),
+                        new Backlash( GEM.XT( this, m_gearSet ) ),
+                        new Backlash( GEM.AT( this, m_gearSet ) ),
+                        new Backlash( GEM.IT( this, m_gearSet ) ),
                     };
                 return m_allMeasurementsBacklashes;
             }
         }
 
         [Browsable( false )]
-        public IReadOnlyList<AngularBacklash> AngularBacklashes
+        public IReadOnlyList<QGM> AngularBacklashes
         {
             // Builds a new list on every access, looked up by gear identity.
             get { return m_gearSet.Gears.Select( gear => AngularBacklashFor( gear ) ).ToList(); }
         }
 
-        private AngularBacklash AngularBacklashFor( CylindricalGear gear )
+        private QGM AngularBacklashFor( CylindricalGear gear )
         {
-            if( ReferenceEquals( PinionAngularBacklash.Gear, gear ) )
+            if( ReferenceEquals( PinionAngularBacklash.IOXT, gear ) )
                 return PinionAngularBacklash;
 
-            if( ReferenceEquals( WheelAngularBacklash.Gear, gear ) )
+            if( ReferenceEquals( WheelAngularBacklash.IOXT, gear ) )
                 return WheelAngularBacklash;
 
             // Raised for any gear that is not reference-equal to one of the two cached solver
@@ -253,7 +255,7 @@ namespace CALLEMEX
             foreach( Backlash backlash in Backlashes )
                 backlash.Invalidate();
 
-            foreach( AngularBacklash angularBacklash in AngularBacklashes )
+            foreach( QGM angularBacklash in AngularBacklashes )
                 angularBacklash.Invalidate();
         }
 

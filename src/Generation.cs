@@ -235,7 +235,7 @@ namespace CALLEMEX
         private readonly DZU gear;
         private readonly bool resetOnly;
 
-        public ZMM(KHM owner, DZU gear, bool resetOnly) : base(owner, BacklashTypes.AngularBacklash, $"{BacklashTypes.AngularBacklash.ZT()} of {gear.Name}")
+        public ZMM(BacklashSpecification owner, DZU gear, bool resetOnly) : base(owner, BacklashTypes.AngularBacklash, $"{BacklashTypes.AngularBacklash.ZT()} of {gear.Name}")
         {
             this.gear = gear;
             this.resetOnly = resetOnly;
@@ -281,9 +281,9 @@ namespace CALLEMEX
 
     }
 
-    public abstract class TEM : MEM<KHM>
+    public abstract class TEM : MEM<BacklashSpecification>
     {
-        protected TEM(KHM owner, BacklashTypes type, string varTypeName) : base(owner, type, varTypeName) { }
+        protected TEM(BacklashSpecification owner, BacklashTypes type, string varTypeName) : base(owner, type, varTypeName) { }
 
         protected abstract double QT { get; }
         protected abstract double RT { get; }
@@ -320,7 +320,7 @@ namespace CALLEMEX
         private readonly QYU mesh;
         private BacklashTypes backlashType;
 
-        private GEM(KHM owner, QYU mesh, BacklashTypes type) : base(owner, type, type.ZT())
+        private GEM(BacklashSpecification owner, QYU mesh, BacklashTypes type) : base(owner, type, type.ZT())
         {
             this.mesh = mesh;
             backlashType = type;
@@ -330,10 +330,10 @@ namespace CALLEMEX
         /// These four factories are the only way to build a GEM. None of them uses AngularBacklash,
         /// which ConvertFromNormal rejects.
         /// </summary>
-        public static GEM FT(KHM owner, QYU mesh) => new GEM(owner, mesh, BacklashTypes.NormalBacklash);
-        public static GEM XT(KHM owner, QYU mesh) => new GEM(owner, mesh, BacklashTypes.CircumferentialBacklash);
-        public static GEM AT(KHM owner, QYU mesh) => new GEM(owner, mesh, BacklashTypes.CircumferentialBacklashReference);
-        public static GEM IT(KHM owner, QYU mesh) => new GEM(owner, mesh, BacklashTypes.RadialBacklash);
+        public static GEM FT(BacklashSpecification owner, QYU mesh) => new GEM(owner, mesh, BacklashTypes.NormalBacklash);
+        public static GEM XT(BacklashSpecification owner, QYU mesh) => new GEM(owner, mesh, BacklashTypes.CircumferentialBacklash);
+        public static GEM AT(BacklashSpecification owner, QYU mesh) => new GEM(owner, mesh, BacklashTypes.CircumferentialBacklashReference);
+        public static GEM IT(BacklashSpecification owner, QYU mesh) => new GEM(owner, mesh, BacklashTypes.RadialBacklash);
 
         private double BaseBacklash
         {

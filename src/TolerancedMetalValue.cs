@@ -56,10 +56,10 @@ namespace CALLEMEX
 			get
 			{
 				return base.readOnlyProperties
-					.ConcatIf(measuredRelativeValues.JT(RelativeMeasurements.Minimum), () => Minimum)
-					.ConcatIf(measuredRelativeValues.JT(RelativeMeasurements.Average), () => MeanAverage)
-					.ConcatIf(measuredRelativeValues.JT(RelativeMeasurements.Maximum), () => Maximum)
-					.ConcatIf(measuredRelativeValues.JT(RelativeMeasurements.Range), () => Spread);
+					.AT(measuredRelativeValues.JT(RelativeMeasurements.Minimum), () => Minimum)
+					.AT(measuredRelativeValues.JT(RelativeMeasurements.Average), () => MeanAverage)
+					.AT(measuredRelativeValues.JT(RelativeMeasurements.Maximum), () => Maximum)
+					.AT(measuredRelativeValues.JT(RelativeMeasurements.Range), () => Spread);
 			}
 		}
 	}
