@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
@@ -45,6 +46,28 @@ namespace CALLEMEX
         public BNU WheelMeshedGear => MeshedGearFor(Wheel);
 
         public ConicalGearSetDesign DesignSettings => (ConicalGearSetDesign)QTGT;
+
+        /// <summary>
+        /// The face width that pinion and wheel have in common, along the pitch cones from their
+        /// common apex: each gear spans its outer cone distance less its face width.
+        /// </summary>
+        public virtual double NetFacewidth
+        {
+            get
+            {
+                RNU pinion = GAGT, wheel = DAGT;
+                double pinionOuter = pinion.JEL / (2.0 * Math.Sin(pinion.GQL));
+                double wheelOuter = wheel.JEL / (2.0 * Math.Sin(wheel.GQL));
+                return Math.Min(pinionOuter, wheelOuter) - Math.Max(pinionOuter - pinion.JRV, wheelOuter - wheel.JRV);
+            }
+        }
+
+        /// <summary>
+        /// The mean sliding velocity along the pitch line for a pitch line velocity factor. The
+        /// pitch cones of bevel gears roll on each other without sliding, so it is zero here;
+        /// offset (hypoid) meshes give their own.
+        /// </summary>
+        public virtual double SlidingVelocityPitchLineAvg(double PITCHD) => 0.0;
 
         /// <summary>
         /// The hypoid offset of the set; zero for a bevel set.
