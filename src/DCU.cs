@@ -631,22 +631,22 @@ namespace CALLEMEX
 
 		public virtual DCU FHL(bool includeCalculatedStuff = false)
 		{
-			return this.Duplicate(includeCalculatedStuff);
+			return this.MJY(includeCalculatedStuff);
 		}
 
 		public virtual DCU XHL(bool includeCalculatedStuff)
 		{
-			return this.Duplicate(includeCalculatedStuff);
+			return this.MJY(includeCalculatedStuff);
 		}
 
 		[WUL(ApiName = "Copy")]
-		public DCU Duplicate(bool includeCalculatedStuff = false)
+		public DCU MJY(bool includeCalculatedStuff = false)
 		{
 			DCU result;
 			using (RQV xmlSerializer = new RQV())
 			{
 				this.writeTo(xmlSerializer.UD, includeCalculatedStuff);
-				result = this.Duplicate(xmlSerializer, includeCalculatedStuff);
+				result = this.MJY(xmlSerializer, includeCalculatedStuff);
 			}
 			return result;
 		}
@@ -655,7 +655,7 @@ namespace CALLEMEX
 		/// The copy shares this design's transmission error setup and FE calculator instead of
 		/// getting its own; FE models are read in only when calculated data was written.
 		/// </summary>
-		public DCU Duplicate(RQV serializerOfOther, bool includeCalculatedStuff)
+		public DCU MJY(RQV serializerOfOther, bool includeCalculatedStuff)
 		{
 			DCU gearSetDesign = DCU.CreateObject(serializerOfOther);
 			gearSetDesign.AssignTransmissionErrorSetup(this.GearSetTransmissionErrorSetup);
@@ -943,6 +943,10 @@ namespace CALLEMEX
 		[NamedObjectList("Gears", DoNotInspectDerivedPropertyReturnTypes = true)]
 		[Browsable(false)]
 		public IReadOnlyList<JCU> NTGT => this.Gears;
+
+		public List<CCU> JTGT => this.WheelPairs;
+
+		public JCU GWRT(int P) => this.GetGearWithID(P);
 
 		public IReadOnlyList<JCU> Gears
 		{
@@ -1504,7 +1508,7 @@ namespace CALLEMEX
 			return vnm;
 		}
 
-		public ZCG Reporter
+		public ZCG LDV
 		{
 			get
 			{
@@ -1513,7 +1517,7 @@ namespace CALLEMEX
 			}
 		}
 
-		public BAP SetupResults
+		public BAP YUB
 		{
 			get
 			{

@@ -1,0 +1,12 @@
+namespace CALLEMEX.CALLEMEXDevTools.Enums
+{
+    public enum DegreeOfFreedomType
+    {
+        Tx,
+        Ty,
+        Tz,
+        Rx,
+        Ry,
+        Rz
+    }
+}

@@ -1,0 +1,9 @@
+namespace CALLEMEX.CALLEMEXDevTools.VfxTools.VfxEnums
+{
+    public enum ActionWhenPerformingAnalysis
+    {
+        DoNotPerformAnalysis,
+        AsSelected,
+        AlwaysRegenerate
+    }
+}

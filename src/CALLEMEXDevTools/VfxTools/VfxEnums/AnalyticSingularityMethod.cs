@@ -1,0 +1,8 @@
+namespace CALLEMEX.CALLEMEXDevTools.VfxTools.VfxEnums
+{
+    public enum AnalyticSingularityMethod
+    {
+        None,
+        SubtractAnalyticSolution
+    }
+}

@@ -1,0 +1,8 @@
+namespace CALLEMEX
+{
+    public enum LongitudinalContactPatternCalculationMethods
+    {
+        ByFaceLoadFactorForContact,
+        ByTransverseLoadFactorForContact
+    }
+}

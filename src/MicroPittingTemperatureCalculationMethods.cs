@@ -1,0 +1,9 @@
+namespace CALLEMEX
+{
+    public enum MicroPittingTemperatureCalculationMethods
+    {
+        Method_None,
+        Method_A,
+        Method_B
+    }
+}
