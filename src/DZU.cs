@@ -1116,7 +1116,7 @@ namespace CALLEMEX
         }
 
         // Tooth Area = root or flank
-        private double BWFT(QYU P, ToothArea TT)
+        private double BWFT(QYU P, CALLEMEX.Gears.Rating.Cylindrical.PlasticVDI2736.ToothArea TT)
         {
             VDI2736LubricantType lubricantType = QTGT.YUB.ZXDG;
             // With no lubricant type specified the coefficient is 0. Otherwise the value depends
@@ -1125,7 +1125,7 @@ namespace CALLEMEX
             {
                 return 0;
             }
-            if (TT == ToothArea.FLANK)
+            if (TT == CALLEMEX.Gears.Rating.Cylindrical.PlasticVDI2736.ToothArea.Flank)
             {
                 if (P.ITGT.VHUT && P.PTGT.VHUT)
                 {
@@ -1407,6 +1407,66 @@ namespace CALLEMEX
                 }
             }
         }
+        private double CZM;
+        private MSU measurement;
+        private JHD MBM;
+        private MetalPlasticType QBM;
+        private bool tipDiameterSpecified;
+        private Overridable<double> rootDiameter = new Overridable<double>();
+        private Overridable<double> ABM = new Overridable<double>();
+        private Overridable<double> IBM = new Overridable<double>();
+
+        // The gear's thickness is taken from its manufacturing configuration's measurement.
+        public bool FSFT => KSFT.AGXT;
+
+        public MSU KSFT => measurement ?? (measurement = new MSU(this));
+
+        public KSU RSFT => WKL;
+
+        public bool DVFT
+        {
+            get => tipDiameterSpecified;
+            set
+            {
+                tipDiameterSpecified = value;
+                onPropertyChanged();
+            }
+        }
+
+        [SFL("Specified Root Diameter", "d<sub>f</sub>", MeasurementType.Length)]
+        public Overridable<double> CWHT
+        {
+            get => rootDiameter;
+            set
+            {
+                rootDiameter = value;
+                onPropertyChanged();
+            }
+        }
+
+        // Operating pitch diameter used where the mesh gives it (QYU.YCFT).
+        public double FYFT { get; set; }
+
+        // VDI 2736-2 heat transfer coefficients of the root and of the flank in a mesh.
+        public double JHXT(QYU P) => BWFT(P, CALLEMEX.Gears.Rating.Cylindrical.PlasticVDI2736.ToothArea.Root);
+
+        public double QHXT(QYU P) => BWFT(P, CALLEMEX.Gears.Rating.Cylindrical.PlasticVDI2736.ToothArea.Flank);
+
+        // Diameter of this gear in contact, on the line of action, with the mate's given diameter.
+        public double RYFT(QYU P, double TT)
+        {
+            DZU mate = P.OTGT(this);
+            double lineOfAction = Math.Sqrt(KWP.RT(P.TDUT) - KWP.RT(DGTT + mate.DGTT));
+            double mateRoll = Math.Sqrt(Math.Max(0, KWP.RT(TT / 2) - KWP.RT(mate.DGTT)));
+            return 2 * Math.Sqrt(KWP.RT(lineOfAction - mateRoll) + KWP.RT(DGTT));
+        }
+
+        // Diameter through a point, about the gear's centre.
+        public double RYFT(QYU P, P3 TT, P3 GT) => 2 * (GT - TT).Length;
+
+        // Diameter of this gear in contact with the mate's root form diameter.
+        public double KYFT(QYU P) => RYFT(P, P.OTGT(this).QWO);
+
         private CHM finishThickness;
         private FHM roughThickness;
         private PZU finishStock;

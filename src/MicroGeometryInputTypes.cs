@@ -1,0 +1,12 @@
+using System.ComponentModel;
+
+namespace CALLEMEX
+{
+    public enum MicroGeometryInputTypes
+    {
+        [Description("Modifications")]
+        Modifications,
+        [Description("Measurements")]
+        Measurements
+    }
+}

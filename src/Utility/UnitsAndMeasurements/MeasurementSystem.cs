@@ -1,0 +1,12 @@
+using System.ComponentModel;
+
+namespace CALLEMEX.Utility.UnitsAndMeasurements
+{
+    public enum MeasurementSystem
+    {
+        [Description("Metric")]
+        Metric,
+        [Description("Imperial")]
+        Imperial
+    }
+}

@@ -1,0 +1,8 @@
+namespace CALLEMEX.UtilityGUI.Charts
+{
+    public enum ChartAxisAlignment
+    {
+        First,
+        Second
+    }
+}

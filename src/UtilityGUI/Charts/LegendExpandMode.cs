@@ -1,0 +1,8 @@
+namespace CALLEMEX.UtilityGUI.Charts
+{
+    public enum LegendExpandMode
+    {
+        RowsOnly,
+        ColsOnly
+    }
+}
