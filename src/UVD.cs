@@ -45,7 +45,7 @@ namespace CALLEMEX
 
         void ZSO.CallBack(object P)
         {
-            (this as DynamicReportablePropertyCached).onPropertyChanged();
+            onPropertyChanged();
         }
 
         [SFL("Do Both Flanks Have the Same Micro Geometry?")]

@@ -9,7 +9,7 @@ using CALLEMEX.Utility.Translation;
 namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
 {
     [Description("Plunge Shaving Dynamics View Model")]
-    public class PlungeShavingDynamicsViewModel : ShavingDynamicsViewModel<FlankReport>, ISettingsChangedCallBack
+    public class PlungeShavingDynamicsViewModel : ShavingDynamicsViewModel<FlankReport>, ZSO
     {
         private static readonly TranslatableString0Parameters gearZPlaneGreaterThanFaceWidthRange =
             "The gear analysis Z plane is greater than the maximum gear face width.";
@@ -22,10 +22,10 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
             PlungeShavingDynamicsSettings settings = PlungeShavingDynamicsSettings.Instance;
             // Adds this view model to the singleton settings' Changed callbacks without replacing
             // the existing ones. The singleton keeps a reference to this instance from then on.
-            settings.Changed = CallBacks.Combine(settings.Changed, (ISettingsChangedCallBack)this);
+            settings.Changed = CallBacks.Combine(settings.Changed, (ZSO)this);
         }
 
-        void ISettingsChangedCallBack.CallBack(object sender)
+        void ZSO.CallBack(object sender)
         {
             // The calculation is told first, so the property-changed refresh reads the updated
             // results.

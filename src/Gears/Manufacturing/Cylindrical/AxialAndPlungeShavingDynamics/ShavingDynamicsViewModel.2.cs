@@ -77,8 +77,8 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
         {
             get
             {
-                TranslatableString category = nameof(Output);
-                ILV outputReportValue = new ILV(this, category, nameof(Output));
+                TranslatableString0Parameters category = "Output";
+                ILV outputReportValue = new ILV(this, category, "Output");
                 return outputReportValue;
             }
         }
@@ -126,7 +126,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
             get { return shavingDynamicsCalculation; }
         }
 
-        public override DynamicsCalculation DynamicsCalculation
+        public override ShavingDynamicsCalculation DynamicsCalculation
         {
             get { return Calculation; }
         }
@@ -472,11 +472,11 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
             }
         }
 
-        protected override void updateStatus(HollowStatus status)
+        protected override void updateStatus(HAL status)
         {
             base.updateStatus(status);
 
-            if (Calculation != null) status.CombineStatus(Calculation.Status);
+            if (Calculation != null) status.FZRG(Calculation.Status);
         }
 
         [DisplayName("Use Shaver From Database?")]

@@ -16,7 +16,7 @@ using CALLEMEX.UtilityGUI.Charts;
 namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
 {
     [Description("Plunge Shaver Calculation")]
-    public class PlungeShaverViewModel : ViewModelObjectBase, INotifyPropertyChanged, IDisposable, INotifiable
+    public class PlungeShaverViewModel : ViewModelObjectBase, INotifyPropertyChanged, IDisposable, ZSO
     {
         private List<SurfacePointForChart> inputGearFlanksIncludingMicrogeometry = new List<SurfacePointForChart>();
         private GearLoadedOnTheSideOfAnInputEdge gearConjugateShaverLoadedOnTheSideOfAnInputEdge;
@@ -53,7 +53,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
             return new PlungeShaverViewModel(inputGear, existingShaver);
         }
 
-        void INotifiable.CallBack(object sender)
+        void ZSO.CallBack(object sender)
         {
             // Only a dirty-gear notice clears the simulation results. Any other notice, such as a
             // change from a child view model, only drops the cached flank points.

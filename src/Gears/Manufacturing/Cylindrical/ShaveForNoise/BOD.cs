@@ -15,7 +15,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.ShaveForNoise
     /// and lazily builds an NSD simulation that any relevant change discards.
     /// </summary>
     [Description("Shaving Dynamics Calculation")]
-    public abstract class BOD<DT> : HDV, ZSO
+    public abstract class BOD<DT> : ShavingDynamicsCalculation, ZSO
         where DT : OOD
     {
         private GOD<DT> data;

@@ -1,0 +1,7 @@
+namespace CALLEMEX
+{
+    public interface CYO
+    {
+        BSO Changed { get; set; }
+    }
+}

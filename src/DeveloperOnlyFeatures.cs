@@ -1,0 +1,7 @@
+namespace CALLEMEX
+{
+    public enum DeveloperOnlyFeatures
+    {
+        AllowPlungeShavingWithShavingMenuOption
+    }
+}

@@ -1,0 +1,9 @@
+namespace CALLEMEX
+{
+    public sealed class NamedPropertyAttribute : SFL
+    {
+        public NamedPropertyAttribute(string name) : base(name)
+        {
+        }
+    }
+}

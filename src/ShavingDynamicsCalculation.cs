@@ -1,0 +1,9 @@
+using System.ComponentModel;
+
+namespace CALLEMEX
+{
+    [Description("Shaving Dynamics Calculation")]
+    public abstract class ShavingDynamicsCalculation : HDV
+    {
+    }
+}
