@@ -310,7 +310,7 @@ namespace CALLEMEX
                 case RelativeMeasurements.Unspecified:
                     throw new InvalidEnumArgumentException("Measurement type must be specified.");
                 default:
-                    throw measurement.EG();
+                    throw JMV.EG(measurement);
             }
         }
     }
@@ -381,7 +381,7 @@ namespace CALLEMEX
                 case BacklashTypes.Unspecified:
                     throw new InvalidEnumArgumentException("Backlash measurement type must be specified.");
                 default:
-                    throw type.EG();
+                    throw JMV.EG(type);
             }
         }
     }
@@ -417,7 +417,7 @@ namespace CALLEMEX
                 case RelativeMeasurements.Unspecified:
                     throw new InvalidEnumArgumentException("Measurement type must be specified.");
                 default:
-                    throw measurement.EG();
+                    throw JMV.EG(measurement);
             }
         }
     }

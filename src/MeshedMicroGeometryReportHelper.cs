@@ -74,21 +74,21 @@ namespace CALLEMEX
         private CustomTable FillInTable<T>(TranslatableString0Parameters title, SWV table, Expression<Func<MeshedMicroGeometryFlankReportHelper, IReadOnlyCollection<T>>> getCollection) where T : ProfileReliefWithDeviation
         {
             GGL<MeshedMicroGeometryReportHelper> pp = table.KZQG<MeshedMicroGeometryReportHelper>();
-            CustomTable retVal = ((YYV)table).LHRG(title);
+            CustomTable retVal = table.LHRG(title);
             // Rows are grouped first by flank name, then by relief name.
             GGL<MeshedMicroGeometryFlankReportHelper> ppFlank = pp.OFRG<MeshedMicroGeometryFlankReportHelper>(x => x.ProfileLeadByFlanks);
-            ((HBV<OBV>)retVal).BAY(ppFlank, x => x.Name, -1);
+            retVal.BAY(ppFlank, x => x.Name, -1);
             GGL<T> ppss = ppFlank.OFRG<T>(getCollection);
             // Position columns come from the relief location, not from the relief itself.
             GGL<STM> ppRelativeLocation = ppss.NFRG<STM>(x => x.Relief);
-            ((HBV<OBV>)retVal).BAY(ppss, x => x.Name, -1);
-            ((HBV<OBV>)retVal).BAY(ppRelativeLocation, x => x.ANXT, -1);
-            ((HBV<OBV>)retVal).BAY(ppRelativeLocation, x => x.FNXT, -1);
-            ((HBV<OBV>)retVal).BAY(ppRelativeLocation, x => x.XNXT, -1);
-            ((HBV<OBV>)retVal).BAY(ppRelativeLocation, x => x.INXT, -1);
-            ((HBV<OBV>)retVal).BAY(ppss, x => x.Depth, -1);
-            ((HBV<OBV>)retVal).BAY(ppss, x => x.SizeDeviation, -1);
-            ((HBV<OBV>)retVal).BAY(ppss, x => x.UpperLimitDeviation, -1);
+            retVal.BAY(ppss, x => x.Name, -1);
+            retVal.BAY(ppRelativeLocation, x => x.ANXT, -1);
+            retVal.BAY(ppRelativeLocation, x => x.FNXT, -1);
+            retVal.BAY(ppRelativeLocation, x => x.XNXT, -1);
+            retVal.BAY(ppRelativeLocation, x => x.INXT, -1);
+            retVal.BAY(ppss, x => x.Depth, -1);
+            retVal.BAY(ppss, x => x.SizeDeviation, -1);
+            retVal.BAY(ppss, x => x.UpperLimitDeviation, -1);
             // Option set on every table this method builds.
             retVal.Options.FHUG = true;
             return retVal;
