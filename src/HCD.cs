@@ -1591,7 +1591,7 @@ namespace CALLEMEX
                 YQE report = base.LAV;
                 if (NBO.P)
                 {
-                    report.FGO(new HRE(50));
+                    report.FGO(new VerticalSpace(50));
                     report.FGO(new JRE("The following reports are only display during debug time"));
                     PRE machineErrors = new PRE();
                     QEV.HG<HCD>(machineErrors, x => x.SFET, new[] { this });

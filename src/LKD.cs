@@ -1043,7 +1043,7 @@ namespace CALLEMEX
                 // These extra reports are added only when NBO.P is set.
                 if (NBO.P)
                 {
-                    toReturn.FGO(new HRE(50));
+                    toReturn.FGO(new VerticalSpace(50));
                     toReturn.FGO(new JRE("The following reports are only display during debug time"));
 
                     var central = new OKD(this, CALLEMEX.Gears.CylindricalFlanks.Left, 0.0, 0);

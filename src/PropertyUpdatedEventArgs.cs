@@ -1,0 +1,8 @@
+using System;
+
+namespace CALLEMEX
+{
+    public class PropertyUpdatedEventArgs : EventArgs
+    {
+    }
+}
