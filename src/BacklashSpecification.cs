@@ -68,7 +68,7 @@ namespace CALLEMEX
                 // Gears[0] is solved with the flag false and Gears[1] with true. This assumes a
                 // two-gear set in that order.
                 if( m_pinionAngularBacklash == null )
-                    m_pinionAngularBacklash = new QGM( new AngularBacklashSolver( this, m_gearSet.Gears[0], false ) );
+                    m_pinionAngularBacklash = new QGM( new ZMM( this, m_gearSet.Gears[0], false ) );
                 return m_pinionAngularBacklash;
             }
         }
@@ -78,7 +78,7 @@ namespace CALLEMEX
             get
             {
                 if( m_wheelAngularBacklash == null )
-                    m_wheelAngularBacklash = new QGM( new AngularBacklashSolver( this, m_gearSet.Gears[1], true ) );
+                    m_wheelAngularBacklash = new QGM( new ZMM( this, m_gearSet.Gears[1], true ) );
                 return m_wheelAngularBacklash;
             }
         }
@@ -113,9 +113,9 @@ namespace CALLEMEX
             }
         }
 
-        public override BacklashValues WithRecommendedValues( BacklashValues values )
+        public override BHM WithRecommendedValues( BHM values )
         {
-            BacklashValues result = base.WithRecommendedValues( values );
+            BHM result = base.WithRecommendedValues( values );
 
             // The recommended minimum applies only while no backlash type is chosen for the
             // minimum and recommendation is active; an explicit choice always wins.
@@ -149,9 +149,9 @@ namespace CALLEMEX
 
         internal void UpdateCalculatedBacklash()
         {
-            BacklashValues values = CalculatedValues;
+            BHM values = CalculatedValues;
 
-            foreach( RelativeMeasurements measurement in BacklashValues.AllMeasurements )
+            foreach( RelativeMeasurements measurement in BHM.ADE )
             {
                 BacklashTypes backlashType = BacklashInputOptions[measurement];
 
