@@ -26,6 +26,12 @@ namespace CALLEMEX
 
         public static XmlElement CreateChildElement(XmlNode P, string TT) => WT(P, TT);
 
+        public static XmlElement CreateChild(this XmlNode P, string TT) => WT(P, TT);
+
+        public static XmlElement AddChild(this XmlNode P, string TT) => WT(P, TT);
+
+        public static XmlElement AppendChildElement(this XmlNode P, string TT) => WT(P, TT);
+
         public static QTV HG(this XmlDocument P) => QTV.For(P);
 
         public static QTV GetTopLevelNode(XmlDocument P) => QTV.For(P);
@@ -53,11 +59,17 @@ namespace CALLEMEX
 
         public static bool XG<T, O>(this XmlElement P, string TT, O owner, out T GT) => VT(P, TT, out GT);
 
+        public static bool TryReadAttribute<T>(this XmlElement P, string TT, out T GT) => VT(P, TT, out GT);
+
+        public static bool TryGetProperty<T>(this XmlElement P, string TT, out T GT) => VT(P, TT, out GT);
+
         public static bool LT(this XmlElement P, string TT, out XmlElement GT)
         {
             GT = P?[TT];
             return GT != null;
         }
+
+        public static bool TryGetChild(this XmlElement P, string TT, out XmlElement GT) => LT(P, TT, out GT);
 
         // Reads every [BJV] member of TT that the element holds; the others keep their values.
         public static void UG<T>(XmlElement P, T TT)

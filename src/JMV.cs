@@ -2,6 +2,7 @@ namespace CALLEMEX
 {
     using CALLEMEX.Utility.Translation;
     using System;
+    using System.Collections.Concurrent;
     using System.ComponentModel;
     using System.Linq;
     using System.Xml.Serialization;
@@ -21,6 +22,11 @@ namespace CALLEMEX
         public static string ZT<T>(this T P) => Attribute<T, DescriptionAttribute>(P)?.Description ?? P.ToString().Replace('_', ' ');
 
         public static TranslatableString0Parameters MT<T>(T P) => ZT(P);
+
+        private static readonly ConcurrentDictionary<Enum, string> texts = new ConcurrentDictionary<Enum, string>();
+
+        // ZT of the value, worked out once each.
+        public static string ToStringCached<T>(this T P) where T : struct, Enum => texts.GetOrAdd(P, value => ZT(P));
 
         public static string XmlName<T>(T P) => Attribute<T, XmlEnumAttribute>(P)?.Name ?? P.ToString();
 

@@ -42,6 +42,9 @@ namespace CALLEMEX
 
         public static bool KD(this string P, string TT) => P != null && P.IndexOf(TT, StringComparison.OrdinalIgnoreCase) >= 0;
 
+        // The last TT characters of P.
+        public static string ShortenString(this string P, int TT) => P == null || P.Length <= TT ? P : P.Substring(P.Length - TT);
+
         // P cut to at most TT characters, ending in an ellipsis when cut.
         public static string NG(this string P, int TT) => P == null || P.Length <= TT ? P : P.Substring(0, Math.Max(0, TT - 3)) + "...";
 

@@ -8,7 +8,7 @@ using CALLEMEX.Utility.Property;
 namespace CALLEMEX
 {
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Method, AllowMultiple = false, Inherited = true)]
-    public class SFL : Attribute
+    public class SFL : NFL
     {
         public SFL(string name, params UVL[] features)
             : this(name, null, MeasurementType.None, features)
@@ -39,7 +39,7 @@ namespace CALLEMEX
             Features = features ?? new UVL[0];
         }
 
-        public string Name { get; }
+        public new string Name { get; }
 
         public string Symbol { get; set; }
 
@@ -61,7 +61,7 @@ namespace CALLEMEX
 
         public PropertyTraits PropertyTraits { get; set; }
 
-        public PropertyInfo PropertyInfo { get; private set; }
+        public PropertyInfo PropertyInfo { get => Member as PropertyInfo; private set => Member = value; }
 
         public IEnumerable<Attribute> AllAttributes => PropertyInfo == null ? Enumerable.Empty<Attribute>() : PropertyInfo.GetCustomAttributes(true).Cast<Attribute>();
 

@@ -39,6 +39,14 @@ namespace CALLEMEX
         public static IEnumerable<T> YT<T>(this IEnumerable<T> P, T TT, IEqualityComparer<T> GT) =>
             P.Where(item => !(GT ?? EqualityComparer<T>.Default).Equals(item, TT));
 
+        public static IEnumerable<T> Without<T>(this IEnumerable<T> P, T TT) => YT(P, TT, null);
+
+        public static bool IsAny<T>(this IEnumerable<T> P) => P != null && P.Any();
+
+        public static List<T> ToSortedList<T>(this IEnumerable<T> P, IComparer<T> TT) => P.OrderBy(item => item, TT).ToList();
+
+        public static int IndexOf<T>(this IReadOnlyList<T> P, T TT) => DT(P, TT);
+
         public static IEnumerable<T> AT<T>(this IEnumerable<T> P, bool TT, params T[] GT) => TT ? P.Concat(GT) : P;
 
         public static IEnumerable<T> AT<T>(this IEnumerable<T> P, bool TT, IEnumerable<T> GT) => TT ? P.Concat(GT) : P;

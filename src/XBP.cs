@@ -99,6 +99,10 @@ namespace CALLEMEX
 
         public static bool OT(int P) => P % 2 != 0;
 
+        public static bool IsOdd(this int P) => OT(P);
+
+        public static bool XOR(this bool P, bool TT) => P ^ TT;
+
         public static bool HM(double P, double TT) => Math.Abs(P - Math.Round(P)) <= TT;
 
         // Angle wrapped into [0, 2π).

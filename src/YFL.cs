@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Linq.Expressions;
 
 namespace CALLEMEX
@@ -8,6 +9,10 @@ namespace CALLEMEX
         public static string MT(object owner, LambdaExpression expression) => MemberName(expression.Body);
 
         public static string MT<T>(Expression<Func<T, object>> expression) => MemberName(expression.Body);
+
+        // Tells the handlers, if any, that the member named by GT of TT has changed.
+        public static void OnMemberChanged(this PropertyChangedEventHandler P, object TT, LambdaExpression GT) =>
+            P?.Invoke(TT, new PropertyChangedEventArgs(MemberName(GT.Body)));
 
         public static V CT<T, V>(Expression<Func<T, V>> expression, T instance) => expression.Compile()(instance);
 

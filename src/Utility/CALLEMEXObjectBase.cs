@@ -12,7 +12,7 @@ namespace CALLEMEX.Utility
     /// worked out on demand by updateStatus and kept until a property changes. The property lists
     /// tell the reports which properties are hidden, read-only or cannot be reported now.
     /// </summary>
-    public abstract class CALLEMEXObjectBase : HHV
+    public abstract class CALLEMEXObjectBase : HHV, UZV
     {
         private HAL status;
 

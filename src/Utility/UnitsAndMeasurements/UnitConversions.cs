@@ -8,15 +8,15 @@ namespace CALLEMEX.Utility.UnitsAndMeasurements
         private const double NewtonsPerPound = 4.4482216152605;
         private const double PascalsPerPSI = NewtonsPerPound / (MetresPerInch * MetresPerInch);
 
-        public static double ToRadians(double degrees) => degrees * Math.PI / 180.0;
+        public static double ToRadians(this double degrees) => degrees * Math.PI / 180.0;
 
         public static double ToRadians(double degrees, double minutes, double seconds) => ToRadians(degrees + minutes / 60.0 + seconds / 3600.0);
 
-        public static double ToDegrees(double radians) => radians * 180.0 / Math.PI;
+        public static double ToDegrees(this double radians) => radians * 180.0 / Math.PI;
 
-        public static double InchesToMetres(double inches) => inches * MetresPerInch;
+        public static double InchesToMetres(this double inches) => inches * MetresPerInch;
 
-        public static double MetresToInches(double metres) => metres / MetresPerInch;
+        public static double MetresToInches(this double metres) => metres / MetresPerInch;
 
         public static double MicroInchesToMetres(double microInches) => microInches * 1e-6 * MetresPerInch;
 

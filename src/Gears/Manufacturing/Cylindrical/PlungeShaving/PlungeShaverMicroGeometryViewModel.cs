@@ -135,7 +135,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
         /// </summary>
         protected void onPropertyChanged(Expression<PropertyAccessor> expression)
         {
-            PropertyChanged.OnPropertyChanged(this, expression);
+            PropertyChanged.OnMemberChanged(this, expression);
         }
 
         #endregion

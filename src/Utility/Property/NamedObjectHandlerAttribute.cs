@@ -1,0 +1,6 @@
+namespace CALLEMEX.Utility.Property
+{
+    public enum NamedObjectHandlerAttribute
+    {
+    }
+}
