@@ -98,10 +98,10 @@ namespace CALLEMEX
 				base.DKL(template, TT, System.Drawing.Color.Gray, "Tooth");
 
 				// Left
-				base.DKL(template, TT, WCG.P(cutterDrawing.WFL, GearFlanks.FlankA), JMV.ST(CylindricalFlanks.Left));
+				base.DKL(template, TT, WCG.Color(cutterDrawing.WFL, GearFlanks.FlankA), JMV.ST(CylindricalFlanks.Left));
 
 				// Right
-				base.DKL(template, TT, WCG.P(cutterDrawing.YFL, GearFlanks.FlankB), JMV.ST(CylindricalFlanks.Right));
+				base.DKL(template, TT, WCG.Color(cutterDrawing.YFL, GearFlanks.FlankB), JMV.ST(CylindricalFlanks.Right));
 				return;
 			}
 			base.DKL(P, TT, GT);
