@@ -50,22 +50,22 @@ namespace CALLEMEX
         /// active profile when it is not set.
         /// </summary>
         [ExpandableProperty("Start of Shaving Profile")]
-        public FFL<STM> StartOfShavingProfile => DesignedGearZone(
-            manufacturingResult.StartOfShavingProfileSetting, DesignedGear.StartOfActiveProfile, "from the designed gear");
+        public FFL<STM> StartOfShavingProfile => FMJT(
+            LUJT.UG, DesignedGear.QWO, "from the designed gear");
         /// <summary>
         /// Shows the shaving profile end setting, falling back to the designed gear's end of active
         /// profile when it is not set.
         /// </summary>
         [ExpandableProperty("End of Shaving Profile")]
-        public FFL<STM> EndOfShavingProfile => DesignedGearZone(
-            manufacturingResult.EndOfShavingProfileSetting, DesignedGear.EndOfActiveProfile, "from the designed gear");
+        public FFL<STM> EndOfShavingProfile => FMJT(
+            LUJT.QG, DesignedGear.LOV, "from the designed gear");
 
         /// <summary>
         /// Only the designed-gear redressing is kept by this calculation; redressingProfiles yields
         /// just that type.
         /// </summary>
         [ExpandableProperty("Redressing")]
-        public NOD<GT> Redressing => manufacturingResult.RedressingDatas[RedressingType.DesignedGear];
+        public NOD<GT> Redressing => LUJT.ST[RedressingType.DesignedGear];
 
         [NamedObjectList("Redressing Settings")]
         public override IReadOnlyList<IOD<GT>> RedressingSettings
@@ -89,9 +89,9 @@ namespace CALLEMEX
         /// displayed.
         /// </summary>
         [SFL("Redressing Chart")]
-        public Chart2dDefinition RedressingChart => manufacturingResult.DressingTools == null ? new Chart2dDefinition("") :
-            RedressingOf(manufacturingResult.DressingTools[RedressingType.DesignedGear], Redressing)
-                .CreateChart("", manufacturingResult.ChartSettings);
+        public Chart2dDefinition RedressingChart => LUJT.ZT == null ? new Chart2dDefinition("") :
+            MMJT(LUJT.ZT[RedressingType.DesignedGear], Redressing)
+                .WIV("", LUJT.DG);
 
         [SFL("Selected Redressing")]
         public override ListWithSelectedItem<GT> CurrentSelectedRedressing
@@ -100,9 +100,9 @@ namespace CALLEMEX
             // item raises no change notification.
             set
             {
-                if (!ReferenceEquals(manufacturingResult.DressingTools[RedressingType.DesignedGear], value.SelectedItem))
+                if (!ReferenceEquals(LUJT.ZT[RedressingType.DesignedGear], value.SelectedItem))
                 {
-                    manufacturingResult.DressingTools[RedressingType.DesignedGear] = value.SelectedItem;
+                    LUJT.ZT[RedressingType.DesignedGear] = value.SelectedItem;
                     onPropertyChanged();
                 }
             }
@@ -112,8 +112,8 @@ namespace CALLEMEX
             {
                 var d = Redressing;
                 var selected = d.SelectedRedressings;
-                var designedGear = manufacturingResult.DressingTools[RedressingType.DesignedGear];
-                return new ListWithSelectedItem<GT>(RedressingOf(designedGear, d), selected);
+                var designedGear = LUJT.ZT[RedressingType.DesignedGear];
+                return new ListWithSelectedItem<GT>(MMJT(designedGear, d), selected);
             }
         }
 
@@ -147,19 +147,19 @@ namespace CALLEMEX
         /// Recalculates from the overridable settings, so a user override of allowance, tolerance
         /// or profile limits takes effect here.
         /// </summary>
-        protected override void calculateRedressing()
+        protected override void BIV()
         {
-            manufacturingResult.RedressingDatas[RedressingType.DesignedGear] = CreateDesignedGearDressing(
-                manufacturingResult.Gear,
-                manufacturingResult.Parameters,
-                OverridableBase<double>.GetValue(RedressingAllowance),
-                RedressingMethod,
-                OverridableBase<double>.GetValue(RedressingTolerance),
-                OverridableBase<double>.GetValue(manufacturingResult.StartOfShavingProfileSetting),
-                OverridableBase<double>.GetValue(manufacturingResult.EndOfShavingProfileSetting));
+            LUJT.ST[RedressingType.DesignedGear] = YIV(
+                LUJT.HG,
+                LUJT.WT,
+                OverridableBase<double>.GetValue(RMJT),
+                QMJT,
+                OverridableBase<double>.GetValue(GMJT),
+                OverridableBase<double>.GetValue(LUJT.UG),
+                OverridableBase<double>.GetValue(LUJT.QG));
         }
 
-        protected override IEnumerable<RedressingType> redressingProfiles
+        protected override IEnumerable<RedressingType> ZIV
         {
             get
             {

@@ -45,13 +45,13 @@ namespace CALLEMEX
         /// </summary>
         protected HVD(GOD<GT> definition) : base(definition)
         {
-            setParameters(definition.Parameters);
+            BAV(definition.WT);
             // A zero override is treated as unset and replaced by the gear's active profile limit.
             // As a result an explicit zero cannot be kept.
-            if (manufacturingResult.EndOfShavingProfileSetting.OverrideValue == 0d)
-                manufacturingResult.EndOfShavingProfileSetting.OverrideValue = manufacturingResult.Gear.EndOfActiveProfile;
-            if (manufacturingResult.StartOfShavingProfileSetting.OverrideValue == 0d)
-                manufacturingResult.StartOfShavingProfileSetting.OverrideValue = manufacturingResult.Gear.StartOfActiveProfile;
+            if (LUJT.QG.OverrideValue == 0d)
+                LUJT.QG.OverrideValue = LUJT.HG.LOV;
+            if (LUJT.UG.OverrideValue == 0d)
+                LUJT.UG.OverrideValue = LUJT.HG.QWO;
         }
 
         /// <summary>
@@ -67,5 +67,13 @@ namespace CALLEMEX
                     status.Update(Redressing.Status);
             }
         }
+
+        [SFL("No Redressing?")]
+        public bool NoRedressing { get => noRedressing; set { noRedressing = value; onPropertyChanged(); } }
+        private bool noRedressing;
+
+        [SFL("5-Axis Generation Grinding?")]
+        public bool Is5AxisGenerationGrinding { get => is5AxisGenerationGrinding; set { is5AxisGenerationGrinding = value; onPropertyChanged(); } }
+        private bool is5AxisGenerationGrinding;
     }
 }

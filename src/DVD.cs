@@ -52,6 +52,18 @@ namespace CALLEMEX
         
         #region Properties
 
+        [SFL("Calculate Minimum and Maximum Start of Shaving Profile?")]
+        public bool CalculateMinMaxSSP { get => calculateMinMaxSSP; set { calculateMinMaxSSP = value; onPropertyChanged(); } }
+        private bool calculateMinMaxSSP;
+
+        [SFL("Override Redressing Limits?")]
+        public bool Overridable { get => overridable; set { overridable = value; onPropertyChanged(); } }
+        private bool overridable;
+
+        [SFL("Override Minimum Start of Shaving Profile?")]
+        public bool OverrideMinStartOfShavingProfile { get => overrideMinStartOfShavingProfile; set { overrideMinStartOfShavingProfile = value; onPropertyChanged(); } }
+        private bool overrideMinStartOfShavingProfile;
+
         [SFL("Selected Redressing")]
         public override ListWithSelectedItem<GT> CurrentSelectedRedressing
         {
@@ -64,7 +76,7 @@ namespace CALLEMEX
                 var redressings = redressing.Redressings.Where(design=>design.TUJT).ToList();
                 
                 
-                return new ListWithSelectedItem<GT>(GetSelectedItemFromType(LUJT.ZT[RedressingType.MinSSPMinESP], redressing), redressings);
+                return new ListWithSelectedItem<GT>(MMJT(LUJT.ZT[RedressingType.MinSSPMinESP], redressing), redressings);
             }
 
             set
@@ -126,7 +138,7 @@ namespace CALLEMEX
                 // throwing.
                 if (LUJT.ZT[RedressingType.MinSSPMinESP]!=null)
                 {
-                    return ((GT)GetSelectedItemFromType(LUJT.ZT[RedressingType.MinSSPMinESP], RedressingMinSSPMinESP)).WIV("Redressing at Minimum Start and End of Shaving Profile", LUJT.DG);
+                    return ((GT)MMJT(LUJT.ZT[RedressingType.MinSSPMinESP], RedressingMinSSPMinESP)).WIV("Redressing at Minimum Start and End of Shaving Profile", LUJT.DG);
                 }
                 return new Chart2dDefinition("");
             }
@@ -139,7 +151,7 @@ namespace CALLEMEX
             {
                 if (LUJT.ZT[RedressingType.MinSSPMaxESP] != null)
                 {
-                    return ((GT)GetSelectedItemFromType(LUJT.ZT[RedressingType.MinSSPMaxESP], RedressingMinSSPMaxESP)).WIV("Redressing at Minimum Start and Maximum End of Shaving Profile", LUJT.DG);
+                    return ((GT)MMJT(LUJT.ZT[RedressingType.MinSSPMaxESP], RedressingMinSSPMaxESP)).WIV("Redressing at Minimum Start and Maximum End of Shaving Profile", LUJT.DG);
                 }
                 return new Chart2dDefinition("");
             }
@@ -152,7 +164,7 @@ namespace CALLEMEX
             {
                 if (LUJT.ZT[RedressingType.MaxSSPMinESP] != null)
                 {
-                    return ((GT)GetSelectedItemFromType(LUJT.ZT[RedressingType.MaxSSPMinESP], RedressingMaxSSPMinESP)).WIV("Redressing at Maximum Start and Minimum End of Shaving Profile", LUJT.DG);
+                    return ((GT)MMJT(LUJT.ZT[RedressingType.MaxSSPMinESP], RedressingMaxSSPMinESP)).WIV("Redressing at Maximum Start and Minimum End of Shaving Profile", LUJT.DG);
                 }
                 return new Chart2dDefinition("");
             }
@@ -165,7 +177,7 @@ namespace CALLEMEX
             {
                 if (LUJT.ZT[RedressingType.MaxSSPMaxESP] != null)
                 {
-                    return ((GT)GetSelectedItemFromType(LUJT.ZT[RedressingType.MaxSSPMaxESP], RedressingMaxSSPMaxESP)).WIV("Redressing at Maximum Start and End of Shaving Profile", LUJT.DG);
+                    return ((GT)MMJT(LUJT.ZT[RedressingType.MaxSSPMaxESP], RedressingMaxSSPMaxESP)).WIV("Redressing at Maximum Start and End of Shaving Profile", LUJT.DG);
                 }
                 return new Chart2dDefinition("");
             }
@@ -177,13 +189,13 @@ namespace CALLEMEX
             get
             {
                 //如果已经做了切削模拟，则获取节点上保存的数据
-                if (_cutterSimulation != null)
+                if (YUJT != null)
                 {
-                    return FormatMinBorderType(LUJT.UG, _cutterSimulation.DKQT.QWO, "from cutter simulation");
+                    return FMJT(LUJT.UG, YUJT.DKQT.QWO, "from cutter simulation");
                 }
                 else
                 {
-                    return FormatMinBorderType(LUJT.UG,DesignedGear.QWO, "from the designed gear");
+                    return FMJT(LUJT.UG,DesignedGear.QWO, "from the designed gear");
                 }
             }
         }
@@ -194,13 +206,13 @@ namespace CALLEMEX
             get
             {
                 //如果已经做了切削模拟，则获取节点上保存的数据
-                if (_cutterSimulation != null)
+                if (YUJT != null)
                 {
-                    return FormatMinBorderType(LUJT.JG, _cutterSimulation.MKQT.LOV, "from cutter simulation");
+                    return FMJT(LUJT.JG, YUJT.MKQT.LOV, "from cutter simulation");
                 }
                 else
                 {
-                    return FormatMinBorderType(LUJT.JG, DesignedGear.LOV, "from the designed gear");
+                    return FMJT(LUJT.JG, DesignedGear.LOV, "from the designed gear");
                 }
             }
         }
@@ -211,14 +223,14 @@ namespace CALLEMEX
             get
             {
                 //如果已经做了切削模拟，则获取节点上保存的数据
-                if (_cutterSimulation != null)
+                if (YUJT != null)
                 {
                     // Maximum start comes from MKQT.QWO, whereas the minimum start uses DKQT.QWO.
-                    return FormatMinBorderType(LUJT.EG, _cutterSimulation.MKQT.QWO, "from cutter simulation");
+                    return FMJT(LUJT.EG, YUJT.MKQT.QWO, "from cutter simulation");
                 }
                 else
                 {
-                    return FormatMinBorderType(LUJT.EG, DesignedGear.QWO, "from the designed gear");
+                    return FMJT(LUJT.EG, DesignedGear.QWO, "from the designed gear");
                 }
             }
         }
@@ -229,16 +241,16 @@ namespace CALLEMEX
             get
             {
                 //如果已经做了切削模拟，则获取节点上保存的数据
-                if (_cutterSimulation != null)
+                if (YUJT != null)
                 {
                     // Maximum end is taken from DKQT.LOV, while the minimum end uses MKQT.LOV; the
                     // start values are paired the other way round (DKQT for minimum, MKQT for
                     // maximum), so keep these pairings together when editing.
-                    return FormatMinBorderType(LUJT.QG, _cutterSimulation.DKQT.LOV, "from cutter simulation");
+                    return FMJT(LUJT.QG, YUJT.DKQT.LOV, "from cutter simulation");
                 }
                 else
                 {
-                    return FormatMinBorderType(LUJT.QG, DesignedGear.LOV, "from the designed gear");
+                    return FMJT(LUJT.QG, DesignedGear.LOV, "from the designed gear");
                 }
             }
         }
@@ -321,7 +333,7 @@ namespace CALLEMEX
 
 
 
-        protected override void updateStatus(Status status)
+        protected override void updateStatus(HAL status)
         {
             base.updateStatus(status);
 
@@ -330,29 +342,29 @@ namespace CALLEMEX
             if (Overridable)
             {
                 if(RedressingMinSSPMinESP!=null)
-                    status.StatusChangedEvent(RedressingMinSSPMinESP.Status);
+                    status.FZRG(RedressingMinSSPMinESP.Status);
                 if (RedressingMinSSPMaxESP != null)
-                    status.StatusChangedEvent(RedressingMinSSPMaxESP.Status);
+                    status.FZRG(RedressingMinSSPMaxESP.Status);
                 if (RedressingMaxSSPMinESP != null)
-                    status.StatusChangedEvent(RedressingMaxSSPMinESP.Status);
+                    status.FZRG(RedressingMaxSSPMinESP.Status);
                 if (RedressingMaxSSPMaxESP != null)
-                    status.StatusChangedEvent(RedressingMaxSSPMaxESP.Status);
+                    status.FZRG(RedressingMaxSSPMaxESP.Status);
             }
         }
 
         #region  Redressing计算
-        protected override void CalculateRedressing()
+        protected override void BIV()
         {
             // Each limit case pairs one start border with one end border, giving four
             // combinations; the border getters are read here, so their current source (simulation
             // or designed gear) and overrides apply.
-            LUJT.ST[RedressingType.MinSSPMinESP] = CalculateRedressingFromGroups(LUJT.HG, LUJT.WT, RMJT, QMJT, GMJT, MinStartOfShavingProfile.Value.EEW, MinEndOfShavingProfile.Value.EEW);
-            LUJT.ST[RedressingType.MinSSPMaxESP] = CalculateRedressingFromGroups(LUJT.HG, LUJT.WT, RMJT, QMJT, GMJT, MinStartOfShavingProfile.Value.EEW, MaxEndOfShavingProfile.Value.EEW);
-            LUJT.ST[RedressingType.MaxSSPMinESP] = CalculateRedressingFromGroups(LUJT.HG, LUJT.WT, RMJT, QMJT, GMJT, MaxStartOfShavingProfile.Value.EEW, MinEndOfShavingProfile.Value.EEW);
-            LUJT.ST[RedressingType.MaxSSPMaxESP] = CalculateRedressingFromGroups(LUJT.HG, LUJT.WT, RMJT, QMJT, GMJT, MaxStartOfShavingProfile.Value.EEW, MaxEndOfShavingProfile.Value.EEW);
+            LUJT.ST[RedressingType.MinSSPMinESP] = YIV(LUJT.HG, LUJT.WT, RMJT, QMJT, GMJT, MinStartOfShavingProfile.Value.EEW, MinEndOfShavingProfile.Value.EEW);
+            LUJT.ST[RedressingType.MinSSPMaxESP] = YIV(LUJT.HG, LUJT.WT, RMJT, QMJT, GMJT, MinStartOfShavingProfile.Value.EEW, MaxEndOfShavingProfile.Value.EEW);
+            LUJT.ST[RedressingType.MaxSSPMinESP] = YIV(LUJT.HG, LUJT.WT, RMJT, QMJT, GMJT, MaxStartOfShavingProfile.Value.EEW, MinEndOfShavingProfile.Value.EEW);
+            LUJT.ST[RedressingType.MaxSSPMaxESP] = YIV(LUJT.HG, LUJT.WT, RMJT, QMJT, GMJT, MaxStartOfShavingProfile.Value.EEW, MaxEndOfShavingProfile.Value.EEW);
         }
 
-        protected override IEnumerable<RedressingType> redressingTypes => VUV.YT(JMV.LT<RedressingType>(), RedressingType.DesignedGear, null);
+        protected override IEnumerable<RedressingType> ZIV => VUV.YT(JMV.LT<RedressingType>(), RedressingType.DesignedGear, null);
         #endregion
 
     }

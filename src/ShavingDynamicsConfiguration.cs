@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using CALLEMEX.Utility.Property;
+using CALLEMEX.Gears.Manufacturing.Cylindrical.ShaveForNoise;
 
 namespace CALLEMEX
 {
@@ -10,16 +11,16 @@ namespace CALLEMEX
     [Description("Shaving Dynamics Configuration")]
     public sealed class ShavingDynamicsConfiguration
     {
-        private readonly GearConfiguration<ConventionalReport> configurationConventional;
-        private readonly GearConfiguration<FlankReport> configurationPlunge;
+        private readonly GOD<SND> configurationConventional;
+        private readonly GOD<FOD> configurationPlunge;
 
-        private ShavingDynamicsGearCalculation<ConventionalReport> mConventionalShavingDynamics;
-        private ShavingDynamicsGearCalculation<FlankReport> mPlungeShavingDynamics;
+        private BOD<SND> mConventionalShavingDynamics;
+        private BOD<FOD> mPlungeShavingDynamics;
 
-        public ShavingDynamicsConfiguration(GearGenerationParameters parameters)
+        public ShavingDynamicsConfiguration(JKD parameters)
         {
-            configurationConventional = new GearConfiguration<ConventionalReport>(parameters);
-            configurationPlunge = new GearConfiguration<FlankReport>(parameters);
+            configurationConventional = new GOD<SND>(parameters);
+            configurationPlunge = new GOD<FOD>(parameters);
         }
 
         /// <summary>
@@ -27,7 +28,7 @@ namespace CALLEMEX
         /// </summary>
         [ExpandableProperty("Conventional Shaving Dynamics")]
         [Browsable(false)]
-        public ShavingDynamicsGearCalculation<ConventionalReport> ConventionalAnalysis
+        public BOD<SND> ConventionalAnalysis
         {
             get
             {
@@ -51,7 +52,7 @@ namespace CALLEMEX
         /// </summary>
         [ExpandableProperty("Plunge Shaving Dynamics")]
         [Browsable(false)]
-        public ShavingDynamicsGearCalculation<FlankReport> PlungeAnalysis
+        public BOD<FOD> PlungeAnalysis
         {
             get
             {

@@ -5,11 +5,12 @@ using System.Linq.Expressions;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Translation;
+using CALLEMEX.Gears.Manufacturing.Cylindrical.ShaveForNoise;
 
 namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
 {
     [Description("Plunge Shaving Dynamics View Model")]
-    public class PlungeShavingDynamicsViewModel : ShavingDynamicsViewModel<FlankReport>, ZSO
+    public class PlungeShavingDynamicsViewModel : ShavingDynamicsViewModel<FOD>, ZSO
     {
         private static readonly TranslatableString0Parameters gearZPlaneGreaterThanFaceWidthRange =
             "The gear analysis Z plane is greater than the maximum gear face width.";
@@ -19,7 +20,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
         public PlungeShavingDynamicsViewModel()
             : base(CylindricalMftFinishingMethods.PlungeShaving)
         {
-            PlungeShavingDynamicsSettings settings = PlungeShavingDynamicsSettings.Instance;
+            VND settings = VND.LYY;
             // Adds this view model to the singleton settings' Changed callbacks without replacing
             // the existing ones. The singleton keeps a reference to this instance from then on.
             settings.Changed = CallBacks.Combine(settings.Changed, (ZSO)this);
@@ -29,16 +30,16 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
         {
             // The calculation is told first, so the property-changed refresh reads the updated
             // results.
-            Calculation.SettingsChanged(null, new EventArgs());
+            Calculation.VUJT(null, new EventArgs());
             onPropertyChanged();
         }
 
-        protected override ShavingDynamicsGearCalculation<FlankReport> createGearCalculation(GearConfiguration<FlankReport> data)
+        protected override BOD<FOD> createGearCalculation(GOD<FOD> data)
         {
             return ShavingDynamicsGearCalculation.Create(data);
         }
 
-        protected override ShavingDynamicsGearCalculation<FlankReport> shavingDynamicsCalculation
+        protected override BOD<FOD> shavingDynamicsCalculation
         {
             get
             {
@@ -60,7 +61,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
                 // The plane is measured from one end of the face width, while the stored offset is
                 // relative to mid face. With a face width of 20 and an offset of -4, the plane is
                 // at 6.
-                return Calculation.Configuration.ZPlaneOffset + Calculation.Configuration.Gear.FaceWidth / 2;
+                return Calculation.LUJT.DG + Calculation.LUJT.HG.JRV / 2;
             }
             set
             {
@@ -69,7 +70,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
                 {
                     // Valid range is 0 to the face width inclusive. An out-of-range value throws
                     // before the offset is touched.
-                    if (value > Calculation.Configuration.Gear.FaceWidth)
+                    if (value > Calculation.LUJT.HG.JRV)
                     {
                         throw new ArgumentException(gearZPlaneGreaterThanFaceWidthRange.ToString());
                     }
@@ -79,31 +80,31 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
                     }
                     // Converts back to a mid-face offset, so setting 15 with a face width of 20
                     // stores 5.
-                    Calculation.Configuration.ZPlaneOffset = value - Calculation.Configuration.Gear.FaceWidth / 2;
+                    Calculation.LUJT.DG = value - Calculation.LUJT.HG.JRV / 2;
                     onPropertyChanged(() => GearAnalysisZPlane);
                 }
             }
         }
 
         [ExpandableProperty("Settings")]
-        public PlungeShavingDynamicsSettings Settings
+        public VND Settings
         {
             get
             {
-                return PlungeShavingDynamicsSettings.Instance;
+                return VND.LYY;
             }
         }
 
-        protected override IEnumerable<Expression<PropertyGetter>> invalidReportableProperties
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
             get
             {
-                foreach (Expression<PropertyGetter> property in base.invalidReportableProperties)
+                foreach (Expression<GXL> property in base.invalidReportableProperties)
                 {
                     yield return property;
                 }
                 // GearAnalysisZPlane is added to this list unless the section is CustomSpecify.
-                if (PlungeShavingDynamicsSettings.Instance.Section != PlungeShavingDynamicsSettings.PlungeShavingDynamicsSection.CustomSpecify)
+                if (VND.LYY.BTJT != VND.PlungeShavingDynamicsSection.CustomSpecify)
                 {
                     yield return () => GearAnalysisZPlane;
                 }
@@ -118,10 +119,10 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
             }
         }
 
-        protected override ShaverDesign createNewShaverBasedOnCurrent()
+        protected override GBD createNewShaverBasedOnCurrent()
         {
             // The new shaver is a copy of the configuration's current shaver.
-            return ShaverFactory.CreateCopy(Calculation.Configuration.Shaver);
+            return new GBD(Calculation.LUJT.WT);
         }
     }
 }

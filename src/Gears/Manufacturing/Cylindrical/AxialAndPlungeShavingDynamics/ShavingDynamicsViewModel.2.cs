@@ -114,7 +114,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
         #endregion
 
         #region Core Properties
-        internal YND shavingDynamicsConfiguration { get; private set; }
+        internal ShavingDynamicsConfiguration shavingDynamicsConfiguration { get; private set; }
         #endregion
         #region View Model Properties
         /// <summary>
@@ -571,7 +571,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
 
         #region Private Properties
 
-        protected override IEnumerable<Expression<Func<object>>> invalidReportableProperties
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
             get
             {

@@ -143,7 +143,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
         [NamedProperty("Modification", MeasurementType.LengthVeryShort)]
         public double LeadModification => Flank == Gears.Manufacturing.Cylindrical.Flank.Left ? _leftInvolute.LeadModification(FaceWidth, Radius) : _rightInvolute.LeadModification(FaceWidth, Radius);
 
-        protected override IEnumerable<System.Linq.Expressions.Expression<PropertyGetter>> readOnlyProperties
+        protected override IEnumerable<System.Linq.Expressions.Expression<GXL>> readOnlyProperties
         {
             get
             {

@@ -174,7 +174,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
             return new OffScreenChartRenderer("Lead Modification On Shaver Chart (Right Flank)");
         };
 
-        protected override IEnumerable<Expression<PropertyGetter>> readOnlyProperties
+        protected override IEnumerable<Expression<GXL>> readOnlyProperties
         {
             get
             {
