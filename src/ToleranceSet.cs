@@ -26,7 +26,7 @@ namespace CALLEMEX {
     /// <typeparam name="GT">The type of gear to which the specification belongs.</typeparam>
     [Description("Cylindrical Gear Tooth Thickness Specification")]
     [ReportableType]
-    public sealed class ToleranceSet<GT> : ReportableObject, IXMLSerialisable, IXMLPropertyNameProvider, ITaggedObject<GT>
+    public sealed class ToleranceSet<GT> : ReportableObject, QUL, IXMLPropertyNameProvider, ITaggedObject<GT>
         where GT : GearBase {
         private readonly ThicknessType type;
         private readonly ThicknessTolerence parent;
@@ -63,11 +63,11 @@ namespace CALLEMEX {
         /// Receives all invalid properties.
         /// </summary>
         /// <returns>An IEnumerable containing a property select expression for each property.</returns>
-        protected override IEnumerable<Expression<ExpressionPropertyDelegate>> invalidReportableProperties {
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties {
             get {
                 // The base class's invalid properties come first, and this class only adds to
                 // them.
-                foreach (Expression<ExpressionPropertyDelegate> property in base.invalidReportableProperties) {
+                foreach (Expression<GXL> property in base.invalidReportableProperties) {
                     yield return property;
                 }
                 // Over balls hides the allowances, the thickness reduction and the nominal from
@@ -87,11 +87,11 @@ namespace CALLEMEX {
         /// Receives all read-only properties.
         /// </summary>
         /// <returns>An IEnumerable containing a property select expression for each property.</returns>
-        protected override IEnumerable<Expression<ExpressionPropertyDelegate>> readOnlyProperties {
+        protected override IEnumerable<Expression<GXL>> readOnlyProperties {
             get {
                 // The base class's read-only properties come first, and this class only adds to
                 // them.
-                foreach (Expression<ExpressionPropertyDelegate> property in base.readOnlyProperties) {
+                foreach (Expression<GXL> property in base.readOnlyProperties) {
                     yield return property;
                 }
                 // Each thickness type follows the design specification unless its own driving
