@@ -10,6 +10,10 @@ namespace CALLEMEX
 	[System.ComponentModel.Description("Cylindrical Gear Contact Stiffness Node")]
 	public sealed class SGU : IHU
 	{
+		public SGU(MPN stiffness, in QZP position) : base(stiffness, in position)
+		{
+		}
+
 		/// <summary>
 		/// Gets the offset between the node and the centre of the contact line.
 		/// </summary>
