@@ -72,6 +72,15 @@ namespace CALLEMEX
         /// </summary>
         private readonly List<VQM> microGeometries = new List<VQM>();
 
+        // The micro geometries of the set; with P set, a default one is made when there is none.
+        public List<VQM> BWKT(bool P)
+        {
+            if (P && microGeometries.Count == 0) microGeometries.Add(new VQM(this, true));
+            return microGeometries;
+        }
+
+        public GearFitSystems NMFT { get; set; } = GearFitSystems.DIN3967;
+
         [UEV]
         private readonly KQG coefficientOfFrictionHandler = new KQG();
 
@@ -176,6 +185,8 @@ namespace CALLEMEX
         }
 
         [NamedObjectList("Cylindrical Gears", new UVL[] { }, Interleave = true)]
+        public int UWRT => NTGT.Count;
+
         public new IReadOnlyList<DZU> NTGT
         {
             get
@@ -701,7 +712,7 @@ namespace CALLEMEX
                         }
                     }
                 }
-                IKL = (VQM)CLRT(activeName, GearSetModes.MicroGeometry);
+                IKL = (VQM)GetMicroGeometryByNameAndMode(activeName, GearSetModes.MicroGeometry);
                 foreach (var item in tasks)
                 {
                     item();
