@@ -221,7 +221,7 @@ namespace CALLEMEX
         /// <summary>
         /// Gets the measurement used for the profile measurement.
         /// </summary>
-        public MeasurementBase ProfileMeasurementMeasurement
+        public GFV ProfileMeasurementMeasurement
         {
             get
             {
@@ -259,7 +259,7 @@ namespace CALLEMEX
         /// <summary>
         /// Gets the measurement used for roll values.
         /// </summary>
-        public MeasurementBase RollMeasurement
+        public GFV RollMeasurement
         {
             get
             {
