@@ -1,0 +1,14 @@
+namespace CALLEMEX
+{
+    // A row of the profile form deviation table: the deviation at a roll distance and its lower and upper limits.
+    public sealed class KJM : EJM
+    {
+        public KJM(string name, double position, YJM job, double deviation, double lowerLimit, double upperLimit)
+            : base(name, position, job)
+        {
+            FXL = deviation;
+            KGAT = lowerLimit;
+            CGAT = upperLimit;
+        }
+    }
+}
