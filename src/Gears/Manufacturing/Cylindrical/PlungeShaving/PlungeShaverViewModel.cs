@@ -255,7 +255,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
         protected override void updateStatus(Status status)
         {
             base.updateStatus(status);
-            status.SetStatus(StatusLevel.Information, null);
+            status.SetStatus(CALLEMEX.Utility.ModelValidation.StatusItemSeverity.Information, null);
             if (GearConjugateShaverOutputViewModel != null)
             {
                 status.AddStatus(GearConjugateShaverOutputViewModel.Status);
