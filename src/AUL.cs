@@ -34,6 +34,8 @@ namespace CALLEMEX
             }
         }
 
+        public static void ET(this XmlElement P, object TT, bool GT = false, Type DT = null) => ET((object)P, TT, GT, DT);
+
         public static void RT<T>(XmlElement P, IEnumerable<T> TT, string GT, bool DT) => P.NT(GT, TT);
 
         // Copies the saved state of TT into P.

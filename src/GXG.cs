@@ -544,7 +544,7 @@ namespace CALLEMEX
             }
             // The cache key joins mode, flank and lowerIsBetter, for example "Contact : FlankA :
             // True". Changing any one of them computes and caches a separate result.
-            return Cache.LT<CIP>(mode + " : " + flank + " : " + lowerIsBetter, delegate
+            return Cache.LT<CIP>(mode + " : " + flank + " : " + lowerIsBetter, delegate ()
             {
                 // Worst is never aggregated directly. It is built from the two single-flank
                 // results, each of which is cached under its own key.

@@ -49,6 +49,8 @@ namespace CALLEMEX
 
         public IEnumerable<WXL> Errors => SZRG;
 
+        public IEnumerable<WXL> BZRG => SZRG;
+
         public IEnumerable<WXL> Warnings => GSRG;
 
         public bool HasErrors => EHGT;
@@ -84,6 +86,9 @@ namespace CALLEMEX
         }
 
         public void JSRG(HAL other) => FZRG(other);
+
+        // Takes in one message of another status.
+        public void AddNarrower(WXL item) => items.Add(item);
 
         /// <summary>
         /// The errors and warnings of this status, to be taken into the status of an owner.

@@ -44,6 +44,8 @@ namespace CALLEMEX
 
         public static void WriteValue(XmlElement P, string TT, object GT) => NT(P, TT, GT);
 
+        public static void WriteAttribute(this XmlElement P, string TT, object GT) => NT(P, TT, GT);
+
         public static T ReadAttribute<T>(this XmlElement P, string TT)
         {
             VT(P, TT, out T value);

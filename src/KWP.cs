@@ -7,7 +7,7 @@ namespace CALLEMEX
 {
     public static class KWP
     {
-        public static double RT(double value) => MathFunctions.Square(value);
+        public static double RT(this double value) => MathFunctions.Square(value);
 
         public static double KT(double value) => value * value * value;
 

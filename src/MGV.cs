@@ -44,12 +44,15 @@ namespace CALLEMEX
             return false;
         }
 
+        // False while the cache is off: LT then calculates every time and keeps nothing.
+        public bool OT { get; set; } = true;
+
         // The cached value, calculated by TT and stored on first use.
         public T LT<T>(K P, Func<T> TT)
         {
-            if (FT(P, out T value)) return value;
+            if (OT && FT(P, out T value)) return value;
             value = TT();
-            lock (values) values[P] = (V)(object)value;
+            if (OT) lock (values) values[P] = (V)(object)value;
             return value;
         }
 

@@ -3,6 +3,7 @@ namespace CALLEMEX
     using CALLEMEX.Gears.GearDesigns.Cylindrical;
     using CALLEMEX.Gears.Rating.Cylindrical;
     using CALLEMEX.Materials;
+    using CALLEMEX.Utility.Property;
     using System.Collections.Generic;
 
     /// <summary>
@@ -17,6 +18,18 @@ namespace CALLEMEX
         public CylindricalGearRatingMethods MJUT { get; set; } = CylindricalGearRatingMethods.ISO6336_2006;
 
         public CylindricalGearRatingMethods RatingStandard { get => MJUT; set => MJUT = value; }
+
+        private readonly Overridable<CylindricalGearRatingMethods> scuffingRatingStandard = new Overridable<CylindricalGearRatingMethods>();
+
+        // The standard that scuffing is rated to: the rating standard unless overridden.
+        public Overridable<CylindricalGearRatingMethods> OJUT
+        {
+            get
+            {
+                scuffingRatingStandard.CalculatedValue = MJUT;
+                return scuffingRatingStandard;
+            }
+        }
 
         public ScuffingMethods HJUT { get; set; } = ScuffingMethods.AGMA925A03;
 

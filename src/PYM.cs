@@ -39,5 +39,7 @@ namespace CALLEMEX
         public List<TYM> FT { get; set; }
 
         public LineCap AT { get; set; } = LineCap.Flat;
+
+        public double RT { get; set; }
     }
 }

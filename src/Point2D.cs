@@ -28,6 +28,9 @@ namespace CALLEMEX
         public static Point2D Multiply(double factor, Point2D a) => UZP.SOIT(factor, a);
         public static bool Differ(Point2D a, Point2D b) => !((UZP)a).Equals(b);
 
+        // True when the two points coincide within the tolerance of HZP.XT.
+        public bool IsSameAs(Point2D other) => HZP.XT(this, other);
+
         public static implicit operator UZP(Point2D p) => new UZP(p.X, p.Y);
         public static implicit operator Point2D(UZP p) => new Point2D(p.QOA, p.ROA);
     }

@@ -1,3 +1,4 @@
+using CALLEMEX.Utility.ModelValidation;
 using CALLEMEX.Utility.Translation;
 
 namespace CALLEMEX
@@ -12,6 +13,12 @@ namespace CALLEMEX
         public void AddStatus(HAL other) => FZRG(other);
 
         public void StatusChangedEvent(HAL other) => FZRG(other);
+
+        // Records the message, if any, at the given severity.
+        public void SetStatus(StatusItemSeverity severity, ITranslatableString0Parameters message)
+        {
+            if (message != null) HVY(severity, message);
+        }
 
         public WXL AddInvalid(ITranslatableString0Parameters message) => ET(message);
     }

@@ -35,9 +35,11 @@ namespace CALLEMEX
         public string IBRG { get; set; }
 
         // The fixes that the message offers.
-        public Func<IEnumerable<AOV>> Fixes { get; set; }
+        public Func<IEnumerable<SPV>> Fixes { get; set; }
 
-        public Func<IEnumerable<AOV>> YBRG { get => Fixes; set => Fixes = value; }
+        public Func<IEnumerable<SPV>> YBRG { get => Fixes; set => Fixes = value; }
+
+        public Func<IEnumerable<SPV>> getSuggestions { get => Fixes; set => Fixes = value; }
 
         public IEnumerable<SPV> HZRG => Fixes?.Invoke() ?? Enumerable.Empty<AOV>();
 
@@ -45,6 +47,13 @@ namespace CALLEMEX
 
         // Set once the first fix has been applied.
         public bool MZRG { get; private set; }
+
+        // Offers one more fix, made by TT when the fixes are asked for.
+        public void BBRG(Func<SPV> TT)
+        {
+            Func<IEnumerable<SPV>> earlier = Fixes;
+            Fixes = () => (earlier?.Invoke() ?? Enumerable.Empty<SPV>()).Concat(new[] { TT() });
+        }
 
         public void DZRG(IEnumerable<AOV> fixes)
         {

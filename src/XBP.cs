@@ -141,7 +141,7 @@ namespace CALLEMEX
 
         public static bool WG(double P, double TT, double GT, double DT) => Close(P, TT, GT, DT);
 
-        public static bool UD(double P, double TT) => Close(P, TT, DefaultTolerance, DefaultTolerance);
+        public static bool UD(this double P, double TT) => Close(P, TT, DefaultTolerance, DefaultTolerance);
 
         public static bool MD(double P, double TT) => Close(P, TT, DefaultTolerance, DefaultTolerance);
 

@@ -137,7 +137,7 @@ namespace CALLEMEX
 			// The key holds all three arguments, so each mode, flank and fix-flag combination is
 			// cached on its own. The Worst case reuses the cached FlankA and FlankB entries.
 			string key = $"{mode} : {face} : {applyApproximateSolverFix}";
-			return Cache.LT<CIP>(key, delegate
+			return Cache.LT<CIP>(key, delegate ()
 			{
 
 				// Modes outside IHV get a placeholder. Its values are NaN when the teeth carry

@@ -31,6 +31,13 @@ namespace CALLEMEX.Utility.Property
 
         public Type ValueType => Find(OwnerTypes[OwnerTypes.Count - 1], Name)?.PropertyType;
 
+        // The quantity that the value is shown in, or null for a value without unit.
+        public GFV GetUnit()
+        {
+            CALLEMEX.SFL label = Find(OwnerTypes[OwnerTypes.Count - 1], Name)?.GetCustomAttribute<CALLEMEX.SFL>(true);
+            return label == null ? null : SCV.For(label.MeasurementType);
+        }
+
         private static List<Type> OwnersAlong(Type ownerType, IList<string> path)
         {
             var owners = new List<Type> { ownerType };

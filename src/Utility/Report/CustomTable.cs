@@ -1,13 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Linq.Expressions;
+using System.Reflection;
 using System.Xml;
 using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.Utility.Translation;
 
 namespace CALLEMEX.Utility.Report
 {
-    public class CustomTable
+    public class CustomTable : IReportItem
     {
         private readonly List<object> rows = new List<object>();
 
@@ -24,6 +26,23 @@ namespace CALLEMEX.Utility.Report
         public TranslatableString0Parameters Title { get; set; }
 
         public TableOptions Options { get; } = new TableOptions();
+
+        public object DocumentManager => Report;
+
+        // The designs that the table reports on, each under its name.
+        public Selection DesignSelection { get; } = new Selection();
+
+        public sealed class Selection
+        {
+            private readonly List<(string name, object item)> items = new List<(string name, object item)>();
+
+            public void Add(string name, object item) => items.Add((name, item));
+
+            public Selection GetSelection() => this;
+
+            public List<(string name, T item)> GetItemsOfType<T>(TableReporter reporter) =>
+                items.Where(entry => entry.item is T).Select(entry => (entry.name, (T)entry.item)).ToList();
+        }
 
         public sealed class TableOptions
         {
@@ -46,6 +65,11 @@ namespace CALLEMEX.Utility.Report
             public int Width { get; }
 
             public bool CDRG { get; set; }
+
+            // The values of the column for a reported item.
+            internal Func<object, IEnumerable<object>> ValuesFrom { get; set; }
+
+            internal string Title => Value.Body is MemberExpression member ? member.Member.GetCustomAttribute<CALLEMEX.SFL>(true)?.Name ?? member.Member.Name : Value.Body.ToString();
         }
 
         public sealed class TextRow
@@ -66,7 +90,8 @@ namespace CALLEMEX.Utility.Report
 
         public Column BAY<T, TValue>(GGL<T> items, Expression<Func<T, TValue>> value, int width = -1)
         {
-            var column = new Column(items, value, width);
+            Func<T, TValue> compiled = value.Compile();
+            var column = new Column(items, value, width) { ValuesFrom = root => items.AllFrom(root).OfType<T>().Select(item => (object)compiled(item)) };
             rows.Add(column);
             return column;
         }
@@ -79,6 +104,28 @@ namespace CALLEMEX.Utility.Report
         public void AddBlankRow()
         {
             rows.Add(null);
+        }
+
+        // One table row a column (its title, then its values for the item), a text row or a blank row.
+        public virtual HtmlNode HtmlFor(object item, IHtmlNode parentNode, TaskProgress token)
+        {
+            var table = new HtmlTable();
+            foreach (object row in rows)
+            {
+                if (row is Column column) table.ONB(new object[] { column.Title }.Concat(column.ValuesFrom(item)).ToArray());
+                else if (row is TextRow text) table.AddText(text.Text?.ToString());
+                else table.JXPT(Math.Max(1, table.ColumnCount));
+            }
+            return new HtmlNode(Title?.ToString(), table);
+        }
+
+        // The table for each selected design.
+        public virtual HtmlNode HtmlFor(TableReporter reporter, IHtmlNode parentNode, TaskProgress token)
+        {
+            var node = new HtmlNode(DocumentManager);
+            foreach (var (name, item) in DesignSelection.GetItemsOfType<object>(reporter))
+                node.AddChild(HtmlFor(item, parentNode, token));
+            return node;
         }
 
         public virtual void AddExtraXmlTo(XmlElement newElement, TaskProgress progress, bool forComparison = false, bool isAutoSave = false)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using CALLEMEX.Utility;
 
 namespace CALLEMEX.MastaAPI.GearAnalyses.Calculations_FE
