@@ -61,7 +61,7 @@ namespace CALLEMEX
 		/// This is an iterator, so the flags are read each time it is enumerated, not once when the
 		/// report is built. Each lambda names a property to leave out of the export.
 		/// </summary>
-		protected override System.Collections.Generic.IEnumerable<Expression<DecoratedRole>> invalidReportableProperties
+		protected override System.Collections.Generic.IEnumerable<Expression<GXL>> invalidReportableProperties
 		{
 			get
 			{
