@@ -15,7 +15,7 @@ using CALLEMEX.Utility.Translation;
 namespace CALLEMEX
 {
 	[Description("Cylindrical Gear Design")]
-	public partial class GearDesignUnit : GearDesign, GearModifierHost, CentrifugalLoadHost, GearRatingUnitHost, GearSurfaceRoughnessHost, GearToolImpactHost, GearFlashTemperatureHost, IPrintableReport, GearRatingUnitStandardsHost
+	public partial class DZU : GearModifierHost, CentrifugalLoadHost, GearRatingUnitHost, GearSurfaceRoughnessHost, GearToolImpactHost, GearFlashTemperatureHost, IPrintableReport, GearRatingUnitStandardsHost
 	{
 		public const string PropertiesCategory = "Surface Roughness";
 
@@ -152,7 +152,7 @@ namespace CALLEMEX
 		[XMLPropertyOrElement("MaximumTipDiameter")]
 		double maximumTipDiameter = double.PositiveInfinity;
 
-		protected internal GearDesignUnit(GearRatingUnit gearSet, int numberOfTeeth, LDM defaults)
+		protected internal DZU(PWU gearSet, int numberOfTeeth, LDM defaults)
 			: base(gearSet)
 		{
 			// simplifiedManufacturing is created before the thickness specifications, and the
@@ -187,7 +187,7 @@ namespace CALLEMEX
 		/// <summary>
 		/// Loads a cylindrical gear design from xml
 		/// </summary>
-		public GearDesignUnit(GearRatingUnit gearSet, XmlElement element)
+		public DZU(PWU gearSet, XmlElement element)
 			: base(gearSet)
 		{
 			// Attribute-mapped fields are deserialised first. The nested objects below are then
@@ -209,7 +209,7 @@ namespace CALLEMEX
 			gearSet.OnGearLoaded(this);
 		}
 
-		static GearDesignUnit()
+		static DZU()
 		{
 			GearMustBeMountedOnCylindricalShaft = (TranslatableString0Parameters)"The gear must be mounted on a cylindrical shaft diameter. Change the definition of the shaft profile to include the gear web or move the gear or the shaft conical section.";
 			ToothThicknessReductionInfluenceNote = (TranslatableString0Parameters)"The influence of tooth thickness reduction on bending strength should be taken into account (ISO 6336).";
