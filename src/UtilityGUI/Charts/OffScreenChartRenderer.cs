@@ -9,7 +9,7 @@ namespace CALLEMEX.UtilityGUI.Charts
 {
     // Charts drawn off screen: MathChartControl makes the chart control for a name, a renderer
     // made with the same name draws that control to an image.
-    public sealed class OffScreenChartRenderer
+    public sealed class OffScreenChartRenderer : FZV
     {
         private static readonly ConcurrentDictionary<string, MathChartWPFControl> controls = new ConcurrentDictionary<string, MathChartWPFControl>();
 
