@@ -14,7 +14,7 @@ namespace CALLEMEX
     /// the shaver axis.
     /// </summary>
     [Description("Plunge Shaver Calculation Details")]
-    public sealed class ALD
+    public sealed class ALD : HDV
     {
         private const int FaceWidthSteps = 21;
         private const int ProfileSteps = 21;

@@ -71,6 +71,23 @@ namespace CALLEMEX
 			return shaver;
 		}
 
+		/// <summary>
+		/// Takes the basic cutter geometry (module, pressure and helix angles, teeth, hand, tip and
+		/// form diameters, face width and normal thickness) from the given shaver.
+		/// </summary>
+		public void VPL(GBD basicGeometry)
+		{
+			UBO = basicGeometry.UBO;
+			JBO = basicGeometry.JBO;
+			SYO = basicGeometry.SYO;
+			MBO = basicGeometry.MBO;
+			HWO = basicGeometry.HWO;
+			VKJT = basicGeometry.VKJT;
+			IOJT = basicGeometry.IOJT;
+			JRV = basicGeometry.JRV;
+			AEJT.WTXT.ROXT = basicGeometry.AEJT.WTXT.ROXT;
+		}
+
 		void ZSO.CallBack(object P)
 		{
 			// Any callback raised through the ZSO interface is reported as a change to this

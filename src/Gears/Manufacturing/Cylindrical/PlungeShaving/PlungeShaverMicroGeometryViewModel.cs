@@ -99,7 +99,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
                 {
                     // Points go in as X face width, Y radius, Z modification, matching the axes
                     // set in totalModificationDefaultChartDefinition.
-                    var point = new PointXYZ(p.FaceWidth, p.Radius, p.Modification);
+                    var point = new QZP(p.FaceWidth, p.Radius, p.Modification);
                     return new PointForChart3dDefinition(ref point);
                 }).ToList();
                 return chartDefinition;
@@ -118,7 +118,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
                 chartDefinition.Data = PlungeShaverMicroGeometry.RightTotalModification.ConvertTo<MatrixXYZ>();
                 chartDefinition.Points = PlungeShaverMicroGeometry.RightModificationPoints.Select(p =>
                 {
-                    var point = new PointXYZ(p.FaceWidth, p.Radius, p.Modification);
+                    var point = new QZP(p.FaceWidth, p.Radius, p.Modification);
                     return new PointForChart3dDefinition(ref point);
                 }).ToList();
                 return chartDefinition;
