@@ -41,6 +41,9 @@ namespace CALLEMEX
 
         public DoubleRange ContourRange() => new DoubleRange(minimum, maximum);
 
+        // The range in the values themselves, not as fractions of the contour range.
+        public DoubleRange DenormalisedContourRange() => ContourRange();
+
         // Values beyond a limit whose outside values are transparent are not plotted.
         public DoubleRange ContourValueRangeThatWillBePlotted()
         {

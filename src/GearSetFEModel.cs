@@ -304,10 +304,10 @@ namespace CALLEMEX
         [Browsable(false)]
         public TaskRequest GenerateStiffnessTask => new TaskRequest("", RunGenerateStiffnesses){ TaskCentric=true, ProgressReportTitle= "Calculating Gear Stiffness" };
 
-        [WriteApiMethod(ApiName ="CalculateStiffnessFromFE")]
+        [WUL(ApiName ="CalculateStiffnessFromFE")]
         public void GenerateStiffnesses() { GenerateStiffnesses( TaskProgress.NullTaskProgress ); }
 
-        [WriteApiMethod(ApiName ="CalculateStiffnessFromFE")]
+        [WUL(ApiName ="CalculateStiffnessFromFE")]
         public void GenerateStiffnesses( TaskProgress progress )
         {
             // Runs one task per gear; the last argument turns on parallel execution only in a
