@@ -54,17 +54,7 @@ namespace CALLEMEX
 		[XMLPropertyOrElement("UserSpecifiedRootDiameter")]
 		double userSpecifiedRootDiameter;
 
-		AHD isoMaterial;
-
-		JHD agmaMaterial;
-
-		GSG plasticMaterial;
-
 		BSU surfaceRoughnessProperties;
-
-		IMM iso1328AccuracyGrades;
-
-		KMM agma20151AccuracyGrades;
 
 		[XMLPropertyOrElement("UseUserSpecifiedFactorForYeildPointUnderCompression")]
 		bool useUserSpecifiedFactorForYeildPointUnderCompression;
@@ -111,9 +101,6 @@ namespace CALLEMEX
 		NJG mountingDetails;
 		readonly SimplifiedManufacturing simplifiedManufacturing;
 		DetailedManufacturing detailedManufacturing;
-		CHM finishedToothThickness;
-		FHM roughToothThickness;
-		PZU finishStock;
 		double storedValue;
 
 		[XMLPropertyOrElement("RimThicknessFactorOfWholeDepth")]
@@ -162,7 +149,7 @@ namespace CALLEMEX
 			SetNumberOfTeeth(numberOfTeeth);
 			FinishedToothThickness = CHM.CreateDefault(this);
 			RoughToothThickness = FHM.CreateDefault(this, cutterRange, ShapingCutterProtuberanceMode);
-			FinishStock = PZU.CreateDefault(this, roughToothThickness, FinishedToothThickness.GetThicknessTolerance(), cutterRange, defaults.UseFinishStock);
+			FinishStock = PZU.CreateDefault(this, roughThickness, FinishedToothThickness.GetThicknessTolerance(), cutterRange, defaults.UseFinishStock);
 			SurfaceRoughness = new BSU();
 			FYUT = VHD.Instance.AFV;
 			JIUT = CHD.Instance.AFV;
@@ -555,15 +542,15 @@ namespace CALLEMEX
 				// override is carried over. It is carried over as a non-overridden value, so it
 				// acts as the starting default rather than an active override.
 				if (FinishedToothThickness.ShaperCutterProtuberance.Overridden)
-					roughToothThickness.ShaperCutterProtuberance = new Overridable<double>(FinishedToothThickness.ShaperCutterProtuberance.OverrideValue, false);
+					roughThickness.ShaperCutterProtuberance = new Overridable<double>(FinishedToothThickness.ShaperCutterProtuberance.OverrideValue, false);
 			}
 
 			// Finish stock is built after both tooth thickness specifications because it takes the
 			// rough specification and the finished thickness tolerance.
 			var ums = element[FinishStockSpecificationElement];
 			FinishStock = ums != null
-				? PZU.FromXml(ums, this, roughToothThickness, finishedToothThickness.GetThicknessTolerance(), cutterRange)
-				: PZU.CreateDefault(this, roughToothThickness, finishedToothThickness.GetThicknessTolerance(), cutterRange, false);
+				? PZU.FromXml(ums, this, roughThickness, finishThickness.GetThicknessTolerance(), cutterRange)
+				: PZU.CreateDefault(this, roughThickness, finishThickness.GetThicknessTolerance(), cutterRange, false);
 		}
 
 		void LoadDataSheetSettings(XmlElement element)
@@ -720,10 +707,10 @@ namespace CALLEMEX
 			AGMA20151AccuracyGrades.WriteXml(element, AccuracyGradeAgmaAttribute);
 			// The fields are preferred over the properties when writing. The properties are used
 			// only when a field is null.
-			KUL.MT((finishedToothThickness ?? FinishedToothThickness),
+			KUL.MT((finishThickness ?? FinishedToothThickness),
 				element, FinishedToothThicknessElement, null, false, false);
 
-			KUL.MT((roughToothThickness ?? RoughToothThickness),
+			KUL.MT((roughThickness ?? RoughToothThickness),
 				element, RoughToothThicknessElement, null, false, false);
 
 			KUL.MT((finishStock ?? FinishStock),
@@ -752,9 +739,9 @@ namespace CALLEMEX
 			QTGT.DestroyHelpers();
 			// Subscriptions are removed so that released materials and grade objects stop calling
 			// back into this destroyed gear.
-			isoMaterial?.Unsubscribe(this, OnMaterialChanged);
-			plasticMaterial?.Unsubscribe(this, OnMaterialChanged);
-			agmaMaterial?.Unsubscribe(this, OnMaterialChanged);
+			ENM?.UNS(this, IHGT);
+			XYUT?.UNS(this, IHGT);
+			MBM?.UNS(this, IHGT);
 
 			if (ZWFT != null)
 				ZWFT.Changed -= OnAccuracyChanged;
@@ -771,8 +758,8 @@ namespace CALLEMEX
 		{
 			// These calls assume all three specifications were assigned, which both constructors
 			// do.
-			finishedToothThickness.Release();
-			roughToothThickness.Release();
+			finishThickness.Release();
+			roughThickness.Release();
 			finishStock.Release();
 		}
 
@@ -787,6 +774,16 @@ namespace CALLEMEX
 		{
 			return (FlankPosition)(object)base.GetFlankPosition(gear, toothIndex, flankIndex);
 		}
+
+		public CHM FinishedToothThickness { get => JSFT; set => finishThickness = value; }
+
+		public FHM RoughToothThickness { get => HRET; set => roughThickness = value; }
+
+		public PZU FinishStock { get => LJET; set => finishStock = value; }
+
+		public IMM ISO1328AccuracyGrades { get => SJMT; set => SJMT = value; }
+
+		public KMM AGMA20151AccuracyGrades { get => PLUT; set => PLUT = value; }
 
 		[ExpandableProperty(PropertiesCategory)]
 		public BSU SurfaceRoughness

@@ -224,5 +224,15 @@ namespace CALLEMEX
         }
 
         #endregion
+
+        // Whether the design group applies changes to this set: it is the design the group is active for.
+        public bool TLRT => IsActiveFE;
+
+        public GearSetFEModelDatabase NWRT(bool P) => getTiffFeModelDataBaseCreateOnDemand(P);
+
+        public JCU DWRT(int P) => GetGearWithID(P);
+
+        // A change of the gear positions: the results that depend on them are recalculated.
+        public void CWRT() => AWRT();
     }
 }
