@@ -22,15 +22,15 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
         private GearLoadedOnTheSideOfAnInputEdge gearConjugateShaverLoadedOnTheSideOfAnInputEdge;
         private RealShaverDataChartViewModel realShaverOutputViewModel;
 
-        private readonly PlungeShaveDataProvider plungeShaverInputs;
+        private readonly RVD plungeShaverInputs;
 
-        public PlungeShaverViewModel([NotNull] Gear inputGear, [NotNull] IShaver existingShaver)
+        public PlungeShaverViewModel([NotNull] UTM inputGear, [NotNull] GBD existingShaver)
         {
             // The shaver passed in is cast to ToothSurfaceGearFactory, so an IShaver of any other
             // type throws InvalidCastException here. The copy becomes the design gear shared by
             // the inputs and the ideal-shaver simulation.
-            var inputToDesignGear = new ToothSurfaceGearFactory((ToothSurfaceGearFactory)existingShaver);
-            plungeShaverInputs = new PlungeShaveDataProvider(inputGear, existingShaver, inputToDesignGear);
+            var inputToDesignGear = new GBD(existingShaver);
+            plungeShaverInputs = new RVD(inputGear, existingShaver, inputToDesignGear);
 
             GearConjugateShaverOutputViewModel = new GearLoadedOnTheSideOfAnInputEdge(this, inputToDesignGear);
             RealShaverOutputViewModel = new RealShaverDataChartViewModel(this, existingShaver);
@@ -46,9 +46,9 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
         #region INPC implementation
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public static PlungeShaverViewModel CreatePlungeShaverViewModelForTest(Gear inputGear)
+        public static PlungeShaverViewModel CreatePlungeShaverViewModelForTest(UTM inputGear)
         {
-            var existingShaver = PlungeShaveDataProvider.GetExistingShaverForTest(inputGear);
+            var existingShaver = RVD.GEJT(inputGear);
 
             return new PlungeShaverViewModel(inputGear, existingShaver);
         }
@@ -80,7 +80,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
         #region Create Analytical Gear
 
         [ExpandableProperty("Inputs")]
-        public PlungeShaveDataProvider PlungeShaverInputs=>plungeShaverInputs;
+        public RVD PlungeShaverInputs=>plungeShaverInputs;
 
         public List<SurfacePointForChart> InputGearFlanksIncludingMicrogeometry
         {
@@ -105,7 +105,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
                 // Tooth surfaces are rebuilt from the current inputs on every read, so the points
                 // always follow the latest gear and shaver data, at the cost of recomputing each
                 // time.
-                var toothSurfaces = new ToothSurfaces(plungeShaverInputs.Gear, plungeShaverInputs.ShaverData.PitchDiameter, plungeShaverInputs.ShaverData.PressureAngle);
+                var toothSurfaces = new ToothSurfaces(plungeShaverInputs.KEJT, plungeShaverInputs.ShaverData.PitchDiameter, plungeShaverInputs.ShaverData.PressureAngle);
 
                 // Profile points of interest are placed with true and tip rounding control points
                 // with false, and that order is kept in the list returned.
@@ -128,8 +128,8 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
                 var result = new List<double>();
                 // The two planes are centred on zero. A face width of 20 gives planes at -10 and
                 // 10.
-                result.Add(-plungeShaverInputs.GeometryData.FaceWidth / 2d);
-                result.Add(plungeShaverInputs.GeometryData.FaceWidth / 2d);
+                result.Add(-plungeShaverInputs.REJT.JRV / 2d);
+                result.Add(plungeShaverInputs.REJT.JRV / 2d);
                 return result;
             }
         }
@@ -151,7 +151,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
             token.IncrementProgress();
         }
 
-        public ToothSurfaces InputGearToothSurfaces => new ToothSurfaces(PlungeShaverInputs.Gear, plungeShaverInputs.ShaverData.PitchDiameter,
+        public ToothSurfaces InputGearToothSurfaces => new ToothSurfaces(PlungeShaverInputs.KEJT, plungeShaverInputs.ShaverData.PitchDiameter,
             plungeShaverInputs.ShaverData.PressureAngle);
 
         [ExpandableProperty("Simulation of ideal shaver conjugate to the designed gear")]
@@ -270,7 +270,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
         /// <summary>
         /// The inputs are reported as a related status owner, not merged into this status.
         /// </summary>
-        public override IEnumerable<IStatusOwner> RelatedStatusOwners
+        public override IEnumerable<HHV> RelatedStatusOwners
         {
             get
             {
