@@ -1,0 +1,4 @@
+namespace CALLEMEX
+{
+    public delegate void ChangeEventHandler(object sender, AEG e);
+}
