@@ -813,7 +813,7 @@ namespace CALLEMEX
 					case LocationOfEvaluationUpperLimit.TipForm:
 						return 1;
 					default:
-						throw GeneralExtensions.CheckSwitch(TipRollUpperEvaluationLimitAtZeroTipReliefLocation);
+						throw JMV.EG(TipRollUpperEvaluationLimitAtZeroTipReliefLocation);
 				}
 			}
 
@@ -886,7 +886,7 @@ namespace CALLEMEX
 						}
 						return onAtTipStartEval;
 					default:
-						throw GeneralExtensions.CheckSwitch(TipRollUpperEvaluationLimitLocation);
+						throw JMV.EG(TipRollUpperEvaluationLimitLocation);
 				}
 			}
 
@@ -978,7 +978,7 @@ namespace CALLEMEX
 					case LocationOfEvaluationLowerLimit.RootForm:
 						return 0;
 					default:
-						throw GeneralExtensions.CheckSwitch(RootRollLowerEvaluationLimitAtZeroRootReliefLocation);
+						throw JMV.EG(RootRollLowerEvaluationLimitAtZeroRootReliefLocation);
 				}
 			}
 			set
@@ -1049,7 +1049,7 @@ namespace CALLEMEX
 						}
 						return onAtRootStartEval;
 					default:
-						throw GeneralExtensions.CheckSwitch(RootRollLowerEvaluationLimitLocation);
+						throw JMV.EG(RootRollLowerEvaluationLimitLocation);
 				}
 			}
 			set
@@ -1200,7 +1200,7 @@ namespace CALLEMEX
 		/// <summary>
 		/// Hidden properties that cannot be reported
 		/// </summary>
-		protected override IEnumerable<Expression<PropertyGetter>> hiddenReportableProperties
+		protected override IEnumerable<Expression<GXL>> hiddenReportableProperties
 		{
 			get
 			{
@@ -1241,7 +1241,7 @@ namespace CALLEMEX
 		/// <summary>
 		/// Invalid properties
 		/// </summary>
-		protected override IEnumerable<Expression<PropertyGetter>> invalidReportableProperties
+		protected override IEnumerable<Expression<GXL>> invalidReportableProperties
 		{
 			get
 			{
@@ -1314,7 +1314,7 @@ namespace CALLEMEX
 		/// <summary>
 		/// Properties that cannot be edited for the current options
 		/// </summary>
-		protected override IEnumerable<Expression<PropertyGetter>> readOnlyProperties
+		protected override IEnumerable<Expression<GXL>> readOnlyProperties
 		{
 			get
 			{
@@ -1418,7 +1418,7 @@ namespace CALLEMEX
 		/// <summary>
 		/// Evaluation range limited by the upper and lower evaluation factors
 		/// </summary>
-		DoubleRange MainProfileEvaluationRange { get { return Cache.Get("MainProfileEvaluationRange", CalculateEvaluationRange); } }
+		DoubleRange MainProfileEvaluationRange { get { return Cache.LT("MainProfileEvaluationRange", CalculateEvaluationRange); } }
 
 		/// <summary>
 		/// Return the linear relief at the specified factor across the profile
@@ -1475,9 +1475,9 @@ namespace CALLEMEX
 
 			// Lower line is sloping up forwards the peak point
 			if (!isLower)
-				return Cache.Get("BarrellingDefinitionLower", CreateLowerLine);
+				return Cache.LT("BarrellingDefinitionLower", CreateLowerLine);
 			else
-				return Cache.Get("BarrellingDefinitionUpper", CreateUpperLine);
+				return Cache.LT("BarrellingDefinitionUpper", CreateUpperLine);
 		}
 
 		/// <summary>
@@ -1488,14 +1488,14 @@ namespace CALLEMEX
 			// Each branch passes through 1 at its evaluation limit and 0 at the peak. After
 			// scaling by -BarrellingRelief, the relief is -BarrellingRelief at the limit and zero
 			// at the peak.
-			var possibleLimits = new List<DataPoint>
+			var possibleLimits = new List<UZP>
 									{
-										new DataPoint(P1, 1),
-										new DataPoint(BarrellingPeakPoint, 0)
+										new UZP(P1, 1),
+										new UZP(BarrellingPeakPoint, 0)
 									};
-			var validLimits = new List<DataPoint>
+			var validLimits = new List<UZP>
 									{
-										new DataPoint(BarrellingPeakPoint, 0)
+										new UZP(BarrellingPeakPoint, 0)
 									};
 			return new DoubleWithPolynomial(possibleLimits, validLimits);
 		}
@@ -1646,7 +1646,7 @@ namespace CALLEMEX
 
 		private DoubleWithPolynomial ParabolicTipReliefPolynomial
 		{
-			get { return Cache.Get("ParabolicTipReliefPolynomial", CreateParabolicTipReliefPolynomial); }
+			get { return Cache.LT("ParabolicTipReliefPolynomial", CreateParabolicTipReliefPolynomial); }
 		}
 
 		private double CalculateParabolicRootRelief(double P)
@@ -1662,7 +1662,7 @@ namespace CALLEMEX
 
 		private DoubleWithPolynomial ParabolicRootReliefPolynomial
 		{
-			get { return Cache.Get("ParabolicRootReliefPolynomial", CreateParabolicRootReliefPolynomial); }
+			get { return Cache.LT("ParabolicRootReliefPolynomial", CreateParabolicRootReliefPolynomial); }
 		}
 
 		#region PolyDefs
@@ -1684,7 +1684,7 @@ namespace CALLEMEX
 			// -0.00002 / 0.01 = -0.002. The value at 1 is then -0.002 * 0.01 = -0.00002.
 			// Evaluation must differ from start or this divides by zero; the callers only reach
 			// here when start and evaluation differ.
-			var c = (dydx0 * (evaluation - start) - relief) / Maths.Square(evaluation - start);
+			var c = (dydx0 * (evaluation - start) - relief) / MathFunctions.Square(evaluation - start);
 			// The linear and constant coefficients come from expanding p(x) about zero, because
 			// the polynomial is built from plain power coefficients { y0, y, c }.
 			var y = -2 * c * start - dydx0;
@@ -1876,7 +1876,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				return Cache.Get(nameof(MaximumRelief), CalculateMaximumRelief);
+				return Cache.LT(nameof(MaximumRelief), CalculateMaximumRelief);
 			}
 		}
 

@@ -91,7 +91,7 @@ namespace CALLEMEX
         }
 
         // Gaussian elimination with partial pivoting of an n × (n + 1) augmented matrix.
-        private static double[] Solve(double[,] matrix, int n)
+        internal static double[] Solve(double[,] matrix, int n)
         {
             for (int column = 0; column < n; column++)
             {
