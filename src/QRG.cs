@@ -454,7 +454,7 @@ namespace CALLEMEX
             ((KSU)wheel.WKL).PPFT.KPV = 0.00038;
 
             gearSet.CDGT.TEB.WKDG = false;
-            gearSet.CDGT.TEB.VXTT = 1.5;
+            gearSet.CDGT.TEB.VXTT = new Overridable<double>(1.5);
 
 
             return gearSet;
