@@ -54,6 +54,18 @@ namespace CALLEMEX
             }
         }
 
+        private int? sectorPitches;
+
+        /// <summary>
+        /// The number of pitches k of the sector over which the cumulative pitch deviation is
+        /// taken: z/8 (at least 2) unless given.
+        /// </summary>
+        public int GD
+        {
+            get => sectorPitches ?? Math.Max(2, (int)Math.Round(AU * Math.Cos(FU.MBO) / XU / 8));
+            set => sectorPitches = value;
+        }
+
         /// <summary>The list of reference diameter range limits in mm</summary>
         private static readonly LBP diameterLimits = new LBP(new double[] { 5.0, 20.0, 50.0, 125.0, 280.0, 560.0, 1000.0, 1600.0, 2500.0, 4000.0, 6000.0, 8000.0, 10000.0 });
 

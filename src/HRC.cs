@@ -76,7 +76,7 @@ namespace CALLEMEX
 
 		#region CALLEMEXObjectBase Members
 
-		protected override IEnumerable<Expression<CALLEMEXString>> hiddenReportableProperties
+		protected override IEnumerable<Expression<GXL>> hiddenReportableProperties
 		{
 			get
 			{
@@ -182,7 +182,7 @@ namespace CALLEMEX
 		public QEM(XmlElement element, YJM design)
 		{
 			this.design = design;
-			BinaryReadWrite.UG(element, this);
+			HRV.UG(element, this);
 			ReadMap(element);
 		}
 
@@ -250,7 +250,7 @@ namespace CALLEMEX
 
 		public void ZHV(XmlElement corrElement, string includeDataAfterElement)
 		{
-			BinaryReadWrite.ET(corrElement, this);
+			AUL.ET(corrElement, this);
 
 			// Maps are serialised only after the binary fields, including RHAT. ReadMap depends on
 			// RHAT to pick which map type to rebuild.
@@ -474,7 +474,7 @@ namespace CALLEMEX
 			}
 		}
 
-		protected override IEnumerable<Expression<CALLEMEXString>> hiddenReportableProperties
+		protected override IEnumerable<Expression<GXL>> hiddenReportableProperties
 		{
 			get
 			{
