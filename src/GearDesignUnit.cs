@@ -775,6 +775,38 @@ namespace CALLEMEX
 			return (FlankPosition)(object)base.GetFlankPosition(gear, toothIndex, flankIndex);
 		}
 
+		public new PWU QTGT => (PWU)base.QTGT;
+
+		public new IReadOnlyList<QYU> JTGT => base.JTGT.Cast<QYU>().ToList();
+
+		public override InternalExternalType QBO
+		{
+			get { return internalExternalType; }
+			set
+			{
+				internalExternalType = value;
+				onPropertyChanged();
+			}
+		}
+
+		public override int ZBV => internalExternalType == InternalExternalType.Internal ? -1 : 1;
+
+		public bool IsInternal => AGY;
+
+		public int NumberOfTeeth => SYO;
+
+		void SetNumberOfTeeth(int numberOfTeeth) => SYO = numberOfTeeth;
+
+		public GeometrySpecificationType PYFT
+		{
+			get { return geometrySpecificationType; }
+			set
+			{
+				geometrySpecificationType = value;
+				onPropertyChanged();
+			}
+		}
+
 		public CHM FinishedToothThickness { get => JSFT; set => finishThickness = value; }
 
 		public FHM RoughToothThickness { get => HRET; set => roughThickness = value; }
