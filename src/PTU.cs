@@ -28,6 +28,16 @@ namespace CALLEMEX
 
         #region Properties
         /// <summary>
+        /// Compliance between the degrees of freedom of the element's nodes.
+        /// </summary>
+        public CALLEMEX.NodalAnalysis.NodalMatrix YSL { get; set; }
+
+        /// <summary>
+        /// The number of nodes of the element.
+        /// </summary>
+        public int WOW => DGMG.Count;
+
+        /// <summary>
         /// Returns false since a Gear Stiffness Element connects 2 meshes
         /// </summary>
         public override bool UYV
