@@ -93,6 +93,14 @@ namespace CALLEMEX
         /// </summary>
         public UZP ShaverContact(double faceWidth, double rollAngle, bool leftFlank)
         {
+            double[] contact = Contact(faceWidth, rollAngle, leftFlank, out _);
+            return contact == null ? UZP.COA : new UZP(AxialPosition(contact), AxisDistance(contact));
+        }
+
+        // The contact position in the fixed frame and the gear turn angle that brings the flank
+        // point into mesh; null when it never meets the shaver.
+        private double[] Contact(double faceWidth, double rollAngle, bool leftFlank, out double gearAngle)
+        {
             QZP point = gearSurface.HXL(faceWidth, rollAngle, leftFlank);
             double[] normal = Normal(faceWidth, rollAngle, leftFlank);
             double[] p0 = { point.X, point.Y, point.Z };
@@ -116,10 +124,200 @@ namespace CALLEMEX
                 previousAngle = angle;
                 previousValue = value;
             }
-            if (double.IsNaN(best))
-                return UZP.COA;
-            double[] contact = Rotate(p0, best);
-            return new UZP(AxialPosition(contact), AxisDistance(contact));
+            gearAngle = best;
+            return double.IsNaN(best) ? null : Rotate(p0, best);
+        }
+
+        // The contact point in the shaver's own frame: the shaver has turned back by the tooth
+        // ratio times the gear angle about its axis, which is the frame's z axis.
+        private double[] ShaverBodyPoint(double[] contact, double gearAngle)
+        {
+            double[] fromShaver = { contact[0] - centreDistance, contact[1], contact[2] };
+            double x = -fromShaver[0];
+            double y = -cosShaftAngle * fromShaver[1] - sinShaftAngle * fromShaver[2];
+            double[] body = Rotate(new[] { x, y, 0 }, ratio * gearAngle);
+            body[2] = AxialPosition(contact);
+            return body;
+        }
+
+        /// <summary>
+        /// The points of interest to place on the solved shaver.
+        /// </summary>
+        public List<HWD> PointsToMeasure { get; } = new List<HWD>();
+
+        /// <summary>
+        /// Where the points of interest meet the solved shaver, in the shaver tooth frame.
+        /// </summary>
+        public List<ShaverPoint> PlungeShaverPointDetails { get; } = new List<ShaverPoint>();
+
+        /// <summary>
+        /// The shaver tooth conjugate to the gear: sections across the shaver face width, each
+        /// made of the contacts of the gear profile that land on it. The two gear flanks bound a
+        /// shaver tooth space; one side is turned on by a shaver pitch so that both bound one
+        /// tooth, which is then centred on the y axis with its left flank at negative x.
+        /// </summary>
+        public XDM getSolvedPlungeShaver(TaskProgress progress)
+        {
+            DoubleRange axialRange = AQJT(progress);
+            DoubleRange rollRange = AHB(gear);
+            var flanks = new Dictionary<bool, List<double[]>>();
+            foreach (bool leftFlank in new[] { true, false })
+            {
+                var points = new List<double[]>();
+                foreach (double section in axialRange.GriddedValues(FaceWidthSteps - 1))
+                {
+                    foreach (double roll in rollRange.GriddedValues(ProfileSteps - 1))
+                    {
+                        double[] body = SectionPoint(section, roll, leftFlank);
+                        if (body != null)
+                            points.Add(body);
+                    }
+                }
+                flanks[leftFlank] = points;
+                progress.IncrementProgress();
+            }
+
+            double pitch = 2 * Math.PI / shaverTeeth;
+            double leftAngle = MiddleAngle(flanks[true]), rightAngle = MiddleAngle(flanks[false]);
+            double space = Wrap(rightAngle - leftAngle);
+            bool leftFirst = space > 0;
+            double turnLeft = leftFirst ? pitch : 0, turnRight = leftFirst ? 0 : pitch;
+            double centre = leftFirst ? leftAngle + pitch + 0.5 * (space - pitch) : rightAngle + pitch + 0.5 * (-space - pitch);
+            double toCentre = Math.PI / 2 - centre;
+
+            List<QZP> fromLeft = flanks[true].Select(b => Turn(b, turnLeft + toCentre)).ToList();
+            List<QZP> fromRight = flanks[false].Select(b => Turn(b, turnRight + toCentre)).ToList();
+            bool leftGoesLeft = fromLeft.Count > 0 && fromLeft.Average(q => q.X) < 0;
+
+            PlungeShaverPointDetails.Clear();
+            foreach (HWD poi in PointsToMeasure)
+            {
+                bool left = poi.ZRGT == Gears.Manufacturing.Cylindrical.Flank.Left;
+                double[] contact = Contact(poi.JRV, poi.OXV, left, out double angle);
+                if (contact == null)
+                    continue;
+                QZP q = Turn(ShaverBodyPoint(contact, angle), (left ? turnLeft : turnRight) + toCentre);
+                PlungeShaverPointDetails.Add(new ShaverPoint(q.X, q.Y, q.Z));
+            }
+
+            return leftGoesLeft ? new ConjugateShaverSurface(fromLeft, fromRight) : new ConjugateShaverSurface(fromRight, fromLeft);
+        }
+
+        private double shaverTeeth => gear.RBO / ratio;
+
+        // A gear profile point whose contact lies on the given shaver section, found by moving the
+        // point across the gear face width.
+        private double[] SectionPoint(double section, double roll, bool leftFlank)
+        {
+            double halfWidth = 0.75 * gear.JRV;
+            Func<double, double> offset = z =>
+            {
+                double[] c = Contact(z, roll, leftFlank, out _);
+                return c == null ? double.NaN : AxialPosition(c) - section;
+            };
+            double low = -halfWidth, lowValue = offset(low);
+            const int samples = 8;
+            for (int i = 1; i <= samples; i++)
+            {
+                double high = -halfWidth + 2 * halfWidth * i / samples, highValue = offset(high);
+                if (!double.IsNaN(lowValue) && !double.IsNaN(highValue) && Math.Sign(lowValue) != Math.Sign(highValue))
+                {
+                    for (int j = 0; j < 40; j++)
+                    {
+                        double middle = 0.5 * (low + high), middleValue = offset(middle);
+                        if (double.IsNaN(middleValue))
+                            return null;
+                        if (Math.Sign(middleValue) == Math.Sign(lowValue))
+                        {
+                            low = middle;
+                            lowValue = middleValue;
+                        }
+                        else
+                        {
+                            high = middle;
+                        }
+                    }
+                    double[] contact = Contact(0.5 * (low + high), roll, leftFlank, out double angle);
+                    if (contact == null)
+                        return null;
+                    double[] body = ShaverBodyPoint(contact, angle);
+                    body[2] = section;
+                    return body;
+                }
+                low = high;
+                lowValue = highValue;
+            }
+            return null;
+        }
+
+        private static double MiddleAngle(List<double[]> points) =>
+            points.Count == 0 ? 0 : Math.Atan2(points.Average(p => p[1]), points.Average(p => p[0]));
+
+        private static double Wrap(double angle) => Math.Atan2(Math.Sin(angle), Math.Cos(angle));
+
+        private static QZP Turn(double[] body, double angle)
+        {
+            double[] turned = Rotate(body, angle);
+            return new QZP(turned[0], turned[1], body[2]);
+        }
+
+        public sealed class ShaverPoint
+        {
+            public ShaverPoint(double x, double y, double z)
+            {
+                XofPoint = x;
+                YofPoint = y;
+                ZofPoint = z;
+            }
+
+            public double XofPoint { get; }
+
+            public double YofPoint { get; }
+
+            public double ZofPoint { get; }
+        }
+
+        // A shaver tooth known only by points, in sections across the face width.
+        private sealed class ConjugateShaverSurface : XDM
+        {
+            private readonly List<QZP> left;
+            private readonly List<QZP> right;
+
+            public ConjugateShaverSurface(List<QZP> left, List<QZP> right)
+            {
+                this.left = left;
+                this.right = right;
+            }
+
+            public override List<QZP> DXL() => left;
+
+            public override List<QZP> UXL() => right;
+
+            public override IEnumerable<QZP> TXL => Corners(left);
+
+            public override IEnumerable<QZP> GXL => Corners(right);
+
+            protected override DoubleRange SFL(double faceWidth, bool leftFlank)
+            {
+                List<QZP> flank = leftFlank ? left : right;
+                if (flank.Count == 0)
+                    return new DoubleRange();
+                double nearest = flank.OrderBy(q => Math.Abs(q.Z - faceWidth)).First().Z;
+                return new DoubleRange(flank.Where(q => q.Z == nearest).Select(q => q.YT()));
+            }
+
+            private static IEnumerable<QZP> Corners(List<QZP> flank)
+            {
+                if (flank.Count == 0)
+                    yield break;
+                double first = flank.Min(q => q.Z), last = flank.Max(q => q.Z);
+                var firstEdge = flank.Where(q => q.Z == first).ToList();
+                var lastEdge = flank.Where(q => q.Z == last).ToList();
+                yield return firstEdge.OrderBy(q => q.Y).First();
+                yield return lastEdge.OrderBy(q => q.Y).First();
+                yield return firstEdge.OrderBy(q => q.Y).Last();
+                yield return lastEdge.OrderBy(q => q.Y).Last();
+            }
         }
 
         private double[] Normal(double faceWidth, double rollAngle, bool leftFlank)

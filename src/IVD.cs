@@ -204,7 +204,7 @@ namespace CALLEMEX
 					header = string.Format ("Shaver Radius Range ({0})", flank.ZT ());
 					break;
 				case ChartType.OutputGear:
-					if (this is ZLD) {
+					if (this is ZlConjugateShaverOutputs) {
 						header = string.Format ("Predicted Shaved Gear Surface");
 					} else {
 						header = string.Format ("Real Shaved Gear Surface");
@@ -214,14 +214,14 @@ namespace CALLEMEX
 					header = string.Format ("Shaver Tooth Surface");
 					break;
 				case ChartType.LeadModificationBackAgain:
-					if (this is ZLD) {
+					if (this is ZlConjugateShaverOutputs) {
 						header = string.Format ("Predicted Shaved Gear Lead Modification ({0})", flank.ZT ());
 					} else {
 						header = string.Format ("Real Shaved Gear Lead Modification ({0})", flank.ZT ());
 					}
 					break;
 				case ChartType.FlankProfileBackAgain:
-					if (this is ZLD) {
+					if (this is ZlConjugateShaverOutputs) {
 						header = string.Format ("Predicted Shaved Gear Profile Modification ({0})", flank.ZT ());
 					} else {
 						header = string.Format ("Real Shaved Gear Profile Modification ({0})", flank.ZT ());
@@ -380,8 +380,8 @@ namespace CALLEMEX
 						this.shaverMacroGeometry.JRV / 2
 					};
 				}
-				if (this is ZLD) {
-					chart3dDefinition.Points = ((ZLD)this).ShaverPointsOfInterestForChart;
+				if (this is ZlConjugateShaverOutputs) {
+					chart3dDefinition.Points = ((ZlConjugateShaverOutputs)this).ShaverPointsOfInterestForChart;
 				}
 				return chart3dDefinition;
 			}
@@ -395,7 +395,7 @@ namespace CALLEMEX
 					chart3dDefinition.Data = this.outputGearSurfaces;
 				}
 				chart3dDefinition.YPlanes = this.PlungeShaverViewModel.GearEndPlanes;
-				if (this is ZLD) {
+				if (this is ZlConjugateShaverOutputs) {
 					chart3dDefinition.Points = this.PlungeShaverViewModel.GearPointsOfInterest.ToList<PointForChart3dDefinition> ();
 				}
 				return chart3dDefinition;

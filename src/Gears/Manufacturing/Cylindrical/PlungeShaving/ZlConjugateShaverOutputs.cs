@@ -22,17 +22,17 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
     /// Virtual Plunge Shaver Outputs
     /// </summary>
     [Description("Virtual Plunge Shaver Outputs")]
-    public sealed class ZlConjugateShaverOutputs : PlungeShaverOutputs
+    public sealed class ZlConjugateShaverOutputs : IVD
     {
 
 
-        private readonly ZlBaseShaverGeometry _shaverMacrogeometry;
+        private readonly GBD _shaverMacrogeometry;
         #region Outputs stuff
 
         /// <summary>
         /// Initializes a new instance of the <see cref="ZlConjugateShaverOutputs"/> class.
         /// </summary>
-        public ZlConjugateShaverOutputs(PlungeShaverViewModel crossedAxisModel, ZlBaseShaverGeometry shaverMacrogeometry)
+        public ZlConjugateShaverOutputs(PlungeShaverViewModel crossedAxisModel, GBD shaverMacrogeometry)
             : base(crossedAxisModel)
         {
             // Later members dereference the geometry without checks, so a null is rejected here.
@@ -45,31 +45,31 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
         {
             // Dropping the cached results makes the next request re-solve against the edited
             // shaver.
-            clearAll();
-            onPropertyChanged(nameof(Shaver)); // Because shaver class is split between base and derived type we have to manually say it should refresh.
+            DPV();
+            onPropertyChanged(); // Because shaver class is split between base and derived type we have to manually say it should refresh.
         }
 
-        private PlungeShaver _plungeShaver;
+        private XDM _plungeShaver;
 
-        protected override PlungeShaver generatePlungeShaver(TaskProgress progress)
+        protected override XDM TPV(TaskProgress progress)
         {
             // The solved shaver is cached and reused until clear() sets this field back to null.
             // The solve only runs again after that.
             if (_plungeShaver == null)
             {
-                var calculator = getZlConjugateShaverSolver(progress);
+                var calculator = RJJT(progress);
                 _plungeShaver = calculator.getSolvedPlungeShaver(progress);
             }
 
             return _plungeShaver;
         }
 
-        protected internal override void clear(bool keepPoints = false)
+        protected internal override void DPV(bool keepPoints = false)
         {
             // This is reset before the base clear, so no stale shaver remains once base state is
             // gone.
             _plungeShaver = null;
-            base.clear(keepPoints);
+            base.DPV(keepPoints);
         }
         #endregion Outputs stuff
 
@@ -91,34 +91,34 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
             }
         }
 
-        protected override List<InvoluteAndFilletCalcs> getOutputGearSurface(CALLEMEX.MastaAPIUtility.TaskProgress progress)
+        protected override List<FYP> GPV(CALLEMEX.MastaAPIUtility.TaskProgress progress)
         {
             // This always throws. This output type builds its shaver through the solver, so
             // callers must not request the output gear surface.
             throw new InvalidOperationException($"Can't calculate the output gear surface for the conjugate shaver when using the solver.");
         }
 
-        protected internal override ZlConjugateShaverSolver createZlConjugateShaverSolver(CALLEMEX.MastaAPIUtility.TaskProgress progress)
+        protected internal override ALD UPV(CALLEMEX.MastaAPIUtility.TaskProgress progress)
         {
-            var inputGear = PlungeShaverViewModel.InputGearToothSurfaces;
-            var calc = new ZlConjugateShaverSolver(crossedAxisModel, inputGear);
+            var inputGear = new UGM(PlungeShaverInputs.IKL.YBET, PlungeShaverInputs.IKL.BBET);
+            var calc = new ALD(crossedAxisModel, inputGear);
             // Points of interest from both flanks go to the solver, with the left flank's points
             // first and then the right flank's.
-            calc.PointsToMeasure.AddRange(PlungeShaverInputs.EGearGenerationPointOfInterest.LeadModLeftFlank);
-            calc.PointsToMeasure.AddRange(PlungeShaverInputs.EGearGenerationPointOfInterest.LeadModRightFlank);
+            calc.PointsToMeasure.AddRange(PlungeShaverInputs.IKL.HEJT);
+            calc.PointsToMeasure.AddRange(PlungeShaverInputs.IKL.TEJT);
 
             return calc;
         }
 
-        protected internal override PinionMachineDetails getPinionMachineDetails()
+        protected internal override PTM MPV()
         {
-            var pinion = PlungeShaverInputs.Pinion;
+            var pinion = PlungeShaverInputs.KEJT;
 
-            var model = new PinionMachineDetails(pinion, _shaverMacrogeometry);
+            var model = new PTM(pinion, _shaverMacrogeometry);
 
             // Each call overwrites the shaver's outer radius with the value taken from the machine
             // details. Reading these details therefore changes the shaver geometry.
-            _shaverMacrogeometry.ShaverOuterRadius = new Utility.Property.Overridable<double>(model.SimpleCurveRadiusInc, true, null, null);
+            _shaverMacrogeometry.IOJT = new Utility.Property.Overridable<double>(model.RIXT, true, null, null);
 
             return model;
         }
@@ -139,7 +139,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
 
                 // Each plunge shaver point detail becomes one chart point built from its X, Y and
                 // Z coordinates, keeping the same order.
-                var res = CalculationDetails.PlungeShaverPointDetails.Select(x => new PointForChart3dDefinition(new CALLEMEX.MathUtility.Vector3D(x.XofPoint, x.YofPoint, x.ZofPoint))).ToList();
+                var res = CalculationDetails.PlungeShaverPointDetails.Select(x => new PointForChart3dDefinition(x.XofPoint, x.YofPoint, x.ZofPoint)).ToList();
 
                 return res;
             }
@@ -153,24 +153,24 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
         /// <summary>
         /// Lead Modification at key rolls on conjuagte shaver chart. Left Flank
         /// </summary>
-        [DtoAttribute]
+        [CWV]
         [NamedProperty("Lead Modification on Conjugate Shaver Chart (Left Flank)")]
-        public Func<SVGimage> LeadModificationOnShaverChartLeft => () =>
+        public Func<FZV> LeadModificationOnShaverChartLeft => () =>
         {
             var chart = OffScreenChartRenderer.MathChartControl("Lead Modification On Shaver Chart (Left Flank)");
-            chart.Chart.PopulateChart(getLeadModificationOnShaverChart(Gears.Manufacturing.Cylindrical.Flank.Left));
+            chart.Chart.PopulateChart(DJJT(Gears.Manufacturing.Cylindrical.Flank.Left));
             return new OffScreenChartRenderer("Lead Modification On Shaver Chart (Left Flank)");
         };
 
         /// <summary>
         /// Lead Modification at key rolls on conjuagte shaver chart. Right Flank
         /// </summary>
-        [DtoAttribute]
+        [CWV]
         [NamedProperty("Lead Modification on Conjugate Shaver Chart (Right Flank)")]
-        public Func<SVGimage> LeadModificationOnShaverChartRight => () =>
+        public Func<FZV> LeadModificationOnShaverChartRight => () =>
         {
             var chart = OffScreenChartRenderer.MathChartControl("Lead Modification On Shaver Chart (Right Flank)");
-            chart.Chart.PopulateChart(getLeadModificationOnShaverChart(Gears.Manufacturing.Cylindrical.Flank.Right));
+            chart.Chart.PopulateChart(DJJT(Gears.Manufacturing.Cylindrical.Flank.Right));
             return new OffScreenChartRenderer("Lead Modification On Shaver Chart (Right Flank)");
         };
 
@@ -192,8 +192,8 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
         /// Shaver input definition.
         /// </summary>
         [ExpandableProperty("Shaver")]
-        public ZlBaseShaverGeometry Shaver => this._shaverMacrogeometry;
+        public GBD Shaver => this._shaverMacrogeometry;
 
-        protected override ZlBaseShaverGeometry shaverMacroGeometry => Shaver;
+        protected override GBD shaverMacroGeometry => Shaver;
     }
 }

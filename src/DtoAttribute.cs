@@ -1,9 +1,0 @@
-using System;
-
-namespace CALLEMEX
-{
-    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Class)]
-    public sealed class DtoAttribute : Attribute
-    {
-    }
-}
