@@ -23,7 +23,7 @@ namespace CALLEMEX
         private readonly KGM gear;
         private readonly XDM gearSurface;
         private readonly double centreDistance;
-        private readonly double sinShaftAngle;
+        private double sinShaftAngle;
         private readonly double cosShaftAngle;
         private readonly double ratio;
 
@@ -36,6 +36,10 @@ namespace CALLEMEX
             sinShaftAngle = Math.Sin(shaftAngle);
             cosShaftAngle = Math.Cos(shaftAngle);
             ratio = gear.RBO / crossedAxisModel.QIXT.RBO;
+            // The sign of the shaft angle goes with the hands of gear and shaver: when the middle
+            // of the flank finds no mesh position, the axes cross the other way.
+            if (Contact(0, AHB(gear).Middle, true, out _) == null)
+                sinShaftAngle = -sinShaftAngle;
         }
 
         /// <summary>
