@@ -274,7 +274,7 @@ namespace CALLEMEX
         /// </summary>
         protected override void updateStatus(CALLEMEX.Status status)
         {
-            StatusOwner owner;
+            HHV owner;
             var gearSet = Design;
             owner = gearSet;
             if (owner != null)
@@ -283,7 +283,7 @@ namespace CALLEMEX
             }
         }
 
-        public override IEnumerable<StatusOwner> RelatedStatusOwners
+        public override IEnumerable<HHV> RelatedStatusOwners
         {
             get
             {

@@ -936,11 +936,11 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
             }
         }
 
-        public override IEnumerable<IStatusOwner> RelatedStatusOwners
+        public override IEnumerable<HHV> RelatedStatusOwners
         {
             get
             {
-                foreach (IStatusOwner owner in base.RelatedStatusOwners)
+                foreach (HHV owner in base.RelatedStatusOwners)
                     yield return owner;
 
                 yield return GearDesign;
