@@ -33,12 +33,12 @@ namespace CALLEMEX
     /// </summary>
     protected AccuracyGrades(XmlElement node)
     {
-      UnknownInformationUtility.SerializeSelfFrom(node, this);
+      HRV.UG(node, this);
     }
 
     protected AccuracyGrades(AccuracyGrades accuracyGrades)
     {
-      ReadWriteUtility.CopySelfFrom(this, accuracyGrades);
+      AUL.MT(this, accuracyGrades);
     }
 
     /// <summary>
@@ -46,8 +46,8 @@ namespace CALLEMEX
     /// </summary>
     public void WriteTo(XmlNode node, string name)
     {
-      var subnode = UnknownInformationUtility.CreateElement(node, name);
-      ReadWriteUtility.WriteTo(subnode, this);
+      var subnode = node.WT(name);
+      AUL.ET(subnode, this);
     }
 
     protected void OnAccuracyGradeChanged()

@@ -308,7 +308,7 @@ namespace CALLEMEX
                 chart.AddSeriesData(gear.Name,
                     gear.ZLFT(mesh, 100).Select(ConvertSlidingPoint));
                 chart.XAxis.Measurement = YDM.LYY.MWXT.Type;
-                chart.YAxis.Measurement = UnitsAndMeasurements.MeasurementType.Dimensionless;
+                chart.YAxis.Measurement = MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Dimensionless;
                 chart.XAxis.Title = YDM.LYY.GWXT + " on " + gear.Name;
                 chart.YAxis.Title = "Specific Sliding";
                 chart.FillWidth = true;
@@ -343,7 +343,7 @@ namespace CALLEMEX
         [ComponentModel.Category("Frictional Wear for Plastic Gear")]
         [SFL(
              "Profile Line Length of The Active Tooth Flank",
-             "l<sub>Fl</sub>", UnitsAndMeasurements.MeasurementType.Length)]
+             "l<sub>Fl</sub>", MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Length)]
         public double BYUT => mesh.RXFT(gear);
 
         public override string Name => gear.Name + " in mesh " + mesh.Name;
