@@ -192,6 +192,60 @@ namespace CALLEMEX
             return result;
         }
 
+        // The crossings with the other curve.
+        public IEnumerable<HRN> PD(GSM other) => SQ(other).Select(g => new HRN(g.UT, g.MT, VQ(g.UT), other.VQ(g.MT)));
+
+        // The candidate with the least distance; with interiorOnly, those at an end of this curve are left out.
+        public HRN EC(IEnumerable<HRN> candidates, bool interiorOnly) =>
+            candidates.Where(c => c != null && !(interiorOnly && AtEnd(c.MT))).OrderBy(c => c.RT).FirstOrDefault();
+
+        // The closest approach of the two curves (a crossing where they cross), from the nearest
+        // pair of samples refined by turns of nearest-point searches on each curve. With
+        // interiorOnly, an approach at an end of either curve gives null.
+        public HRN EC(GSM other, bool interiorOnly)
+        {
+            var s = TRange.GriddedValues(Samples).ToList();
+            var t = other.TRange.GriddedValues(Samples).ToList();
+            var a = s.Select(VQ).ToList();
+            var b = t.Select(other.VQ).ToList();
+            int bi = -1, bj = -1;
+            double best = double.PositiveInfinity;
+            for (int i = 0; i < a.Count; i++)
+                for (int j = 0; j < b.Count; j++)
+                {
+                    double d = UZP.HVIT(a[i], b[j]).XEY;
+                    if (d < best) { best = d; bi = i; bj = j; }
+                }
+            if (bi < 0) return null;
+            double si = s[bi], tj = t[bj];
+            for (int k = 0; k < 50; k++)
+            {
+                tj = other.Nearest(VQ(si), tj);
+                si = Nearest(other.VQ(tj), si);
+            }
+            if (interiorOnly && (AtEnd(si) || other.AtEnd(tj))) return null;
+            return new HRN(si, tj, VQ(si), other.VQ(tj));
+        }
+
+        // The parameter near the guess whose point is nearest to the point (Newton steps on the
+        // squared distance, kept within TRange).
+        private double Nearest(UZP point, double guess)
+        {
+            double t = guess;
+            for (int k = 0; k < 20; k++)
+            {
+                UZP r = UZP.HVIT(VQ(t), point), d1 = Derivative(t, 1), d2 = Derivative(t, 2);
+                double g = r.MYDG(d1), dg = d1.MYDG(d1) + r.MYDG(d2);
+                if (dg <= 0.0 || double.IsNaN(dg)) break;
+                double next = TRange.Clip(t - g / dg);
+                if (Math.Abs(next - t) < 1e-15 * Math.Max(1.0, Math.Abs(t))) { t = next; break; }
+                t = next;
+            }
+            return t;
+        }
+
+        private bool AtEnd(double t) => Math.Abs(t - TRange.Min) <= 1e-9 * Math.Max(TRange.Spread, 1e-12) || Math.Abs(t - TRange.Max) <= 1e-9 * Math.Max(TRange.Spread, 1e-12);
+
         private static bool SegmentsCross(UZP p1, UZP p2, UZP q1, UZP q2, out double u, out double v)
         {
             UZP r = UZP.HVIT(p2, p1), s = UZP.HVIT(q2, q1), qp = UZP.HVIT(q1, p1);

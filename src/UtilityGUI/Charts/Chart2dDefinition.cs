@@ -7,22 +7,15 @@ using Nevron.GraphicsCore;
 namespace CALLEMEX.UtilityGUI.Charts
 {
     // What a 2D chart shows: its series, axes, lines, texts and settings.
-    public class Chart2dDefinition
+    public class Chart2dDefinition : ChartNDDefinition
     {
         private readonly Dictionary<string, List<UZP>> series = new Dictionary<string, List<UZP>>();
         private readonly Dictionary<string, List<string>> barTooltips = new Dictionary<string, List<string>>();
 
-        public Chart2dDefinition(string name)
+        public Chart2dDefinition(string name) : base(name)
         {
-            Name = name;
-            Header = name;
         }
 
-        public string Name { get; }
-        public string Header { get; set; }
-        public ChartAxisDefinition XAxis { get; } = new ChartAxisDefinition("");
-        public ChartAxisDefinition YAxis { get; } = new ChartAxisDefinition("");
-        public ChartLegendDefinition ChartLegendDefinition { get; set; } = new ChartLegendDefinition();
         public List<(ChartAxisDefinition Axis, string Title, bool Primary)> AxisDefinitions { get; } = new List<(ChartAxisDefinition, string, bool)>();
         public List<(CALLEMEXAxis Axis, double Value, Color Colour, double From, double To, LinePattern Pattern, double Width)> ConstLines { get; } =
             new List<(CALLEMEXAxis, double, Color, double, double, LinePattern, double)>();
