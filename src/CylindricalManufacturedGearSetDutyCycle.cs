@@ -37,7 +37,7 @@ namespace CALLEMEX
         /// Status also takes in the configuration and the rating, so faults in either show on this
         /// duty cycle.
         /// </summary>
-        protected override void updateStatus(StatusAccumulator status)
+        protected override void updateStatus(HAL status)
         {
             base.updateStatus(status);
             status.Include(((CALLEMEXObjectBase)Configuration).Status);

@@ -895,7 +895,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
             get { return Name; }
         }
 
-        protected override void updateStatus(SummaryStatus status)
+        protected override void updateStatus(HAL status)
         {
             // A finish stock issue stops further checks, so cutter problems are not reported on
             // top of it.
@@ -908,7 +908,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
                 status.Add(RoughCutterSimulation.Status);
             else
             {
-                WarningString warning = status.AddWarning(STR_RoughingMethodInvalid);
+                WXL warning = status.AddWarning(STR_RoughingMethodInvalid);
                 warning.SideEffectCollector = roughingMethodSideEffects;
             }
 
@@ -931,7 +931,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
 
             if (FinishingMethod != CylindricalMftFinishingMethods.None)
             {
-                WarningString warning = status.AddWarning(STR_FinishingMethodInvalid);
+                WXL warning = status.AddWarning(STR_FinishingMethodInvalid);
                 warning.SideEffectCollector = finishingMethodSideEffects;
             }
         }
@@ -964,7 +964,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
             }
         }
 
-        private bool reportFinishStockStatus(SummaryStatus status)
+        private bool reportFinishStockStatus(HAL status)
         {
             return PXL.P(this, x => x.FinishStockSpecification)
                 .Bind(spec => new Func<IStatusCollector, bool>(spec.ReportIssues))
@@ -1404,7 +1404,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
 
                         // The mating form comes from its simulation when that is valid, otherwise
                         // from its design.
-                        if (simulation.IsValid(new SummaryStatus()))
+                        if (simulation.IsValid(new HAL()))
                         {
                             matingToothForm = simulation.DesignThicknessTooth.ToothForm;
                             double simulatedOutsideDiameter = simulation.DesignThicknessTooth.OutsideDiameter;
@@ -1428,21 +1428,21 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
 
         [VisualResult]
         [ReportableProperty("Status")]
-        public StatusMessage StatusSummary
+        public MRE StatusSummary
         {
             get
             {
                 // Checked in this order, so an OK flag wins over errors or warnings.
                 if (Status.HasOK)
-                    return new ColouredStatusMessage("OK", Color.Green, true);
+                    return new JRE("OK", Color.Green, true);
 
                 if (Status.HasError)
-                    return new ColouredStatusMessage("Error", Color.Red, true);
+                    return new JRE("Error", Color.Red, true);
 
                 if (Status.HasWarning)
-                    return new ColouredStatusMessage("Warning", Color.Orange, true);
+                    return new JRE("Warning", Color.Orange, true);
 
-                return new ColouredStatusMessage("Information", Color.Green, true);
+                return new JRE("Information", Color.Green, true);
             }
         }
 
@@ -1791,8 +1791,8 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
         private CutterSimulation calculateMostDetailedCutterSimulation()
         {
             if (HasFinishingCutterSimulation
-                && RoughCutterSimulation.IsValid(new SummaryStatus())
-                && FinishCutterSimulation.IsValid(new SummaryStatus()))
+                && RoughCutterSimulation.IsValid(new HAL())
+                && FinishCutterSimulation.IsValid(new HAL()))
                 return FinishCutterSimulation;
 
             return RoughCutterSimulation;
