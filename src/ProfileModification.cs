@@ -271,7 +271,7 @@ namespace CALLEMEX
 		public void LoadIntoXmlElement(XmlElement P)
 		{
 			XmlElement element = P.AppendChildElement("ProfileModification");
-			XmlPropertyWriter.Write(element, this, false, null);
+			AUL.ET(element, this, false, null);
 		}
 
 		#endregion
@@ -682,7 +682,7 @@ namespace CALLEMEX
 		/// </summary>
 		[System.ComponentModel.Category(MainProfileCategory)]
 		[Measurement("Linear Relief", MeasurementType.LengthVeryShort)]
-		[ValueRange(-0.001, +0.001)]
+		[VKL(-0.001, +0.001)]
 		[System.ComponentModel.Description("Modification measured between the Evaluation Lower Limit and Evaluation Upper Limit")]
 		public double LinearRelief
 		{
@@ -699,7 +699,7 @@ namespace CALLEMEX
 		/// </summary>
 		[System.ComponentModel.Description("Modification measured at the Evaluation Lower Limit and Evaluation Upper Limit")]
 		[System.ComponentModel.Category(MainProfileCategory)]
-		[ValueRange(0.0, +0.001)]
+		[VKL(0.0, +0.001)]
 		[Measurement("Barrelling Relief", MeasurementType.LengthVeryShort)]
 		public double BarrellingRelief
 		{
@@ -713,7 +713,7 @@ namespace CALLEMEX
 
 		[System.ComponentModel.Category(RootCategory)]
 		[Measurement("Linear Root Relief", MeasurementType.LengthVeryShort)]
-		[ValueRange(0.0, +0.001)]
+		[VKL(0.0, +0.001)]
 		public double LinearRootRelief
 		{
 			get { return linearRootRelief; }
@@ -724,7 +724,7 @@ namespace CALLEMEX
 			}
 		}
 
-		[ValueRange(0.0, +0.001)]
+		[VKL(0.0, +0.001)]
 		[Measurement("Parabolic Root Relief", MeasurementType.LengthVeryShort)]
 		[System.ComponentModel.Category(RootCategory)]
 		public double ParabolicRootRelief
@@ -739,7 +739,7 @@ namespace CALLEMEX
 
 		[Measurement("Linear Tip Relief", MeasurementType.LengthVeryShort)]
 		[System.ComponentModel.Category(TipCategory)]
-		[ValueRange(0.0, +0.001)]
+		[VKL(0.0, +0.001)]
 		public double LinearTipRelief
 		{
 			get { return linearTipRelief; }
@@ -751,7 +751,7 @@ namespace CALLEMEX
 		}
 
 		[System.ComponentModel.Category(TipCategory)]
-		[ValueRange(0.0, +0.001)]
+		[VKL(0.0, +0.001)]
 		[Measurement("Parabolic Tip Relief", MeasurementType.LengthVeryShort)]
 		public double ParabolicTipRelief
 		{
@@ -800,7 +800,7 @@ namespace CALLEMEX
 		/// Evaluation upper limit used when there is no tip relief
 		/// </summary>
 		[System.ComponentModel.Category(MainProfileCategory)]
-		[ValueRange(+0.5, +1.0)]
+		[VKL(+0.5, +1.0)]
 		[Measurement("Evaluation Upper Limit Factor for Zero Tip Relief", MeasurementType.Percentage, Shorthand = "Evaluation Upper Limit for Zero Tip Relief")]
 		public double EvaluationLimitUpperFactorZeroTipRelief
 		{
@@ -864,7 +864,7 @@ namespace CALLEMEX
 		/// </summary>
 		[System.ComponentModel.Category(MainProfileCategory)]
 		[Measurement("Evaluation Upper Limit Factor", MeasurementType.Percentage, Shorthand = "Evaluation Upper Limit")]
-		[ValueRange(+0.5, +1.0)]
+		[VKL(+0.5, +1.0)]
 		public double TipRollUpperEvaluationLimit
 		{
 			get
@@ -965,7 +965,7 @@ namespace CALLEMEX
 		/// Evaluation lower limit used when there is no root relief
 		/// </summary>
 		[System.ComponentModel.Category(MainProfileCategory)]
-		[ValueRange(0.0, +0.5)]
+		[VKL(0.0, +0.5)]
 		[Measurement("Evaluation Lower Limit Factor for Zero Root Relief", MeasurementType.Percentage, Shorthand = "Evaluation Lower Limit for Zero Root Relief")]
 		public double EvaluationLimitLowerFactorZeroRootRelief
 		{
@@ -1027,7 +1027,7 @@ namespace CALLEMEX
 		/// Evaluation lower limit factor for the selected location
 		/// </summary>
 		[Measurement("Evaluation Lower Limit Factor", MeasurementType.Percentage, Shorthand = "Evaluation Lower Limit")]
-		[ValueRange(0.0, +0.5)]
+		[VKL(0.0, +0.5)]
 		[System.ComponentModel.Category(MainProfileCategory)]
 		public double RootRollLowerEvaluationLimit
 		{
@@ -1094,7 +1094,7 @@ namespace CALLEMEX
 
 		#region Relief start factors
 
-		[ValueRange(+0.5, +1.0)]
+		[VKL(+0.5, +1.0)]
 		[Measurement("Start Of Linear Tip Relief Factor", MeasurementType.Percentage, Shorthand = "Linear Tip Relief Start")]
 		[System.ComponentModel.Category(TipCategory)]
 		public double RollDistanceEndFactorOfLinearTipRelief
@@ -1122,7 +1122,7 @@ namespace CALLEMEX
 		}
 
 		[Measurement("Start Of Parabolic Tip Relief Factor", MeasurementType.Percentage, Shorthand = "Parabolic Tip Relief Start")]
-		[ValueRange(+0.5, +1.0)]
+		[VKL(+0.5, +1.0)]
 		[System.ComponentModel.Category(TipCategory)]
 		public double RollDistanceEndFactorOfParabolicTipRelief
 		{
@@ -1146,7 +1146,7 @@ namespace CALLEMEX
 		}
 
 		[Measurement("Start Of Linear Root Relief Factor", MeasurementType.Percentage, Shorthand = "Linear Root Relief Start")]
-		[ValueRange(0.0, +0.5)]
+		[VKL(0.0, +0.5)]
 		[System.ComponentModel.Category(RootCategory)]
 		public double RollDistanceStartFactorOfLinearRelief
 		{
@@ -1173,7 +1173,7 @@ namespace CALLEMEX
 
 		[Measurement("Start Of Parabolic Root Relief Factor", MeasurementType.Percentage, Shorthand = "Parabolic Root Relief Start")]
 		[System.ComponentModel.Category(RootCategory)]
-		[ValueRange(0.0, +0.5)]
+		[VKL(0.0, +0.5)]
 		public double RollDistanceStartFactorOfParabolicRelief
 		{
 			get

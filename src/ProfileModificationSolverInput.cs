@@ -47,7 +47,7 @@ namespace CALLEMEX
 
     [Description("Micro Geometry Inputs")]
     [ReportableType]
-    public abstract class MicroGeometryInputs<TSegment> : CallemexNotifiableObject, ICallbackReceiver, IMicroGeometryInputs where TSegment : MicroGeometrySegment
+    public abstract class MicroGeometryInputs<TSegment> : CallemexNotifiableObject, ZSO, IMicroGeometryInputs where TSegment : MicroGeometrySegment
     {
         #region constructors
 
@@ -211,7 +211,7 @@ namespace CALLEMEX
             }
         }
 
-        void ICallbackReceiver.CallBack(object sender)
+        void ZSO.CallBack(object sender)
         {
             // A segment changed, possibly its position, so re-sort and reset the first and last
             // flags.
