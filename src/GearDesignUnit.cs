@@ -95,7 +95,7 @@ namespace CALLEMEX
 		private static readonly TwoListProfile TransitionMatchFitDinStraightnessToleranceValues;
 		private static readonly TwoListProfile LocationClearanceFitDinRoundnessToleranceValues;
 
-		PartChangeLog changeLog;
+		FYU changeLog;
 		DallatiaDataSheetNotes notes;
 		DataSheetToleranceSettings toleranceSettings;
 		NJG mountingDetails;
@@ -133,9 +133,6 @@ namespace CALLEMEX
 		[XMLPropertyOrElement("RadiiOfCurvatureAtTip")]
 		Overridable<double> radiiOfCurvatureAtTip = new Overridable<double>();
 
-		[XMLIgnore]
-		readonly CutterRange cutterRange = new CutterRange();
-
 		[XMLPropertyOrElement("MaximumTipDiameter")]
 		double maximumTipDiameter = double.PositiveInfinity;
 
@@ -147,9 +144,9 @@ namespace CALLEMEX
 			// specification reads the earlier ones.
 			simplifiedManufacturing = new SimplifiedManufacturing(this);
 			SetNumberOfTeeth(numberOfTeeth);
-			FinishedToothThickness = CHM.CreateDefault(this);
-			RoughToothThickness = FHM.CreateDefault(this, cutterRange, ShapingCutterProtuberanceMode);
-			FinishStock = PZU.CreateDefault(this, roughThickness, FinishedToothThickness.GetThicknessTolerance(), cutterRange, defaults.UseFinishStock);
+			FinishedToothThickness = CHM.EGO(this);
+			RoughToothThickness = FHM.KQXT(this, QTGT.ZQFT, HYTT);
+			FinishStock = PZU.OTXT(this, roughThickness, finishThickness, QTGT.ZQFT, defaults.UseFinishStock);
 			SurfaceRoughness = new BSU();
 			FYUT = VHD.Instance.AFV;
 			JIUT = CHD.Instance.AFV;
@@ -524,20 +521,20 @@ namespace CALLEMEX
 			
 			if (eq != null)
 			{
-				FinishedToothThickness = CHM.FromXml(eq, this);
+				FinishedToothThickness = CHM.UHB(eq, this);
 			}
 			else
 			{
 				// Without a FinishedToothThickness child element, the thickness is read from the
 				// gear element itself, which supports the flat layout.
-				FinishedToothThickness = CHM.FromXml(element, this);
+				FinishedToothThickness = CHM.UHB(element, this);
 			}
 			var qwer = element[RoughToothThicknessElement];
 			if (qwer != null)
-				RoughToothThickness = FHM.FromXml(qwer, this, cutterRange, ShapingCutterProtuberanceMode);
+				RoughToothThickness = FHM.CQXT(qwer, this, QTGT.ZQFT, HYTT);
 			else
 			{
-				RoughToothThickness = FHM.CreateDefault(this, cutterRange, ShapingCutterProtuberanceMode);
+				RoughToothThickness = FHM.KQXT(this, QTGT.ZQFT, HYTT);
 				// When no rough thickness is stored, a finished-thickness shaper protuberance
 				// override is carried over. It is carried over as a non-overridden value, so it
 				// acts as the starting default rather than an active override.
@@ -549,8 +546,8 @@ namespace CALLEMEX
 			// rough specification and the finished thickness tolerance.
 			var ums = element[FinishStockSpecificationElement];
 			FinishStock = ums != null
-				? PZU.FromXml(ums, this, roughThickness, finishThickness.GetThicknessTolerance(), cutterRange)
-				: PZU.CreateDefault(this, roughThickness, finishThickness.GetThicknessTolerance(), cutterRange, false);
+				? PZU.UHB(ums, this, roughThickness, finishThickness, QTGT.ZQFT)
+				: PZU.OTXT(this, roughThickness, finishThickness, QTGT.ZQFT, false);
 		}
 
 		void LoadDataSheetSettings(XmlElement element)
@@ -573,11 +570,11 @@ namespace CALLEMEX
 
 			if (e != null)
 			{
-				changeLog = new PartChangeLog(e);
+				changeLog = new FYU(e);
 			}
 		}
 
-		public override string LODXmlBaseElementName
+		public override string RLO
 		{
 			get { return "CylindricalGearDesign"; }
 		}
@@ -602,7 +599,7 @@ namespace CALLEMEX
 			return QTGT.GetToleranceWithCyclicPitchRule(this, toothIndex, QTGT.CyclicPitchRule);
 		}
 
-		public override Point3D GetToothPosition(int toothIndex)
+		public Point3D GetToothPosition(int toothIndex)
 		{
 			return new Point3D(GetAxialPosition(toothIndex).X, GetAxialPosition(toothIndex).Y, GetToothAxialCentre(toothIndex) - JRV / 2);
 		}
@@ -686,9 +683,9 @@ namespace CALLEMEX
 			positions.SetPosition(toothIndex, position);
 		}
 
-		public override void WriteXml(XmlElement element)
+		public override void NTL(XmlElement element)
 		{
-			base.WriteXml(element);
+			base.NTL(element);
 			HRV.NT(element, IsoMaterialNameElement, FYUT.Name);
 			HRV.NT(element, AGMAMaterialNameElement, JIUT.Name);
 			HRV.NT(element, PlasticMaterialNameElement, XYUT.Name);
@@ -733,7 +730,7 @@ namespace CALLEMEX
 			}
 		}
 
-		internal override void Destroy()
+		internal override void PTL()
 		{
 			DestroyToothThicknessSpecifications();
 			QTGT.DestroyHelpers();
@@ -743,15 +740,11 @@ namespace CALLEMEX
 			XYUT?.UNS(this, IHGT);
 			MBM?.UNS(this, IHGT);
 
-			if (ZWFT != null)
-				ZWFT.Changed -= OnAccuracyChanged;
-			AGMA20151AccuracyGrades.Changed -= OnAccuracyChanged;
-			ISO1328AccuracyGrades.Changed -= OnAccuracyChanged;
 			if (detailedManufacturing != null)
 				KSFT.Destroy();
 
 			WebSurface = null;
-			base.Destroy();
+			base.PTL();
 		}
 
 		void DestroyToothThicknessSpecifications()
@@ -807,6 +800,10 @@ namespace CALLEMEX
 			}
 		}
 
+		public FYU OIFT => changeLog ?? (changeLog = new FYU());
+
+		public DallatiaDataSheetNotes EZFT => notes ?? (notes = new DallatiaDataSheetNotes());
+
 		public CHM FinishedToothThickness { get => JSFT; set => finishThickness = value; }
 
 		public FHM RoughToothThickness { get => HRET; set => roughThickness = value; }
@@ -823,9 +820,11 @@ namespace CALLEMEX
 			get { return surfaceRoughnessProperties; }
 			set
 			{
-				ChangeNotifier.SetAndSubscribe(value, ref surfaceRoughnessProperties, OnSurfaceRoughnessChanged);
+				SSO.P(value, ref surfaceRoughnessProperties, OnSurfaceRoughnessChanged);
 			}
 		}
+
+		void OnSurfaceRoughnessChanged(object sender, EventArgs e) => onPropertyChanged();
 
 		public DoubleRange EffectiveWebOffsetRange
 		{

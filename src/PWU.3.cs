@@ -225,6 +225,72 @@ namespace CALLEMEX
 
         #endregion
 
+        public override JCU AHL(System.Xml.XmlElement P) => P.Name == "CylindricalPlanetGearDesign" ? new KUM(this, P) : new DZU(this, P);
+
+        protected override CCU IHL() => new QYU(this);
+
+        // A new mesh starts at the reference centre distance of the pair.
+        protected override void IHL(JCU P, JCU TT, int GT, int DT) => new QYU((DZU)P, (DZU)TT, 0.5 * (((DZU)P).YDL + ((DZU)TT).YDL), GT, DT);
+
+        public override LDU GHL() => new HUU(this);
+
+        public override LDU DHL(System.Xml.XmlElement P) => new HUU(P, this);
+
+        public override CXG MHL(LDU P) => new YLG(this, P);
+
+        public override UXG EHL(string P)
+        {
+            UXG detail = new LLG(this, P);
+            detail.Name = OYY;
+            return detail;
+        }
+
+        public override List<CKG> ZSV(GearSetModes P)
+        {
+            switch (P)
+            {
+                case GearSetModes.MicroGeometry:
+                case GearSetModes.MicroGeometryAdvancedLTCA:
+                    return BWKT(true).Cast<CKG>().ToList();
+                default:
+                    return new List<CKG>();
+            }
+        }
+
+        public override List<CKG> SSV(Type P) => BWKT(true).Where(detail => detail.GetType() == P).ToList<CKG>();
+
+        public override CKG HHL(GearSetModes P)
+        {
+            switch (P)
+            {
+                case GearSetModes.MicroGeometry:
+                case GearSetModes.MicroGeometryAdvancedLTCA:
+                    return IKL;
+                default:
+                    throw JMV.EG(P);
+            }
+        }
+
+        public override void THL(GearSetModes P, CKG TT)
+        {
+            switch (P)
+            {
+                case GearSetModes.MicroGeometry:
+                case GearSetModes.MicroGeometryAdvancedLTCA:
+                    IKL = (VQM)TT;
+                    break;
+                default:
+                    throw JMV.EG(P);
+            }
+        }
+
+        protected override void CHL(CKG P, GearSetModes TT)
+        {
+            if (TT != GearSetModes.MicroGeometry && TT != GearSetModes.MicroGeometryAdvancedLTCA)
+                throw new InvalidOperationException("Invalid implementation type");
+            microGeometries.Remove((VQM)P);
+        }
+
         // Whether the design group applies changes to this set: it is the design the group is active for.
         public bool TLRT => IsActiveFE;
 
