@@ -544,7 +544,7 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 			return returnValue;
 		}
 
-		[StandardReference("ISO 21771:2007", "131", CallemexNote = "Use the standard equation rearranged using equation 17 to get the result in Roll Distance.")]
+		[LHV("ISO 21771:2007", "131", CallemexNote = "Use the standard equation rearranged using equation 17 to get the result in Roll Distance.")]
 		protected override double calculateRollDistance()
 		{
 			double tipTangentLength = Math.Sqrt(KWP.RT(effectiveTipRadius) - KWP.RT(baseRadius));
