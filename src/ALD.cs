@@ -28,19 +28,30 @@ namespace CALLEMEX
         private readonly double ratio;
 
         public ALD(PTM crossedAxisModel, XDM gearSurface)
+            : this(crossedAxisModel.ZAXT, crossedAxisModel.QIXT, gearSurface, crossedAxisModel.HDUT, crossedAxisModel.DWET)
         {
-            gear = crossedAxisModel.ZAXT;
+        }
+
+        private ALD(KGM gear, KGM mate, XDM gearSurface, double centreDistance, double shaftAngle)
+        {
+            this.gear = gear;
             this.gearSurface = gearSurface;
-            centreDistance = crossedAxisModel.HDUT;
-            double shaftAngle = crossedAxisModel.DWET;
+            this.centreDistance = centreDistance;
             sinShaftAngle = Math.Sin(shaftAngle);
             cosShaftAngle = Math.Cos(shaftAngle);
-            ratio = gear.RBO / crossedAxisModel.QIXT.RBO;
+            ratio = gear.RBO / mate.RBO;
             // The sign of the shaft angle goes with the hands of gear and shaver: when the middle
             // of the flank finds no mesh position, the axes cross the other way.
             if (Contact(0, AHB(gear).Middle, true, out _) == null)
                 sinShaftAngle = -sinShaftAngle;
         }
+
+        /// <summary>
+        /// The same pair seen from the shaver: its tooth surface meshes with the gear, so the
+        /// solved tooth is the gear as the shaver leaves it.
+        /// </summary>
+        public static ALD ShavedGear(PTM crossedAxisModel, XDM shaverSurface) =>
+            new ALD(crossedAxisModel.QIXT, crossedAxisModel.ZAXT, shaverSurface, crossedAxisModel.HDUT, crossedAxisModel.DWET);
 
         /// <summary>
         /// The roll angle range of the gear profile, from the start to the end of the active profile.

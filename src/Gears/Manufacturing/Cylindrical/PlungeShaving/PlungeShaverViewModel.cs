@@ -19,8 +19,8 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
     public class PlungeShaverViewModel : ViewModelObjectBase, INotifyPropertyChanged, IDisposable, ZSO
     {
         private List<SurfacePointForChart> inputGearFlanksIncludingMicrogeometry = new List<SurfacePointForChart>();
-        private GearLoadedOnTheSideOfAnInputEdge gearConjugateShaverLoadedOnTheSideOfAnInputEdge;
-        private RealShaverDataChartViewModel realShaverOutputViewModel;
+        private ZlConjugateShaverOutputs gearConjugateShaverLoadedOnTheSideOfAnInputEdge;
+        private LLD realShaverOutputViewModel;
 
         private readonly RVD plungeShaverInputs;
 
@@ -32,8 +32,8 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
             var inputToDesignGear = new GBD(existingShaver);
             plungeShaverInputs = new RVD(inputGear, existingShaver, inputToDesignGear);
 
-            GearConjugateShaverOutputViewModel = new GearLoadedOnTheSideOfAnInputEdge(this, inputToDesignGear);
-            RealShaverOutputViewModel = new RealShaverDataChartViewModel(this, existingShaver);
+            GearConjugateShaverOutputViewModel = new ZlConjugateShaverOutputs(this, inputToDesignGear);
+            RealShaverOutputViewModel = new LLD(this, existingShaver);
 
             // Subscribing to the shared dirty-gear notifier ties this instance to it until Dispose
             // runs, so every instance built must be disposed.
@@ -59,8 +59,8 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
             // change from a child view model, only drops the cached flank points.
             if (sender == GearStatus.DirtyGearInstance)
             {
-                RealShaverOutputViewModel.Clean(true);
-                GearConjugateShaverOutputViewModel.Clean(true);
+                RealShaverOutputViewModel.DPV(true);
+                GearConjugateShaverOutputViewModel.DPV(true);
             }
             // Assigning through the property, not the field, also raises the change events for the
             // points, end planes, HasInputData and the chart definition that depend on it.
@@ -155,7 +155,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
             plungeShaverInputs.ShaverData.PressureAngle);
 
         [ExpandableProperty("Simulation of ideal shaver conjugate to the designed gear")]
-        public GearLoadedOnTheSideOfAnInputEdge GearConjugateShaverOutputViewModel
+        public ZlConjugateShaverOutputs GearConjugateShaverOutputViewModel
         {
             get => gearConjugateShaverLoadedOnTheSideOfAnInputEdge;
             set
@@ -184,7 +184,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
             }
         }
 
-        public RealShaverDataChartViewModel RealShaverOutputViewModel
+        public LLD RealShaverOutputViewModel
         {
             get => realShaverOutputViewModel;
             set
