@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using CALLEMEX.Gears.LTCA;
 
 namespace CALLEMEX.Gears.GearDesigns.Cylindrical.MicroGeometry
 {
