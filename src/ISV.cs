@@ -34,7 +34,7 @@ namespace CALLEMEX
         private string Name => NameOf(property.Body);
 
         // At least P, less TT.
-        public bool NT(double P, double TT) => Fail(Value < P - TT, "must not be less than " + Text(P));
+        public bool NT(double P, double TT = 0.0) => Fail(Value < P - TT, "must not be less than " + Text(P));
 
         public bool NT<O>(Expression<Func<T, O>> P, double TT) => Fail(Value < Other(P) - TT, "must not be less than " + NameOf(P.Body));
 
@@ -46,7 +46,7 @@ namespace CALLEMEX
         }
 
         // At most P, plus TT.
-        public bool AT(double P, double TT) => Fail(Value > P + TT, "must not be greater than " + Text(P));
+        public bool AT(double P, double TT = 0.0) => Fail(Value > P + TT, "must not be greater than " + Text(P));
 
         public bool AT<O>(Expression<Func<T, O>> P, double TT) => Fail(Value > Other(P) + TT, "must not be greater than " + NameOf(P.Body));
 

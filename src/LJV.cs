@@ -5,6 +5,7 @@ namespace CALLEMEX
     using System.Collections.Generic;
     using System.Globalization;
     using System.Linq;
+    using System.Text;
 
     /// <summary>
     /// Text helpers: unique names, lists, counts and the fields of data file lines.
@@ -41,6 +42,9 @@ namespace CALLEMEX
         public static string HG<T>(IEnumerable<T> P, string TT) => string.Join(TT, P);
 
         public static bool KD(this string P, string TT) => P != null && P.IndexOf(TT, StringComparison.OrdinalIgnoreCase) >= 0;
+
+        // The text TT filled in with GT, as a line of P.
+        public static StringBuilder UT(this StringBuilder P, string TT, params object[] GT) => P.AppendFormat(TT, GT).AppendLine();
 
         // The last TT characters of P.
         public static string ShortenString(this string P, int TT) => P == null || P.Length <= TT ? P : P.Substring(P.Length - TT);

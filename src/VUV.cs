@@ -47,6 +47,9 @@ namespace CALLEMEX
 
         public static int IndexOf<T>(this IReadOnlyList<T> P, T TT) => DT(P, TT);
 
+        // Sorts P in place by the key TT.
+        public static void GT<T, K>(this List<T> P, Func<T, K> TT) => P.Sort((a, b) => Comparer<K>.Default.Compare(TT(a), TT(b)));
+
         public static IEnumerable<T> AT<T>(this IEnumerable<T> P, bool TT, params T[] GT) => TT ? P.Concat(GT) : P;
 
         public static IEnumerable<T> AT<T>(this IEnumerable<T> P, bool TT, IEnumerable<T> GT) => TT ? P.Concat(GT) : P;

@@ -95,7 +95,7 @@ namespace CALLEMEX
             return P;
         }
 
-        public static bool NT(int P) => P % 2 == 0;
+        public static bool NT(this int P) => P % 2 == 0;
 
         public static bool OT(int P) => P % 2 != 0;
 
@@ -137,7 +137,7 @@ namespace CALLEMEX
 
         public static bool WG(double P, double TT) => Close(P, TT, DefaultTolerance, 0.0);
 
-        public static bool WG(double P, double TT, double GT) => Close(P, TT, GT, 0.0);
+        public static bool WG(this double P, double TT, double GT) => Close(P, TT, GT, 0.0);
 
         public static bool WG(double P, double TT, double GT, double DT) => Close(P, TT, GT, DT);
 
@@ -149,13 +149,15 @@ namespace CALLEMEX
 
         public static bool ZG(double P, double TT, double GT) => Close(P, TT, GT, 0.0);
 
-        public static bool BG(double P, double TT, double GT) => Close(P, TT, GT, 0.0);
+        public static bool BG(this double P, double TT, double GT) => Close(P, TT, GT, 0.0);
 
         // True for a right shaft angle.
         public static bool IM(double P) => Close(P, Math.PI / 2.0, DefaultTolerance, 0.0);
 
         // P strictly below TT beyond the tolerance.
-        public static bool VG(double P, double TT, double GT, double DT) => P < TT && !Close(P, TT, GT, DT);
+        public static bool VG(this double P, double TT, double GT, double DT) => P < TT && !Close(P, TT, GT, DT);
+
+        public static bool VG(this double P, double TT, double GT) => VG(P, TT, GT, 0.0);
 
         // P below TT or equal within the tolerance.
         public static bool OG(double P, double TT, double GT, double DT) => P <= TT || Close(P, TT, GT, DT);
@@ -236,7 +238,7 @@ namespace CALLEMEX
         public static double ED(double P, double TT, double DT, double ET, double GT) =>
             DT == P ? TT : TT + (ET - TT) * (GT - P) / (DT - P);
 
-        public static double ED(UZP P, UZP TT, double GT) => ED(P.QOA, P.ROA, TT.QOA, TT.ROA, GT);
+        public static double ED(this UZP P, UZP TT, double GT) => ED(P.QOA, P.ROA, TT.QOA, TT.ROA, GT);
 
         // Root of P in the range TT.
         public static double ED(CRN P, InterpolationMethods TT, DoubleRange GT, double DT, double ET, object[] FT) =>
