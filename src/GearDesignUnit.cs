@@ -99,8 +99,6 @@ namespace CALLEMEX
 		DallatiaDataSheetNotes notes;
 		DataSheetToleranceSettings toleranceSettings;
 		NJG mountingDetails;
-		readonly SimplifiedManufacturing simplifiedManufacturing;
-		DetailedManufacturing detailedManufacturing;
 		double storedValue;
 
 		[XMLPropertyOrElement("RimThicknessFactorOfWholeDepth")]
@@ -139,10 +137,10 @@ namespace CALLEMEX
 		protected internal DZU(PWU gearSet, int numberOfTeeth, LDM defaults)
 			: base(gearSet)
 		{
-			// simplifiedManufacturing is created before the thickness specifications, and the
+			// cutterSettings is created before the thickness specifications, and the
 			// finished thickness is created before the rough and finish stock ones. Each later
 			// specification reads the earlier ones.
-			simplifiedManufacturing = new SimplifiedManufacturing(this);
+			cutterSettings = new KSU(this);
 			SetNumberOfTeeth(numberOfTeeth);
 			FinishedToothThickness = CHM.EGO(this);
 			RoughToothThickness = FHM.KQXT(this, QTGT.ZQFT, HYTT);
@@ -158,27 +156,26 @@ namespace CALLEMEX
 			// follow the set so that all gears share one system.
 			var standard = gearSet.Gears.Count == 0
 				? defaults.FitSystem
-				: gearSet.FitSystem;
+				: gearSet.NMFT;
 			if (standard == GearFitSystems.DIN3967)
 			{
 				FinishedToothThickness.DoNotCalculateBestAvailableAccuracy = true;
 			}
 
 			ZWFT = new XMM(defaults.VLXT);
-			this.UIType = "Cylindrical Gear";
+			Name = "Cylindrical Gear";
 		}
 
 		/// <summary>
 		/// Loads a cylindrical gear design from xml
 		/// </summary>
 		public DZU(PWU gearSet, XmlElement element)
-			: base(gearSet)
+			: base(gearSet, element)
 		{
-			// Attribute-mapped fields are deserialised first. The nested objects below are then
-			// built from child elements, falling back to the gear element itself when a child
-			// element is absent.
-			HRV.UG(element, this);
-			simplifiedManufacturing = new SimplifiedManufacturing(element[SimplifiedManufacturingElement] ?? element, this);
+			// The base reads the attribute-mapped fields and registers the gear with the set. The
+			// nested objects below are then built from child elements, falling back to the gear
+			// element itself when a child element is absent.
+			cutterSettings = new KSU(element[SimplifiedManufacturingElement] ?? element, this);
 			SurfaceRoughness = XmlFactory<BSU>.Create(element[SurfaceRoughnessPropertiesElement] ?? element);
 			LoadMaterials(element);
 			LoadAccuracyGrades(element);
@@ -189,8 +186,6 @@ namespace CALLEMEX
 			// A single legacy Position value seeds the axial position list.
 			if (HRV.VT(element, "Position", out pointXml))
 				positions = new AxialPositionList(pointXml);
-			// The gear set is notified only after every part has been loaded.
-			gearSet.OnGearLoaded(this);
 		}
 
 		static DZU()
@@ -431,7 +426,7 @@ namespace CALLEMEX
 			XmlElement detailedElement = element[DetailedManufacturingElement];
 			if (detailedElement != null)
 			{
-				detailedManufacturing = new DetailedManufacturing(detailedElement, this);
+				measurement = new MSU(detailedElement, this);
 			}
 		}
 
@@ -693,11 +688,11 @@ namespace CALLEMEX
 
 			// Simplified manufacturing is always written, while detailed manufacturing is written
 			// only once it exists.
-			KUL.MT(simplifiedManufacturing, element, SimplifiedManufacturingElement, null, false, false);
+			KUL.MT(cutterSettings, element, SimplifiedManufacturingElement, null, false, false);
 
-			if (detailedManufacturing != null)
+			if (measurement != null)
 			{
-				KUL.MT(detailedManufacturing, element, DetailedManufacturingElement, null, false, false);
+				KUL.MT(measurement, element, DetailedManufacturingElement, null, false, false);
 			}
 			KUL.MT(ZWFT, element, FitsSystemAttribute, null, false, false);
 			ISO1328AccuracyGrades.WriteXml(element, AccuracyGradeISOAttribute);
@@ -740,7 +735,7 @@ namespace CALLEMEX
 			XYUT?.UNS(this, IHGT);
 			MBM?.UNS(this, IHGT);
 
-			if (detailedManufacturing != null)
+			if (measurement != null)
 				KSFT.Destroy();
 
 			WebSurface = null;
@@ -754,18 +749,6 @@ namespace CALLEMEX
 			finishThickness.Release();
 			roughThickness.Release();
 			finishStock.Release();
-		}
-
-		public new List<GearDesignUnit> GearDesigns
-		{
-			// Returns a new list on each call, so changes to the list do not reach the base
-			// collection.
-			get { return base.GearDesigns.Cast<GearDesignUnit>().ToList(); }
-		}
-
-		public FlankPosition GetFlankPosition(GearDesignUnit gear, int toothIndex = -1, int flankIndex = -1)
-		{
-			return (FlankPosition)(object)base.GetFlankPosition(gear, toothIndex, flankIndex);
 		}
 
 		public new PWU QTGT => (PWU)base.QTGT;
