@@ -18,7 +18,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
     [Description("Plunge Shaver Calculation")]
     public class PlungeShaverViewModel : ViewModelObjectBase, INotifyPropertyChanged, IDisposable, ZSO
     {
-        private List<SurfacePointForChart> inputGearFlanksIncludingMicrogeometry = new List<SurfacePointForChart>();
+        private List<FYP> inputGearFlanksIncludingMicrogeometry = new List<FYP>();
         private ZlConjugateShaverOutputs gearConjugateShaverLoadedOnTheSideOfAnInputEdge;
         private LLD realShaverOutputViewModel;
 
@@ -64,7 +64,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
             }
             // Assigning through the property, not the field, also raises the change events for the
             // points, end planes, HasInputData and the chart definition that depend on it.
-            InputGearFlanksIncludingMicrogeometry = new List<SurfacePointForChart>();
+            InputGearFlanksIncludingMicrogeometry = new List<FYP>();
             onPropertyChanged();
         }
 
@@ -82,7 +82,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
         [ExpandableProperty("Inputs")]
         public RVD PlungeShaverInputs=>plungeShaverInputs;
 
-        public List<SurfacePointForChart> InputGearFlanksIncludingMicrogeometry
+        public List<FYP> InputGearFlanksIncludingMicrogeometry
         {
             get => inputGearFlanksIncludingMicrogeometry;
             set
