@@ -208,7 +208,7 @@ namespace CALLEMEX
             foreach (HWD poi in PointsToMeasure)
             {
                 bool left = poi.ZRGT == Gears.Manufacturing.Cylindrical.Flank.Left;
-                double[] contact = Contact(poi.JRV, poi.OXV, left, out double angle);
+                double[] contact = Contact(poi.JRV, CGM.ZG((EYM)gear, poi.OXV), left, out double angle);
                 if (contact == null)
                     continue;
                 QZP q = Turn(ShaverBodyPoint(contact, angle), (left ? turnLeft : turnRight) + toCentre);
