@@ -87,6 +87,10 @@ namespace CALLEMEX
 
         public void JSRG(HAL other) => FZRG(other);
 
+        public void Add(HAL other) => FZRG(other);
+
+        public void Include(HAL other) => FZRG(other);
+
         // Takes in one message of another status.
         public void AddNarrower(WXL item) => items.Add(item);
 

@@ -38,6 +38,10 @@ namespace CALLEMEX
 
         public bool NT<O>(Expression<Func<T, O>> P, double TT) => Fail(Value < Other(P) - TT, "must not be less than " + NameOf(P.Body));
 
+        public bool IsBelow(double P, double TT) => NT(P, TT);
+
+        public bool IsAbove(double P, double TT) => AT(P, TT);
+
         // Greater than P, plus TT.
         public bool VT<L>(L P, double TT)
         {

@@ -8,8 +8,6 @@ namespace CALLEMEX
     /// </summary>
     public class Status : HAL
     {
-        public void Add(HAL other) => FZRG(other);
-
         public void AddStatus(HAL other) => FZRG(other);
 
         public void StatusChangedEvent(HAL other) => FZRG(other);
