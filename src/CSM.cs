@@ -21,7 +21,7 @@ namespace CALLEMEX
         public override UZP VQ(double t) => Derivative(t, 0);
 
         // The tangent (first derivative) at the parameter.
-        public UZP YQ(double t) => Derivative(t, 1);
+        public new UZP YQ(double t) => Derivative(t, 1);
 
         protected internal override UZP Derivative(double t, int order) =>
             new UZP(Component(p0.QOA, p1.QOA, p2.QOA, p3.QOA, t, order), Component(p0.ROA, p1.ROA, p2.ROA, p3.ROA, t, order));

@@ -25,12 +25,12 @@ namespace CALLEMEX
         // The distance between the two points.
         public double RT => UZP.HVIT(QT, JT).XEY;
 
-        // The signed distance of the point from the first point along the direction to the
-        // second; zero where the curves meet.
+        // The distance from the first point to the second across the direction given (such as a
+        // curve's tangent there): positive to its left.
         public double CT(UZP P)
         {
-            UZP direction = UZP.HVIT(QT, JT);
-            return direction.XEY == 0.0 ? 0.0 : UZP.HVIT(P, JT).MYDG(direction) / direction.XEY;
+            UZP d = UZP.HVIT(QT, JT);
+            return P.XEY == 0.0 ? 0.0 : (P.QOA * d.ROA - P.ROA * d.QOA) / P.XEY;
         }
     }
 }
