@@ -579,12 +579,12 @@ namespace CALLEMEX
 			FYUT = defaults.FYUT;
 			JIUT = defaults.JIUT;
 			XYUT = defaults.XYUT;
-			ISO1328AccuracyGrades.PitchGrade = defaults.AccuracyGrade;
-			ISO1328AccuracyGrades.ProfileGrade = defaults.AccuracyGrade;
-			ISO1328AccuracyGrades.HelixGrade = defaults.AccuracyGrade;
-			ISO1328AccuracyGrades.RunoutGrade = defaults.AccuracyGrade;
-			SurfaceRoughness.RootRoughness = defaults.RootRoughness;
-			SurfaceRoughness.FlankRoughness = defaults.FlankRoughness;
+			ISO1328AccuracyGrades.QXL = defaults.AccuracyGrade;
+			ISO1328AccuracyGrades.EXL = defaults.AccuracyGrade;
+			ISO1328AccuracyGrades.JXL = defaults.AccuracyGrade;
+			ISO1328AccuracyGrades.RXL = defaults.AccuracyGrade;
+			SurfaceRoughness.JTUT = defaults.RootRoughness;
+			SurfaceRoughness.IPGT = defaults.FlankRoughness;
 			RSFT.BasicRack.Apply(new BasicRackSettings { HelixAngle = defaults.HelixAngle, NormalPressureAngle = defaults.NormalPressureAngle });
 			ZWFT = new XMM(defaults.VLXT);
 		}
@@ -695,8 +695,8 @@ namespace CALLEMEX
 				KUL.MT(measurement, element, DetailedManufacturingElement, null, false, false);
 			}
 			KUL.MT(ZWFT, element, FitsSystemAttribute, null, false, false);
-			ISO1328AccuracyGrades.WriteXml(element, AccuracyGradeISOAttribute);
-			AGMA20151AccuracyGrades.WriteXml(element, AccuracyGradeAgmaAttribute);
+			ISO1328AccuracyGrades.WriteTo(element, AccuracyGradeISOAttribute);
+			AGMA20151AccuracyGrades.WriteTo(element, AccuracyGradeAgmaAttribute);
 			// The fields are preferred over the properties when writing. The properties are used
 			// only when a field is null.
 			KUL.MT((finishThickness ?? FinishedToothThickness),
