@@ -20,9 +20,9 @@ namespace CALLEMEX
 
             public double Value => property.Compile()(owner);
 
-            public EXL<T> GT(double limit) => new EXL<T>(owner, property, Value > limit);
+            public EXL<T> GT(double limit) => new EXL<T>(owner, property, Value, limit);
 
-            public EXL<T> GT(Expression<Func<T, double>> limit) => new EXL<T>(owner, property, Value > limit.Compile()(owner));
+            public EXL<T> GT(Expression<Func<T, double>> limit) => new EXL<T>(owner, property, Value, limit.Compile()(owner));
         }
     }
 }

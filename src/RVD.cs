@@ -33,11 +33,11 @@ namespace CALLEMEX
             this.gear = gear;
             this.shaver = shaver;
 
-            this.normalModule = shaver.UBO;
+            this.normalModule = new Overridable<double>(shaver.UBO);
             // The module starts out calculated and the pressure angle starts out overridden. Only
             // one of the pair is ever user-set, and the other is derived from it.
             this.normalModule.Overridden = false;
-            this.normalPressureAngle = shaver.JBO;
+            this.normalPressureAngle = new Overridable<double>(shaver.JBO);
             this.normalPressureAngle.Overridden = true;
             this.microGeometry = new UVD(gear);
 
@@ -347,7 +347,7 @@ namespace CALLEMEX
         [SFL("Name")]
         public override string Name
         {
-            get { return (this.shaver as HDV).Name; }
+            get { return this.shaver.Name; }
         }
 
         public override IEnumerable<HHV> RelatedStatusOwners

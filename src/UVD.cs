@@ -60,7 +60,7 @@ namespace CALLEMEX
                 if (this.sameMicroGeometry != value)
                 {
                     this.sameMicroGeometry = value;
-                    (this as DynamicReportablePropertyCached).onPropertyChanged();
+                    onPropertyChanged();
                 }
             }
         }
@@ -117,7 +117,7 @@ namespace CALLEMEX
                 if (this.YMJT != value)
                 {
                     this.QUET = value.SelectedItem;
-                    (this as DynamicReportablePropertyCached).onPropertyChanged();
+                    onPropertyChanged();
                 }
             }
         }
@@ -139,7 +139,7 @@ namespace CALLEMEX
                 {
                     this.leftFlank.QUET = value;
                     this.rightFlank.QUET = value;
-                    (this as DynamicReportablePropertyCached).onPropertyChanged();
+                    onPropertyChanged();
                 }
             }
         }
@@ -157,7 +157,7 @@ namespace CALLEMEX
                 {
                     this.leftFlank.RUET = value;
                     this.rightFlank.RUET = value;
-                    (this as DynamicReportablePropertyCached).onPropertyChanged();
+                    onPropertyChanged();
                 }
             }
         }
@@ -177,7 +177,7 @@ namespace CALLEMEX
                 if (this.KUET != value.SelectedItem)
                 {
                     this.KUET = value.SelectedItem;
-                    (this as DynamicReportablePropertyCached).onPropertyChanged();
+                    onPropertyChanged();
                 }
             }
         }
@@ -196,7 +196,7 @@ namespace CALLEMEX
                 if (this.RUET != value.SelectedItem)
                 {
                     this.RUET = value.SelectedItem;
-                    (this as DynamicReportablePropertyCached).onPropertyChanged();
+                    onPropertyChanged();
                 }
             }
         }
@@ -297,7 +297,7 @@ namespace CALLEMEX
                     this.rightPoints.Add(rightPoint);
                 }
 
-                (this as DynamicReportablePropertyCached).onPropertyChanged();
+                onPropertyChanged();
             }
         }
 
