@@ -123,6 +123,8 @@ namespace CALLEMEX
             return false;
         }
 
+        internal double R(int row, int column) => r[row, column];
+
         internal QZP WT(QZP p) => new QZP(
             r[0, 0] * p.QOA + r[0, 1] * p.ROA + r[0, 2] * p.IOA + t.QOA,
             r[1, 0] * p.QOA + r[1, 1] * p.ROA + r[1, 2] * p.IOA + t.ROA,

@@ -33,6 +33,10 @@ namespace CALLEMEX
         public string Format(double siValue, bool trim = true) => TEQG(siValue, false);
         public string FormatWithUnit(double siValue, bool trim = true) => TEQG(siValue, true);
         public string ToDisplayString(double siValue, bool withUnit = true) => TEQG(siValue, withUnit);
+        public string FormatValue(double siValue, bool withUnit = true) => TEQG(siValue, withUnit);
+
+        // The SI amount below which two values look the same in the display unit (six significant places of one unit).
+        public double Tolerance => 1e-6 * QMQG.Scale;
 
         public string CXY(double siValue, bool concatenateAndTrim = true) => TEQG(siValue, concatenateAndTrim);
         public string GEQG(double siValue, bool concatenateAndTrim = true) => TEQG(siValue, concatenateAndTrim);

@@ -17,8 +17,12 @@ namespace CALLEMEX
         public static bool XC(GSM a, GSM b) => ReferenceEquals(a, b);
         public static bool IC(GSM a, GSM b) => !ReferenceEquals(a, b);
 
-        public virtual UZP LQ(double t) => VQ(t);
+        // The tangent (first derivative) and the normal (the tangent a quarter turn anticlockwise).
+        public UZP LQ(double t) => Derivative(t, 1);
+        public UZP YQ(double t) => Derivative(t, 1).PT(Math.PI / 2.0);
+
         public UZP ER => VQ(TRange.Min);
+        public UZP Start => ER;
         public UZP JR => VQ(TRange.Max);
         public UZP CR => VQ(TRange.Middle);
         public UZP KR => JR;

@@ -61,6 +61,23 @@ namespace CALLEMEX.MathUtility
             return new[] { e1, 3.0 * q - e1 - e3, e3 };
         }
 
+        // The stress tensor turned by the rotation: R s R^T.
+        public Vector6D IUY(BBP rotation)
+        {
+            var s = new double[3, 3] { { X, ThetaX, ThetaZ }, { ThetaX, Y, ThetaY }, { ThetaZ, ThetaY, Z } };
+            var t = new double[3, 3];
+            for (int i = 0; i < 3; i++)
+                for (int j = 0; j < 3; j++)
+                {
+                    double sum = 0.0;
+                    for (int k = 0; k < 3; k++)
+                        for (int l = 0; l < 3; l++)
+                            sum += rotation.R(i, k) * s[k, l] * rotation.R(j, l);
+                    t[i, j] = sum;
+                }
+            return new Vector6D(t[0, 0], t[1, 1], t[2, 2], t[0, 1], t[1, 2], t[2, 0]);
+        }
+
         public double DisplacementMagnitude(bool includeAngular) =>
             Math.Sqrt(X * X + Y * Y + Z * Z + (includeAngular ? ThetaX * ThetaX + ThetaY * ThetaY + ThetaZ * ThetaZ : 0.0));
 
