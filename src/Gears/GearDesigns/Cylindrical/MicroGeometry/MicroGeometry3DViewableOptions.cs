@@ -420,7 +420,7 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical.MicroGeometry
 
         public override String Name => "MicroGeometry3DViewableOptions";
 
-        protected override IEnumerable<Expression<ReportableGetter>> invalidReportableProperties
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
             get
             {
@@ -493,7 +493,7 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical.MicroGeometry
             }
         }
 
-        protected override IEnumerable<Expression<ReportableGetter>> readOnlyProperties
+        protected override IEnumerable<Expression<GXL>> readOnlyProperties
         {
             get
             {
