@@ -118,7 +118,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.ShaveForNoise
         [SFL("Cutter Simulation Calculation Required")]
         public JOV WUJT
         {
-            get => new JOV("Run", RunSimulation) { DLQG = "Running Cutter Simulation Calculation" };
+            get => new BackgroundOperation("Run", RunSimulation) { DLQG = "Running Cutter Simulation Calculation" };
         }
 
         internal NSD YUJT
