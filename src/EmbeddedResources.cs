@@ -1,4 +1,5 @@
 using System.IO;
+using CALLEMEX.Utility.Reflection;
 
 namespace CALLEMEX
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using CALLEMEX.Export.JSON;
 using CALLEMEX.HTML;
 using CALLEMEX.MathUtility;
-using CALLEMEX.Units;
 using CALLEMEX.Utility.Property;
 
 namespace CALLEMEX {
