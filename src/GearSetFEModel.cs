@@ -312,7 +312,7 @@ namespace CALLEMEX
         {
             // Runs one task per gear; the last argument turns on parallel execution only in a
             // 64-bit process.
-            ParallelExecutor.Default.ForEach(Gears,
+            OHV.Default.ET(Gears,
                 (m, state) =>
                                                    {
                                                        // Break stops new iterations from starting, but the
@@ -337,7 +337,7 @@ namespace CALLEMEX
         {
             // Flanks run in parallel, and each flank also runs its gears in parallel, so the two
             // loops nest.
-            ParallelExecutor.Default.ForEach(this.StressFlanks,
+            OHV.Default.ET(this.StressFlanks,
                 (f, state) =>
                     {
                         if ( progress.IsAborting )
@@ -349,7 +349,7 @@ namespace CALLEMEX
 
         public void GenerateInfluenceCoefficients( GearFlanks flank, TaskProgress progress )
         {
-            ParallelExecutor.Default.ForEach(Gears,
+            OHV.Default.ET(Gears,
                 m => m.GenerateInfluenceCoefficients( flank, progress ), true);
 
         }
