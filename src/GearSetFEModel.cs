@@ -87,7 +87,7 @@ namespace CALLEMEX
             XmlElement gears = input[ "Gears" ];
             foreach (XmlElement gear in gears.Cast<XmlElement>())
             {
-                GearFEModel obj = (GearFEModel)GetItemById( XmlHelper.ReadAttribute<int>( gear, "GearID" ), -1 );
+                GearFEModel obj = (GearFEModel)GetItemById( HRV.ReadAttribute<int>( gear, "GearID" ), -1 );
                 obj.ReadData(gear);
             }
         }
@@ -461,9 +461,9 @@ namespace CALLEMEX
             // no change notification is raised in that case.
             if ( model != null && !IsIdentical( source ) )
             {
-                using ( PooledXmlDocument pooled = new PooledXmlDocument() )
+                using ( RQV pooled = new RQV() )
                 {
-                    XmlDocument document = pooled.Document;
+                    XmlDocument document = pooled.UD;
                     // The source is exported to XML and read back into this instance, so only
                     // serialised state is carried over.
                     XmlExporter.Export( (IXmlExportable)source, document, false );
@@ -475,9 +475,9 @@ namespace CALLEMEX
 
         ICopyPasteable<YGW> ICopyPasteable<YGW>.Copy()
         {
-            using ( PooledXmlDocument pooled = new PooledXmlDocument() )
+            using ( RQV pooled = new RQV() )
             {
-                XmlDocument document = pooled.Document;
+                XmlDocument document = pooled.UD;
                 StateSerializer.Write( this, document, "Clone", null, false, false );
                 // Built through the (XmlElement, GearSetDesign) constructor of the runtime type,
                 // so every subclass needs that constructor.
