@@ -32,15 +32,15 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
         /// </summary>
         /// <param name="involute">The involute of the flank</param>
         /// <param name="isLeftFlank">Whether the involute is on the left flank</param>
-        public POI(ZlInvolute involute, bool isLeftFlank)
+        public POI(DRD involute, bool isLeftFlank)
         {
             // The pinion must be assigned before Radius, because the Radius setter reads it to
             // check the range.
-            _pinion = involute.Pinion;
+            _pinion = involute.VUET;
             // Root and Tip are halved in the range check, so they are diameters. The default is
             // the mean radius: for Root 80 and Tip 100 it gives 0.25*80 + 0.25*100 = 45, which
             // lies inside (40, 50).
-            Radius = 0.25 * _pinion.Root + 0.25 * _pinion.Tip;
+            Radius = 0.25 * _pinion.QWO + 0.25 * _pinion.HWO;
             if (isLeftFlank)
             {
                 Flank = Gears.Manufacturing.Cylindrical.Flank.Left;
@@ -59,14 +59,14 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
         /// <summary>
         /// Instantiates a new POI with involutes from both flanks
         /// </summary>
-        public POI(PinionGeometry pinion, ZlInvolute involuteLeft, ZlInvolute involuteRight)
+        public POI(KGM pinion, DRD involuteLeft, DRD involuteRight)
         {
             _pinion = pinion;
             _leftInvolute = involuteLeft;
             _rightInvolute = involuteRight;
             // Flank keeps its default value here. Both involutes are stored, so either flank can
             // be selected later.
-            Radius = 0.25 * pinion.Root + 0.25 * pinion.Tip;
+            Radius = 0.25 * pinion.QWO + 0.25 * pinion.HWO;
         }
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
                     // The range check runs only when the value changes and throws outside the root
                     // to tip radius range. The assigned default passes it because it is the mean
                     // of the two radii.
-                    new DoubleRange(_pinion.Root / 2.0, _pinion.Tip / 2.0).CheckRangeStrictly("Radius", value, MeasurementType.Length, "");
+                    new DoubleRange(_pinion.QWO / 2.0, _pinion.HWO / 2.0).CheckRangeStrictly("Radius", value, MeasurementType.Length, "");
                     _radius = value;
                     onPropertyChanged();
                 }
@@ -108,9 +108,9 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
         }
 
         
-        private readonly ZlInvolute _leftInvolute;
-        private readonly ZlInvolute _rightInvolute;
-        private readonly PinionGeometry _pinion;
+        private readonly DRD _leftInvolute;
+        private readonly DRD _rightInvolute;
+        private readonly KGM _pinion;
         private double _radius;
         private Flank _flank;
         private double _faceWidth;
@@ -130,7 +130,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
                     // Face width is measured from the face centre, from minus half to plus half
                     // the width. For a 20 wide pinion the range is (-10, 10), and the unset
                     // default of 0 is the centre.
-                    new DoubleRange(-_pinion.FaceWidth / 2.0, _pinion.FaceWidth / 2.0).CheckRangeStrictly("Face Width", value, MeasurementType.Length, "");
+                    new DoubleRange(-_pinion.JRV / 2.0, _pinion.JRV / 2.0).CheckRangeStrictly("Face Width", value, MeasurementType.Length, "");
                     _faceWidth = value;
                     onPropertyChanged();
                 }
@@ -141,7 +141,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
         /// Lead modification at the flank, face width and radius
         /// </summary>
         [NamedProperty("Modification", MeasurementType.LengthVeryShort)]
-        public double LeadModification => Flank == Gears.Manufacturing.Cylindrical.Flank.Left ? _leftInvolute.LeadModification(FaceWidth, Radius) : _rightInvolute.LeadModification(FaceWidth, Radius);
+        public double LeadModification => Flank == Gears.Manufacturing.Cylindrical.Flank.Left ? new UGM(_leftInvolute, _leftInvolute).BFL(FaceWidth, true) : new UGM(_rightInvolute, _rightInvolute).BFL(FaceWidth, false);
 
         protected override IEnumerable<System.Linq.Expressions.Expression<GXL>> readOnlyProperties
         {
