@@ -118,7 +118,7 @@ namespace CALLEMEX {
             }
             // A property without a unit falls back to UndefinedUnit, so the tolerance and the
             // value formatting used below always have a unit to work with.
-            IUnitOfMeasurement unit = property.GetUnit() ?? Units.UndefinedUnit;
+            GFV unit = property.GetUnit() ?? Units.UndefinedUnit;
             double limits = unit.Tolerance;
             // The stored range is in SI units, so the comparison allows the unit's tolerance. This
             // keeps values sitting on a limit after unit conversion from being reported as
@@ -180,7 +180,7 @@ namespace CALLEMEX {
 
 
         public ReportablePropertyPath propertyPath {get {
-            return new InstanceReportablePropertyPath(this.designConstraint, this.pathItems, null, null, false);
+            return new ReportablePropertyPath(this.designConstraint, this.pathItems);
         } }
 
         private List<string> pathItems {
@@ -430,7 +430,7 @@ namespace CALLEMEX {
         DesignConstraints m_DesignConstraintsConstraints;
 
         [BinarySave("DesignConstraintsKey")]
-        DatabaseKey designConstraintsKey;
+        YGW designConstraintsKey;
 
         void OnCheckConstraint() {
             DesignConstraintsConstraints?.CheckSingleConstraint(this);

@@ -1,0 +1,7 @@
+namespace CALLEMEX
+{
+    // The design group of a face gear set.
+    public interface IEG : FQG
+    {
+    }
+}
