@@ -831,7 +831,7 @@ namespace CALLEMEX
 			}
 		}
 
-		static CustomTable LeadTable<T>(SWV report, TranslatableString0Parameters title, GGL<JQM> reportData, Expression<Func<YJM, IReadOnlyCollection<T>>> selector) where T : JJM
+		static CustomTable LeadTable<T>(SWV report, TranslatableString0Parameters title, GGL<JQM> reportData, Expression<Func<YJM, IReadOnlyCollection<T>>> selector) where T : UJM
 		{
 			CustomTable customTable = report.LHRG(title);
 			GGL<YJM> flanks = reportData.OFRG(x => x.MGAT);
