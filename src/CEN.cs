@@ -96,6 +96,10 @@ namespace CALLEMEX
         public void FGO(UZP point) => Add(point);
         public void ZXIT(IEnumerable<UZP> points) => AddRange(points);
         public void FCJT(int index, UZP point) => Insert(index, point);
+        public void FCJT(int index, double x, double y) => Insert(index, new UZP(x, y));
+
+        // Whether x lies within the x values of the points.
+        public bool MT(double x) => Count > 0 && x >= this.Min(p => p.QOA) && x <= this.Max(p => p.QOA);
         public void GHAT(int index) => RemoveAt(index);
         public CEN MJY() => new CEN(this) { Name = Name, TSDG = TSDG, JPUG = JPUG, MPUG = MPUG, EPUG = EPUG };
 

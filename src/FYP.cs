@@ -23,5 +23,6 @@ namespace CALLEMEX
         public DoubleRange JT => new DoubleRange(RT.SelectMany(line => line).Select(p => p.IOA));
 
         public void KT(IEnumerable<QZP> line) => RT.Add(line.ToList());
+        public void KT(FYP other) => RT.AddRange(other.RT.Select(line => line.ToList()));
     }
 }

@@ -136,8 +136,8 @@ namespace CALLEMEX
             }
         }
 
-        public List<UZP> IR(int count, int depth, double tolerance, double relativeTolerance) =>
-            PR(count, depth, tolerance, relativeTolerance).Select(VQ).ToList();
+        public CEN IR(int count, int depth, double tolerance, double relativeTolerance) =>
+            new CEN(PR(count, depth, tolerance, relativeTolerance).Select(VQ));
 
         // The part over the parameters from min to max.
         public virtual ETE VJ(double min, double max, bool extend) => new Piece(this, new DoubleRange(min, max));

@@ -2,7 +2,7 @@ using System;
 
 namespace CALLEMEX.MathUtility
 {
-    public class MatrixMxN
+    public class MatrixMxN : GenericMatrix<double, MatrixMxN>
     {
         private readonly double[,] values;
 

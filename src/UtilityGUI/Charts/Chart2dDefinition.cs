@@ -17,9 +17,9 @@ namespace CALLEMEX.UtilityGUI.Charts
         }
 
         public List<(ChartAxisDefinition Axis, string Title, bool Primary)> AxisDefinitions { get; } = new List<(ChartAxisDefinition, string, bool)>();
-        public List<(CALLEMEXAxis Axis, double Value, Color Colour, double From, double To, LinePattern Pattern, double Width)> ConstLines { get; } =
-            new List<(CALLEMEXAxis, double, Color, double, double, LinePattern, double)>();
-        public List<(string Text, double X, double Y, HorzAlign Alignment, int Size)> Texts { get; } = new List<(string, double, double, HorzAlign, int)>();
+        public List<(CALLEMEXAxis Axis, double Value, Color Colour, double From, double To, LinePattern Pattern, double Width, string Label, double LabelOffset, double LabelSize)> ConstLines { get; } =
+            new List<(CALLEMEXAxis, double, Color, double, double, LinePattern, double, string, double, double)>();
+        public List<(string Text, double X, double Y, HorzAlign Alignment, double Size)> Texts { get; } = new List<(string, double, double, HorzAlign, double)>();
         public List<(CALLEMEXAxis Axis, UZP Start, UZP End, double Space, string Label, bool Arrowed, double Position, double TextOffset, double Size)> Annotations { get; } =
             new List<(CALLEMEXAxis, UZP, UZP, double, string, bool, double, double, double)>();
         public List<Color> Colours { get; set; } = new List<Color>();
@@ -52,9 +52,14 @@ namespace CALLEMEX.UtilityGUI.Charts
             AddConstLine(axis, value, colour, double.NegativeInfinity, double.PositiveInfinity, pattern, width);
 
         public void AddConstLine(CALLEMEXAxis axis, double value, Color colour, double from, double to, LinePattern pattern, double width) =>
-            ConstLines.Add((axis, value, colour, from, to, pattern, width));
+            ConstLines.Add((axis, value, colour, from, to, pattern, width, null, 0.0, 0.0));
 
-        public void AddText(string text, double x, double y, HorzAlign alignment, int size) => Texts.Add((text, x, y, alignment, size));
+        // A line with a label placed the offset beyond its end.
+        public void AddConstLine(CALLEMEXAxis axis, double value, Color colour, double from, double to, string label, double labelOffset,
+            double width, LinePattern pattern, double labelSize) =>
+            ConstLines.Add((axis, value, colour, from, to, pattern, width, label, labelOffset, labelSize));
+
+        public void AddText(string text, double x, double y, HorzAlign alignment, double size) => Texts.Add((text, x, y, alignment, size));
 
         public void AddArrowedAndLabelledAnnotations(CALLEMEXAxis axis, UZP start, UZP end, double space, string label, bool arrowed, double position, double textOffset, double size) =>
             Annotations.Add((axis, start, end, space, label, arrowed, position, textOffset, size));
