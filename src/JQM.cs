@@ -198,7 +198,7 @@ namespace CALLEMEX
 
 		[Browsable(false)]
 		[NamedObjectList("Meshed Gears", new UVL[] { })]
-		public System.Collections.Generic.IReadOnlyList<MJM> JIGT => JTGT.OfType<TQM>().Select(CreateMeshedGear).ToList();
+		public System.Collections.Generic.IReadOnlyList<MeshedMicroGeometryReportHelper> JIGT => JTGT.OfType<TQM>().Select(CreateMeshedGear).ToList();
 		/// <summary>
 		/// Gets or sets the data for the left flank.
 		/// </summary>
@@ -1061,9 +1061,9 @@ namespace CALLEMEX
 		/// Gets the gear meshed with this one
 		/// </summary>
 		/// <param name="gear">The meshing gear.</param>
-		MJM CreateMeshedGear(TQM gear)
+		MeshedMicroGeometryReportHelper CreateMeshedGear(TQM gear)
 		{
-			return new MJM(this, gear);
+			return new MeshedMicroGeometryReportHelper(this, gear);
 		}
 		/// <summary>
 		/// Gets the right flank of this gear - for when both flanks are the same
