@@ -451,7 +451,7 @@ namespace CALLEMEX
         {
             GearSetFEModel model = other as GearSetFEModel;
             // 1e-08 and 1e-07 are the tolerances passed to the design comparison.
-            return model != null && DesignComparer.AreEqual( this, model, new StringBuilder(), 1e-08, 1e-07 );
+            return model != null && AGV.QT( this, model, new StringBuilder(), 1e-08, 1e-07 );
         }
 
         public void Paste( ICopyPasteable<YGW> source )
