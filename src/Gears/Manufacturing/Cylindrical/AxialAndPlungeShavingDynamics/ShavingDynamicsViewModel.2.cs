@@ -48,25 +48,25 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
                 // Inputs count as valid only when a calculation and its start conditions exist and
                 // none of the six margins or angles below is NaN. NaN is taken to mean the value
                 // has not been entered.
-                if (Calculation == null || Calculation.StartConditions == null)
+                if (Calculation == null || Calculation.LUJT == null)
                     return false;
 
-                if (double.IsNaN(Calculation.StartConditions.DepthFinishingMargin.Value))
+                if (double.IsNaN(Calculation.LUJT.DepthFinishingMargin.Value))
                     return false;
 
-                if (double.IsNaN(Calculation.StartConditions.RollFinishingMargin.Value))
+                if (double.IsNaN(Calculation.LUJT.RollFinishingMargin.Value))
                     return false;
 
-                if (double.IsNaN(Calculation.StartConditions.ShaverHelixAngle.Value))
+                if (double.IsNaN(Calculation.LUJT.ShaverHelixAngle.Value))
                     return false;
 
-                if (double.IsNaN(Calculation.StartConditions.Swivel.Value))
+                if (double.IsNaN(Calculation.LUJT.Swivel.Value))
                     return false;
 
-                if (double.IsNaN(Calculation.StartConditions.SwivelDirection.Value))
+                if (double.IsNaN(Calculation.LUJT.SwivelDirection.Value))
                     return false;
 
-                if (double.IsNaN(Calculation.StartConditions.RadialAngle.Value))
+                if (double.IsNaN(Calculation.LUJT.RadialAngle.Value))
                     return false;
 
                 return true;
@@ -166,7 +166,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
         {
             // A new operation is built on every read, and it always calls SingleCalculation with
             // the cancellation token it is given.
-            get { return new BackgroundOperation(token => { Calculation.SingleCalculation(token); }); }
+            get { return new BackgroundOperation(token => { Calculation.CMJT(token); }); }
         }
         #endregion
 
@@ -181,7 +181,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
         {
             get
             {
-                return Calculation != null && Calculation.HasBeenCalculated;
+                return Calculation != null && Calculation.ZUJT;
             }
         }
 
@@ -296,8 +296,8 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
             // The diameter goes to a roll angle on the shaver and straight back, so every y value
             // is a diameter as the shaver's own conversions give it rather than the raw stored
             // number.
-            double rollAngle = calculationData.Shaver.ConvertDiameterToRollAngle(diameter);
-            return calculationData.Shaver.ConvertAngleToDiameter(rollAngle);
+            double rollAngle = calculationData.WT.ConvertDiameterToRollAngle(diameter);
+            return calculationData.WT.ConvertAngleToDiameter(rollAngle);
         }
 
         [DisplayName("Shaver Tip Diameter Adjustment")]
@@ -458,15 +458,15 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
         {
             get
             {
-                return calculationData.ActiveProfileRangeCalculationSource;
+                return calculationData.AG;
             }
             set
             {
                 // The change is written and announced only when the value really differs, which
                 // avoids needless redraws.
-                if (calculationData.ActiveProfileRangeCalculationSource != value)
+                if (calculationData.AG != value)
                 {
-                    calculationData.ActiveProfileRangeCalculationSource = value;
+                    calculationData.AG = value;
                     onPropertyChanged(() => ProfileRangeCalculationSource);
                 }
             }
@@ -487,7 +487,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
                 if (Gear == null) return false;
                 // A shaver counts as "from the database" when the current start-condition shaver
                 // is a key in the gear's shaver database.
-                return Gear.ShaverDatabase.ContainsKey(Calculation.StartConditions.Shaver);
+                return Gear.ShaverDatabase.ContainsKey(Calculation.LUJT.WT);
             }
             set
             {
@@ -498,11 +498,11 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
                 {
                     if (value)
                     {
-                        Calculation.AssignShaverFromDatabase(Gear.Shaver);
+                        Calculation.HMJT(Gear.Shaver);
                     }
                     else
                     {
-                        Calculation.AssignShaverFromDatabase(createNewShaverBasedOnCurrent());
+                        Calculation.HMJT(createNewShaverBasedOnCurrent());
                     }
                 }
                 onPropertyChanged(() => UseShaverFromDatabase);
@@ -520,7 +520,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
                 {
                     GBD newShaver = createNewShaverBasedOnCurrent();
                     Gear.ShaverDatabase.Add(newShaver.Name, newShaver);
-                    Calculation.AssignShaverFromDatabase(newShaver);
+                    Calculation.HMJT(newShaver);
                 })
                 {
                     DescriptionOverride = "Adding Shaver to Database"
@@ -539,7 +539,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
             }
             set
             {
-                Calculation.AssignShaverFromDatabase(value.SelectedItem as GBD);
+                Calculation.HMJT(value.SelectedItem as GBD);
             }
         }
 
@@ -551,7 +551,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
                 if (UseShaverFromDatabase == false)
                     return Gear.Shaver;
 
-                return Calculation.StartConditions.Shaver;
+                return Calculation.LUJT.WT;
             }
         }
 
@@ -611,7 +611,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
             {
                 // Nearly every property reads through this getter, so it must not be used while
                 // Calculation is null.
-                return Calculation.StartConditions;
+                return Calculation.LUJT;
             }
         }
         #endregion
