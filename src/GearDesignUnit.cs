@@ -755,6 +755,25 @@ namespace CALLEMEX
 
 		public new IReadOnlyList<QYU> JTGT => base.JTGT.Cast<QYU>().ToList();
 
+		public override FEG STL => SJMT;
+
+		// Start of the drawn tooth of clone P: the clone's centre at the near end of the face width.
+		public override QZP HGL(int P) => INFT(P).WOIT(-JRV / 2.0);
+
+		public override double UGL => UYO;
+
+		public override double MGL => BoreDiameter;
+
+		protected override double JGL => JBO;
+
+		public override double RGL => JRV;
+
+		// The second flank is seen from the other side, so its face width axis runs the other way.
+		public override bool XGL(Gears.GearFlanks P) => P == Gears.GearFlanks.FlankB;
+
+		// The wheel of a mesh is seen from the other side, so its profile axis runs the other way.
+		public override bool AGL(CCU P) => P != null && P.PTGT == this;
+
 		public override InternalExternalType QBO
 		{
 			get { return internalExternalType; }
@@ -808,6 +827,54 @@ namespace CALLEMEX
 		}
 
 		void OnSurfaceRoughnessChanged(object sender, EventArgs e) => onPropertyChanged();
+
+		// The mounting comes from the design group: an external gear sits on the outer diameter
+		// of its shaft, an internal gear in the inner diameter of its housing.
+		public bool IsMounted => TBRT.MT;
+
+		public double BoreDiameter => TBRT.JT;
+
+		public double HousingDiameter => TBRT.ET;
+
+		public bool IsPlanet => this is KUM;
+
+		// The axial range the shaft leaves free for a web.
+		public DoubleRange NOFT => TBRT.RT;
+
+		// The face width about the centre of the gear.
+		public DoubleRange OOFT => new DoubleRange(-JRV / 2, JRV / 2);
+
+		public double TSJT => TWO / 2;
+
+		// The diameter the rim sits on where there is no web.
+		public double VOFT => IsInternal ? HousingDiameter : BoreDiameter;
+
+		// The rim thickness as a ratio of the whole depth.
+		public double WOFT
+		{
+			get { return whDepthRatio; }
+			set
+			{
+				whDepthRatio = value;
+				InvalidateWebSurface();
+			}
+		}
+
+		// Whether a rim thickness is specified, so that a web is made only where the rim clears the shaft.
+		public bool LOFT { get; set; }
+
+		public object WebSurface { get; set; }
+
+		void InvalidateWebSurface()
+		{
+			WebSurface = null;
+			onPropertyChanged();
+		}
+
+		bool CalculateHasEffectiveWeb() => RimClearsShaft;
+
+		// Without a web there is nothing to offset.
+		DoubleRange CalculateEffectiveWebOffsetRange() => HasEffectiveWeb ? TargetWebOffsetRange : new DoubleRange(0.0);
 
 		public DoubleRange EffectiveWebOffsetRange
 		{
