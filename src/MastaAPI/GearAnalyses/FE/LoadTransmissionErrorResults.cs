@@ -83,7 +83,7 @@ namespace CALLEMEX.MastaAPI.GearAnalyses.FE
 			}
 		}
 
-		private readonly Memoizer memoizer = new Memoizer();
+		private readonly HGV memoizer = new HGV();
 
 		/// <summary>
 		/// An intermediate result containing the FE's results.
@@ -218,7 +218,7 @@ namespace CALLEMEX.MastaAPI.GearAnalyses.FE
 		{
 			// The key joins result type and flag, so each combination is computed once and later
 			// calls return the same array instance; callers must not modify it.
-			return this.memoizer.GetOrPutIfAbsent<double[,]>("StressesFor" + resultType + displayStressDisplacements, delegate()
+			return this.memoizer.LT<double[,]>("StressesFor" + resultType + displayStressDisplacements, delegate()
 			        	{
 				return TEResultsFor(resultType, displayStressDisplacements);
 			});
@@ -308,7 +308,7 @@ namespace CALLEMEX.MastaAPI.GearAnalyses.FE
 		public double[,] TEResultsFlankFor(GearFlanks gearFlank, StressResultsType resultType, bool displayStressDisplacements = true)
 		{
 			// Key includes the flank, so FlankA and FlankB results are cached separately.
-			return this.memoizer.GetOrPutIfAbsent<double[,]>(String.Format("StressesOn{0}For{1}{2}", gearFlank, resultType, displayStressDisplacements), delegate()
+			return this.memoizer.LT<double[,]>(String.Format("StressesOn{0}For{1}{2}", gearFlank, resultType, displayStressDisplacements), delegate()
 			        	{
 				return TEResultsFor(gearFlank, resultType, displayStressDisplacements);
 			});
