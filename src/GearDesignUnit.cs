@@ -638,7 +638,7 @@ namespace CALLEMEX
 
 		protected virtual void OnAxialPositionsChanged()
 		{
-			QTGT.InvalidatePositions();
+			LTGT();
 		}
 
 		/// <summary>
@@ -1138,7 +1138,7 @@ namespace CALLEMEX
 				{
 					// Unmounted gears with no configuration use the ratio-based minimum. Otherwise
 					// they use 3.5 times UBO.
-					if (QTGT.Configuration == null)
+					if (QTGT.LVRT == null)
 					{
 						return MinimumRimThickness;
 					}
@@ -1171,8 +1171,8 @@ namespace CALLEMEX
 		{
 			get
 			{
-				if (QTGT.Design.ApplicationSettings.TransmissionApplication == TransmissionApplications.WindTurbine &&
-					QTGT.Design.ApplicationSettings.WindTurbineStandard == WindTurbineStandards.ISO81400_4)
+				if (QTGT.CDGT.TEB.TCUT == TransmissionApplications.WindTurbine &&
+					QTGT.CDGT.TEB.GCUT == WindTurbineStandards.ISO81400_4)
 				{
 					// Under ISO 81400-4 for wind turbines, internal gears need a rim of 3.5 times
 					// UBO and planets need 3 times UBO. The planet check comes second, so it wins
