@@ -49,7 +49,7 @@ namespace CALLEMEX
             // Leaves hob, widthOffset, shapeRangeEnd and angularPitch at their previous values
             // when no tool data is set or the active method's tool is not a hob. updateStatus
             // reports the same two tool checks, so keep the conditions matching.
-            if (YAET == null || (processSimulation.KHJT == ActiveProcessMethod.RoughProcessSimulation && YAET.PEET != ToolType.Hob) || (processSimulation.KHJT == ActiveProcessMethod.FinishProcessSimulation && YAET.LYHT != ToolType.Hob))
+            if (YAET == null || (processSimulation.KHJT == ActiveProcessMethod.RoughProcessSimulation && YAET.PEET != Gears.Manufacturing.Cylindrical.CylindricalMftRoughingMethods.Hobbing) || (processSimulation.KHJT == ActiveProcessMethod.FinishProcessSimulation && YAET.LYHT != Gears.Manufacturing.Cylindrical.CylindricalMftFinishingMethods.Hobbing))
             {
                 return;
             }
@@ -384,11 +384,11 @@ namespace CALLEMEX
             base.updateStatus(status);
             if (YAET != null) 
             {
-                if (processSimulation.KHJT == ActiveProcessMethod.RoughProcessSimulation && YAET.PEET != ToolType.Hob)
+                if (processSimulation.KHJT == ActiveProcessMethod.RoughProcessSimulation && YAET.PEET != Gears.Manufacturing.Cylindrical.CylindricalMftRoughingMethods.Hobbing)
                 {
                     status.ET(roughingNotHobbing);
                 }
-                else if (processSimulation.KHJT == ActiveProcessMethod.FinishProcessSimulation && YAET.LYHT != ToolType.Hob)
+                else if (processSimulation.KHJT == ActiveProcessMethod.FinishProcessSimulation && YAET.LYHT != Gears.Manufacturing.Cylindrical.CylindricalMftFinishingMethods.Hobbing)
                 {
                     status.ET(finishingNotHobbing);
                 }

@@ -362,7 +362,7 @@ namespace CALLEMEX {
 			BSD = HWET();
 			ZSD = XVET.TYET;
 			RHU = CGM.NT(RIV, RIV.XNV);
-			TTU = XVET.JYET == HobbingProcessSimulationNew.AnalysisMethod.NewtonRaphson;
+			TTU = XVET.JYET == Gears.Manufacturing.Cylindrical.HobbingProcessSimulationNew.AnalysisMethod.NewtonRaphson;
 		}
 		
 		/// <summary>
@@ -712,13 +712,13 @@ namespace CALLEMEX {
 		}
 		protected void GLET(TaskProgress P) {//TS98.143.41
 			KHU = true;
-			if (XVET.DYET == HobbingProcessSimulationNew.CentreDistanceOffsetMethod.AllowCenterDistanceToVary) {
+			if (XVET.DYET == Gears.Manufacturing.Cylindrical.HobbingProcessSimulationNew.CentreDistanceOffsetMethod.AllowCenterDistanceToVary) {
 				// A fixed offset UYET is added and the variation is disabled, so the centre
 				// distance is constant in this mode.
 				SZD = MWET.HDUT + XVET.UYET;
 				KHU = false;
 			} 
-			else if (XVET.DYET == HobbingProcessSimulationNew.CentreDistanceOffsetMethod.SpecifiedGearLeadModification) {
+			else if (XVET.DYET == Gears.Manufacturing.Cylindrical.HobbingProcessSimulationNew.CentreDistanceOffsetMethod.SpecifiedGearLeadModification) {
 				if (PSD.HYET) {
 					if (XVET.MYET != 0){
 						double BCIN = RIV.HWO - ((JYM)RIV).QWO;//TS98.143.2
