@@ -530,7 +530,7 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical.MicroGeometry
 
         void contactLegend()
         {
-            var settings = FlankContourRangesUtility.GetFlankContourRangeOptions(SelectedContactResultType);
+            var settings = CJG.FT(SelectedContactResultType);
             var dialog = new PopupPropertyGrid(settings, "Contact Patch Legend Options");
             // The owner is set to null, so the dialog has no owner window.
             dialog.SetWPFDialogOwner(null);

@@ -1,0 +1,7 @@
+namespace CALLEMEX.UtilityGUI
+{
+    // The legend drawn beside a 3D view.
+    public interface IDrawingLegend
+    {
+    }
+}

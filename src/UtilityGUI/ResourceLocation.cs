@@ -1,0 +1,13 @@
+namespace CALLEMEX.UtilityGUI
+{
+    // A folder of resources within an assembly.
+    public sealed class ResourceLocation
+    {
+        public ResourceLocation(string folder)
+        {
+            Folder = folder;
+        }
+
+        public string Folder { get; }
+    }
+}
