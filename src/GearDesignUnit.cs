@@ -345,7 +345,7 @@ namespace CALLEMEX
 				// rating-settings choice is ignored.
 				if (FSFT)
 				{
-					switch (KSFT.ThicknessMeasurement)
+					switch (KSFT.VCL)
 					{
 					case TolerancedMetalMeasurements.MinimumThickness:
 						return ToleranceExtents.Minimum;
@@ -354,7 +354,7 @@ namespace CALLEMEX
 					case TolerancedMetalMeasurements.MaximumThickness:
 						return ToleranceExtents.Maximum;
 					default:
-						throw EnumHelper.UnexpectedValue(KSFT.ThicknessMeasurement);
+						throw EnumHelper.UnexpectedValue(KSFT.VCL);
 					}
 				}
 				// When the tolerance band between maximum and minimum finished thickness is
@@ -398,7 +398,7 @@ namespace CALLEMEX
 		{
 			// Stock per flank is doubled because finish stock sits on both flanks of the tooth.
 			// For example, 0.1 per flank on a measured thickness of 5 gives 5.2.
-			get { return MeasuredMetalThickness + OverridableBase<double>.ValueOf(FinishStock.StockPerFlank.MeanAverage) * 2; }
+			get { return MeasuredMetalThickness + OverridableBase<double>.ValueOf(FinishStock.WTXT.MeanAverage) * 2; }
 		}
 
 		public double ToothFormFactor(FlankPosition position)

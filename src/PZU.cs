@@ -133,6 +133,9 @@ namespace CALLEMEX
             set => SSO.P(value , ref specificationTypes , OnSpecificationTypesChanged);
         }
 
+        // Lets the specification go: its handler is taken off the specification types.
+        internal void Release() => SpecificationTypes = null;
+
         protected sealed override string BKL => "FinishStockInputOptions";
 
         [Browsable(false)]
