@@ -13,18 +13,18 @@ using CALLEMEX.Utility.Translation;
 namespace CALLEMEX
 {
     [Description("Cutter Simulation Calc")]
-    public abstract partial class ManufacturedGear : DesignValidatable, ICalculatable
+    public abstract partial class ManufacturedGear : HDV, ICalculatable
     {
         public const string FILLET_AND_INVOLUTE = "Fillet and Involute (Nominal Sn)";
 
         private Func<CSD> _gear;
-        private Cutter _cutter;
+        private XBD _cutter;
         private NSD _contactLineResult;
         private ManufacturedGear _referenceGear;
         private bool _hasConformalSection;
         private SimulationStatus _cache_RightFlank;
         private SimulationStatus _cache_LeftFlank;
-        private VerticalCalculation _vCalculation;
+        private HSD _vCalculation;
         private SimulationTypes _simulationType;
         private Func<KKM> _getIdealisedSAW;
         private readonly int _toothProfilePoints = 60;
@@ -51,7 +51,7 @@ namespace CALLEMEX
             NSD contactLineResult,
             bool hasConformalSection,
             ManufacturedGear referenceGear,
-            VerticalCalculation vCalculation,
+            HSD vCalculation,
             Func<KKM> getIdealisedSAW)
         {
             _vCalculation = vCalculation;
@@ -68,7 +68,7 @@ namespace CALLEMEX
             Cache.AT();
         }
 
-        public void init(VirtualGearDefinition vGear, NSD contactLineResult, bool hasConformalSection, ManufacturedGear referenceGear, VerticalCalculation vCalc)
+        public void init(DZU vGear, NSD contactLineResult, bool hasConformalSection, ManufacturedGear referenceGear, HSD vCalc)
         {
             Func<KKM> getIdealisedShape;
             // A conformal section takes its idealised shape from the design result; a finishing
@@ -113,7 +113,7 @@ namespace CALLEMEX
             get { return _gear(); }
         }
 
-        public Cutter Cutter
+        public XBD Cutter
         {
             get { return _cutter; }
         }
@@ -163,7 +163,7 @@ namespace CALLEMEX
         {
             get
             {
-                VirtualGearDefinition definition = Design.BNL;
+                DZU definition = Design.BNL;
                 // Virtual-thickness simulations measure at the diameter given by YZU.UT instead of
                 // the design reference diameter.
                 double refDia = IsVirtualThicknessSimulation ? YZU.UT(definition) : definition.YDL;
@@ -270,7 +270,7 @@ namespace CALLEMEX
             get { return ReferenceGear.RootFormDiameter; }
         }
 
-        protected override IEnumerable<Expression<GetOutputProperty>> invalidReportableProperties
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
             get
             {
@@ -929,11 +929,11 @@ namespace CALLEMEX
         }
 
         [NamedObjectList("Gear Fillet Points")]
-        public IReadOnlyList<Cutter.KBD> GearFilletPoints
+        public IReadOnlyList<XBD.KBD> GearFilletPoints
         {
             get
             {
-                return Cache.LT<List<Cutter.KBD>>("GearFilletPoints", () =>
+                return Cache.LT<List<XBD.KBD>>("GearFilletPoints", () =>
                 {
                     // No fillet points are produced while the post-calc status has errors; the
                     // cached value is then null.
@@ -942,7 +942,7 @@ namespace CALLEMEX
                         return null;
                     }
                     var mesh = new KRM(RightFlankShapeAfterProcess, 30, 5, 5, 80);
-                    return mesh.TG.Select(p => new Cutter.KBD(p)).ToList();
+                    return mesh.TG.Select(p => new XBD.KBD(p)).ToList();
                 });
             }
         }
@@ -1191,7 +1191,7 @@ namespace CALLEMEX
             get { return RightFlankShapeAfterProcess.VE; }
         }
 
-        public VerticalCalculation Calculation
+        public HSD Calculation
         {
             get { return _vCalculation; }
         }
@@ -1543,7 +1543,7 @@ namespace CALLEMEX
                     // Each unclipped curve is drawn with 50 samples and coloured by its index
                     // among all unclipped curves.
                     WYM drawn = curve.OQ(50, (PYM)null, (DYM)null);
-                    drawn.EU.DT = Cutter.ILJT(index, UnclippedCurves.Count);
+                    drawn.EU.DT = XBD.ILJT(index, UnclippedCurves.Count);
                     drawing.FIIT.EM(drawn);
                     index++;
                 }
