@@ -30,7 +30,7 @@ namespace CALLEMEX
     public abstract class GearSetFEModel : WQU, IResettable, ICopyPasteable<YGW>, IXmlExportable, IDesignObject, IStateSerializable, IVersionable, IReportable, INodalAnalysisModel, IDisposable, IGearSetFEModel
     {
         private bool isActive;
-        [Transient]
+        [Serialisation.Transient]
         private FEToolSettings toolSettings;
         [StateField( "ElementOrder" )]
         private ElementOrder elementOrder;

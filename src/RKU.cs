@@ -15,7 +15,7 @@ using CALLEMEX.Utility;
 
 namespace CALLEMEX
 {
-    [LSL(typeof(System.Xml.XmlElement), typeof(PWU))]
+    [ReadStateLoad(typeof(System.Xml.XmlElement), typeof(PWU))]
     [Description("Cylindrical Gear Set FE Model")]
     public sealed class RKU :
         WQU, ZSO
