@@ -90,7 +90,7 @@ namespace CALLEMEX
 
 				{
 					// Profile Position
-					if (REGT.IGV == CylindricalGearOption.Yes)
+					if (REGT.IGV == MicroGeometryInputTypes.Measurements)
 					{
 						yield return () => MWXT;
 					}
@@ -113,7 +113,7 @@ namespace CALLEMEX
 				String valStr;
 				// "Yes" shows the raw factor as a percentage. Otherwise the position is shown in
 				// the unit chosen by the global profile measurement type.
-				if (REGT.IGV == CylindricalGearOption.Yes)
+				if (REGT.IGV == MicroGeometryInputTypes.Measurements)
 				{
 					valStr = SCV.MD.TEQG(EHAT, true);
 				}
@@ -485,7 +485,7 @@ namespace CALLEMEX
 
 				{
 					// Face Width Position Factor
-					if (REGT.IGV == CylindricalGearOption.Yes)
+					if (REGT.IGV == MicroGeometryInputTypes.Measurements)
 					{
 						yield return () => ZHAT;
 					}
@@ -506,7 +506,7 @@ namespace CALLEMEX
 			get
 			{
 				String valStr;
-				if (REGT.IGV == CylindricalGearOption.Yes)
+				if (REGT.IGV == MicroGeometryInputTypes.Measurements)
 				{
 					valStr = SCV.MD.TEQG(YHAT, true);
 				}

@@ -643,7 +643,7 @@ namespace CALLEMEX
                 yield return () => this.CUAT;
 
                 // XUAT is hidden only when the height source is Specified.
-                if (this.REGT.IGV == RelativeHeightSource.Specified)
+                if (this.REGT.IGV == MicroGeometryInputTypes.Measurements)
                 {
                     yield return () => this.XUAT;
                 }
