@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using CALLEMEX.Materials;
 using CALLEMEX.Utility.Property;
 
@@ -129,5 +130,111 @@ namespace CALLEMEX
 
         /// <summary>Rolling velocity of the flank at a position on the line of action.</summary>
         public double BTUT(double position) => Math.Abs(TTO) * RollDistanceAt(position);
+
+        public double JRV => IKGT.JRV;
+
+        public double GTUT => IKGT.GTUT;
+
+        public double NSGT => IKGT.NSGT;
+
+        public double YTUT => IKGT.YTUT;
+
+        public bool ZIGT => IKGT.ZIGT;
+
+        public double HTUT => IKGT.HTUT;
+
+        public double JTUT => IKGT.JTUT;
+
+        /// <summary>Tooth depth, tip to root.</summary>
+        public double TUL => Math.Abs(HWO - IKGT.TWO) / 2;
+
+        /// <summary>Whether this is the pinion, the first gear of the mesh.</summary>
+        public bool NAGT => ReferenceEquals(FUV.ZKGT, this);
+
+        /// <summary>Source of the tooth root stresses: the mesh's face load source.</summary>
+        public string ZTUT => FUV.TRV;
+
+        /// <summary>Whether the tooth root stresses come from the loaded tooth contact analysis.</summary>
+        public bool HGUT => ZTUT.KD("ltca");
+
+        /// <summary>Load cycles of the flank.</summary>
+        public double OKGT => Cycles;
+
+        /// <summary>Whether the derating factors apply to the material's contact curve.</summary>
+        public bool WKGT => SDV.WKGT;
+
+        /// <summary>Whether the derating factors apply to the material's bending curve.</summary>
+        public bool YKGT => SDV.YKGT;
+
+        /// <summary>Allowable stress number (contact) of the material.</summary>
+        public double OJV => SDV.OJV;
+
+        /// <summary>Allowable stress number (bending) of the material.</summary>
+        public double VJV => SDV.VJV;
+
+        /// <summary>Permissible contact stress: allowable stress number times life factor, derated.</summary>
+        public double IJV => OJV * YJV * UJV(FailureModes.ContactStrength);
+
+        /// <summary>Permissible bending stress: allowable stress number times life factor, derated.</summary>
+        public double PJV => VJV * SJV * UJV(FailureModes.BendingStrength);
+
+        /// <summary>Life factor for contact stress at the flank's load cycles.</summary>
+        public virtual double YJV => LifeFactor(FailureModes.ContactStrength, OKGT);
+
+        /// <summary>Life factor for static contact stress.</summary>
+        public virtual double BJV => LifeFactor(FailureModes.ContactStrength, SDV.XXMT(FailureModes.ContactStrength));
+
+        /// <summary>Life factor for reference contact stress.</summary>
+        public virtual double ZJV => LifeFactor(FailureModes.ContactStrength, SDV.ECV(FailureModes.ContactStrength));
+
+        /// <summary>Life factor for bending stress at the flank's load cycles.</summary>
+        public virtual double SJV => LifeFactor(FailureModes.BendingStrength, OKGT);
+
+        /// <summary>Life factor for static bending stress.</summary>
+        public virtual double HQV => LifeFactor(FailureModes.BendingStrength, SDV.XXMT(FailureModes.BendingStrength));
+
+        /// <summary>Life factor for reference bending stress.</summary>
+        public virtual double TQV => LifeFactor(FailureModes.BendingStrength, SDV.ECV(FailureModes.BendingStrength));
+
+        /// <summary>Shot peening benefit on the bending strength; none unless the rating has one.</summary>
+        public virtual double XJV => 0;
+
+        /// <summary>Size factor (contact); 1 unless the rating's standard reduces it.</summary>
+        public virtual double GQV => 1;
+
+        /// <summary>Rim thickness factor; 1 unless the rating's standard raises it.</summary>
+        public virtual double DQV => 1;
+
+        /// <summary>Mean stress influence factor; 1 (one-way bending) unless the rating works it out.</summary>
+        protected virtual double WJV() => 1;
+
+        /// <summary>
+        /// Allowable stress of the material's curve after the given cycles over that at the knee,
+        /// where the curve reaches its endurance limit.
+        /// </summary>
+        protected double LifeFactor(FailureModes mode, double cycles)
+        {
+            var curve = SDV.SGV(CurveMode(mode));
+            return curve.JPDG(cycles) / curve.JPDG(SDV.ECV(CurveMode(mode)));
+        }
+
+        /// <summary>
+        /// A factor at the given cycles: its static value up to the static limit of the material's
+        /// curve, its reference value from the knee on, and in between interpolated linearly on a
+        /// log-log scale (ISO 6336-2, -3, limited life).
+        /// </summary>
+        protected static double IHMT(double referenceValue, double staticValue, double cycles, LVG rating, FailureModes mode)
+        {
+            var curveMode = CurveMode(mode);
+            double staticCycles = rating.SDV.XXMT(curveMode), referenceCycles = rating.SDV.ECV(curveMode);
+            if (cycles >= referenceCycles || referenceCycles <= staticCycles) return referenceValue;
+            if (cycles <= staticCycles) return staticValue;
+            double t = Math.Log(cycles / staticCycles) / Math.Log(referenceCycles / staticCycles);
+            return staticValue * Math.Pow(referenceValue / staticValue, t);
+        }
+
+        /// <summary>The mode of the material's curves (metal gears) that a rating's mode is read on.</summary>
+        private static FailureModes CurveMode(FailureModes mode) =>
+            GIP.KLRT.Contains(mode) ? mode : mode.ToString().Contains("Bending") || mode == FailureModes.RIM ? FailureModes.BendingStrength : FailureModes.ContactStrength;
     }
 }
