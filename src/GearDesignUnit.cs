@@ -585,9 +585,15 @@ namespace CALLEMEX
 			ISO1328AccuracyGrades.RXL = defaults.AccuracyGrade;
 			SurfaceRoughness.JTUT = defaults.RootRoughness;
 			SurfaceRoughness.IPGT = defaults.FlankRoughness;
-			RSFT.BasicRack.Apply(new BasicRackSettings { HelixAngle = defaults.HelixAngle, NormalPressureAngle = defaults.NormalPressureAngle });
 			ZWFT = new XMM(defaults.VLXT);
 		}
+
+		public void GMFT(LDM P) => ApplyDefaults(P);
+
+		// Read by the set once all of its gears are loaded.
+		internal void JNFT(XmlElement P) => LoadDetailedManufacturing(P);
+
+		internal bool QNFT(XmlElement P) => ReadGeometrySpecification(P);
 
 		public double GetToleranceWithCyclicPitchRuleApplied(int toothIndex)
 		{
