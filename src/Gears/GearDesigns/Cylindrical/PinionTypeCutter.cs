@@ -375,7 +375,7 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 					// half thickness angles.
 					Point2D edgeCentre = HZP.PT(new Point2D(0, edgeCentreRadius), -edgeCentreAngle);
 					double tipX = MathFunctions.Pi / 2 - (rollAngle - halfThicknessAngle);
-					ArcCurve retVal;
+					IZM retVal;
 					if (isZeroTopLand || residualFilletUndercut > 0)
 					{
 						var sinPressureAngle = cutterWorkingPitchRadius / edgeCentreRadius;
@@ -384,14 +384,14 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 							// Zero tooth sum: the round is followed by a straight flank in the
 							// direction of its end tangent.
 							tipX = MathFunctions.Pi / 2 - 1E-09;
-							var curveList = new List<Curve>();
-							var topCurve = new ArcCurve(edgeCentre, radius, new JNP(MathFunctions.Pi / 2 - edgeCentreAngle, MathFunctions.Pi / 2 - tipX, false));
+							var curveList = new List<GSM>();
+							var topCurve = new IZM(edgeCentre, radius, new JNP(MathFunctions.Pi / 2 - edgeCentreAngle, MathFunctions.Pi / 2 - tipX, false));
 							curveList.Add(topCurve);
-							var prevEndPoint = topCurve.endPoint;
+							var prevEndPoint = topCurve.JR;
 							var flankLength = addendum + dedendum;
-							var flankVector = Point2D.Multiply(flankLength, topCurve.tangentAt(topCurve.TRange.Max).Normalised());
-							curveList.Add(LineCurve.FromPointAndVector(prevEndPoint, flankVector));
-							var returnValue = new CompositeCurve(curveList.ToArray());
+							var flankVector = Point2D.Multiply(flankLength, topCurve.LQ(topCurve.TRange.Max).LUUG());
+							curveList.Add(QTE.WA(prevEndPoint, flankVector));
+							var returnValue = new HHE(curveList.ToArray());
 							Cache["CutterTip"] = returnValue;
 							return returnValue;
 						}
@@ -407,7 +407,7 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 						}
 					}
 
-					retVal = new ArcCurve(edgeCentre, radius, new JNP(MathFunctions.Pi / 2 - edgeCentreAngle, MathFunctions.Pi / 2 - tipX, false));
+					retVal = new IZM(edgeCentre, radius, new JNP(MathFunctions.Pi / 2 - edgeCentreAngle, MathFunctions.Pi / 2 - tipX, false));
 					tipCurve = retVal;
 					Cache["CutterTip"] = retVal;
 
