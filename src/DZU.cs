@@ -1517,7 +1517,17 @@ namespace CALLEMEX
             }
         }
 
-        public bool UVFT => CWHT.Overridden;
+        private bool rootDiameterSpecified;
+
+        public bool UVFT
+        {
+            get => rootDiameterSpecified;
+            set
+            {
+                rootDiameterSpecified = value;
+                onPropertyChanged();
+            }
+        }
 
         private double RHXT() => HYFT(PLG.LYY.MJUT);
 
