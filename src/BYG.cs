@@ -57,7 +57,7 @@ namespace CALLEMEX
 		/// <summary>
 		/// ZBUT is flagged only when AJMT is 0, matching its NaN result.
 		/// </summary>
-		protected override System.Collections.Generic.IEnumerable<System.Linq.Expressions.Expression<GXL>> invalidReportableProperties => base.invalidReportableProperties.AT( P: AJMT == 0, Inv<GXL>(()=>ZBUT) );
+		protected override System.Collections.Generic.IEnumerable<System.Linq.Expressions.Expression<GXL>> invalidReportableProperties => base.invalidReportableProperties.AT( AJMT == 0, new System.Linq.Expressions.Expression<GXL>[] { () => ZBUT } );
 
 		protected override double AKV(double P, double TT) => base.AKV(P, TT) / KWP.KT(Cos(TT));
 
