@@ -34,9 +34,7 @@ namespace CALLEMEX
 
         public virtual bool AllowLink => false;
 
-        public IEnumerable<T> Items => items.Select(x => x.Value);
-
-        public IEnumerable<YGW> Keys => items.Select(x => x.Key);
+        public IEnumerable<T> AllItems => items.Select(x => x.Value);
 
         public abstract T CreateItem(YGW key);
 
@@ -75,9 +73,9 @@ namespace CALLEMEX
             OnChanged();
         }
 
-        public bool Remove(T item)
+        public bool Remove(YGW key)
         {
-            bool removed = items.RemoveAll(x => ReferenceEquals(x.Value, item)) > 0;
+            bool removed = items.RemoveAll(x => x.Key.Equals(key)) > 0;
             if (removed)
             {
                 OnChanged();
@@ -121,13 +119,13 @@ namespace CALLEMEX
             }
         }
 
-        public IEnumerator<T> GetEnumerator() => Items.GetEnumerator();
+        public IEnumerator<T> GetEnumerator() => AllItems.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         public virtual void Dispose()
         {
-            foreach (IDisposable item in Items.OfType<IDisposable>())
+            foreach (IDisposable item in AllItems.OfType<IDisposable>())
             {
                 item.Dispose();
             }
