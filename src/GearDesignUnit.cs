@@ -772,6 +772,11 @@ namespace CALLEMEX
 
 		protected override double JGL => JBO;
 
+		// The transverse module.
+		protected override double EGL => UBO / System.Math.Cos(MBO);
+
+		public override double KGL => MGL;
+
 		public override double RGL => JRV;
 
 		// The second flank is seen from the other side, so its face width axis runs the other way.
