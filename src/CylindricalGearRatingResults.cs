@@ -82,11 +82,11 @@ namespace CALLEMEX
 
     [Browsable(false)]
     [ExpandableProperty("VDI Cylindrical Gear Single Flank Rating")]
-    public VDI2737MeshFlankTemperatureRating VDIScuffingResults
+    public SLG VDIScuffingResults
     {
       get
       {
-        VDI2737MeshFlankTemperatureRating a;
+        SLG a;
 
         if (!Cache.FT("VDIRatingLib", out a))
         {
@@ -94,7 +94,7 @@ namespace CALLEMEX
           {
             // The VDI rating is always built from the pinion side (SKGT) of the library picked by
             // CylindricalScuffingRatingObjectOnCurrentScuffingFlank.
-            Cache["VDIRatingLib"] = a = new VDI2737MeshFlankTemperatureRating(CalculateScuffingRatingObjectOnCurrentScuffingFlank().SKGT, NFGT);
+            Cache["VDIRatingLib"] = a = new SLG((DBG)CalculateScuffingRatingObjectOnCurrentScuffingFlank().SKGT, NFGT);
           }
           else
           {
@@ -108,6 +108,12 @@ namespace CALLEMEX
         return a;
       }
     }
+
+    /// <summary>
+    /// The ratings hold when the set's design is valid for its recorded power flow and the mesh
+    /// is loaded.
+    /// </summary>
+    public bool ValidRatings => QTGT.WDV && GQB;
 
     public bool IsVDIScuffingValid
     {
@@ -181,13 +187,13 @@ namespace CALLEMEX
     {
       get
       {
-        ISO633620191LineOfActionRatingLib b;
+        BYG b;
 
         if (!Cache.FT("ISORatingLib2019", out b))
         {
           // inputsOutOfDate is read when the library is first built and cached. A later change
           // takes effect only after the cached entry is discarded.
-          Cache["ISORatingLib2019"] = b = QTGT.FKUT.CalculateRatingsLineOfActionObject(MFW, DDGT, QTGT.NFGT, inputsOutOfDate).LT();
+          Cache["ISORatingLib2019"] = b = new QVG((QYU)MFW, DDGT, QTGT.NFGT, inputsOutOfDate).LT();
         }
 
         return b;
@@ -202,22 +208,22 @@ namespace CALLEMEX
 
         if (!Cache.FT("ISORatingLib2006", out c))
         {
-          Cache["ISORatingLib2006"] = c = QTGT.FKUT.CalculateRatingsLineOfActionObject(MFW, DDGT, QTGT.NFGT, inputsOutOfDate).WT();
+          Cache["ISORatingLib2006"] = c = new QVG((QYU)MFW, DDGT, QTGT.NFGT, inputsOutOfDate).WT();
         }
 
         return c;
       }
     }
 
-    public ISO633619960901Dated2007LineOfActionRatingLib ISO1996RatingLib
+    public PBG ISO1996RatingLib
     {
       get
       {
-        ISO633619960901Dated2007LineOfActionRatingLib d;
+        PBG d;
 
         if (!Cache.FT("ISORatingLib1996", out d))
         {
-          Cache["ISORatingLib1996"] = d = QTGT.FKUT.CalculateRatingsLineOfActionObject(MFW, DDGT, QTGT.NFGT, inputsOutOfDate).YT();
+          Cache["ISORatingLib1996"] = d = new QVG((QYU)MFW, DDGT, QTGT.NFGT, inputsOutOfDate).YT();
         }
 
         return d;
@@ -300,15 +306,15 @@ namespace CALLEMEX
       throw new InvalidOperationException("Couldn't find rater for " + P.Name);
     }
 
-    public DIN3990LineOfActionRatingLib DINLineOfActionRatingLib
+    public UWG DINLineOfActionRatingLib
     {
       get
       {
-        DIN3990LineOfActionRatingLib f;
+        UWG f;
 
         if (!Cache.FT("DINRatingLib", out f))
         {
-          Cache["DINRatingLib"] = f = QTGT.FKUT.CalculateRatingsLineOfActionObject(MFW, DDGT, QTGT.NFGT, inputsOutOfDate).ST();
+          Cache["DINRatingLib"] = f = new QVG((QYU)MFW, DDGT, QTGT.NFGT, inputsOutOfDate).ST();
         }
 
         return f;
@@ -338,45 +344,45 @@ namespace CALLEMEX
 
         if (!Cache.FT("AGMARatingLib", out j))
         {
-          Cache["AGMARatingLib"] = j = QTGT.FKUT.CalculateRatingsLineOfActionObject(MFW, DDGT, QTGT.NFGT, inputsOutOfDate).HG();
+          Cache["AGMARatingLib"] = j = new QVG((QYU)MFW, DDGT, QTGT.NFGT, inputsOutOfDate).HG();
         }
 
         return j;
       }
     }
 
-    public PlasticVDI2736LineOfActionRatingLib PlasticVDI2736RatingLib
+    public VYG PlasticVDI2736RatingLib
     {
       get
       {
-        PlasticVDI2736LineOfActionRatingLib g;
+        VYG g;
 
         if (!Cache.FT("PlasticVDI2736RatingLib", out g))
         {
-          Cache["PlasticVDI2736RatingLib"] = g = QTGT.FKUT.CalculateRatingsLineOfActionObject(MFW, DDGT, QTGT.NFGT, inputsOutOfDate).TG();
+          Cache["PlasticVDI2736RatingLib"] = g = new QVG((QYU)MFW, DDGT, QTGT.NFGT, inputsOutOfDate).TG();
         }
 
         return g;
       }
     }
 
-    public PlasticMetallicVDI2736LineOfActionRatingLib PlasticVDI2736RatingLibOnMetallicGear
+    public IYG PlasticVDI2736RatingLibOnMetallicGear
     {
       get
       {
-        PlasticMetallicVDI2736LineOfActionRatingLib h;
+        IYG h;
         if (ISOGearPairUpdatedStrength.MFW.VHUT)
         {
           if (!Cache.FT("PlasticVDI2736RatingLib", out h))
           {
-            Cache["PlasticVDI2736RatingLib"] = h = QTGT.FKUT.CalculateRatingsLineOfActionObject(MFW, DDGT, QTGT.NFGT, inputsOutOfDate).UG();
+            Cache["PlasticVDI2736RatingLib"] = h = new QVG((QYU)MFW, DDGT, QTGT.NFGT, inputsOutOfDate).UG();
           }
         }
         else
         {
           if (!Cache.FT("PlasticVDI2736RatingLib", out h))
           {
-            Cache["PlasticVDI2736RatingLib"] = h = QTGT.FKUT.CalculateRatingsLineOfActionObject(MFW, DDGT, QTGT.NFGT, inputsOutOfDate).DG();
+            Cache["PlasticVDI2736RatingLib"] = h = new QVG((QYU)MFW, DDGT, QTGT.NFGT, inputsOutOfDate).DG();
           }
         }
 
@@ -508,7 +514,7 @@ namespace CALLEMEX
         default:
           // Any method without a case throws through EG(), so adding an enum value needs a case
           // here.
-          throw P.EG();
+          throw JMV.EG(P);
       }
     }
 
@@ -518,7 +524,7 @@ namespace CALLEMEX
     /// Returns the mesh coefficient of friction for the scuffing flank.
     /// </summary>
     [SFL("Mesh Coefficient of Friction", "f<sub>m</sub>", MeasurementType.Number)]
-    public override double FrictionCoefficient => CalculateMeshCoefficientOfFrictionForSpecifiedSchedule(JUV());
+    public double FrictionCoefficient => CalculateMeshCoefficientOfFrictionForSpecifiedSchedule(JUV());
 
     private double CalculateMeshCoefficientOfFrictionForSpecifiedSchedule(WPP F)
     {
@@ -869,13 +875,12 @@ namespace CALLEMEX
     [System.ComponentModel.Description(@"The torque specified in the rating includes this load sharing factor")]
     public double KGamma => DDGT.XSDT;
 
-    public override void SetOutOfDateStatusForInputProperties(bool P)
+    public void SetOutOfDateStatusForInputProperties(bool P)
     {
-      // The flag is stored before IOO() and the base call, so any rating library rebuilt during or
-      // after them is built with the new value.
+      // The flag is stored before IOO(), so any rating library rebuilt after it is built with the
+      // new value.
       inputsOutOfDate = P;
       IOO();
-      base.SetOutOfDateStatusForInputProperties(P);
     }
 
     [Browsable(false)]
@@ -903,7 +908,7 @@ namespace CALLEMEX
         case CylindricalGearRatingMethods.ISO633620191:
           return ISO2019RatingLib;
         default:
-          throw PLG.LYY.OJUT.Value.EG();
+          throw JMV.EG(PLG.LYY.OJUT.Value);
       }
     }
   }
