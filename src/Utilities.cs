@@ -458,6 +458,11 @@ namespace CALLEMEX
             return !(left == right);
         }
 
+        /// <summary>
+        /// Whether two power flows match; two missing ones match.
+        /// </summary>
+        public static bool HRGT(ZCG left, ZCG right) => left == right;
+
         public override int GetHashCode()
         {
             // The hash is the sum of the gears' tooth counts, for example 17 + 43 = 60. It does
