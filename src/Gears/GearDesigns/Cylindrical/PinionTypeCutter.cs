@@ -444,7 +444,7 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 							                  endTangent.Y * Math.Cos(topCurveAngle));
 							tipCurve = TangentFillet.Construct(retVal,
 								Point2D.Add(topCurvePoint, Point2D.Multiply(yIntercept, endTangent)),
-								new InvoluteCurve(baseRadius, MathFunctions.Pi / 2 - baseThicknessHalfAngle));
+								new YHE(baseRadius, MathFunctions.Pi / 2 - baseThicknessHalfAngle));
 							Cache["CutterTip"] = tipCurve;
 						}
 					}
@@ -470,8 +470,8 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 
 					retVal = new CuttingMotionTransformation();
 					Vector3D spinAxis = Vector3D.UnitZ;
-					retVal.toolMovement = new RotationAboutAxis(ref spinAxis, new EvaluatedFunction(calculateSpinAngle));
-					retVal.gearMovement = new EvaluatedFunction(gearSpinAngle);
+					retVal.toolMovement = new RotationAboutAxis(ref spinAxis, new HGE(calculateSpinAngle));
+					retVal.gearMovement = new HGE(gearSpinAngle);
 					Point3D cutterCenter;
 					if (gear.isInternal)
 					{
@@ -510,8 +510,8 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 
 		private double calculateCosDeltaEpsilon(double s, int derivativeNumber)
 		{
-			double returnValue = (DifferentiableFunction.Multiply(cutterTipCurve.xFunction, new DelegateFunction(new EvaluatedFunction(calculatePressureAngle)).Sine()).Evaluate(s, derivativeNumber)
-			                      - DifferentiableFunction.Multiply(cutterTipCurve.yFunction, new DelegateFunction(new EvaluatedFunction(calculatePressureAngle)).Cosine()).Evaluate(s, derivativeNumber)) / cutterWorkingPitchRadius;
+			double returnValue = (DGE.DG(cutterTipCurve.UK, new TGE(new HGE(calculatePressureAngle)).GD()).LT(s, derivativeNumber)
+			                      - DGE.DG(cutterTipCurve.JK, new TGE(new HGE(calculatePressureAngle)).DD()).LT(s, derivativeNumber)) / cutterWorkingPitchRadius;
 			return returnValue;
 		}
 
@@ -524,10 +524,10 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 				return Math.Acos(calculateCosDeltaEpsilon(s, derivativeNumber));
 			}
 
-			return -DifferentiableFunction.Divide(
-					new DelegateFunction(new EvaluatedFunction(calculateCosDeltaEpsilon)).differentiate(1),
-					new DelegateFunction(new EvaluatedFunction(calculateDeltaEpsilon)).Sine())
-				.Evaluate(s, derivativeNumber - 1);
+			return -DGE.UG(
+					new TGE(new HGE(calculateCosDeltaEpsilon)).Derivative,
+					new TGE(new HGE(calculateDeltaEpsilon)).GD())
+				.LT(s, derivativeNumber - 1);
 		}
 
 		protected override double gearSpinAngle(double s, int derivativeNumber)
@@ -679,8 +679,8 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 
 		protected double calculatePressureAngle(double s, int derivativeNumber)
 		{
-			DifferentiableFunction funcToUse = DifferentiableFunction.AngleOf(cutterTipCurve.getDerivative(1));
-			return funcToUse.getDerivative(derivativeNumber).Evaluate(s);
+			DGE funcToUse = cutterTipCurve.DU(1);
+			return funcToUse.LT(s, derivativeNumber);
 		}
 
 		double IToolWithToothCount.numberOfTeeth => m_numberOfTeeth;
