@@ -721,36 +721,36 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 			return Math.Sqrt(KWP.RT(Math.Tan(MathFunctions.InverseInvolute(baseThicknessHalfAngle + residualFilletUndercutRollLength / baseRadius))) + 1) * baseRadius;
 		}
 
-		private IEnumerable<Suggestion> suggestNumberOfTeethForInternalGear()
+		private IEnumerable<SPV> suggestNumberOfTeethForInternalGear()
 		{
-			return new PropertySuggestion[]
+			return new XSV[]
 			{
 				Suggestions.SetValue(this, x => x.numberOfTeeth, Math.Abs(gear.numberOfTeeth))
 			};
 		}
 
-		private IEnumerable<Suggestion> suggestRootForPointedTip()
+		private IEnumerable<SPV> suggestRootForPointedTip()
 		{
 			// The 1e-5 margin keeps the suggested root just inside the pointed-tip limit.
 			double rootDiameter = (workingCentreDistance - maximumTipRadius + 1E-05) * 2;
 			if (gear.isRootDiameterSpecified)
 			{
-				return new PropertySuggestion[]
+				return new XSV[]
 				{
 					Suggestions.SetValue(gear, x => x.rootDiameter, rootDiameter)
 				};
 			}
 
 			double specification = rootSpecificationFor(rootDiameter);
-			return new PropertySuggestion[]
+			return new XSV[]
 			{
 				Suggestions.SetValue(this, x => x.rootSpecification, new Overridable<double>(specification, true, null, null))
 			};
 		}
 
-		private IEnumerable<Suggestion> suggestDefaultProfileShiftCoefficient()
+		private IEnumerable<SPV> suggestDefaultProfileShiftCoefficient()
 		{
-			return new PropertySuggestion[]
+			return new XSV[]
 			{
 				Suggestions.SetValue(this, x => x.profileShiftCoefficient, new Overridable<double>(defaultProfileShiftCoefficient(), true, null, null))
 			};
