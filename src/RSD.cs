@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CALLEMEX.Gears.Manufacturing.Cylindrical;
+using CALLEMEX.MathUtility;
 
 namespace CALLEMEX
 {
@@ -50,6 +51,10 @@ namespace CALLEMEX
         public KFL<bool> MMQT => CheckMatingGearInterference;
         public CEN HEQT => TransverseFilletPoints;
         public UZP WUQT(double P) => PointAtDiameter(P);
+        public UZP YUQT => TipFormPoint;
+        public DoubleRange YMQT => FilletParameterRange;
+        public UZP BMQT(double P) => FilletPointAt(P);
+        public UZP ZMQT(double P) => FilletTangentAt(P);
 
         public KKM PEQT => RightFlankShapeAfterProcess;
         public KKM BEQT => TransverseRightFlankShapeJustThisProcess;
