@@ -763,6 +763,8 @@ namespace CALLEMEX
 
 		public override FEG STL => SJMT;
 
+		public FMM QRV => SJMT;
+
 		// Start of the drawn tooth of clone P: the clone's centre at the near end of the face width.
 		public override QZP HGL(int P) => INFT(P).WOIT(-JRV / 2.0);
 
