@@ -183,11 +183,11 @@ namespace CALLEMEX
 
         #endregion ElementOrder
 
-        protected override IEnumerable<Expression<PropertyReference>> invalidReportableProperties
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
             get
             {
-                foreach ( Expression<PropertyReference> property in base.invalidReportableProperties )
+                foreach ( Expression<GXL> property in base.invalidReportableProperties )
                 {
                     yield return property;
                 }
@@ -223,7 +223,7 @@ namespace CALLEMEX
                 ClearStressInfluenceCoefficients( GearFlanks.FlankB );
                 // false is passed so no database gets created during dispose; the Remove call is
                 // skipped when none exists.
-                GearSetFEModelDatabase database = Design.GetFEModelDatabase( false );
+                GearSetFEModelDatabase database = MFW.getFeModelDataBaseCreateOnDemand( false );
                 database?.Remove( Key );
             }
             base.Dispose( disposing );
@@ -252,7 +252,7 @@ namespace CALLEMEX
             {
                 // Related items come from the database that matches this model's usage; when that
                 // database does not exist the result is empty.
-                GearSetFEModelDatabase database = Usage == FEModelUsage.AdvancedLtca ? Design.GetFEModelDatabase( false ) : Design.GetTiffFEModelDatabase( false );
+                GearSetFEModelDatabase database = Usage == FEModelUsage.AdvancedLtca ? MFW.getFeModelDataBaseCreateOnDemand( false ) : MFW.getTiffFeModelDataBaseCreateOnDemand( false );
                 if ( database == null )
                 {
                     return Enumerable.Empty<DesignItem>();
@@ -481,7 +481,7 @@ namespace CALLEMEX
                 StateSerializer.Write( this, document, "Clone", null, false, false );
                 // Built through the (XmlElement, GearSetDesign) constructor of the runtime type,
                 // so every subclass needs that constructor.
-                ICopyPasteable<YGW> copy = ReadStateLoad.CreateInstance<ICopyPasteable<YGW>>( GetType(), new object[] { document[ "Clone" ], Design } );
+                ICopyPasteable<YGW> copy = ReadStateLoad.CreateInstance<ICopyPasteable<YGW>>( GetType(), new object[] { document[ "Clone" ], MFW } );
                 return copy;
             }
         }
