@@ -87,7 +87,7 @@ namespace CALLEMEX
             XmlElement gears = input[ "Gears" ];
             foreach (XmlElement gear in gears.Cast<XmlElement>())
             {
-                GearFEModel obj = (GearFEModel)GetItemById( HRV.ReadAttribute<int>( gear, "GearID" ), -1 );
+                GearFEModel obj = (GearFEModel)RGGT( HRV.ReadAttribute<int>( gear, "GearID" ), -1 );
                 obj.ReadData(gear);
             }
         }
