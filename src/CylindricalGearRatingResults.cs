@@ -141,8 +141,8 @@ namespace CALLEMEX
           yield return () => XVV;
         }
 
-        // The load sharing values are reported only when the set's MFW is an ISOMeshMisaligned.
-        if (!(QTGT.MFW is ISOMeshMisaligned))
+        // The load sharing values are reported only when the set's MFW is a planetary set.
+        if (!(QTGT.MFW is SDM))
         {
           yield return () => LoadSharingFactorSource;
           yield return () => KGamma;
@@ -390,25 +390,25 @@ namespace CALLEMEX
       }
     }
 
-    public IMeshMisaligned GMUT
+    public ULG GMUT
     {
       get
       {
-        IMeshMisaligned d;
+        ULG d;
         if (QTGT.XKUT == CylindricalGearRatingMethods.AGMA2101)
         {
           d = AGMARatingLib.GMUT;
           return d;
         }
 
-        IMeshMisaligned c;
+        ULG c;
         if (QTGT.XKUT == CylindricalGearRatingMethods.DIN399041987)
         {
           c = DINLineOfActionRatingLib.GMUT;
           return c;
         }
 
-        IMeshMisaligned a = ISORatingResults.GMUT;
+        ULG a = ISORatingResults.GMUT;
         return a;
       }
     }
