@@ -299,6 +299,31 @@ namespace CALLEMEX
 			}
 		}
 
+		// Relative notch sensitivity factor for static stress, Y_δrelT(stat) of ISO 6336-3 by the
+		// material group: case hardened 0.44 Y_S + 0.12, nitrided 0.20 Y_S + 0.60, grey cast iron 1,
+		// steels with a yield point (1 + 0.93 (Y_S - 1) ⁴√(200/σ_S)) / (1 + 0.93 ⁴√(200/σ_S)), the others
+		// with their proof stress (1 + 0.82 (Y_S - 1) ⁴√(300/σ_0.2)) / (1 + 0.82 ⁴√(300/σ_0.2)).
+		public double ARV
+		{
+			get
+			{
+				if (!YKGT)
+					return 1;
+				AHD material = FYUT;
+				double ys = NPGT;
+				if (material.TFV)
+					return 0.44 * ys + 0.12;
+				if (material.GFV)
+					return 0.20 * ys + 0.60;
+				if (material.HFV)
+					return 1;
+				double strength = ((OZG)material).NCV / 1e6;
+				bool yieldPoint = material.SKV && !material.JFMT;
+				double k = yieldPoint ? 0.93 * Math.Pow(200 / strength, 0.25) : 0.82 * Math.Pow(300 / strength, 0.25);
+				return (1 + k * (ys - 1)) / (1 + k);
+			}
+		}
+
 		public double VSUT => QED.UT;
 
 		string LSUT => QED.MT;
