@@ -588,6 +588,12 @@ namespace CALLEMEX
 			ZWFT = new XMM(defaults.VLXT);
 		}
 
+		// Takes the tooth count of a gear of a fixed design.
+		public virtual void LKL(PUM P) => SYO = P.AT;
+
+		// The gear has changed: results that depend on it are recalculated.
+		protected virtual void OKL() => onPropertyChanged();
+
 		public void GMFT(LDM P) => ApplyDefaults(P);
 
 		// Read by the set once all of its gears are loaded.
