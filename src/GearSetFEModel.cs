@@ -141,13 +141,13 @@ namespace CALLEMEX
                 if ( numberOfCoupledTeethEitherSide != value )
                 {
                     numberOfCoupledTeethEitherSide = value;
-                    ItemHasChanged();
+                    OnChanged();
                 }
             }
         }
 
         /// <summary>
-        /// Sets the field without calling ItemHasChanged and skips the -1 to 0 normalisation, so
+        /// Sets the field without calling OnChanged and skips the -1 to 0 normalisation, so
         /// passing -1 here leaves the value unset.
         /// </summary>
         public void SetNumberOfCoupledTeethEitherSide( int value )
@@ -177,7 +177,7 @@ namespace CALLEMEX
                 // The stored value is kept even when the getter overrides it, and a change is
                 // raised even when the value is the same.
                 this.elementOrder = value;
-                ItemHasChanged();
+                OnChanged();
             }
         }
 
@@ -469,7 +469,7 @@ namespace CALLEMEX
                     XmlExporter.Export( (IXmlExportable)source, document, false );
                     StateSerializer.Read( this, document[ "Item" ], null );
                 }
-                ItemHasChanged();
+                OnChanged();
             }
         }
 
