@@ -30,7 +30,7 @@ namespace CALLEMEX
 		/// Looked up through the parent's manufactured power flow on every read rather than stored.
 		/// The cast throws if the linked object is not a GearManufacturingConfig.
 		/// </summary>
-		public new GearManufacturingConfig Gear { get { return (GearManufacturingConfig)Parent.ManufacturedGears.GetLinkedObject(this); } }
+		public new JKD Gear { get { return (JKD)Parent.ManufacturedGears.GetLinkedObject(this); } }
 
 		#region -- LOCAL OVERRIDES
 
@@ -85,7 +85,7 @@ namespace CALLEMEX
 		/// <summary>
 		/// Same linked lookup as the load case, through the duty cycle's parent.
 		/// </summary>
-		public new GearManufacturingConfig Gear { get { return (GearManufacturingConfig)Parent.ManufacturedGears.GetLinkedObject(this); } }
+		public new JKD Gear { get { return (JKD)Parent.ManufacturedGears.GetLinkedObject(this); } }
 
 		#region -- LOCAL OVERRIDES
 

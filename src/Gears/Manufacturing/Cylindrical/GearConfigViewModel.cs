@@ -16,8 +16,8 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
 
         #region -- PUBLIC PROPERTIES  --
         
-        private GearManufacturingConfig _gear;
-        public virtual GearManufacturingConfig Gear
+        private JKD _gear;
+        public virtual JKD Gear
         {
             get { return _gear; }
             set
