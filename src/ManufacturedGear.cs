@@ -36,11 +36,11 @@ namespace CALLEMEX
 
 		public override GearManufacturingConfigBase mGear { get { return Gear; } }
 
-		public override IEnumerable<IStatusMessageOwner> RelatedStatusOwners
+		public override IEnumerable<HHV> RelatedStatusOwners
 		{
 			// Appends the manufacturing config so its messages are collected along with the base
 			// load case owners.
-			get { return base.RelatedStatusOwners.Concat(new IStatusMessageOwner[] { Gear }); }
+			get { return base.RelatedStatusOwners.Concat(new HHV[] { Gear }); }
 		}
 
 		#endregion
@@ -89,9 +89,9 @@ namespace CALLEMEX
 
 		#region -- LOCAL OVERRIDES
 
-		public override IEnumerable<IStatusMessageOwner> RelatedStatusOwners
+		public override IEnumerable<HHV> RelatedStatusOwners
 		{
-			get { return base.RelatedStatusOwners.Concat(new IStatusMessageOwner[] { Gear }); }
+			get { return base.RelatedStatusOwners.Concat(new HHV[] { Gear }); }
 		}
 
 		#endregion
