@@ -19,7 +19,7 @@ namespace CALLEMEX
     /// Base design for real cutters of cylindrical gears, with an optional custom blade shape.
     /// </summary>
     [Description("Cylindrical Gear Real Cutter Design")]
-    public abstract class CylindricalRealCutterWizard : RealCutterDesign, ICutterDrawing, IProfileSource, ICallBackable
+    public abstract class CylindricalRealCutterWizard : RealCutterDesign, ICutterDrawing, IProfileSource, ZSO
     {
         #region Fields
         /// <summary>
@@ -280,7 +280,7 @@ namespace CALLEMEX
         /// </summary>
         [MastaProperty("Status")]
         [ReportingProperty]
-        public HTMLFormattedBase DesignStatus
+        public MRE DesignStatus
         {
             get
             {
@@ -534,7 +534,7 @@ namespace CALLEMEX
             return QTE.MN(CutterRootEnd, NominalCutter.EndPoint);
         }
 
-        void ICallBackable.CallBack(object context)
+        void ZSO.CallBack(object context)
         {
             RaisePropertyChanged();
         }
@@ -741,7 +741,7 @@ namespace CALLEMEX
                 {
                     error = NormalErrorWords;
                 }
-                ReportItem patch = PXL.ET(status, error, gearName, MeasurementUnits.Length.ToDisplayString(tol, true));
+                WXL patch = PXL.ET(status, error, gearName, MeasurementUnits.Length.ToDisplayString(tol, true));
                 // The corrections are built lazily when requested, so they read the gear and
                 // cutter values current at that time rather than at validation time.
                 patch.Corrections = () =>
@@ -780,7 +780,7 @@ namespace CALLEMEX
             // pitches match.
             if (Status.HasErrors || Status.HasWarnings)
             {
-                foreach (ReportItem narrowerError in Status.Errors.Concat(Status.Warnings))
+                foreach (WXL narrowerError in Status.Errors.Concat(Status.Warnings))
                 {
                     status.AddNarrower(narrowerError);
                 }
