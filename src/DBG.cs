@@ -324,6 +324,28 @@ namespace CALLEMEX
 			}
 		}
 
+		// Running-in allowance of ISO 6336-1 for a deviation (base pitch or profile form) of this
+		// gear, in µm with σ_Hlim in N/mm²: structural, through hardened and perlitic cast steels and
+		// irons 160 / σ_Hlim · f, at most 12800 / σ_Hlim above 5 m/s and 6400 / σ_Hlim above 10 m/s;
+		// grey cast iron 0.275 f, at most 22 and 11 µm; case hardened and nitrided 0.075 f, at most 3 µm.
+		private double QSUT(double deviation)
+		{
+			double f = deviation * 1e6;
+			double v = FUV.ADUT;
+			AHD material = FYUT;
+			double y;
+			if (material.TFV || material.GFV)
+				y = Math.Min(0.075 * f, 3);
+			else if (material.HFV)
+				y = Math.Min(0.275 * f, v > 10 ? 11 : v > 5 ? 22 : double.PositiveInfinity);
+			else
+			{
+				double limit = SDV.OJV / 1e6;
+				y = Math.Min(160 / limit * f, v > 10 ? 6400 / limit : v > 5 ? 12800 / limit : double.PositiveInfinity);
+			}
+			return y / 1e6;
+		}
+
 		public double VSUT => QED.UT;
 
 		string LSUT => QED.MT;
