@@ -284,6 +284,18 @@ namespace CALLEMEX
             }
         }
 
+        /// <summary>
+        /// Clears the stiffnesses and stress influence coefficients of the gears and what the mesh
+        /// models have calculated.
+        /// </summary>
+        public void ClearAllResults()
+        {
+            ClearStiffnesses();
+            ClearStressInfluenceCoefficients( GearFlanks.FlankA );
+            ClearStressInfluenceCoefficients( GearFlanks.FlankB );
+            LTV();
+        }
+
         public void ClearStiffnesses()
         {
             foreach ( GearFEModel gear in Gears )
