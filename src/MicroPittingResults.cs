@@ -54,7 +54,7 @@ namespace CALLEMEX
                     var row = m_rows[i];
                     // The setting is read per row, so every entry uses whichever measurement type
                     // is active at the time of reading.
-                    switch (ProfileMeasurementSettings.Instance.ActiveProfileMeasurementParameter)
+                    switch (YDM.LYY.EWXT)
                     {
                         case CylindricalGearProfileMeasurementType.Diameter:
                             result[i] = row.Diameter;
@@ -104,7 +104,7 @@ namespace CALLEMEX
             // Only double and int properties can form a series; anything else gives null.
             if (type != typeof(double) && type != typeof(int)) return null;
 
-            PhysicalQuantity physicalType;
+            GFV physicalType;
             string pointType;
             if (measurementType == ScuffingMeshPointMeasurement.LineOfActionParameter)
             {
@@ -114,8 +114,8 @@ namespace CALLEMEX
             }
             else
             {
-                physicalType = ProfileMeasurementSettings.Instance.PhysicalQuantity;
-                pointType =  "Pinion " + ProfileMeasurementSettings.Instance.LocalisedName;
+                physicalType = YDM.LYY.MWXT;
+                pointType =  "Pinion " + YDM.LYY.GWXT;
             }
 			
             var result = new CylindricalGearProfileMeasurementResult
