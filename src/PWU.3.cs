@@ -225,6 +225,8 @@ namespace CALLEMEX
 
         #endregion
 
+        public new List<QYU> JTGT => base.JTGT.Cast<QYU>().ToList();
+
         public override JCU AHL(System.Xml.XmlElement P) => P.Name == "CylindricalPlanetGearDesign" ? new KUM(this, P) : new DZU(this, P);
 
         protected override CCU IHL() => new QYU(this);
@@ -289,6 +291,20 @@ namespace CALLEMEX
             if (TT != GearSetModes.MicroGeometry && TT != GearSetModes.MicroGeometryAdvancedLTCA)
                 throw new InvalidOperationException("Invalid implementation type");
             microGeometries.Remove((VQM)P);
+        }
+
+        // Sets the tooth counts of a gear pair from the centre distance of its mesh, keeping the
+        // ratio: z1 = 2 a cos(beta) / ((u + 1) mn), with u signed for an internal wheel.
+        public virtual void NKL()
+        {
+            if (UWRT != 2 || JTGT.Count == 0)
+                return;
+            DZU pinion = NTGT[0];
+            DZU wheel = NTGT[1];
+            double ratio = wheel.QHTT / pinion.QHTT;
+            int pinionTeeth = (int)Math.Round(Math.Abs(2.0 * JTGT[0].HDUT * Math.Cos(MBO) / ((ratio + 1.0) * UBO)));
+            pinion.SYO = pinionTeeth;
+            wheel.SYO = (int)Math.Round(Math.Abs(pinionTeeth * ratio));
         }
 
         // Whether the design group applies changes to this set: it is the design the group is active for.
