@@ -3,7 +3,7 @@ using System;
 namespace CALLEMEX
 {
     // A command: the action it runs and its label.
-    public class FOV : AOV
+    public class FOV : AOV, QRE
     {
         public FOV(Action action, string label = null)
         {

@@ -23,6 +23,15 @@ namespace CALLEMEX
 
         public UZP ER => VQ(TRange.Min);
         public UZP Start => ER;
+        public UZP endPoint => JR;
+        public Point2D tangentAt(double t) => LQ(t);
+
+        // The parameters where the curve's pieces begin and end.
+        public virtual IEnumerable<double> EU => new[] { TRange.Min, TRange.Max };
+
+        // Points at the ends of the given number of equal steps over each piece.
+        public IEnumerable<UZP> BR(int steps) =>
+            (UU.Any() ? UU.Cast<GSM>() : new[] { this }).SelectMany(piece => piece.TRange.GriddedValues(steps).Select(piece.VQ));
         public UZP JR => VQ(TRange.Max);
         public UZP CR => VQ(TRange.Middle);
         public UZP KR => JR;

@@ -3,7 +3,7 @@ using System;
 namespace CALLEMEX
 {
     // A command that runs an action; DLQG is the text shown while it runs.
-    public class JOV
+    public class JOV : QRE
     {
         public JOV(string label, Action action) : this(_ => action())
         {

@@ -24,6 +24,7 @@ namespace CALLEMEX
         public bool FitToView { get; }
         public List<VYM> Children { get; } = new List<VYM>();
         public Composite TAIT { get; } = new Composite();
+        public IEnumerable<Element> TIIT => TAIT.Elements;
 
         public void FGO(VYM child)
         {

@@ -17,6 +17,9 @@ namespace CALLEMEX
         }
 
         public Vector4D(ref QZP p) : this(p.QOA, p.ROA, p.IOA) { }
+        public Vector4D(QZP p) : this(p.QOA, p.ROA, p.IOA) { }
+
+        public static explicit operator MathUtility.VectorND(Vector4D v) => new MathUtility.VectorND(v.X, v.Y, v.Z, v.W);
 
         public double X { get; set; }
         public double Y { get; set; }

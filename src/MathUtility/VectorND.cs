@@ -26,6 +26,9 @@ namespace CALLEMEX.MathUtility
             set => this[index, 0] = value;
         }
 
+        // The point of the first three components.
+        public QZP WOIT() => new QZP(this[0], this[1], this[2]);
+
         // The Euclidean norm.
         public double XEY() => Math.Sqrt(Data.Sum(v => v * v));
 
