@@ -3,7 +3,7 @@ namespace CALLEMEX
     /// <summary>
     /// Node of a gear contact stiffness element, under the names its subclasses use.
     /// </summary>
-    public abstract class IHU : GearContactStiffnessNode
+    public abstract class IHU : GearContactStiffnessNode, OTU
     {
         protected double DYU;
 
