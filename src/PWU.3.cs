@@ -227,6 +227,9 @@ namespace CALLEMEX
 
         public new List<QYU> JTGT => base.JTGT.Cast<QYU>().ToList();
 
+        // Gives every gear the ISO 53 profile A basic rack.
+        public void VJFT() => VJFT(BasicRackProfiles.ISO53ProfileA);
+
         public override JCU AHL(System.Xml.XmlElement P) => P.Name == "CylindricalPlanetGearDesign" ? new KUM(this, P) : new DZU(this, P);
 
         protected override CCU IHL() => new QYU(this);
