@@ -453,7 +453,7 @@ namespace CALLEMEX
         {
             get
             {
-                return 2.0 * this.XBP.FT * this.ZKGT.ZIUT / this.ZKGT.SYO;
+                return 2.0 * XBP.FT * this.ZKGT.ZIUT / this.ZKGT.SYO;
             }
         }
 
@@ -461,7 +461,7 @@ namespace CALLEMEX
         {
             get
             {
-                return this.XBP.FT * Math.Cos(this.ZKGT.JBO);
+                return XBP.FT * Math.Cos(this.ZKGT.JBO);
             }
         }
 
@@ -535,7 +535,7 @@ namespace CALLEMEX
         {
             get
             {
-                return this.XBP.FT / Math.Sin(this.ZKGT.MBO);
+                return XBP.FT / Math.Sin(this.ZKGT.MBO);
             }
         }
 
@@ -1130,7 +1130,7 @@ namespace CALLEMEX
             double result;
             // With no profile modification, the ramps run from 1/3 to 1. For example, halfway from
             // DUUT to EUUT the share is 1/3 + 0.5/3 = 0.5.
-            if (this.BNUT == CylindricalGearProfileModifications.ZeroModification)
+            if (this.BNUT == CylindricalGearProfileModifications.None)
             {
                 if (num <= num5 && num5 < num2)
                 {
@@ -1212,7 +1212,7 @@ namespace CALLEMEX
         {
             // Abs guards the square root against a negative product. The result is zero wherever
             // the load share is zero.
-            return extern_Math.Sqrt(extern_Math.Abs(8.0 * this.IQV(P) * this.HLUT * this.LSDT(P) / (this.XBP.FT * this.ZDUT)));
+            return extern_Math.Sqrt(extern_Math.Abs(8.0 * this.IQV(P) * this.HLUT * this.LSDT(P) / (XBP.FT * this.ZDUT)));
         }
 
         public double GLUT
@@ -1227,7 +1227,7 @@ namespace CALLEMEX
         {
             // Film thickness is zero where the load parameter is near zero. This avoids raising
             // zero to a negative power.
-            bool flag = this.XBP.NG(this.GSDT(P), 1E-07);
+            bool flag = XBP.NG(this.GSDT(P), 1E-07);
             double result;
             if (flag)
             {
@@ -1237,7 +1237,7 @@ namespace CALLEMEX
             {
                 // AGMA 925-A03 and the alternative method use different exponent sets, so
                 // switching the method changes every film thickness value.
-                bool flag2 = this.PLG.LYY.HJUT == ScuffingMethods.AGMA925A03;
+                bool flag2 = PLG.LYY.HJUT == ScuffingMethods.AGMA925A03;
                 if (flag2)
                 {
                     result = 3.06 * extern_Math.Pow(this.DLUT, 0.56) * extern_Math.Pow(this.TSDT(P), 0.69) / extern_Math.Pow(this.GSDT(P), 0.1);
@@ -1289,7 +1289,7 @@ namespace CALLEMEX
         {
             // Near-zero rolling velocity or contact band width gives zero flash temperature. This
             // check runs before the division by the square root of TLUT.
-            bool flag = this.XBP.NG(this.VQV(P), 1E-10) || this.XBP.NG(this.TLUT(P), 1E-10);
+            bool flag = XBP.NG(this.VQV(P), 1E-10) || XBP.NG(this.TLUT(P), 1E-10);
             double result;
             if (flag)
             {
@@ -1320,7 +1320,7 @@ namespace CALLEMEX
         {
             // Friction is set to zero where the sliding velocity or load share is near zero.
             // Without this, the logarithm argument would be zero or infinite.
-            bool flag = this.XBP.NG(this.BZDT(P), 1E-10) || this.XBP.NG(this.IQV(P), 1E-10);
+            bool flag = XBP.NG(this.BZDT(P), 1E-10) || XBP.NG(this.IQV(P), 1E-10);
             double result;
             if (flag)
             {
@@ -1366,7 +1366,7 @@ namespace CALLEMEX
             {
                 // The bulk temperature is cached under a fixed key, so the value computed on first
                 // access is reused until the cache is cleared.
-                bool flag = this.Cache.FT("EstimatedBulkTemperature", out var value);
+                bool flag = this.Cache.FT("EstimatedBulkTemperature", out double value);
                 if (!flag)
                 {
                     // Bulk temperature is GOUT times the sump temperature plus 0.56 times the
@@ -1419,7 +1419,7 @@ namespace CALLEMEX
                     }
                     else
                     {
-                        bool flag3 = this.TOUT == ScuffingTemperatureMethodsAGMA.FromLookupTable;
+                        bool flag3 = this.TOUT == ScuffingTemperatureMethodsAGMA.UserInput;
                         if (!flag3)
                         {
                             // This is reached only when the method is not one of the three handled
@@ -1477,7 +1477,7 @@ namespace CALLEMEX
                 // Scans the fixed evaluation points plus NEUT extra points along the path of
                 // contact. A zero result is treated as "not yet set", so zero film thickness
                 // points after the first never lower the minimum.
-                VUV.QD(EVG.RT().Concat(EVG.XT(this.PLG.LYY.NEUT)), delegate (EVG point)
+                VUV.QD(EVG.RT().Concat(EVG.XT(PLG.LYY.NEUT)), delegate (EVG point)
                 {
                     double val = this.RUUT(point);
                     // Zero doubles as the unset marker: if the first point gives zero, the next
@@ -1518,7 +1518,7 @@ namespace CALLEMEX
                 minimum = 0.0;
                 // Follows the same scan as TAB but takes the minimum of MSDT. The skip test uses
                 // USDT, not MSDT, so a point is skipped only when its film thickness is zero.
-                VUV.QD(EVG.RT().Concat(EVG.XT(this.PLG.LYY.NEUT)), delegate (EVG point)
+                VUV.QD(EVG.RT().Concat(EVG.XT(PLG.LYY.NEUT)), delegate (EVG point)
                 {
                     double val = this.RUUT(point);
                     bool flag2 = minimum == 0.0;

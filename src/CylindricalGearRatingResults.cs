@@ -390,25 +390,25 @@ namespace CALLEMEX
       }
     }
 
-    public ULG GMUT
+    public ScuffingResults GMUT
     {
       get
       {
-        ULG d;
+        ScuffingResults d;
         if (QTGT.XKUT == CylindricalGearRatingMethods.AGMA2101)
         {
           d = AGMARatingLib.GMUT;
           return d;
         }
 
-        ULG c;
+        ScuffingResults c;
         if (QTGT.XKUT == CylindricalGearRatingMethods.DIN399041987)
         {
           c = DINLineOfActionRatingLib.GMUT;
           return c;
         }
 
-        ULG a = ISORatingResults.GMUT;
+        ScuffingResults a = ISORatingResults.GMUT;
         return a;
       }
     }

@@ -102,7 +102,7 @@ namespace CALLEMEX
 				// Each cached factor is computed on first read under its own key and reused
 				// afterwards, so a later change to its inputs is not seen until the cache entry is
 				// cleared.
-				if (!Cache.FT("YalphaForMaxBasePitchDeviation", out var value))
+				if (!Cache.FT("YalphaForMaxBasePitchDeviation", out double value))
 					Cache["YalphaForMaxBasePitchDeviation"] = value = QSUT(FUV.TGMT);
 				return value;
 			}
@@ -112,7 +112,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				if (!Cache.FT("Yalpha", out var value))
+				if (!Cache.FT("Yalpha", out double value))
 					Cache["Yalpha"] = value = QSUT(FUV.PRV);
 				return value;
 			}
@@ -122,7 +122,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				if (!Cache.FT("Yf", out var value))
+				if (!Cache.FT("Yf", out double value))
 					Cache["Yf"] = value = QSUT(FUV.GGMT);
 				return value;
 			}
@@ -410,7 +410,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				if (!Cache.FT("VelocityFactor", out var value))
+				if (!Cache.FT("VelocityFactor", out double value))
 					Cache["VelocityFactor"] = value = IHMT(EHMT, DHMT, OKGT, this, FailureModes.ContactFatigue);
 				return value;
 			}

@@ -291,7 +291,7 @@ namespace CALLEMEX
             // Contact and scuffing modes use the contact reliability factor and divide by the
             // hardness ratio factor. Every other accepted mode uses the bending reliability factor
             // scaled by 1 + XJV.
-            if (P == Materials.FailureModes.GearContactFatigue || P == Materials.FailureModes.ScuffingThermalFlash)
+            if (P == Materials.FailureModes.ContactStrength || P == Materials.FailureModes.ScuffingThermalFlash)
             {
                 factors = FUV.UBGT * EYGT / JMV;
             }

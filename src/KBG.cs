@@ -272,7 +272,7 @@ namespace CALLEMEX
         {
             get
             {
-                if (!Cache.FT("SingleStiffness", out var singleStiffness))
+                if (!Cache.FT("SingleStiffness", out double singleStiffness))
                 {
                     Cache["SingleStiffness"] = singleStiffness = BHMT(false, false);
                 }
@@ -296,7 +296,7 @@ namespace CALLEMEX
         {
             get
             {
-                if (!Cache.FT("MeshStiffness", out var meshStiffness))
+                if (!Cache.FT("MeshStiffness", out double meshStiffness))
                 {
                     Cache["MeshStiffness"] = meshStiffness = GTMT(false, false);
                 }
@@ -841,7 +841,7 @@ namespace CALLEMEX
         {
             get
             {
-                if (!Cache.FT("Face Load Factor (Bending)", out var faceLoadFactor))
+                if (!Cache.FT("Face Load Factor (Bending)", out double faceLoadFactor))
                 {
                     // A user-specified face load factor bypasses the calculation.
                     if (PKGT.JQMT)
@@ -882,7 +882,7 @@ namespace CALLEMEX
         {
             get
             {
-                if (!Cache.FT("Transverse Load Factor (Contact)", out var transverseLoadFactor))
+                if (!Cache.FT("Transverse Load Factor (Contact)", out double transverseLoadFactor))
                 {
                     if (PKGT.RQMT)
                     {
@@ -924,7 +924,7 @@ namespace CALLEMEX
         {
             get
             {
-                if (!Cache.FT("MeshPitchDeviation", out var pitchDeviation))
+                if (!Cache.FT("MeshPitchDeviation", out double pitchDeviation))
                 {
                     var basePitchDeviation = TGMT;
                     var profileDeviation = Math.Max(ZKGT.IKGT.HQMT.PG, SKGT.IKGT.HQMT.PG);
@@ -1324,7 +1324,7 @@ namespace CALLEMEX
         {
             get
             {
-                if (!Cache.FT("EstimatedBulkTemperature", out var bulkTemperature))
+                if (!Cache.FT("EstimatedBulkTemperature", out double bulkTemperature))
                 {
                     var averageFlashTemperature = ZGMT;
                     // The estimated flash bulk temperature adds 0.47 of the average flash
@@ -1340,7 +1340,7 @@ namespace CALLEMEX
         {
             get
             {
-                if (!Cache.FT("AverageFlashTemperatureAlongPathOfContact", out var averageTemperature))
+                if (!Cache.FT("AverageFlashTemperatureAlongPathOfContact", out double averageTemperature))
                 {
                     var points = EVG.XT(PLG.LYY.NEUT).Select(point => FlashTemperatureAt(point)).ToList();
                     var integral = KJN.P(points);
@@ -2135,7 +2135,7 @@ namespace CALLEMEX
         {
             get
             {
-                if (!Cache.FT("EstimatedBulkTemperatureIntegral", out var bulkTemperature))
+                if (!Cache.FT("EstimatedBulkTemperatureIntegral", out double bulkTemperature))
                 {
                     var flashWeighting = 0.7;
                     Cache["EstimatedBulkTemperatureIntegral"] = bulkTemperature = EQV + flashWeighting * CUMT * VNGT * PKGT.GQMT;
@@ -2588,7 +2588,7 @@ namespace CALLEMEX
         {
             get
             {
-                if (!Cache.FT("LimitingSpecificLubricantFilmThicknessOfTheTestGears", out var limitingThickness))
+                if (!Cache.FT("LimitingSpecificLubricantFilmThicknessOfTheTestGears", out double limitingThickness))
                 {
                     var testRating = TMMT;
                     var position = testRating.UEMT(EVG.TT);
@@ -2828,7 +2828,7 @@ namespace CALLEMEX
         {
             get
             {
-                if (!Cache.FT("MeanCoefficientOfFrictionMicroPitting", out var meanFriction))
+                if (!Cache.FT("MeanCoefficientOfFrictionMicroPitting", out double meanFriction))
                 {
                     var tangentialLoad = VXTT;
                     var applicationFactor = PUV;

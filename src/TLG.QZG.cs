@@ -620,32 +620,32 @@ namespace CALLEMEX
             status.FZRG(((CALLEMEX.Utility.CALLEMEXObjectBase)(ZKGT)).Status);
             status.FZRG(((CALLEMEX.Utility.CALLEMEXObjectBase)(SKGT)).Status);
         }
-        public CALLEMEX.ULG HMUT
+        public ScuffingResults HMUT
         {
             get
             {
-                CALLEMEX.ULG result;
+                ScuffingResults result;
                 if (!Cache.FT("ScuffingResults", out result))
                 {
-                    var results = new CALLEMEX.ULG();
+                    var results = new ScuffingResults();
                     // All results include both special points and regular points. TMUT below holds
                     // the regular points only.
-                    VUV.QD<EVG>(EVG.RT().Concat(EVG.XT(CALLEMEX.PLG.LYY.NEUT)), point => results.UT(HRV(point)));
+                    VUV.QD<EVG>(EVG.RT().Concat(EVG.XT(CALLEMEX.PLG.LYY.NEUT)), point => results.AddRow(HRV(point)));
                     Cache["ScuffingResults"] = result = results;
                 }
 
                 return result;
             }
         }
-        public CALLEMEX.ULG TMUT
+        public ScuffingResults TMUT
         {
             get
             {
-                CALLEMEX.ULG result;
+                ScuffingResults result;
                 if (!Cache.FT("ScuffingResultsWithoutSpecialValues", out result))
                 {
-                    var results = new CALLEMEX.ULG();
-                    VUV.QD<EVG>(EVG.XT(CALLEMEX.PLG.LYY.NEUT), point => results.UT(HRV(point)));
+                    var results = new ScuffingResults();
+                    VUV.QD<EVG>(EVG.XT(CALLEMEX.PLG.LYY.NEUT), point => results.AddRow(HRV(point)));
                     Cache["ScuffingResultsWithoutSpecialValues"] = result = results;
                 }
 
@@ -655,22 +655,22 @@ namespace CALLEMEX
 
         [ExpandablePropertyAttribute("Sorted Scuffing Results")]
         [System.ComponentModel.BrowsableAttribute(false)]
-        public CALLEMEX.ULG GMUT
+        public ScuffingResults GMUT
         {
             get
             {
-                CALLEMEX.ULG result;
+                ScuffingResults result;
                 if (!Cache.FT("ScuffingResultsSorted", out result))
                 {
-                    var sorted = new CALLEMEX.ULG();
+                    var sorted = new ScuffingResults();
                     // Copies into a new list before sorting, so the cached unsorted results keep
                     // their order.
-                    foreach (var item in HMUT.TT)
+                    foreach (var item in HMUT.Rows)
                     {
-                        sorted.UT(item);
+                        sorted.AddRow(item);
                     }
 
-                    sorted.MT();
+                    sorted.SortRows();
                     Cache["ScuffingResultsSorted"] = result = sorted;
                 }
 
@@ -680,20 +680,20 @@ namespace CALLEMEX
 
         [ExpandablePropertyAttribute("Sorted Scuffing Results Without Special Values")]
         [System.ComponentModel.BrowsableAttribute(false)]
-        public CALLEMEX.ULG DMUT
+        public ScuffingResults DMUT
         {
             get
             {
-                CALLEMEX.ULG result;
+                ScuffingResults result;
                 if (!Cache.FT("ScuffingResultsWithoutSpecialValuesSorted", out result))
                 {
-                    var sorted = new CALLEMEX.ULG();
-                    foreach (var item in TMUT.TT)
+                    var sorted = new ScuffingResults();
+                    foreach (var item in TMUT.Rows)
                     {
-                        sorted.UT(item);
+                        sorted.AddRow(item);
                     }
 
-                    sorted.MT();
+                    sorted.SortRows();
                     Cache["ScuffingResultsWithoutSpecialValuesSorted"] =  result = sorted;
                 }
 
