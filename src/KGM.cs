@@ -5,7 +5,7 @@ namespace CALLEMEX
     /// <summary>
     /// A cylindrical gear as the manufacturing and micro geometry code reads it.
     /// </summary>
-    public interface KGM
+    public interface KGM : EYM
     {
         double XNV { get; }
 
@@ -17,18 +17,6 @@ namespace CALLEMEX
 
         double QWO { get; }
 
-        double UBO { get; }
-
-        double JBO { get; }
-
         double TWO { get; }
-
-        bool EBO { get; }
-
-        double MBO { get; }
-
-        double RBO { get; }
-
-        InternalExternalType QBO { get; }
     }
 }
