@@ -740,7 +740,7 @@ namespace CALLEMEX
         /// <summary>
         /// Give properties that are not reported.
         /// </summary>
-        protected override IEnumerable<Expression<PropertyAccessor>> invalidReportableProperties
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
             get
             {
@@ -799,7 +799,7 @@ namespace CALLEMEX
         /// <summary>
         /// Give read only properties.
         /// </summary>
-        protected override IEnumerable<Expression<PropertyAccessor>> readOnlyProperties
+        protected override IEnumerable<Expression<GXL>> readOnlyProperties
         {
             get
             {

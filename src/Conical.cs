@@ -171,7 +171,7 @@ namespace CALLEMEX
 		/// as invalid only while the pinion value is null, since CrossPointMisalignmentsSummed sums
 		/// those values.
 		/// </summary>
-		protected override System.Collections.Generic.IEnumerable<System.Linq.Expressions.Expression<PropertyGetter>> invalidReportableProperties
+		protected override System.Collections.Generic.IEnumerable<System.Linq.Expressions.Expression<GXL>> invalidReportableProperties
 		{
 			get
 			{

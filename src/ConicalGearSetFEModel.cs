@@ -237,7 +237,7 @@ namespace CALLEMEX
         /// </summary>
         public bool SelectionCheck => Owner.ToothSurfaceIsDefined && !Owner.SetupIdenticalRealDesign;
 
-        protected override IEnumerable<Expression<PropertyGetter>> invalidReportableProperties
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
             get
             {

@@ -1060,7 +1060,7 @@ namespace CALLEMEX
         /// <value>
         /// The properties that are not valid to report.
         /// </value>
-        protected override IEnumerable<Expression<PropertyAccessor>> invalidReportableProperties
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
             get
             {

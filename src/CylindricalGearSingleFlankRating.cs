@@ -916,7 +916,7 @@ namespace CALLEMEX {
       }
     }
 
-    protected override IEnumerable<Expression<PropertyGetter>> invalidReportableProperties
+    protected override IEnumerable<Expression<GXL>> invalidReportableProperties
     {
       get
       {

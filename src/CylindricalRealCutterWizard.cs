@@ -645,7 +645,7 @@ namespace CALLEMEX
         /// <summary>
         /// Properties that are not valid for reporting in the current state.
         /// </summary>
-        protected override IEnumerable<Expression<PropertyAccessor>> invalidReportableProperties
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
             get
             {

@@ -548,7 +548,7 @@ namespace CALLEMEX
             {
                 foreach (var p in base.invalidReportableProperties)
                     yield return p;
-                if (DYET == CentreDistanceOffsetMethod.Crown)
+                if (DYET == CentreDistanceOffsetMethod.ConstantCentreDistanceOffset)
                 {
                     yield return (System.Linq.Expressions.Expression<GXL>)
                         (() => KYET);

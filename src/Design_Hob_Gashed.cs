@@ -730,7 +730,7 @@ namespace CALLEMEX
 
         #region ==Report Properties==
 
-        protected override IEnumerable<Expression<PropertyGetter>> readOnlyProperties
+        protected override IEnumerable<Expression<GXL>> readOnlyProperties
         {
             get
             {
@@ -774,7 +774,7 @@ namespace CALLEMEX
             }
         }
 
-        protected override IEnumerable<Expression<PropertyGetter>> invalidReportableProperties
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
             get
             {
@@ -871,7 +871,7 @@ namespace CALLEMEX
             }
         }
 
-        private IEnumerable<Expression<PropertyGetter>> toleranceProperties
+        private IEnumerable<Expression<GXL>> toleranceProperties
         {
             get
             {

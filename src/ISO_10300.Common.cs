@@ -208,7 +208,7 @@ namespace CALLEMEX
         /// <summary>
         /// Reportable Properties, useful for quickly adding columns of data on Bevel Gear Rating Results.
         /// </summary>
-        protected override IEnumerable<Expression<PropertyGetter>> invalidReportableProperties
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
             // This is an iterator, so Gear.Material is checked when the sequence is enumerated,
             // not when the property is read.

@@ -15,11 +15,22 @@ namespace CALLEMEX
             Colour = colour;
         }
 
+        public JRE(string text, bool bold) : this(text, Color.Empty, bold)
+        {
+        }
+
+        public JRE(string text, Color colour, bool bold) : this(text, colour)
+        {
+            Bold = bold;
+        }
+
         public string Text { get; }
+
+        public bool Bold { get; }
 
         public Color Colour { get; }
 
-        protected virtual string Html => Text;
+        protected virtual string Html => Bold ? $"<b>{Text}</b>" : Text;
 
         public override string JCPT => Colour.IsEmpty ? Html : $"<span style=\"color:{ColorTranslator.ToHtml(Colour)}\">{Html}</span>";
 

@@ -243,7 +243,7 @@ namespace CALLEMEX
 
         public override string Name => "Plunge Shaver Input Gear Micro Geometry";
 
-        protected override IEnumerable<System.Linq.Expressions.Expression<PropertyGetter>> invalidReportableProperties
+        protected override IEnumerable<System.Linq.Expressions.Expression<GXL>> invalidReportableProperties
         {
             get
             {
@@ -255,7 +255,7 @@ namespace CALLEMEX
             }
         }
 
-        protected override IEnumerable<System.Linq.Expressions.Expression<PropertyGetter>> readOnlyProperties
+        protected override IEnumerable<System.Linq.Expressions.Expression<GXL>> readOnlyProperties
         {
             get
             {

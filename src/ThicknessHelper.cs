@@ -34,7 +34,7 @@ namespace CALLEMEX
 			// The base half-angle stays fixed; the involute of the new transverse pressure angle,
 			// signed for internal or external teeth, is subtracted to give the half-angle at the
 			// new reference circle.
-			double halfAngle = GearCalculations.BaseThicknessHalfAngle(gear, thickness) - GearCalculations.InternalExternalSign(equivalent) * MathsHelper.Involute(GearCalculations.TransversePressureAngle((EquivalentSpurMeshComponent)equivalent));
+			double halfAngle = GearCalculations.BaseThicknessHalfAngle(gear, thickness) - GearCalculations.InternalExternalSign(equivalent) * MathUtility.MathFunctions.Involute(GearCalculations.TransversePressureAngle((EquivalentSpurMeshComponent)equivalent));
 			// The reference diameter is taken as an absolute value so the thickness stays positive
 			// for internal gears.
 			double transverseThickness = Math.Abs(GearCalculations.ReferenceDiameter((EquivalentSpurMeshComponent)equivalent)) * halfAngle;
@@ -59,7 +59,7 @@ namespace CALLEMEX
 		/// </summary>
 		public static EquivalentBevelMeshComponent EquivalentComponent(this EquivalentSpurMeshComponent gear, double thickness, double pressureAngle)
 		{
-			if (MathsHelper.AreEqual(gear.NormalPressureAngle, pressureAngle, 1E-09))
+			if (MathUtility.MathFunctions.AreEqual(gear.NormalPressureAngle, pressureAngle, 1E-09))
 				return new EquivalentBevelMeshComponent(gear, thickness);
 			return GetEquivalentBevelMeshComponent(gear, thickness, pressureAngle);
 		}
@@ -86,7 +86,7 @@ namespace CALLEMEX
 
 		public static bool IsSpur(this EquivalentSpurMeshComponent gear)
 		{
-			return MathsHelper.AreClose(gear.HelixAngle, 0.0, 1E-08);
+			return MathUtility.MathFunctions.AreClose(gear.HelixAngle, 0.0, 1E-08);
 		}
 		
 		/// <summary>
@@ -125,11 +125,11 @@ namespace CALLEMEX
 		{
 			if ((ratingMethod != CylindricalGearRatingMethods.DIN39901987 && ratingMethod != CylindricalGearRatingMethods.ISO63362006 &&
 			     ratingMethod != CylindricalGearRatingMethods.ISO63361996) || useDefault)
-				return (MathsHelper.Pi / 3.0);
+				return (MathUtility.MathFunctions.Pi / 3.0);
 			if (GearCalculations.IsInternal(gear))
-				return (MathsHelper.Pi / 6.0);
+				return (MathUtility.MathFunctions.Pi / 6.0);
 			
-			return (MathsHelper.Pi / 3.0);
+			return (MathUtility.MathFunctions.Pi / 3.0);
 		}
 
 		public static double RollLengthAtDiameter(this EquivalentSpurMeshComponent gear, double diameter)

@@ -712,7 +712,7 @@ namespace CALLEMEX {
 		}
 		protected void GLET(TaskProgress P) {//TS98.143.41
 			KHU = true;
-			if (XVET.DYET == Gears.Manufacturing.Cylindrical.HobbingProcessSimulationNew.CentreDistanceOffsetMethod.AllowCenterDistanceToVary) {
+			if (XVET.DYET == Gears.Manufacturing.Cylindrical.HobbingProcessSimulationNew.CentreDistanceOffsetMethod.ConstantCentreDistanceOffset) {
 				// A fixed offset UYET is added and the variation is disabled, so the centre
 				// distance is constant in this mode.
 				SZD = MWET.HDUT + XVET.UYET;

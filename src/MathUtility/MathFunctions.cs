@@ -10,6 +10,16 @@ namespace CALLEMEX.MathUtility
 
         public static double Max(double first, double second) => Math.Max(first, second);
 
+        public static double Max(params double[] values) => System.Linq.Enumerable.Max(values);
+
+        public static bool AreEqual(double first, double second) => XBP.WG(first, second);
+
+        public static bool AreEqual(double first, double second, double tolerance) => Math.Abs(first - second) <= tolerance;
+
+        public static bool AreClose(double first, double second, double tolerance) => AreEqual(first, second, tolerance);
+
+        public static bool IsUndefined(double value) => XBP.SU(value);
+
         public static double CeilingToMultiple(double value, double multiple) => Math.Ceiling(value / multiple) * multiple;
 
         public static double Involute(double angle) => Math.Tan(angle) - angle;

@@ -1736,11 +1736,11 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
             return point;
         }
 
-        protected override IEnumerable<Expression<PropertyGetter>> hiddenReportableProperties
+        protected override IEnumerable<Expression<GXL>> hiddenReportableProperties
         {
             get
             {
-                foreach (Expression<PropertyGetter> exp in base.hiddenReportableProperties)
+                foreach (Expression<GXL> exp in base.hiddenReportableProperties)
                 {
                     yield return exp;
                 }
@@ -1754,11 +1754,11 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
             }
         }
 
-        protected override IEnumerable<Expression<PropertyGetter>> readOnlyProperties
+        protected override IEnumerable<Expression<GXL>> readOnlyProperties
         {
             get
             {
-                foreach (Expression<PropertyGetter> exp in base.readOnlyProperties)
+                foreach (Expression<GXL> exp in base.readOnlyProperties)
                 {
                     yield return exp;
                 }
@@ -1769,11 +1769,11 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
                 }
             }
         }
-        protected override IEnumerable<Expression<PropertyGetter>> invalidReportableProperties
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
             get
             {
-                foreach (Expression<PropertyGetter> exp in base.invalidReportableProperties)
+                foreach (Expression<GXL> exp in base.invalidReportableProperties)
                 {
                     yield return exp;
                 }

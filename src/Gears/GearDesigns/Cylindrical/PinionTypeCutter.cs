@@ -234,7 +234,7 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 		/// </summary>
 		public double tipRadius => Math.Min(workingCentreDistance - 0.5 * gearRootDiameter, maximumTipRadius);
 
-		protected override IEnumerable<Expression<PropertyGetter>> readOnlyProperties
+		protected override IEnumerable<Expression<GXL>> readOnlyProperties
 		{
 			get
 			{

@@ -69,7 +69,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
         {
             // The initial finishing method is None when the design's mean finish stock equals
             // zero, and otherwise the first method available for the design.
-            bool hasFinishStock = !MathsHelper.AreEqual(0d, OverridableBase<double>.GetValue(Design.FinishStockSpecification.Tolerance.MeanAverage));
+            bool hasFinishStock = !MathFunctions.AreEqual(0d, OverridableBase<double>.GetValue(Design.FinishStockSpecification.Tolerance.MeanAverage));
             phURoughingMethod = CylindricalManufacturingMethods.AvailableRoughingMethods(Design).First();
             phUFinishingMethod = hasFinishStock
                 ? CylindricalManufacturingMethods.AvailableFinishingMethods(Design).First()
@@ -1109,8 +1109,8 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
             {
                 SimulatedTooth minimumThicknessTooth = RoughCutterSimulation.MinimumThicknessTooth;
                 SimulatedTooth maximumThicknessTooth = RoughCutterSimulation.MaximumThicknessTooth;
-                gear.RootDiameter = MathsHelper.Max(new double[] { gear.RootDiameter, minimumThicknessTooth.RootDiameter, maximumThicknessTooth.RootDiameter });
-                gear.TipDiameter = MathsHelper.Max(new double[] { gear.TipDiameter, minimumThicknessTooth.TipDiameter, maximumThicknessTooth.TipDiameter });
+                gear.RootDiameter = MathFunctions.Max(new double[] { gear.RootDiameter, minimumThicknessTooth.RootDiameter, maximumThicknessTooth.RootDiameter });
+                gear.TipDiameter = MathFunctions.Max(new double[] { gear.TipDiameter, minimumThicknessTooth.TipDiameter, maximumThicknessTooth.TipDiameter });
             }
 
             // Cutter root line: gear root plus module times clearance factor, for example 90 + 3 ×
@@ -1120,7 +1120,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
                 || !rough && FinishingMethod == CylindricalMftFinishingMethods.Hobbing;
             // A normal thickness above π times the module, more than a full pitch, cannot be cut
             // at the design pressure angle.
-            bool needsNewPressureAngle = gear.NormalThickness > MathsHelper.Pi * gear.NormalModule;
+            bool needsNewPressureAngle = gear.NormalThickness > MathFunctions.Pi * gear.NormalModule;
             double profileShift = GearGeometryCalculations.ProfileShiftFromThickness(gear, gear.NormalThickness);
             double referenceDiameter = GearGeometryCalculations.ReferenceDiameter(gear);
 
@@ -1279,9 +1279,9 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
 
         internal bool CanCreateCutter(bool rough, CylindricalGearDesignParameters gear, CutterDesignRequirements requirements)
         {
-            if (MathsHelper.IsUndefined(gear.NormalModule)
-                || MathsHelper.IsUndefined(gear.NormalPressureAngle)
-                || MathsHelper.IsUndefined(GearGeometryCalculations.BaseHelixAngle(gear)))
+            if (MathFunctions.IsUndefined(gear.NormalModule)
+                || MathFunctions.IsUndefined(gear.NormalPressureAngle)
+                || MathFunctions.IsUndefined(GearGeometryCalculations.BaseHelixAngle(gear)))
                 return false;
 
             double cutterRootDiameter = gear.RootDiameter + gear.NormalModule * requirements.RootClearanceFactor;
@@ -1298,10 +1298,10 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
                 double pitchRadius = GearGeometryCalculations.TransverseModule(gear) * virtualTeeth / 2d;
                 double rootRadius = (rootCoefficient - profileShift) * gear.NormalModule + pitchRadius;
                 double baseRadius = pitchRadius * Math.Cos(GearGeometryCalculations.TransversePressureAngle(gear));
-                double tipInvolute = (MathsHelper.Pi - 4d * profileShift * Math.Tan(gear.NormalPressureAngle)) / (2 * virtualTeeth)
-                    + MathsHelper.Involute(GearGeometryCalculations.TransversePressureAngle(gear));
+                double tipInvolute = (MathFunctions.Pi - 4d * profileShift * Math.Tan(gear.NormalPressureAngle)) / (2 * virtualTeeth)
+                    + MathFunctions.Involute(GearGeometryCalculations.TransversePressureAngle(gear));
                 double rootRollAngle = TrigHelper.TanPressureAngleAtRadius(rootRadius, baseRadius);
-                double tipRollAngle = Math.Tan(MathsHelper.InverseInvolute(tipInvolute));
+                double tipRollAngle = Math.Tan(MathFunctions.InverseInvolute(tipInvolute));
                 // Profile height from the difference in roll angle between root and tip times the
                 // base radius.
                 double height = (rootRollAngle - tipRollAngle) * baseRadius;
@@ -1779,7 +1779,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
         private bool calculateHasFinishStock()
         {
             return FinishingMethod != CylindricalMftFinishingMethods.None
-                && !MathsHelper.AreEqual(0d, OverridableBase<double>.GetValue(FinishStockSpecification.Tolerance.MeanAverage));
+                && !MathFunctions.AreEqual(0d, OverridableBase<double>.GetValue(FinishStockSpecification.Tolerance.MeanAverage));
         }
 
         private OverridableFinishStock resolveFinishStockSpecification()

@@ -278,9 +278,9 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
             }
         }
 
-        protected void onPropertyChanged([NotNull] System.Linq.Expressions.Expression<PropertySelector> expression)
+        protected void onPropertyChanged([NotNull] System.Linq.Expressions.Expression<GXL> expression)
         {
-            PropertyChanged.Raise(this, expression);
+            PropertyChanged.OnMemberChanged(this, expression);
         }
 
         /// <summary>
