@@ -108,6 +108,8 @@ namespace CALLEMEX
 
         public WXL ET(ITranslatableString0Parameters message) => HVY(StatusItemSeverity.Error, message);
 
+        public WXL ET(ITranslatableString1Parameter message, object parameter) => ET(new TranslatableString0Parameters(message.Format(parameter)));
+
         public WXL AddWarning(ITranslatableString0Parameters message) => HVY(StatusItemSeverity.Warning, message);
 
         public WXL AddWarning(ITranslatableString1Parameter message, object parameter) => AddWarning(new TranslatableString0Parameters(message.Format(parameter)));

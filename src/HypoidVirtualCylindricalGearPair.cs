@@ -26,7 +26,7 @@ namespace CALLEMEX
 
         private double WheelPitchRadius => VirtualWheel.Pitch_Radius;
 
-        [StandardReference("ISO 10300-1:2014", "B 3")]
+        [LHV("ISO 10300-1:2014", "B 3")]
         [ReportedProperty("Angle Between Direction Of Contact And The Pitch Tangent", "ζ<sub>R</sub>-λ", MeasurementType.Angle, new ReportOption[] { })]
         public double AngleBetweenContactAndPitchTangent
         {
@@ -48,19 +48,19 @@ namespace CALLEMEX
         protected override double Length_of_Contact_Mid => (Math.Cos(Beta) / AngleBetweenContactAndPitchTangent + Math.Sin(Beta)) * Face_Width / (MathUtil.Pi * Normal_Module);
 
         [ReportedProperty("Drive Flank Pressure Angel In Wheel Root Coordinates", "α<sub>Dnf</sub>", MeasurementType.Angle, new ReportOption[] { })]
-        [StandardReference("ISO 10300-3:2014", "84")]
+        [LHV("ISO 10300-3:2014", "84")]
         public double DriveFlankRootPressureAngle => DrivePressureAngle - DedendumAngle * Math.Sin(Beta);
 
         [ReportedProperty("Coast Flank Pressure Angel In Wheel Root Coordinates", "α<sub>Cnf</sub>", MeasurementType.Angle, new ReportOption[] { })]
-        [StandardReference("ISO 10300-3:2014", "85")]
+        [LHV("ISO 10300-3:2014", "85")]
         public double CoastFlankRootPressureAngle => CoastPressureAngle + DedendumAngle * Math.Sin(Beta);
 
-        [StandardReference("ISO 10300-3:2014", "86")]
+        [LHV("ISO 10300-3:2014", "86")]
         [ReportedProperty("Average Pressure Angle Unbalance", "Δα<sub>1</sub>", MeasurementType.Angle, new ReportOption[] { })]
         public double AveragePressureAngleUnbalance => (DriveFlankRootPressureAngle - CoastFlankRootPressureAngle) / 2;
 
         [ReportedProperty("Limit Pressure Angle In Wheel Root Coordinates", "α<sub>f</sub>", MeasurementType.Angle, new ReportOption[] { })]
-        [StandardReference("ISO 10300-3:2014", "87")]
+        [LHV("ISO 10300-3:2014", "87")]
         public double LimitRootPressureAngle => LimitPressureAngle - DedendumAngle * Math.Sin(Beta);
 
         private double TanLimitRootPressureAngle => Math.Tan(LimitRootPressureAngle);
@@ -72,7 +72,7 @@ namespace CALLEMEX
         private double MeanPressureAngle => (DrivePressureAngle + CoastPressureAngle) / 2;
 
         [ReportedProperty("Relative Distance From Blade Edge To Centreline", "g<sub>rb</sub>", MeasurementType.Number, new ReportOption[] { })]
-        [StandardReference("ISO 10300-3:2014", "88")]
+        [LHV("ISO 10300-3:2014", "88")]
         public double RelativeDistanceFromBladeEdgeToCentreline
         {
             get
@@ -115,31 +115,31 @@ namespace CALLEMEX
             return Math.Sqrt(MathUtils.Squared(PinionPitchRadius) - MathUtils.Squared(radius * Math.Cos(angle))) - radius * Math.Sin(angle);
         }
 
-        [StandardReference("ISO 10300-3:2014", "107")]
+        [LHV("ISO 10300-3:2014", "107")]
         [ReportedProperty("Δr<sub>1</sub>", "Δr<sub>1</sub>", MeasurementType.LengthShort, new ReportOption[] { })]
         public double DeltaR1 => DeltaRadius(ThetaD1);
 
         [ReportedProperty("h<sub>1</sub>", "h<sub>1</sub>", MeasurementType.LengthShort, new ReportOption[] { })]
-        [StandardReference("ISO 10300-3:2014", "108")]
+        [LHV("ISO 10300-3:2014", "108")]
         public double H1 => Height(DeltaR1, ThetaD1);
 
         [ReportedProperty("h<sub>1o</sub>", "h<sub>1o</sub>", MeasurementType.LengthShort, new ReportOption[] { })]
-        [StandardReference("ISO 10300-3:2014", "109")]
+        [LHV("ISO 10300-3:2014", "109")]
         public double H1o => PinionTipDistance(DeltaR1, ThetaD1);
 
         [ReportedProperty("Wheel Angle From Centreline To Tooth Surface At Pitch Point On Drive Side", "θ<sub>D</sub>", MeasurementType.Angle, new ReportOption[] { })]
         public double ThetaD => FindRoot(PitchPointResidual, -InitialWheelAngle / 3);
 
-        [StandardReference("ISO 10300-3:2014", "120")]
+        [LHV("ISO 10300-3:2014", "120")]
         [ReportedProperty("Δr", "Δr", MeasurementType.LengthShort, new ReportOption[] { })]
         public double DeltaR => DeltaRadius(ThetaD);
 
         [ReportedProperty("h", "h", MeasurementType.LengthShort, new ReportOption[] { })]
-        [StandardReference("ISO 10300-3:2014", "121")]
+        [LHV("ISO 10300-3:2014", "121")]
         public double H => Height(DeltaR, ThetaD);
 
         [ReportedProperty("Initial Value For The Wheel Angle From Centreline To Fillet Point On Drive Flank", "θ<sub>D2</sub>", MeasurementType.Angle, new ReportOption[] { })]
-        [StandardReference("ISO 10300-3:2014", "122")]
+        [LHV("ISO 10300-3:2014", "122")]
         public double ThetaD2Initial
         {
             get
@@ -177,24 +177,24 @@ namespace CALLEMEX
         [ReportedProperty("Wheel Angle From Centreline To Fillet Point On Drive Flank", "θ<sub>D2</sub>", MeasurementType.Angle, new ReportOption[] { })]
         public double ThetaD2 => SolveThetaD2();
 
-        [StandardReference("ISO 10300-3:2014", "123")]
+        [LHV("ISO 10300-3:2014", "123")]
         [ReportedProperty("Δr<sub>2</sub>", "Δr<sub>2</sub>", MeasurementType.LengthShort, new ReportOption[] { })]
         public double DeltaR2 => DeltaRadius(ThetaD2);
 
         [ReportedProperty("h<sub>2</sub>", "h<sub>2</sub>", MeasurementType.LengthShort, new ReportOption[] { })]
-        [StandardReference("ISO 10300-3:2014", "124")]
+        [LHV("ISO 10300-3:2014", "124")]
         public double H2 => Height(DeltaR2, ThetaD2);
 
-        [StandardReference("ISO 10300-3:2014", "125")]
+        [LHV("ISO 10300-3:2014", "125")]
         [ReportedProperty("h<sub>2o</sub>", "h<sub>2o</sub>", MeasurementType.LengthShort, new ReportOption[] { })]
         public double H2o => FilletDistance(DeltaR2, ThetaD2);
 
         [ReportedProperty("Length Of Action From Pinion Tip To Pitch Circle In Normal Section", "g<sub>vα1</sub>", MeasurementType.LengthShort, new ReportOption[] { })]
-        [StandardReference("ISO 10300-3:2014", "127")]
+        [LHV("ISO 10300-3:2014", "127")]
         public double LengthOfActionPinion => LengthOfAction(true);
 
         [ReportedProperty("Length Of Action From Wheel Tip To Pitch Circle In Normal Section", "g<sub>vα2</sub>", MeasurementType.LengthShort, new ReportOption[] { })]
-        [StandardReference("ISO 10300-3:2014", "128")]
+        [LHV("ISO 10300-3:2014", "128")]
         public double LengthOfActionWheel => LengthOfAction(false);
 
         /// <summary>
@@ -215,7 +215,7 @@ namespace CALLEMEX
             return Math.Sqrt(squared);
         }
 
-        [StandardReference("ISO 10300-3:2014", "131")]
+        [LHV("ISO 10300-3:2014", "131")]
         [ReportedProperty("Modified Contact Ratio For Hypoid Gears", "ε<sub>αγ</sub>", MeasurementType.Number, new ReportOption[] { })]
         public double ModifiedContactRatio => Math.Sqrt(MathUtils.Squared(Profile_Contact_Ratio) + MathUtils.Squared(Length_of_Contact_Mid));
 

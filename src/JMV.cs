@@ -32,7 +32,7 @@ namespace CALLEMEX
 
         public static string NT(bool P) => P ? "Yes" : "No";
 
-        public static Exception EG<T>(T P) =>
+        public static Exception EG<T>(this T P) =>
             new ArgumentOutOfRangeException(typeof(T).Name, P, "Unexpected value " + P + " of " + typeof(T).Name + ".");
 
         private static A Attribute<T, A>(T value) where A : Attribute

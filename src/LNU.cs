@@ -365,7 +365,7 @@ namespace CALLEMEX
                 if (configsElement.HasAttribute("Active"))
                 {
                     string pinionName = configsElement.ReadAttribute<string>("Active");
-                    this.KXCT = (OTD)this.CLRT(pinionName, CALLEMEX.Gears.GearSetModes.BevelManufacturing);
+                    this.KXCT = (OTD)this.GetMicroGeometryByNameAndMode(pinionName, CALLEMEX.Gears.GearSetModes.BevelManufacturing);
                 }
             }
 

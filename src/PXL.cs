@@ -13,28 +13,28 @@ namespace CALLEMEX
         public static WXL RT(this FXL status, StatusItemSeverity severity, ITranslatableString1Parameter message, object parameter) =>
             status.HVY(severity, new TranslatableString0Parameters(message.Format(parameter)));
 
-        public static WXL RT(this FXL status, StatusItemSeverity severity, TranslatableString2Parameters message, object parameter0, object parameter1) =>
-            status.HVY(severity, message.With(parameter0, parameter1));
+        public static WXL RT(this FXL status, StatusItemSeverity severity, ITranslatableString2Parameters message, object parameter0, object parameter1) =>
+            status.HVY(severity, new TranslatableString0Parameters(message.Format(parameter0, parameter1)));
 
-        public static WXL RT(this FXL status, StatusItemSeverity severity, TranslatableString3Parameters message, object parameter0, object parameter1, object parameter2) =>
+        public static WXL RT(this FXL status, StatusItemSeverity severity, ITranslatableString3Parameters message, object parameter0, object parameter1, object parameter2) =>
             status.HVY(severity, new TranslatableString0Parameters(message.Format(parameter0, parameter1, parameter2)));
 
         public static WXL ET(this FXL status, ITranslatableString0Parameters message) => RT(status, StatusItemSeverity.Error, message);
         public static WXL ET(this FXL status, ITranslatableString1Parameter message, object parameter) => RT(status, StatusItemSeverity.Error, message, parameter);
-        public static WXL ET(this FXL status, TranslatableString2Parameters message, object parameter0, object parameter1) => RT(status, StatusItemSeverity.Error, message, parameter0, parameter1);
-        public static WXL ET(this FXL status, TranslatableString3Parameters message, object parameter0, object parameter1, object parameter2) => RT(status, StatusItemSeverity.Error, message, parameter0, parameter1, parameter2);
+        public static WXL ET(this FXL status, ITranslatableString2Parameters message, object parameter0, object parameter1) => RT(status, StatusItemSeverity.Error, message, parameter0, parameter1);
+        public static WXL ET(this FXL status, ITranslatableString3Parameters message, object parameter0, object parameter1, object parameter2) => RT(status, StatusItemSeverity.Error, message, parameter0, parameter1, parameter2);
 
         public static WXL JT(this FXL status, ITranslatableString0Parameters message) => RT(status, StatusItemSeverity.Warning, message);
         public static WXL JT(this FXL status, ITranslatableString1Parameter message, object parameter) => RT(status, StatusItemSeverity.Warning, message, parameter);
-        public static WXL JT(this FXL status, TranslatableString2Parameters message, object parameter0, object parameter1) => RT(status, StatusItemSeverity.Warning, message, parameter0, parameter1);
-        public static WXL JT(this FXL status, TranslatableString3Parameters message, object parameter0, object parameter1, object parameter2) => RT(status, StatusItemSeverity.Warning, message, parameter0, parameter1, parameter2);
+        public static WXL JT(this FXL status, ITranslatableString2Parameters message, object parameter0, object parameter1) => RT(status, StatusItemSeverity.Warning, message, parameter0, parameter1);
+        public static WXL JT(this FXL status, ITranslatableString3Parameters message, object parameter0, object parameter1, object parameter2) => RT(status, StatusItemSeverity.Warning, message, parameter0, parameter1, parameter2);
 
         public static WXL QT(this FXL status, ITranslatableString0Parameters message) => RT(status, StatusItemSeverity.Information, message);
         public static WXL QT(this FXL status, ITranslatableString1Parameter message, object parameter) => RT(status, StatusItemSeverity.Information, message, parameter);
-        public static WXL QT(this FXL status, TranslatableString2Parameters message, object parameter0, object parameter1) => RT(status, StatusItemSeverity.Information, message, parameter0, parameter1);
-        public static WXL QT(this FXL status, TranslatableString3Parameters message, object parameter0, object parameter1, object parameter2) => RT(status, StatusItemSeverity.Information, message, parameter0, parameter1, parameter2);
+        public static WXL QT(this FXL status, ITranslatableString2Parameters message, object parameter0, object parameter1) => RT(status, StatusItemSeverity.Information, message, parameter0, parameter1);
+        public static WXL QT(this FXL status, ITranslatableString3Parameters message, object parameter0, object parameter1, object parameter2) => RT(status, StatusItemSeverity.Information, message, parameter0, parameter1, parameter2);
 
-        public static WXL WarningFormat(this FXL status, TranslatableString3Parameters message, object parameter0, object parameter1, object parameter2) => JT(status, message, parameter0, parameter1, parameter2);
+        public static WXL WarningFormat(this FXL status, ITranslatableString3Parameters message, object parameter0, object parameter1, object parameter2) => JT(status, message, parameter0, parameter1, parameter2);
 
         // Records that the last run ended with this note.
         public static WXL SetLastExecuted(this FXL status, ITranslatableString0Parameters message) => QT(status, message);

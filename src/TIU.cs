@@ -553,7 +553,7 @@ namespace CALLEMEX
 
                 // The saved active name selects the active micro geometry after all of them are
                 // loaded.
-                IKL = (ZAU)this.CLRT(activeName, GearSetModes.MicroGeometry);
+                IKL = (ZAU)this.GetMicroGeometryByNameAndMode(activeName, GearSetModes.MicroGeometry);
             }
 
             // The base load runs last, after the rating set and micro geometries are in place.

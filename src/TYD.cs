@@ -24,7 +24,7 @@ namespace CALLEMEX
         public bool JFJT => GSM.IC(FCV, null);
         public QTE DFJT => ProtuberanceLine;
         public double OPV { get => Protuberance; set => Protuberance = value; }
-        public EnumWithSelectedValue<CutterFlankSections> BCJT => Section;
+        public Utility.Property.EnumWithSelectedValue<CutterFlankSections> BCJT => Section;
         public AOV NCJT => SplitInvoker;
         public AOV PCJT => RemoveInvoker;
 

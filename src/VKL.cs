@@ -7,7 +7,7 @@ namespace CALLEMEX
     /// with (e.g. 100 for a percentage).
     /// </summary>
     [AttributeUsage(AttributeTargets.Property)]
-    public sealed class VKL : Attribute
+    public class VKL : Attribute
     {
         public VKL(double minimum, double maximum)
         {

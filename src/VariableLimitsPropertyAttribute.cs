@@ -7,20 +7,10 @@ namespace CALLEMEX
     /// with; the same as VKL.
     /// </summary>
     [AttributeUsage(AttributeTargets.Property)]
-    public sealed class VariableLimitsPropertyAttribute : Attribute
+    public sealed class VariableLimitsPropertyAttribute : VKL
     {
-        public VariableLimitsPropertyAttribute(double minimum, double maximum)
+        public VariableLimitsPropertyAttribute(double minimum, double maximum) : base(minimum, maximum)
         {
-            Minimum = minimum;
-            Maximum = maximum;
         }
-
-        public double Minimum { get; }
-
-        public double Maximum { get; }
-
-        public double DeltaStep { get; set; }
-
-        public double Scale { get; set; } = 1.0;
     }
 }
