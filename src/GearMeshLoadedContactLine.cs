@@ -686,7 +686,7 @@ namespace CALLEMEX
             for (int j = 0; j != RVV; ++j)
             {
                 QZP point = QZP.SOIT(transform, points[j]);
-                EZP itemA = QZP.HVIT(ref point, in P); // moment arm
+                EZP itemA = QZP.HVIT(point, P); // moment arm
                 EZP itemB = EZP.SOIT(transform, loads[j]); // reaction forces
                 EZP linear = result.LinearDirection;
                 result.LinearDirection = EZP.FUCT(ref linear, itemB);

@@ -50,6 +50,8 @@ namespace CALLEMEX
 
         public static void DG(QZP P) => GL.Vertex3(P.QOA, P.ROA, P.IOA);
 
+        public static void DG(ref QZP P) => DG(P);
+
         public static void HG(QZP P) => GL.Translate(P.QOA, P.ROA, P.IOA);
 
         // Applies the rigid transform P to the model-view matrix.
@@ -81,6 +83,8 @@ namespace CALLEMEX
             GL.LineWidth(1f);
             GL.Color4(Color.White);
         }
+
+        public static void KG(ref QZP P, double TT) => KG(P, TT);
 
         // A small octahedron of radius TT at P.
         public static void KG(QZP P, double TT)

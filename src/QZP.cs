@@ -45,6 +45,8 @@ namespace CALLEMEX
 
         public static EZP HVIT(QZP a, QZP b) => new EZP(a.QOA - b.QOA, a.ROA - b.ROA, a.IOA - b.IOA);
         public static EZP HVIT(ref QZP a, ref QZP b) => HVIT(a, b);
+        public static QZP HVIT(QZP a, EZP b) => new QZP(a.QOA - b.QOA, a.ROA - b.ROA, a.IOA - b.IOA);
+        public static QZP HVIT(ref QZP a, ref EZP b) => HVIT(a, b);
         public static QZP FUCT(QZP a, QZP b) => new QZP(a.QOA + b.QOA, a.ROA + b.ROA, a.IOA + b.IOA);
         public static QZP FUCT(ref QZP a, ref QZP b) => FUCT(a, b);
         public static QZP FUCT(QZP a, EZP b) => new QZP(a.QOA + b.QOA, a.ROA + b.ROA, a.IOA + b.IOA);
