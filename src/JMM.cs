@@ -1,6 +1,6 @@
 namespace CALLEMEX
 {
-    public interface JMM
+    public interface JMM : EYM
     {
         double HWO { get; }
 

@@ -70,6 +70,8 @@ namespace CALLEMEX
         // Projection onto the transverse (x, y) plane.
         public static UZP EG(ref readonly QZP point) => new UZP(point.QOA, point.ROA);
         public static UZP EG(QZP point) => EG(ref point);
+        public static UZP EG(ref readonly EZP vector) => new UZP(vector.QOA, vector.ROA);
+        public static UZP EG(EZP vector) => EG(ref vector);
         public static UZP JG(ref readonly QZP point) => EG(in point);
 
         // Position in the axial section: (z, radius).
