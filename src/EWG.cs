@@ -606,6 +606,9 @@ namespace CALLEMEX
 
         public double SIUT => 0.5 * RTUT / UBO;
 
+        // Standard pitch radius in module units, as the virtual outside radius (DPUT) takes it off.
+        public double XTUT => BIUT;
+
         public double HPUT
         {
             get
@@ -661,7 +664,7 @@ namespace CALLEMEX
                 // find the angle. Other spur gears fall through to the outer-radius formula below.
                 if (MBO == 0)
                 {
-                    if (FUV.HOUT == Materials.RelativeHeights.ExtendedAddendumDedendum)
+                    if (FUV.HOUT == Gears.GearDesigns.Cylindrical.SpurGearLoadSharingCodes.LoadAtHPSTC)
                     {
                         double length;
                         if (this == FUV.ZKGT)

@@ -6,7 +6,7 @@ namespace CALLEMEX
     /// <summary>
     /// A gear material of the material databases.
     /// </summary>
-    public abstract class GIP : XTW<YGW>
+    public abstract class GIP : WGW
     {
         /// <summary>
         /// Name of the material that each material database holds from the start.
@@ -38,6 +38,11 @@ namespace CALLEMEX
             ELO = source.ELO;
             DWHT = source.DWHT;
             CSV = source.CSV;
+            GWHT = source.GWHT;
+            NCV = source.NCV;
+            OCV = source.OCV;
+            ICV = source.ICV;
+            FADG = source.FADG;
         }
 
         /// <summary>
@@ -48,11 +53,43 @@ namespace CALLEMEX
         /// <summary>
         /// Young's modulus.
         /// </summary>
-        public double ELO { get; set; }
+        public virtual double ELO { get; set; }
 
         /// <summary>
         /// Poisson's ratio.
         /// </summary>
         public double DWHT { get; set; }
+
+        /// <summary>
+        /// Density.
+        /// </summary>
+        public double GWHT { get; set; }
+
+        /// <summary>
+        /// Yield (proof) strength.
+        /// </summary>
+        public double NCV { get; set; }
+
+        /// <summary>
+        /// Ultimate tensile strength.
+        /// </summary>
+        public double OCV { get; set; }
+
+        /// <summary>
+        /// Surface hardness, on the scale FADG names.
+        /// </summary>
+        public double ICV { get; set; }
+
+        public HardnessType FADG { get; set; }
+
+        /// <summary>
+        /// Surface hardness as Brinell hardness HB.
+        /// </summary>
+        public double RADG => IAP.KT(FADG, HardnessType.Brinell, ICV);
+
+        /// <summary>
+        /// Surface hardness as Rockwell C hardness HRC.
+        /// </summary>
+        public double KADG => IAP.KT(FADG, HardnessType.RockwellC, ICV);
     }
 }
