@@ -119,7 +119,7 @@ namespace CALLEMEX
     {
       double num1 = this.GBMT(P) - this.PMCT(P);
       double num2 = this.FMCT(P) * Math.Cos(this.GBMT(P)) / Math.Cos(num1);
-      double num3 = num2 * Math.Tan(0.5 * (0.5 * this.XBP.FT + num1));
+      double num3 = num2 * Math.Tan(0.5 * (0.5 * XBP.FT + num1));
       return num3;
     }
 

@@ -66,7 +66,7 @@ namespace CALLEMEX
         [Ex("Conical Mesh Manufacturing Analysis")]
         public DMD KLQT => (DMD)this.QTGT.ContactPointSet.PCW(this.MFW);
 
-        public override GFV CVV => this.SCV.ET;
+        public override GFV CVV => SCV.ET;
 
         /// <summary>
         /// Get a GearManufacturingAnalysis object.
@@ -123,7 +123,7 @@ namespace CALLEMEX
             {
                 // The header uses the peak-to-peak TE of the DAGT gear, converted by TEQG along
                 // the pinion V-axis.
-                string header = $@"Wheel Pk-Pk TE = {this.SCV.TM.TEQG(this.JLV(this.DAGT.MFW), true)}" + Environment.NewLine;
+                string header = $@"Wheel Pk-Pk TE = {SCV.TM.TEQG(this.JLV(this.DAGT.MFW), true)}" + Environment.NewLine;
 
                 string outDir = cfg.WIMT;
 
@@ -298,12 +298,12 @@ namespace CALLEMEX
         /// <summary>
         /// Gets the pinion V-axis.
         /// </summary>
-        public override GFV PVV => this.SCV.TM;
+        public override GFV PVV => SCV.TM;
 
         /// <summary>
         /// Gets the wheel V-axis.
         /// </summary>
-        public override GFV GLV => this.SCV.TT;
+        public override GFV GLV => SCV.TT;
 
         /// <summary>
         /// Gets the pinion TE.

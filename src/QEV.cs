@@ -20,9 +20,9 @@ namespace CALLEMEX
         public static string RT(double P) => P.ToString("R", CultureInfo.InvariantCulture);
 
         // Adds a row with the property's name and its value for each owner.
-        public static BRE HG<T>(LRE P, Expression<Func<T, object>> TT, params T[] GT) => AddRow(P, Member(TT.Body), GT.Cast<object>(), null);
+        public static BRE HG<T>(LRE P, Expression<Func<T, object>> TT, T[] GT) => AddRow(P, Member(TT.Body), GT.Cast<object>(), null);
 
-        public static BRE HG<T>(LRE P, Expression<Func<T, object>> TT, T GT, GFV DT) => AddRow(P, Member(TT.Body), new object[] { GT }, DT);
+        public static BRE HG<T>(LRE P, Expression<Func<T, object>> TT, T GT, GFV DT = null) => AddRow(P, Member(TT.Body), new object[] { GT }, DT);
 
         public static BRE HG<T, V>(LRE P, Expression<Func<T, V>> TT, T GT, GFV DT) => AddRow(P, Member(TT.Body), new object[] { GT }, DT);
 
