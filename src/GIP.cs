@@ -91,5 +91,10 @@ namespace CALLEMEX
         /// Surface hardness as Rockwell C hardness HRC.
         /// </summary>
         public double KADG => IAP.KT(FADG, HardnessType.RockwellC, ICV);
+
+        /// <summary>
+        /// The hardness range that the material's rating covers; any hardness unless a material says otherwise.
+        /// </summary>
+        public virtual MathUtility.DoubleRange TCV => new MathUtility.DoubleRange(IAP.UT);
     }
 }
