@@ -12,6 +12,14 @@ namespace CALLEMEX
     /// </summary>
     public abstract class IYD : WGW
     {
+        // The preferred normal modules of ISO 54 (series I and II), in metres.
+        public static readonly double[] BFU =
+        {
+            0.001, 0.001125, 0.00125, 0.001375, 0.0015, 0.00175, 0.002, 0.00225, 0.0025, 0.00275, 0.003, 0.0035,
+            0.004, 0.0045, 0.005, 0.0055, 0.006, 0.007, 0.008, 0.009, 0.01, 0.011, 0.012, 0.014, 0.016, 0.018,
+            0.02, 0.022, 0.025, 0.028, 0.032, 0.036, 0.04, 0.045, 0.05,
+        };
+
         [BJV("NormalModule")]
         private double normalModule;
 

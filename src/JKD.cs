@@ -31,6 +31,9 @@ namespace CALLEMEX
         private readonly SBD finishControls = new SBD();
         private double iqet;
         private readonly Overridable<double> tret = new Overridable<double>();
+        private ShavingDynamicsConfiguration shavingDynamics;
+        [BJV("NumberOfPointsForReportingMainProfileFinishStock")]
+        private Overridable<int> finishStockPoints = new Overridable<int> { Overridden = false };
 
         public JKD(DZU P, KKD TT) : base(P, TT)
         {
@@ -54,6 +57,30 @@ namespace CALLEMEX
         }
 
         public DZU BNL => (DZU)MFW;
+
+        // The conventional and plunge shaving dynamics of the gear, made when first asked for.
+        public ShavingDynamicsConfiguration IAV => shavingDynamics ?? (shavingDynamics = new ShavingDynamicsConfiguration(this));
+
+        public ShavingDynamicsConfiguration AdditionalData => IAV;
+
+        public CylindricalMftFinishingMethods FinishingMethod => LYHT;
+
+        public GBD Shaver => PJET;
+
+        // The number of points on the main profile at which the finish stock is reported; 12 unless overridden.
+        public Overridable<int> WQET
+        {
+            get
+            {
+                finishStockPoints.SetCalculatedValue(12, "Default");
+                return finishStockPoints;
+            }
+            set
+            {
+                finishStockPoints = value;
+                LTV();
+            }
+        }
 
         public new KKD QTGT => (KKD)base.QTGT;
 

@@ -125,6 +125,71 @@ namespace CALLEMEX
         public UZP LE => SU == null ? UZP.COA : (SU.ER.XEY <= SU.JR.XEY ? SU.ER : SU.JR);
         public UZP GE => SU == null ? UZP.COA : (SU.ER.XEY <= SU.JR.XEY ? SU.JR : SU.ER);
 
+        // The form point: where the main profile meets the fillet at the root.
+        public UZP HE => LE;
+
+        // The transverse pressure angle of the chamfer at the tip form point: the angle between its
+        // tangent there and the radius; NaN without a chamfer.
+        public double XJ()
+        {
+            if (ZU == null)
+                return double.NaN;
+            double t = ZU.ER.XEY <= ZU.JR.XEY ? ZU.TRange.Min : ZU.TRange.Max;
+            return AngleToRadius(ZU.VQ(t), ZU.LQ(t));
+        }
+
+        // The angle between the tangent of the main profile at the tip form point and the tooth
+        // centre line; NaN without a main profile.
+        public double NJ()
+        {
+            if (SU == null)
+                return double.NaN;
+            double t = SU.ER.XEY <= SU.JR.XEY ? SU.TRange.Max : SU.TRange.Min;
+            UZP d = SU.LQ(t);
+            return Math.Atan2(Math.Abs(d.QOA), Math.Abs(d.ROA));
+        }
+
+        private static double AngleToRadius(UZP point, UZP tangent)
+        {
+            double cos = Math.Abs(point.QOA * tangent.QOA + point.ROA * tangent.ROA) / (point.XEY * Math.Sqrt(tangent.QOA * tangent.QOA + tangent.ROA * tangent.ROA));
+            return Math.Acos(Math.Min(1.0, cos));
+        }
+
+        // How far the fillet cuts into the involute of the gear P of normal thickness TT: the
+        // greatest arc by which a fillet point above the base circle lies inside it; 0 when none does.
+        public double AE(EYM P, double TT)
+        {
+            Undercut(P, TT, out double depth);
+            return depth;
+        }
+
+        // The fillet point of that greatest undercut; UZP.COA when there is none.
+        public UZP IE(EYM P, double TT) => Undercut(P, TT, out double _);
+
+        private UZP Undercut(EYM gear, double normalThickness, out double depth)
+        {
+            depth = 0.0;
+            UZP deepest = UZP.COA;
+            if (TM == null)
+                return deepest;
+            double baseRadius = Math.Abs(CGM.GT(gear));
+            double referenceDiameter = Math.Abs(CGM.RT(gear));
+            double halfAngle = CGM.RU(gear, normalThickness) / referenceDiameter + XBP.NU(CGM.UT(gear));
+            foreach (UZP point in TM.HU(Samples))
+            {
+                if (point.XEY <= baseRadius)
+                    continue;
+                double involuteAngle = halfAngle - XBP.NU(Math.Acos(baseRadius / point.XEY));
+                double inside = (involuteAngle - Math.Atan2(point.QOA, point.ROA)) * point.XEY;
+                if (inside > depth)
+                {
+                    depth = inside;
+                    deepest = point;
+                }
+            }
+            return deepest;
+        }
+
         // True when the tooth has a chamfer at the tip.
         public bool WE => ZU != null;
 
@@ -180,6 +245,20 @@ namespace CALLEMEX
             }
             TT = new QZP(nearest.QOA, nearest.ROA, P.IOA);
             return Math.Sqrt(best);
+        }
+
+        // The crossing of the curve P with the line TT farthest out for an external gear, nearest in
+        // for an internal one; null when they do not cross.
+        public static HRN PE(GSM P, GSM TT, Geometry.TwoD.InternalExternalType GT)
+        {
+            if (P == null || TT == null)
+                return null;
+            var crossings = P.PD(TT).ToList();
+            if (crossings.Count == 0)
+                return null;
+            return GT == Geometry.TwoD.InternalExternalType.External
+                ? crossings.OrderByDescending(c => c.JT.XEY).First()
+                : crossings.OrderBy(c => c.JT.XEY).First();
         }
 
         // This form cut onto the form P: the sections this process made, and P's where it made none.

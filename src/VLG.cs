@@ -27,6 +27,8 @@ namespace CALLEMEX
 
         public CWG WVGT => AGMARatingLib;
 
+        public UWG SQUT => DINLineOfActionRatingLib;
+
         public double XSDT => KGamma;
 
         public bool VQUT => IsVDIScuffingValid;
