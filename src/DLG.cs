@@ -10,7 +10,7 @@ namespace CALLEMEX
     /// gear design, its manufacture and its load case, held for the rateable mesh (CMUT) it
     /// belongs to.
     /// </summary>
-    public abstract class DLG : QXG, EYM
+    public abstract class DLG : QXG, EYM, JMM
     {
         protected DLG(BLG rateableMesh)
         {

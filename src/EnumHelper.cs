@@ -12,7 +12,7 @@ namespace CALLEMEX
 
         public static T[] GetValues<T>() => JMV.LT<T>();
 
-        public static T[] AllValuesExcept<T>(params T[] P) => JMV.LT(P);
+        public static T[] AllValuesExcept<T>(params T[] P) where T : struct, Enum => JMV.LT(P);
 
         public static T[] AllValuesExcept<T>(IEnumerable<T> P) => JMV.LT(P.ToArray());
 

@@ -22,6 +22,7 @@ namespace CALLEMEX
         // Distance from the origin.
         public static double BT(ref readonly QZP point) => point.BT();
         public static double BT(QZP point) => BT(ref point);
+        public static double BT(ref readonly EZP vector) => vector.Length;
 
         // Polar angle about the z axis.
         public static double UG(ref readonly QZP point) => Math.Atan2(point.ROA, point.QOA);

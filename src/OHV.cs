@@ -19,6 +19,8 @@ namespace CALLEMEX
 
         public void For(int P, int TT, Action<int> GT) => MT(P, TT, GT);
 
+        public void For(int P, int TT, Action<int, ParallelLoopState> GT) => MT(P, TT, GT);
+
         public void ET<T>(IEnumerable<T> P, Action<T, ParallelLoopState> TT) => Parallel.ForEach(P, TT);
 
         public void ET<T>(IEnumerable<T> P, Action<T, ParallelLoopState, long> TT) => Parallel.ForEach(P, TT);

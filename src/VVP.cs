@@ -12,10 +12,10 @@ namespace CALLEMEX
             MT = new Color[0];
         }
 
-        public VVP(DoubleRange range, Color[] colours)
+        public VVP(DoubleRange range, System.Collections.Generic.IEnumerable<Color> colours)
         {
             ET = range;
-            MT = colours;
+            MT = System.Linq.Enumerable.ToArray(colours);
         }
 
         public DoubleRange ET { get; }
