@@ -34,6 +34,16 @@ namespace CALLEMEX
         // The step that the value is varied in, null when free.
         public double? NT { get; }
 
+        public override string Name => PT?.Name ?? Property?.Name;
+
+        public override double Value
+        {
+            get => Convert.ToDouble(Property.GetValue(Owner));
+            set => Property.SetValue(Owner, Convert.ChangeType(value, Property.PropertyType));
+        }
+
+        public override GFV KG => (PT == null ? null : SCV.For(PT.MeasurementType)) ?? base.KG;
+
         public static DUN AT<T>(Expression<Func<T, object>> P, object TT, DoubleRange GT, double? DT = null)
         {
             Expression body = P.Body is UnaryExpression convert ? convert.Operand : P.Body;

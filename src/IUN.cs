@@ -1,3 +1,5 @@
+using System;
+using System.Linq.Expressions;
 using CALLEMEX.MathUtility;
 
 namespace CALLEMEX
@@ -19,5 +21,14 @@ namespace CALLEMEX
 
         // The range as it is reported.
         public DoubleRange XT => WT;
+
+        public abstract string Name { get; }
+
+        public abstract double Value { get; set; }
+
+        // The unit the value is shown in.
+        public virtual GFV KG => SCV.VU;
+
+        public static IUN AT<T>(Expression<Func<T, object>> P, T TT, DoubleRange GT, double? DT = null) => DUN.AT(P, TT, GT, DT);
     }
 }

@@ -34,9 +34,9 @@ namespace CALLEMEX
 
             public DoubleRange Step { get; }
 
-            public string Name => info?.Name;
+            public override string Name => info?.GetCustomAttribute<SFL>(true)?.Name ?? info?.Name;
 
-            public double Value
+            public override double Value
             {
                 get => getter(owner);
                 set
