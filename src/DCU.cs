@@ -948,6 +948,18 @@ namespace CALLEMEX
 
 		public JCU GWRT(int P) => this.GetGearWithID(P);
 
+		public JCU QDW(JCU P) => this.AddGear(P);
+
+		public List<P> EWRT<P>() where P : CCU => this.getMeshes<P>();
+
+		// A change to the design: everything is marked for recalculation.
+		public void AWRT() => this.RecalculateAll();
+
+		// KWRT opens a property-changed batch; RWRT(P) closes it, P true suppressing the notification.
+		public void KWRT() => this.BeginPropertyChangedBatch();
+
+		public void RWRT(bool P) => this.EndPropertyChangedBatch(P);
+
 		public IReadOnlyList<JCU> Gears
 		{
 			get

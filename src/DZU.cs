@@ -1484,6 +1484,24 @@ namespace CALLEMEX
         [SFL("Root Diameter", MeasurementType.Length)]
         public double TWO => WKL.XCL;
 
+        [SFL("Tip Diameter", "d<sub>a</sub>", MeasurementType.Length)]
+        public double HWO => WKL.FCL;
+
+        [SFL("Reference Diameter", "d", MeasurementType.Length)]
+        public double YDL => QHTT * CGM.CT(UBO, MBO);
+
+        [SFL("Initial Clocking Angle", MeasurementType.Angle)]
+        public double GYFT { get; set; }
+
+        // The finish tooth thickness specification as loaded; null when none was read.
+        public CHM EHUT => finishThickness;
+
+        // Whether the gear's geometry comes from a manufacturing configuration.
+        public bool CSFT => PYFT == GeometrySpecificationType.ManufacturingConfiguration;
+
+        // Where the tooth thickness is measured from: the manufacturing configuration or the basic rack/cutter.
+        public BZU QSFT => CSFT ? (BZU)KSFT : WKL;
+
         public CHM JSFT => finishThickness ?? (finishThickness = CHM.EGO(this));
 
         public FHM HRET => roughThickness ?? (roughThickness = FHM.KQXT(this, QTGT.ZQFT, HYTT));

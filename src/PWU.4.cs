@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.Gears;
 using CALLEMEX.Utility.Property;
 
@@ -48,6 +51,68 @@ namespace CALLEMEX
             get => machineHandler;
             set => machineHandler = value;
         }
+
+        [SFL("Normal Module", "m<sub>n</sub>", MeasurementType.Length)]
+        public double UBO
+        {
+            get => normalModule;
+            set
+            {
+                normalModule = value;
+                AWRT();
+            }
+        }
+
+        [SFL("Normal Pressure Angle", "&alpha;<sub>n</sub>", MeasurementType.Angle)]
+        public double JBO
+        {
+            get => normalPressureAngle;
+            set
+            {
+                normalPressureAngle = value;
+                AWRT();
+            }
+        }
+
+        [SFL("Helix Angle", "&beta;", MeasurementType.Angle)]
+        public double MBO
+        {
+            get => helixAngle;
+            set
+            {
+                helixAngle = value;
+                AWRT();
+            }
+        }
+
+        [SFL("Transverse Pressure Angle", "&alpha;<sub>t</sub>", MeasurementType.Angle)]
+        public double DVGT => Math.Atan(Math.Tan(JBO) / Math.Cos(MBO));
+
+        [SFL("Helix Angle At Base Circle", "&beta;<sub>b</sub>", MeasurementType.Angle)]
+        public double XSGT => Math.Atan(Math.Tan(MBO) * Math.Cos(DVGT));
+
+        // Whether the set has micro geometries.
+        public bool YWKT => microGeometries.Count > 0;
+
+        public List<KKD> MRFT => manufacturingConfigurations;
+
+        // Makes the set valid by changing the helix angle, then the normal module, then the profile shift.
+        public void KJFT()
+        {
+            FQFT();
+            JQFT();
+            AQFT(EHGT());
+        }
+
+        // Makes the set valid using any available fix: those of KJFT, then the pressure angle.
+        public void QWRT()
+        {
+            KJFT();
+            CQFT();
+        }
+
+        // Whether this set (a changed clone) is clear of every error that the status P reports.
+        public bool PJFT(HAL P) => !Status.SZRG.Any(e => P.SZRG.Any(x => x.WBRG?.ToString() == e.WBRG?.ToString()));
 
         public bool HZRT() => HasWarnings();
 

@@ -491,7 +491,7 @@ namespace CALLEMEX
             if (gears.Count > 0)
             {
                 var root = ((DZU)gears[0]).JSFT.QQXT().HYTT;
-                DZU candidate = (DZU)gears.First(gear => gear == root);
+                DZU candidate = (DZU)gears.First(gear => gear.HYTT == root);
                 if (rootGear != null)
                 {
                     hand = candidate.CLFT;
@@ -560,8 +560,8 @@ namespace CALLEMEX
             : this()
         {
             MBO = TT;
-            UBO = GT;
-            JBO = P;
+            UBO = P;
+            JBO = GT;
             OWKT = DT;
             
             DDL(UT, MT);
@@ -620,7 +620,7 @@ namespace CALLEMEX
         [ParameterDescription("Gear set")]
         public static readonly TranslatableString1Parameter TVM = (TranslatableString1Parameter)"The tooth thickness tolerance distribution method specification of Equal is obsolete. Please check the average allowance of the gears and the minimum backlash in the meshes of {0}.";
 
-        private static readonly TranslatableString0Parameters UsingAnyAvailableFix = (TranslatableString0Parameters)"using any available fix.";
+        private static readonly TranslatableString0Parameters GVM = (TranslatableString0Parameters)"using any available fix.";
 
         [ParameterDescription("Operation name")]
         public static readonly TranslatableString1Parameter DVM = (TranslatableString1Parameter)"Only gear sets without gears defined with a manufacturing configuration can be {0}";
