@@ -33,6 +33,11 @@ namespace CALLEMEX
 
         public virtual string NewItemName => "New Item";
 
+        /// <summary>
+        /// True when the user may add items.
+        /// </summary>
+        public virtual bool ARO => true;
+
         public virtual string ReadableName => Name;
 
         public virtual DatabaseCategory DatabaseCategory => DatabaseCategory.System;

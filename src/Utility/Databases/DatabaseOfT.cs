@@ -21,7 +21,7 @@ namespace CALLEMEX.Utility.Databases
 
         public T DefaultItem => AFV;
 
-        public virtual bool CanUserAdd => true;
+        public virtual bool CanUserAdd => ARO;
 
         public virtual NamedMethodInfo OperateButtonMethod => null;
 
