@@ -102,6 +102,12 @@ namespace CALLEMEX
             }
         }
 
+        // Sector pitch base: YT averages the cumulative and single pitch values at the pitch grade.
+        public override double TG
+        {
+            get { return (HG + ST) / 2; }
+        }
+
         /// <summary>
         /// Kept unrounded so that YT can average it with the cumulative value before any rounding.
         /// </summary>

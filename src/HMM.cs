@@ -28,92 +28,92 @@ namespace CALLEMEX
 
 
         [SFL("Total Cumulative Pitch Deviation", "F<sub>p</sub>", MeasurementType.Length)]
-        public abstract double TotalCumulativePitchDeviation
+        public abstract double IT
         {
             get;
         }
 
         [SFL("Profile Form Deviation", "f<sub>f&alpha;</sub>", MeasurementType.Length)]
-        public abstract double ProfileFormDeviation
+        public abstract double PT
         {
             get;
         }
 
         [SFL("Profile Slope Deviation", "f<sub>H&alpha;</sub>", MeasurementType.Length)]
-        public abstract double ProfileSlopeDeviation
+        public abstract double NT
         {
             get;
         }
 
         [SFL("Helix Slope Deviation", "f<sub>H&beta;</sub>", MeasurementType.Length)]
-        public abstract double HelixSlopeDeviation
+        public abstract double OT
         {
             get;
         }
 
         [SFL("Helix Form Deviation", "f<sub>f&beta;</sub>", MeasurementType.Length)]
-        public abstract double HelixFormDeviation
+        public abstract double VT
         {
             get;
         }
 
-        public abstract double ProfileTotalDeviation
+        public abstract double LT
         {
             get;
         }
 
-        public abstract double HelixTotalDeviation
+        public abstract double WT
         {
             get;
         }
 
         [SFL("Cumulative Pitch Deviation", "F<sub>pk</sub>", MeasurementType.Length)]
-        public abstract double CumulativePitchDeviation
+        public abstract double YT
         {
             get;
         }
 
-        public abstract double PitchDeviation
+        public abstract double BT
         {
             get;
         }
 
-        public abstract double RunoutTolerance
+        public abstract double ZT
         {
             get;
         }
 
-        public abstract double ToothToothPitchTolerance
+        public abstract double ST
         {
             get;
         }
 
-        public abstract double PitchVariationTolerance
+        public abstract double TG
         {
             get;
         }
 
-        public abstract double TotalPitchTolerance
+        public abstract double HG
         {
             get;
         }
 
-        public abstract double IndividualPitchDeviation
+        public abstract double DG
         {
             get;
         }
 
-        public abstract double ToothToothElementCompositeTolerance
+        public abstract double UG
         {
             get;
         }
 
-        public abstract double ToothToothUnelementCompositeTolerance
+        public abstract double EG
         {
             get;
         }
 
-        public abstract double TotalCompositeTolerance
+        public abstract double JG
         {
             get;
         }
@@ -123,7 +123,7 @@ namespace CALLEMEX
             get
             {
                 // Helix slope deviation over the converted IU.
-                return HelixSlopeDeviation / SCV.SD.TIQG.QXY(IU);
+                return OT / SCV.SD.TIQG.QXY(IU);
             }
         }
 
@@ -136,7 +136,7 @@ namespace CALLEMEX
                 {
                     return NU.AHMT;
                 }
-                return ProfileFormDeviation;
+                return PT;
             }
         }
         /// <summary>
@@ -185,47 +185,47 @@ namespace CALLEMEX
 
         public int PitchDeviationQualityGrade(double target)
         {
-            return CMM.VU(target, PitchDeviation);
+            return CMM.VU(target, BT);
         }
 
         public int ToothToothPitchTolerancequalitygrade(double target)
         {
-            return CMM.VU(target, ToothToothPitchTolerance);
+            return CMM.VU(target, ST);
         }
 
         public int TotalPitchTolerancequalitygrade(double target)
         {
-            return CMM.VU(target, TotalPitchTolerance);
+            return CMM.VU(target, HG);
         }
 
         public int PitchVariationTolerancequalitygrade(double target)
         {
-            return CMM.VU(target, PitchVariationTolerance);
+            return CMM.VU(target, TG);
         }
 
         public int RunoutTolerancequalitygrade(double target)
         {
-            return CMM.VU(target, RunoutTolerance);
+            return CMM.VU(target, ZT);
         }
 
         public int IndividualPitchDeviationQualityGrade(double target)
         {
-            return CMM.VU(target, IndividualPitchDeviation);
+            return CMM.VU(target, DG);
         }
 
         public int ToothToothElementComposite(double target)
         {
-            return CMM.VU(target, ToothToothElementCompositeTolerance);
+            return CMM.VU(target, UG);
         }
 
         public int ToothToothunelementComposite(double target)
         {
-            return CMM.VU(target, ToothToothUnelementCompositeTolerance);
+            return CMM.VU(target, EG);
         }
 
         public int TotalCompositeToleranceQualityGrade(double target)
         {
-            return CMM.VU(target, TotalCompositeTolerance);
+            return CMM.VU(target, JG);
         }
 
         [Description("The closest integer to the number of teeth divided by 8. The smallest useful value is 2.")]

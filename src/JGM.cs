@@ -8,7 +8,7 @@ namespace CALLEMEX
     /// <summary>
     /// One way of giving a tooth thickness, with a value for each tolerance measurement.
     /// </summary>
-    public class JGM<T> : DynamicReportableProperty
+    public class JGM<T> : DynamicReportableProperty, CLU
     {
         private readonly Dictionary<ToleranceMeasurement, Overridable<double>> values = new Dictionary<ToleranceMeasurement, Overridable<double>>();
 

@@ -50,7 +50,15 @@ namespace CALLEMEX
         /// </summary>
         public virtual void QT()
         {
+            Cache.AT();
         }
+
+        /// <summary>
+        /// Values worked out from the modifications, kept until QT.
+        /// </summary>
+        protected MGV<string, object> Cache { get; } = new MGV<string, object>();
+
+        protected MGV<string, object> ST => Cache;
 
         /// <summary>
         /// Takes the modifications as they now are.

@@ -3,7 +3,7 @@ namespace CALLEMEX
     /// <summary>
     /// An optimiser input: the property path (NORT) of the value it sets.
     /// </summary>
-    public class QGN
+    public class QGN : TUN
     {
         public QGN(ATL P)
         {

@@ -27,7 +27,7 @@ namespace CALLEMEX
 
         public MeasurementSystem JWXT { get; set; } = MeasurementSystem.Metric;
 
-        public EWM VZTT { get; set; }
+        public CALLEMEX.Gears.QualityGradeTypes VZTT { get; set; }
 
         public int WWXT { get; set; } = 20;
 

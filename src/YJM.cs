@@ -9,7 +9,7 @@ namespace CALLEMEX
     /// over the active profile (roll parameter 0 at the tip form diameter, 1 at the root form
     /// diameter) and the face width.
     /// </summary>
-    public sealed class YJM : CCG
+    public sealed class YJM : FlankMicroGeometry
     {
         public YJM(JQM P) : base(P)
         {
