@@ -19,7 +19,7 @@ namespace CALLEMEX
             IOA = z;
         }
 
-        public EZP(ref QZP p) : this(p.QOA, p.ROA, p.IOA) { }
+        public EZP(ref readonly QZP p) : this(p.QOA, p.ROA, p.IOA) { }
         public EZP(QZP p) : this(p.QOA, p.ROA, p.IOA) { }
 
         public double QOA { get; set; }
@@ -57,6 +57,8 @@ namespace CALLEMEX
 
         public EZP VT(params Axis[] axes) => JZP.VT(this, axes);
 
+        public EZP SYDG(ref EZP axis, double angle) => SYDG(axis, angle);
+
         // Rotation about the axis through the origin (Rodrigues).
         public EZP SYDG(EZP axis, double angle)
         {
@@ -72,7 +74,7 @@ namespace CALLEMEX
         public static EZP HVIT(ref EZP a, EZP b) => HVIT(a, b);
         public static EZP EYDG(EZP a, double s) => new EZP(a.QOA / s, a.ROA / s, a.IOA / s);
         public static EZP SOIT(double s, EZP a) => new EZP(s * a.QOA, s * a.ROA, s * a.IOA);
-        public static EZP SOIT(double s, ref EZP a) => SOIT(s, a);
+        public static EZP SOIT(double s, ref readonly EZP a) => SOIT(s, a);
         public static EZP SOIT(EZP a, double s) => SOIT(s, a);
         public static EZP SOIT(ref EZP a, double s) => SOIT(s, a);
         public static EZP SOIT(EZP a, EZP b) =>

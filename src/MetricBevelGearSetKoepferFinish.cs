@@ -69,7 +69,7 @@ namespace CALLEMEX
 
         public bool FM { get { return mFilletCalculated; } set { mFilletCalculated = value; } }
 
-        public void AM([In, CEG] ref QZP point, [In, CEG] ref EZP normal)
+        public void AM(in QZP point, in EZP normal)
         {
             GT = point;
             DT = normal;

@@ -15,7 +15,7 @@ namespace CALLEMEX
             IOA = z;
         }
 
-        public QZP(ref EZP v) : this(v.QOA, v.ROA, v.IOA) { }
+        public QZP(ref readonly EZP v) : this(v.QOA, v.ROA, v.IOA) { }
         public QZP(EZP v) : this(v.QOA, v.ROA, v.IOA) { }
         public QZP(Vector4D v) : this(v.X, v.Y, v.Z) { }
 

@@ -325,10 +325,10 @@ namespace CALLEMEX {
                 return result;
             }
         }
-        public Vector6D YPQT([In] [CEG] ref QZP point, PHU gear) {
+        public Vector6D YPQT(in QZP point, PHU gear) {
             Vector6D result = new Vector6D();
             foreach (ATU tooth in TLU) {
-                result = Vector6D.FUCT(result, tooth.YPQT(ref point, gear));
+                result = Vector6D.FUCT(result, tooth.YPQT(in point, gear));
             }
             return result;
         }

@@ -100,7 +100,7 @@ namespace CALLEMEX {
         /// </summary>
         private double m_boreOffset;
 
-        public YGM(double i_corMin, [In] [CEG] ref QZP i_rackPoint, double i_boreOffset, double i_rollAngle, [In] [CEG] ref QZP i_rollPoint) {
+        public YGM(double i_corMin, in QZP i_rackPoint, double i_boreOffset, double i_rollAngle, in QZP i_rollPoint) {
             l_corMin = i_corMin;
             m_rollPoint = i_rollPoint;
             m_rackPoint = i_rackPoint;
