@@ -3,8 +3,8 @@ namespace CALLEMEX
     // Geometry built for drawing, with its placement.
     public abstract class PGE
     {
-        public QLP Placement { get; private set; } = new QLP();
+        public BBP Placement { get; private set; } = BBP.WMUG();
 
-        public void LT(QLP P) => Placement = P ?? new QLP();
+        public void LT(BBP P) => Placement = P ?? BBP.WMUG();
     }
 }
