@@ -25,6 +25,9 @@ namespace CALLEMEX
 
         public override GearFlanks AYV => ZIGT ? GearFlanks.Driving : GearFlanks.Coast;
 
+        // The FE model of the mesh in the gear set FE model, as JCU.UUGT finds a gear's.
+        public ERU ADRT => MFW.QTGT.UUGT == null ? null : (ERU)MFW.QTGT.UUGT.PCW(MFW, -1);
+
         // The settings of the tooth contact analysis of the load case.
         public PPU YFV { get; set; } = new PPU();
 
