@@ -174,9 +174,10 @@ namespace CALLEMEX
         protected virtual double UQL => ZEL;
 
         /// <summary>
-        /// Cutter edge radius on a flank: a sharp edge unless the kind of gear knows its cutter.
+        /// Cutter edge radius on a flank: that of the blade cutting the concave or the convex flank
+        /// (drive is concave when NAGT holds, as in DRCT); a sharp edge without a cutter.
         /// </summary>
-        public virtual double OUL(ActiveConicalFlank P) => 0.0;
+        public virtual double OUL(ActiveConicalFlank P) => MQL == null ? 0.0 : (P == ActiveConicalFlank.Drive) == NAGT ? MQL.EKL : MQL.JKL;
 
         public virtual double OUL(ConicalFlanks P) => OUL(DRCT(P));
 
@@ -212,7 +213,8 @@ namespace CALLEMEX
             return methods;
         }
 
-        public virtual RSG EEL => null;
+        // The material database the gear's materials come from.
+        public virtual RSG EEL => UHD.Instance;
 
         /// <summary>
         /// Outer pitch diameter, as the rating reads it.
