@@ -94,10 +94,10 @@ namespace CALLEMEX
             var unitInfo = propInfo.GetUnitInfo() ?? Units.InternalUnits;
 
             // Values just outside Range, within the unit's tolerance, still pass.
-            if (this.Range.ContainsApproximately(propValue, unitInfo.Tolerance)) return true;
+            if (this.Range.ContainsApproximately(Convert.ToDouble(propValue), unitInfo.Tolerance)) return true;
 
             report.Report(reportSeverity, FormatMessages.ConstraintNotSatisfied,
-                          propInfo.Name, unitInfo.FormatValue(propValue, true)
+                          propInfo.Name, unitInfo.FormatValue(Convert.ToDouble(propValue), true)
                           , unitInfo.FormatValue(this.Range.Min, true)
                           , unitInfo.FormatValue(this.Range.Max, true));
 

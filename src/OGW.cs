@@ -83,6 +83,11 @@ namespace CALLEMEX
 
         public T this[string name] => this[new YGW(name)];
 
+        /// <summary>
+        /// The item that a document being read names, under the key the document maps the name to.
+        /// </summary>
+        public T SXV(QTV document, string name) => this[document.OG(this, new YGW(name))];
+
         public T FCV(string name) => this[name];
 
         public T get_FCV(string name) => this[name];
