@@ -958,7 +958,20 @@ namespace CALLEMEX
 		// KWRT opens a property-changed batch; RWRT(P) closes it, P true suppressing the notification.
 		public void KWRT() => this.BeginPropertyChangedBatch();
 
-		public void RWRT(bool P) => this.EndPropertyChangedBatch(P);
+		public void RWRT(bool P = false) => this.EndPropertyChangedBatch(P);
+
+		public void XWRT(UpdateRequirements P, bool TT) => this.InvokeRecalculationRequired(P, TT);
+
+		public bool UYRT => this.IsDisjoint;
+
+		public WQU MXQT
+		{
+			get => this.ActiveTiffFEModel;
+			set => this.ActiveTiffFEModel = value;
+		}
+
+		// The active micro geometry has changed.
+		protected void LTV(CKG P) => this.HandleMicroGeoChanged(P);
 
 		public IReadOnlyList<JCU> Gears
 		{

@@ -883,30 +883,30 @@ namespace CALLEMEX
         {
             get
             {
-                yield return x => x.SEP;
-                yield return x => x.NFP;
-                yield return x => x.JAP;
-                yield return x => x.TGP;
-                yield return x => x.IGP;
-                yield return x => x.BBP;
-                yield return x => x.LAP;
-                yield return x => x.BP;
-                yield return x => x.GAP;
-                yield return x => x.AP;
-                yield return x => x.TQG;
-                yield return x => x.RQG;
-                yield return x => x.HQG;
-                yield return x => x.SQG;
-                yield return x => x.KUG;
-                yield return x => x.DUG;
-                yield return x => x.GUG;
-                yield return x => x.EUG;
-                yield return x => x.LRG;
-                yield return x => x.DZG;
-                yield return x => x.RGG;
+                yield return () => SEP;
+                yield return () => NFP;
+                yield return () => JAP;
+                yield return () => TGP;
+                yield return () => IGP;
+                yield return () => BBP;
+                yield return () => LAP;
+                yield return () => BP;
+                yield return () => GAP;
+                yield return () => AP;
+                yield return () => TQG;
+                yield return () => RQG;
+                yield return () => HQG;
+                yield return () => SQG;
+                yield return () => KUG;
+                yield return () => DUG;
+                yield return () => GUG;
+                yield return () => EUG;
+                yield return () => LRG;
+                yield return () => DZG;
+                yield return () => RGG;
                 if (VMFT.BEXT<PWU>(_ => _.FYG) == null)
                 {
-                    yield return x => x.FYG;
+                    yield return () => FYG;
                 }
             }
         }
@@ -915,10 +915,10 @@ namespace CALLEMEX
         {
             get
             {
-                yield return x => x.NSGG;
-                yield return x => x.USGG;
-                yield return x => x.CSGG;
-                yield return x => x.NAP;
+                yield return () => NSGG;
+                yield return () => USGG;
+                yield return () => CSGG;
+                yield return () => NAP;
             }
         }
 
@@ -931,15 +931,15 @@ namespace CALLEMEX
         {
             get
             {
-                yield return x => x.GOUT;
-                yield return x => x.GOTT;
-                yield return x => x.RNDG;
-                yield return x => x.VDQG;
-                yield return x => x.KSOG;
-                yield return x => x.ZWUG;
-                yield return x => x.IXUG;
-                yield return x => x.FSUG;
-                yield return x => x.BDQG;
+                yield return () => GOUT;
+                yield return () => GOTT;
+                yield return () => RNDG;
+                yield return () => VDQG;
+                yield return () => KSOG;
+                yield return () => ZWUG;
+                yield return () => IXUG;
+                yield return () => FSUG;
+                yield return () => BDQG;
             }
         }
 

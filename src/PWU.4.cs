@@ -91,6 +91,17 @@ namespace CALLEMEX
         [SFL("Helix Angle At Base Circle", "&beta;<sub>b</sub>", MeasurementType.Angle)]
         public double XSGT => Math.Atan(Math.Tan(MBO) * Math.Cos(DVGT));
 
+        [SFL("Normal Base Pitch", "p<sub>bn</sub>", MeasurementType.Length)]
+        public double CTUT => Math.PI * UBO * Math.Cos(JBO);
+
+        [SFL("Transverse Base Pitch", "p<sub>bt</sub>", MeasurementType.Length)]
+        public double KTUT => Math.PI * UBO * Math.Cos(DVGT) / Math.Cos(MBO);
+
+        // The ratio of TT's tooth count to P's: P's tooth count is TT's divided by it.
+        public double IMFT(DZU P, DZU TT) => (double)TT.SYO / P.SYO;
+
+        public IReadOnlyList<VQM> YDKT => microGeometries;
+
         // Whether the set has micro geometries.
         public bool YWKT => microGeometries.Count > 0;
 

@@ -60,6 +60,20 @@ namespace CALLEMEX
 
 
         /// <summary>
+        /// Transverse working pressure angle at a centre distance: cos(αwt) = |rb1 ± rb2| / a, the
+        /// base radius of an internal gear counting negative.
+        /// </summary>
+        public double WCFT(double centreDistance) =>
+            Math.Acos(Math.Min(1.0, Math.Abs(0.5 * (ITGT.ZBV * Math.Abs(ITGT.UYO) + PTGT.ZBV * Math.Abs(PTGT.UYO))) / centreDistance));
+
+        /// <summary>
+        /// Length of the line of action between the base circle tangent points at a centre
+        /// distance: a sin(αwt); a gear's roll distance there is this less the mate's.
+        /// </summary>
+        public double BCFT(double centreDistance) => centreDistance * Math.Sin(WCFT(centreDistance));
+
+
+        /// <summary>
         /// Normal module per unit centre distance for a helix angle, a normal pressure angle, a sum
         /// of profile shift coefficients and a signed sum of tooth counts (by default this mesh's):
         /// a / mn = Σz cos(αt) / (2 cos(β) cos(αwt)), with inv(αwt) = inv(αt) + 2 tan(αn) Σx / Σz.
@@ -126,6 +140,10 @@ namespace CALLEMEX
         }
 
         public double HDUT { get; set; }
+
+        // Sets the centre distance.
+        public void ICFT(double P) => HDUT = P;
+
         public double UBO { get; set; }
         public double JBO { get; set; }
         public bool AGY { get; set; }
