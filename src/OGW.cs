@@ -96,6 +96,13 @@ namespace CALLEMEX
 
         public bool MAV(string name) => table.ContainsKey(new YGW(name));
 
+        public bool MAV(T item) => table.ContainsValue(item);
+
+        /// <summary>
+        /// Builds the default items now rather than on first use.
+        /// </summary>
+        public void DGO() => _ = table;
+
         /// <summary>
         /// Puts <paramref name="item"/> into the database under <paramref name="key"/>, in place of
         /// any item of that name.
