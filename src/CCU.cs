@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -50,6 +51,9 @@ namespace CALLEMEX
         public JCU PTGT => wheel;
 
         public DCU QTGT => pinion.QTGT;
+
+        // This mesh's model in the gear set's active FE model, null when there is none.
+        public RQU UUGT => QTGT.MXQT?.JTGT.FirstOrDefault(model => model.MFW == this);
 
         public IReadOnlyList<JCU> NTGT => new[] { pinion, wheel };
 
