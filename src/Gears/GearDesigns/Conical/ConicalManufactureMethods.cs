@@ -47,6 +47,18 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         /// Helixform
         /// </summary>
         [Description("Helixform")]
-        Helixform
+        Helixform,
+
+        FormateUnModifiedRoll,
+
+        Ese,
+
+        Grb,
+
+        Pgg,
+
+        Pgr,
+
+        Hfi
     }
 }
