@@ -226,6 +226,12 @@ namespace CALLEMEX
 			}
 		}
 
+		public int ZIMT => FlankGridColumns;
+
+		public int BIMT => FlankGridRows;
+
+		public int SIMT => FilletGridRows;
+
 		[Mast("Number of Rows for Fillet Grid", MeasurementType.StringStringStringDictionary)]
 		[Category("Tooth Shape Reports")]
 		[Description("Number of rows of the tooth fillet grid in the report. ")]
