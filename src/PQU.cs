@@ -1,7 +1,9 @@
+using System;
 using System.Xml;
 using CALLEMEX.Gears;
 using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.NodalAnalysis;
+using CALLEMEX.Utility.Translation;
 
 namespace CALLEMEX
 {
@@ -16,6 +18,52 @@ namespace CALLEMEX
         protected PQU(XmlElement element, JCU gear, WQU gearSetModel) : base(gear, gearSetModel) { }
 
         public new WQU QTGT => (WQU)base.QTGT;
+
+        /// <summary>Where the tooth is grounded when the local displacements are taken out of the
+        /// bending compliance (compliance minus the compliance with that place grounded).</summary>
+        public enum GroundingLocationForComplianceMinusComplianceWithGrounded
+        {
+            CentreLine,
+            OppositeFlank,
+            HalfwayFromCentreLineToActiveFlank,
+            HalfwayFromCentreLineToOppositeFlank,
+        }
+
+        public static readonly TranslatableString1Parameter HUM = "The specified inner radius must not be greater than {0}.";
+
+        /// <summary>The prefix of the names of this gear's node groups.</summary>
+        public string GXRT => MFW.Name;
+
+        /// <summary>The name of the node group of the given flank.</summary>
+        public virtual string AZV(GearFlanks P) => GXRT + P.ToString();
+
+        /// <summary>Whether the model has a web; only gears that have one say so.</summary>
+        public virtual bool BZV => false;
+
+        /// <summary>Whether the rim is left out of the model; only gears that can leave it out say so.</summary>
+        public virtual bool HSV => false;
+
+        /// <summary>Number of radial elements in the web; none without a web.</summary>
+        public virtual int SZV() => 0;
+
+        /// <summary>Number of radial elements in the transition from the rim to the web; none without a web.</summary>
+        public virtual int ZZV() => 0;
+
+        /// <summary>Weight of a stiffness node; all nodes count fully unless a gear tapers them.</summary>
+        protected virtual double LZV(FHU P) => 1;
+
+        /// <summary>
+        /// Checks a specified inner radius of the model before it is used (negative for an internal
+        /// gear); the base refuses one that is not a finite length.
+        /// </summary>
+        protected virtual void EZV(double P)
+        {
+            if (double.IsNaN(P) || double.IsInfinity(P))
+                throw new ArgumentException("The inner radius must be a finite length.");
+        }
+
+        /// <summary>Tells the gear set FE model that this gear's model has to be built again.</summary>
+        public void LTV() => QTGT.LTV();
 
         /// <summary>Element order, as the gear set FE model sets it.</summary>
         public ElementOrder QSV => QTGT.QSV;
