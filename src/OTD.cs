@@ -59,7 +59,7 @@ namespace CALLEMEX
 			}
 		}
 
-		public override System.Collections.Generic.IEnumerable<CKG> Compatible_Configurations
+		public override System.Collections.Generic.IEnumerable<CKG> ITV
 		{
 			get
 			{
@@ -295,7 +295,7 @@ namespace CALLEMEX
 			}
 		}
 
-		protected override RKG CreateMesh(LDU gP, CALLEMEX.Gears.GearSetModes mode)
+		protected override RKG PTV(LDU gP, CALLEMEX.Gears.GearSetModes mode)
 		{
 			// Manufacturing mode gets a different mesh type; both casts expect gP to be a UUU.
 			if (mode == CALLEMEX.Gears.GearSetModes.BevelManufacturing)

@@ -84,7 +84,7 @@ namespace CALLEMEX
 			return new ITD((WIU)defPart, this);
 		}
 
-		public override CKG CreateDeepCopy()
+		public override CKG OTV()
 		{
 			// The copy is made by writing to XML and reading it back, so only serialised state
 			// survives the copy.
@@ -96,9 +96,9 @@ namespace CALLEMEX
 			}
 		}
 
-		public override CKG CreateCopyOfAndAddToGearSet()
+		public override CKG VTV()
 		{
-			VTD vTD = (VTD)CreateDeepCopy();
+			VTD vTD = (VTD)OTV();
 			// The copy is renamed before it is added to the set so its name is unique among the
 			// existing configurations.
 			vTD.Name = NameUtility.GetUniqueName(vTD.Name, base._GearSet.Gear_Set_Configurations, ' ', System.StringComparison.CurrentCulture);
@@ -107,7 +107,7 @@ namespace CALLEMEX
 			return vTD;
 		}
 
-		protected override KKG TriggerAnalysisInterface(string solutionTargetString)
+		protected override KKG NTV(string solutionTargetString)
 		{
 			throw new System.Exception("The method or operation is not implemented.");
 		}
