@@ -948,6 +948,9 @@ namespace CALLEMEX
 
 		public JCU GWRT(int P) => this.GetGearWithID(P);
 
+		// The root gear of the set.
+		public JCU YYTT => this.CTL();
+
 		public JCU QDW(JCU P) => this.AddGear(P);
 
 		public List<P> EWRT<P>() where P : CCU => this.getMeshes<P>();

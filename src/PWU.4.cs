@@ -102,6 +102,9 @@ namespace CALLEMEX
 
         public IReadOnlyList<VQM> YDKT => microGeometries;
 
+        // The gear and clone index of a part of the optimisation data.
+        private Tuple<DZU, int> GKFT(GZM P) => Tuple.Create((DZU)DWRT(P.PT), P.XT);
+
         // Whether the set has micro geometries.
         public bool YWKT => microGeometries.Count > 0;
 
