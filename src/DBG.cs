@@ -354,6 +354,46 @@ namespace CALLEMEX
 
 		protected virtual TBP XRV => QED.JT;
 
+		// Relative surface factor for reference stress, Y_RrelT of ISO 6336-3 method B by the fillet
+		// roughness Rz in µm: case hardened and through hardened steels 1.674 - 0.529 (Rz + 1)^0.1
+		// (1.12 below 1 µm), steels with a yield point 5.306 - 4.203 (Rz + 1)^0.01 (1.07), grey cast
+		// iron and nitrided steels 4.299 - 3.259 (Rz + 1)^0.0058 (1.025).
+		public double YSUT
+		{
+			get
+			{
+				if (!YKGT)
+					return 1;
+				AHD material = FYUT;
+				double rz = IKGT.JTUT * 1e6;
+				bool smooth = rz < 1;
+				if (material.GFV || material.HFV)
+					return smooth ? 1.025 : 4.299 - 3.259 * Math.Pow(rz + 1, 0.0058);
+				if (!material.TFV && material.SKV && !material.JFMT)
+					return smooth ? 1.07 : 5.306 - 4.203 * Math.Pow(rz + 1, 0.01);
+				return smooth ? 1.12 : 1.674 - 0.529 * Math.Pow(rz + 1, 0.1);
+			}
+		}
+
+		// Size factor for reference stress, Y_X of ISO 6336-3 by the normal module in mm: case
+		// hardened and nitrided 1.05 - 0.01 m_n (at least 0.8), grey cast iron 1.075 - 0.015 m_n (at
+		// least 0.7), the other steels 1.03 - 0.006 m_n (at least 0.85); never above 1.
+		public double ZSUT
+		{
+			get
+			{
+				if (!YKGT)
+					return 1;
+				AHD material = FYUT;
+				double mn = UBO * 1000;
+				if (material.TFV || material.GFV)
+					return Math.Max(0.8, Math.Min(1, 1.05 - 0.01 * mn));
+				if (material.HFV)
+					return Math.Max(0.7, Math.Min(1, 1.075 - 0.015 * mn));
+				return Math.Max(0.85, Math.Min(1, 1.03 - 0.006 * mn));
+			}
+		}
+
 		[SFL("Relative Surface Factor for Static Stress", "Y<sub>RrelT(Stat)</sub>", MeasurementType.MechanicalStressFactors)]
 		[Description("This always has the value 1")]
 		public double BSUT => 1;

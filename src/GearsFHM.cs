@@ -174,7 +174,7 @@ namespace CALLEMEX
                 // thickness, half the normal thickness tolerance is taken off, and the result is
                 // converted to over-balls again.
                 case ThicknessType.OverBalls:
-                    var maximumThickness = TCXT.DG(maximum, QVB.TGUG);
+                    var maximumThickness = TCXT.DG(maximum, CALLEMEX.Utility.Property.OverridableBase<double>.TGUG(QVB));
                     var meanThickness = maximumThickness - Tolerance(ThicknessType.NormalThickness) / 2;
                     return WCXT(meanThickness);
                 default:throw JMV.EG(thicknessType);
@@ -244,13 +244,13 @@ namespace CALLEMEX
                 if (!(this.TCXT is DZU gear))
                 {
                     var meanMetal = RCXT[ToleranceMeasurement.MeanMetal];
-                    return meanMetal.TGUG;
+                    return CALLEMEX.Utility.Property.OverridableBase<double>.TGUG(meanMetal);
                 }
                 var mate = gear.JSFT;
                 // The order matters: the mate's mean metal minus this gear's mean metal. Swapping
                 // the operands flips the sign of the correction applied below.
-                var difference = mate.RCXT[ToleranceMeasurement.MeanMetal].TGUG - RCXT[ToleranceMeasurement.MeanMetal].TGUG;
-                var result = mate.WNJT.JOXT.TGUG - difference / ((EYM)TCXT).UBO;
+                var difference = CALLEMEX.Utility.Property.OverridableBase<double>.TGUG(mate.RCXT[ToleranceMeasurement.MeanMetal]) - CALLEMEX.Utility.Property.OverridableBase<double>.TGUG(RCXT[ToleranceMeasurement.MeanMetal]);
+                var result = CALLEMEX.Utility.Property.OverridableBase<double>.TGUG(mate.WNJT.JOXT) - difference / ((EYM)TCXT).UBO;
                 return result;
             }
             set { throw new NotSupportedException(); }

@@ -61,6 +61,19 @@ namespace CALLEMEX
             set => this[ToleranceMeasurement.Tolerance] = value;
         }
 
+        // The value given for this thickness type (the profile shift coefficient the design is set to).
+        public Overridable<double> JOXT
+        {
+            get => jo;
+            set
+            {
+                jo = value;
+                MSW();
+            }
+        }
+
+        private Overridable<double> jo = new Overridable<double>();
+
         public Overridable<double> EOXT
         {
             get => this[ToleranceMeasurement.MinimumThicknessReduction];

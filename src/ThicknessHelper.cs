@@ -158,5 +158,10 @@ namespace CALLEMEX
 				return limitDiameter / 2.0 - (firstDiameter + limitDiameter) / 4.0;
 			return radius;
 		}
+
+		public static string ToXString(this ThicknessType type) => type.ZT();
+
+		// The name a thickness type's measurement is saved under, e.g. "NormalThicknessMaximumMetal".
+		public static string GetXMLPropertyName(this ThicknessType type, ToleranceMeasurement measurement) => JMV.XmlName(type) + JMV.XmlName(measurement);
 	}
 }
