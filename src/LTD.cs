@@ -8,7 +8,7 @@ namespace CALLEMEX
 	{
 		private readonly double m_Basic_Pinion_Rotation_Not_Measured_In_Rad;
 
-		public override double Basic_Pinion_Root_Angle
+		public override double UT
 		{
 			get
 			{
