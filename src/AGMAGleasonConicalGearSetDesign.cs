@@ -1953,12 +1953,12 @@ namespace CALLEMEX
             }
         }
 
-        public override List<DrawingOption> OptionsForDrawing(string drawing)
+        public override List<LYM> OptionsForDrawing(string drawing)
         {
-            return new List<DrawingOption>();
+            return new List<LYM>();
         }
 
-        public override Drawable CreateDrawable(string drawingName, params string[] selectedDrawingOptions)
+        public override VYM CreateDrawable(string drawingName, params string[] selectedDrawingOptions)
         {
             foreach (AGMAGleasonConicalGearMeshDesign mesh in this.Meshes)
             {
@@ -1991,14 +1991,14 @@ namespace CALLEMEX
             }
         }
 
-        public override Drawable CreateContinuousAnimatableDrawing(string drawingName, double t, params string[] selectedDrawingOptions)
+        public override VYM CreateContinuousAnimatableDrawing(string drawingName, double t, params string[] selectedDrawingOptions)
         {
             return new Drawable();
         }
 
-        public override List<DrawingOption> OptionsForContinuousAnimatableDrawing(string drawing)
+        public override List<LYM> OptionsForContinuousAnimatableDrawing(string drawing)
         {
-            return new List<DrawingOption>();
+            return new List<LYM>();
         }
 
         public double RootGearAngleModification

@@ -523,12 +523,7 @@ namespace CALLEMEX
                            ZBV * (.5 * Math.PI * QHTT * Math.Sin(WKL.XGXT.TT.rhT.SMVT(diameter / 2))
                                  - QHTT * Math.Sin(WKL.XGXT.TT.rhT.SMVT(diameter / 2)));
                 }
-                yield return new UZP
-                {
-                    EWXT = thickness,
-                    IWXT = leftAngle,
-                    JWXT = rightAngle
-                };
+                yield return new UZP(diameter / 2, BLFT(P, diameter / 2));
 
             }
 

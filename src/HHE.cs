@@ -36,6 +36,8 @@ namespace CALLEMEX
 
         public override UZP VQ(double t) => Derivative(t, 0);
 
+        public override IEnumerable<double> EU => pieces.SelectMany((p, i) => p.EU.Select(u => starts[i] + u - p.TRange.Min)).Distinct();
+
         // Count points spread evenly along the curve by arc length, placed through the samples
         // of (parameter, arc length to it, point) that WR gives.
         public CEN SD(int count, List<Tuple<double, double, UZP>> samples)

@@ -412,8 +412,8 @@ namespace CALLEMEX
         public UZP JKCT { get; set; }
         public UZP NKCT { get; set; }
         public UZP PKCT { get; set; }
-        public UZP MKCT { get; set; }
-        public UZP UKCT { get; set; }
+        public EBM MKCT { get; set; }
+        public EBM UKCT { get; set; }
         public COM VFV { get; set; }
     }
 }

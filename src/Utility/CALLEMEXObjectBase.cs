@@ -68,6 +68,7 @@ namespace CALLEMEX.Utility
         protected virtual IEnumerable<string> invalidReportablePropertyStrings => Enumerable.Empty<string>();
 
         protected virtual IEnumerable<Expression<GXL>> readOnlyProperties => Enumerable.Empty<Expression<GXL>>();
+        protected virtual IEnumerable<string> readOnlyPropertyStrings => Enumerable.Empty<string>();
 
         protected virtual IEnumerable<Expression<GXL>> hiddenReportableProperties => Enumerable.Empty<Expression<GXL>>();
 

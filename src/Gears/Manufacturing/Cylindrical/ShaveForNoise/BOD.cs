@@ -292,7 +292,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.ShaveForNoise
         {
             get
             {
-                NodalAnalysis.Geometry.YHE gearGeometry = CGM.WD(data.HG, (double)data.HG.XNV);
+                YHE gearGeometry = CGM.WD(data.HG, (double)data.HG.XNV);
                 // The start-of-shaving value from the new cutter is converted to a diameter on the
                 // gear. The life cutter's tip radius is then found for that same start point.
                 double startOfShavingDiameter = 2d * gearGeometry.SA(NewCutterStartOfShaving.NSDT);
