@@ -74,6 +74,18 @@ namespace CALLEMEX
 
         private Overridable<double> jo = new Overridable<double>();
 
+        public Overridable<double> COXT
+        {
+            get => co;
+            set
+            {
+                co = value;
+                MSW();
+            }
+        }
+
+        private Overridable<double> co = new Overridable<double>();
+
         public Overridable<double> EOXT
         {
             get => this[ToleranceMeasurement.MinimumThicknessReduction];
