@@ -106,7 +106,7 @@ namespace CALLEMEX
                     global1[24] = (global2[166] * global1[23]) / global2[160];
                     // 57.3 is close to 180/π, so this is about -global1[24]. For example, 0.01
                     // gives 0.573 degrees, which is about -0.0100007 radians.
-                    global1[25] = -ToRadians(57.3 * global1[24]);
+                    global1[25] = -Utility.UnitsAndMeasurements.UnitConversions.ToRadians(57.3 * global1[24]);
                     global1[26] = global2[151] + global1[25];
                     global1[27] = Math.Sin(global1[26]);
                     global1[28] = Math.Cos(global1[26]);

@@ -332,7 +332,7 @@ namespace CALLEMEX
         /// <param name="viewMeshedGear">wether to view modification of meshed gear</param>
         /// <param name="ignoreProfileCrowning">wether to ignore the profile crowning factor for the profile control points</param>
         /// <returns>relief</returns>
-        public OVP[,] DEAT(out VVP colourMap, JQM microGeometry, CylindricalFlanks flank, bool viewMeshedGear, bool ignoreProfileCrowning)
+        public OVP[,] DEAT(out VVP colourMap, JQM microGeometry, CylindricalFlanks flank, bool viewMeshedGear = false, bool ignoreProfileCrowning = false)
         {
             OVP[,] relief = new OVP[GEAT, GEAT];
 

@@ -62,6 +62,8 @@ namespace CALLEMEX.Utility.Property
 
         public static T TGUG(OverridableBase<T> overridable) => overridable == null ? default(T) : overridable.Value;
 
+        public T TGUG() => Value;
+
         public static T GetValue(OverridableBase<T> overridable) => TGUG(overridable);
 
         public static T ValueOf(OverridableBase<T> overridable) => TGUG(overridable);
