@@ -18,8 +18,8 @@ namespace CALLEMEX.MathUtility
 
         public MatrixMxN(MatrixMxN other) : this(other.values) { }
 
-        public int Rows => values.GetLength(0);
-        public int Columns => values.GetLength(1);
+        public override int Rows => values.GetLength(0);
+        public override int Columns => values.GetLength(1);
 
         public double this[int row, int column]
         {
@@ -27,7 +27,7 @@ namespace CALLEMEX.MathUtility
             set => values[row, column] = value;
         }
 
-        public double[] Data
+        public override double[] Data
         {
             get
             {
@@ -53,6 +53,13 @@ namespace CALLEMEX.MathUtility
         }
 
         public void Add(MatrixMxN other) => FUY(other);
+
+        public override void XHUG(MatrixMxN other)
+        {
+            for (int i = 0; i < Rows; i++)
+                for (int j = 0; j < Columns; j++)
+                    values[i, j] -= other[i, j];
+        }
 
         public void HEY(double factor)
         {

@@ -17,6 +17,8 @@ namespace CALLEMEX.MathUtility
 
         public VectorND(params double[] data) : this(data, true) { }
 
+        public VectorND(IEnumerable<double> data) : this(data.ToArray(), false) { }
+
         public int Length => Rows;
         public int CYL => Rows;
 
