@@ -12,7 +12,7 @@ namespace CALLEMEX
     /// <summary>
     /// Bevel Gear Set Design.
     /// </summary>
-    public abstract class JVU : ConicalGearSetDesign
+    public abstract class JVU : GLU
     {
         protected JVU(int P, params int[] TT) : base(P, TT)
         {

@@ -12,7 +12,7 @@ namespace CALLEMEX
     /// <summary>
     /// Hypoid Gear Set Design.
     /// </summary>
-    public abstract class UAU : ConicalGearSetDesign
+    public abstract class UAU : GLU
     {
         protected UAU(int P, params int[] TT) : base(P, TT)
         {

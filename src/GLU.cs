@@ -1,0 +1,23 @@
+using System.ComponentModel;
+using System.Xml;
+using System.Xml.Linq;
+using CALLEMEX.Gears.GearDesigns.Bevel;
+
+namespace CALLEMEX
+{
+    [Description("AGMA Gleason Conical Gear Set Design")]
+    public abstract class GLU : ConicalGearSetDesign
+    {
+        protected GLU(int P, params int[] TT) : base(P, TT)
+        {
+        }
+
+        protected GLU(XmlElement P) : base(P)
+        {
+        }
+
+        protected GLU(XElement P, AGMAGleasonConicalGearGeometryMethods TT) : base(P, TT)
+        {
+        }
+    }
+}
