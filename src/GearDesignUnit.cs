@@ -97,7 +97,7 @@ namespace CALLEMEX
 
 		FYU changeLog;
 		DallatiaDataSheetNotes notes;
-		DataSheetToleranceSettings toleranceSettings;
+		DallatiaDataSheetTolerances toleranceSettings;
 		NJG mountingDetails;
 		double storedValue;
 
@@ -551,7 +551,7 @@ namespace CALLEMEX
 
 			if (e != null)
 			{
-				toleranceSettings = new DataSheetToleranceSettings(e, this);
+				toleranceSettings = new DallatiaDataSheetTolerances(e, this);
 			}
 
 			e = element[DallatiaDataSheetNotesElement];
@@ -824,6 +824,8 @@ namespace CALLEMEX
 		public FYU OIFT => changeLog ?? (changeLog = new FYU());
 
 		public DallatiaDataSheetNotes EZFT => notes ?? (notes = new DallatiaDataSheetNotes());
+
+		public DallatiaDataSheetTolerances MZFT => toleranceSettings ?? (toleranceSettings = new DallatiaDataSheetTolerances(this));
 
 		public CHM FinishedToothThickness { get => JSFT; set => finishThickness = value; }
 
