@@ -80,6 +80,26 @@ namespace CALLEMEX
         /// </summary>
         public double GEGT => OUGT.GEGT + VUGT.GEGT;
 
+        /// <summary>
+        /// The gear set of the flank's gear.
+        /// </summary>
+        public PWU ZHET => IZO.QTGT;
+
+        // ISO 1328-1 tolerances of the gear at its accuracy grades and face width.
+        private AMM Tolerances => new AMM(IZO);
+
+        /// <summary>
+        /// Tolerance bands: total profile Fα and profile form ffα at the profile grade, total helix
+        /// Fβ and helix form ffβ at the helix grade.
+        /// </summary>
+        public double VOET => Tolerances.LT;
+
+        public double AHMT => Tolerances.PT;
+
+        public double PNET => Tolerances.WT;
+
+        public double NNET => Tolerances.VT;
+
         private double BaseRadius => 0.5 * IZO.UYO;
 
         private double RollDistanceAtDiameter(double diameter) => 0.5 * Math.Sqrt(Math.Max(0.0, diameter * diameter - IZO.UYO * IZO.UYO));
