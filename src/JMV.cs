@@ -32,8 +32,11 @@ namespace CALLEMEX
 
         public static string NT(bool P) => P ? "Yes" : "No";
 
-        public static Exception EG<T>(this T P) =>
+        public static Exception EG<T>(T P) =>
             new ArgumentOutOfRangeException(typeof(T).Name, P, "Unexpected value " + P + " of " + typeof(T).Name + ".");
+
+        public static Exception EG(this Enum P) =>
+            new ArgumentOutOfRangeException(P.GetType().Name, P, "Unexpected value " + P + " of " + P.GetType().Name + ".");
 
         private static A Attribute<T, A>(T value) where A : Attribute
         {
