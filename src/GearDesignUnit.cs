@@ -289,7 +289,7 @@ namespace CALLEMEX
 
 		public double ThicknessAtExtent(ToleranceExtents extent)
 		{
-			return WKL.ThicknessAtExtent(extent);
+			return WKL.ACL(extent);
 		}
 
 		[Browsable(false)]
