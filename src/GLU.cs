@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Xml;
 using System.Xml.Linq;
 using CALLEMEX.Gears.GearDesigns.Bevel;
+using CALLEMEX.GleasonCALLEMEXLink;
 
 namespace CALLEMEX
 {
@@ -19,5 +20,8 @@ namespace CALLEMEX
         protected GLU(XElement P, AGMAGleasonConicalGearGeometryMethods TT) : base(P, TT)
         {
         }
+
+        // How the cutters are chosen.
+        public CutterMethod XUFT { get; set; }
     }
 }

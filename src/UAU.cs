@@ -57,7 +57,6 @@ namespace CALLEMEX
         public bool RPKT { get; set; }
         public AGMAGleasonConicalGearGeometryMethods GDFT { get; set; }
         public SpiralBevelToothTaper MDFT { get; set; }
-        public CutterMethod XUFT { get; set; }
         public double RFKT { get; set; }
         public double WDET { get; set; }
         public double LBZ { get; set; }
