@@ -9,6 +9,11 @@ namespace CALLEMEX
     {
         DCU CSO { get; }
 
+        // The designs held beside CSO, and the adding of one (a copy taken from a candidate).
+        IEnumerable<DCU> DHV { get; }
+
+        void GHV(DCU P);
+
         // The gears by ID, with the ID of the gear each is mounted on, -1 for none.
         List<Tuple<int, int>> FHV { get; }
 
