@@ -100,6 +100,11 @@ namespace CALLEMEX
 
         public double NNET => Tolerances.VT;
 
+        // Helix slope fHβ and profile slope fHα tolerances.
+        public double ONET => Tolerances.OT;
+
+        public double ProfileSlopeTolerance => Tolerances.NT;
+
         private double BaseRadius => 0.5 * IZO.UYO;
 
         private double RollDistanceAtDiameter(double diameter) => 0.5 * Math.Sqrt(Math.Max(0.0, diameter * diameter - IZO.UYO * IZO.UYO));
