@@ -58,6 +58,15 @@ namespace CALLEMEX
         public double SZCT { get; set; }
         public double TSCT { get; set; }
         public double USCT { get; set; }
+        public bool DDFT { get; set; }
+        // Straight bevel differential frame: whether the cross-shaft sets the frame, and the frame
+        // height and cross-shaft length as factors of the module.
+        public bool MSCT { get; set; }
+        public double DZCT { get; set; }
+        public double UZCT { get; set; }
+        // User-specified dedendum angles of the pinion and the wheel.
+        public virtual double XUL { get; set; }
+        public virtual double AUL { get; set; }
         public double ZZCT { get; set; }
     }
 }
