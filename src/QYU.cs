@@ -33,6 +33,11 @@ namespace CALLEMEX
 
         public DZU OTGT(DZU P) => (DZU)base.OTGT(P);
 
+        // The names of the first and second gear (or clone) of the mesh.
+        public string YTGT => ITGT.CBRT(FTGT);
+
+        public string BTGT => PTGT.CBRT(XTGT);
+
         public DZU OACT(DZU P) => (DZU)base.OTGT(P);
 
         public override double WGL(JCU P) => (double)P.SYO / base.OTGT(P).SYO;
