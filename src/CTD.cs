@@ -148,9 +148,9 @@ namespace CALLEMEX
 			return JAMT(bias, profile);
 		}
 
-		public override KNM BZO(ref QZP uv, bool useWheel)
+		public override KNM BZO(in QZP uv, bool useWheel)
 		{
-			UZP u = DAGT.RCCT(ref uv);
+			UZP u = DAGT.RCCT(uv);
 			double helixCoordinate = u.QOA;
 			double heightCoordinate = u.ROA;
 

@@ -52,7 +52,7 @@ namespace CALLEMEX
 			HXmlUtilities.OverwriteOrCreateElement(xml, "IsConicalSetNurbsMicroGeometryConfig", true);
 		}
 
-		protected override NRG Create_Gear_Config(System.Xml.XmlElement xml, JCU definingPart)
+		protected override NRG TTV(System.Xml.XmlElement xml, JCU definingPart)
 		{
 			RNU pARH = (RNU)definingPart;
 			// Pinions get PTD so their concave and convex flank settings exist; other parts get a
@@ -64,12 +64,12 @@ namespace CALLEMEX
 			return new RTD(xml, pARH, this);
 		}
 
-		protected override ORG CreateMeshMicroGeometry(System.Xml.XmlElement xml, CCU defPart)
+		protected override ORG GTV(System.Xml.XmlElement xml, CCU defPart)
 		{
 			return new ITD(xml, (WIU)defPart, this);
 		}
 
-		public override NRG CreateGearConfiguration(JCU defPart)
+		public override NRG HTV(JCU defPart)
 		{
 			RNU pARH = (RNU)defPart;
 			if (pARH.IsPinion)
@@ -79,7 +79,7 @@ namespace CALLEMEX
 			return new RTD(pARH, this);
 		}
 
-		public override ORG CreateMeshMicroGeometry(CCU defPart)
+		public override ORG HTV(CCU defPart)
 		{
 			return new ITD((WIU)defPart, this);
 		}
