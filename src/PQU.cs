@@ -31,6 +31,9 @@ namespace CALLEMEX
 
         public static readonly TranslatableString1Parameter HUM = "The specified inner radius must not be greater than {0}.";
 
+        /// <summary>The gear design the model is of.</summary>
+        public JCU Gear => MFW;
+
         /// <summary>The prefix of the names of this gear's node groups.</summary>
         public string GXRT => MFW.Name;
 
