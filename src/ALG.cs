@@ -587,7 +587,7 @@ namespace CALLEMEX
             {
                 // All() is true for an empty mesh list, so a gear with no meshes counts as
                 // unrateable here.
-                return JTGT.All((mesh) => mesh.FUV is IYG);
+                return JTGT.All((mesh) => mesh.FUV is Gears.RatingVDI2736.MetalPlasticOrPlasticMetalVDI2736GearMeshSingleFlankRating);
             }
         }
 

@@ -366,11 +366,11 @@ namespace CALLEMEX
       }
     }
 
-    public IYG PlasticVDI2736RatingLibOnMetallicGear
+    public Gears.RatingVDI2736.MetalPlasticOrPlasticMetalVDI2736GearMeshSingleFlankRating PlasticVDI2736RatingLibOnMetallicGear
     {
       get
       {
-        IYG h;
+        Gears.RatingVDI2736.MetalPlasticOrPlasticMetalVDI2736GearMeshSingleFlankRating h;
         if (ISOGearPairUpdatedStrength.MFW.VHUT)
         {
           if (!Cache.FT("PlasticVDI2736RatingLib", out h))

@@ -311,9 +311,9 @@ namespace CALLEMEX
 
         public VYG TG() => new VYG(CreateStandardGeometry());
 
-        public IYG DG() => new IYG(CreateGeometryWithFirstGearDetail());
+        public Gears.RatingVDI2736.MetalPlasticOrPlasticMetalVDI2736GearMeshSingleFlankRating DG() => new Gears.RatingVDI2736.MetalPlasticOrPlasticMetalVDI2736GearMeshSingleFlankRating(CreateGeometryWithFirstGearDetail());
 
-        public IYG UG() => new IYG(CreateGeometryWithSecondGearDetail());
+        public Gears.RatingVDI2736.MetalPlasticOrPlasticMetalVDI2736GearMeshSingleFlankRating UG() => new Gears.RatingVDI2736.MetalPlasticOrPlasticMetalVDI2736GearMeshSingleFlankRating(CreateGeometryWithSecondGearDetail());
 
         private XWG CreateFlankGeometry()
         {

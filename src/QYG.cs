@@ -1,14 +1,17 @@
 namespace CALLEMEX
 {
-    // The rating values of the gear of a VDI 2736 mesh that carries the detailed data, with its materials.
-    public class QYG : HZG
+    public class QYG : VDI2736MetalGear
     {
-        public QYG(XYG rateableMesh) : base(rateableMesh)
+        public QYG(EYG rateableMesh) : base(rateableMesh)
         {
         }
 
-        public JHD JIUT { get; set; }
+        public QYG(JYG rateableMesh) : base(rateableMesh)
+        {
+        }
 
-        public AHD FYUT { get; set; }
+        public JHD JIUT { get => PrimaryRating; set => PrimaryRating = value; }
+
+        public AHD FYUT { get => SecondaryRating; set => SecondaryRating = value; }
     }
 }

@@ -6,7 +6,7 @@ namespace CALLEMEX
   /// <summary>
   /// Metal gear shared by both VDI 2736 mesh types; the two constructors accept only those meshes.
   /// </summary>
-  public sealed class VDI2736MetalGear : HZG
+  public class VDI2736MetalGear : HZG
   {
     private JHD primaryRating;
     private AHD secondaryRating;

@@ -11,7 +11,7 @@ namespace CALLEMEX
   /// The metal gear sits in WAGT and the LYG gear in YAGT; the plastic-metal mesh swaps them.
   /// </summary>
   [Description("VDI 2736 Metal Plastic Rateable Mesh")]
-  public sealed class VDI2736MetalPlasticRateableMesh : XYG
+  public class VDI2736MetalPlasticRateableMesh : XYG
   {
     public VDI2736MetalPlasticRateableMesh()
       : base()

@@ -11,7 +11,7 @@ namespace CALLEMEX
   /// The LYG gear sits in WAGT and the metal gear in YAGT, reversing the metal-plastic order.
   /// </summary>
   [Description("VDI 2736 Plastic Metal Rateable Mesh")]
-  public sealed class VDI2736PlasticMetalRateableMesh : XYG
+  public class VDI2736PlasticMetalRateableMesh : XYG
   {
     public VDI2736PlasticMetalRateableMesh()
       : base()

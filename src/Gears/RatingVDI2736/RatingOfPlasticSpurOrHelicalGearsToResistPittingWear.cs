@@ -21,7 +21,7 @@ namespace CALLEMEX.Gears.RatingVDI2736 {
 [Description( "Plastic Gear VDI 2736 Abstract Mesh Single Flank Rating" )]
 public abstract class PlasticVDI2736AbstractMeshSingleFlankRating
 	:
-	CylindricalGearMeshSingleFlankRating
+	TLG
 {
 	protected PlasticVDI2736AbstractMeshSingleFlankRating(
 		PlasticVDI2736AbstractRateableMesh mesh
@@ -30,31 +30,31 @@ public abstract class PlasticVDI2736AbstractMeshSingleFlankRating
 
 	public new PlasticVDI2736GearSingleFlankRating Pinion {
 		get {
-			return (PlasticVDI2736GearSingleFlankRating) base.Pinion;
+			return (PlasticVDI2736GearSingleFlankRating) base.ZKGT;
 		}
 		set {
-			base.Pinion = value;
+			base.ZKGT = value;
 		}
 	}
 
 	public new PlasticVDI2736GearSingleFlankRating Wheel {
 		get {
-			return (PlasticVDI2736GearSingleFlankRating) base.Wheel;
+			return (PlasticVDI2736GearSingleFlankRating) base.SKGT;
 		}
 		set {
-			base.Wheel = value;
+			base.SKGT = value;
 		}
 	}
 
 	[NamedObjectList( "Plastic VDI 2736 Cylindrical Gear Single Flank Ratings" )]
 	public new IReadOnlyList<PlasticVDI2736GearSingleFlankRating> GearSingleFlankRatings
-		=> FilteredGearSingleFlankRatings<PlasticVDI2736GearSingleFlankRating>();
+		=> DCGT<PlasticVDI2736GearSingleFlankRating>();
 
 	/// <summary>
 	/// The constructor only accepts a PlasticVDI2736AbstractRateableMesh, and this cast relies on
 	/// that.
 	/// </summary>
-	public new PlasticVDI2736AbstractRateableMesh Mesh => (PlasticVDI2736AbstractRateableMesh) base.Mesh;
+	public new PlasticVDI2736AbstractRateableMesh Mesh => (PlasticVDI2736AbstractRateableMesh) base.PKGT;
 
 	public PlasticVDI2736GearSingleFlankRating GetTheOtherGear(
 		PlasticVDI2736GearSingleFlankRating gear
@@ -65,7 +65,7 @@ public abstract class PlasticVDI2736AbstractMeshSingleFlankRating
 	}
 
 	[PropertyMetadata( "Rating Standard Name" )]
-	public override string SpecificationName => "VDI 2736:2014";
+	public override string TDV => "VDI 2736:2014";
 
 	protected override double GetFaceWidthForSpecificationCalculations() {
 
@@ -75,7 +75,7 @@ public abstract class PlasticVDI2736AbstractMeshSingleFlankRating
 	}
 
 	[PropertyMetadata( "Transverse Load Factor (Contact)", "K<sub>H&alpha;</sub>", MeasurementType.Unmeasurable )]
-	public override double TransverseLoadFactorContact
+	public override double MRV
 		=> ( Mesh as PlasticVDI2736AbstractRateableMesh ).IsTransverseContactFactorIgnored ?
 			( Mesh as PlasticVDI2736AbstractRateableMesh).TransverseContactFactor : 1.0;
 
@@ -85,7 +85,7 @@ public abstract class PlasticVDI2736AbstractMeshSingleFlankRating
 			( Mesh as PlasticVDI2736AbstractRateableMesh).TransverseBendingFactor : 1.0;
 
 	[PropertyMetadata( "Face Load Factor (Contact)", "K<sub>H&beta;</sub>", MeasurementType.Unmeasurable )]
-	public override double FaceLoadFactorContact
+	public override double DRV
 		=> (Mesh as PlasticVDI2736AbstractRateableMesh).IsFaceContactFactorIgnored ?
 			(Mesh as PlasticVDI2736AbstractRateableMesh).FaceContactFactor : 1.0;
 
@@ -100,9 +100,9 @@ public abstract class PlasticVDI2736AbstractMeshSingleFlankRating
 	[PropertyMetadata( "Factor for Tooth Flank Loading", "K<sub>H</sub>", MeasurementType.Unmeasurable )]
 	public double FactorForToothFlankLoading =>
 		ApplicationFactor *
-		DynamicFactor *
-		TransverseLoadFactorContact *
-		FaceLoadFactorContact;
+		PUV *
+		MRV *
+		DRV;
 
 	/// <summary>
 	/// K_F uses the same factors as K_H, but with the bending transverse and face factors.
@@ -110,7 +110,7 @@ public abstract class PlasticVDI2736AbstractMeshSingleFlankRating
 	[PropertyMetadata( "Factor for Tooth Root Load", "K<sub>F</sub>", MeasurementType.Unmeasurable )]
 	public double FactorForToothRootLoad =>
 		ApplicationFactor *
-		DynamicFactor *
+		PUV *
 		TransverseLoadFactorBending *
 		FaceLoadFactorBending;
 
@@ -183,10 +183,10 @@ public abstract class PlasticVDI2736AbstractMeshSingleFlankRating
 	/// VDI 2736 rating does not use these ISO factors, so any base-class path that reaches them
 	/// throws.
 	/// </summary>
-	public override double ZM( double Zαt, double? lowerLimit = null, double? upperLimit = null ) => throw new NotSupportedException();
-	public override double ZL( double Cγα ) => throw new NotSupportedException();
+	public override double QQV( double Zαt, double? lowerLimit = null, double? upperLimit = null ) => throw new NotSupportedException();
+	public override double IQV( double Cγα ) => throw new NotSupportedException();
 	protected override double ComputeZV( double pitchLineVelocity ) => throw new NotSupportedException();
-	public override CylindricalGearRateableMeshZoneOfActionPoint CreateControlPoint( ZoneOfActionPosition position ) => throw new NotSupportedException();
+	public override FVG HRV( EVG position ) => throw new NotSupportedException();
 	protected override double ComputeZW() => throw new NotSupportedException();
 
 #endregion methods that throw NotSupportedException
@@ -363,7 +363,7 @@ public sealed class MetalPlasticOrPlasticMetalVDI2736GearMeshSingleFlankRating :
 		}
 	}
 
-	protected override GearSingleFlankRating CreateGearSingleFlankRating(
+	protected override JFG HDV(
 		QXG gear
 	) {
 		// A metal gear goes to the metal constructor. Anything else must be a
@@ -580,7 +580,7 @@ public sealed class PlasticVDI2736GearMeshSingleFlankRating : PlasticVDI2736Abst
 		}
 	}
 
-	protected override GearSingleFlankRating CreateGearSingleFlankRating( QXG gear ) {
+	protected override JFG HDV( QXG gear ) {
 		return new PlasticGearInPlasticPlasticGearMeshSingleFlankRating(
 			(PlasticGearRatingHelper) gear,
 			this
