@@ -53,7 +53,7 @@ namespace CALLEMEX
 				// Rebuilt on every read, so each deviation property recomputes from the stored
 				// points; points pass through CGM.CD before the calculation.
 				List<UZP> points = measuredPoints.Select(ConvertPoint).ToList();
-				return new WID(gear, points, primaryRange, secondaryRange);
+				return new WID(gear, points, primaryRange, secondaryRange, isLeftFlank);
 			}
 		}
 		[SFL("Total Profile Deviation",  "F<sub>&alpha;</sub> ", MeasurementType.kAngle)]

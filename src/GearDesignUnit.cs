@@ -767,6 +767,9 @@ namespace CALLEMEX
 
 		public new IReadOnlyList<QYU> JTGT => base.JTGT.Cast<QYU>().ToList();
 
+		// The mesh with P, whatever its contact conditions.
+		public QYU PYRT(JCU P) => JTGT.FirstOrDefault(mesh => mesh.OTGT(this) == P);
+
 		public override FEG STL => SJMT;
 
 		public FMM QRV => SJMT;

@@ -17,6 +17,8 @@ namespace CALLEMEX
 
         public static T ET(KFL<T> item) => item.Value;
 
+        public T ET() => Value;
+
         public override string ToString() => Converter?.ConvertToString(Value) ?? Value?.ToString();
     }
 }

@@ -109,7 +109,7 @@ namespace CALLEMEX
         /// <summary>
         /// Safety factor of <paramref name="stress"/> (scaled by <paramref name="factor"/>) against the allowable stress after <paramref name="cycles"/> cycles.
         /// </summary>
-        public double ESO(double stress, double cycles, bool fatigue, double factor) => JPDG(fatigue ? cycles : UPDG[0].QOA) * factor / stress;
+        public double ESO(double stress, double cycles, bool fatigue, double factor = 1) => JPDG(fatigue ? cycles : UPDG[0].QOA) * factor / stress;
 
         /// <summary>
         /// Factor on the stress of a point between the static limit and the knee: the loading-rate

@@ -10,7 +10,7 @@ namespace CALLEMEX.Utility.UnitsAndMeasurements
 
         public static double ToRadians(this double degrees) => degrees * Math.PI / 180.0;
 
-        public static double ToRadians(double degrees, double minutes, double seconds) => ToRadians(degrees + minutes / 60.0 + seconds / 3600.0);
+        public static double ToRadians(double degrees, double minutes = 0, double seconds = 0) => ToRadians(degrees + minutes / 60.0 + seconds / 3600.0);
 
         public static double ToDegrees(this double radians) => radians * 180.0 / Math.PI;
 
