@@ -61,7 +61,7 @@ namespace CALLEMEX
                 int meshCount = meshes.Count;
                 if (!XBP.NT(meshCount))
                 {
-                    return QTGT.OWKT.P();
+                    return QTGT.OWKT.Opposite();
                 }
                 else
                 {
@@ -1478,6 +1478,9 @@ namespace CALLEMEX
 
         [SFL("Root Diameter", MeasurementType.Length)]
         public double TWO => WKL.XCL;
+
+        // The meshes on the way from the main instance of this gear to the root gear.
+        public List<P> PBRT<P>() where P : CCU => PBRT<P>(-1);
 
         [SFL("Tip Diameter", "d<sub>a</sub>", MeasurementType.Length)]
         public double HWO => WKL.FCL;
