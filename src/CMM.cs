@@ -90,6 +90,9 @@ namespace CALLEMEX
             return Math.Max(3, Math.Min(12, (int)Math.Ceiling(grade)));
         }
 
+        // Profile form deviation f_fα for rating; a grader without its own formula takes the given value.
+        public virtual double PG => NU.AHMT;
+
         public string LU
         {
             get { return AT; }

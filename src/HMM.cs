@@ -139,6 +139,8 @@ namespace CALLEMEX
                 return PT;
             }
         }
+        public override double PG => EffectiveProfileFormDeviation;
+
         /// <summary>
         /// When WU is set values are returned unrounded.
         /// </summary>
