@@ -351,11 +351,11 @@ namespace CALLEMEX
       }
     }
 
-    public VYG PlasticVDI2736RatingLib
+    public Gears.RatingVDI2736.PlasticVDI2736GearMeshSingleFlankRating PlasticVDI2736RatingLib
     {
       get
       {
-        VYG g;
+        Gears.RatingVDI2736.PlasticVDI2736GearMeshSingleFlankRating g;
 
         if (!Cache.FT("PlasticVDI2736RatingLib", out g))
         {

@@ -8,7 +8,7 @@ namespace CALLEMEX
     /// plastic material and the tooth data that the plastic rating adds.
     /// </summary>
     [Description("VDI 2736 Plastic Gear")]
-    public class LYG : DLG
+    public class LYG : Gears.RatingVDI2736.PlasticGearRatingHelper
     {
         public LYG(XYG rateableMesh) : base(rateableMesh) { }
 

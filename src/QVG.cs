@@ -309,7 +309,7 @@ namespace CALLEMEX
 
         public CWG HG() => new CWG(CreateFlankGeometry());
 
-        public VYG TG() => new VYG(CreateStandardGeometry());
+        public Gears.RatingVDI2736.PlasticVDI2736GearMeshSingleFlankRating TG() => new Gears.RatingVDI2736.PlasticVDI2736GearMeshSingleFlankRating(CreateStandardGeometry());
 
         public Gears.RatingVDI2736.MetalPlasticOrPlasticMetalVDI2736GearMeshSingleFlankRating DG() => new Gears.RatingVDI2736.MetalPlasticOrPlasticMetalVDI2736GearMeshSingleFlankRating(CreateGeometryWithFirstGearDetail());
 

@@ -6,7 +6,7 @@ namespace CALLEMEX
     /// Rateable VDI 2736 mesh of two plastic gears, in WAGT and YAGT.
     /// </summary>
     [Description("VDI 2736 Plastic Plastic Rateable Mesh")]
-    public sealed class WYG : XYG
+    public sealed class WYG : Gears.RatingVDI2736.PlasticVDI2736RateableMesh
     {
         public WYG()
         {

@@ -597,7 +597,7 @@ public sealed class PlasticVDI2736GearMeshSingleFlankRating : PlasticVDI2736Abst
 /// <summary>
 /// Per-gear plastic inputs: material, root temperature, life cycles and oil viscosity.
 /// </summary>
-public sealed class PlasticGearRatingHelper
+public class PlasticGearRatingHelper
 	: RatingHelper
 {
 	public PlasticGearRatingHelper( PlasticVDI2736AbstractRateableMesh mesh )
@@ -638,7 +638,7 @@ public sealed class PlasticGearRatingHelper
 }
 
 [Description( "VDI 2736 Plastic Plastic Rateable Mesh" )]
-public sealed class PlasticVDI2736RateableMesh : PlasticVDI2736AbstractRateableMesh
+public class PlasticVDI2736RateableMesh : XYG
 {
 	public PlasticVDI2736RateableMesh() {
 		// Both helpers are created here so that the typed getters' casts succeed from construction
