@@ -132,11 +132,11 @@ namespace CALLEMEX
         }
 
         // The adaptive samples of PR with the arc length up to each and its point.
-        public IEnumerable<Tuple<double, double, UZP>> WR(int count, double tolerance, double relativeTolerance)
+        public IEnumerable<Tuple<double, double, UZP>> WR(int count, double tolerance, double relativeTolerance, int depth = 10)
         {
             double length = 0.0;
             UZP? previous = null;
-            foreach (double t in PR(count, 10, tolerance, relativeTolerance))
+            foreach (double t in PR(count, depth, tolerance, relativeTolerance))
             {
                 UZP point = VQ(t);
                 if (previous.HasValue) length += UZP.HVIT(point, previous.Value).XEY;
@@ -147,6 +147,30 @@ namespace CALLEMEX
 
         public CEN IR(int count, int depth, double tolerance, double relativeTolerance) =>
             new CEN(PR(count, depth, tolerance, relativeTolerance).Select(VQ));
+
+        // Count points spread evenly by arc length, through the samples of WR refined up to depth times.
+        public CEN SD(int count, int depth, double tolerance, double relativeTolerance) =>
+            SD(count, WR(count, tolerance, relativeTolerance, depth).ToList());
+
+        // Count points spread evenly along the curve by arc length, placed through the samples
+        // of (parameter, arc length to it, point) that WR gives.
+        public CEN SD(int count, List<Tuple<double, double, UZP>> samples)
+        {
+            var result = new CEN();
+            if (samples.Count == 0 || count < 1) return result;
+            double total = samples[samples.Count - 1].Item2;
+            int j = 1;
+            for (int i = 0; i < count; i++)
+            {
+                double s = count == 1 ? 0.0 : total * i / (count - 1);
+                while (j < samples.Count - 1 && samples[j].Item2 < s) j++;
+                var a = samples[Math.Max(0, j - 1)];
+                var b = samples[Math.Min(j, samples.Count - 1)];
+                double f = b.Item2 > a.Item2 ? (s - a.Item2) / (b.Item2 - a.Item2) : 0.0;
+                result.Add(VQ(a.Item1 + f * (b.Item1 - a.Item1)));
+            }
+            return result;
+        }
 
         // The part over the parameters from min to max.
         public virtual ETE VJ(double min, double max, bool extend) => new Piece(this, new DoubleRange(min, max));

@@ -38,26 +38,6 @@ namespace CALLEMEX
 
         public override IEnumerable<double> EU => pieces.SelectMany((p, i) => p.EU.Select(u => starts[i] + u - p.TRange.Min)).Distinct();
 
-        // Count points spread evenly along the curve by arc length, placed through the samples
-        // of (parameter, arc length to it, point) that WR gives.
-        public CEN SD(int count, List<Tuple<double, double, UZP>> samples)
-        {
-            var result = new CEN();
-            if (samples.Count == 0 || count < 1) return result;
-            double total = samples[samples.Count - 1].Item2;
-            int j = 1;
-            for (int i = 0; i < count; i++)
-            {
-                double s = count == 1 ? 0.0 : total * i / (count - 1);
-                while (j < samples.Count - 1 && samples[j].Item2 < s) j++;
-                var a = samples[Math.Max(0, j - 1)];
-                var b = samples[Math.Min(j, samples.Count - 1)];
-                double f = b.Item2 > a.Item2 ? (s - a.Item2) / (b.Item2 - a.Item2) : 0.0;
-                result.Add(VQ(a.Item1 + f * (b.Item1 - a.Item1)));
-            }
-            return result;
-        }
-
         protected internal override UZP Derivative(double t, int order)
         {
             int i = starts.Count - 1;
