@@ -1,0 +1,14 @@
+namespace CALLEMEX
+{
+    // A row of the lead slope deviation table: the deviation at a face width position and its lower and upper limits.
+    public sealed class RJM : UJM
+    {
+        public RJM(string name, double position, YJM job, double deviation, double lowerLimit, double upperLimit)
+            : base(name, position, job)
+        {
+            FXL = deviation;
+            KGAT = lowerLimit;
+            CGAT = upperLimit;
+        }
+    }
+}
