@@ -309,7 +309,7 @@ namespace CALLEMEX
 			{
 				result.JT((ITranslatableString0Parameters)ShavedFormAboveSap);
 			}
-			else if (CJQT.OAAT <= 1E-10)
+			else if (CJQT.StockArcLength <= 1E-10)
 			{
 				result.JT((ITranslatableString0Parameters)ActiveProfileNotShaved);
 			}

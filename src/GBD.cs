@@ -177,6 +177,10 @@ namespace CALLEMEX
 		/// </summary>
 		public double HOJT => SNJT(HWO);
 
+		public double ConvertDiameterToRollAngle(double diameter) => SNJT(diameter);
+
+		public double ConvertAngleToDiameter(double rollAngle) => UYO / Math.Cos(rollAngle);
+
 
 		/// <summary>
 		/// Tangent of the roll angle at the tip diameter of the shaving cutter.

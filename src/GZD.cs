@@ -45,7 +45,7 @@ namespace CALLEMEX
         /// Builds the virtual section and profile for this gear and then runs the shared setup. It
         /// throws NotSupportedException unless the resulting section passes YZU.MT.
         /// </summary>
-        public void JTQT( DZU P, NSD TT, bool GT, GZD DT, HSD UT)
+        public void JTQT( DZU P, NSD TT, bool testOnly, GZD DT, HSD UT)
         {
             ZZU section = UT.HU;
             AWD design = UT.GU.DOV();
@@ -54,7 +54,7 @@ namespace CALLEMEX
             // TT, sets the rack position used when the profile is generated.
             double rackOffset = ( YZU.UT( section) - CGM.RT( (EYM) section)) / 2.0 + TT.LHET.JRET.YDET.JE;
             Func<KKM> profileProvider;
-            if( GT)
+            if( testOnly)
             {
                 // The lambdas are stored and not run here, so the profile is made only when the
                 // base setup asks for it. rackOffset is captured after it has been computed.
@@ -64,7 +64,7 @@ namespace CALLEMEX
             {
                 profileProvider = () => DT.PEQT;
             }
-            this.GUQT( () => CSD.EGO( P, UT.HU).AQQT( P), TT, GT, DT, virtualSectionSet, profileProvider);
+            this.GUQT( () => CSD.EGO( P, UT.HU).AQQT( P), TT, testOnly, DT, virtualSectionSet, profileProvider);
             if( !YZU.MT( this.RIV))
             {
                 throw new NotSupportedException( "Only Virtual Section Supported.");

@@ -104,6 +104,8 @@ namespace CALLEMEX
             return summary;
         }
 
+        public HAL HKL() { var copy = new HAL(ETQ); copy.FZRG(this); return copy; }
+
         public void Update(HAL other) => FZRG(other);
 
         public WXL ET(ITranslatableString0Parameters message) => HVY(StatusItemSeverity.Error, message);

@@ -32,7 +32,7 @@ namespace CALLEMEX
             meshing = new NTM(P, TT, GT, DT);
         }
 
-        public ITM FUJT => meshing;
+        public NTM FUJT => (NTM)meshing;
 
         /// <summary>
         /// The gear's roll angles at the start and at the end of the shaved profile.

@@ -79,6 +79,10 @@ namespace CALLEMEX
             }
         }
 
+        public BOD<SND> UT { get => ConventionalAnalysis; set => ConventionalAnalysis = value; }
+
+        public BOD<FOD> MT { get => PlungeAnalysis; set => PlungeAnalysis = value; }
+
         public bool plungeExists
         {
             get
