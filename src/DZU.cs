@@ -18,7 +18,7 @@ using CALLEMEX.Gears.GearDesigns.Cylindrical;
 
 namespace CALLEMEX
 {
-    public partial class DZU : JCU,RNV,XYM,CYM,JMM,EYM,KGM,JYM,JLU
+    public partial class DZU : JCU,RNV,XYM,CYM,JMM,EYM,KGM,JYM,JLU,OEV
     {
         [SFL("Transverse Pressure Angle", "&alpha;<sub>t</sub>", MeasurementType.Angle)]
         public double DVGT
