@@ -133,7 +133,7 @@ namespace CALLEMEX
 
 		#region Protected carrier for properties arrangement method specialization
 
-		protected override System.Collections.Generic.IEnumerable<System.Linq.Expressions.Expression<Func<object>>> readOnlyProperties
+		protected override System.Collections.Generic.IEnumerable<System.Linq.Expressions.Expression<GXL>> readOnlyProperties
 		{
 			get
 			{
@@ -153,7 +153,7 @@ namespace CALLEMEX
 			}
 		}
 
-		protected override System.Collections.Generic.IEnumerable<System.Linq.Expressions.Expression<Func<object>>> invalidReportableProperties
+		protected override System.Collections.Generic.IEnumerable<System.Linq.Expressions.Expression<GXL>> invalidReportableProperties
 		{
 			get
 			{

@@ -116,7 +116,7 @@ namespace CALLEMEX
             new MFU((QFU)gear, (QFU)otherGear, firstIndex, secondIndex);
         }
 
-        public override GearDesign GDL()
+        public override RNU GDL()
         {
             // GDL builds a new gear as a pinion and adds it to the set before returning it.
             QFU gear = new QFU(this, true);
