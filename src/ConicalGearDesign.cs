@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 
 namespace CALLEMEX
@@ -11,5 +13,8 @@ namespace CALLEMEX
         protected ConicalGearDesign(DCU P, XmlElement TT) : base(P, TT)
         {
         }
+
+        // This gear as meshed in each mesh of its set that it takes part in.
+        public List<BNU> JIGT => QTGT.EWRT<WIU>().SelectMany(mesh => new[] { mesh.EIGT, mesh.QIGT }).Where(gear => gear != null && gear.RIV == this).ToList();
     }
 }
