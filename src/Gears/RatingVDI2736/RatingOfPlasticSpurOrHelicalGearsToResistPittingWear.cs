@@ -67,7 +67,7 @@ public abstract class PlasticVDI2736AbstractMeshSingleFlankRating
 	[PropertyMetadata( "Rating Standard Name" )]
 	public override string TDV => "VDI 2736:2014";
 
-	protected override double GetFaceWidthForSpecificationCalculations() {
+	protected double GetFaceWidthForSpecificationCalculations() {
 
 		return Mesh.IsEffectiveFaceWidthIgnored ?
 			Mesh.NarrowerEffectiveFaceWidth :
@@ -80,7 +80,7 @@ public abstract class PlasticVDI2736AbstractMeshSingleFlankRating
 			( Mesh as PlasticVDI2736AbstractRateableMesh).TransverseContactFactor : 1.0;
 
 	[PropertyMetadata( "Transverse Load Factor (Bending)", "K<sub>F&alpha;</sub>", MeasurementType.Unmeasurable )]
-	public override double TransverseLoadFactorBending
+	public double TransverseLoadFactorBending
 		=> ( Mesh as PlasticVDI2736AbstractRateableMesh).IsTransverseBendingFactorIgnored ?
 			( Mesh as PlasticVDI2736AbstractRateableMesh).TransverseBendingFactor : 1.0;
 
@@ -90,7 +90,7 @@ public abstract class PlasticVDI2736AbstractMeshSingleFlankRating
 			(Mesh as PlasticVDI2736AbstractRateableMesh).FaceContactFactor : 1.0;
 
 	[PropertyMetadata( "Face Load Factor (Bending)", "K<sub>F&beta;</sub>", MeasurementType.Unmeasurable )]
-	public override double FaceLoadFactorBending
+	public double FaceLoadFactorBending
 		=> (Mesh as PlasticVDI2736AbstractRateableMesh).IsFaceBendingFactorIgnored ?
 			(Mesh as PlasticVDI2736AbstractRateableMesh).FaceBendingFactor : 1.0;
 
@@ -113,6 +113,18 @@ public abstract class PlasticVDI2736AbstractMeshSingleFlankRating
 		PUV *
 		TransverseLoadFactorBending *
 		FaceLoadFactorBending;
+
+	/// <summary>
+	/// VDI 2736-2 takes K_V = 1 for plastic gears unless the mesh gives a user-specified value (PUV).
+	/// </summary>
+	protected override double PQV() => 1.0;
+
+	protected override double URV() => DRV;
+
+	public override bool ERV => WOL.CT( UVL.CylindricalGearRating );
+
+	[PropertyMetadata( "Application Factor", "K<sub>A</sub>", MeasurementType.Unmeasurable )]
+	public double ApplicationFactor => ( (XYG) Mesh ).VXTT;
 
 	[PropertyMetadata( "Coefficient of Friction", "&mu;", MeasurementType.Unmeasurable )]
 	public double FrictionCoefficient => Mesh.FrictionCoefficient;
@@ -144,7 +156,7 @@ public abstract class PlasticVDI2736AbstractMeshSingleFlankRating
 	/// and Z_β ≈ 0.969. A spur gear set gives exactly 1.0.
 	/// </summary>
 	[PropertyMetadata( "Helix Angle Factor (Contact)", "Z<sub>&beta;</sub>", MeasurementType.Unmeasurable )]
-	public override double HelixAngleFactorContact
+	public double HelixAngleFactorContact
 			=> GearSet.Design.IsSpur ? 1.0 : Math.Sqrt( Math.Cos( Pinion.HelixAngle ) );
 
 	[Category( "Frictional Wear for Plastic Gear" )]
@@ -185,9 +197,19 @@ public abstract class PlasticVDI2736AbstractMeshSingleFlankRating
 	/// </summary>
 	public override double QQV( double Zαt, double? lowerLimit = null, double? upperLimit = null ) => throw new NotSupportedException();
 	public override double IQV( double Cγα ) => throw new NotSupportedException();
-	protected override double ComputeZV( double pitchLineVelocity ) => throw new NotSupportedException();
+	protected double ComputeZV( double pitchLineVelocity ) => throw new NotSupportedException();
 	public override FVG HRV( EVG position ) => throw new NotSupportedException();
-	protected override double ComputeZW() => throw new NotSupportedException();
+	protected double ComputeZW() => throw new NotSupportedException();
+	public override double RQV => throw new NotSupportedException();
+	public override double KQV => throw new NotSupportedException();
+	public override double NQV => throw new NotSupportedException();
+	protected override double OQV( double position ) => throw new NotSupportedException();
+	public override double LQV => throw new NotSupportedException();
+	public override double WQV => throw new NotSupportedException();
+	public override double YQV => throw new NotSupportedException();
+	public override double BQV => throw new NotSupportedException();
+	public override double ZQV => throw new NotSupportedException();
+	public override double SQV => throw new NotSupportedException();
 
 #endregion methods that throw NotSupportedException
 
@@ -200,6 +222,13 @@ public abstract class PlasticVDI2736AbstractMeshSingleFlankRating
 			// MinimumTransverseContactRatio is reported as invalid in addition to everything the
 			// base class excludes.
 			yield return () => MinimumTransverseContactRatio;
+			yield return () => LQV;
+			yield return () => WQV;
+			yield return () => YQV;
+			yield return () => BQV;
+			yield return () => ZQV;
+			yield return () => SQV;
+			yield return () => NQV;
 		}
 	}
 
