@@ -89,6 +89,8 @@ namespace CALLEMEX
         /// <summary>Number of element layers in the tip.</summary>
         public virtual int MZV { get => tipLayers; set => tipLayers = value; }
 
+        public CALLEMEXDevTools.VfxTools.VfxEnums.AnalyticSingularityMethod XXRT { get; set; }
+
         /// <summary>
         /// Whether the flanks come from manufacturing data, which IZV then checks too.
         /// </summary>

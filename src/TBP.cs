@@ -6,7 +6,7 @@ namespace CALLEMEX
     /// <summary>
     /// A table of (x, y) points read by linear interpolation between neighbouring x values.
     /// </summary>
-    public class TBP
+    public class TBP : IEnumerable<UZP>
     {
         private readonly List<UZP> points = new List<UZP>();
 
@@ -38,6 +38,10 @@ namespace CALLEMEX
         public DoubleRange JT => new DoubleRange(ZT, ST);
 
         public bool CT(double x) => points.Count > 0 && x >= ZT && x <= ST;
+
+        public IEnumerator<UZP> GetEnumerator() => points.GetEnumerator();
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
 
         /// <summary>
         /// The value at x, interpolated linearly; beyond either end the end segment is extended.

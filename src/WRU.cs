@@ -31,6 +31,8 @@ namespace CALLEMEX
         [BJV("TolerancedMetalMeasurement")]
         private Gears.GearDesigns.Cylindrical.TolerancedMetalMeasurements tolerancedMetalMeasurement = Gears.GearDesigns.Cylindrical.TolerancedMetalMeasurements.AverageThickness;
 
+        public new GroundingLocationForComplianceMinusComplianceWithGrounded XXRT { get; set; }
+
         public WRU(DZU P, RKU TT)
             : base(P, TT)
         {
