@@ -19,5 +19,10 @@ namespace CALLEMEX
         /// Whether the geometry comes from imported KIMoS or GEMS data.
         /// </summary>
         public bool DTL => IsKimosOrGEMS;
+
+        // The pressure angles of the drive and the coast flank (those of the wheel).
+        public double MRL => System.Math.Abs(DAGT.FEL);
+
+        public double DRL => System.Math.Abs(DAGT.CEL);
     }
 }
