@@ -605,7 +605,7 @@ namespace CALLEMEX
         private double mqmtValue;
         private CALLEMEX.Gears.CylindricalFlanks eqmtValue;
 
-        public HZG(TZG parent)
+        public HZG(BLG parent)
             : base(parent)
         {
         }
