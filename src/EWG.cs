@@ -1075,11 +1075,6 @@ namespace CALLEMEX
                 // alongside the base list.
                 if (AGY)
                 {
-                    yield return () => JDV;
-                    yield return () => UKGT;
-                    yield return () => LTUT;
-                    yield return () => PTUT;
-                    yield return () => MMV;
                     yield return () => VJV;
                     yield return () => WIUT;
                     yield return () => ONUT;

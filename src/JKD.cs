@@ -63,6 +63,8 @@ namespace CALLEMEX
 
         public ShavingDynamicsConfiguration AdditionalData => IAV;
 
+        public DBD ShaverDatabase => DBD.Instance;
+
         public CylindricalMftFinishingMethods FinishingMethod => LYHT;
 
         public GBD Shaver => PJET;

@@ -32,7 +32,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				return Start_Of_Active_Profile_WRT_Contact_Line.QG_Start_X;
+				return Start_Of_Active_Profile_WRT_Contact_Line.UM;
 			}
 		}
 
@@ -40,7 +40,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				return Start_Of_Active_Profile_WRT_Contact_Line.LG_UnitDir;
+				return Start_Of_Active_Profile_WRT_Contact_Line.JM;
 			}
 		}
 
@@ -48,7 +48,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				return End_Of_Active_Profile_WRT_Contact_Line.QG_Start_X;
+				return End_Of_Active_Profile_WRT_Contact_Line.UM;
 			}
 		}
 
@@ -56,7 +56,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				return End_Of_Active_Profile_WRT_Contact_Line.LG_UnitDir;
+				return End_Of_Active_Profile_WRT_Contact_Line.JM;
 			}
 		}
 
@@ -218,7 +218,7 @@ namespace CALLEMEX
 			this.m_End_Of_Active_Profile_WRT_Contact_Line = GearManufacture.PinionFlank.FindContactLine(rotatedPoint, false);
 			// An end line that is missing or outside the pinion active region, within 1E-09, gives
 			// the same NaN result.
-			if (End_Of_Active_Profile_WRT_Contact_Line == null || !GearManufacture.PinionActiveRegion.Contains(new UZP(End_Of_Active_Profile_WRT_Contact_Line.X_Coord, End_Of_Active_Profile_WRT_Contact_Line.Y_Coord), 1E-09))
+			if (End_Of_Active_Profile_WRT_Contact_Line == null || !GearManufacture.PinionActiveRegion.Contains(new UZP(End_Of_Active_Profile_WRT_Contact_Line.LU, End_Of_Active_Profile_WRT_Contact_Line.WU), 1E-09))
 			{
 				Gear_Root_To_Tooth_Initial_Contact_D = (Gear_Root_To_Tooth_Final_Contact_D = (Basic_Gear_Angular_Position_In_Rad = double.NaN));
 				return;
@@ -368,7 +368,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				EZP z = EZP.Multiply(BBP.Multiply(RECTIFICATION2, RECTIFICATION), Start_Of_Active_Profile_WRT_Contact_Line.Normal);
+				EZP z = EZP.Multiply(BBP.Multiply(RECTIFICATION2, RECTIFICATION), Start_Of_Active_Profile_WRT_Contact_Line.EM);
 				return z;
 			}
 		}
@@ -377,7 +377,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				EZP z = EZP.Multiply(Basic_Gear_Definition_CurrentGear_CurrentFace_Transit.Inverse(), End_Of_Active_Profile_WRT_Contact_Line.Normal);
+				EZP z = EZP.Multiply(Basic_Gear_Definition_CurrentGear_CurrentFace_Transit.Inverse(), End_Of_Active_Profile_WRT_Contact_Line.EM);
 				return z;
 			}
 		}
@@ -390,7 +390,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				return Start_Of_Active_Profile_WRT_Contact_Line.X_Coord;
+				return Start_Of_Active_Profile_WRT_Contact_Line.LU;
 			}
 		}
 
@@ -398,7 +398,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				return Start_Of_Active_Profile_WRT_Contact_Line.Y_Coord;
+				return Start_Of_Active_Profile_WRT_Contact_Line.WU;
 			}
 		}
 
@@ -406,7 +406,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				return End_Of_Active_Profile_WRT_Contact_Line.X_Coord;
+				return End_Of_Active_Profile_WRT_Contact_Line.LU;
 			}
 		}
 
@@ -414,7 +414,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				return End_Of_Active_Profile_WRT_Contact_Line.Y_Coord;
+				return End_Of_Active_Profile_WRT_Contact_Line.WU;
 			}
 		}
 
@@ -422,7 +422,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				return GearManufacture.PinionFlank.IsOnConcaveBoundary(End_Of_Active_Profile_WRT_Contact_Line.X_Coord, End_Of_Active_Profile_WRT_Contact_Line.Y_Coord);
+				return GearManufacture.PinionFlank.IsOnConcaveBoundary(End_Of_Active_Profile_WRT_Contact_Line.LU, End_Of_Active_Profile_WRT_Contact_Line.WU);
 			}
 		}
 
@@ -430,7 +430,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				return GearManufacture.PinionFlank.IsOnConvexBoundary(End_Of_Active_Profile_WRT_Contact_Line.X_Coord, End_Of_Active_Profile_WRT_Contact_Line.Y_Coord);
+				return GearManufacture.PinionFlank.IsOnConvexBoundary(End_Of_Active_Profile_WRT_Contact_Line.LU, End_Of_Active_Profile_WRT_Contact_Line.WU);
 			}
 		}
 
@@ -438,7 +438,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				return GearManufacture.GearFlank.IsOnConvexBoundary(Start_Of_Active_Profile_WRT_Contact_Line.X_Coord, Start_Of_Active_Profile_WRT_Contact_Line.Y_Coord);
+				return GearManufacture.GearFlank.IsOnConvexBoundary(Start_Of_Active_Profile_WRT_Contact_Line.LU, Start_Of_Active_Profile_WRT_Contact_Line.WU);
 			}
 		}
 
@@ -446,7 +446,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				return GearManufacture.GearFlank.IsOnConcaveBoundary(Start_Of_Active_Profile_WRT_Contact_Line.X_Coord, Start_Of_Active_Profile_WRT_Contact_Line.Y_Coord);
+				return GearManufacture.GearFlank.IsOnConcaveBoundary(Start_Of_Active_Profile_WRT_Contact_Line.LU, Start_Of_Active_Profile_WRT_Contact_Line.WU);
 			}
 		}
 

@@ -487,7 +487,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
                 if (Gear == null) return false;
                 // A shaver counts as "from the database" when the current start-condition shaver
                 // is a key in the gear's shaver database.
-                return Gear.ShaverDatabase.ContainsKey(Calculation.LUJT.WT);
+                return Gear.ShaverDatabase.MAV(Calculation.LUJT.WT);
             }
             set
             {
@@ -519,7 +519,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
                 return new BackgroundOperation("Add", token =>
                 {
                     GBD newShaver = createNewShaverBasedOnCurrent();
-                    Gear.ShaverDatabase.Add(newShaver.Name, newShaver);
+                    Gear.ShaverDatabase.KAV(newShaver.Name, newShaver);
                     Calculation.HMJT(newShaver);
                 })
                 {
@@ -535,7 +535,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
             {
                 return new ListWithSelectedItem<GBD>(
                     selectedShaver,
-                    Gear.ShaverDatabase.Database.ToList().OrderBy(x => x.ShaverType.GetTitle()));
+                    Gear.ShaverDatabase.XCV.ToList().OrderBy(x => x.ShaverType.GetTitle()));
             }
             set
             {
