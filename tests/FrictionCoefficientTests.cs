@@ -1,0 +1,27 @@
+using System;
+using CALLEMEX.Materials;
+using Xunit;
+
+namespace CALLEMEX.Tests
+{
+    public class FrictionCoefficientTests
+    {
+        // ISO/TR 14179-1: mu = 0.048 (Fbt/b / (v_sum rho_red))^0.2 eta^-0.05 Ra^0.25 X_L, with X_L = (Fbt/b)^0.0651 for Oil1.
+        private static double Mu(double tangentialForce, double pitchLineVelocity)
+        {
+            var model = new EZG(ISOLubricantType.Oil1, 1e-6, 0.1, 0.01, 0, 0, 20 * Math.PI / 180);
+            return model.TG(0, 0, 0, 0.05, 0, pitchLineVelocity, 0, 0, 0, 0, 0, 0, 0, tangentialForce);
+        }
+
+        [Fact]
+        public void Warren1FrictionFollowsIso14179Part1WithItsLoadFloorAndSpeedCap()
+        {
+            // 30000 N over 100 mm: 300 N/mm; v_sum = 2 x 10 x sin 20 deg = 6.84 m/s; rho = 10 mm; 50 cP; Ra 1 um.
+            Assert.Equal(0.076906, Mu(30000, 10), 5);
+            // 10000 N over 100 mm is 100 N/mm, raised to the floor of 150 N/mm.
+            Assert.Equal(0.063997, Mu(10000, 10), 5);
+            // Pitch line velocities above 50 m/s are taken as 50 m/s.
+            Assert.Equal(Mu(30000, 50), Mu(30000, 80), 12);
+        }
+    }
+}
