@@ -963,7 +963,7 @@ namespace CALLEMEX
 
 		public void RWRT(bool P = false) => this.EndPropertyChangedBatch(P);
 
-		public void XWRT(UpdateRequirements P, bool TT) => this.InvokeRecalculationRequired(P, TT);
+		public void XWRT(UpdateRequirements P, bool TT = true) => this.InvokeRecalculationRequired(P, TT);
 
 		public bool UYRT => this.IsDisjoint;
 

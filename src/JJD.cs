@@ -4,7 +4,7 @@ namespace CALLEMEX
 {
     // A point of the generated wheel flank at axial distance and distance from the apex, solved
     // through the wheel's synthesis.
-    public class JJD : IED
+    public class JJD : IED, KNM
     {
         public JJD(BMD P, ActiveConicalFlank TT, double GT, double DT) : base(P, P.UG, TT, GT, DT)
         {

@@ -8,7 +8,7 @@ namespace CALLEMEX
     /// Global B-spline interpolation through points: the clamped curve of the given degree that
     /// passes through every point, at parameters chosen by the parameter method.
     /// </summary>
-    public class KDE
+    public class KDE : IOM
     {
         private readonly NurbsInterpolatorParameterMethod method;
 

@@ -34,6 +34,8 @@ namespace CALLEMEX
 
         public static IEnumerable<T> XT<T>(this IEnumerable<T> P, IEnumerable<T> TT) => P.Concat(TT);
 
+        public static IEnumerable<T> XT<T>(this IEnumerable<T> P, T TT) => P.Concat(RT(TT));
+
         public static IEnumerable<T> FT<T>(this IEnumerable<T> P, IEnumerable<T> TT) => P.Except(TT);
 
         public static IEnumerable<T> YT<T>(this IEnumerable<T> P, T TT, IEqualityComparer<T> GT) =>
