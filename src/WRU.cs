@@ -33,6 +33,17 @@ namespace CALLEMEX
 
         public new GroundingLocationForComplianceMinusComplianceWithGrounded XXRT { get; set; }
 
+        private EQU meshingElementOptions;
+
+        /// <summary>Element counts of this gear's mesh, linked to this model.</summary>
+        public EQU MUM => meshingElementOptions ?? (meshingElementOptions = new EQU(this));
+
+        /// <summary>Meshes and builders of this model, built once by name.</summary>
+        private readonly MGV<string, object> QUM = new MGV<string, object>();
+
+        /// <summary>Whether an FE script is being built (set by DPRT while it runs).</summary>
+        public bool TXRT { get; set; }
+
         public WRU(DZU P, RKU TT)
             : base(P, TT)
         {
