@@ -16,7 +16,7 @@ namespace CALLEMEX
         /// </summary>
         readonly bool IsSetPressureAngle;
 
-        public BevelVirtualCylindricalGear(BevelGear P, bool TT, bool GT)
+        public BevelVirtualCylindricalGear(XOU P, bool TT, bool GT)
             : base(P, TT, GT)
         {
             // Zero means no pressure angle was given; any nonzero value, including a negative one,
@@ -27,7 +27,7 @@ namespace CALLEMEX
         /// <summary>
         /// The associated bevel gear (wheel) instance.
         /// </summary>
-        protected BevelGear BevelWheel => (BevelGear)calcGear;
+        protected XOU BevelWheel => (XOU)calcGear;
 
         protected override double CalcHelixAngle() => Beta;
 

@@ -16,7 +16,7 @@ namespace CALLEMEX
         /// The true flag builds the pinion and false builds the wheel, both from the same gear and
         /// TT setting.
         /// </summary>
-        public BevelVirtualCylindricalGearPair(BevelGear P, bool TT) : base(new BevelVirtualCylindricalGear(P, TT, true), new BevelVirtualCylindricalGear(P, TT, false), P)
+        public BevelVirtualCylindricalGearPair(XOU P, bool TT) : base(new BevelVirtualCylindricalGear(P, TT, true), new BevelVirtualCylindricalGear(P, TT, false), P)
         {
         }
 

@@ -17,7 +17,7 @@ namespace CALLEMEX
         /// </summary>
         readonly bool IsSetPressureAngle;
 
-        public BevelVirtualCylindricalGearSet(BevelGear P, bool TT, double GT) : base(P, TT, GT)
+        public BevelVirtualCylindricalGearSet(XOU P, bool TT, double GT) : base(P, TT, GT)
         {
             // Only an exactly zero pressure angle falls back to the base calculations.
             IsSetPressureAngle = P.PressureAngleForValidation != 0;
@@ -26,7 +26,7 @@ namespace CALLEMEX
         /// <summary>
         /// The associated bevel gear (wheel) instance.
         /// </summary>
-        protected BevelGear BevelWheel => (BevelGear)calcGear;
+        protected XOU BevelWheel => (XOU)calcGear;
 
         /// <summary>
         /// Effective Face Width

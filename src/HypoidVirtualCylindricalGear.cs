@@ -19,7 +19,7 @@ namespace CALLEMEX
         readonly double epsilon_m;
         readonly double Chi;
 
-        public HypoidVirtualCylindricalGear(HypoidGear P, bool TT, bool GT)
+        public HypoidVirtualCylindricalGear(QAU P, bool TT, bool GT)
             : base(P, TT, GT)
         {
             Alpha_c = GearData.MeanSpiralAngle;

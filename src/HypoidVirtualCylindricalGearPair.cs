@@ -12,7 +12,7 @@ namespace CALLEMEX
     [Description("Hypoid Virtual Cylindrical Gear Set ISO 10300 Method B2")]
     public sealed class HypoidVirtualCylindricalGearPair : BaseCalculatorVirtualCylindricalGearPair
     {
-        public HypoidVirtualCylindricalGearPair(HypoidGear P, bool TT) : base(new HypoidVirtualCylindricalGear(P, TT, true), new HypoidVirtualCylindricalGear(P, TT, false), P)
+        public HypoidVirtualCylindricalGearPair(QAU P, bool TT) : base(new HypoidVirtualCylindricalGear(P, TT, true), new HypoidVirtualCylindricalGear(P, TT, false), P)
         {
         }
 

@@ -12,7 +12,7 @@ namespace CALLEMEX
     [Description("Hypoid Virtual Cylindrical Gear Set ISO 10300 Method B1")]
     public sealed class HypoidVirtualCylindricalGearSet : BaseCalculatorVirtualCylindricalGearSet
     {
-        public HypoidVirtualCylindricalGearSet(HypoidGear P, bool TT, double GT) : base(P, TT, GT)
+        public HypoidVirtualCylindricalGearSet(QAU P, bool TT, double GT) : base(P, TT, GT)
         {
         }
 
