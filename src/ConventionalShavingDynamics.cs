@@ -701,6 +701,20 @@ namespace CALLEMEX
       get { return this.root; }
     }
 
+    public Overridable<double> DepthFinishingMargin { get; } = new Overridable<double>();
+
+    public Overridable<double> RollFinishingMargin { get; } = new Overridable<double>();
+
+    public Overridable<double> ShaverHelixAngle { get; } = new Overridable<double>();
+
+    public Overridable<double> Swivel { get; } = new Overridable<double>();
+
+    public Overridable<double> SwivelDirection { get; } = new Overridable<double>();
+
+    public Overridable<double> RadialAngle { get; } = new Overridable<double>();
+
+    public double ShaverTipDiameterAdjustment { get => XG; set => XG = value; }
+
     public double XG
     {
       get { return this.xgValue; }

@@ -143,6 +143,8 @@ namespace CALLEMEX
 			get { return (this.BNL as JYM).LOV; }
 		}
 
+		double KGM.LOV => (this.BNL as JYM).LOV;
+
 		public double QWO
 		{
 			get { return this.BNL.QWO; }

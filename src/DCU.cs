@@ -965,6 +965,9 @@ namespace CALLEMEX
 
 		public void XWRT(UpdateRequirements P, bool TT = true) => this.InvokeRecalculationRequired(P, TT);
 
+		// Set while the design is being optimised.
+		public bool VVRT { get; set; }
+
 		public bool UYRT => this.IsDisjoint;
 
 		public WQU MXQT

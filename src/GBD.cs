@@ -384,7 +384,7 @@ namespace CALLEMEX
 
 		private IEnumerable<SPV> SuggestModule()
 		{
-			return new AOV[] { XSV.LERG<GBD, double, double>(this, x => x.UBO, IYD.BFU) };
+			return new AOV[] { XSV.LERG<GBD, double, double>(this, x => x.UBO, IYD.BFU.OrderBy(module => Math.Abs(module - UBO)).First()) };
 		}
 
 		private IEnumerable<SPV> SuggestPressureAngle()
@@ -544,6 +544,8 @@ namespace CALLEMEX
 		/// Minimum diameter of tooth profile in root of shaving cutter.
 		/// </summary>
 		public override double QWO => IOJT.Value;
+
+		double KGM.LOV => ((JYM)this).LOV;
 
 		[BJV("FaceWidth")]
 		private double faceWidth = 0.04d;

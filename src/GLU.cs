@@ -23,5 +23,10 @@ namespace CALLEMEX
 
         // How the cutters are chosen.
         public CutterMethod XUFT { get; set; }
+
+        // The pressure angles of the coast (ERL) and the drive (JRL) flank, as the rating takes them.
+        public double ERL => DRL;
+
+        public double JRL => MRL;
     }
 }

@@ -264,7 +264,7 @@ namespace CALLEMEX
                     // negative.
                     if (value < 0)
                     {
-                        this.shaver.VKJT = this.shaver.VKJT.P();
+                        this.shaver.VKJT = this.shaver.VKJT.Opposite();
                     }
 
                     this.shaver.MBO = Math.Abs(value);

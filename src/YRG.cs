@@ -410,6 +410,8 @@ namespace CALLEMEX
             }
         }
 
+        public NRG RGGT(int P) => this.Gears.Find(nrg => nrg.MFW.HYTT == P);
+
         public NRG RGGT(int P, int TT)
         {
             return this.RGGT(P, 0, TT);
