@@ -3,16 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using CALLEMEX.MastaAPI;
-using CALLEMEX.MastaAPI.Balancing.Graphs;
-using CALLEMEX.MastaAPI.General;
-using CALLEMEX.MastaAPI.Geometry;
-using CALLEMEX.MastaAPI.Geometry.Cylindrical;
-using CALLEMEX.MastaAPI.Material;
-using CALLEMEX.MastaAPI.Shafts;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
-using CALLEMEX.MastaAPIUtility.ConcurrentAPICalls;
-using CALLEMEX.MastaAPIUtility.ConcurrentAPICalls.ConcurrentAPIDataModel;
-using CALLEMEX.MastaAPIUtility.Graphs;
 using CALLEMEX.MathUtility;
 
 namespace CALLEMEX 

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Xml;
 using CALLEMEX.Gears;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
-using CALLEMEX.MathsAndStats.MathUtility;
 
 namespace CALLEMEX
 {

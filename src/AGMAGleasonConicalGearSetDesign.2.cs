@@ -18,10 +18,8 @@ using CALLEMEX.MathUtility;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Translation;
-using CALLEMEX.Utility.Undo;
 using CALLEMEX.Utility.UnitsAndMeasurements;
 using CALLEMEX.Utility.Zip;
-using CALLEMEX.UtilityGUI.WPF;
 using WinForms = System.Windows.Forms;
 
 // ReSharper disable CompareOfFloatsByEqualityOperator

@@ -1,5 +1,4 @@
 using System;
-using OPL;
 using CALLEMEX.Materials;
 using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.Utility.Property;

@@ -1,4 +1,3 @@
-using MathUtility;
 
 using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;

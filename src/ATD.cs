@@ -1,7 +1,6 @@
 namespace CALLEMEX
 {
     using CALLEMEX.Utility;
-    using CALLEMEX.Utility.Input;
     using CALLEMEX.Utility.Property;
     using CALLEMEX.Utility.Translation;
     using System.ComponentModel;

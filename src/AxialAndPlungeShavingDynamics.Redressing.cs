@@ -3,17 +3,9 @@ using System.Linq.Expressions;
 
 using System.ComponentModel;
 
-using CALLEMEX.Gears.MeshingGears.Cylindrical;
-using CALLEMEX.Gears.Tooth.FlankShape;
-using CALLEMEX.Gears.System;
-using CALLEMEX.Gears.Tooth.Form;
-using CALLEMEX.Gears.Tooth.ToothThicknessDesign;
-using CALLEMEX.Gears.Units;
-using CALLEMEX.Gears.Variable;
 
 using CALLEMEX.Geometry;
 
-using CALLEMEX.Graphics;
 
 using CALLEMEX.Materials;
 using CALLEMEX.MathUtility;
@@ -21,7 +13,6 @@ using CALLEMEX.MathUtility;
 using CALLEMEX.MastaAPIUtility;
 
 using CALLEMEX.Utility;
-using CALLEMEX.Utility.ExtensionMethods;
 using CALLEMEX.Utility.Property;
 using static CALLEMEX.Utility.ValueWithUnit;
 
@@ -35,7 +26,6 @@ using CALLEMEX.Gears.Manufacturing.Cylindrical;
 
 using CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics;
 using CALLEMEX.Gears.Manufacturing.Cylindrical.ShaveForNoise;
-using CALLEMEX.Utility.ExceptionUtilities;
 
 
 namespace CALLEMEX

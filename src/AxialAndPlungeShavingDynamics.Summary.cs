@@ -1,17 +1,9 @@
 using System.Linq.Expressions;
 
 
-using CALLEMEX.Gears.MeshingGears.Cylindrical;
-using CALLEMEX.Gears.Tooth.FlankShape;
-using CALLEMEX.Gears.System;
-using CALLEMEX.Gears.Tooth.Form;
-using CALLEMEX.Gears.Tooth.ToothThicknessDesign;
-using CALLEMEX.Gears.Units;
-using CALLEMEX.Gears.Variable;
 
 using CALLEMEX.Geometry;
 
-using CALLEMEX.Graphics;
 
 using CALLEMEX.Materials;
 using CALLEMEX.MathUtility;
@@ -19,7 +11,6 @@ using CALLEMEX.MathUtility;
 using CALLEMEX.MastaAPIUtility;
 
 using CALLEMEX.Utility;
-using CALLEMEX.Utility.ExtensionMethods;
 using CALLEMEX.Utility.Property;
 using static CALLEMEX.Utility.ValueWithUnit;
 
@@ -32,7 +23,6 @@ using colours = CALLEMEX.Graphics.Colours;
 using CALLEMEX.Gears.Manufacturing.Cylindrical;
 
 using CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics;
-using CALLEMEX.Utility.ExceptionUtilities;
 
 namespace CALLEMEX
 {

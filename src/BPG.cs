@@ -8,11 +8,7 @@ namespace CALLEMEX
     using System.Runtime.CompilerServices;
     using System.Xml.Serialization;
     using CALLEMEX.MastaAPIUtility;
-    using CALLEMEX.MastaAPIUtility.Datums;
-    using CALLEMEX.MastaAPIUtility.LocalisationAndStringUtility;
     using CALLEMEX.MathUtility;
-    using CALLEMEX.Reports;
-    using CALLEMEX.Reports.Decorations;
     using System.Collections;
     [DescriptionAttribute("ISO 10300 Single Flank Rating Bevel Method B2")]
     public sealed class BPG : ENG

@@ -9,9 +9,6 @@ using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.MathUtility;
 using CALLEMEX.Materials;
 using CALLEMEX.Utility;
-using CALLEMEX.Utility.Miscellaneous;
-using CALLEMEX.Utility.Search;
-using CALLEMEX.Utility.Serialization;
 using CALLEMEX.Utility.UnitsAndMeasurements;
 
 namespace CALLEMEX

@@ -3,17 +3,10 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Linq.Expressions;
 using CALLEMEX.MastaAPIUtility;
-using CALLEMEX.MastaAPIUtility.AnalyticGeometry;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
-using CALLEMEX.MastaGeometry;
-using CALLEMEX.MastaGeometry.Xml;
-using CALLEMEX.MastaReportExporterLib;
-using CALLEMEX.Software.BuilderForGearsCommon;
-using CALLEMEX.Software.GearsLib;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Translation;
-using CALLEMEX.Utility.XmlUtility;
 using SMD = CALLEMEX.Software.GearsLib;
 
 namespace CALLEMEX

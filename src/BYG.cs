@@ -8,7 +8,6 @@ namespace CALLEMEX
 {
 	using Gears.Rating.Cylindrical.ISO6336;
 	using MastaAPIUtility.UnitsAndMeasurements;
-	using MastaAPIUtility.UnitsAndMeasurements.Attributes;
 
 	[Description( "ISO 6336 2019 Mesh Single Flank Rating" )]
 	public sealed class BYG : LBG

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.Utility.Property;
-using CALLEMEX.Utility.Property.Internal;
 
 namespace CALLEMEX
 {

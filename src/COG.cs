@@ -1,8 +1,6 @@
 using System;
 using System.ComponentModel;
-using CALLEMEX.MastaAPIUtility.CheckableContent;
 using CALLEMEX.Gears.GearDesigns.Conical;
-using CALLEMEX.Gears.Vehicle.Models;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.Utility.Property;
 

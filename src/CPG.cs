@@ -1,5 +1,4 @@
 using CALLEMEX.GleasonCALLEMEXLink;
-using CALLEMEX.Math;
 using CALLEMEX.Utility.Property;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using CALLEMEX.Gears;
 using CALLEMEX.MathUtility;
-using CALLEMEX.MathUtility.Coordinates;
 using CALLEMEX.Materials;
 using CALLEMEX.Utility;
 using System;

@@ -1,7 +1,6 @@
 using Nevron.Chart;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
-using CALLEMEX.Utility.ReportingPropertyFramework;
 using CALLEMEX.UtilityGUI.Charts;
 using System;
 using System.Collections.Generic;

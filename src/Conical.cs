@@ -2,8 +2,6 @@ using System.ComponentModel;
 using System.Xml;
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns.Conical;
-using CALLEMEX.Math.Units;
-using CALLEMEX.MathAPI;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using CALLEMEX.Utility.Validation;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.ModelValidation;
@@ -10,9 +9,6 @@ using System;
 using System.ComponentModel;
 using System.Linq.Expressions;
 using CALLEMEX.Utility.Reflection;
-using CALLEMEX.Utility.Persistence;
-using CALLEMEX.Utility.Units;
-using CALLEMEX.Utility.Mathematics;
 using CALLEMEX.UtilityGUI.Databases;
 
 namespace CALLEMEX

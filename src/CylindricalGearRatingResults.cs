@@ -17,7 +17,6 @@ namespace CALLEMEX
   using Utility.Translation;
   using UtilityGUI.Charts;
   using Utility;
-  using Loads;
 
   /// <summary>
   /// Represents the results of contact and bending rating a pair of cylindrical gears

@@ -2,19 +2,14 @@ using CALLEMEX.Gears.GearDesigns.Conical;
 using CALLEMEX.MathUtility;
 using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
-using CALLEMEX.Protege.Applications.Gears.HypoidCalculation.ManufacturingMachineLibrary;
-using CALLEMEX.Protege.Applications.Gears.HypoidCalculation.PinionRoughCutting.PinionRoughCuttingData;
 using CALLEMEX.Utility.Property;
-using CALLEMEX.Protege.Applications.Gears.Models.GearSetCalculation;
 using CALLEMEX.Utility.UnitsAndMeasurements;
-using CALLEMEX.Utility.CheckLog;
 using CALLEMEX.Utility.Translation;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Xml;
-using CALLEMEX.Utility.PropertyGridExtender;
 
 namespace CALLEMEX
 {

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Linq;
-using CALLEMEX.Utility.ExtensionMethods;
 using CALLEMEX.UtilityGUI.Databases;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;

@@ -7,7 +7,6 @@ using System.Linq.Expressions;
 using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.MathUtility;
-using CALLEMEX.Utility.Exceptions;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Report;
 

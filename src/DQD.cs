@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
-using CALLEMEX.MastaAPIUtility.Database;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
 

@@ -1,6 +1,4 @@
 using CALLEMEX.Utility;
-using CALLEMEX.Utility.Chart;
-using CALLEMEX.Utility.DataEdit;
 using CALLEMEX.Utility.Property;
 using System;
 using System.Collections.Generic;

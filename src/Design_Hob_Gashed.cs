@@ -9,7 +9,6 @@ using CALLEMEX.Gears.GearDesigns.Cylindrical;
 using CALLEMEX.Gears.Manufacturing.Cylindrical;
 using CALLEMEX.Geometry.TwoD;
 using CALLEMEX.MathUtility;
-using CALLEMEX.MathUtility.RootFinding;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.UnitsAndMeasurements;
@@ -19,9 +18,7 @@ using static CALLEMEX.Utility.Globals;
 using static CALLEMEX.Gears.Globals;
 using static CALLEMEX.MathUtility.Globals;
 using static System.Math;
-using CALLEMEX.Utility.CALLEMEXMessaging;
 using CALLEMEX.Utility.Translation;
-using CALLEMEX.Gears.PointListExport;
 
 namespace CALLEMEX
 {

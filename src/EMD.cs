@@ -3,9 +3,7 @@ using System.Linq;
 using System.Xml;
 using CALLEMEX.Utility;
 using CALLEMEX.MastaAPIUtility;
-using CALLEMEX.Gears.Machines.Conical;
 using CALLEMEX.Gears.GearDesigns.Conical;
-using CALLEMEX.Gears.SetModifications.Conical;
 
 namespace CALLEMEX
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
-using CALLEMEX.Utility.Property.Internal;
 
 namespace CALLEMEX
 {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
 
-using CALLEMEX.Utility.libMacros;
 
 namespace CALLEMEX
 {

@@ -1,10 +1,5 @@
 #region Using Directives
 
-using CALLEMEX.Gears.GearDesigns.Conical.Machining.Base;
-using CALLEMEX.Gears.GearDesigns.Conical.Synthesis.Base;
-using CALLEMEX.MastaAPIUtility.Enumerations;
-using CALLEMEX.Utility.Defaults;
-using CALLEMEX.Utility.MastaFilesAndResults.XML;
 using CALLEMEX.Utility.Translation;
 
 #endregion

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
-using CALLEMEX.Utility.GUI;
 using System.Xml;
 using static CALLEMEX.Utility.Property.RefreshValueWhenObjectChangesHandler;
 using System.ComponentModel;
 using System;
-using CALLEMEX.Utility.Cache;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Materials;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;

@@ -1,6 +1,4 @@
 using CALLEMEX.Gears;
-using CALLEMEX.Gears.DifferentialDesigns;
-using CALLEMEX.Gears.DifferentialDesigns.Bevel;
 using CALLEMEX.Gears.GearDesigns.Bevel;
 using CALLEMEX.Utility.Property;
 using System;

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using CALLEMEX.Gears.GearDesigns;
-using CALLEMEX.Gears.Vehicle.Models;
-using CALLEMEX.MastaAPIUtility.CustomisableContent;
 using CALLEMEX.Utility.Property;
 
 namespace CALLEMEX

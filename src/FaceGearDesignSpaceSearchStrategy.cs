@@ -4,8 +4,6 @@ using System.ComponentModel;
 using CALLEMEX.Utility;
 using CALLEMEX.UtilityGUI.Databases;
 using CALLEMEX.Utility.Property;
-using CALLEMEX.FaceGear.Ratings;
-using CALLEMEX.FaceGear.Analysis;
 
 namespace CALLEMEX
 {

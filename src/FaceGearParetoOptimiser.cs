@@ -1,7 +1,4 @@
 using System.ComponentModel;
-using CALLEMEX.FaceGear.Analysis.Optimisation;
-using CALLEMEX.FaceGear.Ratings;
-using CALLEMEX.FaceGear.Optimisation;
 using CALLEMEX.UtilityGUI.Databases;
 using System.Collections.Generic;
 using System.Linq;

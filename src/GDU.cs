@@ -7,11 +7,8 @@ using System.ComponentModel;
 using System.Linq;
 
 using CALLEMEX.MathUtility;
-using CALLEMEX.Utility.ExtensionMethods;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.UnitsAndMeasurements;
-using CALLEMEX.GraphicsEngine;
-using CALLEMEX.GraphicsEngine.DataGridForm;
 using CALLEMEX.MastaAPIUtility;
 
 namespace CALLEMEX

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Linq.Expressions;
-using CALLEMEX.Gears.Writers;
 using CALLEMEX.Utility;
-using CALLEMEX.Utility.ExtensionMethods;
 using CALLEMEX.Utility.Property;
 
 namespace CALLEMEX

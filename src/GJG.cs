@@ -9,13 +9,8 @@ using System.Xml.Serialization;
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
 using CALLEMEX.MathUtility;
-using CALLEMEX.MathUtility.Chart.WinFormsChart;
 using CALLEMEX.MathUtility.Exceptions;
-using CALLEMEX.MathUtility.Geometry.Material;
 using CALLEMEX.Utility;
-using CALLEMEX.Utility.TableComments.PrettyReporting.Entry;
-using CALLEMEX.Utility.UserInterface.Controls;
-using CALLEMEX.Utility.UserInterface.Controls.PropertyGridDropDowns;
 
 namespace CALLEMEX
 {

@@ -6,7 +6,6 @@ using System.Xml;
 using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.MathUtility;
 using CALLEMEX.Utility.Property;
-using CALLEMEX.Utility.Storage;
 using CALLEMEX.Utility.Translation;
 
 using CALLEMEX.Gears;

@@ -5,8 +5,6 @@ namespace CALLEMEX
     using CALLEMEX.Gears.GearDesigns.Conical;
     using CALLEMEX.MathUtility;
     using CALLEMEX.Gears.GearDesigns;
-    using CALLEMEX.Legacy.MiscObjects;
-    using CALLEMEX.Gears.GearDesigns.Conical.Machining.Base;
     using System.ComponentModel;
     using static CALLEMEX.Utility.Defaults.Default;
     using static CALLEMEX.Utility.UnitsAndMeasurements.UnitConversions;

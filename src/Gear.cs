@@ -6,7 +6,6 @@ namespace CALLEMEX
 	using System.Linq;
 	using CALLEMEX.Geometry.TwoD;
 	using CALLEMEX.Gears.GearDesigns.Cylindrical;
-	using CALLEMEX.Gears.GearDesigns.Cylindrical.ISORating;
 	using CALLEMEX.Gears.Manufacturing.Cylindrical;
 	using CALLEMEX.MastaAPIUtility;
 	using CALLEMEX.Materials;

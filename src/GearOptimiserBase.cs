@@ -1,12 +1,9 @@
 namespace CALLEMEX
 {
-    using CALLEMEX.Core.Remoting;
     using CALLEMEX.Gears;
     using CALLEMEX.Materials;
     using CALLEMEX.MastaAPIUtility;
-    using CALLEMEX.MastaAPIUtility.UIDataSource;
     using CALLEMEX.MathUtility;
-    using CALLEMEX.SystemDesign.NodalAnalysis.SystemModeller;
     using CALLEMEX.Utility.Licensing;
     using CALLEMEX.Utility.Property;
     using System;

@@ -2,12 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
-using CALLEMEXLink.Geometry;
 using System.Xml;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
-using CALLEMEX.MathAPI;
-using CALLEMEXLink.MastaAPIInterface;
-using CALLEMEXLink.Visualization;
 using System.Xml.Linq;
 using CALLEMEX.Gears.GearDesigns.Bevel;
 using System.Linq.Expressions;
@@ -17,7 +13,6 @@ using static CALLEMEX.GleasonData.GTTT;
 using static CALLEMEX.GleasonData.ATTT;
 using static CALLEMEX.GleasonData.VOXELS;
 using static CALLEMEX.GleasonData.HOVF;
-using CALLEMEX.Drawing;
 namespace CALLEMEX
 {
     [Description("Straight Bevel Gear Set Design")]

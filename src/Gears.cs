@@ -13,11 +13,9 @@ using CALLEMEX.Gears;
 using CALLEMEX.Gears.LTCA;
 using CALLEMEX.MathUtility;
 using CALLEMEX.Utility;
-using CALLEMEX.Utility.DataBinding;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Translation;
 using CALLEMEX.MastaAPIUtility;
-using CALLEMEX.MastaAPIUtility.CADIntegration;
 using Ex = CALLEMEX.Utility.Property.ExpandablePropertyAttribute;
 
 namespace CALLEMEX

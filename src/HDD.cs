@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using OpenTK.Graphics.OpenGL;
-using CALLEMEX.Geometry.Nurbs;
 
 namespace CALLEMEX
 {

@@ -3,18 +3,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Linq.Expressions;
-using CALLEMEX.Gears.Writers;
-using CALLEMEX.HTMLClasses;
 using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.UtilityGUI.Databases;
 using CALLEMEX.Utility;
-using CALLEMEX.Utility.Exceptions;
-using CALLEMEX.Utility.ExtensionMethods;
-using CALLEMEX.Utility.MessageLogger;
 using CALLEMEX.Utility.ModelValidation;
 using CALLEMEX.Utility.Property;
-using CALLEMEX.UtilityGUI.Tabs;
-using CALLEMEX.UtilityGUI.WPF.Controls;
 
 namespace CALLEMEX
 {

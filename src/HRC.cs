@@ -9,7 +9,6 @@ using CALLEMEX.Gears.GearDesigns.Cylindrical.MicroGeometry;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.MathUtility;
 using CALLEMEX.Utility;
-using CALLEMEX.Utility.Reporting;
 
 namespace CALLEMEX
 {

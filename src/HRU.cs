@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using CALLEMEX.Gears;
-using CALLEMEX.Geometry.Nurbs;
 
 namespace CALLEMEX
 {

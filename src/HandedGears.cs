@@ -1,6 +1,5 @@
 namespace CALLEMEX
 {
-    using CALLEMEX.Core.Remoting;
     using CALLEMEX.Gears;
     using CALLEMEX.MastaAPIUtility;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using CALLEMEX.Geometry.Nurbs;
 using CALLEMEX.MathUtility;
 
 using MU = CALLEMEX.MathUtility;

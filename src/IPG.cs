@@ -1,10 +1,8 @@
 using System.ComponentModel;
 using System.Linq;
 using System;
-using CALLEMEX.Utility.Exception;
 using CALLEMEX.Gears.Rating.Iso10300;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
-using CALLEMEX.Gears.Rating.AGMAv2;
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.Rating;
 using CALLEMEX.Utility.Property;

@@ -1,7 +1,6 @@
 namespace CALLEMEX
 {
     using CALLEMEX.Utility;
-    using CALLEMEX.Utility.Configuration;
     using System.ComponentModel;
 
     /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using CALLEMEX.Geometry.Customised;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
 

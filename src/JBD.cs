@@ -1,10 +1,7 @@
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
-using CALLEMEX.Utility.Collections;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Translation;
 using CALLEMEX.Utility.UnitsAndMeasurements;
-using CALLEMEX.Utility.Comparison;
-using CALLEMEX.Utility.ValueGetting;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

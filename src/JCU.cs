@@ -3,7 +3,6 @@ using System.Xml;
 using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.MathUtility;
-using CALLEMEX.MathUtility.RootFinding;
 using CALLEMEX.Utility;
 using CALLEMEX.Materials;
 using CALLEMEX.Gears;

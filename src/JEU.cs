@@ -1,4 +1,3 @@
-using CALLEMEX.MathUtility.Optimisation;
 using CALLEMEX.UtilityGUI.Databases;
 using System;
 using System.Collections.Generic;

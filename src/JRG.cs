@@ -17,8 +17,6 @@ using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.Materials;
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.Rating.Cylindrical;
-using CALLEMEX.MastaAPIUtility.Documentation;
-using CALLEMEX.UtilityGUI.Controls;
 
 namespace CALLEMEX
 {

@@ -1,5 +1,3 @@
-using CALLEMEX.Utility.GUI;
-using CALLEMEX.Utility.MathUtility;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
@@ -8,7 +6,6 @@ using System.ComponentModel;
 using System;
 using CALLEMEX.Materials;
 using CALLEMEX.Utility.Property;
-using CALLEMEX.Utility.Cache;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.Utility.Translation;
 using CALLEMEX.Materials.Efficiency;

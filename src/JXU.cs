@@ -3,15 +3,12 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Xml;
-using CALLEMEX.Export;
-using CALLEMEX.Export.JSON;
 using CALLEMEX.Gears.GearDesigns.Conical;
 using CALLEMEX.Geometry;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.Materials;
 using CALLEMEX.MathUtility;
 using CALLEMEX.Gears;
-using CALLEMEX.Utility.TimingFramework;
 using static System.Math;
 
 namespace CALLEMEX {

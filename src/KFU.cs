@@ -4,12 +4,7 @@ using CALLEMEX.Geometry;
 using CALLEMEX.MathUtility;
 using System.ComponentModel;
 using CALLEMEX.MastaAPIUtility;
-using CALLEMEX.MastaAPIUtility.Graphs;
-using CALLEMEX.MastaAPIUtility.Colouring;
-using CALLEMEX.MastaAPIUtility.Datasets;
-using CALLEMEX.MastaAPIUtility.ResultPlotting;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
-using CALLEMEX.MastaAPIUtility.Enums;
 using System.Linq.Expressions;
 
 namespace CALLEMEX

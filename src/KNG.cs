@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using CALLEMEX.Utility.UnitsAndMeasurements;
-using CALLEMEX.Utility.Nomenclature;
 using CALLEMEX.Utility.Property;
-using CALLEMEX.MastaAPIUtility.Optimisation;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.MathUtility;
 using System.Windows.Forms;
-using CALLEMEX.MastaAPIUtility.Optimisation.Exceptions;
 using System.Linq.Expressions;
 namespace CALLEMEX
 {

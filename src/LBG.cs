@@ -1,5 +1,4 @@
 using CALLEMEX.Gears.Rating.Cylindrical;
-using CALLEMEX.MastaAPI.Materials;
 using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.Utility.Property;

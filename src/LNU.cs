@@ -10,7 +10,6 @@ namespace CALLEMEX
     using CALLEMEX.Gears;
     using CALLEMEX.Gears.GearDesigns.Bevel;
     using CALLEMEX.Gears.GearDesigns.Conical;
-    using CALLEMEX.Gears.LoadedTooth;
     using CALLEMEX.MastaAPIUtility;
     using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
     using CALLEMEX.Materials;

@@ -1,13 +1,10 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using CALLEMEX.Drawing;
 using CALLEMEX.Materials;
-using CALLEMEX.Math.Material;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Report;
-using CALLEMEX.Utility.ToolTip;
 using System.Xml;
 
 namespace CALLEMEX

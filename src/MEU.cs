@@ -1,4 +1,3 @@
-using CALLEMEX.MathUtility.Optimisation;
 using CALLEMEX.UtilityGUI.Databases;
 using System.Linq;
 using System.Linq.Expressions;

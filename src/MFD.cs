@@ -5,8 +5,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq.Expressions;
 using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
-using CALLEMEX.UtilityGUI.ReportPresentation;
-using CALLEMEX.Utility.Exceptions;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Report;
 

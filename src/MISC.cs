@@ -1,5 +1,4 @@
 using System;
-using Utility;
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
 
 namespace CALLEMEX

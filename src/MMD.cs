@@ -1,7 +1,6 @@
 namespace CALLEMEX
 {
     using CALLEMEX.Gears.GearDesigns.Conical;
-    using CALLEMEX.Gears.Machines.Conical;
     using CALLEMEX.Gears.Manufacturing.Bevel;
     using CALLEMEX.MastaAPIUtility;
     using CALLEMEX.Utility;

@@ -7,7 +7,6 @@ using CALLEMEX.UtilityGUI;
 using CALLEMEX.UtilityGUI.Charts;
 using System.Drawing;
 using CALLEMEX.Gears.LTCA;
-using CALLEMEX.UtilityGUI.ViewAliasing;
 
 namespace CALLEMEX
 {

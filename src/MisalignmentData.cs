@@ -2,7 +2,6 @@ using System;
 using CALLEMEX.Gears.LTCA;
 using CALLEMEX.MathUtility;
 using CALLEMEX.Materials;
-using CALLEMEX.UtilityGUI.GUIs;
 
 namespace CALLEMEX
 {

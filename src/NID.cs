@@ -8,12 +8,9 @@ using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.Utility;
 
-using CALLEMEX.MastaAPIUtility.Datasets;
 using CALLEMEX.MathUtility;
 using CALLEMEX.UtilityGUI;
 using CALLEMEX.UtilityGUI.Charts;
-using CALLEMEX.UtilityGUI.Report;
-using CALLEMEX.UtilityGUI.Windows;
 
 namespace CALLEMEX
 {

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Xml;
 using System.ComponentModel;
 using CALLEMEX.Utility.Property;
-using CALLEMEX.Utility.Xml;
 using CALLEMEX.Materials;
 using CALLEMEX.Utility;
 

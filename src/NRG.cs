@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Xml;
 using System.ComponentModel;
-using CALLEMEX.MastaAPIUtility.Reporting.PropertyReporting;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.MastaAPIUtility;
 

@@ -1,4 +1,3 @@
-using CALLEMEX.Geometry.Cuboids;
 using CALLEMEX.NodalAnalysis;
 using CALLEMEX.Utility;
 using System;

@@ -1,7 +1,6 @@
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
-using CALLEMEX.Utility.Special;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;

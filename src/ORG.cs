@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml;
-using CALLEMEX.MastaAPIUtility.Reporting.PropertyReporting;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.MastaAPIUtility;
 

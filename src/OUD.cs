@@ -1,5 +1,4 @@
 using CALLEMEX.Utility.Translation;
-using CALLEMEX.Utility.UI;
 using System.ComponentModel;
 
 namespace CALLEMEX

@@ -7,7 +7,6 @@ using System.Xml;
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
 using CALLEMEX.Utility.Translation;
 using CALLEMEX.Utility.Property;
-using CALLEMEX.UtilityGUI.Property;
 using static System.Math;
 
 // ReSharper disable once CheckNamespace

@@ -9,7 +9,6 @@ namespace CALLEMEX
     using CALLEMEX.Gears.Manufacturing.Cylindrical;
     using CALLEMEX.Utility.ModelValidation;
     using CALLEMEX.Utility.Property;
-    using CALLEMEX.UtilityGUI.WPF.Controls;
 
     /// <summary>
     /// Gear Set Pareto Optimiser base class

@@ -8,12 +8,8 @@ using CALLEMEX.Materials;
 using CALLEMEX.MastaAPI;
 using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.Utility;
-using CALLEMEX.Utility.Enums;
-using CALLEMEX.Utility.Help;
 using CALLEMEX.Utility.Property;
-using CALLEMEX.Utility.Validation;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
-using CALLEMEX.Utility.Extensions;
 using System.Collections;
 using CALLEMEX.Utility.Report;
 

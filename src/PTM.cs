@@ -1,4 +1,3 @@
-using MathUtility.Roots;
 
 namespace CALLEMEX
 {

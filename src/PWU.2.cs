@@ -1,9 +1,6 @@
 using System;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.Utility;
-using CALLEMEX.Gears.Cylindrical;
-using CALLEMEX.Utility.SpurGearCutting;
-using CALLEMEX.Gears.GeometryCalculations;
 using System.Collections.Generic;
 using CALLEMEX.Gears;
 using System.Linq;
@@ -21,13 +18,9 @@ using System.Runtime.CompilerServices;
 using CALLEMEX.Gears.GearDesigns;
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
 using CALLEMEX.Geometry;
-using CALLEMEX.Gears.Cylindrical.Hob;
 using CALLEMEX.Materials;
-using CALLEMEX.Gears.Reporting;
 using CALLEMEX.Utility.Translation;
 using System.Windows.Media.Media3D;
-using DocumentFormat.OpenXml.Drawing;
-using CALLEMEX.Gears.Cylindrical.Calculation.Cutting;
 
 namespace CALLEMEX
 {

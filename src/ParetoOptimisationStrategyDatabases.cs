@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using CALLEMEX.MathUtility.Optimisation;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.UtilityGUI.Databases;
 

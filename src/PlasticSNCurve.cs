@@ -1,8 +1,6 @@
-using CALLEMEX.MastaAPI.Gears.Plastic;
 using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.Materials;
-using CALLEMEX.Utility.Exceptions;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Translation;
 using System;

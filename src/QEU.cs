@@ -8,11 +8,8 @@ using System.ComponentModel;
 using Nevron.Chart;
 
 using CALLEMEX.Geometry;
-using CALLEMEX.UtilityGUI.Windows;
-using CALLEMEX.UtilityGUI.Controls;
 using CALLEMEX.MathUtility;
 using CALLEMEX.Utility.Property;
-using CALLEMEX.UtilityGUI.Extensions;
 
 namespace CALLEMEX
 {

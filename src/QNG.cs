@@ -1,5 +1,4 @@
 using CALLEMEX.Utility.UnitsAndMeasurements;
-using CALLEMEX.MathUtility.Interpolator;
 using CALLEMEX.MathUtility;
 using CALLEMEX.MathUtility.Exceptions;
 

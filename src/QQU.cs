@@ -1,7 +1,6 @@
 using CALLEMEX.Utility;
 using CALLEMEX.MathUtility;
 
-using CALLEMEX.Utility.libMacros;
 
 namespace CALLEMEX
 {

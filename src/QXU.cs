@@ -1,14 +1,8 @@
 using System;
 using System.ComponentModel;
 using CALLEMEX.Gears.GearDesigns.Conical;
-using CALLEMEX.LinearAlgebra;
-using CALLEMEX.MathLibrary.Geometry2D;
-using CALLEMEX.MathLibrary.VectorAlgebra3;
-using CALLEMEX.Utility.Settings;
 using CALLEMEX.Utility.UnitsAndMeasurements;
 
-using CALLEMEX.Nodal;
-using CALLEMEX.Nodal.NodeTypes;
 using CALLEMEX.Utility;
 
 namespace CALLEMEX

@@ -5,7 +5,6 @@ namespace CALLEMEX
     using CALLEMEX.MathUtility;
     using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
     using CALLEMEX.Utility;
-    using CALLEMEX.Utility.Extensions;
     using CALLEMEX.Utility.Property;
     using CALLEMEX.Utility.Translation;
     using System;

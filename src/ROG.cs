@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using CALLEMEX.MastaAPIUtility.CheckableContent;
-using CALLEMEX.MastaAPIUtility.CustomisableContent;
 using CALLEMEX.Utility.Property;
 
 namespace CALLEMEX

@@ -1,5 +1,4 @@
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
-using CALLEMEX.Gears.Manufacturing.Cylindrical.Hobbing;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Translation;
 

@@ -4,13 +4,10 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq.Expressions;
 using CALLEMEX.Geometry.TwoD.Curves;
-using CALLEMEX.Geometry.TwoD.Lines;
 using CALLEMEX.Gears.Manufacturing.Cylindrical;
 using CALLEMEX.MathUtility;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.Utility;
-using CALLEMEX.Utility.DynamicReportableMembers;
-using CALLEMEX.Utility.Expressions;
 using CALLEMEX.Utility.Translation;
 
 

@@ -9,7 +9,6 @@ using CALLEMEX.MathUtility;
 using CALLEMEX.Materials;
 using CALLEMEX.Utility;
 using CALLEMEX.MastaAPIUtility;
-using CALLEMEX.Gears.Loads;
 using CALLEMEX.Geometry;
 using System.Linq.Expressions;
 using CALLEMEX.Gears.Materials;

@@ -1,5 +1,4 @@
 using CALLEMEX.Gears;
-using CALLEMEX.MastaAPIUtility.ValidateHelpers;
 using CALLEMEX.Utility.Property;
 using System;
 using System.Collections.Generic;

@@ -12,7 +12,6 @@ using CALLEMEX.Gears.LTCA;
 using CALLEMEX.Gears.Rating.Cylindrical.ISO6336;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
-using CALLEMEX.Utility.Validation;
 using System.Xml;
 
 namespace CALLEMEX

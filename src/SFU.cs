@@ -10,9 +10,7 @@ namespace CALLEMEX
     using System.Xml;
     using System.Linq.Expressions;
     using CALLEMEX.Utility;
-    using CALLEMEX.Validation;
     using CALLEMEX.Utility.Translation;
-    using CALLEMEX.MastaAPIUtility.LocalisedText.StringLiterals;
     using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 
     [Description("Spiral Bevel Gear Design"), YEL]

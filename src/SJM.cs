@@ -8,8 +8,6 @@ using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.UtilityGUI.Charts;
-using CALLEMEX.UI;
-using CALLEMEX.Utility.DataSource.CAD;
 using CALLEMEX.Utility.Report;
 using CALLEMEX.MathUtility;
 

@@ -1,6 +1,5 @@
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.Materials;
-using CALLEMEX.Utility.CatII;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Translation;
 using CALLEMEX.Utility.UnitsAndMeasurements;

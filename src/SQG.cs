@@ -1,7 +1,6 @@
 namespace CALLEMEX
 {
 	using System.ComponentModel;
-	using CALLEMEX.Gears.Optimization;
 
 	[Description("Gear Set Optimisation Result")]
 	[YEL]

@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Drawing;
-using CALLEMEX.DevTools;
 using CALLEMEX.Gears.LTCA;
-using CALLEMEX.MathAndScience.Quantities;
-using CALLEMEX.MathAndScience.Quantities.SpecificQuantities;
 using CALLEMEX.UtilityGUI;
 
 namespace CALLEMEX

@@ -3,13 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
-using CALLEMEX.Utility.Xml;
 using System.ComponentModel;
 using System.Xml;
-using MathUtility;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
-using CALLEMEX.Utility.Geometry;
-using CALLEMEX.Utility.Collections;
 using CALLEMEX.Utility.Translation;
 
 namespace CALLEMEX

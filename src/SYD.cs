@@ -5,20 +5,13 @@ using System.Xml;
 using System.Linq.Expressions;
 using System.Collections.Generic;
 using System.Linq;
-using CALLEMEX.MastaGeometry;
-using CALLEMEX.Software.BuilderForGearsCommon;
-using CALLEMEX.Software.GearsLib;
-using CALLEMEX.Software.CuttingToolLib;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Translation;
-using CALLEMEX.Utility.XmlUtility;
 using CALLEMEX.Utility.UnitsAndMeasurements;
 using CALLEMEX.MastaAPIUtility;
 using SMD = CALLEMEX.Software.GearsLib;
 using CALLEMEX.MathUtility;
-using CALLEMEX.MastaAPIUtility.AnalyticGeometry;
-using CALLEMEX.MastaReportExporterLib;
 
 namespace CALLEMEX
 {

@@ -6,8 +6,6 @@ using System.Linq;
 
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
-using CALLEMEX.MathLibrary;
-using CALLEMEX.Utilities.Extensions;
 namespace CALLEMEX
 {
     /// <summary>

@@ -2,12 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using CALLEMEX.Gears;
-using CALLEMEX.Gears.GUI.TabControl;
 using CALLEMEX.MastaAPIUtility;
-using CALLEMEX.Utility.ExtensionMethods;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
-using CALLEMEX.UtilityGUI.Tabs;
 
 namespace CALLEMEX
 {

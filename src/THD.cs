@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using CALLEMEX.Gears.GUI;
 using CALLEMEX.Gears.Materials;
 using CALLEMEX.Materials;
 using CALLEMEX.MastaAPIUtility;
-using CALLEMEX.MastaAPIUtility.Databases.InputSchema;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.Utility.UnitsAndMeasurements;
 

@@ -4,18 +4,12 @@ using System.ComponentModel;
 using System.Linq;
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
-using CALLEMEX.Graphics.Charting;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.Materials;
-using CALLEMEX.NodalAnalysis.ContactAnalysis;
-using CALLEMEX.NodalAnalysis.Geometry;
 using CALLEMEX.Utility;
-using CALLEMEX.Utility.ExceptionHandling;
-using CALLEMEX.Utility.Extensions;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Report;
 using CALLEMEX.Utility.Translation;
-using CALLEMEX.Utility.Validation;
 
 namespace CALLEMEX
 {

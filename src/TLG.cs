@@ -6,7 +6,6 @@ using CALLEMEX.Materials;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Translation;
-using CALLEMEX.Utility.Validation;
 
 namespace CALLEMEX
 {

@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using CALLEMEX.MastaAPI.Gears.Materials;
 using System.Xml;
 using System.ComponentModel;
 

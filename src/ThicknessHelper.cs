@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using CALLEMEX.Utility.Property;
-using CALLEMEX.Utility.MathUtility;
 
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns;
 using CALLEMEX.Gears.GearDesigns.Conical;
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
-using CALLEMEX.Gears.Manufacturing.Conical;
 using CALLEMEX.Gears.Manufacturing.Cylindrical;
 using CALLEMEX.Materials;
 

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq.Expressions;
 
-using Geometry;
 
-using HTML;
 
-using MathUtility;
 
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
@@ -16,7 +13,6 @@ using CALLEMEX.CALLEMEXDevTools;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.UtilityGUI;
 
-using Materials;
 
 namespace CALLEMEX {
     /// <summary>

@@ -5,7 +5,6 @@ using System.ComponentModel.Design;
 using System.Linq;
 using System.Linq.Expressions;
 
-using CALLEMEX.Utility.MathUtility;
 using CALLEMEX.Utility.Property;
 
 using CALLEMEX.Gears;

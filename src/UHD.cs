@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using CALLEMEX.Expando;
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.Materials;
 using CALLEMEX.MastaAPIUtility;
-using CALLEMEX.MastaAPIUtility.Databases;
-using CALLEMEX.MastaAPIUtility.Databases.InputSchema;
 
 namespace CALLEMEX
 {

@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using CALLEMEX.MastaAPIUtility;
-using CALLEMEX.MastaAPIUtility.DataMonikers;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.Utility;
-using CALLEMEX.Utility.Markup;
-using CALLEMEX.Utility.Mathematics.Linear;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.UnitsAndMeasurements;
 

@@ -1,26 +1,8 @@
 using CALLEMEX.Gears.GearDesigns;
 using CALLEMEX.Geometry;
-using CALLEMEX.HTML;
 using CALLEMEX.MathUtility;
-using CALLEMEX.MathUtility.Chart.WinFormsChart;
 using CALLEMEX.MathUtility.Exceptions;
-using CALLEMEX.MathUtility.MathConstructs.BoundingBoxes;
-using CALLEMEX.MathUtility.MathConstructs.Curves;
-using CALLEMEX.MathUtility.MathConstructs.Mesh.CutBuilder2D;
-using CALLEMEX.MathUtility.MathConstructs.Mesh.CutBuilder2D.Segmenting;
-using CALLEMEX.MathUtility.MathConstructs.Primitives;
-using CALLEMEX.MathUtility.MathConstructs.Shapes;
-using CALLEMEX.MathUtility.PostIterationActions;
-using CALLEMEX.MathUtility.RootSolvers.Methods.BrentDichotomousSearch;
-using CALLEMEX.MathUtility.Solids;
-using CALLEMEX.MathUtility.Threading;
 using CALLEMEX.Utility;
-using CALLEMEX.Utility.TableComments.PrettyReporting.Entry;
-using CALLEMEX.Utility.UserInterface.Attributes;
-using CALLEMEX.Utility.UserInterface.Controls;
-using CALLEMEX.Utility.UserInterface.Controls.PropertyGridDropDowns;
-using CALLEMEX.MathUtility.Geometry.Concrete;
-using CALLEMEX.MathUtility.MathConstructs.Transforms;
 
 using System;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Linq.Expressions;
 using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
-using Masta.Utility;
 using CALLEMEX.GleasonCALLEMEXLink;
 using CALLEMEX.Materials;
 namespace CALLEMEX

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq.Expressions;
 using System.Text;
 using CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving;
-using CALLEMEX.Reporting.PropertyControl;
 using CALLEMEX.Utility;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 

@@ -2,8 +2,6 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Linq;
-using CALLEMEX.Export.JSON;
-using CALLEMEX.HTML;
 using CALLEMEX.MathUtility;
 using CALLEMEX.Utility.Property;
 

@@ -1,10 +1,4 @@
-using Gears.MaterialsDatabase.Cuttings;
-using Gears.MaterialsDatabase.Cuttings.ConicalGears.Finishing;
 using CALLEMEX.Gears.GearDesigns.Conical;
-using CALLEMEX.Gears.Geometry;
-using CALLEMEX.MastaAPIUtility.Basics;
-using CALLEMEX.MastaAPIUtility.FileAccess;
-using CALLEMEX.MastaAPIUtility.NotificationLogging;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using System.Xml;
-using CALLEMEX.MastaAPIUtility.CheckableContent;
 
 namespace CALLEMEX
 {

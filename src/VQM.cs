@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using CALLEMEX.Drawing;
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.MicroGeometry;
 using CALLEMEX.Materials;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Report;
-using CALLEMEX.Utility.ToolTip;
 using System.Xml;
 
 namespace CALLEMEX

@@ -1,9 +1,7 @@
 using System;
 using System.Linq.Expressions;
 
-using CALLEMEX.Utility.Miscellaneous;
 using CALLEMEX.Utility.Property;
-using CALLEMEX.Utility.Serialization;
 using CALLEMEX.Utility.UnitsAndMeasurements;
 
 namespace CALLEMEX

@@ -1,9 +1,5 @@
-using Spatial;
 using CALLEMEX.Geometry;
-using CALLEMEX.Geometry.Betas;
-using CALLEMEX.Geometry.TipRelief;
 using CALLEMEX.MastaAPIUtility;
-using CALLEMEX.MastaAPIUtility.TaskRunner;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Translation;

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Xml;
 
 using CALLEMEX.MastaAPIUtility;
-using CALLEMEX.Utility.ExtensionMethods;
 
 namespace CALLEMEX
 {

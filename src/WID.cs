@@ -4,12 +4,9 @@ using System.Linq;
 using System.Collections.Generic;
 
 using CALLEMEX.MastaAPIUtility;
-using CALLEMEX.MastaAPIUtility.Datasets;
 
 using CALLEMEX.UtilityGUI;
 using CALLEMEX.UtilityGUI.Charts;
-using CALLEMEX.UtilityGUI.Report;
-using CALLEMEX.UtilityGUI.Windows;
 
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;

@@ -12,7 +12,6 @@ using CALLEMEX.NodalAnalysis;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Translation;
-using CALLEMEX.NodalAnalysis.FEModels;
 
 namespace CALLEMEX
 {

@@ -3,7 +3,6 @@ using CALLEMEX.Geometry;
 using CALLEMEX.Gears;
 using System.Collections.Generic;
 using System.Linq;
-using CALLEMEX.MathUtility.Deformations;
 using System;
 using CALLEMEX.Gears.Manufacturing.Cylindrical;
 using CALLEMEX.MastaAPIUtility;

@@ -1,7 +1,6 @@
 using CALLEMEX.Gears;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.Materials;
-using CALLEMEX.MathsAndStats.MathUtility;
 using System;
 using System.Collections.Generic;
 using System.Linq;

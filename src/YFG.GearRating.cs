@@ -6,7 +6,6 @@ using CALLEMEX.Gears;
 using CALLEMEX.Gears.Rating;
 using CALLEMEX.Materials;
 using CALLEMEX.Geometry;
-using CALLEMEX.Math;
 using CALLEMEX.Utility.Property;
 using System.ComponentModel;
 

@@ -1,11 +1,6 @@
-using CALLEMEX.Gears.GearDesigns.AGMA2005B88;
 using CALLEMEX.Gears.GearDesigns.Conical;
 using CALLEMEX.Geometry;
-using CALLEMEX.Graphics3D;
 using CALLEMEX.MathUtility;
-using CALLEMEX.MathLibrary;
-using CALLEMEX.Utility.Display;
-using CALLEMEX.Utility.Reporting.Outline;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Translation;
 using System;
@@ -16,9 +11,7 @@ using System.Linq;
 using System.Text;
 using CALLEMEX.Utility.UnitsAndMeasurements;
 using CALLEMEX.Gears.GearDesigns;
-using CALLEMEX.Gears.GearDesigns.Spiral;
 using CALLEMEX.Gears.GearDesigns.Bevel;
-using CALLEMEX.Gears.Reporting.Results.Bevel;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 
 namespace CALLEMEX

@@ -2,15 +2,10 @@ using System.ComponentModel;
 using System.Linq.Expressions;
 
 using CALLEMEX.MastaAPIUtility;
-using CALLEMEX.MastaAPIUtility.Datasets;
 
 using CALLEMEX.MathUtility;
 using CALLEMEX.UtilityGUI;
 using CALLEMEX.UtilityGUI.Charts;
-using CALLEMEX.UtilityGUI.Dialogs;
-using CALLEMEX.UtilityGUI.DynamicUI;
-using CALLEMEX.UtilityGUI.Windows;
-using CALLEMEX.UtilityGUI.Report;
 
 
 using _Vector2 = global::OpenTK.Vector2;

@@ -11,11 +11,9 @@ namespace CALLEMEX
 
     using CALLEMEX.Gears.GearDesigns.Cylindrical;
 
-    using CALLEMEX.Gears.Reporting.Cylindrical;
 
     using CALLEMEX.MastaAPIUtility;
 
-    using CALLEMEX.MastaAPIUtility.Reporting;
 
     using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 

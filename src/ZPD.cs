@@ -5,7 +5,6 @@ namespace CALLEMEX
     using System.ComponentModel;
 
 
-    using CALLEMEX.MastaAPIUtility.Reporting;
 
     using CALLEMEX.Utility.Property;
 

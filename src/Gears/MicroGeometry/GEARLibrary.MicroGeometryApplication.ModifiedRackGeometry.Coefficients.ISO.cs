@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using CALLEMEX.CalculatorProperties;
 using CALLEMEX.Drawing.Extensions;
 using CALLEMEX.Gears.Rating;
 

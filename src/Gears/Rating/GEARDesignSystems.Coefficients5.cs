@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using CALLEMEX.Exceptions;
 using CALLEMEX.Gears.Rating.Cylindrical;
 using CALLEMEX.Gears.Rating.Cylindrical.PlasticVDI2736;
 

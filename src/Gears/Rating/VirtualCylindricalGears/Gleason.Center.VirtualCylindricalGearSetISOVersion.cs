@@ -1,8 +1,6 @@
 using System.ComponentModel;
 using CALLEMEX.MathUtility;
-using CALLEMEX.Gleason;
 using CALLEMEX.Gears.Rating.Cylindrical.ISO6336;
-using CALLEMEX.Gears.Rating.Cylindrical.VDI2736;
 
 namespace CALLEMEX.Gears.Rating.VirtualCylindricalGears
 {

@@ -11,8 +11,6 @@ using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Translation;
 using CALLEMEX.UtilityGUI;
-using CALLEMEX.UtilityGUI.WPF;
-using CALLEMEX.UtilityGUI.WPF.Controls;
 
 namespace CALLEMEX.Gears.GearDesigns.Cylindrical.MicroGeometry
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
 using System.Linq.Expressions;
-using CALLEMEX.Gears.Cylindrical;
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
 using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.UtilityGUI.Charts;

@@ -5,7 +5,6 @@ using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics;
 using CALLEMEX.Utility.Translation;
 using System.Linq;
-using NodalAnalysis.CALLEMEXLinks.External.MASTALinks.GeneralGearData;
 using Property = CALLEMEX.Utility.Property;
 
 namespace CALLEMEX.Gears.Manufacturing.Cylindrical.ShaveForNoise

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using CALLEMEX.Gears.Rating.Cylindrical.ISO6336;
 using CALLEMEX.MathUtility;
 using CALLEMEX.Drawing.Extensions;
-using CALLEMEX.CalculatorProperties;
 
 namespace CALLEMEX.Gears.Rating.Cylindrical.ISO6336
 {
