@@ -7,7 +7,6 @@ using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Translation;
-using SMD = CALLEMEX.Software.GearsLib;
 
 namespace CALLEMEX
 {

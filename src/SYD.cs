@@ -10,7 +10,6 @@ using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Translation;
 using CALLEMEX.Utility.UnitsAndMeasurements;
 using CALLEMEX.MastaAPIUtility;
-using SMD = CALLEMEX.Software.GearsLib;
 using CALLEMEX.MathUtility;
 
 namespace CALLEMEX
