@@ -110,5 +110,7 @@ namespace CALLEMEX
         public string PCUT { get; set; }
 
         public bool YKUT { get; set; }
+
+        public CoefficientOfFrictionCalculationMethod UCGT { get; set; }
     }
 }

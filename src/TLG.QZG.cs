@@ -72,6 +72,10 @@ namespace CALLEMEX
         [SFL("Load Case")]
         public string YDW { get { return PKGT.YDW; } }
         /// <summary>
+        /// Coefficient of friction method of the load case.
+        /// </summary>
+        public CoefficientOfFrictionCalculationMethod UCGT { get { return PKGT.UCGT; } }
+        /// <summary>
         /// Centre Distance
         /// </summary>
         [SFL("Centre Distance", "a", CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Distance)]
