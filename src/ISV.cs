@@ -64,6 +64,9 @@ namespace CALLEMEX
         // Equal to the other property within TT.
         public bool LT<O>(Expression<Func<T, O>> P, double TT) => Fail(!(Math.Abs(Value - Other(P)) <= TT), "must equal " + NameOf(P.Body));
 
+        // Meets the other property within TT.
+        public bool ZT<O>(Expression<Func<T, O>> P, double TT) => LT(P, TT);
+
         // At least the other property, less TT.
         public bool WT<O>(Expression<Func<T, O>> P, double TT) => Fail(Value < Other(P) - TT, "must not be less than " + NameOf(P.Body));
 

@@ -1,4 +1,5 @@
 using System;
+using CALLEMEX.MastaAPIUtility;
 
 namespace CALLEMEX
 {
@@ -6,6 +7,12 @@ namespace CALLEMEX
     public class JOV : QRE
     {
         public JOV(string label, Action action) : this(_ => action())
+        {
+            Label = label;
+        }
+
+        // The action reports its progress on the task it is run with, or on one nothing watches.
+        public JOV(string label, Action<TaskProgress> action) : this(x => action(x as TaskProgress ?? TaskProgress.NullTaskProgress))
         {
             Label = label;
         }

@@ -252,7 +252,7 @@ namespace CALLEMEX
 				foreach (var b in base.readOnlyProperties) yield return b;
 				// These members are reported read-only while they are derived, either from the
 				// maximum edge radius or from a thickness that is not overridden.
-				if (UCJT) yield return () => base.KPV;
+				if (UCJT) yield return () => KPV;
 				if (!XNV.Overridden) yield return () => JCJT;
 				yield break;
 			}

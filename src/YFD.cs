@@ -15,7 +15,6 @@ using CALLEMEX.MathUtility;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Translation;
-using TranslatableString = CALLEMEX.Utility.Translation.ITranslatableString;
 
 using TranslatableString_0 = CALLEMEX.Utility.Translation.TranslatableString0Parameters;
 

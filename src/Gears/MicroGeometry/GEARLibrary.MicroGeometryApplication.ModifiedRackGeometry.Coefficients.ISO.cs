@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using CALLEMEX.Drawing.Extensions;
 using CALLEMEX.Gears.Rating;
 
 namespace CALLEMEX.Gears.MicroGeometry

@@ -2,13 +2,10 @@ using System;
 using System.ComponentModel;
 using CALLEMEX.Gears.Rating;
 using CALLEMEX.Gears.Rating.Cylindrical;
-using static CALLEMEX.TwoD.Subelement;
 using CALLEMEX.Gears.Rating.Iso10300;
 
 namespace CALLEMEX.Gears.Rating.Cylindrical
 {
-    using GearRatingGeometryData = Iso6336RatingGeometrySpecification.GearRatingGeometryData;
-
     /// <summary>
     /// The source of the geometry data used in the cylindrical gear rating
     /// </summary>
