@@ -11,7 +11,7 @@ namespace CALLEMEX
         private readonly KGM m_parentDesigns;
 
         /// <summary>
-        /// Without explicit pitch bounds, PitchDiam falls back to bounds from the parent design.
+        /// Without explicit pitch bounds, DT falls back to bounds from the parent design.
         /// </summary>
         public GMM(KGM parentDesign, DoubleRange pitchDims = null)
         {
@@ -19,7 +19,7 @@ namespace CALLEMEX
             this.m_clocation = pitchDims;
         }
 
-        public DoubleRange MidPitchDiam
+        public DoubleRange GT
         {
             get
             {
@@ -31,7 +31,7 @@ namespace CALLEMEX
             }
         }
 
-        public DoubleRange PitchDiam
+        public DoubleRange DT
         {
             get
             {

@@ -25,6 +25,8 @@ namespace CALLEMEX
         private List<PCD> toolSections;
         private VYD hob;
         protected double shapeRangeEnd, widthOffset;
+        // The width offset under its short name.
+        protected double WUU => widthOffset;
         private double angularPitch;
 
         private List<GSM> primaryProfiles = new List<GSM>();
