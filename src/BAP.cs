@@ -25,6 +25,7 @@ namespace CALLEMEX
             FXDG = source.FXDG;
             OXDG = source.OXDG;
             ZXDG = source.ZXDG;
+            QXDG = source.QXDG;
             KinematicViscosityAt100 = source.KinematicViscosityAt100;
             DensityAt15 = source.DensityAt15;
         }
@@ -39,6 +40,10 @@ namespace CALLEMEX
         public LubricantDefinition FXDG { get; set; }
         public LubricantDelivery OXDG { get; set; }
         public VDI2736LubricantType ZXDG { get; set; }
+
+        // How the bearings of the set are lubricated: a flinger or carrier raises the sump
+        // parameter for tooth temperature (AGMA 925-A03).
+        public BearingLubricationCondition QXDG { get; set; }
 
         /// <summary>
         /// Kinematic viscosity at 100°C in mm²/s; CCDG is the one at 40°C.
