@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using static CALLEMEX.Utility.Property.RefreshValueWhenObjectChangesHandler;
 using System.ComponentModel;
 using System;
 using CALLEMEX.Materials;

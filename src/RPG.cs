@@ -43,5 +43,11 @@ namespace CALLEMEX
         protected override Double MEV => VirtualPinion.TVGT + VirtualWheel.TVGT;
 
         protected override Double VMV => UVGT;
+
+        /// <summary>
+        /// Face width common to both members, the narrower one; the effective width UVGT is 85
+        /// percent of it.
+        /// </summary>
+        protected override Double OMV => Math.Min(DAGT.JRV, GAGT.JRV);
     }
 }

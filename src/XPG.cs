@@ -114,15 +114,16 @@ namespace CALLEMEX
 				// not run and only the starting term remains in the sum.
 				int upperCount = (int)Math.Floor(XBP.GM(quadratic, linear, constant).Max());
 				int lowerCount = (int)Math.Floor(XBP.GM(quadratic, -linear, constant).Max());
-				double sum = relativeLength.KT();
+				double sum = KWP.KT(relativeLength);
 				for (int index = 1; index <= upperCount; index++)
 				{
-					// Terms that are zero or negative are skipped, so Math.Sqrt never sees a
-					// negative argument in this sum.
+					// Terms that are zero or negative are skipped, so Math.Pow never sees a
+					// negative argument in this sum. Each term is a squared length, raised to 1.5
+					// to match the cube of the central length.
 					double term = quadratic * KWP.RT(index) + linear * index + constant;
 					if (term > 0)
 					{
-						sum += Math.Sqrt(term);
+						sum += Math.Pow(term, 1.5);
 					}
 				}
 				for (int index = 1; index <= lowerCount; index++)
@@ -132,10 +133,11 @@ namespace CALLEMEX
 					double term = quadratic * KWP.RT(index) - linear * index + constant;
 					if (term > 0)
 					{
-						sum += Math.Sqrt(term);
+						sum += Math.Pow(term, 1.5);
 					}
 				}
-				return sum;
+				// The cube root brings the cube sum back to a length, as for pitting (ISO 10300-2 eq 37).
+				return Math.Pow(sum, 1D / 3);
 			}
 		}
 		[SFL("Load Sharing Ratio For Bending Method B2 For None Statically Loaded Bevel Gear", "ε<sub>N</sub>", MeasurementType.Length), LHV("ISO 10300-3:2014", "69")]
@@ -143,7 +145,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				return (PEDT / NEDT).KT();
+				return KWP.KT(PEDT / NEDT);
 			}
 		}
 		[SFL("Load Sharing Ratio For Bending Method B2 Statically Loaded Straight And Zerol Bevel Gears", "ε<sub>N</sub>", MeasurementType.Length), LHV("ISO 10300-3:2014", "70")]
