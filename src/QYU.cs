@@ -144,6 +144,16 @@ namespace CALLEMEX
             return 0.5 * Math.Sqrt(Math.Max(0.0, diameter * diameter - gear.UYO * gear.UYO));
         }
 
+        /// <summary>
+        /// Fewest tooth pairs in contact at a contact ratio: its whole part.
+        /// </summary>
+        public int DXFT(double P) => (int)Math.Floor(P);
+
+        /// <summary>
+        /// Most tooth pairs in contact at a contact ratio: one more than the fewest.
+        /// </summary>
+        public int UXFT(double P) => DXFT(P) + 1;
+
         public double HDUT { get; set; }
 
         // Sets the centre distance.
