@@ -44,11 +44,12 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// The ranges that the design values are held to.
+        /// The ranges that the design values are held to: those given while the set is built, else
+        /// the shared design constraint settings.
         /// </summary>
         public MHM VMFT
         {
-            get => machineHandler;
+            get => machineHandler ?? ODM.LYY.TVRT;
             set => machineHandler = value;
         }
 
