@@ -158,5 +158,10 @@ namespace CALLEMEX
         }
         #endregion //Properties: defined
 
+        #region Fields
+
+        private readonly XFG gearRating;
+        private readonly GearFlanks flank;
+        #endregion
     }
 }

@@ -46,6 +46,21 @@ namespace CALLEMEX
       return new GCG( P, this );
     }
 
+    /// <summary>
+    /// The TIFF objects keep nothing of their own in XML, so a loaded one is built afresh from
+    /// its design.
+    /// </summary>
+    protected override NRG TTV( System.Xml.XmlElement P, JCU TT )
+    {
+      return HTV( TT );
+    }
+
+    /// <inheritdoc cref="TTV" />
+    protected override ORG GTV( System.Xml.XmlElement P, CCU TT )
+    {
+      return HTV( TT );
+    }
+
     /// <inheritdoc />
     protected override void UTV(bool P)
     {

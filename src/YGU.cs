@@ -9,6 +9,13 @@ namespace CALLEMEX
 	public sealed class YGU : FHU
 	{
 		/// <summary>
+		/// A node of a bending stiffness element at a position.
+		/// </summary>
+		public YGU(WGU P, ref QZP TT) : base(P, in TT)
+		{
+		}
+
+		/// <summary>
 		/// Gets the DFT Bending node.
 		/// </summary>
 		/// <value>The DFT Bending node.</value>

@@ -30,6 +30,12 @@ namespace CALLEMEX.Gears
         /// Do Not Do Anything
         /// </summary>
         [Description("None")]
-        None
+        None,
+
+        /// <summary>
+        /// First Flank With Projection to Centre Line
+        /// </summary>
+        [Description("First Flank With Projection to Centre Line")]
+        FirstFlankWithProjectionToCentreLine
     }
 }
