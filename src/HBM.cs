@@ -28,6 +28,8 @@ namespace CALLEMEX
 
         public double ZU { get; }
 
+        public override System.Collections.Generic.IEnumerable<UZP> Outline => HM(65, true);
+
         // P points spread evenly along the arc, the end point included when TT is set.
         public UZP[] HM(int P, bool TT)
         {

@@ -20,6 +20,8 @@ namespace CALLEMEX
 
         public List<UZP> Points { get; }
 
+        public override IEnumerable<UZP> Outline => Points.Select(Place);
+
         // Closes the polyline back to its first point.
         public void CR()
         {

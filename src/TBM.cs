@@ -15,6 +15,13 @@ namespace CALLEMEX
 
         public void EM(WYM element) => Elements.Add(element);
 
+        // The elements' points mirrored and placed as the group is.
+        public override IEnumerable<UZP> Outline =>
+            Elements.SelectMany(e => e.Outline).Select(p => Place(new UZP(p.QOA * scaleX, p.ROA * scaleY)));
+
+        // The extent of the group in the drawing.
+        public DrawingExtent AG => new DrawingExtent(Outline);
+
         // A copy that can be placed on its own; the elements themselves are shared.
         public WYM GU()
         {

@@ -27,6 +27,9 @@ namespace CALLEMEX
 
         public UZP RC(double P) => new UZP(P, Evaluate(P, out _));
 
+        public override IEnumerable<UZP> Outline =>
+            x.Length == 1 ? new[] { Place(RC(x[0])) } : Enumerable.Range(0, 65).Select(i => Place(RC(x.First() + (x.Last() - x.First()) * i / 64.0)));
+
         // The slope dy/dx at P.
         public double KC(double P)
         {

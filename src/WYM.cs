@@ -2,6 +2,7 @@ namespace CALLEMEX
 {
     using Prodige.Drawing;
     using System;
+    using System.Collections.Generic;
     using System.Drawing;
 
     /// <summary>
@@ -28,6 +29,10 @@ namespace CALLEMEX
 
         protected static UZP Rotate(UZP P, double angle) =>
             new UZP(P.QOA * Math.Cos(angle) - P.ROA * Math.Sin(angle), P.QOA * Math.Sin(angle) + P.ROA * Math.Cos(angle));
+
+        // Points of the drawable as placed in the drawing, enough to bound it: its position when
+        // it has no outline of its own.
+        public virtual IEnumerable<UZP> Outline => new[] { JU };
 
         public virtual Element CU => new Group { Location = new PointF((float)JU.QOA, (float)JU.ROA) };
     }
