@@ -341,7 +341,7 @@ namespace CALLEMEX
                 // properties also raise MSW here.
                 SSO.P<QTM>(value, ref this.surfaceMaterialProperties, this.OnSurfaceMaterialPropertiesChanged);
                 // Back reference set after assignment; a null value would throw here.
-                this.surfaceMaterialProperties.REGT = this;
+                this.surfaceMaterialProperties.ResidualStressInputMethod = this;
             }
         }
 
@@ -356,7 +356,7 @@ namespace CALLEMEX
             private set
             {
                 SSO.P<QTM>(value, ref this.coreMaterialProperties, this.OnCoreMaterialPropertiesChanged);
-                this.coreMaterialProperties.REGT = this;
+                this.coreMaterialProperties.ResidualStressInputMethod = this;
             }
         }
 
@@ -405,13 +405,13 @@ namespace CALLEMEX
                     if (!this.TXXT && depthRatio > 1)
                         return 0;
 
-                    hardnessDifference = hardness - this.MXXT.GAXT;
+                    hardnessDifference = hardness - this.MXXT.Hardness;
                     if (hardnessDifference <= 300)
                         return -1.25 * hardnessDifference;
 
                     return 0.2857 * hardnessDifference - 460.0;
                 case HeatTreatmentType.Nitriding:
-                    hardnessDifference = hardness - this.MXXT.GAXT;
+                    hardnessDifference = hardness - this.MXXT.Hardness;
                     if (hardnessDifference <= 300)
                         return -1.667 * hardnessDifference;
 
@@ -427,7 +427,7 @@ namespace CALLEMEX
 
                     // Induction or flame stress grows exponentially with hardness difference, for
                     // example -3.94·1.01^100 ≈ -10.7 for a 100 difference.
-                    return -3.94 * System.Math.Pow(1.01, hardness - this.MXXT.GAXT);
+                    return -3.94 * System.Math.Pow(1.01, hardness - this.MXXT.Hardness);
                 default:
                     throw JMV.EG<HeatTreatmentType>(this.QDTT);
             }
@@ -461,12 +461,12 @@ namespace CALLEMEX
         /// </summary>
         public double FXXT(double P, double TT)
         {
-            return ((MXXT.HAXT * (1 - P) + P * UXXT.HAXT) * ShotPeeningScale(TT));
+            return ((MXXT.CriticalStress * (1 - P) + P * UXXT.CriticalStress) * ShotPeeningScale(TT));
         }
 
         public double XXXT(double P)
         {
-            return (MXXT.TAXT * (1 - P) + P * UXXT.TAXT);
+            return (MXXT.FatigueSensitivityToNormalStress * (1 - P) + P * UXXT.FatigueSensitivityToNormalStress);
         }
 
         public VHM AXXT
@@ -575,22 +575,22 @@ namespace CALLEMEX
 
         private YHM CreateMackAldenerCalculator()
         {
-            return new YHM(UXXT.GAXT, MXXT.GAXT, OFXT);
+            return new YHM(UXXT.Hardness, MXXT.Hardness, OFXT);
         }
 
         private HTM CreateTobeCalculator()
         {
-            return new HTM(UXXT.GAXT, MXXT.GAXT, HZUT, VFXT);
+            return new HTM(UXXT.Hardness, MXXT.Hardness, HZUT, VFXT);
         }
 
         private LHM CreateLangCalculator()
         {
-            return new LHM(UXXT.GAXT, MXXT.GAXT, HZUT, QDTT);
+            return new LHM(UXXT.Hardness, MXXT.Hardness, HZUT, QDTT);
         }
 
         private ZHM CreateThomasCalculator()
         {
-            return new ZHM(UXXT.GAXT, MXXT.GAXT, HZUT, VFXT);
+            return new ZHM(UXXT.Hardness, MXXT.Hardness, HZUT, VFXT);
         }
         #endregion
     }

@@ -801,7 +801,7 @@ namespace CALLEMEX
 
         public List<double> JIQT => VXQT.Select(analysis => analysis.JIQT).ToList();
 
-        public List<double> QIQT => VXQT.Select((analysis) => analysis.QIQT).ToList();
+        public List<double> QIQT => VXQT.Select((analysis) => (double)analysis.QIQT).ToList();
 
         public List<double> RIQT => VXQT.Select((analysis) => analysis.RIQT).ToList();
 
