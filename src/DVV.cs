@@ -1,0 +1,6 @@
+namespace CALLEMEX
+{
+    public class DVV
+    {
+    }
+}

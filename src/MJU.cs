@@ -1,0 +1,6 @@
+namespace CALLEMEX
+{
+    public abstract class MJU<P, TT>
+    {
+    }
+}
