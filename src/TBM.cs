@@ -15,6 +15,14 @@ namespace CALLEMEX
 
         public void EM(WYM element) => Elements.Add(element);
 
+        // Adds the points as a polyline drawn with the pen.
+        public void RT(IEnumerable<UZP> points, PYM pen)
+        {
+            var line = new NBM(points);
+            line.EU.DT = pen;
+            EM(line);
+        }
+
         // The elements' points mirrored and placed as the group is.
         public override IEnumerable<UZP> Outline =>
             Elements.SelectMany(e => e.Outline).Select(p => Place(new UZP(p.QOA * scaleX, p.ROA * scaleY)));

@@ -1,4 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using CALLEMEX.Gears.Manufacturing.Cylindrical;
+using CALLEMEX.Materials;
+using CALLEMEX.MathUtility;
 using CALLEMEX.Geometry.TwoD;
 
 namespace CALLEMEX
@@ -22,5 +27,45 @@ namespace CALLEMEX
             double baseRadius = DT(gear) / 2.0;
             return Math.Sqrt(Math.Max(0.0, radius * radius - baseRadius * baseRadius));
         }
+
+        // Angle of the critical section's tangent, as the form factor takes it (ISO 6336-3): pi/3
+        // for the 30 degree tangent of an external tooth, pi/6 for the 60 degree tangent of an
+        // internal one, under either edition and either treatment of the internal gear.
+        public static double QT(EYM gear, CylindricalGearRatingMethods method, bool rackApproximation) =>
+            gear.QBO == InternalExternalType.Internal ? Math.PI / 6.0 : Math.PI / 3.0;
+
+        // The finishing methods the gear can be given: those licensed, less hobbing and worm
+        // grinding for an internal gear, which neither a hob nor a threaded wheel can generate.
+        public static IEnumerable<CylindricalMftFinishingMethods> JT(EYM gear) =>
+            ((CylindricalMftFinishingMethods[])Enum.GetValues(typeof(CylindricalMftFinishingMethods)))
+                .Where(m => m.IsLicensed())
+                .Where(m => gear.QBO != InternalExternalType.Internal
+                            || (m != CylindricalMftFinishingMethods.Hobbing && m != CylindricalMftFinishingMethods.WormGrinding));
+
+        // The same tooth described at another normal pressure angle: the normal base pitch and the
+        // base helix angle are kept, so the module and helix angle follow, and the normal
+        // thickness is carried from the old reference cylinder to the new one.
+        public static ZZU P(EYM gear, double normalThickness, double normalPressureAngle)
+        {
+            double module = gear.UBO * Math.Cos(gear.JBO) / Math.Cos(normalPressureAngle);
+            double baseHelix = Math.Asin(Math.Sin(gear.MBO) * Math.Cos(gear.JBO));
+            double helix = Math.Asin(Math.Sin(baseHelix) / Math.Cos(normalPressureAngle));
+            double transverse = Math.Atan(Math.Tan(gear.JBO) / Math.Cos(gear.MBO));
+            double newTransverse = Math.Atan(Math.Tan(normalPressureAngle) / Math.Cos(helix));
+            double diameter = UT(gear);
+            double newDiameter = GT(gear) * module / Math.Cos(helix);
+            double transverseThickness = newDiameter * (normalThickness / Math.Cos(gear.MBO) / diameter
+                                                        + MathFunctions.Involute(transverse) - MathFunctions.Involute(newTransverse));
+            return new ZZU(gear, transverseThickness * Math.Cos(helix))
+            {
+                UBO = module,
+                JBO = normalPressureAngle,
+                MBO = helix
+            };
+        }
+
+        // A cutter's data at the given normal thickness and pressure angle.
+        public static ZZU TT(EYM cutter, double normalThickness, double normalPressureAngle) =>
+            P(cutter, normalThickness, normalPressureAngle);
     }
 }
