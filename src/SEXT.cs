@@ -1,0 +1,9 @@
+namespace CALLEMEX
+{
+    // A unit of angle that a value is shown in.
+    public enum SEXT
+    {
+        Radian,
+        Degree
+    }
+}
