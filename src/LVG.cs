@@ -143,6 +143,8 @@ namespace CALLEMEX
 
         public double HTUT => IKGT.HTUT;
 
+        public double TTUT => IKGT.TTUT;
+
         public double JTUT => IKGT.JTUT;
 
         /// <summary>Tooth depth, tip to root.</summary>

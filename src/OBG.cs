@@ -29,7 +29,8 @@ namespace CALLEMEX
 			if (!(hardness < FUV.OTGT(this).SDV.RADG))
 				return 1;
 			hardness = Math.Max(130, Math.Min(470, hardness));
-			return (1.2 - (hardness - 130) / 1700) * Math.Pow(3 / (FUV.GJMT * 1e6), 0.15);
+			double roughness = Math.Max(3, Math.Min(16, FUV.GJMT * 1e6));
+			return (1.2 - (hardness - 130) / 1700) * Math.Pow(3 / roughness, 0.15);
 		}
 
 		// Z_L Z_V Z_R Z_W Z_X for contact, Y_δrelT Y_RrelT Y_X for bending (ISO 6336-2, -3:2006).
