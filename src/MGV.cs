@@ -67,5 +67,19 @@ namespace CALLEMEX
         {
             lock (values) values.Remove(P);
         }
+
+        // Takes the value out of the cache: true, with the value, when the key held one.
+        public bool WT(K P, out V TT)
+        {
+            lock (values)
+            {
+                if (values.TryGetValue(P, out TT))
+                {
+                    values.Remove(P);
+                    return true;
+                }
+            }
+            return false;
+        }
     }
 }
