@@ -117,6 +117,30 @@ namespace CALLEMEX
 
         protected abstract QQU[] RZV();
 
+        /// <summary>The teeth of the model, in the order RZV makes them (tooth ids centred on zero).</summary>
+        public QQU[] VFRT => Cache.LT("Teeth", RZV);
+
+        /// <summary>The teeth of the model as a list.</summary>
+        public System.Collections.Generic.IReadOnlyList<QQU> HXRT => VFRT;
+
+        /// <summary>The first (left-most) tooth of the model, whose outer flank bounds it.</summary>
+        public QQU LFRT => VFRT[0];
+
+        /// <summary>The last (right-most) tooth of the model, whose outer flank bounds it.</summary>
+        public QQU WFRT => VFRT[VFRT.Length - 1];
+
+        /// <summary>The central tooth of the model, the one of id 0.</summary>
+        public QQU BFRT => Array.Find(VFRT, tooth => tooth.RT == 0);
+
+        /// <summary>The nodes of the bore, where the model is grounded.</summary>
+        protected abstract NNN XZV();
+
+        /// <summary>The 2D mesh of the central tooth.</summary>
+        protected abstract HPN KZV(TaskProgress P, bool TT);
+
+        /// <summary>The nodes of the bore, where the model is grounded (XZV, worked out once).</summary>
+        public NNN IXRT => Cache.LT("BoreNodes", XZV);
+
         public abstract int NZV(int index);
 
         public abstract PNM OZV { get; }
