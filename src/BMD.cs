@@ -869,11 +869,11 @@ namespace CALLEMEX
 					{
 						this.LG();
 					}
-					if (!this.TG.DAMT.DTY(this.ZT))
+					if (!this.TG.DAMT.ValidMeasurementBorders(this.ZT))
 					{
 						PXL.JT(status, BMD.KT, this.TG.Name);
 					}
-					if (!this.DG.DAMT.DTY(this.ZT))
+					if (!this.DG.DAMT.ValidMeasurementBorders(this.ZT))
 					{
 						PXL.JT(status, BMD.KT, this.DG.Name);
 					}
@@ -2320,22 +2320,22 @@ namespace CALLEMEX
 			pre.ONB(new WRE[]
 			{
 				new WRE("Percent of Working Depth at Tip", 4, 1),
-				new WRE(SCV.MD.GEQG(TT.GPMT, true), 4, 1)
+				new WRE(SCV.MD.GEQG(TT.PercentOfWorkingDepthAtTip, true), 4, 1)
 			});
 			pre.ONB(new WRE[]
 			{
 				new WRE("Percent of Working Depth at Root", 4, 1),
-				new WRE(SCV.MD.GEQG(TT.DPMT, true), 4, 1)
+				new WRE(SCV.MD.GEQG(TT.PercentOfWorkingDepthAtRoot, true), 4, 1)
 			});
 			pre.ONB(new WRE[]
 			{
 				new WRE("Percent of Face Width at Toe", 4, 1),
-				new WRE(SCV.MD.GEQG(TT.TPMT, true), 4, 1)
+				new WRE(SCV.MD.GEQG(TT.PercentOfFaceWidthAtToe, true), 4, 1)
 			});
 			pre.ONB(new WRE[]
 			{
 				new WRE("Percent of Face Width at Heel", 4, 1),
-				new WRE(SCV.MD.GEQG(TT.HPMT, true), 4, 1)
+				new WRE(SCV.MD.GEQG(TT.PercentOfFaceWidthAtHeel, true), 4, 1)
 			});
 			pre.JXPT(8);
 			TDD tdd = new TDD(TT);

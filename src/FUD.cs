@@ -2,7 +2,6 @@ namespace CALLEMEX
 {
     using System;
 
-    using global::CALLEMEX.Utility.Constants;
     using global::CALLEMEX.Utility.UnitsAndMeasurements;
 
     /// <summary>

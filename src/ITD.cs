@@ -28,7 +28,7 @@ namespace CALLEMEX
         /// Narrows the base RAMT to PTD and throws if it is not one. UXV and MXV both read from it.
         /// </summary>
         public new PTD RAMT => (PTD)base.RAMT;
-        public override FTD UXV => RAMT.XIMT;
-        public override FTD MXV => RAMT.AIMT;
+        public override FTD UXV => RAMT.Pinion_Concave;
+        public override FTD MXV => RAMT.Pinion_Convex;
     }
 }

@@ -1633,7 +1633,7 @@ namespace CALLEMEX
         /// <inheritdoc/>
         protected override CKG KHL(GearSetModes gearType)
         {
-            if (gearType != Gears.GearSetModes.BevelManufacturing)
+            if (gearType != GearSetModes.BevelManufacturing)
             {
                 throw new Exception("Invalid implementation type");
             }

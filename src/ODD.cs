@@ -965,10 +965,10 @@ namespace CALLEMEX
             report.JXPT(8);
             report.IXPT("Measurement Border", 8);
             report.JXPT(8);
-            report.ONB(new WRE("Percent of Working Depth at Tip", 4, 1), new WRE(SCV.MD.GEQG(border.GPMT, true), 4, 1));
-            report.ONB(new WRE("Percent of Working Depth at Root", 4, 1), new WRE(SCV.MD.GEQG(border.DPMT, true), 4, 1));
-            report.ONB(new WRE("Percent of Face Width at Toe", 4, 1), new WRE(SCV.MD.GEQG(border.TPMT, true), 4, 1));
-            report.ONB(new WRE("Percent of Face Width at Heel", 4, 1), new WRE(SCV.MD.GEQG(border.HPMT, true), 4, 1));
+            report.ONB(new WRE("Percent of Working Depth at Tip", 4, 1), new WRE(SCV.MD.GEQG(border.PercentOfWorkingDepthAtTip, true), 4, 1));
+            report.ONB(new WRE("Percent of Working Depth at Root", 4, 1), new WRE(SCV.MD.GEQG(border.PercentOfWorkingDepthAtRoot, true), 4, 1));
+            report.ONB(new WRE("Percent of Face Width at Toe", 4, 1), new WRE(SCV.MD.GEQG(border.PercentOfFaceWidthAtToe, true), 4, 1));
+            report.ONB(new WRE("Percent of Face Width at Heel", 4, 1), new WRE(SCV.MD.GEQG(border.PercentOfFaceWidthAtHeel, true), 4, 1));
             report.JXPT(8);
             report.FGO(new RQE("ConcaveFlank"));
             return report;

@@ -51,11 +51,11 @@ namespace CALLEMEX
 		/// </summary>
 		private double m_Single_Tooth_Stiffness = 14E+09;
 
-		public new LNU _GearSet
+		public new LNU MFW
 		{
 			get
 			{
-				return (LNU)base._GearSet;
+				return (LNU)base.MFW;
 			}
 		}
 
@@ -63,7 +63,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				return _GearSet.GetConfigurations(CALLEMEX.Gears.GearSetModes.BevelManufacturing);
+				return MFW.ZSV(CALLEMEX.Gears.GearSetModes.BevelManufacturing);
 			}
 		}
 
@@ -226,6 +226,8 @@ namespace CALLEMEX
 			}
 		}
 
+		public double NIMT => Compound_Layer_Thickness;
+
 		public int ZIMT => FlankGridColumns;
 
 		public int BIMT => FlankGridRows;
@@ -284,12 +286,12 @@ namespace CALLEMEX
 		{
 			// In bevel manufacturing mode the gear statuses are not merged; the status is marked
 			// as not needing micro geometry.
-			if (_GearSet.IsBevelManufacturing())
+			if (MFW.IsBevelManufacturing())
 			{
 				PXL.SetLastExecuted(status, WXL.MicroGeometryNotNeededForManufacturingMode);
 				return;
 			}
-			foreach (TKG gear in this.Gear_Configurations)
+			foreach (TKG gear in this.NTGT)
 			{
 				status.Update(gear.Status);
 			}
@@ -310,7 +312,7 @@ namespace CALLEMEX
 		/// the fillet rows.
 		/// </summary>
 		protected OTD(LNU gS, int nU = 7, int nV = 7, int segments = 9)
-			: base(gS, createDefaultGearMicroGeometryList: false)
+			: base(gS, false)
 		{
 			this.m_NumberOfRowsForFlankGrid = nV;
 			this.m_NumberOfColsForFlankGrid = segments;

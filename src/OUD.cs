@@ -100,7 +100,7 @@ namespace CALLEMEX
             base.updateStatus(status);
             // The reason is added only when DAMT.DTY returns false, and Name fills the {0}
             // placeholder of EFD.
-            if (!DAMT.DTY(QTGT.MFW))
+            if (!DAMT.ValidMeasurementBorders(QTGT.MFW))
                 PXL.JT(status, EFD, Name);
         }
         #endregion

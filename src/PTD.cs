@@ -48,36 +48,17 @@ namespace CALLEMEX
 			}
 		}
 
-		public void SetFlankDependantProperties()
-		{
-			Pinion_Concave.SetDependantProperties();
-			Pinion_Convex.SetDependantProperties();
-			base.SetDependantProperties();
-		}
-
-		/// <summary>
-		/// Flank dependant properties are recomputed only after the base copy, then each flank's
-		/// redundant status is cleared.
-		/// </summary>
-		public override void DeepClone()
-		{
-			base.DeepClone();
-			SetFlankDependantProperties();
-			Pinion_Concave.ClearRedundantStatus();
-			Pinion_Convex.ClearRedundantStatus();
-		}
-
 		public void SetXmlProperties(System.Xml.XmlElement Concave, System.Xml.XmlElement Convex)
 		{
 			m_Pi_Concave = new XTD(Concave, this, ActiveConicalFlank.Drive);
 			m_Pi_Convex = new XTD(Convex, this, ActiveConicalFlank.Coast);
 		}
 
-		protected override void InitialiseXmlProperties(System.Xml.XmlElement xml)
+		protected override void YGO(System.Xml.XmlElement xml)
 		{
-			base.InitialiseXmlProperties(xml);
-			Pinion_Concave.InitialiseXmlProperties(xml, "Concave");
-			Pinion_Convex.InitialiseXmlProperties(xml, "Convex");
+			base.YGO(xml);
+			Pinion_Concave.ZHV(xml, "Concave");
+			Pinion_Convex.ZHV(xml, "Convex");
 		}
 	}
 }

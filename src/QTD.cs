@@ -17,7 +17,7 @@ namespace CALLEMEX
 		{
 			// An edit made inside the border object must also invalidate this config, not only
 			// replacement through the setter.
-			DAMT.AXD += () => LTV();
+			DAMT.MeasurementBorderChanged += () => LTV();
 		}
 
 		#region Public Properties
@@ -56,7 +56,7 @@ namespace CALLEMEX
 		{
 			base.updateStatus(status);
 
-			if (!DAMT.DTY(MFW.QTGT))
+			if (!DAMT.ValidMeasurementBorders(MFW.QTGT))
 			{
 				status.JT(EFD, Name);
 			}
@@ -72,10 +72,10 @@ namespace CALLEMEX
 		[BJV("_flankMeasurementBorder")]
 		private TDD MFD = new TDD
 		{
-			TPMT = 0.1,
-			HPMT = 0.1,
-			GPMT = 0.05,
-			DPMT = 0.05
+			PercentOfFaceWidthAtToe = 0.1,
+			PercentOfFaceWidthAtHeel = 0.1,
+			PercentOfWorkingDepthAtTip = 0.05,
+			PercentOfWorkingDepthAtRoot = 0.05
 		};
 
 		#endregion Non-Public Fields

@@ -19,7 +19,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				return base.Gear_Configurations.Cast<RTD>().ToList();
+				return base.NTGT.Cast<RTD>().ToList();
 			}
 		}
 
@@ -46,9 +46,9 @@ namespace CALLEMEX
 		{
 		}
 
-		protected override void InitialiseXmlProperties(System.Xml.XmlElement xml)
+		protected override void YGO(System.Xml.XmlElement xml)
 		{
-			base.InitialiseXmlProperties(xml);
+			base.YGO(xml);
 			HXmlUtilities.OverwriteOrCreateElement(xml, "IsConicalSetNurbsMicroGeometryConfig", true);
 		}
 
@@ -91,8 +91,8 @@ namespace CALLEMEX
 			using (TemporaryXmlDocument cp = new TemporaryXmlDocument())
 			{
 				XmlDocument cD3 = cp.Document;
-				InitialiseXmlProperties(cD3);
-				return new VTD(cD3["GearSetImplementationDetail"], (DCU)base._GearSet);
+				ZHV(cD3);
+				return new VTD(cD3["GearSetImplementationDetail"], (DCU)base.MFW);
 			}
 		}
 
@@ -101,9 +101,9 @@ namespace CALLEMEX
 			VTD vTD = (VTD)OTV();
 			// The copy is renamed before it is added to the set so its name is unique among the
 			// existing configurations.
-			vTD.Name = NameUtility.GetUniqueName(vTD.Name, base._GearSet.Gear_Set_Configurations, ' ', System.StringComparison.CurrentCulture);
-			base._GearSet.Gear_Set_Configurations.Add(vTD);
-			vTD.PerformAllCalculationComponentUpdates();
+			vTD.Name = NameUtility.GetUniqueName(vTD.Name, base.MFW.FXCT, ' ', System.StringComparison.CurrentCulture);
+			base.MFW.FXCT.Add(vTD);
+			vTD.GGGT();
 			return vTD;
 		}
 
