@@ -13,7 +13,6 @@ using CALLEMEX.MathUtility;
 using System.Runtime.CompilerServices;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
-using CALLEMEX.Drawing.Graph;
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
 
 namespace CALLEMEX
@@ -270,10 +269,15 @@ namespace CALLEMEX
         {
             get
             {
-                yield return RSFT.VCL;
-                if (!FSFT)
+                // The gear's details: its micro geometry, and the manufacturing configuration when
+                // the thickness is measured from it.
+                if (QTGT.YWKT && IKL != null)
                 {
-                    yield return RSFT.SCL(1);
+                    yield return IKL;
+                }
+                if (FSFT)
+                {
+                    yield return KSFT.KGXT;
                 }
             }
         }
@@ -284,9 +288,9 @@ namespace CALLEMEX
             {
                 if (QTGT.YWKT)
                 {
-                    foreach (IKG item in QTGT.YDKT)
+                    foreach (VQM item in QTGT.YDKT)
                     {
-                        yield return item.PCW(this, -1);
+                        yield return (JQM)item.PCW(this, -1);
                     }
                 }
             }
@@ -463,72 +467,19 @@ namespace CALLEMEX
         {
             DZU mate = P.OTGT(this);
             double tipDiameter = WKL.ICL;
-            // The same expression as OLFT(P) and ZDL(P) for a mesh that is not YCFT.
-            double centreDistance = 2 * P.TDUT * QHTT / (QHTT + P.OACT(this).QHTT);
-            // TT + 1 points are produced, evenly spaced over the mate's diameters from NUKT to
-            // this gear's tip. TT must not be zero, because each step divides by it.
+            // The mate's diameters run from its start of active profile in this mesh.
+            double mateStart = mate.PMUT(P);
+            // TT + 1 points are produced, evenly spaced over the mate's diameters from its start
+            // of active profile to this gear's tip. TT must not be zero, because each step
+            // divides by it. Each point is this gear's diameter in contact with the mate's on the
+            // line of action (RYFT), with the specific sliding there.
             for (int i = 0; i <= TT; i++)
             {
-                double mateDiameter = mate.NUKT + i * (tipDiameter - mate.NUKT) / TT;
+                double mateDiameter = mateStart + i * (tipDiameter - mateStart) / TT;
                 double diameter = RYFT(P, mateDiameter);
-                double rollAngle = Math.Asin(diameter / (2 * P.TDUT * QHTT));
-
-                double thickness = 0;
-                double leftAngle = 0;
-                double rightAngle = 0;
-                thickness = CGM.BG(this, diameter / 2);
-                double allowance = QTGT.VMFT.HJXT(QTGT.UBO);
-                if (diameter < ZDL(P))
-                {
-                    FindingPoint center = new FindingPoint();
-                    double matePressureAngle =
-                        CGM.NG(P.OACT(this), diameter / 2);
-                    center.Location = new P3(centreDistance / 2 - DCU.NT.RG(diameter / 2) * Math.Tan(matePressureAngle), 0, 0);
-                    P3 contactPoint = new P3(centreDistance / 2 + DCU.NT.RG(diameter / 2) * Math.Tan(matePressureAngle), 0, 0);
-                    FindingPoint flankPoint = new FindingPoint();
-                    P3 mateFlank = CGM.BG(P.OACT(this), JSFT.WTXT.ROXT, contactPoint.Y);
-                    P3 offset = contactPoint - center.Location;
-                    flankPoint.Location = center.Location + offset.WXNG(mateFlank.QN);
-
-                    // A NaN result from WLFT marks that the mate's range cannot take the
-                    // allowance. In that case the flank point is rotated and the diameter and roll
-                    // angle are worked out again.
-                    if (double.IsNaN(WLFT(P.OACT(this).RSFT.PPFT.GWXT.IKWT(), P)))
-                    {
-                        offset = flankPoint.Location - center.Location;
-                        flankPoint.Location = center.Location + offset.WXNG(CGM.BG(P.OACT(this), P.OACT(this).RSFT.PPFT.GWXT.INJT)._);
-                        diameter = RYFT(P, center.Location, flankPoint.Location);
-                        rollAngle = Math.Asin(diameter / (2 * P.TDUT * QHTT));
-                    }
-                    else
-                    {
-                        diameter = RYFT(P, center.Location, flankPoint.Location);
-                    }
-
-                    double leftReference = CGM.NG(this, diameter / 2 + LZK.GWXT);
-                    leftAngle = leftReference - CGM.KU(this, diameter / 2);
-
-                    rightAngle = CGM.NG(this, diameter / 2 - LZK.GWXT) - leftAngle;
-                }
-                else
-                {
-                    thickness = CGM.BG(this, diameter / 2);
-                    // Outside the region up to ZDL, the left and right angles share the same
-                    // allowance term. Only their roll terms differ.
-                    leftAngle = UBO * ZBV * .5 * XBP.FT * allowance / UYO +
-                           ZBV * (.5 * Math.PI * P.TDUT * Math.Sin(P.WCFT(rollAngle))
-                                 - P.OACT(this).LOV / 2 * Math.Sin(CGM.KU(P.OACT(this), P.OACT(this).LOV)));
-
-                    rightAngle = UBO * ZBV * .5 * XBP.FT * allowance / UYO +
-                           ZBV * (.5 * Math.PI * QHTT * Math.Sin(WKL.XGXT.TT.rhT.SMVT(diameter / 2))
-                                 - QHTT * Math.Sin(WKL.XGXT.TT.rhT.SMVT(diameter / 2)));
-                }
                 yield return new UZP(diameter / 2, BLFT(P, diameter / 2));
-
             }
-
         }
-
 
         public double SLFT(QYU P)
         {
@@ -637,7 +588,7 @@ namespace CALLEMEX
                     return KSFT.FGXT.FUQT;
                 }
                 return
-                    OverridableBase<double>.TGUG((OverridableBase<double>)JSFT.WTXT[RSFT.VCL.TT()]);
+                    OverridableBase<double>.TGUG((OverridableBase<double>)JSFT.WTXT[QQG.TT(RSFT.VCL)]);
             }
         }
 
@@ -1192,10 +1143,6 @@ namespace CALLEMEX
                 yield return TYH.YPWT(P => P.KWHT);
                 yield return TYH.YPWT(P => P.CWHT);
                 yield return TYH.YPWT(p => p.JHXT(default(QYU)));
-                yield return TYH.YPWT(p => p.TXXT(default(QYU)));
-                yield return TYH.YPWT(p => p.SXXT(default(QYU)));
-                yield return TYH.YPWT(P => P.QAB);
-                yield return TYH.YPWT(P => P.WAB);
                 yield return TYH.YPWT(P => P.XSGT);
                 yield return TYH.ZPWT(P => P.JCL);
                 yield return TYH.ZPWT(P => P.LOV);
@@ -1208,10 +1155,6 @@ namespace CALLEMEX
                 yield return TYH.ZPWT(P => P.KWHT);
                 yield return TYH.ZPWT(P => P.CWHT);
                 yield return TYH.ZPWT(p => p.JHXT(default(QYU)));
-                yield return TYH.ZPWT(p => p.TXXT(default(QYU)));
-                yield return TYH.ZPWT(p => p.SXXT(default(QYU)));
-                yield return TYH.ZPWT(P => P.QAB);
-                yield return TYH.ZPWT(P => P.WAB);
                 yield return TYH.ZPWT(P => P.XSGT);
             }
         }
@@ -1330,11 +1273,11 @@ namespace CALLEMEX
         {
             get
             {
-                if (NBM == null)
+                if (systemOfFits == null)
                 {
                     ZWFT = new XMM(LDM.LYY.VLXT);
                 }
-                return NBM;
+                return systemOfFits;
             }
 
             set
@@ -1342,18 +1285,18 @@ namespace CALLEMEX
                 // The change handler is moved from the old object to the new one, so only the
                 // current object can trigger a recalculation. Assigning the same object does
                 // nothing, which avoids subscribing twice.
-                if (NBM != value)
+                if (systemOfFits != value)
                 {
-                    if (NBM != null)
+                    if (systemOfFits != null)
                     {
-                        NBM.AU -= SHFT;
+                        systemOfFits.AU -= SHFT;
                     }
 
-                    NBM = value;
+                    systemOfFits = value;
 
-                    if (NBM != null)
+                    if (systemOfFits != null)
                     {
-                        NBM.AU += SHFT;
+                        systemOfFits.AU += SHFT;
                     }
                 }
             }
@@ -1385,20 +1328,21 @@ namespace CALLEMEX
                 int grade = P == CylindricalGearRatingMethods.Plastic ?
                     PLUT.QXL : SJMT.QXL;
                 // The grade is mapped to a class as 17 − grade. For example, grade 10 gives class
-                // 7 and uses IZM, class 4 or lower uses NZM, and classes 5 and 6 use PZM. The
+                // 7 and uses the transition-fit roundness table, class 4 or lower the clearance-fit
+                // roundness table, and classes 5 and 6 the transition-fit straightness table. The
                 // factor of 0.001 scales the result.
                 int toleranceClass = 17 - grade;
                 if (toleranceClass >= 7)
                 {
-                    return ((AWP)IZM).RT(UBO) * 0.001;
+                    return ((AWP)TransitionMatchFitDinRoundnessToleranceValues).RT(UBO) * 0.001;
                 }
                 else if (toleranceClass <= 4)
                 {
-                    return ((AWP)NZM).RT(UBO) * 0.001;
+                    return ((AWP)LocationClearanceFitDinRoundnessToleranceValues).RT(UBO) * 0.001;
                 }
                 else
                 {
-                    return ((AWP)PZM).RT(UBO) * 0.001;
+                    return ((AWP)TransitionMatchFitDinStraightnessToleranceValues).RT(UBO) * 0.001;
                 }
             }
         }
@@ -1550,14 +1494,6 @@ namespace CALLEMEX
         public DZU TYFT(QYU P)
         {
             return P.OTGT(this);
-        }
-
-        public BEM CGRT(double P, QYU TT, CylindricalFlanks GT, double DT, double UT, bool MT)
-        {
-            // Gears with a clone index on the mesh are rejected before the call is passed on.
-            if (TT.FTGT > -1 || TT.XTGT > -1)
-                throw new InvalidOperationException("This method not ready for Clone Gears");
-            return CGRT(P, -1, TT, GT, DT, UT, TT.WFFT(MT));
         }
     }
 }

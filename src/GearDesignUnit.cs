@@ -236,46 +236,37 @@ namespace CALLEMEX
 			LocationClearanceFitDinRoundnessToleranceValues.Add(new Point2D(0.005, 0.188));
 		}
 
-		ToothFlankShape CreateFlankShape(ToothFlankShapeOptions options, int pointCount)
-		{
-			// When there are no options the result is null instead of a shape, so callers must
-			// handle the null.
-			if (ShapeOptionsBase.AreEqual(options, null))
-			{
-				return null;
-			}
-			var result = new ToothFlankShape(options, pointCount, 5, 5, 80);
-			result.Owner = this;
-			return result;
-		}
-
-		public ToothFlankShape InvoluteFlankShape
+		// The involute right flank shape is the one the rack or cutter in force generates
+		// (KKM, cached by the rack as "RightFlankShape").
+		public KKM InvoluteFlankShape
 		{
 			get
 			{
-				return new InvoluteFlankShapeCalculation(this, FlankShapeOptions, IKL.Settings.Resolution, 1000);
+				return WKL.KCL;
 			}
 		}
 
-		public ToothFlankShape InvoluteRightFlankShape
+		public KKM InvoluteRightFlankShape
 		{
 			get
 			{
-				return Cache.GetOrAdd<ToothFlankShape>("InvoluteRightFlankShape", CreateInvoluteRightFlankShape);
+				return WKL.KCL;
 			}
 		}
 
-		public ToothFlankShapeOptions FlankShapeOptions
+		// The flank shape comes from the basic rack or pinion-type cutter in force.
+		public WSU FlankShapeOptions
 		{
-			get { return WKL.FlankShapeOptions; }
+			get { return WKL.PPFT; }
 		}
 
+		// The transverse pressure angle: tan(alpha_n) = tan(alpha_t) cos(beta) gives the normal one below.
 		[Browsable(false)]
 		public double PressureAngle
 		{
 			get
 			{
-				return ShapeOptionsBase.AreEqual(FlankShapeOptions, null) ? double.NaN : FlankShapeOptions.PressureAngle;
+				return FlankShapeOptions == null ? double.NaN : DVGT;
 			}
 		}
 
@@ -362,7 +353,7 @@ namespace CALLEMEX
 				// extent. For example, with UBO = 4 the band must reach 0.2 before the configured
 				// extent is used. The AlwaysUseSelectedToothThickness setting bypasses this
 				// shortcut.
-				if (!RatingSettings.Instance.AlwaysUseChosenToothThicknessForBendingStrength && OverridableBase<double>.ValueOf(FinishedToothThickness.Thicknesses.MaximumThickness) - OverridableBase<double>.ValueOf(FinishedToothThickness.Thicknesses.MinimumThickness) < 0.05 * UBO)
+				if (!RatingSettings.Instance.AlwaysUseChosenToothThicknessForBendingStrength && OverridableBase<double>.ValueOf(FinishedToothThickness.WTXT.QOXT) - OverridableBase<double>.ValueOf(FinishedToothThickness.WTXT.KOXT) < 0.05 * UBO)
 				{
 					return ToleranceExtents.Nominal;
 				}
@@ -388,9 +379,9 @@ namespace CALLEMEX
 			{
 				if (FSFT)
 				{
-					return KSFT.ToothThickness.Nominal;
+					return KSFT.FGXT.FUQT;
 				}
-				return OverridableBase<double>.ValueOf(FinishedToothThickness.Thicknesses[ToleranceExtentIndex.Of(ActualMeasurementValuesToleranceExtent)]);
+				return OverridableBase<double>.ValueOf(FinishedToothThickness.WTXT[QQG.TT(ActualMeasurementValuesToleranceExtent)]);
 			}
 		}
 
@@ -401,24 +392,21 @@ namespace CALLEMEX
 			get { return MeasuredMetalThickness + OverridableBase<double>.ValueOf(FinishStock.WTXT.MeanAverage) * 2; }
 		}
 
-		public double ToothFormFactor(FlankPosition position)
+		// The load position is named by the mesh (its virtual contact ratio places the load).
+		public double ToothFormFactor(QYU position)
 		{
-			return RatingGeometry.ToothFormFactor(position);
+			return RatingGeometry.WG(position);
 		}
 
-		public double StressCorrectionFactor(FlankPosition position)
+		// ISO 6336-3 Method B: Y_S = (1.2 + 0.13 L) q_s^(1 / (1.21 + 2.3 / L)), with L = s_Fn / h_Fe
+		// and the notch parameter q_s = s_Fn / (2 rho_F).
+		public double StressCorrectionFactor(QYU position)
 		{
-			return RatingGeometry.StressCorrectionFactor(position);
-		}
-
-		public double MeanProfileFlankRadiusOfCurvature
-		{
-			get { return RatingGeometry.MeanProfileFlankRadiusOfCurvature; }
-		}
-
-		public double MeanFlankRadiusOfCurvature
-		{
-			get { return RatingGeometry.MeanFlankRadiusOfCurvature; }
+			GSU geometry = RatingGeometry;
+			double rootChord = geometry.CT;
+			double L = rootChord / geometry.HD(position);
+			double qs = rootChord / (2 * geometry.FT);
+			return (1.2 + 0.13 * L) * System.Math.Pow(qs, 1 / (1.21 + 2.3 / L));
 		}
 
 		internal void LoadDetailedManufacturing(XmlElement element)
@@ -601,10 +589,8 @@ namespace CALLEMEX
 
 		internal bool QNFT(XmlElement P) => ReadGeometrySpecification(P);
 
-		public double GetToleranceWithCyclicPitchRuleApplied(int toothIndex)
-		{
-			return QTGT.GetToleranceWithCyclicPitchRule(this, toothIndex, QTGT.CyclicPitchRule);
-		}
+		// Every clone's teeth are centred on the face width about the gear's centre (see OOFT, HGL).
+		public double GetToothAxialCentre(int toothIndex) => OOFT.Middle;
 
 		public Point3D GetToothPosition(int toothIndex)
 		{
@@ -748,7 +734,7 @@ namespace CALLEMEX
 			MBM?.UNS(this, IHGT);
 
 			if (measurement != null)
-				KSFT.Destroy();
+				KSFT.LGL();
 
 			WebSurface = null;
 			base.PTL();
@@ -758,8 +744,8 @@ namespace CALLEMEX
 		{
 			// These calls assume all three specifications were assigned, which both constructors
 			// do.
-			finishThickness.Release();
-			roughThickness.Release();
+			finishThickness.LGXT();
+			roughThickness.LGXT();
 			finishStock.Release();
 		}
 

@@ -105,5 +105,12 @@ namespace CALLEMEX
         /// The smallest tip thickness for a normal module.
         /// </summary>
         public double TJXT(double P) => TipThicknessFactor * P;
+
+        /// <summary>
+        /// The smallest clearance between a gear's start of active profile and its root form
+        /// diameter for a normal module: the lower bound of that clearance in modules (DZU.DWFT);
+        /// negative infinity when it has no constraint.
+        /// </summary>
+        public double HJXT(double P) => WEXT<DZU>(x => x.DWFT) * P;
     }
 }
