@@ -66,7 +66,7 @@ namespace CALLEMEX
             => new APG(XZDT));
 
         protected override EPG TMV(bool P) => Cache.LT("virtualCylindricalGearSetForPittingMethodB1", TT =>
-            new WIG(MFW, P, MFW.WTFT));
+            new HypoidVirtualCylindricalGearSet(MFW, P, MFW.WTFT));
 
         /// <summary>
         /// Starts from the base B1 set and overwrites per-gear values with the design's QTGT
@@ -155,7 +155,7 @@ namespace CALLEMEX
         }
 
         protected override JPG DMV(bool P) => Cache.LT("virtualCylindricalGearSetIso10300MethodB2", TT =>
-            new YIG(MFW, P));
+            new HypoidVirtualCylindricalGearPair(MFW, P));
 
         /// <summary>
         /// B2 counterpart of GMV. Only DCDT, YAGT.TCDT and the YAGT LKDT value are replaced; every

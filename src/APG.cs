@@ -16,11 +16,11 @@ namespace CALLEMEX
 	{
 		public APG(VPG<DPG> P):base(P) { }
 		#region params
-		private YIG Geometry
+		private HypoidVirtualCylindricalGearPair Geometry
 		{
 			get
 			{
-				return GRDT as YIG;
+				return GRDT as HypoidVirtualCylindricalGearPair;
 			}
 		}
 		protected override double CEV

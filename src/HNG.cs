@@ -13,7 +13,7 @@ namespace CALLEMEX
 	[Description("ISO 10300 Single Flank Rating Hypoid Method B2")]
 	public sealed class HNG : ENG
 	{
-		private YIG WEDT => RWDT as YIG;
+		private HypoidVirtualCylindricalGearPair WEDT => RWDT as HypoidVirtualCylindricalGearPair;
 
 		private APG JADT => FUV as APG;
 

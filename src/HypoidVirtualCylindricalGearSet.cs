@@ -1,8 +1,4 @@
-using System;
 using System.ComponentModel;
-using CALLEMEX.MathUtility;
-using CALLEMEX.MastaAPIUtility;
-using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 
 namespace CALLEMEX
 {
@@ -10,29 +6,22 @@ namespace CALLEMEX
     /// Class with calculations for ISO 10300 Method B1 Virtual Cylindrical Gear Set.
     /// </summary>
     [Description("Hypoid Virtual Cylindrical Gear Set ISO 10300 Method B1")]
-    public sealed class HypoidVirtualCylindricalGearSet : BaseCalculatorVirtualCylindricalGearSet
+    public sealed class HypoidVirtualCylindricalGearSet : EPG
     {
         public HypoidVirtualCylindricalGearSet(QAU P, bool TT, double GT) : base(P, TT, GT)
         {
         }
 
-        protected override double Backlash
-        {
-            get
-            {
-                double halfAngle = WheelData.AngularPitch / 2;
-                // The denominator tends to zero as tan(Pressure_Angle)·tan(halfAngle) approaches
-                // 1, and the result then grows without bound.
-                double backlash = (Mean_Diameter / Math.Cos(halfAngle) - Addendum * Math.Cos(VirtualPinion.Tip_Pressure_Angle) * Math.Tan(halfAngle))
-                    / (1 - Math.Tan(Pressure_Angle) * Math.Tan(halfAngle));
-                return backlash;
-            }
-        }
+        /// <summary>
+        /// Effective Face Width (ISO 10300-1:2014 A 19): the wheel's effective face width, its face
+        /// width times the effective face width factor.
+        /// </summary>
+        protected override double VMV => MTDT;
 
         /// <summary>
-        /// Pinion tooth count times tooth thickness over mean diameter; zero mean diameter divides
-        /// by zero.
+        /// Face Width (ISO 10300-1:2014 A 22): the wheel's face width; the hypoid offset enters
+        /// through the virtual diameters and pressure angles of the set.
         /// </summary>
-        protected override double Effective_Face_Width => PinionData.NumberOfTeeth * Tooth_Thickness / Mean_Diameter;
+        protected override double OMV => DAGT.JRV;
     }
 }
