@@ -96,6 +96,11 @@ namespace CALLEMEX
 
         public double DWET { get; set; }
         public double LBZ { get; set; }
+
+        // Sine and cosine of the shaft angle DWET, as the pitch angle relations take them.
+        public double ITCT => Math.Sin(DWET);
+
+        public double PTCT => Math.Cos(DWET);
         public virtual double LJL { get; set; }
         public virtual double MEL { get; set; }
         public virtual double TQL { get; set; }
