@@ -120,7 +120,7 @@ namespace CALLEMEX
                     }
                     else
                     {
-                        yield return new FOV((Action)(() => TT.UBO = tempMesh.UBO), "Reset " + tempMesh.BTGT.GSFT.Label + " Back to " + TT.SXXT("U0") + " mm");
+                        yield return new FOV((Action)(() => TT.UBO = tempMesh.UBO), "Reset " + tempMesh.BTGT.GSFT.Label + " Back to " + TT.SXXT("UBO") + " mm");
                         yield return new FOV((Action)(() => TT.JBO = tempMesh.JBO), "Reset " + tempMesh.BTGT.GSFT.Label + " Back to " + TT.SXXT("JBO") + "°");
                     }
                 }
@@ -329,7 +329,7 @@ namespace CALLEMEX
         [SFL("All Gears Number of Teeth")]
         public List<int> GQFT
         {
-            get { return NTGT.Select(x => x.RSFT.PPFT.SYO).ToList(); }
+            get { return NTGT.Select(x => x.SYO).ToList(); }
             // Assigns by index, so value needs at least as many entries as NTGT; any extra entries
             // are ignored.
             set
@@ -815,7 +815,7 @@ namespace CALLEMEX
 
             double originalShift = OverridableBase<double>.TGUG(YYTT.JSFT.WNJT.JOXT);
             // Recorded before the sweep because the sweep can change which specification applies.
-            bool notEqualsSpec = YYTT.JSFT.CCXT[ToleranceMeasurement.Nominal] != Spec.Equals;
+            bool notEqualsSpec = YYTT.JSFT.CCXT[ToleranceMeasurement.Nominal] != ThicknessType.SpecifiedElsewhere;
 
             KWRT();
             try
@@ -872,49 +872,6 @@ namespace CALLEMEX
             }
         }
 
-        protected override IEnumerable<Expression<GXL>> hiddenReportableProperties
-        {
-            get
-            {
-                yield return () => SEP;
-                yield return () => NFP;
-                yield return () => JAP;
-                yield return () => TGP;
-                yield return () => IGP;
-                yield return () => BBP;
-                yield return () => LAP;
-                yield return () => BP;
-                yield return () => GAP;
-                yield return () => AP;
-                yield return () => TQG;
-                yield return () => RQG;
-                yield return () => HQG;
-                yield return () => SQG;
-                yield return () => KUG;
-                yield return () => DUG;
-                yield return () => GUG;
-                yield return () => EUG;
-                yield return () => LRG;
-                yield return () => DZG;
-                yield return () => RGG;
-                if (VMFT.BEXT<PWU>(_ => _.FYG) == null)
-                {
-                    yield return () => FYG;
-                }
-            }
-        }
-
-        protected override IEnumerable<Expression<GXL>> invalidReportableProperties
-        {
-            get
-            {
-                yield return () => NSGG;
-                yield return () => USGG;
-                yield return () => CSGG;
-                yield return () => NAP;
-            }
-        }
-
         public override bool ATL
         {
             get { return true; }
@@ -925,14 +882,6 @@ namespace CALLEMEX
             get
             {
                 yield return () => GOUT;
-                yield return () => GOTT;
-                yield return () => RNDG;
-                yield return () => VDQG;
-                yield return () => KSOG;
-                yield return () => ZWUG;
-                yield return () => IXUG;
-                yield return () => FSUG;
-                yield return () => BDQG;
             }
         }
 
@@ -1215,7 +1164,7 @@ namespace CALLEMEX
         {
             if (rootGear != null)
             {
-                rootGear.JSFT.MQXT = ZUFT == AddendumModificationDistributionRule.Centre ? false : true;
+                rootGear.JSFT.MQXT = ZUFT == AddendumModificationDistributionRule.UserSpecified ? false : true;
             }
 
             if (UYRT == false)

@@ -874,5 +874,156 @@ namespace CALLEMEX
             }
         }
         #endregion
+
+        #region Profile shift distribution, fixes and commands
+
+        /// <summary>
+        /// Profile shift coefficient of the root gear as the distribution rule P gives it for
+        /// the set's one mesh; NaN when the rule cannot be applied.
+        /// </summary>
+        private double AMFT(CALLEMEX.Gears.GearDesigns.Cylindrical.AddendumModificationDistributionRule P)
+        {
+            if (!SUFT)
+            {
+                return double.NaN;
+            }
+            switch (P)
+            {
+                case CALLEMEX.Gears.GearDesigns.Cylindrical.AddendumModificationDistributionRule.ZeroPinion:
+                    return 0.0;
+                default:
+                    // The other rules share the sum by data this program does not hold.
+                    return double.NaN;
+            }
+        }
+
+        /// <summary>
+        /// Profile shift coefficient of the root gear: the distribution rule's when one applies,
+        /// else the one given. The gears' coefficients follow from it and the meshes' sums.
+        /// </summary>
+        public double XMFT
+        {
+            get
+            {
+                CALLEMEX.Gears.GearDesigns.Cylindrical.AddendumModificationDistributionRule rule = ZUFT;
+                if (rule != CALLEMEX.Gears.GearDesigns.Cylindrical.AddendumModificationDistributionRule.UserSpecified)
+                {
+                    double fromRule = AMFT(rule);
+                    if (!double.IsNaN(fromRule))
+                    {
+                        return fromRule;
+                    }
+                }
+                return rootGearAddendumModificationFactor;
+            }
+            set
+            {
+                rootGearAddendumModificationFactor = value;
+            }
+        }
+
+        [BJV("RootGearAddendumModificationFactor")]
+        private double rootGearAddendumModificationFactor;
+
+        /// <summary>
+        /// The fix offered with a load message: applies the fixes the set's status suggests.
+        /// </summary>
+        public AOV BBRT => new FOV(() => FixProblems(true), FindPossibleFixes.ToString());
+
+        /// <summary>
+        /// A value of the set by property name, in millimetres for a length and degrees for an
+        /// angle.
+        /// </summary>
+        public string SXXT(string P)
+        {
+            SFL label = SFL.ED(this, P);
+            if (label == null)
+            {
+                return string.Empty;
+            }
+            object value = label.VG(this);
+            if (!(value is double number))
+            {
+                return Convert.ToString(value, System.Globalization.CultureInfo.CurrentCulture);
+            }
+            if (label.MeasurementType == CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Length)
+            {
+                number *= 1000.0;
+            }
+            else if (label.MeasurementType == CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Angle)
+            {
+                number = number.ToDegrees();
+            }
+            return number.ToString("0.####", System.Globalization.CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>
+        /// Whether a gear takes its thickness from a manufacturing configuration, so that the
+        /// pressure angle is the cutter's and no search may change it.
+        /// </summary>
+        private bool FJFT() => NTGT.Any(gear => gear.FSFT);
+
+        /// <summary>
+        /// The set stands apart from its design group (a copy being tried): a change of centre
+        /// distance is made on it directly.
+        /// </summary>
+        public bool WVRT { get; set; }
+
+        /// <summary>
+        /// The meshing drawing of the whole set.
+        /// </summary>
+        public MYM GJFT => new IKM(this);
+
+        /// <summary>
+        /// The set's validity found without reporting: 1 when it has no errors, else 0.
+        /// </summary>
+        private (int IsValidSilent, int ErrorCount) OXB
+        {
+            get
+            {
+                int errors = Status.SZRG.Count();
+                return (errors == 0 ? 1 : 0, errors);
+            }
+        }
+
+        /// <summary>
+        /// The centre distance editor: asks for the centre distance of each mesh in millimetres.
+        /// </summary>
+        private void TKFT()
+        {
+            foreach (QYU mesh in JTGT)
+            {
+                string text = CALLEMEX.UtilityGUI.InteractiveUser.Instance.GetString(
+                    "Centre Distance of " + mesh.Name + " (mm)",
+                    (mesh.HDUT * 1000.0).ToString("0.####", System.Globalization.CultureInfo.CurrentCulture), null);
+                if (text != null && double.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.CurrentCulture, out double value))
+                {
+                    OQFT(mesh, value / 1000.0);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Clears the finish and rough tooth thickness specifications of every gear.
+        /// </summary>
+        private void UKFT()
+        {
+            KWRT();
+            try
+            {
+                foreach (DZU gear in NTGT)
+                {
+                    gear.JSFT.RFXT();
+                    gear.HRET.RFXT();
+                }
+            }
+            finally
+            {
+                RWRT(false);
+            }
+            FTL();
+        }
+
+        #endregion
     }
 }

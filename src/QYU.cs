@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using CALLEMEX.Gears;
 using CALLEMEX.MathUtility;
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
@@ -11,7 +12,7 @@ namespace CALLEMEX
     /// <summary>
     /// Cylindrical Gear Mesh Design.
     /// </summary>
-    public sealed class QYU : CCU
+    public sealed class QYU : CCU, MYM
     {
         [ParameterDescription("gear name")]
         public static readonly TranslatableString1Parameter NLM = (TranslatableString1Parameter)"{0} is below the minimum value.";
@@ -154,14 +155,207 @@ namespace CALLEMEX
         /// </summary>
         public int UXFT(double P) => DXFT(P) + 1;
 
+        /// <summary>
+        /// For a mesh between clones, the mesh of the gears themselves; null for that mesh.
+        /// </summary>
+        public QYU HJET
+        {
+            get
+            {
+                if (FTGT < 0 && XTGT < 0)
+                {
+                    return null;
+                }
+                return QTGT.JTGT.FirstOrDefault(mesh => mesh != this && mesh.FTGT < 0 && mesh.XTGT < 0
+                    && ((mesh.ITGT == ITGT && mesh.PTGT == PTGT) || (mesh.ITGT == PTGT && mesh.PTGT == ITGT)));
+            }
+        }
+
+        /// <summary>
+        /// The tooth thickness specification of the mesh's first gear, which sets its backlash.
+        /// </summary>
+        public CHM LAFT => ITGT.JSFT;
+
+        /// <summary>
+        /// The planet gear of the mesh, if one is in it.
+        /// </summary>
+        public KUM NAFT => ITGT as KUM ?? PTGT as KUM;
+
+        /// <summary>
+        /// What the mesh asks of a gear meshing in it, to be compared with another mesh's.
+        /// </summary>
+        public GOJ DuplicateGOJSpecificationForTransfer() => new GOJ(this);
+
+        // The range of the sum of profile shift coefficients that the set's constraints allow.
+        private DoubleRange ProfileShiftSumRange => QTGT.VMFT.BEXT<QYU>(x => x.MFFT);
+
+        /// <summary>
+        /// Sum of profile shift coefficients that puts the mesh at its centre distance for a helix
+        /// angle, a normal pressure angle and a normal module (ISO 21771): cos(αwt) = Σz mn cos(αt)
+        /// / (2 a cos(β)), Σx = Σz (inv(αwt) - inv(αt)) / (2 tan(αn)); NaN when the gears cannot
+        /// reach (cos(αwt) above 1).
+        /// </summary>
+        private double ProfileShiftSumFor(double helixAngle, double normalPressureAngle, double normalModule)
+        {
+            double teethSum = ITGT.ZBV * Math.Abs(ITGT.SYO) + PTGT.ZBV * Math.Abs(PTGT.SYO);
+            double transversePressureAngle = Math.Atan(Math.Tan(normalPressureAngle) / Math.Cos(helixAngle));
+            double cosine = teethSum * normalModule * Math.Cos(transversePressureAngle) / (2.0 * HDUT * Math.Cos(helixAngle));
+            cosine = Math.Abs(cosine);
+            if (cosine > 1.0)
+            {
+                return double.NaN;
+            }
+            double workingPressureAngle = Math.Acos(cosine);
+            double involuteDifference = Math.Tan(workingPressureAngle) - workingPressureAngle
+                - (Math.Tan(transversePressureAngle) - transversePressureAngle);
+            return teethSum * involuteDifference / (2.0 * Math.Tan(normalPressureAngle));
+        }
+
+        /// <summary>
+        /// Normal modules that put the mesh at its centre distance with the set's helix and
+        /// pressure angle and a sum of profile shift coefficients within the allowed range.
+        /// </summary>
+        public DoubleRange MQFT => QQFT(new DoubleRange(QTGT.MBO), new DoubleRange(QTGT.JBO));
+
+        /// <summary>
+        /// Normal modules that put the mesh at its centre distance for helix angles in P, normal
+        /// pressure angles in TT and a sum of profile shift coefficients within the allowed range:
+        /// the extremes over the corners of those ranges, mn = a (mn / a)(β, αn, Σx).
+        /// </summary>
+        public DoubleRange QQFT(DoubleRange P, DoubleRange TT)
+        {
+            DoubleRange sums = ProfileShiftSumRange;
+            var modules = new List<double>();
+            foreach (double helix in new[] { P.Min, P.Max })
+            {
+                foreach (double pressureAngle in new[] { TT.Min, TT.Max })
+                {
+                    foreach (double sum in new[] { sums.Min, sums.Max })
+                    {
+                        if (double.IsInfinity(sum))
+                        {
+                            continue;
+                        }
+                        double module = HDUT * BXFT(helix, pressureAngle, sum);
+                        if (!double.IsNaN(module) && !double.IsInfinity(module))
+                        {
+                            modules.Add(module);
+                        }
+                    }
+                }
+            }
+            return modules.Count == 0 ? new DoubleRange(double.NaN) : new DoubleRange(modules.Min(), modules.Max());
+        }
+
+        /// <summary>
+        /// Helix angles that put the mesh at its centre distance with the set's normal module and
+        /// pressure angle and a sum of profile shift coefficients within the allowed range. The
+        /// sum needed falls as the helix angle grows, so the range runs from the angle needing the
+        /// largest sum allowed to the one needing the smallest; searched up to the set's largest
+        /// helix angle (45° when it has none).
+        /// </summary>
+        public DoubleRange TAFT
+        {
+            get
+            {
+                DoubleRange sums = ProfileShiftSumRange;
+                double largest = QTGT.VMFT.YEXT<PWU>(x => x.MBO);
+                if (double.IsInfinity(largest) || double.IsNaN(largest))
+                {
+                    largest = Math.PI / 4.0;
+                }
+                double pressureAngle = QTGT.JBO;
+                double module = QTGT.UBO;
+                Func<double, double> sumAt = helix =>
+                {
+                    double sum = ProfileShiftSumFor(helix, pressureAngle, module);
+                    return double.IsNaN(sum) ? double.NegativeInfinity : sum;
+                };
+                double lower = HelixWhereSumFallsTo(sums.Max, sumAt, 0.0, largest);
+                double upper = HelixWhereSumFallsTo(sums.Min, sumAt, 0.0, largest);
+                return lower <= upper ? new DoubleRange(lower, upper) : new DoubleRange(double.NaN);
+            }
+        }
+
+        // The helix angle in [TT, GT] at which the falling sum of profile shift coefficients
+        // reaches P: TT when it is already no more than P there, GT when still above it there.
+        private static double HelixWhereSumFallsTo(double P, Func<double, double> sumAt, double TT, double GT)
+        {
+            if (sumAt(TT) <= P)
+            {
+                return TT;
+            }
+            if (sumAt(GT) >= P)
+            {
+                return GT;
+            }
+            for (int i = 0; i < 60; i++)
+            {
+                double middle = 0.5 * (TT + GT);
+                if (sumAt(middle) > P)
+                {
+                    TT = middle;
+                }
+                else
+                {
+                    GT = middle;
+                }
+            }
+            return 0.5 * (TT + GT);
+        }
+
+        /// <summary>
+        /// The two gears of the mesh (or their clones) in place and turned to phase P of the
+        /// meshing cycle.
+        /// </summary>
+        public WYM XAAT(double P) => MeshingDrawing(P, new string[0]);
+
+        public VYM DrawingAtPhase(double P, params string[] TT) => new VYM(MeshingDrawing(P, TT), true);
+
+        private TBM MeshingDrawing(double P, string[] TT)
+        {
+            var placing = new IKM(QTGT);
+            Dictionary<DZU, double> angles = placing.Angles(P);
+            angles.TryGetValue(ITGT, out double firstAngle);
+            angles.TryGetValue(PTGT, out double secondAngle);
+            TBM drawing = new TBM();
+            drawing.EM(placing.FFET(ITGT, FTGT, firstAngle));
+            drawing.EM(placing.FFET(PTGT, XTGT, secondAngle));
+            UZP first = ITGT.INFT(FTGT);
+            UZP second = PTGT.INFT(XTGT);
+            UZP line = UZP.HVIT(second, first);
+            double distance = line.XEY;
+            if (TT.Contains(CKM.ENE.UT))
+            {
+                drawing.EM(new BYM(first, 0.5 * QAFT(ITGT)));
+                drawing.EM(new BYM(second, 0.5 * QAFT(PTGT)));
+            }
+            if (TT.Contains(CKM.MNE.UT) && !IsInternal && distance > 0.0)
+            {
+                // The radius to a tangent point stands at the working pressure angle to the line
+                // of centres; the tangent points are a sin(αwt) apart.
+                double workingPressureAngle = WCFT(distance);
+                UZP along = UZP.EYDG(line, distance);
+                UZP across = new UZP(-along.ROA, along.QOA);
+                UZP radial = UZP.FUCT(UZP.SOIT(Math.Cos(workingPressureAngle), along), UZP.SOIT(Math.Sin(workingPressureAngle), across));
+                UZP start = UZP.FUCT(first, UZP.SOIT(0.5 * Math.Abs(ITGT.UYO), radial));
+                UZP direction = UZP.HVIT(UZP.SOIT(Math.Sin(workingPressureAngle), along), UZP.SOIT(Math.Cos(workingPressureAngle), across));
+                drawing.EM(new NBM(start, UZP.FUCT(start, UZP.SOIT(BCFT(distance), direction))));
+            }
+            return drawing;
+        }
+
         public double HDUT { get; set; }
 
         // Sets the centre distance.
         public void ICFT(double P) => HDUT = P;
 
-        public double UBO { get; set; }
-        public double JBO { get; set; }
-        public bool AGY { get; set; }
+        // The normal module and normal pressure angle of the mesh: its set's.
+        public double UBO { get => QTGT.UBO; set => QTGT.UBO = value; }
+        public double JBO { get => QTGT.JBO; set => QTGT.JBO = value; }
+
+        // Whether an internal gear (an annulus) is in the mesh.
+        public bool AGY => ITGT.AGY || PTGT.AGY;
         public double SHDT { get; set; }
         public double LNJT { get; set; }
         public double EDUT { get; set; }
