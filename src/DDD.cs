@@ -39,7 +39,7 @@ namespace CALLEMEX
 		[BJV( "MachineType" )]
 		MachineTypes IXD;
 		[SFL( "Machine Type" )]
-		public MachineTypes MachineType
+		public MachineTypes JPMT
 		{
 			get { return this.IXD; }
 			// Every setter raises OnChanged even when the value does not change. It does not check
@@ -54,7 +54,7 @@ namespace CALLEMEX
 		[BJV( "CanWorkForFormat" )]
 		bool PXD = true;
 		[SFL( "Can Work For Formate?" )]
-		public bool CanWorkForFormat
+		public bool QPMT
 		{
 			get { return this.PXD; }
 			set
@@ -67,7 +67,7 @@ namespace CALLEMEX
 		[BJV( "CanWorkForGenerating" )]
 		bool NXD = true;
 		[SFL( "Can Work For Generating?" )]
-		public bool CanWorkForGenerating
+		public bool RPMT
 		{
 			get { return this.NXD; }
 			set
@@ -79,7 +79,7 @@ namespace CALLEMEX
 		[BJV( "CanWorkForTilt" )]
 		bool OXD = true;
 		[SFL( "Can Work For Tilt?" )]
-		public bool CanWorkForTilt
+		public bool KPMT
 		{
 			get { return this.OXD; }
 			set
@@ -91,7 +91,7 @@ namespace CALLEMEX
 		[BJV( "WheelFormatMachineType" )]
 		WheelFormatMachineTypes LXD = WheelFormatMachineTypes.Unknown;
 		[SFL( "Wheel Formate Machine Type" )]
-		public WheelFormatMachineTypes WheelFormatMachineType
+		public WheelFormatMachineTypes CPMT
 		{
 			get { return this.LXD; }
 			set
@@ -103,7 +103,7 @@ namespace CALLEMEX
 		[BJV( "CanWorkForRollerModification" )]
 		bool VXD = true;
 		[SFL( "Can Work For Roller Modification?" )]
-		public bool CanWorkForRollerModification
+		public bool FPMT
 		{
 			get { return this.VXD; }
 			set
@@ -149,7 +149,7 @@ namespace CALLEMEX
 		[BJV( "EccentricDistance" )]
 		double BXD = 0.22225;
 		[SFL( "Eccentric Distance", MeasurementType.Length )]
-		public double EccentricDistance
+		public double IPMT
 		{
 			get { return this.BXD; }
 			set
@@ -161,7 +161,7 @@ namespace CALLEMEX
 		[BJV( "TiltBodyAngle" )]
 		double ZXD = UnitConversions.ToRadians( 15 );
 		[SFL( "Tilt Body Angle", MeasurementType.Angle )]
-		public double TiltBodyAngle
+		public double PPMT
 		{
 			get { return this.ZXD; }
 			set
@@ -180,18 +180,18 @@ namespace CALLEMEX
 					yield return property;
 				// For this machine type, the tilt and eccentric settings and the wheel format type
 				// are reported as not applying.
-				if( this.MachineType == MachineTypes.PhoenixStyle )
+				if( this.JPMT == MachineTypes.PhoenixStyle )
 				{
-					yield return () => this.TiltBodyAngle;
-					yield return () => this.EccentricDistance;
+					yield return () => this.PPMT;
+					yield return () => this.IPMT;
 					yield return () => this.TiltDistance;
 					yield return () => this.MaxTiltAngle;
-					yield return () => this.WheelFormatMachineType;
+					yield return () => this.CPMT;
 				}
 				// When format cutting is not allowed, the wheel format type does not apply. It can
 				// be yielded twice, once here and once in the block above.
-				if( this.CanWorkForFormat == false )
-					yield return () => this.WheelFormatMachineType;
+				if( this.QPMT == false )
+					yield return () => this.CPMT;
 			}
 		}
 	}

@@ -223,6 +223,11 @@ namespace CALLEMEX
         #endregion // Protected Ctor
         #region ZSO
         /// <summary>
+        /// The handler through which an object's Changed reaches ZSO.CallBack here; it is the same
+        /// handler every time, so it can be added and removed again.
+        /// </summary>
+        public static implicit operator EventHandler(GXD P) => CallBacks.Combine(null, P);
+        /// <summary>
         /// Raised by the wrapped Changed callbacks of the error sub-objects. The argument is
         /// unused, so any child change is reported as a change of this object.
         /// </summary>

@@ -55,8 +55,8 @@ namespace CALLEMEX
                 microGeometry = new UGM((KGM)YAET.BNL);
             }
             // Both flanks take the same definition type so that they match the design mode flag.
-            microGeometry.IKL(true).QUET = OBET ? MicroGeometryDefinitionType.DesignMode : MicroGeometryDefinitionType.ManufacturingConfiguration;
-            microGeometry.IKL(false).QUET = OBET ? MicroGeometryDefinitionType.DesignMode : MicroGeometryDefinitionType.ManufacturingConfiguration;
+            microGeometry.IKL(true).QUET = OBET ? MicroGeometryDefinitionType.Design : MicroGeometryDefinitionType.Manufacturing;
+            microGeometry.IKL(false).QUET = OBET ? MicroGeometryDefinitionType.Design : MicroGeometryDefinitionType.Manufacturing;
             // The point of interest is recreated from the new micro geometry flanks, and its
             // earlier JRV and OXV values are dropped.
             VBET = new HWD((KGM)XVET.YAET.BNL, YBET, BBET);
@@ -373,6 +373,21 @@ namespace CALLEMEX
                 OXV = pointOfInterest.OXV
             };
         }
+        /// <summary>
+        /// The cutter calculation works on the grinder's tooth, so the gear's per-flank point list
+        /// does not apply.
+        /// </summary>
+        protected override List<UZP> ZAV(bool leftFlank, TaskProgress progress)
+        {
+            throw new NotSupportedException();
+        }
+
+        // Nor does the flank result: each flank gets an empty one.
+        protected override FYP SAV(bool leftFlank, TaskProgress progress)
+        {
+            return new FYP();
+        }
+
         protected override void CIV()
         {
             base.CIV();

@@ -133,6 +133,14 @@ namespace CALLEMEX
             return chart;
         }
 
+        /// <summary>
+        /// The per-flank point list does not apply to the shaft mark, as for the hobbing mark.
+        /// </summary>
+        protected override List<UZP> ZAV(bool leftFlank, TaskProgress progress)
+        {
+            throw new NotSupportedException();
+        }
+
         protected override FYP SAV(bool flag, TaskProgress progress)
         {
             // This override ignores its arguments and always returns an empty result.

@@ -6,7 +6,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
     /// This wraps the config view model for a single gear generation config so that it can accept an AGMA gear config
     /// I need this to present the defaults for positive and negative flank in different boxes whilst not using this as an excuse to try to support multiple configs
     /// See Also:
-    /// <seealso cref="AGMAGearMfgBasic"/>
+    /// <seealso cref="JKD"/>
     /// <seealso cref="GearConfigViewModel"/>
     /// </summary>
     [System.ComponentModel.Description("Gear Set Config View Model")]
@@ -65,9 +65,9 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
         }
         #endregion other properties
 
-        private AGMAGearMfgBasic _gearConfig;
+        private JKD _gearConfig;
 
-        public AGMAGearMfgBasic GearConfig
+        public JKD GearConfig
         {
             get => _gearConfig;
             set
