@@ -12,7 +12,7 @@ namespace CALLEMEX
     /// order, the number of coupled teeth either side and the usage the model is built for.
     /// </summary>
     [Description("Gear Set FE Model")]
-    public abstract class WQU : EKG
+    public abstract class WQU : EKG, LTW
     {
         /// <summary>
         /// Number of coupled teeth either side; -1 until it is set or first read.
