@@ -68,5 +68,26 @@ namespace CALLEMEX
         /// The values the path reaches over the candidates of an optimiser.
         /// </summary>
         void VCRG(object optimiser, out List<double> values, bool includeDuplicates, bool inCurrentUnits);
+
+        /// <summary>
+        /// True when the path reaches at least one value.
+        /// </summary>
+        bool VRRG { get; }
+
+        /// <summary>
+        /// The types the path passes through, from its root on.
+        /// </summary>
+        IReadOnlyList<System.Type> DPY { get; }
+
+        /// <summary>
+        /// The same path started from another object; keepTitle false titles it by its value type
+        /// instead of the property at its end.
+        /// </summary>
+        ATL RPY(object root, bool keepTitle);
+
+        /// <summary>
+        /// Sets the index-th value the path reaches from the given object.
+        /// </summary>
+        void SetValueAt(object root, int index, object value);
     }
 }

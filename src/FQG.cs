@@ -14,6 +14,10 @@ namespace CALLEMEX
 
         void GHV(DCU P);
 
+        // Takes a rating copy (a candidate of a search) into the models and calculation, so that it
+        // is analysed with them.
+        void UHV(YRG P);
+
         // The gears by ID, with the ID of the gear each is mounted on, -1 for none.
         List<Tuple<int, int>> FHV { get; }
 

@@ -64,6 +64,29 @@ namespace CALLEMEX
 
         public object Root { get; }
 
+        // The objects that hold the property at the end of the path, one for each value, when the
+        // last step is a single property.
+        private Func<object, IEnumerable<object>> owners;
+
+        public bool VRRG => values(Root).Any();
+
+        // The types the path passes through: those of its steps, else its own.
+        private IReadOnlyList<Type> types;
+
+        public IReadOnlyList<Type> DPY => types ?? new[] { typeof(T) };
+
+        private IReadOnlyList<Type> Then(Type next) => DPY.Concat(new[] { next }).ToList();
+
+        public ATL RPY(object root, bool keepTitle) => new GGL<T>(root, values, keepTitle ? RNY : null) { owners = owners, types = types };
+
+        public void SetValueAt(object root, int index, object value)
+        {
+            object owner = owners?.Invoke(root).ElementAtOrDefault(index);
+            if (owner == null || RNY == null || !RNY.CanWrite)
+                return;
+            RNY.SetValue(owner, Convert.ChangeType(value, Nullable.GetUnderlyingType(RNY.PropertyType) ?? RNY.PropertyType), null);
+        }
+
         public IEnumerable<object> AllFrom(object root) => values(root);
 
         public object VIY => values(Root).FirstOrDefault();
@@ -119,7 +142,7 @@ namespace CALLEMEX
         public GGL<U> NFRG<U>(Expression<Func<T, U>> selector)
         {
             Func<T, U> step = selector.Compile();
-            return new GGL<U>(Root, r => values(r).OfType<T>().Select(v => (object)step(v)), PropertyOf(selector));
+            return new GGL<U>(Root, r => values(r).OfType<T>().Select(v => (object)step(v)), PropertyOf(selector)) { owners = r => values(r).OfType<T>().Cast<object>(), types = Then(typeof(U)) };
         }
 
         public GGL<U> CreateReferenceTo<U>(Expression<Func<T, U>> selector) => NFRG(selector);
@@ -127,13 +150,13 @@ namespace CALLEMEX
         public GGL<U> OFRG<U>(Expression<Func<T, IEnumerable<U>>> selector)
         {
             Func<T, IEnumerable<U>> step = selector.Compile();
-            return new GGL<U>(Root, r => values(r).OfType<T>().SelectMany(v => step(v) ?? Enumerable.Empty<U>()).Cast<object>(), PropertyOf(selector));
+            return new GGL<U>(Root, r => values(r).OfType<T>().SelectMany(v => step(v) ?? Enumerable.Empty<U>()).Cast<object>(), PropertyOf(selector)) { types = Then(typeof(U)) };
         }
 
         public GGL<U> OFRG<U>(Expression<Func<T, IReadOnlyCollection<U>>> selector)
         {
             Func<T, IReadOnlyCollection<U>> step = selector.Compile();
-            return new GGL<U>(Root, r => values(r).OfType<T>().SelectMany(v => (IEnumerable<U>)step(v) ?? Enumerable.Empty<U>()).Cast<object>(), PropertyOf(selector));
+            return new GGL<U>(Root, r => values(r).OfType<T>().SelectMany(v => (IEnumerable<U>)step(v) ?? Enumerable.Empty<U>()).Cast<object>(), PropertyOf(selector)) { types = Then(typeof(U)) };
         }
 
         public GGL<U> RFRG<U>()

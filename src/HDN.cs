@@ -5,7 +5,7 @@ namespace CALLEMEX
     /// <summary>
     /// A variable of a design space search: the property it varies, and how its values are given.
     /// </summary>
-    public class HDN : QGN
+    public class HDN : QGN, OEV
     {
         public HDN(ATL P, ZDN TT)
             : base(P)
@@ -14,6 +14,9 @@ namespace CALLEMEX
         }
 
         public ZDN Strategy { get; }
+
+        // The title of the variable's property.
+        public string Name => NORT?.ECRG(false);
 
         public SpecifyOptimisationInputAs WEY { get; set; }
 

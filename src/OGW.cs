@@ -9,7 +9,7 @@ namespace CALLEMEX
     /// <summary>
     /// A database: items of one kind, each found by its name.
     /// </summary>
-    public abstract class OGW<T> : Database where T : class, new()
+    public abstract class OGW<T> : Database, IEnumerable<T> where T : class, new()
     {
         private readonly Dictionary<YGW, T> items = new Dictionary<YGW, T>();
 
@@ -78,6 +78,11 @@ namespace CALLEMEX
         }
 
         public IEnumerable<T> XCV => table.Values;
+
+        // The items, in the order they were added.
+        public IEnumerator<T> GetEnumerator() => XCV.GetEnumerator();
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
 
         public T this[YGW key] => table.TryGetValue(key, out T item) ? item : null;
 

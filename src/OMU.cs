@@ -26,6 +26,10 @@ namespace CALLEMEX
 
         public abstract P MBV { get; }
 
+        // The number of the candidate among the optimiser's candidates, from 1; 0 for the original
+        // design.
+        public int TJRT { get; set; }
+
         // The command that adds the candidate to the designs.
         public abstract FOV EBV { get; }
 

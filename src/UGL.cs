@@ -1,6 +1,11 @@
 namespace CALLEMEX
 {
-    public class UGL
+    /// <summary>
+    /// The display options of a chart path.
+    /// </summary>
+    public sealed class UGL
     {
+        // The values are shown in the current units of their property.
+        public bool InCurrentUnits { get; set; } = true;
     }
 }

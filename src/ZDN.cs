@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using CALLEMEX.MastaAPIUtility;
 
 namespace CALLEMEX
 {
@@ -20,7 +23,17 @@ namespace CALLEMEX
         {
             variables.AddRange(source.variables);
             targets.AddRange(source.targets);
+            EAUG.AddRange(source.EAUG.Select(chart => new WGN(chart)));
         }
+
+        // The design variables.
+        public IReadOnlyList<HDN> PropertiesList => variables;
+
+        // The targets.
+        public IReadOnlyList<DDN> TargetsList => targets;
+
+        // The charts that the search shows.
+        public List<WGN> EAUG { get; } = new List<WGN>();
 
         public void DAUG(HDN variable)
         {
@@ -32,6 +45,87 @@ namespace CALLEMEX
         {
             targets.Add(target);
             OnChanged();
+        }
+
+        /// <summary>
+        /// Makes the input setters of the search: one for each value that a variable's path reaches
+        /// in a design made with create (started from the object that root gives), with the values
+        /// that the variable gives it. The design is released with dispose afterwards.
+        /// </summary>
+        public List<PGN<T>> VYV<T, TRoot>(TaskProgress progress, Func<T> create, Func<T, TRoot> root, Action<T> dispose) where T : class
+        {
+            var setters = new List<PGN<T>>();
+            T design = create();
+            try
+            {
+                using (TaskProgress task = progress.CreateNewTask("Creating Input Setters", variables.Count, true))
+                {
+                    foreach (HDN variable in variables)
+                    {
+                        object start = root(design);
+                        List<ATL> leaves = variable.NORT.RPY(start, true).ZRRG(false).ToList();
+                        for (int i = 0; i < leaves.Count; i++)
+                        {
+                            if (!(leaves[i].VIY is IConvertible current))
+                            {
+                                continue;
+                            }
+
+                            int index = i;
+                            HDN input = variable;
+                            // Where the path reaches several values (e.g. one on each gear), the prefix numbers them.
+                            string prefix = leaves.Count > 1 ? "#" + (i + 1) : string.Empty;
+                            setters.Add(new PGN<T>(variable, start, variable, prefix, Values(variable, current.ToDouble(null)),
+                                d => ValueAt(input, root(d), index),
+                                (d, value) => input.NORT.SetValueAt(root(d), index, value)));
+                        }
+
+                        task.IncrementProgress();
+                    }
+                }
+            }
+            finally
+            {
+                dispose(design);
+            }
+
+            return setters;
+        }
+
+        private static double ValueAt(HDN variable, object start, int index)
+        {
+            object value = variable.NORT.RPY(start, true).IPY.ElementAtOrDefault(index);
+            return value is IConvertible number ? number.ToDouble(null) : double.NaN;
+        }
+
+        /// <summary>
+        /// The values a variable gives: OQB values evenly from the lower to the upper bound, the
+        /// bounds in steps of YEY, or OQB values of the current value changed by a percentage range.
+        /// </summary>
+        private static IEnumerable<double> Values(HDN variable, double current)
+        {
+            int count = Math.Max(variable.OQB, 1);
+            switch (variable.WEY)
+            {
+                case SpecifyOptimisationInputAs.Percentage:
+                    return MathUtility.DoubleRange.GriddedValues(variable.LEY.Min, variable.LEY.Max, count - 1)
+                        .Select(percent => current * (1.0 + percent / 100.0)).ToList();
+                case SpecifyOptimisationInputAs.BoundsAndVector:
+                    if (variable.YEY > 0.0)
+                    {
+                        var stepped = new List<double>();
+                        for (double value = variable.ZEY; value <= variable.BEY + 1e-9 * variable.YEY; value += variable.YEY)
+                        {
+                            stepped.Add(value);
+                        }
+
+                        return stepped;
+                    }
+
+                    return new[] { variable.ZEY };
+                default:
+                    return MathUtility.DoubleRange.GriddedValues(variable.ZEY, variable.BEY, count - 1).ToList();
+            }
         }
     }
 }
