@@ -11,5 +11,8 @@ namespace CALLEMEX
         double ICL { get; }
 
         double XCL { get; }
+
+        // The basic rack or pinion type cutter the thickness is measured from.
+        WSU PPFT { get; }
     }
 }
