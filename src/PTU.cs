@@ -71,6 +71,16 @@ namespace CALLEMEX
         }
 
         /// <summary>
+        /// Writes the element as a child of P named TT: its saved members, then what YGO adds.
+        /// </summary>
+        public System.Xml.XmlElement ZHV(System.Xml.XmlElement P, string TT, bool GT)
+        {
+            System.Xml.XmlElement element = KUL.MT(this, P, TT, null, GT);
+            YGO(element, GT);
+            return element;
+        }
+
+        /// <summary>
         /// Children are never created from XML for this element, so reaching this always throws.
         /// </summary>
         protected override JPN EYV(MPN parent, System.Xml.XmlElement element)

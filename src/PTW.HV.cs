@@ -837,5 +837,14 @@ namespace CALLEMEX
             foreach (IHU contactElement in DGMG.Cast<IHU>())
                 contactElement.UXQT(bending);
         }
+
+        /// <summary>
+        /// Lets go of the element's nodes and compliances.
+        /// </summary>
+        public void Dispose()
+        {
+            DGMG.Clear();
+            YSL = null;
+        }
     }
 }
