@@ -483,6 +483,15 @@ namespace CALLEMEX
         }
 
         /// <summary>
+        /// A gear of the set is being torn down: the set lets go of the root gear it found among
+        /// its gears, to find it again (DMFT) from those that remain.
+        /// </summary>
+        public void DestroyHelpers()
+        {
+            rootGear = null;
+        }
+
+        /// <summary>
         /// Updates the root gear of the set.
         /// </summary>
         public void DMFT()
