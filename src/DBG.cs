@@ -274,7 +274,9 @@ namespace CALLEMEX
 
 		public double NSUT(FailureModes P)
 		{
-			return P == FailureModes.Bending ? FJV : CJV;
+			// The stress limit of the failure mode: the tooth root stress limit for bending, the
+			// pitting stress limit otherwise.
+			return P == FailureModes.Bending ? PJV : IJV;
 		}
 
 		[SFL("Relative Notch Sensitivity Factor for Reference Stress", "Y<sub>&delta;relT(Ref)</sub>", MeasurementType.MechanicalStressFactors)]
