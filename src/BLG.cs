@@ -112,5 +112,7 @@ namespace CALLEMEX
         public bool YKUT { get; set; }
 
         public CoefficientOfFrictionCalculationMethod UCGT { get; set; }
+
+        public CALLEMEX.Materials.Efficiency.EfficiencyRatingMethod KUV { get; set; }
     }
 }

@@ -75,6 +75,8 @@ namespace CALLEMEX
         /// Coefficient of friction method of the load case.
         /// </summary>
         public CoefficientOfFrictionCalculationMethod UCGT { get { return PKGT.UCGT; } }
+
+        public CALLEMEX.Materials.Efficiency.EfficiencyRatingMethod KUV { get { return PKGT.KUV; } }
         /// <summary>
         /// Centre Distance
         /// </summary>
