@@ -345,6 +345,50 @@ namespace CALLEMEX
             return drawing;
         }
 
+        /// <summary>
+        /// A position across the face of the mesh (from the start of its face width) as a position
+        /// across the face of the gear P: the faces being centred together, the gear's starts half
+        /// the difference of the widths earlier.
+        /// </summary>
+        public double IXFT(DZU P, double TT) => TT + 0.5 * (Math.Abs(P.JRV) - UVGT);
+
+        /// <summary>
+        /// Takes the centre distance of a mesh of a fixed design.
+        /// </summary>
+        public void OAFT(IUM P) => ICFT(P.CentreDistance);
+
+        /// <summary>
+        /// The normal tooth thickness values of a gear of the mesh.
+        /// </summary>
+        public JGM<XIV> VAFT(DZU P) => P.JSFT.WTXT;
+
+        /// <summary>
+        /// Bottom clearance at the root of the gear P, in normal modules (ISO 21771, equation 60):
+        /// the gap on the line of centres between its root circle and the mate's tip circle,
+        /// a - (df + da,mate) / 2 for an external pair.
+        /// </summary>
+        public double JAFT(DZU P)
+        {
+            DZU mate = OTGT(P);
+            double centreDistance = Math.Abs(HDUT);
+            double rootRadius = 0.5 * Math.Abs(P.TWO);
+            double mateTipRadius = 0.5 * Math.Abs(mate.HWO);
+            double clearance;
+            if (P.ZBV < 0)
+            {
+                clearance = rootRadius - centreDistance - mateTipRadius;
+            }
+            else if (mate.ZBV < 0)
+            {
+                clearance = mateTipRadius - centreDistance - rootRadius;
+            }
+            else
+            {
+                clearance = centreDistance - rootRadius - mateTipRadius;
+            }
+            return clearance / P.UBO;
+        }
+
         public double HDUT { get; set; }
 
         // Sets the centre distance.
@@ -364,7 +408,9 @@ namespace CALLEMEX
         public double DDUT { get; set; }
         public double FYGT { get; set; }
         public double JDDT { get; set; }
-        public double UVGT { get; set; }
+        // The face width of the mesh: where the faces of its gears, both centred on the plane of
+        // the set, overlap.
+        public double UVGT => Math.Min(Math.Abs(ITGT.JRV), Math.Abs(PTGT.JRV));
         public double MFFT { get; set; }
         public double TDUT { get; set; }
         public double LXFT { get; set; }
