@@ -154,7 +154,7 @@ namespace CALLEMEX
 
         // The Benedict and Kelley outputs are reported only when the current flank library is a
         // plastic rating.
-        if (!(ISORatingForCurrentScuffingFlank is PlasticMeshRatingResults))
+        if (!(ISORatingForCurrentScuffingFlank is Gears.RatingVDI2736.PlasticVDI2736AbstractMeshSingleFlankRating))
         {
           yield return () => MBenedictAndKelley;
           yield return () => FrictionCoeffOfDiameterBandK;
