@@ -98,6 +98,9 @@ namespace CALLEMEX
         [SFL("Transverse Base Pitch", "p<sub>bt</sub>", MeasurementType.Length)]
         public double KTUT => Math.PI * UBO * Math.Cos(DVGT) / Math.Cos(MBO);
 
+        [SFL("Transverse Module", "m<sub>t</sub>", MeasurementType.Length)]
+        public double PSGT => UBO / Math.Cos(MBO);
+
         // The ratio of TT's tooth count to P's: P's tooth count is TT's divided by it.
         public double IMFT(DZU P, DZU TT) => (double)TT.SYO / P.SYO;
 

@@ -90,6 +90,17 @@ namespace CALLEMEX.MathUtility
             return result;
         }
 
+        // The smallest range that holds both ranges.
+        public DoubleRange Union(DoubleRange other) => ExpandedToInclude(other);
+
+        // Swaps the ends in place, so a backwards range becomes a forwards one.
+        public void Reverse()
+        {
+            double min = Min;
+            Min = Max;
+            Max = min;
+        }
+
         // Moves each end inwards by the factor of the spread.
         public void ContractByFactor(double factor)
         {
