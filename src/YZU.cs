@@ -42,6 +42,13 @@ namespace CALLEMEX
                 .Where(m => gear.QBO != InternalExternalType.Internal
                             || (m != CylindricalMftFinishingMethods.Hobbing && m != CylindricalMftFinishingMethods.WormGrinding));
 
+        // The roughing methods the gear can be given: those licensed, less hobbing for an internal
+        // gear, which a hob cannot generate.
+        public static IEnumerable<CylindricalMftRoughingMethods> ET(EYM gear) =>
+            ((CylindricalMftRoughingMethods[])Enum.GetValues(typeof(CylindricalMftRoughingMethods)))
+                .Where(m => m.IsLicensed())
+                .Where(m => gear.QBO != InternalExternalType.Internal || m != CylindricalMftRoughingMethods.Hobbing);
+
         // The same tooth described at another normal pressure angle: the normal base pitch and the
         // base helix angle are kept, so the module and helix angle follow, and the normal
         // thickness is carried from the old reference cylinder to the new one.
