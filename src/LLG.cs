@@ -100,7 +100,7 @@ namespace CALLEMEX
 
         public void KKUT()
             {
-            DoubleRange profileShiftRange = MFW.VMFT.BEXT(x => x.MFFT);
+            DoubleRange profileShiftRange = MFW.VMFT.BEXT<QYU>(x => x.MFFT);
 
             // The starting value is both the first point tried upward and the fallback if no point
             // is recorded.
