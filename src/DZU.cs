@@ -1495,5 +1495,16 @@ namespace CALLEMEX
         {
             return P.OTGT(this);
         }
+
+        // Root fillet radius at the critical section of the rating geometry (rho_F of ISO 6336-3);
+        // NaN where the geometry cannot give it.
+        public double DJV => RatingGeometry.FT;
+
+        // Whether the gear meshes with planets, so that it meets a tooth of each planet of the
+        // planet design once a revolution.
+        public bool YOFT => BOFT != null;
+
+        // The planet design this gear meshes with; its VTL is the number of planets.
+        public KUM BOFT => JTGT.Select(mesh => mesh.OTGT(this)).OfType<KUM>().FirstOrDefault();
     }
 }
