@@ -141,6 +141,13 @@ namespace CALLEMEX
         /// <summary>The nodes of the bore, where the model is grounded (XZV, worked out once).</summary>
         public NNN IXRT => Cache.LT("BoreNodes", XZV);
 
+        /// <summary>
+        /// The nodes grounded when the local displacements are taken out of the bending compliance
+        /// with the centre line grounded; a model without a centre line is grounded at its bore
+        /// alone, as in the default reduction.
+        /// </summary>
+        public virtual NNN PZV => IXRT;
+
         public abstract int NZV(int index);
 
         public abstract PNM OZV { get; }
