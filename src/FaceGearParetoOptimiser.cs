@@ -23,9 +23,9 @@ namespace CALLEMEX
 			// ratings get the duty cycle database default and all other ratings get the plain one,
 			// so the other field keeps whatever the base constructor set.
 			if (ratings is HOG)
-				QMRT = ParetoFaceGearDutyCycleDesignSpaceSearchStrategyDatabase.Instance.Default;
+				QMRT = ParetoFaceGearDutyCycleDesignSpaceSearchStrategyDatabase.Instance.DefaultItem;
 			else
-				RMRT = ParetoFaceGearDesignSpaceSearchStrategyDatabase.Instance.Default;
+				RMRT = ParetoFaceGearDesignSpaceSearchStrategyDatabase.Instance.DefaultItem;
 		}
 
 		/// <summary>
@@ -69,16 +69,16 @@ namespace CALLEMEX
 		#region SummaryReports
 
 		/// <summary>
-		/// Gets the detailed <see cref="FaceGearSetDesignGridRating"/> summarising the optimised <see cref="FaceGearSet"/>.
+		/// Gets the detailed <see cref="TIU"/> summarising the optimised <see cref="FaceGearSet"/>.
 		/// </summary>
-		/// <value>Detailed <see cref="FaceGearSetDesignGridRating"/> for the optimised <see cref="FaceGearSet"/>.</value>
+		/// <value>Detailed <see cref="TIU"/> for the optimised <see cref="FaceGearSet"/>.</value>
 		[ReadOnly(true)]
 		[ExpandableProperty("Selected Candidate Geometry")]
-		public new FaceGearSetDesignGridRating SDRT
+		public new TIU SDRT
 		{
 			// The cast throws InvalidCastException if the base holds a rating of another type, and
 			// returns null if the base returns null.
-			get { return (FaceGearSetDesignGridRating)base.SDRT; }
+			get { return (TIU)base.SDRT; }
 		}
 
 		/// <summary>
@@ -86,14 +86,14 @@ namespace CALLEMEX
 		/// </summary>
 		/// <value>All candidates.</value>
 		[NamedObjectList("Candidate Gear Sets")]
-		public new IReadOnlyList<FaceGearSetDesignGridRating> HURT => base.HURT.Cast<FaceGearSetDesignGridRating>().ToList();
+		public new IReadOnlyList<TIU> HURT => base.HURT.Cast<TIU>().ToList();
 
 		/// <summary>
 		/// Gets all candidates evaluated during the search.
 		/// </summary>
 		/// <value>All evaluated candidates.</value>
 		[NamedObjectList("All Candidate Gear Sets")]
-		public new IReadOnlyList<FaceGearSetDesignGridRating> TURT => base.TURT.Cast<FaceGearSetDesignGridRating>().ToList();
+		public new IReadOnlyList<TIU> TURT => base.TURT.Cast<TIU>().ToList();
 		#endregion
 	}
 }
