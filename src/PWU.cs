@@ -7,6 +7,7 @@ using System.Xml;
 
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
+using CALLEMEX.MathUtility;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Translation;
@@ -882,6 +883,155 @@ namespace CALLEMEX
                 }
             }
         }
+        #endregion
+
+        #region Changes that keep the set valid
+
+        /// <summary>
+        /// The smallest normal module a search may take: the design group's, else the constraint's.
+        /// </summary>
+        public double HEFT => ASO;
+
+        /// <summary>
+        /// Sets the helix angle and, if the set is then not valid (TT: has errors; else has errors
+        /// or warnings), keeps the centre distances by changing the normal module and then the
+        /// profile shift.
+        /// </summary>
+        public void EEFT(double P, bool TT)
+        {
+            MBO = P;
+            JQFT(TT);
+            AQFT(TT);
+        }
+
+        /// <summary>
+        /// Sets the normal pressure angle and, as EEFT, changes the module and then the profile
+        /// shift if the set is not valid.
+        /// </summary>
+        public void KEFT(double P, bool TT)
+        {
+            JBO = P;
+            JQFT(TT);
+            AQFT(TT);
+        }
+
+        /// <summary>
+        /// Sets the normal module and, if the set is not valid, changes the helix angle and then
+        /// the profile shift.
+        /// </summary>
+        private void LEFT(double P, bool TT)
+        {
+            UBO = P;
+            FQFT(Min(XSO, MBO), TT);
+            AQFT(TT);
+        }
+
+        /// <summary>
+        /// The helix angle, set so that the set stays valid.
+        /// </summary>
+        public double JEFT
+        {
+            get => MBO;
+            set => EEFT(value, true);
+        }
+
+        /// <summary>
+        /// The normal pressure angle, set so that the set stays valid.
+        /// </summary>
+        public double CEFT
+        {
+            get => JBO;
+            set => KEFT(value, true);
+        }
+
+        /// <summary>
+        /// The normal module, set so that the set stays valid.
+        /// </summary>
+        public double UEFT
+        {
+            get => UBO;
+            set => LEFT(value, true);
+        }
+
+        /// <summary>
+        /// Makes the set valid: with P by any available fix (QWRT), else by the helix angle, module
+        /// and profile shift (KJFT).
+        /// </summary>
+        public void JHGT(bool P)
+        {
+            if (P)
+            {
+                QWRT();
+            }
+            else
+            {
+                KJFT();
+            }
+        }
+
+        /// <summary>
+        /// Brings the normal module, helix angle and pressure angle into the ranges P, TT and GT
+        /// and makes the set valid within them; whether it is valid afterwards.
+        /// </summary>
+        public bool EJFT(DoubleRange P, DoubleRange TT, DoubleRange GT)
+        {
+            KWRT();
+            try
+            {
+                MBO = TT.Clip(MBO);
+                JBO = GT.Clip(JBO);
+                UBO = P.Clip(UBO);
+                if (EHGT())
+                {
+                    FQFT(TT, TT.Middle, true);
+                }
+                if (EHGT())
+                {
+                    DoubleRange modules = MQFT.Intersection(P);
+                    JQFT(modules.IsValid ? modules.Middle : P.Middle, true);
+                    UBO = P.Clip(UBO);
+                }
+                if (EHGT())
+                {
+                    AQFT(true);
+                }
+            }
+            finally
+            {
+                RWRT(false);
+            }
+            return !EHGT();
+        }
+
+        /// <summary>
+        /// Creates an FE model of the set for analysis and makes it the active one.
+        /// </summary>
+        public WQU WWRT() => AddNewFEModel();
+
+        /// <summary>
+        /// A new micro geometry of the set (for the rating of a design that the set stands for).
+        /// </summary>
+        public VQM ZWKT()
+        {
+            VQM microGeometry = new VQM(this);
+            microGeometries.Add(microGeometry);
+            return microGeometry;
+        }
+
+        /// <summary>
+        /// The micro geometry of the name, made when the set has none of that name.
+        /// </summary>
+        public VQM CMFT(string P)
+        {
+            VQM microGeometry = microGeometries.FirstOrDefault(item => item.Name == P);
+            if (microGeometry == null)
+            {
+                microGeometry = ZWKT();
+                microGeometry.Name = P;
+            }
+            return microGeometry;
+        }
+
         #endregion
 
         #region Profile shift distribution, fixes and commands
