@@ -636,7 +636,7 @@ namespace CALLEMEX
 			var 
 				GearRating =
 					Gears
-						.NFRG<EBU>(x => x.QSFT)
+						.NFRG<BZU>(x => x.QSFT)
 						.NFRG<WSU>(x => x.PPFT);
 			var BaseItem = new HDN(Gears.NFRG<int>(
 										x => x.VYRT),
@@ -693,7 +693,7 @@ namespace CALLEMEX
 			var gears =
 				gearPair.OFRG<DZU>( x => x.NTGT );
 			var gearRatings =
-				gears.NFRG<EBU>( x => x.QSFT );
+				gears.NFRG<BZU>( x => x.QSFT );
 			var ratingSettings =
 				gearRatings.NFRG<WSU>( x => x.PPFT );
 			var firstInput =
@@ -851,7 +851,7 @@ namespace CALLEMEX
 			var gears =
 				gearPair.OFRG<DZU>( x => x.NTGT );
 			var ratingSettings =
-				gears.NFRG<EBU>( x => x.QSFT )
+				gears.NFRG<BZU>( x => x.QSFT )
 					.NFRG<WSU>( x => x.PPFT );
 			var firstInput =
 				new HDN(

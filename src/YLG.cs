@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Xml;
 using CALLEMEX.Materials;
 using CALLEMEX.Utility.Property;
@@ -34,6 +36,9 @@ namespace CALLEMEX
 
         [ExpandableProperty("Cylindrical Gear Set"), Browsable(false)]
         public new PWU MFW => (PWU)base.MFW;
+
+        [NamedObjectList("Cylindrical Mesh Ratings"), Browsable(false)]
+        public new IReadOnlyList<VLG> JTGT => base.JTGT.Cast<VLG>().ToList();
 
         protected override PEU YDV() => new WJU(this);
 
