@@ -62,7 +62,7 @@ namespace CALLEMEX
 
 		public JJD[,] MAMT(int bias, int profile)
 		{
-			if (ZRGT == ActiveConicalFlank.Concave)
+			if (DAGT.MRCT(ZRGT) == ConicalFlanks.Concave)
 			{
 				return UAMT.VPMT.LG(bias, profile);
 			}
@@ -72,7 +72,7 @@ namespace CALLEMEX
 
 		public JJD[,] MAMT()
 		{
-			if (ZRGT == ActiveConicalFlank.Concave)
+			if (DAGT.MRCT(ZRGT) == ConicalFlanks.Concave)
 			{
 				return UAMT.VPMT.LG();
 			}

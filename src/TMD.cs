@@ -1,31 +1,306 @@
+using System;
 using System.ComponentModel;
 using System.Xml;
+using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns.Conical;
+using CALLEMEX.Utility.Property;
 
 namespace CALLEMEX
 {
     /// <summary>
-    /// Manufacturing configuration of one pinion flank (concave = drive, convex = coast) of a
-    /// conical pinion manufacturing config (ODD).
+    /// The pinion finish machine of one pinion flank (concave = drive, convex = coast) of a conical
+    /// pinion manufacturing config (ODD): its control parameters, its specified and calculated
+    /// machine settings, and the manufactured pinion and wheel flanks that the TCA of the flank
+    /// pair meshes.
     /// </summary>
     [Description("Conical Pinion Flank Manufacturing Config")]
-    public sealed class TMD
+    public sealed class TMD : FTD
     {
+        private LJD controlParameters;
+        private XmlElement controlParametersElement;
+        private HQD specifiedSettings;
+        private XmlElement specifiedSettingsElement;
+        private KDD machineSettings;
+
         public TMD(ODD config, ActiveConicalFlank flank)
+            : base(config, flank)
         {
-            RAMT = config;
-            ZRGT = flank;
         }
 
+        /// <summary>
+        /// The control parameters and the specified settings are read when first asked for: the
+        /// type of the control parameters follows the wheel's machine setting, which is not there
+        /// yet while the config is being read.
+        /// </summary>
         public TMD(XmlElement element, ODD config, ActiveConicalFlank flank)
-            : this(config, flank)
+            : base(element, config, flank)
         {
-            if (element != null)
-                HRV.UG(element, this);
+            controlParametersElement = element?["ControlParameters"];
+            specifiedSettingsElement = element?["SpecifiedMachineSettings"];
         }
 
-        public ODD RAMT { get; }
+        public new ODD RAMT => (ODD)base.RAMT;
 
-        public ActiveConicalFlank ZRGT { get; }
+        public new MMD UAMT => RAMT.UAMT;
+
+        public new QMD CAMT => (QMD)base.CAMT;
+
+        /// <summary>
+        /// The wheel config of the set.
+        /// </summary>
+        public YDD MIMT => RAMT.MIMT;
+
+        /// <summary>
+        /// The control parameters, of the kind that the wheel's machine setting asks for.
+        /// </summary>
+        [ExpandableProperty("Control Parameters")]
+        public LJD BPMT
+        {
+            get
+            {
+                if (controlParameters == null)
+                {
+                    controlParameters = MIMT.LWMT.RT(this, controlParametersElement);
+                    controlParametersElement = null;
+                }
+                return controlParameters;
+            }
+        }
+
+        /// <summary>
+        /// The specified pinion machine settings, used when the set's machine settings are
+        /// specified. A change of them invalidates the flank.
+        /// </summary>
+        [ExpandableProperty("Specified Machine Settings")]
+        public HQD XHET
+        {
+            get
+            {
+                if (specifiedSettings == null)
+                {
+                    if (specifiedSettingsElement != null)
+                    {
+                        XHET = (HQD)ZJD.OT(ConicalManufactureMethods.GeneratingTilt, specifiedSettingsElement, GAGT.YSRT == Hand.Right, out _);
+                        specifiedSettingsElement = null;
+                    }
+                    else
+                    {
+                        XHET = new HQD();
+                    }
+                }
+                return specifiedSettings;
+            }
+            set
+            {
+                if (specifiedSettings != null)
+                {
+                    specifiedSettings.ET -= OnSpecifiedSettingsChanged;
+                }
+                specifiedSettings = value;
+                if (specifiedSettings != null)
+                {
+                    specifiedSettings.ET += OnSpecifiedSettingsChanged;
+                }
+            }
+        }
+
+        private void OnSpecifiedSettingsChanged(object sender, EventArgs e)
+        {
+            LTV();
+        }
+
+        /// <summary>
+        /// The pinion finish machine settings: the specified ones, those of the CALLEMEX method,
+        /// or the Gleason ones that go with the wheel's formate or generating tilt settings.
+        /// </summary>
+        public KDD QZMT
+        {
+            get
+            {
+                if (machineSettings == null)
+                {
+                    machineSettings = CreateMachineSettings();
+                }
+                return machineSettings;
+            }
+        }
+
+        private KDD CreateMachineSettings()
+        {
+            if (CAMT.OTET)
+            {
+                return new TUD(this, null, XHET);
+            }
+            if (CAMT.WTET == ConicalMachineSettingCalculationMethods.CALLEMEX)
+            {
+                return new UUD(this, MeanContactLoadConditions());
+            }
+            EED wheelSetting = MIMT.LWMT;
+            if (wheelSetting is AUD)
+            {
+                return new GUD(this, null);
+            }
+            if (wheelSetting is PUD)
+            {
+                return new DUD(this, null);
+            }
+            throw new InvalidOperationException("Gleason method not implemented");
+        }
+
+        /// <summary>
+        /// The wheel flank at the mean contact point (H, V) of the control parameters, with its
+        /// curvatures, which the pinion flank is synthesised to meet.
+        /// </summary>
+        private WED MeanContactLoadConditions()
+        {
+            BJD parameters = (BJD)BPMT;
+            JJD wheelPoint = new JJD(UAMT.VPMT, ZRGT, parameters.FG, parameters.XG);
+            KJD curvature = new KJD(wheelPoint.UM, wheelPoint.EM, wheelPoint.JM, wheelPoint.IE, wheelPoint.PE, wheelPoint.NE);
+            return new WED(this, curvature);
+        }
+
+        /// <summary>
+        /// Forgets the machine settings and the specified settings, as the set's calculation method
+        /// has changed; both are made again when next asked for.
+        /// </summary>
+        public void SBMT()
+        {
+            machineSettings = null;
+            controlParameters = null;
+            XHET = null;
+            LTV();
+        }
+
+        /// <summary>
+        /// Takes the calculated machine settings over as the specified ones.
+        /// </summary>
+        public void UYMT()
+        {
+            XHET = new HQD(QZMT.SPMT);
+            machineSettings = null;
+        }
+
+        /// <summary>
+        /// The machine settings have changed: the flank and the results made from it are out of date.
+        /// </summary>
+        public void LSMT()
+        {
+            LTV();
+        }
+
+        public override void BFV()
+        {
+            base.BFV();
+            machineSettings?.OAV();
+        }
+
+        /// <summary>
+        /// The compound layer thickness that the contact pattern is shown for.
+        /// </summary>
+        public double NIMT => CAMT.NIMT;
+
+        /// <summary>
+        /// Length of the major axis of the contact ellipse: the control parameters' length factor
+        /// times the wheel's face width.
+        /// </summary>
+        public double WSMT => BPMT.ST * DAGT.JRV;
+
+        /// <summary>
+        /// The angular acceleration (derivative of the transmission ratio) at the mean contact
+        /// point, of the CALLEMEX control parameters.
+        /// </summary>
+        public double GZMT => ((BJD)BPMT).PG;
+
+        /// <summary>
+        /// The direction angle of the path of contact, of the CALLEMEX control parameters.
+        /// </summary>
+        public double DZMT => ((BJD)BPMT).NG;
+
+        /// <summary>
+        /// The pinion flank grid down to the fillet flank boundary.
+        /// </summary>
+        public OED[,] KSMT => QZMT.MVMT();
+
+        /// <summary>
+        /// The pinion fillet grid.
+        /// </summary>
+        public QED[,] RVMT => QZMT.RVMT;
+
+        private bool WheelFlankIsConcave => DAGT.MRCT(ZRGT) == ConicalFlanks.Concave;
+
+        public override UJG LFV => QZMT;
+
+        public override UJG WFV
+        {
+            get
+            {
+                const string key = "WheelManufacturedFlank";
+                if (!CMG.FT(key, out CTD flank))
+                {
+                    CMG[key] = flank = new CTD(UAMT, ZRGT);
+                }
+                return flank;
+            }
+        }
+
+        /// <summary>
+        /// Writes this flank, its control parameters and its specified settings under the subtag.
+        /// </summary>
+        public override void ZHV(XmlElement element, string subtag)
+        {
+            XmlElement flankElement = HRV.WT(element, subtag);
+            AUL.ET(flankElement, this, false, null);
+            AUL.ET(HRV.WT(flankElement, "ControlParameters"), BPMT, false, null);
+            AUL.ET(HRV.WT(flankElement, "SpecifiedMachineSettings"), XHET, false, null);
+        }
+
+        public override PRE ZFV
+        {
+            get
+            {
+                JJD[,] grid = WheelFlankIsConcave ? UAMT.VPMT.LG() : UAMT.VPMT.VG();
+                return PointTable("Wheel " + DAGT.MRCT(ZRGT) + " Flank Data From Manufacturing", grid);
+            }
+        }
+
+        public override PRE TXV
+        {
+            get
+            {
+                EJD[,] grid = WheelFlankIsConcave ? UAMT.VPMT.TD : UAMT.VPMT.GD;
+                return PointTable("Wheel " + DAGT.MRCT(ZRGT) + " Fillet Data From Manufacturing", grid);
+            }
+        }
+
+        public override PRE SFV => PointTable("Pinion " + GAGT.MRCT(ZRGT) + " Fillet Data From Manufacturing", RVMT);
+
+        public override PRE HXV(bool useWheel) => PointTable("Pinion " + GAGT.MRCT(ZRGT) + " Flank Data From Manufacturing", KSMT);
+
+        /// <summary>
+        /// A table of the points of a grid: row, column, position and normal.
+        /// </summary>
+        private static PRE PointTable(string title, QED[,] points)
+        {
+            PRE dataTable = new PRE(title);
+            dataTable.AXPT(title, 8);
+            BRE header = new BRE(new object[]
+            {
+                "Row", "Col", "Coordinate " + SCV.SD.QMQG.HTMLSymbolWithBrackets, null, null, "Normal", null, null
+            });
+            header[0].TAPT = 2;
+            header[1].TAPT = 2;
+            dataTable.ONB(header);
+            dataTable.ONB("x", "y", "z", "x", "y", "z");
+            for (int i = 0; i < points.GetLength(0); i++)
+            {
+                for (int j = 0; j < points.GetLength(1); j++)
+                {
+                    QZP position = points[i, j].UM;
+                    EZP normal = points[i, j].EM;
+                    dataTable.ONB(i + 1, j + 1, SCV.SD.CXY(position.QOA, true), SCV.SD.CXY(position.ROA, true), SCV.SD.CXY(position.IOA, true), SCV.VU.CXY(normal.QOA, true), SCV.VU.CXY(normal.ROA, true), SCV.VU.CXY(normal.IOA, true));
+                }
+            }
+            return dataTable;
+        }
     }
 }
