@@ -536,6 +536,10 @@ namespace CALLEMEX
 
         CALLEMEX.Gears.GearDesigns.Cylindrical.ToleranceExtents BZU.VCL => QQG.GT(VCL);
 
+        // The manufacturing configuration gives the thickness; the rack or cutter behind it is the
+        // design's own.
+        public WSU PPFT => design.RSFT.PPFT;
+
         private CALLEMEX.Gears.GearDesigns.Cylindrical.TolerancedMetalMeasurements EffectiveMeasurement(CALLEMEX.Gears.GearDesigns.Cylindrical.TolerancedMetalMeasurements P)
         {
             // For racks flagged VJET, minimum and maximum thickness are swapped. Average stays as
