@@ -213,7 +213,7 @@ namespace CALLEMEX
                     case EdgeRadiusType.CalculatedMax:
                         return XVJT;
 
-                    case EdgeRadiusType.UserInput:
+                    case EdgeRadiusType.UserSpecified:
                         return _edgeradius;
                 }
                 // Any other EdgeRadiusType value is rejected here.
@@ -228,7 +228,7 @@ namespace CALLEMEX
                     case EdgeRadiusType.CalculatedMax:
                         throw new InvalidOperationException("Shouldn't be allowed to change edge radius. ");
 
-                    case EdgeRadiusType.UserInput:
+                    case EdgeRadiusType.UserSpecified:
                         ETKT = value;
                         break;
                 }
