@@ -425,7 +425,9 @@ namespace CALLEMEX.Gears.Manufacturing.Bevel
         [Description("Cradle Style")]
         CradleStyle,
         [Description("Phoenix Style")]
-        PhoenixStyle
+        PhoenixStyle,
+        [Description("UnCoupled")]
+        UnCoupled
     }
 
     [Description("Wheel Format Machine Types")]
