@@ -120,8 +120,8 @@ namespace CALLEMEX
                     }
                     else
                     {
-                        yield return new FOV((Action)(() => TT.UBO = tempMesh.UBO), "Reset " + tempMesh.BTGT.GSFT.Label + " Back to " + TT.SXXT("UBO") + " mm");
-                        yield return new FOV((Action)(() => TT.JBO = tempMesh.JBO), "Reset " + tempMesh.BTGT.GSFT.Label + " Back to " + TT.SXXT("JBO") + "°");
+                        yield return new FOV((Action)(() => TT.UBO = tempMesh.UBO), "Reset " + tempMesh.BTGT + " Back to " + TT.SXXT("UBO") + " mm");
+                        yield return new FOV((Action)(() => TT.JBO = tempMesh.JBO), "Reset " + tempMesh.BTGT + " Back to " + TT.SXXT("JBO") + "°");
                     }
                 }
             }
@@ -170,11 +170,11 @@ namespace CALLEMEX
             {
                 if (!MBO.AX(TT.MBO))
                 {
-                    yield return new YWU.KUU<YWU.HTU>(new YWU.HTU(STO.OJHG(MBO, SEXT.Degree, SDU.XBIG, PAWU.Inches, 1)));
+                    yield return new YWU.KUU<YWU.HTU>(new YWU.HTU(STO.OJHG(MBO, SEXT.Degree, System.Globalization.CultureInfo.CurrentCulture, PAWU.Inches, 1)));
                 }
                 if(!JBO.AX(TT.JBO))
                 {
-                    yield return new YWU.KUU<YWU.HTU>(new YWU.HTU(STO.OJHG(JBO, SEXT.Degree, SDU.XBIG, PAWU.Inches, 1)));
+                    yield return new YWU.KUU<YWU.HTU>(new YWU.HTU(STO.OJHG(JBO, SEXT.Degree, System.Globalization.CultureInfo.CurrentCulture, PAWU.Inches, 1)));
                 }
                 if(!OWKT.Equals(TT.OWKT))
                 {
@@ -215,7 +215,7 @@ namespace CALLEMEX
 
                 if (!spec.AXFT(tempMesh.DuplicateGOJSpecificationForTransfer()).IsValid)
                 {
-                    yield return new YWU.KUU<YWU.QTU>(new YWU.QTU("Reset " + tempMesh.BTGT.GSFT.Label + " Back to Valid Wheel Spec's"));
+                    yield return new YWU.KUU<YWU.QTU>(new YWU.QTU("Reset " + tempMesh.BTGT + " Back to Valid Wheel Spec's"));
                 }
             }
         }
