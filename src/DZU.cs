@@ -1506,5 +1506,43 @@ namespace CALLEMEX
 
         // The planet design this gear meshes with; its VTL is the number of planets.
         public KUM BOFT => JTGT.Select(mesh => mesh.OTGT(this)).OfType<KUM>().FirstOrDefault();
+
+        // ISO 1328 tolerances and grading of the gear, from its ISO accuracy grades (as the
+        // rating's gear data does, a new grader on every read).
+        public AMM HQMT => new AMM(this);
+
+        // AGMA 2015 tolerances and grading of the gear, from its AGMA accuracy grades.
+        public QMM NLUT => new QMM(new AgmaGradedGear(this));
+
+        // The accuracy grader of the gear's own grades (ISO 1328).
+        public CMM RRV => HQMT;
+
+        // The surface roughness of the flanks and root.
+        public BSU VNFT => SurfaceRoughness;
+
+        // Reference radius.
+        public double ZNJT => YDL / 2;
+
+        // Rotation of the helix per unit of axial length, with the hand's sign.
+        public double QZFT => CGM.AT(this);
+
+        // Roll distances of the start and end of the active profile in a mesh.
+        public double WBFT(QYU P) => CGM.ED(this, PMUT(P));
+
+        public double BBFT(QYU P) => CGM.ED(this, IDQT(P));
+
+        // Roll distances of the root form and tip form circles: the profile without a mesh.
+        public double HZFT => CGM.ED(this, QWO);
+
+        public double JBFT => CGM.ED(this, LOV);
+
+        // The roll distance of this gear in contact with the mate's roll distance P: the two add
+        // up to the length of the line of action between the base circle tangent points.
+        public double XZFT(double P, QYU TT)
+        {
+            DZU mate = TT.OTGT(this);
+            double lineOfAction = Math.Sqrt(KWP.RT(TT.TDUT) - KWP.RT(DGTT + mate.DGTT));
+            return lineOfAction - P;
+        }
     }
 }
