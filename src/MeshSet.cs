@@ -120,6 +120,13 @@ namespace CALLEMEX
         }
 
 
+        // The analyses hold no state of their own to read back: they are made again from the design.
+
+        protected override NRG TTV( XmlElement element, JCU t ) => HTV( t );
+
+        protected override ORG GTV( XmlElement element, CCU p ) => HTV( p );
+
+
 
         protected override HEU ATV()
         {

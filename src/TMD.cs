@@ -226,6 +226,14 @@ namespace CALLEMEX
         /// </summary>
         public QED[,] RVMT => QZMT.RVMT;
 
+        /// <summary>
+        /// Cosine and sine of the pinion's pitch angle, which turn axial and radial offsets into
+        /// offsets along the pitch cone (lengthwise) and across it (up the profile).
+        /// </summary>
+        public double ZSMT => Math.Cos(GAGT.GQL);
+
+        public double BSMT => Math.Sin(GAGT.GQL);
+
         private bool WheelFlankIsConcave => DAGT.MRCT(ZRGT) == ConicalFlanks.Concave;
 
         public override UJG LFV => QZMT;
