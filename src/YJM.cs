@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using CALLEMEX.Gears;
 
@@ -192,5 +194,148 @@ namespace CALLEMEX
         /// Puts right any evaluation or relief limits that have crossed.
         /// </summary>
         public bool ZUGT() => VUGT.ZUGT();
+
+        /// <summary>
+        /// The design deviation and its upper (KGAT) and lower (CGAT) limits at a roll distance, for
+        /// a profile tolerance chart. The nominal total profile is the modification alone.
+        /// </summary>
+        public EJM FXL(Gears.GearDesigns.Cylindrical.MicroGeometry.MicroGeometryProfileToleranceCharts category, double rollDistance)
+        {
+            string name = category.ToString();
+            switch (category)
+            {
+                case Gears.GearDesigns.Cylindrical.MicroGeometry.MicroGeometryProfileToleranceCharts.ProfileForm:
+                    return ProfileFormRow(name, rollDistance);
+                case Gears.GearDesigns.Cylindrical.MicroGeometry.MicroGeometryProfileToleranceCharts.ProfileSlope10:
+                    return ProfileSlopeRow(name, rollDistance, 0.1);
+                case Gears.GearDesigns.Cylindrical.MicroGeometry.MicroGeometryProfileToleranceCharts.ProfileSlope50:
+                    return ProfileSlopeRow(name, rollDistance, 0.5);
+                case Gears.GearDesigns.Cylindrical.MicroGeometry.MicroGeometryProfileToleranceCharts.ProfileSlope90:
+                    return ProfileSlopeRow(name, rollDistance, 0.9);
+                case Gears.GearDesigns.Cylindrical.MicroGeometry.MicroGeometryProfileToleranceCharts.TotalProfileNominal:
+                    double nominal = OUGT.NQAT(rollDistance);
+                    return new FJM(name, rollDistance, this, nominal, nominal, nominal);
+                default:
+                    return TotalProfileRow(name, rollDistance);
+            }
+        }
+
+        /// <summary>
+        /// The design deviation and its upper (KGAT) and lower (CGAT) limits at a face width
+        /// position, for a lead tolerance chart. The nominal total lead is the modification alone.
+        /// </summary>
+        public UJM FXL(Gears.GearDesigns.Cylindrical.MicroGeometry.MicroGeometryLeadToleranceCharts category, double facePosition)
+        {
+            string name = category.ToString();
+            switch (category)
+            {
+                case Gears.GearDesigns.Cylindrical.MicroGeometry.MicroGeometryLeadToleranceCharts.LeadForm:
+                    return LeadFormRow(name, facePosition);
+                case Gears.GearDesigns.Cylindrical.MicroGeometry.MicroGeometryLeadToleranceCharts.LeadSlope:
+                    return LeadSlopeRow(name, facePosition);
+                case Gears.GearDesigns.Cylindrical.MicroGeometry.MicroGeometryLeadToleranceCharts.TotalLeadNominal:
+                    double nominal = VUGT.HMAT(facePosition);
+                    return new QJM(name, facePosition, this, nominal, nominal, nominal);
+                default:
+                    return TotalLeadRow(name, facePosition);
+            }
+        }
+
+        // The rows take the depth and limits of the relief-with-deviation points (already signed
+        // for reporting): the upper limit (KGAT) is UpperLimitDeviation, the lower (CGAT)
+        // SizeDeviation.
+        private FJM TotalProfileRow(string name, double rollDistance)
+        {
+            var point = new TotalProfileReliefWithDeviation(name, rollDistance, this);
+            return new FJM(name, rollDistance, this, point.Depth, point.UpperLimitDeviation, point.SizeDeviation);
+        }
+
+        private KJM ProfileFormRow(string name, double rollDistance)
+        {
+            var point = new ProfileFormReliefWithDeviation(name, rollDistance, this);
+            return new KJM(name, rollDistance, this, point.Depth, point.UpperLimitDeviation, point.SizeDeviation);
+        }
+
+        private CJM ProfileSlopeRow(string name, double rollDistance, double faceWidthFactor)
+        {
+            var point = new ProfileSlopeReliefWithDeviation(name, rollDistance, faceWidthFactor, this);
+            return new CJM(name, rollDistance, this, point.Depth, point.UpperLimitDeviation, point.SizeDeviation, faceWidthFactor * JRV);
+        }
+
+        private QJM TotalLeadRow(string name, double facePosition)
+        {
+            var point = new TotalLeadReliefWithDeviation(name, facePosition, this);
+            return new QJM(name, facePosition, this, point.Depth, point.UpperLimitDeviation, point.SizeDeviation);
+        }
+
+        private DJM LeadFormRow(string name, double facePosition)
+        {
+            var point = new LeadFormReliefWithDeviation(name, facePosition, this);
+            return new DJM(name, facePosition, this, point.Depth, point.UpperLimitDeviation, point.SizeDeviation);
+        }
+
+        private RJM LeadSlopeRow(string name, double facePosition)
+        {
+            var point = new LeadSlopeReliefWithDeviation(name, facePosition, this);
+            return new RJM(name, facePosition, this, point.Depth, point.UpperLimitDeviation, point.SizeDeviation);
+        }
+
+        /// <summary>
+        /// The control points of the profile: the evaluation limits and the starts of the linear
+        /// tip and root reliefs that are applied, by roll distance.
+        /// </summary>
+        private IEnumerable<KeyValuePair<string, double>> ProfilePoints
+        {
+            get
+            {
+                yield return new KeyValuePair<string, double>("Evaluation Lower Limit", OUGT.XUAT);
+                yield return new KeyValuePair<string, double>("Evaluation Upper Limit", OUGT.AUAT);
+                if (OUGT.EJGT != 0.0)
+                {
+                    yield return new KeyValuePair<string, double>("Start Of Linear Tip Relief", OUGT.YQAT);
+                }
+
+                if (OUGT.UJGT != 0.0)
+                {
+                    yield return new KeyValuePair<string, double>("Start Of Linear Root Relief", HGV(JGV(OUGT.MRAT)));
+                }
+            }
+        }
+
+        /// <summary>
+        /// The control points of the lead: its evaluation limits, by face width position.
+        /// </summary>
+        private IEnumerable<KeyValuePair<string, double>> LeadPoints
+        {
+            get
+            {
+                yield return new KeyValuePair<string, double>("Evaluation Left Limit", QGV(VUGT.KMGT));
+                yield return new KeyValuePair<string, double>("Evaluation Right Limit", QGV(VUGT.CMGT));
+            }
+        }
+
+        /// <summary>
+        /// The rows of the total profile, profile form and profile slope (10 %, 50 % and 90 % of the
+        /// face width) deviation tables at the profile's control points.
+        /// </summary>
+        public IReadOnlyCollection<FJM> GGAT => ProfilePoints.Select(p => TotalProfileRow(p.Key, p.Value)).ToList();
+
+        public IReadOnlyCollection<KJM> NDAT => ProfilePoints.Select(p => ProfileFormRow(p.Key, p.Value)).ToList();
+
+        public IReadOnlyCollection<CJM> ODAT => ProfilePoints.Select(p => ProfileSlopeRow(p.Key, p.Value, 0.1)).ToList();
+
+        public IReadOnlyCollection<CJM> VDAT => ProfilePoints.Select(p => ProfileSlopeRow(p.Key, p.Value, 0.5)).ToList();
+
+        public IReadOnlyCollection<CJM> LDAT => ProfilePoints.Select(p => ProfileSlopeRow(p.Key, p.Value, 0.9)).ToList();
+
+        /// <summary>
+        /// The rows of the lead form, lead slope and total lead deviation tables at the lead's
+        /// control points.
+        /// </summary>
+        public IReadOnlyCollection<DJM> IDAT => LeadPoints.Select(p => LeadFormRow(p.Key, p.Value)).ToList();
+
+        public IReadOnlyCollection<RJM> PDAT => LeadPoints.Select(p => LeadSlopeRow(p.Key, p.Value)).ToList();
+
+        public IReadOnlyCollection<QJM> ADAT => LeadPoints.Select(p => TotalLeadRow(p.Key, p.Value)).ToList();
     }
 }
