@@ -320,6 +320,33 @@ namespace CALLEMEX
             }
         }
     
+        // The curve with each of its basic pieces moved in the plane by the transform given for it.
+        public virtual GSM ED(Func<GSM, WTE> P) => ESM.P(UU.Select(piece => (GSM)new Moved(piece, P(piece))));
+
+        private sealed class Moved : ETE
+        {
+            private readonly GSM curve;
+            private readonly double[,] matrix;
+
+            public Moved(GSM curve, KGE transform)
+            {
+                this.curve = curve;
+                matrix = transform.Matrix(0.0, 0);
+            }
+
+            public override DoubleRange TRange => curve.TRange;
+            public override UZP VQ(double t) => Derivative(t, 0);
+
+            // Points take the whole transform, derivatives only its rotation part.
+            protected internal override UZP Derivative(double t, int order)
+            {
+                UZP d = curve.Derivative(t, order);
+                double w = order == 0 ? 1.0 : 0.0;
+                return new UZP(matrix[0, 0] * d.QOA + matrix[0, 1] * d.ROA + matrix[0, 3] * w,
+                               matrix[1, 0] * d.QOA + matrix[1, 1] * d.ROA + matrix[1, 3] * w);
+            }
+        }
+
         private sealed class Piece : ETE
         {
             private readonly GSM curve;

@@ -261,6 +261,18 @@ namespace CALLEMEX
                 : crossings.OrderBy(c => c.JT.XEY).First();
         }
 
+        // The form with each section moved piece by piece.
+        public override GSM ED(Func<GSM, WTE> P)
+        {
+            var form = new KKM(this);
+            for (int i = 0; i < sections.Length; i++)
+            {
+                if (sections[i] != null)
+                    form.sections[i] = sections[i].ED(P);
+            }
+            return form;
+        }
+
         // This form cut onto the form P: the sections this process made, and P's where it made none.
         public KKM JM(KKM P)
         {
