@@ -239,6 +239,13 @@ namespace CALLEMEX
         public virtual void VYV(TaskProgress progress)
         {
             ZYV();
+            // The original design is shown under its own name, after the numbered candidates.
+            if (XHM != null)
+            {
+                XHM.TJRT = 0;
+                XHM.Name = XGL.JCN;
+            }
+
             ZMRT = new List<string>();
             BMRT = 0;
             IQV.XG(ref MHM);
