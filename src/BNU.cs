@@ -29,6 +29,18 @@ namespace CALLEMEX
 
         public double GQL => gear.GQL;
 
+        // The gear's face width, number of teeth and flag VRL, as the meshed gear sees them.
+        public double JRV => gear.JRV;
+
+        public int SYO => gear.SYO;
+
+        public bool VRL => gear.VRL;
+
+        /// <summary>
+        /// The mate as it is in the same mesh.
+        /// </summary>
+        public BNU EPGT => mesh.EIGT == this ? mesh.QIGT : mesh.EIGT;
+
         protected virtual IEnumerable<Expression<GXL>> MDL => Enumerable.Empty<Expression<GXL>>();
 
         public virtual double AKL { get; set; }

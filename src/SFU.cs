@@ -76,7 +76,7 @@ namespace CALLEMEX
         }
 
         [SFL("Recommended Maximum Face Width", MeasurementType.GJS), Description("AGMA 2005-D03 and Gleason both recommend a face width no greater than 30 percent of the cone distance or 10 * module, whichever is less")]
-        public double MGKT => Math.Min(0.3 * ZNCT, 10 * QTGT.GBO);
+        public double MGKT => Math.Min(0.3 * OuterConeDistance, 10 * QTGT.GBO);
 
         public void EGKT(HAL P)
         {

@@ -116,6 +116,20 @@ namespace CALLEMEX
 			}
 		}
 
+		/// <summary>
+		/// Recommended D of the pinion, worked out as YTKT is for the wheel.
+		/// </summary>
+		public double KTCT
+		{
+			get
+			{
+				double minFaceExtent = System.Math.Min( GAGT.YVCT, System.Math.Min( GAGT.ZVCT, GAGT.BVCT ) );
+				double MeanConeAngle = QTGT.NWO;
+				double D = 0.5 * minFaceExtent / Math.Tan( 0.25 * XBP.FT - 0.5 * MeanConeAngle );
+				return D;
+			}
+		}
+
 		protected override void TML( HAL status )
 		{
 			base.TML( status );
