@@ -252,7 +252,7 @@ namespace CALLEMEX
         /// pressure angle and a sum of profile shift coefficients within the allowed range. The
         /// sum needed falls as the helix angle grows, so the range runs from the angle needing the
         /// largest sum allowed to the one needing the smallest; searched up to the set's largest
-        /// helix angle (45° when it has none).
+        /// helix angle (45° when it has none). An internal pair is searched with the sign turned.
         /// </summary>
         public DoubleRange TAFT
         {
@@ -266,13 +266,16 @@ namespace CALLEMEX
                 }
                 double pressureAngle = QTGT.JBO;
                 double module = QTGT.UBO;
+                // For an internal pair (negative sum of teeth) the sum rises with the helix angle:
+                // it is searched with its sign turned.
+                double sign = ITGT.ZBV * Math.Abs(ITGT.SYO) + PTGT.ZBV * Math.Abs(PTGT.SYO) < 0 ? -1.0 : 1.0;
                 Func<double, double> sumAt = helix =>
                 {
-                    double sum = ProfileShiftSumFor(helix, pressureAngle, module);
+                    double sum = sign * ProfileShiftSumFor(helix, pressureAngle, module);
                     return double.IsNaN(sum) ? double.NegativeInfinity : sum;
                 };
-                double lower = HelixWhereSumFallsTo(sums.Max, sumAt, 0.0, largest);
-                double upper = HelixWhereSumFallsTo(sums.Min, sumAt, 0.0, largest);
+                double lower = HelixWhereSumFallsTo(sign > 0 ? sums.Max : -sums.Min, sumAt, 0.0, largest);
+                double upper = HelixWhereSumFallsTo(sign > 0 ? sums.Min : -sums.Max, sumAt, 0.0, largest);
                 return lower <= upper ? new DoubleRange(lower, upper) : new DoubleRange(double.NaN);
             }
         }
