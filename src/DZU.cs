@@ -1536,6 +1536,50 @@ namespace CALLEMEX
 
         public double JBFT => CGM.ED(this, LOV);
 
+        // The helix's turn over the face width.
+        public double GHKT => QZFT * JRV;
+
+        // The web thickness: the face width where there is no web.
+        public double UOFT => RealWebThickness;
+
+        // The rim thickness, and the diameter inside the rim (root diameter less two rim thicknesses).
+        public double DTUT => RimThickness;
+
+        public double AOFT => TWO - 2 * RimThickness;
+
+        // Tip radius.
+        public double EBFT => HWO / 2;
+
+        // The tip and root diameters the user fixed on the gear, if any.
+        public double? SOFT => DVFT ? OverridableBase<double>.TGUG(KWHT) : (double?)null;
+
+        public double? RVFT => UVFT ? OverridableBase<double>.TGUG(CWHT) : (double?)null;
+
+        // The right flank shape of the rack or cutter (or manufacturing configuration) in force.
+        public KKM KCL => WKL.KCL;
+
+        // Radius of curvature of the flank at the tip, used where contact is at the tip edge.
+        public Overridable<double> ESFT
+        {
+            get => radiiOfCurvatureAtTip;
+            set
+            {
+                radiiOfCurvatureAtTip = value;
+                onPropertyChanged();
+            }
+        }
+
+        // Thermal contact coefficient of the flank (scuffing).
+        public Overridable<double> YTUT
+        {
+            get => thermalContactCoefficient;
+            set
+            {
+                thermalContactCoefficient = value;
+                onPropertyChanged();
+            }
+        }
+
         // The roll distance of this gear in contact with the mate's roll distance P: the two add
         // up to the length of the line of action between the base circle tangent points.
         public double XZFT(double P, QYU TT)
