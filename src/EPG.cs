@@ -327,11 +327,11 @@ namespace CALLEMEX
 
             if (UTDT)
             {
-                angle = ISGT.QTGT.JRL;
+                angle = ISGT.QTGT.MRL;
             }
             else
             {
-                angle = ISGT.QTGT.ERL;
+                angle = ISGT.QTGT.DRL;
             }
 
             return angle;
