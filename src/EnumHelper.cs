@@ -24,6 +24,9 @@ namespace CALLEMEX
 
         public static string GetXmlName<T>(T P) => JMV.XmlName(P);
 
+        // The title a value is shown under: its description.
+        public static string GetTitle<T>(this T P) where T : struct, Enum => JMV.ZT(P);
+
         public static Exception UnexpectedValue<T>(T P) => JMV.EG(P);
 
         public static Exception UnexpectedValueException<T>(T P) => JMV.EG(P);
