@@ -32,6 +32,18 @@ namespace CALLEMEX
 
         protected virtual SpiralBevelToothTaper JDL() => MDFT;
 
+        /// <summary>
+        /// The recommended whole depth, working depth and wheel addendum factors of the kind of
+        /// bevel set, and its clearance allowance (none unless the kind asks for one).
+        /// </summary>
+        public abstract double XDL { get; }
+
+        public abstract double FDL { get; }
+
+        public abstract double ADL { get; }
+
+        public virtual double IDL => 0.0;
+
         public virtual double KDL { get; set; }
         public virtual double NDL { get; set; }
         public virtual double ODL { get; set; }
