@@ -326,7 +326,7 @@ namespace CALLEMEX
                         DoubleRange curveRange = new DoubleRange( curve.TRange.Min + 1e-06, curve.TRange.Max - 1e-06 );
                         // This is computed once per k and serves as the lookup for the initial
                         // guess on each profile point.
-                        double rangeValue = MWET.HIXT( angleRange );
+                        double rangeValue = MWET.HIXT( start );
 
                         QZP contact = default( QZP );
                         double parameter = 0;
