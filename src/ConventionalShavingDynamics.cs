@@ -643,6 +643,9 @@ namespace CALLEMEX
       get { return new CSD(gear); }
     }
 
+    // The gear as designed, before shaving: the one measurements are shown on.
+    public CSD DesignedGear => HG;
+
     public double TG
     {
       get { return tolerance; }
