@@ -392,6 +392,30 @@ namespace CALLEMEX
             return clearance / P.UBO;
         }
 
+        /// <summary>
+        /// The contact results of one slice across the face of the mesh: its position (a fraction
+        /// of the face), the peak force per unit length and the peak contact pressure in it, and
+        /// the ratio of the peak to the mean force per unit length.
+        /// </summary>
+        public sealed class VWU
+        {
+            public VWU(double P, double TT, double GT, double DT)
+            {
+                UT = P;
+                ET = TT;
+                MT = GT;
+                JT = DT;
+            }
+
+            public double UT { get; }
+
+            public double ET { get; }
+
+            public double MT { get; }
+
+            public double JT { get; }
+        }
+
         public double HDUT { get; set; }
 
         // Sets the centre distance.
