@@ -302,6 +302,30 @@ namespace CALLEMEX
         /// <summary>
         /// Heel and toe corners of the measurement area at the root and at the tip.
         /// </summary>
+        /// <summary>
+        /// The border of the flank left out of flank measurements and flank grids of the gear, by
+        /// default as a manufacturing config has it. A new border recalculates the set.
+        /// </summary>
+        [BJV("FlankMeasurementBorder")]
+        private TDD flankMeasurementBorder = new TDD
+        {
+            PercentOfFaceWidthAtToe = 0.1,
+            PercentOfFaceWidthAtHeel = 0.1,
+            PercentOfWorkingDepthAtTip = 0.05,
+            PercentOfWorkingDepthAtRoot = 0.05
+        };
+
+        [ExpandableProperty("Flank Measurement Border")]
+        public TDD DAMT
+        {
+            get => flankMeasurementBorder;
+            set
+            {
+                flankMeasurementBorder = value;
+                QTGT?.AWRT();
+            }
+        }
+
         public UZP CKCT(TDD P) => MeasurementCorner(P, true, false);
 
         public UZP FKCT(TDD P) => MeasurementCorner(P, true, true);
