@@ -305,7 +305,7 @@ namespace CALLEMEX
 		// material group: case hardened 0.44 Y_S + 0.12, nitrided 0.20 Y_S + 0.60, grey cast iron 1,
 		// steels with a yield point (1 + 0.93 (Y_S - 1) ⁴√(200/σ_S)) / (1 + 0.93 ⁴√(200/σ_S)), the others
 		// with their proof stress (1 + 0.82 (Y_S - 1) ⁴√(300/σ_0.2)) / (1 + 0.82 ⁴√(300/σ_0.2)).
-		public double ARV
+		public virtual double ARV
 		{
 			get
 			{

@@ -123,7 +123,7 @@ namespace CALLEMEX
 			}
 		}
 
-		[TypeConverter(typeof(CALLEMEX.UtilityGUI.Property.ListWithSelectedItemConverter))]
+		[TypeConverter(typeof(CALLEMEX.Utility.Property.ListWithSelectedItemConverter))]
 		[SFL("Material Type", new UVL[] { })]
 		public override ListWithSelectedItem<string> VCV
 		{

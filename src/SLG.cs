@@ -273,7 +273,7 @@ namespace CALLEMEX
         {
             get
             {
-                return this.WCUT.FJV;
+                return this.WCUT.PJV;
             }
         }
         double RelativeSurfaceFactor

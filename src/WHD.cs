@@ -195,7 +195,7 @@ namespace CALLEMEX
 
         #region Properties
 
-        [TypeConverter(typeof(CALLEMEX.UtilityGUI.Property.ListWithSelectedItemConverter))]
+        [TypeConverter(typeof(CALLEMEX.Utility.Property.ListWithSelectedItemConverter))]
         [SFL("Material Type", new UVL[] { })]
         public virtual ListWithSelectedItem<String> VCV
         {
