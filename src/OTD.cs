@@ -234,6 +234,10 @@ namespace CALLEMEX
 
 		public int SIMT => FilletGridRows;
 
+		public int VIMT => NumberOfUPointsForSurfaceInterpolation;
+
+		public int OIMT => NumberOfVPointsForSurfaceInterpolation;
+
 		[Mast("Number of Rows for Fillet Grid", MeasurementType.StringStringStringDictionary)]
 		[Category("Tooth Shape Reports")]
 		[Description("Number of rows of the tooth fillet grid in the report. ")]
