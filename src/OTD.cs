@@ -238,6 +238,14 @@ namespace CALLEMEX
 
 		public int OIMT => NumberOfVPointsForSurfaceInterpolation;
 
+		public CALLEMEX.Gears.DeflectionFromBendingOption QLV => Deflection_From_Bending_Option;
+
+		public double YIMT => Single_Tooth_Stiffness;
+
+		public bool LIMT => WriteContactChartToFileAfterSolve;
+
+		public string WIMT => FileLocationForContactChart;
+
 		[Mast("Number of Rows for Fillet Grid", MeasurementType.StringStringStringDictionary)]
 		[Category("Tooth Shape Reports")]
 		[Description("Number of rows of the tooth fillet grid in the report. ")]
