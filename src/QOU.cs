@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Xml;
 using CALLEMEX.Gears;
+using CALLEMEX.Utility.Property;
 
 namespace CALLEMEX
 {
