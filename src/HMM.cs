@@ -230,6 +230,27 @@ namespace CALLEMEX
             return CMM.VU(target, JG);
         }
 
+        // The graders under their short names. Profile: total Fα (OG), slope fHα (ZG), form ffα
+        // (BG). Pitch: single fpt (VG), sector Fpk (LG), total Fp (WG). Helix: total Fβ (YG),
+        // slope fHβ (TD), form ffβ (HD).
+        public int OG(double P) => PitchDeviationQualityGrade(P);
+
+        public int ZG(double P) => ToothToothElementComposite(P);
+
+        public int BG(double P) => IndividualPitchDeviationQualityGrade(P);
+
+        public int VG(double P) => ToothToothPitchTolerancequalitygrade(P);
+
+        public int LG(double P) => PitchVariationTolerancequalitygrade(P);
+
+        public int WG(double P) => TotalPitchTolerancequalitygrade(P);
+
+        public int YG(double P) => RunoutTolerancequalitygrade(P);
+
+        public int TD(double P) => TotalCompositeToleranceQualityGrade(P);
+
+        public int HD(double P) => ToothToothunelementComposite(P);
+
         [Description("The closest integer to the number of teeth divided by 8. The smallest useful value is 2.")]
         public int PtcheightBasket
         {
