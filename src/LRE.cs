@@ -38,7 +38,7 @@ namespace CALLEMEX
         /// <summary>
         /// A row of column headings.
         /// </summary>
-        public BRE XXPT(string[] headings) => ONB(headings.Cast<object>().ToArray());
+        public BRE XXPT(params string[] headings) => ONB(headings.Cast<object>().ToArray());
 
         /// <summary>
         /// A row holding another report element, such as an anchor or a chart.
