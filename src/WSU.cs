@@ -1694,7 +1694,7 @@ namespace CALLEMEX
                 return null;
             }
 
-            double minimumReach = RIV.NYRT.Min(MatingGearReach);
+            double minimumReach = RIV.NYRT.Cast<DZU>().Min(MatingGearReach);
             // The root radius stays clear of the closest mating gear's reach by 1.01 times the
             // minimum clearance factor, in modules. The extra 1 % keeps the result strictly
             // outside the limit.
