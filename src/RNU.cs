@@ -49,6 +49,11 @@ namespace CALLEMEX
 
         public ConicalFlanks YQCT(ActiveConicalFlank P) => MRCT(P);
 
+        /// <summary>
+        /// The conical flank of a gear flank: flank A is the drive flank, flank B the coast flank (as URCT maps them back).
+        /// </summary>
+        public ConicalFlanks MRCT(GearFlanks P) => MRCT(P == GearFlanks.FlankA ? ActiveConicalFlank.Drive : ActiveConicalFlank.Coast);
+
         public ActiveConicalFlank DRCT(ConicalFlanks P) => (P == ConicalFlanks.Concave) == NAGT ? ActiveConicalFlank.Drive : ActiveConicalFlank.Coast;
 
         /// <summary>
@@ -238,6 +243,8 @@ namespace CALLEMEX
         public int NQCT(ConicalFlanks P) => P == ConicalFlanks.Concave ? 1 : -1;
 
         public int NQCT(ActiveConicalFlank P) => NQCT(MRCT(P));
+
+        public int NQCT(GearFlanks P) => NQCT(MRCT(P));
 
         /// <summary>
         /// The gear flank that a conical flank is reported as: the drive flank is flank A.
