@@ -5,7 +5,7 @@ namespace CALLEMEX
     /// <summary>
     /// A database item that other objects use and follow the changes of.
     /// </summary>
-    public abstract class WGW : XTW<YGW>
+    public abstract class WGW : XTW<YGW>, YTW
     {
         protected WGW()
         {
