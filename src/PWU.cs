@@ -1009,6 +1009,91 @@ namespace CALLEMEX
         public WQU WWRT() => AddNewFEModel();
 
         /// <summary>
+        /// The angle of the reference tooth of a gear (or its clone GT) at the face position DT from
+        /// the middle of the face. With TT the gear is phased to mesh with the root gear, which
+        /// stands at its initial clocking angle (BUFT); else it stands at its own clocking angle.
+        /// Along a mesh whose first gear A is phased, with ψ the direction of the line of centres
+        /// (A to B for an external pair, annulus to pinion for an internal one), the mate B stands
+        /// at θB = ψ + π + π/zB - (θA - ψ) zA/zB (external: a space of B faces each tooth of A on
+        /// the line of centres, the gears turning opposite ways) or θB = ψ + π/zB + (θA - ψ) zA/zB
+        /// (internal: the gears turning the same way). Across the face a helical tooth turns by
+        /// DT tan(β) / r, the sense by hand.
+        /// </summary>
+        public double DJFT(DZU P, bool TT, int GT, double DT = 0.0)
+        {
+            double angle = TT ? PhasedAngle(P, GT) : P.GYFT;
+            double radius = 0.5 * Abs(P.YDL);
+            if (DT != 0.0 && radius > 0.0)
+            {
+                double sense = P.CLFT == CALLEMEX.Gears.Hand.Right ? 1.0 : -1.0;
+                angle += sense * DT * Tan(MBO) / radius;
+            }
+            return angle;
+        }
+
+        private double PhasedAngle(DZU P, int TT)
+        {
+            DZU root = YYTT;
+            if (root == null)
+            {
+                return P.GYFT;
+            }
+            var angles = new Dictionary<Tuple<DZU, int>, double> { { Tuple.Create(root, -1), BUFT } };
+            var queue = new Queue<Tuple<DZU, int>>();
+            queue.Enqueue(Tuple.Create(root, -1));
+            Tuple<DZU, int> wanted = Tuple.Create(P, TT);
+            while (queue.Count > 0 && !angles.ContainsKey(wanted))
+            {
+                Tuple<DZU, int> current = queue.Dequeue();
+                foreach (QYU mesh in JTGT)
+                {
+                    Tuple<DZU, int> first = Tuple.Create(mesh.ITGT, mesh.FTGT);
+                    Tuple<DZU, int> second = Tuple.Create(mesh.PTGT, mesh.XTGT);
+                    Tuple<DZU, int> mate;
+                    if (first.Equals(current))
+                    {
+                        mate = second;
+                    }
+                    else if (second.Equals(current))
+                    {
+                        mate = first;
+                    }
+                    else
+                    {
+                        continue;
+                    }
+                    if (angles.ContainsKey(mate))
+                    {
+                        continue;
+                    }
+                    angles[mate] = MateAngle(current, angles[current], mate);
+                    queue.Enqueue(mate);
+                }
+            }
+            return angles.TryGetValue(wanted, out double angle) ? angle : P.GYFT;
+        }
+
+        private static double MateAngle(Tuple<DZU, int> P, double TT, Tuple<DZU, int> GT)
+        {
+            DZU gear = P.Item1;
+            DZU mate = GT.Item1;
+            UZP centre = gear.INFT(P.Item2);
+            UZP mateCentre = mate.INFT(GT.Item2);
+            double teeth = Abs(gear.QHTT);
+            double mateTeeth = Abs(mate.QHTT);
+            if (gear.ZBV * mate.ZBV < 0)
+            {
+                // Internal pair: the line runs from the annulus's centre through the pinion's.
+                UZP line = gear.ZBV < 0 ? UZP.HVIT(mateCentre, centre) : UZP.HVIT(centre, mateCentre);
+                double direction = Atan2(line.ROA, line.QOA);
+                return direction + PI / mateTeeth + (TT - direction) * teeth / mateTeeth;
+            }
+            UZP centres = UZP.HVIT(mateCentre, centre);
+            double psi = Atan2(centres.ROA, centres.QOA);
+            return psi + PI + PI / mateTeeth - (TT - psi) * teeth / mateTeeth;
+        }
+
+        /// <summary>
         /// A new micro geometry of the set (for the rating of a design that the set stands for).
         /// </summary>
         public VQM ZWKT()
@@ -1117,10 +1202,11 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// Whether a gear takes its thickness from a manufacturing configuration, so that the
-        /// pressure angle is the cutter's and no search may change it.
+        /// Whether a gear takes its thickness from a manufacturing configuration: the pressure
+        /// angle is then the cutter's and no search may change it, and a set is made to mesh by
+        /// its centre distances and numbers of teeth instead.
         /// </summary>
-        private bool FJFT() => NTGT.Any(gear => gear.FSFT);
+        public bool FJFT() => NTGT.Any(gear => gear.FSFT);
 
         /// <summary>
         /// The set stands apart from its design group (a copy being tried): a change of centre
