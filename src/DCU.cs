@@ -561,7 +561,7 @@ namespace CALLEMEX
 		/// </summary>
 		public void HandleMicroGeoChanged(CKG micro)
 		{
-			bool flag = micro is KKD && this.Gears.Any((JCU c) => ((DZU)c).CSFT && object.ReferenceEquals(((DZU)c).QSFT.FORT.LPFT, micro));
+			bool flag = micro is KKD && this.Gears.Any((JCU c) => ((DZU)c).CSFT && object.ReferenceEquals(((DZU)c).KSFT.FORT.LPFT, micro));
 			if (flag)
 			{
 				this.RecalculateAll();
@@ -978,6 +978,56 @@ namespace CALLEMEX
 
 		// The active micro geometry has changed.
 		protected void LTV(CKG P) => this.HandleMicroGeoChanged(P);
+
+		// Identifier for a new gear of the set.
+		public int SLRT => this.NextGearID;
+
+		// The setups that hold a load case, rating or optimisation of each gear of the set.
+		public IEnumerable<YRG> YLRT() => this.GetOptimizationSetups();
+
+		// The active LTCA FE model.
+		public WQU UUGT
+		{
+			get => this.ActiveFEModel;
+			set => this.ActiveFEModel = value;
+		}
+
+		// The group (shared settings) the design belongs to; the group sets it on joining and leaving.
+		public JRG NLRT
+		{
+			get => this.transmissionErrorSetup;
+			set => this.transmissionErrorSetup = value;
+		}
+
+		// Speed of each gear relative to gear P, to move a duty cycle onto another gear.
+		public Dictionary<JCU, double> RLRT(JCU P) => this.CalculateGearSpeedsBaseOnFirstPinionSpeedVector(P);
+
+		// The failure modes a metal gear set is rated for.
+		public static IEnumerable<FailureModes> KLRT => DCU.AllFailures;
+
+		// Whether the set's ratings give reliabilities, safety factors and damages; a set without a
+		// rating method says no.
+		public virtual bool JHL => true;
+
+		// Whether the geometry comes from the Gleason CAGE link calculation (SHL); only conical sets
+		// can take it.
+		public virtual bool GTL => false;
+
+		// Whether the geometry comes from imported KIMoS or GEMS data; only conical sets can take it.
+		public virtual bool DTL => false;
+
+		// The Gleason CAGE link gear set that GTL sets take their geometry from.
+		public virtual QUE SHL
+		{
+			get
+			{
+				throw new NotSupportedException();
+			}
+			set
+			{
+				throw new NotSupportedException();
+			}
+		}
 
 		public IReadOnlyList<JCU> Gears
 		{

@@ -197,6 +197,20 @@ namespace CALLEMEX
             get { return TJM; }
         }
 
+        /// <summary>
+        /// The gear's name.
+        /// </summary>
+        public string UVD
+        {
+            get { return Name; }
+            set { Name = value; }
+        }
+
+        /// <summary>
+        /// The 3D drawing of the gear; <paramref name="P"/> asks for the drawing for print.
+        /// </summary>
+        public COM TZRT(bool P = false) => PCO(P);
+
         #region Clones 
 
         /// <summary>
