@@ -1580,6 +1580,58 @@ namespace CALLEMEX
             }
         }
 
+        // The rating geometry (ISO 6336-3 or AGMA) of a rating method, and of the method in force.
+        public GSU DNFT(CylindricalGearRatingMethods P) => GetIso6336Geometry(P);
+
+        public GSU GNFT => RatingGeometry;
+
+        // The tolerance extent of the thickness that is rated, and that thickness.
+        public ToleranceExtents UNFT => ActualMeasurementValuesToleranceExtent;
+
+        public double MNFT => MeasuredMetalThickness;
+
+        // Tip alteration coefficient k (at most zero shortens the tip), in modules.
+        public double TVFT
+        {
+            get => tipAlteration;
+            set
+            {
+                tipAlteration = value;
+                onPropertyChanged();
+            }
+        }
+
+        // The rack addendum factor that gives the tip diameter P: (d_a - d) / (2 m_n) - x - k.
+        public double FVFT(double P) => WKL.PPFT.VDXT(P);
+
+        // The start and end of the active profile in a mesh, as points of the flank.
+        public STM VBFT(QYU P) => STM.EGO(this, PMUT(P));
+
+        public STM LBFT(QYU P) => STM.EGO(this, IDQT(P));
+
+        // Radius of curvature of the involute at the active tip diameter.
+        public double GVFT(QYU P) => CGM.ED(this, IDQT(P));
+
+        // Sliding factor at the active tip (ISO 21771:2007 (111)): the sliding velocity there over
+        // the pitch line velocity, (1 + z / z_mate) (sqrt((d_Na / d_w)^2 - cos^2 alpha_wt) - sin alpha_wt).
+        public double GZFT(QYU P)
+        {
+            DZU mate = P.OTGT(this);
+            double pitchDiameter = ZDL(P);
+            double cosine = UYO / pitchDiameter;
+            double tipRatio = 2 * CGM.ED(this, IDQT(P)) / pitchDiameter;
+            return (1 + QHTT / mate.QHTT) * (tipRatio - Math.Sqrt(1 - cosine * cosine));
+        }
+
+        // Roll distances of the start of active profile nearest the root form circle, and of the
+        // end of active profile nearest the tip form circle, over all meshes.
+        public double PBFT() => CGM.ED(this, GJQT);
+
+        public double NBFT() => JTGT.Any() ? CGM.ED(this, JTGT.Max(IDQT)) : double.NaN;
+
+        // The gear's manufacturing configurations, one for each of the set's.
+        public IEnumerable<JKD> KSV => QTGT.KSV.Select(configuration => (JKD)configuration.PCW(this, -1));
+
         // The roll distance of this gear in contact with the mate's roll distance P: the two add
         // up to the length of the line of action between the base circle tangent points.
         public double XZFT(double P, QYU TT)
