@@ -416,6 +416,12 @@ namespace CALLEMEX
             public double JT { get; }
         }
 
+        /// <summary>
+        /// Whether the mesh has errors (a planet's meshes are then offered a fix of centre
+        /// distance and numbers of teeth).
+        /// </summary>
+        public bool CKFT => EHGT();
+
         public double HDUT { get; set; }
 
         // Sets the centre distance.
