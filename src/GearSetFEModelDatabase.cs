@@ -13,7 +13,7 @@ namespace CALLEMEX
     /// Holds the FE models of one gear set, either for Advanced LTCA or for TIFF, as chosen when it
     /// is constructed.
     /// </summary>
-    public sealed class GearSetFEModelDatabase : ItemDatabase<GearSetFEModel>
+    public sealed class GearSetFEModelDatabase : ItemDatabase<WQU>
     {
         private readonly bool tiff;
         private readonly DCU design;
@@ -43,7 +43,7 @@ namespace CALLEMEX
             get { return this.design; }
         }
 
-        public override GearSetFEModel NewItem => null;
+        public override WQU NewItem => null;
 
         public override string DefaultItemName => "None";
 
@@ -56,22 +56,22 @@ namespace CALLEMEX
 
         /// <summary>
         /// The model gets this database's usage before it is added, so the non-LTCA check inside
-        /// SetUsage runs first.
+        /// PSV runs first.
         /// </summary>
-        public override GearSetFEModel CreateItem( YGW key )
+        public override WQU CreateItem( YGW key )
         {
-            GearSetFEModel res = (GearSetFEModel)Design.YSV();
-            res.SetUsage( Usage );
+            WQU res = Design.YSV();
+            res.PSV( Usage );
             Add( key, res );
             return res;
         }
 
 
-        public GearSetFEModel NewTiffGearSet( YGW key )
+        public WQU NewTiffGearSet( YGW key )
         {
-            GearSetFEModel res = (GearSetFEModel)Design.YSV();
+            WQU res = Design.YSV();
             // Sets the usage to TIFF whatever this database's own usage is.
-            res.SetUsage( FEModelUsage.Tiff2D );
+            res.PSV( FEModelUsage.Tiff2D );
             Add( key, res );
             return res;
         }
@@ -80,7 +80,7 @@ namespace CALLEMEX
 
         public bool IsTiff => tiff;
 
-        public override GearSetFEModel CreateItem( XmlElement element, TaskProgress progress )
+        public override WQU CreateItem( XmlElement element, TaskProgress progress )
         {
             string str1;
             // An item whose Type attribute is "None" stands for no model and is returned as null.
@@ -92,8 +92,7 @@ namespace CALLEMEX
             // Accepts both a wrapped FEModel child and the bare element.
             XmlElement modelElement = element[ "FEModel" ] ?? element;
 
-            GearSetFEModel set = (GearSetFEModel)Design.BSV( modelElement );
-            set.ReadData( modelElement );
+            WQU set = Design.BSV( modelElement );
             base.ReadItemState( set, element );
 
             return set;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -12,7 +13,7 @@ namespace CALLEMEX
     /// order, the number of coupled teeth either side and the usage the model is built for.
     /// </summary>
     [Description("Gear Set FE Model")]
-    public abstract class WQU : EKG, LTW
+    public abstract class WQU : CKG, LTW
     {
         /// <summary>
         /// Number of coupled teeth either side; -1 until it is set or first read.
@@ -86,6 +87,44 @@ namespace CALLEMEX
         public abstract IEnumerable<UVL> GSV { get; }
 
         public abstract List<CKG> KSV { get; }
+
+        /// <summary>
+        /// The FE model database of the design this model belongs in: the TIFF one for a TIFF
+        /// model, else the LTCA one; null while the design has none.
+        /// </summary>
+        private GearSetFEModelDatabase Database => NSV == FEModelUsage.AdvancedLtca
+            ? MFW.getFeModelDataBaseCreateOnDemand(false)
+            : MFW.getTiffFeModelDataBaseCreateOnDemand(false);
+
+        /// <summary>The models its name must differ from: those of its database.</summary>
+        public override IEnumerable<CKG> ITV => (IEnumerable<WQU>)Database ?? Enumerable.Empty<WQU>();
+
+        protected override RKG PTV(LDU P, CALLEMEX.Gears.GearSetModes TT) =>
+            throw new InvalidOperationException("An FE model has no load case analysis of its own.");
+
+        protected override KKG NTV(string P) =>
+            throw new InvalidOperationException("An FE model has no duty cycles of its own.");
+
+        /// <summary>A copy of the model for the same design, made through its saved form.</summary>
+        public override CKG OTV()
+        {
+            var document = new XmlDocument();
+            ZHV(document);
+            WQU copy = MFW.BSV(document.DocumentElement);
+            copy.PSV(NSV);
+            return copy;
+        }
+
+        /// <summary>A copy of the model under a name of its own, added to the model's database.</summary>
+        public override CKG VTV()
+        {
+            var copy = (WQU)OTV();
+            copy.Name = LJV.CU(copy.Name, ITV, ' ', StringComparison.CurrentCulture);
+            (NSV == FEModelUsage.AdvancedLtca
+                ? MFW.getFeModelDataBaseCreateOnDemand(true)
+                : MFW.getTiffFeModelDataBaseCreateOnDemand(true)).FGO(copy);
+            return copy;
+        }
 
         /// <summary>
         /// The FE models of the meshes.
