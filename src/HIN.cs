@@ -13,5 +13,8 @@ namespace CALLEMEX
 
         // The node sets written so far.
         public List<NNN> YT { get; } = new List<NNN>();
+
+        // The number of real constant sets written so far; each new set takes the next number.
+        public int RT { get; set; }
     }
 }

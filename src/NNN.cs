@@ -18,6 +18,18 @@ namespace CALLEMEX
         // The numbers of the nodes of the set.
         public int[] ST => this.Where(node => node != null).Select(node => node.CQWT).ToArray();
 
+        // The deck lines that make the set a node component under its name.
+        public string FG()
+        {
+            var lines = new System.Text.StringBuilder();
+            lines.AppendLine("NSEL,NONE");
+            foreach (ENN node in this.Where(node => node != null))
+                lines.AppendLine("NSEL,A,NODE,," + (node.CQWT + 1));
+            lines.AppendLine("CM," + KG + ",NODE");
+            lines.AppendLine("ALLSEL");
+            return lines.ToString();
+        }
+
         // Adds a node unless the set holds it already.
         public void ET(ENN P)
         {
