@@ -979,6 +979,13 @@ namespace CALLEMEX
 		// The active micro geometry has changed.
 		protected void LTV(CKG P) => this.HandleMicroGeoChanged(P);
 
+		// The LTCA FE model chosen from the set's FE model database.
+		public DatabaseWithSelectedItem PWRT
+		{
+			get => this.FeModelNamesDB;
+			set => this.FeModelNamesDB = value;
+		}
+
 		// Identifier for a new gear of the set.
 		public int SLRT => this.NextGearID;
 
