@@ -1629,6 +1629,9 @@ namespace CALLEMEX
 
         public double NBFT() => JTGT.Any() ? CGM.ED(this, JTGT.Max(IDQT)) : double.NaN;
 
+        // The axial position of clone P's teeth (see GetToothAxialCentre).
+        public double UYFT(int P) => GetToothAxialCentre(P);
+
         // The gear's manufacturing configurations, one for each of the set's.
         public IEnumerable<JKD> KSV => QTGT.KSV.Select(configuration => (JKD)configuration.PCW(this, -1));
 
