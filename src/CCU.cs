@@ -158,6 +158,11 @@ namespace CALLEMEX
             }
         }
 
+        /// <summary>
+        /// Tells the set that the gears and meshes need recalculation after a change to the mesh.
+        /// </summary>
+        internal void LTGT() => QTGT.AWRT();
+
         public virtual void LGL()
         {
             pinion.QGGT(this);
