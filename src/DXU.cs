@@ -508,6 +508,13 @@ namespace CALLEMEX
         public sealed override bool RDL => true;
 
         public override JCU AHL(XmlElement element) => new JXU(this, element);
+        // A new pinion with the default properties, added to the set.
+        public override RNU GDL()
+        {
+            var pinion = new JXU(this, true);
+            QDW(pinion);
+            return pinion;
+        }
         protected override CCU IHL() => new UXU(this);
         [SFL("Design Status")]
         [FVV]

@@ -1137,6 +1137,16 @@ namespace CALLEMEX
             return new AXU(this, P);
         }
 
+        /// <summary>
+        /// A new pinion with the default properties, added to the set.
+        /// </summary>
+        public override RNU GDL()
+        {
+            AXU pinion = new AXU(this, true);
+            QDW(pinion);
+            return pinion;
+        }
+
         protected override CCU IHL()
         {
             return new CXU(this);

@@ -854,6 +854,13 @@ namespace CALLEMEX {
 
 		public override bool ZQL => false;
 
+		/// <summary>
+		/// There is no optimiser for Klingelnberg sets.
+		/// </summary>
+		public override HRG ZHL(UXG P) {
+			throw new InvalidOperationException("A Klingelnberg gear set cannot be optimised.");
+		}
+
 		protected override double HRL() => KML;
 
 		public override string MUO(SFL attribute) {
