@@ -1109,7 +1109,7 @@ namespace CALLEMEX
             {
                 // The signed offset follows the hand. Right hand keeps LJL and left hand negates
                 // it.
-                if (HXCT == Gears.Hand.Right)
+                if (HXCT == CALLEMEX.Gears.Hand.Right)
                     return LJL;
                 else
                     return -LJL;
