@@ -11,7 +11,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using static CALLEMEX.Utility.Language;
 using static System.Math;
 
 namespace CALLEMEX

@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.ComponentModel;
-using static CALLEMEX.MastaAPIUtility.Extensions;
 using CALLEMEX.MathUtility;
 
 namespace CALLEMEX
