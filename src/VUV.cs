@@ -38,6 +38,9 @@ namespace CALLEMEX
 
         public static IEnumerable<T> FT<T>(this IEnumerable<T> P, IEnumerable<T> TT) => P.Except(TT);
 
+        // TT followed by the items of P, as a path grows back from its end.
+        public static IEnumerable<T> FT<T>(this IEnumerable<T> P, T TT) => RT(TT).Concat(P);
+
         public static IEnumerable<T> YT<T>(this IEnumerable<T> P, T TT, IEqualityComparer<T> GT) =>
             P.Where(item => !(GT ?? EqualityComparer<T>.Default).Equals(item, TT));
 
