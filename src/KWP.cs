@@ -22,6 +22,9 @@ namespace CALLEMEX
 
         public static bool UT(double first, double second, double tolerance) => Math.Abs(first - second) <= tolerance;
 
+        // Two points coincide when each coordinate does, within the tolerance.
+        public static bool UT(UZP first, UZP second, double tolerance) => UT(first.QOA, second.QOA, tolerance) && UT(first.ROA, second.ROA, tolerance);
+
         public static bool UT(IEnumerable<double> first, IEnumerable<double> second, double tolerance = 1e-09)
         {
             if (first == null || second == null) return ReferenceEquals(first, second);
