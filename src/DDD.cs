@@ -34,7 +34,7 @@ namespace CALLEMEX
 		/// This returns the shared instance held by HED, not a new copy, so changes made through it
 		/// affect every caller.
 		/// </summary>
-		public static DDD Default { get { return HED.Instance.EPMT; } }
+		public static DDD EPMT { get { return HED.Instance.EPMT; } }
 
 		[BJV( "MachineType" )]
 		MachineTypes IXD;

@@ -6,6 +6,6 @@ namespace CALLEMEX
         public static PKU LYY { get; } = new PKU();
 
         // Checks added to objects' own status checks.
-        public StatusChecks TVRT { get; } = new StatusChecks();
+        public AddedStatusChecks TVRT { get; } = new AddedStatusChecks();
     }
 }

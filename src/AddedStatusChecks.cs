@@ -5,7 +5,7 @@ namespace CALLEMEX
 {
     // Checks added to the status that objects work out for themselves: each is registered for a
     // type and runs on every object of that type, or of one derived from it, after its own checks.
-    public sealed class StatusChecks
+    public sealed class AddedStatusChecks
     {
         private readonly List<KeyValuePair<Type, Action<object, HAL>>> checks = new List<KeyValuePair<Type, Action<object, HAL>>>();
 
