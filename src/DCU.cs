@@ -977,7 +977,15 @@ namespace CALLEMEX
 		}
 
 		// The active micro geometry has changed.
-		protected void LTV(CKG P) => this.HandleMicroGeoChanged(P);
+		public void LTV(CKG P) => this.HandleMicroGeoChanged(P);
+
+		// The mesh between the gears with IDs P and TT, with their clone IDs GT and DT.
+		public CCU FGGT(int P, int TT, int GT, int DT) => this.getMesh(P, TT, GT, DT);
+
+		// A setup (load case, rating or optimisation) joins or leaves the set's setups.
+		public void MSTT(YRG P) => this.AddGearOptimizationSetup(P);
+
+		public void ESTT(YRG P) => this.RemoveGearOptimizationSetup(P);
 
 		// The LTCA FE model chosen from the set's FE model database.
 		public DatabaseWithSelectedItem PWRT

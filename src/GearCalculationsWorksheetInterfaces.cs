@@ -214,7 +214,7 @@ namespace CALLEMEX
             // An explicit AGMA override always gives false and an explicit Gleason override always
             // gives true. Any other value of KWG falls back to MFW.YQL. Constructors that take no
             // method leave KWG at the enum's default value.
-            get { return KWG == Gears.GearDesigns.Bevel.OverrideRatingMethods.AGMA ? false : KWG == Gears.GearDesigns.Bevel.OverrideRatingMethods.Gleason ? true : MFW.YQL; }
+            get { return KWG == CALLEMEX.Gears.GearDesigns.Bevel.OverrideRatingMethods.AGMA ? false : KWG == CALLEMEX.Gears.GearDesigns.Bevel.OverrideRatingMethods.Gleason ? true : MFW.YQL; }
         }
 
         /// <summary>

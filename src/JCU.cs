@@ -23,7 +23,7 @@ namespace CALLEMEX
     /// Gear in a good technical sense.
     /// </summary>
     [Description("Gear Design")]
-    public abstract class JCU : RCU, PTW
+    public abstract class JCU : RCU, PTW, OEV
     {
         /// <summary>
         /// Reportable Property Category Seperator
