@@ -148,6 +148,9 @@ namespace CALLEMEX
         public CEN IR(int count, int depth, double tolerance, double relativeTolerance) =>
             new CEN(PR(count, depth, tolerance, relativeTolerance).Select(VQ));
 
+        // The same at the tolerances the curve drawings use (1e-10, absolute and relative).
+        public CEN IR(int count, int depth) => IR(count, depth, 1e-10, 1e-10);
+
         // Count points spread evenly by arc length, through the samples of WR refined up to depth times.
         public CEN SD(int count, int depth, double tolerance, double relativeTolerance) =>
             SD(count, WR(count, tolerance, relativeTolerance, depth).ToList());
