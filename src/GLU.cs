@@ -21,6 +21,8 @@ namespace CALLEMEX
         {
         }
 
+        public new XVU DAGT => (XVU)base.DAGT;
+
         // How the cutters are chosen.
         public CutterMethod XUFT { get; set; }
 

@@ -25,6 +25,8 @@ namespace CALLEMEX
         {
         }
 
+        public new GLU QTGT => (GLU)base.QTGT;
+
         public new XVU ITGT => (XVU)base.ITGT;
 
         public new XVU PTGT => (XVU)base.PTGT;
