@@ -86,6 +86,13 @@ namespace CALLEMEX
 
         private Overridable<double> co = new Overridable<double>();
 
+        // The mean of the upper and lower allowances.
+        public Overridable<double> MeanAverage
+        {
+            get => this[ToleranceMeasurement.AverageAllowance];
+            set => this[ToleranceMeasurement.AverageAllowance] = value;
+        }
+
         public Overridable<double> EOXT
         {
             get => this[ToleranceMeasurement.MinimumThicknessReduction];
