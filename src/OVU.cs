@@ -93,5 +93,12 @@ namespace CALLEMEX
         public ProfileCrowningSetting YTFT { get; set; }
         public Iso10300FinishingMethods GGFT { get; set; }
         public bool LTFT { get; set; }
+
+        /// <summary>
+        /// Effective face width factor of the wheel, b<sub>2eff</sub> / b<sub>2</sub>, that the ISO
+        /// 10300 method B1 virtual cylindrical gears take; 0.85 where the contact pattern is not
+        /// known (ISO 10300-1).
+        /// </summary>
+        public double WTFT { get; set; } = 0.85;
     }
 }
