@@ -12,13 +12,20 @@ namespace CALLEMEX
     /// <summary>
     /// Hypoid Gear Set Design.
     /// </summary>
-    public abstract class UAU : GLU
+    public sealed class UAU : GLU
     {
         protected UAU(int P, params int[] TT) : base(P, TT)
         {
         }
 
-        protected UAU(XmlElement P) : base(P)
+        public UAU(XmlElement P) : base(P)
+        {
+        }
+
+        /// <summary>
+        /// A new hypoid set: a wheel of 45 teeth and a pinion of 11.
+        /// </summary>
+        public UAU() : this(45, 11)
         {
         }
 
@@ -29,6 +36,70 @@ namespace CALLEMEX
         public IReadOnlyList<OAU> NTGT => Gears.Cast<OAU>().ToList();
 
         public OAU GAGT => NTGT.First(x => x.NAGT);
+
+        public new OAU DAGT => (OAU)base.DAGT;
+
+        /// <summary>
+        /// The wheel and the pinions, each pinion named with its number when there are several.
+        /// </summary>
+        protected override void DDL(int P, params int[] TT)
+        {
+            OAU wheel = new OAU(this, false);
+            wheel.SYO = P;
+            wheel.Name = "Wheel";
+            QDW(wheel);
+
+            int i = 1;
+            foreach (int teeth in TT)
+            {
+                OAU pinion = new OAU(this, true);
+                pinion.SYO = teeth;
+                pinion.Name = TT.Length > 1 ? "Pinion " + i : "Pinion";
+                i++;
+                QDW(pinion);
+            }
+        }
+
+        /// <summary>
+        /// A further pinion, with the first pinion's number of teeth, meshed with the wheel.
+        /// </summary>
+        public override RNU GDL()
+        {
+            KWRT();
+            try
+            {
+                OAU pinion = new OAU(this, true);
+                pinion.Name = LJV.CU("Pinion", NTGT, ' ', System.StringComparison.CurrentCulture);
+                pinion.SYO = GAGT.SYO;
+                QDW(pinion);
+                IHL(DAGT, pinion, -1, -1);
+                return pinion;
+            }
+            finally
+            {
+                RWRT(false);
+            }
+        }
+
+        public override JCU AHL(XmlElement P) => new OAU(this, P);
+
+        protected override CCU IHL() => new QAU(this);
+
+        protected override void IHL(JCU P, JCU TT, int GT, int DT)
+        {
+            new QAU((OAU)P, (OAU)TT, GT, DT);
+        }
+
+        public override CXG MHL(LDU P) => new RNG(this, (UUU)P);
+
+        public override CXG UHL(XmlElement P) => new RNG(P, this);
+
+        public override HRG ZHL(UXG P) => new KNG(P);
+
+        /// <summary>
+        /// Advanced settings apply unless the flanks come from the CAGE calculation.
+        /// </summary>
+        public override bool RDL => !PXCT;
 
         public double IPKT => OverridableBase<double>.TGUG(CPKT);
 
