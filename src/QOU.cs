@@ -103,6 +103,12 @@ namespace CALLEMEX
 
         protected override JCU CTL() => NTGT.FirstOrDefault();
 
+        /// <summary>
+        /// A concept set has no rating method, so its ratings give no reliabilities, safety
+        /// factors or damages.
+        /// </summary>
+        public override bool JHL => false;
+
         public override List<LYM> OptionsForDrawing(string drawing) => new List<LYM>();
 
         public override VYM CreateDrawable(string drawingName, params string[] selectedDrawingOptions) => new VYM();
