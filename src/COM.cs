@@ -16,6 +16,10 @@ namespace CALLEMEX
 
         public virtual COM HKL() => (COM)MemberwiseClone();
 
+        // The geometry that the object is drawn with, placed; null for an object (such as a group)
+        // that has none of its own.
+        public virtual PGE GKL(MastaAPIUtility.TaskProgress P) => null;
+
         // Draws the object in the drawing context.
         public virtual void JAL(TOM context)
         {
