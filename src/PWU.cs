@@ -954,20 +954,11 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// Makes the set valid: with P by any available fix (QWRT), else by the helix angle, module
-        /// and profile shift (KJFT).
+        /// Repairs the set: applies the fixes its status messages and automatic fixes offer, of
+        /// errors only with P, else of errors and warnings (as the shared settings do for every
+        /// design).
         /// </summary>
-        public void JHGT(bool P)
-        {
-            if (P)
-            {
-                QWRT();
-            }
-            else
-            {
-                KJFT();
-            }
-        }
+        public void JHGT(bool P) => FixProblems(P);
 
         /// <summary>
         /// Brings the normal module, helix angle and pressure angle into the ranges P, TT and GT
@@ -1001,6 +992,24 @@ namespace CALLEMEX
                 RWRT(false);
             }
             return !EHGT();
+        }
+
+        /// <summary>
+        /// Settings shared by all designs that the set's gears read (extra backlash for all
+        /// gears, default materials) have changed: the thickness specifications are solved again
+        /// and the set is recalculated and meshed anew.
+        /// </summary>
+        public void IWRT()
+        {
+            if (NTGT.Count > 0)
+            {
+                NTGT[0].JSFT.ReSolve();
+            }
+            foreach (DZU gear in NTGT)
+            {
+                gear.HRET.ReSolve();
+            }
+            XWRT(UpdateRequirements.ReCalcAndMesh);
         }
 
         /// <summary>
