@@ -14,6 +14,9 @@ namespace CALLEMEX
         // The node sets written so far.
         public List<NNN> YT { get; } = new List<NNN>();
 
+        // The materials written so far; a material's number is its place in the list, from one.
+        public List<GIP> ZT { get; } = new List<GIP>();
+
         // The number of real constant sets written so far; each new set takes the next number.
         public int RT { get; set; }
     }

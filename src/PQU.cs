@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Xml;
 using CALLEMEX.Gears;
 using CALLEMEX.MastaAPIUtility;
@@ -149,6 +150,149 @@ namespace CALLEMEX
         public virtual NNN PZV => IXRT;
 
         public abstract int NZV(int index);
+
+        /// <summary>The 3D mesh of the whole model (the modelled teeth and the rim).</summary>
+        protected abstract BIN CZV(TaskProgress P);
+
+        /// <summary>The 3D mesh of the model's single tooth section.</summary>
+        protected abstract BIN FZV(TaskProgress P);
+
+        /// <summary>The 3D mesh of the model, built once (CZV); its nodes are named after the gear.</summary>
+        public BIN JXRT => Cache.LT("Mesh3D", () => CZV(TaskProgress.NullTaskProgress));
+
+        /// <summary>Builds the model's 3D mesh, which numbers its nodes and ties each plane node to
+        /// its nodes along the face width; done once.</summary>
+        public void RXRT() => RXRT(TaskProgress.NullTaskProgress);
+
+        public void RXRT(TaskProgress P) => Cache.LT("Mesh3D", () => CZV(P ?? TaskProgress.NullTaskProgress));
+
+        /// <summary>The FE model of the gear (its mesh and stiffness), made once.</summary>
+        public THO QXRT => Cache.LT("FEModel", () => new THO(JXRT));
+
+        /// <summary>The freedoms of each node of the solid mesh that its reductions keep: the
+        /// three translations.</summary>
+        public int QFRT => 3;
+
+        /// <summary>All nodes of the model, as one set under the gear's name.</summary>
+        public NNN GART() => JXRT.AT;
+
+        /// <summary>The tooth of the given id (0 is the central tooth), or null.</summary>
+        public QQU DART(int P) => Array.Find(VFRT, tooth => tooth.RT == P);
+
+        /// <summary>The bending stiffness (stress compliance) model of the gear, once made or read.</summary>
+        public RHU EXQT { get; set; }
+
+        /// <summary>Whether the stress compliances of the flank are ready.</summary>
+        public bool TFQT(GearFlanks P) => EXQT != null && EXQT.TFQT(P);
+
+        /// <summary>Whether the stress compliances of flank A are ready (held by EXQT).</summary>
+        public bool ZCQT
+        {
+            get => EXQT != null && EXQT.ZCQT;
+            set => EXQT.ZCQT = value;
+        }
+
+        /// <summary>Whether the stress compliances of flank B are ready (held by EXQT).</summary>
+        public bool SCQT
+        {
+            get => EXQT != null && EXQT.SCQT;
+            set => EXQT.SCQT = value;
+        }
+
+        /// <summary>Number of node layers along the face width (UZV element layers; the linear
+        /// order has a mid layer in each element, as NZV counts them).</summary>
+        public int DXRT => QSV == ElementOrder.Quadratic ? UZV + 1 : 2 * UZV + 1;
+
+        /// <summary>Number of flank nodes across the profile (DZV element rows, with mid nodes
+        /// for the linear order).</summary>
+        public int UXRT => QSV == ElementOrder.Quadratic ? DZV + 1 : 2 * DZV + 1;
+
+        /// <summary>The fillet nodes of flank A of the central tooth by face width row (the element
+        /// layer boundaries) and position along the fillet.</summary>
+        public ENN[,] NXRT => Cache.LT("FilletGridA", () => FilletGrid(BFRT.NT));
+
+        /// <summary>The fillet nodes of flank B of the central tooth, as NXRT.</summary>
+        public ENN[,] OXRT => Cache.LT("FilletGridB", () => FilletGrid(BFRT.OT));
+
+        /// <summary>Number of fillet nodes along the fillet in each face width row.</summary>
+        public int WXRT => NXRT.GetLength(1);
+
+        /// <summary>Number of face width rows of the fillet grid.</summary>
+        public int RART => NXRT.GetLength(0);
+
+        /// <summary>Face width position of each row of the fillet grid.</summary>
+        public double[] QART => Cache.LT("FilletRowPositions", () =>
+        {
+            var positions = new double[RART];
+            for (int row = 0; row < RART; row++)
+            {
+                for (int column = 0; column < WXRT; column++)
+                {
+                    if (NXRT[row, column] != null)
+                    {
+                        positions[row] = NXRT[row, column].FAUG.IOA;
+                        break;
+                    }
+                }
+            }
+            return positions;
+        });
+
+        // Places each fillet node by its layer and plane index (DIIT, set when the node groups
+        // are taken from the mesh); mid layers of the linear order fall between the rows.
+        private ENN[,] FilletGrid(NNN P)
+        {
+            int layerStep = QSV == ElementOrder.Quadratic ? 1 : 2;
+            var placed = P.Where(node => node?.DIIT != null && node.DIIT[0] % layerStep == 0).ToList();
+            int columns = placed.Select(node => node.DIIT[1]).DefaultIfEmpty(-1).Max() + 1;
+            var grid = new ENN[UZV + 1, columns];
+            foreach (ENN node in placed)
+            {
+                if (node.DIIT[0] / layerStep <= UZV)
+                    grid[node.DIIT[0] / layerStep, node.DIIT[1]] = node;
+            }
+            return grid;
+        }
+
+        private CALLEMEX.Utility.Property.Overridable<double> innerDiameter = new CALLEMEX.Utility.Property.Overridable<double>();
+
+        /// <summary>Inner (bore) diameter of the model: twice the inner radius QZV unless
+        /// overridden.</summary>
+        public CALLEMEX.Utility.Property.Overridable<double> PFRT
+        {
+            get
+            {
+                innerDiameter.SetCalculatedValue(2 * Math.Abs(QZV()));
+                return innerDiameter;
+            }
+            set
+            {
+                EZV((double)value / 2);
+                innerDiameter = value;
+                LTV();
+            }
+        }
+
+        /// <summary>
+        /// The deck lines that give the gear's material its density, so that its elements carry
+        /// their mass; the material number is the one the gear's mesh is written with.
+        /// </summary>
+        public string TART
+        {
+            get
+            {
+                HIN deck = QTGT.GIRT;
+                int material = deck.ZT.IndexOf(JXRT.PT) + 1;
+                if (material == 0)
+                {
+                    deck.ZT.Add(JXRT.PT);
+                    material = deck.ZT.Count;
+                }
+                // Density in mass per cubed length unit of the deck.
+                double density = MFW.SDV.GWHT * Math.Pow(deck.IT.Scale, 3);
+                return "MP,DENS," + material + "," + QEV.RT(density) + Environment.NewLine;
+            }
+        }
 
         public abstract PNM OZV { get; }
     }

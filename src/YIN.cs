@@ -6,7 +6,7 @@ namespace CALLEMEX
     // A finite element node model as a drawing object: its nodes and the models it is made of.
     public class YIN : COM
     {
-        public NNN AT { get; } = new NNN();
+        public NNN AT { get; set; } = new NNN();
 
         public double RotationAngle { get; private set; }
         public EZP RotationAxis { get; private set; } = EZP.ZVOT;
