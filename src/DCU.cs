@@ -982,6 +982,12 @@ namespace CALLEMEX
 		// The mesh between the gears with IDs P and TT, with their clone IDs GT and DT.
 		public CCU FGGT(int P, int TT, int GT, int DT) => this.getMesh(P, TT, GT, DT);
 
+		// The micro geometries of type T.
+		public List<T> ITFT<T>() where T : CKG => this.SSV(typeof(T)).Cast<T>().ToList();
+
+		// A new default micro geometry of the mode, injected when the set has none yet.
+		public CKG XLRT(GearSetModes P) => this.GetInjection(P);
+
 		// A setup (load case, rating or optimisation) joins or leaves the set's setups.
 		public void MSTT(YRG P) => this.AddGearOptimizationSetup(P);
 
