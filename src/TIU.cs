@@ -293,6 +293,27 @@ namespace CALLEMEX
         {
             return new GIU(this);
         }
+
+        /// <summary>
+        /// A face gear set is analysed through its core design (LVRT), not a gear set FE model.
+        /// </summary>
+        public override WQU YSV()
+        {
+            throw new InvalidOperationException("A face gear set has no gear set FE model.");
+        }
+
+        public override WQU BSV(XmlElement P)
+        {
+            throw new InvalidOperationException("A face gear set has no gear set FE model.");
+        }
+
+        /// <summary>
+        /// A face gear set is optimised by its Pareto optimiser, not a set optimiser.
+        /// </summary>
+        public override HRG ZHL(UXG P)
+        {
+            throw new InvalidOperationException("A face gear set has no set optimiser.");
+        }
         #endregion
 
         public List<GIU> JTGT => base.JTGT.Cast<GIU>().ToList();
@@ -338,6 +359,16 @@ namespace CALLEMEX
 
         #endregion
         #region Implementation of ISMTAnimate
+
+        public override List<LYM> OptionsForContinuousAnimatableDrawing(string drawing)
+        {
+            return new List<LYM>();
+        }
+
+        public override VYM CreateContinuousAnimatableDrawing(string drawingName, double t, params string[] selectedDrawingOptions)
+        {
+            return new VYM();
+        }
 
         public override List<string> AvailableContinuousAnimatableDrawings => new List<string>();
 
