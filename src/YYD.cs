@@ -30,6 +30,9 @@ namespace CALLEMEX
         {
         }
 
+        // Takes over the whole saved state of the shaper P.
+        public void GOO(YYD P) => KUL.UT(this, P);
+
         private const string StorageOnlyDescription = "This parameter is not used in cutter simulation and should be only used for storage.";
         private const string StorageCategory = "Cutter Storage Parameters";
         private static readonly TranslatableString0Parameters ShaperName = "Shaper";
