@@ -99,8 +99,9 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// The values a variable gives: OQB values evenly from the lower to the upper bound, the
-        /// bounds in steps of YEY, or OQB values of the current value changed by a percentage range.
+        /// The values a variable gives: OQB values evenly from the lower to the upper bound, OQB
+        /// values from the lower bound in steps of YEY, or OQB values of the current value changed
+        /// over a percentage range.
         /// </summary>
         private static IEnumerable<double> Values(HDN variable, double current)
         {
@@ -108,21 +109,29 @@ namespace CALLEMEX
             switch (variable.WEY)
             {
                 case SpecifyOptimisationInputAs.Percentage:
+                    if (variable.LEY == null)
+                    {
+                        return new[] { current };
+                    }
+
                     return MathUtility.DoubleRange.GriddedValues(variable.LEY.Min, variable.LEY.Max, count - 1)
                         .Select(percent => current * (1.0 + percent / 100.0)).ToList();
                 case SpecifyOptimisationInputAs.BoundsAndVector:
-                    if (variable.YEY > 0.0)
+                    // OQB values from the lower bound in steps of YEY, stopping at the upper bound
+                    // when one above the lower is given.
+                    var stepped = new List<double>();
+                    for (int i = 0; i < count; i++)
                     {
-                        var stepped = new List<double>();
-                        for (double value = variable.ZEY; value <= variable.BEY + 1e-9 * variable.YEY; value += variable.YEY)
+                        double value = variable.ZEY + i * variable.YEY;
+                        if (variable.BEY > variable.ZEY && value > variable.BEY + 1e-9 * Math.Abs(variable.YEY))
                         {
-                            stepped.Add(value);
+                            break;
                         }
 
-                        return stepped;
+                        stepped.Add(value);
                     }
 
-                    return new[] { variable.ZEY };
+                    return stepped;
                 default:
                     return MathUtility.DoubleRange.GriddedValues(variable.ZEY, variable.BEY, count - 1).ToList();
             }
