@@ -982,6 +982,9 @@ namespace CALLEMEX
 		// The mesh between the gears with IDs P and TT, with their clone IDs GT and DT.
 		public CCU FGGT(int P, int TT, int GT, int DT) => this.getMesh(P, TT, GT, DT);
 
+		// Fixes the problems the set reports, only its errors when P is set.
+		public void JHGT(bool P) => this.FixProblems(P);
+
 		// The micro geometries of type T.
 		public List<T> ITFT<T>() where T : CKG => this.SSV(typeof(T)).Cast<T>().ToList();
 

@@ -11,6 +11,8 @@ namespace CALLEMEX
 
         public bool SBRT() => IsValid();
 
+        public bool HZRT() => HasWarnings();
+
         public virtual void NHL() => DisposeEvents();
 
         public virtual void TGL(VJG P) => Render(new RenderRequestEventArgs(P.TT));
