@@ -1632,6 +1632,25 @@ namespace CALLEMEX
         // The axial position of clone P's teeth (see GetToothAxialCentre).
         public double UYFT(int P) => GetToothAxialCentre(P);
 
+        // Whether a face position lies on the face width (0 to b).
+        public bool VZFT(double P) => new DoubleRange(0, JRV).ContainsDistance(P);
+
+        // Checks that a roll distance lies on the flank, between the root form and the tip form
+        // circles.
+        public void OZFT(double P)
+        {
+            double lower = Math.Min(HZFT, JBFT);
+            double upper = Math.Max(HZFT, JBFT);
+            if (!new DoubleRange(lower, upper).ContainsDistance(P))
+            {
+                throw new ArgumentException("Value must be between the Root Form " + YDM.LYY.GWXT + " (" + YDM.LYY.MWXT.TEQG(CGM.PD(this, lower), true) + ") and the Tip Form " + YDM.LYY.GWXT + " (" + YDM.LYY.MWXT.TEQG(CGM.PD(this, upper), true) + ")");
+            }
+        }
+
+        // The name of the kind of tool the geometry is specified by (basic rack, pinion-type
+        // cutter or manufacturing configuration), for messages.
+        public string NYFT => JMV.ZT(PYFT);
+
         // The gear's manufacturing configurations, one for each of the set's.
         public IEnumerable<JKD> KSV => QTGT.KSV.Select(configuration => (JKD)configuration.PCW(this, -1));
 
