@@ -1651,6 +1651,9 @@ namespace CALLEMEX
         // cutter or manufacturing configuration), for messages.
         public string NYFT => JMV.ZT(PYFT);
 
+        // The normal tooth thickness at the reference circle that the rack or cutter generates.
+        public double ENFT => JWFT;
+
         // The gear's manufacturing configurations, one for each of the set's.
         public IEnumerable<JKD> KSV => QTGT.KSV.Select(configuration => (JKD)configuration.PCW(this, -1));
 
