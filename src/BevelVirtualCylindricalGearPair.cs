@@ -1,8 +1,5 @@
 using System;
 using System.ComponentModel;
-using CALLEMEX.MathUtility;
-using CALLEMEX.MastaAPIUtility;
-using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 
 namespace CALLEMEX
 {
@@ -10,7 +7,7 @@ namespace CALLEMEX
     /// Class with calculations for ISO 10300 Method B2 Virtual Cylindrical Gear Set.
     /// </summary>
     [Description("Bevel Virtual Cylindrical Gear Set ISO 10300 Method B2")]
-    public sealed class BevelVirtualCylindricalGearPair : BaseCalculatorVirtualCylindricalGearPair
+    public sealed class BevelVirtualCylindricalGearPair : JPG
     {
         /// <summary>
         /// The true flag builds the pinion and false builds the wheel, both from the same gear and
@@ -21,18 +18,20 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// Length of Contact
+        /// Length of Contact: the pinion's and the wheel's lengths of action from tip to pitch circle
+        /// (ISO 10300-1:2014 B 19).
         /// </summary>
-        protected override double Length_of_Contact => VirtualWheel.Length_of_Action + VirtualPinion.Length_of_Action;
+        protected override double LMV => VirtualWheel.LHDT + VirtualPinion.LHDT;
 
         /// <summary>
-        /// Contact Ratio
+        /// Contact Ratio: the transverse and the face contact ratios combined (ISO 10300-1:2014 B 23).
         /// </summary>
-        protected override double Trans_Contact => Math.Sqrt(MathUtils.Squared(Transverse_Contact_Ratio) + MathUtils.Squared(Overlap_Ratio));
+        protected override double WMV => Math.Sqrt(KWP.RT(FYGT) + KWP.RT(ZHDT));
 
         /// <summary>
-        /// Face width times sin(Beta) over pi times normal module; Beta of zero gives zero.
+        /// Face contact ratio: face width times sin(Beta) over pi times normal module (ISO
+        /// 10300-1:2014 B 4a); Beta of zero gives zero.
         /// </summary>
-        protected override double Length_of_Contact_Mid => Face_Width * Math.Sin(Beta) / (MathUtil.Pi * Normal_Module);
+        protected override double YMV => DAGT.JRV * Math.Sin(YHDT) / (Math.PI * DTDT);
     }
 }
