@@ -24,16 +24,16 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
     ///     A conical gear cutter, with its blade geometry, 3D geometry and drawings of its blades.
     /// </summary>
     [Description("Conical Gear Cutter")]
-    public abstract class Cutter : DynamicReportableProperty, ICutter, IDrawableProperty, IHTMLReportable
+    public abstract class Cutter : DynamicReportableProperty, ICutter, IDrawableProperty, CRE
     {
-        public ReportInXLS HTMLPage
+        public ERE HTMLPage
         {
-            get { return new ReportInXLS(LinksToOtherReports); }
+            get { return new ERE(LinksToOtherReports); }
         }
         
-        public LinksToOtherReports LinksToOtherReports
+        public YQE LinksToOtherReports
         {
-            get { return new LinksToOtherReports();}
+            get { return new YQE();}
         }
 
         bool validitytest;
@@ -201,7 +201,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         {
             get
             {
-                if (CutterGaugeLength == CutterGaugeLengths.FourAndAHalfInch)
+                if (CutterGaugeLength == CutterGaugeLengths.Value114_3)
                 {
                     // Gauge lengths of 4.5 in (0.1143 m) and, for every other setting, 3.625 in
                     // (0.092075 m).
@@ -617,7 +617,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
             {
                 // In letter mode the stored length is ignored and the length comes from the letter
                 // table, converted through SphericalRadius.
-                if (this.topremEntryType == TopremEntryType.Letters)
+                if (this.topremEntryType == TopremEntryType.TopremLetter)
                 {
                     return SphericalRadius(BladeLengthFromTopremLetter(TopremLetterConcave), ConicalFlanks.Concave);
                 }
@@ -640,7 +640,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         {
             get
             {
-                if (this.topremEntryType == TopremEntryType.Letters)
+                if (this.topremEntryType == TopremEntryType.TopremLetter)
                 {
                     return SphericalRadius(BladeLengthFromTopremLetter(TopremLetterConvex), ConicalFlanks.Convex);
                 }
@@ -681,7 +681,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         {
             get
             {
-                if(this.topremEntryType==TopremEntryType.Letters)
+                if(this.topremEntryType==TopremEntryType.TopremLetter)
                 {
                     return this.TopremAngleFromTopremLetter(TopremLetterConcave);
                 }
@@ -704,7 +704,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         {
             get
             {
-                if (this.topremEntryType == TopremEntryType.Letters)
+                if (this.topremEntryType == TopremEntryType.TopremLetter)
                 {
                     return this.TopremAngleFromTopremLetter(TopremLetterConvex);
                 }
@@ -995,8 +995,8 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
             {
                 // The search range runs from zero to the parabolic apex of that blade; a zero or
                 // negative apex leaves an empty or reversed range for the solver.
-                RootFinder solver = new RootFinder(new ParameterisedFunction(ParabolicRollLengthInCutterConvex), new DoubleRange(0, ParabolicApex(BladeSideFromFlank(P))), 1e-8, 1e-8, new object[] { BladeSideFromFlank(P) });
-                return solver.FindRoot();
+                IRN solver = new IRN(new CRN(ParabolicRollLengthInCutterConvex), new DoubleRange(0, ParabolicApex(BladeSideFromFlank(P))), 1e-8, 1e-8, new object[] { BladeSideFromFlank(P) });
+                return solver.FU();
             });
         }
         private double ParabolicRollLengthInCutterConvex(double u, params object[] includeConvex)
@@ -1084,7 +1084,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         /// </summary>
         /// <param name="usetipradius"></param>
         /// <returns></returns>
-        public PlanarCoordinate RollingLengthFromCutterApex(bool usetipradius)
+        public UZP RollingLengthFromCutterApex(bool usetipradius)
         {
             double u = PointRadius(usetipradius);
             int s = usetipradius ? -1 : 1;
@@ -1093,7 +1093,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
             double d = RollingTipRadiusCutter(usetipradius) * Math.Cos(BladeAngle(usetipradius));
             u += s * d;
             double v = RollingTipRadiusCutter(usetipradius) * Math.Sin(BladeAngle(usetipradius));
-            PlanarCoordinate Rolling_tip_center = new PlanarCoordinate(u, v);
+            UZP Rolling_tip_center = new UZP(u, v);
             return Rolling_tip_center;
         }
         /// <summary>
@@ -1101,9 +1101,9 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         /// </summary>
         /// <param name="usetipradius"></param>
         /// <returns></returns>
-        public PlanarCoordinate FaltureToTipPoint(bool usetipradius)
+        public UZP FaltureToTipPoint(bool usetipradius)
         {
-            PlanarCoordinate Rolling_tip_center = RollingLengthFromCutterApex(usetipradius);
+            UZP Rolling_tip_center = RollingLengthFromCutterApex(usetipradius);
             double u = Rolling_tip_center.X;
             int s = usetipradius ? -1 : 1;
             // Places the edge-radius centre where a circle of radius (arc radius + edge radius)
@@ -1112,7 +1112,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
             double v = Math.Sqrt(MathFunctions.Square(RollingTipRadiusCutter(usetipradius) + EdgeRadius(usetipradius)) - MathFunctions.Square(Rolling_tip_center.Y + EdgeRadius(usetipradius)));
             u -= s * v;
             double d = -EdgeRadius(usetipradius);
-            PlanarCoordinate k = new PlanarCoordinate(u, d);
+            UZP k = new UZP(u, d);
             return k;
         }
         /// <summary>
@@ -1122,8 +1122,8 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         /// <returns></returns>
         public double RootAngleUsingTip(bool usetipradius)
         {
-            PlanarCoordinate falture = RollingLengthFromCutterApex(usetipradius);
-            PlanarCoordinate faulturetiptip = FaltureToTipPoint(usetipradius);
+            UZP falture = RollingLengthFromCutterApex(usetipradius);
+            UZP faulturetiptip = FaltureToTipPoint(usetipradius);
             // Angle between the edge-radius centre and the arc centre, which is the angle the edge
             // radius sweeps before it meets the arc.
             double u = Math.Abs(Math.Atan((falture.X - faulturetiptip.X) / (falture.Y + EdgeRadius(usetipradius))));
@@ -1263,7 +1263,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
 
                 case CutterBladeType.CircularArc:
                     {
-                        PlanarCoordinate cutter_apex = RollingLengthFromCutterApex(P);
+                        UZP cutter_apex = RollingLengthFromCutterApex(P);
                         double d = RollingTipRadiusCutter(P);
                         // The parameter u is arc length, so u/d is the angle turned along the arc
                         // from the blade angle.
@@ -1294,7 +1294,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
                     }
                 case CutterBladeType.CircularArc:
                     {
-                        PlanarCoordinate cutter_apex = RollingLengthFromCutterApex(R);
+                        UZP cutter_apex = RollingLengthFromCutterApex(R);
                         double d = RollingTipRadiusCutter(R);
                         double w1 = -(d * Math.Sin(w + (u / d)) - cutter_apex.Y);
                         r = new QZP(r.X, r.Y, w1);
@@ -1801,7 +1801,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
                     yield return () => TopremAngleConcave;
                     yield return () => TopremAngleConvex;
                 }
-                else if (TopremEntryType == TopremEntryType.Letters)
+                else if (TopremEntryType == TopremEntryType.TopremLetter)
                 {
                     yield return () => TopremLengthConcave;
                     yield return () => TopremLengthConvex;
@@ -1880,13 +1880,13 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
                 DrawingPen drawingPen = new DrawingPen(monochrome ? Color.Black : Color.Aquamarine, 3);
                 QZP convexTip = TipPoint(true);
                 QZP concaveTip = TipPoint(false);
-                DrawingFunctions.Line(group, new PlanarCoordinate(convexTip.X, convexTip.Y), new PlanarCoordinate(concaveTip.X, concaveTip.Y), drawingPen);
+                DrawingFunctions.Line(group, new UZP(convexTip.X, convexTip.Y), new UZP(concaveTip.X, concaveTip.Y), drawingPen);
                 if(selectedDrawingOptions.Contains(DrawingNames.Measurements))
                 {
-                    PlanarCoordinate downtip = new PlanarCoordinate(0, -AnnotationOffset(true));
+                    UZP downtip = new UZP(0, -AnnotationOffset(true));
                     double nominalpointwidth = System.Math.Abs(PointRadius(true) - PointRadius(false));
-                    DrawingFunctions.DrawLinearDimensionTag(dimensions, new PlanarCoordinate(PointRadius(true), 0),
-                       new PlanarCoordinate(PointRadius(false), 0), downtip, "Point Width: " + UnitSystem.LinearSmall.ToDisplayString(nominalpointwidth, true),
+                    DrawingFunctions.DrawLinearDimensionTag(dimensions, new UZP(PointRadius(true), 0),
+                       new UZP(PointRadius(false), 0), downtip, "Point Width: " + UnitSystem.LinearSmall.ToDisplayString(nominalpointwidth, true),
                        PointWidthFont, Annotation.Alignment.Centre, Math.PI);
                 }
             }
@@ -1907,7 +1907,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
             {
                 QZP start = EdgeRadiusInCutterSys(0, angles[i - 1], convex);
                 QZP end = EdgeRadiusInCutterSys(0, angles[i], convex);
-                DrawingFunctions.Line(drawable, new PlanarCoordinate(start.X, start.Z), new PlanarCoordinate(end.X, end.Z), drawingPen);
+                DrawingFunctions.Line(drawable, new UZP(start.X, start.Z), new UZP(end.X, end.Z), drawingPen);
             }
         }
 
@@ -1918,8 +1918,8 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         {
             for(double i = 1; i <= NoOfEdges; i++)
             {
-                PlanarCoordinate start = BladePoint(convex, (i - 1) / NoOfEdges);
-                PlanarCoordinate end = BladePoint(convex, i / NoOfEdges);
+                UZP start = BladePoint(convex, (i - 1) / NoOfEdges);
+                UZP end = BladePoint(convex, i / NoOfEdges);
                 DrawingFunctions.Line(drawable, start, end, drawingPen);
             }
         }
@@ -1947,29 +1947,29 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         {
             double along = DimensionedArcRadius(convex) * Math.Cos(BladeAngleFromStateFlank(FlankFromBladeSide(convex)));
             double across = DimensionedArcRadius(convex) * Math.Sin(BladeAngleFromStateFlank(FlankFromBladeSide(convex)));
-            PlanarCoordinate midpoint = new PlanarCoordinate(PointRadius(convex), 0);
-            PlanarCoordinate toCentre = PlanarCoordinate.Multiply(-InvertNumberFromBool(convex), new PlanarCoordinate(along, 0));
-            DrawingFunctions.Line(drawable, midpoint, PlanarCoordinate.Add(midpoint, toCentre), DimensionPen);
-            PlanarCoordinate offset = new PlanarCoordinate(0, (CuttingShaftAngleOutside && convex || !CuttingShaftAngleOutside && !convex) ? -across : across);
+            UZP midpoint = new UZP(PointRadius(convex), 0);
+            UZP toCentre = UZP.SOIT(-InvertNumberFromBool(convex), new UZP(along, 0));
+            DrawingFunctions.Line(drawable, midpoint, UZP.FUCT(midpoint, toCentre), DimensionPen);
+            UZP offset = new UZP(0, (CuttingShaftAngleOutside && convex || !CuttingShaftAngleOutside && !convex) ? -across : across);
             // When the blade is shorter than the arc radius, the radius is shown on an auxiliary
             // line, since the drawn segment is clipped to the blade length.
             if(DimensionedArcRadius(convex) < RollingTipRadiusCutter(convex))
             {
-                DrawingFunctions.AuxiliaryLine(drawable, midpoint, PlanarCoordinate.Add(PlanarCoordinate.Add(midpoint, toCentre), offset), PlanarCoordinate.Zero, "Spherical Radius " + UnitSystem.LinearSmall.ToDisplayString(RollingTipRadiusCutter(convex), true), PointWidthFont);
+                DrawingFunctions.AuxiliaryLine(drawable, midpoint, UZP.FUCT(UZP.FUCT(midpoint, toCentre), offset), UZP.KOA, "Spherical Radius " + UnitSystem.LinearSmall.ToDisplayString(RollingTipRadiusCutter(convex), true), PointWidthFont);
             }
             else
             {
-                DrawingFunctions.Line(drawable, midpoint, PlanarCoordinate.Add(PlanarCoordinate.Add(midpoint, toCentre), offset), DimensionPen);
-                DrawingFunctions.DrawAngularDimensionTag(drawable, "Spherical Radius " + UnitSystem.LinearSmall.ToDisplayString(RollingTipRadiusCutter(convex), true), midpoint, PlanarCoordinate.Add(PlanarCoordinate.Add(midpoint, toCentre), offset), PointWidthFont, Annotation.Alignment.Centre, Math.PI);
+                DrawingFunctions.Line(drawable, midpoint, UZP.FUCT(UZP.FUCT(midpoint, toCentre), offset), DimensionPen);
+                DrawingFunctions.DrawAngularDimensionTag(drawable, "Spherical Radius " + UnitSystem.LinearSmall.ToDisplayString(RollingTipRadiusCutter(convex), true), midpoint, UZP.FUCT(UZP.FUCT(midpoint, toCentre), offset), PointWidthFont, Annotation.Alignment.Centre, Math.PI);
             }
             double arcRadius = along / 4;
             if(arcRadius > 0)
             {
                 double endAngle = CuttingShaftAngleOutside ? BladeAngleFromStateFlank(FlankFromBladeSide(convex)) : -BladeAngleFromStateFlank(FlankFromBladeSide(convex));
                 DrawingFunctions.Arc(drawable, arcRadius, convex ? MathConstants.Pi : 2 * MathConstants.Pi, endAngle, midpoint, null);
-                PlanarCoordinate labelOffset = PlanarCoordinate.Multiply((CuttingShaftAngleOutside && convex || !CuttingShaftAngleOutside && !convex ? -1 : 1) * 0.25, new PlanarCoordinate(along, across));
-                PlanarCoordinate labelStart = PlanarCoordinate.Subtract(PlanarCoordinate.Add(midpoint, labelOffset), new PlanarCoordinate(along, 2 * along));
-                PlanarCoordinate labelEnd = PlanarCoordinate.Add(PlanarCoordinate.Add(midpoint, labelOffset), new PlanarCoordinate(along, 2 * along));
+                UZP labelOffset = UZP.SOIT((CuttingShaftAngleOutside && convex || !CuttingShaftAngleOutside && !convex ? -1 : 1) * 0.25, new UZP(along, across));
+                UZP labelStart = UZP.HVIT(UZP.FUCT(midpoint, labelOffset), new UZP(along, 2 * along));
+                UZP labelEnd = UZP.FUCT(UZP.FUCT(midpoint, labelOffset), new UZP(along, 2 * along));
                 Annotation.Alignment alignment = CuttingShaftAngleOutside ? Annotation.Alignment.Centre : convex ? Annotation.Alignment.Right : Annotation.Alignment.Left;
                 DrawingFunctions.DrawAngularDimensionTag(drawable, "Blade Angle " + UnitSystem.Angle.ToDisplayString(Math.Abs(BladeAngleFromStateFlank(FlankFromBladeSide(convex))), true), labelStart, labelEnd, PointWidthFont, alignment, Math.PI);
             }
@@ -1979,44 +1979,44 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         /// </summary>
         private void DrawParabolicBladeDimensions(DrawingGroup drawable, bool convex)
         {
-            PlanarCoordinate midpoint = new PlanarCoordinate(PointRadius(convex), 0);
+            UZP midpoint = new UZP(PointRadius(convex), 0);
             double w = System.Math.Abs(BladeAngleFromStateFlank(FlankFromBladeSide(convex)));
             double f = ParabolicApex(convex);
-            PlanarCoordinate toApex = PlanarCoordinate.Multiply(-2 * f, new PlanarCoordinate(InvertNumberFromBool(convex) * Math.Cos(MathConstants.Pi / 2 - w), Math.Sin(MathConstants.Pi / 2 - w)));
-            DrawingFunctions.Line(drawable, midpoint, PlanarCoordinate.Add(midpoint, toApex), DimensionPen);
-            DrawingFunctions.Line(drawable, midpoint, PlanarCoordinate.Subtract(midpoint, new PlanarCoordinate(0, 2 * f * Math.Sin(MathConstants.Pi / 2 - w))), DimensionPen);
+            UZP toApex = UZP.SOIT(-2 * f, new UZP(InvertNumberFromBool(convex) * Math.Cos(MathConstants.Pi / 2 - w), Math.Sin(MathConstants.Pi / 2 - w)));
+            DrawingFunctions.Line(drawable, midpoint, UZP.FUCT(midpoint, toApex), DimensionPen);
+            DrawingFunctions.Line(drawable, midpoint, UZP.HVIT(midpoint, new UZP(0, 2 * f * Math.Sin(MathConstants.Pi / 2 - w))), DimensionPen);
             if(f > 0)
             {
                 double endAngle = (CuttingShaftAngleOutside ? 1 : -1) * BladeAngleFromStateFlank(FlankFromBladeSide(convex));
                 DrawingFunctions.Arc(drawable, f, -MathConstants.Pi / 2, endAngle, midpoint, null);
-                PlanarCoordinate labelStart = PlanarCoordinate.Subtract(midpoint, new PlanarCoordinate(f, 2 * f));
-                PlanarCoordinate labelEnd = PlanarCoordinate.Add(midpoint, new PlanarCoordinate(f, f));
+                UZP labelStart = UZP.HVIT(midpoint, new UZP(f, 2 * f));
+                UZP labelEnd = UZP.FUCT(midpoint, new UZP(f, f));
                 Annotation.Alignment alignment = convex ? Annotation.Alignment.Right : Annotation.Alignment.Left;
                 DrawingFunctions.DrawAngularDimensionTag(drawable, "Blade Angle " + UnitSystem.Angle.ToDisplayString(Math.Abs(w), true), labelStart, labelEnd, PointWidthFont, alignment, Math.PI);
             }
-            PlanarCoordinate offset = PlanarCoordinate.Multiply(0.5, new PlanarCoordinate(AnnotationOffset(convex), 0));
-            DrawingFunctions.DrawLinearDimensionTag(drawable, midpoint, PlanarCoordinate.Add(midpoint, toApex), offset, "Apex of parabola " + UnitSystem.LinearSmall.ToDisplayString(f, true), PointWidthFont, Annotation.Alignment.Centre, Math.PI);
+            UZP offset = UZP.SOIT(0.5, new UZP(AnnotationOffset(convex), 0));
+            DrawingFunctions.DrawLinearDimensionTag(drawable, midpoint, UZP.FUCT(midpoint, toApex), offset, "Apex of parabola " + UnitSystem.LinearSmall.ToDisplayString(f, true), PointWidthFont, Annotation.Alignment.Centre, Math.PI);
         }
         /// <summary>
         ///     Draws the point radius dimension of a circular arc blade.
         /// </summary>
         private void DrawPointRadiusDimension(DrawingGroup drawable, bool convex)
         {
-            PlanarCoordinate midpoint = new PlanarCoordinate(PointRadius(convex), 0);
+            UZP midpoint = new UZP(PointRadius(convex), 0);
             double offset = DimensionedArcRadius(convex) * Math.Sin(BladeAngleFromStateFlank(FlankFromBladeSide(convex)));
             string pointRadius = string.Format("Point Radius {0}", UnitSystem.LinearSmall.ToDisplayString(PointRadius(convex), true));
-            PlanarCoordinate toAxis = PlanarCoordinate.Multiply(InvertNumberFromBool(convex), new PlanarCoordinate(Math.Min(PointRadius(convex), DimensionedArcRadius(convex)), 0));
+            UZP toAxis = UZP.SOIT(InvertNumberFromBool(convex), new UZP(Math.Min(PointRadius(convex), DimensionedArcRadius(convex)), 0));
             if(PointRadius(convex) > DimensionedArcRadius(convex))
             {
-                DrawingFunctions.AuxiliaryLine(drawable, PlanarCoordinate.Subtract(midpoint, toAxis), midpoint, new PlanarCoordinate(0, Math.Abs(offset)), pointRadius, PointWidthFont);
+                DrawingFunctions.AuxiliaryLine(drawable, UZP.HVIT(midpoint, toAxis), midpoint, new UZP(0, Math.Abs(offset)), pointRadius, PointWidthFont);
                 return;
             }
-            DrawingFunctions.DrawLinearDimensionTag(drawable, PlanarCoordinate.Subtract(midpoint, toAxis), midpoint, new PlanarCoordinate(0, Math.Abs(offset)), pointRadius, PointWidthFont, Annotation.Alignment.Centre, Math.PI);
+            DrawingFunctions.DrawLinearDimensionTag(drawable, UZP.HVIT(midpoint, toAxis), midpoint, new UZP(0, Math.Abs(offset)), pointRadius, PointWidthFont, Annotation.Alignment.Centre, Math.PI);
         }
 
         private double DimensionedArcRadius(bool convex)
         {
-            return Math.Min(RollingTipRadiusCutter(convex), PlanarCoordinate.Subtract(BladeStartPoint(convex), BladeEndPoint(convex)).Length);
+            return Math.Min(RollingTipRadiusCutter(convex), UZP.HVIT(BladeStartPoint(convex), BladeEndPoint(convex)).XEY);
         }
 
         /// <summary>
@@ -2024,16 +2024,16 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         /// </summary>
         private void DrawStraightBladeAngleDimension(DrawingGroup drawable, bool convex)
         {
-            PlanarCoordinate start = BladeStartPoint(convex);
-            PlanarCoordinate middle = PlanarCoordinate.Divide(PlanarCoordinate.Add(BladeEndPoint(convex), start), 2);
+            UZP start = BladeStartPoint(convex);
+            UZP middle = UZP.EYDG(UZP.FUCT(BladeEndPoint(convex), start), 2);
             double bladeAngle = BladeAngleFromStateFlank(FlankFromBladeSide(convex));
             double angle = CuttingShaftAngleOutside ? bladeAngle : -bladeAngle;
-            double length = PlanarCoordinate.Subtract(middle, start).Length / 2;
-            PlanarCoordinate up = new PlanarCoordinate(0, length);
+            double length = UZP.HVIT(middle, start).XEY / 2;
+            UZP up = new UZP(0, length);
             // Skips the tag when the start and middle points coincide, giving zero length.
             if(length / 2 > 0)
             {
-                DrawingFunctions.DrawAngleTag(drawable, PlanarCoordinate.Add(middle, up), middle, angle, "Blade Angle ", PointWidthFont);
+                DrawingFunctions.DrawAngleTag(drawable, UZP.FUCT(middle, up), middle, angle, "Blade Angle ", PointWidthFont);
             }
         }
 
@@ -2043,18 +2043,18 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         private void DrawTopremAngleDimension(DrawingGroup drawable, bool convex)
         {
             double direction = 1.5 * Math.PI - BladeAngle(convex) + TopremAngle(convex);
-            PlanarCoordinate along = PlanarCoordinate.Multiply(CutterSharpEdgeLength(convex), new PlanarCoordinate(InvertNumberFromBool(convex) * Math.Cos(direction), Math.Sin(direction)));
-            PlanarCoordinate topremStart = ToPlanarXZ(TopremInCutterSys(0, CutterSharpEdgeLength(convex), convex));
+            UZP along = UZP.SOIT(CutterSharpEdgeLength(convex), new UZP(InvertNumberFromBool(convex) * Math.Cos(direction), Math.Sin(direction)));
+            UZP topremStart = ToPlanarXZ(TopremInCutterSys(0, CutterSharpEdgeLength(convex), convex));
             double angle = -InvertNumberFromBool(convex) * TopremAngle(convex);
             double length = CutterSharpEdgeLength(convex);
             if(length > 0)
             {
-                DrawingFunctions.DrawAngleTag(drawable, PlanarCoordinate.Add(topremStart, along), topremStart, angle, "Toprem Angle", PointWidthFont);
+                DrawingFunctions.DrawAngleTag(drawable, UZP.FUCT(topremStart, along), topremStart, angle, "Toprem Angle", PointWidthFont);
             }
         }
-        protected PlanarCoordinate ToPlanarXZ(in QZP X)
+        protected UZP ToPlanarXZ(in QZP X)
         {
-            return new PlanarCoordinate(X.X, X.Z);
+            return new UZP(X.X, X.Z);
         }
         protected QZP EdgeRadiusEndPoint(bool P)
         {
@@ -2070,17 +2070,17 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         /// </summary>
         private void DrawToprem(DrawingGroup drawable, bool convex, DrawingPen pen, string[] selectedDrawingOptions)
         {
-            PlanarCoordinate topremStart = ToPlanarXZ(TopremInCutterSys(0, CutterSharpEdgeLength(convex), convex));
-            PlanarCoordinate topremEnd = ToPlanarXZ(TopremInCutterSys(0, 0, convex));
+            UZP topremStart = ToPlanarXZ(TopremInCutterSys(0, CutterSharpEdgeLength(convex), convex));
+            UZP topremEnd = ToPlanarXZ(TopremInCutterSys(0, 0, convex));
             DrawingFunctions.Line(drawable, topremStart, ToPlanarXZ(EdgeRadiusEndPoint(convex)), pen);
             if(selectedDrawingOptions.Contains(DrawingNames.Measurements))
             {
-                PlanarCoordinate offset = new PlanarCoordinate(AnnotationOffset(convex) / 3, 0);
+                UZP offset = new UZP(AnnotationOffset(convex) / 3, 0);
                 Annotation.Alignment alignment = convex ? Annotation.Alignment.Right : Annotation.Alignment.Left;
                 DrawingFunctions.DrawLinearDimensionTag(drawable, topremStart, topremEnd, offset, "Toprem Length: " + UnitSystem.LinearSmall.ToDisplayString(CutterSharpEdgeLength(convex), true), PointWidthFont, alignment, Math.PI);
                 DrawTopremAngleDimension(drawable, convex);
                 // Depth is the vertical gap between the toprem start and its tip-plane crossing.
-                DrawingFunctions.DrawLinearDimensionTag(drawable, topremStart, new PlanarCoordinate(topremStart.X, topremEnd.Y), new PlanarCoordinate(2 * AnnotationOffset(convex), 0), "Toprem Depth: " + UnitSystem.LinearSmall.ToDisplayString(topremEnd.Y - topremStart.Y, true), PointWidthFont, Annotation.Alignment.Centre, convex ? MathConstants.Pi / 2 : 3 * MathConstants.Pi / 2);
+                DrawingFunctions.DrawLinearDimensionTag(drawable, topremStart, new UZP(topremStart.X, topremEnd.Y), new UZP(2 * AnnotationOffset(convex), 0), "Toprem Depth: " + UnitSystem.LinearSmall.ToDisplayString(topremEnd.Y - topremStart.Y, true), PointWidthFont, Annotation.Alignment.Centre, convex ? MathConstants.Pi / 2 : 3 * MathConstants.Pi / 2);
             }
         }
 
@@ -2106,24 +2106,24 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         /// <summary>
         ///     Gets the point where the blade profile starts.
         /// </summary>
-        private PlanarCoordinate BladeStartPoint(bool convex)
+        private UZP BladeStartPoint(bool convex)
         {
             double start = BladeStartParameter(FlankFromBladeSide(convex));
             QZP point = BladeInCutterSys(0, start, convex);
-            return new PlanarCoordinate(point.X, point.Z);
+            return new UZP(point.X, point.Z);
         }
         /// <summary>
         ///     Gets the point where the blade profile ends.
         /// </summary>
-        private PlanarCoordinate BladeEndPoint(bool convex)
+        private UZP BladeEndPoint(bool convex)
         {
             QZP point = BladeInCutterSys(0, RangeOfLcUpBlade.Max, convex);
-            return new PlanarCoordinate(point.X, point.Z);
+            return new UZP(point.X, point.Z);
         }
         /// <summary>
         ///     Gets the point of the blade profile at the given fraction between its start and its end.
         /// </summary>
-        private PlanarCoordinate BladePoint(bool convex, double fraction)
+        private UZP BladePoint(bool convex, double fraction)
         {
             // The fraction must lie in [0, 1]; callers step it as i / count.
             if (fraction < 0 || fraction > 1)
@@ -2136,7 +2136,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
             double end = RangeOfLcUpBlade == null ? 10 : RangeOfLcUpBlade.Max;
             double u = start + fraction * (end - start);
             QZP point = BladeInCutterSys(0, u, convex);
-            return new PlanarCoordinate(point.X, point.Z);
+            return new UZP(point.X, point.Z);
         }
 
         /// <summary>
@@ -2164,9 +2164,9 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
             {
                 DrawToprem(drawable, convex, topremPen, selectedDrawingOptions);
             }
-            PlanarCoordinate titleCentre = new PlanarCoordinate((BladeEndPoint(convex).X + BladeStartPoint(convex).X) / 2, PointWidthFont * 5);
-            PlanarCoordinate titleStart = PlanarCoordinate.Subtract(titleCentre, new PlanarCoordinate(PointWidthFont * 1.5, PointWidthFont * 1.5));
-            PlanarCoordinate titleEnd = PlanarCoordinate.Add(titleCentre, new PlanarCoordinate(PointWidthFont * 1.5, PointWidthFont * 1.5));
+            UZP titleCentre = new UZP((BladeEndPoint(convex).X + BladeStartPoint(convex).X) / 2, PointWidthFont * 5);
+            UZP titleStart = UZP.HVIT(titleCentre, new UZP(PointWidthFont * 1.5, PointWidthFont * 1.5));
+            UZP titleEnd = UZP.FUCT(titleCentre, new UZP(PointWidthFont * 1.5, PointWidthFont * 1.5));
             DrawingFunctions.DrawAngularDimensionTag(group, convex ? "Inner Blade" : "Outer Blade", titleStart, titleEnd, PointWidthFont * 1.5, Annotation.Alignment.Centre, 0);
             return group;
         }
@@ -2182,11 +2182,11 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         /// <summary>
         /// Calculates the outline of a blade for drawings.
         /// </summary>
-        private IEnumerable<PlanarCoordinate> BladeOutline(bool P)
+        private IEnumerable<UZP> BladeOutline(bool P)
         {
             DoubleRange multiple_value_2 = new DoubleRange(0, EdgeRadiusSweepAngle(P));
             double[] s = multiple_value_2.GriddedValues(NoOfTipSteps, false).ToArray();
-            List<PlanarCoordinate> cylinder = new List<PlanarCoordinate>();
+            List<UZP> cylinder = new List<UZP>();
             // The outline runs from the blade end down to its start, then round the edge radius
             // from its end back to the tip, then across the back, so the polygon is traversed in
             // order.
@@ -2198,8 +2198,8 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
             {
                 cylinder.Add(ToPlanarXZ(EdgeRadiusInCutterSys(0, s[m], P)));
             }
-            cylinder.Add(PlanarCoordinate.Add(ToPlanarXZ(TipPoint(P)), new PlanarCoordinate(BladeBackOffset(P), 0)));
-            cylinder.Add(new PlanarCoordinate(TipPoint(P).X + BladeBackOffset(P), BladeEndPoint(P).Y));
+            cylinder.Add(UZP.FUCT(ToPlanarXZ(TipPoint(P)), new UZP(BladeBackOffset(P), 0)));
+            cylinder.Add(new UZP(TipPoint(P).X + BladeBackOffset(P), BladeEndPoint(P).Y));
             return cylinder;
         }
 
@@ -2208,7 +2208,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         /// </summary>
         private void DrawBladeBody(DrawingGroup drawable, bool convex)
         {
-            IEnumerable<PlanarCoordinate> outline = BladeOutline(convex);
+            IEnumerable<UZP> outline = BladeOutline(convex);
             DrawingPolygon body = new DrawingPolygon(outline);
             body.Style.Action = DrawAction.Fill;
             DrawingStyle style = body.Style;
@@ -2220,7 +2220,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
             // cutter is not an SB cutter.
             if(CuttingShaftAngleOutside && !IsSBCutter)
             {
-                DrawingFunctions.Line(drawable, ToPlanarXZ(TipPoint(convex)), PlanarCoordinate.Add(ToPlanarXZ(TipPoint(convex)), new PlanarCoordinate(BladeBackOffset(convex), 0)), OutlinePen);
+                DrawingFunctions.Line(drawable, ToPlanarXZ(TipPoint(convex)), UZP.FUCT(ToPlanarXZ(TipPoint(convex)), new UZP(BladeBackOffset(convex), 0)), OutlinePen);
             }
         }
         #endregion
