@@ -33,6 +33,9 @@ namespace CALLEMEX
         // The solid of all the teeth.
         protected abstract PGE TKL(TaskProgress P);
 
+        // A copy of this geometry, for a manufactured gear to hold as its own.
+        public IPU AFL() => (IPU)HKL();
+
         // The angular position of tooth P about the gear axis: P angular pitches.
         public double EUCT(int P) => 2.0 * Math.PI * P / GXM.SYO;
     }
