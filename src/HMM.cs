@@ -157,6 +157,8 @@ namespace CALLEMEX
         /// Over 1e-5 rounds to six places; 5e-6 to 1e-5 rounds to half steps of 1e-6, e.g. 7.3e-6
         /// becomes 7.5e-6; smaller rounds to seven places.
         /// </summary>
+        public static double NG(double P) => RoundToleranceValue(P);
+
         public static double RoundToleranceValue(double target)
         {
             // Metric values are scaled to one unit before rounding and converted back after.

@@ -79,14 +79,24 @@ namespace CALLEMEX
         protected abstract string CYE { get; }
 
         /// <summary>
-        /// Picks the strategy from the database of single load strategies.
+        /// Picks the strategy from the database of single load strategies; none for an optimiser
+        /// without one, whose strategy is then set directly.
         /// </summary>
-        public abstract DatabaseWithSelectedItem IYV { get; set; }
+        public virtual DatabaseWithSelectedItem IYV
+        {
+            get => null;
+            set => DesignSpaceSearchStrategy = (ZDN)value?.SelectedItem;
+        }
 
         /// <summary>
-        /// Picks the strategy from the database of duty cycle strategies.
+        /// Picks the strategy from the database of duty cycle strategies; none for an optimiser
+        /// without one.
         /// </summary>
-        public abstract DatabaseWithSelectedItem PYV { get; set; }
+        public virtual DatabaseWithSelectedItem PYV
+        {
+            get => null;
+            set => DesignSpaceSearchStrategy = (ZDN)value?.SelectedItem;
+        }
 
         /// <summary>
         /// The strategy used when the analysis is a duty cycle.
