@@ -15,6 +15,11 @@ namespace CALLEMEX
         {
         }
 
+        /// <summary>
+        /// The bevel set (spiral, Zerol, straight bevel and differential sets) of this mesh.
+        /// </summary>
+        public new JVU QTGT => (JVU)base.QTGT;
+
         public new YOU DAGT => (YOU)base.DAGT;
 
         public new YOU GAGT => (YOU)base.GAGT;
