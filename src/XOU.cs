@@ -24,6 +24,11 @@ namespace CALLEMEX
 
         public new YOU GAGT => (YOU)base.GAGT;
 
+        // The meshed gears of a bevel mesh are bevel meshed gears.
+        public new SOU EIGT => (SOU)base.EIGT;
+
+        public new SOU QIGT => (SOU)base.QIGT;
+
 
         /// <summary>
         /// The pinion's section distance of a section given by the wheel's: the pitch cones of a
