@@ -6,7 +6,6 @@ namespace CALLEMEX
     using CALLEMEX.MathUtility;
     using CALLEMEX.Gears.GearDesigns;
     using System.ComponentModel;
-    using static CALLEMEX.Utility.Defaults.Default;
     using static CALLEMEX.Utility.UnitsAndMeasurements.UnitConversions;
 
     /// <summary>
