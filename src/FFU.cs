@@ -110,7 +110,7 @@ namespace CALLEMEX
         {
             // Each added planet is built as a pinion and registered in the set before it is
             // returned.
-            NFU planetGear = new NFU(this, isPinion: true);
+            NFU planetGear = new NFU(this, true);
             QDW(planetGear);
             return planetGear;
         }
