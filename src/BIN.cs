@@ -101,7 +101,7 @@ namespace CALLEMEX
         }
 
         // The same brick with its bottom and top faces swapped, which turns its orientation.
-        private static List<ENN> Mirrored(List<ENN> P)
+        internal static List<ENN> Mirrored(List<ENN> P)
         {
             var order = P.Count == 20
                 ? new[] { 4, 5, 6, 7, 0, 1, 2, 3, 12, 13, 14, 15, 8, 9, 10, 11, 16, 17, 18, 19 }

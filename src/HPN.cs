@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using CALLEMEX.NodalAnalysis;
@@ -26,13 +27,128 @@ namespace CALLEMEX
             return nodes;
         }
 
+        private readonly List<OIN> elements = new List<OIN>();
+
+        // The plane elements of the mesh: corners first, then any midside nodes.
+        public IReadOnlyList<OIN> KT => elements;
+
+        // Adds a plane element.
+        public void ET(OIN P) => elements.Add(P);
+
+        // A new node on the arc about the axis from P to TT, at the fraction GT of the way: its
+        // angle and radius are interpolated, its axial position too.
+        public static ENN BD(ENN P, ENN TT, double GT)
+        {
+            double radius1 = Math.Sqrt(P.FAUG.QOA * P.FAUG.QOA + P.FAUG.ROA * P.FAUG.ROA);
+            double radius2 = Math.Sqrt(TT.FAUG.QOA * TT.FAUG.QOA + TT.FAUG.ROA * TT.FAUG.ROA);
+            double angle1 = Math.Atan2(P.FAUG.ROA, P.FAUG.QOA);
+            double turn = Math.Atan2(TT.FAUG.ROA, TT.FAUG.QOA) - angle1;
+            // The shorter way round.
+            if (turn > Math.PI) turn -= 2 * Math.PI;
+            if (turn < -Math.PI) turn += 2 * Math.PI;
+            double radius = radius1 + GT * (radius2 - radius1), angle = angle1 + GT * turn;
+            QZP point = new QZP(radius * Math.Cos(angle), radius * Math.Sin(angle), P.FAUG.IOA + GT * (TT.FAUG.IOA - P.FAUG.IOA));
+            return new ENN(ref point);
+        }
+
+        // A new node on the straight line from P to TT, at the fraction GT of the way.
+        public static ENN ZD(ENN P, ENN TT, double GT)
+        {
+            QZP point = new QZP(
+                P.FAUG.QOA + GT * (TT.FAUG.QOA - P.FAUG.QOA),
+                P.FAUG.ROA + GT * (TT.FAUG.ROA - P.FAUG.ROA),
+                P.FAUG.IOA + GT * (TT.FAUG.IOA - P.FAUG.IOA));
+            return new ENN(ref point);
+        }
+
+        // The solid mesh swept from this plane mesh along the direction TT over the length GT in P
+        // equal element layers, turning by CT (radians per length) about the axis DT as it goes.
+        public BIN PD(int P, EZP TT, double GT, EZP DT, double CT) =>
+            PD(TT, Enumerable.Range(0, P + 1).Select(i => GT * i / P).ToList(), DT, CT);
+
+        // The solid mesh swept from this plane mesh along the direction P, with its element layer
+        // boundaries at the distances TT, turning by DT (radians per length) about the axis GT. A
+        // mesh with midside nodes gets a mid layer in each element layer, whose nodes stand
+        // under the corner nodes alone. Each plane node lists its nodes along the sweep (CEMG, a
+        // null where a mid layer has none); the mesh's nodes are numbered in layer order.
+        public BIN PD(EZP P, IList<double> TT, EZP GT, double DT)
+        {
+            bool midLayers = AT.Any(node => node != null && node.QEMG);
+            var distances = new List<double>();
+            for (int i = 0; i < TT.Count; i++)
+            {
+                if (midLayers && i > 0)
+                    distances.Add((TT[i - 1] + TT[i]) / 2);
+                distances.Add(TT[i]);
+            }
+
+            double length = Math.Sqrt(P.QOA * P.QOA + P.ROA * P.ROA + P.IOA * P.IOA);
+            var mesh = new BIN();
+            var nodes = new NNN();
+            foreach (ENN node in AT.Where(node => node != null))
+                node.CEMG.Clear();
+            for (int layer = 0; layer < distances.Count; layer++)
+            {
+                bool mid = midLayers && layer % 2 == 1;
+                double distance = distances[layer];
+                EZP shift = new EZP(P.QOA / length * distance, P.ROA / length * distance, P.IOA / length * distance);
+                foreach (ENN node in AT.Where(node => node != null))
+                {
+                    if (mid && node.QEMG)
+                    {
+                        node.CEMG.Add(null);
+                        continue;
+                    }
+                    var swept = new NNN { new ENN(node) { QEMG = node.QEMG || mid } };
+                    swept.AG(DT * distance, ref GT);
+                    swept.XG(ref shift);
+                    node.CEMG.Add(swept[0]);
+                    nodes.Add(swept[0]);
+                }
+            }
+            mesh.AT = nodes;
+
+            int step = midLayers ? 2 : 1;
+            foreach (OIN element in elements)
+            {
+                bool quadratic = midLayers && element.AT.Count >= 8;
+                for (int layer = 0; layer + step < distances.Count; layer += step)
+                {
+                    var brick = new List<ENN>();
+                    for (int i = 0; i < 4; i++) brick.Add(element.AT[i].CEMG[layer]);
+                    for (int i = 0; i < 4; i++) brick.Add(element.AT[i].CEMG[layer + step]);
+                    if (quadratic)
+                    {
+                        for (int i = 4; i < 8; i++) brick.Add(element.AT[i].CEMG[layer]);
+                        for (int i = 4; i < 8; i++) brick.Add(element.AT[i].CEMG[layer + step]);
+                        for (int i = 0; i < 4; i++) brick.Add(element.AT[i].CEMG[layer + 1]);
+                    }
+                    if (brick.Any(node => node == null))
+                        continue;
+                    var solid = new OIN(brick, element.QT);
+                    if (solid.ZT() < 0)
+                        solid = new OIN(BIN.Mirrored(brick), element.QT);
+                    mesh.RT(solid);
+                }
+            }
+            return mesh;
+        }
+
         // A copy of the mesh rotated by P about the axis TT.
         public HPN WD(double P, EZP TT)
         {
             HPN copy = new HPN { Name = Name };
+            var copies = new Dictionary<ENN, ENN>();
             foreach (ENN node in AT)
-                copy.AT.Add(node == null ? null : new ENN(node));
+            {
+                ENN moved = node == null ? null : new ENN(node);
+                if (node != null)
+                    copies[node] = moved;
+                copy.AT.Add(moved);
+            }
             copy.AT.AG(P, ref TT);
+            foreach (OIN element in elements)
+                copy.ET(new OIN(element.AT.Select(node => node != null && copies.TryGetValue(node, out ENN moved) ? moved : node).ToList(), element.QT));
             return copy;
         }
 
@@ -52,6 +168,8 @@ namespace CALLEMEX
                         replaced[node] = match;
                 }
             }
+            foreach (OIN element in P.elements)
+                ET(new OIN(element.AT.Select(node => node != null && replaced.TryGetValue(node, out ENN kept) ? kept : node).ToList(), element.QT));
             foreach (ENN node in P.AT.Where(node => node != null))
             {
                 if (replaced.TryGetValue(node, out ENN keep))

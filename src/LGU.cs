@@ -1,5 +1,6 @@
 using System;
 using CALLEMEX.Gears;
+using CALLEMEX.MathUtility;
 using CALLEMEX.NodalAnalysis;
 using OpenTK.Graphics.OpenGL;
 
@@ -40,7 +41,7 @@ namespace CALLEMEX
         /// there is none.</summary>
         public Vector6D[,] CT { get; }
 
-        /// <summary>Sets the stress P3 at the fillet node of row P and column TT, at position GT.</summary>
+        /// <summary>Sets the stress DT at the fillet node of row P and column TT, at position GT.</summary>
         public void XT(int P, int TT, ref QZP GT, Vector6D DT)
         {
             positions[P, TT] = GT;

@@ -166,6 +166,74 @@ namespace CALLEMEX
 
         public void RXRT(TaskProgress P) => Cache.LT("Mesh3D", () => CZV(P ?? TaskProgress.NullTaskProgress));
 
+        /// <summary>Number of teeth modelled: the central tooth and the coupled teeth either side
+        /// (JSV), no more than the gear has.</summary>
+        public int SFRT => Math.Min(2 * QTGT.JSV + 1, MFW.SYO);
+
+        /// <summary>The central tooth (of id 0), from which the other teeth are taken.</summary>
+        public QQU ZFRT => BFRT;
+
+        [BJV("TeethOnly")]
+        private bool teethOnly;
+
+        /// <summary>Whether only the teeth are meshed, without the body under them.</summary>
+        public bool KFRT
+        {
+            get => teethOnly;
+            set
+            {
+                if (teethOnly != value)
+                {
+                    teethOnly = value;
+                    LTV();
+                }
+            }
+        }
+
+        /// <summary>Estimate of the number of element layers along the face width; without a
+        /// rule of its own a model keeps the number it has.</summary>
+        public virtual int WZV() => UZV;
+
+        /// <summary>The plane (transverse) mesh of the central tooth, made once.</summary>
+        public HPN MXRT(TaskProgress P) => Cache.LT("ToothMesh2D", () => KZV(P ?? TaskProgress.NullTaskProgress, false));
+
+        /// <summary>The flank nodes of all modelled teeth, as the node group of the flank (AZV).</summary>
+        public NNN MART(GearFlanks P)
+        {
+            var nodes = new NNN();
+            foreach (QQU tooth in VFRT)
+                nodes.QT(tooth.ZT(P));
+            nodes.KG = AZV(P);
+            return nodes;
+        }
+
+        /// <summary>The deck lines of the node group of the flank's nodes (MART).</summary>
+        public string UART(GearFlanks P) => MART(P).FG();
+
+        /// <summary>The deck lines of each modelled tooth's node groups: its flanks and fillets.</summary>
+        public string HART
+        {
+            get
+            {
+                var deck = new System.Text.StringBuilder();
+                foreach (QQU tooth in VFRT)
+                {
+                    foreach (GearFlanks flank in new[] { GearFlanks.FlankA, GearFlanks.FlankB })
+                    {
+                        NNN flankNodes = new NNN(tooth.ZT(flank)) { KG = tooth.PT(flank) };
+                        deck.Append(flankNodes.FG());
+                        NNN filletNodes = new NNN(flank == GearFlanks.FlankA ? tooth.NT : tooth.OT) { KG = tooth.IT(flank) };
+                        deck.Append(filletNodes.FG());
+                    }
+                }
+                return deck.ToString();
+            }
+        }
+
+        /// <summary>The deck lines of the node group of the bore, where the gear is held and its
+        /// pilot node is coupled.</summary>
+        public string ZXRT => IXRT.FG();
+
         /// <summary>The FE model of the gear (its mesh and stiffness), made once.</summary>
         public THO QXRT => Cache.LT("FEModel", () => new THO(JXRT));
 

@@ -25,6 +25,12 @@ namespace CALLEMEX.Gears.FEModel
         /// 3 dimensional finite element model of a spur gear
         /// </summary>
         [Description("Three-Dimensional")]
-        Tiff3D = 2
+        Tiff3D = 2,
+
+        /// <summary>
+        /// 2 dimensional finite element model of the whole gear about its axis, for ABAQUS
+        /// </summary>
+        [Description("Full Two-Dimensional Coaxial (ABAQUS)")]
+        Full2DCoaxialABAQUS = 3
     }
 }
