@@ -163,7 +163,7 @@ namespace CALLEMEX
     }
 
     [ExpandableProperty("ISO/DIN Cylindrical Mesh Single Flank Rating")]
-    public ZBG ISORatingResults
+    public KBG ISORatingResults
     {
       get
       {
