@@ -1654,6 +1654,26 @@ namespace CALLEMEX
         // The normal tooth thickness at the reference circle that the rack or cutter generates.
         public double ENFT => JWFT;
 
+        // How far the gear's face reaches past the mesh's face width on either side (the root
+        // stress face width takes up to a module of each, ISO 6336-3).
+        public double ZHUT(QYU P) => P.IXFT(this, 0);
+
+        public double SHUT(QYU P) => Math.Abs(JRV) - P.IXFT(this, P.UVGT);
+
+        // Profile line length of the active flank in a mesh (VDI 2736-2).
+        public double XSFT(QYU P) => P.RXFT(this);
+
+        // Multiple mating factor X_mP = (1 + n_p) / 2 of the bulk temperature (ISO/TR 13989-1), n_p
+        // the number of gears this gear meets: each planet of a planet design counts.
+        public double GQMT
+        {
+            get
+            {
+                int mates = JTGT.Sum(mesh => mesh.OTGT(this) is KUM planet && !OTL ? planet.VTL : 1);
+                return (1 + mates) / 2.0;
+            }
+        }
+
         // The gear's manufacturing configurations, one for each of the set's.
         public IEnumerable<JKD> KSV => QTGT.KSV.Select(configuration => (JKD)configuration.PCW(this, -1));
 
