@@ -9,10 +9,6 @@ using CALLEMEX.Gears.GearDesigns.Bevel;
 using System.Linq.Expressions;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility;
-using static CALLEMEX.GleasonData.GTTT;
-using static CALLEMEX.GleasonData.ATTT;
-using static CALLEMEX.GleasonData.VOXELS;
-using static CALLEMEX.GleasonData.HOVF;
 namespace CALLEMEX
 {
     [Description("Straight Bevel Gear Set Design")]
@@ -82,17 +78,17 @@ namespace CALLEMEX
             }
         }
 
-        public override GearBase AHL(XmlElement element)
+        public override JCU AHL(XmlElement element)
         {
             return new QFU(this, element);
         }
 
-        protected override MeshBase IHL()
+        protected override CCU IHL()
         {
             return new MFU(this);
         }
 
-        public override CXG MHL(SmartMesh mesh)
+        public override CXG MHL(LDU mesh)
         {
             return new ZXG(this, (UUU)mesh);
         }
@@ -106,7 +102,7 @@ namespace CALLEMEX
         /// The new mesh is not stored here, so its constructor has to link it into the set. Both
         /// gears must be QFU, or the casts throw InvalidCastException.
         /// </summary>
-        protected override void IHL(GearBase gear, GearBase otherGear, int firstIndex, int secondIndex)
+        protected override void IHL(JCU gear, JCU otherGear, int firstIndex, int secondIndex)
         {
             new MFU((QFU)gear, (QFU)otherGear, firstIndex, secondIndex);
         }
@@ -210,7 +206,7 @@ namespace CALLEMEX
             }
         }
 
-        public override VisualElementContainer ZHL(GearSetVisualisationDetails details)
+        public override HRG ZHL(UXG details)
         {
             // Calling this always throws, so nothing should call it for a straight bevel set.
             throw new Exception("The method or operation is not implemented.");
@@ -243,7 +239,7 @@ namespace CALLEMEX
             }
         }
 
-        public override GearSetMarlableDrawingComponents EOV(params string[] components)
+        public override VYM EOV(params string[] components)
         {
             // Single() throws InvalidOperationException unless JTGT holds exactly one element, so
             // this works only when there is exactly one mesh.
