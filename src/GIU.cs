@@ -6,7 +6,6 @@ using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using static CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Gears;
-using MAU = CALLEMEX.Gears.MathAndCalculations;
 using CALLEMEX.MathUtility;
 
 

@@ -208,5 +208,6 @@ namespace CALLEMEX.MastaAPIUtility.UnitsAndMeasurements
         kLength,
         kNA,
         kiloNewtons,
+        PressureAngle,
     }
 }
