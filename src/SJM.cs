@@ -655,7 +655,7 @@ namespace CALLEMEX
                     yield return () => this.UMAT;
                 }
 
-                if (YDM.LYY.XWXT != MicroGeometryConvention.Gleason)
+                if (YDM.LYY.XWXT != MicroGeometryConvention.Material)
                 {
                     yield return () => this.SUGT;
 
