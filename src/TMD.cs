@@ -222,6 +222,12 @@ namespace CALLEMEX
         public OED[,] KSMT => QZMT.MVMT();
 
         /// <summary>
+        /// The pinion flank grid inside the config's flank measurement border, as flank
+        /// measurements are taken.
+        /// </summary>
+        public KNM[,] OZMT => QZMT.EVMT(RAMT.DAMT);
+
+        /// <summary>
         /// The pinion fillet grid.
         /// </summary>
         public QED[,] RVMT => QZMT.RVMT;
