@@ -78,9 +78,9 @@ namespace CALLEMEX
       /// Protected method WriteInXmlElement method
       /// </summary>
       /// <param name="node">Xml element to fill</param>
-      protected override void WriteInXmlElement(XmlElement node)
+      protected override void YGO(XmlElement node)
       {
-         base.WriteInXmlElement(node);
+         base.YGO(node);
 
          // Written only when stiffnesses are held. The element name must match the one the XML
          // constructor reads.
@@ -101,9 +101,9 @@ namespace CALLEMEX
       /// <summary>
       /// Gets GearSet gear
       /// </summary>
-      public new QYU GearSet
+      public QYU GearSet
       {
-         get { return (QYU)base.GearSet; }
+         get { return (QYU)MFW; }
       }
 
 
@@ -113,9 +113,9 @@ namespace CALLEMEX
       /// <summary>
       /// Gets input gear
       /// </summary>
-      public new WRU InputGearRotationResidual
+      public WRU InputGearRotationResidual
       {
-         get { return (WRU)base.InputGearRotationResidual; }
+         get { return (WRU)ITGT; }
       }
 
       /// <summary>
@@ -123,7 +123,7 @@ namespace CALLEMEX
       /// </summary>
       public WRU OutputGearRotationResidual
       {
-         get { return (WRU)base.OutputGearRotationResidual; }
+         get { return (WRU)PTGT; }
       }
 
       /// <summary>
@@ -131,24 +131,24 @@ namespace CALLEMEX
       /// </summary>
       public RKU TheGearMeshResidual
       {
-         get { return (RKU)base.TheGearMeshResidual; }
+         get { return (RKU)QTGT; }
       }
            
 
       /// <summary>
       /// performs a forced refresh
       /// </summary>
-      public override void ForceRefresh()
+      public void ForceRefresh()
       {
          try
          {
             // InvalidateCache runs before DIRT is set, so the stiffness store is dropped here
             // unless DIRT was already true. While Refresh runs, any further InvalidateCache call
             // keeps the store.
-            InvalidateCache();
+            IOO();
             TheGearMeshResidual.DIRT=true;
 
-            Refresh();
+            LTV();
          }
          finally
          {
@@ -166,7 +166,7 @@ namespace CALLEMEX
       /// </summary>
       /// <param name="flank"></param>
       /// <returns></returns>
-      public override int GetGearCompressionResidual(GearFlanks flank)
+      public override int LBV(GearFlanks flank)
       {
          return GetMeshAlignments(flank.DetermineCylindricalFlanks()).Count;
       }
@@ -333,7 +333,7 @@ namespace CALLEMEX
       /// Gets IOxDataModel
       /// </summary>
       /// <returns></returns>
-      public override YIN GetOutputFaces()
+      public override YIN WBV()
       {
          // The data size is raised only while the writers are set up, then restored before return.
          // For example, 40 roll angles give 21.
@@ -348,14 +348,14 @@ namespace CALLEMEX
          // Both writers are set up from the left flank, whatever flank is analysed.
          double inputAngle = GetLocalRootAngle(CylindricalFlanks.Left);
          EZP rotation = EZP.Identity;
-         QZP position = LeftSideFlankAForInitialMesh();
+         QZP position = YBV();
          EZP translation = new EZP(ref position);
          inputWriter.SetTransform(inputAngle, ref rotation, ref translation);
 
          YIN outputWriter = OutputGearRotationResidual.RotationMeshWriter;
          double outputAngle = GetOutputLocalRootAngle(CylindricalFlanks.Left);
          rotation = EZP.Identity;
-         position = RightSideFlankAForInitialMesh();
+         position = BBV();
          translation = new EZP(ref position);
          outputWriter.SetTransform(outputAngle, ref rotation, ref translation);
 
@@ -375,9 +375,9 @@ namespace CALLEMEX
       /// <summary>
       /// Invalidates the cache
       /// </summary>
-      public override void InvalidateCache()
+      public override void IOO()
       {
-         base.InvalidateCache();
+         base.IOO();
 
          // While DIRT is set, computed stiffnesses survive cache invalidation.
          if (!TheGearMeshResidual.DIRT)
@@ -437,7 +437,7 @@ namespace CALLEMEX
       /// <summary>
       /// Gets mesh period
       /// </summary>
-      public override int MeshPeriod()
+      public int MeshPeriod()
       {
          return GearSet.MeshPeriod;
       }
@@ -445,16 +445,34 @@ namespace CALLEMEX
       /// <summary>
       /// Gets mean contact ratio
       /// </summary>
-      public override double MeanContactRatio()
+      public double MeanContactRatio()
       {
          // Half the input gear's contact ratio; for example 3.2 gives 1.6.
          return InputGearRotationResidual.Gear.ContactRatio / 2d;
       }
 
       /// <summary>
+      /// Sense of the output gear's turn against the input gear's: opposite (1) for an external
+      /// mesh, alike (-1) for an internal one
+      /// </summary>
+      public override int ZBV()
+      {
+         return GearSet.IsInternal ? -1 : 1;
+      }
+
+      /// <summary>
+      /// Helical turn of the output gear over half its face width, where its bearing node sits
+      /// </summary>
+      public override double SBV()
+      {
+         DZU gear = (DZU)OutputGearRotationResidual.Gear;
+         return gear.QZFT * gear.JRV / 2d;
+      }
+
+      /// <summary>
       /// Gets offset angle
       /// </summary>
-      public override double OffsetAngle()
+      public override double HZV()
       {
          return 0d;
       }
@@ -462,7 +480,7 @@ namespace CALLEMEX
       /// <summary>
       /// Gets left side FlankA for initial mesh
       /// </summary>
-      public override QZP LeftSideFlankAForInitialMesh()
+      public override QZP YBV()
       {
          return new QZP(InputGearRotationResidual.Gear.GetGeometry(InputGearRotationResidual.MeasurementFlank).X, InputGearRotationResidual.Gear.GetGeometry(InputGearRotationResidual.MeasurementFlank).Y, 0d);
       }
@@ -470,7 +488,7 @@ namespace CALLEMEX
       /// <summary>
       /// Gets right side FlankA for initial mesh
       /// </summary>
-      public override QZP RightSideFlankAForInitialMesh()
+      public override QZP BBV()
       {
          // The output gear sits at the basic centre distance along the third coordinate, and the
          // input gear at zero.
@@ -508,7 +526,7 @@ namespace CALLEMEX
       /// <param name="flankA"></param>
       /// <param name="_FlankB"></param>
       /// <returns></returns>
-      public override string GetMeshSummary(GearFlanks flankA, GearFlanks _FlankB)
+      public override string TZV(GearFlanks flankA, GearFlanks _FlankB)
       {
          CylindricalFlanks lFlank = flankA.DetermineCylindricalFlanks();
          CylindricalFlanks rFlank = _FlankB.DetermineCylindricalFlanks();
@@ -521,10 +539,10 @@ namespace CALLEMEX
          transform = EZP.Identity;
          txt += OutputGearRotationResidual.RotationMeshWriter.Writer.WriteRotation(GetOutputLocalRootAngle(rFlank), ref transform);
 
-         QZP position = LeftSideFlankAForInitialMesh();
+         QZP position = YBV();
          transform = new EZP(ref position);
          txt += InputGearRotationResidual.RotationMeshWriter.Writer.WriteTranslation(ref transform);
-         position = RightSideFlankAForInitialMesh();
+         position = BBV();
          transform = new EZP(ref position);
          txt += OutputGearRotationResidual.RotationMeshWriter.Writer.WriteTranslation(ref transform);
 
@@ -655,7 +673,7 @@ namespace CALLEMEX
             throw new GearAnalysisException(error);
          }
          // One stiffness per mesh alignment of the flank.
-         int count = GetGearCompressionResidual(flank);
+         int count = LBV(flank);
          BGU[] stiffnesses = new BGU[count];
          using (TaskProgress task = progress.CreateNewTask("Calculating contact stiffness for " + gear.Name + " " + flank.DetermineCylindricalFlanks() + " Flank", count, true, false, false))
          {
@@ -692,7 +710,7 @@ namespace CALLEMEX
       /// </summary>
       /// <param name="flank"></param>
       /// <param name="progress"></param>
-      public void UpdateStiffness(GearFlanks flank, TaskProgress progress)
+      public void UORT(GearFlanks flank, TaskProgress progress)
       {
          EnsureMeshBendingStiffnesses();
          using (TaskProgress task = progress.CreateNewTask("Updating Stiffness", 2L, false, false, false))
@@ -706,7 +724,7 @@ namespace CALLEMEX
       /// Updates the stiffnesses of the gear rotation residuals for both flanks
       /// </summary>
       /// <param name="progress"></param>
-      public void UpdateAllStiffnesses(TaskProgress progress)
+      public void MORT(TaskProgress progress)
       {
          EnsureMeshBendingStiffnesses();
          List<GearFlanks> flanks = new List<GearFlanks> { GearFlanks.FlankA, GearFlanks.FlankB };
@@ -724,7 +742,7 @@ namespace CALLEMEX
       /// </summary>
       /// <param name="flank"></param>
       /// <returns></returns>
-      public bool HasStiffnesses(CylindricalFlanks flank)
+      public bool EORT(CylindricalFlanks flank)
       {
          if (_meshBendingStiffnessesWrtContact == null)
          {

@@ -62,12 +62,13 @@ namespace CALLEMEX
         }
 
         // The solid mesh swept from this plane mesh along the direction TT over the length GT in P
-        // equal element layers, turning by CT (radians per length) about the axis DT as it goes.
+        // equal element layers, turning by CT in all about the axis DT as it goes (a helix).
         public BIN PD(int P, EZP TT, double GT, EZP DT, double CT) =>
             PD(TT, Enumerable.Range(0, P + 1).Select(i => GT * i / P).ToList(), DT, CT);
 
         // The solid mesh swept from this plane mesh along the direction P, with its element layer
-        // boundaries at the distances TT, turning by DT (radians per length) about the axis GT. A
+        // boundaries at the distances TT, turning about the axis GT evenly with the distance, by
+        // DT in all from the first distance to the last (a helix). A
         // mesh with midside nodes gets a mid layer in each element layer, whose nodes stand
         // under the corner nodes alone. Each plane node lists its nodes along the sweep (CEMG, a
         // null where a mid layer has none); the mesh's nodes are numbered in layer order.
@@ -83,6 +84,7 @@ namespace CALLEMEX
             }
 
             double length = Math.Sqrt(P.QOA * P.QOA + P.ROA * P.ROA + P.IOA * P.IOA);
+            double span = TT[TT.Count - 1] - TT[0];
             var mesh = new BIN();
             var nodes = new NNN();
             foreach (ENN node in AT.Where(node => node != null))
@@ -100,7 +102,7 @@ namespace CALLEMEX
                         continue;
                     }
                     var swept = new NNN { new ENN(node) { QEMG = node.QEMG || mid } };
-                    swept.AG(DT * distance, ref GT);
+                    swept.AG(span == 0 ? 0 : DT * (distance - TT[0]) / span, ref GT);
                     swept.XG(ref shift);
                     node.CEMG.Add(swept[0]);
                     nodes.Add(swept[0]);
