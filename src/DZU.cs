@@ -1674,6 +1674,16 @@ namespace CALLEMEX
             }
         }
 
+        // Whether the gear has a web (a web thinner than the face width, clear of the shaft).
+        public bool GOFT => HasEffectiveWeb;
+
+        // Normal tooth thickness at the tip diameter.
+        public double UUJT => PWFT(HWO);
+
+        // Whether the face width axis of a flank runs the other way (the right flank is seen from
+        // the other side, see XGL).
+        public bool USFT(CylindricalFlanks P) => XGL(P == CylindricalFlanks.Right ? GearFlanks.FlankB : GearFlanks.FlankA);
+
         // The gear's manufacturing configurations, one for each of the set's.
         public IEnumerable<JKD> KSV => QTGT.KSV.Select(configuration => (JKD)configuration.PCW(this, -1));
 
