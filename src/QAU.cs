@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
-using CALLEMEX.Drawing.Collections;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.UnitsAndMeasurements;
 using CALLEMEX.Utility.Translation;
@@ -14,8 +13,6 @@ using CALLEMEX.Materials;
 using CALLEMEX.Materials.Efficiency;
 using CALLEMEX.Gears;
 using Prodige.Drawing;
-using CALLEMEX.Drawing.MathTypes;
-using Buffer = CALLEMEX.GraphicUtility.Buffer;
 namespace CALLEMEX
 {
     /// <summary>

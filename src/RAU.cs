@@ -1,5 +1,4 @@
 using System;
-using CALLEMEX.Drawing.Collections;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.UnitsAndMeasurements;
 using CALLEMEX.Utility.Translation;
@@ -9,8 +8,6 @@ using CALLEMEX.Materials;
 using CALLEMEX.Materials.Efficiency;
 using CALLEMEX.Gears;
 using Prodige.Drawing;
-using CALLEMEX.Drawing.MathTypes;
-using Buffer = CALLEMEX.GraphicUtility.Buffer;
 namespace CALLEMEX
 {
     /// <summary>
