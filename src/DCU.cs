@@ -968,6 +968,9 @@ namespace CALLEMEX
 		// Set while the design is being optimised.
 		public bool VVRT { get; set; }
 
+		// The set stands apart from its design group (a copy being tried): a change of centre distance is made on it directly.
+		public bool WVRT { get; set; }
+
 		public bool UYRT => this.IsDisjoint;
 
 		public WQU MXQT

@@ -1218,12 +1218,6 @@ namespace CALLEMEX
         public bool FJFT() => NTGT.Any(gear => gear.FSFT);
 
         /// <summary>
-        /// The set stands apart from its design group (a copy being tried): a change of centre
-        /// distance is made on it directly.
-        /// </summary>
-        public bool WVRT { get; set; }
-
-        /// <summary>
         /// The meshing drawing of the whole set.
         /// </summary>
         public MYM GJFT => new IKM(this);
