@@ -56,6 +56,7 @@ namespace CALLEMEX
         public double PT { get => PlanetCircleDiameter; set => PlanetCircleDiameter = value; }
 
         public YQE HG() => CreateStatus();
+        public void TG() => UpdatePlanetTeeth();
 
         public bool HasSun
         {

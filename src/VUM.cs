@@ -126,6 +126,7 @@ namespace CALLEMEX
 
         public double UT { get => NormalModule; set => NormalModule = value; }
         public PUM ET(int P) => FindPUMForId(P);
+        public PUM AT(DZU P) => FindPUMForId(P.HYTT);
         public IEnumerable<PUM> JT => Parts;
         public IEnumerable<IUM> CT => Meshes;
         public IEnumerable<PUM> KT => InternalGears;
