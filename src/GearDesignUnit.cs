@@ -236,28 +236,48 @@ namespace CALLEMEX
 			LocationClearanceFitDinRoundnessToleranceValues.Add(new Point2D(0.005, 0.188));
 		}
 
-		// The involute right flank shape is the one the rack or cutter in force generates
-		// (KKM, cached by the rack as "RightFlankShape").
-		public KKM InvoluteFlankShape
+		KRM CreateFlankShape(KKM options, int pointCount)
+		{
+			// When there are no options the result is null instead of a shape, so callers must
+			// handle the null.
+			if (options == null)
+			{
+				return null;
+			}
+			var result = new KRM(options, pointCount, 5, 5, 80);
+			result.UG = this;
+			return result;
+		}
+
+		// A new shape each time, with the root and tip curves sampled finely (1000 points).
+		public KRM InvoluteFlankShape
 		{
 			get
 			{
-				return WKL.KCL;
+				if (FlankShapeOptions == null)
+				{
+					return null;
+				}
+				var result = new KRM(FlankShapeOptions, KRM.AT, 5, 5, 1000);
+				result.UG = this;
+				return result;
 			}
 		}
 
-		public KKM InvoluteRightFlankShape
+		public KRM InvoluteRightFlankShape
 		{
 			get
 			{
-				return WKL.KCL;
+				return Cache.GetOrAdd<KRM>("InvoluteRightFlankShape", CreateInvoluteRightFlankShape);
 			}
 		}
 
-		// The flank shape comes from the basic rack or pinion-type cutter in force.
-		public WSU FlankShapeOptions
+		KRM CreateInvoluteRightFlankShape() => CreateFlankShape(FlankShapeOptions, KRM.AT);
+
+		// The right flank shape that the rack or cutter (or manufacturing configuration) in force gives.
+		public KKM FlankShapeOptions
 		{
-			get { return WKL.PPFT; }
+			get { return WKL.KCL; }
 		}
 
 		// The transverse pressure angle: tan(alpha_n) = tan(alpha_t) cos(beta) gives the normal one below.
