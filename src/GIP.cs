@@ -93,6 +93,11 @@ namespace CALLEMEX
         public double KADG => IAP.KT(FADG, HardnessType.RockwellC, ICV);
 
         /// <summary>
+        /// Surface hardness as Vickers hardness HV.
+        /// </summary>
+        public double VADG => IAP.KT(FADG, HardnessType.VickersHardnessHV, ICV);
+
+        /// <summary>
         /// The hardness range that the material's rating covers; any hardness unless a material says otherwise.
         /// </summary>
         public virtual MathUtility.DoubleRange TCV => new MathUtility.DoubleRange(IAP.UT);
