@@ -50,7 +50,7 @@ namespace CALLEMEX
          if (meshBendingStiffnessesWrtContactXmlNode != null)
          {
             #region Read in the MeshBendingStiffnessesWrtContact
-            string readError = gearMeshResidual.ReadXmlNodeversion(node);
+            string readError = gearMeshResidual.MSV(node);
 
             //make sure the node is the right version
             if (readError != "")
@@ -88,7 +88,7 @@ namespace CALLEMEX
          {
             XmlElement meshBendingStiffnessNode = HRV.CreateChildElement(node, "MeshBendingStiffnessesWrtContact");
 
-            _meshBendingStiffnessesWrtContact.WriteInXmlElement(meshBendingStiffnessNode);
+            _meshBendingStiffnessesWrtContact.ET(meshBendingStiffnessNode);
          }
 
          HRV.WriteValue(node, "MaterialRatingType", PLG.Instance.RatingStandard);
@@ -262,10 +262,10 @@ namespace CALLEMEX
                      throw new GearAnalysisException(__GetRolldistanceExceptionString1.Format(Name));
                   }
                }
-               // CalculateContactStiffness sets FirstSlice to contactNumber * SlicesPerContact, so
+               // CalculateContactStiffness gives WOW = contactNumber * RVV nodes, so
                // dividing gives the contact number back; for example 30 / 10 gives 3. This call
                // also computes and caches the input gear's stiffnesses if they are not held yet.
-               int lastRotation = GetContactStiffnesses(InputGearRotationResidual, flank)[minI].FirstSlice / SlicesPerContact;
+               int lastRotation = GetContactStiffnesses(InputGearRotationResidual, flank)[minI].WOW / RVV;
                if (lastRotation != contactResidual)
                {
                   throw new GearAnalysisException(__GetRolldistanceExceptionString1.Format(Name));
@@ -506,17 +506,16 @@ namespace CALLEMEX
       /// <param name="rimElements"></param>
       public void OverrideMeshSettings(int numberOfRotations, int profileElements, int faceElements, int radialElements, int rootElements, int rimElements)
       {
-         // Applies to every rotation residual. NumberOfRotations gets both the value and the
-         // Overridden flag.
-         foreach (WRU residual in GearRotationResiduals.Cast<WRU>())
+         // The number of rotations is the mesh's; the element counts are each gear model's (its
+         // element options MUM), the rim count overridden.
+         KCRT = numberOfRotations;
+         foreach (WRU residual in NTGT.Cast<WRU>())
          {
-            residual.NumberOfRotations.OverrideValue = numberOfRotations;
-            residual.NumberOfRotations.Overridden = true;
-            residual.ProfileElements = profileElements;
-            residual.FaceElements = faceElements;
-            residual.RadialElements = radialElements;
-            residual.RootElements = rootElements;
-            residual.RimElements = rimElements;
+            residual.MUM.VKRT = profileElements;
+            residual.MUM.NKRT = faceElements;
+            residual.MUM.SKRT = radialElements;
+            residual.MUM.LKRT = rootElements;
+            residual.MUM.DCRT = new Overridable<int>(rimElements, true);
          }
       }
 
@@ -566,47 +565,47 @@ namespace CALLEMEX
 
       private double GetLocalRootAngle(CylindricalFlanks flank)
       {
-         JCU gear = InputGearRotationResidual.Gear;
+         DZU gear = InputGearRotationResidual.MFW;
          BEM rollPosition = gear.GetRollPosition(0d, GearSet.InputFacePosition, GearSet, flank, 0d, 0d, RollSettingsWithoutOffset());
          double tolerance = 1.5e-05;
          double meshSize = KWP.GetValue(MeshSize);
          // For example, a mesh size of 2 and a base radius of 30 give 2 * 1.5e-05 / 30 = 1e-06.
          // Abs keeps this positive whatever the sign of BaseRadius.
-         double offset = meshSize * tolerance / Math.Abs(gear.BaseRadius);
+         double offset = meshSize * tolerance / Math.Abs(gear.DGTT);
          // Adds half the backlash angle, scaled by mesh size.
          offset += meshSize * CGM.ToAngle(GearSet.InputGear, OverridableBase<double>.ValueOf(GearSet.Accuracy.Backlash.MeanAverage)) / 2d;
          // The roll position is counted in pitches, so it is multiplied by the angular pitch.
-         double angle = rollPosition.Angle * gear.AngularPitch + gear.GetReferenceAngle(0d, GearSet.InputFacePosition) + offset;
+         double angle = rollPosition.Angle * gear.YYRT + gear.GetReferenceAngle(0d, GearSet.InputFacePosition) + offset;
          // Internal gears step back one further pitch on top of the pitch removed for every gear.
-         if (gear.IsInternal)
+         if (gear.AGY)
          {
-            angle -= gear.AngularPitch;
+            angle -= gear.YYRT;
          }
-         angle -= gear.AngularPitch;
+         angle -= gear.YYRT;
          return angle;
       }
 
       private double GetOutputLocalRootAngle(CylindricalFlanks flank)
       {
-         JCU gear = OutputGearRotationResidual.Gear;
+         DZU gear = OutputGearRotationResidual.MFW;
          BEM rollPosition = gear.GetRollPosition(0d, GearSet.OutputFacePosition, GearSet, flank, 0d, 0d, RollSettingsWithoutOffset());
-         double angle = rollPosition.Angle * gear.AngularPitch + gear.GetReferenceAngle(0d, GearSet.OutputFacePosition);
+         double angle = rollPosition.Angle * gear.YYRT + gear.GetReferenceAngle(0d, GearSet.OutputFacePosition);
          if (GearSet.IsInternal)
          {
             // For an internal gear set the output gear turns by half its tooth count in pitches.
-            angle += gear.NumberOfTeeth * 0.5 * gear.AngularPitch;
+            angle += gear.SYO * 0.5 * gear.YYRT;
          }
-         if (gear.IsInternal)
+         if (gear.AGY)
          {
-            angle -= gear.AngularPitch;
+            angle -= gear.YYRT;
          }
          // Any non-zero phase offset moves the output back by a whole tooth count of pitches.
          if (GearSet.GearMesh.PhaseOffset != 0d)
          {
-            angle -= gear.NumberOfTeeth * gear.AngularPitch;
+            angle -= gear.SYO * gear.YYRT;
          }
-         angle -= gear.AngularPitch;
-         angle += gear.AngularPitch;
+         angle -= gear.YYRT;
+         angle += gear.YYRT;
          return angle;
       }
 
@@ -635,7 +634,7 @@ namespace CALLEMEX
          EnsureMeshBendingStiffnesses();
          // Stiffnesses are computed once per gear and flank, and later calls return the cached
          // array.
-         if (!_meshBendingStiffnessesWrtContact.Contains(residual.Gear, flank))
+         if (!_meshBendingStiffnessesWrtContact.CT(residual.Gear, flank))
          {
             // An aborted run returns a one-element array holding null and caches nothing, so the
             // next call computes again.
@@ -648,9 +647,9 @@ namespace CALLEMEX
             {
                return new XHU[1];
             }
-            _meshBendingStiffnessesWrtContact.Add(stiffnesses, residual, flank);
+            _meshBendingStiffnessesWrtContact.KT(stiffnesses, residual, flank);
          }
-         return _meshBendingStiffnessesWrtContact.Get(residual.Gear, flank);
+         return _meshBendingStiffnessesWrtContact.RT(residual.Gear, flank);
       }
 
       private void EnsureMeshBendingStiffnesses()
@@ -668,7 +667,7 @@ namespace CALLEMEX
             progress = TaskProgress.NullTaskProgress;
          }
          string error;
-         if (!CanCalculateStiffness(gear, out error))
+         if (!MFRT(gear, out error))
          {
             throw new GearAnalysisException(error);
          }
@@ -716,7 +715,7 @@ namespace CALLEMEX
          using (TaskProgress task = progress.CreateNewTask("Updating Stiffness", 2L, false, false, false))
          {
             // Every residual is done for the one flank, in parallel.
-            OHV.Default.ForEach(GearRotationResiduals.Cast<PQU>(), residual => GetContactStiffnesses(residual, flank, task), true);
+            OHV.Default.ForEach(NTGT.Cast<PQU>(), residual => GetContactStiffnesses(residual, flank, task), true);
          }
       }
 
@@ -730,7 +729,7 @@ namespace CALLEMEX
          List<GearFlanks> flanks = new List<GearFlanks> { GearFlanks.FlankA, GearFlanks.FlankB };
          // Zip pairs the first residual with FlankA and the second with FlankB, and it stops at
          // the shorter list, so at most two calculations run.
-         IEnumerable<Tuple<PQU, GearFlanks>> pairs = GearRotationResiduals.Zip(flanks, (residual, flank) => new Tuple<PQU, GearFlanks>((PQU)residual, flank));
+         IEnumerable<Tuple<PQU, GearFlanks>> pairs = NTGT.Zip(flanks, (residual, flank) => new Tuple<PQU, GearFlanks>((PQU)residual, flank));
          using (TaskProgress task = progress.CreateNewTask("Updating Stiffness", 4L, false, false, false))
          {
             OHV.Default.ForEach(pairs, pair => GetContactStiffnesses(pair.Item1, pair.Item2, task), true);
@@ -748,7 +747,7 @@ namespace CALLEMEX
          {
             return false;
          }
-         return _meshBendingStiffnessesWrtContact.Contains(flank.DetermineGearFlanks());
+         return _meshBendingStiffnessesWrtContact.CT(flank.DetermineGearFlanks());
       }
 
       /// <summary>
@@ -776,7 +775,7 @@ namespace CALLEMEX
       /// <returns></returns>
       public QYU.OWU GetContactSliceBoundaries(double rollDistance, int contact, CylindricalFlanks flank)
       {
-         QYU.OWU lines = GearSet.GetContactLines(rollDistance, contact, flank, SlicesPerContact, true, true, TheGearMeshResidual);
+         QYU.OWU lines = GearSet.GetContactLines(rollDistance, contact, flank, RVV, true, true, TheGearMeshResidual);
          return lines;
       }
 
@@ -789,18 +788,18 @@ namespace CALLEMEX
       /// <returns></returns>
       public QYU.OWU GetContactSliceCentres(double rollDistance, int contact, CylindricalFlanks flank)
       {
-         QYU.OWU lines = GearSet.GetContactLines(rollDistance, contact, flank, SlicesPerContact, false, true, TheGearMeshResidual);
+         QYU.OWU lines = GearSet.GetContactLines(rollDistance, contact, flank, RVV, false, true, TheGearMeshResidual);
          return lines;
       }
 
       private BGU CalculateContactStiffness(JCU gear, int rollAngleIndex, GearFlanks flank)
       {
          DZU gearGeometry = (DZU)gear;
-         WRU rotationResidual = (WRU)GetRotationResidual(gear);
+         WRU rotationResidual = (WRU)ECRT(gear);
          CylindricalFlanks cylindricalFlank = flank.DetermineCylindricalFlanks();
          double rollDistance = GetMeshAlignments(cylindricalFlank)[rollAngleIndex].MeshPoint.RollDistance;
          int contactNumber = GearSet.GetContactNumber(rollDistance, RollSettingsWithOffset());
-         int firstSlice = contactNumber * SlicesPerContact;
+         int firstSlice = contactNumber * RVV;
          bool isOutputGear = ReferenceEquals(gear, OutputGearRotationResidual.Gear);
          BGU stiffness = new BGU(rotationResidual, flank, firstSlice, contactNumber, isOutputGear);
          // The contact number is worked out again without wrapping. If wrapping raised it, the
@@ -813,26 +812,26 @@ namespace CALLEMEX
          }
          bool isInputGear = ReferenceEquals(gear, GearSet.InputGear);
          int contactIndex = 0;
-         // Slices are filled contact by contact, so contactIndex equals contact * SlicesPerContact
+         // Slices are filled contact by contact, so contactIndex equals contact * RVV
          // + slice. A contact number of 0 fills no slices.
          for (int contact = 0; contact < contactNumber; contact++)
          {
             QYU.OWU centres = GetContactSliceCentres(rollDistance, contact, cylindricalFlank);
             QYU.OWU boundaries = GetContactSliceBoundaries(rollDistance, contact, cylindricalFlank);
-            for (int slice = 0; slice < SlicesPerContact; slice++)
+            for (int slice = 0; slice < RVV; slice++)
             {
                // The input gear takes the input points and any other gear takes the output points.
                UZP centre = isInputGear ? centres.Points[slice].InputPoint : centres.Points[slice].OutputPoint;
                QZP position = gearGeometry.GetPosition(GearSet, centre.Y, centre.X, cylindricalFlank);
-               SGU contactSlice = stiffness.GetContact(contactIndex);
-               contactSlice.Position = position;
-               contactSlice.ContactIndex = contact;
-               contactSlice.SliceIndex = slice;
+               SGU contactSlice = stiffness.DLQT(contactIndex);
+               contactSlice.LJIT = position;
+               contactSlice.GXQT = contact;
+               contactSlice.DXQT = slice;
                UZP start = isInputGear ? boundaries.Points[slice].InputPoint : boundaries.Points[slice].OutputPoint;
                // Boundaries hold one more point than centres; slice i runs from boundary i to
                // boundary i + 1.
                UZP end = isInputGear ? boundaries.Points[slice + 1].InputPoint : boundaries.Points[slice + 1].OutputPoint;
-               contactSlice.Line = new EBM(start, end);
+               contactSlice.NKQT = new EBM(start, end);
                contactIndex++;
             }
          }
