@@ -783,7 +783,7 @@ namespace CALLEMEX
                     break;
                 default:
                     // Material classes not listed here throw instead of producing a curve.
-                    throw ThrowHelper.GetArgumentOutOfSequenceException(LCDT);
+                    throw JMV.EG(LCDT);
             }
             // This final point is added for every class that reached here, so every curve ends at
             // 1e11 cycles.
@@ -956,7 +956,7 @@ namespace CALLEMEX
                     default:
                         // Material classes not listed here throw, so new classes must be added
                         // here as well as in the other switches.
-                        throw ThrowHelper.GetArgumentOutOfSequenceException(LCDT);
+                        throw JMV.EG(LCDT);
                 }
             }
         }
