@@ -89,7 +89,7 @@ namespace CALLEMEX
         {
 
             // Only the drive flank uses KUL; every other flank uses HYCT.
-            double Q = P==ConicalFlanks.Drive? KUL : HYCT;
+            double Q = RIV.DRCT(P) == ActiveConicalFlank.Drive ? KUL : HYCT;
             return Q;
         }
         public double CTKT(ConicalFlanks P)
