@@ -1684,6 +1684,12 @@ namespace CALLEMEX
         // the other side, see XGL).
         public bool USFT(CylindricalFlanks P) => XGL(P == CylindricalFlanks.Right ? GearFlanks.FlankB : GearFlanks.FlankA);
 
+        // The drawings of the designed gear and of its tooth, from the involute right flank shape
+        // (as the manufactured gear draws its own); cached under the gear's name.
+        public ERM GSFT => Cache.GetOrAdd<ERM>("GearShape" + Name, () => ERM.QXAT(InvoluteRightFlankShape, Name + " Gear"));
+
+        public JRM TSFT => Cache.GetOrAdd<JRM>("ToothShape" + Name, () => JRM.QXAT(InvoluteRightFlankShape, Name + " Tooth"));
+
         // The gear's manufacturing configurations, one for each of the set's.
         public IEnumerable<JKD> KSV => QTGT.KSV.Select(configuration => (JKD)configuration.PCW(this, -1));
 
