@@ -13,12 +13,12 @@ namespace CALLEMEX
         /// <summary>
         /// Whether the geometry comes from the Gleason CAGE link.
         /// </summary>
-        public bool GTL => IsGleasonCAGELink;
+        public override bool GTL => IsGleasonCAGELink;
 
         /// <summary>
         /// Whether the geometry comes from imported KIMoS or GEMS data.
         /// </summary>
-        public bool DTL => IsKimosOrGEMS;
+        public override bool DTL => IsKimosOrGEMS;
 
         // The pressure angles of the drive and the coast flank (those of the wheel).
         public double MRL => System.Math.Abs(DAGT.FEL);
