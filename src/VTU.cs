@@ -498,7 +498,7 @@ namespace CALLEMEX
         {
             QTV dataDocument = HRV.HG(element.OwnerDocument);
 
-            CompressionLevel compression = DQV.LYY.VTQG;
+            System.IO.Compression.CompressionLevel compression = DQV.LYY.VTQG;
 
             System.IO.Stream complianceStream = dataDocument.EG().DT("Stress Compliances", compression, false, element, StressCompliancesAttribute, false, false);
             System.IO.BinaryWriter complianceWriter = new System.IO.BinaryWriter(complianceStream);
