@@ -11,7 +11,7 @@ namespace CALLEMEX
 {
     [Description("Cylindrical Mesh Load Distribution At Rotation")]
     public sealed class FDU
-        : RTU, UWN
+        : RTU
     {
         #region Fields
 
@@ -73,15 +73,15 @@ namespace CALLEMEX
                 }
             }
 
-            ContactZones = mesh.ToArray();
+            TLU = mesh.ToArray();
 
             // Pressure reliefs are filled only for a convolution flank on the stylus side.
             // Otherwise PressureReliefA and PressureReliefB stay null, and progress is not
             // incremented.
             if (Database.HasConvolutionFlank && Database.FlankAIsStylusSide)
             {
-                _flankAMinorPressureRelief = Database.PressureReliefCache.FlankAPressureReliefFor(RollAngle, Database.ActiveFlank, RasterSteps);
-                _flankBMinorPressureRelief = Database.PressureReliefCache.FlankBPressureReliefFor(RollAngle, Database.ActiveFlank, RasterSteps);
+                _flankAMinorPressureRelief = Database.PressureReliefCache.FlankAPressureReliefFor(RollAngle, Database.XVV, SFQT);
+                _flankBMinorPressureRelief = Database.PressureReliefCache.FlankBPressureReliefFor(RollAngle, Database.XVV, SFQT);
 
                 progress.IncrementProgress(1);
             }
@@ -95,9 +95,9 @@ namespace CALLEMEX
         /// General Result: collection of discrete load split results for this load distribution.
         /// </summary>
         [NamedObjectList("Loaded Contact Lines")]
-        public new IReadOnlyList<PDU> LoadedZones
+        public new IReadOnlyList<PDU> HNQT
         {
-            get { return base.LoadedZones.Cast<PDU>().ToList(); }
+            get { return base.HNQT.Cast<PDU>().ToList(); }
         }
 
         #endregion
@@ -146,7 +146,7 @@ namespace CALLEMEX
 
         #region Members
 
-        public override int PitchIndex
+        public int PitchIndex
         {
             get { return _pitchIndex; }
         }
@@ -167,29 +167,29 @@ namespace CALLEMEX
             {
                 // A new array is built on each access, so callers that read this several times
                 // rebuild it each time. Every distribution must be a PDU, or the cast throws.
-                var mesh = new PDU[RasterSteps];
-                for (int i = 0; i != RasterSteps; ++i)
-                    mesh[i] = (PDU) LoadDistributions[i];
+                var mesh = new PDU[SFQT];
+                for (int i = 0; i != SFQT; ++i)
+                    mesh[i] = (PDU) SPQT[i];
                 return mesh;
             }
         }
 
         public RDU Database
         {
-            get { return (RDU) base.Database; }
+            get { return (RDU) EUGT; }
         }
 
-        public override XHU PressureReliefA
+        public override XHU YLV
         {
             get { return _flankAMinorPressureRelief; }
         }
 
-        public override XHU PressureReliefB
+        public override XHU WLV
         {
             get { return _flankBMinorPressureRelief; }
         }
 
-        public override double ProfileShift
+        public double ProfileShift
         {
             get
             {
@@ -203,7 +203,7 @@ namespace CALLEMEX
             }
         }
 
-        protected override bool DrawProfileRange
+        protected override bool LLV
         {
             get { return Database.HasConvolutionFlank && Database.Settings.LoadedProfilePlot.Enabled; }
         }
@@ -241,8 +241,8 @@ namespace CALLEMEX
                 // One approximate load is taken per raster step, from the stiffness, instead of
                 // solving the load split. The false flag is passed through unchanged.
                 var approxLoad = LoadBasedOnStiffness(appliedTorque);
-                for (int i = 0; i < RasterSteps; ++i)
-                    LoadDistributions[i].ApplyLoad(approxLoad[i], false);
+                for (int i = 0; i < SFQT; ++i)
+                    SPQT[i].ApplyLoad(approxLoad[i], false);
             }
             else
                 ApplyLoad(appliedTorque);
@@ -256,19 +256,19 @@ namespace CALLEMEX
             get
             {
                 double cache = 0;
-                for (var index = 0; index < RasterSteps; ++index)
-                    cache += LoadDistributions[index].Load;
+                for (var index = 0; index < SFQT; ++index)
+                    cache += SPQT[index].Load;
                 return cache;
             }
         }
 
-        public override double LowestEffectiveFaceWidth
+        public double LowestEffectiveFaceWidth
         {
             // Clamped so a line starting before the face edge never gives a negative width.
             get { return Math.Max(ContactLines.Min(d => d.LowerPositions.Min()), 0); }
         }
 
-        public override double HighestEffectiveFaceWidth
+        public double HighestEffectiveFaceWidth
         {
             get { return Alignment.HighestFaceWidth; }
         }
@@ -332,7 +332,7 @@ namespace CALLEMEX
             return l;
         }
 
-        protected override double LoadConducementStep
+        protected double LoadConducementStep
         {
             get
             {
@@ -342,7 +342,7 @@ namespace CALLEMEX
             }
         }
 
-        public override double CalculatedMeshStiffnessAtRotation()
+        public override double CLV()
         {
             // Cached because each evaluation builds and loads a second distribution.
             // ApplyLoadAtRotation clears cached values, so a new torque does not reuse an old
@@ -359,7 +359,7 @@ namespace CALLEMEX
             // A separate distribution is solved at the raised torque so that this one's loads and
             // caches stay as they are. The null progress keeps this inner solve from reporting
             // status or counting toward progress.
-            var next = new FDU(Database, this.RotationStepIndex, this.Alignment, TaskProgress.NullTaskProgress);
+            var next = new FDU(Database, this.CPQT, this.Alignment, TaskProgress.NullTaskProgress);
             next.ApplyLoad(this.AppliedTorque + q);
             double y = next.MeshDeflectionAtRotation;
             double u = q*Math.Cos(Database.Mesh.Geometry.HelixAngle);
@@ -370,7 +370,7 @@ namespace CALLEMEX
             return t;
         }
 
-        protected override ContactInfluenceMethod BasicInfluenceMethod
+        protected override ContactInfluenceMethod FLV
         {
             get
             {
@@ -385,7 +385,7 @@ namespace CALLEMEX
         public double LoadRate()
         {
             // Stiffness per unit of contact width.
-            return CalculatedMeshStiffnessAtRotation()/Database.Mesh.WidthForContact;
+            return CLV()/Database.Mesh.WidthForContact;
         }
 
         public ProfileLinearFit BestFit(Gear g)
@@ -401,7 +401,7 @@ namespace CALLEMEX
             get
             {
                 return
-                    $"Mesh: '{Database.Name}'; Rotation index: {RotationStepIndex}; Gear A Roll Distance: {Units.Length.Format(RollAngle, true)}";
+                    $"Mesh: '{Database.Name}'; Rotation index: {CPQT}; Gear A Roll Distance: {Units.Length.Format(RollAngle, true)}";
             }
         }
 
@@ -409,19 +409,41 @@ namespace CALLEMEX
         /// For each gear this is the opposite flank test to InTarget, so a gear is either fixed or
         /// in target for the active flank.
         /// </summary>
-        protected override bool FixTarget(GearDesign target)
+        protected override bool ZLV(PHU target)
         {
             return
-                (target == Database.Gear1 && ActiveFlank == GearFlanks.FlankB) ||
-                (target == Database.Gear2 && ActiveFlank == GearFlanks.FlankA);
+                (target == EUGT.ITGT && XVV == GearFlanks.FlankB) ||
+                (target == EUGT.PTGT && XVV == GearFlanks.FlankA);
         }
 
-        protected override bool InTarget(GearDesign target)
+        protected override bool BLV(PHU target)
         {
             return
-                (target == Database.Gear1 && ActiveFlank == GearFlanks.FlankA) ||
-                (target == Database.Gear2 && ActiveFlank == GearFlanks.FlankB);
+                (target == EUGT.ITGT && XVV == GearFlanks.FlankA) ||
+                (target == EUGT.PTGT && XVV == GearFlanks.FlankB);
         }
+
+        /// <summary>
+        /// The roll distance of gear A at this rotation, by which the rotations are told apart.
+        /// </summary>
+        public override double KLV
+        {
+            get { return RollAngle; }
+        }
+
+        /// <summary>
+        /// The first estimate of the transmission error: the load over the mesh's stiffness
+        /// across its face width.
+        /// </summary>
+        public override double ALV
+        {
+            get { return Database.DLV / Database.IZQT; }
+        }
+
+        /// <summary>
+        /// The transmission error has no lower limit.
+        /// </summary>
+        public override double ILV => double.NegativeInfinity;
 
         #endregion
     }
