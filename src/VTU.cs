@@ -174,6 +174,13 @@ namespace CALLEMEX
 
         private System.Lazy<LTU[]> flankBElements;
 
+        // The node grids of flank A and flank B and the nodes of the data group, each made on first use.
+        private FHU[,] UT;
+
+        private FHU[,] MT;
+
+        private System.Collections.Generic.List<FHU> ET;
+
         /// <summary>
         /// Builds the stress compliance elements of flank A.
         /// </summary>
