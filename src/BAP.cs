@@ -26,6 +26,7 @@ namespace CALLEMEX
             OXDG = source.OXDG;
             ZXDG = source.ZXDG;
             QXDG = source.QXDG;
+            HXDG = source.HXDG;
             KinematicViscosityAt100 = source.KinematicViscosityAt100;
             DensityAt15 = source.DensityAt15;
         }
@@ -44,6 +45,11 @@ namespace CALLEMEX
         // How the bearings of the set are lubricated: a flinger or carrier raises the sump
         // parameter for tooth temperature (AGMA 925-A03).
         public BearingLubricationCondition QXDG { get; set; }
+
+        // Relative change of the ISO/TR 14179-1 mesh coefficient of friction for this lubricant,
+        // which divides the constant C1 by 1 + HXDG; 0 for the mineral oils the constants are
+        // fitted to.
+        public double HXDG { get; set; }
 
         /// <summary>
         /// Kinematic viscosity at 100°C in mm²/s; CCDG is the one at 40°C.
