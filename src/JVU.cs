@@ -44,6 +44,16 @@ namespace CALLEMEX
 
         public virtual double IDL => 0.0;
 
+        /// <summary>
+        /// The tooth thickness methods, geometry methods and tooth tapers offered for the kind of
+        /// bevel set: all of them unless the kind narrows them.
+        /// </summary>
+        protected virtual List<ToothThicknessSpecificationMethod> GUL => JMV.LT<ToothThicknessSpecificationMethod>().ToList();
+
+        public virtual List<AGMAGleasonConicalGearGeometryMethods> MUL => JMV.LT<AGMAGleasonConicalGearGeometryMethods>().ToList();
+
+        protected virtual List<SpiralBevelToothTaper> IUL => JMV.LT<SpiralBevelToothTaper>().ToList();
+
         public virtual double KDL { get; set; }
         public virtual double NDL { get; set; }
         public virtual double ODL { get; set; }
