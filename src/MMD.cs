@@ -123,7 +123,7 @@ namespace CALLEMEX
         private void SHET(HAL P)
         {
             // When QTGT.MFW.AXCT is set, a blade-angle mismatch is not reported.
-            if (QTGT.MFW.AXCT)
+            if (CAMT.MFW.AXCT)
             {
                 return;
             }
