@@ -146,7 +146,7 @@ namespace CALLEMEX
 
         #region Members
 
-        public int PitchIndex
+        public int PSQT
         {
             get { return _pitchIndex; }
         }
@@ -270,18 +270,18 @@ namespace CALLEMEX
 
         public double HighestEffectiveFaceWidth
         {
-            get { return Alignment.HighestFaceWidth; }
+            get { return OSQT.HighestFaceWidth; }
         }
 
         [ExpandableProperty("Mesh Alignment")]
-        public ZEM Alignment
+        public ZEM OSQT
         {
             get { return _alignment; }
         }
 
         public double RollAngle
         {
-            get { return Alignment.Gear1.RollDistance; }
+            get { return OSQT.MT.UT; }
         }
 
         public double MeshDeflectionAtRotation
@@ -359,7 +359,7 @@ namespace CALLEMEX
             // A separate distribution is solved at the raised torque so that this one's loads and
             // caches stay as they are. The null progress keeps this inner solve from reporting
             // status or counting toward progress.
-            var next = new FDU(Database, this.CPQT, this.Alignment, TaskProgress.NullTaskProgress);
+            var next = new FDU(Database, this.CPQT, this.OSQT, TaskProgress.NullTaskProgress);
             next.ApplyLoad(this.AppliedTorque + q);
             double y = next.MeshDeflectionAtRotation;
             double u = q*Math.Cos(Database.Mesh.Geometry.HelixAngle);
@@ -388,12 +388,12 @@ namespace CALLEMEX
             return CLV()/Database.Mesh.WidthForContact;
         }
 
-        public ProfileLinearFit BestFit(Gear g)
+        public BEM YSQT(GDU g)
         {
             // Any gear other than Gear1 gets the Gear2 fit.
-            if (g == Database.Gear1)
-                return Alignment.Gear1;
-            return Alignment.Gear2;
+            if (g == EUGT.ITGT)
+                return OSQT.MT;
+            return OSQT.ET;
         }
 
         public override string Name
