@@ -223,7 +223,7 @@ namespace CALLEMEX
             }
             else
             {
-                flankExtensionsToUse = EUGT.MFW.NTGT;
+                flankExtensionsToUse = EUGT.MFW.NTGT.Cast<DZU>().ToList();
             }
             double bestContactOnI = emContactPointUV.QT;
             double bestContactOnP = emContactPointUV.RT;
