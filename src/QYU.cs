@@ -393,6 +393,47 @@ namespace CALLEMEX
         }
 
         /// <summary>
+        /// The roll settings of the mesh: the first gear's start and end and the second gear's
+        /// start of active profile as roll distances, and the total contact ratio; with P, those
+        /// of the manufactured profile shape where the set's FE model uses it.
+        /// </summary>
+        public FTM WFFT(bool P) => new FTM(P && ITGT.UUGT?.QTGT is RKU, this, 0.0, false, false);
+
+        /// <summary>
+        /// The number of tooth pairs in contact when the least roll distance of the first gear's
+        /// teeth in contact is P. Each contact line reaches its largest roll distance at one end of
+        /// the face and falls by b tan(βb) across it, so the pairs behind the first one, a
+        /// transverse base pitch apart, are in contact while they lie within the total contact
+        /// ratio of the roll settings TT from its start of active profile (an internal first
+        /// gear counts the other way).
+        /// </summary>
+        public int UGTT(double P, FTM TT)
+        {
+            double direction = ITGT.AGY ? -1.0 : 1.0;
+            double behindStart = direction * (P - TT.ET) / QTGT.KTUT;
+            return (int)Math.Ceiling(TT.RT - behindStart - 1e-9);
+        }
+
+        public int GetContactNumber(double P, FTM TT) => UGTT(P, TT);
+
+        /// <summary>
+        /// Axial offset of the second gear's teeth from the first's in the mesh.
+        /// </summary>
+        public double OXFT => PTGT.UYFT(XTGT) - ITGT.UYFT(FTGT);
+
+        /// <summary>
+        /// Position of the middle of the mesh's face relative to the middle of gear P's face
+        /// (half the axial offset of the gears, the mesh's face being where both faces overlap).
+        /// </summary>
+        public double PXFT(DZU P)
+        {
+            DoubleRange first = new DoubleRange(ITGT.UYFT(FTGT) - 0.5 * Math.Abs(ITGT.JRV), ITGT.UYFT(FTGT) + 0.5 * Math.Abs(ITGT.JRV));
+            DoubleRange second = new DoubleRange(PTGT.UYFT(XTGT) - 0.5 * Math.Abs(PTGT.JRV), PTGT.UYFT(XTGT) + 0.5 * Math.Abs(PTGT.JRV));
+            double meshMiddle = 0.5 * (Math.Max(first.Min, second.Min) + Math.Min(first.Max, second.Max));
+            return meshMiddle - (P == ITGT ? ITGT.UYFT(FTGT) : PTGT.UYFT(XTGT));
+        }
+
+        /// <summary>
         /// The contact results of one slice across the face of the mesh: its position (a fraction
         /// of the face), the peak force per unit length and the peak contact pressure in it, and
         /// the ratio of the peak to the mean force per unit length.
@@ -433,14 +474,19 @@ namespace CALLEMEX
 
         // Whether an internal gear (an annulus) is in the mesh.
         public bool AGY => ITGT.AGY || PTGT.AGY;
-        public double SHDT { get; set; }
+        // Virtual transverse contact ratio: εα / cos²(βb).
+        public double SHDT => FYGT / (Math.Cos(QTGT.XSGT) * Math.Cos(QTGT.XSGT));
         public double LNJT { get; set; }
-        public double EDUT { get; set; }
+        // Overlap ratio (ISO 21771): εβ = b sin|β| / (π mn), over the mesh's face width.
+        public double EDUT => UVGT * Math.Abs(Math.Sin(QTGT.MBO)) / (Math.PI * QTGT.UBO);
         public double UDUT { get; set; }
         public double GDUT { get; set; }
         public double DDUT { get; set; }
-        public double FYGT { get; set; }
-        public double JDDT { get; set; }
+        // Transverse contact ratio: the length of the path of contact (from the first gear's start
+        // to its end of active profile) over the transverse base pitch, εα = gα / pbt.
+        public double FYGT => Math.Abs(ITGT.BBFT(this) - ITGT.WBFT(this)) / QTGT.KTUT;
+        // Total contact ratio: εγ = εα + εβ.
+        public double JDDT => FYGT + EDUT;
         // The face width of the mesh: where the faces of its gears, both centred on the plane of
         // the set, overlap.
         public double UVGT => Math.Min(Math.Abs(ITGT.JRV), Math.Abs(PTGT.JRV));
