@@ -712,9 +712,9 @@ namespace CALLEMEX
         private QZP[] FVQT(PHU P, double TT)
         {
             QZP[] array = this.NWV(P).ToArray<QZP>();
-            // Points are offset only when AXQT is set and the model type is Antony; otherwise the
+            // Points are offset only when AXQT is set and the bending deflection is calculated accurately; otherwise the
             // raw line points are returned.
-            if (!(!this.EUGT.AXQT || this.EUGT.QLV != MechanicalModelType.Antony))
+            if (!(!this.EUGT.AXQT || this.EUGT.QLV != DeflectionFromBendingOption.AccurateCalculation))
             {
                 EZP[] directions = this.OWV(P).ToArray<EZP>();
                 QZP[] points = VUV.XG<QZP>(array);

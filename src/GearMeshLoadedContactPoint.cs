@@ -265,9 +265,9 @@ namespace CALLEMEX
                     return this.DepthOfMaxShearStress;
                 case CALLEMEX.Gears.LTCA.ContactResultType.MaxShearStress:
                     return this.MaxShearStress;
-                case CALLEMEX.Gears.LTCA.ContactResultType.ContactGap:
-                // Contact gap and root gap both report the same transverse flank gap value.
-                case CALLEMEX.Gears.LTCA.ContactResultType.RootGap:
+                case CALLEMEX.Gears.LTCA.ContactResultType.GapBetweenLoadedFlanksTransverse:
+                // The loaded and unloaded flank gaps both report the same transverse flank gap value.
+                case CALLEMEX.Gears.LTCA.ContactResultType.GapBetweenUnloadedFlanksTransverse:
                     return this.GapBetweenFlanks;
                 default:
                     break;
