@@ -54,6 +54,25 @@ namespace CALLEMEX
 
         protected virtual List<SpiralBevelToothTaper> IUL => JMV.LT<SpiralBevelToothTaper>().ToList();
 
+        /// <summary>
+        /// One drawing of each mesh, named after it and drawn as the set draws its mesh (EOV); no
+        /// drawing options and no animated drawings.
+        /// </summary>
+        public override List<string> AvailableDrawings => JTGT.Select(mesh => mesh.DrawingName).ToList();
+
+        public override VYM CreateDrawable(string drawingName, params string[] selectedDrawingOptions)
+        {
+            return JTGT.Any(mesh => mesh.DrawingName == drawingName) ? EOV(selectedDrawingOptions) : new VYM();
+        }
+
+        public override List<LYM> OptionsForDrawing(string drawing) => new List<LYM>();
+
+        public override List<string> AvailableContinuousAnimatableDrawings => new List<string>();
+
+        public override VYM CreateContinuousAnimatableDrawing(string drawingName, double t, params string[] selectedDrawingOptions) => new VYM();
+
+        public override List<LYM> OptionsForContinuousAnimatableDrawing(string drawing) => new List<LYM>();
+
         public virtual double KDL { get; set; }
         public virtual double NDL { get; set; }
         public virtual double ODL { get; set; }
