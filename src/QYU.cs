@@ -433,6 +433,305 @@ namespace CALLEMEX
             return meshMiddle - (P == ITGT ? ITGT.UYFT(FTGT) : PTGT.UYFT(XTGT));
         }
 
+        // How far an advanced analysis runs a contact line on past each end of the path of
+        // contact, in transverse base pitches: where, under load, the tip of one gear can touch
+        // the other's flank off the line of action.
+        private const double TipContactReach = 0.05;
+
+        /// <summary>
+        /// A point of a line of contact on the plane of action: its face position on the mesh (KT),
+        /// the roll distances of the contact on the first and the second gear's flank (QT, RT;
+        /// NT and OT as face position and roll distance), the roll distances of the point of the
+        /// plane of action it stands for on each gear (AT, IT), the gap between the flanks there
+        /// (XT: its sign follows the mate's flank normal, its size is the gap), and whether it
+        /// lies past the path of contact at the first gear's tip (CT) or the second's (FT).
+        /// </summary>
+        public sealed class NWU
+        {
+            public NWU(double P, double TT, double GT, double DT, double UT, double ET)
+            {
+                KT = P;
+                QT = TT;
+                RT = GT;
+                AT = DT;
+                IT = UT;
+                XT = ET;
+                NT = new UZP(P, TT);
+                OT = new UZP(P, GT);
+            }
+
+            public double KT { get; }
+
+            public UZP NT { get; }
+
+            public UZP OT { get; }
+
+            public double QT { get; set; }
+
+            public double RT { get; set; }
+
+            public double AT { get; }
+
+            public double IT { get; }
+
+            public double XT { get; }
+
+            public bool CT { get; set; }
+
+            public bool FT { get; set; }
+
+            // Whether the point lies past the path of contact, at either gear's tip.
+            public bool PT => CT || FT;
+        }
+
+        /// <summary>
+        /// A line of contact on the plane of action: its points (DT; on the first gear KT, on the
+        /// second CT) and its length there (UT). ET is the range of face positions it covers and
+        /// QT the interval of points holding a face position; JT is the range of the first gear's
+        /// roll distances and RT the interval holding one.
+        /// </summary>
+        public sealed class OWU
+        {
+            public OWU(List<NWU> P, double TT)
+            {
+                DT = P;
+                UT = TT;
+            }
+
+            public List<NWU> DT { get; }
+
+            public double UT { get; }
+
+            public IEnumerable<UZP> KT => DT.Select(point => point.NT);
+
+            public IEnumerable<UZP> CT => DT.Select(point => point.OT);
+
+            public DoubleRange ET => new DoubleRange(DT.Select(point => point.KT));
+
+            public DoubleRange JT => new DoubleRange(DT.Select(point => point.NT.ROA));
+
+            public int QT(double P) => Interval(DT.Select(point => point.KT).ToList(), P);
+
+            public int RT(double P) => Interval(DT.Select(point => point.NT.ROA).ToList(), P);
+
+            // The index of the first pair of neighbouring values holding P; the nearest end pair
+            // when none does.
+            private static int Interval(List<double> values, double P)
+            {
+                for (int i = 0; i < values.Count - 1; i++)
+                {
+                    if (P >= Math.Min(values[i], values[i + 1]) && P <= Math.Max(values[i], values[i + 1]))
+                    {
+                        return i;
+                    }
+                }
+                if (values.Count < 2 || Math.Abs(P - values[0]) <= Math.Abs(P - values[values.Count - 1]))
+                {
+                    return 0;
+                }
+                return values.Count - 2;
+            }
+        }
+
+        /// <summary>
+        /// The roll distance of the mate of gear P at the point of the plane of action where P's is
+        /// TT (ISO 21771): with the base radii and roll distances signed by the gears' kind, the
+        /// two add up to the signed length between the base circle tangent points, a sin(αwt)
+        /// for an external pair and -a sin(αwt) for an internal one.
+        /// </summary>
+        private double MateRoll(DZU P, double TT)
+        {
+            double path = ZBV * BCFT(Math.Abs(HDUT));
+            return OTGT(P).ZBV * (path - P.ZBV * TT);
+        }
+
+        /// <summary>
+        /// The first gear's roll distance on contact line TT (0 for the pair at roll position P,
+        /// each next one a transverse base pitch on) at face position GT of the mesh on flank DT.
+        /// A contact line lies at the base helix angle on the plane of action: its roll distance
+        /// falls by tan(βb) per unit of face width from its largest, which it has at the start of
+        /// the face for a left hand first gear's right flank or a right hand one's left flank and
+        /// at the end otherwise.
+        /// </summary>
+        private double ContactLineRoll(double P, int TT, double GT, CylindricalFlanks DT)
+        {
+            double direction = ITGT.AGY ? -1.0 : 1.0;
+            bool fallsAcross = (ITGT.EBO && DT == CylindricalFlanks.Right) || (!ITGT.EBO && DT == CylindricalFlanks.Left);
+            double fromLargest = fallsAcross ? GT : UVGT - GT;
+            return P + direction * (TT * QTGT.KTUT - Math.Tan(QTGT.XSGT) * fromLargest);
+        }
+
+        /// <summary>
+        /// The face positions where contact line TT at roll position P lies on the path of contact
+        /// of the roll settings GT (run on by TipContactReach at each end if UT), and the first
+        /// gear's roll distances where that path starts (the second gear's tip end) and ends (its
+        /// own tip end). An empty line is a point at the start of the face.
+        /// </summary>
+        private DoubleRange ContactLineFaces(double P, int TT, CylindricalFlanks DT, FTM GT, bool UT, out double start, out double end)
+        {
+            start = GT.ET;
+            end = GT.QT;
+            double secondStart = MateRoll(PTGT, GT.JT);
+            if (Math.Abs(secondStart - start) < Math.Abs(end - start))
+            {
+                end = secondStart;
+            }
+            double reach = UT ? TipContactReach * QTGT.KTUT : 0.0;
+            double low = Math.Min(start, end) - reach;
+            double high = Math.Max(start, end) + reach;
+            double atStart = ContactLineRoll(P, TT, 0.0, DT);
+            double slope = (ContactLineRoll(P, TT, UVGT, DT) - atStart) / UVGT;
+            DoubleRange faces;
+            if (Math.Abs(slope) < 1e-12 || UVGT <= 0.0)
+            {
+                faces = atStart >= low && atStart <= high ? new DoubleRange(0.0, UVGT) : new DoubleRange(0.0);
+            }
+            else
+            {
+                double first = (low - atStart) / slope;
+                double second = (high - atStart) / slope;
+                double from = Math.Max(0.0, Math.Min(first, second));
+                double to = Math.Min(UVGT, Math.Max(first, second));
+                faces = from <= to ? new DoubleRange(from, to) : new DoubleRange(0.0);
+            }
+            return faces;
+        }
+
+        /// <summary>
+        /// The gap between gear P's flank at roll distance TT and the mate's flank, the gears
+        /// turned so that P's involute through roll distance GT touches the mate's on the line of
+        /// action, with DT the mate's roll distance of the flank point nearest. Worked in the
+        /// transverse plane: the normals of an involute are the tangents of its base circle, so the
+        /// gap along the mate's normal through the point is the point's distance from the tangent
+        /// point less the mate's roll distance there.
+        /// </summary>
+        private double FlankGap(DZU P, double TT, double GT, out double DT)
+        {
+            DZU mate = OTGT(P);
+            double ownRadius = P.ZBV * 0.5 * Math.Abs(P.UYO);
+            double mateRadius = mate.ZBV * 0.5 * Math.Abs(mate.UYO);
+            double pressureAngle = WCFT(Math.Abs(HDUT));
+            double path = ZBV * BCFT(Math.Abs(HDUT));
+            double planeRoll = P.ZBV * GT;
+            double flankRoll = P.ZBV * TT;
+            // P's centre at the origin; the line of action touches its base circle at the pressure
+            // angle and runs along (sin, -cos) towards the mate's tangent point.
+            double tangent = pressureAngle + (flankRoll - planeRoll) / ownRadius;
+            double x = ownRadius * Math.Cos(tangent) + flankRoll * Math.Sin(tangent);
+            double y = ownRadius * Math.Sin(tangent) - flankRoll * Math.Cos(tangent);
+            double centreX = (ownRadius + mateRadius) * Math.Cos(pressureAngle) + path * Math.Sin(pressureAngle);
+            double centreY = (ownRadius + mateRadius) * Math.Sin(pressureAngle) - path * Math.Cos(pressureAngle);
+            double mateTangent = pressureAngle + Math.PI;
+            double mateOrigin = mateTangent - (path - planeRoll) / mateRadius;
+            double dx = x - centreX;
+            double dy = y - centreY;
+            double distance = Math.Sqrt(dx * dx + dy * dy);
+            double polar = Math.Atan2(dy, dx);
+            double offset = Math.Acos(Math.Max(-1.0, Math.Min(1.0, mateRadius / distance)));
+            double normal = NearestAngle(polar + offset, mateTangent);
+            double other = NearestAngle(polar - offset, mateTangent);
+            if (Math.Abs(other - mateTangent) < Math.Abs(normal - mateTangent))
+            {
+                normal = other;
+            }
+            double along = dx * Math.Sin(normal) - dy * Math.Cos(normal);
+            double mateFlankRoll = mateRadius * (normal - mateOrigin);
+            DT = mate.ZBV * mateFlankRoll;
+            return along - mateFlankRoll;
+        }
+
+        // The angle P turned by whole turns to within half a turn of TT.
+        private static double NearestAngle(double P, double TT)
+        {
+            double turn = 2.0 * Math.PI;
+            return P - turn * Math.Round((P - TT) / turn);
+        }
+
+        /// <summary>
+        /// The point of a contact line at face position P where the first gear's roll distance on
+        /// the plane of action is TT, the path of contact running from GT to DT: on the path both
+        /// flanks touch there; past its end the first gear's tip end (DT) touches the second's
+        /// flank, past its start the second gear's tip end does the first's.
+        /// </summary>
+        private NWU ContactPoint(double P, double TT, double GT, double DT)
+        {
+            double secondRoll = MateRoll(ITGT, TT);
+            double sense = DT >= GT ? 1.0 : -1.0;
+            if (sense * (TT - DT) > 1e-12)
+            {
+                double gap = FlankGap(ITGT, DT, TT, out double secondFlank);
+                return new NWU(P, DT, secondFlank, TT, secondRoll, gap) { CT = true };
+            }
+            if (sense * (GT - TT) > 1e-12)
+            {
+                double secondTip = MateRoll(ITGT, GT);
+                double gap = FlankGap(PTGT, secondTip, secondRoll, out double firstFlank);
+                return new NWU(P, firstFlank, secondTip, TT, secondRoll, gap) { FT = true };
+            }
+            return new NWU(P, TT, secondRoll, TT, secondRoll, 0.0);
+        }
+
+        /// <summary>
+        /// The line of contact of tooth pair TT (0 for the pair at the least roll distance P of the
+        /// first gear's teeth in contact) on flank GT, as DT strips across its part on the path of
+        /// contact: their DT + 1 ends if UT, else their DT middles. With ET (an advanced analysis)
+        /// the path is the one of the manufactured profile shape where the FE model MT uses it, and
+        /// the line runs on past its ends, where the tips can touch.
+        /// </summary>
+        public OWU LFFT(double P, int TT, CylindricalFlanks GT, int DT, bool UT, bool ET, WQU MT)
+        {
+            RKU model = MT as RKU;
+            FTM settings = new FTM(ET && model != null, this, 0.0, false, false, model, QTGT.KTUT);
+            DoubleRange faces = ContactLineFaces(P, TT, GT, settings, ET, out double start, out double end);
+            int count = UT ? DT + 1 : DT;
+            var points = new List<NWU>(count);
+            for (int i = 0; i < count; i++)
+            {
+                double share = UT ? (double)i / DT : (i + 0.5) / DT;
+                double face = faces.Min + share * faces.Spread;
+                points.Add(ContactPoint(face, ContactLineRoll(P, TT, face, GT), start, end));
+            }
+            double rollSpread = ContactLineRoll(P, TT, faces.Max, GT) - ContactLineRoll(P, TT, faces.Min, GT);
+            return new OWU(points, Math.Sqrt(faces.Spread * faces.Spread + rollSpread * rollSpread));
+        }
+
+        /// <summary>
+        /// The part of contact line GT at roll position P on the path of contact, as a segment from
+        /// face position and gear DT's roll distance at one end to those at the other (flank UT;
+        /// run on past the ends of the path in an advanced analysis, ET).
+        /// </summary>
+        public EBM NKQT(double P, int TT, DZU GT, CylindricalFlanks DT, bool UT)
+        {
+            DoubleRange faces = ContactLineFaces(P, TT, DT, WFFT(UT), UT, out double start, out double end);
+            double first = ContactLineRoll(P, TT, faces.Min, DT);
+            double last = ContactLineRoll(P, TT, faces.Max, DT);
+            if (GT != ITGT)
+            {
+                first = MateRoll(ITGT, first);
+                last = MateRoll(ITGT, last);
+            }
+            return new EBM(new UZP(faces.Min, first), new UZP(faces.Max, last));
+        }
+
+        /// <summary>
+        /// The point at face position P where the flank of the first gear (TT) or of the second,
+        /// at roll angle GT, comes nearest the mate's flank, that gear being turned so that its
+        /// involute through roll angle DT touches the mate's on the line of action: the roll
+        /// distances of both flank points, of the point of the plane of action, and the gap.
+        /// </summary>
+        public NWU OFFT(double P, bool TT, double GT, double DT)
+        {
+            DZU gear = TT ? ITGT : PTGT;
+            double perRollDistance = CGM.RD(gear, 1.0);
+            double flankRoll = GT / perRollDistance;
+            double planeRoll = DT / perRollDistance;
+            double gap = FlankGap(gear, flankRoll, planeRoll, out double mateFlank);
+            double matePlane = MateRoll(gear, planeRoll);
+            return TT
+                ? new NWU(P, flankRoll, mateFlank, planeRoll, matePlane, gap)
+                : new NWU(P, mateFlank, flankRoll, matePlane, planeRoll, gap);
+        }
+
         /// <summary>
         /// The contact results of one slice across the face of the mesh: its position (a fraction
         /// of the face), the peak force per unit length and the peak contact pressure in it, and
