@@ -53,6 +53,10 @@ namespace CALLEMEX
 
         public Vector6D[,] WFQT { get => SecondInfluenceVectors; set => SecondInfluenceVectors = value; }
 
+        public void XFQT() => InitialiseFirstInfluenceVectors();
+
+        public void FFQT() => InitialiseSecondInfluenceVectors();
+
         public VTU CFQT => Tooth;
 
         public PQU LVQT => StiffnessMesh;

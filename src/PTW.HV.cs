@@ -611,8 +611,8 @@ namespace CALLEMEX
                 AssignFlankNodes(slice, GearFlanks.FlankB, ref j);
             }
 
-            // Orders HTI by each node's JDMG, which AssignFlankNodes has just set.
-            RSO.GT<JPN, Int32>(HTI, node => node.JDMG);
+            // Orders the nodes by each node's JDMG, which AssignFlankNodes has just set.
+            RSO.GT<JPN, Int32>(DGMG, node => node.JDMG);
         }
 
         private void AssignFlankNodes(QQU slice, GearFlanks flank, ref Int32 index)
@@ -800,6 +800,11 @@ namespace CALLEMEX
             SFQT = positionIndex;
             ZRGT = gearFlank;
         }
+
+        /// <summary>
+        /// The nodes of the element as finite element nodes (position and global number).
+        /// </summary>
+        public List<ENN> KRY => DGMG.Select(node => node.MDMG).ToList();
 
         public Boolean VRL
         {

@@ -445,7 +445,7 @@ public sealed class RDU : GTU, MSO, OEV
             // The default stress result type is used. It appears both in the values written to
             // mesh and in their labels.
             StressResultsType stressResultsType = default;
-            CylindricalDataSource dataSource = AXQT ? CylindricalDataSource.Ocsd : CylindricalDataSource.Dde;
+            CylindricalDataSource dataSource = AXQT ? CylindricalDataSource.AdvancedLTCA : CylindricalDataSource.LTCA;
 
             // Contact results are computed per rotation step before they are read back, but only
             // in this mode.
