@@ -37,7 +37,7 @@ namespace CALLEMEX
 
         public TipReliefScuffingOptions VEUT { get; set; } = TipReliefScuffingOptions.MicroGeometry;
 
-        public LongitudinalContactPatternCalculationMethods QJUT { get; set; }
+        public RatingMethod QJUT { get; set; }
 
         public CylindricalLoadDistributionAndStressCalculationMethods YEUT { get; set; }
 

@@ -4,13 +4,15 @@ using System.ComponentModel;
 namespace CALLEMEX.Gears.GearDesigns.Cylindrical
 {
     /// <summary>
-    /// The numeric values are fixed where they matter: the two special members sit below zero, so
+    /// The numeric values are fixed where they matter: the special members sit below zero, so
     /// Unspecified becomes 0, the default of the type, and every real way of specifying thickness
     /// is positive.
     /// </summary>
     [Description("Thickness Type")]
     public enum ThicknessType
     {
+        [Description("Calculated")]
+        Calculated = -3,
         [Description("Calculated")]
         SpecifiedElsewhere = -2,
         [UXL("Standard")]
@@ -42,7 +44,13 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
         /// </summary>
         [UXL("AddendumModificationFactor")]
         [Description("Profile Shift Coefficient")]
-        ProfileShiftCoefficient
+        ProfileShiftCoefficient,
+        [Description("Design With Modification Coefficient x")]
+        DesignWithModificationCoefficientX,
+        [Description("Design With Centre Distance a")]
+        DesignWithCenterDistanceA,
+        [Description("Measured")]
+        Measured
     }
 
     [Description("Tip Alteration Coefficient Method")]
@@ -662,6 +670,8 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
         NormalToInvolute,
         [Description("Arc Length")]
         ArcLength,
+        [Description("Radial Projection (Helical)")]
+        RadialProjectionHelical,
     }
 
     [Description("Micro Geometry Definition Type")]
@@ -672,7 +682,9 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
         [Description("Manufacturing Mode Micro Geometry")]
         Manufacturing,
         [Description("Design Mode + Manufacturing Mode Micro Geometry")]
-        DesignAndManufacturing
+        DesignAndManufacturing,
+        [Description("Modified Micro Geometry")]
+        Modified
     }
 }
 

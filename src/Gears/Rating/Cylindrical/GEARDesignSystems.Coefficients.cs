@@ -55,7 +55,14 @@ namespace CALLEMEX.Gears.Rating.Cylindrical
         /// assumptions in place of Method B's more detailed calculation.
         /// </summary>
         [Description("Method C")]
-        MethodC
+        MethodC,
+
+        /// <summary>
+        /// Rating is carried out to Method A of the selected standard, from full measurement or
+        /// analysis of the gear pair.
+        /// </summary>
+        [Description("Method A")]
+        MethodA
     }
 
     /// <summary>
