@@ -1690,6 +1690,22 @@ namespace CALLEMEX
 
         public JRM TSFT => Cache.GetOrAdd<JRM>("ToothShape" + Name, () => JRM.QXAT(InvoluteRightFlankShape, Name + " Tooth"));
 
+        // A roll distance as the profile position of the chosen measurement (diameter, radius, roll
+        // angle or roll distance), and back.
+        public double YZFT(double P) => CGM.PD(this, P);
+
+        public double LZFT(double P) => CGM.OD(this, P);
+
+        // The gear's ID in its set, as the optimisation data name it.
+        public int DBFT => HYTT;
+
+        // Takes a clone's place from the optimisation data.
+        public void MSFT(GZM P) => PNFT(P.XT, P.Position);
+
+        // Whether the gear's form comes from a manufacturing configuration, which changes to the
+        // set's macro geometry do not mend.
+        public bool OSFT() => CSFT;
+
         // The gear's manufacturing configurations, one for each of the set's.
         public IEnumerable<JKD> KSV => QTGT.KSV.Select(configuration => (JKD)configuration.PCW(this, -1));
 
@@ -1700,6 +1716,41 @@ namespace CALLEMEX
             DZU mate = TT.OTGT(this);
             double lineOfAction = Math.Sqrt(KWP.RT(TT.TDUT) - KWP.RT(DGTT + mate.DGTT));
             return lineOfAction - P;
+        }
+
+        // An existing cutter of an older file: the gear is put into a manufacturing configuration
+        // that finishes it by shaping with that cutter.
+        public sealed class CBU
+        {
+            private readonly System.Xml.XmlElement element;
+            private readonly DZU gear;
+            private YYD cutter;
+
+            public CBU(System.Xml.XmlElement P, DZU TT)
+            {
+                element = P;
+                gear = TT;
+            }
+
+            // Reads the cutter from its element.
+            public void MT()
+            {
+                cutter = new YYD();
+                KUL.JT(cutter, element, null);
+            }
+
+            // Puts the gear into the configuration named P (made when the set has none of that
+            // name), finished by shaping with the cutter, and takes the gear's geometry from it.
+            public void ET(string P)
+            {
+                PWU set = gear.QTGT;
+                KKD configuration = set.KSV.FirstOrDefault(c => c.Name == P) ?? set.HRFT(P);
+                set.SQFT = configuration;
+                JKD manufacturing = (JKD)configuration.PCW(gear, -1);
+                manufacturing.LYHT = CALLEMEX.Gears.Manufacturing.Cylindrical.CylindricalMftFinishingMethods.Shaping;
+                manufacturing.KJET = cutter;
+                gear.PYFT = GeometrySpecificationType.ManufacturingConfiguration;
+            }
         }
     }
 }
