@@ -149,12 +149,15 @@ namespace CALLEMEX
 
         /// <summary>
         /// The wheel flank at the mean contact point (H, V) of the control parameters, with its
-        /// curvatures, which the pinion flank is synthesised to meet.
+        /// curvatures, which the pinion flank is synthesised to meet. (H, V) are the wheel's flank
+        /// chart coordinates (V = the mean dedendum at the mean point), taken to the axial section
+        /// as the wheel's boundary lines are (TCCT, MCCT).
         /// </summary>
         private WED MeanContactLoadConditions()
         {
             BJD parameters = (BJD)BPMT;
-            JJD wheelPoint = new JJD(UAMT.VPMT, ZRGT, parameters.FG, parameters.XG);
+            UZP axialSection = DAGT.MCCT(new UZP(DAGT.TCCT(parameters.FG), parameters.XG));
+            JJD wheelPoint = new JJD(UAMT.VPMT, ZRGT, axialSection.QOA, axialSection.ROA);
             KJD curvature = new KJD(wheelPoint.UM, wheelPoint.EM, wheelPoint.JM, wheelPoint.IE, wheelPoint.PE, wheelPoint.NE);
             return new WED(this, curvature);
         }
