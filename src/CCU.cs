@@ -216,6 +216,13 @@ namespace CALLEMEX
 
         public virtual string BGL(EfficiencyRatingMethod P) => EnumHelper.GetDescription(P);
 
+        /// <summary>
+        /// Pitch line velocity of the mesh when its first gear turns at the angular speed P (signed,
+        /// rad/s), as the friction models take it; a mesh type with a pitch line overrides this, and
+        /// it is not defined (NaN) for one without.
+        /// </summary>
+        public virtual double SGL(double P) => double.NaN;
+
         protected virtual double QXRT() => 0.0;
 
         protected virtual double RXRT() => 0.0;
