@@ -251,7 +251,9 @@ namespace CALLEMEX
 
         /// <summary>
         /// The cutter's turn when the tip point at the parameter is in contact: its normal there
-        /// passes through the pitch point, at the angle δε from the tangent (cos δε = p × t / r_w0).
+        /// passes through the pitch point, which after the turn σ stands at (0, r_w0) in the
+        /// cutter's frame. With θ the tangent angle, sin(σ + θ) = (p · t) / r_w0, and cos(σ + θ)
+        /// takes the sign of p · n, the crossing of the pitch circle nearer the point.
         /// </summary>
         private double SpinAngle(double P, int TT)
         {
@@ -260,33 +262,19 @@ namespace CALLEMEX
                 return 0;
             }
 
-            double angle = DeltaEpsilon(P, TT) + PressureAngle(P, TT);
-            if (TT == 0)
+            GSM tip = DFL;
+            DGE tangentAngle = tip.DU(1);
+            DGE along = DGE.UG(DGE.ST(DGE.DG(tip.UK, tangentAngle.DD()), DGE.DG(tip.JK, tangentAngle.GD())), CutterPitchRadius);
+            double theta = tangentAngle.LT(P, 0);
+            double across = tip.JK.LT(P, 0) * Math.Cos(theta) - tip.UK.LT(P, 0) * Math.Sin(theta);
+            double angle = along.ED().LT(P, TT);
+            if (across < 0)
             {
-                angle -= Math.PI / 2;
+                angle = (TT == 0 ? Math.PI : 0) - angle;
             }
 
-            return angle;
+            return angle - tangentAngle.LT(P, TT);
         }
-
-        private double CosDeltaEpsilon(double P, int TT)
-        {
-            var angle = new TGE(PressureAngle);
-            return (DGE.DG(DFL.UK, angle.GD()).LT(P, TT) - DGE.DG(DFL.JK, angle.DD()).LT(P, TT)) / CutterPitchRadius;
-        }
-
-        private double DeltaEpsilon(double P, int TT)
-        {
-            if (TT == 0)
-            {
-                return Math.Acos(CosDeltaEpsilon(P, 0));
-            }
-
-            // d/ds acos u = -u' / sin(acos u), one order lower.
-            return -DGE.UG(new TGE(CosDeltaEpsilon).Derivative, new TGE(DeltaEpsilon).GD()).LT(P, TT - 1);
-        }
-
-        private double PressureAngle(double P, int TT) => DFL.DU(1).LT(P, TT);
 
         /// <summary>
         /// The gear turns z0 / z times the cutter; an external gear is set back half a pitch, so

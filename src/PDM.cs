@@ -248,6 +248,32 @@ namespace CALLEMEX
 			return B1*RIV.ZBV;
 		}
 
+		/// <summary>
+		/// The rack rolls on the reference circle without slip: the tip point at a parameter cuts
+		/// when the rack has moved along its pitch line by that point's profile offset and the gear
+		/// has turned through MFL, the move being the reference radius times the turn. The rack
+		/// stands at the reference radius with its teeth towards an external gear's centre (half a
+		/// revolution turned), away from an internal gear's.
+		/// </summary>
+		protected override FRD UFL
+		{
+			get
+			{
+				return Cache.LT<FRD>("CuttingMotionTransformation", () =>
+				{
+					var turn = RIV.AGY
+						? new double[,] { { 1, 0, 0 }, { 0, 1, 0 }, { 0, 0, 1 } }
+						: new double[,] { { -1, 0, 0 }, { 0, -1, 0 }, { 0, 0, 1 } };
+					return new FRD
+					{
+						CT = new KGE(new DGE[] { new TGE(ProfileOffset), null, null, null }),
+						FT = new WTE(new BBP(turn, new QZP(0, Abs(RIV.ZNJT), 0))),
+						RT = MFL,
+					};
+				});
+			}
+		}
+
 		/// <remarks>
 		/// Based on the standard, but converted to roll distance, and correcting the basic rack definition to be normal plane. 
 		/// </remarks>

@@ -343,10 +343,10 @@ namespace CALLEMEX
         public double QCL => PPFT.RFL;
 
         /// <summary>
-        /// A pinion-type cutter always gives false; a rack gives true unless its reference mark is
-        /// Space.
+        /// A pinion-type cutter always gives false; a rack gives true when its tip alteration
+        /// coefficient comes from a proportional method rather than from the user.
         /// </summary>
-        public bool RCL => design.PYFT == GeometrySpecificationType.PinionTypeCutter ? false : BasicRack.MLXT != ReferenceMark.Space;
+        public bool RCL => design.PYFT == GeometrySpecificationType.PinionTypeCutter ? false : BasicRack.MLXT != TipAlterationCoefficientMethod.UserSpecified;
 
         public double CCL( TolerancedMetalMeasurements measurement ) => PPFT.CCL( QQG.GT( measurement ) );
 
