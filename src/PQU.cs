@@ -234,6 +234,98 @@ namespace CALLEMEX
         /// pilot node is coupled.</summary>
         public string ZXRT => IXRT.FG();
 
+        /// <summary>
+        /// Works out the stress compliances of the flank P: for each node of the flank's stiffness
+        /// grid (EXQT, central face width division), the stresses at the fillet nodes of both
+        /// flanks (NXRT into LFQT, OXRT into WFQT) under a unit load along the node's line of
+        /// action, with the bore held. GT is the model's stiffness (a handle with a solver of its
+        /// own, or the matrix itself).
+        /// </summary>
+        protected void KART(GearFlanks P, TaskProgress TT, BOO GT)
+        {
+            BIN mesh = JXRT;
+            FHU[,] nodes = EXQT.UFQT(0).DG(P);
+            var held = new bool[GT.RT];
+            foreach (ENN node in IXRT)
+            {
+                for (int r = 0; r < 3; r++)
+                    held[3 * node.CQWT + r] = true;
+            }
+
+            // The elements at each fillet node, with the node's place in each.
+            var fillets = new System.Collections.Generic.HashSet<ENN>(NXRT.Cast<ENN>().Concat(OXRT.Cast<ENN>()).Where(node => node != null));
+            var around = new System.Collections.Generic.Dictionary<ENN, System.Collections.Generic.List<Tuple<OIN, int>>>();
+            foreach (OIN element in mesh.KT)
+            {
+                System.Collections.Generic.IReadOnlyList<ENN> corners = element.FT;
+                for (int k = 0; k < corners.Count; k++)
+                {
+                    if (!fillets.Contains(corners[k]))
+                        continue;
+                    if (!around.TryGetValue(corners[k], out var list))
+                        around[corners[k]] = list = new System.Collections.Generic.List<Tuple<OIN, int>>();
+                    list.Add(Tuple.Create(element, k));
+                }
+            }
+
+            EPO solver = GT.KT ?? EPO.FM();
+            try
+            {
+                solver.XT(GT, held);
+                using (TaskProgress task = (TT ?? TaskProgress.NullTaskProgress).CreateNewTask("Calculating stress compliances for " + MFW.Name, nodes.Length, true))
+                {
+                    foreach (FHU node in nodes)
+                    {
+                        if (task.IsAborting)
+                            return;
+                        if (node == null)
+                            continue;
+                        EZP direction = node.DVV;
+                        double length = Math.Sqrt(direction.QOA * direction.QOA + direction.ROA * direction.ROA + direction.IOA * direction.IOA);
+                        var load = new double[GT.RT];
+                        load[3 * node.JDMG] = direction.QOA / length;
+                        load[3 * node.JDMG + 1] = direction.ROA / length;
+                        load[3 * node.JDMG + 2] = direction.IOA / length;
+                        double[] displacements = solver.RT(load);
+
+                        node.XFQT();
+                        node.FFQT();
+                        FilletStresses(node.LFQT, NXRT, around, displacements, mesh.PT);
+                        FilletStresses(node.WFQT, OXRT, around, displacements, mesh.PT);
+                        task.IncrementProgress(1);
+                    }
+                }
+            }
+            finally
+            {
+                if (GT.KT == null)
+                    solver.Dispose();
+            }
+        }
+
+        // The stress at each fillet node: the mean of its elements' stresses there.
+        private static void FilletStresses(MathUtility.Vector6D[,] P, ENN[,] TT,
+            System.Collections.Generic.Dictionary<ENN, System.Collections.Generic.List<Tuple<OIN, int>>> GT, double[] DT, GIP CT)
+        {
+            for (int row = 0; row < Math.Min(P.GetLength(0), TT.GetLength(0)); row++)
+            {
+                for (int column = 0; column < Math.Min(P.GetLength(1), TT.GetLength(1)); column++)
+                {
+                    ENN node = TT[row, column];
+                    if (node == null || !GT.TryGetValue(node, out var elements))
+                        continue;
+                    var sum = new double[6];
+                    foreach (Tuple<OIN, int> element in elements)
+                    {
+                        MathUtility.Vector6D stress = element.Item1.ST(DT, element.Item2, CT.ELO, CT.DWHT);
+                        for (int c = 0; c < 6; c++)
+                            sum[c] += stress[c] / elements.Count;
+                    }
+                    P[row, column] = new MathUtility.Vector6D(sum);
+                }
+            }
+        }
+
         /// <summary>The FE model of the gear (its mesh and stiffness), made once.</summary>
         public THO QXRT => Cache.LT("FEModel", () => new THO(JXRT));
 
