@@ -776,6 +776,9 @@ namespace CALLEMEX
 		// The mesh with P, whatever its contact conditions.
 		public QYU PYRT(JCU P) => JTGT.FirstOrDefault(mesh => mesh.OTGT(this) == P);
 
+		// The mesh with P under the given contact conditions (clone indexes of this gear and of P).
+		public new QYU PYRT(JCU P, int TT, int GT) => (QYU)base.PYRT(P, TT, GT);
+
 		public override FEG STL => SJMT;
 
 		public FMM QRV => SJMT;
