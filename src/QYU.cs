@@ -778,9 +778,12 @@ namespace CALLEMEX
         public double LNJT { get; set; }
         // Overlap ratio (ISO 21771): εβ = b sin|β| / (π mn), over the mesh's face width.
         public double EDUT => UVGT * Math.Abs(Math.Sin(QTGT.MBO)) / (Math.PI * QTGT.UBO);
-        public double UDUT { get; set; }
-        public double GDUT { get; set; }
-        public double DDUT { get; set; }
+        // Operating normal pressure angle: tan(αwn) = tan(αwt) cos(βw).
+        public double UDUT => Math.Atan(Math.Tan(DDUT) * Math.Cos(GDUT));
+        // Operating helix angle, at the operating pitch circles: tan(βw) = tan(βb) / cos(αwt).
+        public double GDUT => Math.Atan(Math.Tan(QTGT.XSGT) / Math.Cos(DDUT));
+        // Operating transverse pressure angle αwt, at the centre distance.
+        public double DDUT => WCFT(Math.Abs(HDUT));
         // Transverse contact ratio: the length of the path of contact (from the first gear's start
         // to its end of active profile) over the transverse base pitch, εα = gα / pbt.
         public double FYGT => Math.Abs(ITGT.BBFT(this) - ITGT.WBFT(this)) / QTGT.KTUT;
@@ -790,7 +793,8 @@ namespace CALLEMEX
         // the set, overlap.
         public double UVGT => Math.Min(Math.Abs(ITGT.JRV), Math.Abs(PTGT.JRV));
         public double MFFT { get; set; }
-        public double TDUT { get; set; }
+        // The centre distance, negative for an internal pair.
+        public double TDUT => HDUT * ZBV;
         public double LXFT { get; set; }
         public double FXFT { get; set; }
         public double EFFT { get; set; }
