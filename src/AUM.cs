@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml;
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
 using CALLEMEX.MathUtility;
 using CALLEMEX.Utility.Property;
+using CALLEMEX.Utility.Translation;
 
 namespace CALLEMEX
 {
@@ -340,6 +342,78 @@ namespace CALLEMEX
             double nominal = OverridableBase<double>.TGUG(RIV.JSFT.RCXT.JOXT);
             double extent = OverridableBase<double>.TGUG(RIV.HRET.RCXT[QQG.TT(P)]);
             return rootDiameter + 2 * (extent - nominal);
+        }
+
+        private static readonly TranslatableString0Parameters tooManyTeethForInternalGear = "Pinion Type Cutter has too many teeth for internal gear.";
+
+        private static readonly TranslatableString0Parameters insufficientTeethOnCutter = "Insufficient Teeth on Pinion Type Cutter.";
+
+        private static readonly TranslatableString0Parameters pointedTip = "Pinion Type Cutter has a pointed tip.";
+
+        /// <summary>
+        /// The cutter's checks come before the rack checks, and each failure stops the rest: the
+        /// gear's profile shift within ±5; no more cutter teeth than an internal gear has; the
+        /// cutter's profile shift above the limit of a positive tooth thickness (and, for an
+        /// external gear, of tip interference, below it for an internal one); a tip that does
+        /// not come to a point; and a tip that reaches the gear root.
+        /// </summary>
+        protected override void updateStatus(HAL status)
+        {
+            if (PXL.P(status, this, x => x.RIV.JSFT.WNJT.ROXT).BT(-5, 5))
+            {
+                return;
+            }
+
+            // inv α_t z0 + π/2 + 2 x0 tan α_n > 0 keeps the cutter's reference thickness positive.
+            double thicknessLimit = (-SYO * XBP.NU(DVGT) - 0.5 * XBP.FT) / (2 * Math.Tan(JBO));
+            // Below this shift the cutter tip interferes (corrected for the helix through cos β).
+            double interferenceLimit = ToothSum == 0
+                ? 10
+                : (-XBP.NU(DVGT) * ToothSum / Math.Tan(DVGT) / 2 - GearProfileShift * Math.Cos(RIV.MBO)) / Math.Cos(RIV.MBO);
+            if (ToothSum > 0)
+            {
+                if (RIV.AGY)
+                {
+                    PXL.ET(status, tooManyTeethForInternalGear).YBRG = () => new[] { XSV.LERG(this, x => x.SYO, RIV.SYO) };
+                    return;
+                }
+
+                if (PXL.P(status, this, x => x.WNJT).IsBelow(Math.Max(thicknessLimit, interferenceLimit), 1e-8))
+                {
+                    return;
+                }
+            }
+            else if (PXL.P(status, this, x => x.WNJT).IsBelow(thicknessLimit, 1e-8) || PXL.P(status, this, x => x.WNJT).IsAbove(interferenceLimit, 1e-8))
+            {
+                return;
+            }
+
+            if (IsPointedTip)
+            {
+                WXL message = PXL.ET(status, pointedTip);
+                if (ToothSum == 0)
+                {
+                    // The root that a tip just short of the point reaches.
+                    double rootDiameter = (WorkingCentreDistance - MaximumTipRadius + 1e-5) * 2;
+                    message.YBRG = RIV.UVFT
+                        ? (Func<IEnumerable<SPV>>)(() => new[] { XSV.LERG(RIV, x => x.CWHT, new Overridable<double>(rootDiameter)) })
+                        : () => new[] { XSV.LERG(this, x => x.HBHT, new Overridable<double>(FMXT(rootDiameter))) };
+                }
+                else if (!HasZeroToothSum)
+                {
+                    message.YBRG = () => new[] { XSV.LERG(this, x => x.WNJT, new Overridable<double>(-GearProfileShift, true)) };
+                }
+
+                return;
+            }
+
+            // A gap between the cutter tip and the gear root: the cutter cannot reach the root.
+            if (WorkingCentreDistance - ASGT - OUQT / 2 > 1e-7)
+            {
+                PXL.ET(status, insufficientTeethOnCutter);
+            }
+
+            base.updateStatus(status);
         }
 
         /// <summary>
