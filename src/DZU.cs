@@ -1690,6 +1690,9 @@ namespace CALLEMEX
 
         public JRM TSFT => Cache.GetOrAdd<JRM>("ToothShape" + Name, () => JRM.QXAT(InvoluteRightFlankShape, Name + " Tooth"));
 
+        // The drawing of the whole gear, every tooth, with the given colouring options.
+        public TBM JXB(params string[] P) => GSFT.IXAT(P);
+
         // A roll distance as the profile position of the chosen measurement (diameter, radius, roll
         // angle or roll distance), and back.
         public double YZFT(double P) => CGM.PD(this, P);

@@ -779,6 +779,9 @@ namespace CALLEMEX
 		// The mesh with P under the given contact conditions (clone indexes of this gear and of P).
 		public new QYU PYRT(JCU P, int TT, int GT) => (QYU)base.PYRT(P, TT, GT);
 
+		// The gears this gear meshes with.
+		public new IEnumerable<DZU> NYRT => JTGT.Select(mesh => mesh.OTGT(this));
+
 		public override FEG STL => SJMT;
 
 		public FMM QRV => SJMT;
