@@ -170,6 +170,19 @@ namespace CALLEMEX
         /// (JSV), no more than the gear has.</summary>
         public int SFRT => Math.Min(2 * QTGT.JSV + 1, MFW.SYO);
 
+        private readonly CALLEMEX.Utility.Property.Overridable<int> rimElements = new CALLEMEX.Utility.Property.Overridable<int>();
+
+        /// <summary>Number of elements around the rim where no teeth are modelled: as the
+        /// central tooth's mesh gives it at its rim edge (QQU.QT).</summary>
+        public virtual CALLEMEX.Utility.Property.Overridable<int> FFRT
+        {
+            get
+            {
+                rimElements.SetCalculatedValue(ZFRT.QT);
+                return rimElements;
+            }
+        }
+
         /// <summary>The central tooth (of id 0), from which the other teeth are taken.</summary>
         public QQU ZFRT => BFRT;
 

@@ -152,6 +152,9 @@ namespace CALLEMEX
             }
         }
 
+        /// <summary>Rim elements: the element options' count, which the user may override.</summary>
+        public override Overridable<System.Int32> FFRT => MUM.DCRT;
+
         public Overridable<System.Int32> WPRT
         {
             get
