@@ -52,6 +52,8 @@ namespace CALLEMEX
 
         private static readonly TranslatableString0Parameters ManufacturingConfigurationHasErrors = "Gear FE Model is set to use manufacturing details, but the manufacturing configuration currently has errors.";
 
+        private static readonly TranslatableString0Parameters AUM = "Gear FE Model was created with an automatic dedendum, which follows the profile shift distribution rule: set the rule to user specified to load it.";
+
         [CALLEMEX.Utility.Translation.ParameterDescriptionAttribute("Name", "Rating type")]
         private static readonly TranslatableString2Parameters RatingTypeMismatch =
             "Current Cylindrical Gear Rating Type is different to that used to create FE data for FE model {0}. To load this FE model correctly the Cylindrical Gear Rating Type must be set to '{1}'.";
