@@ -1,20 +1,14 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using System.Diagnostics;
-using System.Drawing;
-using System.Drawing.Drawing2D;
-using System.Drawing.Imaging;
-
-using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
+using System.Linq;
 
 using CALLEMEX.Gears;
-using CALLEMEX.Gears.Rating;
 
 namespace CALLEMEX
 {
     /// <summary>
-    /// Utility functions useful to gears libraries and clients
+    /// One load bin of a gear's duty cycle: the stress the gear sees in one mesh of one load case,
+    /// the cycles it sees it for, and the S-N curve it is rated against.
     /// </summary>
     public sealed class LCG
     {
@@ -24,7 +18,7 @@ namespace CALLEMEX
         /// <param name="failureModes">Failure modes</param>
         /// <param name="flank">Flank under consideration</param>
         /// <param name="usePositiveLoad">Whether to use positive load or negative load</param>
-        /// <param name="loadCase">The normal load case data</param>
+        /// <param name="loadCase">The gear rating and the mesh rating of the load case</param>
         public LCG(CALLEMEX.Materials.FailureModes failureModes, GearFlanks flank, bool usePositiveLoad,
                     XFG.RFG loadCase)
         {
@@ -34,41 +28,37 @@ namespace CALLEMEX
 
             m_failureModes = failureModes;
             m_flank = flank;
-            // The positive branch recalculates the gear load state and derives a load bin stress
-            // from the results stress and mean stress. The negative branch takes both straight
-            // from the results and the gear.
-            if (usePositiveLoad)
+            // The gear's single flank rating in this mesh gives the stress, the cycles and the
+            // S-N curve; a mesh that rates no flank of the gear, or not this flank, gives an
+            // invalid bin.
+            GearSingleFlankRating rating = loadCase.GT?.UUV(loadCase.DT);
+            if (rating == null || !loadCase.GT.IDV(m_flank))
             {
-                m_loadState = loadCase.Gear.LoadState.CalculatedAt(failureModes, 1.0, 1.0);
-                var stress = loadCase.Results.DataAt(loadCase.Gear).StressAt(failureModes, true, 1.0);
-                m_stress = m_loadState.LoadBinStress(stress, loadCase.Results.DataAt(loadCase.Gear).MeanStress, true, 1.0);
-            }
-            else // Symmetric condition so just use the negative values
-            {
-                m_loadState = loadCase.Results.DataAt(loadCase.Gear).CalculatedAt(failureModes);
-                m_stress = loadCase.Gear.LoadStressAt(loadCase.Results, failureModes);
+                m_stress = double.NaN;
+                return;
             }
 
-            // A bin counts as valid only when the flank has results, the stress is a number and
-            // the stress is strictly above zero. Zero, negative and NaN stresses all mark the bin
-            // invalid, but the cycle count is still read.
-            m_isValid = loadCase.Results.IsDefinedAt(m_flank) && !double.IsNaN(m_stress) && m_stress > 0.0;
-            // This is the only place the count is set apart from CombineCycles, which only adds to
-            // it.
-            CycleCount = loadCase.Results.CyclesAt(loadCase.Gear);
+            m_loadState = rating.SNCurve(failureModes);
+            m_stress = rating.GetStress(failureModes);
+            m_cyclesToFailure = rating.CyclesToFailure(failureModes, true, 1.0);
+            // A bin counts as valid only when the stress is a number strictly above zero. Zero,
+            // negative and NaN stresses all mark the bin invalid, but the cycle count is still
+            // read.
+            m_isValid = m_loadState != null && !double.IsNaN(m_stress) && m_stress > 0.0;
+            CycleCount = rating.NumberOfLoadCycles;
         }
 
         /// <summary>
         /// Combine the cycles from another load case with this object
         /// </summary>
         /// <param name="other">Other load case to combine cycles with</param>
-        public void CombineCycles(LCG other)
+        public void ET(LCG other)
         {
             // Combining is meant only for bins of the same flank, failure mode, validity and
             // exactly equal stress. The stress check uses exact double equality, so stresses that
             // differ in the last bit do not match.
             Trace.Assert(m_flank == other.m_flank, "Flanks must match to combine cycles");
-            Trace.Assert(Stress == other.Stress, "Stresses must match to combine cycles");
+            Trace.Assert(QT == other.QT, "Stresses must match to combine cycles");
             Trace.Assert(m_failureModes == other.m_failureModes, "Failure mode must match to combine cycles");
             Trace.Assert(m_isValid == other.m_isValid, "Both load cases must be successfully loaded to combine cycles");
 
@@ -83,105 +73,77 @@ namespace CALLEMEX
         /// <returns>String containing stress, Cycles</returns>
         public override string ToString()
         {
-            return string.Format("({0}, {1})", Stress, CycleCount);
+            return string.Format("({0}, {1})", QT, CycleCount);
         }
 
         /// <summary>
         /// Valid bool
         /// </summary>
-        public bool IsValid
-        {
-            get
-            {
-                return m_isValid;
-            }
-        }
+        public bool JT => m_isValid;
 
         /// <summary>
         /// Stress for this load cycle
         /// </summary>
-        public double Stress
-        {
-            get
-            {
-                return m_stress;
-            }
-        }
+        public double QT => m_stress;
 
         /// <summary>
-        /// Load state for this load cycle
+        /// S-N curve this load cycle is rated against
         /// </summary>
-        public XIP LoadState
-        {
-            get
-            {
-                return m_loadState;
-            }
-        }
+        public XIP RT => m_loadState;
 
         /// <summary>
         /// Amount of cycles at this stress
         /// </summary>
-        public double CycleCount
-        {
-            get
-            {
-                return m_cycles;
-            }
-            private set
-            {
-                m_cycles = value;
-            }
-        }
+        public double KT => CycleCount;
+
+        private double CycleCount { get; set; }
 
         private readonly double m_stress;
         private readonly GearFlanks m_flank;
         private readonly CALLEMEX.Materials.FailureModes m_failureModes;
         private readonly XIP m_loadState;
         private readonly bool m_isValid;
-        private double m_cycles;
+        private readonly double m_cyclesToFailure = double.NaN;
 
         /// <summary>
-        /// Calculate the GDC's number of cycles to failure (N) for this cycle
+        /// The number of cycles to failure (N) at this bin's stress.
         /// </summary>
-        /// <returns>The N value</returns>
-        public double GDC_N()
+        public double FT()
         {
-            // Life allowed depends on both the stress and the accumulated cycle count, so call
-            // this after all combining is done.
-            return m_loadState.FatigueLifeAllowed(Stress, CycleCount, true, 1.0);
+            return m_cyclesToFailure;
         }
 
         /// <summary>
-        /// Calculate the GDC's Quadratic damage (fatigue damage) for this cycle
+        /// The fatigue damage of this bin: its cycles over the cycles to failure (Miner's rule);
+        /// call this after all combining is done.
         /// </summary>
-        public double GDC_Damage()
+        public double CT()
         {
-            // Damage here is taken from stress alone, with the same fixed flags as the life
-            // calculation.
-            return m_loadState.FatigueDamageAllowed(Stress, true, 1.0);
+            return CycleCount / m_cyclesToFailure;
         }
 
         /// <summary>
         /// Add the data purely for the stress/cycles points to the casefile
         /// </summary>
-        public void AddToCASFile(CEN casefile, double startRangeIndex)
+        public void XT(CEN casefile, double startRangeIndex)
         {
             // Each bin adds a flat step at its stress running from startRangeIndex to
             // startRangeIndex + CycleCount. For example, start 1000 with 500 cycles gives points
             // (1000, S) and (1500, S). The caller advances the start by CycleCount so the steps
             // join up.
-            casefile.AddPoint(startRangeIndex, Stress);
-            casefile.AddPoint(startRangeIndex + CycleCount, Stress);
+            casefile.AddPoint(startRangeIndex, QT);
+            casefile.AddPoint(startRangeIndex + CycleCount, QT);
         }
-        public CEN AttStressCyclesData()
+
+        /// <summary>
+        /// The allowed stress-cycles line: flat at this stress from zero out to the last cycles of
+        /// the S-N curve.
+        /// </summary>
+        public CEN AT()
         {
             CEN attstres = new CEN();
-            var li = LoadState;
-            // The allowed curve is a flat line at this stress from zero out to the load state's
-            // TGDC value.
-            attstres.AddPoint(0, Stress);
-            attstres.AddPoint(li.TGDC, Stress);
+            attstres.AddPoint(0, QT);
+            attstres.AddPoint(m_loadState.UPDG.Count == 0 ? double.NaN : m_loadState.UPDG.Max(p => p.QOA), QT);
             return attstres;
         }
     }
