@@ -402,16 +402,18 @@ namespace CALLEMEX
         /// <summary>
         /// The number of tooth pairs in contact when the least roll distance of the first gear's
         /// teeth in contact is P. Each contact line reaches its largest roll distance at one end of
-        /// the face and falls by b tan(βb) across it, so the pairs behind the first one, a
-        /// transverse base pitch apart, are in contact while they lie within the total contact
-        /// ratio of the roll settings TT from its start of active profile (an internal first
-        /// gear counts the other way).
+        /// the face and falls by b tan(βb) across it, so of the pairs at P and behind it, a
+        /// transverse base pitch apart, those are in contact whose largest roll distance lies
+        /// from the start of active profile of the roll settings TT to the total contact ratio of
+        /// them on (an internal first gear counts the other way).
         /// </summary>
         public int UGTT(double P, FTM TT)
         {
             double direction = ITGT.AGY ? -1.0 : 1.0;
-            double behindStart = direction * (P - TT.ET) / QTGT.KTUT;
-            return (int)Math.Ceiling(TT.RT - behindStart - 1e-9);
+            double pastStart = direction * (P - TT.ET) / QTGT.KTUT;
+            int first = Math.Max(0, (int)Math.Ceiling(-pastStart - 1e-9));
+            int end = (int)Math.Ceiling(TT.RT - pastStart - 1e-9);
+            return Math.Max(0, end - first);
         }
 
         public int GetContactNumber(double P, FTM TT) => UGTT(P, TT);
