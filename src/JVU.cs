@@ -45,6 +45,22 @@ namespace CALLEMEX
         public virtual double IDL => 0.0;
 
         /// <summary>
+        /// The mean normal module, from the wheel: m_mn = d_m2 cos(beta_m) / z2 (AGMA 2005). It
+        /// follows from the geometry and cannot be set, as in the readable bevel set design.
+        /// </summary>
+        public override double MML
+        {
+            get => DAGT.CQL * System.Math.Cos(DAGT.KDL) / DAGT.SYO;
+            set => throw new System.InvalidOperationException("The mean normal module of a bevel gear set follows from its geometry and cannot be set.");
+        }
+
+        /// <summary>
+        /// No profile shift correction of the machine settings for a bevel set, whatever the
+        /// manufacture method.
+        /// </summary>
+        public override double HEL(CALLEMEX.Gears.GearDesigns.Conical.ConicalManufactureMethods method) => 0.0;
+
+        /// <summary>
         /// The tooth thickness methods, geometry methods and tooth tapers offered for the kind of
         /// bevel set: all of them unless the kind narrows them.
         /// </summary>
