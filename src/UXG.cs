@@ -126,7 +126,7 @@ namespace CALLEMEX
                 if (setRating.ZGGT)
                     continue;
 
-                ratings.Add(setRating.PCW(analysis));
+                ratings.Add((YFG)setRating.PCW(analysis));
             }
             return ratings;
         }
