@@ -476,13 +476,13 @@ namespace CALLEMEX
                 _efficiencyMethod = value;
             }
         }
-        [SFL("Hertzian Contact Stress Calculation Method", RESTAPI.GS.STDP.EGD)]
+        [SFL("Hertzian Contact Stress Calculation Method")]
         public HertzianContactDeflectionCalculationMethod HertzianContactStressMethod
         {
             get { return _hertzDefl; }
             set { _hertzDefl = value; }
         }
-        [SFL("Hertzian Contact Influence Method", RESTAPI.GS.STDP.EGD)]
+        [SFL("Hertzian Contact Influence Method")]
         public ContactInfluenceMethod HertzianContactInfluenceMethod
         {
             set { _contInfMethod = value; }
