@@ -344,6 +344,18 @@ namespace CALLEMEX
                 MSW();
             }
         }
+        /// <summary>
+        /// Whether the allowances follow the standard, as last chosen or worked out; null while
+        /// neither has happened since the flag was last cleared.
+        /// </summary>
+        public bool? DCUT => standardAllowances;
+
+        /// <summary>
+        /// Whether an advanced specification is set for the gear: a specified tip or root
+        /// diameter in place of the calculated one.
+        /// </summary>
+        public bool LJFT => gear.DVFT || gear.UVFT;
+
         public bool WJXT()
         {
             if (CCXT[ToleranceMeasurement.Nominal] == ThicknessType.SpecifiedExternally)

@@ -301,9 +301,9 @@ SetAccuracyGrades()
 																	// Each quality number is resolved to its override if
 																	// one is set, or to its default if not. The result
 																	// is copied into the matching grade.
-																	this.accuracyGrades.RT.CSXT			= OverridableBase<int>.TGUG( this.QualityNumberLead );
-																	this.accuracyGrades.RT.FSXT			= OverridableBase<int>.TGUG( this.QualityNumberToothToTooth );
-																	this.accuracyGrades.RT.XSXT			= OverridableBase<int>.TGUG( this.QualityNumberRunout );
+																	this.accuracyGrades.MethodVariant.CSXT			= OverridableBase<int>.TGUG( this.QualityNumberLead );
+																	this.accuracyGrades.MethodVariant.FSXT			= OverridableBase<int>.TGUG( this.QualityNumberToothToTooth );
+																	this.accuracyGrades.MethodVariant.XSXT			= OverridableBase<int>.TGUG( this.QualityNumberRunout );
 															}
 
 		public FEG											GearSpecification
@@ -333,7 +333,7 @@ SetAccuracyGrades()
                                                         				}
                                                         				else
                                                         				{
-                                                        					return ZUM.KG( func( this.AccuracyGrades.KT, this.AccuracyGrades.XT ) );
+                                                        					return ZUM.RoundTolerance( func( this.AccuracyGrades.KT, this.AccuracyGrades.XT ) );
                                                         				}
                                                         			}
                                                         		}
@@ -344,7 +344,8 @@ SetAccuracyGrades()
 		                                                    		{
 		                                                    			// If the gear's grades are neither of the two
 		                                                    			// handled types, this falls through to the local
-		                                                    			// grades.
+		                                                    			// grades. An AGMA 2000 grader gives its lead
+		                                                    			// tolerance, from the lead quality and face width.
 		                                                    			if( this.UseMastasAccuracyGrades )
 		                                                    			{
 		                                                    				if( this.GearAccuracyGrades is HMM hmmGrades )
@@ -353,11 +354,11 @@ SetAccuracyGrades()
 		                                                    				}
 		                                                    				else if( this.GearAccuracyGrades is ZUM zumGrades )
 		                                                    				{
-		                                                    					return zumGrades.AG;
+		                                                    					return zumGrades.CompositeToothToothDifference;
 		                                                    				}
 		                                                    			}
 
-		                                                    			return this.AccuracyGrades.AG;
+		                                                    			return this.AccuracyGrades.CompositeToothToothDifference;
 		                                                    		}
 		                                                    	}
 
@@ -381,7 +382,7 @@ SetAccuracyGrades()
               										return HMM.NG( totalDeviation );
               									}
 								}
-                                                            	return ZUM.KG( totalDeviation );
+                                                            	return ZUM.RoundTolerance( totalDeviation );
                                                         	}
                                                         }
 
@@ -392,7 +393,7 @@ SetAccuracyGrades()
 		                                                    			// The default is 0.0001 in, which is 2.54e-6 m,
 		                                                    			// passed through ZUM.KG. It does not depend on the
 		                                                    			// manufacturing option.
-		                                                    			this.crowningTolerance.SetCalculatedValue( ZUM.KG( CALLEMEX.Utility.UnitsAndMeasurements.UnitConversions.InchesToMetres( 0.0001 ) ), "Default" );
+		                                                    			this.crowningTolerance.SetCalculatedValue( ZUM.RoundTolerance( CALLEMEX.Utility.UnitsAndMeasurements.UnitConversions.InchesToMetres( 0.0001 ) ), "Default" );
 		                                                    			return this.crowningTolerance;
 		                                                    		}
 		                                                    		set

@@ -385,12 +385,12 @@ namespace CALLEMEX
 		
 		internal override double KXL
 		{
-			get { return GXM.MZFT.MUTT; }
+			get { return GXM.MZFT.TotalHelixDeviation; }
 		}
 
 		private double ToleranceBand
 		{
-			get { return OverridableBase<double>.TGUG(GXM.MZFT.IRXT); }
+			get { return OverridableBase<double>.TGUG(GXM.MZFT.CrowningTolerance); }
 		}
 
 		public double ActiveLengthBegin

@@ -30,7 +30,6 @@ namespace CALLEMEX
         private readonly SBD roughControls = new SBD();
         private readonly SBD finishControls = new SBD();
         private double iqet;
-        private readonly Overridable<double> tret = new Overridable<double>();
         private ShavingDynamicsConfiguration shavingDynamics;
         [BJV("NumberOfPointsForReportingMainProfileFinishStock")]
         private Overridable<int> finishStockPoints = new Overridable<int> { Overridden = false };
@@ -191,7 +190,8 @@ namespace CALLEMEX
             }
         }
 
-        public Overridable<double> TRET => tret;
+        // The finished gear specification, whose tooth thickness the finish tool leaves on the gear.
+        public FZD TRET => finishedGear;
 
         // The process simulation of the finishing, for shaping and form wheel grinding.
         public TCD SJET => Cache.LT("FinishProcessSimulation", () =>

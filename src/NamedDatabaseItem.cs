@@ -7,7 +7,7 @@ namespace CALLEMEX
     /// <summary>
     /// An item of a named database. It tells the objects that depend on it when it changes.
     /// </summary>
-    public abstract class NamedDatabaseItem : CALLEMEXObjectBase, LTW
+    public abstract class NamedDatabaseItem : HDV, LTW
     {
         private readonly Dictionary<object, EventHandler> dependants = new Dictionary<object, EventHandler>();
 

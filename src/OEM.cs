@@ -378,7 +378,7 @@ namespace CALLEMEX
                     return null;
                 }
 
-                double runout = GXM.MZFT.ERXT ? GXM.RRV.XT : GXM.MZFT.KRXT.XT;
+                double runout = GXM.MZFT.UseMastasAccuracyGrades ? GXM.RRV.XT : GXM.MZFT.AccuracyGrades.XT;
 
                 involuteRange = Math.Sin(eap.NSDT - sap.NSDT) * runout;
                 return involuteRange;
@@ -395,19 +395,19 @@ namespace CALLEMEX
                 double highPoint = Math.Min(GearProfile.YQAT, GearProfile.HRAT);
                 double range = eapRollDistance - sapRollDistance;
                 double highPointFraction = (highPoint - sapRollDistance) / range;
-                if (highPointFraction < OverridableBase<double>.TGUG(GXM.MZFT.PRXT))
+                if (highPointFraction < OverridableBase<double>.TGUG(GXM.MZFT.HighPointMin))
                 {
-                    highPoint = sapRollDistance + range * OverridableBase<double>.TGUG(GXM.MZFT.PRXT);
+                    highPoint = sapRollDistance + range * OverridableBase<double>.TGUG(GXM.MZFT.HighPointMin);
                 }
-                else if (highPointFraction > OverridableBase<double>.TGUG(GXM.MZFT.NRXT))
+                else if (highPointFraction > OverridableBase<double>.TGUG(GXM.MZFT.HighPointMax))
                 {
-                    highPoint = sapRollDistance + range * OverridableBase<double>.TGUG(GXM.MZFT.NRXT);
+                    highPoint = sapRollDistance + range * OverridableBase<double>.TGUG(GXM.MZFT.HighPointMax);
                 }
 
                 double tipReference = .5 * (GXM.NBFT() + highPoint);
                 double midReference = .5 * (highPoint + sapRollDistance);
                 Func<string, OHM> specificationFor = FindSpecification;
-                bool specified = GXM.MZFT.ZRXT;
+                bool specified = GXM.MZFT.SpecifyUpperAndLowerLimitsSeparately;
                 List<YEM> points = new List<YEM> {
             new YEM(BSE, eapRollDistance, specificationFor("EAP"), specified),
             new YEM(BSE, tipReference, specificationFor("Tip Reference Point"), specified),
@@ -420,14 +420,14 @@ namespace CALLEMEX
                 {
                     ShiftReliefs(points);
                 }
-                else if (GXM.MZFT.SRXT.Any(specification => specification.XKXT == false))
+                else if (GXM.MZFT.ToleranceDefinitions.Any(specification => specification.XKXT == false))
                 {
                     ShiftReliefs(points);
                     for (int index = 0; index < points.Count; ++index)
                     {
-                        GXM.MZFT.SRXT[index].QKXT = -points[index].KGAT;
-                        GXM.MZFT.SRXT[index].KKXT = -points[index].CGAT;
-                        GXM.MZFT.SRXT[index].XKXT = true;
+                        GXM.MZFT.ToleranceDefinitions[index].QKXT = -points[index].KGAT;
+                        GXM.MZFT.ToleranceDefinitions[index].KKXT = -points[index].CGAT;
+                        GXM.MZFT.ToleranceDefinitions[index].XKXT = true;
                     }
                 }
 
@@ -451,7 +451,7 @@ namespace CALLEMEX
         {
             get
             {
-                return OverridableBase<double>.TGUG(GXM.MZFT.QRXT);
+                return OverridableBase<double>.TGUG(GXM.MZFT.InvoluteVariation);
             }
         }
 
@@ -756,7 +756,7 @@ namespace CALLEMEX
 
         private OHM FindSpecification(string name)
         {
-            return GXM.MZFT.SRXT.FirstOrDefault(specification => specification.Name == name);
+            return GXM.MZFT.ToleranceDefinitions.FirstOrDefault(specification => specification.Name == name);
         }
 
         private void ShiftLowerLimit(YEM point)

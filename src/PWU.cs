@@ -1013,6 +1013,12 @@ namespace CALLEMEX
         }
 
         /// <summary>
+        /// The gears have changed where their geometry comes from (e.g. all to the basic rack):
+        /// their thicknesses are solved again and the set recalculated and meshed anew.
+        /// </summary>
+        public void DRFT() => IWRT();
+
+        /// <summary>
         /// Creates an FE model of the set for analysis and makes it the active one.
         /// </summary>
         public WQU WWRT() => AddNewFEModel();

@@ -71,6 +71,20 @@ namespace CALLEMEX
             };
         }
 
+        // Transverse tooth thickness (arc) on the cylinder through the point at the given roll
+        // distance, from the normal thickness at the reference diameter:
+        // s_ty = d_y (s_n / (d cos beta) + inv alpha_t - inv alpha_ty), tan alpha_ty = L / r_b.
+        // Diameters carry the sign of the tooth count, which turns it into the internal gear's form.
+        public static double KT(EYM gear, double normalThickness, double rollDistance)
+        {
+            double baseDiameter = DT(gear);
+            double pressureAngle = Math.Atan(Math.Abs(2.0 * rollDistance / baseDiameter));
+            double diameter = baseDiameter / Math.Cos(pressureAngle);
+            double transverse = Math.Atan(Math.Tan(gear.JBO) / Math.Cos(gear.MBO));
+            return diameter * (normalThickness / Math.Cos(gear.MBO) / UT(gear)
+                               + MathFunctions.Involute(transverse) - MathFunctions.Involute(pressureAngle));
+        }
+
         // A cutter's data at the given normal thickness and pressure angle.
         public static ZZU TT(EYM cutter, double normalThickness, double normalPressureAngle) =>
             P(cutter, normalThickness, normalPressureAngle);
