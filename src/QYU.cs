@@ -57,6 +57,10 @@ namespace CALLEMEX
         /// </summary>
         public double QAFT(DZU P) => Math.Abs(2.0 * HDUT * P.SYO / (ITGT.SYO + PTGT.SYO));
 
+        // Pitch line velocity when the first gear turns at the angular speed P: the speed of its
+        // working pitch circle.
+        public override double SGL(double P) => Math.Abs(P) * 0.5 * QAFT(ITGT);
+
 
         /// <summary>
         /// Torque on the first gear of a load along the line of action: the load times its base
