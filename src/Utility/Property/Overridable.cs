@@ -31,5 +31,10 @@ namespace CALLEMEX.Utility.Property
         }
 
         public Overridable<T> Clone() => (Overridable<T>)MemberwiseClone();
+
+        /// <summary>
+        /// A plain value given for an overridable one is a specified (overriding) value.
+        /// </summary>
+        public static implicit operator Overridable<T>(T value) => new Overridable<T>(value);
     }
 }
