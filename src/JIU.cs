@@ -45,6 +45,7 @@ namespace CALLEMEX
         public JIU(TIU P, bool TT) : base(P)
         {
             VRL = TT;
+            Name = "Pinion";
             SYO = 20;
         }
 
