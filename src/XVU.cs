@@ -28,6 +28,11 @@ namespace CALLEMEX
         public KVU ZHFT { get; set; } = new KVU();
 
         /// <summary>
+        /// Surface roughness of the flanks and fillets, as the ISO 10300 rating takes it.
+        /// </summary>
+        public BSU WQCT { get; set; } = new BSU();
+
+        /// <summary>
         /// Outer cone distance.
         /// </summary>
         protected double OuterConeDistance => JEL / (2.0 * Math.Sin(GQL));
