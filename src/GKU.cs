@@ -211,17 +211,17 @@ namespace CALLEMEX
             if (counter == -1)
             {
                range = new List<int> {0, alignments.Count - 1};
-               test = new DoubleRange(double.NegativeInfinity, alignments[0].MeshPoint.RollDistance);
+               test = new DoubleRange(double.NegativeInfinity, alignments[0].MT.UT);
             }
             else if (counter == alignments.Count - 1)
             {
                range = new List<int>{0, alignments.Count - 1};
-               test = new DoubleRange(alignments[alignments.Count - 1].MeshPoint.RollDistance, double.PositiveInfinity);
+               test = new DoubleRange(alignments[alignments.Count - 1].MT.UT, double.PositiveInfinity);
             }
             else
             {
                range = new List<int>{counter, counter + 1};
-               test = new DoubleRange(alignments[counter].MeshPoint.RollDistance, alignments[counter + 1].MeshPoint.RollDistance);
+               test = new DoubleRange(alignments[counter].MT.UT, alignments[counter + 1].MT.UT);
             }               
 
             if (test.ContainsStrictly(rolldistance))
@@ -235,9 +235,9 @@ namespace CALLEMEX
                // wins at 0.4 against 0.6.
                foreach (int i in range)
                {
-                  if (GearSet.GetContactNumber(alignments[i].MeshPoint.RollDistance, RollSettingsWithOffset()) == contactResidual)
+                  if (GearSet.GetContactNumber(alignments[i].MT.UT, RollSettingsWithOffset()) == contactResidual)
                   {
-                     double tempDiff = Math.Abs(alignments[i].MeshPoint.RollDistance - rolldistance);
+                     double tempDiff = Math.Abs(alignments[i].MT.UT - rolldistance);
                      if (tempDiff < difference)                     
                      {
                         difference = tempDiff;
@@ -279,7 +279,7 @@ namespace CALLEMEX
 
       private int GetContactNumber(ZEM alignment)
       {
-         return GearSet.GetContactNumber(alignment.MeshPoint.RollDistance, RollSettingsWithOffset());
+         return GearSet.GetContactNumber(alignment.MT.UT, RollSettingsWithOffset());
       }
 
       /// <summary>
@@ -573,9 +573,9 @@ namespace CALLEMEX
          // Abs keeps this positive whatever the sign of BaseRadius.
          double offset = meshSize * tolerance / Math.Abs(gear.DGTT);
          // Adds half the backlash angle, scaled by mesh size.
-         offset += meshSize * CGM.ToAngle(GearSet.InputGear, OverridableBase<double>.ValueOf(GearSet.Accuracy.Backlash.MeanAverage)) / 2d;
+         offset += meshSize * CGM.ToAngle(GearSet.ITGT, OverridableBase<double>.ValueOf(GearSet.Accuracy.Backlash.MeanAverage)) / 2d;
          // The roll position is counted in pitches, so it is multiplied by the angular pitch.
-         double angle = rollPosition.Angle * gear.YYRT + gear.GetReferenceAngle(0d, GearSet.InputFacePosition) + offset;
+         double angle = rollPosition.QT * gear.YYRT + gear.GetReferenceAngle(0d, GearSet.InputFacePosition) + offset;
          // Internal gears step back one further pitch on top of the pitch removed for every gear.
          if (gear.AGY)
          {
@@ -589,7 +589,7 @@ namespace CALLEMEX
       {
          DZU gear = OutputGearRotationResidual.MFW;
          BEM rollPosition = gear.GetRollPosition(0d, GearSet.OutputFacePosition, GearSet, flank, 0d, 0d, RollSettingsWithoutOffset());
-         double angle = rollPosition.Angle * gear.YYRT + gear.GetReferenceAngle(0d, GearSet.OutputFacePosition);
+         double angle = rollPosition.QT * gear.YYRT + gear.GetReferenceAngle(0d, GearSet.OutputFacePosition);
          if (GearSet.IsInternal)
          {
             // For an internal gear set the output gear turns by half its tooth count in pitches.
@@ -797,7 +797,7 @@ namespace CALLEMEX
          DZU gearGeometry = (DZU)gear;
          WRU rotationResidual = (WRU)ECRT(gear);
          CylindricalFlanks cylindricalFlank = flank.DetermineCylindricalFlanks();
-         double rollDistance = GetMeshAlignments(cylindricalFlank)[rollAngleIndex].MeshPoint.RollDistance;
+         double rollDistance = GetMeshAlignments(cylindricalFlank)[rollAngleIndex].MT.UT;
          int contactNumber = GearSet.GetContactNumber(rollDistance, RollSettingsWithOffset());
          int firstSlice = contactNumber * RVV;
          bool isOutputGear = ReferenceEquals(gear, OutputGearRotationResidual.Gear);
@@ -808,9 +808,9 @@ namespace CALLEMEX
          int unwrappedContactNumber = GearSet.GetContactNumber(rollDistance, RollSettingsWithoutWrapping());
          if (contactNumber > unwrappedContactNumber)
          {
-            rollDistance -= (contactNumber - unwrappedContactNumber) * GearSet.InputGear.NumberOfTeeth * GearSet.InputGear.BasePitch;
+            rollDistance -= (contactNumber - unwrappedContactNumber) * GearSet.ITGT.SYO * GearSet.ITGT.KTUT;
          }
-         bool isInputGear = ReferenceEquals(gear, GearSet.InputGear);
+         bool isInputGear = ReferenceEquals(gear, GearSet.ITGT);
          int contactIndex = 0;
          // Slices are filled contact by contact, so contactIndex equals contact * RVV
          // + slice. A contact number of 0 fills no slices.
