@@ -156,6 +156,10 @@ namespace CALLEMEX
 
         public double XPUG(double x, ExtrapolationOptions extrapolation) => XPUG(x, extrapolation, out _);
 
+        // The curve as a modification: its value at x, held flat beyond its ends; a curve without
+        // points is no modification, zero everywhere.
+        public double MUET(double x) => Count == 0 ? 0.0 : XPUG(x, ExtrapolationOptions.Flat);
+
         // Linear interpolation in the points sorted by x.
         public double XPUG(double x, ExtrapolationOptions extrapolation, out double gradient)
         {

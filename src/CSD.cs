@@ -317,5 +317,13 @@ namespace CALLEMEX
 				return CGM.RT(this);
 			}
 		}
+
+		/// <summary>
+		/// A profile position given as a diameter, in the measurement of the given type.
+		/// </summary>
+		public double ConvertMeasurement(double diameter, Gears.GearDesigns.Cylindrical.CylindricalGearProfileMeasurementType type)
+		{
+			return CGM.AD(this, CGM.ED(this, diameter), type);
+		}
 	}
 }

@@ -2,7 +2,7 @@ namespace CALLEMEX
 {
     // A row of a profile deviation table: the deviation and its limits at a roll distance on the
     // profile of a flank.
-    public abstract class EJM : UJM
+    public abstract class EJM : ReliefWithDeviation
     {
         protected EJM(string name, double position, YJM job) : base(name, position, job)
         {

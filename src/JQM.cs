@@ -761,9 +761,9 @@ namespace CALLEMEX
 			switch (category)
 			{
 				case MicroGeometryProfileToleranceCharts.TotalProfile:
-					return JQM.ProfileTable<FJM>(TotalProfileDeviationTitle, report, reportData, x => x.GGAT);
+					return JQM.ProfileTable<TotalProfileReliefWithDeviation>(TotalProfileDeviationTitle, report, reportData, x => x.GGAT);
 				case MicroGeometryProfileToleranceCharts.ProfileForm:
-					return JQM.ProfileTable<KJM>(ProfileFormDeviationTitle, report, reportData, x => x.NDAT);
+					return JQM.ProfileTable<ProfileFormReliefWithDeviation>(ProfileFormDeviationTitle, report, reportData, x => x.NDAT);
 				case MicroGeometryProfileToleranceCharts.ProfileSlope10:
 					return JQM.ProfileTable<CJM>(ProfileSlopeDeviationTitle, report, reportData, x => x.ODAT);
 				case MicroGeometryProfileToleranceCharts.ProfileSlope50:

@@ -320,16 +320,16 @@ namespace CALLEMEX
             base.updateStatus(status);
 
             var highMeshStatus = PXL.TT(status, this, x => x.FYGT);
-            // Values of FYGT below 1.0 or above 2.5 tag this status with the UZG reference.
+            // Values of FYGT below 1.0 or above 2.5 tag this status with the geometry scope.
             if (highMeshStatus.NT(1.0) || highMeshStatus.AT(2.5))
             {
-                highMeshStatus.QT.IBRG = TLG.UZG.ToString();
+                highMeshStatus.QT.IBRG = TLG.GeometryScope.ToString();
             }
 
             highMeshStatus = PXL.TT(status, this, x => x.SHDT);
             if (highMeshStatus.AT(2.5))
             {
-                highMeshStatus.QT.IBRG = TLG.UZG.ToString();
+                highMeshStatus.QT.IBRG = TLG.GeometryScope.ToString();
             }
 
             // Method C with NTMT above 3 triggers a warning that the 1996 curves are used. LKV
@@ -358,7 +358,7 @@ namespace CALLEMEX
                     flag = status.JT(highContactRatioLowPrecisionWarning, Name, "(" + qualPinion.QXL + "," + qualGear.QXL + ")");
                 }
 
-                flag.IBRG = TLG.UZG.ToString();
+                flag.IBRG = TLG.GeometryScope.ToString();
             }
         }
 

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 
 namespace CALLEMEX
@@ -15,8 +14,9 @@ namespace CALLEMEX
         IEnumerable<T> XCV { get; }
 
         /// <summary>
-        /// Makes a new item, lets <paramref name="P"/> fill it in (its key included) and adds it.
+        /// Adds <paramref name="P"/> as a new item, under its own name made unique against the
+        /// items already held, and returns it.
         /// </summary>
-        T CRKG(Action<T> P);
+        T CRKG(T P);
     }
 }

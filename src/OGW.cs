@@ -9,7 +9,7 @@ namespace CALLEMEX
     /// <summary>
     /// A database: items of one kind, each found by its name.
     /// </summary>
-    public abstract class OGW<T> : Database, IEnumerable<T> where T : class, new()
+    public abstract class OGW<T> : Database, IEnumerable<T>, MGW<YGW, T> where T : class, new()
     {
         private readonly Dictionary<YGW, T> items = new Dictionary<YGW, T>();
 
@@ -139,6 +139,13 @@ namespace CALLEMEX
         /// <summary>
         /// Makes a new item, lets <paramref name="P"/> fill it in (its key included) and adds it.
         /// </summary>
+        T MGW<YGW, T>.CRKG(T P)
+        {
+            string name = (P as NamedDatabaseItem)?.Name ?? NewItemName;
+            JGO(new YGW(name.CU(XCV)), P);
+            return P;
+        }
+
         protected T CRKG(Action<T> P)
         {
             T item = new T();

@@ -185,9 +185,9 @@ namespace CALLEMEX
 
         public void ReadAdditionalXml(XmlElement element, TaskProgress progress)
         {
-            // The stored name is passed through PHM.MRXT after reading XML, so the loaded name may
-            // differ from the one saved.
-            name = PHM.MRXT(name);
+            // The stored name is passed through the legacy point name conversion after reading
+            // XML, so the loaded name may differ from the one saved.
+            name = DallatiaDataSheetTolerances.ConvertLegacyPointName(name);
         }
 
         protected override IEnumerable<Expression<GXL>> invalidReportableProperties

@@ -4,7 +4,7 @@ using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 namespace CALLEMEX
 {
     [Description("Profile Relief With Deviation")]
-    public abstract class ProfileReliefWithDeviation : ReliefWithDeviation
+    public abstract class ProfileReliefWithDeviation : EJM
     {
         /// <summary>
         /// Location on the profile, computed once from the roll distance at construction.

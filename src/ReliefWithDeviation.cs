@@ -4,64 +4,55 @@ using System.ComponentModel;
 namespace CALLEMEX
 {
     /// <summary>
-    /// A relief with deviation, at a given distance along the roll
+    /// A relief with deviation, at a given distance along the roll. It is the row of the
+    /// deviation tables (UJM): the roll distance is its position (CXL), the depth its deviation
+    /// (FXL), the upper limit deviation its KGAT and the size deviation its CGAT.
     /// </summary>
     [Description("Relief With Deviation")]
-    public abstract class ReliefWithDeviation : OEV, IComparable<ReliefWithDeviation>
+    public abstract class ReliefWithDeviation : UJM, OEV, IComparable<ReliefWithDeviation>
     {
-        private readonly string name;
-        private readonly double rollDistance;
-
-        private double depth;
-        private double sizeDeviation;
-        private double upperLimitDeviation;
-
-        private readonly YJM parent;
-
         /// <summary>
         /// Values start at zero; derived constructors must set depth and both limits.
         /// </summary>
         protected ReliefWithDeviation(string name, double rollDistance, YJM owner)
+            : base(name, rollDistance, owner)
         {
-            this.name = name;
-            this.rollDistance = rollDistance;
-            parent = owner;
         }
 
         /// <summary>
         /// The name of this relief
         /// </summary>
         [SFL("Section", new UVL[] { })]
-        public string Name => name;
+        public new string Name => base.Name;
 
         /// <summary>
         /// The roll distance 
         /// </summary>
-        public virtual double RollDistance => rollDistance;
+        public virtual double RollDistance => CXL;
 
         public virtual double Depth
         {
-            get => depth;
-            protected set => depth = value;
+            get => FXL;
+            protected set => FXL = value;
         }
 
         public double SizeDeviation
         {
-            get => sizeDeviation;
-            protected set => sizeDeviation = value;
+            get => CGAT;
+            protected set => CGAT = value;
         }
 
         public double UpperLimitDeviation
         {
-            get => upperLimitDeviation;
-            protected set => upperLimitDeviation = value;
+            get => KGAT;
+            protected set => KGAT = value;
         }
 
         /// <summary>
         /// Micro geometry these values were computed from; not copied, so later changes to it are
         /// not reflected here.
         /// </summary>
-        public YJM Owner => parent;
+        public YJM Owner => Job;
 
         /// <summary>
         /// Sort by roll distance.
@@ -74,6 +65,6 @@ namespace CALLEMEX
             return 0;
         }
 
-        public override string ToString() => name;
+        public override string ToString() => Name;
     }
 }

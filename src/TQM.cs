@@ -105,8 +105,9 @@ namespace CALLEMEX
         {
             get
             {
-                // Builds a new list on every read. Cast throws if any entry in NZQT is not a JQM.
-                return this.NZQT.Cast<JQM>().ToList();
+                // Builds a new list on every read from the mesh's gears in set order. Cast throws
+                // if any entry is not a JQM.
+                return base.NTGT.Cast<JQM>().ToList();
             }
         }
 

@@ -28,6 +28,8 @@ namespace CALLEMEX
 
         public double this[int index] => index == 0 ? QOA : index == 1 ? ROA : throw new IndexOutOfRangeException();
 
+        public double[] ToArray() => new[] { QOA, ROA };
+
         public double XEY => Math.Sqrt(QOA * QOA + ROA * ROA);
         public double PXET => Math.Atan2(ROA, QOA);
         public bool GVDG => double.IsNaN(QOA) || double.IsNaN(ROA);

@@ -318,9 +318,9 @@ namespace CALLEMEX
         /// The rows of the total profile, profile form and profile slope (10 %, 50 % and 90 % of the
         /// face width) deviation tables at the profile's control points.
         /// </summary>
-        public IReadOnlyCollection<FJM> GGAT => ProfilePoints.Select(p => TotalProfileRow(p.Key, p.Value)).ToList();
+        public IReadOnlyCollection<TotalProfileReliefWithDeviation> GGAT => ProfilePoints.Select(p => new TotalProfileReliefWithDeviation(p.Key, p.Value, this)).ToList();
 
-        public IReadOnlyCollection<KJM> NDAT => ProfilePoints.Select(p => ProfileFormRow(p.Key, p.Value)).ToList();
+        public IReadOnlyCollection<ProfileFormReliefWithDeviation> NDAT => ProfilePoints.Select(p => new ProfileFormReliefWithDeviation(p.Key, p.Value, this)).ToList();
 
         public IReadOnlyCollection<CJM> ODAT => ProfilePoints.Select(p => ProfileSlopeRow(p.Key, p.Value, 0.1)).ToList();
 
