@@ -156,7 +156,7 @@ namespace CALLEMEX
             get { return _criticalMateOffset; }
         }
 
-        public int HighestMateOffset
+        public int ISQT
         {
             get { return _highestMateOffset; }
         }
