@@ -62,6 +62,11 @@ namespace CALLEMEX.Utility.Property
 
         public static T TGUG(OverridableBase<T> overridable) => overridable == null ? default(T) : overridable.Value;
 
+        /// <summary>
+        /// A plain value given for an overridable one is a specified (overriding) value.
+        /// </summary>
+        public static implicit operator OverridableBase<T>(T value) => new Overridable<T>(value);
+
         public T TGUG() => Value;
 
         public static T GetValue(OverridableBase<T> overridable) => TGUG(overridable);
