@@ -550,17 +550,17 @@ namespace CALLEMEX
 
       private FTM RollSettingsWithoutOffset()
       {
-         return new FTM(true, GearSet, 0d, false, false, TheGearMeshResidual, TheGearMeshResidual.GearMesh.BasePitch);
+         return new FTM(true, GearSet, 0d, false, false, TheGearMeshResidual, GearSet.QTGT.KTUT);
       }
 
       private FTM RollSettingsWithOffset()
       {
-         return new FTM(true, GearSet, GearSet.RollOffset, true, true, TheGearMeshResidual, TheGearMeshResidual.GearMesh.BasePitch);
+         return new FTM(true, GearSet, GearSet.RollOffset, true, true, TheGearMeshResidual, GearSet.QTGT.KTUT);
       }
 
       private FTM RollSettingsWithoutWrapping()
       {
-         return new FTM(true, GearSet, GearSet.RollOffset, true, false, TheGearMeshResidual, TheGearMeshResidual.GearMesh.BasePitch);
+         return new FTM(true, GearSet, GearSet.RollOffset, true, false, TheGearMeshResidual, GearSet.QTGT.KTUT);
       }
 
       private double GetLocalRootAngle(CylindricalFlanks flank)
@@ -775,7 +775,7 @@ namespace CALLEMEX
       /// <returns></returns>
       public QYU.OWU GetContactSliceBoundaries(double rollDistance, int contact, CylindricalFlanks flank)
       {
-         QYU.OWU lines = GearSet.GetContactLines(rollDistance, contact, flank, RVV, true, true, TheGearMeshResidual);
+         QYU.OWU lines = GearSet.LFFT(rollDistance, contact, flank, RVV, true, true, TheGearMeshResidual);
          return lines;
       }
 
@@ -788,7 +788,7 @@ namespace CALLEMEX
       /// <returns></returns>
       public QYU.OWU GetContactSliceCentres(double rollDistance, int contact, CylindricalFlanks flank)
       {
-         QYU.OWU lines = GearSet.GetContactLines(rollDistance, contact, flank, RVV, false, true, TheGearMeshResidual);
+         QYU.OWU lines = GearSet.LFFT(rollDistance, contact, flank, RVV, false, true, TheGearMeshResidual);
          return lines;
       }
 
@@ -821,16 +821,16 @@ namespace CALLEMEX
             for (int slice = 0; slice < RVV; slice++)
             {
                // The input gear takes the input points and any other gear takes the output points.
-               UZP centre = isInputGear ? centres.Points[slice].InputPoint : centres.Points[slice].OutputPoint;
+               UZP centre = isInputGear ? centres.DT[slice].NT : centres.DT[slice].OT;
                QZP position = gearGeometry.GetPosition(GearSet, centre.Y, centre.X, cylindricalFlank);
                SGU contactSlice = stiffness.DLQT(contactIndex);
                contactSlice.LJIT = position;
                contactSlice.GXQT = contact;
                contactSlice.DXQT = slice;
-               UZP start = isInputGear ? boundaries.Points[slice].InputPoint : boundaries.Points[slice].OutputPoint;
+               UZP start = isInputGear ? boundaries.DT[slice].NT : boundaries.DT[slice].OT;
                // Boundaries hold one more point than centres; slice i runs from boundary i to
                // boundary i + 1.
-               UZP end = isInputGear ? boundaries.Points[slice + 1].InputPoint : boundaries.Points[slice + 1].OutputPoint;
+               UZP end = isInputGear ? boundaries.DT[slice + 1].NT : boundaries.DT[slice + 1].OT;
                contactSlice.NKQT = new EBM(start, end);
                contactIndex++;
             }
