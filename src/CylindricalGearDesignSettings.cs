@@ -353,7 +353,7 @@ namespace CALLEMEX
         /// </summary>
         private static ISOToleranceStandard DefaultISOToleranceStandard()
         {
-            if (CylindricalGearMaterialDatabase.Instance.RatingMethod == CylindricalGearRatingMethods.ISO)
+            if (PLG.LYY.MJUT == CylindricalGearRatingMethods.ISO)
                 return ISOToleranceStandard.ISO13282013;
 
             return ISOToleranceStandard.ISO13281995;
@@ -1073,7 +1073,7 @@ namespace CALLEMEX
 
                 // The AGMA and ISO tolerance settings exclude each other. Exactly one group is
                 // reported as not applicable, depending on whether the rating method is AGMA.
-                if (CylindricalGearMaterialDatabase.Instance.RatingMethod != CylindricalGearRatingMethods.AGMA)
+                if (PLG.LYY.MJUT != CylindricalGearRatingMethods.AGMA)
                 {
                     yield return () => this.AGMAToleranceStandard;
                     yield return () => this.QualityGradeType;
@@ -1126,8 +1126,8 @@ namespace CALLEMEX
             base.updateStatus(status);
 
             // The rating method is read once, so both checks below see the same value even if the
-            // database changes meanwhile.
-            CylindricalGearRatingMethods ratingMethod = CylindricalGearMaterialDatabase.Instance.RatingMethod;
+            // setting changes meanwhile.
+            CylindricalGearRatingMethods ratingMethod = PLG.LYY.MJUT;
             bool isAgma = ratingMethod == CylindricalGearRatingMethods.AGMA;
 
             // with old AGMA selected, the form, slope and cumulative pitch tolerances still come from new AGMA
