@@ -28,14 +28,6 @@ namespace CALLEMEX
 		[ComponentModel.Description("The ratio of sliding velocity at the active tip diameter to the velocity of the pitch circles. This is calculated according to equation 111 of ISO 21771:2007.")]
         public double GZFT => gear.GZFT(mesh);
         public double IMUT => gear.IMUT(mesh);
-
-        public double NQXT => mesh.AAFT(gear);
-        [ComponentModel.Browsable(false)]
-        public double OQXT => mesh.FAFT(gear);
-
-        public double VQXT => mesh.KAFT(gear);
-
-        public double LQXT => mesh.RAFT(gear);
         [RWV]
         public CALLEMEX.UtilityGUI.Charts.Chart2dDefinition CAFT
         {
@@ -64,10 +56,6 @@ namespace CALLEMEX
 
         [ComponentModel.Description("ISO 21771:2007 Equation 60 divided by Normal Module")]
         public double BQXT => mesh.JAFT(gear);
-        public double ZQXT => mesh.MAFT(gear);
-        public double SQXT => mesh.UAFT(gear);
-
-        public double HRXT => mesh.DAFT(gear);
         /// <summary>
         /// Half of the value returned by VLFT for this mesh.
         /// </summary>
@@ -76,7 +64,6 @@ namespace CALLEMEX
         [ComponentModel.Description("Curvature radius at active tip diameter")]
         public double GVFT => gear.GVFT(mesh);
 
-        public double JXFT => mesh.JXFT(gear);
         [ComponentModel.Description(
              "The profile line length of the active tooth flank is calculated according to VDI 2736 Part 2. An approximated value of (2 x normal module) may be chosen instead from the settings.")]
         [ComponentModel.Category("Frictional Wear for Plastic Gear")]
@@ -118,8 +105,8 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// Adds BYUT to the invalid properties when the gear's VHUT flag is set, and JXFT when the
-        /// mesh's VHUT flag is set. The base class entries are always yielded first.
+        /// Adds BYUT to the invalid properties when the gear's VHUT flag is set. The base class
+        /// entries are always yielded first.
         /// </summary>
         protected override IEnumerable<System.Linq.Expressions.Expression<GXL>> invalidReportableProperties
         {
@@ -131,11 +118,6 @@ namespace CALLEMEX
 	             if (gear.VHUT)
 	            {
 		            yield return () => BYUT;
-	            }
-
-	            if (mesh.VHUT)
-	            {
-		            yield return () => JXFT;
 	            }
 	        }
         }
