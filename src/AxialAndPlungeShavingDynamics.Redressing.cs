@@ -14,13 +14,9 @@ using CALLEMEX.MastaAPIUtility;
 
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
-using static CALLEMEX.Utility.ValueWithUnit;
 
 using CALLEMEX.UtilityGUI.Charts;
-using UI = CALLEMEX.UtilityGUI.Controls.Table;
 
-using dd = CALLEMEX.Drawing.Displayable;
-using colours = CALLEMEX.Graphics.Colours;
 
 using CALLEMEX.Gears.Manufacturing.Cylindrical;
 

@@ -1,12 +1,9 @@
 using System.ComponentModel;
 using CALLEMEX.Gears.Rating.Cylindrical.ISO6336;
 using CALLEMEX.MathUtility;
-using CALLEMEX.Drawing.Extensions;
 
 namespace CALLEMEX.Gears.Rating.Cylindrical.ISO6336
 {
-    using GearRatingGeometryData = Iso6336RatingGeometrySpecification.GearRatingGeometryData;
-
     /// <summary>
     /// Resonance range of a gear pair
     /// </summary>
