@@ -5,7 +5,12 @@ namespace CALLEMEX
     // A range of angles from a start to an end; unless kept in the given order, the smaller is the start.
     public class JNP : DoubleRange
     {
-        public JNP(double start, double end, bool ascending = true)
+        // The angles from the start through the sweep (negative for a clockwise sweep), in that order.
+        public JNP(double start, double sweep) : this(start, start + sweep, false)
+        {
+        }
+
+        public JNP(double start, double end, bool ascending)
             : base(ascending ? System.Math.Min(start, end) : start, ascending ? System.Math.Max(start, end) : end)
         {
         }

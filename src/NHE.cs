@@ -5,8 +5,9 @@ using CALLEMEX.MathUtility;
 
 namespace CALLEMEX
 {
-    // An elliptical arc: centre JQ, semi-axes along x and y, over the angles CQ of its parameter.
-    // Its static members make circular arcs.
+    // An elliptical arc: centre JQ, semi-axes a along x and b along y. Its parameter τ over CQ gives
+    // the point JQ + (−a·sin τ, −b·cos τ), on a circle the point at the polar angle 3π/2 − τ, so a
+    // rising τ runs clockwise. Its static members make circular arcs.
     public class NHE : LZM
     {
         public NHE(UZP centre, double semiAxisX, double semiAxisY, DoubleRange angles)
@@ -14,7 +15,7 @@ namespace CALLEMEX
             JQ = centre;
             SemiAxisX = semiAxisX;
             SemiAxisY = semiAxisY;
-            CQ = angles;
+            CQ = new JNP(angles.Min, angles.Max, true);
         }
 
         public UZP JQ { get; }
@@ -24,52 +25,53 @@ namespace CALLEMEX
         public override DoubleRange TRange => CQ;
         public override BasicCurveTypes QD => BasicCurveTypes.Undefined;
 
-        public override UZP VQ(double t) => new UZP(JQ.QOA + SemiAxisX * Math.Cos(t), JQ.ROA + SemiAxisY * Math.Sin(t));
+        public override UZP VQ(double t) => Derivative(t, 0);
 
         protected internal override UZP Derivative(double t, int order)
         {
-            if (order == 0) return VQ(t);
             double a = t + order * Math.PI / 2.0;
-            return new UZP(SemiAxisX * Math.Cos(a), SemiAxisY * Math.Sin(a));
+            UZP d = new UZP(-SemiAxisX * Math.Sin(a), -SemiAxisY * Math.Cos(a));
+            return order == 0 ? UZP.FUCT(JQ, d) : d;
         }
 
-        // Elliptical arc about a centre: semi-axis xAxis along x and yAxis along y.
+        // Elliptical arc about a centre: semi-axis xAxis along x and yAxis along y, over the parameters
+        // from the smaller of the two to the larger.
         public static NHE GA(UZP centre, double xAxis, double yAxis, double startAngle, double endAngle) =>
             new NHE(centre, xAxis, yAxis, DoubleRange.CreateRangeExplicit(startAngle, endAngle));
 
-        public static IZM DA(UZP centre, double radius, DoubleRange angles) => new IZM(centre, radius, angles);
+        // The circular arc over the parameters τ of the range (the polar angles 3π/2 − τ), run clockwise.
+        public static IZM DA(UZP centre, double radius, DoubleRange angles) =>
+            new IZM(centre, radius, new DoubleRange(1.5 * Math.PI - angles.Min, 1.5 * Math.PI - angles.Max));
 
-        // As DA; reversed runs the angles the other way.
+        // The circular arc over the polar angles, run clockwise, or anticlockwise when reversed.
         public static IZM QA(UZP centre, double radius, DoubleRange angles, bool reversed) =>
-            new IZM(centre, radius, reversed ? DoubleRange.CreateRangeExplicit(angles.Max, angles.Min) : angles);
+            reversed ? new IZM(centre, radius, Math.Min(angles.Min, angles.Max), Math.Max(angles.Min, angles.Max)) : new IZM(centre, radius, angles);
 
-        // The arc of the radius between two points, bowing to the right of start-to-end when bowRight is set, else to the left.
-        public static IZM IA(UZP start, UZP end, double radius, bool bowRight)
+        // The shorter arc of the radius from start to end, its centre to the right of start-to-end
+        // (running clockwise) when centreRight is set, else to the left (running anticlockwise).
+        public static IZM IA(UZP start, UZP end, double radius, bool centreRight)
         {
             UZP chord = UZP.HVIT(end, start);
             double half = chord.XEY / 2.0;
-            double offset = Math.Sqrt(Math.Max(0.0, radius * radius - half * half));
-            UZP left = new UZP(-chord.ROA / chord.XEY, chord.QOA / chord.XEY);
-            double side = bowRight ? 1.0 : -1.0;
-            UZP centre = new UZP(start.QOA + chord.QOA / 2.0 + side * offset * left.QOA, start.ROA + chord.ROA / 2.0 + side * offset * left.ROA);
+            double offset = Math.Sqrt(Math.Max(0.0, radius * radius - half * half)) * (centreRight ? 1.0 : -1.0);
+            UZP centre = new UZP(start.QOA + chord.QOA / 2.0 + offset * chord.ROA / chord.XEY, start.ROA + chord.ROA / 2.0 - offset * chord.QOA / chord.XEY);
             return ArcBetween(centre, radius, start, end);
         }
 
-        // The circle tangent to the first line at the point and tangent to the second line.
+        // The smaller circle through the point tangent to both lines, in the corner of the two lines
+        // where the point lies, as the arc from where it touches the first line to the second.
         public static IZM PA(UZP point, EBM first, EBM second)
         {
-            UZP n1 = Normal(first), n2 = Normal(second);
-            double cos = n1.MYDG(n2);
-            double d = UZP.HVIT(point, second.FM()).MYDG(n2);
-            double best = double.NaN;
-            foreach (double sign in new[] { 1.0, -1.0 })
-            {
-                double s = d / (sign - cos);
-                if (!double.IsInfinity(s) && !double.IsNaN(s) && (double.IsNaN(best) || Math.Abs(s) < Math.Abs(best))) best = s;
-            }
-            UZP centre = UZP.FUCT(point, UZP.SOIT(best, n1));
-            UZP touch = UZP.HVIT(centre, UZP.SOIT(UZP.HVIT(centre, second.FM()).MYDG(n2), n2));
-            return ArcBetween(centre, Math.Abs(best), point, touch);
+            UZP corner = first.KJ(second), q = UZP.HVIT(point, corner);
+            UZP n1 = Normal(first, point), n2 = Normal(second, point);
+            // The centre lies at ρ·w from the corner, w a unit distance from both lines.
+            double det = n1.QOA * n2.ROA - n1.ROA * n2.QOA;
+            UZP w = new UZP((n2.ROA - n1.ROA) / det, (n1.QOA - n2.QOA) / det);
+            double a = w.MYDG(w) - 1.0, b = -2.0 * w.MYDG(q), c = q.MYDG(q);
+            double root = Math.Sqrt(Math.Max(0.0, b * b - 4.0 * a * c));
+            double rho = Math.Min((-b - root) / (2.0 * a), (-b + root) / (2.0 * a));
+            UZP centre = UZP.FUCT(corner, UZP.SOIT(rho, w));
+            return ArcBetween(centre, rho, UZP.HVIT(centre, UZP.SOIT(rho, n1)), UZP.HVIT(centre, UZP.SOIT(rho, n2)));
         }
 
         // The fillet of the radius tangent to both curves, nearest to where they meet.
@@ -146,19 +148,18 @@ namespace CALLEMEX
             return new UZP(-d.ROA / d.XEY, d.QOA / d.XEY);
         }
 
-        private static UZP Normal(EBM line) => new UZP(-line.HE.ROA, line.HE.QOA);
+        // The unit normal of the line towards the side of the point.
+        private static UZP Normal(EBM line, UZP point)
+        {
+            UZP n = new UZP(-line.HE.ROA, line.HE.QOA);
+            return line.NE(point) < 0.0 ? n.GEY() : n;
+        }
 
-        // The shorter arc about the centre between two points on it, running anticlockwise.
+        // The shorter arc about the centre from the point a to the point b.
         private static IZM ArcBetween(UZP centre, double radius, UZP a, UZP b)
         {
-            double start = UZP.HVIT(a, centre).PXET, end = UZP.HVIT(b, centre).PXET;
-            while (end < start) end += 2.0 * Math.PI;
-            if (end - start > Math.PI)
-            {
-                double from = end - 2.0 * Math.PI;
-                return new IZM(centre, radius, DoubleRange.CreateRangeExplicit(Math.Min(from, start), Math.Max(from, start)));
-            }
-            return new IZM(centre, radius, DoubleRange.CreateRangeExplicit(start, end));
+            double start = UZP.HVIT(a, centre).PXET;
+            return new IZM(centre, radius, start, start + Math.IEEERemainder(UZP.HVIT(b, centre).PXET - start, 2.0 * Math.PI));
         }
     }
 }
