@@ -90,7 +90,12 @@ namespace CALLEMEX
         /// <summary>
         /// Surface hardness as Rockwell C hardness HRC.
         /// </summary>
-        public double KADG => IAP.KT(FADG, HardnessType.RockwellC, ICV);
+        public double KADG
+        {
+            get => IAP.KT(FADG, HardnessType.RockwellC, ICV);
+            // A Rockwell C value is stored in the hardness type the material is given in.
+            set => ICV = IAP.KT(HardnessType.RockwellC, FADG, value);
+        }
 
         /// <summary>
         /// Surface hardness as Vickers hardness HV.

@@ -168,6 +168,17 @@ namespace CALLEMEX
             OnChanged();
         }
 
+        /// <summary>
+        /// Takes the item named by <paramref name="key"/> out of the database, if it holds one.
+        /// </summary>
+        public void LGL(YGW key)
+        {
+            if (table.Remove(key))
+            {
+                OnChanged();
+            }
+        }
+
         public void LGL(T item, bool notify)
         {
             YGW key = table.FirstOrDefault(x => x.Value == item).Key;
