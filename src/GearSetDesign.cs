@@ -20,9 +20,9 @@ namespace CALLEMEX
 
         public GearMeshDesign GetGearMesh(int pinionID, int wheelID, int pinionCloneID, int wheelCloneID) => (GearMeshDesign)getMesh(pinionID, wheelID, pinionCloneID, wheelCloneID);
 
-        public GearSetFEModel NewGearSetFEModel() => (GearSetFEModel)YSV();
+        public WQU NewGearSetFEModel() => YSV();
 
-        public GearSetFEModel CreateGearSetFEModel(XmlElement element) => (GearSetFEModel)BSV(element);
+        public WQU CreateGearSetFEModel(XmlElement element) => BSV(element);
 
         /// <summary>
         /// True when <paramref name="A"/> has more teeth than <paramref name="B"/>, so that
