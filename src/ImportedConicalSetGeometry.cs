@@ -1,0 +1,15 @@
+namespace CALLEMEX
+{
+    /// <summary>
+    /// The set geometry of an imported conical set design: outer transverse module, outer and
+    /// mean cone distance of the wheel.
+    /// </summary>
+    public class ImportedConicalSetGeometry
+    {
+        public double QG { get; set; }
+
+        public double EG { get; set; }
+
+        public double PT { get; set; }
+    }
+}
