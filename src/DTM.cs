@@ -76,6 +76,30 @@ namespace CALLEMEX
         private Overridable<double> thicknessMeasurementDiameter = new Overridable<double>();
 
         /// <summary>
+        /// The protuberance of the shaper cutter that cuts the thickness
+        /// </summary>
+        [BJV("ShaperCutterProtuberance")]
+        private Overridable<double> shaperCutterProtuberance = new Overridable<double>();
+
+        /// <summary>
+        /// Set where the fit system (DIN 3967) gives the accuracy, so none is worked out from the tolerance
+        /// </summary>
+        [BJV("DoNotCalculateBestAvailableAccuracy")]
+        private bool doNotCalculateBestAvailableAccuracy;
+
+        public Overridable<double> ShaperCutterProtuberance
+        {
+            get { return shaperCutterProtuberance; }
+            set { shaperCutterProtuberance = value; }
+        }
+
+        public bool DoNotCalculateBestAvailableAccuracy
+        {
+            get { return doNotCalculateBestAvailableAccuracy; }
+            set { doNotCalculateBestAvailableAccuracy = value; }
+        }
+
+        /// <summary>
         /// The normal tooth thickness at the thickness measurement diameter
         /// </summary>
         private readonly JGM<XIV> normalThicknessAtDiameter;
