@@ -25,6 +25,68 @@ namespace CALLEMEX
 
         public new XVU DAGT => (XVU)base.DAGT;
 
+        [BJV("GeometryMethod")]
+        private AGMAGleasonConicalGearGeometryMethods geometryMethod;
+
+        // The method the geometry is worked out by (AGMA 2005, Gleason, or taken from the CAGE
+        // link or imported KIMoS/GEMS data).
+        public virtual AGMAGleasonConicalGearGeometryMethods GDFT
+        {
+            get => geometryMethod;
+            set
+            {
+                geometryMethod = value;
+                AWRT();
+            }
+        }
+
+        protected override void FKL(AGMAGleasonConicalGearGeometryMethods method) => geometryMethod = method;
+
+        // Standard AGMA (AGMA 2005) and standard Gleason geometry.
+        public override bool LQL => GDFT == AGMAGleasonConicalGearGeometryMethods.AGMA;
+
+        public override bool WQL => GDFT == AGMAGleasonConicalGearGeometryMethods.Gleason;
+
+        // Rated to AGMA 2003 (bevel sets only) and to ISO 10300, by the bevel or the hypoid rating
+        // setting as the kind of set asks.
+        public override bool ZQL => !YFCT && BQG.LYY.LZTT == CALLEMEX.Gears.Materials.RatingMethods.AGMA;
+
+        public override bool BQL => YFCT
+            ? BQG.LYY.WZTT == CALLEMEX.Gears.Rating.Hypoid.HypoidRatingMethod.ISO
+            : BQG.LYY.LZTT == CALLEMEX.Gears.Materials.RatingMethods.ISO;
+
+        // Mean working depth h_m = h_am1 + h_am2 and clearance c = h_fm2 - h_am1 at the mean
+        // section, the wheel's mean dedendum being its mean whole depth less its mean addendum.
+        public override double DEL => Pinion.BEL + DAGT.BEL;
+
+        public override double OQL => DAGT.AQL - DAGT.BEL - Pinion.BEL;
+
+        // Outer working depth h_k = h_ae1 + h_ae2.
+        public override double SQL
+        {
+            get => Pinion.SDL + DAGT.SDL;
+            set => throw new InvalidOperationException("The outer working depth of this gear set follows from its tooth proportions.");
+        }
+
+        // Wheel finish cutter point width: the wheel's mean normal slot width at the pitch line,
+        // p_m cos(beta_m) - s_mn1, less twice the wheel's mean dedendum times tan(alpha_n).
+        public override double DML()
+        {
+            double meanCircularPitch = Math.PI * DAGT.CQL / DAGT.SYO;
+            double wheelMeanDedendum = DAGT.AQL - DAGT.BEL;
+            return meanCircularPitch * Math.Cos(DAGT.KDL) - Pinion.CVKT - 2.0 * wheelMeanDedendum * Math.Tan(PressureAngle);
+        }
+
+        // The normal pressure angle of the set, as the wheel's flanks take it.
+        private double PressureAngle => this is JVU bevel ? bevel.NWO : 0.5 * (MRL + DRL);
+
+        // Cutter tilt correction: r_c / (2 R_m2) - h_fm2 cos(theta_f2) / tan(delta_f2).
+        public override double TEL(CALLEMEX.Gears.GearDesigns.Conical.ConicalManufactureMethods method)
+        {
+            double wheelMeanDedendum = DAGT.AQL - DAGT.BEL;
+            return VQL / (2.0 * UXCT) - wheelMeanDedendum * Math.Cos(DAGT.YEL) / Math.Tan(DAGT.RJL());
+        }
+
         // How the cutters are chosen.
         public CutterMethod XUFT { get; set; }
 

@@ -33,6 +33,102 @@ namespace CALLEMEX
         protected virtual SpiralBevelToothTaper JDL() => MDFT;
 
         /// <summary>
+        /// The tooth taper as the Gleason calculation names it: the standard taper of old Gleason
+        /// factors stays standard, of other proportions it tapers addendum and dedendum; a tilted
+        /// root line says about which point it is tilted.
+        /// </summary>
+        public virtual CALLEMEX.GleasonCALLEMEXLink.ToothTaper EDL() => RHFT(JDL());
+
+        public CALLEMEX.GleasonCALLEMEXLink.ToothTaper RHFT(SpiralBevelToothTaper taper)
+        {
+            switch (taper)
+            {
+                case SpiralBevelToothTaper.Duplex:
+                    return CALLEMEX.GleasonCALLEMEXLink.ToothTaper.Duplex;
+                case SpiralBevelToothTaper.Standard:
+                    return YZCT == ToothProportionsInputMethod.OldGleasonFactors ? CALLEMEX.GleasonCALLEMEXLink.ToothTaper.Standard : CALLEMEX.GleasonCALLEMEXLink.ToothTaper.TaperedAddendumAndDedendum;
+                case SpiralBevelToothTaper.TiltedRootLine:
+                    return UDL == SpiralBevelRootLineTilt.AboutMeanPoint ? CALLEMEX.GleasonCALLEMEXLink.ToothTaper.TiltedRootLineAboutMeanPoint : CALLEMEX.GleasonCALLEMEXLink.ToothTaper.TiltedRootLineAboutLargeEnd;
+                case SpiralBevelToothTaper.UserSpecified:
+                    return CALLEMEX.GleasonCALLEMEXLink.ToothTaper.UserSpecified;
+                default:
+                    return CALLEMEX.GleasonCALLEMEXLink.ToothTaper.Standard;
+            }
+        }
+
+        [BJV("RootLineTiltMethod")]
+        private SpiralBevelRootLineTilt rootLineTilt;
+
+        /// <summary>
+        /// The point the root line is tilted about: standard AGMA always tilts about the mean
+        /// point, direct dimensional input about the large end; otherwise as set.
+        /// </summary>
+        protected virtual SpiralBevelRootLineTilt UDL
+        {
+            get
+            {
+                if (LQL)
+                {
+                    return SpiralBevelRootLineTilt.AboutMeanPoint;
+                }
+                if (YZCT == ToothProportionsInputMethod.DirectDimensionalInput)
+                {
+                    return SpiralBevelRootLineTilt.AboutLargeEnd;
+                }
+                return rootLineTilt;
+            }
+        }
+
+        // Whether the root line is tilted about the large end.
+        public virtual bool UUL => UDL == SpiralBevelRootLineTilt.AboutLargeEnd;
+
+        // Whether the properties that depend on a face-milling cutter are invalid for the kind of
+        // set.
+        public virtual bool DUL => false;
+
+        // The pressure angles allowed for the kind of set.
+        public virtual CALLEMEX.MathUtility.DoubleRange QDL => LQG.LYY.QDL;
+
+        [SFL("Minimum Number Of Teeth for Recommended Tooth Proportions")]
+        public virtual int CDL => 12;
+
+        // Gear ratio u = z2 / z1.
+        public double BYCT => DAGT.SYO / AFCT;
+
+        // Recommended mean addendum factor c1 = 0.21 + 0.29 / u^2 and mean depth factor (AGMA 2005).
+        public virtual double BUL => 0.21 + 0.29 / (BYCT * BYCT);
+
+        public virtual double ZUL => 2.0;
+
+        [BJV("AllowableScoringIndex")]
+        private double allowableScoringIndex = 260.0;
+
+        [BJV("FactorOfSafety")]
+        private double factorOfSafetyForScoring = 1.1;
+
+        [SFL("Allowable Scoring Index", "T<sub>a</sub>", CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Temperature)]
+        public double ILGT
+        {
+            get => allowableScoringIndex;
+            set
+            {
+                allowableScoringIndex = value;
+                AWRT();
+            }
+        }
+
+        [SFL("Safety Factor Scoring", "L<sub>R</sub>", CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Number)]
+        public double PLGT
+        {
+            get => factorOfSafetyForScoring;
+            set
+            {
+                factorOfSafetyForScoring = value;
+                AWRT();
+            }
+        }
+
+        /// <summary>
         /// The recommended whole depth, working depth and wheel addendum factors of the kind of
         /// bevel set, and its clearance allowance (none unless the kind asks for one).
         /// </summary>

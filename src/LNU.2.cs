@@ -10,6 +10,9 @@ namespace CALLEMEX
 
         public virtual bool IsGleasonGEMS => false;
 
+        // The KIMoS or GEMS design the geometry is imported from, while DTL holds.
+        public ImportedConicalDesign HTL { get; set; }
+
         /// <summary>
         /// Whether the geometry comes from the Gleason CAGE link.
         /// </summary>
@@ -24,5 +27,15 @@ namespace CALLEMEX
         public double MRL => System.Math.Abs(DAGT.FEL);
 
         public double DRL => System.Math.Abs(DAGT.CEL);
+
+        // A flag of the kind of set that the Klingelnberg and the straight bevel differential sets
+        // turn off.
+        public virtual bool RHL => true;
+
+        /// <summary>
+        /// The ratings of the set by other methods than the one chosen, by name; none unless the
+        /// kind of set offers them.
+        /// </summary>
+        public virtual System.Collections.Generic.Dictionary<string, CXG> BHL(LDU ratingMethod) => new System.Collections.Generic.Dictionary<string, CXG>();
     }
 }

@@ -8,5 +8,13 @@ namespace CALLEMEX
     {
         // The calculation failed or gave values that cannot be used.
         public bool EHGT => Status.EHGT;
+
+        // The calculated results.
+        public GleasonCageResults PBIT { get; set; } = new GleasonCageResults();
+
+        // The outer transverse module and the mean spiral angle passed to the calculation.
+        public double GBO { get; set; }
+
+        public double UWIT { get; set; }
     }
 }

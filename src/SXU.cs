@@ -439,6 +439,12 @@ namespace CALLEMEX {
 
 		public override double OQL => DAGT.IRL - GAGT.BEL;
 
+		// The teeth are of constant depth, so the outer working depth is the working depth.
+		public override double SQL {
+			get => DEL;
+			set => throw new System.InvalidOperationException("The working depth of a Klingelnberg set follows from its module and depth factors.");
+		}
+
 		[SFL("Pinion Generating Cone Angle",
 					 "&delta;<sub>E1</sub>",
 					 MeasurementType.ANGLE)]

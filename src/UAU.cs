@@ -103,6 +103,19 @@ namespace CALLEMEX
 
         public double IPKT => OverridableBase<double>.TGUG(CPKT);
 
+        // Clearance and mean working depth as the hypoid calculation gives them (entries 95 and
+        // 97, the working depth being the whole depth less the clearance, as the Klingelnberg
+        // sets lay them out); the outer working depth is the pinion's.
+        public override double OQL => RJKT[95];
+
+        public override double DEL => RJKT[97];
+
+        public override double SQL
+        {
+            get => GAGT.SQL;
+            set => throw new System.InvalidOperationException("The outer working depth of a hypoid set follows from its geometry.");
+        }
+
         /// <summary>
         /// Reliability factors of the rating, for bending and for contact.
         /// </summary>
@@ -126,7 +139,7 @@ namespace CALLEMEX
         public double KPKT { get; set; }
         public double QPKT { get; set; }
         public bool RPKT { get; set; }
-        public AGMAGleasonConicalGearGeometryMethods GDFT { get; set; }
+        public override AGMAGleasonConicalGearGeometryMethods GDFT { get => base.GDFT; set => base.GDFT = value; }
         public SpiralBevelToothTaper MDFT { get; set; }
         public double RFKT { get; set; }
         public double WDET { get; set; }
