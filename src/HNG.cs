@@ -301,7 +301,7 @@ namespace CALLEMEX
 
 		[LHV("ISO 10300-3:2014", "137")]
 		[SFL("Δr<sub>3</sub>", "Δr<sub>3</sub>", MeasurementType.Length, new UVL[] { })]
-		public double SIDT => WEDT.JZGT(WEDT.MZGT);
+		public double SIDT => WEDT.JZGT(ZIDT);
 
 		[SFL("h<sub>3</sub>", "h<sub>3</sub>", MeasurementType.Length, new UVL[] { })]
 		[LHV("ISO 10300-3:2014", "138")]

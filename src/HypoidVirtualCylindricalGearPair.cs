@@ -1,154 +1,157 @@
 using System;
 using System.ComponentModel;
 using CALLEMEX.MathUtility;
-using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 
 namespace CALLEMEX
 {
     /// <summary>
-    /// Class with calculations for ISO 10300 Method B2 Virtual Cylindrical Gear Set.
+    /// Class with calculations for ISO 10300 Method B2 Virtual Cylindrical Gear Set of hypoid gears.
+    /// Lengths are relative, divided by the wheel reference value QHDT, as in the other B2 classes.
     /// </summary>
     [Description("Hypoid Virtual Cylindrical Gear Set ISO 10300 Method B2")]
-    public sealed class HypoidVirtualCylindricalGearPair : BaseCalculatorVirtualCylindricalGearPair
+    public sealed class HypoidVirtualCylindricalGearPair : JPG
     {
         public HypoidVirtualCylindricalGearPair(QAU P, bool TT) : base(new HypoidVirtualCylindricalGear(P, TT, true), new HypoidVirtualCylindricalGear(P, TT, false), P)
         {
         }
 
-        private double DrivePressureAngle => calcGear.Definition.DrivePressureAngle;
+        private double DrivePressureAngle => ISGT.QTGT.JRL;
 
-        private double CoastPressureAngle => calcGear.Definition.CoastPressureAngle;
+        private double CoastPressureAngle => ISGT.QTGT.ERL;
 
-        private double DedendumAngle => PinionData.DedendumAngle;
+        /// <summary>
+        /// Dedendum angle of the wheel, whose root the B2 coordinates are taken in.
+        /// </summary>
+        private double DedendumAngle => DAGT.YEL;
 
-        protected double PinionPitchRadius => VirtualPinion.Pitch_Radius;
+        private double PinionPitchRadius => VirtualPinion.FHDT;
 
-        private double WheelPitchRadius => VirtualWheel.Pitch_Radius;
+        private double WheelPitchRadius => VirtualWheel.FHDT;
 
+        private static double MeanPitchRadius(RNU P) => P.XQL * Math.Sin(P.GQL);
+
+        /// <summary>
+        /// The angle between the direction of contact and the pitch tangent, from its cotangent:
+        /// tan(zeta)(1 + r_m2 cos(beta_m1) / (r_m1 cos(lambda_2) cos(zeta))), with zeta the offset
+        /// angle in the pitch plane; a right angle for bevel gears (zeta zero).
+        /// </summary>
         [LHV("ISO 10300-1:2014", "B 3")]
-        [ReportedProperty("Angle Between Direction Of Contact And The Pitch Tangent", "ζ<sub>R</sub>-λ", MeasurementType.Angle, new ReportOption[] { })]
+        [SFL("Angle Between Direction Of Contact And The Pitch Tangent", "ζ<sub>R</sub>-λ", MeasurementType.Angle)]
         public double AngleBetweenContactAndPitchTangent
         {
             get
             {
-                double spiralAngle = PinionData.MeanSpiralAngle;
-                double zeta = Zeta_R;
-                double leadAngle = WheelData.LeadAngle;
-                // The result is a tangent-based ratio, not an angle, although it is reported with
-                // the Angle measurement type.
-                return MathUtil.Tangent(zeta) * (1 + WheelData.MeanPitchRadius * Math.Cos(spiralAngle) / (PinionData.MeanPitchRadius * Math.Cos(leadAngle) * Math.Cos(zeta)));
+                double zeta = RRL;
+                double cotangent = Math.Tan(zeta) * (1 + MeanPitchRadius(DAGT) * Math.Cos(GAGT.KDL) / (MeanPitchRadius(GAGT) * Math.Cos(HDDT) * Math.Cos(zeta)));
+                return Math.Atan2(1, cotangent);
             }
         }
 
         /// <summary>
-        /// AngleBetweenContactAndPitchTangent is a divisor here, so a zero value makes this
-        /// infinite.
+        /// Face contact ratio of hypoid gears (ISO 10300-1:2014 B 4b); equal to the bevel gears' b sin(beta_v) / (pi m_mn)
+        /// when the direction of contact is square to the pitch tangent.
         /// </summary>
-        protected override double Length_of_Contact_Mid => (Math.Cos(Beta) / AngleBetweenContactAndPitchTangent + Math.Sin(Beta)) * Face_Width / (MathUtil.Pi * Normal_Module);
+        protected override double YMV => (Math.Cos(YHDT) / Math.Tan(AngleBetweenContactAndPitchTangent) + Math.Sin(YHDT)) * DAGT.JRV / (XBP.FT * DTDT);
 
-        [ReportedProperty("Drive Flank Pressure Angel In Wheel Root Coordinates", "α<sub>Dnf</sub>", MeasurementType.Angle, new ReportOption[] { })]
+        [SFL("Drive Flank Pressure Angel In Wheel Root Coordinates", "α<sub>Dnf</sub>", MeasurementType.Angle)]
         [LHV("ISO 10300-3:2014", "84")]
-        public double DriveFlankRootPressureAngle => DrivePressureAngle - DedendumAngle * Math.Sin(Beta);
+        public double BBGT => DrivePressureAngle - DedendumAngle * Math.Sin(YHDT);
 
-        [ReportedProperty("Coast Flank Pressure Angel In Wheel Root Coordinates", "α<sub>Cnf</sub>", MeasurementType.Angle, new ReportOption[] { })]
+        [SFL("Coast Flank Pressure Angel In Wheel Root Coordinates", "α<sub>Cnf</sub>", MeasurementType.Angle)]
         [LHV("ISO 10300-3:2014", "85")]
-        public double CoastFlankRootPressureAngle => CoastPressureAngle + DedendumAngle * Math.Sin(Beta);
+        public double ZBGT => CoastPressureAngle + DedendumAngle * Math.Sin(YHDT);
 
         [LHV("ISO 10300-3:2014", "86")]
-        [ReportedProperty("Average Pressure Angle Unbalance", "Δα<sub>1</sub>", MeasurementType.Angle, new ReportOption[] { })]
-        public double AveragePressureAngleUnbalance => (DriveFlankRootPressureAngle - CoastFlankRootPressureAngle) / 2;
+        [SFL("Average Pressure Angle Unbalance", "Δα<sub>1</sub>", MeasurementType.Angle)]
+        public double SBGT => (BBGT - ZBGT) / 2;
 
-        [ReportedProperty("Limit Pressure Angle In Wheel Root Coordinates", "α<sub>f</sub>", MeasurementType.Angle, new ReportOption[] { })]
+        [SFL("Limit Pressure Angle In Wheel Root Coordinates", "α<sub>f</sub>", MeasurementType.Angle)]
         [LHV("ISO 10300-3:2014", "87")]
-        public double LimitRootPressureAngle => LimitPressureAngle - DedendumAngle * Math.Sin(Beta);
+        public double HZGT => LGDT - DedendumAngle * Math.Sin(YHDT);
 
-        private double TanLimitRootPressureAngle => Math.Tan(LimitRootPressureAngle);
+        private double TanLimitRootPressureAngle => Math.Tan(HZGT);
 
         [Description("As defined in ISO 23509:2006 Figure 16. An assumption has been made that this is the same as the wheel finish cutter point width.")]
-        [ReportedProperty("Wheel Mean Slot Width", "W<sub>2</sub>", MeasurementType.LengthShort, new ReportOption[] { })]
-        public double WheelMeanSlotWidth => calcWheel.Definition.FinishCutterPointWidth;
+        [SFL("Wheel Mean Slot Width", "W<sub>2</sub>", MeasurementType.LengthShort)]
+        public double GZGT => DAGT.MQL == null ? double.NaN : DAGT.MQL.FJCT;
 
         private double MeanPressureAngle => (DrivePressureAngle + CoastPressureAngle) / 2;
 
-        [ReportedProperty("Relative Distance From Blade Edge To Centreline", "g<sub>rb</sub>", MeasurementType.Number, new ReportOption[] { })]
+        /// <summary>
+        /// The wheel's relative mean dedendum and half its slot width give the distance of the blade
+        /// edge from the tooth space centreline.
+        /// </summary>
+        [SFL("Relative Distance From Blade Edge To Centreline", "g<sub>rb</sub>", MeasurementType.Single)]
         [LHV("ISO 10300-3:2014", "88")]
-        public double RelativeDistanceFromBladeEdgeToCentreline
-        {
-            get
-            {
-                double dedendum = PinionData.Dedendum;
-                return (dedendum * Math.Tan(MeanPressureAngle) + WheelMeanSlotWidth * 0.5) * Math.Cos(MeanPressureAngle) / MeanRadius;
-            }
-        }
-
-        [ReportedProperty("Wheel Angle From Centreline To Pinion Tip On Drive Side", "θ<sub>D1</sub>", MeasurementType.Angle, new ReportOption[] { })]
-        public double ThetaD1 => SolveThetaD1();
+        public double UZGT => (VirtualWheel.XHDT * Math.Tan(MeanPressureAngle) + GZGT / QHDT * 0.5) * Math.Cos(MeanPressureAngle);
 
         /// <summary>
-        /// InitialWheelAngle seeds the pinion-tip search, while the pitch-point and fillet searches
-        /// start from values derived from it or from ThetaD.
+        /// Half the angular pitch of the virtual wheel seeds the pinion tip search; the pitch point
+        /// and fillet searches start from values derived from it or from ThetaD.
         /// </summary>
-        private double SolveThetaD1() => FindRoot(PinionTipResidual, InitialWheelAngle);
+        private double InitialWheelAngle => PGDT / 2;
+
+        [SFL("Wheel Angle From Centreline To Pinion Tip On Drive Side", "θ<sub>D1</sub>", MeasurementType.Angle)]
+        public double ThetaD1 => FindRoot(PinionTipResidual, InitialWheelAngle);
 
         /// <summary>
-        /// Logarithmic-spiral growth of the radius: theta of zero gives zero, and a positive theta
-        /// with a positive tan gives a larger radius.
+        /// Logarithmic-spiral growth of the relative wheel radius: theta of zero gives zero.
         /// </summary>
-        public double DeltaRadius(double theta) => WheelPitchRadius * (Math.Exp(theta * TanLimitRootPressureAngle) - 1);
+        public double JZGT(double P) => WheelPitchRadius * (Math.Exp(P * TanLimitRootPressureAngle) - 1);
 
-        public double Height(double deltaR, double theta)
+        /// <summary>
+        /// Distance from the instantaneous pitch point to the drive flank along the normal; zero
+        /// at the pitch point.
+        /// </summary>
+        public double QZGT(double P, double TT)
         {
-            double pressureAngle = DriveFlankRootPressureAngle;
-            double bladeDistance = RelativeDistanceFromBladeEdgeToCentreline;
-            // Height is zero at theta zero only when bladeDistance is zero; the pitch-point root
-            // solves for that zero.
-            return (WheelPitchRadius + deltaR) * Math.Sin(pressureAngle + theta) - (WheelPitchRadius * Math.Sin(pressureAngle) - bladeDistance);
+            double pressureAngle = BBGT;
+            return (WheelPitchRadius + P) * Math.Sin(pressureAngle + TT) - (WheelPitchRadius * Math.Sin(pressureAngle) - UZGT);
         }
 
+        /// <summary>
+        /// Distance along the normal from the instantaneous pitch point to the pinion tip circle.
+        /// </summary>
         private double PinionTipDistance(double deltaR, double theta)
         {
-            double angle = DriveFlankRootPressureAngle + theta;
+            double angle = BBGT + theta;
             double radius = PinionPitchRadius - deltaR;
-            // The square root argument is negative when radius·cos(angle) exceeds the pinion pitch
-            // radius, giving NaN and a NaN residual.
-            return Math.Sqrt(MathUtils.Squared(PinionPitchRadius) - MathUtils.Squared(radius * Math.Cos(angle))) - radius * Math.Sin(angle);
+            return Math.Sqrt(KWP.RT(VirtualPinion.IHDT) - KWP.RT(radius * Math.Cos(angle))) - radius * Math.Sin(angle);
         }
 
         [LHV("ISO 10300-3:2014", "107")]
-        [ReportedProperty("Δr<sub>1</sub>", "Δr<sub>1</sub>", MeasurementType.LengthShort, new ReportOption[] { })]
-        public double DeltaR1 => DeltaRadius(ThetaD1);
+        [SFL("Δr<sub>1</sub>", "Δr<sub>1</sub>", MeasurementType.Single)]
+        public double KZGT => JZGT(ThetaD1);
 
-        [ReportedProperty("h<sub>1</sub>", "h<sub>1</sub>", MeasurementType.LengthShort, new ReportOption[] { })]
+        [SFL("h<sub>1</sub>", "h<sub>1</sub>", MeasurementType.Single)]
         [LHV("ISO 10300-3:2014", "108")]
-        public double H1 => Height(DeltaR1, ThetaD1);
+        public double H1 => QZGT(KZGT, ThetaD1);
 
-        [ReportedProperty("h<sub>1o</sub>", "h<sub>1o</sub>", MeasurementType.LengthShort, new ReportOption[] { })]
+        [SFL("h<sub>1o</sub>", "h<sub>1o</sub>", MeasurementType.Single)]
         [LHV("ISO 10300-3:2014", "109")]
-        public double H1o => PinionTipDistance(DeltaR1, ThetaD1);
+        public double H1o => PinionTipDistance(KZGT, ThetaD1);
 
-        [ReportedProperty("Wheel Angle From Centreline To Tooth Surface At Pitch Point On Drive Side", "θ<sub>D</sub>", MeasurementType.Angle, new ReportOption[] { })]
+        [SFL("Wheel Angle From Centreline To Tooth Surface At Pitch Point On Drive Side", "θ<sub>D</sub>", MeasurementType.Angle)]
         public double ThetaD => FindRoot(PitchPointResidual, -InitialWheelAngle / 3);
 
         [LHV("ISO 10300-3:2014", "120")]
-        [ReportedProperty("Δr", "Δr", MeasurementType.LengthShort, new ReportOption[] { })]
-        public double DeltaR => DeltaRadius(ThetaD);
+        [SFL("Δr", "Δr", MeasurementType.Single)]
+        public double AZGT => JZGT(ThetaD);
 
-        [ReportedProperty("h", "h", MeasurementType.LengthShort, new ReportOption[] { })]
+        [SFL("h", "h", MeasurementType.Single)]
         [LHV("ISO 10300-3:2014", "121")]
-        public double H => Height(DeltaR, ThetaD);
+        public double H => QZGT(AZGT, ThetaD);
 
-        [ReportedProperty("Initial Value For The Wheel Angle From Centreline To Fillet Point On Drive Flank", "θ<sub>D2</sub>", MeasurementType.Angle, new ReportOption[] { })]
+        [SFL("Initial Value For The Wheel Angle From Centreline To Fillet Point On Drive Flank", "θ<sub>D2</sub>", MeasurementType.Angle)]
         [LHV("ISO 10300-3:2014", "122")]
         public double ThetaD2Initial
         {
             get
             {
-                double radius = WheelPitchRadius + DeltaR;
-                double rootRadius = VirtualWheel.Root_Radius;
+                double radius = WheelPitchRadius + AZGT;
+                double rootRadius = WheelPitchRadius - VirtualWheel.XHDT;
                 double factor = 1;
-                // Equal radii keep factor 1; the first two cases move the guess toward or away
-                // from ThetaD depending on which side of the root radius it lies.
                 if (radius > rootRadius)
                     factor = 0.8;
                 if (radius < rootRadius)
@@ -158,109 +161,89 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// Depends on ThetaD through the initial guess, so this search runs only after the
-        /// pitch-point root has been found.
+        /// Distance along the normal from the instantaneous pitch point to the wheel tip circle,
+        /// on the side of the pitch point away from the pinion tip.
         /// </summary>
-        private double SolveThetaD2() => FindRoot(FilletResidual, ThetaD2Initial);
-
-        private double FilletDistance(double deltaR, double theta)
+        private double WheelTipDistance(double deltaR, double theta)
         {
-            double pressureAngle = DriveFlankRootPressureAngle;
+            double pressureAngle = BBGT;
             double angle = pressureAngle + theta;
-            double radius = PinionPitchRadius + deltaR;
-            // The sign is chosen by comparing the pitch-point offset with the blade distance,
-            // which selects the root branch of the circle intersection.
-            double sign = WheelPitchRadius * Math.Sin(pressureAngle) > RelativeDistanceFromBladeEdgeToCentreline ? -1 : 1;
-            return sign * Math.Sqrt(MathUtils.Squared(PinionPitchRadius) - MathUtils.Squared(radius * Math.Cos(angle))) + radius * Math.Sin(angle);
+            double radius = WheelPitchRadius + deltaR;
+            double sign = WheelPitchRadius * Math.Sin(pressureAngle) > UZGT ? -1 : 1;
+            return sign * Math.Sqrt(KWP.RT(VirtualWheel.IHDT) - KWP.RT(radius * Math.Cos(angle))) + radius * Math.Sin(angle);
         }
 
-        [ReportedProperty("Wheel Angle From Centreline To Fillet Point On Drive Flank", "θ<sub>D2</sub>", MeasurementType.Angle, new ReportOption[] { })]
-        public double ThetaD2 => SolveThetaD2();
+        [SFL("Wheel Angle From Centreline To Fillet Point On Drive Flank", "θ<sub>D2</sub>", MeasurementType.Angle)]
+        public double ThetaD2 => FindRoot(WheelTipResidual, ThetaD2Initial);
 
         [LHV("ISO 10300-3:2014", "123")]
-        [ReportedProperty("Δr<sub>2</sub>", "Δr<sub>2</sub>", MeasurementType.LengthShort, new ReportOption[] { })]
-        public double DeltaR2 => DeltaRadius(ThetaD2);
+        [SFL("Δr<sub>2</sub>", "Δr<sub>2</sub>", MeasurementType.Single)]
+        public double DeltaR2 => JZGT(ThetaD2);
 
-        [ReportedProperty("h<sub>2</sub>", "h<sub>2</sub>", MeasurementType.LengthShort, new ReportOption[] { })]
+        [SFL("h<sub>2</sub>", "h<sub>2</sub>", MeasurementType.Single)]
         [LHV("ISO 10300-3:2014", "124")]
-        public double H2 => Height(DeltaR2, ThetaD2);
+        public double H2 => QZGT(DeltaR2, ThetaD2);
 
         [LHV("ISO 10300-3:2014", "125")]
-        [ReportedProperty("h<sub>2o</sub>", "h<sub>2o</sub>", MeasurementType.LengthShort, new ReportOption[] { })]
-        public double H2o => FilletDistance(DeltaR2, ThetaD2);
+        [SFL("h<sub>2o</sub>", "h<sub>2o</sub>", MeasurementType.Single)]
+        public double H2o => WheelTipDistance(DeltaR2, ThetaD2);
 
-        [ReportedProperty("Length Of Action From Pinion Tip To Pitch Circle In Normal Section", "g<sub>vα1</sub>", MeasurementType.LengthShort, new ReportOption[] { })]
+        [SFL("Length Of Action From Pinion Tip To Pitch Circle In Normal Section", "g<sub>vα1</sub>", MeasurementType.Single)]
         [LHV("ISO 10300-3:2014", "127")]
-        public double LengthOfActionPinion => LengthOfAction(true);
+        public double BZGT => LengthOfAction(true);
 
-        [ReportedProperty("Length Of Action From Wheel Tip To Pitch Circle In Normal Section", "g<sub>vα2</sub>", MeasurementType.LengthShort, new ReportOption[] { })]
+        [SFL("Length Of Action From Wheel Tip To Pitch Circle In Normal Section", "g<sub>vα2</sub>", MeasurementType.Single)]
         [LHV("ISO 10300-3:2014", "128")]
-        public double LengthOfActionWheel => LengthOfAction(false);
+        public double ZZGT => LengthOfAction(false);
 
         /// <summary>
-        /// Each property below recomputes its roots from scratch; nothing is cached, so every read
-        /// solves again.
+        /// Distance between the contact point at the tip and the contact at the pitch point, by the
+        /// cosine rule, with sin(alpha + theta) as the cosine of the included angle.
         /// </summary>
         private double LengthOfAction(bool pinion)
         {
-            double height = pinion ? H1 : H2;
-            double deltaR = pinion ? DeltaR1 : DeltaR2;
             double theta = pinion ? ThetaD1 : ThetaD2;
-            // Measured from the pitch-point radius change, so the action length is relative to the
-            // pitch point rather than to the pitch circle.
-            double relativeDeltaR = deltaR - DeltaR;
-            // This is the cosine rule, using sin(alpha + theta) as the cosine of the included
-            // angle.
-            double squared = MathUtils.Squared(height) + MathUtils.Squared(relativeDeltaR) - 2 * height * relativeDeltaR * Math.Sin(DriveFlankRootPressureAngle + theta);
+            double deltaR = JZGT(theta);
+            double height = QZGT(deltaR, theta);
+            double relativeDeltaR = deltaR - AZGT;
+            double squared = KWP.RT(height) + KWP.RT(relativeDeltaR) - 2 * height * relativeDeltaR * Math.Sin(BBGT + theta);
             return Math.Sqrt(squared);
         }
 
         [LHV("ISO 10300-3:2014", "131")]
-        [ReportedProperty("Modified Contact Ratio For Hypoid Gears", "ε<sub>αγ</sub>", MeasurementType.Number, new ReportOption[] { })]
-        public double ModifiedContactRatio => Math.Sqrt(MathUtils.Squared(Profile_Contact_Ratio) + MathUtils.Squared(Length_of_Contact_Mid));
+        [SFL("Modified Contact Ratio For Hypoid Gears", "ε<sub>vγ</sub>", MeasurementType.Single)]
+        public double HSGT => Math.Sqrt(KWP.RT(FYGT) + KWP.RT(ZHDT));
 
         /// <summary>
-        /// Length of Contact
+        /// Length of action: from the pinion tip and from the wheel tip to the pitch point.
         /// </summary>
-        protected override double Length_of_Contact => LengthOfActionPinion + LengthOfActionWheel;
+        protected override double LMV => BZGT + ZZGT;
 
         /// <summary>
-        /// Contact Ratio
+        /// Contact ratio: the modified contact ratio.
         /// </summary>
-        protected override double Trans_Contact => ModifiedContactRatio;
+        protected override double WMV => HSGT;
 
-        private static double FindRoot(RootFunction function, double initialGuess)
+        private static double FindRoot(CRN function, double initialGuess)
         {
-            // The search is bounded to plus or minus pi; a root outside that range cannot be
-            // returned.
-            var range = new DoubleRange(-MathUtil.Pi, MathUtil.Pi);
-            // The two tolerances, 1e-9 and 1e-8, are passed straight to the solver; the residuals
-            // take no extra arguments.
-            var solver = new RootFinder(function, range, 1e-09, 1e-08, Array.Empty<object>());
-            solver.SetInitialGuess(initialGuess);
-            return solver.Solve();
+            var range = new DoubleRange(-XBP.FT, XBP.FT);
+            var solver = new IRN(function, range, 1e-09, 1e-08, Array.Empty<object>());
+            solver.QD(initialGuess);
+            return ((FRN)solver).FU();
         }
 
         private double PinionTipResidual(double theta, object[] args)
         {
-            double deltaR = DeltaRadius(theta);
-            double height = Height(deltaR, theta);
-            double distance = PinionTipDistance(deltaR, theta);
-            return distance - height;
+            double deltaR = JZGT(theta);
+            return PinionTipDistance(deltaR, theta) - QZGT(deltaR, theta);
         }
 
-        private double PitchPointResidual(double theta, object[] args)
-        {
-            double deltaR = DeltaRadius(theta);
-            return Height(deltaR, theta);
-        }
+        private double PitchPointResidual(double theta, object[] args) => QZGT(JZGT(theta), theta);
 
-        private double FilletResidual(double theta, object[] args)
+        private double WheelTipResidual(double theta, object[] args)
         {
-            double deltaR = DeltaRadius(theta);
-            double height = Height(deltaR, theta);
-            double distance = FilletDistance(deltaR, theta);
-            return distance - height;
+            double deltaR = JZGT(theta);
+            return WheelTipDistance(deltaR, theta) - QZGT(deltaR, theta);
         }
     }
 }
