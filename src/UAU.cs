@@ -103,6 +103,38 @@ namespace CALLEMEX
 
         public double IPKT => OverridableBase<double>.TGUG(CPKT);
 
+        /// <summary>
+        /// The mean normal module, from the wheel: m_mn = d_m2 cos(beta_m2) / z2. It follows from
+        /// the geometry and cannot be set.
+        /// </summary>
+        public override double MML
+        {
+            get => DAGT.CQL * System.Math.Cos(DAGT.KDL) / DAGT.SYO;
+            set => throw new System.InvalidOperationException("The mean normal module of a hypoid gear set follows from its geometry and cannot be set.");
+        }
+
+        // No profile shift correction of the machine settings, whatever the manufacture method.
+        public override double HEL(CALLEMEX.Gears.GearDesigns.Conical.ConicalManufactureMethods method) => 0.0;
+
+        /// <summary>
+        /// One drawing of each mesh, named after it and drawn as the set draws its mesh; no
+        /// drawing options and no animated drawings.
+        /// </summary>
+        public override List<string> AvailableDrawings => WheelPairs.Select(mesh => mesh.DrawingName).ToList();
+
+        public override VYM CreateDrawable(string drawingName, params string[] selectedDrawingOptions)
+        {
+            return WheelPairs.Any(mesh => mesh.DrawingName == drawingName) ? EOV(selectedDrawingOptions) : new VYM();
+        }
+
+        public override List<LYM> OptionsForDrawing(string drawing) => new List<LYM>();
+
+        public override List<string> AvailableContinuousAnimatableDrawings => new List<string>();
+
+        public override VYM CreateContinuousAnimatableDrawing(string drawingName, double t, params string[] selectedDrawingOptions) => new VYM();
+
+        public override List<LYM> OptionsForContinuousAnimatableDrawing(string drawing) => new List<LYM>();
+
         // Clearance and mean working depth as the hypoid calculation gives them (entries 95 and
         // 97, the working depth being the whole depth less the clearance, as the Klingelnberg
         // sets lay them out); the outer working depth is the pinion's.
