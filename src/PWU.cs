@@ -185,6 +185,12 @@ namespace CALLEMEX
             }
         }
 
+        /// <summary>
+        /// The most tooth pairs in contact at once in any mesh of the set, from its total contact
+        /// ratio (one when the set has no mesh).
+        /// </summary>
+        public int XJFT => MWRT.Select(mesh => mesh.UXFT(mesh.JDDT)).DefaultIfEmpty(1).Max();
+
         [NamedObjectList("Cylindrical Gears", new UVL[] { }, Interleave = true)]
         public int UWRT => NTGT.Count;
 
