@@ -103,6 +103,25 @@ namespace CALLEMEX
         public double VADG => IAP.KT(FADG, HardnessType.VickersHardnessHV, ICV);
 
         /// <summary>
+        /// Takes the default properties of the ISO material type <paramref name="P"/>: Young's modulus,
+        /// Poisson's ratio, density, yield and tensile strength, and its hardness scale (the hardness
+        /// converted to it).
+        /// </summary>
+        public void ZADG(NAP P)
+        {
+            ELO = P.NG;
+            DWHT = P.OG;
+            GWHT = P.PG;
+            NCV = P.IG;
+            OCV = P.AG;
+            if (ICV > 0)
+            {
+                ICV = IAP.KT(FADG, P.BT, ICV);
+            }
+            FADG = P.BT;
+        }
+
+        /// <summary>
         /// The hardness range that the material's rating covers; any hardness unless a material says otherwise.
         /// </summary>
         public virtual MathUtility.DoubleRange TCV => new MathUtility.DoubleRange(IAP.UT);
