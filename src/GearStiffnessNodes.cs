@@ -312,7 +312,7 @@ namespace CALLEMEX
     /// Node of a gear contact stiffness element
     /// </summary>
     [Description("Gear Contact Stiffness Node")]
-    public abstract partial class GearContactStiffnessNode : GearStiffnessNode
+    public abstract partial class GearContactStiffnessNode : GearStiffnessNode, OTU
     {
         private int FVU, XVU;
 

@@ -387,6 +387,9 @@ namespace CALLEMEX
         /// <summary>The fillet nodes of flank B of the central tooth, as NXRT.</summary>
         public ENN[,] OXRT => Cache.LT("FilletGridB", () => FilletGrid(BFRT.OT));
 
+        /// <summary>The fillet node grid of flank A (true) or flank B (false).</summary>
+        public ENN[,] PXRT(bool P) => P ? NXRT : OXRT;
+
         /// <summary>Number of fillet nodes along the fillet in each face width row.</summary>
         public int WXRT => NXRT.GetLength(1);
 
