@@ -42,6 +42,37 @@ namespace CALLEMEX
 
         protected override void FKL(AGMAGleasonConicalGearGeometryMethods method) => geometryMethod = method;
 
+        // Standard face-milling cutter radii by the range of wheel pitch diameters they suit, in
+        // metres; the ranges overlap.
+        private static readonly (double Min, double Max, double Radius)[] StandardCutterRadii =
+        {
+            (0.075, 0.135, 0.04445),
+            (0.1, 0.17, 0.05715),
+            (0.11, 0.19, 0.0635),
+            (0.13, 0.23, 0.0762),
+            (0.135, 0.24, 0.079375),
+            (0.165, 0.285, 0.09525),
+            (0.195, 0.345, 0.1143),
+            (0.26, 0.455, 0.1524),
+            (0.35, 0.61, 0.2032),
+            (0.455, 0.8, 0.2667),
+        };
+
+        /// <summary>
+        /// The standard cutter radius for the wheel pitch diameter: the smallest whose range holds
+        /// it; below every range the first, above them the last.
+        /// </summary>
+        public double BGFT()
+        {
+            double wheelPitchDiameter = NQL;
+            var radii = StandardCutterRadii.Where(r => wheelPitchDiameter >= r.Min && wheelPitchDiameter <= r.Max).Select(r => r.Radius).ToList();
+            if (radii.Count == 0)
+            {
+                return wheelPitchDiameter < StandardCutterRadii[0].Min ? StandardCutterRadii[0].Radius : StandardCutterRadii[StandardCutterRadii.Length - 1].Radius;
+            }
+            return radii.Min();
+        }
+
         // Standard AGMA (AGMA 2005) and standard Gleason geometry.
         public override bool LQL => GDFT == AGMAGleasonConicalGearGeometryMethods.AGMA;
 

@@ -100,6 +100,20 @@ namespace CALLEMEX
 
         public virtual double ZUL => 2.0;
 
+        private double wheelAddendumFactor;
+
+        // The wheel addendum factor: the recommended one while the recommended tooth proportions
+        // are used, else as set.
+        public double GSCT
+        {
+            get => BZCT ? ADL : wheelAddendumFactor;
+            set
+            {
+                wheelAddendumFactor = value;
+                AWRT();
+            }
+        }
+
         [BJV("AllowableScoringIndex")]
         private double allowableScoringIndex = 260.0;
 

@@ -236,6 +236,14 @@ namespace CALLEMEX
         /// </summary>
         public EnumWithSelectedValue<ConicalManufactureMethods> NTET => new EnumWithSelectedValue<ConicalManufactureMethods>(QQL, JQL(true));
 
+        // The machine setting calculation method, among those its manufacture method offers.
+        [SFL("Machine Setting Calculation Method")]
+        public EnumWithSelectedValue<ConicalMachineSettingCalculationMethods> LTET
+        {
+            get => new EnumWithSelectedValue<ConicalMachineSettingCalculationMethods>(RQL, KQL(QQL, true));
+            set => RQL = value.SelectedItem;
+        }
+
         /// <summary>
         /// The sign that turns a normal distance into one out of the flank's material: concave
         /// flanks face one way round the axis, convex flanks the other.
@@ -439,6 +447,9 @@ namespace CALLEMEX
         public double RRCT { get; set; }
         public double SKCT { get; set; }
         public double XRCT { get; set; }
+        // The gear's imported KIMoS or GEMS geometry, while its set takes imported data.
+        public ImportedConicalGearGeometry OHFT { get; set; }
+
         public UZP EKCT { get; set; }
         public UZP JKCT { get; set; }
         public UZP NKCT { get; set; }

@@ -78,6 +78,10 @@ namespace CALLEMEX
 
         public double WOCT(double coneDistance) => HUL - (JEL / (2.0 * Math.Sin(GQL)) - coneDistance) * Math.Tan(YEL);
 
+        // How the teeth are finished (as cut, lapped or ground).
+        [SFL("Finishing Method")]
+        public CALLEMEX.Gears.GearDesigns.Bevel.FinishingMethods LYHT { get; set; }
+
         public double FOCT { get; set; }
         public double GOCT { get; set; }
         public double GRCT { get; set; }
