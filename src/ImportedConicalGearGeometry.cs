@@ -24,6 +24,22 @@ namespace CALLEMEX
 
         public double NT { get; set; }
 
+        // Outer dedendum (as LEL reads it), outer and mean cone distance, crown and front crown to
+        // crossing point, root and face apex to crossing point (as QJL and JJL read them).
+        public double DG { get; set; }
+
+        public double EG { get; set; }
+
+        public double PT { get; set; }
+
+        public double TG { get; set; }
+
+        public double QT { get; set; }
+
+        public double OG { get; set; }
+
+        public double ET { get; set; }
+
         // Mean dedendum (as UQL reads it), mean addendum, mean dedendum (as ZEL reads it), outer
         // whole depth and outer working depth.
         public double HG { get; set; }
