@@ -606,6 +606,18 @@ namespace CALLEMEX
         }
 
         /// <summary>
+        /// Whether the material is surface hardened: case, flame or induction hardened, nitrided or
+        /// nitrocarburized.
+        /// </summary>
+        public override bool UFV => _materialType.ZG(ISOMaterialClasses.CarburizedSteel, ISOMaterialClasses.InductionOrFlameHardened,
+            ISOMaterialClasses.Nitrided, ISOMaterialClasses.NitroCarburized);
+
+        /// <summary>
+        /// Whether the material is a through hardened wrought or cast steel.
+        /// </summary>
+        public override bool MFV => _materialType.ZG(ISOMaterialClasses.Through_Hardened_Wrought_Steels, ISOMaterialClasses.Cast);
+
+        /// <summary>
         /// Gets the surface stress number.
         /// </summary>
         /// <value>The surface stress number.</value>

@@ -83,6 +83,13 @@ namespace CALLEMEX
         {
             return this.HCV.ZG(classes);
         }
+
+        /// <summary>
+        /// Whether the material is surface hardened: case, flame or induction hardened, nitrided or
+        /// nitrocarburized.
+        /// </summary>
+        public bool UFV => ZKV(ISOMaterialClasses.CarburizedSteel, ISOMaterialClasses.InductionOrFlameHardened,
+            ISOMaterialClasses.Nitrided, ISOMaterialClasses.NitroCarburized);
         #endregion
         #region --- ZQMT ---
         [BJV("LimitedPittingAllowed")]
