@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using CALLEMEX.MathUtility;
 
 namespace CALLEMEX
 {
@@ -6,6 +8,86 @@ namespace CALLEMEX
     public abstract class ETE : GSM
     {
         public new ETE KK() => (ETE)MemberwiseClone();
+
+        // A basic piece is its own piece at every parameter.
+        public override ETE MU(double t) => this;
+
+        // The piece moved in space by the motion: the point at each parameter moved as the motion
+        // stands at that parameter (a fixed transform moves every point alike).
+        public ETE MP(KGE P) => new InSpace(this, P);
+
+        // The piece on a parameter shifted by P: its point at t is this piece's at t − P.
+        internal ETE OnShifted(double P) => P == 0.0 ? this : this is RSM ? new ShiftedArc(this, P) : new Shifted(this, P);
+
+        private class Shifted : ETE
+        {
+            private readonly ETE piece;
+            private readonly double shift;
+
+            public Shifted(ETE piece, double shift)
+            {
+                this.piece = piece;
+                this.shift = shift;
+            }
+
+            public override DoubleRange TRange => new DoubleRange(piece.TRange.Min + shift, piece.TRange.Max + shift);
+            public override UZP VQ(double t) => piece.VQ(t - shift);
+            public override QZP FD(double t) => piece.FD(t - shift);
+            protected internal override UZP Derivative(double t, int order) => piece.Derivative(t - shift, order);
+            protected ETE Piece => piece;
+        }
+
+        // A shifted arc is still an arc.
+        private sealed class ShiftedArc : Shifted, RSM
+        {
+            public ShiftedArc(ETE piece, double shift) : base(piece, shift)
+            {
+            }
+
+            public bool QF => ((RSM)Piece).QF;
+        }
+
+        // A piece moved in space; its plane point is the moved point's x and y.
+        private sealed class InSpace : ETE, IEnumerable<GSM>
+        {
+            private readonly ETE piece;
+            private readonly KGE motion;
+
+            public InSpace(ETE piece, KGE motion)
+            {
+                this.piece = piece;
+                this.motion = motion;
+            }
+
+            public override DoubleRange TRange => piece.TRange;
+            public override UZP VQ(double t) => Derivative(t, 0);
+            public override QZP FD(double t) => motion.Apply(t, k => k == 0 ? piece.FD(t) : Spatial(t, k), 0);
+
+            // The derivatives of the moved point take the motion's own change with the parameter.
+            protected internal override UZP Derivative(double t, int order)
+            {
+                QZP d = motion.Apply(t, k => k == 0 ? piece.FD(t) : Spatial(t, k), order);
+                return new UZP(d.QOA, d.ROA);
+            }
+
+            private QZP Spatial(double t, int order)
+            {
+                if (piece is InSpace inner)
+                {
+                    QZP d = inner.motion.Apply(t, k => k == 0 ? inner.piece.FD(t) : inner.Spatial(t, k), order);
+                    return d;
+                }
+                return piece.Derivative(t, order).WOIT();
+            }
+
+            // The moved piece as the one curve of a list of curves.
+            public IEnumerator<GSM> GetEnumerator()
+            {
+                yield return this;
+            }
+
+            System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+        }
 
         // The parameter at which the piece is P from the origin: the sign change of the distance
         // less P on the parameter range, halved until the step is below TT or the miss below GT;

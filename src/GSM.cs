@@ -39,7 +39,8 @@ namespace CALLEMEX
         public EBM UR => new EBM(ER, JR);
         public object GR { get; set; }
         public IEnumerable<ETE> FlattenedToBasicCurves => UU;
-        public QZP FD(double t) => VQ(t).WOIT();
+        // The point in space at the parameter: a plane curve lies in z = 0; curves moved in space say otherwise.
+        public virtual QZP FD(double t) => VQ(t).WOIT();
         public virtual IEnumerable<ETE> UU => this is ETE piece ? new[] { piece } : Enumerable.Empty<ETE>();
         public GSM KK() => (GSM)MemberwiseClone();
 
@@ -179,8 +180,21 @@ namespace CALLEMEX
         public virtual ETE VJ(double min, double max, bool extend) => new Piece(this, new DoubleRange(min, max));
         public GSM VJ(DoubleRange range, bool extend = false) => VJ(range.Min, range.Max, extend);
 
-        // The piece from the start to the parameter.
-        public ETE MU(double t) => new Piece(this, new DoubleRange(TRange.Min, t));
+        // The basic piece that holds the parameter, on this curve's own parameter (the last piece
+        // starting at or before it; the first below the range).
+        public virtual ETE MU(double t)
+        {
+            ETE found = null;
+            foreach (ETE piece in UU)
+            {
+                if (found == null || piece.TRange.Min <= t) found = piece;
+                else break;
+            }
+            return found;
+        }
+
+        // The curve itself, as a curve (a piece is the curve that MU looks into again).
+        public GSM HR => this;
 
         public virtual double BD(double radius) => Roots(t => VQ(t).XEY - radius, false).DefaultIfEmpty(double.NaN).First();
 

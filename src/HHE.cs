@@ -32,7 +32,11 @@ namespace CALLEMEX
 
         public override DoubleRange TRange { get; }
 
-        public override IEnumerable<ETE> UU => pieces.SelectMany(p => p.UU);
+        // The basic pieces, each laid on this curve's parameter over the span it takes here (the
+        // same pieces each time, so a piece found by MU is one of them).
+        public override IEnumerable<ETE> UU => basics ?? (basics = pieces.SelectMany((p, i) => p.UU.Select(b => b.OnShifted(starts[i] - p.TRange.Min))).ToList());
+
+        private List<ETE> basics;
 
         public override UZP VQ(double t) => Derivative(t, 0);
 

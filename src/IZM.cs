@@ -7,7 +7,7 @@ namespace CALLEMEX
     // A circular arc: centre JQ, radius UQ, over the polar angles CQ about the centre. Its parameter
     // τ = 3π/2 − θ gives the point JQ + UQ·(−sin τ, −cos τ), so a rising parameter runs clockwise;
     // an arc made to run anticlockwise takes its parameter the other way over the same range.
-    public class IZM : LZM
+    public class IZM : LZM, RSM
     {
         [BJV("CentreX")] private double centreX;
         [BJV("CentreY")] private double centreY;
@@ -35,6 +35,7 @@ namespace CALLEMEX
 
         public UZP JQ => new UZP(centreX, centreY);
         public double UQ => radius;
+        public bool QF => radius == 0.0;
         public JNP CQ => new JNP(startAngle, endAngle, true);
         public override DoubleRange TRange => new DoubleRange(1.5 * Math.PI - Math.Max(startAngle, endAngle), 1.5 * Math.PI - Math.Min(startAngle, endAngle));
         public override BasicCurveTypes QD => BasicCurveTypes.Arc;

@@ -67,7 +67,7 @@ namespace CALLEMEX
         public GSM this[FlankSections P]
         {
             get => sections[(int)P];
-            set => sections[(int)P] = value;
+            set { sections[(int)P] = value; whole = null; }
         }
 
         public GSM BU { get => this[FlankSections.TipCircle]; set => this[FlankSections.TipCircle] = value; }
@@ -91,7 +91,10 @@ namespace CALLEMEX
 
         public HHE DM => new HHE(TM);
 
-        private HHE Whole => new HHE(HX);
+        // The sections joined, kept until a section is set so that its pieces stay the same.
+        private HHE Whole => whole ?? (whole = new HHE(HX));
+
+        private HHE whole;
 
         public override DoubleRange TRange => Whole.TRange;
 
