@@ -125,6 +125,9 @@ namespace CALLEMEX
 
         internal double R(int row, int column) => r[row, column];
 
+        // Sets a term of the matrix (a transform made into a scaling or shear).
+        protected void SetR(int row, int column, double value) => r[row, column] = value;
+
         internal QZP WT(QZP p) => new QZP(
             r[0, 0] * p.QOA + r[0, 1] * p.ROA + r[0, 2] * p.IOA + t.QOA,
             r[1, 0] * p.QOA + r[1, 1] * p.ROA + r[1, 2] * p.IOA + t.ROA,

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CALLEMEX.Gears.GearDesigns.Cylindrical;
+using CALLEMEX.Gears.Manufacturing.Cylindrical;
 using CALLEMEX.MathUtility;
 
 namespace CALLEMEX

@@ -276,6 +276,25 @@ namespace CALLEMEX
             return form;
         }
 
+        // The form over the parameters between the two ends of P, in either order: each section
+        // cut to its part between them, the sections outside left out.
+        public new KKM VJ(DoubleRange P, bool TT = false)
+        {
+            double lo = Math.Min(P.Min, P.Max), hi = Math.Max(P.Min, P.Max), start = 0.0;
+            var form = new KKM(VU) { UM = UM };
+            for (int i = 0; i < sections.Length; i++)
+            {
+                GSM section = sections[i];
+                if (section == null)
+                    continue;
+                double end = start + section.TRange.Spread, a = Math.Max(lo, start), b = Math.Min(hi, end);
+                if (b > a)
+                    form.sections[i] = a <= start && b >= end ? section : section.VJ(section.TRange.Min + a - start, section.TRange.Min + b - start, TT);
+                start = end;
+            }
+            return form;
+        }
+
         // This form cut onto the form P: the sections this process made, and P's where it made none.
         public KKM JM(KKM P)
         {

@@ -43,7 +43,7 @@ namespace CALLEMEX {
                 if( order == 1 ) return range.Spread / ((GSM) segment).TRange.Spread;
                 return range.Denormalised( ((GSM) segment).TRange.Normalised( parameter ) );
             }
-            DGE scale = DGE.DG( System.Math.Cos( HU.MBO), ((GSM)segment).DU(1));
+            DGE scale = DGE.DG( System.Math.Cos( HU.MBO), DGE.TG( ((GSM)segment).DU(1) ));
             double value = -DGE.DG( DGE.ST( ((GSM)segment).JK, WT ), scale ).LT( parameter ,order) - DGE.UG( ((GSM)segment).UK, System.Math.Cos(HU.MBO) ).LT( parameter, order );
             return value;
         }

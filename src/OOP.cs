@@ -37,6 +37,13 @@ namespace CALLEMEX
 
         public static OOP AT() => new OOP(Identity(), QZP.KOA);
 
+        // A term of the 3x3 matrix, by row and column; setting one makes the transform scale or shear.
+        public double this[int row, int column]
+        {
+            get => m[row, column];
+            set { m[row, column] = value; SetR(row, column, value); }
+        }
+
         public double ST => m[0, 0];
         public double HG => m[0, 1];
         public double TG => m[0, 2];
