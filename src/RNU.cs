@@ -54,6 +54,14 @@ namespace CALLEMEX
         /// </summary>
         public ConicalFlanks MRCT(GearFlanks P) => MRCT(P == GearFlanks.FlankA ? ActiveConicalFlank.Drive : ActiveConicalFlank.Coast);
 
+        /// <summary>
+        /// The flanks a tooth section is drawn with: the first (drive) as it is, the second
+        /// (coast) mirrored onto the other side of the tooth.
+        /// </summary>
+        public ActiveConicalFlank GRCT => ActiveConicalFlank.Drive;
+
+        public ActiveConicalFlank TRCT => ActiveConicalFlank.Coast;
+
         public ActiveConicalFlank DRCT(ConicalFlanks P) => (P == ConicalFlanks.Concave) == NAGT ? ActiveConicalFlank.Drive : ActiveConicalFlank.Coast;
 
         /// <summary>
@@ -189,6 +197,10 @@ namespace CALLEMEX
         public virtual ConicalManufactureMethods QQL { get; set; } = ConicalManufactureMethods.GeneratingTilt;
 
         public virtual ConicalMachineSettingCalculationMethods RQL { get; set; } = ConicalMachineSettingCalculationMethods.Gleason;
+
+        // Whether the cutter is tilted by default: so for the tilt manufacture methods, not for the
+        // modified roll ones.
+        public virtual bool ORCT => QQL == ConicalManufactureMethods.FormateTilt || QQL == ConicalManufactureMethods.GeneratingTilt || QQL == ConicalManufactureMethods.GeneratingTiltWithOffset;
 
         /// <summary>
         /// The manufacture methods that this gear can be cut by.

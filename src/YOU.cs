@@ -84,8 +84,6 @@ namespace CALLEMEX
 
         public double FOCT { get; set; }
         public double GOCT { get; set; }
-        public double GRCT { get; set; }
-        public double TRCT { get; set; }
         public double KRCT { get; set; }
         public double MBGT { get; set; }
         public double TOCT { get; set; }
