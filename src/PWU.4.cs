@@ -104,6 +104,64 @@ namespace CALLEMEX
         // The ratio of TT's tooth count to P's: P's tooth count is TT's divided by it.
         public double IMFT(DZU P, DZU TT) => (double)TT.SYO / P.SYO;
 
+        /// <summary>
+        /// The face width of the set's gears: setting it gives every gear that width; read as the
+        /// widest gear's.
+        /// </summary>
+        public double TGO
+        {
+            get => NTGT.Count == 0 ? 0.0 : NTGT.Max(gear => gear.JRV);
+            set
+            {
+                foreach (DZU gear in NTGT)
+                {
+                    gear.JRV = value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The last gear's tooth count over the first's (for a planetary set built sun, planet,
+        /// annulus: annulus over sun).
+        /// </summary>
+        [SFL("Gear Ratio", MeasurementType.Number)]
+        public double OEFT => NTGT.Count < 2 ? double.NaN : IMFT(NTGT.First(), NTGT.Last());
+
+        /// <summary>
+        /// The first gear's speed over the last gear's with every gear centre held (a planetary
+        /// set's carrier fixed): the gear ratio, negative when the two turn opposite ways, i.e.
+        /// when the meshes from one to the other hold an odd number of external pairs.
+        /// </summary>
+        [SFL("Speed Ratio", MeasurementType.Number)]
+        public double FEFT
+        {
+            get
+            {
+                if (NTGT.Count < 2)
+                {
+                    return double.NaN;
+                }
+                DZU first = NTGT.First(), last = NTGT.Last();
+                var direction = new Dictionary<DZU, int> { { first, 1 } };
+                var next = new Queue<DZU>();
+                next.Enqueue(first);
+                while (next.Count > 0 && !direction.ContainsKey(last))
+                {
+                    DZU gear = next.Dequeue();
+                    foreach (DZU mate in gear.NYRT)
+                    {
+                        if (!direction.ContainsKey(mate))
+                        {
+                            // An internal pair turns the same way, an external pair the other way.
+                            direction[mate] = gear.AGY || mate.AGY ? direction[gear] : -direction[gear];
+                            next.Enqueue(mate);
+                        }
+                    }
+                }
+                return direction.TryGetValue(last, out int sign) ? sign * OEFT : double.NaN;
+            }
+        }
+
         public IReadOnlyList<VQM> YDKT => microGeometries;
 
         // The gear and clone index of a part of the optimisation data.

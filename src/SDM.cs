@@ -31,7 +31,7 @@ namespace CALLEMEX
 			new QYU(PYXT[0], NYXT[0], centreDistance, -1, -1);
 			IYXT[0].JSFT.WNJT.JOXT = new Overridable<double>(-0.6);
 			GMFT(P);
-			if (NMFT == WMM.LNT)
+			if (NMFT == CALLEMEX.Gears.GearDesigns.Cylindrical.GearFitSystems.None)
 			{
 				IYXT[0].JSFT.WNJT.EOXT = 0.0;
 			}

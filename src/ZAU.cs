@@ -118,9 +118,12 @@ namespace CALLEMEX
         #region Private Methods
         protected override RKG PTV(LDU P, GearSetModes TT)
         {
-            PGU analysis = PGU.EGO(this, (PUU)P, false);
+            FaceGearSetLoad_mTE analysis = FaceGearSetLoad_mTE.Create(this, (PUU)P, false);
             return analysis;
         }
+
+        protected override KKG NTV(string P) =>
+            throw new System.InvalidOperationException("A face gear micro geometry has no duty cycles of its own.");
 
         #endregion
 
