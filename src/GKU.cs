@@ -492,7 +492,7 @@ namespace CALLEMEX
       {
          // The output gear sits at the basic centre distance along the third coordinate, and the
          // input gear at zero.
-         return new QZP(OutputGearRotationResidual.Gear.GetGeometry(OutputGearRotationResidual.MeasurementFlank).X, OutputGearRotationResidual.Gear.GetGeometry(OutputGearRotationResidual.MeasurementFlank).Y, GearSet.BasicCenterDistance);
+         return new QZP(OutputGearRotationResidual.Gear.GetGeometry(OutputGearRotationResidual.MeasurementFlank).X, OutputGearRotationResidual.Gear.GetGeometry(OutputGearRotationResidual.MeasurementFlank).Y, GearSet.TDUT);
       }
 
       /// <summary>
@@ -566,16 +566,16 @@ namespace CALLEMEX
       private double GetLocalRootAngle(CylindricalFlanks flank)
       {
          DZU gear = InputGearRotationResidual.MFW;
-         BEM rollPosition = gear.GetRollPosition(0d, GearSet.InputFacePosition, GearSet, flank, 0d, 0d, RollSettingsWithoutOffset());
+         BEM rollPosition = gear.GetRollPosition(0d, GearSet.FTGT, GearSet, flank, 0d, 0d, RollSettingsWithoutOffset());
          double tolerance = 1.5e-05;
          double meshSize = KWP.GetValue(MeshSize);
          // For example, a mesh size of 2 and a base radius of 30 give 2 * 1.5e-05 / 30 = 1e-06.
          // Abs keeps this positive whatever the sign of BaseRadius.
          double offset = meshSize * tolerance / Math.Abs(gear.DGTT);
          // Adds half the backlash angle, scaled by mesh size.
-         offset += meshSize * CGM.ToAngle(GearSet.ITGT, OverridableBase<double>.ValueOf(GearSet.Accuracy.Backlash.MeanAverage)) / 2d;
+         offset += meshSize * CGM.CU(GearSet.ITGT, OverridableBase<double>.ValueOf(GearSet.LAFT.WTXT.MeanAverage)) / 2d;
          // The roll position is counted in pitches, so it is multiplied by the angular pitch.
-         double angle = rollPosition.QT * gear.YYRT + gear.GetReferenceAngle(0d, GearSet.InputFacePosition) + offset;
+         double angle = rollPosition.QT * gear.YYRT + gear.GetReferenceAngle(0d, GearSet.FTGT) + offset;
          // Internal gears step back one further pitch on top of the pitch removed for every gear.
          if (gear.AGY)
          {
@@ -588,8 +588,8 @@ namespace CALLEMEX
       private double GetOutputLocalRootAngle(CylindricalFlanks flank)
       {
          DZU gear = OutputGearRotationResidual.MFW;
-         BEM rollPosition = gear.GetRollPosition(0d, GearSet.OutputFacePosition, GearSet, flank, 0d, 0d, RollSettingsWithoutOffset());
-         double angle = rollPosition.QT * gear.YYRT + gear.GetReferenceAngle(0d, GearSet.OutputFacePosition);
+         BEM rollPosition = gear.GetRollPosition(0d, GearSet.XTGT, GearSet, flank, 0d, 0d, RollSettingsWithoutOffset());
+         double angle = rollPosition.QT * gear.YYRT + gear.GetReferenceAngle(0d, GearSet.XTGT);
          if (GearSet.IsInternal)
          {
             // For an internal gear set the output gear turns by half its tooth count in pitches.
