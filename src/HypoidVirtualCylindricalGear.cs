@@ -31,8 +31,8 @@ namespace CALLEMEX
         public override string Name => $"Hypoid Virtual Cylindrical {(NAGT ? "Pinion" : "Wheel")} (ISO 10300 Method B2)";
 
         /// <summary>
-        /// Mean normal circular tooth thickness of the member.
+        /// Mean normal circular tooth thickness of the member, as the hypoid gear design computes it.
         /// </summary>
-        protected override double NMV => MHDT.CVKT;
+        protected override double NMV => NAGT ? ((QAU)ISGT).GAGT.CVKT : ((QAU)ISGT).DAGT.CVKT;
     }
 }
