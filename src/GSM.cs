@@ -246,6 +246,14 @@ namespace CALLEMEX
             return result;
         }
 
+        // True when the curves cross: a crossing where their tangents differ, so that a stretch
+        // the two share does not count.
+        public bool HK(GSM P) => SQ(P).Any(g =>
+        {
+            UZP a = Derivative(g.UT, 1), b = P.Derivative(g.MT, 1);
+            return Math.Abs(a.QOA * b.ROA - a.ROA * b.QOA) > 1e-6 * a.XEY * b.XEY;
+        });
+
         // The crossings with the other curve.
         public IEnumerable<HRN> PD(GSM other) => SQ(other).Select(g => new HRN(g.UT, g.MT, VQ(g.UT), other.VQ(g.MT)));
 

@@ -6,7 +6,7 @@ namespace CALLEMEX
     /// <summary>
     /// A polyline.
     /// </summary>
-    public class NBM : WYM
+    public class NBM : WYM, IEnumerable<UZP>
     {
         public NBM(IEnumerable<UZP> P)
         {
@@ -19,6 +19,11 @@ namespace CALLEMEX
         }
 
         public List<UZP> Points { get; }
+
+        // The polyline as its points, in order.
+        public IEnumerator<UZP> GetEnumerator() => Points.GetEnumerator();
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
 
         public override IEnumerable<UZP> Outline => Points.Select(Place);
 

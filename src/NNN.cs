@@ -13,6 +13,13 @@ namespace CALLEMEX
 
         public string KG { get; set; }
 
+        // Two points the same to GT decimal places: each coordinate within half a unit of that place.
+        public static bool PT(UZP P, UZP TT, double GT)
+        {
+            double tolerance = 0.5 * Math.Pow(10.0, -GT);
+            return Math.Abs(P.QOA - TT.QOA) <= tolerance && Math.Abs(P.ROA - TT.ROA) <= tolerance;
+        }
+
         public int TG => Count;
 
         // The numbers of the nodes of the set.
