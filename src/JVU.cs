@@ -100,6 +100,17 @@ namespace CALLEMEX
 
         public virtual double ZUL => 2.0;
 
+        // Outer diametral pitch P_d = pi / p (p the outer circular pitch in inches), teeth per inch.
+        public double FZCT => System.Math.PI / CALLEMEX.Utility.UnitsAndMeasurements.UnitConversions.MetresToInches(ZML);
+
+        // Outer dedendum of the pinion and of the wheel, and the standard sum of the dedendum
+        // angles, atan(b_P / A_o) + atan(b_G / A_o).
+        public double ISCT => IFCT[0].HUL;
+
+        public double NSCT => DAGT.HUL;
+
+        public double WSCT => System.Math.Atan(ISCT / GXCT) + System.Math.Atan(NSCT / GXCT);
+
         private double wheelAddendumFactor;
 
         // The wheel addendum factor: the recommended one while the recommended tooth proportions
