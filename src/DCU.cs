@@ -574,7 +574,7 @@ namespace CALLEMEX
 			}
 		}
 
-		public JRG CDGT => this.GearSetTransmissionErrorSetup;
+		public JRG CDGT { get => this.GearSetTransmissionErrorSetup; set => this.GearSetTransmissionErrorSetup = value; }
 
 		[Browsable(false)]
 		[ExpandableProperty("Transmission Properties (Gears)")]
