@@ -79,6 +79,21 @@ namespace CALLEMEX
             }
         }
 
+        /// <summary>
+        /// The point the root line is tilted about, as the set uses it (UDL); setting it stores
+        /// the user's choice, which counts only where UDL reads it.
+        /// </summary>
+        [SFL("Tooth Taper Root Line Tilt Method")]
+        public SpiralBevelRootLineTilt MZCT
+        {
+            get => UDL;
+            set
+            {
+                rootLineTilt = value;
+                AWRT();
+            }
+        }
+
         // Whether the root line is tilted about the large end.
         public virtual bool UUL => UDL == SpiralBevelRootLineTilt.AboutLargeEnd;
 
