@@ -32,7 +32,7 @@ namespace CALLEMEX
 
             public override DoubleRange TRange => new DoubleRange(piece.TRange.Min + shift, piece.TRange.Max + shift);
             public override UZP VQ(double t) => piece.VQ(t - shift);
-            public override QZP FD(double t) => piece.FD(t - shift);
+            protected internal override QZP DerivativeInSpace(double t, int order) => piece.DerivativeInSpace(t - shift, order);
             protected internal override UZP Derivative(double t, int order) => piece.Derivative(t - shift, order);
             protected ETE Piece => piece;
         }
@@ -61,24 +61,15 @@ namespace CALLEMEX
 
             public override DoubleRange TRange => piece.TRange;
             public override UZP VQ(double t) => Derivative(t, 0);
-            public override QZP FD(double t) => motion.Apply(t, k => k == 0 ? piece.FD(t) : Spatial(t, k), 0);
 
             // The derivatives of the moved point take the motion's own change with the parameter.
             protected internal override UZP Derivative(double t, int order)
             {
-                QZP d = motion.Apply(t, k => k == 0 ? piece.FD(t) : Spatial(t, k), order);
+                QZP d = DerivativeInSpace(t, order);
                 return new UZP(d.QOA, d.ROA);
             }
 
-            private QZP Spatial(double t, int order)
-            {
-                if (piece is InSpace inner)
-                {
-                    QZP d = inner.motion.Apply(t, k => k == 0 ? inner.piece.FD(t) : inner.Spatial(t, k), order);
-                    return d;
-                }
-                return piece.Derivative(t, order).WOIT();
-            }
+            protected internal override QZP DerivativeInSpace(double t, int order) => motion.Apply(t, k => piece.DerivativeInSpace(t, k), order);
 
             // The moved piece as the one curve of a list of curves.
             public IEnumerator<GSM> GetEnumerator()

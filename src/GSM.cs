@@ -40,7 +40,10 @@ namespace CALLEMEX
         public object GR { get; set; }
         public IEnumerable<ETE> FlattenedToBasicCurves => UU;
         // The point in space at the parameter: a plane curve lies in z = 0; curves moved in space say otherwise.
-        public virtual QZP FD(double t) => VQ(t).WOIT();
+        public virtual QZP FD(double t) => DerivativeInSpace(t, 0);
+
+        // The derivative of the given order of the point in space (order 0 the point).
+        protected internal virtual QZP DerivativeInSpace(double t, int order) => order == 0 ? VQ(t).WOIT() : Derivative(t, order).WOIT();
         public virtual IEnumerable<ETE> UU => this is ETE piece ? new[] { piece } : Enumerable.Empty<ETE>();
         public GSM KK() => (GSM)MemberwiseClone();
 
@@ -386,6 +389,7 @@ namespace CALLEMEX
             public override DoubleRange TRange => range;
             public override UZP VQ(double t) => curve.VQ(t);
             protected internal override UZP Derivative(double t, int order) => curve.Derivative(t, order);
+            protected internal override QZP DerivativeInSpace(double t, int order) => curve.DerivativeInSpace(t, order);
         }
     }
 }

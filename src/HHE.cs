@@ -49,5 +49,13 @@ namespace CALLEMEX
             GSM piece = pieces[i];
             return piece.Derivative(piece.TRange.Min + t - starts[i], order);
         }
+
+        protected internal override QZP DerivativeInSpace(double t, int order)
+        {
+            int i = starts.Count - 1;
+            while (i > 0 && t < starts[i]) i--;
+            GSM piece = pieces[i];
+            return piece.DerivativeInSpace(piece.TRange.Min + t - starts[i], order);
+        }
     }
 }

@@ -61,6 +61,13 @@ namespace CALLEMEX
 
         public double[,] Matrix(double t, int order) => matrix(t, order);
 
+        // The motion as it stands at the parameter, held there for every parameter.
+        public KGE Fixed(double t)
+        {
+            double[,] at = Matrix(t, 0);
+            return new KGE((u, n) => n == 0 ? at : new double[4, 4]);
+        }
+
         // The order-th derivative in t of M(t) p for a fixed point p.
         public QZP Apply(double t, QZP p, int order = 0)
         {

@@ -102,6 +102,8 @@ namespace CALLEMEX
 
         protected internal override UZP Derivative(double t, int order) => Whole.Derivative(t, order);
 
+        protected internal override QZP DerivativeInSpace(double t, int order) => Whole.DerivativeInSpace(t, order);
+
         public override IEnumerable<ETE> UU => Whole.UU;
 
         private static IEnumerable<UZP> Points(GSM curve) => curve == null ? Enumerable.Empty<UZP>() : curve.HU(Samples);
