@@ -120,28 +120,33 @@ namespace CALLEMEX
             }
         }
 
-        /// <summary>
-        /// The last gear's tooth count over the first's (for a planetary set built sun, planet,
-        /// annulus: annulus over sun).
-        /// </summary>
-        [SFL("Gear Ratio", MeasurementType.Number)]
-        public double OEFT => NTGT.Count < 2 ? double.NaN : IMFT(NTGT.First(), NTGT.Last());
+        // The first and last gear of the set that are not planets (of a planetary set with one sun
+        // and one annulus: the sun and the annulus).
+        private List<DZU> EndGears => NTGT.Where(gear => !(gear is KUM)).ToList();
 
         /// <summary>
-        /// The first gear's speed over the last gear's with every gear centre held (a planetary
-        /// set's carrier fixed): the gear ratio, negative when the two turn opposite ways, i.e.
-        /// when the meshes from one to the other hold an odd number of external pairs.
+        /// The last gear's tooth count over the first's, planets aside (of a planetary set: annulus
+        /// over sun).
+        /// </summary>
+        [SFL("Gear Ratio", MeasurementType.Number)]
+        public double OEFT => EndGears.Count < 2 ? double.NaN : IMFT(EndGears.First(), EndGears.Last());
+
+        /// <summary>
+        /// The first gear's speed over the last gear's (planets aside) with every gear centre held
+        /// (a planetary set's carrier fixed): the gear ratio, negative when the two turn opposite
+        /// ways, i.e. when the meshes from one to the other hold an odd number of external pairs.
         /// </summary>
         [SFL("Speed Ratio", MeasurementType.Number)]
         public double FEFT
         {
             get
             {
-                if (NTGT.Count < 2)
+                List<DZU> ends = EndGears;
+                if (ends.Count < 2)
                 {
                     return double.NaN;
                 }
-                DZU first = NTGT.First(), last = NTGT.Last();
+                DZU first = ends.First(), last = ends.Last();
                 var direction = new Dictionary<DZU, int> { { first, 1 } };
                 var next = new Queue<DZU>();
                 next.Enqueue(first);
