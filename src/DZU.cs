@@ -1632,9 +1632,6 @@ namespace CALLEMEX
         // The axial position of clone P's teeth (see GetToothAxialCentre).
         public double UYFT(int P) => GetToothAxialCentre(P);
 
-        // Whether a face position lies on the face width (0 to b).
-        public bool VZFT(double P) => new DoubleRange(0, JRV).ContainsDistance(P);
-
         // Checks that a roll distance lies on the flank, between the root form and the tip form
         // circles.
         public void OZFT(double P)
@@ -1719,6 +1716,192 @@ namespace CALLEMEX
             DZU mate = TT.OTGT(this);
             double lineOfAction = Math.Sqrt(KWP.RT(TT.TDUT) - KWP.RT(DGTT + mate.DGTT));
             return lineOfAction - P;
+        }
+
+        // Transverse module m_t = m_n / cos(beta) (ISO 21771 (8)).
+        public double PSGT => QTGT.PSGT;
+
+        // The fix the set offers for a problem found on this gear.
+        public AOV BBRT => QTGT.BBRT;
+
+        // The root form diameter the meshes require: the lowest start of active profile (the
+        // mates' tips, SLFT), less the set's smallest clearance to the root form diameter. Only
+        // the mates' tips are used, so it does not depend on this gear's own root.
+        public double TLFT
+        {
+            get
+            {
+                if (!JTGT.Any())
+                {
+                    return double.NaN;
+                }
+                return JTGT.Min(SLFT) - Math.Max(0, QTGT.VMFT.HJXT(UBO));
+            }
+        }
+
+        // The automatic edge radius factor of the rack or cutter in force: the largest edge
+        // radius (over the normal module) that still leaves the involute down to the required
+        // root form diameter.
+        public double SVFT => WKL.PPFT.RUXT(TLFT);
+
+        // A point of the flank at roll distance TT and face position GT (from the start of the
+        // gear's face), in the gear's own frame: the involute helicoid whose normals CGM.TU gives
+        // at the same arguments. The tooth stands on the y axis; the right flank's involute leaves
+        // the base circle at the half base tooth thickness angle past the axis and unwinds towards
+        // it, the left flank is its mirror in x, and the section turns by tan(beta) / r per length
+        // of face (ISO 21771 4.3). The mesh P names where the point is asked for; the face
+        // position is already the gear's own.
+        public QZP IZFT(QYU P, double TT, double GT, CylindricalFlanks DT)
+        {
+            double rollAngle = CGM.RD(this, TT);
+            double transverseAngle = CGM.UT((EYM)this);
+            double halfBaseThicknessAngle = JWFT / (CGM.RT((EYM)this) * Math.Cos(MBO)) + Math.Tan(transverseAngle) - transverseAngle;
+            double tangentAngle = XBP.FT / 2 + halfBaseThicknessAngle - rollAngle;
+            double baseRadius = Math.Abs(DGTT);
+            double x = baseRadius * (Math.Cos(tangentAngle) - rollAngle * Math.Sin(tangentAngle));
+            double y = baseRadius * (Math.Sin(tangentAngle) + rollAngle * Math.Cos(tangentAngle));
+            QZP point = new QZP(DT == CylindricalFlanks.Right ? x : -x, y, GT);
+            return JZP.JT(ref point, CGM.AT((EYM)this) * GT);
+        }
+
+        // The same point at a face position of the mesh P (from the start of the mesh's face
+        // width): the mesh's face is centred on the overlap of the gears' faces (QYU.IXFT, PXFT).
+        public QZP AZFT(QYU P, double TT, double GT, CylindricalFlanks DT) => IZFT(P, TT, P.IXFT(this, GT) + P.PXFT(this), DT);
+
+        // A contact point given as (face position of the mesh, roll distance).
+        public QZP AZFT(QYU P, UZP TT, CylindricalFlanks GT) => AZFT(P, TT.ROA, TT.QOA, GT);
+
+        // Readable name of AZFT, as the mesh FE model asks for it.
+        public QZP GetPosition(QYU P, double TT, double GT, CylindricalFlanks DT) => AZFT(P, TT, GT, DT);
+
+        // The position of the mesh P's face start on the gear TT, from the middle of TT's face:
+        // the face position that the roll of the mesh is referred to.
+        public double ABFT(QYU P, DZU TT, CylindricalFlanks GT) => P.PXFT(TT) - 0.5 * P.UVGT;
+
+        // How far the rotation of clone P is scaled against the gear's own: every clone turns with
+        // the gear.
+        public double XNFT(int P) => 1.0;
+
+        // The angle of clone TT's reference tooth, phased with the set, after the gear has turned
+        // by P.
+        public double DYFT(double P, int TT) => QTGT.DJFT(this, true, TT) + P;
+
+        public double GetReferenceAngle(double P, int TT) => DYFT(P, TT);
+
+        // The roll position of clone TT in the mesh GT on flank DT when the gear has turned by P,
+        // at face position UT of the mesh (the helix turns the section by tan(beta) / r per
+        // length), with the offset angle MT of a carrier and the roll settings ET.
+        public BEM CGRT(double P, int TT, QYU GT, CylindricalFlanks DT, double UT, double MT, FTM ET)
+            => new YUM(this, TT, GT, DT, MT, ET).Calculate(P, -UT * QZFT);
+
+        public BEM GetRollPosition(double P, int TT, QYU GT, CylindricalFlanks DT, double UT, double MT, FTM ET) => CGRT(P, TT, GT, DT, UT, MT, ET);
+
+        // Roll angle at the tip form diameter: the far end of this gear's flank.
+        public double QBFT => CGM.RD(this, JBFT);
+
+        // Whether a roll distance lies off the active flank in the mesh P (between the start and
+        // the end of active profile).
+        public bool ZBFT(QYU P, double TT)
+        {
+            double start = WBFT(P);
+            double end = BBFT(P);
+            return !new DoubleRange(Math.Min(start, end), Math.Max(start, end)).ContainsDistance(TT);
+        }
+
+        // The roll distances of the lowest and highest points of fewest tooth pairs in contact in
+        // the mesh P (ISO 6336-2 points B and D where one pair carries the load): with n the whole
+        // part of the transverse contact ratio, n base pitches in from the end and from the start
+        // of active profile.
+        public double KBFT(QYU P)
+        {
+            double start = WBFT(P);
+            double end = BBFT(P);
+            return end - Math.Sign(end - start) * P.DXFT(P.FYGT) * Math.Abs(QTGT.KTUT);
+        }
+
+        public double FBFT(QYU P)
+        {
+            double start = WBFT(P);
+            double end = BBFT(P);
+            return start + Math.Sign(end - start) * P.DXFT(P.FYGT) * Math.Abs(QTGT.KTUT);
+        }
+
+        // Load direction angle alpha_Fen at the outer point of single pair tooth contact of the
+        // virtual spur gear (ISO 6336-3:2006 method B, (29) to (34)).
+        public double IMUT(QYU P)
+        {
+            double cosBaseHelix = Math.Cos(XSGT);
+            double virtualTeeth = QHTT / (cosBaseHelix * cosBaseHelix * Math.Cos(MBO));
+            double virtualDiameter = UBO * virtualTeeth;
+            double virtualBaseDiameter = virtualDiameter * Math.Cos(JBO);
+            double virtualTipDiameter = virtualDiameter + HWO - YDL;
+            double virtualContactRatio = P.SHDT;
+            double tipRoll = Math.Sqrt(KWP.RT(virtualTipDiameter / 2) - KWP.RT(virtualBaseDiameter / 2));
+            double roll = tipRoll - Math.PI * YDL * Math.Cos(MBO) * Math.Cos(JBO) / Math.Abs(QHTT) * (virtualContactRatio - 1);
+            double loadDiameter = 2 * Math.Sign(QHTT) * Math.Sqrt(roll * roll + KWP.RT(virtualBaseDiameter / 2));
+            double loadPressureAngle = Math.Acos(virtualBaseDiameter / loadDiameter);
+            double shift = OverridableBase<double>.TGUG((OverridableBase<double>)JSFT.WNJT.JOXT);
+            double gamma = (0.5 * Math.PI + 2 * shift * Math.Tan(JBO)) / virtualTeeth + XBP.NU(JBO) - XBP.NU(loadPressureAngle);
+            return loadPressureAngle - gamma;
+        }
+
+        // The diameter at which the load line (the flank normal, tangent to the base circle) at
+        // diameter P meets the tooth centre line: rb / cos(roll angle - half base thickness angle).
+        public double DSFT(double P)
+        {
+            double baseRadius = Math.Abs(DGTT);
+            double rollAngle = CGM.ED(this, P) / baseRadius;
+            return 2 * baseRadius / Math.Cos(rollAngle - CGM.YD(this, JWFT));
+        }
+
+        // The radius below which the bending model's nodes lie in the root: the root form radius.
+        public double FPJT => 0.5 * QWO;
+
+        // Roll distance of the reference diameter: where bias relief is zero by default.
+        public double CBFT => CGM.ED(this, YDL);
+
+        // The start of involute check in the mesh P: the profile control diameter where the flank
+        // micro geometry specifies one, else the start of active profile.
+        public STM YBFT(QYU P) => IKL.HJAT ? IKL.SEAT : VBFT(P);
+
+        // Whether the gear's material, and so the data of its FE model, differs between the rating
+        // methods P and TT: a plastic gear takes its material by rating method.
+        public bool OYFT(CylindricalGearRatingMethods P, CylindricalGearRatingMethods TT) => !VHUT && VWFT(P) != VWFT(TT);
+
+        // Normal tooth thickness at the tip diameter (mean metal): a mate whose tip is pointed
+        // (zero or less) does not reach its tip diameter, so the root of an annulus ignores it.
+        public double NVFT => CGM.QG(this, HWO, OverridableBase<double>.TGUG((OverridableBase<double>)JSFT.WTXT.ROXT));
+
+        // Drawing of the gear body: the diameter the rim sits on, whether it has a web, the web's
+        // offset, and the diameter of the rim on the web side.
+        public double BRL => VOFT;
+
+        public bool MOFT => HasEffectiveWeb;
+
+        public double JOFT => ThinnedWebOffset;
+
+        public double IOFT => Math.Abs(AOFT);
+
+        // Whether the rack or cutter in force chamfers the tip.
+        public bool NCL => WKL.NCL;
+
+        // The settings of the tooth interior fatigue (TIFF) analysis of the gear.
+        public SHM UZFT => tiffAnalysisSettings ?? (tiffAnalysisSettings = new SHM());
+
+        private SHM tiffAnalysisSettings;
+
+        // Factor of the yield point under compression against tension (the static factor of an
+        // annulus root in compression); 1 unless the user specifies one.
+        public Overridable<double> TQMT
+        {
+            get => new Overridable<double>(1.0, userSpecifiedFactorForYeildPointUnderCompression, useUserSpecifiedFactorForYeildPointUnderCompression);
+            set
+            {
+                if (value.OYRG(ref useUserSpecifiedFactorForYeildPointUnderCompression, ref userSpecifiedFactorForYeildPointUnderCompression, false))
+                {
+                    onPropertyChanged();
+                }
+            }
         }
 
         // An existing cutter of an older file: the gear is put into a manufacturing configuration

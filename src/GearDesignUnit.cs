@@ -83,6 +83,7 @@ namespace CALLEMEX
 		const string RoughToothThicknessElement = "RoughToothThickness";
 		const string FinishStockSpecificationElement = "FinishStockSpecification";
 		const string SurfaceRoughnessPropertiesElement = "SurfaceRoughnessProperties";
+		const string TiffAnalysisSettingsElement = "TiffAnalysisSettings";
 
 		[XMLIgnore]
 		double temporaryValue;
@@ -181,6 +182,7 @@ namespace CALLEMEX
 			LoadAccuracyGrades(element);
 			LoadManufacturingDetailsFromXml(element);
 			LoadDataSheetSettings(element);
+			tiffAnalysisSettings = SHM.PYJG(element[TiffAnalysisSettingsElement]);
 
 			Point2D pointXml;
 			// A single legacy Position value seeds the axial position list.
@@ -727,6 +729,7 @@ namespace CALLEMEX
 				element, FinishStockSpecificationElement, null, false, false);
 
 			KUL.MT(SurfaceRoughness, element, SurfaceRoughnessPropertiesElement, null, false, false);
+			KUL.MT(UZFT, element, TiffAnalysisSettingsElement, null, false, false);
 			// Data sheet sections are written only when they were loaded or created, so files
 			// without them stay unchanged on save.
 			if (changeLog != null)

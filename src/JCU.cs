@@ -710,6 +710,11 @@ namespace CALLEMEX
                 LTGT();
             }
         }
+        /// <summary>
+        /// Whether a face position lies on the face width (0 to b).
+        /// </summary>
+        public bool VZFT(double P) => new DoubleRange(0, JRV).ContainsDistance(P);
+
         #region Shaft Dimensions
 
         /// <summary>
