@@ -340,7 +340,7 @@ namespace CALLEMEX
          int previousSize = TheGearMeshResidual.DataSize;
 
          // make sure we have enough data
-         TheGearMeshResidual.Resize(GearSet.RollAngleCount / 2 + 1);
+         TheGearMeshResidual.Resize(KCRT / 2 + 1);
 
          YIN result = new YIN();
 
