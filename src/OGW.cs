@@ -86,7 +86,9 @@ namespace CALLEMEX
 
         public T this[YGW key] => table.TryGetValue(key, out T item) ? item : null;
 
-        public T this[string name] => this[new YGW(name)];
+        public new T this[string name] => this[new YGW(name)];
+
+        protected override object ItemNamed(string name) => this[name];
 
         /// <summary>
         /// The item that a document being read names, under the key the document maps the name to.

@@ -5,5 +5,11 @@ namespace CALLEMEX.Utility.Databases
     /// </summary>
     public abstract class Database : CALLEMEXObjectBase
     {
+        /// <summary>
+        /// The item of the given name, whatever the type of the items; null if there is none.
+        /// </summary>
+        public object this[string name] => ItemNamed(name);
+
+        protected abstract object ItemNamed(string name);
     }
 }
