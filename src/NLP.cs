@@ -24,9 +24,6 @@ namespace CALLEMEX
         /// <summary>The most threads the current thread's work may use; 0 when no scope limits it.</summary>
         public static int GT => limit;
 
-        /// <summary>The parallel options that keep to the current thread's limit.</summary>
-        public static System.Threading.Tasks.ParallelOptions MT => new System.Threading.Tasks.ParallelOptions { MaxDegreeOfParallelism = limit > 0 ? limit : -1 };
-
         public void Dispose()
         {
             if (disposed)
