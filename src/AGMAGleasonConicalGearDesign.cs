@@ -53,6 +53,8 @@ namespace CALLEMEX
 
         public ConicalManufactureMethods ManufactureMethod => QQL;
 
+        public HNU Cutter => MQL;
+
         /// <summary>
         /// Spiral angle at a cone distance of a tooth cut by a circular cutter of the set's cutter
         /// radius: the cutter centre stays at the same distance from the apex, so

@@ -137,7 +137,7 @@ namespace CALLEMEX
         /// CheckDesignLevelChecks raises an error only above the maximum, so a value equal to it is
         /// reported as neither.
         /// </summary>
-        public bool CutterEdgeRadiiWithinMaximum => Pinion.Cutter.ConcaveEdgeRadius < MaximumCutterEdgeRadius && Pinion.Cutter.ConvexEdgeRadius < MaximumCutterEdgeRadius;
+        public bool CutterEdgeRadiiWithinMaximum => Pinion.Cutter.EdgeRadiusConcave < MaximumCutterEdgeRadius && Pinion.Cutter.EdgeRadiusConvex < MaximumCutterEdgeRadius;
 
         /// <summary>
         /// The edge-radius check applies only to generated designs with automatic special-profile
@@ -169,22 +169,22 @@ namespace CALLEMEX
             double edgeRadiusFixFactor = 0.99;
             // The concave and convex radii are checked separately, so both errors, each with its
             // own fix, can be raised together.
-            if (Pinion.Cutter.ConcaveEdgeRadius > MaximumCutterEdgeRadius)
+            if (Pinion.Cutter.EdgeRadiusConcave > MaximumCutterEdgeRadius)
             {
                 var message = StatusMessages.AddError(status, ConcaveCutterEdgeRadiusTooLarge, Pinion.Name, MeasurementUnits.Length.FormatWithUnit(MaximumCutterEdgeRadius, true));
                 // Fixes is a lambda, so the fix object is built only when it is asked for. It
                 // captures Pinion.Cutter and the current maximum.
                 message.Fixes = () => new[]
                 {
-                    PropertyFixes.Create<ConicalGearCutter, double, double>(Pinion.Cutter, x => x.ConcaveEdgeRadius, edgeRadiusFixFactor * MaximumCutterEdgeRadius)
+                    PropertyFixes.Create<Cutter, double, double>(Pinion.Cutter, x => x.EdgeRadiusConcave, edgeRadiusFixFactor * MaximumCutterEdgeRadius)
                 };
             }
-            if (Pinion.Cutter.ConvexEdgeRadius > MaximumCutterEdgeRadius)
+            if (Pinion.Cutter.EdgeRadiusConvex > MaximumCutterEdgeRadius)
             {
                 var message = StatusMessages.AddError(status, ConvexCutterEdgeRadiusTooLarge, Pinion.Name, MeasurementUnits.Length.FormatWithUnit(MaximumCutterEdgeRadius, true));
                 message.Fixes = () => new[]
                 {
-                    PropertyFixes.Create<ConicalGearCutter, double, double>(Pinion.Cutter, x => x.ConvexEdgeRadius, edgeRadiusFixFactor * MaximumCutterEdgeRadius)
+                    PropertyFixes.Create<Cutter, double, double>(Pinion.Cutter, x => x.EdgeRadiusConvex, edgeRadiusFixFactor * MaximumCutterEdgeRadius)
                 };
             }
         }

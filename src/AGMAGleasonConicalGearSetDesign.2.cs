@@ -261,6 +261,12 @@ namespace CALLEMEX
             DesignMethod = method;
         }
 
+        public override AGMAGleasonConicalGearGeometryMethods GDFT
+        {
+            get => DesignMethod;
+            set => DesignMethod = value;
+        }
+
 
         [Reportable("Design Method")]
         [Category("Main")]
@@ -785,7 +791,7 @@ namespace CALLEMEX
                     yield return p;
                 }
 
-                yield return () => Module;
+                yield return () => GBO;
                 yield return () => WheelPitchDiameter;
                 yield return () => ManufacturingMethod;
             }

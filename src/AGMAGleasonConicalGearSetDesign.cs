@@ -103,33 +103,33 @@ namespace CALLEMEX
             double num3 = (double)wheelElement.Element("FaceWidth");
             this.Wheel.FaceWidth = num3;
             double outerPitchDiameter = num + (num3 * Math.Sin(num2));
-            this.OuterPitchDiameter = outerPitchDiameter;
+            this.NQL = outerPitchDiameter;
             // Loaded designs always use specified proportions, so depth factors read from the file
             // are not replaced by recommended values.
             this.UseRecommendedToothProportions = false;
-            AGMAGleasonConicalGearGeometryMethods geometryMethod = this.GeometryMethod;
+            AGMAGleasonConicalGearGeometryMethods geometryMethod = this.DesignMethod;
             // AGMA forces mean-section proportions, under which the WholeDepthFactor and
             // WorkingDepthFactor setters throw. The method is switched to Gleason for the
             // conversion and restored afterwards.
             if (geometryMethod == AGMAGleasonConicalGearGeometryMethods.AGMA)
             {
-                this.GeometryMethod = AGMAGleasonConicalGearGeometryMethods.Gleason;
+                this.DesignMethod = AGMAGleasonConicalGearGeometryMethods.Gleason;
             }
             if (elem.Element("WholeDepth") != null)
             {
                 double num4 = (double)elem.Element("WholeDepth");
                 // Depths in the file are absolute. Dividing by the outer module turns them into
                 // factors. Example: 11 mm at a 5 mm module gives 2.2.
-                this.WholeDepthFactor = num4 / this.OuterTransverseModule;
+                this.WholeDepthFactor = num4 / this.GBO;
             }
             if (elem.Element("WorkingDepth") != null)
             {
                 double num5 = (double)elem.Element("WorkingDepth");
-                this.WorkingDepthFactor = num5 / this.OuterTransverseModule;
+                this.WorkingDepthFactor = num5 / this.GBO;
             }
             if (geometryMethod == AGMAGleasonConicalGearGeometryMethods.AGMA)
             {
-                this.GeometryMethod = AGMAGleasonConicalGearGeometryMethods.AGMA;
+                this.DesignMethod = AGMAGleasonConicalGearGeometryMethods.AGMA;
             }
             this.RootLineTiltMethod = SpiralBevelRootLineTilt.AboutLargeEnd;
             // Legacy backlash is applied to the first mesh only, and both the value and the
@@ -202,7 +202,7 @@ namespace CALLEMEX
         {
             get
             {
-                return this.MeshesOfType<AGMAGleasonConicalGearMeshDesign>();
+                return this.EWRT<AGMAGleasonConicalGearMeshDesign>();
             }
         }
 
@@ -214,11 +214,15 @@ namespace CALLEMEX
             }
         }
 
+        public new AGMAGleasonConicalGearDesign Pinion => (AGMAGleasonConicalGearDesign)base.Pinion;
+
+        public AGMAGleasonConicalGearDesign[] Pinions => this.IFCT.Cast<AGMAGleasonConicalGearDesign>().ToArray();
+
         public override bool IsGleasonRating
         {
             get
             {
-                return RatingSettings.Instance.RatingMethod == RatingMethods.Gleason;
+                return GearRatingSettings.Current.BevelRatingMethod == RatingMethods.Gleason;
             }
         }
 
@@ -226,7 +230,7 @@ namespace CALLEMEX
         {
             get
             {
-                return RatingSettings.Instance.RatingMethod == RatingMethods.ISO;
+                return GearRatingSettings.Current.BevelRatingMethod == RatingMethods.ISO;
             }
         }
 
@@ -234,7 +238,7 @@ namespace CALLEMEX
         {
             get
             {
-                return RatingSettings.Instance.RatingMethod == RatingMethods.AGMA;
+                return GearRatingSettings.Current.BevelRatingMethod == RatingMethods.AGMA;
             }
         }
 
@@ -311,7 +315,7 @@ namespace CALLEMEX
             set
             {
                 this._backlashDistributionRule = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -332,7 +336,7 @@ namespace CALLEMEX
             set
             {
                 this._backlashValueToUseInToothThicknessCalculation = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -342,7 +346,7 @@ namespace CALLEMEX
             // cache makes every dependent property recompute with this trial value. The squared
             // error gives a minimum of zero at the required strength balance.
             this._circularThicknessFactorBeingDesigned = circularThicknessFactor;
-            this.ClearCacheAndReportChange();
+            this.AWRT();
             double num2 = this.Meshes[0].StrengthFactorError(this.StrengthFactor);
             return (num2 * num2);
         }
@@ -361,12 +365,12 @@ namespace CALLEMEX
                 return;
             }
             WheelFinishCutterPointWidthRestrictionMethod restriction = this.CutterPointWidthRestriction;
-            this.SuspendChangeReporting();
+            this.KWRT();
             this.CutterPointWidthRestriction = WheelFinishCutterPointWidthRestrictionMethod.None;
             this._designingCircularThicknessFactor = true;
             try
             {
-                double num = this.CircularThicknessFactorFromWheelOuterThickness(this.CircularPitch);
+                double num = this.CircularThicknessFactorFromWheelOuterThickness(this.ZML);
                 double num2 = this.CircularThicknessFactorFromWheelOuterThickness(0.0);
                 DoubleRange searchRange = new DoubleRange(num, num2);
                 YRN optimisation = new YRN(new CRN(this.StrengthBalanceErrorSquared), searchRange, 1E-06, 1E-06, Array.Empty<object>());
@@ -379,7 +383,7 @@ namespace CALLEMEX
             {
                 this._designingCircularThicknessFactor = false;
                 this.CutterPointWidthRestriction = restriction;
-                this.ResumeChangeReporting(true);
+                this.RWRT(true);
             }
         }
 
@@ -424,7 +428,7 @@ namespace CALLEMEX
                 // The cache is cleared only when TrySet reports a change.
                 if (value.TrySet(ref this._useSpecifiedCircularThicknessFactor, ref this._specifiedCircularThicknessFactor, false))
                 {
-                    this.ClearCacheAndReportChange();
+                    this.AWRT();
                 }
             }
         }
@@ -442,13 +446,13 @@ namespace CALLEMEX
         /// </summary>
         public double CircularThicknessFactorFromWheelMeanNormalThickness(double wheelMeanNormalThickness)
         {
-            double num = this.OuterConeDistance / (Math.Cos(this.SpiralAngle) * this.OuterTransverseModule * this.MeanConeDistance) * (0.5 * this.MeanCircularPitch * Math.Cos(this.SpiralAngle) - (this.PinionMeanAddendum - this.Wheel.MeanAddendum) * Math.Tan(this.MeanNormalPressureAngle) - wheelMeanNormalThickness);
+            double num = this.OuterConeDistance / (Math.Cos(this.SpiralAngle) * this.GBO * this.MeanConeDistance) * (0.5 * this.MeanCircularPitch * Math.Cos(this.SpiralAngle) - (this.PinionMeanAddendum - this.Wheel.MeanAddendum) * Math.Tan(this.MeanNormalPressureAngle) - wheelMeanNormalThickness);
             return num;
         }
 
         public double CircularThicknessFactorFromPinionOuterThickness(double pinionOuterThickness)
         {
-            double num = this.CircularPitch - pinionOuterThickness;
+            double num = this.ZML - pinionOuterThickness;
             return this.CircularThicknessFactorFromWheelOuterThickness(num);
         }
 
@@ -460,7 +464,7 @@ namespace CALLEMEX
         /// </summary>
         public double CircularThicknessFactorFromWheelOuterThickness(double wheelOuterThickness)
         {
-            double num = 1.0 / this.OuterTransverseModule * (0.5 * this.CircularPitch - (this.Pinion.OuterAddendum - this.Wheel.OuterAddendum) * Math.Tan(this.MeanNormalPressureAngle) / Math.Cos(this.SpiralAngle) - wheelOuterThickness);
+            double num = 1.0 / this.GBO * (0.5 * this.ZML - (this.Pinion.OuterAddendum - this.Wheel.OuterAddendum) * Math.Tan(this.MeanNormalPressureAngle) / Math.Cos(this.SpiralAngle) - wheelOuterThickness);
             return num;
         }
 
@@ -470,7 +474,7 @@ namespace CALLEMEX
         /// </summary>
         public double WheelOuterThickness(double circularThicknessFactor)
         {
-            double num = 0.5 * this.CircularPitch - (this.Pinion.OuterAddendum - this.Wheel.OuterAddendum) * Math.Tan(this.MeanNormalPressureAngle) / Math.Cos(this.Wheel.SpiralAngle) - circularThicknessFactor * this.OuterTransverseModule;
+            double num = 0.5 * this.ZML - (this.Pinion.OuterAddendum - this.Wheel.OuterAddendum) * Math.Tan(this.MeanNormalPressureAngle) / Math.Cos(this.Wheel.SpiralAngle) - circularThicknessFactor * this.GBO;
             double num2 = num;
             num2 -= this.Meshes[0].OuterBacklashThicknessAllowance(false);
             return num2;
@@ -483,7 +487,7 @@ namespace CALLEMEX
         /// </summary>
         public double PinionOuterThickness(double circularThicknessFactor)
         {
-            double num = this.CircularPitch - this.WheelOuterThickness(circularThicknessFactor);
+            double num = this.ZML - this.WheelOuterThickness(circularThicknessFactor);
             num -= this.Meshes[0].OuterBacklashThicknessAllowance(true);
             return num;
         }
@@ -612,7 +616,7 @@ namespace CALLEMEX
                     throw new ArgumentException("Strength Factor must be greater than or equal to 0");
                 }
                 this._specifiedStrengthFactor = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -674,7 +678,7 @@ namespace CALLEMEX
             {
                 this._useSpecifiedCircularThicknessFactor = true;
                 this._specifiedCircularThicknessFactor = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -691,7 +695,7 @@ namespace CALLEMEX
                 yield return () => this.StrengthFactor;
                 yield return () => this.RootLineTiltMethod;
                 yield return () => this.WheelInnerSpiralAngle;
-                yield return () => this.CutterMethod;
+                yield return () => this.ManufacturingMethod;
                 yield return () => this.CutterNominalRadius;
                 yield return () => this.CutterNumberOfBladeGroups;
                 yield return () => this.CutterPointWidthSetting;
@@ -718,7 +722,7 @@ namespace CALLEMEX
                 {
                     throw new ArgumentException("Pinion Outer Transverse Circular Thickness should be greater than 0");
                 }
-                if (value >= this.CircularPitch)
+                if (value >= this.ZML)
                 {
                     throw new ArgumentException("Pinion Outer Transverse Circular Thickness should be less than the Circular Pitch");
                 }
@@ -854,7 +858,7 @@ namespace CALLEMEX
             get
             {
                 List<ToothThicknessSpecificationMethod> list = EnumUtility.GetValues<ToothThicknessSpecificationMethod>().ToList<ToothThicknessSpecificationMethod>();
-                if (this.CutterMethod == GleasonCALLEMEXLink.CutterMethod.FaceMilling)
+                if (this.ManufacturingMethod == GleasonCALLEMEXLink.CutterMethod.FaceMilling)
                 {
                     list.Remove(ToothThicknessSpecificationMethod.WheelMeanSlotWidth);
                 }
@@ -913,7 +917,7 @@ namespace CALLEMEX
             set
             {
                 this._toothThicknessSpecificationMethod = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -929,7 +933,7 @@ namespace CALLEMEX
             set
             {
                 this._wheelFinishCutterPointWidthRestrictionMethod = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -963,7 +967,7 @@ namespace CALLEMEX
         {
             get
             {
-                return this.GeometryMethod == AGMAGleasonConicalGearGeometryMethods.AGMA;
+                return this.DesignMethod == AGMAGleasonConicalGearGeometryMethods.AGMA;
             }
         }
 
@@ -971,7 +975,7 @@ namespace CALLEMEX
         {
             get
             {
-                return this.GeometryMethod == AGMAGleasonConicalGearGeometryMethods.Gleason;
+                return this.DesignMethod == AGMAGleasonConicalGearGeometryMethods.Gleason;
             }
         }
 
@@ -1024,7 +1028,7 @@ namespace CALLEMEX
                     throw new GearDesignException("Pressure Angle must be between " + formatter.Format(this.DefaultPressureAngleRange.Min, true) + " and " + formatter.Format(this.DefaultPressureAngleRange.Max, true));
                 }
                 this._pressureAngle = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -1051,7 +1055,7 @@ namespace CALLEMEX
             set
             {
                 this._allowableScoringIndex = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -1068,7 +1072,7 @@ namespace CALLEMEX
                 if (this._factorOfSafetyForScoring != value)
                 {
                     this._factorOfSafetyForScoring = value;
-                    this.ClearCacheAndReportChange();
+                    this.AWRT();
                 }
             }
         }
@@ -1150,7 +1154,7 @@ namespace CALLEMEX
             set
             {
                 this._rootLineTiltMethod = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -1207,7 +1211,7 @@ namespace CALLEMEX
         {
             get
             {
-                switch (this.Taper)
+                switch (this.ToothTaper)
                 {
                     case SpiralBevelToothTaper.Standard:
                         return this.StandardSumOfDedendumAngles;
@@ -1231,7 +1235,7 @@ namespace CALLEMEX
         {
             get
             {
-                switch (this.Taper)
+                switch (this.ToothTaper)
                 {
                     case SpiralBevelToothTaper.Standard:
                         return this.StandardPinionDedendumAngle;
@@ -1267,7 +1271,7 @@ namespace CALLEMEX
         {
             get
             {
-                if (this.Taper == SpiralBevelToothTaper.UserSpecified)
+                if (this.ToothTaper == SpiralBevelToothTaper.UserSpecified)
                 {
                     return this.SpecifiedWheelDedendumAngle;
                 }
@@ -1297,7 +1301,7 @@ namespace CALLEMEX
         protected bool ClearanceNotTooLarge(ValidityStatus status)
         {
             // The clearance must stay below 15 times the outer transverse module.
-            ValidityChecks.Value<AGMAGleasonConicalGearSetDesign, double>(status, this, x => x.Clearance).LessThanMultipleOf<double>(x => x.OuterTransverseModule, 15.0);
+            ValidityChecks.Value<AGMAGleasonConicalGearSetDesign, double>(status, this, x => x.Clearance).LessThanMultipleOf<double>(x => x.GBO, 15.0);
             return true;
         }
 
@@ -1317,7 +1321,7 @@ namespace CALLEMEX
         protected bool CheckNumberOfTeeth(DesignValidityStatus status)
         {
             bool flag = true;
-            foreach (ConicalPinionDesign pinion in this.Pinions)
+            foreach (AGMAGleasonConicalGearDesign pinion in this.Pinions)
             {
                 if (pinion.NumberOfTeeth < DesignConstraints.Instance.MinimumNumberOfTeeth)
                 {
@@ -1385,7 +1389,7 @@ namespace CALLEMEX
                 }
                 // Converts the circular pitch to inches, because diametral pitch is pi / circular
                 // pitch in inches. Example: a 15.708 mm pitch is 0.618 in, which gives about 5.08.
-                return (MathHelper.Pi / CALLEMEX.Utility.UnitsAndMeasurements.UnitConversions.MetresToInches(this.CircularPitch));
+                return (MathHelper.Pi / CALLEMEX.Utility.UnitsAndMeasurements.UnitConversions.MetresToInches(this.ZML));
             }
         }
 
@@ -1396,7 +1400,7 @@ namespace CALLEMEX
             // section.
             get
             {
-                return (this.CircularPitch * this.MeanConeDistance / this.OuterConeDistance);
+                return (this.ZML * this.MeanConeDistance / this.OuterConeDistance);
             }
         }
 
@@ -1437,29 +1441,29 @@ namespace CALLEMEX
             {
                 return;
             }
-            this.SuspendChangeReporting();
+            this.KWRT();
             try
             {
                 double minimumModule = DesignConstraints.Instance.MinimumModule;
                 double maximumModule = DesignConstraints.Instance.MaximumModule;
                 // The start value lies at 0.4 of the sum of the limits, not halfway between them.
                 double startModule = 0.4 * (minimumModule + maximumModule);
-                this.OuterTransverseModule = startModule;
-                while (this.OuterTransverseModule < maximumModule - 0.0005 && !this.IsValid())
+                this.GBO = startModule;
+                while (this.GBO < maximumModule - 0.0005 && !this.IsValid())
                 {
-                    this.OuterTransverseModule = this.OuterTransverseModule + 0.0005;
+                    this.GBO = this.GBO + 0.0005;
                 }
                 if (!this.IsValid())
                 {
-                    this.OuterTransverseModule = startModule;
-                    while (this.OuterTransverseModule > minimumModule + 0.0005 && !this.IsValid())
+                    this.GBO = startModule;
+                    while (this.GBO > minimumModule + 0.0005 && !this.IsValid())
                     {
-                        this.OuterTransverseModule = this.OuterTransverseModule - 0.0005;
+                        this.GBO = this.GBO - 0.0005;
                     }
                 }
                 if (!this.IsValid())
                 {
-                    this.OuterTransverseModule = startModule;
+                    this.GBO = startModule;
                 }
             }
             catch (InvalidOperationException)
@@ -1468,7 +1472,7 @@ namespace CALLEMEX
             }
             finally
             {
-                this.ResumeChangeReporting(false);
+                this.RWRT(false);
             }
         }
 
@@ -1512,7 +1516,7 @@ namespace CALLEMEX
             }
             finally
             {
-                this.ResumeChangeReporting(false);
+                this.RWRT(false);
             }
         }
 
@@ -1604,7 +1608,7 @@ namespace CALLEMEX
                 }
                 else
                 {
-                    yield return () => Module;
+                    yield return () => GBO;
                 }
             }
         }
@@ -1613,7 +1617,7 @@ namespace CALLEMEX
         {
             get
             {
-                return this.GeometryMethod == AGMAGleasonConicalGearGeometryMethods.GleasonCAGELink;
+                return this.DesignMethod == AGMAGleasonConicalGearGeometryMethods.GleasonCAGELink;
             }
         }
 
@@ -1621,7 +1625,7 @@ namespace CALLEMEX
         {
             get
             {
-                return this.GeometryMethod == AGMAGleasonConicalGearGeometryMethods.Kimos || this.GeometryMethod == AGMAGleasonConicalGearGeometryMethods.GleasonGEMS;
+                return this.DesignMethod == AGMAGleasonConicalGearGeometryMethods.Kimos || this.DesignMethod == AGMAGleasonConicalGearGeometryMethods.GleasonGEMS;
             }
         }
 
@@ -1629,7 +1633,7 @@ namespace CALLEMEX
         {
             get
             {
-                return (this.GeometryMethod == AGMAGleasonConicalGearGeometryMethods.Kimos);
+                return (this.DesignMethod == AGMAGleasonConicalGearGeometryMethods.Kimos);
             }
         }
 
@@ -1637,7 +1641,7 @@ namespace CALLEMEX
         {
             get
             {
-                return this.GeometryMethod == AGMAGleasonConicalGearGeometryMethods.GleasonGEMS;
+                return this.DesignMethod == AGMAGleasonConicalGearGeometryMethods.GleasonGEMS;
             }
         }
 
@@ -1662,7 +1666,7 @@ namespace CALLEMEX
                 source.AddRange(ReportProperty.NamesInCategories(this, false, new string[] { "Inputs for Tooth Thickness" }));
                 source.Remove(PropertyNames.NameOf((IReportable)this, () => this.OuterWholeDepth));
                 source.Remove(PropertyNames.NameOf((IReportable)this, () => this.OuterWorkingDepth));
-                if (this.CutterMethod == GleasonCALLEMEXLink.CutterMethod.FaceMilling)
+                if (this.ManufacturingMethod == GleasonCALLEMEXLink.CutterMethod.FaceMilling)
                 {
                     source.Remove(PropertyNames.NameOf((IReportable)this, () => this.WheelFinishCutterPointWidth));
                 }
@@ -1678,13 +1682,13 @@ namespace CALLEMEX
                 {
                     yield return property;
                 }
-                yield return () => this.GeometryMethodSetting;
+                yield return () => this.Method;
                 yield return () => this.RootLineTiltMethod;
                 yield return () => this.BacklashDistributionRuleSetting;
                 yield return () => this.BacklashUsedForToothThicknessCalculation;
                 yield return () => this.ToothProportionsInputMethod;
                 yield return () => this.MinNumberOfTeethForRecommendedToothProportions;
-                if (this.CutterMethod == GleasonCALLEMEXLink.CutterMethod.FaceHobbing)
+                if (this.ManufacturingMethod == GleasonCALLEMEXLink.CutterMethod.FaceHobbing)
                 {
                     yield return () => this.WheelFinishCutterPointWidth;
                 }
@@ -1746,7 +1750,7 @@ namespace CALLEMEX
                 {
                     yield return () => this.BacklashDistributionRuleSetting;
                 }
-                if (this.Taper != SpiralBevelToothTaper.UserSpecified || this.CutterMethod == GleasonCALLEMEXLink.CutterMethod.FaceHobbing)
+                if (this.ToothTaper != SpiralBevelToothTaper.UserSpecified || this.ManufacturingMethod == GleasonCALLEMEXLink.CutterMethod.FaceHobbing)
                 {
                     yield return () => this.SpecifiedPinionDedendumAngle;
                     yield return () => this.SpecifiedWheelDedendumAngle;
@@ -1768,7 +1772,7 @@ namespace CALLEMEX
                 {
                     yield return () => this.UseRecommendedToothProportions;
                     yield return () => this.RootLineTiltMethod;
-                    yield return () => this.Taper;
+                    yield return () => this.ToothTaper;
                 }
                 if (!this.UseRecommendedToothProportions)
                 {
@@ -1779,7 +1783,7 @@ namespace CALLEMEX
                     yield return () => this.RootLineTiltMethod;
                     yield return () => this.ToothProportionsInputMethod;
                 }
-                if (this.CutterMethod == GleasonCALLEMEXLink.CutterMethod.FaceHobbing)
+                if (this.ManufacturingMethod == GleasonCALLEMEXLink.CutterMethod.FaceHobbing)
                 {
                     yield return () => this.WheelFinishCutterPointWidth;
                     yield return () => this.IdealWheelFinishCutterPointWidth;
@@ -1791,7 +1795,7 @@ namespace CALLEMEX
                 {
                     yield return () => this.IdealWheelMeanSlotWidth;
                 }
-                if (this.Taper == SpiralBevelToothTaper.Standard)
+                if (this.ToothTaper == SpiralBevelToothTaper.Standard)
                 {
                     yield return () => this.RootLineTiltMethod;
                 }
@@ -1889,7 +1893,7 @@ namespace CALLEMEX
             set
             {
                 this._pinionToWheelFaceWidthOffset = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -1949,7 +1953,7 @@ namespace CALLEMEX
                 {
                     return this.Wheel.InnerSpiralAngle;
                 }
-                return this.Wheel.SpiralAngleAt(this.InnerConeDistance);
+                return this.Wheel.SpiralAngleAt(this.CRL);
             }
         }
 
@@ -2010,7 +2014,7 @@ namespace CALLEMEX
             set
             {
                 this._rootGearAngleModification = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -2062,7 +2066,7 @@ namespace CALLEMEX
                     this.UpdateSpecifiedValuesFromCalculated();
                 }
                 this._toothProportionsInputMethod = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -2080,7 +2084,7 @@ namespace CALLEMEX
                 if (this._useRecommendedToothProportions != value)
                 {
                     this._useRecommendedToothProportions = value;
-                    this.ClearCacheAndReportChange();
+                    this.AWRT();
                 }
             }
         }
@@ -2102,7 +2106,7 @@ namespace CALLEMEX
                     {
                         // Example: k2 = 0.125, F = 30 mm, Rm = 100 mm, a mean working depth of 8
                         // mm and m = 5 mm give (1 + 0.125 + 0.15*1.25)*1.6, which is about 2.1.
-                        num = (1.0 + this.MeanClearanceFactor + 0.5 * this.Wheel.FaceWidth * (1.0 + 2.0 * this.MeanClearanceFactor) / this.MeanConeDistance) * (this.MeanWorkingDepth / this.OuterTransverseModule);
+                        num = (1.0 + this.MeanClearanceFactor + 0.5 * this.Wheel.FaceWidth * (1.0 + 2.0 * this.MeanClearanceFactor) / this.MeanConeDistance) * (this.MeanWorkingDepth / this.GBO);
                         this.Cache["ht*"] = num;
                     }
                     return num;
@@ -2155,7 +2159,7 @@ namespace CALLEMEX
                     throw new ArgumentException("Whole Depth Factor should be bigger than 0. ");
                 }
                 this._wholeDepthFactor = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -2173,7 +2177,7 @@ namespace CALLEMEX
                     {
                         // This is the same scaling as the whole depth factor but without the
                         // clearance term. With the example above it gives (1 + 0.1875)*1.6 = 1.9.
-                        num = (1.0 + 0.5 * this.Wheel.FaceWidth * (1.0 + 2.0 * this.MeanClearanceFactor) / this.MeanConeDistance) * (this.MeanWorkingDepth / this.OuterTransverseModule);
+                        num = (1.0 + 0.5 * this.Wheel.FaceWidth * (1.0 + 2.0 * this.MeanClearanceFactor) / this.MeanConeDistance) * (this.MeanWorkingDepth / this.GBO);
                         this.Cache["hk*"] = num;
                     }
                     return num;
@@ -2191,7 +2195,7 @@ namespace CALLEMEX
                     throw new InvalidOperationException("Cannot set Working Depth Factor when tooth proportions input method is not 'Gleason Factors (old)'");
                 }
                 this.SpecifiedWorkingDepthFactor = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -2223,7 +2227,7 @@ namespace CALLEMEX
                     throw new ArgumentException("Working Depth Factor should be bigger than 0. ");
                 }
                 this._workingDepthFactor = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -2293,7 +2297,7 @@ namespace CALLEMEX
                     throw new Exception("Cannot set if using recommended values");
                 }
                 this._wheelAddendumFactor = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -2385,7 +2389,7 @@ namespace CALLEMEX
                 // derived from the current geometry. A value that was set earlier does not survive
                 // a switch of input method. The factor is the mean working depth divided by the
                 // mean normal module (m*cos(psi)*Rm/Ro).
-                this._meanDepthFactor = this.MeanWorkingDepth * this.OuterConeDistance / (this.OuterTransverseModule * Math.Cos(this.SpiralAngle) * this.MeanConeDistance);
+                this._meanDepthFactor = this.MeanWorkingDepth * this.OuterConeDistance / (this.GBO * Math.Cos(this.SpiralAngle) * this.MeanConeDistance);
                 return this._meanDepthFactor;
             }
             set
@@ -2395,7 +2399,7 @@ namespace CALLEMEX
                     throw new InvalidOperationException("Can only set when tooth proportions are being specified on the mean section");
                 }
                 this._meanDepthFactor = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -2429,7 +2433,7 @@ namespace CALLEMEX
                     throw new InvalidOperationException("Can only set when tooth proportions are being specified on the mean section");
                 }
                 this._meanClearanceFactor = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -2472,7 +2476,7 @@ namespace CALLEMEX
                     throw new InvalidOperationException("Can only set when tooth proportions are being specified on the mean section");
                 }
                 this._meanAddendumFactor = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -2495,7 +2499,7 @@ namespace CALLEMEX
                     return SequenceExtensions.FirstItem<AGMAGleasonConicalGearMeshDesign>(this.Meshes).Pinion.DedendumAngle;
                 }
                 // Face hobbing reports zero specified dedendum angles.
-                if (this.CutterMethod == GleasonCALLEMEXLink.CutterMethod.FaceHobbing)
+                if (this.ManufacturingMethod == GleasonCALLEMEXLink.CutterMethod.FaceHobbing)
                 {
                     return 0.0;
                 }
@@ -2509,7 +2513,7 @@ namespace CALLEMEX
                     return;
                 }
                 this._specifiedPinionDedendumAngle = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -2531,7 +2535,7 @@ namespace CALLEMEX
                 {
                     return this.Wheel.DedendumAngle;
                 }
-                if (this.CutterMethod == GleasonCALLEMEXLink.CutterMethod.FaceHobbing)
+                if (this.ManufacturingMethod == GleasonCALLEMEXLink.CutterMethod.FaceHobbing)
                 {
                     return 0.0;
                 }
@@ -2545,7 +2549,7 @@ namespace CALLEMEX
                     return;
                 }
                 this._specifiedWheelDedendumAngle = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -2559,7 +2563,7 @@ namespace CALLEMEX
             {
                 return SpiralBevelToothTaper.UserSpecified;
             }
-            if (this.CutterMethod == GleasonCALLEMEXLink.CutterMethod.FaceMilling && this.ToothProportionsInputMethod == ToothProportionsInputMethod.DirectDimensionalInput)
+            if (this.ManufacturingMethod == GleasonCALLEMEXLink.CutterMethod.FaceMilling && this.ToothProportionsInputMethod == ToothProportionsInputMethod.DirectDimensionalInput)
             {
                 return SpiralBevelToothTaper.UserSpecified;
             }
@@ -2712,7 +2716,7 @@ namespace CALLEMEX
                     return;
                 }
                 this._specifiedOuterWheelAddendum = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -2793,7 +2797,7 @@ namespace CALLEMEX
         {
             get
             {
-                double num = MathHelper.Pi * this.OuterTransverseModule / (2.0 * this.OuterConeDistance * Math.Tan(this.PressureAngle) * Math.Cos(this.SpiralAngle));
+                double num = MathHelper.Pi * this.GBO / (2.0 * this.OuterConeDistance * Math.Tan(this.PressureAngle) * Math.Cos(this.SpiralAngle));
                 double num2 = 1.0 - this.MeanConeDistance * Math.Sin(this.SpiralAngle) / this.Wheel.Cutter.Radius;
                 return num * num2;
             }
@@ -2870,7 +2874,7 @@ namespace CALLEMEX
                     return;
                 }
                 this._specifiedOuterWholeDepth = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -2909,7 +2913,7 @@ namespace CALLEMEX
             set
             {
                 this._specifiedOuterWorkingDepth = value;
-                this.ClearCacheAndReportChange();
+                this.AWRT();
             }
         }
 
@@ -3108,7 +3112,7 @@ namespace CALLEMEX
                 {
                     return this.OuterWheelAddendum;
                 }
-                return this.WheelAddendumMultiplier * this.OuterTransverseModule;
+                return this.WheelAddendumMultiplier * this.GBO;
             }
         }
 
@@ -3135,7 +3139,7 @@ namespace CALLEMEX
             {
                 if (this.ToothProportionsSpecifiedAtMeanSection)
                 {
-                    return this.MeanDepthFactor * this.OuterTransverseModule * Math.Cos(this.SpiralAngle) * this.MeanConeDistance / this.OuterConeDistance;
+                    return this.MeanDepthFactor * this.GBO * Math.Cos(this.SpiralAngle) * this.MeanConeDistance / this.OuterConeDistance;
                 }
                 return this.PinionMeanAddendumBasic + this.WheelMeanAddendumBasic;
             }
@@ -3153,7 +3157,7 @@ namespace CALLEMEX
                 {
                     return this.OuterWorkingDepth;
                 }
-                return this.WorkingDepthFactor * this.OuterTransverseModule;
+                return this.WorkingDepthFactor * this.GBO;
             }
         }
 
@@ -3198,7 +3202,7 @@ namespace CALLEMEX
                 {
                     return this.OuterWholeDepth;
                 }
-                double num = this.WholeDepthFactor * this.OuterTransverseModule;
+                double num = this.WholeDepthFactor * this.GBO;
                 if (this.ToothProportionsInputMethod == ToothProportionsInputMethod.OldGleasonFactors && this.AdditionalOuterWholeDepth != 0.0)
                 {
                     num += this.AdditionalOuterWholeDepth;
@@ -3209,7 +3213,7 @@ namespace CALLEMEX
 
         public virtual GleasonCALLEMEXLink.ToothTaper ToothTaperForGleason()
         {
-            return this.ToothTaperForGleason(this.Taper);
+            return this.ToothTaperForGleason(this.ToothTaper);
         }
 
         public GleasonCALLEMEXLink.ToothTaper ToothTaperForGleason(SpiralBevelToothTaper taper)
@@ -3259,7 +3263,7 @@ namespace CALLEMEX
             // A user taper with nonzero angles, or face hobbing, sends explicit dimensions and
             // angles with all angle changes zeroed. The external design then reproduces this
             // geometry instead of its own taper rules.
-            if ((this.Taper == SpiralBevelToothTaper.UserSpecified && (this.PinionDedendumAngle != 0.0 || this.WheelDedendumAngle != 0.0)) || this.CutterMethod == GleasonCALLEMEXLink.CutterMethod.FaceHobbing)
+            if ((this.ToothTaper == SpiralBevelToothTaper.UserSpecified && (this.PinionDedendumAngle != 0.0 || this.WheelDedendumAngle != 0.0)) || this.ManufacturingMethod == GleasonCALLEMEXLink.CutterMethod.FaceHobbing)
             {
                 design.OuterWorkingDepth = this.OuterWorkingDepth;
                 design.OuterWheelAddendum = this.OuterWheelAddendum;
@@ -3282,7 +3286,7 @@ namespace CALLEMEX
                     break;
 
                 case ToothThicknessSpecificationMethod.CircularThicknessFactor:
-                    if (this.CutterMethod == GleasonCALLEMEXLink.CutterMethod.FaceMilling)
+                    if (this.ManufacturingMethod == GleasonCALLEMEXLink.CutterMethod.FaceMilling)
                     {
                         design.StrengthCalculationMethod = GleasonCALLEMEXLink.StrengthProportionsCalculationMethod.WheelFinishCutterPointWidth;
                         design.WheelCutterPointWidth = this.WheelFinishCutterPointWidth;
@@ -3325,8 +3329,8 @@ namespace CALLEMEX
                     break;
             }
             design.CutterRadius = this.NominalCutterRadius;
-            design.CutterMethod = this.CutterMethod;
-            if (this.CutterMethod == GleasonCALLEMEXLink.CutterMethod.FaceMilling)
+            design.CutterMethod = this.ManufacturingMethod;
+            if (this.ManufacturingMethod == GleasonCALLEMEXLink.CutterMethod.FaceMilling)
             {
                 design.CutterType = GleasonCALLEMEXLink.CutterType.FaceMilling;
             }
@@ -3341,14 +3345,14 @@ namespace CALLEMEX
             design.ManufacturingProcess = this.Wheel.ManufactureMethod == ConicalManufactureMethods.GeneratingTilt ? GleasonCALLEMEXLink.GearMemberManufacturingProcess.TiltGenerated : GleasonCALLEMEXLink.GearMemberManufacturingProcess.Standard;
             design.ShaftAngle = this.Meshes[0].ShaftAngle;
             design.PinionOffset = this.Meshes[0].PinionOffset;
-            design.OuterTransverseModule = this.OuterTransverseModule;
+            design.OuterTransverseModule = this.GBO;
             design.NormalBacklash = this.Meshes[0].NormalBacklash;
             design.PinionFaceAngleChange = 0.0;
             design.WheelFaceAngleChange = 0.0;
             design.RotationalDirection = GleasonCALLEMEXLink.RotationalDirection.Both;
             design.Pinion.IsActive = true;
             design.Wheel.IsActive = true;
-            if (this.CutterMethod == GleasonCALLEMEXLink.CutterMethod.FaceHobbing)
+            if (this.ManufacturingMethod == GleasonCALLEMEXLink.CutterMethod.FaceHobbing)
             {
                 design.ToothProportionsMethod = GleasonCALLEMEXLink.ToothProportionsSpecificationMethods.Dimensions;
             }
