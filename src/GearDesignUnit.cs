@@ -825,8 +825,6 @@ namespace CALLEMEX
 
 		public bool IsInternal => AGY;
 
-		public int NumberOfTeeth => SYO;
-
 		void SetNumberOfTeeth(int numberOfTeeth) => SYO = numberOfTeeth;
 
 		public GeometrySpecificationType PYFT

@@ -711,6 +711,11 @@ namespace CALLEMEX
             }
         }
         /// <summary>
+        /// Readable name of the number of teeth.
+        /// </summary>
+        public int NumberOfTeeth => SYO;
+
+        /// <summary>
         /// Whether a face position lies on the face width (0 to b).
         /// </summary>
         public bool VZFT(double P) => new DoubleRange(0, JRV).ContainsDistance(P);
