@@ -5,5 +5,9 @@ namespace CALLEMEX
     /// </summary>
     public abstract class HDV : Utility.DynamicReportablePropertyCached
     {
+        /// <summary>
+        /// Tells the watchers that the object has changed, e.g. once new results are stored.
+        /// </summary>
+        protected void BFV() => OnChanged();
     }
 }

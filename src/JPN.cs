@@ -67,6 +67,15 @@ namespace CALLEMEX
             yield return BitConverter.GetBytes(JDMG);
         }
 
+        /// <summary>The node state as one run of bytes, as UVV writes it and MVV reads it.</summary>
+        public byte[] SVV()
+        {
+            var bytes = new List<byte>();
+            foreach (byte[] part in UVV())
+                bytes.AddRange(part);
+            return bytes.ToArray();
+        }
+
         public virtual void MVV(BinaryReader reader, LBO context)
         {
             double x = reader.ReadDouble(), y = reader.ReadDouble(), z = reader.ReadDouble();

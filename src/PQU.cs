@@ -93,6 +93,18 @@ namespace CALLEMEX
         public CALLEMEXDevTools.VfxTools.VfxEnums.AnalyticSingularityMethod XXRT { get; set; }
 
         /// <summary>
+        /// What an analysis does with the model's stress compliances (ILJG): whether they are
+        /// worked out at all, kept once worked out (as selected), or worked out afresh every time.
+        /// </summary>
+        public sealed class StressComplianceAnalysis
+        {
+            public CALLEMEXDevTools.VfxTools.VfxEnums.ActionWhenPerformingAnalysis ILJG { get; set; } = CALLEMEXDevTools.VfxTools.VfxEnums.ActionWhenPerformingAnalysis.AlwaysRegenerate;
+        }
+
+        /// <summary>What an analysis does with this gear's stress compliances.</summary>
+        public StressComplianceAnalysis RFRT { get; } = new StressComplianceAnalysis();
+
+        /// <summary>
         /// Whether the flanks come from manufacturing data, which IZV then checks too.
         /// </summary>
         public virtual bool YZV => false;

@@ -86,6 +86,18 @@ namespace CALLEMEX
         }
 
         // A cutter's data at the given normal thickness and pressure angle.
+        /// <summary>
+        /// Rim thickness of a gear: the radial distance from its inner diameter (the bore of an
+        /// external gear, the outside of an internal one) to the bottom of the tooth space, the
+        /// root circle or the root form circle, whichever lies nearer the rim.
+        /// </summary>
+        public static double CT(EYM gear, double rootDiameter, double rootFormDiameter, double innerDiameter)
+        {
+            if (gear.QBO == InternalExternalType.Internal)
+                return (Math.Abs(innerDiameter) - Math.Max(Math.Abs(rootDiameter), Math.Abs(rootFormDiameter))) / 2;
+            return (Math.Min(rootDiameter, rootFormDiameter) - Math.Abs(innerDiameter)) / 2;
+        }
+
         public static ZZU TT(EYM cutter, double normalThickness, double normalPressureAngle) =>
             P(cutter, normalThickness, normalPressureAngle);
     }
