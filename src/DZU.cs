@@ -1800,12 +1800,12 @@ namespace CALLEMEX
         public double QBFT => CGM.RD(this, JBFT);
 
         // Whether a roll distance lies off the active flank in the mesh P (between the start and
-        // the end of active profile).
+        // the end of active profile, to within rounding: 1e-9).
         public bool ZBFT(QYU P, double TT)
         {
             double start = WBFT(P);
             double end = BBFT(P);
-            return !new DoubleRange(Math.Min(start, end), Math.Max(start, end)).ContainsDistance(TT);
+            return !new DoubleRange(Math.Min(start, end), Math.Max(start, end)).ContainsApproximately(TT, 1e-9);
         }
 
         // The roll distances of the lowest and highest points of fewest tooth pairs in contact in
