@@ -5,12 +5,12 @@ using CALLEMEX.Gears.Manufacturing.Cylindrical;
 
 namespace CALLEMEX
 {
-    // A hob tooth: its outline in the axial section (OG, axial position along x, radius along y)
+    // A hob tooth (or a grinding worm's thread): its outline in the axial section (OG, axial position along x, radius along y)
     // and the surfaces its outline, flanks and fillets sweep along the hob's thread, a screw about
     // the hob axis (z) turning ET (+1 right hand, -1 left) and advancing NG each turn.
     public abstract class ACD
     {
-        private readonly VYD hob;
+        private readonly NWD hob;
 
         // A tooth of the hand, the axial pitch P between turns of the thread and the number of
         // threads TT (the lead is their product).
@@ -21,13 +21,13 @@ namespace CALLEMEX
             NG = P * TT;
         }
 
-        // A tooth of the hob, made by its rack, with no manufacture error.
-        protected ACD(VYD P) : this(P, null)
+        // A tooth of the hob (or the worm), made by its rack, with no manufacture error.
+        protected ACD(NWD P) : this(P, null)
         {
         }
 
         // A tooth of the hob with the manufacture error TT (the pressure angle errors of its flanks).
-        protected ACD(VYD P, EXD TT)
+        protected ACD(NWD P, EXD TT)
         {
             hob = P;
             QT = TT;
@@ -87,8 +87,17 @@ namespace CALLEMEX
         {
             var upright = new WTE(new OOP(0, 1, 0, 0, 0, 0, 1, 0, 1, 0, 0, 0));
             GSM placed = outline == null ? null : ESM.P(outline.UU.Select(piece => (GSM)piece.MP(upright)));
-            EZP axis = EZP.ZVOT;
-            return new UNM(placed, new KGE(in axis, DGE.DG(ET, DGE.Identity), ET * NG / (2.0 * Math.PI)));
+            return new UNM(placed, Thread);
+        }
+
+        // The thread's screw: a turn of ET times the parameter, an advance of the lead each turn.
+        public KGE Thread
+        {
+            get
+            {
+                EZP axis = EZP.ZVOT;
+                return new KGE(in axis, DGE.DG(ET, DGE.Identity), ET * NG / (2.0 * Math.PI));
+            }
         }
     }
 }
