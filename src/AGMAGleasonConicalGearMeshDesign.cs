@@ -259,13 +259,13 @@ namespace CALLEMEX
 
         public double StressCoefficientFactors(bool isHighPinionYieldStrengthMaterials, bool PSI = false)
         {
-            double pinionModulusOfElasticity = PSI ? CALLEMEX.Utility.UnitsAndMeasurements.UnitConversions.PascalToPSI(Pinion.MaterialInformation.ModulusOfElasticity) : Pinion.MaterialInformation.ModulusOfElasticity;
-            double wheelModulusOfElasticity = PSI ? CALLEMEX.Utility.UnitsAndMeasurements.UnitConversions.PascalToPSI(Wheel.MaterialInformation.ModulusOfElasticity) : Wheel.MaterialInformation.ModulusOfElasticity;
+            double pinionModulusOfElasticity = PSI ? CALLEMEX.Utility.UnitsAndMeasurements.UnitConversions.PascalToPSI(Pinion.SDV.ELO) : Pinion.SDV.ELO;
+            double wheelModulusOfElasticity = PSI ? CALLEMEX.Utility.UnitsAndMeasurements.UnitConversions.PascalToPSI(Wheel.SDV.ELO) : Wheel.SDV.ELO;
 
             // Each term is (1 - Poisson^2) / E. The names say hardness, but the value is an
             // elastic compliance. With PSI set, E is first converted to psi.
-            double pinionBrinellHardness = (1.0 - MathUtility.MathHelper.SquareScalar(Pinion.MaterialInformation.PoissonsRatio)) / pinionModulusOfElasticity;
-            double wheelBrinellHardness = (1.0 - MathUtility.MathHelper.SquareScalar(Wheel.MaterialInformation.PoissonsRatio)) / wheelModulusOfElasticity;
+            double pinionBrinellHardness = (1.0 - MathUtility.MathFunctions.Square(Pinion.SDV.DWHT)) / pinionModulusOfElasticity;
+            double wheelBrinellHardness = (1.0 - MathUtility.MathFunctions.Square(Wheel.SDV.DWHT)) / wheelModulusOfElasticity;
             // The high-yield-strength case uses 1.0 in the numerator and the other case uses 1.5.
             // ContactStressMaximumValue and PittingResistanceFactor select between them.
             double sum = isHighPinionYieldStrengthMaterials ? 1.0 : 1.5;
@@ -276,8 +276,8 @@ namespace CALLEMEX
         {
             get
             {
-                double pinionBrinellHardness = (1.0 - MathUtility.MathHelper.SquareScalar(Pinion.MaterialInformation.PoissonsRatio)) / CALLEMEX.Utility.UnitsAndMeasurements.UnitConversions.PascalToPSI(Pinion.MaterialInformation.ModulusOfElasticity);
-                double wheelBrinellHardness = (1.0 - MathUtility.MathHelper.SquareScalar(Wheel.MaterialInformation.PoissonsRatio)) / CALLEMEX.Utility.UnitsAndMeasurements.UnitConversions.PascalToPSI(Wheel.MaterialInformation.ModulusOfElasticity);
+                double pinionBrinellHardness = (1.0 - MathUtility.MathFunctions.Square(Pinion.SDV.DWHT)) / CALLEMEX.Utility.UnitsAndMeasurements.UnitConversions.PascalToPSI(Pinion.SDV.ELO);
+                double wheelBrinellHardness = (1.0 - MathUtility.MathFunctions.Square(Wheel.SDV.DWHT)) / CALLEMEX.Utility.UnitsAndMeasurements.UnitConversions.PascalToPSI(Wheel.SDV.ELO);
                 // This always uses psi moduli and the 1.5 numerator. It matches
                 // StressCoefficientFactors(false, true).
                 return Math.Sqrt(1.5 / UnitConstants.PSIPerMPa / (pinionBrinellHardness + wheelBrinellHardness));
@@ -361,7 +361,7 @@ namespace CALLEMEX
         {
             // The module is in metres, so this is (m / 0.0254)^0.25. For example, m = 0.0254 gives
             // 1, and m = 0.00635 gives 0.25^0.25, about 0.707.
-            get { return Math.Pow((0.0254 / DesignSettings.NormalModule), -1.0 / 4.0); }
+            get { return Math.Pow((0.0254 / DesignSettings.GBO), -1.0 / 4.0); }
         }
 
         public double SizeFactorBending_Yx
@@ -369,11 +369,11 @@ namespace CALLEMEX
             get
             {
                 // Below a 0.0016 m module the factor is held at 0.5. Above it, the linear fit
-                // gives 0.4867 + 8.399 * 0.0016, about 0.500, so the two parts meet with almost no
+                // gives 0.4867 + 8.339 * 0.0016, about 0.500, so the two parts meet with almost no
                 // step. For example, m = 0.01 gives about 0.571.
-                if (DesignSettings.NormalModule < 0.0016)
+                if (DesignSettings.GBO < 0.0016)
                     return 0.5;
-                return 0.4867 + 8.399 * DesignSettings.NormalModule;
+                return 0.4867 + 8.339 * DesignSettings.GBO;
             }
         }
 
@@ -814,39 +814,39 @@ namespace CALLEMEX
                             "Wheel Transverse");
 
                         cTable.AddRowItems("Inner Topland " + length.CurrentUnit.HTMLSymbolWithBrackets
-                            , length.Format(MeshedPinion.InnerToplandNormal, true), length.Format(MeshedPinion.InnerToplandTransverse, true)
-                            , length.Format(MeshedWheel.InnerToplandNormal, true), length.Format(MeshedWheel.InnerToplandTransverse, true)
+                            , length.Format(MeshedPinion.KGFT, true), length.Format(MeshedPinion.RGFT, true)
+                            , length.Format(MeshedWheel.KGFT, true), length.Format(MeshedWheel.RGFT, true)
                             );
 
                         cTable.AddRowItems("Mean Topland " + length.CurrentUnit.HTMLSymbolWithBrackets
-                            , length.Format(MeshedPinion.MeanToplandNormal, true), length.Format(MeshedPinion.MeanToplandTransverse, true)
-                            , length.Format(MeshedWheel.MeanToplandNormal, true), length.Format(MeshedWheel.MeanToplandTransverse, true)
+                            , length.Format(MeshedPinion.FVKT, true), length.Format(MeshedPinion.XGFT, true)
+                            , length.Format(MeshedWheel.FVKT, true), length.Format(MeshedWheel.XGFT, true)
                             );
 
                         cTable.AddRowItems("Outer Topland " + length.CurrentUnit.HTMLSymbolWithBrackets
-                            , length.Format(MeshedPinion.OuterToplandNormal, true), length.Format(MeshedPinion.OuterToplandTransverse, true)
-                            , length.Format(MeshedWheel.OuterToplandNormal, true), length.Format(MeshedWheel.OuterToplandTransverse, true)
+                            , length.Format(MeshedPinion.FGFT, true), length.Format(MeshedPinion.CGFT, true)
+                            , length.Format(MeshedWheel.FGFT, true), length.Format(MeshedWheel.CGFT, true)
                             );
 
                         cTable.AddRowItems("Max Topland " + length.CurrentUnit.HTMLSymbolWithBrackets
-                            , length.Format(MeshedPinion.MaximumToplandNormal, true), length.Format(MeshedPinion.MaximumToplandTransverse, true)
-                            , length.Format(MeshedWheel.MaximumToplandNormal, true), length.Format(MeshedWheel.MaximumToplandTransverse, true)
+                            , length.Format(MeshedPinion.NGFT, true), length.Format(MeshedPinion.PGFT, true)
+                            , length.Format(MeshedWheel.NGFT, true), length.Format(MeshedWheel.PGFT, true)
                             );
 
                         cTable.AddRowItems("Min Topland " + length.CurrentUnit.HTMLSymbolWithBrackets
-                            , length.Format(MeshedPinion.MinimumToplandNormal, true), length.Format(MeshedPinion.MinimumToplandTransverse, true)
-                            , length.Format(MeshedWheel.MinimumToplandNormal, true), length.Format(MeshedWheel.MinimumToplandTransverse, true)
+                            , length.Format(MeshedPinion.VGFT, true), length.Format(MeshedPinion.OGFT, true)
+                            , length.Format(MeshedWheel.VGFT, true), length.Format(MeshedWheel.OGFT, true)
                             );
 
                         cTable.AddRowItems("Minimum Topland To Module Factor"
-                            , number.Format(MeshedPinion.MinimumToplandToModuleFactor, true), "-"
-                            , number.Format(MeshedWheel.MinimumToplandToModuleFactor, true), "-"
+                            , number.Format(MeshedPinion.LGFT, true), "-"
+                            , number.Format(MeshedWheel.LGFT, true), "-"
                             );
 
-                        cTable.AddRowItems("Required Minimum Topland To Module Factor", number.Format(DesignSettings.RequiredMinimumToplandToModuleFactor, true), null, null, null);
+                        cTable.AddRowItems("Required Minimum Topland To Module Factor", number.Format(DesignSettings.RequiredMinToplandToModuleFactor, true), null, null, null);
 
-                        var pinionPassStatus = MeshedPinion.HasPassedMinimumToplandRatioRequirement ? "Passed" : "<font color=red>Failed</font>";
-                        var wheelPassStatus = MeshedWheel.HasPassedMinimumToplandRatioRequirement ? "Passed" : "<font color=red>Failed</font>";
+                        var pinionPassStatus = MeshedPinion.WGFT ? "Passed" : "<font color=red>Failed</font>";
+                        var wheelPassStatus = MeshedWheel.WGFT ? "Passed" : "<font color=red>Failed</font>";
 
                         cTable.AddRowItems("Min Topland Status", pinionPassStatus, "-", wheelPassStatus, "-");
 
@@ -884,29 +884,29 @@ namespace CALLEMEX
 
 
                         cTable.AddRowItems("Inner Topland " + length.CurrentUnit.HTMLSymbolWithBrackets
-                            , length.Format(MeshedPinion.InnerToplandNormal, true), length.Format(MeshedPinion.InnerToplandTransverse, true)
+                            , length.Format(MeshedPinion.KGFT, true), length.Format(MeshedPinion.RGFT, true)
                             );
 
                         cTable.AddRowItems("Mean Topland " + length.CurrentUnit.HTMLSymbolWithBrackets
-                            , length.Format(MeshedPinion.MeanToplandNormal, true), length.Format(MeshedPinion.MeanToplandTransverse, true)
+                            , length.Format(MeshedPinion.FVKT, true), length.Format(MeshedPinion.XGFT, true)
                             );
 
                         cTable.AddRowItems("Outer Topland " + length.CurrentUnit.HTMLSymbolWithBrackets
-                            , length.Format(MeshedPinion.OuterToplandNormal, true), length.Format(MeshedPinion.OuterToplandTransverse, true)
+                            , length.Format(MeshedPinion.FGFT, true), length.Format(MeshedPinion.CGFT, true)
                             );
 
                         cTable.AddRowItems("Max Topland " + length.CurrentUnit.HTMLSymbolWithBrackets
-                            , length.Format(MeshedPinion.MaximumToplandNormal, true), length.Format(MeshedPinion.MaximumToplandTransverse, true)
+                            , length.Format(MeshedPinion.NGFT, true), length.Format(MeshedPinion.PGFT, true)
                             );
 
                         cTable.AddRowItems("Min Topland " + length.CurrentUnit.HTMLSymbolWithBrackets
-                            , length.Format(MeshedPinion.MinimumToplandNormal, true), length.Format(MeshedPinion.MinimumToplandTransverse, true)
+                            , length.Format(MeshedPinion.VGFT, true), length.Format(MeshedPinion.OGFT, true)
                             );
 
-                        cTable.AddRowItems("Minimum Topland To Module Factor", number.Format(MeshedPinion.MinimumToplandToModuleFactor, true), "-");
+                        cTable.AddRowItems("Minimum Topland To Module Factor", number.Format(MeshedPinion.LGFT, true), "-");
 
-                        cTable.AddRowItems("Required Minimum Topland To Module Factor", number.Format(DesignSettings.RequiredMinimumToplandToModuleFactor, true), null, null);
-                        var pinionPassStatus = MeshedPinion.HasPassedMinimumToplandRatioRequirement ? "Passed" : "<font color=red>Failed</font>";
+                        cTable.AddRowItems("Required Minimum Topland To Module Factor", number.Format(DesignSettings.RequiredMinToplandToModuleFactor, true), null, null);
+                        var pinionPassStatus = MeshedPinion.WGFT ? "Passed" : "<font color=red>Failed</font>";
                         cTable.AddRowItems("Min Topland Status", pinionPassStatus, "-");
 
                         cTable.AddEmptyRow(3);
@@ -938,32 +938,32 @@ namespace CALLEMEX
                         "Wheel Transverse");
 
                     cTable.AddRowItems("Inner Topland " + length.CurrentUnit.HTMLSymbolWithBrackets
-                            , length.Format(MeshedWheel.InnerToplandNormal, true), length.Format(MeshedWheel.InnerToplandTransverse, true)
+                            , length.Format(MeshedWheel.KGFT, true), length.Format(MeshedWheel.RGFT, true)
                             );
 
                     cTable.AddRowItems("Mean Topland " + length.CurrentUnit.HTMLSymbolWithBrackets
-                        , length.Format(MeshedWheel.MeanToplandNormal, true), length.Format(MeshedWheel.MeanToplandTransverse, true)
+                        , length.Format(MeshedWheel.FVKT, true), length.Format(MeshedWheel.XGFT, true)
                         );
 
                     cTable.AddRowItems("Outer Topland " + length.CurrentUnit.HTMLSymbolWithBrackets
-                        , length.Format(MeshedWheel.OuterToplandNormal, true), length.Format(MeshedWheel.OuterToplandTransverse, true)
+                        , length.Format(MeshedWheel.FGFT, true), length.Format(MeshedWheel.CGFT, true)
                         );
 
                     cTable.AddRowItems("Max Topland " + length.CurrentUnit.HTMLSymbolWithBrackets
-                        , length.Format(MeshedWheel.MaximumToplandNormal, true), length.Format(MeshedWheel.MaximumToplandTransverse, true)
+                        , length.Format(MeshedWheel.NGFT, true), length.Format(MeshedWheel.PGFT, true)
                         );
 
                     cTable.AddRowItems("Min Topland " + length.CurrentUnit.HTMLSymbolWithBrackets
-                        , length.Format(MeshedWheel.MinimumToplandNormal, true), length.Format(MeshedWheel.MinimumToplandTransverse, true)
+                        , length.Format(MeshedWheel.VGFT, true), length.Format(MeshedWheel.OGFT, true)
                         );
 
                     cTable.AddRowItems("Minimum Topland To Module Factor"
-                        , number.Format(MeshedWheel.MinimumToplandToModuleFactor, true), "-"
+                        , number.Format(MeshedWheel.LGFT, true), "-"
                         );
 
-                    cTable.AddRowItems("Required Minimum Topland To Module Factor", number.Format(DesignSettings.RequiredMinimumToplandToModuleFactor, true), null);
+                    cTable.AddRowItems("Required Minimum Topland To Module Factor", number.Format(DesignSettings.RequiredMinToplandToModuleFactor, true), null);
 
-                    var wheelPassStatus = MeshedWheel.HasPassedMinimumToplandRatioRequirement ? "Passed" : "<font color=red>Failed</font>";
+                    var wheelPassStatus = MeshedWheel.WGFT ? "Passed" : "<font color=red>Failed</font>";
                     cTable.AddRowItems("Min Topland Status", wheelPassStatus, "-");
                 }
                 else
@@ -991,7 +991,7 @@ namespace CALLEMEX
             // Returns 1 / (1 + PITCHD / cos(spiral) * sqrt((tan(pinion PRADANG) - tan(wheel
             // PRADANG))^2 + 0.0225) + 0.01). With PITCHD = 0 the result is 1 / 1.01, about 0.990,
             // so the factor never reaches 1.
-            double PITCH = 1 / (1 + (PITCHD * 1 / Math.Cos(spineAngle) * Math.Sqrt(MathUtility.MathHelper.SquareScalar(Math.Tan(Pinion.PRADANG) - Math.Tan(Wheel.PRADANG)) + PITCD) + KWIGT));
+            double PITCH = 1 / (1 + (PITCHD * 1 / Math.Cos(spineAngle) * Math.Sqrt(MathUtility.MathFunctions.Square(Math.Tan(Pinion.PRADANG) - Math.Tan(Wheel.PRADANG)) + PITCD) + KWIGT));
             return PITCH;
         }
 
@@ -1018,7 +1018,7 @@ namespace CALLEMEX
             double EOVI = (Math.Acos(EMVI) - REFANG);
             double TEMPX = PRADIUS2 / 2.0 * Math.Cos(REFANG);
             double CONE = (PRADIUS1 + PRADIUS2) / 2.0;
-            double VON = Math.Sqrt(MathUtility.MathHelper.SquareScalar(TIPD1 / 2.0) + MathUtility.MathHelper.SquareScalar(CONE) - 2.0 * TIPD1 / 2.0 * CONE * Math.Cos(EQVI));
+            double VON = Math.Sqrt(MathUtility.MathFunctions.Square(TIPD1 / 2.0) + MathUtility.MathFunctions.Square(CONE) - 2.0 * TIPD1 / 2.0 * CONE * Math.Cos(EQVI));
             double PPP = TIPD1 / 2.0 * Math.Sin(EQVI) / VON;
             // The numerator subtracts a PITCHD-scaled average of the two flank terms, weighted by
             // FaceWidthFactorL. A zero sum of pinion and wheel FaceWidthFactorL divides by zero.
