@@ -23,7 +23,7 @@ namespace CALLEMEX
         }
 
         // The gear whose teeth these are.
-        public RNU GXM => design;
+        public ConicalGearDesign GXM => (ConicalGearDesign)design;
 
         // The flank points of the first and of the second flank, profile by face position.
         protected abstract QZP[,] UKL { get; }

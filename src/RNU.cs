@@ -468,6 +468,6 @@ namespace CALLEMEX
         public UZP PKCT { get; set; }
         public EBM MKCT { get; set; }
         public EBM UKCT { get; set; }
-        public COM VFV { get; set; }
+        public IPU VFV { get; set; }
     }
 }
