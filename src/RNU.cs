@@ -280,6 +280,21 @@ namespace CALLEMEX
         public UZP RCCT(QZP P) => RCCT(ref P);
 
         /// <summary>
+        /// The inner (toe) and the outer (heel) end of the root line, moved by P perpendicular to
+        /// the root cone towards the tip, as points of the axial section (x along the axis, y the
+        /// radius).
+        /// </summary>
+        public QZP CCCT(double P) => RootPoint(XJL, P);
+
+        public QZP FCCT(double P) => RootPoint(FJL, P);
+
+        private QZP RootPoint(UZP rootEnd, double offset)
+        {
+            double rootAngle = RJL();
+            return new QZP(rootEnd.QOA - offset * Math.Sin(rootAngle), rootEnd.ROA + offset * Math.Cos(rootAngle), 0.0);
+        }
+
+        /// <summary>
         /// A point of the axial section in the flank chart's coordinates: the distance along the
         /// pitch cone from the mean point (towards the heel) and the height above the pitch cone.
         /// </summary>
