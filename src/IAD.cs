@@ -8,8 +8,8 @@ using CALLEMEX.MathUtility;
 
 namespace CALLEMEX
 {
-    // The transverse tooth shape the grinding worm leaves, band by band over the radii from UWET
-    // to the worm's finishing radius, as the hobbing gear shape calculation (KPD) finds it for a hob.
+    // The transverse tooth shape the grinding worm leaves, band by band from UWET to the worm
+    // data's end of the shape range (BDU), as the hobbing gear shape calculation (KPD) finds it.
     [Description("Worm Grinding Process Gear Shape Calculation")]
     public sealed class IAD : KAD
     {
@@ -32,14 +32,14 @@ namespace CALLEMEX
             int offset = (int)Math.Floor((ZSD - DT) / DSD);
             int first = (XSD ? ISD : QLET) + offset, last = (XSD ? ASD : RLET) + offset;
             List<GSM> profiles = TT ? JIV : EIV;
-            var radii = new DoubleRange(UWET, BDU).GriddedValues(numberOfBands, false).ToList();
+            var bands = new DoubleRange(UWET, BDU).GriddedValues(numberOfBands, false).ToList();
             using (var task = GT.CreateNewTask("Calculating GearTooth Shape", numberOfBands))
             {
-                OHV.GT.ET(radii, (radius, state) =>
+                OHV.GT.ET(bands, (band, state) =>
                 {
                     if (task.IsAborting)
                         state.Break();
-                    UZP point = ILET(P, DT, first, last, profiles, radius, TT);
+                    UZP point = ILET(P, DT, first, last, profiles, band, TT);
                     lock (shapePoints)
                         shapePoints.Add(point);
                     task.IncrementProgress(1);
