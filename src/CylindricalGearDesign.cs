@@ -3,11 +3,11 @@ using System.Xml;
 namespace CALLEMEX
 {
     /// <summary>
-    /// Cylindrical Gear Design under the name that the manufacturing code uses.
+    /// Cylindrical Gear Design (DZU) under the name that the manufacturing code uses.
     /// </summary>
-    public class CylindricalGearDesign : GearDesignUnit
+    public class CylindricalGearDesign : DZU
     {
-        public CylindricalGearDesign(GearRatingUnit gearSet, XmlElement element) : base(gearSet, element)
+        public CylindricalGearDesign(PWU gearSet, XmlElement element) : base(gearSet, element)
         {
         }
     }

@@ -17,5 +17,10 @@ namespace CALLEMEX
 
         // The axial distance of the point.
         public double CX => UM.QOA;
+
+        // The cutter parameters of the point once solved: the first (YQ) and the radial one (RR).
+        public double LU { get { PM(); return QK.YQ; } }
+
+        public double WU { get { PM(); return QK.RR; } }
     }
 }

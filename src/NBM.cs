@@ -33,6 +33,16 @@ namespace CALLEMEX
             if (Points.Count > 1 && !Points[0].Equals(Points[Points.Count - 1])) Points.Add(Points[0]);
         }
 
+        // Adds the polyline, as placed in the drawing, to a drawing file: a line for each of its
+        // segments, in the length unit drawings are exported in (SCV.DD).
+        public void PG(WW.Cad.Model.DxfModel P)
+        {
+            KFV unit = SCV.DD.DIQG;
+            var placed = Points.Select(Place).Select(p => new WW.Math.Point2D(unit.QXY(p.QOA), unit.QXY(p.ROA))).ToList();
+            for (int i = 0; i + 1 < placed.Count; i++)
+                P.Entities.Add(new WW.Cad.Model.Entities.DxfLine(placed[i], placed[i + 1]));
+        }
+
         // The points where this polyline crosses P.
         public CEN WU(NBM P)
         {

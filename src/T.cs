@@ -11,7 +11,7 @@ namespace CALLEMEX
     /// <summary>
     /// Identifies which elements of thickness and backlash are explicitly toleranced, and the types of specifications.
     /// </summary>
-    public class ThicknessToleranceSpecification : TTV, IReadOnlyDictionary<ToleranceMeasurement, ThicknessType>
+    public class ThicknessToleranceSpecification : JQG, TTV, IReadOnlyDictionary<ToleranceMeasurement, ThicknessType>
     {
         /// <summary>
         /// The default number of elements that may be specified before the set is fully determined.
@@ -44,6 +44,7 @@ namespace CALLEMEX
         /// <param name="defaults">The specifications used to complete the tolerance information.</param>
         /// <param name="role">The role of this instance.</param>
         public ThicknessToleranceSpecification(int indication, QIL<ToleranceMeasurement, ThicknessType> defaults, int role = DefaultRole)
+            : base(indication, defaults, role)
         {
             _defaults = defaults;
             Holders = new List<GJG>();
@@ -57,6 +58,18 @@ namespace CALLEMEX
         {
             // Copies the list so that changes to the copy never affect the source instance.
             _specifications = new List<ThicknessType>(other._specifications);
+            HFL(SpecificationsInSlotOrder());
+        }
+
+        // The specifications in the slots of the surface (JQG) this is, so that the links read them.
+        private List<ThicknessType> SpecificationsInSlotOrder()
+        {
+            var slots = Enumerable.Repeat(ThicknessType.Unspecified, 9).ToList();
+            foreach (var entry in this)
+            {
+                slots[QQG.P(entry.Key)] = entry.Value;
+            }
+            return slots;
         }
 
         static ThicknessToleranceSpecification()
@@ -102,6 +115,7 @@ namespace CALLEMEX
             {
                 _specifications.Add(ThicknessType.Unspecified);
             }
+            JWS();
         }
 
         /// <summary>
@@ -130,6 +144,7 @@ namespace CALLEMEX
             // The list passed in is stored without copying, so later changes by the caller alter
             // this instance; unlike ClearSpecifications, no Changed event is raised.
             _specifications = specifications;
+            HFL(SpecificationsInSlotOrder());
             
             ClearCache();
         }
@@ -197,6 +212,7 @@ namespace CALLEMEX
         protected void StoreSpecification(ToleranceMeasurement measurement, ThicknessType type)
         {
             _specifications[measurement.ToIndex()] = type;
+            DYTT(measurement, type);
         }
 
         protected virtual void OnSpecificationChanging()

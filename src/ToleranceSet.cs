@@ -23,7 +23,7 @@ namespace CALLEMEX {
     [Description("Cylindrical Gear Tooth Thickness Specification")]
     [ReportableType]
     public sealed class ToleranceSet<GT> : ReportableObject, QUL, IXMLPropertyNameProvider, ITaggedObject<GT>
-        where GT : GearBase {
+        where GT : JCU {
         private readonly ThicknessType type;
         private readonly ThicknessTolerence parent;
 

@@ -15,6 +15,13 @@ namespace CALLEMEX
 
         public static T WT<T>(this IEnumerable<T> P) => P.Last();
 
+        // All the items but the last, as a piece of a path whose last point the next piece starts with.
+        public static IEnumerable<T> LT<T>(this IEnumerable<T> P)
+        {
+            var items = P.ToList();
+            return items.Take(items.Count - 1);
+        }
+
         public static bool TG<T>(this IEnumerable<T> P) => P.Any();
 
         public static List<T> ZT<T>(this IEnumerable<T> P) => P.ToList();

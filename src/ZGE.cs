@@ -111,6 +111,32 @@ namespace CALLEMEX
             return new KDE(points, 3).OT;
         }
 
+        /// <summary>
+        /// The curve mirrored in the y axis (x negated), as a flank drawn for the other side.
+        /// </summary>
+        public ZGE XPIT() => Moved(p => new QZP(-p.QOA, p.ROA, p.IOA));
+
+        /// <summary>
+        /// The curve turned by the angle P about the z axis.
+        /// </summary>
+        public ZGE FPIT(double P) =>
+            Moved(p => new QZP(p.QOA * Math.Cos(P) - p.ROA * Math.Sin(P), p.QOA * Math.Sin(P) + p.ROA * Math.Cos(P), p.IOA));
+
+        /// <summary>
+        /// The curve with its coordinates (SI) given in the length unit P, as a drawing file takes them.
+        /// </summary>
+        public ZGE APIT(KFV P) => Moved(p => new QZP(P.QXY(p.QOA), P.QXY(p.ROA), P.QXY(p.IOA)));
+
+        /// <summary>
+        /// The DXF polyline through the control points in the drawing plane: the curve itself when it
+        /// is a polyline (degree 1).
+        /// </summary>
+        public WW.Cad.Model.Entities.DxfEntity CPIT() =>
+            new WW.Cad.Model.Entities.DxfLwPolyline(controlPoints.Select(p => new WW.Math.Point2D(p.QOA, p.ROA)));
+
+        // The same curve (knots and degree) through the moved control points.
+        private ZGE Moved(Func<QZP, QZP> move) => new ZGE(controlPoints.Select(move).ToList(), knots, Degree);
+
         public QZP PointAt(double parameter)
         {
             double t = Math.Max(LIIT, Math.Min(VIIT, parameter));
