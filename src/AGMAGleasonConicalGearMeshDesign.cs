@@ -130,6 +130,11 @@ namespace CALLEMEX
 
         public new AGMAGleasonConicalGearDesign Pinion => (AGMAGleasonConicalGearDesign)base.Pinion;
 
+        /// <summary>
+        /// The gear ratio u = z2 / z1, the wheel's teeth over the pinion's.
+        /// </summary>
+        public double GearRatio => WGL(Wheel);
+
         protected int MinimumAccuracyGrade => Math.Min(Pinion.Quality.AccuracyGradeNumber, Wheel.Quality.AccuracyGradeNumber);
 
         /// <summary>
@@ -775,7 +780,7 @@ namespace CALLEMEX
                     yield return item;
 
                 yield return () => PinionFaceWidthOffset;
-                yield return () => ShaftAngle;
+                yield return () => DWET;
             }
         }
 

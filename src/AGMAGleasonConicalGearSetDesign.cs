@@ -259,7 +259,7 @@ namespace CALLEMEX
                 double num = 0.0;
                 foreach (AGMAGleasonConicalGearMeshDesign data in this.Meshes)
                 {
-                    num += data.Ratio;
+                    num += data.GearRatio;
                 }
                 return (num / this.Meshes.Count);
             }
@@ -983,7 +983,7 @@ namespace CALLEMEX
         {
             get
             {
-                return DesignConstraints.Instance.PressureAngleRange;
+                return LQG.LYY.QDL;
             }
         }
 
@@ -1323,7 +1323,7 @@ namespace CALLEMEX
             bool flag = true;
             foreach (AGMAGleasonConicalGearDesign pinion in this.Pinions)
             {
-                if (pinion.NumberOfTeeth < DesignConstraints.Instance.MinimumNumberOfTeeth)
+                if (pinion.NumberOfTeeth < LQG.LYY.EZTT)
                 {
                     ValidityChecks.AddMessage((ValidityStatus)status, (ITranslatableString1Parameter)TooFewTeeth, pinion.Name);
                     flag = false;
@@ -1444,8 +1444,8 @@ namespace CALLEMEX
             this.KWRT();
             try
             {
-                double minimumModule = DesignConstraints.Instance.MinimumModule;
-                double maximumModule = DesignConstraints.Instance.MaximumModule;
+                double minimumModule = LQG.LYY.KZTT;
+                double maximumModule = LQG.LYY.CZTT;
                 // The start value lies at 0.4 of the sum of the limits, not halfway between them.
                 double startModule = 0.4 * (minimumModule + maximumModule);
                 this.GBO = startModule;
@@ -1495,8 +1495,8 @@ namespace CALLEMEX
             {
                 double startPressureAngle = CALLEMEX.Utility.UnitsAndMeasurements.UnitConversions.ToRadians(20.0);
                 this.PressureAngle = startPressureAngle;
-                double minimumPressureAngle = DesignConstraints.Instance.MinimumPressureAngle;
-                double maximumPressureAngle = DesignConstraints.Instance.MaximumPressureAngle;
+                double minimumPressureAngle = LQG.LYY.JZTT;
+                double maximumPressureAngle = LQG.LYY.QZTT;
                 while (this.PressureAngle < maximumPressureAngle - 0.05 && !this.IsValid())
                 {
                     this.PressureAngle += 0.05;
@@ -3343,7 +3343,7 @@ namespace CALLEMEX
             design.ApplyCutterDefaults();
             design.DesignName = this.Name;
             design.ManufacturingProcess = this.Wheel.ManufactureMethod == ConicalManufactureMethods.GeneratingTilt ? GleasonCALLEMEXLink.GearMemberManufacturingProcess.TiltGenerated : GleasonCALLEMEXLink.GearMemberManufacturingProcess.Standard;
-            design.ShaftAngle = this.Meshes[0].ShaftAngle;
+            design.ShaftAngle = this.Meshes[0].DWET;
             design.PinionOffset = this.Meshes[0].PinionOffset;
             design.OuterTransverseModule = this.GBO;
             design.NormalBacklash = this.Meshes[0].NormalBacklash;
