@@ -7,7 +7,48 @@ namespace CALLEMEX
     // A single smooth piece of a plane curve.
     public abstract class ETE : GSM
     {
-        public new ETE KK() => (ETE)MemberwiseClone();
+        // The piece run the other way over the same parameter range.
+        public new ETE KK() => this is Backwards back ? back.Curve as ETE ?? Reversed(this) : Reversed(this);
+
+        internal static ETE Reversed(GSM P) => P is RSM ? new BackwardsArc(P) : new Backwards(P);
+
+        // A curve run the other way: its point at t is the curve's at Min + Max − t.
+        private class Backwards : ETE
+        {
+            public Backwards(GSM curve)
+            {
+                Curve = curve;
+            }
+
+            public GSM Curve { get; }
+
+            public override DoubleRange TRange => Curve.TRange;
+            public override UZP VQ(double t) => Curve.VQ(Mirror(t));
+
+            protected internal override UZP Derivative(double t, int order)
+            {
+                UZP d = Curve.Derivative(Mirror(t), order);
+                return order % 2 == 0 ? d : new UZP(-d.QOA, -d.ROA);
+            }
+
+            protected internal override QZP DerivativeInSpace(double t, int order)
+            {
+                QZP d = Curve.DerivativeInSpace(Mirror(t), order);
+                return order % 2 == 0 ? d : new QZP(-d.QOA, -d.ROA, -d.IOA);
+            }
+
+            private double Mirror(double t) => Curve.TRange.Min + Curve.TRange.Max - t;
+        }
+
+        // A reversed arc is still an arc.
+        private sealed class BackwardsArc : Backwards, RSM
+        {
+            public BackwardsArc(GSM curve) : base(curve)
+            {
+            }
+
+            public bool QF => ((RSM)Curve).QF;
+        }
 
         // A basic piece is its own piece at every parameter.
         public override ETE MU(double t) => this;

@@ -45,7 +45,9 @@ namespace CALLEMEX
         // The derivative of the given order of the point in space (order 0 the point).
         protected internal virtual QZP DerivativeInSpace(double t, int order) => order == 0 ? VQ(t).WOIT() : Derivative(t, order).WOIT();
         public virtual IEnumerable<ETE> UU => this is ETE piece ? new[] { piece } : Enumerable.Empty<ETE>();
-        public GSM KK() => (GSM)MemberwiseClone();
+        // The same curve run the other way, over the same parameter range: a piece reversed, a
+        // curve of pieces as its pieces reversed in reverse order.
+        public GSM KK() => this is ETE piece ? piece.KK() : UU.Any() ? ESM.P(UU.Reverse().Select(p => (GSM)p.KK()).ToList()) : ETE.Reversed(this);
 
         // The step of the central differences: small against the parameter span.
         private double Step => 1e-5 * Math.Max(Math.Abs(TRange.Spread), 1e-9);
