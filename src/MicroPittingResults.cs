@@ -11,29 +11,29 @@ namespace CALLEMEX
     /// Holds one row per contact point; rows are kept in insertion order until SortRows is called.
     /// </summary>
     [Description("Cylindrical Gear Micro Pitting Results")]
-    public sealed class MicroPittingResults
+    public class MicroPittingResults
     {
-        private readonly List<MicroPittingResultsRow> m_rows;
+        private readonly List<CVG> m_rows;
 
         public MicroPittingResults()
         {
-            m_rows = new List<MicroPittingResultsRow>();
+            m_rows = new List<CVG>();
         }
 
         /// <summary>
         /// Exposes the live list, so callers can add or remove rows without going through AddRow.
         /// </summary>
-        public List<MicroPittingResultsRow> Rows { get { return m_rows; } }
+        public List<CVG> Rows { get { return m_rows; } }
 
         [Browsable(false)]
 		[Utility.Property.NamedObjectList("MicroPitting Results Row")]
-        public IReadOnlyList<MicroPittingResultsRow> ResultsRows
+        public IReadOnlyList<CVG> ResultsRows
         {
             get
             {
                 // Returns a sorted copy each call; the stored list keeps its own order, so
                 // ZeroPositions and ResultsData follow that order, not this one.
-                var rows = m_rows.OrderBy(x => x.RowOrderIndex).ToList();
+                var rows = m_rows.OrderBy(x => x).ToList();
                 return rows;
             }
         }
@@ -57,18 +57,18 @@ namespace CALLEMEX
                     switch (YDM.LYY.EWXT)
                     {
                         case CylindricalGearProfileMeasurementType.Diameter:
-                            result[i] = row.Diameter;
+                            result[i] = row.EEW;
                             break;
                         case CylindricalGearProfileMeasurementType.Radius:
-                            result[i] = row.Radius;
+                            result[i] = row.OXV;
                             break;
                         case CylindricalGearProfileMeasurementType.RollAngle:
-                            result[i] = row.RollAngle;
+                            result[i] = row.NSDT;
                             break;
 						case CylindricalGearProfileMeasurementType.RollDistance:
                         // Any unlisted measurement type falls back to roll distance.
                         default:
-                            result[i] = row.RollDistance;
+                            result[i] = row.PSDT;
                             break;
                     }
                 }
@@ -76,7 +76,7 @@ namespace CALLEMEX
             }
         }
 
-        public void AddRow(MicroPittingResultsRow row)
+        public void AddRow(CVG row)
         {
             m_rows.Add(row);
         }
@@ -109,7 +109,7 @@ namespace CALLEMEX
             if (measurementType == ScuffingMeshPointMeasurement.LineOfActionParameter)
             {
                 // A line of action parameter has no physical unit, so the axis is unitless.
-                physicalType = PhysicalQuantities.None;
+                physicalType = SCV.VU;
                 pointType = "Line Of Action Parameter";
             }
             else
@@ -131,7 +131,7 @@ namespace CALLEMEX
             // the profile.
             foreach (var row in m_rows)
             {
-                result.AddData(row.HelixFormMeasurementPosition(measurementType), Convert.ToDouble(info.GetValue(row)));
+                result.AddData(row.QHUT(measurementType), Convert.ToDouble(info.GetValue(row)));
             }
 		
             return result;
