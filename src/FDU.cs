@@ -17,9 +17,9 @@ namespace CALLEMEX
 
         readonly ZEM _alignment;
 
-        readonly XHU _flankAMinorPressureRelief;
-        readonly XHU _flankBMinorPressureRelief;
-
+        // The line of the first gear's reference tooth and the offsets of the mates: on involute
+        // flanks the pairs in contact run on from the reference tooth one base pitch apart, so
+        // none is offset.
         readonly int _criticalMateOffset, _highestMateOffset, _pitchIndex;
 
         #endregion
@@ -31,60 +31,31 @@ namespace CALLEMEX
         {
             progress.UpdateStatus("Calculating contact line information for roll angle #: " + (rollAngleIndex + 1));
             // If aborting, this returns before any field is set, so the alignment, offsets,
-            // contact zones and pressure reliefs keep their defaults.
+            // contact zones keep their defaults.
             if (progress.IsAborting)
                 return;
 
             _alignment = alignment;
             double rollAngle = this.RollAngle;
 
-            int indexLow = 0, indexHigh = 0;
-
-            _pitchIndex = Database.Mesh.IndexForRollAngle_Gear1(RollAngle, Database.HasConvolutionFlank);
-
-            int mate2Lowest = Database.Mesh.IndexForRollAngle_Gear2(RollAngle, Database.HasConvolutionFlank);
-            int mate2Highest = Database.Mesh.FirstMateIndexGreaterThanNotIncluding(RollAngle, Database.HasConvolutionFlank);
-            int mate2Critical = Database.Mesh.CriticalMateIndex(RollAngle, Database.HasConvolutionFlank);
-
-            indexHigh = mate2Lowest;
-
-            if (mate2Lowest > mate2Highest)
-            {
-                _criticalMateOffset = mate2Critical - _pitchIndex;
-                // Shifts the roll distance back by whole base pitches (angular pitch times base
-                // radius). For example, an offset of 2 with a 0.2 rad pitch and a 50 base radius
-                // moves it back by 20.
-                rollAngle -= _criticalMateOffset*Database.Mesh.Gear1.AngularPitch*Database.Mesh.Gear1.BaseRadius;
-            }
-
-            if (mate2Lowest > mate2Critical)
-            {
-                _highestMateOffset = mate2Highest - _pitchIndex;
-            }
+            // The pairs in contact at this roll distance (QYU.UGTT), as the mesh's roll settings
+            // (QYU.WFFT) give its path of contact; one contact line a pair, from the reference
+            // tooth's on.
+            QYU gearMesh = Database.MFW;
+            int indexLow = 0, indexHigh = gearMesh.UGTT(rollAngle, gearMesh.WFFT(Database.AXQT));
 
             List<PDU> mesh = new List<PDU>();
             for (int i = indexLow; i < indexHigh; i++)
             {
                 PDU line = new PDU(this, database, rollAngle, i);
-                // Lines that carry no positive load are not kept as contact zones.
-                if (0 < line.LoadSupported)
+                // Lines with no length on the path of contact are not kept as contact zones.
+                if (0 < line.JWV)
                 {
                     mesh.Add(line);
                 }
             }
 
             TLU = mesh.ToArray();
-
-            // Pressure reliefs are filled only for a convolution flank on the stylus side.
-            // Otherwise PressureReliefA and PressureReliefB stay null, and progress is not
-            // incremented.
-            if (Database.HasConvolutionFlank && Database.FlankAIsStylusSide)
-            {
-                _flankAMinorPressureRelief = Database.PressureReliefCache.FlankAPressureReliefFor(RollAngle, Database.XVV, SFQT);
-                _flankBMinorPressureRelief = Database.PressureReliefCache.FlankBPressureReliefFor(RollAngle, Database.XVV, SFQT);
-
-                progress.IncrementProgress(1);
-            }
         }
 
         #endregion
@@ -108,14 +79,14 @@ namespace CALLEMEX
         {
             const int pointCount = 40;
 
-            var faceWidthPoints = new DoubleRange(0, Database.Mesh.WidthForContact)
+            var faceWidthPoints = new DoubleRange(0, Database.MFW.UVGT)
                 .GriddedValues(pointCount, false).ToList();
             var numberOfPoints = new List<int>();
             foreach (var pt in faceWidthPoints)
             {
                 var value = pt;
                 numberOfPoints.Add(
-                    ContactLines.Where(x => x.RadiusIncludingSearch(value))
+                    ContactLines.Where(x => x.ZSQT(value))
                         .Count());
             }
 
@@ -126,8 +97,9 @@ namespace CALLEMEX
         {
             const int pointCount = 40;
 
+            // The profile positions the contact lines' strip ends reach.
             double lowerLimit, upperLimit;
-            EnumerableRange.GetRange(Database.ProfilePositions, out lowerLimit, out upperLimit);
+            EnumerableRange.GetRange(ContactLines.SelectMany(x => new[] { x.IHRT.JT.Min, x.IHRT.JT.Max }), out lowerLimit, out upperLimit);
             var profilePoints = new DoubleRange(lowerLimit, upperLimit)
                 .GriddedValues(pointCount, false);
             var numberOfPoints = new List<int>();
@@ -135,7 +107,7 @@ namespace CALLEMEX
             {
                 var value = pt;
                 numberOfPoints.Add(
-                    ContactLines.Where(x => x.AxialIncludingSearch(value))
+                    ContactLines.Where(x => x.SSQT(value))
                         .Count());
             }
 
@@ -179,73 +151,27 @@ namespace CALLEMEX
             get { return (RDU) EUGT; }
         }
 
+        /// <summary>
+        /// No minor pressure relief: the flanks are involutes, and the reliefs belong to a
+        /// convolution flank's stylus side.
+        /// </summary>
         public override XHU YLV
         {
-            get { return _flankAMinorPressureRelief; }
+            get { return null; }
         }
 
         public override XHU WLV
         {
-            get { return _flankBMinorPressureRelief; }
-        }
-
-        public double ProfileShift
-        {
-            get
-            {
-                double yaAdjustment = Database.ToothTip;
-                double pdu = (-ContactLines.Max(d => d.UpperPositions.Max()));
-                // The tooth tip is scaled by pinion sign and contact width and then added to the
-                // negated highest upper position. For example, a tip of 2, sign 1 and width 20 add
-                // 0.1.
-                double height = pdu + yaAdjustment/(Database.PinionSign*Database.Mesh.WidthForContact);
-                return height;
-            }
-        }
-
-        protected override bool LLV
-        {
-            get { return Database.HasConvolutionFlank && Database.Settings.LoadedProfilePlot.Enabled; }
-        }
-
-        public int FlankASteps
-        {
-            get { return Database.FlankASteps; }
-        }
-
-        public int FlankBSteps
-        {
-            get { return Database.FlankBSteps; }
-        }
-
-        public void ApplyLoad(double appliedTorque)
-        {
-            ApplyLoad(appliedTorque, 0, false, false);
+            get { return null; }
         }
 
         /// <summary>
-        /// Applies a torque and moment to this load distribution.
-        /// 
-        /// When calculated is set, each load distribution receives an approximate load based on the stiffness.
+        /// The loaded profile plot's Newton solve is for a convolution flank; involute flanks are
+        /// solved by relaxation.
         /// </summary>
-        public void ApplyLoadAtRotation(double appliedTorque, double appliedMoment, bool calculated)
+        protected override bool LLV
         {
-            // Cached values are cleared before the torque and moment settings change and the data
-            // caches are rebuilt, so nothing derived from the previous load survives.
-            ClearCalculatedValues();
-            Database.Settings.AppliedTorque = appliedTorque;
-            Database.Settings.HelicalMoment = appliedMoment;
-            Database.MonolithicDataCache.CalculateDataCaches();
-            if (calculated)
-            {
-                // One approximate load is taken per raster step, from the stiffness, instead of
-                // solving the load split. The false flag is passed through unchanged.
-                var approxLoad = LoadBasedOnStiffness(appliedTorque);
-                for (int i = 0; i < SFQT; ++i)
-                    SPQT[i].ApplyLoad(approxLoad[i], false);
-            }
-            else
-                ApplyLoad(appliedTorque);
+            get { return false; }
         }
 
         /// <summary>
@@ -257,7 +183,7 @@ namespace CALLEMEX
             {
                 double cache = 0;
                 for (var index = 0; index < SFQT; ++index)
-                    cache += SPQT[index].Load;
+                    cache += SPQT[index].WOQT;
                 return cache;
             }
         }
@@ -265,12 +191,13 @@ namespace CALLEMEX
         public double LowestEffectiveFaceWidth
         {
             // Clamped so a line starting before the face edge never gives a negative width.
-            get { return Math.Max(ContactLines.Min(d => d.LowerPositions.Min()), 0); }
+            get { return Math.Max(ContactLines.Min(d => d.IHRT.ET.Min), 0); }
         }
 
         public double HighestEffectiveFaceWidth
         {
-            get { return OSQT.HighestFaceWidth; }
+            // Clamped so a line running past the face edge never gives more than the face width.
+            get { return Math.Min(ContactLines.Max(d => d.IHRT.ET.Max), Database.MFW.UVGT); }
         }
 
         [ExpandableProperty("Mesh Alignment")]
@@ -284,11 +211,6 @@ namespace CALLEMEX
             get { return OSQT.MT.UT; }
         }
 
-        public double MeshDeflectionAtRotation
-        {
-            get { return ContactLines.Sum(x => x.MeshDeflectionAtRotation); }
-        }
-
         public double LoadSupported(DoubleRange profileRange, out double weight)
         {
             double cache = 0;
@@ -299,7 +221,7 @@ namespace CALLEMEX
                 double s;
                 // Each line returns its average deflection over the range and adds its own weight
                 // to the total.
-                cache += line.AverageDeflectionAtProfile(profileRange, Database.Gear1.Mesh, out s);
+                cache += line.FHRT(profileRange, Database.ITGT.MFW, out s);
                 weight += s;
             }
 
@@ -316,11 +238,11 @@ namespace CALLEMEX
                 // it. Every line must return at least as many loads as the first one. With no
                 // contact lines, both the result and the map are null.
                 if (l == null)
-                    l = line.RatingLoadsAlongFaceWidth(out ratingFaceWidthMap);
+                    l = line.TTRT(out ratingFaceWidthMap);
                 else
                 {
                     MatrixMxN ratingFaceWidthMapOut;
-                    double[] val = line.RatingLoadsAlongFaceWidth(out ratingFaceWidthMapOut);
+                    double[] val = line.TTRT(out ratingFaceWidthMapOut);
                     for (int i = 0; i < l.Length; i++)
                     {
                         l[i] += val[i];
@@ -332,60 +254,61 @@ namespace CALLEMEX
             return l;
         }
 
-        protected double LoadConducementStep
-        {
-            get
-            {
-                // Load per unit contact length, divided by cos(helix) when normal load is used.
-                // For example, a contact length of 20 and a 30° helix give 1/20/0.866 ≈ 0.0577.
-                return 1 / Database.ContactLength / (Database.Mesh.Geometry.Options.UseNormalLoad ? Math.Cos(Database.Mesh.Geometry.HelixAngle) : 1);
-            }
-        }
-
         public override double CLV()
         {
-            // Cached because each evaluation builds and loads a second distribution.
-            // ApplyLoadAtRotation clears cached values, so a new torque does not reuse an old
-            // result.
+            // Cached because each evaluation builds and loads two more distributions.
             return Cache.GetOrSetCached("CalculatedMeshStiffnessAtRotation"
                 , () => InnerCalculatedMeshStiffnessAtRotation());
         }
 
         double InnerCalculatedMeshStiffnessAtRotation()
         {
-            double l = MeshDeflectionAtRotation;
+            // No stiffness before the transmission error under load is solved.
+            if (SFQT == 0 || FPQT == 0.0)
+                return 0.0;
             const double stepRatio = 0.001;
-            double q = this.AppliedTorque*stepRatio;
-            // A separate distribution is solved at the raised torque so that this one's loads and
-            // caches stay as they are. The null progress keeps this inner solve from reporting
-            // status or counting toward progress.
-            var next = new FDU(Database, this.CPQT, this.OSQT, TaskProgress.NullTaskProgress);
-            next.ApplyLoad(this.AppliedTorque + q);
-            double y = next.MeshDeflectionAtRotation;
-            double u = q*Math.Cos(Database.Mesh.Geometry.HelixAngle);
-            // Finite difference: the extra deflection divided by the extra load along the line of
-            // action. For example, a torque of 1000 gives q = 1, and with a 30° helix u = 0.866,
-            // so a deflection rise of 0.002 gives 0.00231.
-            double t = (y - l)/u;
-            return t;
+            double step = Math.Abs(FPQT) * stepRatio;
+            // Separate distributions are loaded at this transmission error and a little past it,
+            // so that this one's loads and caches stay as they are. The null progress keeps these
+            // inner solves from reporting status or counting toward progress.
+            double l = LoadAtTransmissionError(FPQT);
+            double y = LoadAtTransmissionError(FPQT + step);
+            // Finite difference: the extra load over the extra approach of the flanks.
+            return (y - l) / step;
         }
 
+        /// <summary>
+        /// The total load the contact lines carry at transmission error P, on a copy of this
+        /// distribution with the same tooth offsets.
+        /// </summary>
+        double LoadAtTransmissionError(double P)
+        {
+            var copy = new FDU(Database, this.CPQT, this.OSQT, TaskProgress.NullTaskProgress)
+            {
+                QPQT = QPQT,
+                RPQT = RPQT,
+                FPQT = P,
+            };
+            copy.OAV();
+            copy.BPQT(P, 0, false, false);
+            return copy.XPQT;
+        }
+
+        /// <summary>
+        /// The flanks are involutes, for which the Love influence method holds.
+        /// </summary>
         protected override ContactInfluenceMethod FLV
         {
             get
             {
-                // Without a convolution flank, the Love influence method is always used, and the
-                // plot setting is ignored.
-                if (!Database.HasConvolutionFlank)
-                    return ContactInfluenceMethod.LoveInfluenceMethod;
-                return Database.Settings.LoadedProfilePlot.InfluenceMethod;
+                return ContactInfluenceMethod.LoveInfluenceMethod;
             }
         }
 
         public double LoadRate()
         {
             // Stiffness per unit of contact width.
-            return CLV()/Database.Mesh.WidthForContact;
+            return CLV()/Database.MFW.UVGT;
         }
 
         public BEM YSQT(GDU g)
