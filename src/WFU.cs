@@ -494,6 +494,17 @@ namespace CALLEMEX
 			}
 		}
 
+		/// <summary>
+		/// The wheel addendum factor a that gives the wheel addendum multiplier (wheel addendum over
+		/// module) P at this gear ratio u and working depth factor h_k, the multiplier being
+		/// a + (h_k / 2 - a) / u^2.
+		/// </summary>
+		private double DSCT( double wheelAddendumMultiplier )
+		{
+			double ratioSquared = BYCT * BYCT;
+			return ( wheelAddendumMultiplier - FDL / ( 2.0 * ratioSquared ) ) / ( 1.0 - 1.0 / ratioSquared );
+		}
+
 		public override double ADL
 		{
 			get
