@@ -648,7 +648,7 @@ namespace CALLEMEX
                     }
                     else if (this.IsKimosOrGEMS)
                     {
-                        if (this.ImportedDesign == null)
+                        if (this.HTL == null)
                         {
                             num = double.NaN;
                         }
@@ -656,7 +656,7 @@ namespace CALLEMEX
                         {
                             // The imported thickness factor has the opposite sign to this class's
                             // factor.
-                            num = -this.ImportedDesign.ThicknessData.ThicknessFactor;
+                            num = -this.HTL.ThicknessData.ThicknessFactor;
                         }
                     }
                     else
@@ -1003,7 +1003,7 @@ namespace CALLEMEX
                 }
                 if (this.IsKimosOrGEMS)
                 {
-                    if (this.ImportedDesign == null)
+                    if (this.HTL == null)
                     {
                         return double.NaN;
                     }
@@ -1288,7 +1288,7 @@ namespace CALLEMEX
         {
             // This is the cutter tilt correction: mean cutter radius over twice Rm, less the
             // projected wheel mean dedendum over tan(root angle).
-            double num = this.MeanCutterRadius / (2.0 * this.Wheel.MeanConeDistance) - this.Wheel.MeanDedendum * Math.Cos(this.Wheel.DedendumAngle) / Math.Tan(this.Wheel.RootAngle);
+            double num = this.CutterRadius / (2.0 * this.Wheel.MeanConeDistance) - this.Wheel.MeanDedendum * Math.Cos(this.Wheel.DedendumAngle) / Math.Tan(this.Wheel.RootAngle);
             return num;
         }
 
@@ -2853,11 +2853,11 @@ namespace CALLEMEX
                 }
                 if (this.IsKimosOrGEMS)
                 {
-                    if (this.Wheel.ImportedGeometry == null)
+                    if (this.Wheel.OHFT == null)
                     {
                         return double.NaN;
                     }
-                    return this.Wheel.ImportedGeometry.OuterWholeDepth;
+                    return this.Wheel.OHFT.RG;
                 }
                 if (this.ToothProportionsInputMethod == ToothProportionsInputMethod.DirectDimensionalInput)
                 {
@@ -2894,11 +2894,11 @@ namespace CALLEMEX
                 }
                 if (this.IsKimosOrGEMS)
                 {
-                    if (this.Wheel.ImportedGeometry == null)
+                    if (this.Wheel.OHFT == null)
                     {
                         return double.NaN;
                     }
-                    return this.Wheel.ImportedGeometry.OuterWorkingDepth;
+                    return this.Wheel.OHFT.KG;
                 }
                 if (this.ToothProportionsInputMethod == ToothProportionsInputMethod.DirectDimensionalInput)
                 {
@@ -2924,11 +2924,11 @@ namespace CALLEMEX
             {
                 if (this.IsKimosOrGEMS)
                 {
-                    if (this.ImportedDesign == null)
+                    if (this.HTL == null)
                     {
                         return double.NaN;
                     }
-                    return this.Wheel.ImportedGeometry.MeanWorkingDepth;
+                    return this.Pinion.OHFT.KT + this.Wheel.OHFT.KT;
                 }
                 double num = this.PinionMeanAddendum + this.WheelMeanAddendum;
                 return num;
@@ -2942,11 +2942,11 @@ namespace CALLEMEX
             {
                 if (this.IsKimosOrGEMS)
                 {
-                    if (this.ImportedDesign == null)
+                    if (this.HTL == null)
                     {
                         return double.NaN;
                     }
-                    return this.Wheel.ImportedGeometry.MeanWholeDepth;
+                    return this.Wheel.OHFT.KT + this.Wheel.OHFT.XT;
                 }
                 double num = this.MeanWorkingDepth + this.Clearance;
                 return num;
@@ -3328,7 +3328,7 @@ namespace CALLEMEX
                     design.StrengthFactor = this.StrengthFactor;
                     break;
             }
-            design.CutterRadius = this.NominalCutterRadius;
+            design.CutterRadius = this.CutterRadius;
             design.CutterMethod = this.ManufacturingMethod;
             if (this.ManufacturingMethod == GleasonCALLEMEXLink.CutterMethod.FaceMilling)
             {

@@ -142,7 +142,40 @@ namespace CALLEMEX.Gears.GearDesigns.Bevel
         {
         }
 
-        public sealed override void WUL(XElement xElement) => ImportXml(xElement);
+        /// <summary>
+        /// Reads a design from a legacy XML file (the wheel's mean pitch diameter, face width and
+        /// depths); it runs before ImportXml. The base reads nothing.
+        /// </summary>
+        public virtual void Load(XElement element)
+        {
+        }
+
+        public sealed override void WUL(XElement xElement)
+        {
+            Load(xElement);
+            ImportXml(xElement);
+        }
+
+        /// <summary>
+        /// Reads the set's own attributes from its element, before its children and per-gear values.
+        /// </summary>
+        protected virtual void LoadXml(XmlElement element) => base.PHL(element);
+
+        protected sealed override void PHL(XmlElement xmlElement) => LoadXml(xmlElement);
+
+        /// <summary>
+        /// Reads the per-gear values of the set (the "Gears" children, each by its GearID), last.
+        /// </summary>
+        protected virtual void LoadExtremeNumericAndBooleanFromXmlElement(XmlElement valuesElement) => base.LSV(valuesElement);
+
+        public sealed override void LSV(XmlElement e) => LoadExtremeNumericAndBooleanFromXmlElement(e);
+
+        /// <summary>
+        /// Writes the set's own data to its element.
+        /// </summary>
+        protected virtual void WriteXmlCustom(XmlElement element, bool byRef) => base.YGO(element, byRef);
+
+        protected sealed override void YGO(XmlElement e, bool includeCalculatedStuff) => WriteXmlCustom(e, includeCalculatedStuff);
 
         public virtual UndoableChange CreateUndoAction(PropertyChange change, object newValue) => null;
     }
