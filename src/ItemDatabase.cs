@@ -44,6 +44,8 @@ namespace CALLEMEX
 
         public T this[YGW key] => items.FirstOrDefault(x => x.Key.Equals(key)).Value;
 
+        protected override object ItemNamed(string name) => this[name];
+
         public bool MAV(object item) => items.Any(x => ReferenceEquals(x.Value, item));
 
         // Adds an item under its own name, made unique within the database.

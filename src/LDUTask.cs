@@ -251,7 +251,7 @@ namespace CALLEMEX {
             } catch (System.Exception e) {
                 // Any failure, including a read error inside SIFT, surfaces as a
                 // CommandFailedException that wraps the cause.
-                throw new CALLEMEX.Utility.Undo.CommandFailedException("FCA import failed", e);
+                throw new CommandFailedException("FCA import failed", e);
             }
         }
         private System.Collections.Generic.IEnumerable<SPV> GetStatusCommands()

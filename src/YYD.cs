@@ -959,6 +959,17 @@ namespace CALLEMEX
         #endregion
 
         #region 校正参数
+        /// <summary>
+        /// How far the shaper's base pitch may differ from the gear's (CGM.YT of each, which
+        /// carries the base helix angle) before the shaper is reported as not matching: a length
+        /// tolerance of 1 nm, like the cutters' other length comparisons, unless the user sets one.
+        /// </summary>
+        [Description("Tolerance for the check that the base helix (base pitch) of the shaper and the gear match.")]
+        [MetadataProperty("Base Helix Match Tolerance", MeasurementType.MeasuredLength)]
+        public Overridable<double> PAJT { get => baseHelixMatchTolerance; set { baseHelixMatchTolerance = value; OnChanged(); } }
+
+        private Overridable<double> baseHelixMatchTolerance = new Overridable<double>(1e-9, 1e-9, false);
+
         protected override bool FNV(FZD P, bool TT, string GT, HAL DT)
         {
             var valid = base.FNV(P, TT, GT, DT);
