@@ -44,16 +44,10 @@ namespace CALLEMEX
         {
             var form = new KKM(MT.VU) { UM = MT.UM };
             KGE motion = XT;
-            List<ETE> pieces = MT.UU.ToList();
-            double start = 0.0;
             foreach (FlankSections section in Enum.GetValues(typeof(FlankSections)))
             {
-                GSM cutter = MT[section];
-                if (cutter == null)
-                    continue;
-                double end = start + cutter.TRange.Spread, tolerance = 1e-12 * Math.Max(1.0, Math.Abs(end));
                 var cut = new List<GSM>();
-                foreach (ETE piece in pieces.Where(p => p.TRange.Min >= start - tolerance && p.TRange.Max <= end + tolerance))
+                foreach (ETE piece in MT.SectionPieces(section))
                 {
                     DoubleRange range = P(piece);
                     if (range.Spread > 0.0)
@@ -62,7 +56,6 @@ namespace CALLEMEX
                 GSM made = ESM.P(cut);
                 if (made != null)
                     form[section] = made;
-                start = end;
             }
             return form;
         }

@@ -5,8 +5,9 @@ using CALLEMEX.MathUtility;
 
 namespace CALLEMEX
 {
-    // A curve made of pieces joined end to end; each piece takes the span of its own parameter
-    // range in turn, from 0.
+    // A curve made of pieces joined end to end. Pieces whose parameter ranges follow on from one
+    // another keep them, the curve's parameter being theirs; otherwise each piece takes the span
+    // of its own range in turn, from 0.
     public class HHE : GSM
     {
         private readonly List<GSM> pieces;
@@ -19,14 +20,19 @@ namespace CALLEMEX
         public HHE(IEnumerable<GSM> pieces)
         {
             this.pieces = pieces.Where(p => p != null).ToList();
-            double start = 0.0;
+            bool following = this.pieces.Count > 0 && Enumerable.Range(1, this.pieces.Count - 1).All(i =>
+                Math.Abs(this.pieces[i].TRange.Min - this.pieces[i - 1].TRange.Max) <= 1e-12 * Math.Max(1.0, Math.Abs(this.pieces[i - 1].TRange.Max)));
+            double first = following ? this.pieces[0].TRange.Min : 0.0, start = first;
             foreach (GSM piece in this.pieces)
             {
                 starts.Add(start);
                 start += piece.TRange.Spread;
             }
-            TRange = new DoubleRange(0.0, start);
+            TRange = new DoubleRange(first, start);
         }
+
+        // The span of the curve's parameter that the piece of the index takes.
+        internal DoubleRange SpanOf(int P) => new DoubleRange(starts[P], starts[P] + pieces[P].TRange.Spread);
 
         public IReadOnlyList<GSM> Pieces => pieces;
 

@@ -96,6 +96,17 @@ namespace CALLEMEX
 
         private HHE whole;
 
+        // The basic pieces of the section, on the form's parameter (as UU gives them).
+        internal IEnumerable<ETE> SectionPieces(FlankSections P)
+        {
+            GSM section = this[P];
+            if (section == null)
+                return Enumerable.Empty<ETE>();
+            DoubleRange span = Whole.SpanOf(HX.ToList().IndexOf(section));
+            double tolerance = 1e-12 * Math.Max(1.0, Math.Abs(span.Max));
+            return UU.Where(p => p.TRange.Min >= span.Min - tolerance && p.TRange.Max <= span.Max + tolerance);
+        }
+
         public override DoubleRange TRange => Whole.TRange;
 
         public override UZP VQ(double t) => Whole.VQ(t);
@@ -282,17 +293,17 @@ namespace CALLEMEX
         // cut to its part between them, the sections outside left out.
         public new KKM VJ(DoubleRange P, bool TT = false)
         {
-            double lo = Math.Min(P.Min, P.Max), hi = Math.Max(P.Min, P.Max), start = 0.0;
+            double lo = Math.Min(P.Min, P.Max), hi = Math.Max(P.Min, P.Max);
             var form = new KKM(VU) { UM = UM };
-            for (int i = 0; i < sections.Length; i++)
+            for (int i = 0, k = 0; i < sections.Length; i++)
             {
                 GSM section = sections[i];
                 if (section == null)
                     continue;
-                double end = start + section.TRange.Spread, a = Math.Max(lo, start), b = Math.Min(hi, end);
+                DoubleRange span = Whole.SpanOf(k++);
+                double a = Math.Max(lo, span.Min), b = Math.Min(hi, span.Max);
                 if (b > a)
-                    form.sections[i] = a <= start && b >= end ? section : section.VJ(section.TRange.Min + a - start, section.TRange.Min + b - start, TT);
-                start = end;
+                    form.sections[i] = a <= span.Min && b >= span.Max ? section : section.VJ(section.TRange.Min + a - span.Min, section.TRange.Min + b - span.Min, TT);
             }
             return form;
         }
