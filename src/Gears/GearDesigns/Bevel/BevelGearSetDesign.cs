@@ -177,6 +177,28 @@ namespace CALLEMEX.Gears.GearDesigns.Bevel
 
         protected sealed override void YGO(XmlElement e, bool includeCalculatedStuff) => WriteXmlCustom(e, includeCalculatedStuff);
 
+        /// <summary>
+        /// The design checks, on a design validity status; the base runs the checks of the set.
+        /// </summary>
+        protected virtual void updateValidityMessage(DesignValidityStatus status, bool stopOnFirstError, bool stopOnFirstErrorOrWarning, bool isTemporaryStatus) => base.updateValidityMessage(status, stopOnFirstError, stopOnFirstErrorOrWarning, isTemporaryStatus);
+
+        /// <summary>
+        /// The checks of the imported and CAGE data, after the design checks; the base has none.
+        /// </summary>
+        protected virtual void updateValidityMessage(Status status, bool stopOnFirstError, bool stopOnFirstErrorOrWarning, bool isTemporaryStatus)
+        {
+        }
+
+        protected sealed override void updateValidityMessage(HAL status, bool stopOnFirstError, bool stopOnFirstErrorOrWarning, bool isTemporaryStatus)
+        {
+            var designStatus = new DesignValidityStatus();
+            updateValidityMessage(designStatus, stopOnFirstError, stopOnFirstErrorOrWarning, isTemporaryStatus);
+            status.FZRG(designStatus);
+            var dataStatus = new Status();
+            updateValidityMessage(dataStatus, stopOnFirstError, stopOnFirstErrorOrWarning, isTemporaryStatus);
+            status.FZRG(dataStatus);
+        }
+
         public virtual UndoableChange CreateUndoAction(PropertyChange change, object newValue) => null;
     }
 }
