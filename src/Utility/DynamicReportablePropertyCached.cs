@@ -17,7 +17,7 @@ namespace CALLEMEX.Utility
             IOO();
         }
 
-        public void NotifyCagePropertyChanged()
+        public virtual void NotifyCagePropertyChanged()
         {
             onPropertyChanged();
         }
