@@ -970,14 +970,14 @@ namespace CALLEMEX
                 {
                     foreach (var mesh in MeshList)
                     {
-                        mesh.LoadDistributionMethod = LoadDistributionFactorMethods.FromMisalignment;
+                        mesh.LoadDistributionFactorMethodIndependent = LoadDistributionFactorMethods.FromMisalignment;
                     }
                 }
                 else
                 {
                     foreach (var mesh in MeshList)
                     {
-                        mesh.LoadDistributionMethod = LoadDistributionFactorMethods.FromTable;
+                        mesh.LoadDistributionFactorMethodIndependent = LoadDistributionFactorMethods.FromTable;
                     }
                 }
             }
@@ -1003,7 +1003,7 @@ namespace CALLEMEX
             // file is made positive.
             if (element.HasAttribute("WheelInnerCutterBladeAngleConvex"))
             {
-                Wheel.Cutter.InnerBladeAngleConvex = Math.Abs(HRV.ReadAttribute<double>(element, "WheelInnerCutterBladeAngleConvex"));
+                Wheel.Cutter.BladeAngleConvex = Math.Abs(HRV.ReadAttribute<double>(element, "WheelInnerCutterBladeAngleConvex"));
             }
 
 
@@ -1022,7 +1022,7 @@ namespace CALLEMEX
             {
                 foreach (var mesh in MeshList)
                 {
-                    mesh.LoadDistributionMethod = HRV.ReadAttribute<LoadDistributionFactorMethods>(element, "LoadDistributionMethod");
+                    mesh.LoadDistributionFactorMethodIndependent = HRV.ReadAttribute<LoadDistributionFactorMethods>(element, "LoadDistributionMethod");
 
                 }
             }
