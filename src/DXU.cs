@@ -620,9 +620,9 @@ namespace CALLEMEX
         private IEnumerable<SPV> CutterSuggestions()
         {
             List<AOV> suggestions = new List<AOV>();
-            // VXU.FT is evaluated twice; the second call's result is the one stored.
-            if (VXU.FT(LKKT, MML, false) != null)
-                suggestions.Add(XSV.LERG(this, x => x.PCKT, VXU.FT(LKKT, MML, false)));
+            // CutterRange.GetFirstWithRadiusAbove is evaluated twice; the second call's result is the one stored.
+            if (CutterRange.GetFirstWithRadiusAbove(LKKT, MML, false) != null)
+                suggestions.Add(XSV.LERG(this, x => x.PCKT, CutterRange.GetFirstWithRadiusAbove(LKKT, MML, false)));
             return suggestions;
         }
         public override double GEL

@@ -849,10 +849,10 @@ namespace CALLEMEX
                 eq[11] = eq[2] / (2 * Math.Sin(eq[21]));
                 eq[12] = CRKT(eq[6]);
                 eq[13] = Math.Atan(Math.Sin(eq[21]) * Math.Tan(eq[3]));
-                eq[14] = NCKT(eq[6]).AT * KWP.RT(Math.Cos(RRKT - eq[12]));
+                eq[14] = NCKT(eq[6]).CutterRadius * KWP.RT(Math.Cos(RRKT - eq[12]));
                 eq[15] = eq[11] * Math.Cos(RRKT + eq[13]) * Math.Cos(RRKT);
                 eq[16] = Math.Sin(eq[5]) * Math.Cos(eq[13]) * Math.Cos(eq[12]);
-                eq[17] = eq[11] * Math.Cos(RRKT) + NCKT(eq[6]).AT * Math.Sin(eq[12]);
+                eq[17] = eq[11] * Math.Cos(RRKT) + NCKT(eq[6]).CutterRadius * Math.Sin(eq[12]);
                 eq[18] = Math.Cos(eq[7]) * Math.Cos(RRKT + eq[13]) - Math.Sin(RRKT + eq[13] - eq[12]) * Math.Sin(eq[5]) / Math.Cos(RRKT - eq[12]);
                 eq[19] = eq[14] * eq[15] / (eq[16] * eq[17] + eq[14] * eq[18]);
                 // The pinion pitch angle is taken again from the converged-cone-distance candidate
@@ -1378,11 +1378,11 @@ namespace CALLEMEX
 
         private IEnumerable<SPV> CutterSuggestions()
         {
-            // Only offers a cutter when VXU.FT finds one for LKKT and the current module.
+            // Only offers a cutter when CutterRange.GetFirstWithRadiusAbove finds one for LKKT and the current module.
             // Otherwise the suggestion list is empty.
-            if (VXU.FT(LKKT, MML, false) != null)
+            if (CutterRange.GetFirstWithRadiusAbove(LKKT, MML, false) != null)
             {
-                return new AOV[] { XSV.LERG<KXU, VXU, VXU>(this, x => x.PCKT, VXU.FT(LKKT, MML, false)) };
+                return new AOV[] { XSV.LERG<KXU, CutterRange, CutterRange>(this, x => x.PCKT, CutterRange.GetFirstWithRadiusAbove(LKKT, MML, false)) };
             }
             return Array.Empty<SPV>();
         }

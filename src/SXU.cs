@@ -130,7 +130,7 @@ namespace CALLEMEX {
 		/// selected.
 		/// </summary>
 		protected void DRKT() {
-			foreach (VXU settings in VXU.RT(MML,
+			foreach (CutterRange settings in CutterRange.GetCutterRanges(MML,
 																 false)) {
 				// Each candidate is stored before it is tested because the checks read the cutter
 				// through PCKT.
@@ -252,10 +252,10 @@ namespace CALLEMEX {
 		public double KRKT => CRKT(MML);
 
 		protected double CRKT(double module) {
-			VXU settings = NCKT(module);
+			CutterRange settings = NCKT(module);
 			// Lead angle from module times starts over twice the cutter radius; module 5, 5 starts
 			// and radius 100 give asin(0.125), about 7.2 degrees.
-			return Asin(module * settings.IT / (2 * settings.AT));
+			return Asin(module * settings.NumberOfBladeGroups / (2 * settings.CutterRadius));
 		}
 
 		[SFL("Machine Distance",
@@ -765,12 +765,12 @@ namespace CALLEMEX {
 		public ListWithSelectedItem<string> ICKT {
 			get {
 				List<string> names = new();
-				foreach (VXU settings in VXU.RT(MML,
+				foreach (CutterRange settings in CutterRange.GetCutterRanges(MML,
 																	 false))
-					names.Add(settings.VT);
+					names.Add(settings.Description);
 				// The list is rebuilt for the current module on every read; the selected entry
 				// comes from PCKT, which may have fallen back to the first option.
-				return new(PCKT.VT,
+				return new(PCKT.Description,
 								 names);
 			}
 			set {
@@ -778,9 +778,9 @@ namespace CALLEMEX {
 				// selection unchanged.
 				if (value != null) {
 					string selected = value.SelectedItem;
-					foreach (VXU settings in VXU.RT(MML,
+					foreach (CutterRange settings in CutterRange.GetCutterRanges(MML,
 																		 false))
-						if (settings.VT == selected) {
+						if (settings.Description == selected) {
 							PCKT = settings;
 							break;
 						}
@@ -790,10 +790,10 @@ namespace CALLEMEX {
 
 		[Browsable(false),
 		 SFL("Cutter Machine Settings")]
-		public VXU PCKT {
+		public CutterRange PCKT {
 			get => NCKT(MML);
 			set {
-				machineOptionsIndex = value.NT;
+				machineOptionsIndex = value.Index;
 				AWRT();
 			}
 		}
@@ -803,13 +803,13 @@ namespace CALLEMEX {
 		/// and saves that fallback index so later reads agree; an empty list for the module throws
 		/// here.
 		/// </summary>
-		protected VXU NCKT(double module) {
-			VXU result = VXU.QT(machineOptionsIndex);
-			List<VXU> available = VXU.RT(module,
+		protected CutterRange NCKT(double module) {
+			CutterRange result = CutterRange.GetByIndex(machineOptionsIndex);
+			List<CutterRange> available = CutterRange.GetCutterRanges(module,
 														 false);
 			if (!available.Contains(result)) {
 				result = available[0];
-				machineOptionsIndex = result.NT;
+				machineOptionsIndex = result.Index;
 			}
 			return result;
 		}
@@ -817,17 +817,17 @@ namespace CALLEMEX {
 		[SFL("Cutter Radius",
 					 MeasurementType.LENGTH)]
 		[Category("Gear Cutting Machine")]
-		public override double VQL => PCKT.AT;
+		public override double VQL => PCKT.CutterRadius;
 
 		[SFL("Cutter Module",
 					 MeasurementType.LENGTH)]
 		[Category("Gear Cutting Machine")]
-		public double AVGT => VXU.KT(MML)[0].GT;
+		public double AVGT => CutterRange.GetBladeModuleRanges(MML)[0].BladeModule;
 
 		[SFL("Number of Starts",
 					 MeasurementType.NUMBER)]
 		[Category("Gear Cutting Machine")]
-		public double OCKT => PCKT.IT;
+		public double OCKT => PCKT.NumberOfBladeGroups;
 
 		protected override IEnumerable<Expression<GXL>> invalidReportableProperties {
 			get {
