@@ -196,6 +196,60 @@ namespace CALLEMEX
         public bool ZUGT() => VUGT.ZUGT();
 
         /// <summary>
+        /// Imports the measured micro geometry of the flank from an LDP file (P is its path). A trace
+        /// gives the measured profile and lead, used in place of the specified ones: of several, the
+        /// profile measured nearest the middle of the face width and the lead nearest the middle of
+        /// the profile, where they are measured by rule. A topology gives the measured map (UUAT).
+        /// </summary>
+        public void HUAT(string P)
+        {
+            ExternalMicroGeometryFile file;
+            using (var reader = new System.IO.StreamReader(P))
+            {
+                file = new ExternalMicroGeometryFile(reader, this);
+            }
+
+            if (file.Type == Gears.GearDesigns.Cylindrical.MicroGeometry.LdpExternalMicroGeometryType.Trace)
+            {
+                if (file.PROFILES.Count > 0)
+                {
+                    OUGT.OQGT(file.PROFILES[NearestTheMiddle(file.INVOLUTES, file.PROFILES.Count)]);
+                }
+                if (file.LEADS.Count > 0)
+                {
+                    VUGT.FMGT(file.LEADS[NearestTheMiddle(file.MODIFICATIONS, file.LEADS.Count)]);
+                }
+                return;
+            }
+
+            var map = new XEM { KG = file.Type.Value };
+            map.IG.AddRange(file.INVOLUTES);
+            map.JG.AddRange(file.PROFILES);
+            map.PG.AddRange(file.MODIFICATIONS);
+            map.QG.AddRange(file.LEADS);
+            UUAT = new QEM(this, map);
+        }
+
+        // The index of the measurement whose position (a factor from 0 to 1) is nearest 0.5; the
+        // first when the positions do not match the measurements.
+        private static int NearestTheMiddle(List<double> positions, int count)
+        {
+            if (positions.Count != count)
+            {
+                return 0;
+            }
+            int nearest = 0;
+            for (int i = 1; i < count; i++)
+            {
+                if (Math.Abs(positions[i] - 0.5) < Math.Abs(positions[nearest] - 0.5))
+                {
+                    nearest = i;
+                }
+            }
+            return nearest;
+        }
+
+        /// <summary>
         /// The design deviation and its upper (KGAT) and lower (CGAT) limits at a roll distance, for
         /// a profile tolerance chart. The nominal total profile is the modification alone.
         /// </summary>
