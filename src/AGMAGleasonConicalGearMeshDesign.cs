@@ -159,7 +159,7 @@ namespace CALLEMEX
                 if (DesignSettings.UserSpecifiedLoadDistributionFactor) return false;
                 if (!PinionGearData.AllConditionsForAutomaticSpecialProfilesRatingPresent_) return false;
                 if (!WheelGearData.AllConditionsForAutomaticSpecialProfilesRatingPresent_) return false;
-                if (DesignSettings.cutterMethod == CALLEMEX.GleasonCALLEMEXLink.CutterMethod.k40hP) return false;
+                if (DesignSettings.ManufacturingMethod == CALLEMEX.GleasonCALLEMEXLink.CutterMethod.k40hP) return false;
                 return true;
             }
         }
@@ -697,7 +697,7 @@ namespace CALLEMEX
                     yield return () => ToothLengthwiseCurvatureFactor;
                     yield return () => IsCrowned;
                 }
-                if (DesignSettings.IsISO10300Rating)
+                if (DesignSettings.IsISORating)
                 {
                     yield return () => TemperatureFactor;
                     yield return () => SizeFactorContact;
