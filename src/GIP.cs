@@ -66,6 +66,18 @@ namespace CALLEMEX
         public double GWHT { get; set; }
 
         /// <summary>
+        /// Shear modulus of the isotropic material, from Young's modulus and Poisson's ratio:
+        /// G = E / (2 (1 + ν)).
+        /// </summary>
+        public double UWHT => ELO / (2 * (1 + DWHT));
+
+        /// <summary>
+        /// True for a gear material, which is rated by its own S-N curves; false for a material
+        /// that only carries the general properties.
+        /// </summary>
+        protected virtual bool OFV => false;
+
+        /// <summary>
         /// Yield (proof) strength.
         /// </summary>
         public double NCV { get; set; }
