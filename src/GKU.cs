@@ -324,7 +324,34 @@ namespace CALLEMEX
       {
          // Cached per flank under "MeshAlignments" plus the flank name. Alignments use the
          // settings without offset, while contact numbers use the settings with offset.
-         return Cache.GetOrAdd<List<ZEM>>("MeshAlignments" + flank, () => GearSet.GetMeshLineLengths(AnalysisSegment, flank, 0d, 0d, RollSettingsWithoutOffset()));
+         return Cache.GetOrAdd<List<ZEM>>("MeshAlignments" + flank, () => CalculateMeshAlignments(flank, RollSettingsWithoutOffset()));
+      }
+
+      /// <summary>
+      /// The mesh alignments at the model's rotations (KCRT), the first gear turned through one
+      /// angular pitch, the mesh cycle, and the second gear with it at the tooth ratio (against
+      /// it in an external mesh, with it in an internal one); each at the start of the face, with
+      /// its pairs in contact, in the order of the first gear's roll distance.
+      /// </summary>
+      private List<ZEM> CalculateMeshAlignments(CylindricalFlanks flank, FTM rollSettings)
+      {
+         DZU first = GearSet.ITGT;
+         DZU second = GearSet.PTGT;
+         double ratio = Math.Abs((double)first.SYO / second.SYO);
+         List<ZEM> alignments = new List<ZEM>();
+         for (int i = 0; i < KCRT; i++)
+         {
+            double angle = first.YYRT * i / KCRT;
+            double secondAngle = -GearSet.ZBV * ratio * angle;
+            ZEM alignment = new ZEM(
+               first.CGRT(angle, GearSet.FTGT, GearSet, flank, 0d, 0d, rollSettings),
+               second.CGRT(secondAngle, GearSet.XTGT, GearSet, flank, 0d, 0d, rollSettings))
+            { JT = angle };
+            alignment.RT = GearSet.UGTT(alignment.MT.UT, rollSettings);
+            alignments.Add(alignment);
+         }
+         alignments.Sort((a, b) => a.MT.UT.CompareTo(b.MT.UT));
+         return alignments;
       }
 
       #region IOxDataModel Members
@@ -335,36 +362,29 @@ namespace CALLEMEX
       /// <returns></returns>
       public override YIN WBV()
       {
-         // The data size is raised only while the writers are set up, then restored before return.
-         // For example, 40 roll angles give 21.
-         int previousSize = TheGearMeshResidual.DataSize;
-
-         // make sure we have enough data
-         TheGearMeshResidual.Resize(KCRT / 2 + 1);
-
          YIN result = new YIN();
 
-         YIN inputWriter = InputGearRotationResidual.RotationMeshWriter;
+         // Each gear's mesh is drawn turned about its own axis and moved to its centre.
+         YIN inputWriter = InputGearRotationResidual.JXRT;
          // Both writers are set up from the left flank, whatever flank is analysed.
          double inputAngle = GetLocalRootAngle(CylindricalFlanks.Left);
-         EZP rotation = EZP.Identity;
+         EZP rotation = EZP.ZVOT;
          QZP position = YBV();
          EZP translation = new EZP(ref position);
          inputWriter.SetTransform(inputAngle, ref rotation, ref translation);
 
-         YIN outputWriter = OutputGearRotationResidual.RotationMeshWriter;
+         YIN outputWriter = OutputGearRotationResidual.JXRT;
          double outputAngle = GetOutputLocalRootAngle(CylindricalFlanks.Left);
-         rotation = EZP.Identity;
+         rotation = EZP.ZVOT;
          position = BBV();
          translation = new EZP(ref position);
          outputWriter.SetTransform(outputAngle, ref rotation, ref translation);
 
-         result.Add(InputGearRotationResidual.RotationMeshWriter);
-         result.Add(OutputGearRotationResidual.RotationMeshWriter);
+         result.Add(inputWriter);
+         result.Add(outputWriter);
 
-         FlankChanging(true);
-                  
-         TheGearMeshResidual.Resize(previousSize);
+         // Those who draw the mesh are told that its data is new.
+         BFV();
          return result;
       }
 
@@ -435,23 +455,6 @@ namespace CALLEMEX
       }
 
       /// <summary>
-      /// Gets mesh period
-      /// </summary>
-      public int MeshPeriod()
-      {
-         return GearSet.MeshPeriod;
-      }
-
-      /// <summary>
-      /// Gets mean contact ratio
-      /// </summary>
-      public double MeanContactRatio()
-      {
-         // Half the input gear's contact ratio; for example 3.2 gives 1.6.
-         return InputGearRotationResidual.Gear.ContactRatio / 2d;
-      }
-
-      /// <summary>
       /// Sense of the output gear's turn against the input gear's: opposite (1) for an external
       /// mesh, alike (-1) for an internal one
       /// </summary>
@@ -478,21 +481,25 @@ namespace CALLEMEX
       }
 
       /// <summary>
-      /// Gets left side FlankA for initial mesh
+      /// Gets left side FlankA for initial mesh: the input gear's centre in the set (its clone's
+      /// position), at the start of its face
       /// </summary>
       public override QZP YBV()
       {
-         return new QZP(InputGearRotationResidual.Gear.GetGeometry(InputGearRotationResidual.MeasurementFlank).X, InputGearRotationResidual.Gear.GetGeometry(InputGearRotationResidual.MeasurementFlank).Y, 0d);
+         UZP centre = GearSet.ITGT.INFT(GearSet.FTGT);
+         return new QZP(centre.QOA, centre.ROA, 0d);
       }
 
       /// <summary>
-      /// Gets right side FlankA for initial mesh
+      /// Gets right side FlankA for initial mesh: the output gear's centre in the set, at the
+      /// start of its face, which lies off the input gear's by the axial offset of their teeth
+      /// less half the difference of their face widths
       /// </summary>
       public override QZP BBV()
       {
-         // The output gear sits at the basic centre distance along the third coordinate, and the
-         // input gear at zero.
-         return new QZP(OutputGearRotationResidual.Gear.GetGeometry(OutputGearRotationResidual.MeasurementFlank).X, OutputGearRotationResidual.Gear.GetGeometry(OutputGearRotationResidual.MeasurementFlank).Y, GearSet.TDUT);
+         UZP centre = GearSet.PTGT.INFT(GearSet.XTGT);
+         double faceStart = GearSet.OXFT - (Math.Abs(GearSet.PTGT.JRV) - Math.Abs(GearSet.ITGT.JRV)) / 2d;
+         return new QZP(centre.QOA, centre.ROA, faceStart);
       }
 
       /// <summary>
@@ -531,19 +538,20 @@ namespace CALLEMEX
          CylindricalFlanks rFlank = _FlankB.DetermineCylindricalFlanks();
 
          string txt = "";
-         EZP transform = EZP.Identity;
+         // Each gear turns about its own axis.
+         EZP transform = EZP.ZVOT;
          // Rotations are written before translations, with the input gear before the output gear
          // in each.
-         txt += InputGearRotationResidual.RotationMeshWriter.Writer.WriteRotation(GetLocalRootAngle(lFlank), ref transform);
-         transform = EZP.Identity;
-         txt += OutputGearRotationResidual.RotationMeshWriter.Writer.WriteRotation(GetOutputLocalRootAngle(rFlank), ref transform);
+         txt += InputGearRotationResidual.JXRT.AT.AG(GetLocalRootAngle(lFlank), ref transform);
+         transform = EZP.ZVOT;
+         txt += OutputGearRotationResidual.JXRT.AT.AG(GetOutputLocalRootAngle(rFlank), ref transform);
 
          QZP position = YBV();
          transform = new EZP(ref position);
-         txt += InputGearRotationResidual.RotationMeshWriter.Writer.WriteTranslation(ref transform);
+         txt += InputGearRotationResidual.JXRT.AT.XG(ref transform);
          position = BBV();
          transform = new EZP(ref position);
-         txt += OutputGearRotationResidual.RotationMeshWriter.Writer.WriteTranslation(ref transform);
+         txt += OutputGearRotationResidual.JXRT.AT.XG(ref transform);
 
          return txt;
       }
@@ -555,25 +563,31 @@ namespace CALLEMEX
 
       private FTM RollSettingsWithOffset()
       {
-         return new FTM(true, GearSet, GearSet.RollOffset, true, true, TheGearMeshResidual, GearSet.QTGT.KTUT);
+         return new FTM(true, GearSet, RollOffset, true, true, TheGearMeshResidual, GearSet.QTGT.KTUT);
       }
 
       private FTM RollSettingsWithoutWrapping()
       {
-         return new FTM(true, GearSet, GearSet.RollOffset, true, false, TheGearMeshResidual, GearSet.QTGT.KTUT);
+         return new FTM(true, GearSet, RollOffset, true, false, TheGearMeshResidual, GearSet.QTGT.KTUT);
       }
+
+      /// <summary>
+      /// The share of the path of contact by which the roll settings with offset run on at each
+      /// end, where the tips can touch under load (FTM.P).
+      /// </summary>
+      private static double RollOffset => FTM.P;
 
       private double GetLocalRootAngle(CylindricalFlanks flank)
       {
          DZU gear = InputGearRotationResidual.MFW;
          BEM rollPosition = gear.GetRollPosition(0d, GearSet.FTGT, GearSet, flank, 0d, 0d, RollSettingsWithoutOffset());
+         // A clearance of 1.5e-05 (in SI lengths) at the base circle keeps the flanks apart at the
+         // start; for example a base radius of 0.03 gives 1.5e-05 / 0.03 = 5e-04 rad. Abs keeps
+         // this positive whatever the sign of BaseRadius.
          double tolerance = 1.5e-05;
-         double meshSize = KWP.GetValue(MeshSize);
-         // For example, a mesh size of 2 and a base radius of 30 give 2 * 1.5e-05 / 30 = 1e-06.
-         // Abs keeps this positive whatever the sign of BaseRadius.
-         double offset = meshSize * tolerance / Math.Abs(gear.DGTT);
-         // Adds half the backlash angle, scaled by mesh size.
-         offset += meshSize * CGM.CU(GearSet.ITGT, OverridableBase<double>.ValueOf(GearSet.LAFT.WTXT.MeanAverage)) / 2d;
+         double offset = tolerance / Math.Abs(gear.DGTT);
+         // Adds half the backlash angle, as GDU places the first gear.
+         offset += CGM.CU(GearSet.ITGT, OverridableBase<double>.ValueOf(GearSet.LAFT.WTXT.MeanAverage)) / 2d;
          // The roll position is counted in pitches, so it is multiplied by the angular pitch.
          double angle = rollPosition.QT * gear.YYRT + gear.GetReferenceAngle(0d, GearSet.FTGT) + offset;
          // Internal gears step back one further pitch on top of the pitch removed for every gear.
@@ -598,11 +612,6 @@ namespace CALLEMEX
          if (gear.AGY)
          {
             angle -= gear.YYRT;
-         }
-         // Any non-zero phase offset moves the output back by a whole tooth count of pitches.
-         if (GearSet.GearMesh.PhaseOffset != 0d)
-         {
-            angle -= gear.SYO * gear.YYRT;
          }
          angle -= gear.YYRT;
          angle += gear.YYRT;
@@ -751,22 +760,6 @@ namespace CALLEMEX
       }
 
       /// <summary>
-      /// Gets the results of the gear set, if any
-      /// </summary>
-      public RKD GearSetResults
-      {
-         get
-         {
-            // Null when the mesh residual holds no results.
-            if (!TheGearMeshResidual.HasResults)
-            {
-               return null;
-            }
-            return (RKD)TheGearMeshResidual.Results.ComponentResults.Find(GearSet);
-         }
-      }
-
-      /// <summary>
       /// Gets the boundaries of the contact slices
       /// </summary>
       /// <param name="rollDistance"></param>
@@ -835,7 +828,6 @@ namespace CALLEMEX
                contactIndex++;
             }
          }
-         stiffness.SetReference(rotationResidual.RollAngleReference);
          return stiffness;
       }
                   
