@@ -299,6 +299,13 @@ namespace CALLEMEX
             }
         }
 
+        /// <summary>
+        /// Teeth in each gear's 2D model: the loaded tooth and the coupled teeth either side (a
+        /// gear with fewer teeth models them all, PQU.SFRT).
+        /// </summary>
+        [SFL("Number of Teeth Modelled", MeasurementType.Dimensionless)]
+        public int ZART => 2 * JSV + 1;
+
         [ExpandableProperty("Manufacturing Configuration Selection", Promotable = true)]
         public QBU FORT
         {
