@@ -135,6 +135,12 @@ namespace CALLEMEX
             bool showMarkers = false, CALLEMEXAxis axis = CALLEMEXAxis.AxisMin) =>
             Lines.Add(new PlottedLine(points, name, colour, width, dashed, showInLegend, showMarkers, axis));
 
+        // A line against a horizontal and a vertical axis, its points marked with a shape (no
+        // markers for none).
+        public void PlotLine(CEN points, string name, Color colour, int width, bool dashed, bool showInLegend,
+            bool showMarkers, CALLEMEXAxis horizontalAxis, CALLEMEXAxis verticalAxis, CALLEMEXChartPointShape pointShape) =>
+            PlotLine(points, name, colour, width, dashed, showInLegend, showMarkers && pointShape != CALLEMEXChartPointShape.None, verticalAxis);
+
         // A surface drawn flat with contour colours over the given range of values, or over the
         // range of the surface's values when none is given.
         public void PlotMeshContourFlat(YOM surface, ReadOnlyCollection<Color> colours, DoubleRange range = null, bool showLegend = false) =>
