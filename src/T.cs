@@ -215,6 +215,14 @@ namespace CALLEMEX
             DYTT(measurement, type);
         }
 
+        // A specification set through the surface (JQG), as a link sets it, is kept here too.
+        protected override void BSO(ToleranceMeasurement measurement, ThicknessType thicknessType, bool notify)
+        {
+            _specifications[measurement.ToIndex()] = thicknessType;
+            ClearCache();
+            base.BSO(measurement, thicknessType, notify);
+        }
+
         protected virtual void OnSpecificationChanging()
         {
             if (AssociatedHolders.Any())
