@@ -463,8 +463,8 @@ namespace CALLEMEX
                 {
                     var location = YCRT.FAUG;
                     // WCRT is created at the pilot node's location and is cached until IOO or the
-                    // setter clears it.
-                    NDM = new ENN(ref location);
+                    // setter clears it. It is numbered after the pilot nodes.
+                    NDM = new ENN(ref location) { CQWT = FirstPilotNodeNumber + 2 };
                 }
 
                 return NDM;
@@ -479,7 +479,7 @@ namespace CALLEMEX
                 if (IDM == null)
                 {
                     var location = YBV();
-                    var enn = new ENN(ref location);
+                    var enn = new ENN(ref location) { CQWT = FirstPilotNodeNumber };
                     IDM = enn;
                 }
 
@@ -499,12 +499,35 @@ namespace CALLEMEX
                     // bearing node.
                     var distStart = new QZP(0.0, 0.0, PTGT.MFW.JRV / 2.0);
                     var OBJECT = QZP.FUCT(ref location, ref distStart);
-                    PDM = new ENN(ref OBJECT);
+                    PDM = new ENN(ref OBJECT) { CQWT = FirstPilotNodeNumber + 1 };
                 }
 
                 return PDM;
             }
             set => PDM = value;
+        }
+
+        /// <summary>
+        /// The number of the first pilot node: the one after the highest of both gears' mesh
+        /// nodes, so that no pilot node takes a mesh node's number in the script.
+        /// </summary>
+        private int FirstPilotNodeNumber
+        {
+            get
+            {
+                int highest = -1;
+                foreach (PQU gear in new[] { ITGT, PTGT })
+                {
+                    if (gear == null)
+                        continue;
+                    foreach (ENN node in gear.JXRT.AT)
+                    {
+                        if (node != null && node.CQWT > highest)
+                            highest = node.CQWT;
+                    }
+                }
+                return highest + 1;
+            }
         }
 
         public double TZO
@@ -525,9 +548,10 @@ namespace CALLEMEX
             var text = "";
             // Every degree of freedom of the pilot node is held except ROTZ, which leaves it free
             // to turn under the MZ torque applied on the next line.
-            text = text + "D," + YCRT.CQWT.ToString() + ",UX,0,,,,UY,UZ,ROTX,ROTY";
+            // The deck numbers nodes from one (ENN.IJY).
+            text = text + "D," + (YCRT.CQWT + 1).ToString() + ",UX,0,,,,UY,UZ,ROTX,ROTY";
             text += Environment.NewLine;
-            text = text + "F," + YCRT.CQWT.ToString() + ",MZ," + QEV.RT(tZO);
+            text = text + "F," + (YCRT.CQWT + 1).ToString() + ",MZ," + QEV.RT(tZO);
             text += Environment.NewLine;
             return text;
         }
@@ -601,7 +625,7 @@ namespace CALLEMEX
                 "/OUTPUT,TERM", "FINISH", "*ENDDO", "");
             // The exported rotation is read from the node passed in as NNN, which PCRT supplies as
             // the pilot node YCRT.
-            var result = string.Format(text2, text, ZCRT, NNN.CQWT.ToString());
+            var result = string.Format(text2, text, ZCRT, (NNN.CQWT + 1).ToString());
             return result;
         }
 
