@@ -234,8 +234,9 @@ namespace CALLEMEX
                 foreach (Expression<GXL> property in base.invalidReportableProperties)
                     yield return property;
 
-                // The chart properties are hidden unless JDGT holds and QTGT is not a PGU.
-                if (!(meshAnalysis.JDGT && !(meshAnalysis.QTGT is PGU)))
+                // The chart properties are hidden unless JDGT holds and QTGT is not a face gear
+                // set's load distribution analysis.
+                if (!(meshAnalysis.JDGT && !(meshAnalysis.QTGT is FaceGearSetLoad_mTE)))
                 {
                     yield return () => this.PCQT;
                     yield return () => this.NCQT;
