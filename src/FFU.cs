@@ -312,15 +312,10 @@ namespace CALLEMEX
                     yield return () => HSCT;
                     yield return () => GSCT;
                 }
-                yield return () => EDFT;
                 yield return () => ILGT;
                 yield return () => PLGT;
-                yield return () => JDFT;
-                yield return () => XDFT;
-                yield return () => ADFT;
                 yield return () => KDFT;
                 yield return () => QDFT;
-                yield return () => KNKT;
                 yield return () => PWRT;
             }
         }

@@ -1024,6 +1024,9 @@ namespace CALLEMEX
         /// </summary>
         public void DRFT() => IWRT();
 
+        // As DRFT, for the optimiser that has just put every gear on the basic rack.
+        public void CRFT() => DRFT();
+
         /// <summary>
         /// Creates an FE model of the set for analysis and makes it the active one.
         /// </summary>
