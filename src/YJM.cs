@@ -162,6 +162,15 @@ namespace CALLEMEX
 
         protected override KCG AGV() => new VJM(this);
 
+        // Reads the flank from an imported flank element, laid out as the flank writes itself (ZHV); the
+        // caller has already matched the imported flanks to the gear's hand.
+        public void JDTT(System.Xml.Linq.XElement element, Hand hand)
+        {
+            var document = new XmlDocument();
+            document.Load(element.CreateReader());
+            WHV(document.DocumentElement);
+        }
+
         protected override VCG FGV(XmlElement element)
         {
             XmlElement node = element?["ProfileModification"];
@@ -194,6 +203,19 @@ namespace CALLEMEX
         /// Puts right any evaluation or relief limits that have crossed.
         /// </summary>
         public bool ZUGT() => VUGT.ZUGT();
+
+        /// <summary>
+        /// Imports the designed lead and bias modifications of the flank from an exchange file's
+        /// flank element P: the lead evaluation limits on the flank, the amounts in its
+        /// DesignedTopology. The file's tooth is right-handed: for a left-hand gear (TT), whose
+        /// flanks the gear micro geometry has already swapped, the face width runs the other way.
+        /// </summary>
+        public void JDTT(System.Xml.Linq.XElement P, Hand TT)
+        {
+            bool reversed = TT == Hand.Left;
+            VUGT.JDTT(P, reversed);
+            LUGT.JDTT(P.Element("DesignedTopology"), reversed);
+        }
 
         /// <summary>
         /// Imports the measured micro geometry of the flank from an LDP file (P is its path). A trace
