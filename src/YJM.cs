@@ -205,19 +205,6 @@ namespace CALLEMEX
         public bool ZUGT() => VUGT.ZUGT();
 
         /// <summary>
-        /// Imports the designed lead and bias modifications of the flank from an exchange file's
-        /// flank element P: the lead evaluation limits on the flank, the amounts in its
-        /// DesignedTopology. The file's tooth is right-handed: for a left-hand gear (TT), whose
-        /// flanks the gear micro geometry has already swapped, the face width runs the other way.
-        /// </summary>
-        public void JDTT(System.Xml.Linq.XElement P, Hand TT)
-        {
-            bool reversed = TT == Hand.Left;
-            VUGT.JDTT(P, reversed);
-            LUGT.JDTT(P.Element("DesignedTopology"), reversed);
-        }
-
-        /// <summary>
         /// Imports the measured micro geometry of the flank from an LDP file (P is its path). A trace
         /// gives the measured profile and lead, used in place of the specified ones: of several, the
         /// profile measured nearest the middle of the face width and the lead nearest the middle of
