@@ -968,6 +968,7 @@ namespace CALLEMEX
         [MetadataProperty("Base Helix Match Tolerance", MeasurementType.MeasuredLength)]
         public Overridable<double> PAJT { get => baseHelixMatchTolerance; set { baseHelixMatchTolerance = value; OnChanged(); } }
 
+        [BinaryJsonValue("BaseHelixMatchTolerance")]
         private Overridable<double> baseHelixMatchTolerance = new Overridable<double>(1e-9, 1e-9, false);
 
         protected override bool FNV(FZD P, bool TT, string GT, HAL DT)
