@@ -30,6 +30,15 @@ namespace CALLEMEX
             KT = TT;
         }
 
+        /// <summary>The mesh the matrix was assembled from, where the model keeps it.</summary>
+        public XON TC { get; set; }
+
+        /// <summary>The material property sets of the model's elements, numbered from one.</summary>
+        public LLO<POO> FGT { get; set; }
+
+        /// <summary>The order of the nodes in the matrix: PM[i] is the place of node i there.</summary>
+        public int[] PM { get; set; }
+
         /// <summary>The number of rows (and columns).</summary>
         public int RT => rows.Length;
 

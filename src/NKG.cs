@@ -119,7 +119,7 @@ namespace CALLEMEX
         {
             get
             {
-                return this.gearModel.QXRT;
+                return this.gearModel.UTRT;
             }
         }
 
@@ -323,7 +323,7 @@ namespace CALLEMEX
             // The range starts at 0 to 0 and only widens, so zero is always inside the auto
             // contour range even if every shown value is positive.
             var result = new DoubleRange(0, 0);
-            List<LNO> lnos = gearModel.QXRT.LTYT.TC.OE.ToList();
+            List<LNO> lnos = gearModel.UTRT.LTYT.TC.OE.ToList();
             // Node i is paired with entry i of each result array, so this relies on the order of
             // OE matching the node numbering used elsewhere.
             for (int i = 0; i < MeshModel.WOW; i++)
@@ -482,7 +482,7 @@ namespace CALLEMEX
                     {
                         // Setting the first property's XTT to 1.0 changes the shared mesh model
                         // itself, not a copy used only here.
-                        feModel = this.BT.QXRT.LTYT;
+                        feModel = this.BT.UTRT.LTYT;
                         ((LLO<POO>)feModel.FGT).get_DUT(1).XTT = 1.0;
                     }).ContinueWith("Applying Boundary Conditions", () =>
                     {
@@ -499,8 +499,8 @@ namespace CALLEMEX
             {
                 using (TaskProgress progress = parentProgress.CreateNewTask("Calculating Residual Stresses", (long)((YIN)ZT).AT.TG, true, false, false))
                 {
-                    AVO avo = AVO.OJT(this.BT.QXRT.WOW, DataType.Static);
-                    avo.PM = this.BT.QXRT.LTYT.PM;
+                    AVO avo = AVO.OJT(this.BT.UTRT.WOW, DataType.Static);
+                    avo.PM = this.BT.UTRT.LTYT.PM;
                     foreach (ENN item in ((YIN)ZT).AT)
                     {
                         // If the task is aborted, the method returns before FT is assigned, so FT
@@ -706,9 +706,9 @@ namespace CALLEMEX
             {
                 // The mesh is prepared once by calling OT and then cached under "Gear2DMesh".
                 // Later reads return the same object without preparing it again.
-                return ((MGV<string, object>)this.YT).LT<HPN>("Gear2DMesh", delegate
+                return ((MGV<string, object>)this.YT).LT<HPN>("Gear2DMesh", delegate ()
                 {
-                    HPN mesh = this.BT.JXRT as HPN;
+                    HPN mesh = this.BT.DNRT();
                     ((YIN)mesh).AT.OT();
                     return mesh;
                 });

@@ -66,6 +66,14 @@ namespace CALLEMEX
 
         public void FT() => Reverse();
 
+        // Numbers the nodes in their order from zero (CQWT), nulls left out.
+        public void OT()
+        {
+            RemoveAll(node => node == null);
+            for (int i = 0; i < Count; i++)
+                this[i].CQWT = i;
+        }
+
         // Rotates the nodes by P about the axis TT and writes each moved node as a deck line.
         public string AG(double P, ref EZP TT)
         {

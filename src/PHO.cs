@@ -38,7 +38,7 @@ namespace CALLEMEX
 
         public IReadOnlyList<KHO> GD => constraints;
 
-        public IReadOnlyList<UHO> TD2 => loads;
+        public IReadOnlyList<UHO> BD => loads;
 
         /// <summary>Whether the nodal temperatures (TTO) of the loads strain the material.</summary>
         public bool CD { get; set; }

@@ -61,7 +61,7 @@ namespace CALLEMEX
       {
         task.ContinueWith( "Creating FE Model", () =>
         {
-          model = BT.QXRT.LTYT;
+          model = BT.UTRT.LTYT;
           solver = new PSN( model, new RNO() );
         } )
           .ContinueWith( "Applying Boundary Conditions", () =>

@@ -3,7 +3,7 @@ namespace CALLEMEX
     /// <summary>
     /// A load on one node of a finite element model, by node number.
     /// </summary>
-    public class TTO
+    public class TTO : HTO
     {
         public TTO(int P, double TT)
         {

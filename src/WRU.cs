@@ -478,6 +478,12 @@ namespace CALLEMEX
             );
         }
 
+        /// <summary>
+        /// The plane strain model of the gear's section (DNRT) in its material, on which its
+        /// tooth stresses are analysed; made once.
+        /// </summary>
+        public THO UTRT => QUM.LT<THO>("SectionModel", () => new THO(DNRT(), MFW.SDV));
+
         public HPN DNRT(TaskProgress P = null)
         {
             return QUM.LT<HPN>("GearMesh2D",
