@@ -17,6 +17,9 @@ namespace CALLEMEX
 
         readonly ZEM _alignment;
 
+        // The contact compliances of the two gears at this rotation, from the mesh's FE model.
+        XHU _firstGearContact, _secondGearContact;
+
         // The line of the first gear's reference tooth and the offsets of the mates: on involute
         // flanks the pairs in contact run on from the reference tooth one base pitch apart, so
         // none is offset.
@@ -152,17 +155,31 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// No minor pressure relief: the flanks are involutes, and the reliefs belong to a
-        /// convolution flank's stylus side.
+        /// The first gear's contact compliance at this rotation: the contact stiffness element of
+        /// the mesh's FE model (GKU) at this roll distance for the pairs in contact, whose
+        /// compliance comes from unit loads on the gear's FE model; none without an FE model.
         /// </summary>
         public override XHU YLV
         {
-            get { return null; }
+            get
+            {
+                if (_firstGearContact == null && Database.UUGT != null)
+                    _firstGearContact = Database.UUGT.GetContactResidual(RollAngle, Database.XVV, SFQT);
+                return _firstGearContact;
+            }
         }
 
+        /// <summary>
+        /// The second gear's contact compliance at this rotation, as YLV gives the first's.
+        /// </summary>
         public override XHU WLV
         {
-            get { return null; }
+            get
+            {
+                if (_secondGearContact == null && Database.UUGT != null)
+                    _secondGearContact = Database.UUGT.GetOutputContactResidual(RollAngle, Database.XVV, SFQT);
+                return _secondGearContact;
+            }
         }
 
         /// <summary>

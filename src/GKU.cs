@@ -828,6 +828,9 @@ namespace CALLEMEX
                contactIndex++;
             }
          }
+         // The compliances between the contact slices come from the gear's bending stiffness, the
+         // reduced compliance of its FE model under unit loads.
+         stiffness.HXQT(rotationResidual.EXQT);
          return stiffness;
       }
                   
