@@ -331,27 +331,66 @@ namespace CALLEMEX
       /// The mesh alignments at the model's rotations (KCRT), the first gear turned through one
       /// angular pitch, the mesh cycle, and the second gear with it at the tooth ratio (against
       /// it in an external mesh, with it in an internal one); each at the start of the face, with
-      /// its pairs in contact, in the order of the first gear's roll distance.
+      /// its pairs in contact. A run of rotations with one number of pairs in contact that none of
+      /// them falls in gets one at its middle, as the load case's rotations do (SDU.KDRT), so that
+      /// every rotation finds an alignment of its number of pairs. In the order of the first
+      /// gear's roll distance.
       /// </summary>
       private List<ZEM> CalculateMeshAlignments(CylindricalFlanks flank, FTM rollSettings)
       {
-         DZU first = GearSet.ITGT;
-         DZU second = GearSet.PTGT;
-         double ratio = Math.Abs((double)first.SYO / second.SYO);
+         double pitch = GearSet.ITGT.YYRT;
          List<ZEM> alignments = new List<ZEM>();
          for (int i = 0; i < KCRT; i++)
          {
-            double angle = first.YYRT * i / KCRT;
-            double secondAngle = -GearSet.ZBV * ratio * angle;
-            ZEM alignment = new ZEM(
-               first.CGRT(angle, GearSet.FTGT, GearSet, flank, 0d, 0d, rollSettings),
-               second.CGRT(secondAngle, GearSet.XTGT, GearSet, flank, 0d, 0d, rollSettings))
-            { JT = angle };
-            alignment.RT = GearSet.UGTT(alignment.MT.UT, rollSettings);
-            alignments.Add(alignment);
+            alignments.Add(MeshAlignment(pitch * i / KCRT, flank, rollSettings));
          }
+
+         // The runs of one number of pairs in contact, found on a fine scan.
+         List<DoubleRange> runs = new List<DoubleRange>();
+         int current = -1;
+         double runStart = 0d, runEnd = 0d;
+         foreach (double angle in new DoubleRange(0d, pitch).GriddedValues(1000, false))
+         {
+            int pairs = MeshAlignment(angle, flank, rollSettings).RT;
+            if (current != -1 && pairs != current)
+            {
+               runs.Add(new DoubleRange(runStart, runEnd));
+               runStart = angle;
+            }
+            else if (current == -1)
+            {
+               runStart = angle;
+            }
+            current = pairs;
+            runEnd = angle;
+         }
+         runs.Add(new DoubleRange(runStart, runEnd));
+         for (int i = 0; i <= KCRT; i++)
+         {
+            double angle = pitch * i / KCRT;
+            runs.RemoveAll(run => run.ContainsDistance(angle));
+         }
+         alignments.AddRange(runs.Select(run => MeshAlignment(run.Middle, flank, rollSettings)));
+
          alignments.Sort((a, b) => a.MT.UT.CompareTo(b.MT.UT));
          return alignments;
+      }
+
+      /// <summary>
+      /// The mesh alignment with the first gear turned by P (and the second with it), with its
+      /// number of pairs in contact.
+      /// </summary>
+      private ZEM MeshAlignment(double P, CylindricalFlanks flank, FTM rollSettings)
+      {
+         DZU first = GearSet.ITGT;
+         DZU second = GearSet.PTGT;
+         double secondAngle = -GearSet.ZBV * Math.Abs((double)first.SYO / second.SYO) * P;
+         ZEM alignment = new ZEM(
+            first.CGRT(P, GearSet.FTGT, GearSet, flank, 0d, 0d, rollSettings),
+            second.CGRT(secondAngle, GearSet.XTGT, GearSet, flank, 0d, 0d, rollSettings))
+         { JT = P };
+         alignment.RT = GearSet.UGTT(alignment.MT.UT, rollSettings);
+         return alignment;
       }
 
       #region IOxDataModel Members
@@ -573,9 +612,11 @@ namespace CALLEMEX
 
       /// <summary>
       /// The share of the path of contact by which the roll settings with offset run on at each
-      /// end, where the tips can touch under load (FTM.P).
+      /// end: none, since the contact lines themselves run on past the ends of the path, where the
+      /// tips can touch (QYU.LFFT), and the pairs counted must stay those a rotation of the mesh
+      /// analysis counts (FDU), whose contact compliances are looked up by that number.
       /// </summary>
-      private static double RollOffset => FTM.P;
+      private static double RollOffset => 0d;
 
       private double GetLocalRootAngle(CylindricalFlanks flank)
       {
