@@ -11,95 +11,6 @@ using CALLEMEX.Gears.LTCA;
 namespace CALLEMEX
 {
     /// <summary>
-    /// Surface generator that maps each mesh's contact points through the gear set geometry before
-    /// building surfaces and 3D meshes.
-    /// </summary>
-    public sealed class MJG : CJG
-    {
-        private readonly UGD geometry;
-
-        public MJG(IEnumerable<ATU> meshResults, CCU gearSet, UGD geometry, int refinement = 1) : base(meshResults, gearSet, refinement)
-        {
-            this.geometry = geometry;
-        }
-
-        protected override FYP RT(JCU gear, ContactResultType resultType, Gears.ContactResultLocation location)
-        {
-            FYP fyp = new FYP();
-            // The first gear of the set is taken from its GAGT member; every other gear is treated
-            // as the second gear.
-            var isFirstGear = gear == ((WIU)IT).GAGT;
-            foreach (ATU atu in AT)
-            {
-                UZP[] contactPoints = isFirstGear ? atu.GWV : atu.UWV;
-                double[] results = atu.KVQT(resultType);
-                List<QZP> right = new List<QZP>();
-                UJG mapping = isFirstGear ? geometry.ZG : geometry.HD;
-                // Reads RVV + 1 points per mesh, one more than KT reads below, so contactPoints
-                // and the results array must each hold at least RVV + 1 entries.
-                for (int i = 0; i < atu.RVV + 1; ++i)
-                {
-                    UZP uzp = mapping.ZZO(contactPoints[i]);
-                    right.Add(new QZP(uzp.QOA, uzp.ROA, results[i]));
-                }
-                fyp.KT(right);
-            }
-            return fyp;
-        }
-        protected override void KT(JCU gear, Gears.LTCA.ContactResultType resultType, GTU settings, bool includeTips, string surfaceName)
-        {
-            List<List<QZP>> points = new List<List<QZP>>();
-            List<List<double>> values = new List<List<double>>();
-            EZP identity = EZP.YVOT;
-            bool isFirstGear = gear == ((WIU)IT).GAGT;
-            // The first gear is placed by a transform built from two geometry frames, the second
-            // by an inverse-style transform of one frame; both are evaluated at 0.0.
-            EZP transform = isFirstGear ? EZP.SOIT(BBP.SOIT(geometry.AD(), geometry.OD(0.0)), identity) : EZP.SOIT(geometry.WD(0.0).UEUG(), identity);
-            foreach (FGU atu in AT.Cast<FGU>())
-            {
-                // Meshes with no points are skipped, so points and values hold one row per
-                // non-empty mesh and may have fewer rows than AT.
-                if (atu.RVV > 0)
-                {
-                    List<QZP> row = new List<QZP>();
-                    List<double> rowValues = new List<double>();
-                    // The offset shifts each point along the transform; the first gear uses it
-                    // negated, so the two gears are moved in opposite directions.
-                    double offset = isFirstGear ? atu.HWQT.NT : atu.HWQT.OT;
-                    double[] results = atu.KVQT(resultType);
-                    for (int i = 0; i < atu.RVV; ++i)
-                    {
-                        double value = results[i];
-                        QZP qzp;
-                        if (!isFirstGear)
-                        {
-                            // ElementAt on an IEnumerable can rescan from the start for each i, so
-                            // this loop can be quadratic in RVV.
-                            qzp = atu.NWV(atu.EUGT.PTGT).ElementAt(i);
-                            qzp = JZP.ET(ref qzp, ref transform, offset);
-                        }
-                        else
-                        {
-                            qzp = atu.NWV(atu.EUGT.ITGT).ElementAt(i);
-                            qzp = JZP.ET(ref qzp, ref transform, -offset);
-                        }
-                        row.Add(qzp);
-                        rowValues.Add(value);
-                    }
-                    points.Add(row);
-                    values.Add(rowValues);
-                }
-            }
-            YOM yom = WT(gear, resultType, settings.NVV(gear));
-            // The contour range is converted to SI units here, while the IJG override builds its
-            // range from NCIT through DCIT instead.
-            DoubleRange range = yom.NCIT.ToSIUnitsFromCurrentUnitFor(yom.DCIT);
-            VVP plotSettings = new VVP(range, SSD.MT(resultType, false));
-            UG(points, values, plotSettings, surfaceName);
-        }
-    }
-
-    /// <summary>
     /// Base for building contact result surfaces. Chart and irregular surfaces are cached in TT
     /// under keys made of gear name, result type and, where relevant, the tips flag. Rendered
     /// meshes and their plot settings are kept by surface name.
@@ -140,7 +51,7 @@ namespace CALLEMEX
         {
             if (!contourOptions.TryGetValue(resultType, out ContourRangeOptions value))
             {
-                value = new ContourRangeOptions { MeasurementBase = SSD.TT(resultType), SupportsTransparency = false };
+                value = new ContourRangeOptions { MeasurementBase = ResultMeasurement(resultType), SupportsTransparency = false };
                 contourOptions[resultType] = value;
             }
             return value;
@@ -152,6 +63,39 @@ namespace CALLEMEX
             contourRangeOptions.SetMinimumValueForContourAuto(range.Min);
             contourRangeOptions.SetMaximumValueForContourAuto(range.Max);
         }
+
+        // The quantities contact results are shown in, by the kind of number they are.
+        private static readonly GFV Temperature = new GFV(CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Temperature, new KFV("°C", 1.0));
+        private static readonly GFV Power = new GFV(CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Power, new KFV("W", 1.0));
+        private static readonly GFV PressureTimesSlidingSpeed = new GFV(CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Pressure, new KFV("N/mm²·m/s", 1e6));
+
+        /// <summary>
+        /// The quantity a contact result is shown in: loads per unit length in N/mm, pressures in
+        /// N/mm², the small lengths (half widths, deflections, films, gaps) in μm, speeds in m/s,
+        /// probabilities in %, ratios without a unit.
+        /// </summary>
+        protected static GFV ResultMeasurement(ContactResultType resultType)
+        {
+            switch (resultType.TonumberType())
+            {
+                case NumberType.ForcePerUnitLength: return SCV.BG;
+                case NumberType.Pressure: return SCV.PG;
+                case NumberType.Length: return SCV.SU;
+                case NumberType.Speed: return SCV.YU;
+                case NumberType.Probability: return SCV.MD;
+                case NumberType.Temperature: return Temperature;
+                case NumberType.Power: return Power;
+                case NumberType.PressureTimesSlidingSpeed: return PressureTimesSlidingSpeed;
+                default: return SCV.VU;
+            }
+        }
+
+        /// <summary>
+        /// Whether a contact result is a scuffing one, whose colour range runs the other way
+        /// (as its colours do, ContactResultTypeExtensions.GetColours).
+        /// </summary>
+        protected static bool IsScuffing(ContactResultType resultType) =>
+            !ContactResultTypeExtensions.AllNonScuffingTypes().Contains(resultType);
 
         protected IEnumerable<ATU> AT { get { return meshResults; } }
         protected CCU IT { get { return gearSet; } }
@@ -170,7 +114,7 @@ namespace CALLEMEX
                 // so OT must not return null here.
                 if (typ == (TYP)null)
                     return (YOM)null;
-                return new YOM(typ, axes[0], axes[1], SSD.TT(resultType));
+                return new YOM(typ, axes[0], axes[1], ResultMeasurement(resultType));
             });
             // Each retrieval pushes this surface's value range into the shared contour options,
             // overwriting the automatic limits left by the previous surface of this type.
@@ -192,13 +136,6 @@ namespace CALLEMEX
             return JOM.GT(fyp, YDM.LYY.SLXT, YDM.LYY.SLXT * PT);
         }
 
-        public XYP VT(JCU gear, ContactResultType resultType, bool includeTips) => LT(gear, resultType, includeTips);
-
-        protected XYP LT(JCU gear, ContactResultType resultType, bool includeTips)
-        {
-            return YT(gear, resultType).DT();
-        }
-
         /// <summary>
         /// Cached without the tips flag, so the irregular surface is the same with or without tips.
         /// </summary>
@@ -207,7 +144,7 @@ namespace CALLEMEX
             var yom = ((MGV<string, object>)this.TT).LT("MeasuredIrregularSurface" + gear.Name + resultType,
             () =>
             {
-                return YT(gear, resultType) is FYP fyp ? new YOM(fyp, axes[0], axes[1], SSD.TT(resultType)) : (YOM)null;
+                return YT(gear, resultType) is FYP fyp ? new YOM(fyp, axes[0], axes[1], ResultMeasurement(resultType)) : (YOM)null;
             });
             XT(resultType, yom.FCIT);
             yom.PCIT = FT(resultType).DenormalisedContourRange();
@@ -249,12 +186,12 @@ namespace CALLEMEX
         public OffScreenChartRenderer ZT(JCU gear, ContactResultType resultType, GTU settings, bool includeTips, string title = null)
         {
             string chartTitle = title ?? settings.Name;
-            string legend = SSD.P(resultType);
+            string legend = resultType.NameWithUnitSymbol();
             YOM surface = ST(gear, resultType, settings, includeTips);
             bool isEffectiveFaceWidth = (gear is DZU);
 
             return BT(surface, settings.JDGT, isEffectiveFaceWidth,
-                        chartTitle, legend, gear.AGL(IT), gear.XGL(settings.XVV), SSD.JT(resultType));
+                        chartTitle, legend, gear.AGL(IT), gear.XGL(settings.XVV), IsScuffing(resultType));
         }
 
         public YOM ST(JCU gear, ContactResultType resultType, GTU settings, bool includeTips)
@@ -275,7 +212,7 @@ namespace CALLEMEX
             surface.TCIT = ZTU.GT();
             surface.GCIT = ZTU.DT(flag);
             surface.ECIT = IT.Name + " in " + gear.QTGT.LVRT.CHV + " - " + JMV.ZT<ContactResultType>(resultType);
-            surface.DCIT = SSD.TT(resultType);
+            surface.DCIT = ResultMeasurement(resultType);
         }
 
         public Dictionary<string, HWM> TG { get => meshes; set => meshes = value; }
@@ -348,8 +285,8 @@ namespace CALLEMEX
             // the order TipGearA, then TipGearB.
             if (includeTips && HasTipPoints)
             {
-                typ = SSD.DT(resultType, typ, CreateTipSurface(gear, resultType, Gears.ContactResultLocation.TipGearA, typ));
-                typ = SSD.DT(resultType, typ, CreateTipSurface(gear, resultType, Gears.ContactResultLocation.TipGearB, typ));
+                typ = Combine(resultType, typ, CreateTipSurface(gear, resultType, Gears.ContactResultLocation.TipGearA, typ));
+                typ = Combine(resultType, typ, CreateTipSurface(gear, resultType, Gears.ContactResultLocation.TipGearB, typ));
             }
             if (!keepUntransformed)
             {
@@ -357,6 +294,22 @@ namespace CALLEMEX
                     typ.STUG[i] = CGM.PD((DZU)gear, typ.STUG[i]);
             }
             return typ;
+        }
+
+        /// <summary>
+        /// The surface P with the surface TT (on the same grid) merged into it point by point, as
+        /// values from other points merge by the result's kind (ContactResultTypeExtensions.Default).
+        /// </summary>
+        private static TYP Combine(ContactResultType resultType, TYP P, TYP TT)
+        {
+            for (int row = 0; row < P.ZTUG.Length; row++)
+            {
+                for (int column = 0; column < P.STUG.Length; column++)
+                {
+                    P[row, column] = resultType.Default(new Value(P[row, column]), new Value(TT[row, column])).Number;
+                }
+            }
+            return P;
         }
 
         private TYP CreateTipSurface(JCU gear, ContactResultType resultType, Gears.ContactResultLocation location, TYP surface)
@@ -509,7 +462,7 @@ namespace CALLEMEX
             // Unlike MJG, the range is built by converting the surface's stored limits through
             // DCIT, and the below/above settings are copied so EG can detect changes.
             var doubleRange = new DoubleRange(yom.DCIT.RXY(yom.NCIT.Min), yom.DCIT.RXY(yom.NCIT.Max));
-            var plotSettings = new VVP(doubleRange, SSD.MT(resultType, false)) { JT = FT(resultType).ValuesBelowMinimumSetting, QT = FT(resultType).ValuesAboveMaximumSetting };
+            var plotSettings = new VVP(doubleRange, resultType.GetColours(false)) { JT = FT(resultType).ValuesBelowMinimumSetting, QT = FT(resultType).ValuesAboveMaximumSetting };
             UG(points, values, plotSettings, surfaceName);
         }
 
