@@ -3,7 +3,7 @@ namespace CALLEMEX
     /// <summary>
     /// A cylindrical gear material database.
     /// </summary>
-    public abstract class IZG<T> : MIP<T> where T : class, new()
+    public abstract class IZG<T> : MIP<T> where T : GIP, new()
     {
         protected IZG()
         {
@@ -11,6 +11,40 @@ namespace CALLEMEX
 
         protected IZG(IZG<T> other) : base(other)
         {
+        }
+
+        /// <summary>
+        /// Adds the material of the hardness-table entry <paramref name="P"/>: its name, surface
+        /// hardness and hardness scale, Young's modulus, Poisson's ratio, density, yield and
+        /// tensile strength.
+        /// </summary>
+        protected T HKMT(DIP P)
+        {
+            return CRKG(material =>
+            {
+                material.ROO = new YGW(P.JD);
+                material.FADG = P.KT;
+                material.ICV = P.RT;
+                material.ELO = P.NG;
+                material.DWHT = P.OG;
+                material.GWHT = P.PG;
+                material.NCV = P.IG;
+                material.OCV = P.AG;
+            });
+        }
+
+        /// <summary>
+        /// Adds the material of the plastic-table entry <paramref name="P"/>: its name, density
+        /// and Poisson's ratio.
+        /// </summary>
+        protected T SADG(UIP P)
+        {
+            return CRKG(material =>
+            {
+                material.ROO = new YGW(P.JD);
+                material.GWHT = P.PG;
+                material.DWHT = P.OG;
+            });
         }
     }
 }
