@@ -137,5 +137,55 @@ namespace CALLEMEX
         /// The hardness range that the material's rating covers; any hardness unless a material says otherwise.
         /// </summary>
         public virtual MathUtility.DoubleRange TCV => new MathUtility.DoubleRange(IAP.UT);
+
+        // The hardness and strength values a metal material reports; a plastic material lists them
+        // as not applying to it.
+
+        [SFL("Surface Hardness")]
+        public double XADG
+        {
+            get => ICV;
+            set => ICV = value;
+        }
+
+        [SFL("Surface Hardness (HB)")]
+        public double NADG => RADG;
+
+        [SFL("Surface Hardness (HRB)")]
+        public double UADG => IAP.KT(FADG, HardnessType.RockwellB, ICV);
+
+        [SFL("Surface Hardness (HRC)")]
+        public double IADG => KADG;
+
+        /// <summary>
+        /// The hardness range the material's rating covers (<see cref="TCV"/>), its lower end
+        /// (MADG) and its upper end (AADG).
+        /// </summary>
+        [SFL("Hardness Range")]
+        public MathUtility.DoubleRange WADG => TCV;
+
+        [SFL("Minimum Hardness")]
+        public double MADG => TCV.Min;
+
+        [SFL("Maximum Hardness")]
+        public double AADG => TCV.Max;
+
+        /// <summary>
+        /// Core hardness, on the scale FADG names.
+        /// </summary>
+        [SFL("Core Hardness")]
+        public double OADG { get; set; }
+
+        /// <summary>
+        /// Yield ratio: yield (proof) strength over ultimate tensile strength.
+        /// </summary>
+        [SFL("Yield Ratio", MastaAPIUtility.UnitsAndMeasurements.MeasurementType.UnitlessRatio)]
+        public double PADG => NCV / OCV;
+
+        /// <summary>
+        /// Shear yield strength after the von Mises criterion: τ = σ_y / √3.
+        /// </summary>
+        [SFL("Shear Yield Strength", MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Stress)]
+        public double JLO => NCV / System.Math.Sqrt(3);
     }
 }
