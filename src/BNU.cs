@@ -34,6 +34,11 @@ namespace CALLEMEX
 
         public int SYO => gear.SYO;
 
+        /// <summary>
+        /// Pitch angle of the gear in this mesh.
+        /// </summary>
+        public virtual double FACT => gear.GQL;
+
         public bool VRL => gear.VRL;
 
         /// <summary>

@@ -18,5 +18,10 @@ namespace CALLEMEX
         public XUE BZIT { get; set; } = new XUE();
 
         public XUE YZIT { get; set; } = new XUE();
+
+        // Each member's rating results: geometry and strength factors, durability factor.
+        public GleasonCageMemberRating PinionRating { get; set; } = new GleasonCageMemberRating();
+
+        public GleasonCageMemberRating WheelRating { get; set; } = new GleasonCageMemberRating();
     }
 }

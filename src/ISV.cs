@@ -77,6 +77,10 @@ namespace CALLEMEX
             return Fail(!(Math.Abs(Value - other) <= Math.Abs(other) * TT / 100.0), "must be within " + TT.ToString(CultureInfo.CurrentCulture) + "% of " + NameOf(P.Body));
         }
 
+        // At least TT percent of the other property.
+        public bool PT<O>(Expression<Func<T, O>> P, double TT) =>
+            Fail(Value < Other(P) * TT / 100.0, "must not be less than " + TT.ToString(CultureInfo.CurrentCulture) + "% of " + NameOf(P.Body));
+
         // Not equal to P within TT.
         public bool ST(double P, double TT) => Fail(Math.Abs(Value - P) <= TT, "must not be " + Text(P));
 

@@ -17,6 +17,9 @@ namespace CALLEMEX
 
         public double FG { get; set; }
 
+        // Mean normal topland.
+        public double HG { get; set; }
+
         // Mean dedendum, outer dedendum and outer working depth.
         public double BT { get; set; }
 

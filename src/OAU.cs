@@ -1743,6 +1743,12 @@ namespace CALLEMEX
             return new UZP(axial,radial);
         }
 
+        /// <summary>
+        /// Where the pinion's profile is checked from (a pinion setting; the wheel's is read-only).
+        /// </summary>
+        [SFL("Location of Profile Checking Datum")]
+        public new LocationOfProfileCheckingDatum DQL { get; set; }
+
         #region Points
 
         public override UZP KJL

@@ -16,5 +16,18 @@ namespace CALLEMEX
         public double GBO { get; set; }
 
         public double UWIT { get; set; }
+
+        // How the tooth proportions are given to the calculation; with tip and root angles, the
+        // addendum angles (pinion XYIT, wheel YPKT) and dedendum angles (pinion VDL, wheel ODL)
+        // passed to it.
+        public CALLEMEX.GleasonCALLEMEXLink.ToothProportionsSpecificationMethods VYIT { get; set; }
+
+        public double XYIT { get; set; }
+
+        public double YPKT { get; set; }
+
+        public double VDL { get; set; }
+
+        public double ODL { get; set; }
     }
 }

@@ -75,6 +75,16 @@ namespace CALLEMEX
             }
         }
 
+        /// <summary>
+        /// Normal toplands of the tooth at the toe (inner end), the mean point and the heel (outer
+        /// end), as the meshed gear works them out.
+        /// </summary>
+        public double BVCT => ((WVU)CQCT).KGFT;
+
+        public double YVCT => ((WVU)CQCT).FVKT;
+
+        public double ZVCT => ((WVU)CQCT).FGFT;
+
         [SFL("Recommended Maximum Face Width", MeasurementType.GJS), Description("AGMA 2005-D03 and Gleason both recommend a face width no greater than 30 percent of the cone distance or 10 * module, whichever is less")]
         public double MGKT => Math.Min(0.3 * OuterConeDistance, 10 * QTGT.GBO);
 

@@ -104,6 +104,26 @@ namespace CALLEMEX
         public double IPKT => OverridableBase<double>.TGUG(CPKT);
 
         /// <summary>
+        /// Offset angles in the axial plane, of the pinion (TFKT) and of the wheel (HFKT), from
+        /// the pitch angles δ1, δ2 and the shaft angle Σ. The pitch cones touch at the mean point,
+        /// so their normals there are parallel; that gives the offset angle of each member in its
+        /// plane of rotation, cos ε2 = (sin δ1 + sin δ2 cos Σ) / (cos δ2 sin Σ) for the wheel and
+        /// cos ε1 = (sin δ2 + sin δ1 cos Σ) / (cos δ1 sin Σ) for the pinion (both 0 without
+        /// offset, where δ1 + δ2 = Σ). The pinion's offset angle in the axial plane is the
+        /// wheel's in its plane of rotation, and the other way round.
+        /// </summary>
+        public double TFKT() => OffsetAngleInPlaneOfRotation(DAGT.GQL, GAGT.GQL);
+
+        public double HFKT() => OffsetAngleInPlaneOfRotation(GAGT.GQL, DAGT.GQL);
+
+        private double OffsetAngleInPlaneOfRotation(double pitchAngle, double matePitchAngle)
+        {
+            double shaftAngle = GAGT.CMUT.DWET;
+            double cosine = (System.Math.Sin(matePitchAngle) + System.Math.Sin(pitchAngle) * System.Math.Cos(shaftAngle)) / (System.Math.Cos(pitchAngle) * System.Math.Sin(shaftAngle));
+            return System.Math.Acos(System.Math.Max(-1.0, System.Math.Min(1.0, cosine)));
+        }
+
+        /// <summary>
         /// The mean normal module, from the wheel: m_mn = d_m2 cos(beta_m2) / z2. It follows from
         /// the geometry and cannot be set.
         /// </summary>

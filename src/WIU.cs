@@ -94,6 +94,22 @@ namespace CALLEMEX
             return Math.Cos(gear.KDL) * Math.Cos(gear.ZQCT(Gears.GearDesigns.Conical.ActiveConicalFlank.Drive));
         }
 
+        /// <summary>
+        /// Recommended edge radius D of the pinion's cutter: the largest for which the edges of
+        /// both blades fit within the pinion's smallest normal topland (toe, mean or heel), a
+        /// blade at pressure angle α taking D tan(45° − α / 2) of it.
+        /// </summary>
+        public virtual double KTCT
+        {
+            get
+            {
+                WVU pinion = (WVU)EIGT;
+                double minimumTopland = Math.Min(pinion.KGFT, Math.Min(pinion.FVKT, pinion.FGFT));
+                return minimumTopland / (Math.Tan(0.25 * Math.PI - 0.5 * GAGT.ZQCT(Gears.GearDesigns.Conical.ActiveConicalFlank.Drive))
+                    + Math.Tan(0.25 * Math.PI - 0.5 * GAGT.ZQCT(Gears.GearDesigns.Conical.ActiveConicalFlank.Coast)));
+            }
+        }
+
         public double DWET { get; set; }
         public double LBZ { get; set; }
 

@@ -23,6 +23,16 @@ namespace CALLEMEX
 
         protected virtual IEnumerable<Expression<GXL>> ORL => Enumerable.Empty<Expression<GXL>>();
 
+        /// <summary>
+        /// This member's results from the Gleason CAGE link calculation of the set (SHL): its
+        /// dimensions (OCCT) and its rating, bending (ACCT) and durability (NCCT).
+        /// </summary>
+        public LUE OCCT => NAGT ? QTGT.SHL.PBIT.VZIT : QTGT.SHL.PBIT.LZIT;
+
+        public GleasonCageMemberRating ACCT => NAGT ? QTGT.SHL.PBIT.PinionRating : QTGT.SHL.PBIT.WheelRating;
+
+        public GleasonCageMemberRating NCCT => ACCT;
+
         public bool DSKT { get; set; }
         public double IIUT { get; set; }
         public KVU ZHFT { get; set; } = new KVU();

@@ -119,7 +119,7 @@ namespace CALLEMEX
 		/// <summary>
 		/// Recommended D of the pinion, worked out as YTKT is for the wheel.
 		/// </summary>
-		public double KTCT
+		public override double KTCT
 		{
 			get
 			{

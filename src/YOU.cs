@@ -1,6 +1,7 @@
 using System;
 using System.Xml;
 using CALLEMEX.Gears.GearDesigns.Conical;
+using CALLEMEX.Utility.Translation;
 
 namespace CALLEMEX
 {
@@ -77,6 +78,72 @@ namespace CALLEMEX
         public double LOCT(double coneDistance) => SDL - (JEL / (2.0 * Math.Sin(GQL)) - coneDistance) * Math.Tan(WEL);
 
         public double WOCT(double coneDistance) => HUL - (JEL / (2.0 * Math.Sin(GQL)) - coneDistance) * Math.Tan(YEL);
+
+        /// <summary>
+        /// Tooth thickness at a section, given by its cone distance A. The teeth converge to the
+        /// pitch apex, so the transverse circular thickness is the outer one (FOCT) times A / Ao;
+        /// the normal one is that times cos β at the section, β the spiral angle there (EUL at the
+        /// section's pitch diameter 2 A sin δ). A chordal thickness is the arc less its rise,
+        /// s − s³ / (6 d²), d the diameter of the pitch circle in that plane: the pitch diameter in
+        /// the transverse plane, d / cos² β in the normal plane (the curvature of the pitch
+        /// circle seen along the tooth, by Euler's theorem).
+        /// </summary>
+        public double QOCT(double coneDistance) => FOCT * coneDistance / (JEL / (2.0 * Math.Sin(GQL)));
+
+        public double KOCT(double coneDistance) => QOCT(coneDistance) * Math.Cos(EUL(2.0 * coneDistance * Math.Sin(GQL)));
+
+        public double COCT(double coneDistance)
+        {
+            double thickness = QOCT(coneDistance);
+            double diameter = 2.0 * coneDistance * Math.Sin(GQL);
+            return thickness - thickness * thickness * thickness / (6.0 * diameter * diameter);
+        }
+
+        public double OOCT(double coneDistance)
+        {
+            double thickness = KOCT(coneDistance);
+            double cosSpiral = Math.Cos(EUL(2.0 * coneDistance * Math.Sin(GQL)));
+            double diameter = 2.0 * coneDistance * Math.Sin(GQL) / (cosSpiral * cosSpiral);
+            return thickness - thickness * thickness * thickness / (6.0 * diameter * diameter);
+        }
+
+        [ParameterDescription("gear name")]
+        private static readonly TranslatableString1Parameter IncompatibleEdgeRadiiMessage = (TranslatableString1Parameter)"{0}'s cutter point width and edge radii are not compatible. Either increase the point width or decrease the edge radii.";
+
+        /// <summary>
+        /// The largest edge radius for which the edges of both blades fit within the cutter point
+        /// width W: a blade at blade angle α takes ρ tan(45° − |α| / 2) of the width, so
+        /// ρ = W / (tan(45° − |α_convex| / 2) + tan(45° − |α_concave| / 2)).
+        /// </summary>
+        private double MaximumCutterEdgeRadius => MQL.AXV / (Math.Tan(Math.PI / 4.0 - Math.Abs(MQL.QKL) / 2.0) + Math.Tan(Math.PI / 4.0 - Math.Abs(MQL.RKL) / 2.0));
+
+        /// <summary>
+        /// The Gleason check of the gear whose cutter has a point width (the wheel, VRL): the
+        /// edges of the convex and concave blades, each ρ tan(45° − |α| / 2) wide, must fit
+        /// within the point width. Imported and CAGE link geometries are not checked. The fix
+        /// offered sets both edge radii to 99 % of the largest that fits.
+        /// </summary>
+        public void TVCT(HAL status)
+        {
+            if (QTGT.GTL || QTGT.DTL || !VRL || MQL == null)
+            {
+                return;
+            }
+            double usedWidth = MQL.JKL * Math.Tan(Math.PI / 4.0 - Math.Abs(MQL.QKL) / 2.0) + MQL.EKL * Math.Tan(Math.PI / 4.0 - Math.Abs(MQL.RKL) / 2.0);
+            if (usedWidth > MQL.AXV)
+            {
+                WXL error = PXL.ET(status, IncompatibleEdgeRadiiMessage, Name);
+                error.YBRG = () => new AOV[]
+                {
+                    new FOV(() =>
+                    {
+                        double maximum = MaximumCutterEdgeRadius;
+                        MQL.EKL = 0.99 * maximum;
+                        MQL.JKL = 0.99 * maximum;
+                    }, "changing concave and convex edge radii.")
+                };
+            }
+        }
 
         // How the teeth are finished (as cut, lapped or ground).
         [SFL("Finishing Method")]
