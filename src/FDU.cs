@@ -33,7 +33,7 @@ namespace CALLEMEX
             : base(database, rollAngleIndex)
         {
             progress.UpdateStatus("Calculating contact line information for roll angle #: " + (rollAngleIndex + 1));
-            // If aborting, this returns before any field is set, so the alignment, offsets,
+            // If aborting, this returns before any field is set, so the alignment and the
             // contact zones keep their defaults.
             if (progress.IsAborting)
                 return;
