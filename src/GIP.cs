@@ -43,6 +43,7 @@ namespace CALLEMEX
             OCV = source.OCV;
             ICV = source.ICV;
             FADG = source.FADG;
+            OADG = source.OADG;
         }
 
         /// <summary>

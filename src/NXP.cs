@@ -11,10 +11,15 @@ namespace CALLEMEX
     /// </summary>
     public sealed class NXP
     {
+        [BJV("MaterialClass")]
         private PlasticMaterialClasses materialClass;
 
-        // The VDI 2736-1 entry the type's properties come from; null for a type no entry gives.
-        private readonly MIP<GSG>.UIP data;
+        [BJV("Name")]
+        private string name;
+
+        // The VDI 2736-1 entry the type's properties come from, found by the type's name; null for
+        // a type no entry gives.
+        private MIP<GSG>.UIP data => MIP<GSG>.OIDG.FirstOrDefault(e => e.JD == name);
 
         /// <summary>
         /// The type of class <paramref name="P"/>, with the properties of the first plastic of the
@@ -23,15 +28,13 @@ namespace CALLEMEX
         public NXP(PlasticMaterialClasses P)
         {
             materialClass = P;
-            data = MIP<GSG>.OIDG.FirstOrDefault(e => e.PT == P);
-            YIY = data?.JD ?? P.ToString();
+            name = MIP<GSG>.OIDG.FirstOrDefault(e => e.PT == P)?.JD ?? P.ToString();
         }
 
         private NXP(MIP<GSG>.UIP P)
         {
             materialClass = P.PT;
-            data = P;
-            YIY = P.JD;
+            name = P.JD;
         }
 
         /// <summary>
@@ -47,7 +50,7 @@ namespace CALLEMEX
         /// <summary>
         /// Name of the type.
         /// </summary>
-        public string YIY { get; }
+        public string YIY => name;
 
         /// <summary>
         /// The class of the plastic, which selects its S-N curves.
