@@ -53,6 +53,22 @@ namespace CALLEMEX
             return material;
         }
 
+        /// <summary>
+        /// Adds the material of the plastic-table entry <paramref name="entry"/>: named after it,
+        /// of its plastic type (which gives it the type's properties), with its density and
+        /// Poisson's ratio.
+        /// </summary>
+        private GSG SADG(MIP<GSG>.UIP entry)
+        {
+            return CRKG(material =>
+            {
+                material.ROO = new YGW(entry.JD);
+                material.CRMT = entry.JD;
+                material.GWHT = entry.PG;
+                material.DWHT = entry.OG;
+            });
+        }
+
         public GSG EGO(double firstValue, double secondValue, string key)
         {
             // The values are applied inside the callback, so they land on whichever material CRKG

@@ -32,19 +32,5 @@ namespace CALLEMEX
                 material.OCV = P.AG;
             });
         }
-
-        /// <summary>
-        /// Adds the material of the plastic-table entry <paramref name="P"/>: its name, density
-        /// and Poisson's ratio.
-        /// </summary>
-        protected T SADG(UIP P)
-        {
-            return CRKG(material =>
-            {
-                material.ROO = new YGW(P.JD);
-                material.GWHT = P.PG;
-                material.DWHT = P.OG;
-            });
-        }
     }
 }
