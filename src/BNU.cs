@@ -39,6 +39,11 @@ namespace CALLEMEX
         /// </summary>
         public virtual double FACT => gear.GQL;
 
+        /// <summary>
+        /// The pitch angle must be one that can be calculated.
+        /// </summary>
+        public bool FWKT(FXL status) => !PXL.P<BNU, double>(status, this, x => x.GQL).HG();
+
         public bool VRL => gear.VRL;
 
         /// <summary>

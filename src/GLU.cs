@@ -25,6 +25,27 @@ namespace CALLEMEX
 
         public new XVU DAGT => (XVU)base.DAGT;
 
+        /// <summary>
+        /// LDL for the set as a whole, no member's own options counted.
+        /// </summary>
+        public bool LDL() => LDL(false);
+
+        [BJV("RequiredMinToplandToModuleFactor")]
+        private double requiredMinimumToplandToModuleFactor = 0.3;
+
+        // The smallest normal topland each member must have, as a multiple of the outer
+        // transverse module.
+        [SFL("Required Minimum Topland To Module Factor", CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Unitless)]
+        public double AUFT
+        {
+            get => requiredMinimumToplandToModuleFactor;
+            set
+            {
+                requiredMinimumToplandToModuleFactor = value;
+                AWRT();
+            }
+        }
+
         [BJV("GeometryMethod")]
         private AGMAGleasonConicalGearGeometryMethods geometryMethod;
 

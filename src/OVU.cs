@@ -35,6 +35,22 @@ namespace CALLEMEX
 
         public new XVU GAGT => (XVU)base.GAGT;
 
+        /// <summary>
+        /// The tooth contact calculation of the mesh from its gears' cutters, with the toplands of
+        /// both members along the face; kept until the cache is cleared.
+        /// </summary>
+        public BMD VCKT
+        {
+            get
+            {
+                if (!Cache.FT("ToothContact", out BMD toothContact))
+                {
+                    Cache["ToothContact"] = toothContact = new BMD(this);
+                }
+                return toothContact;
+            }
+        }
+
 
         private readonly Overridable<double> lengthwiseCurvatureFactor = new Overridable<double>();
 

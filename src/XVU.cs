@@ -21,6 +21,8 @@ namespace CALLEMEX
         {
         }
 
+        public new GLU QTGT => (GLU)base.QTGT;
+
         protected virtual IEnumerable<Expression<GXL>> ORL => Enumerable.Empty<Expression<GXL>>();
 
         /// <summary>

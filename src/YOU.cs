@@ -80,15 +80,26 @@ namespace CALLEMEX
         public double WOCT(double coneDistance) => HUL - (JEL / (2.0 * Math.Sin(GQL)) - coneDistance) * Math.Tan(YEL);
 
         /// <summary>
-        /// Tooth thickness at a section, given by its cone distance A. The teeth converge to the
-        /// pitch apex, so the transverse circular thickness is the outer one (FOCT) times A / Ao;
-        /// the normal one is that times cos β at the section, β the spiral angle there (EUL at the
-        /// section's pitch diameter 2 A sin δ). A chordal thickness is the arc less its rise,
-        /// s − s³ / (6 d²), d the diameter of the pitch circle in that plane: the pitch diameter in
-        /// the transverse plane, d / cos² β in the normal plane (the curvature of the pitch
-        /// circle seen along the tooth, by Euler's theorem).
+        /// Tooth thickness at a section, given by its cone distance A. The transverse circular
+        /// thickness of a member is (AGMA 2005) half the circular pitch, plus the difference of
+        /// its addendum and its mate's times tan αn / cos βm, less the circular thickness factor
+        /// times the module and its backlash share; pitch, module and backlash scale with A / Ao,
+        /// the addenda taper with the addendum angles (LOCT). So from the outer thickness FOCT:
+        /// s(A) = (A / Ao)(FOCT − Δa_o tan αn / cos βm) + Δa(A) tan αn / cos βm, Δa this member's
+        /// addendum less its mate's. The normal thickness is that times cos β at the section, β
+        /// the spiral angle there (EUL at the section's pitch diameter 2 A sin δ). A chordal
+        /// thickness is the arc less its rise, s − s³ / (6 d²), d the diameter of the pitch circle
+        /// in that plane: the pitch diameter in the transverse plane, d / cos² β in the normal
+        /// plane (the curvature of the pitch circle seen along the tooth, by Euler's theorem).
         /// </summary>
-        public double QOCT(double coneDistance) => FOCT * coneDistance / (JEL / (2.0 * Math.Sin(GQL)));
+        public double QOCT(double coneDistance)
+        {
+            double outerConeDistance = JEL / (2.0 * Math.Sin(GQL));
+            double addendumFactor = Math.Tan(((JVU)QTGT).NWO) / Math.Cos(KDL);
+            double outerAddendumDifference = SDL - EPGT.SDL;
+            double addendumDifference = LOCT(coneDistance) - EPGT.LOCT(coneDistance);
+            return coneDistance / outerConeDistance * (FOCT - outerAddendumDifference * addendumFactor) + addendumDifference * addendumFactor;
+        }
 
         public double KOCT(double coneDistance) => QOCT(coneDistance) * Math.Cos(EUL(2.0 * coneDistance * Math.Sin(GQL)));
 
