@@ -64,7 +64,7 @@ namespace CALLEMEX
             // AlwaysRegenerate. Any flank other than FlankA sets the flank B flag.
             if (TT.IsAborting == false)
             {
-                if (RFRT.ILJG != VfxEnums.ActionWhenPerformingAnalysis.AlwaysRegenerate)
+                if (RFRT.ILJG != CALLEMEXDevTools.VfxTools.VfxEnums.ActionWhenPerformingAnalysis.AlwaysRegenerate)
                 {
                     if (P == GearFlanks.FlankA)
                     {
@@ -82,7 +82,7 @@ namespace CALLEMEX
 
         public HRU NIRT(FlankDataSource P, GearFlanks TT)
         {
-            if (P == FlankDataSource.ISO)
+            if (P == FlankDataSource.MacroDesign)
             {
                 ERU source = PrimarySource;
                 return new TRU(MFW,source.EPRT.GT, MFW.MRCT(TT));

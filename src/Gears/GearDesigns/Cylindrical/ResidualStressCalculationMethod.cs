@@ -19,6 +19,12 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
         /// </summary>
         [RFL("Only includes compressive residual stresses on the main profile")]
         [Description("Lang")]
-        Lang
+        Lang,
+
+        /// <summary>
+        /// From an FE analysis of the hardened section
+        /// </summary>
+        [Description("FEM")]
+        FEM
     }
 }
