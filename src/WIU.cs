@@ -97,13 +97,17 @@ namespace CALLEMEX
         /// <summary>
         /// Recommended edge radius D of the pinion's cutter: the largest for which the edges of
         /// both blades fit within the pinion's smallest normal topland (toe, mean or heel), a
-        /// blade at pressure angle α taking D tan(45° − α / 2) of it.
+        /// blade at pressure angle α taking D tan(45° − α / 2) of it. Not defined (NaN) for a mesh
+        /// whose meshed gears have no toplands.
         /// </summary>
         public virtual double KTCT
         {
             get
             {
-                WVU pinion = (WVU)EIGT;
+                if (!((EIGT?.RIV == GAGT ? EIGT : QIGT) is WVU pinion))
+                {
+                    return double.NaN;
+                }
                 double minimumTopland = Math.Min(pinion.KGFT, Math.Min(pinion.FVKT, pinion.FGFT));
                 return minimumTopland / (Math.Tan(0.25 * Math.PI - 0.5 * GAGT.ZQCT(Gears.GearDesigns.Conical.ActiveConicalFlank.Drive))
                     + Math.Tan(0.25 * Math.PI - 0.5 * GAGT.ZQCT(Gears.GearDesigns.Conical.ActiveConicalFlank.Coast)));
