@@ -70,6 +70,11 @@ namespace CALLEMEX {
       return TR;
     }
 
+    // The angle modification of this member: its generating cone angle less its pitch angle
+    // (the wheel's is θ_k, the pinion's -θ_k). The generating cone tilted through it turns the
+    // flanks, so the pressure angles of both flanks change by it times sin β_m.
+    public double WRCT => HUKT - GQL;
+
     public override double CEL => SDKT(ConicalFlanks.Concave);
 
     public override double FEL => SDKT(ConicalFlanks.Convex);

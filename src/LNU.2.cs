@@ -33,6 +33,12 @@ namespace CALLEMEX
         public virtual bool RHL => true;
 
         /// <summary>
+        /// Whether the set is in bevel manufacturing mode: a manufacturing configuration is the
+        /// active one of the mode (so its machine settings, not micro geometry, make the flanks).
+        /// </summary>
+        public bool IsBevelManufacturing() => HHL(CALLEMEX.Gears.GearSetModes.BevelManufacturing) != null;
+
+        /// <summary>
         /// The ratings of the set by other methods than the one chosen, by name; none unless the
         /// kind of set offers them.
         /// </summary>

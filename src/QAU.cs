@@ -219,6 +219,31 @@ namespace CALLEMEX
             double efficiency = EGFT(TT, GT);
             return efficiency;
         }
+        /// <summary>
+        /// Mesh efficiency with the coefficient of friction P, from the sliding along the teeth
+        /// only (none along the profile). The force normal to the tooth has cos α_n of it in the
+        /// pitch plane, across the tooth trace; the friction μ acts along the trace, in the
+        /// direction of the sliding, which follows the difference of the spiral angles ψ1, ψ2.
+        /// With the pinion driving (the drive flank) η = (cos α_n + s μ tan ψ2) / (cos α_n + s μ
+        /// tan ψ1), with the wheel driving (the coast flank) η = (cos α_n − s μ tan ψ1) / (cos
+        /// α_n − s μ tan ψ2), s the sign of tan ψ1 − tan ψ2; with equal spiral angles it is 1. The
+        /// drive and coast pressure angles are the set's (MRL, DRL).
+        /// </summary>
+        private double EGFT(double P, GearFlanks TT)
+        {
+            // The worst flank is the one with the lower efficiency.
+            if (TT == GearFlanks.Worst)
+                return Math.Min(EGFT(P, GearFlanks.Driving), EGFT(P, GearFlanks.Coast));
+            bool pinionDrives = TT == GearFlanks.Driving;
+            double cosAlpha = Math.Cos(pinionDrives ? QTGT.MRL : QTGT.DRL);
+            double tanPinion = Math.Tan(GAGT.KDL);
+            double tanWheel = Math.Tan(DAGT.KDL);
+            double s = Math.Sign(tanPinion - tanWheel);
+            return pinionDrives
+                ? (cosAlpha + s * P * tanWheel) / (cosAlpha + s * P * tanPinion)
+                : (cosAlpha - s * P * tanPinion) / (cosAlpha - s * P * tanWheel);
+        }
+
         public override string BGL(EfficiencyRatingMethod P)
         {
             // The same standard is named for every rating method, in line with YGL.

@@ -29,5 +29,10 @@ namespace CALLEMEX
         public double VDL { get; set; }
 
         public double ODL { get; set; }
+
+        // Whether the shaft angle of a hypoid mesh may be other than the 90° the program's own
+        // hypoid calculation takes: when set, the mesh offers its shaft angle for input (it is
+        // neither read-only nor hidden). Off unless switched on.
+        public static bool GLIT { get; set; }
     }
 }

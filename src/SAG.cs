@@ -23,12 +23,12 @@ namespace CALLEMEX
         {
             this.ET = true;
             // Each variable is registered with a search range and 0.001; pressure angle takes its
-            // range from ZGU.U, spiral angle is limited to 10° to 45° in radians.
+            // range from the set's allowed range (RU.QDL), spiral angle is limited to 10° to 45° in radians.
             base.CQ.Add(
                 QO.ML(
                 this,
                 x => x.TM,
-                ZGU.U,
+                this.RU.QDL,
                 new DoubleRange( 0.001 ) ) );
             base.CQ.Add(
                 QO.ML(
