@@ -2,17 +2,37 @@ using CALLEMEX.Gears.GearDesigns.Conical;
 
 namespace CALLEMEX
 {
-    // A point of the generated wheel flank at axial distance and distance from the apex, solved
-    // through the wheel's synthesis.
+    // A point of the generated wheel flank at a distance from the pitch apex along the pitch cone
+    // (GT) and a height above the pitch cone (DT), solved through the wheel's synthesis at the
+    // axial position and radius that the wheel's MCCT gives them.
     public class JJD : IED, KNM
     {
-        public JJD(BMD P, ActiveConicalFlank TT, double GT, double DT) : base(P, P.UG, TT, GT, DT)
+        public JJD(BMD P, ActiveConicalFlank TT, double GT, double DT) : this(P, TT, P.DG.MCCT(new UZP(GT, DT)), true)
         {
         }
 
-        // P holds the axial distance and the distance from the apex.
+        // GT holds the distance from the pitch apex and the height above the pitch cone.
         public JJD(BMD P, ActiveConicalFlank TT, UZP GT) : this(P, TT, GT.QOA, GT.ROA)
         {
+        }
+
+        private JJD(BMD P, ActiveConicalFlank TT, UZP axialSection, bool _) : base(P, P.UG, TT, axialSection.QOA, axialSection.ROA)
+        {
+        }
+
+        // A wheel flank point that its own kind solves (no target position).
+        protected JJD(BMD P, ActiveConicalFlank TT) : base(P, P.UG, TT, double.NaN, double.NaN)
+        {
+        }
+
+        // The point in the wheel's flank chart (H, V).
+        public UZP KX
+        {
+            get
+            {
+                QZP point = UM;
+                return NJ.DG.RCCT(ref point);
+            }
         }
 
         // The axial distance of the point.

@@ -19,8 +19,9 @@ namespace CALLEMEX
         public static double YT(ref readonly QZP point) => point.YT();
         public static double YT(QZP point) => YT(ref point);
 
-        // Distance from the origin.
-        public static double BT(ref readonly QZP point) => point.BT();
+        // Radius of a conical gear's point: its distance from the gear axis, x (the conical gears
+        // take x along their axis, as the axial section (x, radius) does).
+        public static double BT(ref readonly QZP point) => Math.Sqrt(point.ROA * point.ROA + point.IOA * point.IOA);
         public static double BT(QZP point) => BT(ref point);
         public static double BT(ref readonly EZP vector) => vector.Length;
 
@@ -75,8 +76,8 @@ namespace CALLEMEX
         public static UZP EG(EZP vector) => EG(ref vector);
         public static UZP JG(ref readonly QZP point) => EG(in point);
 
-        // Position in the axial section: (z, radius).
-        public static UZP RG(QZP point) => new UZP(point.IOA, YT(ref point));
+        // Position in a conical gear's axial section: (x along the gear axis, radius about it).
+        public static UZP RG(QZP point) => new UZP(point.QOA, BT(ref point));
 
         public static QZP KG(QZP point) => point;
 
@@ -98,7 +99,7 @@ namespace CALLEMEX
         public static double Magnitude(EZP vector) => ST(vector);
         public static double WT(ref readonly EZP vector) => vector.Length;
         public static double WT(EZP vector) => WT(ref vector);
-        public static double WT(ref readonly QZP point) => BT(in point);
+        public static double WT(ref readonly QZP point) => point.BT();
 
         // Cross product.
         public static EZP IT(ref readonly EZP first, ref readonly EZP second) => EZP.SOIT(first, second);

@@ -272,10 +272,10 @@ namespace CALLEMEX
         public GearFlanks URCT(ConicalFlanks P) => DRCT(P) == ActiveConicalFlank.Drive ? GearFlanks.FlankA : GearFlanks.FlankB;
 
         /// <summary>
-        /// A point about this gear's axis (x along the axis from the crossing point) turned into the
-        /// axial section: its axial position and its radius.
+        /// A point about this gear's axis (x along the axis from the crossing point) in the flank
+        /// chart (H, V): its axial section (axial position, radius) taken to the chart by QCCT.
         /// </summary>
-        public UZP RCCT(ref QZP P) => new UZP(P.QOA, Math.Sqrt(P.ROA * P.ROA + P.IOA * P.IOA));
+        public UZP RCCT(ref QZP P) => QCCT(new UZP(P.QOA, Math.Sqrt(P.ROA * P.ROA + P.IOA * P.IOA)));
 
         public UZP RCCT(QZP P) => RCCT(ref P);
 
@@ -295,18 +295,56 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// A point of the axial section in the flank chart's coordinates: the distance along the
-        /// pitch cone from the mean point (towards the heel) and the height above the pitch cone.
+        /// A point of the flank chart (H, V) in the axial section (axial position from the crossing
+        /// point, radius): H, the distance along the pitch cone from the mean point (towards the
+        /// heel), goes to the distance from the pitch apex (TCCT), and MCCT takes that and V, the
+        /// height above the pitch cone, to the axial section.
         /// </summary>
-        public UZP UCCT(UZP P)
+        public UZP UCCT(UZP P) => MCCT(new UZP(TCCT(P.QOA), P.ROA));
+
+        /// <summary>
+        /// Mean cone distance: the outer cone distance less half the face width along the pitch cone.
+        /// </summary>
+        private double MeanConeDistance => JEL / (2.0 * Math.Sin(GQL)) - 0.5 * JRV;
+
+        /// <summary>
+        /// The distance from the pitch apex along the pitch cone of a chart position H (measured
+        /// from the mean point).
+        /// </summary>
+        public double TCCT(double P) => P + MeanConeDistance;
+
+        /// <summary>
+        /// A point given by its distance from the pitch apex along the pitch cone and its height
+        /// above the pitch cone, in the axial section (axial position from the crossing point, radius).
+        /// </summary>
+        public UZP MCCT(UZP P) => PitchConePoint(P.QOA, P.ROA);
+
+        /// <summary>
+        /// A point of the axial section as its distance from the pitch apex along the pitch cone
+        /// and its height above the pitch cone (the inverse of MCCT).
+        /// </summary>
+        public UZP ECCT(UZP P)
         {
             double fromApex = P.QOA + EJL;
-            double along = fromApex * Math.Cos(GQL) + P.ROA * Math.Sin(GQL) - KVKT;
-            double height = -fromApex * Math.Sin(GQL) + P.ROA * Math.Cos(GQL);
-            return new UZP(along, height);
+            return new UZP(fromApex * Math.Cos(GQL) + P.ROA * Math.Sin(GQL), -fromApex * Math.Sin(GQL) + P.ROA * Math.Cos(GQL));
         }
 
-        public UZP ZZO(ref QZP P) => UCCT(RCCT(ref P));
+        /// <summary>
+        /// A point of the axial section in the flank chart (H, V): H along the pitch cone from the
+        /// mean point, V the height above the pitch cone.
+        /// </summary>
+        public UZP QCCT(UZP P)
+        {
+            UZP cone = ECCT(P);
+            return new UZP(cone.QOA - MeanConeDistance, cone.ROA);
+        }
+
+        /// <summary>
+        /// The mean point of the pitch cone in the axial section: the origin of the flank chart.
+        /// </summary>
+        public UZP XCCT => MCCT(new UZP(MeanConeDistance, 0.0));
+
+        public UZP ZZO(ref QZP P) => RCCT(ref P);
 
         public UZP ZZO(QZP P) => ZZO(ref P);
 
@@ -320,8 +358,8 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// The corner of the measurement area inside the border: at the heel or toe, at the tip or
-        /// the root end of the working depth. Face width is taken along the pitch cone; the addendum
+        /// The corner of the measurement area inside the border in the flank chart (H, V): at the
+        /// heel or toe, at the tip or the root end of the working depth. Face width is taken along the pitch cone; the addendum
         /// tapers with the addendum angle and the mate's addendum with its own.
         /// </summary>
         private UZP MeasurementCorner(TDD border, bool heel, bool tip)
@@ -338,7 +376,7 @@ namespace CALLEMEX
             double height = tip
                 ? addendum - border.PercentOfWorkingDepthAtTip * workingDepth
                 : addendum - workingDepth + border.PercentOfWorkingDepthAtRoot * workingDepth;
-            return PitchConePoint(coneDistance, height);
+            return new UZP(coneDistance - MeanConeDistance, height);
         }
 
         /// <summary>

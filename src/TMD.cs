@@ -156,8 +156,7 @@ namespace CALLEMEX
         private WED MeanContactLoadConditions()
         {
             BJD parameters = (BJD)BPMT;
-            UZP axialSection = DAGT.MCCT(new UZP(DAGT.TCCT(parameters.FG), parameters.XG));
-            JJD wheelPoint = new JJD(UAMT.VPMT, ZRGT, axialSection.QOA, axialSection.ROA);
+            JJD wheelPoint = new JJD(UAMT.VPMT, ZRGT, DAGT.TCCT(parameters.FG), parameters.XG);
             KJD curvature = new KJD(wheelPoint.UM, wheelPoint.EM, wheelPoint.JM, wheelPoint.IE, wheelPoint.PE, wheelPoint.NE);
             return new WED(this, curvature);
         }
