@@ -25,6 +25,14 @@ namespace CALLEMEX
         {
         }
 
+        // The wheel's own flank point, as its machine settings cut it (the cutter point in the
+        // wheel's coordinates), not the pinion point conjugate to it.
+        protected override void VU()
+        {
+            QK.JA();
+            AM(QK.UM, QK.EM);
+        }
+
         // The point in the wheel's flank chart (H, V).
         public UZP KX
         {
