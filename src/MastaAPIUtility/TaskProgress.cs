@@ -48,6 +48,12 @@ namespace CALLEMEX.MastaAPIUtility
             Progress = Math.Min(NumberOfSteps, Progress + steps);
         }
 
+        // The number of steps done so far, at most the task's steps.
+        public void SetCurrentCompletion(long steps)
+        {
+            Progress = Math.Min(NumberOfSteps, steps);
+        }
+
         public void UpdateStatus(string status)
         {
             Status = status;
