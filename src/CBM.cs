@@ -16,6 +16,11 @@ namespace CALLEMEX
 
         public IReadOnlyList<UZP> Points => points;
 
+        // The ranges of the corners' first (ED) and second (JD) coordinates.
+        public DoubleRange ED => KWP.MT(points.Select(p => p.QOA));
+
+        public DoubleRange JD => KWP.MT(points.Select(p => p.ROA));
+
         // The polygon scaled about its centroid by the factor P.
         public CBM CQ(double P)
         {
