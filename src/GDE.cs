@@ -127,6 +127,52 @@ namespace CALLEMEX
             return YZO(u, v);
         }
 
+        // The point of the surface at P's axial position (first coordinate) and P's radius about
+        // the first axis: a gear surface met by the circle of P about the gear axis, whatever the
+        // turn of the frame about that axis. A point beyond the edge of the surface gives null,
+        // unless TT asks for the nearest point on the edge.
+        public KNM XNIT(in QZP P, bool TT)
+        {
+            double x = P.QOA, r = Math.Sqrt(P.ROA * P.ROA + P.IOA * P.IOA);
+            Func<QZP, double> radius = q => Math.Sqrt(q.ROA * q.ROA + q.IOA * q.IOA);
+            double u = LPIT, v = YPIT, best = double.PositiveInfinity;
+            for (int i = 0; i <= 10; i++)
+                for (int j = 0; j <= 10; j++)
+                {
+                    QZP q = LQ(U(i, 11), V(j, 11));
+                    double d = Math.Abs(q.QOA - x) + Math.Abs(radius(q) - r);
+                    if (d < best) { best = d; u = U(i, 11); v = V(j, 11); }
+                }
+
+            bool outside = false;
+            for (int iteration = 0; iteration < 100; iteration++)
+            {
+                Derivatives(u, v, out QZP point, out EZP su, out EZP sv);
+                double rp = radius(point);
+                if (rp == 0) break;
+                double f1 = point.QOA - x, f2 = rp - r;
+                // Derivatives of the radius along u and v.
+                double ru = (point.ROA * su.ROA + point.IOA * su.IOA) / rp, rv = (point.ROA * sv.ROA + point.IOA * sv.IOA) / rp;
+                double det = su.QOA * rv - sv.QOA * ru;
+                if (det == 0) break;
+                double du = -(rv * f1 - sv.QOA * f2) / det, dv = -(su.QOA * f2 - ru * f1) / det;
+                double nu = Math.Max(LPIT, Math.Min(WPIT, u + du)), nv = Math.Max(YPIT, Math.Min(BPIT, v + dv));
+                outside = nu != u + du || nv != v + dv;
+                bool done = Math.Abs(nu - u) < 1e-13 && Math.Abs(nv - v) < 1e-13;
+                u = nu;
+                v = nv;
+                if (done) break;
+            }
+
+            if (!TT && outside)
+            {
+                QZP point = LQ(u, v);
+                double miss = Math.Abs(point.QOA - x) + Math.Abs(radius(point) - r);
+                if (miss > 1e-9 * (1 + Math.Abs(x) + r)) return null;
+            }
+            return YZO(u, v);
+        }
+
         private double U(int P, int TT) => TT < 2 ? LPIT : LPIT + (WPIT - LPIT) * P / (TT - 1);
 
         private double V(int P, int TT) => TT < 2 ? YPIT : YPIT + (BPIT - YPIT) * P / (TT - 1);
