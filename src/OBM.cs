@@ -50,6 +50,8 @@ namespace CALLEMEX
             return Edges.All(e => sign * e.NE(point) >= -tolerance);
         }
 
+        public bool Contains(UZP point, double tolerance) => TQ(point, tolerance);
+
         // The point moved into the quadrilateral when it lies further out than the tolerance.
         public UZP XK(UZP point, double tolerance)
         {
