@@ -38,7 +38,7 @@ namespace CALLEMEX
         /// <summary>
         /// Absolute value of factor times the parent's PT.UM, e.g. CT -2 and UM 3 give 6.
         /// </summary>
-        public double FT { get { return Math.Abs(CT * KT.PT.UM); } }
+        public double FT { get { return Math.Abs(CT * JZP.BT(KT.PT.UM)); } }
         public List<KNM> XT { get { return TT; } }
         public List<KNM> AT { get { return GT; } }
         public UGD IT { get { return KT.NT; } }

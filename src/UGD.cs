@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using CALLEMEX.Gears.GearDesigns.Conical;
 using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.Utility.Translation;
@@ -163,6 +164,37 @@ namespace CALLEMEX
 
         #endregion
 
+        #region Gears
+
+        /// <summary>The wheel flank.</summary>
+        public UJG GearFlank => HD;
+
+        /// <summary>The pinion flank.</summary>
+        public UJG PinionFlank => ZG;
+
+        /// <summary>Root angle of the wheel.</summary>
+        public double RootAngle => MD.RJL();
+
+        #endregion
+
+        #region Active regions
+
+        /// <summary>The wheel flank's active region in its (u, v): the quadrilateral of its corners, tip to fillet-flank boundary.</summary>
+        public OBM OU => JT.LT("WheelActiveRegion", () => ActiveRegion(HD));
+
+        /// <summary>The pinion flank's active region in its (u, v).</summary>
+        public OBM NU => JT.LT("PinionActiveRegion", () => ActiveRegion(ZG));
+
+        /// <summary>The wheel flank's active region.</summary>
+        public OBM GearActiveRegion => OU;
+
+        /// <summary>The pinion flank's active region.</summary>
+        public OBM PinionActiveRegion => NU;
+
+        private static OBM ActiveRegion(UJG flank) => new OBM(flank.XWTT.Select(corner => new UZP(corner.LU, corner.WU)));
+
+        #endregion
+
         #region Frames
 
         /// <summary>Wheel local to wheel mesh frame, the wheel turned by the roll angle.</summary>
@@ -183,6 +215,15 @@ namespace CALLEMEX
         public BBP AD(double offsetChange) => BBP.SOIT(BBP.DEUG(new QZP(0.0, 0.0, -(JD + offsetChange))), BBP.TEUG(ED));
 
         public BBP AD() => AD(LG);
+
+        /// <summary>Pinion local to wheel local frame with the pinion turned by the pinion angle and the wheel by the roll angle, at the pinion position in use.</summary>
+        public BBP TransformAt(double pinionAngle, double rollAngle) => BBP.SOIT(BBP.SOIT(WD(rollAngle), AD(LG)), OD(pinionAngle, WG));
+
+        /// <summary>A move along the common perpendicular of the axes (z of the wheel mesh frame).</summary>
+        public BBP OffsetTransform(double offset) => BBP.DEUG(new QZP(0.0, 0.0, offset));
+
+        /// <summary>A turn about the gear axis (x of the local frames).</summary>
+        public BBP RotationTransform(double angle) => BBP.SMUG(angle);
 
         /// <summary>Inverse of AD.</summary>
         public BBP PD(double offsetChange) => AD(offsetChange).Inverse();

@@ -157,6 +157,47 @@ namespace CALLEMEX
 		}
 
 		/// <summary>
+		/// The pinion rotation of this contact (the transmission error argument).
+		/// </summary>
+		public double KT
+		{
+			get
+			{
+				return Transmission_Error_for_Local_Ease_off_In_Rad;
+			}
+		}
+
+		/// <summary>
+		/// The wheel roll angle of this contact (the ease-off profile angle).
+		/// </summary>
+		public double CT
+		{
+			get
+			{
+				return Local_Ease_Off_Profile_Angle_In_Rad;
+			}
+		}
+
+		public UGD NT
+		{
+			get
+			{
+				return GearManufacture;
+			}
+		}
+
+		/// <summary>
+		/// The wheel flank point that bounds the contact (the end of the active profile).
+		/// </summary>
+		public KNM PT
+		{
+			get
+			{
+				return End_Of_Active_Profile_WRT_Contact_Line;
+			}
+		}
+
+		/// <summary>
 		/// Returns the absolute ratio of two cross product terms. The basic term is tilted by the
 		/// root angle and its Z is shifted by grinding height plus offset. If that denominator is
 		/// zero the result is infinite or NaN.
