@@ -515,12 +515,24 @@ namespace CALLEMEX
         // The gear's imported KIMoS or GEMS geometry, while its set takes imported data.
         public ImportedConicalGearGeometry OHFT { get; set; }
 
-        public UZP EKCT { get; set; }
-        public UZP JKCT { get; set; }
+        /// <summary>
+        /// The toe (EKCT) and heel (JKCT) ends of the root line in the flank chart: the blank's inner
+        /// and outer root points, unless set.
+        /// </summary>
+        public UZP EKCT { get => toeRootPoint ?? QCCT(XJL); set => toeRootPoint = value; }
+        public UZP JKCT { get => heelRootPoint ?? QCCT(FJL); set => heelRootPoint = value; }
+        private UZP? toeRootPoint;
+        private UZP? heelRootPoint;
         public UZP NKCT { get; set; }
         public UZP PKCT { get; set; }
-        public EBM MKCT { get; set; }
-        public EBM UKCT { get; set; }
+        /// <summary>
+        /// The heel (MKCT) and toe (UKCT) edges of the tooth in the flank chart, from the root to the
+        /// tip along the back and the front cone, unless set.
+        /// </summary>
+        public EBM MKCT { get => heelLine ?? new EBM(QCCT(FJL), QCCT(KJL)); set => heelLine = value; }
+        public EBM UKCT { get => toeLine ?? new EBM(QCCT(XJL), QCCT(CJL)); set => toeLine = value; }
+        private EBM heelLine;
+        private EBM toeLine;
         public IPU VFV { get; set; }
     }
 }
