@@ -127,13 +127,14 @@ namespace CALLEMEX
             return YZO(u, v);
         }
 
-        // The point of the surface at P's axial position (first coordinate) and P's radius about
-        // the first axis: a gear surface met by the circle of P about the gear axis, whatever the
-        // turn of the frame about that axis. A point beyond the edge of the surface gives null,
-        // unless TT asks for the nearest point on the edge.
+        // The point of the surface at the axial position P.QOA and the radius P.ROA about the first
+        // axis (P is a point of the axial section; its third coordinate, e.g. the roll angle of a
+        // potential contact, is not used): the surface met by that circle about the gear axis,
+        // whatever the turn of the frame about the axis. A point beyond the edge of the surface
+        // gives null, unless TT asks for the nearest point on the edge.
         public KNM XNIT(in QZP P, bool TT)
         {
-            double x = P.QOA, r = Math.Sqrt(P.ROA * P.ROA + P.IOA * P.IOA);
+            double x = P.QOA, r = P.ROA;
             Func<QZP, double> radius = q => Math.Sqrt(q.ROA * q.ROA + q.IOA * q.IOA);
             double u = LPIT, v = YPIT, best = double.PositiveInfinity;
             for (int i = 0; i <= 10; i++)
