@@ -11,11 +11,12 @@ namespace CALLEMEX
     ///     Manufacturing (tooth contact) analysis of a conical mesh: the pinion and wheel flanks as
     ///     their machines generate them, set in the mesh by the machine-independent kinematics of the
     ///     pair.
-    ///     Frames: a gear's local frame has its axis along x, pointing from the crossing point towards
-    ///     the gear body. The wheel mesh frame has the wheel axis ZD along x through the origin; z is
-    ///     the common perpendicular of the axes, and the pinion axis BD, at the shaft angle ED to the
-    ///     wheel axis in the x-y plane, passes through (0, 0, -(JD + ΔE)), JD being the hypoid offset.
-    ///     The wheel turns by the roll angle, the pinion by the roll angle times the ratio LBZ.
+    ///     Frames: a gear's local frame has the gear axis along x. The wheel mesh frame has the wheel axis ZD along x through the origin; z is
+    ///     the common perpendicular of the axes, and the pinion axis BD, in the x-y plane at the
+    ///     supplement of the shaft angle ED to the wheel axis, passes through (0, 0, -(JD + ΔE)), JD
+    ///     being the hypoid offset. The wheel turns by the roll angle about ZD, the pinion by the roll
+    ///     angle times the ratio LBZ about BD: their relative angular velocity LBZ BD - ZD has the
+    ///     wheel-axial part -(LBZ cos ED + 1), as the equations of meshing of the TCA take it.
     /// </summary>
     public abstract class UGD
     {
@@ -72,8 +73,8 @@ namespace CALLEMEX
         /// <summary>Wheel axis in the wheel mesh frame (and in the wheel local frame).</summary>
         public EZP ZD => new EZP(1.0, 0.0, 0.0);
 
-        /// <summary>Pinion axis in the wheel mesh frame.</summary>
-        public EZP BD => new EZP(Math.Cos(ED), Math.Sin(ED), 0.0);
+        /// <summary>Pinion axis in the wheel mesh frame: at the supplement of the shaft angle to the wheel axis, so that both turn positively with the roll.</summary>
+        public EZP BD => new EZP(-Math.Cos(ED), Math.Sin(ED), 0.0);
 
         /// <summary>Wheel roll angle the analysis starts from.</summary>
         public double QD { get; set; }
@@ -211,8 +212,8 @@ namespace CALLEMEX
         /// <summary>Inverse of OD.</summary>
         public BBP VD(double pinionAngle, double axialChange) => OD(pinionAngle, axialChange).Inverse();
 
-        /// <summary>Pinion frame on its axis to the wheel mesh frame: axis turned by the shaft angle, moved by the offset plus its change.</summary>
-        public BBP AD(double offsetChange) => BBP.SOIT(BBP.DEUG(new QZP(0.0, 0.0, -(JD + offsetChange))), BBP.TEUG(ED));
+        /// <summary>Pinion frame on its axis to the wheel mesh frame: its axis x turned onto BD, moved by the offset plus its change.</summary>
+        public BBP AD(double offsetChange) => BBP.SOIT(BBP.DEUG(new QZP(0.0, 0.0, -(JD + offsetChange))), BBP.TEUG(Math.PI - ED));
 
         public BBP AD() => AD(LG);
 
