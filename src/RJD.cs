@@ -32,6 +32,9 @@ namespace CALLEMEX
             set => workingRange = value;
         }
 
+        // The first step of a search for RR from its starting guess: a fiftieth of its range.
+        public double TA => KR.Spread / 50.0;
+
         // Marks the point and its fillet values for recalculation.
         public void JA()
         {
