@@ -134,5 +134,19 @@ namespace CALLEMEX
         public virtual bool UEL { get; set; }
         public virtual bool VHL { get; set; }
         public virtual Overridable<double> HQL { get; set; }
+
+        /// <summary>
+        /// Number of the mesh's members that are straddle mounted (0, 1 or 2), as the load
+        /// distribution factor tables (ISO 10300-1, KN 3030) take the mounting.
+        /// </summary>
+        public int QBGT { get; set; }
+
+        /// <summary>
+        /// The calculated application (overload) factor of the mesh: its transmission's, from the
+        /// working characteristics of the driving and driven machines (ISO 6336-1 Table A.1), or
+        /// the value the user gives the transmission; the ISO 10300 and KN 3030 ratings (P false)
+        /// and the Gleason method (P true) take the same.
+        /// </summary>
+        public virtual double MSKT(bool P) => QTGT.CDGT.TEB.VXTT.Value;
     }
 }

@@ -147,6 +147,12 @@ namespace CALLEMEX
         public double QQKT => 0.0003 * this.QTGT.AVGT / this.QTGT.MML;
 
         /// <summary>
+        /// Edge radii of the concave and convex blades of the cutter: both the cutter edge radius.
+        /// </summary>
+        public double EKL => this.QQKT;
+        public double JKL => this.QQKT;
+
+        /// <summary>
         /// A new tool is built on every read, so changing the returned object does not change this
         /// design; read it once when several fields are needed.
         /// </summary>
@@ -155,8 +161,8 @@ namespace CALLEMEX
             get
             {
                 FNU tool = new FNU(this, true);
-                tool.EKL = this.EKL; // cutter point width
-                tool.JKL = this.JKL; // cutter top width
+                tool.EKL = this.EKL; // concave blade edge radius
+                tool.JKL = this.JKL; // convex blade edge radius
                 tool.OXV = this.QTGT.VQL; // cutter module
                 // When VRL is set the pressure angles come from JBO with opposite signs per flank;
                 // otherwise a fixed 20 degrees is used, negative on the left and positive on the
@@ -307,7 +313,7 @@ namespace CALLEMEX
         }
         private double MaximumFlankRoughness => 1E-4;
         /// <summary>
-        /// Roughness depends on the finishing method: 16 micrometres for TG and G and 8 for HPG.
+        /// Roughness depends on the finishing method: 16 micrometres lapped or soft-cut and 8 for HPG.
         /// Any other method throws.
         /// </summary>
         private double DefaultFlankRoughness
@@ -316,8 +322,8 @@ namespace CALLEMEX
             {
                 switch (this.QTGT.XVGT)
                 {
-                    case KlingelnbergFinishingMethods.TG:
-                    case KlingelnbergFinishingMethods.G:
+                    case KlingelnbergFinishingMethods.Lapped:
+                    case KlingelnbergFinishingMethods.SoftCut:
                         {
                             return 0.000016; // m
                         }
