@@ -142,6 +142,10 @@ namespace CALLEMEX
         // How the cutters are chosen.
         public CutterMethod XUFT { get; set; }
 
+        // Blade groups of the wheel's face hobbing cutter; face milling has none.
+        [SFL("Number of Blade Groups", CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Number)]
+        public double CFCT => XUFT == CutterMethod.FaceMilling ? 0 : ((FNU)DAGT.MQL).CFCT;
+
         // The pressure angles of the coast (ERL) and the drive (JRL) flank, as the rating takes them.
         public double ERL => DRL;
 
