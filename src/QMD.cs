@@ -337,7 +337,7 @@ namespace CALLEMEX
             get
             {
                 return (BKDT == ConicalManufactureMethods.GeneratingTilt ||
-                        BKDT == ConicalManufactureMethods.FormateModified ||
+                        BKDT == ConicalManufactureMethods.FormateModifiedRoll ||
                         BKDT == ConicalManufactureMethods.Helixform);
             }
         }
