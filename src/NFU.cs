@@ -47,6 +47,12 @@ namespace CALLEMEX
 
         #region Tooth Thickness
 
+        /// <summary>
+        /// The allowance taken off the space width at the root to give the limited point width
+        /// (Gleason straight bevel dimension sheet: W<sub>L</sub> = T − 2b tan φ − 0.0015 in).
+        /// </summary>
+        private double IIM => CALLEMEX.Utility.UnitsAndMeasurements.UnitConversions.InchesToMetres(0.0015);
+
         [SFL("Limited Point Width - Large End", "W<sub>Lo</sub>", MeasurementType.Linear)]
         public double LHKT
         {

@@ -65,6 +65,36 @@ namespace CALLEMEX
             return new VYM(drawing, true);
         }
 
+        /// <summary>
+        /// Transverse contact ratio of the mesh: that of its ISO 10300 method B1 virtual cylindrical
+        /// gears (drive flank), with the mesh's effective face width factor.
+        /// </summary>
+        public double FYGT => new BevelVirtualCylindricalGearSet(this, true, WTFT).FYGT;
+
+        [BJV("TotalBacklash")]
+        private double totalBacklash;
+
+        /// <summary>
+        /// Backlash of the mesh at the outer end, B: the backlash the teeth are thinned for.
+        /// </summary>
+        [SFL("Backlash", "B", CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Linear)]
+        public double TotalBacklash
+        {
+            get => totalBacklash;
+            set
+            {
+                totalBacklash = value;
+                LTGT();
+            }
+        }
+
+        /// <summary>
+        /// A gear's share of the backlash at the outer end, taken off its chordal thickness: half
+        /// to each member, pinion or wheel, as the Gleason straight bevel dimension sheet takes it
+        /// (t<sub>c</sub> = t − t³ / 6D² − B / 2).
+        /// </summary>
+        public double FICT(bool isPinion) => 0.5 * TotalBacklash;
+
         public double BACT { get; set; }
         public double YACT { get; set; }
         public double WACT { get; set; }
