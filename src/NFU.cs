@@ -307,7 +307,6 @@ namespace CALLEMEX
                 yield return () => this.NTET;
                 yield return () => this.LTET;
                 yield return () => this.YSRT;
-                yield return () => this.LQCT;
                 yield return () => this.LYHT;
                 yield return () => this.DAMT;
             }
