@@ -35,7 +35,13 @@ namespace CALLEMEX.Gears.Rating.Cylindrical
         /// </summary>
         [Description("Rough Manufacturing Configuration")]
         [RFL("Rough Manufacturing Configuration is used instead of Finish Manufacturing Configuration due to errors.")]
-        SubstituteManufacturingConfiguration = 3
+        SubstituteManufacturingConfiguration = 3,
+
+        /// <summary>
+        /// Micro geometry of the manufactured gear
+        /// </summary>
+        [Description("Manufactured Micro Geometry")]
+        ManufacturedMicroGeometry = 4
     }
     
     /// <summary>
