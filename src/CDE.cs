@@ -4,7 +4,7 @@ namespace CALLEMEX
 {
     // Interpolation through a grid of points: the surface through all of them (SBTT), and the
     // curve along one edge of the grid (JVIT).
-    public class CDE
+    public class CDE : FDE
     {
         private readonly QZP[,] points;
         private readonly int uDegree, vDegree;

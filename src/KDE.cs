@@ -8,7 +8,7 @@ namespace CALLEMEX
     /// Global B-spline interpolation through points: the clamped curve of the given degree that
     /// passes through every point, at parameters chosen by the parameter method.
     /// </summary>
-    public class KDE : IOM
+    public class KDE : IOM, UDE
     {
         private readonly NurbsInterpolatorParameterMethod method;
 
