@@ -90,6 +90,13 @@ namespace CALLEMEX
         /// <summary>Number of element layers in the tip.</summary>
         public virtual int MZV { get => tipLayers; set => tipLayers = value; }
 
+        [BJV("ElementsAcrossTooth")]
+        private int elementsAcrossTooth;
+
+        /// <summary>Number of elements across the tooth, from flank to flank; each half, from the
+        /// centre line to a flank, takes XFRT / 2 of them.</summary>
+        public int XFRT { get => elementsAcrossTooth; set => elementsAcrossTooth = value; }
+
         public CALLEMEXDevTools.VfxTools.VfxEnums.AnalyticSingularityMethod XXRT { get; set; }
 
         /// <summary>
