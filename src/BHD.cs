@@ -64,7 +64,7 @@ namespace CALLEMEX
         /// <summary>
         /// Items in this database depend on the raw material database, which comes first.
         /// </summary>
-        protected override IEnumerable<WTW> UGO()
+        protected override IEnumerable<Database> UGO()
         {
             yield return JTD.Instance;
         }
@@ -81,7 +81,7 @@ namespace CALLEMEX
         {
             get
             {
-                return MHKG;
+                return XCV;
             }
         }
 

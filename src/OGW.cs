@@ -50,6 +50,11 @@ namespace CALLEMEX
         protected virtual IEnumerable<T> XRO() => Enumerable.Empty<T>();
 
         /// <summary>
+        /// The databases whose items the items of this one refer to, which come first.
+        /// </summary>
+        protected virtual IEnumerable<Database> UGO() => Enumerable.Empty<Database>();
+
+        /// <summary>
         /// Names of the items that are read-only.
         /// </summary>
         protected virtual IEnumerable<string> XFV => new[] { DefaultItemName };
@@ -188,6 +193,17 @@ namespace CALLEMEX
             {
                 OnChanged();
             }
+        }
+
+        /// <summary>
+        /// Adds a copy of <paramref name="item"/> (made by its type's copy constructor) under
+        /// <paramref name="name"/>, made unique among the items, and returns the copy.
+        /// </summary>
+        public LTW PBW(string name, LTW item)
+        {
+            T copy = ReadStateLoad.CreateInstance<T>(item.GetType(), new object[] { item });
+            JGO(new YGW(name.CU(XCV)), copy);
+            return (LTW)copy;
         }
 
         /// <summary>

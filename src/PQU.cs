@@ -97,6 +97,16 @@ namespace CALLEMEX
         /// centre line to a flank, takes XFRT / 2 of them.</summary>
         public int XFRT { get => elementsAcrossTooth; set => elementsAcrossTooth = value; }
 
+        [BJV("FilletElementRows")]
+        private int filletRows;
+
+        /// <summary>Number of element rows in the fillet.</summary>
+        public int AFRT { get => filletRows; set => filletRows = value; }
+
+        /// <summary>Estimate of the number of element layers in the body under the teeth: the
+        /// radial layers of the model (UZV), as the face width estimate WZV takes them.</summary>
+        public virtual int AART => UZV;
+
         public CALLEMEXDevTools.VfxTools.VfxEnums.AnalyticSingularityMethod XXRT { get; set; }
 
         /// <summary>

@@ -9,6 +9,28 @@ namespace CALLEMEX
 {
     public partial class PWU
     {
+        /// <summary>
+        /// Face width of the gears: sets all of them; blank (null) when they differ.
+        /// </summary>
+        [SFL("Face Width", MeasurementType.Length)]
+        public double? JRV
+        {
+            get
+            {
+                DZU first = NTGT.FirstOrDefault();
+                if (first == null || NTGT.Any(gear => !gear.JRV.UD(first.JRV)))
+                    return null;
+                return first.JRV;
+            }
+            set
+            {
+                if (value == null)
+                    return;
+                foreach (DZU gear in NTGT)
+                    gear.JRV = value.Value;
+            }
+        }
+
         [ExpandableProperty("Scuffing")]
         public LGM QMUT
         {

@@ -41,5 +41,8 @@ namespace CALLEMEX
         public LineCap AT { get; set; } = LineCap.Flat;
 
         public double RT { get; set; }
+
+        // The pen as a stroke of the drawing library: its colour and width.
+        public Prodige.Drawing.Styles.Stroke NT() => new Prodige.Drawing.Styles.Stroke(QT, (float)Width);
     }
 }

@@ -39,6 +39,9 @@ namespace CALLEMEX
         public double DMQT => TipFormRadius;
         public double NJQT => GeneratingCircleDiameter;
         public double IUQT => ReferenceCircleToothThickness;
+        // The reference diameter the thickness is measured at: the virtual gear's for a
+        // virtual-thickness simulation, else the design's.
+        public double YDL => IsVirtualThicknessSimulation ? YZU.UT(JUQT.BNL) : JUQT.BNL.YDL;
         public double FUQT => ReferenceCircleToothThickness;
         public double PUQT => VBaseCircleToothThickness;
         public double VMQT => TransverseRootFilletRadius;
@@ -57,6 +60,18 @@ namespace CALLEMEX
         public UZP ZMQT(double P) => FilletTangentAt(P);
 
         public KKM PEQT => RightFlankShapeAfterProcess;
+
+        // The points of the fillet and the main (involute) profile after the process, from the tip
+        // down, P along each; with doVirtualConversion, of the shape in the normal section.
+        public IEnumerable<UZP> FEQT(int P, bool doVirtualConversion)
+        {
+            KKM shape = doVirtualConversion ? RightFlankShapeAfterProcessNormalSection : PEQT;
+            foreach (GSM section in new[] { shape.SU, shape.TM })
+            {
+                if (section == null) continue;
+                foreach (UZP point in section.IR(P, 6)) yield return point;
+            }
+        }
         public KKM BEQT => TransverseRightFlankShapeJustThisProcess;
         public KKM ZEQT => IdealisedRightFlankShape;
 

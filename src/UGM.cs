@@ -212,7 +212,7 @@ namespace CALLEMEX
             // The arc sweeps from the tip point's angle to half of XBP.FT.
             double sweepAngle = 0.5 * XBP.FT - startAngle;
             HBM arc = new HBM(UZP.KOA, tipPoint.XEY, startAngle, sweepAngle);
-            IEnumerable<UZP> arcPoints = arc.HM(UWD.LYY.MKJT, clockwise: true);
+            IEnumerable<UZP> arcPoints = arc.HM(UWD.LYY.MKJT, true);
             // The left flank uses the arc points transformed by GJUG.
             if (TT)
             {

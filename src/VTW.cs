@@ -3,5 +3,7 @@ namespace CALLEMEX
     public interface VTW
     {
         void PWY(LTW item);
+
+        LTW PBW(string name, LTW item);
     }
 }
