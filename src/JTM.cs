@@ -39,7 +39,7 @@ namespace CALLEMEX
 
             // Each flank section curve is split into 6 segments.
             int segments = 6;
-            return P.KCL[TT].IR(GT, segments).NT();
+            return P.KCL[TT].SD(GT, segments, 1e-10, 1e-10);
         }
 	}
 }
