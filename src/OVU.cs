@@ -73,6 +73,12 @@ namespace CALLEMEX
         public double PTFT { get; set; }
 
         /// <summary>
+        /// Surface condition factor C_f of the contact stress (AGMA 2003): 1 for gears of good
+        /// surface finish, above 1 where finish or residual stress is known to be detrimental.
+        /// </summary>
+        public double MBDT { get; set; } = 1.0;
+
+        /// <summary>
         /// Lengthwise curvature factor for bending (AGMA 2003): 1 for straight and zerol teeth, for
         /// spiral teeth 0.211 (rc / Am)^q + 0.789 with q = 0.279 / log10(sin βm), from the cutter
         /// radius and the wheel's mean cone distance and mean spiral angle.
