@@ -17,6 +17,18 @@ namespace CALLEMEX
             NE = curvatureAcross;
         }
 
+        /// <summary>
+        /// The same, of a point of the wheel flank at the height QX above the wheel's root (the V of
+        /// its flank chart, as the control parameters give the mean contact point).
+        /// </summary>
+        public KJD(QZP position, EZP normal, EZP direction, double curvatureAlong, double torsion, double curvatureAcross, double heightAboveRoot)
+            : this(position, normal, direction, curvatureAlong, torsion, curvatureAcross)
+        {
+            QX = heightAboveRoot;
+        }
+
+        public double QX { get; }
+
         public QZP UM { get; }
 
         public EZP EM { get; }
