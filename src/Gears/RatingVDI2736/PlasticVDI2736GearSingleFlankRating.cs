@@ -1,0 +1,220 @@
+using System;
+using System.ComponentModel;
+using CALLEMEX.Materials;
+using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
+using CALLEMEX.Utility.Property;
+
+namespace CALLEMEX.Gears.RatingVDI2736 {
+
+/// <summary>
+/// Per-gear VDI 2736-2 rating of a plastic gear, or of the metal gear of a mixed mesh: tooth root
+/// stress σ_F = K_F·Y_Fa·Y_Sa·Y_ε·Y_β·F_t/(b·m_n) and flank stress
+/// σ_H = Z_E·Z_H·Z_ε·Z_β·√(K_H·F_t/(b·d_1)·(u+1)/u).
+/// </summary>
+[Description( "Plastic VDI 2736 Gear Single Flank Rating" )]
+public abstract class PlasticVDI2736GearSingleFlankRating : LVG
+{
+	protected PlasticVDI2736GearSingleFlankRating(
+		DLG gear,
+		PlasticVDI2736AbstractMeshSingleFlankRating meshRating
+	)
+	: base( gear, meshRating ) { }
+
+	public new PlasticVDI2736AbstractMeshSingleFlankRating FUV {
+		get { return (PlasticVDI2736AbstractMeshSingleFlankRating) base.FUV; }
+		set { base.FUV = value; }
+	}
+
+	public new PlasticVDI2736AbstractRateableMesh Mesh => (PlasticVDI2736AbstractRateableMesh) PKGT;
+
+	/// <summary>
+	/// The plastic gear's inputs; null when this is the metal gear of a mixed mesh.
+	/// </summary>
+	public PlasticGearRatingHelper PlasticRatingHelper {
+		get { return IKGT as PlasticGearRatingHelper; }
+		set { IKGT = value; }
+	}
+
+	public bool IsMetal => IKGT is VDI2736MetalGear;
+
+	/// <summary>
+	/// The plastic material as its S-N curves are read; null for a metal gear.
+	/// </summary>
+	public new PlasticMaterialSpecification Material {
+		get {
+			GSG plastic = ( IKGT as LYG )?.XYUT;
+			return plastic == null ? null : new PlasticMaterialSpecification( plastic );
+		}
+	}
+
+	/// <summary>
+	/// The plastic material of a plastic gear; the ISO (else AGMA) material of a metal gear.
+	/// </summary>
+	public override WHD SDV {
+		get {
+			if ( IKGT is VDI2736MetalGear metal ) {
+				return (WHD) metal.SecondaryRating ?? metal.PrimaryRating;
+			}
+			return ( IKGT as LYG )?.XYUT;
+		}
+	}
+
+	[PropertyMetadata( "Helix Angle", "&beta;", MeasurementType.Angle )]
+	public double HelixAngle => MBO;
+
+	/// <summary>
+	/// The gear that puts power into the mesh (torque and speed in the same sense).
+	/// </summary>
+	public bool IsDriving => Power > 0;
+
+	[PropertyMetadata( "Flank Temperature", MeasurementType.Temperature )]
+	public Overridable<double> FlankTemperature => PlasticRatingHelper?.FlankTemperature;
+
+	[PropertyMetadata( "Root Temperature", MeasurementType.Temperature )]
+	public Overridable<double> RootTemperature => PlasticRatingHelper?.RootTemperature;
+
+	[PropertyMetadata( "Life Cycles", MeasurementType.Cycles )]
+	public double LifeCycles => Cycles;
+
+	/// <summary>
+	/// Y_ε = 0.25 + 0.75/ε_α.
+	/// </summary>
+	[PropertyMetadata( "Contact Ratio Factor (Bending)", "Y<sub>&epsilon;</sub>", MeasurementType.Unmeasurable )]
+	public double ContactRatioFactorBending => 0.25 + 0.75 / FUV.FYGT;
+
+	/// <summary>
+	/// Y_β = 1 − ε_β·β/120°, with ε_β taken as 1 above 1 and β as 30° above 30°.
+	/// </summary>
+	[PropertyMetadata( "Helix Angle Factor (Bending)", "Y<sub>&beta;</sub>", MeasurementType.Unmeasurable )]
+	public double HelixAngleFactorBending {
+		get {
+			double overlap = Math.Min( 1.0, FUV.EDUT );
+			double helix = Math.Min( Math.Abs( HelixAngle ), Math.PI / 6.0 );
+			return 1.0 - overlap * helix / ( 2.0 * Math.PI / 3.0 );
+		}
+	}
+
+	/// <summary>
+	/// Y_Fa = 6·(h_Fa/m_n)·cos α_Fan / ((s_Fn/m_n)²·cos α_n), from the tooth data of the gear.
+	/// </summary>
+	[PropertyMetadata( "Form Factor", "Y<sub>Fa</sub>", MeasurementType.Unmeasurable )]
+	public double FormFactor {
+		get {
+			double thickness = TJV / UBO;
+			return 6.0 * GJV / UBO * Math.Cos( IKGT.IMUT ) / ( thickness * thickness * Math.Cos( JBO ) );
+		}
+	}
+
+	/// <summary>
+	/// Y_Sa = (1.2 + 0.13·L)·q_s^(1/(1.21 + 2.3/L)), L = s_Fn/h_Fa, q_s = s_Fn/(2·ρ_F).
+	/// </summary>
+	[PropertyMetadata( "Stress Correction Factor", "Y<sub>Sa</sub>", MeasurementType.Unmeasurable )]
+	public double StressCorrectionFactor {
+		get {
+			double l = TJV / GJV;
+			return ( 1.2 + 0.13 * l ) * Math.Pow( TJV / ( 2.0 * DJV ), 1.0 / ( 1.21 + 2.3 / l ) );
+		}
+	}
+
+	/// <summary>
+	/// Z_H = √(2·cos β_b·cos α_wt / (cos²α_t·sin α_wt)), with cos α_wt = d_b/d_w.
+	/// </summary>
+	[PropertyMetadata( "Zone Factor", "Z<sub>H</sub>", MeasurementType.Unmeasurable )]
+	public double ZoneFactor {
+		get {
+			double operatingAngle = Math.Acos( Math.Abs( UYO / ZDL ) );
+			double cosTransverse = Math.Cos( DVGT );
+			return Math.Sqrt(
+				2.0 * Math.Cos( XSGT ) * Math.Cos( operatingAngle ) /
+				( cosTransverse * cosTransverse * Math.Sin( operatingAngle ) )
+			);
+		}
+	}
+
+	/// <summary>
+	/// Z_ε = √((4 − ε_α)/3·(1 − ε_β) + ε_β/ε_α) for ε_β &lt; 1, and √(1/ε_α) from ε_β = 1.
+	/// </summary>
+	[PropertyMetadata( "Contact Ratio Factor (Contact)", "Z<sub>&epsilon;</sub>", MeasurementType.Unmeasurable )]
+	public double ContactRatioFactorContact {
+		get {
+			double transverse = FUV.FYGT;
+			double overlap = FUV.EDUT;
+			return overlap >= 1.0 ?
+				Math.Sqrt( 1.0 / transverse ) :
+				Math.Sqrt( ( 4.0 - transverse ) / 3.0 * ( 1.0 - overlap ) + overlap / transverse );
+		}
+	}
+
+	/// <summary>
+	/// σ_F per unit tangential load without K_F: Y_Fa·Y_Sa·Y_ε·Y_β/(b·m_n).
+	/// </summary>
+	private double BendingStressScale =>
+		FormFactor * StressCorrectionFactor * ContactRatioFactorBending * HelixAngleFactorBending / ( FUV.UVGT * UBO );
+
+	/// <summary>
+	/// σ_H per square root of tangential load without K_H: Z_E·Z_H·Z_ε·Z_β·√((u+1)/(b·d_1·u)).
+	/// </summary>
+	private double ContactStressScale {
+		get {
+			double ratio = FUV.GVGT;
+			return FUV.JQV * ZoneFactor * ContactRatioFactorContact * FUV.HelixAngleFactorContact *
+				Math.Sqrt( ( ratio + 1.0 ) / ( FUV.UVGT * FUV.ZKGT.YDL * ratio ) );
+		}
+	}
+
+	[PropertyMetadata( "Tooth Root Stress", "&sigma;<sub>F</sub>", MeasurementType.Stress )]
+	public double ToothRootStress => QJV( FUV.KDUT, true );
+
+	[PropertyMetadata( "Flank Pressure", "&sigma;<sub>H</sub>", MeasurementType.Stress )]
+	public double FlankPressure => KJV( FUV.KDUT, true );
+
+	public override double QJV( double load, bool applyFactor ) =>
+		load * BendingStressScale * ( applyFactor ? FUV.FactorForToothRootLoad : 1.0 );
+
+	public override double JJV( double stress, bool applyFactor ) =>
+		stress / BendingStressScale / ( applyFactor ? FUV.FactorForToothRootLoad : 1.0 );
+
+	public override double KJV( double load, bool applyFactor ) =>
+		ContactStressScale * Math.Sqrt( load * ( applyFactor ? FUV.FactorForToothFlankLoading : 1.0 ) );
+
+	public override double RJV( double stress, bool applyFactor ) {
+		double root = stress / ContactStressScale;
+		return root * root / ( applyFactor ? FUV.FactorForToothFlankLoading : 1.0 );
+	}
+
+	protected override double MJV() => ToothRootStress;
+
+	protected override double EJV() => FlankPressure;
+
+	public override double LGV( FailureModes mode ) {
+		switch ( mode ) {
+			case FailureModes.Pitting:
+			case FailureModes.Contact:
+			case FailureModes.ContactPitting:
+			case FailureModes.ContactFatigue:
+			case FailureModes.ContactStrength:
+				return FlankPressure;
+			case FailureModes.Root:
+			case FailureModes.Bending:
+			case FailureModes.BendingFatigue:
+			case FailureModes.BendingStrength:
+				return ToothRootStress;
+			default:
+				return double.NaN;
+		}
+	}
+
+	/// <summary>
+	/// VDI 2736 reads the permissible stresses straight off the material's curves for the flank
+	/// or root temperature and the lubricant, so no derating factor applies on top of them.
+	/// </summary>
+	protected override double UJV( FailureModes mode ) => 1.0;
+
+	/// <summary>
+	/// The hardness limits of the cast iron welding factor have no meaning for plastic gears.
+	/// </summary>
+	protected override double UQV => double.NaN;
+
+	protected override double MQV => double.NaN;
+}
+}
