@@ -18,20 +18,21 @@ namespace CALLEMEX
             int secondIndex, bool enabled) : base(owner, side, firstIndex, secondIndex, enabled)
         { }
         /// <summary>
-        /// Each load case subset for this analysis is a new UGU bound to this analysis; the context
-        /// is not used and the out value is discarded.
+        /// Each load case subset for this analysis is a new ConicalGearContactStiffnessNode bound
+        /// to this analysis, starting from a default origin; the context is not used.
         /// </summary>
         protected override JPN EYV(MPN context)
         {
-            return new UGU(this, out _);
+            QZP origin = default(QZP);
+            return new ConicalGearContactStiffnessNode(this, in origin);
         }
 
         /// <summary>
-        /// Returns null when the item at index is not a UGU.
+        /// Returns null when the item at index is not a ConicalGearContactStiffnessNode.
         /// </summary>
-        public new UGU DLQT(int index)
+        public new ConicalGearContactStiffnessNode DLQT(int index)
         {
-            return base[index] as UGU;
+            return base[index] as ConicalGearContactStiffnessNode;
         }
     }
 }

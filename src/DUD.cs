@@ -56,7 +56,7 @@ namespace CALLEMEX
                     double[] global1 = new double[101];
                     double[] global2 = ((UAU)DAGT.QTGT).RJKT;
                     double[] global3 = ((UAU)DAGT.QTGT).SOKT;
-                    double[] global4 = ((PUD)MIMT.LWMT).JD;
+                    double[] global4 = ((PUD)MIMT.LWMT).HgtEquations;
                     global1[1] = global2[173] * global2[154];
                     global1[2] = global2[173] * global2[152];
                     global1[3] = global2[157] * global2[159];

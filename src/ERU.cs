@@ -64,8 +64,9 @@ namespace CALLEMEX {
 
 		public JRU EPRT {
 				get {
-					// Only straight gear sets have this triangulation; any other gear type throws.
-					if (QTGT.CPRT != CALLEMEX.Gears.GearType.Straight)
+					// Only a model whose flanks come from the macro design has this triangulation (SQU.NIRT
+					// reads it then); flanks from manufacturing data throw.
+					if (QTGT.CPRT != CALLEMEX.Gears.FEModel.Conical.FlankDataSource.MacroDesign)
 					{
 						throw new InvalidOperationException("Shouldn't call this method! ");
 					}
