@@ -85,7 +85,7 @@ namespace CALLEMEX
     {
       get
       {
-        return this.KDET(ActiveConicalFlank.WUCT);
+        return this.KDET(ActiveConicalFlank.Drive);
       }
     }
 
@@ -93,7 +93,7 @@ namespace CALLEMEX
     {
       get
       {
-        return this.KDET(ActiveConicalFlank.YUCT);
+        return this.KDET(ActiveConicalFlank.Coast);
       }
     }
 
@@ -190,11 +190,11 @@ namespace CALLEMEX
     }
 
     /// <summary>
-    /// WUCT maps to the concave blade radius, any other flank to the convex blade radius.
+    /// The drive flank maps to the concave blade radius, any other flank to the convex blade radius.
     /// </summary>
     public double XDET(ActiveConicalFlank P)
     {
-      if (P == ActiveConicalFlank.WUCT)
+      if (P == ActiveConicalFlank.Drive)
         return this.IXV;
       return this.NXV;
     }

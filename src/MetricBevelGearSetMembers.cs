@@ -400,13 +400,13 @@ namespace CALLEMEX
             switch (calculation)
             {
                 case ConicalMachineSettingCalculationMethods.Specified:
-                    if (method == ConicalManufactureMethods.FormateModifiedRoll || method == ConicalManufactureMethods.Formate)
+                    if (method == ConicalManufactureMethods.FormateModifiedRoll || method == ConicalManufactureMethods.FormateTilt)
                         setting = new RUD(member, tool);
                     else
                         setting = new STD(member, tool);
                     break;
                 case ConicalMachineSettingCalculationMethods.CALLEMEX:
-                    if (method == ConicalManufactureMethods.Formate)
+                    if (method == ConicalManufactureMethods.FormateTilt)
                         setting = new QUD(member, tool, flag);
                     else if (method == ConicalManufactureMethods.GeneratingTilt || method == ConicalManufactureMethods.GeneratingTiltWithOffset)
                         setting = new CUD(member, tool, method, flag);
@@ -421,7 +421,7 @@ namespace CALLEMEX
                     var bevelMember = member as OAU;
                     if (bevelMember != null)
                     {
-                        if (method == ConicalManufactureMethods.Formate)
+                        if (method == ConicalManufactureMethods.FormateTilt)
                             setting = new AUD(member, tool);
                         else if (method == ConicalManufactureMethods.FormateModifiedRoll)
                             setting = new XUD(member, tool);
@@ -434,7 +434,7 @@ namespace CALLEMEX
                     }
                     else
                     {
-                        if (method == ConicalManufactureMethods.Formate)
+                        if (method == ConicalManufactureMethods.FormateTilt)
                             throw new NotImplementedException("Gleason method not implemented");
                         if (method == ConicalManufactureMethods.FormateModifiedRoll)
                             throw new NotImplementedException("Gleason method not implemented");

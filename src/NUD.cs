@@ -293,13 +293,13 @@ namespace CALLEMEX
             table.ONB(gaugingPositionRow);
             table.ONB(machineSettingsRow);
             // The A to E rows are added for every gear or for none. If any one gear uses a known
-            // format machine type with a format, unmanufactured or Helixform method, every column
+            // format machine type with a formate (modified roll or tilt) or Helixform method, every column
             // gets these rows. Gears that do not apply fill them with the "-" defaults.
             bool showFormatMachineRows = false;
             for (int n0 = 0; n0 < P.Length; n0++)
             {
                 if (P[n0].EG.QTGT.BKDT == ConicalManufactureMethods.FormateModifiedRoll || 
-                    P[n0].EG.QTGT.BKDT == ConicalManufactureMethods.None || 
+                    P[n0].EG.QTGT.BKDT == ConicalManufactureMethods.FormateTilt || 
                     P[n0].EG.QTGT.BKDT == ConicalManufactureMethods.Helixform)
                 {
                     if(P[n0].GT.CPMT != WheelFormatMachineTypes.Unknown)
@@ -399,7 +399,7 @@ namespace CALLEMEX
                 // pass this check have their computed settings read.
                 if (P[index].MT)
                 {
-                    // For UED gears made by the format or no-method route, a known format machine
+                    // For UED gears made by either formate method, a known format machine
                     // type suppresses the cradle values, since A to E carry those settings
                     // instead. With an unknown type the cradle values are shown, but the decimal
                     // ratio is not. Helixform is not in this check, so it falls through to the
@@ -408,7 +408,7 @@ namespace CALLEMEX
                     if (P[index] is UED)
                     {
                         if (P[index].EG.QTGT.BKDT == ConicalManufactureMethods.FormateModifiedRoll || 
-                            P[index].EG.QTGT.BKDT == ConicalManufactureMethods.None )
+                            P[index].EG.QTGT.BKDT == ConicalManufactureMethods.FormateTilt )
                         {
                             if (P[index].GT.CPMT == WheelFormatMachineTypes.Unknown)
                             {

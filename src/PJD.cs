@@ -105,11 +105,11 @@ namespace CALLEMEX
     }
 
     /// <summary>
-    /// WUCT takes the outer radius, any other flank the inner radius.
+    /// The drive flank takes the outer radius, any other flank the inner radius.
     /// </summary>
     public double NDET(ActiveConicalFlank P)
     {
-      if (P == ActiveConicalFlank.WUCT)
+      if (P == ActiveConicalFlank.Drive)
         return this.IDET;
       return this.PDET;
     }
@@ -139,14 +139,14 @@ namespace CALLEMEX
 
     public double ODET(ActiveConicalFlank P)
     {
-      if (P == ActiveConicalFlank.WUCT)
+      if (P == ActiveConicalFlank.Drive)
         return this.YMCT;
       return this.LMCT;
     }
 
     public double VDET(ActiveConicalFlank P)
     {
-      if (P == ActiveConicalFlank.WUCT)
+      if (P == ActiveConicalFlank.Drive)
         return this.BMCT;
       return this.WMCT;
     }

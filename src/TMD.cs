@@ -149,15 +149,17 @@ namespace CALLEMEX
 
         /// <summary>
         /// The wheel flank at the mean contact point (H, V) of the control parameters, with its
-        /// curvatures, which the pinion flank is synthesised to meet. (H, V) are the wheel's flank
-        /// chart coordinates (V = the mean dedendum at the mean point), taken to the axial section
-        /// as the wheel's boundary lines are (TCCT, MCCT).
+        /// curvatures, which the pinion flank is synthesised to meet. H is the wheel's flank chart
+        /// coordinate along the pitch cone from the mean point; V is the height above the wheel's
+        /// root (its default, the mean dedendum, puts the point on the pitch cone), so the height
+        /// above the pitch cone is V less the mean dedendum. Both are taken to the axial section as
+        /// the wheel's boundary lines are (TCCT, MCCT).
         /// </summary>
         private WED MeanContactLoadConditions()
         {
             BJD parameters = (BJD)BPMT;
-            JJD wheelPoint = new JJD(UAMT.VPMT, ZRGT, DAGT.TCCT(parameters.FG), parameters.XG);
-            KJD curvature = new KJD(wheelPoint.UM, wheelPoint.EM, wheelPoint.JM, wheelPoint.IE, wheelPoint.PE, wheelPoint.NE);
+            JJD wheelPoint = new JJD(UAMT.VPMT, ZRGT, DAGT.TCCT(parameters.FG), parameters.XG - DAGT.IRL);
+            KJD curvature = new KJD(wheelPoint.UM, wheelPoint.EM, wheelPoint.JM, wheelPoint.IE, wheelPoint.PE, wheelPoint.NE, parameters.XG);
             return new WED(this, curvature);
         }
 
@@ -193,6 +195,7 @@ namespace CALLEMEX
         public override void BFV()
         {
             base.BFV();
+            PZMT = true;
             machineSettings?.OAV();
         }
 
@@ -233,6 +236,61 @@ namespace CALLEMEX
         /// The pinion fillet grid.
         /// </summary>
         public QED[,] RVMT => QZMT.RVMT;
+
+        /// <summary>
+        /// The shaft angle of the set under the control parameters' expected misalignment (Delta
+        /// Sigma), at which the pinion flank is synthesised to meet the wheel's mean contact point.
+        /// </summary>
+        public double CZMT => CMUT.DWET + BPMT.BT;
+
+        /// <summary>
+        /// Sine and cosine of the shaft angle CZMT.
+        /// </summary>
+        public double EHET => Math.Sin(CZMT);
+
+        public double JHET => Math.Cos(CZMT);
+
+        /// <summary>
+        /// The hypoid offset of the set under the control parameters' expected misalignment (Delta E).
+        /// </summary>
+        public double KZMT => CMUT.LJL + BPMT.LT;
+
+        /// <summary>
+        /// Whether the pinion machine settings of this flank may be synthesised: the control
+        /// parameters' check clears it (with the TCA) when they cannot be, e.g. at no angular
+        /// acceleration; it is set again, as the TCA is, when the flank is marked out of date (BFV).
+        /// </summary>
+        public bool PZMT { get; set; } = true;
+
+        /// <summary>
+        /// The factor that takes a length along the pinion's axis to its virtual (Tredgold) gear:
+        /// one over the cosine of the pinion's pitch angle.
+        /// </summary>
+        public double DHET => 1.0 / Math.Cos(GAGT.GQL);
+
+        /// <summary>
+        /// The ease off of the pinion flank inside the measurement border: at each grid point the
+        /// normal distance from the wheel's conjugate (OED.GK), with or without the added ease off
+        /// surface. Values are NaN while the flank could not be calculated.
+        /// </summary>
+        public PRE FHET(bool withAddedEaseOff)
+        {
+            string title = "Pinion " + GAGT.MRCT(ZRGT) + " Flank Ease Off " + (withAddedEaseOff ? "With" : "Without") + " Added Ease Off Surface";
+            PRE dataTable = new PRE(title);
+            dataTable.AXPT(title, 3);
+            dataTable.ONB("Row", "Col", "Ease Off " + SCV.SU.QMQG.HTMLSymbolWithBrackets);
+            OED[,] points = QZMT.EVMT(RAMT.DAMT);
+            bool calculated = QZMT.FVMT;
+            for (int i = 0; i < points.GetLength(0); i++)
+            {
+                for (int j = 0; j < points.GetLength(1); j++)
+                {
+                    double easeOff = calculated ? points[i, j].GK(withAddedEaseOff) : double.NaN;
+                    dataTable.ONB(i + 1, j + 1, SCV.SU.CXY(easeOff, true));
+                }
+            }
+            return dataTable;
+        }
 
         /// <summary>
         /// Cosine and sine of the pinion's pitch angle, which turn axial and radial offsets into
