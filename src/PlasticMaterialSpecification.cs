@@ -32,6 +32,21 @@ namespace CALLEMEX
         public bool isUsingVDIdataContact => !UsingCustomContact && !IsAllowableStressNumberContactSpecified;
 
         /// <summary>
+        /// True when the contact curve would come from VDI 2736-2, which gives none for the
+        /// material (only PA66, PA66-GF30 and PBT have one).
+        /// </summary>
+        public bool IsFlankCurveUnavailable => isUsingVDIdataContact &&
+            !Material.RRMT(PlasticMaterialClasses.PA66, PlasticMaterialClasses.PA66_GF30, PlasticMaterialClasses.PBT);
+
+        /// <summary>
+        /// True when the bending curve would come from VDI 2736-2, which gives none for the
+        /// material (PET, PE-HMW, PA66 and POM have one; PEEK's comes from the maker's data).
+        /// </summary>
+        public bool IsRootCurveUnavailable => isUsingVDIdataBending &&
+            !Material.RRMT(PlasticMaterialClasses.PET, PlasticMaterialClasses.PE_HMW1000, PlasticMaterialClasses.PA66,
+                PlasticMaterialClasses.POM, PlasticMaterialClasses.PEEK, PlasticMaterialClasses.PEEK_CF30);
+
+        /// <summary>
         /// Stress number for contact pitting (flank temperature) or for bending (root temperature)
         /// after the given number of cycles.
         /// </summary>

@@ -157,7 +157,7 @@ public abstract class PlasticVDI2736AbstractMeshSingleFlankRating
 	/// </summary>
 	[PropertyMetadata( "Helix Angle Factor (Contact)", "Z<sub>&beta;</sub>", MeasurementType.Unmeasurable )]
 	public double HelixAngleFactorContact
-			=> GearSet.Design.IsSpur ? 1.0 : Math.Sqrt( Math.Cos( Pinion.HelixAngle ) );
+			=> Pinion.HelixAngle == 0.0 ? 1.0 : Math.Sqrt( Math.Cos( Pinion.HelixAngle ) );
 
 	[Category( "Frictional Wear for Plastic Gear" )]
 	[Description(
@@ -219,9 +219,6 @@ public abstract class PlasticVDI2736AbstractMeshSingleFlankRating
 				yield return x;
 			}
 
-			// MinimumTransverseContactRatio is reported as invalid in addition to everything the
-			// base class excludes.
-			yield return () => MinimumTransverseContactRatio;
 			yield return () => LQV;
 			yield return () => WQV;
 			yield return () => YQV;
@@ -487,14 +484,28 @@ public sealed class PlasticSNCurveForTheSpecifiedOperatingConditions : PlasticSN
 	/// These members, and Mesh below, need GearRating to be set. The parameterless constructor
 	/// leaves it null.
 	/// </summary>
-	public GearMaterial Material => GearRating.Material;
+	public PlasticMaterialSpecification Material => GearRating.Material;
 
 	/// <summary>
 	/// Needs MetalPlasticGearRating to be assigned first. No constructor shown here sets it.
 	/// </summary>
-	public GearMaterial MetalPlasticGearMaterial => MetalPlasticGearRating.Material;
+	public PlasticMaterialSpecification MetalPlasticGearMaterial => MetalPlasticGearRating.Material;
 
 	public PlasticVDI2736AbstractRateableMesh Mesh => GearRating.Mesh;
+
+	/// <summary>
+	/// The material whose curves are shown, held as the base's material specification.
+	/// </summary>
+	public PlasticMaterialSpecification CurveMaterial {
+		get { return PlasticGearMaterial; }
+		set { PlasticGearMaterial = value; }
+	}
+
+	[NamedObjectList( "Flank Curve" )]
+	public IReadOnlyList<PlasticContactStressCycle> FlankCurve => contactStressCycles;
+
+	[NamedObjectList( "Root Curve" )]
+	public IReadOnlyList<PlasticBendingStressCycle> RootCurve => bendingStressCycles;
 
 	/// <summary>
 	/// The getter always reads from the mesh lubrication. A value passed to the setter is stored in
@@ -637,6 +648,13 @@ public class PlasticGearRatingHelper
 	public GearMaterial Material {
 		get { return _material; }
 		set { _material = value; }
+	}
+
+	Overridable<double> _flankTemperature;
+
+	public Overridable<double> FlankTemperature {
+		get { return _flankTemperature; }
+		set { _flankTemperature = value; }
 	}
 
 	Overridable<double> _rootTemperature;
