@@ -140,18 +140,21 @@ namespace CALLEMEX
         public void KT(out double P, out double TT, out double GT)
         {
             // Handedness signs are +1 for Right and -1 for any other value.
-            int i1 = this.MT.IT.GD == Handedness.Right ? 1 : -1;
+            // i1 follows the hand of the wheel (MD), i2 that of the pinion (UD).
+            int i1 = this.MT.IT.MD.YSRT == Handedness.Right ? 1 : -1;
             int i2 = this.MT.IT.UD.YSRT == Handedness.Right ? 1 : -1;
 
             EZP ex = this.JT.QM;
             EZP tp = this.ET.QM;
             EZP tx, tt;
-            EZP xb = MT.KT.DG(ref ex);
+            // The pinion tangent is taken into the wheel frame at this contact (pinion turned by
+            // KT, wheel by the roll CT); the wheel tangent and normal are in that frame already.
+            EZP xb = EZP.Multiply(MT.IT.TransformAt(MT.KT.KT, MT.KT.CT), ex);
             tx = JZP.HG(ref xb, true);
-            xb = MT.KT.JG(ref tp);
+            xb = tp;
             tt = JZP.HG(ref xb, true);
 
-            EZP uxy = MT.KT.AG;
+            EZP uxy = JZP.HG(this.ET.EM, true);
             EZP t1x = EZP.SOIT(ref uxy, tx);
             EZP t2t = EZP.SOIT(ref uxy, tt);
 
