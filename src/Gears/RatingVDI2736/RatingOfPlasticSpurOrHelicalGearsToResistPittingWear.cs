@@ -717,78 +717,89 @@ public class PlasticVDI2736RateableMesh : XYG
 /// ISO 6336:2019 variant. It changes only the criterion B factors and adds f_ε.
 /// </summary>
 [Description( "ISO 6336 2019 Gear Single Flank Rating" )]
-public sealed class ISO63362019GearSingleFlankRating : ISO63362006GearSingleFlankRating
+public sealed class ISO63362019GearSingleFlankRating : OBG
 {
 	public ISO63362019GearSingleFlankRating(
-		TZG mesh,
-		CylindricalGear gear
+		BYG mesh,
+		FBG gear
 	) : base(
-		mesh,
-		gear
+		gear,
+		mesh
 	) { }
 
-	public new ISO63362019RateableMesh Mesh {
+	public new XBG Mesh {
 		get {
-			return (ISO63362019RateableMesh) base.Mesh;
+			return (XBG) base.PKGT;
 		}
 		set {
-			base.Mesh = value;
+			base.PKGT = value;
 		}
 	}
 
-	protected override double GetCriterionBLengthOfContactFactor( double ratingMinimumSafetyFactor ) {
+	/// <summary>
+	/// ε_β, ε_α and ε_γ = ε_α + ε_β of the rateable mesh; the surface hardness HV of this gear.
+	/// </summary>
+	double OverlapRatio => Mesh.EDUT;
+
+	double TransverseContactRatio => Mesh.FYGT;
+
+	double FaceContactRatio => Mesh.FYGT + Mesh.EDUT;
+
+	double SurfaceHardness => SDV.VADG;
+
+	double GetCriterionBLengthOfContactFactor( double ratingMinimumSafetyFactor ) {
 
 		// At a safety factor of exactly 1 both branches give 1 + ε_β(√ε_γ − 1). For example, ε_β
 		// 0.5 and ε_γ 2.25 give 1 + 0.5·0.5 = 1.25.
 		if ( ratingMinimumSafetyFactor <= 1.0 ) {
-			return 1.0 + Mesh.OverlapRatio * ( Math.Sqrt( Mesh.FaceContactRatio ) - 1.0 );
+			return 1.0 + OverlapRatio * ( Math.Sqrt( FaceContactRatio ) - 1.0 );
 		}
 		else {
 			// For example, S 1.2, ε_β 0.5 and ε_γ 2.25 give 1.2 + 0.5·(1.5 − 1.2) = 1.35. The
 			// result is clamped so it never drops below 1.
 			return Math.Max(
 				1.0,
-				ratingMinimumSafetyFactor + Mesh.OverlapRatio * ( ( Math.Sqrt( Mesh.FaceContactRatio )) - ratingMinimumSafetyFactor )
+				ratingMinimumSafetyFactor + OverlapRatio * ( ( Math.Sqrt( FaceContactRatio )) - ratingMinimumSafetyFactor )
 			);
 		}
 	}
 
-	protected override double CriterionBPitchLineVelocitySafetyFactor {
+	double CriterionBPitchLineVelocitySafetyFactor {
 		get {
 			// For example, ε_γ 2.25 gives 1.5.
-			return ( Math.Sqrt( Mesh.FaceContactRatio ) );
+			return ( Math.Sqrt( FaceContactRatio ) );
 
 		}
 	}
 
-	protected override double ComputeCriterionBLubricantsHardeningFactor() {
+	double ComputeCriterionBLubricantsHardeningFactor() {
 		double result;
 
 		// Piecewise rule: 1.2 below 162, 1.0 above 344, and linear in between. The line gives
 		// about 1.2004 at 162 and 1.0002 at 344, so there are tiny steps at the bounds. For
 		// example, hardness 250 gives 1.2 − 163.9/1700 ≈ 1.104.
-		if ( Mesh.SurfaceHardness < 162.0 ) {
+		if ( SurfaceHardness < 162.0 ) {
 			result = 1.2;
 		}
-		else if ( Mesh.SurfaceHardness > 344.0 ) {
+		else if ( SurfaceHardness > 344.0 ) {
 			result = 1.0;
 		}
 		else {
-			result = 1.2 - ( ( 1.87 * Mesh.SurfaceHardness ) - 303.6 ) / ( 1700.0 );
+			result = 1.2 - ( ( 1.87 * SurfaceHardness ) - 303.6 ) / ( 1700.0 );
 		}
 		return result;
 	}
 
-	protected override double GetCriterionBPitchLineVelocityRoughnessFactor() {
-		// Scales the base roughness factor by f_ε.
-		return base.GetCriterionBPitchLineVelocityRoughnessFactor() * CriterionBLoadDistributionInfluenceFactor;
+	double GetCriterionBPitchLineVelocityRoughnessFactor() {
+		// Scales the 2006 velocity and roughness factors Z_V·Z_R by f_ε.
+		return JHMT * OKV * CriterionBLoadDistributionInfluenceFactor;
 	}
 
 	[PropertyMetadata( "Load Distribution Influence Factor", "f<sub>&epsilon;</sub>", MeasurementType.Unmeasurable )]
 	public double CriterionBLoadDistributionInfluenceFactor {
 		get {
-			double mebering = Mesh.OverlapRatio;
-			double deckung = Mesh.TransverseContactRatio;
+			double mebering = OverlapRatio;
+			double deckung = TransverseContactRatio;
 			if ( mebering == 0 ) {
 				if ( deckung >= 2.0 ) {
 					return 0.7;
