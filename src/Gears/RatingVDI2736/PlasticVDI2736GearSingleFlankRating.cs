@@ -106,15 +106,11 @@ public abstract class PlasticVDI2736GearSingleFlankRating : LVG
 	}
 
 	/// <summary>
-	/// Y_Sa = (1.2 + 0.13·L)·q_s^(1/(1.21 + 2.3/L)), L = s_Fn/h_Fa, q_s = s_Fn/(2·ρ_F).
+	/// Y_Sa = (1.2 + 0.13·L)·q_s^(1/(1.21 + 2.3/L)), L = s_Fn/h_Fa, q_s = s_Fn/(2·ρ_F) held
+	/// within 1..8.
 	/// </summary>
 	[PropertyMetadata( "Stress Correction Factor", "Y<sub>Sa</sub>", MeasurementType.Unmeasurable )]
-	public double StressCorrectionFactor {
-		get {
-			double l = TJV / GJV;
-			return ( 1.2 + 0.13 * l ) * Math.Pow( TJV / ( 2.0 * DJV ), 1.0 / ( 1.21 + 2.3 / l ) );
-		}
-	}
+	public double StressCorrectionFactor => YBG.CJMT( DJV, TJV, GJV );
 
 	/// <summary>
 	/// Z_H = √(2·cos β_b·cos α_wt / (cos²α_t·sin α_wt)), with cos α_wt = d_b/d_w.
