@@ -162,13 +162,14 @@ namespace CALLEMEX
 
         protected override KCG AGV() => new VJM(this);
 
-        // Reads the flank from an imported flank element, laid out as the flank writes itself (ZHV); the
-        // caller has already matched the imported flanks to the gear's hand.
+        // Reads the flank's lead and bias modifications from an imported flank element: the lead
+        // limits and the DesignedTopology values that SJM and VJM read. A left-hand gear's face
+        // width runs the other way.
         public void JDTT(System.Xml.Linq.XElement element, Hand hand)
         {
-            var document = new XmlDocument();
-            document.Load(element.CreateReader());
-            WHV(document.DocumentElement);
+            bool reversed = hand == Hand.Left;
+            ((SJM)VUGT).JDTT(element, reversed);
+            ((VJM)LUGT).JDTT(element.Element("DesignedTopology"), reversed);
         }
 
         protected override VCG FGV(XmlElement element)
