@@ -9,24 +9,19 @@ namespace CALLEMEX
     public sealed class CBG
     {
         private readonly double uncorrectedStiffness;
-        private readonly double baseHelixAngle;
-        private readonly double pinionReferenceDiameter;
-        private readonly double wheelReferenceDiameter;
         private readonly double applicationFactor;
         private readonly double faceWidth;
         private readonly double loadCorrectionExponent;
-        private readonly double transverseContactRatio;
 
         public CBG(double uncorrectedStiffness, double baseHelixAngle, double pinionReferenceDiameter, double wheelReferenceDiameter, double applicationFactor, double faceWidth, double loadCorrectionExponent, double transverseContactRatio)
         {
+            // ISO 6336-1 corrects c' by the specific load alone; the base helix angle, the reference
+            // diameters and the transverse contact ratio of the mesh enter neither c' nor its load
+            // correction (c_gamma = c'·(0.75 epsilon_alpha + 0.25) is formed by the rating).
             this.uncorrectedStiffness = uncorrectedStiffness;
-            this.baseHelixAngle = baseHelixAngle;
-            this.pinionReferenceDiameter = pinionReferenceDiameter;
-            this.wheelReferenceDiameter = wheelReferenceDiameter;
             this.applicationFactor = applicationFactor;
             this.faceWidth = faceWidth;
             this.loadCorrectionExponent = loadCorrectionExponent;
-            this.transverseContactRatio = transverseContactRatio;
         }
 
         /// <summary>

@@ -128,6 +128,36 @@ namespace CALLEMEX
 			}
 		}
 
+		// Running-in allowance y_beta of ISO 6336-1 for the initial equivalent misalignment F_betax of
+		// the mesh, in µm with σ_Hlim in N/mm²: structural, through hardened and perlitic cast steels
+		// and irons 320 / σ_Hlim · F_betax, at most 25600 / σ_Hlim above 5 m/s and 12800 / σ_Hlim
+		// above 10 m/s; grey cast iron 0.55 F_betax, at most 45 and 22 µm; case hardened and nitrided
+		// 0.15 F_betax, at most 6 µm.
+		public double TNGT
+		{
+			get
+			{
+				if (!Cache.FT("Ybeta", out double value))
+				{
+					double f = FUV.MGMT * 1e6;
+					double v = FUV.ADUT;
+					AHD material = FYUT;
+					double y;
+					if (material.TFV || material.GFV)
+						y = Math.Min(0.15 * f, 6);
+					else if (material.HFV)
+						y = Math.Min(0.55 * f, v > 10 ? 22 : v > 5 ? 45 : double.PositiveInfinity);
+					else
+					{
+						double limit = SDV.OJV / 1e6;
+						y = Math.Min(320 / limit * f, v > 10 ? 12800 / limit : v > 5 ? 25600 / limit : double.PositiveInfinity);
+					}
+					Cache["Ybeta"] = value = y / 1e6;
+				}
+				return value;
+			}
+		}
+
 		public double KSUT
 		{
 			get

@@ -174,6 +174,37 @@ namespace CALLEMEX
             return YZO(u, v);
         }
 
+        // The point of the surface over the first two coordinates of P, the surface read as a height
+        // over that plane (a chart through a grid of (x, y, value) points); P's third coordinate is
+        // not used. A point beyond the edge of the surface gives the nearest point on the edge.
+        public KNM QNIT(ref QZP P)
+        {
+            double x = P.QOA, y = P.ROA;
+            double u = LPIT, v = YPIT, best = double.PositiveInfinity;
+            for (int i = 0; i <= 10; i++)
+                for (int j = 0; j <= 10; j++)
+                {
+                    QZP q = LQ(U(i, 11), V(j, 11));
+                    double d = Math.Abs(q.QOA - x) + Math.Abs(q.ROA - y);
+                    if (d < best) { best = d; u = U(i, 11); v = V(j, 11); }
+                }
+
+            for (int iteration = 0; iteration < 100; iteration++)
+            {
+                Derivatives(u, v, out QZP point, out EZP su, out EZP sv);
+                double f1 = point.QOA - x, f2 = point.ROA - y;
+                double det = su.QOA * sv.ROA - sv.QOA * su.ROA;
+                if (det == 0) break;
+                double du = -(sv.ROA * f1 - sv.QOA * f2) / det, dv = -(su.QOA * f2 - su.ROA * f1) / det;
+                double nu = Math.Max(LPIT, Math.Min(WPIT, u + du)), nv = Math.Max(YPIT, Math.Min(BPIT, v + dv));
+                bool done = Math.Abs(nu - u) < 1e-13 && Math.Abs(nv - v) < 1e-13;
+                u = nu;
+                v = nv;
+                if (done) break;
+            }
+            return YZO(u, v);
+        }
+
         private double U(int P, int TT) => TT < 2 ? LPIT : LPIT + (WPIT - LPIT) * P / (TT - 1);
 
         private double V(int P, int TT) => TT < 2 ? YPIT : YPIT + (BPIT - YPIT) * P / (TT - 1);

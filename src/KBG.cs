@@ -1068,7 +1068,7 @@ namespace CALLEMEX
 
             // The Method B micropitting warning applies only when no Method A temperature option
             // is set and micropitting rating is enabled.
-            if (FYGT > 2 && PKGT.OCUT == Gears.GearDesigns.Cylindrical.MicroGeometry.CylindricalDataSource.CalculatedByStandard && WOL.CT(UVL.RB))
+            if (FYGT > 2 && PKGT.OCUT == Gears.LTCA.CylindricalDataSource.CalculatedByStandard && WOL.CT(UVL.RB))
             {
                 status.JT(MicropittingMethodBWarning);
             }
@@ -2881,7 +2881,7 @@ namespace CALLEMEX
         {
             get
             {
-                if (PKGT.OCUT != Gears.GearDesigns.Cylindrical.MicroGeometry.CylindricalDataSource.CalculatedByStandard)
+                if (PKGT.OCUT != Gears.LTCA.CylindricalDataSource.CalculatedByStandard)
                 {
                     return "ISO/TR 15144-1:2014 Method A - " + PKGT.OCUT.P(PKGT);
                 }
@@ -2964,7 +2964,7 @@ namespace CALLEMEX
                     yield return () => TUMT;
                 }
 
-                if (PKGT.OCUT != Gears.GearDesigns.Cylindrical.MicroGeometry.CylindricalDataSource.CalculatedByStandard)
+                if (PKGT.OCUT != Gears.LTCA.CylindricalDataSource.CalculatedByStandard)
                     yield return () => WUMT;
 
                 if (PKGT.TRV != 0)
@@ -3201,7 +3201,7 @@ namespace CALLEMEX
         {
             // With a Method A temperature option the film thickness is taken from the mesh load
             // case instead of the points.
-            if (PKGT.OCUT != Gears.GearDesigns.Cylindrical.MicroGeometry.CylindricalDataSource.CalculatedByStandard)
+            if (PKGT.OCUT != Gears.LTCA.CylindricalDataSource.CalculatedByStandard)
             {
                 return PKGT.VCUT;
             }
@@ -3219,7 +3219,7 @@ namespace CALLEMEX
         }
         double CalculateHighestLocalContactTemperature()
         {
-            if (PKGT.OCUT != Gears.GearDesigns.Cylindrical.MicroGeometry.CylindricalDataSource.CalculatedByStandard)
+            if (PKGT.OCUT != Gears.LTCA.CylindricalDataSource.CalculatedByStandard)
             {
                 return PKGT.LCUT;
             }

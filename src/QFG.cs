@@ -26,6 +26,9 @@ namespace CALLEMEX
 
         public JFG SKGT { get => (JFG)Coast; set => Coast = value; }
 
+        // The power transmitted by the mesh (magnitude of the drive gear's power), in W.
+        public double BKGT => Power;
+
         protected List<T> DCGT<T>() where T : GearSingleFlankRating => OrderedFlanks<T>();
     }
 }
