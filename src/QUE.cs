@@ -30,6 +30,14 @@ namespace CALLEMEX
 
         public double ODL { get; set; }
 
+        // The cutting method passed to the calculation.
+        public CALLEMEX.GleasonCALLEMEXLink.CutterMethod XUFT { get; set; }
+
+        // The calculated finish cutter and machine settings of the pinion (GAGT) and the wheel (DAGT).
+        public GleasonCageMemberSettings GAGT { get; set; } = new GleasonCageMemberSettings();
+
+        public GleasonCageMemberSettings DAGT { get; set; } = new GleasonCageMemberSettings();
+
         // Whether the shaft angle of a hypoid mesh may be other than the 90° the program's own
         // hypoid calculation takes: when set, the mesh offers its shaft angle for input (it is
         // neither read-only nor hidden). Off unless switched on.
