@@ -61,6 +61,7 @@ namespace CALLEMEX
         public double FJCT => PointWidth;
         public double ZUCT => BladeOffset;
         public TopremEntryType JMCT { get => TopremEntryType; set => TopremEntryType = value; }
+        public CutterBladeType EMCT { get => CuttingBladeType; set => CuttingBladeType = value; }
         public DoubleRange MJCT { get => RangeOfLcUpBlade; set => RangeOfLcUpBlade = value; }
 
         public event EventHandler QXM { add => OnModelChanged += value; remove => OnModelChanged -= value; }

@@ -233,7 +233,7 @@ namespace CALLEMEX
 
             foreach (var column in columns)
             {
-                QEV.HG<NJD>(table, column, IWMT);
+                QEV.HG(table, column, IWMT, null);
             }
 
             report.FGO(table);
@@ -363,7 +363,7 @@ namespace CALLEMEX
 
                         var option = vXml.DAGT.IT;
 
-                        if (QTGT.BKDT == MachineTypes.Phoenix)
+                        if (QTGT.BKDT == ConicalManufactureMethods.FormateModifiedRoll || QTGT.BKDT == ConicalManufactureMethods.FormateUnModifiedRoll)
                         {
                             ZWMT = new SJD(option);
                         }
@@ -510,7 +510,7 @@ namespace CALLEMEX
                     yield return () => ZWMT;
                     yield return () => BWMT;
                 }
-                else if (HYMT.JPMT == MachineTypes.Phoenix &&
+                else if (HYMT.JPMT == CALLEMEX.Gears.Manufacturing.Bevel.MachineTypes.PhoenixStyle &&
                          QTGT.BTET == false)
                 {
                     yield return () => ZWMT;
@@ -731,7 +731,7 @@ namespace CALLEMEX
             }
 
             if (IWMT.EMCT
-                != BevelGenerationTypes.Standard
+                != CutterBladeType.Straight
                 && QTGT.WTET ==
                 ConicalMachineSettingCalculationMethods.CALLEMEX)
             {
