@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using CALLEMEX.MastaAPI;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.MathUtility;
 

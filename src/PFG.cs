@@ -5,7 +5,6 @@ using System.Linq;
 using System.Xml;
 using CALLEMEX.Gears;
 using CALLEMEX.Materials;
-using CALLEMEX.MastaAPI;
 using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
