@@ -13,7 +13,7 @@ namespace CALLEMEX
         {
             // The name is wrapped at 18 characters so the label fits a narrow legend, and the
             // bracketed unit always goes on its own line below it.
-            return type.GetName().WrapText(18) + Environment.NewLine + type.TonumberType().Unit.SymbolWithBrackets;
+            return type.ZT().WrapText(18) + Environment.NewLine + CJG.FT(type).MeasurementBase.QMQG.SymbolWithBrackets;
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace CALLEMEX
                 case ContactResultType.DIN3990ScuffingSafetyFactor:
                 case ContactResultType.GapBetweenUnloadedFlanksTransverse: return false;
                 default:
-                    throw type.Unhandled();
+                    throw EnumUtility.UnhandledEnumException(type);
             }
         }
 
@@ -152,7 +152,7 @@ namespace CALLEMEX
                     a.AddMagnitude(b);
                     return a;
                 default:
-                    throw type.Unhandled();
+                    throw EnumUtility.UnhandledEnumException(type);
             }
         }
 
@@ -255,7 +255,7 @@ namespace CALLEMEX
         /// </summary>
         public static string NameWithUnitSymbol(this TIFFResultType type)
         {
-            return type.GetName().WrapText(10);
+            return type.ZT().WrapText(10);
         }
 
         /// <summary>
@@ -272,7 +272,7 @@ namespace CALLEMEX
                 case TIFFResultType.MaxNormalStress: return NumberType.Pressure;
                 case TIFFResultType.CrackInitRiskFactor: return NumberType.UnitLess;
                 default:
-                    throw type.Unhandled();
+                    throw EnumUtility.UnhandledEnumException(type);
             }
         }
     }
