@@ -21,6 +21,19 @@ namespace CALLEMEX
         public abstract string NYV { get; }
 
         /// <summary>
+        /// Step that extends the base default strategies of a gear set database by the variables
+        /// reached through the set and its meshes; no variable beyond the base ones is known for
+        /// any set here, so the strategies are passed on in order.
+        /// </summary>
+        protected IEnumerable<ZDN> VJRT<TSet, TMesh>(IEnumerable<ZDN> objectives, GGL<TSet> gearSet, GGL<TMesh> meshes)
+        {
+            foreach (ZDN objective in objectives)
+            {
+                yield return objective;
+            }
+        }
+
+        /// <summary>
         /// Final step in building the default strategies of a gear set database, after the
         /// variables (VJRT) and rating targets are attached; the strategies are returned in order.
         /// </summary>
