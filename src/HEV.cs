@@ -19,5 +19,11 @@ namespace CALLEMEX
             }
             return path;
         }
+
+        // Writes the table P as text to the path TT, or to the next free numbered path beside it.
+        public static void GT(PRE P, string TT)
+        {
+            File.WriteAllText(FT(Path.GetDirectoryName(TT), Path.GetFileName(TT)), P.ToString());
+        }
     }
 }

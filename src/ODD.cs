@@ -844,10 +844,9 @@ namespace CALLEMEX
             {
                 return;
             }
-            // Cutters that do not come from the database cannot be used with the CALLEMEX setting
-            // method. Both flanks' VAMT flags are cleared as well as the status message being
-            // added.
-            if (ELMT.EMCT != FinishCutterChoice.FromDatabase && QTGT.WTET == ConicalMachineSettingCalculationMethods.CALLEMEX)
+            // Curved blades cannot be used with the CALLEMEX setting method. Both flanks' VAMT
+            // flags are cleared as well as the status message being added.
+            if (ELMT.EMCT != CutterBladeType.Straight && QTGT.WTET == ConicalMachineSettingCalculationMethods.CALLEMEX)
             {
                 PXL.ET(status, KPD);
                 XIMT.VAMT = false;

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.Xml;
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns.Conical;
@@ -349,6 +350,27 @@ namespace CALLEMEX
         public override PRE SFV => PointTable("Pinion " + GAGT.MRCT(ZRGT) + " Fillet Data From Manufacturing", RVMT);
 
         public override PRE HXV(bool useWheel) => PointTable("Pinion " + GAGT.MRCT(ZRGT) + " Flank Data From Manufacturing", KSMT);
+
+        /// <summary>
+        /// The flank points from manufacturing of the pinion flank (P true) or of the wheel flank
+        /// it meshes with, as written to a flank file.
+        /// </summary>
+        public PRE FWMT(bool P) => P ? HXV(false) : ZFV;
+
+        /// <summary>
+        /// The tooth surface model of the pinion flank (P true) or of the mating wheel flank: the
+        /// flank points followed by the fillet points.
+        /// </summary>
+        public PRE HSMT(bool P)
+        {
+            PRE flank = FWMT(P);
+            PRE model = new PRE(flank.Name);
+            foreach (BRE row in flank.ILB.Concat((P ? SFV : TXV).ILB))
+            {
+                model.ONB(row);
+            }
+            return model;
+        }
 
         /// <summary>
         /// A table of the points of a grid: row, column, position and normal.
