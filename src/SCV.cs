@@ -43,6 +43,10 @@ namespace CALLEMEX
 
         public static readonly GFV RT = new GFV(MeasurementType.Damage, new KFV("%", 0.01));
 
+        public static readonly GFV ET = new GFV(MeasurementType.Force, new KFV("N", 1.0));
+
+        public static readonly GFV TM = new GFV(MeasurementType.AngleSmall, new KFV("μrad", 1e-6));
+
         // The first quantity above of that measurement type, else null.
         public static GFV For(MeasurementType P) =>
             typeof(SCV).GetFields().Select(field => field.GetValue(null)).OfType<GFV>().FirstOrDefault(quantity => quantity.Type == P);
