@@ -153,6 +153,9 @@ namespace CALLEMEX
 
         public abstract void AG(TOM renderer, double rollAngle, bool showGears, bool showEaseOff, int alpha);
 
+        /// <summary>The contact grids of the teeth in mesh at a roll angle: the grid at that roll angle and those one pitch before and after it on the surface of action.</summary>
+        public abstract List<GGD> OE(double rollAngle, bool withConjugate = true);
+
         /// <summary>Checks the contact grids found: no grid at all is an error of the analysis.</summary>
         protected void FU()
         {
