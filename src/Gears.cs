@@ -491,7 +491,7 @@ namespace CALLEMEX
                 // reverse, so index 0 maps to the last contact, e.g. with 5 contacts obs 0 reads
                 // P[4].
                 int oth = isNot ? obs : P.Count - 1 - obs;
-                mss[obs] = new FGU(this.EUGT, P.Count, P[oth]);
+                mss[obs] = new ConicalMeshLoadedContactLine(this.EUGT, P.Count, P[oth]);
                 mss[obs].VOQT = obs;
             }
             this.TLU = mss;
@@ -500,7 +500,7 @@ namespace CALLEMEX
         /// <summary>
         /// Gets the total number of contacts.
         /// </summary>
-        public override int NLV => this.SPQT.Sum(P => ((FGU)P).ZLZ.Length);
+        public override int NLV => this.SPQT.Sum(P => ((ConicalMeshLoadedContactLine)P).ZLZ.Length);
 
         /// <summary>
         /// Gets whether contact influence distances for each contact will be individually determined.  In some cases,
@@ -516,7 +516,7 @@ namespace CALLEMEX
             var rtn = new DGU(P, this.EUGT.XVV, this.NLV, this.SPQT.Length, P.MFW.VRL);
             int gFD = 0;
             int gGD = 0;
-            foreach (FGU obs in this.SPQT.Cast<FGU>().ToArray())
+            foreach (ConicalMeshLoadedContactLine obs in this.SPQT.Cast<ConicalMeshLoadedContactLine>().ToArray())
             {
                 // gFD runs over every contact, while gDD restarts for each point; gGD stores the
                 // point index for each contact.
