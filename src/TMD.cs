@@ -270,6 +270,17 @@ namespace CALLEMEX
         public double DHET => 1.0 / Math.Cos(GAGT.GQL);
 
         /// <summary>
+        /// The machine root angle of this flank's pinion finish machine settings.
+        /// </summary>
+        public double VSMT => QZMT.SPMT.ZT;
+
+        /// <summary>
+        /// The gap angle of this pinion flank: the turn from the flank to its tooth space (one
+        /// angular pitch, signed by hand, for the concave flank; none for the convex), RNU.LRCT.
+        /// </summary>
+        public double OSMT => GAGT.LRCT(ZRGT);
+
+        /// <summary>
         /// The ease off of the pinion flank inside the measurement border: at each grid point the
         /// normal distance from the wheel's conjugate (OED.GK), with or without the added ease off
         /// surface. Values are NaN while the flank could not be calculated.
