@@ -849,7 +849,7 @@ namespace CALLEMEX
         /// <summary>
         ///     main TCA public procedure that returns one line of TCA contact grids
         /// </summary>
-        public List<GGD> OE(double rollAngle, bool withConjugate = true)
+        public override List<GGD> OE(double rollAngle, bool withConjugate = true)
         {
             var contactLines = ContactLinesFrom(rollAngle);
             var rtn = ContactGrids(contactLines, withConjugate);
