@@ -446,7 +446,9 @@ namespace CALLEMEX.Gears.Manufacturing.Bevel
         [Description("Compatible With NO.606 607")]
         CompatibleWith606607,
         [Description("Unknown")]
-        Unknown
+        Unknown,
+        [Description("G17")]
+        G17
     }
 }
 
