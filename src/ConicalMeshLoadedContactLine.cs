@@ -92,6 +92,62 @@ namespace CALLEMEX
             get { return m_preCon; }
         }
 
+        public GGD HWQT => PreCondition;
+
+        public BBP VWQT( RNU mesh ) => this.ContactRotation( mesh );
+
+        public BBP OWQT( RNU mesh ) => this.FlankRotation( mesh );
+
+        /// <summary>
+        /// One entry per contact-line point: start, stop and mid point.
+        /// </summary>
+        public XGU[] ZLZ => this.m_vMeshPoints.Select( p => new XGU { MT = p.StartPoint, UT = p.StopPoint, DT = p.MidPoint } ).ToArray();
+
+        private double transmissionError;
+
+        private bool transmissionErrorIsAngular;
+
+        /// <summary>
+        /// Stores the transmission error; angular (TT) values are turned into a normal shift per
+        /// point by HYV, as RWV does with the torque.
+        /// </summary>
+        public override void SWV( double P, bool TT )
+        {
+            this.transmissionError = P;
+            this.transmissionErrorIsAngular = TT;
+        }
+
+        public override double HYV( int P )
+        {
+            if ( !this.transmissionErrorIsAngular ) return this.transmissionError;
+            var point = this.m_vMeshPoints[P].MidPoint.JT.UM;
+            return this.EUGT.MFW.OTCT( this.transmissionError, this.EUGT.MFW.GAGT, point.BT() );
+        }
+
+        /// <summary>
+        /// Load of point TT for the approach P, as in RWV.
+        /// </summary>
+        public override double TYV( double P, int TT )
+        {
+            if ( this.EUGT.QLV == Gears.DeflectionFromBendingOption.BasicISO )
+                return this.EUGT.ILQT * this.UnitLength * P;
+            return this.HVQT( TT ).NT( P ) / this.ZWV;
+        }
+
+        /// <summary>
+        /// Recomputes XPQT from the point loads DOQT, as RWV accumulates it.
+        /// </summary>
+        public override void GYV()
+        {
+            this.XPQT = 0.0;
+            for ( int i = 0; i < RVV; ++i )
+            {
+                if ( this.DOQT[i] <= 0.0 ) continue;
+                var point = this.m_vMeshPoints[i].MidPoint.JT.UM;
+                this.XPQT += this.EUGT.MFW.LTCT( this.DOQT[i], this.EUGT.GAGT.MFW, point.BT() );
+            }
+        }
+
 
 
         public override int LWV
@@ -893,7 +949,7 @@ namespace CALLEMEX
 
         {
 
-            var value = this.PreCondition.KT.JG( in point );
+            var value = this.PreCondition.KT.ToBasic( in point );
 
             return ( value );
 
@@ -905,7 +961,7 @@ namespace CALLEMEX
 
         {
 
-            var value = this.PreCondition.KT.JG( in normal );
+            var value = this.PreCondition.KT.ToBasic( in normal );
 
             return ( value );
 
@@ -917,7 +973,7 @@ namespace CALLEMEX
 
         {
 
-            var value = this.PreCondition.KT.DG( in point );
+            var value = this.PreCondition.KT.FromBasic( in point );
 
             return ( value );
 
@@ -929,7 +985,7 @@ namespace CALLEMEX
 
         {
 
-            var value = this.PreCondition.KT.DG( in normal );
+            var value = EZP.Multiply( BBP.Multiply( this.PreCondition.KT.RECTIFICATION2, this.PreCondition.KT.RECTIFICATION ).Inverse(), normal );
 
             return ( value );
 
@@ -1084,7 +1140,7 @@ namespace CALLEMEX
 
             {
 
-                var v = tarContact.HG.UEUG();
+                var v = BBP.SOIT( tarContact.RECTIFICATION2, tarContact.RECTIFICATION ).UEUG();
 
                 return ( v );
 
@@ -1092,7 +1148,7 @@ namespace CALLEMEX
 
 
 
-            var v1 = BBP.SOIT( tarContact.ST, tarContact.ZT );
+            var v1 = BBP.SOIT( tarContact.RECTIFICATION2, tarContact.RECTIFICATION );
 
 
 

@@ -55,7 +55,7 @@ namespace CALLEMEX
             // The first gear is placed by a transform built from two geometry frames, the second
             // by an inverse-style transform of one frame; both are evaluated at 0.0.
             EZP transform = isFirstGear ? EZP.SOIT(BBP.SOIT(geometry.AD(), geometry.OD(0.0)), identity) : EZP.SOIT(geometry.WD(0.0).UEUG(), identity);
-            foreach (FGU atu in AT.Cast<FGU>())
+            foreach (ConicalMeshLoadedContactLine atu in AT.Cast<ConicalMeshLoadedContactLine>())
             {
                 // Meshes with no points are skipped, so points and values hold one row per
                 // non-empty mesh and may have fewer rows than AT.
