@@ -16,11 +16,6 @@ namespace CALLEMEX
 		{
 		}
 
-		/// <summary>
-		/// The conical micro geometry config the surface belongs to.
-		/// </summary>
-		public new QTD RIV => (QTD)base.RIV;
-
 		public override string CGV => "Ease Off";
 
 		// Both positions on the conical flank are the normalised ones of its measurement border,
