@@ -290,7 +290,7 @@ namespace CALLEMEX
                 double offset;
                 if (this.GT.QTGT.YFCT)
                 {
-                    if (this.GT.ZRGT == LeftOrRightHanded.LeftHanded)
+                    if (this.GT.GAGT.YSRT == Hand.Left)
                     {
                         offset = 0.75 * this.GT.CMUT.LJL;
                     }
@@ -303,7 +303,7 @@ namespace CALLEMEX
                 {
                     double sign = this.GT.CAMT.YTET ? -1 : 1;
 
-                    if (this.GT.ZRGT == LeftOrRightHanded.LeftHanded)
+                    if (this.GT.GAGT.YSRT == Hand.Left)
                     {
                         offset = sign * 0.5 * this.GT.QTGT.GBO;
                     }
