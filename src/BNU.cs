@@ -47,6 +47,11 @@ namespace CALLEMEX
         public bool VRL => gear.VRL;
 
         /// <summary>
+        /// Axial position (from the crossing point) of the mean point of the pitch cone.
+        /// </summary>
+        public double CACT => gear.XCCT.QOA;
+
+        /// <summary>
         /// The mate as it is in the same mesh.
         /// </summary>
         public BNU EPGT => mesh.EIGT == this ? mesh.QIGT : mesh.EIGT;

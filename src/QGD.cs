@@ -51,6 +51,22 @@ namespace CALLEMEX
 		}
 
 
+		/// <summary>
+		/// The pinion points of the load strip (LoadStrip), matched by index with AT.
+		/// </summary>
+		public List<KNM> WT
+		{
+			get { return LoadStrip; }
+		}
+
+		/// <summary>
+		/// The flank separations at the load strip points (LoadStripWeight).
+		/// </summary>
+		public List<double> YT
+		{
+			get { return LoadStripWeight; }
+		}
+
 		private List<KNM> _LoadStrip;
 		public List<KNM> LoadStrip
 		{

@@ -264,6 +264,50 @@ namespace CALLEMEX
             }
         }
 
+        /// <summary>
+        /// The flank point nearest a point (the contact line through it), as BZO.
+        /// </summary>
+        public KNM FindContactLine(QZP P, bool TT)
+        {
+            return BZO(P, TT);
+        }
+
+        /// <summary>
+        /// The point of the flank at a distance from the root (perpendicular to the root cone, at
+        /// the mean of the toe and heel root ends), turned by a rotation about the gear axis.
+        /// </summary>
+        public KNM GetContactLine(double P, double TT)
+        {
+            QZP toe = IZO.CCCT(TT);
+            QZP heel = IZO.FCCT(TT);
+            QZP root = new QZP(0.5 * (toe.QOA + heel.QOA), 0.5 * (toe.ROA + heel.ROA), 0.0);
+
+            return BZO(QZP.SOIT(BBP.SMUG(P), root), true);
+        }
+
+        /// <summary>
+        /// Whether u lies at either end of the flank's u range (its corners), within TSO.
+        /// </summary>
+        public bool IsOnConvexBoundary(double P, double TT)
+        {
+            return IsAtRangeEnd(P, XWTT.Select(corner => corner.LU));
+        }
+
+        /// <summary>
+        /// Whether v lies at either end of the flank's v range (its corners), within TSO.
+        /// </summary>
+        public bool IsOnConcaveBoundary(double P, double TT)
+        {
+            return IsAtRangeEnd(TT, XWTT.Select(corner => corner.WU));
+        }
+
+        private bool IsAtRangeEnd(double value, IEnumerable<double> ends)
+        {
+            List<double> values = ends.ToList();
+
+            return Math.Abs(value - values.Min()) < TSO || Math.Abs(value - values.Max()) < TSO;
+        }
+
         public abstract RNU IZO
         {
             get;
