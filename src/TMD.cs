@@ -223,6 +223,15 @@ namespace CALLEMEX
         public double DZMT => ((BJD)BPMT).NG;
 
         /// <summary>
+        /// Cosine and sine of the path of contact direction angle DZMT, which turn the wheel's
+        /// surface direction and binormal at the mean contact point into the frame of the path of
+        /// contact (WED), as PK measures it.
+        /// </summary>
+        public double UHET => Math.Cos(DZMT);
+
+        public double MHET => Math.Sin(DZMT);
+
+        /// <summary>
         /// The pinion flank grid down to the fillet flank boundary.
         /// </summary>
         public OED[,] KSMT => QZMT.MVMT();

@@ -219,7 +219,7 @@ namespace CALLEMEX
             rotatedDirection = new EZP(rotatedDirection.QOA * sign, rotatedDirection.ROA, rotatedDirection.IOA * sign);
             deltaFirst *= sign; deltaSecond *= sign;
             AM(point, rotatedNormal);
-            IM(rotatedDirection, deltaFirst, deltaMixed, deltaSecond);
+            IM(ref rotatedDirection, deltaFirst, deltaMixed, deltaSecond);
         }
 
 
