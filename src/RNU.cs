@@ -352,6 +352,13 @@ namespace CALLEMEX
         /// </summary>
         public UZP XCCT => MCCT(new UZP(MeanConeDistance, 0.0));
 
+        /// <summary>
+        /// The placement of the gear's blank geometry (VFV) in a drawing frame: a quarter turn
+        /// back about y, then the shift by MJL (mean point to crossing point) along the axis, as
+        /// the machine settings drawings do before they draw the blank.
+        /// </summary>
+        public BBP XQCT => BBP.SOIT(BBP.HEUG(-0.5 * Math.PI), BBP.DEUG(new QZP(0.0, 0.0, -MJL)));
+
         public UZP ZZO(ref QZP P) => RCCT(ref P);
 
         public UZP ZZO(QZP P) => ZZO(ref P);
