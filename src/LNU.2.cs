@@ -18,6 +18,9 @@ namespace CALLEMEX
         /// </summary>
         public override bool GTL => IsGleasonCAGELink;
 
+        // The Gleason CAGE link gear set the geometry comes from while GTL holds; the link sets it.
+        public override QUE SHL { get; set; }
+
         /// <summary>
         /// Whether the geometry comes from imported KIMoS or GEMS data.
         /// </summary>
