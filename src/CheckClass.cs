@@ -801,6 +801,9 @@ namespace CALLEMEX
             }
         }
 
+        /// <summary>The height of the work above the machine centre: the blank offset JG.</summary>
+        public double GrindingHeight => JG;
+
         [VKL(-1, 1, DeltaStep = 0.001, Scale = 100)]
         [SFL("Blank Offset", MeasurementType.Length)]
         public double JG

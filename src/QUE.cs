@@ -42,5 +42,9 @@ namespace CALLEMEX
         // hypoid calculation takes: when set, the mesh offers its shaft angle for input (it is
         // neither read-only nor hidden). Off unless switched on.
         public static bool GLIT { get; set; }
+
+        // The flank and fillet data of both members on a grid of the given numbers of points
+        // across (u) and along (v) the face, as the link calculates them.
+        public abstract TUE TZIT(int uPoints, int vPoints);
     }
 }

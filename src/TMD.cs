@@ -279,6 +279,15 @@ namespace CALLEMEX
         public double DHET => 1.0 / Math.Cos(GAGT.GQL);
 
         /// <summary>
+        /// The allowed range of the initial workhead offset (BJD.AG): the span between the
+        /// defaults of the two hands (BJD.OG), 0.75 to 1.255 times the hypoid offset for a hypoid
+        /// set and minus to plus half of GBO otherwise.
+        /// </summary>
+        public MathUtility.DoubleRange NZMT => QTGT.YFCT
+            ? new MathUtility.DoubleRange(0.75 * CMUT.LJL, 1.255 * CMUT.LJL)
+            : new MathUtility.DoubleRange(-0.5 * QTGT.GBO, 0.5 * QTGT.GBO);
+
+        /// <summary>
         /// The machine root angle of this flank's pinion finish machine settings.
         /// </summary>
         public double VSMT => QZMT.SPMT.ZT;

@@ -55,6 +55,9 @@ namespace CALLEMEX
         /// <summary>The analysis settings.</summary>
         public PPU SD { get; }
 
+        /// <summary>The pinion finish machine settings that generate the pinion flank.</summary>
+        public HQD MachineSettings => ((KDD)ZG).SPMT;
+
         /// <summary>The wheel of the mesh.</summary>
         public RNU MD => DD.DAGT;
 
