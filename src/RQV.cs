@@ -37,10 +37,11 @@ namespace CALLEMEX
 
         public void BD() => PG.Clear();
 
-        // Makes the object that the element's name stands for.
+        // Makes the object that the element's Type attribute (else its name) stands for.
         public T VG<T>(IDictionary P, XmlElement TT) where T : class
         {
-            object entry = P.Contains(TT.Name) ? P[TT.Name] : null;
+            string name = TT.HasAttribute("Type") ? TT.GetAttribute("Type") : TT.Name;
+            object entry = P.Contains(name) ? P[name] : null;
             if (entry == null) return null;
             var factory = entry as Func<XmlElement, T>
                 ?? entry.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
