@@ -503,7 +503,7 @@ namespace CALLEMEX
         public override bool AGL(CCU P) => P != null && P.PTGT == this;
         public bool NAGT { get; set; }
         public Hand YSRT { get; set; }
-        public bool VRL { get; set; }
+        public bool VRL => !NAGT;
         public virtual double ARL { get; set; }
         public virtual double CQL { get; set; }
         public virtual double FQL { get; set; }
