@@ -140,7 +140,8 @@ namespace CALLEMEX
         }
 
         // How the cutters are chosen.
-        public CutterMethod XUFT { get; set; }
+        [BJV("ManufacturingMethod")]
+        public CutterMethod XUFT { get; set; } = CutterMethod.FaceMilling;
 
         // Blade groups of the wheel's face hobbing cutter; face milling has none.
         [SFL("Number of Blade Groups", CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Number)]

@@ -501,6 +501,7 @@ namespace CALLEMEX
         /// The wheel of a mesh is seen from the other side, so its profile axis runs the other way.
         /// </summary>
         public override bool AGL(CCU P) => P != null && P.PTGT == this;
+        [BJV("IsPinion")]
         public bool NAGT { get; set; }
         public Hand YSRT { get; set; }
         public bool VRL => !NAGT;

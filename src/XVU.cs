@@ -15,10 +15,17 @@ namespace CALLEMEX
     {
         protected XVU(LNU P, bool TT) : base(P, TT)
         {
+            MQL = NAGT ? new AJD() : (HNU)new NJD();
         }
 
+        /// <summary>
+        /// Reads the finish cutter that the gear writes in its Cutter element (a pinion's, or a
+        /// wheel's with its point width).
+        /// </summary>
         protected XVU(LNU P, XmlElement TT) : base(P, TT)
         {
+            XmlElement cutter = TT["Cutter"];
+            MQL = cutter == null ? (NAGT ? new AJD() : (HNU)new NJD()) : NAGT ? new AJD(cutter) : (HNU)new NJD(cutter);
         }
 
         public new GLU QTGT => (GLU)base.QTGT;
