@@ -20,7 +20,8 @@ namespace CALLEMEX
             Documents.Add(document, this);
         }
 
-        public static QTV For(XmlDocument document) => Documents.GetValue(document, d => new QTV(d));
+        // The constructor registers the new one.
+        public static QTV For(XmlDocument document) => Documents.TryGetValue(document, out QTV known) ? known : new QTV(document);
 
         public XmlDocument UD { get; }
 
