@@ -27,19 +27,21 @@ namespace CALLEMEX
         /// Spiral angle at a pitch diameter, the tooth being the arc of the face-milling cutter
         /// (radius rc) through the mean point: sin β = (A² − Am² + 2 Am rc sin βm) / (2 A rc), A and
         /// Am the cone distances there and at the mean point. Without a cutter radius, the mean
-        /// spiral angle.
+        /// spiral angle. The mean spiral angle is the set's (the gear's own, KDL, is worked out
+        /// through this).
         /// </summary>
         public virtual double EUL(double diameter)
         {
+            double meanSpiralAngle = ((JVU)QTGT).KDL;
             double cutterRadius = MQL?.OXV ?? 0.0;
             double sinPitchAngle = Math.Sin(GQL);
             if (!(cutterRadius > 0.0) || !(sinPitchAngle > 0.0) || !(diameter > 0.0))
             {
-                return KDL;
+                return meanSpiralAngle;
             }
             double meanCone = CQL / (2.0 * sinPitchAngle);
             double cone = diameter / (2.0 * sinPitchAngle);
-            double sine = (cone * cone - meanCone * meanCone + 2.0 * meanCone * cutterRadius * Math.Sin(KDL)) / (2.0 * cone * cutterRadius);
+            double sine = (cone * cone - meanCone * meanCone + 2.0 * meanCone * cutterRadius * Math.Sin(meanSpiralAngle)) / (2.0 * cone * cutterRadius);
             return Math.Asin(Math.Max(-1.0, Math.Min(1.0, sine)));
         }
 
