@@ -10,7 +10,7 @@ namespace CALLEMEX
     [Description( "Backlash Specification" )]
     public sealed class BacklashSpecification : BacklashSpecification<BacklashSpecification>
     {
-        public static BacklashSpecification Create( CylindricalGearSet gearSet )
+        public static BacklashSpecification Create( QYU gearSet )
         {
             BacklashSpecification result = new BacklashSpecification( gearSet );
             // Options are initialised only after construction, once the gear set and subscriptions
@@ -19,7 +19,7 @@ namespace CALLEMEX
             return result;
         }
 
-        public static BacklashSpecification CreateXmlInput( System.Xml.XmlElement element, CylindricalGearSet gearSet )
+        public static BacklashSpecification CreateXmlInput( System.Xml.XmlElement element, QYU gearSet )
         {
             BacklashSpecification result = new BacklashSpecification( gearSet );
             // The XML input is applied before Initialise, so initialisation sees the loaded
@@ -42,17 +42,17 @@ namespace CALLEMEX
         [Serialisation.Transient]
         private List<Backlash> m_allMeasurementsBacklashes;
         private CylindricalBacklashInputOptions m_backlashInputOptions;
-        private CylindricalGearSet m_gearSet;
+        private QYU m_gearSet;
 
-        private BacklashSpecification( CylindricalGearSet gearSet )
-            : base( gearSet.Design.GearDesignInput )
+        private BacklashSpecification( QYU gearSet )
+            : base( gearSet.QTGT.ZQFT )
         {
             m_gearSet = gearSet;
             // Going through the property setter subscribes OnBacklashInputOptionsChanged. The
             // casts assume both gears carry the cylindrical thickness specification.
             BacklashInputOptions = new CylindricalBacklashInputOptions(
-                ( (DTM) gearSet.Pinion.ToothThicknessSpecification ).JQXT,
-                ( (DTM) gearSet.Wheel.ToothThicknessSpecification ).JQXT );
+                ( (DTM) gearSet.ITGT.JSFT ).JQXT,
+                ( (DTM) gearSet.PTGT.JSFT ).JQXT );
         }
 
         private CylindricalBacklashInputOptions BacklashInputOptions
@@ -68,7 +68,7 @@ namespace CALLEMEX
                 // Gears[0] is solved with the flag false and Gears[1] with true. This assumes a
                 // two-gear set in that order.
                 if( m_pinionAngularBacklash == null )
-                    m_pinionAngularBacklash = new QGM( new ZMM( this, m_gearSet.Gears[0], false ) );
+                    m_pinionAngularBacklash = new QGM( new ZMM( this, m_gearSet.ITGT, false ) );
                 return m_pinionAngularBacklash;
             }
         }
@@ -78,7 +78,7 @@ namespace CALLEMEX
             get
             {
                 if( m_wheelAngularBacklash == null )
-                    m_wheelAngularBacklash = new QGM( new ZMM( this, m_gearSet.Gears[1], true ) );
+                    m_wheelAngularBacklash = new QGM( new ZMM( this, m_gearSet.PTGT, true ) );
                 return m_wheelAngularBacklash;
             }
         }
@@ -140,8 +140,8 @@ namespace CALLEMEX
                 // Example: a centre distance of 0.1 m and a module of 0.002 m give 0.00006 +
                 // 0.00005 + 0.00006 = 0.00017 m. Taking two thirds of that gives about 0.000113 m.
                 // Abs means a negative centre distance still adds.
-                double result = allowances + 0.0005 * Math.Abs( m_gearSet.CentreDistance ) +
-                                0.03 * m_gearSet.Design.NormalModule;
+                double result = allowances + 0.0005 * Math.Abs( m_gearSet.HDUT ) +
+                                0.03 * m_gearSet.UBO;
 
                 return 2.0 / 3.0 * result;
             }
@@ -232,10 +232,10 @@ namespace CALLEMEX
         public IReadOnlyList<QGM> AngularBacklashes
         {
             // Builds a new list on every access, looked up by gear identity.
-            get { return m_gearSet.Gears.Select( gear => AngularBacklashFor( gear ) ).ToList(); }
+            get { return m_gearSet.NTGT.Select( gear => AngularBacklashFor( (DZU) gear ) ).ToList(); }
         }
 
-        private QGM AngularBacklashFor( CylindricalGear gear )
+        private QGM AngularBacklashFor( DZU gear )
         {
             if( ReferenceEquals( PinionAngularBacklash.IOXT, gear ) )
                 return PinionAngularBacklash;
@@ -268,12 +268,12 @@ namespace CALLEMEX
         {
             // Both notifications are routed through the pinion's thickness specification, which is
             // taken to coordinate the pair.
-            m_gearSet.Pinion.ToothThicknessSpecification.NotifyDriveChanged();
+            m_gearSet.ITGT.JSFT.BCL();
         }
 
         internal override void InvalidateCalculated()
         {
-            m_gearSet.Pinion.ToothThicknessSpecification.InvalidateCalculated();
+            m_gearSet.ITGT.JSFT.SKL();
         }
 
         public override string RecommendationFor( RelativeMeasurements measurement )
@@ -289,13 +289,13 @@ namespace CALLEMEX
         /// </summary>
         internal override void ComputeCalculated()
         {
-            CylindricalGear pinion = m_gearSet.Pinion;
+            DZU pinion = m_gearSet.ITGT;
 
             // The charts are re-solved only after the base computation, so they see the new
             // values. Every gear in the design is re-solved, not only this set.
             base.ComputeCalculated();
 
-            foreach( CylindricalGear g in pinion.Design.Gears )
+            foreach( DZU g in pinion.QTGT.NTGT )
             {
                 g.DeflectionCompensationChart.ReSolve();
             }
