@@ -105,7 +105,7 @@ namespace CALLEMEX
         public abstract double VEL { get; }
 
         /// <summary>
-        /// Face angle.
+        /// Pitch angle.
         /// </summary>
         protected abstract double REL();
 
@@ -505,15 +505,18 @@ namespace CALLEMEX
         public bool NAGT { get; set; }
         public Hand YSRT { get; set; }
         public bool VRL => !NAGT;
-        public virtual double ARL { get; set; }
+        // Each kind of gear works out these in its calculation members: face angle (SEL), pitch
+        // angle (REL), outer addendum (UQL), outer dedendum (LEL), mean dedendum (ZEL), face and
+        // root apex beyond the crossing point (JJL, QJL).
+        public virtual double ARL => SEL;
         public virtual double CQL { get; set; }
         public virtual double FQL { get; set; }
-        public virtual double GQL { get; set; }
-        public virtual double HUL { get; set; }
-        public virtual double IRL { get; set; }
-        public virtual double NRL { get; set; }
-        public virtual double PRL { get; set; }
-        public virtual double SDL { get; set; }
+        public virtual double GQL => REL();
+        public virtual double HUL => LEL;
+        public virtual double IRL => ZEL;
+        public virtual double NRL => JJL;
+        public virtual double PRL => QJL;
+        public virtual double SDL => UQL;
         public virtual double XQL { get; set; }
         public virtual FrontEndTypes DQL { get; set; }
         public virtual HNU EQL { get; set; }

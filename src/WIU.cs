@@ -114,8 +114,11 @@ namespace CALLEMEX
             }
         }
 
-        public double DWET { get; set; }
-        public double LBZ { get; set; }
+        // Shaft angle Σ, a right angle unless the set gives another.
+        public double DWET { get; set; } = Math.PI / 2.0;
+
+        // Ratio u = z2 / z1, wheel teeth over pinion teeth.
+        public double LBZ => (double)DAGT.SYO / GAGT.SYO;
 
         // Sine and cosine of the shaft angle DWET, as the pitch angle relations take them.
         public double ITCT => Math.Sin(DWET);

@@ -76,7 +76,17 @@ namespace CALLEMEX
         /// </summary>
         public override double WEL => CMUT != null && EPGT is XVU mate ? mate.YEL : Math.Atan(SDL / OuterConeDistance);
 
-        protected override double REL() => SEL;
+        /// <summary>
+        /// Pitch angle from the ratio u and shaft angle Σ: the pinion's tan δ1 = sin Σ / (u + cos Σ),
+        /// the wheel's Σ − δ1.
+        /// </summary>
+        protected override double REL() => NAGT ? Math.Atan(CMUT.ITCT / (CMUT.LBZ + CMUT.PTCT)) : CMUT.DWET - EPGT.GQL;
+
+        /// <summary>
+        /// Outer addendum and dedendum: not worked out yet for a bevel gear (the set's AGMA 2005
+        /// proportions, JVU.BUL/ZUL/GSCT, are to give them); a hypoid gear gives its own.
+        /// </summary>
+        protected override double UQL => double.NaN;
 
         protected override double SEL => GQL + WEL;
 
@@ -91,7 +101,7 @@ namespace CALLEMEX
 
         public override double TJL => SDL + HUL;
 
-        protected override double LEL => TJL - SDL;
+        protected override double LEL => double.NaN;
 
         /// <summary>
         /// Whole depth at the inner end of the face.
