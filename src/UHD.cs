@@ -97,11 +97,11 @@ namespace CALLEMEX
         /// <summary>
         /// Gets the 'AGMA' default material if present, otherwise null
         /// </summary>
-        public THD OCMT => agmaMaterial;
+        public THD OCMT { get { DGO(); return agmaMaterial; } }
         /// <summary>
         /// Gets the 'Gleason' default material if present, otherwise null
         /// </summary>
-        public THD VCMT => gleasonMaterial;
+        public THD VCMT { get { DGO(); return gleasonMaterial; } }
 
         /// <summary>
         /// These fields stay null until XRO has been enumerated past the corresponding yield, so

@@ -25,7 +25,7 @@ namespace CALLEMEX
 
         /// <summary>
         /// Spiral angle at a pitch diameter, the tooth being the arc of the face-milling cutter
-        /// (radius rc) through the mean point: sin β = (A² − Am² + 2 Am rc sin βm) / (2 A rc), A and
+        /// (radius rc, the set's: the wheel cutter's) through the mean point: sin β = (A² − Am² + 2 Am rc sin βm) / (2 A rc), A and
         /// Am the cone distances there and at the mean point. Without a cutter radius, the mean
         /// spiral angle. The mean spiral angle is the set's (the gear's own, KDL, is worked out
         /// through this).
@@ -33,7 +33,7 @@ namespace CALLEMEX
         public virtual double EUL(double diameter)
         {
             double meanSpiralAngle = ((JVU)QTGT).KDL;
-            double cutterRadius = MQL?.OXV ?? 0.0;
+            double cutterRadius = QTGT.VQL;
             double sinPitchAngle = Math.Sin(GQL);
             if (!(cutterRadius > 0.0) || !(sinPitchAngle > 0.0) || !(diameter > 0.0))
             {
