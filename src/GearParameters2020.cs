@@ -2,7 +2,7 @@ namespace CALLEMEX
 {
     /// <summary>
     /// Gear body inputs of a gear web model: the face width, the web's thickness and its offset
-    /// (web front face from the middle of the gap the web leaves), and the gear's mass.
+    /// towards the back from the middle of the face width, and the gear's mass.
     /// </summary>
     public sealed class GearParameters2020
     {
