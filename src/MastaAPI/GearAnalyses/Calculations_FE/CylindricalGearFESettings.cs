@@ -9,15 +9,15 @@ namespace CALLEMEX.MastaAPI.GearAnalyses.Calculations_FE
 {
     
 	[Description("Cylindrical Gear FE Settings")]
-    public sealed class CylindricalGearFESettings : MastaSettingsSubgroup
+    public sealed class CylindricalGearFESettings : CALLEMEXSharedSettings
 	{
         /// <summary>
         /// This path is only a starting value; the getter replaces it with a found installation
         /// when the file does not exist.
         /// </summary>
-        [MastaProperty("AnsysExecutableLocation")]
+        [CALLEMEX.Utility.FileIO.XmlData("AnsysExecutableLocation")]
         string m_AnsysExecutableLocation = @"C:\Program Files\Ansys Inc\v110\ANSYS\bin\intel\ansys110.exe";
-        [MastaProperty("FEWorkingDirectory")]
+        [CALLEMEX.Utility.FileIO.XmlData("FEWorkingDirectory")]
         string m_FEWorkingDirectory = "";
 
         public CylindricalGearFESettings()
@@ -33,7 +33,7 @@ namespace CALLEMEX.MastaAPI.GearAnalyses.Calculations_FE
 		{
 			get
 			{
-				return MastaSettings.Current.GetSection<CylindricalGearFESettings>();
+				return SharedSettingsStore.Current.Get<CylindricalGearFESettings>();
 			}
 		}
 
@@ -120,10 +120,10 @@ namespace CALLEMEX.MastaAPI.GearAnalyses.Calculations_FE
 			get
 			{
 				string returnVal;
-                // An empty setting means use the default folder under Folder.ROOT.
+                // An empty setting means use the default folder under TBO.XT.
                 if(m_FEWorkingDirectory == "")
 				{
-					returnVal = Path.Combine(Folder.ROOT, "FE-Masta");
+					returnVal = Path.Combine(TBO.XT, "FE-Masta");
 				}
 				else
 				{
