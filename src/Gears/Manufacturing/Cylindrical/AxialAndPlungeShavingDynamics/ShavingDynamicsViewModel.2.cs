@@ -534,7 +534,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
             {
                 return new ListWithSelectedItem<GBD>(
                     selectedShaver,
-                    Gear.ShaverDatabase.XCV.ToList().OrderBy(x => x.ShaverType.GetTitle()));
+                    Gear.ShaverDatabase.XCV.ToList().OrderBy(x => x.JNV.ToString()));
             }
             set
             {

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Linq.Expressions;
+using CALLEMEX.Gears.GearDesigns.Cylindrical;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.Utility;
 using CALLEMEX.UtilityGUI.Charts;
@@ -10,14 +12,14 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
 {
     public class PlungeShaverMicroGeometryViewModel : INotifyPropertyChanged
     {
-        private readonly ShaverMicroGeometry plungeShaverMicroGeometry;
+        private readonly UVD plungeShaverMicroGeometry;
 
-        public PlungeShaverMicroGeometryViewModel(ShaverMicroGeometry microGeometry)
+        public PlungeShaverMicroGeometryViewModel(UVD microGeometry)
         {
             plungeShaverMicroGeometry = microGeometry;
         }
 
-        public ShaverMicroGeometry PlungeShaverMicroGeometry
+        public UVD PlungeShaverMicroGeometry
         {
             get { return plungeShaverMicroGeometry; }
         }
@@ -26,11 +28,11 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
         {
             get
             {
-                return plungeShaverMicroGeometry.SameMicroGeometryOnBothFlanks;
+                return plungeShaverMicroGeometry.LMJT;
             }
             set
             {
-                plungeShaverMicroGeometry.SameMicroGeometryOnBothFlanks = value;
+                plungeShaverMicroGeometry.LMJT = value;
                 // Update UI
                 onPropertyChanged(() => BothFlanksHaveTheSameMicroGeometry);
                 // The right-flank inputs and charts read from the left flank while the flag is
@@ -46,31 +48,37 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
 
         public bool IsDesignModeMicroGeometry
         {
-            get { return PlungeShaverMicroGeometry.DefinitionType == MicroGeometryDefinitionType.Design; }
+            get { return PlungeShaverMicroGeometry.QUET == MicroGeometryDefinitionType.Design; }
         }
 
-        public Inputs1stOrderProfile ProfileInputsLeft
+        /// <summary>
+        /// The profile relief of the left flank against diameter.
+        /// </summary>
+        public CEN ProfileInputsLeft
         {
-            get { return PlungeShaverMicroGeometry.LeftFlank.ProfileInputs.ValueAs<Inputs1stOrderProfile>(); }
+            get { return PlungeShaverMicroGeometry.YBET.YUET; }
         }
 
-        public Inputs2ndOrderLead LeadInputsLeft
+        /// <summary>
+        /// The lead relief of the left flank against the face width position.
+        /// </summary>
+        public CEN LeadInputsLeft
         {
-            get { return PlungeShaverMicroGeometry.LeftFlank.LeadInputs; }
+            get { return PlungeShaverMicroGeometry.YBET.IUET; }
         }
 
-        public Inputs1stOrderProfile ProfileInputsRight
+        public CEN ProfileInputsRight
         {
             // With both flanks sharing one definition, this returns the left inputs object itself,
             // so an edit made through the right-side inputs lands on the left flank.
-            get { return BothFlanksHaveTheSameMicroGeometry ? ProfileInputsLeft : PlungeShaverMicroGeometry.RightFlank.ProfileInputs.ValueAs<Inputs1stOrderProfile>(); }
+            get { return BothFlanksHaveTheSameMicroGeometry ? ProfileInputsLeft : PlungeShaverMicroGeometry.BBET.YUET; }
         }
 
-        public Inputs2ndOrderLead LeadInputsRight
+        public CEN LeadInputsRight
         {
             // Same rule as the profile inputs: with a shared definition, the left lead inputs are
             // returned and edited in place of the right ones.
-            get { return BothFlanksHaveTheSameMicroGeometry ? LeadInputsLeft : PlungeShaverMicroGeometry.RightFlank.LeadInputs; }
+            get { return BothFlanksHaveTheSameMicroGeometry ? LeadInputsLeft : PlungeShaverMicroGeometry.BBET.IUET; }
         }
 
         // where changes from other parts of the UI require the view mode to retrieve changes
@@ -94,12 +102,12 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
                 // Each read builds a new chart from the stored total modification, so bindings
                 // never hold on to a stale chart object.
                 Chart3dDefinition chartDefinition = totalModificationDefaultChartDefinition();
-                chartDefinition.Data = PlungeShaverMicroGeometry.LeftTotalModification.ConvertTo<MatrixXYZ>();
-                chartDefinition.Points = PlungeShaverMicroGeometry.LeftModificationPoints.Select(p =>
+                chartDefinition.Data = new List<FYP> { PlungeShaverMicroGeometry.SYET };
+                chartDefinition.Points = PlungeShaverMicroGeometry.HEJT.Select(p =>
                 {
                     // Points go in as X face width, Y radius, Z modification, matching the axes
                     // set in totalModificationDefaultChartDefinition.
-                    var point = new QZP(p.FaceWidth, p.Radius, p.Modification);
+                    var point = new QZP(p.JRV, p.OXV, modificationAt(PlungeShaverMicroGeometry.YBET, p));
                     return new PointForChart3dDefinition(ref point);
                 }).ToList();
                 return chartDefinition;
@@ -115,10 +123,10 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
             get
             {
                 Chart3dDefinition chartDefinition = totalModificationDefaultChartDefinition();
-                chartDefinition.Data = PlungeShaverMicroGeometry.RightTotalModification.ConvertTo<MatrixXYZ>();
-                chartDefinition.Points = PlungeShaverMicroGeometry.RightModificationPoints.Select(p =>
+                chartDefinition.Data = new List<FYP> { PlungeShaverMicroGeometry.ZYET };
+                chartDefinition.Points = PlungeShaverMicroGeometry.TEJT.Select(p =>
                 {
-                    var point = new QZP(p.FaceWidth, p.Radius, p.Modification);
+                    var point = new QZP(p.JRV, p.OXV, modificationAt(PlungeShaverMicroGeometry.BBET, p));
                     return new PointForChart3dDefinition(ref point);
                 }).ToList();
                 return chartDefinition;
@@ -149,7 +157,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
                 // The lead chart reuses the profile chart defaults, so its X axis is the
                 // modification in the small length unit and Y carries face width.
                 Chart2dDefinition chartDefinition = profileChartDefaultDefinition();
-                chartDefinition.AddSeriesData(string.Empty, LeadInputsLeft.Points);
+                chartDefinition.AddSeriesData(string.Empty, LeadInputsLeft.Select(p => new UZP(p.ROA, p.QOA)));
                 chartDefinition.YAxis.Measurement = MeasurementType.LENGTH;
                 chartDefinition.YAxis.Title = "Face Width";
                 chartDefinition.XAxis.Title = "Lead Modification";
@@ -162,7 +170,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
             get
             {
                 Chart2dDefinition chartDefinition = profileChartDefaultDefinition();
-                chartDefinition.AddSeriesData(string.Empty, LeadInputsRight.Points);
+                chartDefinition.AddSeriesData(string.Empty, LeadInputsRight.Select(p => new UZP(p.ROA, p.QOA)));
                 chartDefinition.YAxis.Measurement = MeasurementType.LENGTH;
                 chartDefinition.YAxis.Title = "Face Width";
                 chartDefinition.XAxis.Title = "Lead Modification";
@@ -178,9 +186,9 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
                 // Profile points are stored against diameter; each position is converted to the
                 // project's current profile measurement so the Y axis matches the measurement type
                 // and title set below.
-                chartDefinition.AddSeriesData(string.Empty, ProfileInputsLeft.Points.ConvertAll(v => new ModificationPair(v.Modification, diameterToCurrentMeasurementOnShaver(v.Position))));
-                chartDefinition.YAxis.Measurement = MeasurementSettings.Project.ProfileMeasurement.Type;
-                chartDefinition.YAxis.Title = MeasurementSettings.Project.ProfileMeasurementTitle;
+                chartDefinition.AddSeriesData(string.Empty, ProfileInputsLeft.ConvertAll(v => new UZP(v.ROA, diameterToCurrentMeasurementOnShaver(v.QOA))));
+                chartDefinition.YAxis.Measurement = profileMeasurementType;
+                chartDefinition.YAxis.Title = YDM.LYY.EWXT.GetTitle();
                 chartDefinition.XAxis.Title = "Profile Modification";
                 return chartDefinition;
             }
@@ -191,9 +199,9 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
             get
             {
                 Chart2dDefinition chartDefinition = profileChartDefaultDefinition();
-                chartDefinition.AddSeriesData(string.Empty, ProfileInputsRight.Points.ConvertAll(v => new ModificationPair(v.Modification, diameterToCurrentMeasurementOnShaver(v.Position))));
-                chartDefinition.YAxis.Measurement = MeasurementSettings.Project.ProfileMeasurement.Type;
-                chartDefinition.YAxis.Title = MeasurementSettings.Project.ProfileMeasurementTitle;
+                chartDefinition.AddSeriesData(string.Empty, ProfileInputsRight.ConvertAll(v => new UZP(v.ROA, diameterToCurrentMeasurementOnShaver(v.QOA))));
+                chartDefinition.YAxis.Measurement = profileMeasurementType;
+                chartDefinition.YAxis.Title = YDM.LYY.EWXT.GetTitle();
                 chartDefinition.XAxis.Title = "Profile Modification";
                 return chartDefinition;
             }
@@ -205,10 +213,26 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
         /// </summary>
         private double diameterToCurrentMeasurementOnShaver(double diameter)
         {
-            // The shaver is cast to CylindricalGearDesign for this conversion only; the next call
-            // takes it uncast.
-            double value = ProfileMeasurementConversions.FromDiameter((CylindricalGearDesign)plungeShaverMicroGeometry.Shaver, diameter);
-            return ProfileMeasurementConversions.ToCurrentMeasurement(plungeShaverMicroGeometry.Shaver, value);
+            EYM gear = plungeShaverMicroGeometry.VUET;
+            double value = CGM.ED(gear, diameter);
+            return CGM.PD(gear, value);
+        }
+
+        /// <summary>
+        /// The project's profile measurement is charted in angle units for a roll angle and as a
+        /// length otherwise.
+        /// </summary>
+        private static MeasurementType profileMeasurementType =>
+            YDM.LYY.EWXT == CylindricalGearProfileMeasurementType.RollAngle ? MeasurementType.Angle : MeasurementType.LENGTH;
+
+        /// <summary>
+        /// The total relief of a flank at a point of interest: the lead relief at its face width
+        /// position plus the profile relief at its diameter, as the flank's total relief surface
+        /// (DRD.PUET) takes them.
+        /// </summary>
+        private static double modificationAt(DRD flank, HWD point)
+        {
+            return flank.IUET.MUET(point.JRV) + flank.BNUT(point.JRV, 2 * point.OXV);
         }
 
         private Chart3dDefinition totalModificationDefaultChartDefinition()

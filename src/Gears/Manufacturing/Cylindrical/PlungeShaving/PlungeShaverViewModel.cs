@@ -99,16 +99,16 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
         {
             get
             {
-                // Tooth surfaces are rebuilt from the current inputs on every read, so the points
-                // always follow the latest gear and shaver data, at the cost of recomputing each
-                // time.
-                var toothSurfaces = new ToothSurfaces(plungeShaverInputs.KEJT, plungeShaverInputs.ShaverData.PitchDiameter, plungeShaverInputs.ShaverData.PressureAngle);
-
-                // Profile points of interest are placed with true and tip rounding control points
-                // with false, and that order is kept in the list returned.
-                var gearProfilePoints = plungeShaverInputs.ShaverData.GearProfilePointsOfInterest.Select(P => toothSurfaces.GetGearPointOnTheInvoluteTooth(P, true)).ToList();
-                gearProfilePoints.AddRange(plungeShaverInputs.ShaverData.TipRoundingControlPoints.Select(P => toothSurfaces.GetGearPointOnTheInvoluteTooth(P, false)));
-                return gearProfilePoints.Select(P => new PointForChart3dDefinition(new InvolutePoint(P.RollAngle, P.Z, P.XsiL))).ToList();
+                // The tooth surface is rebuilt from the current inputs on every read, so the points
+                // always follow the latest gear and micro geometry, at the cost of recomputing each
+                // time. The points of interest of the left flank come first, then those of the
+                // right flank, each placed on its own flank.
+                var toothSurfaces = InputGearToothSurfaces;
+                return plungeShaverInputs.IKL.HEJT.Concat(plungeShaverInputs.IKL.TEJT).Select(P =>
+                {
+                    var point = toothSurfaces.HOXT(P, P.ZRGT == Flank.Left);
+                    return new PointForChart3dDefinition(ref point);
+                }).ToList();
             }
         }
 
@@ -142,14 +142,17 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
             var toothSurfaces = InputGearToothSurfaces;
             // Both flank surfaces come first, followed by one surface holding all points including
             // the bottom.
-            InputGearFlanksIncludingMicrogeometry = toothSurfaces.TransformLeftAndRightFlankInto3dSurfacesForChart().ToEnumerable()
-                .Concat(new[] { toothSurfaces.GetAllSurfacePointsIncludingBottom() }).ToList();
+            InputGearFlanksIncludingMicrogeometry = new List<FYP> { toothSurfaces.ZVXT(), toothSurfaces.SVXT(),
+                XDM.BVXT(toothSurfaces.DXL().Concat(toothSurfaces.UXL()), P => P.QOA, P => P.ROA, P => P.IOA) };
 
             token.IncrementProgress();
         }
 
-        public ToothSurfaces InputGearToothSurfaces => new ToothSurfaces(PlungeShaverInputs.KEJT, plungeShaverInputs.ShaverData.PitchDiameter,
-            plungeShaverInputs.ShaverData.PressureAngle);
+        /// <summary>
+        /// The input gear's tooth surface: its designed micro geometry together with the plunge
+        /// shaver inputs' flank definitions.
+        /// </summary>
+        public OTM InputGearToothSurfaces => new OTM(plungeShaverInputs.CEJT, plungeShaverInputs.IKL.YBET, plungeShaverInputs.IKL.BBET);
 
         [ExpandableProperty("Simulation of ideal shaver conjugate to the designed gear")]
         public ZlConjugateShaverOutputs GearConjugateShaverOutputViewModel
@@ -281,9 +284,9 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
         }
 
         /// <summary>
-        /// A new micro-geometry view model is created on every read, all sharing the same shaver
-        /// data.
+        /// A new micro-geometry view model is created on every read, all sharing the same micro
+        /// geometry inputs.
         /// </summary>
-        public PlungeShaverMicroGeometryViewModel GearMicroGeometryViewModel => new PlungeShaverMicroGeometryViewModel(plungeShaverInputs.ShaverData);
+        public PlungeShaverMicroGeometryViewModel GearMicroGeometryViewModel => new PlungeShaverMicroGeometryViewModel(plungeShaverInputs.IKL);
     }
 }
