@@ -21,6 +21,10 @@ namespace CALLEMEX
 
         protected RNU(DCU P, XmlElement TT) : base(P, TT)
         {
+            // The material a conical gear writes by name (WXU.NTL), found in its kind's database.
+            string material = HRV.ReadAttribute<string>(TT, "BevelGearMaterial");
+            if (material != null)
+                SDV = EEL[new YGW(material)];
         }
 
         public new LNU QTGT => (LNU)base.QTGT;

@@ -136,7 +136,7 @@ namespace CALLEMEX
         public virtual DoubleRange SJL { get; set; }
         public virtual bool UEL { get; set; }
         public virtual bool VHL { get; set; }
-        public virtual Overridable<double> HQL { get; set; }
+        public virtual Overridable<double> HQL { get; set; } = new Overridable<double>();
 
         /// <summary>
         /// Number of the mesh's members that are straddle mounted (0, 1 or 2), as the load
