@@ -336,7 +336,9 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
                 if (ProfileRangeCalculationSource == ActiveProfileRangeCalculationSource.ManufacturedGear || !HasChartData)
                     return null;
 
-                Chart2dDefinition currentMeasurement = Calculation.RedressingChart;
+                // A designed-gear source always has a designed-gear calculation (HVD), which holds
+                // the redressing chart of the selected redressing.
+                Chart2dDefinition currentMeasurement = ((HVD<T>)Calculation).RedressingChart;
 
                 Chart2dDefinition correctMeasurement = convertToDisplayMeasurement(currentMeasurement);
 
