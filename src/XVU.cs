@@ -30,6 +30,16 @@ namespace CALLEMEX
 
         public new GLU QTGT => (GLU)base.QTGT;
 
+        /// <summary>
+        /// Writes the material by name, which RNU's reading constructor finds again (as WXU writes
+        /// a Klingelnberg gear's).
+        /// </summary>
+        public override void NTL(XmlElement P)
+        {
+            base.NTL(P);
+            HRV.NT(P, "BevelGearMaterial", SDV.Name);
+        }
+
         protected virtual IEnumerable<Expression<GXL>> ORL => Enumerable.Empty<Expression<GXL>>();
 
         /// <summary>
