@@ -67,6 +67,13 @@ namespace CALLEMEX
         protected double OuterConeDistance => JEL / (2.0 * Math.Sin(GQL));
 
         /// <summary>
+        /// Mean pitch diameter: the outer pitch diameter (the teeth times the set's outer transverse
+        /// module) less the face width across the pitch cone, the mean point being at mid face; a
+        /// hypoid gear gives its own.
+        /// </summary>
+        public override double CQL => QTGT.GBO * SYO - JRV * Math.Sin(GQL);
+
+        /// <summary>
         /// Outer pitch diameter: the mean pitch diameter plus the face width across the pitch cone.
         /// </summary>
         public override double JEL => CQL + JRV * Math.Sin(GQL);
