@@ -106,7 +106,10 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
                 var toothSurfaces = InputGearToothSurfaces;
                 return plungeShaverInputs.IKL.HEJT.Concat(plungeShaverInputs.IKL.TEJT).Select(P =>
                 {
-                    var point = toothSurfaces.HOXT(P, P.ZRGT == Flank.Left);
+                    // The face width position goes on the chart's Y axis, as the flank surfaces
+                    // (XDM.BVXT) place it.
+                    var surfacePoint = toothSurfaces.HOXT(P, P.ZRGT == Flank.Left);
+                    var point = new QZP(surfacePoint.QOA, surfacePoint.IOA, surfacePoint.ROA);
                     return new PointForChart3dDefinition(ref point);
                 }).ToList();
             }
@@ -142,10 +145,29 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.PlungeShaving
             var toothSurfaces = InputGearToothSurfaces;
             // Both flank surfaces come first, followed by one surface holding all points including
             // the bottom.
-            InputGearFlanksIncludingMicrogeometry = new List<FYP> { toothSurfaces.ZVXT(), toothSurfaces.SVXT(),
-                XDM.BVXT(toothSurfaces.DXL().Concat(toothSurfaces.UXL()), P => P.QOA, P => P.ROA, P => P.IOA) };
+            InputGearFlanksIncludingMicrogeometry = new List<FYP> { toothSurfaces.ZVXT(), toothSurfaces.SVXT(), wholeToothSurface(toothSurfaces) };
 
             token.IncrementProgress();
+        }
+
+        /// <summary>
+        /// The whole tooth as one surface: at each face width section, up the left flank from the
+        /// root, down the right flank and back across the bottom to the start. Points are placed
+        /// as in the flank surfaces (XDM.BVXT), with the face width position on Y.
+        /// </summary>
+        private static FYP wholeToothSurface(XDM toothSurfaces)
+        {
+            var rightSections = toothSurfaces.UXL().GroupBy(P => Math.Round(P.IOA, 10))
+                .ToDictionary(section => section.Key, section => section.OrderByDescending(P => P.YT()).ToList());
+            return new FYP(toothSurfaces.DXL().GroupBy(P => Math.Round(P.IOA, 10))
+                .Where(section => rightSections.ContainsKey(section.Key))
+                .OrderBy(section => section.Key)
+                .Select(section =>
+                {
+                    var left = section.OrderBy(P => P.YT()).ToList();
+                    return left.Concat(rightSections[section.Key]).Concat(new[] { left[0] })
+                        .Select(P => new QZP(P.QOA, P.IOA, P.ROA));
+                }));
         }
 
         /// <summary>
