@@ -121,12 +121,13 @@ namespace CALLEMEX
         }
 
         // Wheel finish cutter point width: the wheel's mean normal slot width at the pitch line,
-        // p_m cos(beta_m) - s_mn1, less twice the wheel's mean dedendum times tan(alpha_n).
+        // p_m cos(beta_m) - s_mn2 (s_mn2 the wheel's mean normal circular thickness), less twice
+        // the wheel's mean dedendum times tan(alpha_n).
         public override double DML()
         {
             double meanCircularPitch = Math.PI * DAGT.CQL / DAGT.SYO;
             double wheelMeanDedendum = DAGT.AQL - DAGT.BEL;
-            return meanCircularPitch * Math.Cos(DAGT.KDL) - Pinion.CVKT - 2.0 * wheelMeanDedendum * Math.Tan(PressureAngle);
+            return meanCircularPitch * Math.Cos(DAGT.KDL) - DAGT.CVKT - 2.0 * wheelMeanDedendum * Math.Tan(PressureAngle);
         }
 
         // The normal pressure angle of the set, as the wheel's flanks take it.

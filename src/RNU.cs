@@ -528,7 +528,8 @@ namespace CALLEMEX
         public double ARCT { get; set; }
         public double BQCT { get; set; }
         public double CRCT { get; set; }
-        public double CVKT { get; set; }
+        // Mean normal circular thickness; a bevel gear works out its own (YOU).
+        public virtual double CVKT { get; set; }
         public double KVKT { get; set; }
         public double VWGT { get; set; }
         public double LXKT { get; set; }

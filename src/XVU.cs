@@ -84,9 +84,11 @@ namespace CALLEMEX
         public override double XEL => JEL + 2.0 * SDL * Math.Cos(GQL);
 
         /// <summary>
-        /// Dedendum angle from the outer dedendum and outer cone distance.
+        /// Dedendum angle: a bevel gear's is the one its set's tooth taper gives it (the pinion's
+        /// VDL, the wheel's ODL); linked or imported geometry, from the outer dedendum and outer
+        /// cone distance.
         /// </summary>
-        public override double YEL => Math.Atan(HUL / OuterConeDistance);
+        public override double YEL => QTGT is JVU bevel && !QTGT.GTL && !QTGT.DTL ? (NAGT ? bevel.VDL : bevel.ODL) : Math.Atan(HUL / OuterConeDistance);
 
         /// <summary>
         /// Addendum angle: with uniform clearance it is the dedendum angle of the mating gear.
@@ -100,10 +102,10 @@ namespace CALLEMEX
         protected override double REL() => NAGT ? Math.Atan(CMUT.ITCT / (CMUT.LBZ + CMUT.PTCT)) : CMUT.DWET - EPGT.GQL;
 
         /// <summary>
-        /// Outer addendum and dedendum: not worked out yet for a bevel gear (the set's AGMA 2005
-        /// proportions, JVU.BUL/ZUL/GSCT, are to give them); a hypoid gear gives its own.
+        /// Outer addendum and dedendum: a bevel gear's are its set's tooth proportions (AGMA 2005 /
+        /// Gleason) for the pinion or the wheel; a hypoid gear gives its own.
         /// </summary>
-        protected override double UQL => double.NaN;
+        protected override double UQL => NAGT ? ((JVU)QTGT).OuterPinionAddendum : ((JVU)QTGT).OuterWheelAddendum;
 
         protected override double SEL => GQL + WEL;
 
@@ -118,7 +120,7 @@ namespace CALLEMEX
 
         public override double TJL => SDL + HUL;
 
-        protected override double LEL => double.NaN;
+        protected override double LEL => NAGT ? ((JVU)QTGT).OuterPinionDedendum : ((JVU)QTGT).OuterWheelDedendum;
 
         /// <summary>
         /// Whole depth at the inner end of the face.

@@ -24,23 +24,22 @@ namespace CALLEMEX
 
 
         /// <summary>
-        /// Spiral angle at a pitch diameter, the tooth being the arc of the face-milling cutter
+        /// Spiral angle at a cone distance A (a section of the face, as the meshed gear gives it),
+        /// the tooth being the arc of the face-milling cutter
         /// (radius rc, the set's: the wheel cutter's) through the mean point: sin β = (A² − Am² + 2 Am rc sin βm) / (2 A rc), A and
         /// Am the cone distances there and at the mean point. Without a cutter radius, the mean
         /// spiral angle. The mean spiral angle is the set's (the gear's own, KDL, is worked out
         /// through this).
         /// </summary>
-        public virtual double EUL(double diameter)
+        public virtual double EUL(double cone)
         {
             double meanSpiralAngle = ((JVU)QTGT).KDL;
             double cutterRadius = QTGT.VQL;
-            double sinPitchAngle = Math.Sin(GQL);
-            if (!(cutterRadius > 0.0) || !(sinPitchAngle > 0.0) || !(diameter > 0.0))
+            if (!(cutterRadius > 0.0) || !(cone > 0.0))
             {
                 return meanSpiralAngle;
             }
-            double meanCone = CQL / (2.0 * sinPitchAngle);
-            double cone = diameter / (2.0 * sinPitchAngle);
+            double meanCone = TOCT;
             double sine = (cone * cone - meanCone * meanCone + 2.0 * meanCone * cutterRadius * Math.Sin(meanSpiralAngle)) / (2.0 * cone * cutterRadius);
             return Math.Asin(Math.Max(-1.0, Math.Min(1.0, sine)));
         }
@@ -89,7 +88,7 @@ namespace CALLEMEX
         /// the addenda taper with the addendum angles (LOCT). So from the outer thickness FOCT:
         /// s(A) = (A / Ao)(FOCT − Δa_o tan αn / cos βm) + Δa(A) tan αn / cos βm, Δa this member's
         /// addendum less its mate's. The normal thickness is that times cos β at the section, β
-        /// the spiral angle there (EUL at the section's pitch diameter 2 A sin δ). A chordal
+        /// the spiral angle there (EUL at the section's cone distance). A chordal
         /// thickness is the arc less its rise, s − s³ / (6 d²), d the diameter of the pitch circle
         /// in that plane: the pitch diameter in the transverse plane, d / cos² β in the normal
         /// plane (the curvature of the pitch circle seen along the tooth, by Euler's theorem).
@@ -103,7 +102,7 @@ namespace CALLEMEX
             return coneDistance / outerConeDistance * (FOCT - outerAddendumDifference * addendumFactor) + addendumDifference * addendumFactor;
         }
 
-        public double KOCT(double coneDistance) => QOCT(coneDistance) * Math.Cos(EUL(2.0 * coneDistance * Math.Sin(GQL)));
+        public double KOCT(double coneDistance) => QOCT(coneDistance) * Math.Cos(EUL(coneDistance));
 
         public double COCT(double coneDistance)
         {
@@ -115,7 +114,7 @@ namespace CALLEMEX
         public double OOCT(double coneDistance)
         {
             double thickness = KOCT(coneDistance);
-            double cosSpiral = Math.Cos(EUL(2.0 * coneDistance * Math.Sin(GQL)));
+            double cosSpiral = Math.Cos(EUL(coneDistance));
             double diameter = 2.0 * coneDistance * Math.Sin(GQL) / (cosSpiral * cosSpiral);
             return thickness - thickness * thickness * thickness / (6.0 * diameter * diameter);
         }
@@ -162,11 +161,36 @@ namespace CALLEMEX
         [SFL("Finishing Method")]
         public CALLEMEX.Gears.GearDesigns.Bevel.FinishingMethods LYHT { get; set; }
 
-        public double FOCT { get; set; }
+        /// <summary>
+        /// Outer transverse circular thickness before backlash, as the set's tooth proportions and
+        /// circular thickness factor give it to the pinion or the wheel.
+        /// </summary>
+        public double FOCT => NAGT ? ((JVU)QTGT).PinionOuterThickness(((JVU)QTGT).OBCT) : ((JVU)QTGT).WheelOuterThickness(((JVU)QTGT).OBCT);
+
+        /// <summary>
+        /// Mean normal circular thickness: the mean transverse circular thickness (less the
+        /// backlash share) of the pinion or the wheel times cos of the mean spiral angle.
+        /// </summary>
+        public override double CVKT
+        {
+            get
+            {
+                JVU set = (JVU)QTGT;
+                double thickness = NAGT ? set.PinionMeanThickness(set.OBCT) : set.WheelMeanThickness(set.OBCT);
+                return thickness * Math.Cos(set.KDL);
+            }
+        }
+
         public double GOCT { get; set; }
         public double KRCT { get; set; }
         public double MBGT { get; set; }
-        public double TOCT { get; set; }
+
+        /// <summary>
+        /// Geometric mean cone distance: the middle of the face of the blank, the outer cone
+        /// distance less half the face width.
+        /// </summary>
+        public double TOCT => JEL / (2.0 * Math.Sin(GQL)) - 0.5 * JRV;
+
         public double WDET { get; set; }
     }
 }
