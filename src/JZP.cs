@@ -3,8 +3,8 @@ using CALLEMEX.MathUtility;
 
 namespace CALLEMEX
 {
-    // Point and vector helpers: the gear axis is z; angles about it are measured from x towards y.
-    // Rotations about z turn points as EZP.WJUG turns vectors.
+    // Point and vector helpers: the cylindrical gear axis is z; angles about it are measured from x towards y.
+    // JT turns about z (as EZP.JT, BBP.TEUG); CT turns about x, a conical gear's axis (as EZP.WJUG, BBP.SMUG).
     public static class JZP
     {
         public static bool CD(ref readonly QZP point) => double.IsNaN(point.QOA) || double.IsNaN(point.ROA) || double.IsNaN(point.IOA);
@@ -28,14 +28,15 @@ namespace CALLEMEX
         // Polar angle about the z axis.
         public static double UG(ref readonly QZP point) => Math.Atan2(point.ROA, point.QOA);
         public static double UG(QZP point) => UG(ref point);
-        public static double TG(QZP point) => UG(ref point);
+        // Polar angle about the x axis (a conical gear's), from y towards z.
+        public static double TG(QZP point) => Math.Atan2(point.IOA, point.ROA);
 
-        public static QZP JT(ref readonly QZP point, double angle) => new QZP(new EZP(point).WJUG(angle));
+        public static QZP JT(ref readonly QZP point, double angle) => new QZP(new EZP(point).JT(angle));
         public static QZP JT(QZP point, double angle) => JT(ref point, angle);
-        public static EZP JT(ref readonly EZP vector, double angle) => vector.WJUG(angle);
-        public static EZP JT(EZP vector, double angle) => vector.WJUG(angle);
-        public static QZP CT(ref readonly QZP point, double angle) => JT(in point, angle);
-        public static QZP CT(QZP point, double angle) => JT(ref point, angle);
+        public static EZP JT(ref readonly EZP vector, double angle) => vector.JT(angle);
+        public static EZP JT(EZP vector, double angle) => vector.JT(angle);
+        public static QZP CT(ref readonly QZP point, double angle) => new QZP(new EZP(point).WJUG(angle));
+        public static QZP CT(QZP point, double angle) => CT(ref point, angle);
 
         // Rotation about the x axis.
         public static EZP RT(EZP vector, double angle)
