@@ -17,17 +17,18 @@ namespace CALLEMEX
     public class JQG : CALLEMEXObjectBase, IReadOnlyDictionary<ToleranceMeasurement, ThicknessType>
     {
         /// <summary>
-        /// The defaults of a cylindrical gear (nominal thickness from the profile shift
-        /// coefficient) and of the normal thickness limits of a finished and of a pre-finished
-        /// tooth.
+        /// The defaults that complete what the user leaves open: a finished tooth takes its
+        /// tolerance and thickness reduction in normal thickness (its nominal comes from the profile
+        /// shift coefficient, HHV), a pre-finished tooth its tolerance (its nominal is the finished
+        /// one, and the finish stock gives its mean), a tooth without stock its two limits.
         /// </summary>
         public static readonly QIL<ToleranceMeasurement, ThicknessType> NMG =
-            Defaults((ToleranceMeasurement.Nominal, ThicknessType.ProfileShiftCoefficient));
+            Defaults((ToleranceMeasurement.Tolerance, ThicknessType.NormalThickness),
+                (ToleranceMeasurement.MinimumThicknessReduction, ThicknessType.NormalThickness));
 
         public static readonly QIL<ToleranceMeasurement, ThicknessType> IMG =
             Defaults((ToleranceMeasurement.Nominal, ThicknessType.SpecifiedElsewhere),
-                (ToleranceMeasurement.MaximumMetal, ThicknessType.NormalThickness),
-                (ToleranceMeasurement.MinimumMetal, ThicknessType.NormalThickness));
+                (ToleranceMeasurement.Tolerance, ThicknessType.NormalThickness));
 
         public static readonly QIL<ToleranceMeasurement, ThicknessType> PMG =
             Defaults((ToleranceMeasurement.MaximumMetal, ThicknessType.NormalThickness),
@@ -107,10 +108,9 @@ namespace CALLEMEX
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         /// <summary>
-        /// The measurements that have a specification, with it.
+        /// Every measurement with the specification used for it (UYTT).
         /// </summary>
-        public IEnumerable<KeyValuePair<ToleranceMeasurement, ThicknessType>> XYTT =>
-            Measurements.Where(m => this[m] != ThicknessType.Unspecified).Select(m => new KeyValuePair<ToleranceMeasurement, ThicknessType>(m, this[m]));
+        public IEnumerable<KeyValuePair<ToleranceMeasurement, ThicknessType>> XYTT => WellDetermined().ToList();
 
         /// <summary>
         /// The links that join this surface to others.
@@ -119,12 +119,22 @@ namespace CALLEMEX
 
         public IReadOnlyList<GJG> MYTT => components;
 
-        private List<ThicknessType> DefaultTypes()
+        // The user's specifications start empty: the defaults only complete them where used (UYTT).
+        private List<ThicknessType> DefaultTypes() => Enumerable.Repeat(ThicknessType.Unspecified, Measurements.Length).ToList();
+
+        /// <summary>
+        /// This surface as used: its own specifications, those its links give (HHV), and the
+        /// defaults in their order while the surface can still take them.
+        /// </summary>
+        private JQG WellDetermined()
         {
-            var result = Enumerable.Repeat(ThicknessType.Unspecified, Measurements.Length).ToList();
+            JQG result = HHV();
             foreach (KeyValuePair<ToleranceMeasurement, ThicknessType> entry in defaults)
             {
-                result[QQG.P(entry.Key)] = entry.Value;
+                if (entry.Key != ToleranceMeasurement.Unspecified && result.JWTT(entry.Key))
+                {
+                    result.DYTT(entry.Key, entry.Value);
+                }
             }
             return result;
         }
@@ -134,9 +144,10 @@ namespace CALLEMEX
         private static bool IsOwnSpecification(ThicknessType type) => type != ThicknessType.Unspecified && type != ThicknessType.SpecifiedElsewhere;
 
         /// <summary>
-        /// Whether the measurement has a specification of this surface's own.
+        /// Whether the measurement can still be specified: it has no specification yet and the
+        /// surface has room for one more.
         /// </summary>
-        public bool JWTT(ToleranceMeasurement P) => IsOwnSpecification(this[P]);
+        public bool JWTT(ToleranceMeasurement P) => this[P] == ThicknessType.Unspecified && CountOf(t => t != ThicknessType.Unspecified) < capacity;
 
         /// <summary>
         /// Whether the measurement still has its default specification, not one the user chose.
@@ -189,9 +200,9 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// The specification used for a measurement.
+        /// The specification used for a measurement: the user's, a link's or a default.
         /// </summary>
-        public ThicknessType UYTT(ToleranceMeasurement P) => this[P];
+        public ThicknessType UYTT(ToleranceMeasurement P) => WellDetermined()[P];
 
         public void JYTT(GJG P)
         {
@@ -216,8 +227,22 @@ namespace CALLEMEX
 
         public JQG AYTT() => new JQG(this);
 
+        /// <summary>
+        /// Marks on the copy, as specified elsewhere, the measurements that the links work out
+        /// on this surface without a limit of their own, while the copy can take them.
+        /// </summary>
         protected JQG QYTT(JQG copy)
         {
+            foreach (GJG component in components)
+            {
+                foreach (ToleranceMeasurement measurement in component.LLTT(this))
+                {
+                    if (copy.JWTT(measurement))
+                    {
+                        copy.DYTT(measurement, ThicknessType.SpecifiedElsewhere);
+                    }
+                }
+            }
             copy.IOO();
             return copy;
         }
