@@ -708,10 +708,15 @@ namespace CALLEMEX
 
         protected void YCXT(EMM P, ToleranceMeasurement TT, Cylindrical.ThicknessType GT)
         {
-            // The nominal slot is never changed by this method.
-            if (TT == ToleranceMeasurement.Nominal)
+            // A measurement given elsewhere, or by nothing, has no value here (DQG.LSO leaves it
+            // out the same way), so its slot is cleared.
+            switch (UYTT(TT))
             {
-                return;
+                case Cylindrical.ThicknessType.Calculated:
+                case Cylindrical.ThicknessType.SpecifiedElsewhere:
+                case Cylindrical.ThicknessType.Unspecified:
+                    P[TT] = null;
+                    return;
             }
 
             // If the type can be specified, an empty slot is filled from the tooth and an existing
