@@ -6,12 +6,12 @@ using CALLEMEX.Utility.Property;
 namespace CALLEMEX
 {
     /// <summary>
-    /// One way of giving a tooth thickness, with a value for each tolerance measurement.
+    /// One way of giving a tooth thickness, with a value for each tolerance measurement: the
+    /// owner's (DTM) tooth measured this way, overridden where the owner's user gives that
+    /// measurement this way. Setting a value specifies it (DTM.YGXT).
     /// </summary>
     public class JGM<T> : DynamicReportableProperty, CLU
     {
-        private readonly Dictionary<ToleranceMeasurement, Overridable<double>> values = new Dictionary<ToleranceMeasurement, Overridable<double>>();
-
         public JGM(ThicknessType type, object owner)
         {
             Type = type;
@@ -22,25 +22,38 @@ namespace CALLEMEX
 
         public object Owner { get; }
 
+        private DTM Specification => (DTM)Owner;
+
         public Overridable<double> this[ToleranceMeasurement measurement]
         {
-            get => values.TryGetValue(measurement, out Overridable<double> value) ? value : new Overridable<double>();
+            get
+            {
+                double value = Specification.IFL(Type, measurement);
+                var result = new Overridable<double>
+                {
+                    Overridden = PKL(measurement),
+                    OverrideValue = value,
+                };
+                result.SetCalculatedValue(value, Specification.TCL(measurement));
+                return result;
+            }
             set
             {
-                values[measurement] = value;
+                Specification.YGXT(Type, measurement, value.Overridden, OverridableBase<double>.TGUG(value));
                 MSW();
             }
         }
 
         /// <summary>
-        /// True when a value is held for <paramref name="measurement"/>.
+        /// True when the owner's user gives <paramref name="measurement"/> this way.
         /// </summary>
-        public bool PKL(ToleranceMeasurement measurement) => values.ContainsKey(measurement);
+        public bool PKL(ToleranceMeasurement measurement) => Specification.CCXT[measurement] == Type;
 
+        // The mean metal thickness (the finish stock and the ball size are worked out from it).
         public Overridable<double> ROXT
         {
-            get => this[ToleranceMeasurement.Nominal];
-            set => this[ToleranceMeasurement.Nominal] = value;
+            get => this[ToleranceMeasurement.MeanMetal];
+            set => this[ToleranceMeasurement.MeanMetal] = value;
         }
 
         public Overridable<double> QOXT
@@ -61,18 +74,12 @@ namespace CALLEMEX
             set => this[ToleranceMeasurement.Tolerance] = value;
         }
 
-        // The value given for this thickness type (the profile shift coefficient the design is set to).
+        // The nominal thickness this way (the profile shift coefficient the design is set to).
         public Overridable<double> JOXT
         {
-            get => jo;
-            set
-            {
-                jo = value;
-                MSW();
-            }
+            get => this[ToleranceMeasurement.Nominal];
+            set => this[ToleranceMeasurement.Nominal] = value;
         }
-
-        private Overridable<double> jo = new Overridable<double>();
 
         public Overridable<double> COXT
         {
