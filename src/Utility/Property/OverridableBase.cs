@@ -8,7 +8,7 @@ namespace CALLEMEX.Utility.Property
     /// </summary>
     public abstract class OverridableBase<T>
     {
-        public T CalculatedValue { get; set; }
+        public virtual T CalculatedValue { get; set; }
 
         public T OverrideValue { get; set; }
 

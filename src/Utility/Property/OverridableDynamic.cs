@@ -21,18 +21,41 @@ namespace CALLEMEX.Utility.Property
                 WYRG(calculation);
         }
 
-        // Sets the calculation and takes the calculated value from it.
+        private T calculatedValue;
+
+        private bool isCalculated;
+
+        // The calculated value is worked out from the calculation when first read, so a value
+        // that is only checked for being overridden costs no calculation.
+        public override T CalculatedValue
+        {
+            get
+            {
+                if (!isCalculated && calculation != null)
+                {
+                    calculatedValue = calculation();
+                    isCalculated = true;
+                }
+                return calculatedValue;
+            }
+            set
+            {
+                calculatedValue = value;
+                isCalculated = true;
+            }
+        }
+
+        // Sets the calculation that the calculated value comes from.
         public void WYRG(Func<T> calculate)
         {
             calculation = calculate;
-            CalculatedValue = calculate();
+            isCalculated = false;
         }
 
         // Works the calculated value out again from the calculation last given.
         public void Recalculate()
         {
-            if (calculation != null)
-                CalculatedValue = calculation();
+            isCalculated = false;
         }
     }
 }
