@@ -151,27 +151,39 @@ namespace CALLEMEX
                         b[p] += j[k, p] * r[k];
                 }
             }
+            // An unknown that no equation depends on (its column vanishes against the others) is
+            // not moved; the others are solved for. Only a system with no such pivot at all fails.
+            double largest = 0.0;
+            foreach (double value in a) largest = Math.Max(largest, Math.Abs(value));
+            var pivotRows = new int[n];
+            int row = 0;
             for (int c = 0; c < n; c++)
             {
-                int pivot = c;
-                for (int i = c + 1; i < n; i++)
+                pivotRows[c] = -1;
+                if (row == n) continue;
+                int pivot = row;
+                for (int i = row + 1; i < n; i++)
                     if (Math.Abs(a[i, c]) > Math.Abs(a[pivot, c])) pivot = i;
-                if (a[pivot, c] == 0.0) return null;
-                for (int k = 0; k < n; k++) (a[c, k], a[pivot, k]) = (a[pivot, k], a[c, k]);
-                (b[c], b[pivot]) = (b[pivot], b[c]);
-                for (int i = c + 1; i < n; i++)
+                if (Math.Abs(a[pivot, c]) <= 1e-12 * largest) continue;
+                for (int k = 0; k < n; k++) (a[row, k], a[pivot, k]) = (a[pivot, k], a[row, k]);
+                (b[row], b[pivot]) = (b[pivot], b[row]);
+                for (int i = row + 1; i < n; i++)
                 {
-                    double f = a[i, c] / a[c, c];
-                    for (int k = c; k < n; k++) a[i, k] -= f * a[c, k];
-                    b[i] -= f * b[c];
+                    double f = a[i, c] / a[row, c];
+                    for (int k = c; k < n; k++) a[i, k] -= f * a[row, k];
+                    b[i] -= f * b[row];
                 }
+                pivotRows[c] = row++;
             }
+            if (row == 0) return null;
             var s = new double[n];
-            for (int i = n - 1; i >= 0; i--)
+            for (int c = n - 1; c >= 0; c--)
             {
+                int i = pivotRows[c];
+                if (i < 0) continue;
                 double sum = b[i];
-                for (int k = i + 1; k < n; k++) sum -= a[i, k] * s[k];
-                s[i] = sum / a[i, i];
+                for (int k = c + 1; k < n; k++) sum -= a[i, k] * s[k];
+                s[c] = sum / a[i, c];
             }
             return new VectorND(s);
         }
