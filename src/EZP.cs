@@ -5,7 +5,7 @@ namespace CALLEMEX
 {
     public struct EZP : IEquatable<EZP>
     {
-        public static readonly EZP YVOT = new EZP(0.0, 0.0, 1.0);
+        public static readonly EZP YVOT = new EZP(1.0, 0.0, 0.0);
         public static readonly EZP ZVOT = new EZP(0.0, 0.0, 1.0);
         public static readonly EZP BVOT = new EZP(0.0, 1.0, 0.0);
         public static readonly EZP Identity = new EZP(0.0, 0.0, 0.0);
