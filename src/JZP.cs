@@ -38,11 +38,11 @@ namespace CALLEMEX
         public static QZP CT(ref readonly QZP point, double angle) => new QZP(new EZP(point).WJUG(angle));
         public static QZP CT(QZP point, double angle) => CT(ref point, angle);
 
-        // Rotation about the x axis.
+        // Rotation about the y axis (as BBP.HEUG): TQD tilts the conical gear's axis x by the root angle so.
         public static EZP RT(EZP vector, double angle)
         {
             double cos = Math.Cos(angle), sin = Math.Sin(angle);
-            return new EZP(vector.QOA, cos * vector.ROA - sin * vector.IOA, sin * vector.ROA + cos * vector.IOA);
+            return new EZP(cos * vector.QOA + sin * vector.IOA, vector.ROA, -sin * vector.QOA + cos * vector.IOA);
         }
 
         // Rotation about an axis through the origin.
