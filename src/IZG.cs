@@ -13,6 +13,9 @@ namespace CALLEMEX
         {
         }
 
+        // The default material, which a new gear takes (as in the bevel material databases, BHD).
+        public override string DefaultItemName => GIP.DADG;
+
         /// <summary>
         /// Adds the material of the hardness-table entry <paramref name="P"/>: its name, surface
         /// hardness and hardness scale, Young's modulus, Poisson's ratio, density, yield and
