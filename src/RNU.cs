@@ -527,7 +527,8 @@ namespace CALLEMEX
         public virtual HNU MQL { get; set; }
         public double ARCT { get; set; }
         public double BQCT { get; set; }
-        public double CRCT { get; set; }
+        // Root angle, as the gear's kind works it out (RJL).
+        public double CRCT => RJL();
         // Mean normal circular thickness; a bevel gear works out its own (YOU).
         public virtual double CVKT { get; set; }
         public double KVKT { get; set; }
