@@ -4,9 +4,10 @@ using CALLEMEX.MathUtility;
 namespace CALLEMEX
 {
     /// <summary>
-    /// A table of (x, y) points read by linear interpolation between neighbouring x values.
+    /// A table of (x, y) points read by linear interpolation between neighbouring x values (a
+    /// table of values by key, AWP, as its callers read it).
     /// </summary>
-    public class TBP : IEnumerable<UZP>
+    public class TBP : IEnumerable<UZP>, AWP
     {
         private readonly List<UZP> points = new List<UZP>();
 
