@@ -14,9 +14,10 @@ namespace CALLEMEX
         [BJV("IsTemporary")]
         private bool isTemporary;
 
+        // Named by the set that makes it (PWU.KSV, PWU.HRFT), once it is in the set's list: naming
+        // it here checked the name against that list, which made another configuration.
         public KKD(PWU P) : base(P)
         {
-            Name = "Manufacturing Configuration";
         }
 
         public KKD(XmlElement P, DCU TT) : base(P, TT)
