@@ -342,6 +342,16 @@ namespace CALLEMEX
         }
 
         /// <summary>
+        /// Mean normal pressure angle: the set's pressure angle; it follows from it and cannot be
+        /// set.
+        /// </summary>
+        public override double SML
+        {
+            get => YUL;
+            set => throw new System.InvalidOperationException("Cannot yet.");
+        }
+
+        /// <summary>
         /// How the tooth proportions are given: standard AGMA always by the addendum and depth
         /// factors at the mean section. On the first switch to direct dimensional input, while no
         /// dimension has been given, the calculated ones are kept as the given ones.
