@@ -271,7 +271,12 @@ namespace CALLEMEX
             var restored = DefaultTypes();
             for (int index = 0; index < Math.Min(restored.Count, P?.Count ?? 0); index++)
             {
-                restored[index] = P[index];
+                // What a link set (specified elsewhere) is left to the links to set again, except
+                // the nominal, which the group of surfaces keeps (as ThicknessToleranceSpecification
+                // restores its specifications).
+                restored[index] = P[index] == ThicknessType.SpecifiedElsewhere && index != QQG.P(ToleranceMeasurement.Nominal)
+                    ? ThicknessType.Unspecified
+                    : P[index];
             }
             types = restored;
             IOO();

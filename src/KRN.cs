@@ -175,6 +175,11 @@ namespace CALLEMEX
                 }
                 pivotRows[c] = row++;
             }
+            // An equation left with no unknown to move must already hold, or the step cannot meet it.
+            double bLargest = 0.0;
+            foreach (double value in b) bLargest = Math.Max(bLargest, Math.Abs(value));
+            for (int i = row; i < n; i++)
+                if (Math.Abs(b[i]) > 1e-9 * bLargest) return null;
             if (row == 0) return null;
             var s = new double[n];
             for (int c = n - 1; c >= 0; c--)
