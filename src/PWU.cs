@@ -289,6 +289,11 @@ namespace CALLEMEX
         }
 
         /// <summary>
+        /// The outside transmission error calculation of the pair (a stand-in; see README).
+        /// </summary>
+        public override QUE TransmissionErrorCalculation { get; set; } = new ExternalTransmissionErrorCalculation();
+
+        /// <summary>
         /// Return <see langword="true"/> if the set has two gears and one mesh.
         /// </summary>
         public override bool TTL
