@@ -148,8 +148,8 @@ namespace CALLEMEX
         }
 
         // The hardness tables the ISO database builds its classified materials from, one table
-        // for each material class it passes them with. No table has entries yet: the first commit
-        // names the tables but not the materials they hold.
+        // for each material class it passes them with. Only the tables the databases read by index
+        // hold entries.
         public static readonly IReadOnlyList<DIP> QIDG = new DIP[0];
         public static readonly IReadOnlyList<DIP> RIDG = new DIP[0];
         public static readonly IReadOnlyList<DIP> KIDG = new DIP[0];
@@ -167,12 +167,41 @@ namespace CALLEMEX
         public static readonly IReadOnlyList<DIP> EIDG = new DIP[0];
         public static readonly IReadOnlyList<DIP> JIDG = new DIP[0];
 
-        // Read by index (entries 0 to 2), each entry with its own ISO material class.
-        public static readonly IReadOnlyList<DIP> VIDG = new DIP[0];
+        // Read by index (entries 0 to 2), each entry with its own ISO material class: through hardened
+        // alloy steel [V], case hardened steel [Eh], nitriding steel nitrided [NT(nitr)].
+        // Steel: E 206 GPa, ν 0.3 (ISO 6336-2), density 7830 kg/m³. Yield and tensile strength are the
+        // minima of the grade's standard: EN 10083-3 quenched and tempered, ruling section 40 to 100 mm;
+        // case hardening steels blank hardened, 30 mm (DIN 17210); EN 10085 quenched and tempered, 40 to
+        // 100 mm. Hardness: ISO 6336-5 scale and a value inside the type's MQ range (through hardened:
+        // hardness of the tensile minimum after EN ISO 18265; 31CrMoV9 nitrided: EN 10085).
+        public static readonly IReadOnlyList<DIP> VIDG = new[]
+        {
+            new DIP("42CrMo4", HardnessType.VickersHardnessHV, 280, 206e9, 0.3, 7830, 650e6, 900e6),
+            new DIP("18CrNiMo7-6", HardnessType.VickersHardnessHV, 700, 206e9, 0.3, 7830, 785e6, 1080e6),
+            new DIP("31CrMoV9", HardnessType.VickersHardnessHV, 800, 206e9, 0.3, 7830, 800e6, 1000e6),
+        };
 
         // The tables the AGMA database reads by index: AIDG entries 0, 2 and 5, IIDG entries 1 to 3.
-        public static readonly IReadOnlyList<DIP> AIDG = new DIP[0];
-        public static readonly IReadOnlyList<DIP> IIDG = new DIP[0];
+        // AIDG: through hardening steels, EN 10083-3 quenched and tempered, 40 to 100 mm, hardness HB of
+        // the tensile minimum (EN ISO 18265). IIDG: surface hardening steels, case hardening steels of
+        // EN 10084 (strength blank hardened, 30 mm, DIN 17210) carburized to 60 HRC, and the nitriding
+        // steel 31CrMoV9 (EN 10085). Steel E, ν and density as above.
+        public static readonly IReadOnlyList<DIP> AIDG = new[]
+        {
+            new DIP("25CrMo4", HardnessType.Brinell, 209, 206e9, 0.3, 7830, 450e6, 700e6),
+            new DIP("34CrMo4", HardnessType.Brinell, 238, 206e9, 0.3, 7830, 550e6, 800e6),
+            new DIP("34CrNiMo6", HardnessType.Brinell, 295, 206e9, 0.3, 7830, 800e6, 1000e6),
+            new DIP("41Cr4", HardnessType.Brinell, 238, 206e9, 0.3, 7830, 560e6, 800e6),
+            new DIP("42CrMo4", HardnessType.Brinell, 266, 206e9, 0.3, 7830, 650e6, 900e6),
+            new DIP("51CrV4", HardnessType.Brinell, 266, 206e9, 0.3, 7830, 700e6, 900e6),
+        };
+        public static readonly IReadOnlyList<DIP> IIDG = new[]
+        {
+            new DIP("16MnCr5", HardnessType.RockwellC, 60, 206e9, 0.3, 7830, 590e6, 780e6),
+            new DIP("18CrNiMo7-6", HardnessType.RockwellC, 60, 206e9, 0.3, 7830, 785e6, 1080e6),
+            new DIP("20MnCr5", HardnessType.RockwellC, 60, 206e9, 0.3, 7830, 685e6, 980e6),
+            new DIP("31CrMoV9", HardnessType.VickersHardnessHV, 800, 206e9, 0.3, 7830, 800e6, 1000e6),
+        };
 
         // The plastics of VDI 2736-1 the plastic database builds its materials from.
         public static readonly IReadOnlyList<UIP> OIDG = new UIP[0];

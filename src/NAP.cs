@@ -347,6 +347,7 @@ namespace CALLEMEX
 
             n = Add(FHG, ISOMaterialClasses.Through_Hardened_Wrought_Steels, HardnessType.VickersHardnessHV,
                 ContactLife.Hardened, BendingLife.ThroughHardened, Steel, 7850, 900, 650);
+            n.otherClasses = new[] { ISOMaterialClasses.MVG };
             Lines(n.contactLines, L, 1.313, 188, 200, 360);
             Lines(n.contactLines, Q, 1.313, 373, 200, 360);
             Lines(n.contactLines, E, 2.213, 260, 200, 390);
@@ -381,6 +382,7 @@ namespace CALLEMEX
                 Lines(n.bendingLines, Q, 0, core30 ? 500 : 425, 660, 800);
                 if (core30)
                 {
+                    n.otherClasses = new[] { ISOMaterialClasses.MXP };
                     Lines(n.contactLines, E, 0, 1650, 660, 800);
                     Lines(n.bendingLines, E, 0, 525, 660, 800);
                 }
