@@ -297,7 +297,7 @@ namespace CALLEMEX
 
             foreach( DZU g in pinion.QTGT.NTGT )
             {
-                g.DeflectionCompensationChart.ReSolve();
+                g.HRET.ReSolve();
             }
         }
 
