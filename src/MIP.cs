@@ -183,16 +183,16 @@ namespace CALLEMEX
 
         // The tables the AGMA database reads by index: AIDG entries 0, 2 and 5, IIDG entries 1 to 3.
         // AIDG: through hardening steels, EN 10083-3 quenched and tempered, 40 to 100 mm, hardness HB of
-        // the tensile minimum (EN ISO 18265). IIDG: surface hardening steels, case hardening steels of
-        // EN 10084 (strength blank hardened, 30 mm, DIN 17210) carburized to 60 HRC, and the nitriding
-        // steel 31CrMoV9 (EN 10085). Steel E, ν and density as above.
+        // the tensile minimum (EN ISO 18265). IIDG: the DIN steels the AGMA material classes name, case
+        // hardening steels of EN 10084 (strength blank hardened, 30 mm, DIN 17210) carburized to 60 HRC,
+        // and the through hardening steel 34CrNiMo6 taken as AIDG. Steel E, ν and density as above.
         public static readonly IReadOnlyList<DIP> AIDG = new[]
         {
             new DIP("25CrMo4", HardnessType.Brinell, 209, 206e9, 0.3, 7830, 450e6, 700e6),
             new DIP("34CrMo4", HardnessType.Brinell, 238, 206e9, 0.3, 7830, 550e6, 800e6),
-            new DIP("34CrNiMo6", HardnessType.Brinell, 295, 206e9, 0.3, 7830, 800e6, 1000e6),
             new DIP("41Cr4", HardnessType.Brinell, 238, 206e9, 0.3, 7830, 560e6, 800e6),
             new DIP("42CrMo4", HardnessType.Brinell, 266, 206e9, 0.3, 7830, 650e6, 900e6),
+            new DIP("50CrMo4", HardnessType.Brinell, 266, 206e9, 0.3, 7830, 700e6, 900e6),
             new DIP("51CrV4", HardnessType.Brinell, 266, 206e9, 0.3, 7830, 700e6, 900e6),
         };
         public static readonly IReadOnlyList<DIP> IIDG = new[]
@@ -200,7 +200,7 @@ namespace CALLEMEX
             new DIP("16MnCr5", HardnessType.RockwellC, 60, 206e9, 0.3, 7830, 590e6, 780e6),
             new DIP("18CrNiMo7-6", HardnessType.RockwellC, 60, 206e9, 0.3, 7830, 785e6, 1080e6),
             new DIP("20MnCr5", HardnessType.RockwellC, 60, 206e9, 0.3, 7830, 685e6, 980e6),
-            new DIP("31CrMoV9", HardnessType.VickersHardnessHV, 800, 206e9, 0.3, 7830, 800e6, 1000e6),
+            new DIP("34CrNiMo6", HardnessType.Brinell, 295, 206e9, 0.3, 7830, 800e6, 1000e6),
         };
 
         // The plastics of VDI 2736-1 the plastic database builds its materials from.
