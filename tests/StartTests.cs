@@ -31,6 +31,29 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void NewCylindricalPairIsWrittenLoadedBackAndPrinted()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            try
+            {
+                Run("new", "CylindricalGearPairDesign", path);
+                string output = Run(path);
+                // The new pair: 31 and 41 teeth, normal module 2 mm, 20 deg pressure angle, 25 deg helix,
+                // no profile shift. The pinion prints first: d = z mn / cos(beta), d_a = d + 2 mn and
+                // d_b = d cos(alpha_t) with tan(alpha_t) = tan(alpha_n) / cos(beta).
+                double helix = 25 * Math.PI / 180, d = 31 * 0.002 / Math.Cos(helix);
+                double transversePressureAngle = Math.Atan(Math.Tan(20 * Math.PI / 180) / Math.Cos(helix));
+                Assert.Equal(d, Printed(output, "Reference Diameter [d]"), 12);
+                Assert.Equal(d + 2 * 0.002, Printed(output, "Tip Diameter [d<sub>a</sub>]"), 12);
+                Assert.Equal(d * Math.Cos(transversePressureAngle), Printed(output, "Base Diameter [d<sub>b</sub>]"), 12);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void NewWormSetIsWrittenLoadedBackAndPrinted()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
