@@ -34,6 +34,16 @@ namespace CALLEMEX
             DCU design;
             if (type == typeof(PWU))
                 design = PWU.LUFT(2, LDM.LYY, RHM.Instance.AFV);
+            else if (type == typeof(QOU))
+            {
+                // A concept set is read from a design's element: that of a new cylindrical pair.
+                using (var document = new RQV())
+                {
+                    PWU.LUFT(2, LDM.LYY, RHM.Instance.AFV).writeTo(document.UD);
+                    document.UD.DocumentElement.SetAttribute("Type", kind);
+                    design = DCU.CreateObject(document);
+                }
+            }
             else if (type.GetConstructor(new[] { typeof(LDM) }) is ConstructorInfo withSettings)
                 design = (DCU)withSettings.Invoke(new object[] { LDM.LYY });
             else
