@@ -54,6 +54,26 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void NewStraightBevelSetHasItsConeDistancesFromThePitchCone()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            try
+            {
+                Run("new", "StraightBevelGearSetDesign", path);
+                string output = Run(path);
+                // The new set: 10 and 16 teeth, module 12 mm, face 20 mm, shaft angle 90 deg, so the wheel
+                // pitch angle is atan(16 / 10), Ao = D / (2 sin(delta2)) and A = Ao - F / 2.
+                double outer = 16 * 0.012 / (2 * Math.Sin(Math.Atan(16.0 / 10.0)));
+                Assert.Equal(outer, Printed(output, "Wheel Outer Cone Distance [A<sub>o</sub>]"), 12);
+                Assert.Equal(outer - 0.01, Printed(output, "Wheel Mean Cone Distance [A]"), 12);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void NewWormSetIsWrittenLoadedBackAndPrinted()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
