@@ -74,6 +74,25 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void NewKlingelnbergSpiralBevelSetHasItsCrownWheelAndMeanModule()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            try
+            {
+                Run("new", "KlingelnbergSpiralBevelSetDesign", path);
+                string output = Run(path);
+                // The new set: 9 and 54 teeth at 90 deg, mean normal module 10.5 mm, mean spiral angle
+                // 30 deg: z_p = z2 / sin(delta2) with tan(delta2) = z2 / z1, m_et = m_n / cos(beta_m).
+                Assert.Equal(54 / Math.Sin(Math.Atan(54.0 / 9.0)), Printed(output, "Number of Teeth Of Crown Wheel [z<sub>p</sub>]"), 9);
+                Assert.Equal(0.0105 / Math.Cos(Math.PI / 6), Printed(output, "Mean Transverse Module [m<sub>et</sub>]"), 12);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void NewWormSetIsWrittenLoadedBackAndPrinted()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
