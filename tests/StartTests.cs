@@ -24,6 +24,21 @@ namespace CALLEMEX.Tests
             return output.ToString();
         }
 
+        // Writes a new design of the kind through the start, loads it back and returns what it prints.
+        private static string NewAndShown(string kind)
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            try
+            {
+                Run("new", kind, path);
+                return Run(path);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         private static double Printed(string output, string label)
         {
             string line = output.Split('\n').First(l => l.TrimStart().StartsWith(label + " "));
@@ -33,83 +48,47 @@ namespace CALLEMEX.Tests
         [Fact]
         public void NewCylindricalPairIsWrittenLoadedBackAndPrinted()
         {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
-            try
-            {
-                Run("new", "CylindricalGearPairDesign", path);
-                string output = Run(path);
-                // The new pair: 31 and 41 teeth, normal module 2 mm, 20 deg pressure angle, 25 deg helix,
-                // no profile shift. The pinion prints first: d = z mn / cos(beta), d_a = d + 2 mn and
-                // d_b = d cos(alpha_t) with tan(alpha_t) = tan(alpha_n) / cos(beta).
-                double helix = 25 * Math.PI / 180, d = 31 * 0.002 / Math.Cos(helix);
-                double transversePressureAngle = Math.Atan(Math.Tan(20 * Math.PI / 180) / Math.Cos(helix));
-                Assert.Equal(d, Printed(output, "Reference Diameter [d]"), 12);
-                Assert.Equal(d + 2 * 0.002, Printed(output, "Tip Diameter [d<sub>a</sub>]"), 12);
-                Assert.Equal(d * Math.Cos(transversePressureAngle), Printed(output, "Base Diameter [d<sub>b</sub>]"), 12);
-            }
-            finally
-            {
-                File.Delete(path);
-            }
+            string output = NewAndShown("CylindricalGearPairDesign");
+            // The new pair: 31 and 41 teeth, normal module 2 mm, 20 deg pressure angle, 25 deg helix,
+            // no profile shift. The pinion prints first: d = z mn / cos(beta), d_a = d + 2 mn and
+            // d_b = d cos(alpha_t) with tan(alpha_t) = tan(alpha_n) / cos(beta).
+            double helix = 25 * Math.PI / 180, d = 31 * 0.002 / Math.Cos(helix);
+            double transversePressureAngle = Math.Atan(Math.Tan(20 * Math.PI / 180) / Math.Cos(helix));
+            Assert.Equal(d, Printed(output, "Reference Diameter [d]"), 12);
+            Assert.Equal(d + 2 * 0.002, Printed(output, "Tip Diameter [d<sub>a</sub>]"), 12);
+            Assert.Equal(d * Math.Cos(transversePressureAngle), Printed(output, "Base Diameter [d<sub>b</sub>]"), 12);
         }
 
         [Fact]
         public void NewStraightBevelSetHasItsConeDistancesFromThePitchCone()
         {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
-            try
-            {
-                Run("new", "StraightBevelGearSetDesign", path);
-                string output = Run(path);
-                // The new set: 10 and 16 teeth, module 12 mm, face 20 mm, shaft angle 90 deg, so the wheel
-                // pitch angle is atan(16 / 10), Ao = D / (2 sin(delta2)) and A = Ao - F / 2.
-                double outer = 16 * 0.012 / (2 * Math.Sin(Math.Atan(16.0 / 10.0)));
-                Assert.Equal(outer, Printed(output, "Wheel Outer Cone Distance [A<sub>o</sub>]"), 12);
-                Assert.Equal(outer - 0.01, Printed(output, "Wheel Mean Cone Distance [A]"), 12);
-            }
-            finally
-            {
-                File.Delete(path);
-            }
+            string output = NewAndShown("StraightBevelGearSetDesign");
+            // The new set: 10 and 16 teeth, module 12 mm, face 20 mm, shaft angle 90 deg, so the wheel
+            // pitch angle is atan(16 / 10), Ao = D / (2 sin(delta2)) and A = Ao - F / 2.
+            double outer = 16 * 0.012 / (2 * Math.Sin(Math.Atan(16.0 / 10.0)));
+            Assert.Equal(outer, Printed(output, "Wheel Outer Cone Distance [A<sub>o</sub>]"), 12);
+            Assert.Equal(outer - 0.01, Printed(output, "Wheel Mean Cone Distance [A]"), 12);
         }
 
         [Fact]
         public void NewKlingelnbergSpiralBevelSetHasItsCrownWheelAndMeanModule()
         {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
-            try
-            {
-                Run("new", "KlingelnbergSpiralBevelSetDesign", path);
-                string output = Run(path);
-                // The new set: 9 and 54 teeth at 90 deg, mean normal module 10.5 mm, mean spiral angle
-                // 30 deg: z_p = z2 / sin(delta2) with tan(delta2) = z2 / z1, m_et = m_n / cos(beta_m).
-                Assert.Equal(54 / Math.Sin(Math.Atan(54.0 / 9.0)), Printed(output, "Number of Teeth Of Crown Wheel [z<sub>p</sub>]"), 9);
-                Assert.Equal(0.0105 / Math.Cos(Math.PI / 6), Printed(output, "Mean Transverse Module [m<sub>et</sub>]"), 12);
-            }
-            finally
-            {
-                File.Delete(path);
-            }
+            string output = NewAndShown("KlingelnbergSpiralBevelSetDesign");
+            // The new set: 9 and 54 teeth at 90 deg, mean normal module 10.5 mm, mean spiral angle
+            // 30 deg: z_p = z2 / sin(delta2) with tan(delta2) = z2 / z1, m_et = m_n / cos(beta_m).
+            Assert.Equal(54 / Math.Sin(Math.Atan(54.0 / 9.0)), Printed(output, "Number of Teeth Of Crown Wheel [z<sub>p</sub>]"), 9);
+            Assert.Equal(0.0105 / Math.Cos(Math.PI / 6), Printed(output, "Mean Transverse Module [m<sub>et</sub>]"), 12);
         }
 
         [Fact]
         public void NewWormSetIsWrittenLoadedBackAndPrinted()
         {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
-            try
-            {
-                Run("new", "WormSetDesign", path);
-                string output = Run(path);
-                // The new worm set: axial module 8 mm, one start, reference diameter 96 mm, so q = 12,
-                // tan(lead angle) = z1 / q and the lead is z1 pi mx.
-                Assert.Equal(12.0, Printed(output, "Diameter Factor [q]"), 9);
-                Assert.Equal(Math.Atan(1.0 / 12.0), Printed(output, "Reference Lead Angle [&gamma;]"), 12);
-                Assert.Equal(Math.PI * 0.008, Printed(output, "Lead [P<sub>z1</sub>]"), 12);
-            }
-            finally
-            {
-                File.Delete(path);
-            }
+            string output = NewAndShown("WormSetDesign");
+            // The new worm set: axial module 8 mm, one start, reference diameter 96 mm, so q = 12,
+            // tan(lead angle) = z1 / q and the lead is z1 pi mx.
+            Assert.Equal(12.0, Printed(output, "Diameter Factor [q]"), 9);
+            Assert.Equal(Math.Atan(1.0 / 12.0), Printed(output, "Reference Lead Angle [&gamma;]"), 12);
+            Assert.Equal(Math.PI * 0.008, Printed(output, "Lead [P<sub>z1</sub>]"), 12);
         }
     }
 }
