@@ -724,12 +724,12 @@ namespace CALLEMEX
         [Browsable(false)]
         public override TTD SDV
         {
-            // A metal gear reports XYUT, while a plastic gear picks its material through VWFT
+            // A plastic gear reports XYUT, while a metal gear picks its material through VWFT
             // using the default rating method. The setter dispatches on the runtime type, and any
             // type other than the three expected ones throws.
             get
             {
-                if (VHUT)
+                if (!VHUT)
                 {
                     return XYUT;
                 }
@@ -758,7 +758,7 @@ namespace CALLEMEX
 
         private TTD VWFT(CylindricalGearRatingMethods P)
         {
-            if (P == CylindricalGearRatingMethods.Plastic)
+            if (P == CylindricalGearRatingMethods.AGMA)
             {
                 return JIUT;
             }
@@ -1865,8 +1865,8 @@ namespace CALLEMEX
         public STM YBFT(QYU P) => IKL.HJAT ? IKL.SEAT : VBFT(P);
 
         // Whether the gear's material, and so the data of its FE model, differs between the rating
-        // methods P and TT: a plastic gear takes its material by rating method.
-        public bool OYFT(CylindricalGearRatingMethods P, CylindricalGearRatingMethods TT) => !VHUT && VWFT(P) != VWFT(TT);
+        // methods P and TT: a metal gear takes its material by rating method.
+        public bool OYFT(CylindricalGearRatingMethods P, CylindricalGearRatingMethods TT) => VHUT && VWFT(P) != VWFT(TT);
 
         // Normal tooth thickness at the tip diameter (mean metal): a mate whose tip is pointed
         // (zero or less) does not reach its tip diameter, so the root of an annulus ignores it.
