@@ -32,12 +32,12 @@ namespace CALLEMEX
 
 		IEnumerable<JHD> ClassifiedMaterials()
 		{
-			yield return CreateWithClass(AIDG[0], AGMAMaterialClasses.BHD);
-			yield return CreateWithClass(AIDG[2], AGMAMaterialClasses.HHD);
-			yield return CreateWithClass(AIDG[5], AGMAMaterialClasses.JHD);
-			yield return CreateWithClass(IIDG[1], AGMAMaterialClasses.LHD);
-			yield return CreateWithClass(IIDG[2], AGMAMaterialClasses.GHD);
-			yield return CreateWithClass(IIDG[3], AGMAMaterialClasses.NHD);
+			yield return CreateWithClass(AIDG[0], AGMAMaterialClasses.ThroughHardened);
+			yield return CreateWithClass(AIDG[2], AGMAMaterialClasses.ThroughHardened);
+			yield return CreateWithClass(AIDG[5], AGMAMaterialClasses.ThroughHardened);
+			yield return CreateWithClass(IIDG[1], AGMAMaterialClasses.CarburisedAndHardened);
+			yield return CreateWithClass(IIDG[2], AGMAMaterialClasses.CarburisedAndHardened);
+			yield return CreateWithClass(IIDG[3], AGMAMaterialClasses.ThroughHardened);
 		}
 
 		/// <summary>
