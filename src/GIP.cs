@@ -51,20 +51,25 @@ namespace CALLEMEX
         /// </summary>
         public string CSV { get; set; }
 
+        // A new material is steel (E 206 GPa, ν 0.3, density 7800 kg/m³, the steel of VHD's FVA test
+        // material and WHD's effusivity) with its hardness in HV until its type or entry sets them:
+        // the default materials of CHD and FZG give only a hardness (700, i.e. 60 HRC, in the range of
+        // their carburized and nitrided classes), and GSG and SSG set their own E and ν over these.
+
         /// <summary>
         /// Young's modulus.
         /// </summary>
-        public virtual double ELO { get; set; }
+        public virtual double ELO { get; set; } = 206e9;
 
         /// <summary>
         /// Poisson's ratio.
         /// </summary>
-        public double DWHT { get; set; }
+        public double DWHT { get; set; } = 0.3;
 
         /// <summary>
         /// Density.
         /// </summary>
-        public double GWHT { get; set; }
+        public double GWHT { get; set; } = 7800;
 
         /// <summary>
         /// Shear modulus of the isotropic material, from Young's modulus and Poisson's ratio:
@@ -93,7 +98,7 @@ namespace CALLEMEX
         /// </summary>
         public double ICV { get; set; }
 
-        public HardnessType FADG { get; set; }
+        public HardnessType FADG { get; set; } = HardnessType.VickersHardnessHV;
 
         /// <summary>
         /// Surface hardness as Brinell hardness HB.
