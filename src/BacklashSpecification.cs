@@ -147,6 +147,10 @@ namespace CALLEMEX
             }
         }
 
+        // After loading, the stored values are rebuilt from the backlash the thicknesses give, as
+        // the gears' thickness specifications do (CHM.MJXT).
+        internal void MJXT() => UpdateCalculatedBacklash();
+
         internal void UpdateCalculatedBacklash()
         {
             BHM values = CalculatedValues;

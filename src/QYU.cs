@@ -20,10 +20,27 @@ namespace CALLEMEX
         public QYU(DZU P, DZU TT, double GT, int DT, int UT) : base(P, TT, DT, UT)
         {
             HDUT = GT;
+            LAFT = BacklashSpecification.Create(this);
         }
 
         public QYU(PWU P) : base(P)
         {
+        }
+
+        // A loaded mesh reads its backlash specification once its gears are linked; a file written
+        // without one gets a new specification, as a new mesh does.
+        public override void WHV(System.Xml.XmlElement P, DCU TT)
+        {
+            base.WHV(P, TT);
+            LAFT?.LGL();
+            System.Xml.XmlElement backlash = P["BacklashSpecification"];
+            LAFT = backlash != null ? BacklashSpecification.CreateXmlInput(backlash, this) : BacklashSpecification.Create(this);
+        }
+
+        public override void LGL()
+        {
+            LAFT.LGL();
+            base.LGL();
         }
 
         public new PWU QTGT => (PWU)base.QTGT;
@@ -176,9 +193,11 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// The tooth thickness specification of the mesh's first gear, which sets its backlash.
+        /// The backlash specification of the mesh, which links the thickness specifications of its
+        /// two gears (written as its BacklashSpecification element).
         /// </summary>
-        public CHM LAFT => ITGT.JSFT;
+        [BJV("BacklashSpecification")]
+        public BacklashSpecification LAFT { get; private set; }
 
         /// <summary>
         /// The planet gear of the mesh, if one is in it.
