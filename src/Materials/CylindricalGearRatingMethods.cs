@@ -9,7 +9,6 @@ namespace CALLEMEX.Materials
         AGMA2006,
         AGMA2015,
         AGMA20151,
-        AGMA2101,
         AGMA2101D04,
         AGMABendingOnly,
         AGMASurfaceDurabilityOnly,
@@ -49,5 +48,7 @@ namespace CALLEMEX.Materials
         VirtualSpurGear,
         Withdrawn,
         _1978LehrCurvesEtc,
+        // The AGMA 2101 rating, which the settings and the design choose as AGMA.
+        AGMA2101 = AGMA,
     }
 }
