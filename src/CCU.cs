@@ -190,9 +190,10 @@ namespace CALLEMEX
         public virtual bool ZTL(CCU P, StringBuilder TT) => AGV.QT(this, P, TT, 1e-12, 1e-9);
 
         /// <summary>
-        /// Turns an angle of the other gear into one of gear <paramref name="P"/>.
+        /// Turns an angle of gear <paramref name="P"/> into one of the other gear: z_P / z_other, as
+        /// WDU.ATRT takes it (gear B's speed is gear A's over IJMT(B), its torque gear A's times it).
         /// </summary>
-        public double IJMT(JCU P) => 1 / WGL(P);
+        public double IJMT(JCU P) => WGL(P);
 
         public double ZYW => WGL(pinion);
 
