@@ -729,7 +729,7 @@ namespace CALLEMEX
             // type other than the three expected ones throws.
             get
             {
-                if (!VHUT)
+                if (VHUT)
                 {
                     return XYUT;
                 }
@@ -847,9 +847,10 @@ namespace CALLEMEX
                 }
             }
         }
+        // Whether the gear is plastic (its rating is VDI 2736's, its material XYUT).
         public bool VHUT
         {
-            get { return OHUT == MetalPlasticType.Metal; }
+            get { return OHUT == MetalPlasticType.Plastic; }
         }
 
         public bool WWFT
@@ -890,7 +891,7 @@ namespace CALLEMEX
         public override double OGL(FailureModes P)
         {
             // Each material kind accepts only its own failure modes, and any other mode throws.
-            // Within the metal modes, the default branch cannot be reached.
+            // Within the plastic modes, the default branch cannot be reached.
             if (VHUT)
             {
                 if (!ERMT.Contains(P))
@@ -1866,7 +1867,7 @@ namespace CALLEMEX
 
         // Whether the gear's material, and so the data of its FE model, differs between the rating
         // methods P and TT: a metal gear takes its material by rating method.
-        public bool OYFT(CylindricalGearRatingMethods P, CylindricalGearRatingMethods TT) => VHUT && VWFT(P) != VWFT(TT);
+        public bool OYFT(CylindricalGearRatingMethods P, CylindricalGearRatingMethods TT) => !VHUT && VWFT(P) != VWFT(TT);
 
         // Normal tooth thickness at the tip diameter (mean metal): a mate whose tip is pointed
         // (zero or less) does not reach its tip diameter, so the root of an annulus ignores it.
