@@ -35,7 +35,9 @@ namespace CALLEMEX
 
         public double EDUT { get; set; }
 
-        public double JDDT { get; set; }
+        // The total contact ratio given by the load case; NaN when none is, and the rating sums its
+        // own (ZBG.JDDT).
+        public double JDDT { get; set; } = double.NaN;
 
         public double FYGT { get; set; }
 
