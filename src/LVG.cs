@@ -116,8 +116,8 @@ namespace CALLEMEX
         /// <summary>Pressure angle at the tip.</summary>
         public double IGUT => Math.Acos(Math.Abs(UYO / HWO));
 
-        /// <summary>Tangential force at the working pitch circle.</summary>
-        public double FTUT => 2 * TZO / ZDL;
+        /// <summary>Angular speed of the gear, as TLG.IDUT takes it: v_t = ω d_w / 2.</summary>
+        public double FTUT => TTO;
 
         /// <summary>
         /// Roll distance of this gear at a position on the line of action, given as the roll
