@@ -53,6 +53,12 @@ namespace CALLEMEX
             }
         }
 
+        // The recommended minimum (BacklashSpecification.MinimumAllowableCircumferentialBacklash) is a
+        // circumferential backlash: while it stands for the minimum, the minimum is given that way,
+        // as the finish stock's recommended value is (CZU.AZO).
+        internal override BacklashTypes AZO(RelativeMeasurements P) =>
+            P == RelativeMeasurements.Minimum && IsRecommendationActive && CWTT(P) ? BacklashTypes.CircumferentialBacklash : base.AZO(P);
+
         // The recommended minimum counts as a given minimum when none is specified.
         protected override bool XZO(bool P) =>
             IsRecommendationActive && this[RelativeMeasurements.Minimum] == BacklashTypes.Unspecified && VLTT(RelativeMeasurements.Minimum, P);

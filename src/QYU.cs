@@ -787,6 +787,8 @@ namespace CALLEMEX
         /// </summary>
         public bool CKFT => EHGT();
 
+        [BJV("CentreDistance")]
+        [SFL("Centre Distance", "a'", CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Length)]
         public double HDUT { get; set; }
 
         // Sets the centre distance.
