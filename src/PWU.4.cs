@@ -79,22 +79,34 @@ namespace CALLEMEX
         public double UBO
         {
             get => normalModule;
-            set
-            {
-                normalModule = value;
-                AWRT();
-            }
+            set => KeepingThicknessSpecifications(() => normalModule = value);
         }
 
         [SFL("Normal Pressure Angle", "&alpha;<sub>n</sub>", MeasurementType.Angle)]
         public double JBO
         {
             get => normalPressureAngle;
-            set
+            set => KeepingThicknessSpecifications(() => normalPressureAngle = value);
+        }
+
+        /// <summary>
+        /// The module and the pressure angle change the nominal thickness a profile shift gives,
+        /// while the solved thicknesses (maximum and minimum metal) are absolute: the gears'
+        /// specifications (profile shift, reductions, tolerances) are kept from the tooth as it is,
+        /// and the thicknesses are solved again for the new tooth.
+        /// </summary>
+        private void KeepingThicknessSpecifications(Action change)
+        {
+            if (NTGT.Count > 0)
             {
-                normalPressureAngle = value;
-                AWRT();
+                NTGT[0].JSFT.SKL();
             }
+            change();
+            if (NTGT.Count > 0)
+            {
+                NTGT[0].JSFT.ReSolve();
+            }
+            AWRT();
         }
 
         [SFL("Helix Angle", "&beta;", MeasurementType.Angle)]
