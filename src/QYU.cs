@@ -20,7 +20,7 @@ namespace CALLEMEX
         public QYU(DZU P, DZU TT, double GT, int DT, int UT) : base(P, TT, DT, UT)
         {
             HDUT = GT;
-            LAFT = BacklashSpecification.Create(this);
+            LAFT = HJET?.LAFT ?? BacklashSpecification.Create(this);
         }
 
         public QYU(PWU P) : base(P)
@@ -28,10 +28,16 @@ namespace CALLEMEX
         }
 
         // A loaded mesh reads its backlash specification once its gears are linked; a file written
-        // without one gets a new specification, as a new mesh does.
+        // without one gets a new specification, as a new mesh does. A mesh between clones shares
+        // the specification of the gears' own mesh (the same gears at the same centre distance).
         public override void WHV(System.Xml.XmlElement P, DCU TT)
         {
             base.WHV(P, TT);
+            if (HJET != null)
+            {
+                LAFT = HJET.LAFT;
+                return;
+            }
             LAFT?.LGL();
             System.Xml.XmlElement backlash = P["BacklashSpecification"];
             LAFT = backlash != null ? BacklashSpecification.CreateXmlInput(backlash, this) : BacklashSpecification.Create(this);
@@ -39,7 +45,10 @@ namespace CALLEMEX
 
         public override void LGL()
         {
-            LAFT.LGL();
+            if (HJET == null)
+            {
+                LAFT.LGL();
+            }
             base.LGL();
         }
 
@@ -196,8 +205,12 @@ namespace CALLEMEX
         /// The backlash specification of the mesh, which links the thickness specifications of its
         /// two gears (written as its BacklashSpecification element).
         /// </summary>
-        [BJV("BacklashSpecification")]
         public BacklashSpecification LAFT { get; private set; }
+
+        // The backlash specification is written with the mesh that owns it, not with the meshes
+        // between clones that share it.
+        [BJV("BacklashSpecification")]
+        private BacklashSpecification SavedBacklashSpecification => HJET == null ? LAFT : null;
 
         /// <summary>
         /// The planet gear of the mesh, if one is in it.
