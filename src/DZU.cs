@@ -1392,20 +1392,21 @@ namespace CALLEMEX
 
         public double QHXT(QYU P) => BWFT(P, CALLEMEX.Gears.Rating.Cylindrical.PlasticVDI2736.ToothArea.Flank);
 
-        // Diameter of this gear in contact, on the line of action, with the mate's given diameter.
+        // Diameter of the mate in contact, on the line of action, with this gear's given diameter
+        // (SLFT: the mate's tip gives this gear's start of active profile; BLFT, WLFT).
         public double RYFT(QYU P, double TT)
         {
             DZU mate = P.OTGT(this);
             double lineOfAction = Math.Sqrt(KWP.RT(P.TDUT) - KWP.RT(DGTT + mate.DGTT));
-            double mateRoll = Math.Sqrt(Math.Max(0, KWP.RT(TT / 2) - KWP.RT(mate.DGTT)));
-            return 2 * Math.Sqrt(KWP.RT(lineOfAction - mateRoll) + KWP.RT(DGTT));
+            double roll = Math.Sqrt(Math.Max(0, KWP.RT(TT / 2) - KWP.RT(DGTT)));
+            return 2 * Math.Sqrt(KWP.RT(lineOfAction - roll) + KWP.RT(mate.DGTT));
         }
 
         // Diameter through a point, about the gear's centre.
         public double RYFT(QYU P, P3 TT, P3 GT) => 2 * (GT - TT).Length;
 
         // Diameter of this gear in contact with the mate's root form diameter.
-        public double KYFT(QYU P) => RYFT(P, P.OTGT(this).QWO);
+        public double KYFT(QYU P) => P.OTGT(this).RYFT(P, P.OTGT(this).QWO);
 
         private CHM finishThickness;
         private FHM roughThickness;
