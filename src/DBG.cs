@@ -637,8 +637,8 @@ namespace CALLEMEX
 		{
 			// The curve parameters for the given failure mode are taken from DT's material, not
 			// necessarily this gear's, so the caller chooses which gear supplies them.
-			var speN = DT.SDV.XXMT(UT);
-			var speL = DT.SDV.ECV(UT);
+			var speN = DT.SDV.XXMT(CurveMode(UT));
+			var speL = DT.SDV.ECV(CurveMode(UT));
 			return XIP.IHMT(P, TT, GT, speN, speL);
 		}
 

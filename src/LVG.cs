@@ -236,7 +236,7 @@ namespace CALLEMEX
         }
 
         /// <summary>The mode of the material's curves (metal gears) that a rating's mode is read on.</summary>
-        private static FailureModes CurveMode(FailureModes mode) =>
+        protected static FailureModes CurveMode(FailureModes mode) =>
             GIP.KLRT.Contains(mode) ? mode : mode.ToString().Contains("Bending") || mode == FailureModes.RIM ? FailureModes.BendingStrength : FailureModes.ContactStrength;
     }
 }
