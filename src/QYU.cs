@@ -857,7 +857,9 @@ namespace CALLEMEX
         public double MRUT { get; set; }
         public double FRUT { get; set; }
         public double AZRT { get; set; }
-        public bool EKFT { get; set; }
+        // Whether the first gear is the pinion, the one with fewer teeth: the rating takes the
+        // pinion as its first gear (QVG), u = z2 / z1.
+        public bool EKFT => Math.Abs(ITGT.SYO) <= Math.Abs(PTGT.SYO);
         public bool YCFT { get; set; }
         public bool VHUT { get; set; }
         public Hand PAFT { get; set; }
