@@ -102,11 +102,11 @@ namespace CALLEMEX
                 NTGT[0].JSFT.SKL();
             }
             change();
+            AWRT();
             if (NTGT.Count > 0)
             {
                 NTGT[0].JSFT.ReSolve();
             }
-            AWRT();
         }
 
         [SFL("Helix Angle", "&beta;", MeasurementType.Angle)]
