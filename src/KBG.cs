@@ -196,7 +196,7 @@ namespace CALLEMEX
                 // The virtual numbers of teeth of the single stiffness (ISO 6336-1): zn = z / cos³β.
                 double cube = Math.Pow(Math.Cos(ZKGT.MBO), 3);
                 var stiffness = new SBG(AGY,
-                    ZKGT.NSGT / cube, SKGT.NSGT / cube, ZKGT.WHUT, SKGT.WHUT, ZKGT.MBO,
+                    ZKGT.QHTT / cube, SKGT.QHTT / cube, ZKGT.WHUT, SKGT.WHUT, ZKGT.MBO,
                 ZKGT.JBO, SKGT.JBO, ZKGT.CSUT, SKGT.CSUT, ZKGT.SDV.ELO, SKGT.SDV.ELO, materialValue);
 
                 return stiffness;

@@ -11,20 +11,25 @@ namespace CALLEMEX
     // Involute data of a cylindrical gear; internal gears have a negative number of teeth and negative diameters.
     public static class YZU
     {
-        public static double GT(EYM gear) => gear.QBO == InternalExternalType.Internal ? -Math.Abs(gear.RBO) : Math.Abs(gear.RBO);
+        // Virtual number of teeth of the virtual spur gear in the normal section (ISO 21771,
+        // ISO 6336-3): zn = z / (cos²βb cos β); z for a spur gear.
+        public static double GT(EYM gear) => Teeth(gear) / (Math.Pow(Math.Cos(Math.Asin(Math.Sin(gear.MBO) * Math.Cos(gear.JBO))), 2) * Math.Cos(gear.MBO));
+
+        private static double Teeth(EYM gear) => gear.QBO == InternalExternalType.Internal ? -Math.Abs(gear.RBO) : Math.Abs(gear.RBO);
 
         public static bool MT(EYM gear) => gear.MBO == 0.0;
 
-        // Reference diameter: z mn / cos(beta).
-        public static double UT(EYM gear) => GT(gear) * gear.UBO / Math.Cos(gear.MBO);
+        // Reference diameter of the virtual spur gear: dn = zn mn = d / cos²βb (ISO 6336-3), as its
+        // tip dan = dn + da - d (Geometry.AG) and the virtual thickness simulation (RSD) take it.
+        public static double UT(EYM gear) => GT(gear) * gear.UBO;
 
-        // Base diameter: reference diameter times cos of the transverse pressure angle.
-        public static double DT(EYM gear) => UT(gear) * Math.Cos(Math.Atan(Math.Tan(gear.JBO) / Math.Cos(gear.MBO)));
+        // Base diameter of the virtual spur gear: dbn = dn cos αn.
+        public static double DT(EYM gear) => UT(gear) * Math.Cos(gear.JBO);
 
-        // Length of roll from the base circle to the given radius.
+        // Length of roll from the (actual) base circle to the given radius.
         public static double RT(EYM gear, double radius)
         {
-            double baseRadius = DT(gear) / 2.0;
+            double baseRadius = CGM.DT(gear) / 2.0;
             return Math.Sqrt(Math.Max(0.0, radius * radius - baseRadius * baseRadius));
         }
 
@@ -59,8 +64,8 @@ namespace CALLEMEX
             double helix = Math.Asin(Math.Sin(baseHelix) / Math.Cos(normalPressureAngle));
             double transverse = Math.Atan(Math.Tan(gear.JBO) / Math.Cos(gear.MBO));
             double newTransverse = Math.Atan(Math.Tan(normalPressureAngle) / Math.Cos(helix));
-            double diameter = UT(gear);
-            double newDiameter = GT(gear) * module / Math.Cos(helix);
+            double diameter = CGM.RT(gear);
+            double newDiameter = Teeth(gear) * module / Math.Cos(helix);
             double transverseThickness = newDiameter * (normalThickness / Math.Cos(gear.MBO) / diameter
                                                         + MathFunctions.Involute(transverse) - MathFunctions.Involute(newTransverse));
             return new ZZU(gear, transverseThickness * Math.Cos(helix))
@@ -77,11 +82,11 @@ namespace CALLEMEX
         // Diameters carry the sign of the tooth count, which turns it into the internal gear's form.
         public static double KT(EYM gear, double normalThickness, double rollDistance)
         {
-            double baseDiameter = DT(gear);
+            double baseDiameter = CGM.DT(gear);
             double pressureAngle = Math.Atan(Math.Abs(2.0 * rollDistance / baseDiameter));
             double diameter = baseDiameter / Math.Cos(pressureAngle);
             double transverse = Math.Atan(Math.Tan(gear.JBO) / Math.Cos(gear.MBO));
-            return diameter * (normalThickness / Math.Cos(gear.MBO) / UT(gear)
+            return diameter * (normalThickness / Math.Cos(gear.MBO) / CGM.RT(gear)
                                + MathFunctions.Involute(transverse) - MathFunctions.Involute(pressureAngle));
         }
 
