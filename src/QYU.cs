@@ -225,6 +225,16 @@ namespace CALLEMEX
         // The range of the sum of profile shift coefficients that the set's constraints allow.
         private DoubleRange ProfileShiftSumRange => QTGT.VMFT.BEXT<QYU>(x => x.MFFT);
 
+        // The mesh is in error when its sum of profile shift coefficients is outside the set's
+        // constraints (or cannot be found): the set's fixes (PWU.KJFT) then change the helix
+        // angle, the normal module or the profile shift until it is within them.
+        protected override void updateValidityMessage(HAL status, bool stopOnFirstError, bool stopOnFirstErrorOrWarning, bool isTemporaryStatus)
+        {
+            DoubleRange sums = ProfileShiftSumRange;
+            status.P(this, x => x.MFFT).BT(sums.Min, sums.Max);
+            base.updateValidityMessage(status, stopOnFirstError, stopOnFirstErrorOrWarning, isTemporaryStatus);
+        }
+
         /// <summary>
         /// Sum of profile shift coefficients that puts the mesh at its centre distance for a helix
         /// angle, a normal pressure angle and a normal module (ISO 21771): cos(αwt) = Σz mn cos(αt)
@@ -832,7 +842,11 @@ namespace CALLEMEX
         // The face width of the mesh: where the faces of its gears, both centred on the plane of
         // the set, overlap.
         public double UVGT => Math.Min(Math.Abs(ITGT.JRV), Math.Abs(PTGT.JRV));
-        public double MFFT { get; set; }
+        // The sum of profile shift coefficients that the centre distance asks for, with the set's
+        // helix angle, normal pressure angle and normal module (the gears' coefficients follow
+        // from it, CHM.NFL; the tooth counts keep it, DZU.ALFT); NaN when the gears cannot reach.
+        [SFL("Sum of Profile Shift Coefficients", "&Sigma;x", CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Number)]
+        public double MFFT => ProfileShiftSumFor(QTGT.MBO, QTGT.JBO, QTGT.UBO);
         // The centre distance, negative for an internal pair.
         public double TDUT => HDUT * ZBV;
         public double LXFT { get; set; }
