@@ -462,7 +462,8 @@ namespace CALLEMEX
         {
             get
             {
-                return iso14179CoefficientOfFrictionConstants;
+                // Without a chosen item the database's default constants hold (as a gear's materials).
+                return iso14179CoefficientOfFrictionConstants ?? (iso14179CoefficientOfFrictionConstants = DZG.Instance.AFV);
             }
 
             set
