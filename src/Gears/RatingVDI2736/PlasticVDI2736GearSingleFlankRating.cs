@@ -187,13 +187,9 @@ public abstract class PlasticVDI2736GearSingleFlankRating : LVG
 			case FailureModes.Pitting:
 			case FailureModes.Contact:
 			case FailureModes.ContactPitting:
-			case FailureModes.ContactFatigue:
-			case FailureModes.ContactStrength:
 				return FlankPressure;
 			case FailureModes.Root:
 			case FailureModes.Bending:
-			case FailureModes.BendingFatigue:
-			case FailureModes.BendingStrength:
 				return ToothRootStress;
 			default:
 				return double.NaN;
