@@ -49,14 +49,21 @@ namespace CALLEMEX.Tests
         public void NewCylindricalPairIsWrittenLoadedBackAndPrinted()
         {
             string output = NewAndShown("CylindricalGearPairDesign");
-            // The new pair: 31 and 41 teeth, normal module 2 mm, 20 deg pressure angle, 25 deg helix,
-            // no profile shift. The pinion prints first: d = z mn / cos(beta), d_a = d + 2 mn and
-            // d_b = d cos(alpha_t) with tan(alpha_t) = tan(alpha_n) / cos(beta).
-            double helix = 25 * Math.PI / 180, d = 31 * 0.002 / Math.Cos(helix);
-            double transversePressureAngle = Math.Atan(Math.Tan(20 * Math.PI / 180) / Math.Cos(helix));
+            // The new pair: 31 and 41 teeth, 20 deg pressure angle, 25 deg helix, centre distance 90 mm;
+            // the module is fitted so the profile shift sum lies in its limits, and the pinion has none.
+            // The pinion prints first: d = z mn / cos(beta), d_a = d + 2 mn, d_b = d cos(alpha_t) with
+            // tan(alpha_t) = tan(alpha_n) / cos(beta); the mesh: inv(alpha_wt) = inv(alpha_t) +
+            // 2 sum(x) tan(alpha_n) / (z1 + z2) with cos(alpha_wt) = a0 cos(alpha_t) / a.
+            double module = Printed(output, "Normal Module [m<sub>n</sub>]");
+            double helix = 25 * Math.PI / 180, pressureAngle = 20 * Math.PI / 180, d = 31 * module / Math.Cos(helix);
+            double transverse = Math.Atan(Math.Tan(pressureAngle) / Math.Cos(helix));
+            double working = Math.Acos(72 * module / Math.Cos(helix) / 2 * Math.Cos(transverse) / 0.09);
+            Func<double, double> involute = angle => Math.Tan(angle) - angle;
             Assert.Equal(d, Printed(output, "Reference Diameter [d]"), 12);
-            Assert.Equal(d + 2 * 0.002, Printed(output, "Tip Diameter [d<sub>a</sub>]"), 12);
-            Assert.Equal(d * Math.Cos(transversePressureAngle), Printed(output, "Base Diameter [d<sub>b</sub>]"), 12);
+            Assert.Equal(d + 2 * module, Printed(output, "Tip Diameter [d<sub>a</sub>]"), 12);
+            Assert.Equal(d * Math.Cos(transverse), Printed(output, "Base Diameter [d<sub>b</sub>]"), 12);
+            Assert.Equal((involute(working) - involute(transverse)) * 72 / (2 * Math.Tan(pressureAngle)),
+                Printed(output, "Sum of Profile Shift Coefficients [&Sigma;x]"), 9);
         }
 
         [Fact]
