@@ -891,7 +891,8 @@ namespace CALLEMEX
         public override double OGL(FailureModes P)
         {
             // Each material kind accepts only its own failure modes, and any other mode throws.
-            // Within the plastic modes, the default branch cannot be reached.
+            // The plastic modes without a plastic safety factor of their own (static, scuffing)
+            // take the default 1.0.
             if (VHUT)
             {
                 if (!ERMT.Contains(P))
@@ -925,18 +926,35 @@ namespace CALLEMEX
         {
             get
             {
+                // The modes the gear rating (ALG) rates for a plastic gear, and those XFG asks of it.
                 yield return FailureModes.Bending;
                 yield return FailureModes.Pitting;
                 yield return FailureModes.Contact;
+                yield return FailureModes.StaticBending;
+                yield return FailureModes.StaticContact;
+                yield return FailureModes.Scuffing;
             }
         }
         public IEnumerable<FailureModes> KLRT
         {
             get
             {
-                yield return FailureModes.FlankTemperatureFrictionalWear;
-                yield return FailureModes.RootTemperatureFrictionalWear;
-                yield return FailureModes.MeltingTemperature;
+                // The modes the gear rating (ALG) rates for a metal gear, and those XFG and PFG ask
+                // of it; JCU.OGL gives their required safety factors.
+                yield return FailureModes.Contact;
+                yield return FailureModes.Bending;
+                yield return FailureModes.StaticContact;
+                yield return FailureModes.StaticBending;
+                yield return FailureModes.RimBendingStatic;
+                yield return FailureModes.Pitting;
+                yield return FailureModes.WearMild;
+                yield return FailureModes.WearSevere;
+                yield return FailureModes.ScuffingIsotherm;
+                yield return FailureModes.ScuffingFlashTemp;
+                yield return FailureModes.ScuffingFlashTempSoftened;
+                yield return FailureModes.Dynamic;
+                yield return FailureModes.Fatigue;
+                yield return FailureModes.Static;
             }
         }
         [Category("Material")]

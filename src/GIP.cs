@@ -19,8 +19,10 @@ namespace CALLEMEX
         public static readonly IEnumerable<FailureModes> KLRT = new[]
         {
             FailureModes.ContactStrength,
+            FailureModes.StaticContact,
             FailureModes.ContactCrackInitiation,
             FailureModes.BendingStrength,
+            FailureModes.StaticBending,
             FailureModes.BendingCrackInitiation,
             FailureModes.Scuffing,
             FailureModes.CrackInitiation,

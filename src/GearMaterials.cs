@@ -271,11 +271,13 @@ namespace CALLEMEX
             switch (failureMode)
             {
                 case FailureModes.ContactStrength:
+                case FailureModes.StaticContact:
                 case FailureModes.ContactCrackInitiation:
                     pXip = MXMT;
 
                     break;
                 case FailureModes.BendingStrength:
+                case FailureModes.StaticBending:
                 case FailureModes.BendingCrackInitiation:
                     pXip = EXMT;
 

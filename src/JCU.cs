@@ -1008,37 +1008,39 @@ namespace CALLEMEX
         /// </summary>
         public virtual double OGL(FailureModes P)
         {
-            // Unlisted modes give a neutral factor of 1.0. Both tip/root bending ISO and sheet
-            // modes use VSTT.
+            // Unlisted modes give a neutral factor of 1.0. Each mode takes the required safety
+            // factor its label names (contact, bending, static contact, static bending, scuffing by
+            // either temperature method, crack initiation, micropitting, tooth flank fracture).
             switch (P)
             {
-                case FailureModes.Scuffing:
+                case FailureModes.Contact:
                     return QTGT.EHV;
 
-                case FailureModes.PittingISO:
-                case FailureModes.PittingKSheet:
+                case FailureModes.Bending:
                     return QTGT.JHV;
 
-                case FailureModes.DurabilityISO:
+                case FailureModes.StaticContact:
                     return QTGT.QHV;
 
-                case FailureModes.DurabilityKSheet:
-                case FailureModes.DurabilityLife:
+                case FailureModes.StaticBending:
+                case FailureModes.RimBendingStatic:
                     return QTGT.RHV;
 
-                case FailureModes.TipRootBendingISO:
+                case FailureModes.Scuffing:
+                case FailureModes.ScuffingFlashTemp:
+                case FailureModes.ScuffingFlashTempSoftened:
                     return QTGT.CDGT.VSTT;
 
-                case FailureModes.TipRootBendingSheet:
+                case FailureModes.ScuffingIsotherm:
                     return QTGT.CDGT.VSTT;
 
-                case FailureModes.TipRootBendingSheetDamageLaw:
+                case FailureModes.CrackInitiation:
                     return QTGT.CDGT.LSTT;
 
-                case FailureModes.TipRootBendingSheetOverload:
+                case FailureModes.Micropitting:
                     return QTGT.CDGT.PSTT;
 
-                case FailureModes.TemperatureOverload:
+                case FailureModes.ToothFlankFracture:
                     return QTGT.CDGT.WSTT;
 
                 default:

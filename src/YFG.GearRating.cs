@@ -213,14 +213,14 @@ namespace CALLEMEX
 		protected virtual CIP GUV(FailureModes mode, bool hasToothLoad)
 		{
 			CIP result;
-			// Only bending and pitting get a CAP with a nested placeholder. Pitting nests contact
-			// stress and bending nests scuffing temperature, with the same load flag.
-			if (mode == FailureModes.BendingStrength || mode == FailureModes.PittingResistance)
+			// Only bending and contact fatigue get a CAP with a nested placeholder: each nests its
+			// static mode (as the flank's SafetyFactorItem does), with the same load flag.
+			if (mode == FailureModes.BendingStrength || mode == FailureModes.Contact)
 			{
 				double value = hasToothLoad ? double.NaN : 0;
 				// Unloaded gives a value of 0 and a factor of 1. Loaded gives NaN for both.
 				double factor = hasToothLoad ? double.NaN : 1;
-				result = new CAP(new CXP.KXP((loaded, x) => value), GUV(mode == FailureModes.PittingResistance ? FailureModes.PittingStressContact : FailureModes.ScuffingTemperature, hasToothLoad), HTO, new Func<double, double>(x => factor));
+				result = new CAP(new CXP.KXP((loaded, x) => value), GUV(mode == FailureModes.Contact ? FailureModes.StaticContact : FailureModes.StaticBending, hasToothLoad), HTO, new Func<double, double>(x => factor));
 			}
 			else
 				result = new CIP();
@@ -250,7 +250,7 @@ namespace CALLEMEX
 		/// <summary> Safety factor for surface durability failure mode </summary>
 		[Browsable(false)]
 		[ExpandableProperty("Contact Safety Factor Results")]
-		public CIP PFGT { get { return HEO(FailureModes.PittingResistance); } }
+		public CIP PFGT { get { return HEO(FailureModes.Contact); } }
 
 		/// <summary>
 		/// Results combined over the failure modes of this gear
