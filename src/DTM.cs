@@ -480,12 +480,14 @@ namespace CALLEMEX
             EMM thicknesses = new EMM();
             foreach (ToleranceMeasurement measurement in EMM.ADE)
             {
-                // Measurements whose type is Calculated, SpecifiedElsewhere or Unspecified are
-                // left empty. Every other measurement is evaluated from the current tooth.
+                // Measurements whose type is Calculated, SpecifiedElsewhere, SpecifiedExternally
+                // (a standard or the owner's tolerance gives it) or Unspecified are left empty.
+                // Every other measurement is evaluated from the current tooth.
                 switch (UYTT(measurement))
                 {
                     case Cylindrical.ThicknessType.Calculated:
                     case Cylindrical.ThicknessType.SpecifiedElsewhere:
+                    case Cylindrical.ThicknessType.SpecifiedExternally:
                     case Cylindrical.ThicknessType.Unspecified:
                         break;
 
@@ -708,12 +710,13 @@ namespace CALLEMEX
 
         protected void YCXT(EMM P, ToleranceMeasurement TT, Cylindrical.ThicknessType GT)
         {
-            // A measurement given elsewhere, or by nothing, has no value here (DQG.LSO leaves it
-            // out the same way), so its slot is cleared.
+            // A measurement given elsewhere, externally, or by nothing, has no value here (DQG.LSO
+            // leaves it out the same way), so its slot is cleared.
             switch (UYTT(TT))
             {
                 case Cylindrical.ThicknessType.Calculated:
                 case Cylindrical.ThicknessType.SpecifiedElsewhere:
+                case Cylindrical.ThicknessType.SpecifiedExternally:
                 case Cylindrical.ThicknessType.Unspecified:
                     P[TT] = null;
                     return;
@@ -971,7 +974,8 @@ namespace CALLEMEX
         protected virtual double? LFL(ToleranceMeasurement P, double TT)
         {
             double? value = TT;
-            if (!EMM.QSXT(UYTT(P)))
+            // An externally specified measurement is no target of this specification.
+            if (!EMM.QSXT(UYTT(P)) || UYTT(P) == Cylindrical.ThicknessType.SpecifiedExternally)
             {
                 value = null;
             }

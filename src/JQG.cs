@@ -30,8 +30,11 @@ namespace CALLEMEX
             Defaults((ToleranceMeasurement.Nominal, ThicknessType.SpecifiedElsewhere),
                 (ToleranceMeasurement.Tolerance, ThicknessType.NormalThickness));
 
+        // A tooth without stock (a cutter) calculates its nominal (FHM's OFL is read-only), so the
+        // two limits fill its other two places, and an external tolerance (CWD) leaves one.
         public static readonly QIL<ToleranceMeasurement, ThicknessType> PMG =
-            Defaults((ToleranceMeasurement.MaximumMetal, ThicknessType.NormalThickness),
+            Defaults((ToleranceMeasurement.Nominal, ThicknessType.Calculated),
+                (ToleranceMeasurement.MaximumMetal, ThicknessType.NormalThickness),
                 (ToleranceMeasurement.MinimumMetal, ThicknessType.NormalThickness));
 
         private static QIL<ToleranceMeasurement, ThicknessType> Defaults(params (ToleranceMeasurement, ThicknessType)[] entries)
