@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using CALLEMEX.Materials;
+using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.Utility.Property;
 
 namespace CALLEMEX
@@ -30,10 +31,10 @@ namespace CALLEMEX
         /// <summary>The inverse of the combined derating factors of a failure mode.</summary>
         protected abstract double UJV(FailureModes mode);
 
-        /// <summary>Theoretical load of the gear.</summary>
+        /// <summary>Calculated tooth root stress σF (the ISO ratings: σF0 KA KV KFβ KFα).</summary>
         protected abstract double MJV();
 
-        /// <summary>Strength limit.</summary>
+        /// <summary>Calculated contact stress σH (the ISO ratings: ZB,D σH0 √(KA KV KHβ KHα)).</summary>
         protected abstract double EJV();
 
         /// <summary>Bending stress from a load, with or without the load distribution factor.</summary>
@@ -174,10 +175,33 @@ namespace CALLEMEX
         /// <summary>Allowable stress number (bending) of the material.</summary>
         public double VJV => SDV.VJV;
 
+        /// <summary>Calculated stress of a mode: σH for the contact modes, σF for the bending modes.</summary>
+        public override double LGV(FailureModes mode) =>
+            mode == FailureModes.Contact || mode == FailureModes.StaticContact ? EJV()
+            : mode == FailureModes.Bending || mode == FailureModes.StaticBending ? MJV() : base.LGV(mode);
+
+        /// <summary>Fatigue safety factors S_H = σHG / σH and S_F = σFG / σF (ISO 6336-2, -3).</summary>
+        public override double WGV(FailureModes mode) =>
+            mode == FailureModes.Contact ? IJV / LGV(mode) : mode == FailureModes.Bending ? PJV / LGV(mode) : base.WGV(mode);
+
+        [SFL("Calculated Contact Stress", "&sigma;<sub>H</sub>", MeasurementType.Stress)]
+        public double ContactStress => LGV(FailureModes.Contact);
+
+        [SFL("Tooth Root Stress", "&sigma;<sub>F</sub>", MeasurementType.Stress)]
+        public double BendingStress => LGV(FailureModes.Bending);
+
+        [SFL("Contact Safety Factor for Fatigue", "S<sub>H</sub>", MeasurementType.SafetyFactor)]
+        public double ContactSafetyFactor => WGV(FailureModes.Contact);
+
+        [SFL("Bending Safety Factor for Fatigue", "S<sub>F</sub>", MeasurementType.SafetyFactor)]
+        public double BendingSafetyFactor => WGV(FailureModes.Bending);
+
         /// <summary>Permissible contact stress: allowable stress number times life factor, derated.</summary>
+        [SFL("Pitting Stress Limit", "&sigma;<sub>HG</sub>", MeasurementType.Stress)]
         public double IJV => OJV * YJV * UJV(FailureModes.ContactStrength);
 
         /// <summary>Permissible bending stress: allowable stress number times life factor, derated.</summary>
+        [SFL("Tooth Root Stress Limit", "&sigma;<sub>FG</sub>", MeasurementType.Stress)]
         public double PJV => VJV * SJV * UJV(FailureModes.BendingStrength);
 
         /// <summary>Life factor for contact stress at the flank's load cycles.</summary>
