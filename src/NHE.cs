@@ -74,8 +74,25 @@ namespace CALLEMEX
             return ArcBetween(centre, rho, UZP.HVIT(centre, UZP.SOIT(rho, n1)), UZP.HVIT(centre, UZP.SOIT(rho, n2)));
         }
 
-        // The fillet of the radius tangent to both curves, nearest to where they meet.
+        // The fillet of the radius tangent to both curves, nearest to where they meet; where no
+        // circle of that radius fits between the curves, the largest that does (its radius below
+        // the one asked, as SYD and YBD's largest edge radius take it), else null.
         public static IZM FA(GSM first, GSM second, double radius)
+        {
+            IZM fillet = FilletOfRadius(first, second, radius);
+            if (fillet != null) return fillet;
+            double fits = 0.0, tooLarge = radius;
+            for (int i = 0; i < 60; i++)
+            {
+                double trial = 0.5 * (fits + tooLarge);
+                IZM candidate = FilletOfRadius(first, second, trial);
+                if (candidate == null) tooLarge = trial;
+                else { fits = trial; fillet = candidate; }
+            }
+            return fillet;
+        }
+
+        private static IZM FilletOfRadius(GSM first, GSM second, double radius)
         {
             Closest(first, second, out double t1, out double t2);
             UZP corner = first.VQ(t1);
@@ -107,7 +124,7 @@ namespace CALLEMEX
             {
                 UZP f = Residual(u1, u2);
                 if (f.XEY < 1e-12 * Math.Max(1.0, radius))
-                    return first.TRange.ContainsApproximately(u1, 1e-9) && second.TRange.ContainsApproximately(u2, 1e-9);
+                    return OnCurve(first, u1) && OnCurve(second, u2);
                 UZP j1 = UZP.EYDG(UZP.HVIT(Residual(u1 + h1, u2), f), h1), j2 = UZP.EYDG(UZP.HVIT(Residual(u1, u2 + h2), f), h2);
                 double det = j1.QOA * j2.ROA - j2.QOA * j1.ROA;
                 if (det == 0.0 || double.IsNaN(det)) return false;
@@ -117,6 +134,11 @@ namespace CALLEMEX
             }
             return false;
         }
+
+        // Whether the parameter lies on the curve, also on a piece run backwards (its range from
+        // the larger parameter to the smaller, as GSM.VJ makes it).
+        private static bool OnCurve(GSM curve, double t) =>
+            t >= Math.Min(curve.TRange.Min, curve.TRange.Max) - 1e-9 && t <= Math.Max(curve.TRange.Min, curve.TRange.Max) + 1e-9;
 
         private static void Closest(GSM first, GSM second, out double t1, out double t2)
         {
