@@ -169,9 +169,9 @@ namespace CALLEMEX
       {
         switch (QTGT.XKUT)
         {
-          case CylindricalGearRatingMethods.ISO633620191:
+          case CylindricalGearRatingMethods.ISO6336_2019:
             return ISO2019RatingLib;
-          case CylindricalGearRatingMethods.Iso633619960901Dated2007:
+          case CylindricalGearRatingMethods.ISO6336_1996:
             return ISO1996RatingLib;
           case CylindricalGearRatingMethods.DIN399041987:
             return DINLineOfActionRatingLib;
@@ -257,13 +257,13 @@ namespace CALLEMEX
         {
           return DINLineOfActionRatingLib;
         }
-        else if (QTGT.XKUT == CylindricalGearRatingMethods.Iso633610430)
+        else if (QTGT.XKUT == CylindricalGearRatingMethods.ISO6336_2006)
           return ISO2006RatingLib;
-        else if (QTGT.XKUT == CylindricalGearRatingMethods.ISO633620191)
+        else if (QTGT.XKUT == CylindricalGearRatingMethods.ISO6336_2019)
           return ISO2019RatingLib;
 
         // Any method not matched above falls through to the 1996/2007 library, including
-        // Iso633619960901Dated2007. ISORatingResults instead sends unmatched and AGMA2101 methods
+        // ISO6336_1996. ISORatingResults instead sends unmatched and AGMA2101 methods
         // to the 2006 library, so the two properties can differ for the same QTGT.XKUT.
         return ISO1996RatingLib;
       }
@@ -900,11 +900,11 @@ namespace CALLEMEX
       {
         case CylindricalGearRatingMethods.DIN399041987:
           return DINLineOfActionRatingLib;
-        case CylindricalGearRatingMethods.Iso633619960901Dated2007:
+        case CylindricalGearRatingMethods.ISO6336_1996:
           return ISO1996RatingLib;
-        case CylindricalGearRatingMethods.Iso633610430:
+        case CylindricalGearRatingMethods.ISO6336_2006:
           return ISO2006RatingLib;
-        case CylindricalGearRatingMethods.ISO633620191:
+        case CylindricalGearRatingMethods.ISO6336_2019:
           return ISO2019RatingLib;
         default:
           throw JMV.EG(PLG.LYY.OJUT.Value);

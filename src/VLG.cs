@@ -21,7 +21,7 @@ namespace CALLEMEX
         public TLG NQUT => ISORatingResults;
 
         // The ISO 6336 rating of the rating method of the set.
-        public KBG LQUT => QTGT.XKUT == CylindricalGearRatingMethods.ISO633620191 ? ISO2019RatingLib : ISO2006RatingLib;
+        public KBG LQUT => QTGT.XKUT == CylindricalGearRatingMethods.ISO6336_2019 ? ISO2019RatingLib : ISO2006RatingLib;
 
         public LBG YQUT => (LBG)ISO2006RatingLib;
 

@@ -26,11 +26,14 @@ namespace CALLEMEX.Materials
         ISO2006MethodB1XF,
         ISO63361996,
         ISO63362006,
+        ISO633620191,
         ISO633642006,
         ISO6336_1996,
         ISO6336_2006,
         ISO6336_2019,
         ISO_6336_1996_2006,
+        Iso633610430,
+        Iso633619960901Dated2007,
         Iso6336_2006,
         Iso6336_2019,
         Iso6336_ForgedStandard,
@@ -47,10 +50,5 @@ namespace CALLEMEX.Materials
         _1978LehrCurvesEtc,
         // The AGMA 2101 rating, which the settings and the design choose as AGMA.
         AGMA2101 = AGMA,
-        // The ISO 6336 editions as the rating results choose their libraries by them (the settings
-        // and the design choose ISO6336_1996, ISO6336_2006 and ISO6336_2019).
-        Iso633619960901Dated2007 = ISO6336_1996,
-        Iso633610430 = ISO6336_2006,
-        ISO633620191 = ISO6336_2019,
     }
 }

@@ -1,3 +1,5 @@
+using System.ComponentModel;
+
 namespace CALLEMEX.Materials
 {
     public enum FailureModes
@@ -109,18 +111,19 @@ namespace CALLEMEX.Materials
         WearSevere,
         WearWithin,
         // One mode under the names its callers give it (the gear ratings, flank ratings, materials
-        // and the set's mode lists name the same four modes differently).
-        BendingFatigue = Bending,
-        RootTension = Bending,
-        BendingStrength = Bending,
-        ContactFatigue = Contact,
-        FlankPittingAndWear = Contact,
-        PittingDestruction = Contact,
-        ContactStrength = Contact,
-        BendingStatic = StaticBending,
-        StaticRootTension = StaticBending,
-        ContactUltimate = StaticContact,
-        StaticFlankPitting = StaticContact,
-        PittingStatic = StaticContact,
+        // and the set's mode lists name the same four modes differently); each shows the name of
+        // its mode, whichever of its names the value prints as.
+        [Description("Bending")] BendingFatigue = Bending,
+        [Description("Bending")] RootTension = Bending,
+        [Description("Bending")] BendingStrength = Bending,
+        [Description("Contact")] ContactFatigue = Contact,
+        [Description("Contact")] FlankPittingAndWear = Contact,
+        [Description("Contact")] PittingDestruction = Contact,
+        [Description("Contact")] ContactStrength = Contact,
+        [Description("StaticBending")] BendingStatic = StaticBending,
+        [Description("StaticBending")] StaticRootTension = StaticBending,
+        [Description("StaticContact")] ContactUltimate = StaticContact,
+        [Description("StaticContact")] StaticFlankPitting = StaticContact,
+        [Description("StaticContact")] PittingStatic = StaticContact,
     }
 }
