@@ -97,7 +97,20 @@ namespace CALLEMEX
 
         public double DTUT => IKGT.DTUT;
 
-        public Overridable<double> CGUT => IKGT.CGUT;
+        /// <summary>
+        /// The reversed bending factor: the flank's given value, else calculated 1 (the readable
+        /// rating's CalculatedReversedBendingFactor; its 0.7 for a non-symmetric alloy needs a
+        /// material flag this program does not hold).
+        /// </summary>
+        public Overridable<double> CGUT
+        {
+            get
+            {
+                Overridable<double> value = IKGT.CGUT?.Clone() ?? new Overridable<double>();
+                value.SetCalculatedValue(1.0);
+                return value;
+            }
+        }
 
         /// <summary>Reference diameter.</summary>
         public double YDL => CGM.RT(IKGT);
