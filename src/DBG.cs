@@ -645,9 +645,18 @@ namespace CALLEMEX
 		public override double WGV(FailureModes P)
 		{
 			// Only the three multiple-teeth and point-contact modes are redirected to mesh values;
-			// every other mode defers to the base implementation.
+			// the static modes are the static stress limit over the calculated stress; every other
+			// mode defers to the base implementation.
+			if (P == FailureModes.StaticContact || P == FailureModes.StaticBending)
+				return VGV(P) / LGV(P);
 			return P == FailureModes.MultipleTeethContactFatigueDynamic ? FUV.DOGT : P == FailureModes.MultipleTeethContactFatigueStatic ? FUV.UQUT : P != FailureModes.PittingPointContactFatigue ? base.WGV(P) : FUV.YUMT;
 		}
+
+		// Static stress limits (ISO 6336-2, -3): σHG(stat) = σHlim ZNT(stat) ZL ZV ZR ZW ZX (static
+		// values), σFG(stat) = σFE YNT(stat) YδrelT(stat) YRrelT(stat) YX(stat).
+		public override double VGV(FailureModes P) =>
+			P == FailureModes.StaticContact ? OJV * BJV * THMT * DHMT * MHMT * DFDT * RHMT
+			: P == FailureModes.StaticBending ? VJV * HQV * ARV * BSUT * SSUT : base.VGV(P);
 
 		protected override double YGV(FailureModes P)
 		{
