@@ -854,7 +854,8 @@ namespace CALLEMEX
         public double EFFT { get; set; }
         public double DFFT { get; set; }
         public double UFFT { get; set; }
-        public double SWGT { get; set; }
+        // The surface condition factor C_f (Z_R) of AGMA 2101: 1 where no surface condition calls for more.
+        public double SWGT { get; set; } = 1.0;
         public double LNUT { get; set; }
         public double WNUT { get; set; }
         public double DOUT { get; set; }
