@@ -31,7 +31,8 @@ namespace CALLEMEX
             DensityAt15 = source.DensityAt15;
         }
 
-        public double CCDG { get; set; }
+        // Kinematic viscosity at 40°C in mm²/s: an ISO VG 100 oil, whose 100°C value is the 11 below.
+        public double CCDG { get; set; } = 100.0;
         public int JCDG { get; set; }
         public int QCDG { get; set; }
         public double RCDG { get; set; }
