@@ -40,6 +40,13 @@ namespace CALLEMEX.Tests
             Assert.Equal(epsilonAlpha, rating.FYGT, 9);
             Assert.Equal(zH, rating.MNGT, 9);
             Assert.Equal(sigmaH0 / 1e6, rating.OJMT / 1e6, 6);
+
+            // ISO 6336-2: sigma_H = Z_B sigma_H0 sqrt(K_A K_V K_Hbeta K_Halpha) (Z_B = 1 at eps_beta >= 1)
+            // and S_H = sigma_HG / sigma_H; the gear takes its flank's and the set the smallest.
+            var pinion = (OBG)rating.ZKGT;
+            double sigmaH = sigmaH0 * Math.Sqrt(rating.VXTT * rating.PUV * rating.DRV * rating.MRV);
+            Assert.Equal(sigmaH / 1e6, pinion.ContactStress / 1e6, 6);
+            Assert.Equal(pinion.IJV / sigmaH, pinion.ContactSafetyFactor, 9);
         }
     }
 }
