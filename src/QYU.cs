@@ -850,7 +850,9 @@ namespace CALLEMEX
         // The centre distance, negative for an internal pair.
         public double TDUT => HDUT * ZBV;
         public double LXFT { get; set; }
-        public double FXFT { get; set; }
+        // The reference centre distance a0 = |Σz| mn / (2 cos β): where the mesh sits with no profile
+        // shift (the planet circle, the tip shift and the fallback of a mesh out of its limits take it).
+        public double FXFT => Math.Abs(ITGT.ZBV * Math.Abs(ITGT.SYO) + PTGT.ZBV * Math.Abs(PTGT.SYO)) * QTGT.UBO / (2.0 * Math.Cos(QTGT.MBO));
         public double EFFT { get; set; }
         public double DFFT { get; set; }
         public double UFFT { get; set; }
