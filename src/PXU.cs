@@ -15,6 +15,6 @@ namespace CALLEMEX
         {
         }
 
-        public Overridable<double> SPGT { get; set; }
+        public Overridable<double> SPGT => LoadDistributionFactorLongitudinal;
     }
 }
