@@ -14,10 +14,6 @@ namespace CALLEMEX.Materials
         AGMASurfaceDurabilityOnly,
         Aws95,
         DIN3990,
-        DIN39901987,
-        DIN399041987,
-        DIN_3990,
-        Din3990,
         GearTooth,
         GearToothScuffing,
         GearWithRatingMethodismIn_ISO6336_21,
@@ -50,5 +46,10 @@ namespace CALLEMEX.Materials
         _1978LehrCurvesEtc,
         // The AGMA 2101 rating, which the settings and the design choose as AGMA.
         AGMA2101 = AGMA,
+        // The DIN 3990 rating (DIN 3990:1987, its line-of-action library), which the settings choose as DIN3990.
+        DIN39901987 = DIN3990,
+        DIN399041987 = DIN3990,
+        DIN_3990 = DIN3990,
+        Din3990 = DIN3990,
     }
 }
