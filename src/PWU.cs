@@ -73,10 +73,15 @@ namespace CALLEMEX
         /// </summary>
         private readonly List<VQM> microGeometries = new List<VQM>();
 
-        // The micro geometries of the set; with P set, a default one is made when there is none.
+        // The micro geometries of the set; with P set, a default one is made and made active when
+        // there is none (as TIU.BWKT), so that saving finds an active one to name.
         public List<VQM> BWKT(bool P)
         {
-            if (P && microGeometries.Count == 0) microGeometries.Add(new VQM(this, true));
+            if (P && microGeometries.Count == 0)
+            {
+                microGeometries.Add(new VQM(this, true));
+                IKL = microGeometries[0];
+            }
             return microGeometries;
         }
 
