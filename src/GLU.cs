@@ -107,6 +107,11 @@ namespace CALLEMEX
             ? BQG.LYY.WZTT == CALLEMEX.Gears.Rating.Hypoid.HypoidRatingMethod.ISO
             : BQG.LYY.LZTT == CALLEMEX.Gears.Materials.RatingMethods.ISO;
 
+        // Rated by the Gleason method, by the same setting.
+        public override bool YQL => YFCT
+            ? BQG.LYY.WZTT == CALLEMEX.Gears.Rating.Hypoid.HypoidRatingMethod.Gleason
+            : BQG.LYY.LZTT == CALLEMEX.Gears.Materials.RatingMethods.Gleason;
+
         // Mean working depth h_m = h_am1 + h_am2 and clearance c = h_fm2 - h_am1 at the mean
         // section, the wheel's mean dedendum being its mean whole depth less its mean addendum.
         public override double DEL => Pinion.BEL + DAGT.BEL;
