@@ -854,8 +854,10 @@ namespace CALLEMEX
         // shift (the planet circle, the tip shift and the fallback of a mesh out of its limits take it).
         public double FXFT => Math.Abs(ITGT.ZBV * Math.Abs(ITGT.SYO) + PTGT.ZBV * Math.Abs(PTGT.SYO)) * QTGT.UBO / (2.0 * Math.Cos(QTGT.MBO));
         public double EFFT { get; set; }
-        public double DFFT { get; set; }
-        public double UFFT { get; set; }
+        // The operating pitch diameters of the first and second gear: dw = 2 a |z| / |Σz|, Σz signed
+        // for an internal gear (the pitch point, where the rating takes the middle of the path).
+        public double DFFT => 2.0 * Math.Abs(HDUT) * Math.Abs(ITGT.SYO) / Math.Abs(ITGT.ZBV * Math.Abs(ITGT.SYO) + PTGT.ZBV * Math.Abs(PTGT.SYO));
+        public double UFFT => 2.0 * Math.Abs(HDUT) * Math.Abs(PTGT.SYO) / Math.Abs(ITGT.ZBV * Math.Abs(ITGT.SYO) + PTGT.ZBV * Math.Abs(PTGT.SYO));
         // The surface condition factor C_f (Z_R) of AGMA 2101: 1 where no surface condition calls for more.
         public double SWGT { get; set; } = 1.0;
         public double LNUT { get; set; }
