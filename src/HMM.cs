@@ -18,13 +18,9 @@ namespace CALLEMEX
         }
 
         // Rounding of a calculated tolerance (ISO 1328-1 and AGMA 2015-1): above 10 µm to the
-        // whole µm, from 5 to 10 µm to 0.5 µm, below 5 µm to 0.1 µm. Values are in metres.
-        protected static double KG(double P)
-        {
-            double microns = P * 1e6;
-            double step = microns > 10 ? 1 : microns >= 5 ? 0.5 : 0.1;
-            return Math.Round(microns / step, MidpointRounding.AwayFromZero) * step * 1e-6;
-        }
+        // whole µm, from 5 to 10 µm to 0.5 µm, below 5 µm to 0.1 µm (RoundToleranceValue); none
+        // when WU asks for unrounded values. Values are in metres.
+        protected double KG(double P) => RoundTolerance(P);
 
 
         [SFL("Total Cumulative Pitch Deviation", "F<sub>p</sub>", MeasurementType.Length)]
