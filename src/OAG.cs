@@ -37,8 +37,8 @@ namespace CALLEMEX
 
         public double SPGT { get; set; }
 
-        // The operating oil temperature.
-        public double FVGT { get; set; }
+        // The operating oil temperature: the sump temperature of the load case, which both gears carry.
+        public double FVGT => WAGT.EQV;
 
         /// <summary>Effective face width.</summary>
         public double UVGT => BPGT.UVGT;
