@@ -139,6 +139,24 @@ namespace CALLEMEX
         {
         }
 
+        // Designs the hob for the gear P as the worm grinder and shaper do (JBD, YYD): the rack is
+        // the gear's tooth space at the reference line (thickness p - sn), its addendum reaches the
+        // gear root less the root clearance XDQT mn / 2, its dedendum clears the gear tip by FDQT mn;
+        // then it is put to the standard thickness p / 2 (a gear with df = d - 2 mn (1.25 - x) gets
+        // haP0 = 1.25 mn). The edge radius is half the largest the rack takes, or the limit GT.GT.
+        public override void ENV(KGM P, EZD TT, XWD GT, SBD DT, FWD UT = null)
+        {
+            UBO = P.UBO;
+            JBO = P.JBO;
+            var rootDepth = (CGM.RT(P) - P.TWO - TT.XDQT * P.UBO) / 2;
+            TUL = rootDepth + (P.HWO - CGM.RT(P)) / 2 + TT.FDQT * P.UBO;
+            QCJT(XBP.FT * P.UBO - P.XNV, rootDepth);
+            UCJT = true;
+            double largest = CPV.XVJT;
+            UCJT = false;
+            KPV = Math.Min(GT.GT, largest / 2);
+        }
+
         protected override IEnumerable<System.Linq.Expressions.Expression<GXL>> invalidReportableProperties
         {
             get
