@@ -3,11 +3,14 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
+// The designs share the program's material databases, which one design at a time fills.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace CALLEMEX.Tests
 {
     public class Iso6336RatingTests
     {
-        private static string Example()
+        internal static string Example()
         {
             var folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!File.Exists(Path.Combine(folder.FullName, "examples", "cylindrical-gear-pair.xml")))
