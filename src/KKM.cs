@@ -127,15 +127,18 @@ namespace CALLEMEX
             return outer ? radii.Max() : radii.Min();
         }
 
-        // The radius where the main profile starts at the root, else the innermost radius.
-        public double EE => Radius(SU != null ? Points(SU) : HX.SelectMany(Points), false);
+        // The root and the tip radius, as the first-commit callers take them (Geometry: XCL root
+        // diameter, FCL tip diameter; ManufacturedGear.RootRadius; ERM: root against root form).
+        public double EE => Radius(HX.SelectMany(Points), false);
+        public double JE => Radius(HX.SelectMany(Points), true);
 
-        // The radius where the main profile ends at the tip, else the outermost radius.
-        public double JE => Radius(SU != null ? Points(SU) : HX.SelectMany(Points), true);
+        // The radius where the main profile ends at the tip (Geometry.ICL, tip form diameter), else
+        // the outermost radius.
+        public double KE => Radius(SU != null ? Points(SU) : HX.SelectMany(Points), true);
 
-        // The tip and the root radius.
-        public double KE => Radius(HX.SelectMany(Points), true);
-        public double QE => Radius(HX.SelectMany(Points), false);
+        // The radius where the main profile starts at the root (Geometry.PCL, root form diameter),
+        // else the innermost radius.
+        public double QE => Radius(SU != null ? Points(SU) : HX.SelectMany(Points), false);
 
         // The ends of the main profile at the root and at the tip.
         public UZP LE => SU == null ? UZP.COA : (SU.ER.XEY <= SU.JR.XEY ? SU.ER : SU.JR);
