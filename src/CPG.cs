@@ -465,7 +465,7 @@ namespace CALLEMEX
                 // This is a continuous, unrounded grade derived from the pitch deviation, the
                 // reference length and the normal module. A larger deviation gives a higher grade
                 // number.
-                var grade = 4d + 2.88539d * System.Math.Log((VUDT) / (0.003 * Radius2 + 0.3 * DTDT + 0.005));
+                var grade = 4d + 2.88539d * System.Math.Log((VUDT * 1000d) / (0.003 * Radius2 + 0.3 * DTDT + 0.005));
                 return (grade);
             }
         }

@@ -29,7 +29,9 @@ namespace CALLEMEX
         public double AHFT(XVU P)
         {
             double meanNormalModule = P.CQL / P.SYO * Math.Cos(P.KDL);
-            return (0.003 * P.IIUT + 0.3 * meanNormalModule + 0.005) * Math.Pow(2.0, (WBDT - 4) / 2.0);
+            // ISO 17485: f_pt = (0.003 d_T + 0.3 m_mn + 5) um for d_T, m_mn in mm; in metres
+            // (0.003 d_T + 0.3 m_mn + 0.005) mm, so a thousandth of that in metres.
+            return (0.003 * P.IIUT + 0.3 * meanNormalModule + 0.005) * 1e-3 * Math.Pow(2.0, (WBDT - 4) / 2.0);
         }
     }
 }
