@@ -54,8 +54,10 @@ namespace CALLEMEX
                         cut.AddRange(KTE.AN(piece, motion, range));
                 }
                 GSM made = ESM.P(cut);
+                // A section runs as the form does, from the tooth centre line at the tip down to the
+                // root (its polar angle falling); a cut made along the cutter the other way is turned.
                 if (made != null)
-                    form[section] = made;
+                    form[section] = made.ER.PXET < made.JR.PXET ? made.KK() : made;
             }
             return form;
         }
