@@ -74,6 +74,11 @@ namespace CALLEMEX
         public override double CQL => QTGT.GBO * SYO - JRV * Math.Sin(GQL);
 
         /// <summary>
+        /// Mean cone distance: the mean pitch radius over the sine of the pitch angle.
+        /// </summary>
+        public override double XQL => CQL / (2.0 * Math.Sin(GQL));
+
+        /// <summary>
         /// Outer pitch diameter: the mean pitch diameter plus the face width across the pitch cone.
         /// </summary>
         public override double JEL => CQL + JRV * Math.Sin(GQL);
