@@ -315,6 +315,21 @@ namespace CALLEMEX
         public KKM JM(KKM P)
         {
             var form = new KKM(this);
+            // The material left lies inside both forms: a cut reaching past P's tip circle is kept
+            // inside it, and the tip circle runs from the centre line to where the cut crosses it.
+            GSM tip = P.BU;
+            if (tip != null && !UM && JE > tip.ER.XEY)
+            {
+                double t = BD(tip.ER.XEY);
+                double edge = double.IsNaN(t) ? double.NaN : tip.RD(VQ(t).PXET).DefaultIfEmpty(double.NaN).First();
+                if (!double.IsNaN(edge))
+                {
+                    form = VJ(new DoubleRange(t, TRange.Max));
+                    double centre = tip.ER.PXET > tip.JR.PXET ? tip.TRange.Min : tip.TRange.Max;
+                    GSM arc = tip.VJ(Math.Min(edge, centre), Math.Max(edge, centre), false);
+                    form.BU = arc.ER.PXET < arc.JR.PXET ? arc.KK() : arc;
+                }
+            }
             for (int i = 0; i < sections.Length; i++)
             {
                 if (form.sections[i] == null)
