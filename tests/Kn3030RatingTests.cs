@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace CALLEMEX.Tests
+{
+    public class Kn3030RatingTests
+    {
+        [Fact]
+        public void NewKlingelnbergSetIsRatedToKn3030()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            try
+            {
+                Console.SetOut(TextWriter.Null);
+                Program.Main(new[] { "new", "KlingelnbergSpiralBevelSetDesign", path });
+                DCU design = DCU.CreateObject(path);
+                // Both gears share the default material, which holds no hardness: case hardened, 720 HV.
+                ((WXU)design.Gears.First()).SDV.ICV = 720;
+                var rating = (CAG)((IXG)((AXG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7)).JTGT[0]).UIGT;
+
+                // 9 / 54 teeth, mean normal module 10.5 mm, mean spiral angle 30 deg: F_mt = 2 T1 / d_m1 with
+                // d_m1 = z1 m_n / cos(beta_m); K_beta = 1.5 x 1.5 (KN 3030 table 5.3, industrial use, neither gear
+                // straddle mounted); S_H = sigma_HG / sigma_H.
+                Assert.Equal(2 * 100 / (9 * 0.0105 / Math.Cos(Math.PI / 6)), rating.QPGT, 6);
+                Assert.Equal(2.25, rating.SPGT, 12);
+                Assert.Equal(rating.CNGT / rating.ZNGT, rating.XNGT, 9);
+            }
+            finally
+            {
+                File.Delete(path);
+                Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+            }
+        }
+    }
+}
