@@ -8,10 +8,11 @@ namespace CALLEMEX.GleasonCALLEMEXLink
         FaceMilling,
         FinishOnly,
         HFT,
-        OneWidth,
         PinionCutter,
-        TiltRollSkive,
         VariableProfileAngle,
         k40hP,
+        // The ISO 10300 rating (CPG) names face milling and face hobbing so.
+        OneWidth = FaceMilling,
+        TiltRollSkive = FaceHobbing,
     }
 }
