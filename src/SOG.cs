@@ -662,13 +662,15 @@ namespace CALLEMEX
 
             switch (method)
             {
-                case ConicalManufactureMethods.Pgg:
-                case ConicalManufactureMethods.Grb:
+                // The two generated and three formate methods a bevel wheel can be cut by (the
+                // hypoid-only ones throw); result-neutral: only UNG's Gear_Manual test reads ECDT.
+                case ConicalManufactureMethods.GeneratingTilt:
+                case ConicalManufactureMethods.GeneratingModifiedRoll:
                     return true;
 
-                case ConicalManufactureMethods.Ese:
-                case ConicalManufactureMethods.Hfi:
-                case ConicalManufactureMethods.Pgr:
+                case ConicalManufactureMethods.FormateTilt:
+                case ConicalManufactureMethods.FormateModifiedRoll:
+                case ConicalManufactureMethods.FormateUnModifiedRoll:
                     return false;
 
                 default:
