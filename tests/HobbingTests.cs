@@ -1,0 +1,27 @@
+using System;
+using System.Linq;
+using Xunit;
+
+namespace CALLEMEX.Tests
+{
+    public class HobbingTests
+    {
+        [Fact]
+        public void ExamplePinionHobbedByItsSuitableHobHasTheRackGeneratedRoot()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            pinion.JQET(true);
+            var hob = (VYD)pinion.DJET;
+            var cut = (FSD)pinion.WJET.UKQT;
+
+            // A rack of addendum h_aP0 cutting the normal thickness s_n at d = z mn / cos(beta) stands off by
+            // x_E mn = (s_n - pi mn / 2) / (2 tan(alpha_n)), so d_f = d - 2 (h_aP0 - x_E mn); the blank's tip
+            // circle bounds the cut flank.
+            double mn = design.UBO, d = 31 * mn / Math.Cos(25 * Math.PI / 180);
+            double shift = (cut.ReferenceCircleToothThickness - Math.PI * mn / 2) / (2 * Math.Tan(20 * Math.PI / 180));
+            Assert.Equal(d - 2 * (hob.SDL - shift), cut.RootDiameter, 9);
+            Assert.Equal(d + 2 * mn, cut.TipFormDiameter, 9);
+        }
+    }
+}
