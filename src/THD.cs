@@ -267,7 +267,7 @@ namespace CALLEMEX
         /// </summary>
         public double BWGT(double P)
         {
-            return IXMT(P, FailureModes.Bending) / NBO;
+            return IXMT(P, FailureModes.ContactStrength) / NBO;
         }
 
 
@@ -307,7 +307,7 @@ namespace CALLEMEX
         /// </summary>
         public double ZWGT(double P)
         {
-            return IXMT(P, FailureModes.Wear) / BBO;
+            return IXMT(P, FailureModes.BendingStrength) / BBO;
         }
 
 
