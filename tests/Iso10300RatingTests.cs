@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace CALLEMEX.Tests
+{
+    public class Iso10300RatingTests
+    {
+        [Fact]
+        public void NewStraightBevelSetIsRatedToIso10300MethodB1()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            var method = BQG.LYY.LZTT;
+            try
+            {
+                Console.SetOut(TextWriter.Null);
+                Program.Main(new[] { "new", "StraightBevelGearSetDesign", path });
+                DCU design = DCU.CreateObject(path);
+                BQG.LYY.LZTT = CALLEMEX.Gears.Materials.RatingMethods.ISO;
+#pragma warning disable 618
+                var material = new RZG();
+#pragma warning restore 618
+                foreach (var gear in design.Gears)
+                    gear.SDV = material;
+                ((OVU)design.OrderedMeshes.First()).DZDT = CALLEMEX.Gears.GearDesigns.Conical.LoadDistributionFactorMethods.FromTable;
+                IPG rating = ((ZAG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7).JTGT[0]).BYDT;
+                var pinion = (UNG)rating.ZKGT;
+
+                // 10 / 16 teeth, outer module 12 mm, face 20 mm at 90 deg: d_m1 = d_e1 - b sin(delta1) with
+                // tan(delta1) = 10 / 16, F_mt = 2 T1 / d_m1 (ISO 10300-1); sigma_H = sigma_H0 sqrt(K_A K_V K_Hbeta
+                // K_Halpha) (ISO 10300-2) and sigma_F = sigma_F0 K_A K_V K_Fbeta K_Falpha (ISO 10300-3), K_A = 1.
+                double dm1 = 10 * 0.012 - 0.02 * Math.Sin(Math.Atan(10.0 / 16.0));
+                Assert.Equal(2 * 100 / dm1, pinion.ACDT, 6);
+                Assert.Equal(rating.FJDT * Math.Sqrt(rating.PUV * rating.GMDT * rating.FMDT) / 1e6, rating.KJDT / 1e6, 6);
+                Assert.Equal(pinion.DVDT * rating.PUV * rating.UMDT * rating.XMDT / 1e6, pinion.GVDT / 1e6, 6);
+            }
+            finally
+            {
+                BQG.LYY.LZTT = method;
+                File.Delete(path);
+                Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+            }
+        }
+    }
+}
