@@ -260,7 +260,10 @@ namespace CALLEMEX
         /// <returns>Efficiency of this mesh</returns>
         public override double YGL(CALLEMEX.Materials.Efficiency.EfficiencyRatingMethod method, double load, GearFlanks flank)
         {
-            return 1.0 - (QTGT.GSRT.YDL * 2 / Math.Cos(GSRT.ISRT)) * load / (QTGT.GSRT.ZDL / 2) / (Math.Cos(GSRT.ISRT) * Math.Cos(QTGT.JBO));
+            // The worm driving, at the working lead angle, with the friction angle atan(load) of the
+            // coefficient of friction the mesh rating passes (the mesh's IQB): tan(y') / tan(y' + p),
+            // as QSRT (ISO/TS 14521 eta_z with the worm driving).
+            return Math.Tan(GSRT.ISRT) / Math.Tan(GSRT.ISRT + Math.Atan(load));
         }
 
         #region Private Functions
