@@ -462,6 +462,38 @@ namespace CALLEMEX
 			return objective;
 		}
 
+		/// <summary>
+		/// Designs the shaver for the gear P: the gear's module and pressure angle, the hand opposite
+		/// to the gear's so the crossed-axes angle is the difference of the helix angles, and the tip
+		/// diameter (with it the tooth count and thickness, see SolverObjective) searched about the
+		/// nominal tip so the shaved form radius is the gear's form radius and the tip clears the gear
+		/// root by TT.XDQT mn. The shaver's addendum (1 - thicknessFactor) mn is the gear's dedendum to
+		/// its form circle from its rack datum (shifted by (sn - p/2) / (2 tan an)).
+		/// </summary>
+		public override void ENV(KGM P, EZD TT, XWD GT, SBD DT, FWD UT = null)
+		{
+			UBO = P.UBO;
+			JBO = P.JBO;
+			VKJT = P.EBO ? Hand.Right : Hand.Left;
+			var gear = new ZZU(P, P.XNV);
+			double formRadius = P.QWO / 2;
+			double datumShift = (P.XNV - 0.5 * XBP.FT * P.UBO) / (2 * Math.Tan(P.JBO));
+			double thicknessFactor = 1 - ((CGM.RT(P) - P.QWO) / 2 + datumShift) / P.UBO;
+			double tipAllowance = P.TWO / 2 + TT.XDQT * P.UBO;
+			double nominal = HWO, bestTip = nominal, best = double.PositiveInfinity;
+			for (int i = 0; i <= 200; i++)
+			{
+				double tip = nominal * (0.5 + i / 200.0);
+				double value = SolverObjective(tip, thicknessFactor, formRadius, tipAllowance, formRadius, gear, DT);
+				if (value < best)
+				{
+					best = value;
+					bestTip = tip;
+				}
+			}
+			SolverObjective(bestTip, thicknessFactor, formRadius, tipAllowance, formRadius, gear, DT);
+		}
+
 		#endregion
 
 		#region Singleton Settable Fields
