@@ -5,7 +5,7 @@ using Xunit;
 
 namespace CALLEMEX.Tests
 {
-    public class Kn3030RatingTests
+    public class StartDesignRatingTests
     {
         [Fact]
         public void NewKlingelnbergSetIsRatedToKn3030()
@@ -26,6 +26,29 @@ namespace CALLEMEX.Tests
                 Assert.Equal(2 * 100 / (9 * 0.0105 / Math.Cos(Math.PI / 6)), rating.QPGT, 6);
                 Assert.Equal(2.25, rating.SPGT, 12);
                 Assert.Equal(rating.CNGT / rating.ZNGT, rating.XNGT, 9);
+            }
+            finally
+            {
+                File.Delete(path);
+                Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+            }
+        }
+
+        [Fact]
+        public void NewWormSetMeshEfficiencyIsThatOfADrivingWorm()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            try
+            {
+                Console.SetOut(TextWriter.Null);
+                Program.Main(new[] { "new", "WormSetDesign", path });
+                var rating = (IIG)DCU.CreateObject(path).CreateAnalysisResult(1450 * Math.PI / 30, 100, 1e7);
+                PIG mesh = rating.JTGT[0];
+                // One start, q = 12, friction angle 4 deg: eta = tan(gamma) / tan(gamma + rho) (ISO/TS 14521), and
+                // the energy lost is (1 - eta) of the energy the worm puts in over its cycles.
+                double leadAngle = Math.Atan(1.0 / 12), frictionAngle = 4 * Math.PI / 180;
+                Assert.Equal(Math.Tan(leadAngle) / Math.Tan(leadAngle + frictionAngle), mesh.NDV, 12);
+                Assert.Equal((1 - mesh.NDV) * 100 * 2 * Math.PI * 1e7, mesh.ZXGT, 3);
             }
             finally
             {
