@@ -3,7 +3,8 @@ using System.Linq.Expressions;
 
 namespace CALLEMEX
 {
-    // A check that a property of an owner stays at or below a limit.
+    // A check that a property of an owner is greater than a limit (JXL GT: the shaver's pointed radius
+    // beyond its tip, its tip roll length beyond a base pitch).
     public sealed class EXL<T>
     {
         public EXL(T owner, Expression<Func<T, double>> property, double value, double limit)
@@ -22,10 +23,10 @@ namespace CALLEMEX
 
         public double Limit { get; }
 
-        // The check fails: the value lies above the limit.
-        public bool DT => Value > Limit;
+        // The check fails: the value is not above the limit.
+        public bool DT => Value <= Limit;
 
-        // How far the value lies above the limit, 0 when the check holds.
-        public double UT => DT ? Value - Limit : 0;
+        // How far the value falls short of the limit, 0 when the check holds.
+        public double UT => DT ? Limit - Value : 0;
     }
 }
