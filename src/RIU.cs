@@ -58,14 +58,14 @@ namespace CALLEMEX
         /// Distance from the pinion axis of the pitch point in the section P [Length] along the face
         /// width from the reference section, towards the outer end. In the plane normal to the
         /// pinion axis, the face gear moves against the pinion as a gear whose pitch point lies at
-        /// ρ = x sin Σ / (z<sub>2</sub>/z<sub>1</sub> - cos Σ) from the pinion axis, x the distance
+        /// ρ = x sin Σ / (z<sub>2</sub>/z<sub>1</sub> + cos Σ) from the pinion axis, x the distance
         /// along the pinion axis from the crossing point of the axes; at the reference section ρ
         /// is the pinion's reference radius.
         /// </summary>
         private double SectionPitchRadius(JIU P, double TT)
         {
             double shaftAngle = QTGT.DWET;
-            return QTGT.GBO * P.SYO / 2.0 + TT * Math.Sin(shaftAngle) * P.SYO / (SYO - P.SYO * Math.Cos(shaftAngle));
+            return QTGT.GBO * P.SYO / 2.0 + TT * Math.Sin(shaftAngle) * P.SYO / (SYO + P.SYO * Math.Cos(shaftAngle));
         }
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace CALLEMEX
                     double tipDistance = pinion.TWO.Value / 2.0 + ClearanceFactor * QTGT.GBO;
                     double pitchRadius = baseRadius * baseRadius / tipDistance;
                     double shaftAngle = QTGT.DWET;
-                    undercutLimit = (pitchRadius - QTGT.GBO * pinion.SYO / 2.0) * (SYO - pinion.SYO * Math.Cos(shaftAngle)) / (pinion.SYO * Math.Sin(shaftAngle));
+                    undercutLimit = (pitchRadius - QTGT.GBO * pinion.SYO / 2.0) * (SYO + pinion.SYO * Math.Cos(shaftAngle)) / (pinion.SYO * Math.Sin(shaftAngle));
                 }
                 return new Overridable<double>(undercutLimit, innerEndOffset, innerEndOffsetSpecified);
             }
