@@ -7,12 +7,10 @@ namespace CALLEMEX.Materials
         CASTCO,
         CL,
         CM,
-        Carbonitrided,
         CarburizedSteel,
         Case,
         CaseCarbureized,
         CaseCarbureized3,
-        Case_Hardened_Wrought_Steels,
         Cast,
         CastIron,
         CastIron1,
@@ -28,7 +26,6 @@ namespace CALLEMEX.Materials
         GZ,
         General_Case_Hardened_Steels,
         General_NitridedAndNitroCarburized_Cast_Steels,
-        General_NitridedAndNitroCarburized_Forged_Steels,
         General_Non_Hardened_Steels,
         General_Through_Hardened_Steels,
         Grade_ME,
@@ -62,7 +59,6 @@ namespace CALLEMEX.Materials
         Nitrided1,
         Nitrided2,
         NitridedSteels,
-        Nitro,
         NitroCarburized,
         NitrogenousCastIron,
         Nodular,
@@ -91,6 +87,12 @@ namespace CALLEMEX.Materials
         ToughmetModII,
         TransitionalNitrided,
         TransitionalNitrided00,
-        VG
+        VG,
+        // Nitrided wrought steel [NT(nitr), NV(nitr)], as the ISO 10300-3 surface condition factor (UNG) names it.
+        General_NitridedAndNitroCarburized_Forged_Steels = Nitrided,
+        // Case hardened wrought steel [Eh], as UNG, the ISO 10300 size and work hardening factors (WPG) and the running-in allowance (CPG) name it.
+        Case_Hardened_Wrought_Steels = CarburizedSteel,
+        Nitro = CarburizedSteel,
+        Carbonitrided = CarburizedSteel,
     }
 }
