@@ -56,5 +56,32 @@ namespace CALLEMEX.Tests
                 Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
             }
         }
+
+        [Fact]
+        public void NewFaceSetHasItsUndercutLimitAndIsRated()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            try
+            {
+                Console.SetOut(TextWriter.Null);
+                Program.Main(new[] { "new", "FaceSetDesign", path });
+                var design = (TIU)DCU.CreateObject(path);
+                // 20 / 100 teeth, module 2.54 mm, 20 deg, 90 deg shafts: the face gear's inner radius is where the
+                // pinion's radius of curvature reaches r_b^2 / (r_f1 + 0.25 m), scaled by the ratio from r_1.
+                double m = 0.00254, r1 = 10 * m, rb = r1 * Math.Cos(20 * Math.PI / 180), rf = r1 - 1.25 * m;
+                Assert.Equal(50 * m + (rb * rb / (rf + 0.25 * m) - r1) * 5, design.DAGT.NZKT, 9);
+
+                var rating = (TOG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7);
+                var flanks = (TLG)rating.JTGT[0].FUV;
+                // F_t = 2 T1 / d1, and the set takes the smaller of its flanks' contact safety factors.
+                Assert.Equal(2 * 100 / (20 * m), flanks.KDUT, 6);
+                Assert.Equal(Math.Min(((OBG)flanks.ZKGT).ContactSafetyFactor, ((OBG)flanks.SKGT).ContactSafetyFactor), rating.MKGT, 9);
+            }
+            finally
+            {
+                File.Delete(path);
+                Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+            }
+        }
     }
 }
