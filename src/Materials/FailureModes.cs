@@ -11,7 +11,6 @@ namespace CALLEMEX.Materials
         BendingOneWay,
         BendingTooth,
         Bending_Reverse,
-        Bending_Root,
         Both,
         BulkTemperature,
         Contact,
@@ -125,5 +124,7 @@ namespace CALLEMEX.Materials
         [Description("StaticContact")] ContactUltimate = StaticContact,
         [Description("StaticContact")] StaticFlankPitting = StaticContact,
         [Description("StaticContact")] PittingStatic = StaticContact,
+        // The ISO 10300-3 root bending safety factor (UNG S_F) asks its rating (WPG) for Bending.
+        [Description("Bending")] Bending_Root = Bending,
     }
 }
