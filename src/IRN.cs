@@ -64,6 +64,13 @@ namespace CALLEMEX
         private double Search()
         {
             double min = range.Min, max = range.Max;
+            // A root free to lie outside the range is still looked for first between its ends.
+            if (!CM && guesses.Count == 0)
+            {
+                double fMin = Evaluate(min), fMax = Evaluate(max);
+                if (!double.IsNaN(fMin) && !double.IsNaN(fMax) && Math.Sign(fMin) != Math.Sign(fMax))
+                    return Refine(min, fMin, max, fMax);
+            }
             List<double> starts = guesses.Count > 0 ? guesses : new List<double> { 0.5 * (min + max) };
             foreach (double start in starts)
             {
