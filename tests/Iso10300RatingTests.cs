@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -10,13 +9,10 @@ namespace CALLEMEX.Tests
         [Fact]
         public void NewStraightBevelSetIsRatedToIso10300MethodB1()
         {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
             var method = BQG.LYY.LZTT;
             try
             {
-                Console.SetOut(TextWriter.Null);
-                Program.Main(new[] { "new", "StraightBevelGearSetDesign", path });
-                DCU design = DCU.CreateObject(path);
+                DCU design = StartDesignRatingTests.NewDesign("StraightBevelGearSetDesign");
                 BQG.LYY.LZTT = CALLEMEX.Gears.Materials.RatingMethods.ISO;
 #pragma warning disable 618
                 var material = new RZG();
@@ -38,8 +34,6 @@ namespace CALLEMEX.Tests
             finally
             {
                 BQG.LYY.LZTT = method;
-                File.Delete(path);
-                Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
             }
         }
     }

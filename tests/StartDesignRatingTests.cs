@@ -7,81 +7,66 @@ namespace CALLEMEX.Tests
 {
     public class StartDesignRatingTests
     {
-        [Fact]
-        public void NewKlingelnbergSetIsRatedToKn3030()
+        // Loads a new design of the kind, written through the start.
+        internal static DCU NewDesign(string kind)
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            TextWriter console = Console.Out;
             try
             {
                 Console.SetOut(TextWriter.Null);
-                Program.Main(new[] { "new", "KlingelnbergSpiralBevelSetDesign", path });
-                DCU design = DCU.CreateObject(path);
-                // Both gears share the default material, which holds no hardness: case hardened, 720 HV.
-                ((WXU)design.Gears.First()).SDV.ICV = 720;
-                var rating = (CAG)((IXG)((AXG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7)).JTGT[0]).UIGT;
-
-                // 9 / 54 teeth, mean normal module 10.5 mm, mean spiral angle 30 deg: F_mt = 2 T1 / d_m1 with
-                // d_m1 = z1 m_n / cos(beta_m); K_beta = 1.5 x 1.5 (KN 3030 table 5.3, industrial use, neither gear
-                // straddle mounted); S_H = sigma_HG / sigma_H.
-                Assert.Equal(2 * 100 / (9 * 0.0105 / Math.Cos(Math.PI / 6)), rating.QPGT, 6);
-                Assert.Equal(2.25, rating.SPGT, 12);
-                Assert.Equal(rating.CNGT / rating.ZNGT, rating.XNGT, 9);
+                Program.Main(new[] { "new", kind, path });
+                return DCU.CreateObject(path);
             }
             finally
             {
+                Console.SetOut(console);
                 File.Delete(path);
-                Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
             }
+        }
+
+        [Fact]
+        public void NewKlingelnbergSetIsRatedToKn3030()
+        {
+            DCU design = NewDesign("KlingelnbergSpiralBevelSetDesign");
+            // Both gears share the default material, which holds no hardness: case hardened, 720 HV.
+            ((WXU)design.Gears.First()).SDV.ICV = 720;
+            var rating = (CAG)((IXG)((AXG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7)).JTGT[0]).UIGT;
+
+            // 9 / 54 teeth, mean normal module 10.5 mm, mean spiral angle 30 deg: F_mt = 2 T1 / d_m1 with
+            // d_m1 = z1 m_n / cos(beta_m); K_beta = 1.5 x 1.5 (KN 3030 table 5.3, industrial use, neither gear
+            // straddle mounted); S_H = sigma_HG / sigma_H.
+            Assert.Equal(2 * 100 / (9 * 0.0105 / Math.Cos(Math.PI / 6)), rating.QPGT, 6);
+            Assert.Equal(2.25, rating.SPGT, 12);
+            Assert.Equal(rating.CNGT / rating.ZNGT, rating.XNGT, 9);
         }
 
         [Fact]
         public void NewWormSetMeshEfficiencyIsThatOfADrivingWorm()
         {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
-            try
-            {
-                Console.SetOut(TextWriter.Null);
-                Program.Main(new[] { "new", "WormSetDesign", path });
-                var rating = (IIG)DCU.CreateObject(path).CreateAnalysisResult(1450 * Math.PI / 30, 100, 1e7);
-                PIG mesh = rating.JTGT[0];
-                // One start, q = 12, friction angle 4 deg: eta = tan(gamma) / tan(gamma + rho) (ISO/TS 14521), and
-                // the energy lost is (1 - eta) of the energy the worm puts in over its cycles.
-                double leadAngle = Math.Atan(1.0 / 12), frictionAngle = 4 * Math.PI / 180;
-                Assert.Equal(Math.Tan(leadAngle) / Math.Tan(leadAngle + frictionAngle), mesh.NDV, 12);
-                Assert.Equal((1 - mesh.NDV) * 100 * 2 * Math.PI * 1e7, mesh.ZXGT, 3);
-            }
-            finally
-            {
-                File.Delete(path);
-                Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
-            }
+            var rating = (IIG)NewDesign("WormSetDesign").CreateAnalysisResult(1450 * Math.PI / 30, 100, 1e7);
+            PIG mesh = rating.JTGT[0];
+            // One start, q = 12, friction angle 4 deg: eta = tan(gamma) / tan(gamma + rho) (ISO/TS 14521), and
+            // the energy lost is (1 - eta) of the energy the worm puts in over its cycles.
+            double leadAngle = Math.Atan(1.0 / 12), frictionAngle = 4 * Math.PI / 180;
+            Assert.Equal(Math.Tan(leadAngle) / Math.Tan(leadAngle + frictionAngle), mesh.NDV, 12);
+            Assert.Equal((1 - mesh.NDV) * 100 * 2 * Math.PI * 1e7, mesh.ZXGT, 3);
         }
 
         [Fact]
         public void NewFaceSetHasItsUndercutLimitAndIsRated()
         {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
-            try
-            {
-                Console.SetOut(TextWriter.Null);
-                Program.Main(new[] { "new", "FaceSetDesign", path });
-                var design = (TIU)DCU.CreateObject(path);
-                // 20 / 100 teeth, module 2.54 mm, 20 deg, 90 deg shafts: the face gear's inner radius is where the
-                // pinion's radius of curvature reaches r_b^2 / (r_f1 + 0.25 m), scaled by the ratio from r_1.
-                double m = 0.00254, r1 = 10 * m, rb = r1 * Math.Cos(20 * Math.PI / 180), rf = r1 - 1.25 * m;
-                Assert.Equal(50 * m + (rb * rb / (rf + 0.25 * m) - r1) * 5, design.DAGT.NZKT, 9);
+            var design = (TIU)NewDesign("FaceSetDesign");
+            // 20 / 100 teeth, module 2.54 mm, 20 deg, 90 deg shafts: the face gear's inner radius is where the
+            // pinion's radius of curvature reaches r_b^2 / (r_f1 + 0.25 m), scaled by the ratio from r_1.
+            double m = 0.00254, r1 = 10 * m, rb = r1 * Math.Cos(20 * Math.PI / 180), rf = r1 - 1.25 * m;
+            Assert.Equal(50 * m + (rb * rb / (rf + 0.25 * m) - r1) * 5, design.DAGT.NZKT, 9);
 
-                var rating = (TOG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7);
-                var flanks = (TLG)rating.JTGT[0].FUV;
-                // F_t = 2 T1 / d1, and the set takes the smaller of its flanks' contact safety factors.
-                Assert.Equal(2 * 100 / (20 * m), flanks.KDUT, 6);
-                Assert.Equal(Math.Min(((OBG)flanks.ZKGT).ContactSafetyFactor, ((OBG)flanks.SKGT).ContactSafetyFactor), rating.MKGT, 9);
-            }
-            finally
-            {
-                File.Delete(path);
-                Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
-            }
+            var rating = (TOG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7);
+            var flanks = (TLG)rating.JTGT[0].FUV;
+            // F_t = 2 T1 / d1, and the set takes the smaller of its flanks' contact safety factors.
+            Assert.Equal(2 * 100 / (20 * m), flanks.KDUT, 6);
+            Assert.Equal(Math.Min(((OBG)flanks.ZKGT).ContactSafetyFactor, ((OBG)flanks.SKGT).ContactSafetyFactor), rating.MKGT, 9);
         }
     }
 }
