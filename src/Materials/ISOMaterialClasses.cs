@@ -34,8 +34,6 @@ namespace CALLEMEX.Materials
         Grade_MX,
         Grade_TCOE,
         Grade_TCOQ,
-        GreyCastIron,
-        Grey_Cast_Iron_ASTM_Class_20_35,
         Grey_Cast_Iron_ASTM_Class_40_60_Grade1,
         Grey_Cast_Iron_ASTM_Class_40_60_Grade2,
         Hardened,
@@ -94,5 +92,8 @@ namespace CALLEMEX.Materials
         Case_Hardened_Wrought_Steels = CarburizedSteel,
         Nitro = CarburizedSteel,
         Carbonitrided = CarburizedSteel,
+        // Grey cast iron [GG], as WPG (Y_X of ISO 10300-3 eq. 189) and UNG name it.
+        GreyCastIron = CastIron,
+        Grey_Cast_Iron_ASTM_Class_20_35 = CastIron,
     }
 }
