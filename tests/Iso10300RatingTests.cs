@@ -30,6 +30,9 @@ namespace CALLEMEX.Tests
                 Assert.Equal(2 * 100 / dm1, pinion.ACDT, 6);
                 Assert.Equal(rating.FJDT * Math.Sqrt(rating.PUV * rating.GMDT * rating.FMDT) / 1e6, rating.KJDT / 1e6, 6);
                 Assert.Equal(pinion.DVDT * rating.PUV * rating.UMDT * rating.XMDT / 1e6, pinion.GVDT / 1e6, 6);
+                // sigma_FP = sigma_Flim Y_ST Y_NT Y_deltarelT Y_RrelT Y_X and S_F = sigma_FP / sigma_F.
+                Assert.Equal(pinion.CPGT * pinion.CFDT * pinion.EWDT * pinion.SLDT * pinion.JFDT / 1e6, pinion.UVDT / 1e6, 6);
+                Assert.Equal(pinion.UVDT / pinion.GVDT, pinion.UKGT, 9);
             }
             finally
             {
