@@ -523,7 +523,8 @@ namespace CALLEMEX
         public virtual double SDL => UQL;
         public virtual double XQL { get; set; }
         public virtual FrontEndTypes DQL { get; set; }
-        public virtual HNU EQL { get; set; }
+        // The cutter the manufacturing config copies: the design's own cutter (Klingelnberg: its tool at the set's module).
+        public virtual HNU EQL => MQL;
         public virtual HNU MQL { get; set; }
         public double ARCT { get; set; }
         public double BQCT { get; set; }
