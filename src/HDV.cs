@@ -6,8 +6,9 @@ namespace CALLEMEX
     public abstract class HDV : Utility.DynamicReportablePropertyCached
     {
         /// <summary>
-        /// Tells the watchers that the object has changed, e.g. once new results are stored.
+        /// Tells the watchers that the object has changed, e.g. once new results are stored. The
+        /// object's own cache is left alone: its invalidation (IOO) calls this.
         /// </summary>
-        protected void BFV() => OnChanged();
+        protected void BFV() => Changed?.Invoke(this, System.EventArgs.Empty);
     }
 }
