@@ -465,10 +465,11 @@ namespace CALLEMEX
 		/// <summary>
 		/// Designs the shaver for the gear P: the gear's module and pressure angle, the hand opposite
 		/// to the gear's so the crossed-axes angle is the difference of the helix angles, and the tip
-		/// diameter (with it the tooth count and thickness, see SolverObjective) searched about the
-		/// nominal tip so the shaved form radius is the gear's form radius and the tip clears the gear
-		/// root by TT.XDQT mn. The shaver's addendum (1 - thicknessFactor) mn is the gear's dedendum to
-		/// its form circle from its rack datum (shifted by (sn - p/2) / (2 tan an)).
+		/// diameter (with it the tooth count and thickness, see SolverObjective) and the thickness
+		/// factor searched so the shaved form radius is the gear's form radius and the tip clears the
+		/// gear root by TT.XDQT mn, with a prime number of teeth: tips from half to one and a half the
+		/// nominal tip, addenda (1 - thicknessFactor) mn from the gear's dedendum to its form circle
+		/// from its rack datum (shifted by (sn - p/2) / (2 tan an)) to one module deeper.
 		/// </summary>
 		public override void ENV(KGM P, EZD TT, XWD GT, SBD DT, FWD UT = null)
 		{
@@ -480,18 +481,23 @@ namespace CALLEMEX
 			double datumShift = (P.XNV - 0.5 * XBP.FT * P.UBO) / (2 * Math.Tan(P.JBO));
 			double thicknessFactor = 1 - ((CGM.RT(P) - P.QWO) / 2 + datumShift) / P.UBO;
 			double tipAllowance = P.TWO / 2 + TT.XDQT * P.UBO;
-			double nominal = HWO, bestTip = nominal, best = double.PositiveInfinity;
-			for (int i = 0; i <= 200; i++)
+			double nominal = HWO, bestTip = nominal, bestFactor = thicknessFactor, best = double.PositiveInfinity;
+			for (int i = 0; i <= 40; i++)
 			{
-				double tip = nominal * (0.5 + i / 200.0);
-				double value = SolverObjective(tip, thicknessFactor, formRadius, tipAllowance, formRadius, gear, DT);
-				if (value < best)
+				for (int j = 0; j <= 20; j++)
 				{
-					best = value;
-					bestTip = tip;
+					double tip = nominal * (0.5 + i / 40.0), factor = thicknessFactor - j / 20.0;
+					double value = SolverObjective(tip, factor, formRadius, tipAllowance, formRadius, gear, DT);
+					// Only a prime number of teeth, as the shaver's status asks.
+					if (value < best && XBP.JT.Contains((int)SYO))
+					{
+						best = value;
+						bestTip = tip;
+						bestFactor = factor;
+					}
 				}
 			}
-			SolverObjective(bestTip, thicknessFactor, formRadius, tipAllowance, formRadius, gear, DT);
+			SolverObjective(bestTip, bestFactor, formRadius, tipAllowance, formRadius, gear, DT);
 		}
 
 		#endregion
