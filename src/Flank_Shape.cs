@@ -569,7 +569,7 @@ namespace CALLEMEX
                 if (!ET.FT("TransverseRightFlankShapeJustThisProcess", out KKM retr))
                 {
                     retr = new KKM(HU.RBO);
-                    retr.UM = HU.QBO == InternalExternalType.External;
+                    retr.UM = HU.QBO == InternalExternalType.Internal;
 
                     double initialrolloutdistance = JD.FI(XBP.FT / 2);
 
