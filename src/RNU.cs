@@ -526,7 +526,8 @@ namespace CALLEMEX
         // The cutter the manufacturing config copies: the design's own cutter (Klingelnberg: its tool at the set's module).
         public virtual HNU EQL => MQL;
         public virtual HNU MQL { get; set; }
-        public double ARCT { get; set; }
+        // Cosine and sine of the pitch angle: the pitch cone's direction in the axial section (axial, radial).
+        public double ARCT => Math.Cos(GQL);
         public double BQCT { get; set; }
         // Root angle, as the gear's kind works it out (RJL).
         public double CRCT => RJL();
@@ -537,7 +538,7 @@ namespace CALLEMEX
         public double LXKT { get; set; }
         public double RRCT { get; set; }
         public double SKCT { get; set; }
-        public double XRCT { get; set; }
+        public double XRCT => Math.Sin(GQL);
         // The gear's imported KIMoS or GEMS geometry, while its set takes imported data.
         public ImportedConicalGearGeometry OHFT { get; set; }
 
