@@ -79,5 +79,32 @@ namespace CALLEMEX.Tests
                 PLG.LYY.MJUT = methods;
             }
         }
+
+        [Fact]
+        public void ExamplePairInPlasticTakesTheVdi2736RootStress()
+        {
+            var methods = PLG.LYY.MJUT;
+            try
+            {
+                var design = (PWU)DCU.CreateObject(Example());
+                var mesh = (QYU)design.OrderedMeshes.First();
+                mesh.ITGT.OHUT = MetalPlasticType.Plastic;
+                mesh.PTGT.OHUT = MetalPlasticType.Plastic;
+                PLG.LYY.MJUT = CALLEMEX.Materials.CylindricalGearRatingMethods.Plastic;
+                var rating = (CALLEMEX.Gears.RatingVDI2736.PlasticVDI2736GearMeshSingleFlankRating)
+                    ((VLG)((YLG)design.CreateAnalysisResult(1000 * Math.PI / 30, 10, 1e7)).JTGT[0]).ISORatingForCurrentScuffingFlank;
+                var pinion = (CALLEMEX.Gears.RatingVDI2736.PlasticVDI2736GearSingleFlankRating)rating.ZKGT;
+                // VDI 2736-2: sigma_F = F_t / (b m_n) Y_Fa Y_Sa Y_eps Y_beta K_F with Y_eps = 0.25 + 0.75 / eps_alpha and
+                // Y_beta = 1 - eps_beta beta / 120 deg (eps_beta >= 1 counts as 1), K_F = 1; F_t = 2 T1 / d1.
+                double ft = 2 * 10 / (31 * design.UBO / Math.Cos(25 * Math.PI / 180));
+                Assert.Equal(ft, rating.KDUT, 9);
+                Assert.Equal(ft / (0.02 * design.UBO) * pinion.FormFactor * pinion.StressCorrectionFactor * (0.25 + 0.75 / rating.FYGT) * (1 - 25.0 / 120) / 1e6,
+                    pinion.ToothRootStress / 1e6, 6);
+            }
+            finally
+            {
+                PLG.LYY.MJUT = methods;
+            }
+        }
     }
 }
