@@ -142,7 +142,9 @@ namespace CALLEMEX
         public override double TEL(CALLEMEX.Gears.GearDesigns.Conical.ConicalManufactureMethods method)
         {
             double wheelMeanDedendum = DAGT.AQL - DAGT.BEL;
-            return VQL / (2.0 * UXCT) - wheelMeanDedendum * Math.Cos(DAGT.YEL) / Math.Tan(DAGT.RJL());
+            // The wheel's mean cone distance (mean pitch diameter / 2 sin pitch angle), as the hypoid and
+            // Klingelnberg sets take theirs, less the mean dedendum taken to the root plane.
+            return DAGT.CQL / (2.0 * DAGT.XRCT) - wheelMeanDedendum * Math.Cos(DAGT.YEL) / Math.Tan(DAGT.RJL());
         }
 
         // How the cutters are chosen.
