@@ -33,6 +33,14 @@ namespace CALLEMEX
             AM(QK.UM, QK.EM);
         }
 
+        // Its direction and curvatures are the cutter point's too, as the wheel's settings work them out.
+        protected override void CU()
+        {
+            PM();
+            EZP direction = QK.JM;
+            IM(ref direction, QK.IE, QK.PE, QK.NE);
+        }
+
         // The point in the wheel's flank chart (H, V).
         public UZP KX
         {
