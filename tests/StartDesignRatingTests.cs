@@ -68,5 +68,21 @@ namespace CALLEMEX.Tests
             Assert.Equal(2 * 100 / (20 * m), flanks.KDUT, 6);
             Assert.Equal(Math.Min(((OBG)flanks.ZKGT).ContactSafetyFactor, ((OBG)flanks.SKGT).ContactSafetyFactor), rating.MKGT, 9);
         }
+
+        [Fact]
+        public void NewSpiralBevelWheelHasItsGeneratingMachineSettings()
+        {
+            var design = (LNU)NewDesign("SpiralBevelGearSetDesign");
+            var manufacturing = (QMD)design.GetInjection(CALLEMEX.Gears.GearSetModes.BevelManufacturing);
+            var settings = (HQD)manufacturing.MIMT.LWMT.NT;
+            var wheel = manufacturing.MIMT.MFW;
+            // A generated wheel (Gleason, generating tilt): machine root angle = root angle, ratio of roll
+            // cos(delta - delta_f) / sin(delta), radial setting sqrt(A^2 + r_c^2 - 2 A r_c sin(psi)) from the mean
+            // cone distance A, the cutter radius r_c and the mean spiral angle psi.
+            double a = design.UXCT, rc = wheel.MQL.OXV, psi = design.DAGT.KDL;
+            Assert.Equal(wheel.CRCT, settings.ZT, 12);
+            Assert.Equal(Math.Cos(wheel.GQL - wheel.CRCT) / Math.Sin(wheel.GQL), settings.UG, 9);
+            Assert.Equal(Math.Sqrt(a * a + rc * rc - 2 * a * rc * Math.Sin(psi)), settings.PT, 9);
+        }
     }
 }
