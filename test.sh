@@ -8,11 +8,12 @@ if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null; then
 fi
 dotnet build tests/CALLEMEX.Tests.csproj -c Release -nologo -v q
 runner=$(find ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48 -name xunit.console.exe | head -n 1)
+log=$(mktemp)
 set +e
-xvfb-run -a mono "$runner" tests/bin/Release/net48/CALLEMEX.Tests.dll -noshadow | tee /tmp/callemex-tests.log
+xvfb-run -a mono "$runner" tests/bin/Release/net48/CALLEMEX.Tests.dll -noshadow | tee "$log"
 rc=${PIPESTATUS[0]}
 set -e
-summary=$(grep -E 'Total: [0-9]+' /tmp/callemex-tests.log | tail -n 1)
+summary=$(grep -E 'Total: [0-9]+' "$log" | tail -n 1)
 total=$(sed -E 's/.*Total: ([0-9]+).*/\1/' <<<"$summary"); failed=$(sed -E 's/.*Failed: ([0-9]+).*/\1/' <<<"$summary")
 errors=$(sed -E 's/.*Errors: ([0-9]+).*/\1/' <<<"$summary"); skipped=$(sed -E 's/.*Skipped: ([0-9]+).*/\1/' <<<"$summary")
 echo "$((total - failed - skipped)) passed, $((failed + errors)) failed, $skipped skipped"
