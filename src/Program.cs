@@ -1,8 +1,12 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Xml;
+using CALLEMEX.Gears;
+using CALLEMEX.Utility.Licensing;
 
 namespace CALLEMEX
 {
@@ -10,15 +14,23 @@ namespace CALLEMEX
     public static class Program
     {
         public const string Usage =
-            "usage: CALLEMEX.exe DESIGN.xml [COMMAND]   load a gear set design, run COMMAND on it, print its properties\n" +
+            "usage: CALLEMEX.exe DESIGN.xml [STEP ...]   load a gear set design, step from it to an object and print its properties\n" +
+            "       each STEP applies to the object reached so far, starting at the design:\n" +
+            "         LABEL        a property's label steps into its value (in a list, NAME or INDEX steps into an item);\n" +
+            "                      a button's label presses it, a drawing's label draws it\n" +
+            "         API [ARG...] a property's or method's ApiName steps into it, called with the words after it as arguments\n" +
+            "         MODE         a mode of the design (Design, MicroGeometry, BevelManufacturing, ...) steps into its injection\n" +
+            "         rate SPEED TORQUE CYCLES [SPEED TORQUE CYCLES ...]\n" +
+            "                      rates the design at the first gear's speed (rad/s), torque (N m) and load cycles;\n" +
+            "                      several load cases rate it over a duty cycle of them\n" +
             "       CALLEMEX.exe new KIND DESIGN.xml    write a new design of KIND";
 
         public static int Main(string[] args)
         {
             if (args.Length == 3 && args[0] == "new")
                 return New(args[1], args[2]);
-            if (args.Length == 1 || args.Length == 2)
-                return Show(args[0], args.Length == 2 ? args[1] : null);
+            if (args.Length > 0 && args[0] != "new")
+                return Show(args[0], args.Skip(1).ToArray());
             Console.WriteLine(Usage);
             return args.Length == 0 ? 0 : 2;
         }
@@ -53,56 +65,160 @@ namespace CALLEMEX
             return 0;
         }
 
-        private static int Show(string path, string command)
+        private static int Show(string path, string[] steps)
         {
             DCU design = DCU.CreateObject(path);
-            if (command != null)
+            if (design == null)
             {
-                // A command is a method of the design that carries an ApiName and needs no arguments.
-                MethodInfo method = design.GetType().GetMethods().FirstOrDefault(m =>
-                    m.GetCustomAttributes(typeof(WUL), true).OfType<WUL>().Any(a => a.ApiName == command) && m.GetParameters().All(p => p.IsOptional));
-                if (method == null)
-                {
-                    Console.Error.WriteLine("no command " + command + " on " + design.GetType().Name);
-                    return 2;
-                }
-                object result = method.Invoke(design, method.GetParameters().Select(p => p.DefaultValue).ToArray());
-                if (result is DCU other)
-                    design = other;
+                Console.Error.WriteLine("unknown design type in " + path + "; the kinds are: " + string.Join(", ", DCU.AllKnownElementNames.Keys));
+                return 2;
             }
-            Print(design.Name, design);
-            foreach (JCU gear in design.Gears)
-                Print(gear.Name, gear);
-            foreach (CCU mesh in design.OrderedMeshes)
-                Print(mesh.Name, mesh);
+            object item = design;
+            for (int i = 0; i < steps.Length; i++)
+            {
+                try
+                {
+                    object next = Step(item, steps, ref i);
+                    if (next == null)
+                    {
+                        Console.Error.WriteLine("no step " + steps[i] + " on " + Name(item) + "; what can follow: " + string.Join(", ", Steps(item)));
+                        return 2;
+                    }
+                    item = next;
+                }
+                catch (Exception e) when (e is TargetInvocationException || e is LicensingException || e is InvalidOperationException || e is FormatException)
+                {
+                    Console.Error.WriteLine(steps[i] + ": " + (e.InnerException ?? e).Message);
+                    return 1;
+                }
+            }
+            Print(Name(item), item, "", new List<object>());
             return 0;
         }
 
         private static SFL Label(PropertyInfo property) => property.GetCustomAttributes(typeof(SFL), true).OfType<SFL>().FirstOrDefault();
 
-        // Prints the SFL-labelled properties of an object; those tied to licensed features show only when licensed.
-        private static void Print(string title, object item)
+        private static string Api(MemberInfo member) =>
+            member.GetCustomAttributes(true).Select(a => a is WUL w ? w.ApiName ?? member.Name : a is YUL y ? y.ApiName ?? member.Name : null).FirstOrDefault(n => n != null);
+
+        private static IEnumerable<PropertyInfo> Labelled(object item) =>
+            item.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => Label(p) != null && p.GetIndexParameters().Length == 0);
+
+        private static string Name(object item) => item.GetType().GetProperties().FirstOrDefault(p => p.Name == "Name" && p.PropertyType == typeof(string))?.GetValue(item) as string ?? item.GetType().Name;
+
+        private static bool IsButton(object value) => value is AOV || value is JOV;
+
+        // What can follow at an object: its labels and API names, its items when it is a list, and the design's modes and rating.
+        private static IEnumerable<string> Steps(object item) =>
+            Labelled(item).Select(p => Label(p).Name).Concat(item.GetType().GetMembers().Select(Api).Where(n => n != null))
+                .Concat(item is IEnumerable list && !(item is string) ? list.Cast<object>().Select((x, n) => n + " " + Name(x)) : Enumerable.Empty<string>())
+                .Concat(item is DCU ? Enum.GetNames(typeof(GearSetModes)).Concat(new[] { "rate" }) : Enumerable.Empty<string>()).Distinct();
+
+        // Applies the step at steps[i] to the item, taking the words it needs, and returns what it reaches, or null when it is not known.
+        private static object Step(object item, string[] steps, ref int i)
         {
-            Console.WriteLine("[" + title + "]");
-            foreach (PropertyInfo property in item.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            string step = steps[i];
+            if (item is DCU design && step == "rate")
+            {
+                var cases = new List<CXG>();
+                for (; i + 3 < steps.Length && double.TryParse(steps[i + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out _); i += 3)
+                    cases.Add(design.CreateAnalysisResult(Number(steps[i + 1]), Number(steps[i + 2]), Number(steps[i + 3])));
+                if (cases.Count < 2)
+                    return cases.FirstOrDefault();
+                UXG dutyCycle = design.EHL("Duty Cycle");
+                cases.ForEach(dutyCycle.CXGT);
+                return dutyCycle;
+            }
+            if (item is DCU && Enum.IsDefined(typeof(GearSetModes), step))
+                return ((DCU)item).GetInjection((GearSetModes)Enum.Parse(typeof(GearSetModes), step));
+            if (item is IEnumerable items && !(item is string))
+            {
+                object[] all = items.Cast<object>().ToArray();
+                object found = all.FirstOrDefault(x => Name(x) == step) ?? (int.TryParse(step, out int index) && index >= 0 && index < all.Length ? all[index] : null);
+                if (found != null)
+                    return found;
+            }
+            PropertyInfo property = Labelled(item).FirstOrDefault(p => Label(p).Name == step) ?? item.GetType().GetProperties().FirstOrDefault(p => Api(p) == step);
+            if (property != null)
             {
                 SFL label = Label(property);
-                if (label == null || property.GetIndexParameters().Length > 0 || typeof(AOV).IsAssignableFrom(property.PropertyType))
+                if (label != null && label.Features.Length > 0 && !label.Features.Any(feature => WOL.CT(feature)))
+                    throw new LicensingException(label.Features[0]);
+                object value = property.GetValue(item);
+                if (value is AOV button)
+                    button.Perform();
+                else if (value is JOV command)
+                    command.Action(null);
+                else
+                    return value is Func<object> drawing ? drawing() : value;
+                return item;
+            }
+            foreach (MethodInfo method in item.GetType().GetMethods().Where(m => Api(m) == step).OrderByDescending(m => m.GetParameters().Length))
+            {
+                int next = i;
+                var arguments = new List<object>();
+                foreach (ParameterInfo parameter in method.GetParameters())
+                {
+                    object argument = next + 1 < steps.Length ? Argument(steps[next + 1], parameter.ParameterType) : null;
+                    if (argument == null && !parameter.IsOptional)
+                        break;
+                    arguments.Add(argument ?? parameter.DefaultValue);
+                    next += argument == null ? 0 : 1;
+                }
+                if (arguments.Count < method.GetParameters().Length)
                     continue;
+                i = next;
+                object result = method.Invoke(item, arguments.ToArray());
+                return method.ReturnType == typeof(void) ? item : result;
+            }
+            return null;
+        }
+
+        private static double Number(string word) => double.Parse(word, NumberStyles.Float, CultureInfo.InvariantCulture);
+
+        // A word as a value of the type, or null when it is none.
+        private static object Argument(string word, Type type)
+        {
+            try
+            {
+                return type.IsEnum ? Enum.Parse(type, word) : Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
+            }
+            catch (Exception e) when (e is FormatException || e is InvalidCastException || e is ArgumentException || e is OverflowException)
+            {
+                return null;
+            }
+        }
+
+        // Prints the SFL-labelled properties of an object; those tied to licensed features show only when licensed. A property whose value
+        // is itself such an object, or a list of them, is printed under its label, each object once; buttons print as [button].
+        private static void Print(string title, object item, string indent, List<object> printed)
+        {
+            Console.WriteLine(indent + "[" + title + "]");
+            printed.Add(item);
+            if (!Labelled(item).Any())
+                Console.WriteLine(indent + "  " + Text(item));
+            foreach (PropertyInfo property in Labelled(item))
+            {
+                SFL label = Label(property);
                 if (label.Features.Length > 0 && !label.Features.Any(feature => WOL.CT(feature)))
                     continue;
-                string text;
+                object value;
                 try
                 {
-                    object value = property.GetValue(item);
-                    text = value is IEnumerable list && !(value is string) ? list.Cast<object>().Count() + " items" : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+                    value = property.GetValue(item);
                 }
                 catch (TargetInvocationException e)
                 {
-                    text = "(" + e.InnerException?.Message + ")";
+                    value = "(" + e.InnerException?.Message + ")";
                 }
-                Console.WriteLine("  " + label.Name + (string.IsNullOrEmpty(label.Symbol) ? "" : " [" + label.Symbol + "]") + " = " + text);
+                Console.WriteLine(indent + "  " + label.Name + (string.IsNullOrEmpty(label.Symbol) ? "" : " [" + label.Symbol + "]") + " = " + (IsButton(value) ? "[button]" : Text(value)));
+                foreach (object inner in value is IEnumerable list && !(value is string) ? list.Cast<object>() : new[] { value })
+                    if (inner != null && !IsButton(inner) && Labelled(inner).Any() && !printed.Any(x => ReferenceEquals(x, inner)))
+                        Print(Name(inner), inner, indent + "    ", printed);
             }
         }
+
+        private static string Text(object value) =>
+            value is IEnumerable list && !(value is string) ? list.Cast<object>().Count() + " items" : Convert.ToString(value, CultureInfo.InvariantCulture);
     }
 }

@@ -24,14 +24,14 @@ namespace CALLEMEX.Tests
             return output.ToString();
         }
 
-        // Writes a new design of the kind through the start, loads it back and returns what it prints.
-        private static string NewAndShown(string kind)
+        // Writes a new design of the kind through the start, loads it back, takes the steps and returns what it prints.
+        private static string NewAndShown(string kind, params string[] steps)
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
             try
             {
                 Run("new", kind, path);
-                return Run(path);
+                return Run(new[] { path }.Concat(steps).ToArray());
             }
             finally
             {
@@ -64,6 +64,22 @@ namespace CALLEMEX.Tests
             Assert.Equal(d * Math.Cos(transverse), Printed(output, "Base Diameter [d<sub>b</sub>]"), 12);
             Assert.Equal((involute(working) - involute(transverse)) * 72 / (2 * Math.Tan(pressureAngle)),
                 Printed(output, "Sum of Profile Shift Coefficients [&Sigma;x]"), 9);
+        }
+
+        [Fact]
+        public void NewCylindricalPairIsRatedOverADutyCycleAndItsFaceWidthIsSetForTheSafetyFactors()
+        {
+            string output = NewAndShown("CylindricalGearPairDesign", "rate", "104.72", "100", "1e7", "157", "50", "1e8",
+                "Set Face Widths For Specified Safety Factors");
+            // The button narrows the set's face width b; the first load case's pinion then has the nominal root stress
+            // sigma_F0 = F_t / (b m_n) Y_F Y_S Y_beta (ISO 6336-3), F_t = 2 T / d, Y_beta = 1 - eps_beta beta / 120 deg,
+            // eps_beta = b sin(beta) / (pi m_n).
+            double module = Printed(output, "Normal Module [m<sub>n</sub>]"), b = Printed(output, "Face Width");
+            double helix = 25 * Math.PI / 180, d = 31 * module / Math.Cos(helix);
+            double helixFactor = 1 - b * Math.Sin(helix) / (Math.PI * module) * 25 / 120;
+            Assert.InRange(b, 0.001, 0.019);
+            Assert.Equal(2 * 100 / d / (b * module) * Printed(output, "Form Factor [Y<sub>F</sub>]") * Printed(output, "Stress Correction Factor [Y<sub>S</sub>]") * helixFactor,
+                Printed(output, "Nominal Tooth Root Stress [&sigma;<sub>F0</sub>]"), 3);
         }
 
         [Fact]
