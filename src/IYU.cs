@@ -124,3 +124,144 @@ namespace CALLEMEX {
             => new AOV[] { ZIFT };
     }
 }
+
+namespace CALLEMEX
+{
+	using System;
+	using System.Collections.Generic;
+	using System.ComponentModel;
+	using System.Linq;
+	using CALLEMEX.Geometry.TwoD;
+	using CALLEMEX.Gears.GearDesigns.Cylindrical;
+	using CALLEMEX.Gears.Manufacturing.Cylindrical;
+	using CALLEMEX.MastaAPIUtility;
+	using CALLEMEX.Materials;
+	using CALLEMEX.MathUtility;
+	using CALLEMEX.Utility;
+	using CALLEMEX.Utility.Property;
+	using CALLEMEX.Utility.Translation;
+
+	[Description("Gear Set FCA Import Setup")]
+	public sealed class LYU : HDV
+	{
+		#region Fields
+		private readonly PWU gearSet;
+		private readonly IReadOnlyList<IYU> gears;
+		#endregion
+		#region Constructors
+		public LYU(PWU set)
+		{
+			gearSet = set;
+
+			var name = "FCA Import Manufacturing Configuration";
+			// When the set's flag is on, the default name is passed through the same transform
+			// with the set's value. Otherwise the plain default name is used.
+			UPFT = gearSet.CXCT ? name.CU(gearSet.KSV) : name;
+			gears = gearSet.NTGT.Select(gear => new IYU(gear)).ToList();
+		}
+		#endregion
+		#region Properties
+		private static readonly TranslatableString0Parameters EmptyNameError = "Cannot create a manufacturing configuration with an empty name";
+		private string configurationName;
+		[SFL("Name")]
+		public string UPFT
+		{
+			get => configurationName;
+			set => configurationName = value;
+		}
+		public IReadOnlyList<IYU> NTGT => gears;
+		[NamedObjectList("Meshes")]
+		public IReadOnlyList<QYU> JTGT => gearSet.MWRT;
+
+		public override string Name => gearSet.Name + " FCA Import Setup";
+
+		protected override void updateStatus(HAL status)
+		{
+			base.updateStatus(status);
+			// A blank or whitespace-only name is reported as an error. Creating a configuration
+			// needs a name.
+			if (string.IsNullOrWhiteSpace(UPFT))
+			{
+				PXL.ET(status, EmptyNameError);
+			}
+		}
+
+		/// <summary>
+		/// Status from the base owners, every gear entry and every mesh is reported together with
+		/// this setup's own status.
+		/// </summary>
+		public override IEnumerable<HHV> RelatedStatusOwners
+		{
+			get
+			{
+				foreach (var owner in base.RelatedStatusOwners)
+				{
+					yield return owner;
+				}
+
+				foreach (var owner in NTGT)
+				{
+					yield return owner;
+				}
+
+				foreach (var owner in JTGT)
+				{
+					yield return owner;
+				}
+			}
+		}
+		[SFL("Status")]
+		[FVV]
+		public HAL MPFT => base.Status;
+		#endregion
+
+		#region Methods
+		/// <summary>
+		/// The call that follows the try must always run, even if switching a gear to basic rack
+		/// geometry or the second set-wide step throws.
+		/// </summary>
+		public void EPFT()
+		{
+			try
+			{
+				gearSet.KWRT();
+
+				foreach (var gear in gearSet.NTGT)
+				{
+					gear.PYFT = GeometrySpecificationType.BasicRack;
+				}
+				gearSet.DRFT();
+			}
+			finally
+			{
+				gearSet.RWRT(false);
+			}
+		}
+		/// <summary>
+		/// The configuration is created once and shared by every gear. All gears are populated
+		/// first, and only then does any gear start using it as geometry, so no gear switches to a
+		/// configuration that other gears have not yet filled.
+		/// </summary>
+		public void JPFT(TaskProgress progress)
+		{
+			var configuration = gearSet.HRFT(UPFT);
+			using (var creatingTask = progress.CreateNewTask("Creating " + UPFT + " for " + gearSet.Name, NTGT.Count))
+			{
+				foreach (var gear in NTGT)
+				{
+					gear.HPFT(configuration);
+					creatingTask.IncrementProgress();
+				}
+			}
+			using (var usingTask = progress.CreateNewTask("Starting to use " + UPFT + " as geometry", NTGT.Count))
+			{
+				foreach (var gear in NTGT)
+				{
+					gear.TPFT(configuration);
+					usingTask.IncrementProgress();
+				}
+			}
+		}
+		#endregion
+	}
+}

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using CALLEMEX.Gears.Manufacturing.Cylindrical;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.Utility.Property;
@@ -169,33 +167,6 @@ namespace CALLEMEX
                     yield return () => EIJT;
                 }
             }
-        }
-
-        // A hob read from a tool data file: each line holds a saved name and its value.
-        public static VYD DPJT(MCV P)
-        {
-#pragma warning disable CS0618
-            var hob = new VYD();
-#pragma warning restore CS0618
-            var fields = new List<FieldInfo>();
-            for (Type type = typeof(VYD); type != null; type = type.BaseType)
-                fields.AddRange(type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly));
-            foreach (string line in P.Lines)
-            {
-                string[] parts = line.Split(new[] { '=', '\t', ',' }, 2);
-                if (parts.Length != 2)
-                    continue;
-                string name = parts[0].Trim();
-                FieldInfo field = fields.FirstOrDefault(f => f.GetCustomAttribute<BJV>()?.Name == name);
-                if (field == null)
-                    continue;
-                string text = parts[1].Trim();
-                if (field.FieldType.IsEnum)
-                    field.SetValue(hob, Enum.Parse(field.FieldType, text));
-                else if (field.FieldType == typeof(int) || field.FieldType == typeof(double) || field.FieldType == typeof(bool))
-                    field.SetValue(hob, Convert.ChangeType(text, field.FieldType, CultureInfo.InvariantCulture));
-            }
-            return hob;
         }
     }
 }
