@@ -7,27 +7,27 @@ namespace CALLEMEX
    /// defaults to null or zero.
    /// </summary>
    [Description("Simple Tooth")]
-   public sealed class SimpleTooth
+   public sealed class PCD
    {
       #region Fields
 
-      private Machining machining;
-      private IGeometryString firstFlank;
-      private IGeometryString secondFlank;
-      private IGeometryString firstReference;
-      private IGeometryString secondReference;
-      private IGeometryString geometry;
-      private TransformationMatrix positioning;
+      private UNM machining;
+      private GSM firstFlank;
+      private GSM secondFlank;
+      private GSM firstReference;
+      private GSM secondReference;
+      private GSM geometry;
+      private KGE positioning;
       private int subOrder;
       /// <summary>
-      /// Sort key: tooth index within a turn plus turn index times tooth count; SubOrder breaks
+      /// Sort key: tooth index within a turn plus turn index times tooth count; PT breaks
       /// ties.
       /// </summary>
       private int order;
       #endregion
 
       #region Constructors
-      public SimpleTooth()
+      public PCD()
       {
       }
       #endregion
@@ -35,7 +35,7 @@ namespace CALLEMEX
 
 
       #region Properties
-      public Machining Machining
+      public UNM RT
       {
          get
          {
@@ -46,7 +46,7 @@ namespace CALLEMEX
             this.machining = value;
          }
       }
-      public IGeometryString FirstFlank
+      public GSM KT
       {
          get
          {
@@ -57,7 +57,7 @@ namespace CALLEMEX
             this.firstFlank = value;
          }
       }
-      public IGeometryString SecondFlank
+      public GSM CT
       {
          get
          {
@@ -68,7 +68,7 @@ namespace CALLEMEX
             this.secondFlank = value;
          }
       }
-      public IGeometryString FirstReference
+      public GSM FT
       {
          get
          {
@@ -79,7 +79,7 @@ namespace CALLEMEX
             this.firstReference = value;
          }
       }
-      public IGeometryString SecondReference
+      public GSM XT
       {
          get
          {
@@ -90,7 +90,7 @@ namespace CALLEMEX
             this.secondReference = value;
          }
       }
-      public IGeometryString Geometry
+      public GSM AT
       {
          get
          {
@@ -101,7 +101,7 @@ namespace CALLEMEX
             this.geometry = value;
          }
       }
-      public TransformationMatrix Positioning
+      public KGE IT
       {
          get
          {
@@ -112,7 +112,7 @@ namespace CALLEMEX
             this.positioning = value;
          }
       }
-      public int SubOrder
+      public int PT
       {
          get
          {
@@ -123,7 +123,7 @@ namespace CALLEMEX
             this.subOrder = value;
          }
       }
-      public int Order
+      public int NT
       {
          get
          {

@@ -21,7 +21,7 @@ namespace CALLEMEX
       private readonly WormGeometryIterationSet iterationSettings;
       private readonly double handSign;
       private Worm worm;
-      private readonly List<SimpleTooth> teeth;
+      private readonly List<PCD> teeth;
       #endregion
 
       #region Constructor
@@ -48,7 +48,7 @@ namespace CALLEMEX
       /// <summary>
       /// Holds an already generated, ordered tooth list; only the generators use it.
       /// </summary>
-      private WormGeometry(Worm worm, List<SimpleTooth> teeth)
+      private WormGeometry(Worm worm, List<PCD> teeth)
       {
          this.Worm = worm;
          this.teeth = teeth;
@@ -71,7 +71,7 @@ namespace CALLEMEX
          }
       }
 
-      public List<SimpleTooth> Teeth
+      public List<PCD> Teeth
       {
          get
          {
@@ -83,7 +83,7 @@ namespace CALLEMEX
       /// Whole turns only: count below the tooth count yields no teeth, and any remainder is
       /// dropped.
       /// </summary>
-      public List<SimpleTooth> ToothGeneration(int count)
+      public List<PCD> ToothGeneration(int count)
       {
          WormGeometry geometry;
          if (this.useIterationSettings)
@@ -94,7 +94,7 @@ namespace CALLEMEX
          {
             geometry = GenerateNominal(count, this.Worm);
          }
-         List<SimpleTooth> result = geometry.Teeth;
+         List<PCD> result = geometry.Teeth;
          return result;
       }
 
@@ -104,7 +104,7 @@ namespace CALLEMEX
       /// </summary>
       public WormGeometry GenerateWithIterationSettings(int count, Worm worm)
       {
-         List<SimpleTooth> generated = new List<SimpleTooth>();
+         List<PCD> generated = new List<PCD>();
          WormTooth cutterTooth = new WormTooth(worm, this.iterationSettings);
          Machining whole = cutterTooth.WholeMachining();
          Machining firstFlank = cutterTooth.FirstFlankMachining();
@@ -149,18 +149,18 @@ namespace CALLEMEX
                IGeometryString toothSecondFlank = GeometryString.Combine(secondFlankGeometry.Curves.Select(curve => curve.Transform(move)));
                IGeometryString toothFirstReference = GeometryString.Combine(firstReferenceGeometry.Curves.Select(curve => curve.Transform(move)));
                IGeometryString toothSecondReference = GeometryString.Combine(secondReferenceGeometry.Curves.Select(curve => curve.Transform(move)));
-               SimpleTooth simpleTooth = new SimpleTooth();
+               PCD simpleTooth = new PCD();
                Machining machining = new Machining(toothGeometry, cutterTooth.Positioning(parameter));
-               simpleTooth.Positioning = cutterTooth.Positioning(parameter);
-               simpleTooth.Geometry = toothGeometry;
-               simpleTooth.Machining = machining;
-               simpleTooth.FirstFlank = toothFirstFlank;
-               simpleTooth.SecondFlank = toothSecondFlank;
-               simpleTooth.SubOrder = 0;
+               simpleTooth.IT = cutterTooth.Positioning(parameter);
+               simpleTooth.AT = toothGeometry;
+               simpleTooth.RT = machining;
+               simpleTooth.KT = toothFirstFlank;
+               simpleTooth.CT = toothSecondFlank;
+               simpleTooth.PT = 0;
                // The cast is exact because positions are whole-number turn indices.
-               simpleTooth.Order = i + (int)position * cutterTooth.ToothCount;
-               simpleTooth.SecondReference = toothSecondReference;
-               simpleTooth.FirstReference = toothFirstReference;
+               simpleTooth.NT = i + (int)position * cutterTooth.ToothCount;
+               simpleTooth.XT = toothSecondReference;
+               simpleTooth.FT = toothFirstReference;
                lock (generated)
                {
                   generated.Add(simpleTooth);
@@ -168,7 +168,7 @@ namespace CALLEMEX
             }
          }, true);
 
-         List<SimpleTooth> ordered = generated.OrderBy(t => t.Order).ThenBy(t => t.SubOrder).ToList();
+         List<PCD> ordered = generated.OrderBy(t => t.NT).ThenBy(t => t.PT).ToList();
          return new WormGeometry(worm, ordered);
       }
 
@@ -177,7 +177,7 @@ namespace CALLEMEX
       /// </summary>
       public WormGeometry GenerateNominal(int count, Worm worm)
       {
-         List<SimpleTooth> generated = new List<SimpleTooth>();
+         List<PCD> generated = new List<PCD>();
          WormTooth cutterTooth = new WormTooth(worm);
          Machining whole = cutterTooth.WholeMachining();
          Machining firstFlank = cutterTooth.FirstFlankMachining();
@@ -212,17 +212,17 @@ namespace CALLEMEX
                IGeometryString toothSecondFlank = GeometryString.Combine(secondFlankGeometry.Curves.Select(curve => curve.Transform(move)));
                IGeometryString toothFirstReference = GeometryString.Combine(firstReferenceGeometry.Curves.Select(curve => curve.Transform(move)));
                IGeometryString toothSecondReference = GeometryString.Combine(secondReferenceGeometry.Curves.Select(curve => curve.Transform(move)));
-               SimpleTooth simpleTooth = new SimpleTooth();
+               PCD simpleTooth = new PCD();
                Machining machining = new Machining(toothGeometry, cutterTooth.Positioning(parameter));
-               simpleTooth.Positioning = cutterTooth.Positioning(parameter);
-               simpleTooth.Geometry = toothGeometry;
-               simpleTooth.Machining = machining;
-               simpleTooth.FirstFlank = toothFirstFlank;
-               simpleTooth.SecondFlank = toothSecondFlank;
-               simpleTooth.SubOrder = 0;
-               simpleTooth.Order = i + (int)position * cutterTooth.ToothCount;
-               simpleTooth.SecondReference = toothSecondReference;
-               simpleTooth.FirstReference = toothFirstReference;
+               simpleTooth.IT = cutterTooth.Positioning(parameter);
+               simpleTooth.AT = toothGeometry;
+               simpleTooth.RT = machining;
+               simpleTooth.KT = toothFirstFlank;
+               simpleTooth.CT = toothSecondFlank;
+               simpleTooth.PT = 0;
+               simpleTooth.NT = i + (int)position * cutterTooth.ToothCount;
+               simpleTooth.XT = toothSecondReference;
+               simpleTooth.FT = toothFirstReference;
                lock (generated)
                {
                   generated.Add(simpleTooth);
@@ -231,7 +231,7 @@ namespace CALLEMEX
          }, true);
 
          // Sorting restores a fixed order that the parallel loop does not give.
-         List<SimpleTooth> ordered = generated.OrderBy(t => t.Order).ThenBy(t => t.SubOrder).ToList();
+         List<PCD> ordered = generated.OrderBy(t => t.NT).ThenBy(t => t.PT).ToList();
          return new WormGeometry(worm, ordered);
       }
 
