@@ -27,6 +27,8 @@ namespace CALLEMEX
         // The title a value is shown under: its description.
         public static string GetTitle<T>(this T P) where T : struct, Enum => JMV.ZT(P);
 
+        public static string ToName<T>(this T P) where T : struct, Enum => JMV.ZT(P);
+
         public static Exception UnexpectedValue<T>(T P) => JMV.EG(P);
 
         public static Exception UnexpectedValueException<T>(T P) => JMV.EG(P);

@@ -16,6 +16,13 @@ namespace CALLEMEX
 
         public TKG Gear => RIV;
 
+        // The flank that the modifications read their sense from: a profile runs from the root
+        // form (0) to the tip form (1) on either flank, as the gear's mirror copy of a flank keeps
+        // its profile modification unchanged (JQM).
+        public FlankMicroGeometry Flank => this;
+
+        public double DirectionFactor => 1;
+
         public string SummaryText => CGV;
 
         public MicroGeometryInputTypes InputType
@@ -28,7 +35,7 @@ namespace CALLEMEX
 
         public string ProfileMeasurementTitle => DGV;
 
-        // The profile measurement at a roll parameter (0 at the tip, 1 at the root).
+        // The profile measurement at a roll parameter.
         public double ConvertFromProfileFactor(double factor) => HGV(factor);
 
         // The roll parameter of a profile measurement, found by bisection between tip and root.

@@ -118,6 +118,8 @@ namespace CALLEMEX
 
         public WXL AddError(ITranslatableString0Parameters message) => ET(message);
 
+        public WXL Add(TranslatableString5Parameters message, object p0, object p1, object p2, object p3, object p4) => AddWarning(new TranslatableString0Parameters(message.Format(p0, p1, p2, p3, p4)));
+
         public WXL AddInfo(ITranslatableString0Parameters message) => HVY(StatusItemSeverity.Information, message);
 
         public WXL AddInfo(ITranslatableString1Parameter message, object parameter) => AddInfo(new TranslatableString0Parameters(message.Format(parameter)));

@@ -36,6 +36,8 @@ namespace CALLEMEX
 
         public static QTV GetTopLevelNode(XmlDocument P) => QTV.For(P);
 
+        public static QTV DataService(this XmlDocument P) => QTV.For(P);
+
         public static void NT(this XmlElement P, string TT, object GT)
         {
             string text = Format(GT);

@@ -18,7 +18,7 @@ namespace CALLEMEX
 	/// Profile modification defined by main profile, tip and root reliefs or by measured data
 	/// </summary>
 	[System.ComponentModel.Description("Profile Modification")]
-	public abstract class ProfileModification
+	public abstract class VCG
 		: FlankModification
 	{
 		#region Constants
@@ -125,7 +125,7 @@ namespace CALLEMEX
 		/// <summary>
 		/// Create a new modification
 		/// </summary>
-		protected ProfileModification(FlankMicroGeometry P)
+		protected VCG(FlankMicroGeometry P)
 			: base(P)
 		{
 		}
@@ -133,7 +133,7 @@ namespace CALLEMEX
 		/// <summary>
 		/// Create a new modification
 		/// </summary>
-		protected ProfileModification(FlankMicroGeometry P, ToleranceType TT)
+		protected VCG(FlankMicroGeometry P, ToleranceType TT)
 			: base(P)
 		{
 			evaluationLowerLimitLocation = TT.LowerEvaluationBoundaryLimit;
@@ -153,22 +153,11 @@ namespace CALLEMEX
 		/// <summary>
 		/// Local XML load operation
 		/// </summary>
-		protected ProfileModification(XmlElement P, FlankMicroGeometry TT)
+		protected VCG(XmlElement P, FlankMicroGeometry TT)
 			: base(P, TT)
 		{
-			// Set defaults for new properties introduced in later versions, in case some values are missing from the file
-			evaluationLowerLimitLocationForZeroRootRelief = LocationOfEvaluationLowerLimit.RootForm;
-			evaluationUpperLimitFactor = 1;
-			evaluationUpperLimitFactorForZeroTipRelief = 1;
-			evaluationUpperLimitLocationForZeroTipRelief = LocationOfEvaluationUpperLimit.TipForm;
-			linearRootReliefStartFactor = 0.1;
-			parabolicRootReliefStartFactor = 0.1;
-			linearTipReliefStartFactor = 0.9;
-			parabolicTipReliefStartFactor = 0.9;
-			tipReliefStartLocation = LocationOfTipReliefEvaluation.UserSpecified;
-			rootReliefStartLocation = LocationOfRootReliefEvaluation.UserSpecified;
-			barrellingPeakPoint = 0.5;
-
+			// The defaults of properties introduced in later versions, for files that miss them, are
+			// the fields' initial values: the base constructor has read the file over them.
 			if (!IsValidFactor(evaluationUpperLimitFactor))
 				evaluationUpperLimitFactor = 1;
 			if (!IsValidFactor(evaluationLowerLimitFactor))
@@ -250,6 +239,113 @@ namespace CALLEMEX
 				}
 			}
 		}
+
+		/// <summary>
+		/// Create a modification on a flank given as its micro geometry, as the derived classes do
+		/// </summary>
+		protected VCG(CCG P)
+			: this((FlankMicroGeometry)P)
+		{
+		}
+
+		protected VCG(XmlElement P, CCG TT)
+			: this(P, (FlankMicroGeometry)TT)
+		{
+		}
+
+		#endregion
+
+		#region Names the program's callers use
+
+		public static double JFG => MeasuredDataTolerance;
+
+		public static bool KEGT(double P) => IsValidFactor(P);
+
+		public double KMGT { get => RootRollLowerEvaluationLimit; set => RootRollLowerEvaluationLimit = value; }
+
+		public double CMGT { get => TipRollUpperEvaluationLimit; set => TipRollUpperEvaluationLimit = value; }
+
+		public double SUGT { get => LinearRelief; set => LinearRelief = value; }
+
+		public double DJGT { get => BarrellingRelief; set => BarrellingRelief = value; }
+
+		public double EJGT { get => LinearTipRelief; set => LinearTipRelief = value; }
+
+		public double UJGT { get => LinearRootRelief; set => LinearRootRelief = value; }
+
+		public double JJGT { get => ParabolicTipRelief; set => ParabolicTipRelief = value; }
+
+		public double MJGT { get => ParabolicRootRelief; set => ParabolicRootRelief = value; }
+
+		/// <summary>
+		/// Diameters of the starts of the linear and parabolic tip and root reliefs
+		/// </summary>
+		public double JRAT { get => Owner.EGV(RollDistanceEndFactorOfLinearTipRelief); set => RollDistanceEndFactorOfLinearTipRelief = Owner.JGV(value); }
+
+		public double MRAT { get => Owner.EGV(RollDistanceStartFactorOfLinearRelief); set => RollDistanceStartFactorOfLinearRelief = Owner.JGV(value); }
+
+		public double XRAT { get => Owner.EGV(RollDistanceEndFactorOfParabolicTipRelief); set => RollDistanceEndFactorOfParabolicTipRelief = Owner.JGV(value); }
+
+		public double ERAT { get => Owner.EGV(RollDistanceStartFactorOfParabolicRelief); set => RollDistanceStartFactorOfParabolicRelief = Owner.JGV(value); }
+
+		/// <summary>
+		/// Roll distances of the starts of the linear and parabolic tip reliefs
+		/// </summary>
+		public double YQAT { get => Owner.HGV(RollDistanceEndFactorOfLinearTipRelief); set => RollDistanceEndFactorOfLinearTipRelief = Owner.TGV(value); }
+
+		public double HRAT { get => Owner.HGV(RollDistanceEndFactorOfParabolicTipRelief); set => RollDistanceEndFactorOfParabolicTipRelief = Owner.TGV(value); }
+
+		public LocationOfRootReliefEvaluation SEGT { get => RootReliefEvaluationLocation; set => RootReliefEvaluationLocation = value; }
+
+		/// <summary>
+		/// Root relief evaluation diameter as calculated, and as estimated by an older version
+		/// </summary>
+		public double YRAT { get; set; } = double.NaN;
+
+		public double RRAT { get; set; } = double.NaN;
+
+		public bool XMGT { get => UseMeasuredData; set => UseMeasuredData = value; }
+
+		/// <summary>
+		/// Roll distances of the evaluation range
+		/// </summary>
+		public DoubleRange XQAT
+		{
+			get
+			{
+				double lower = Owner.HGV(RootRollLowerEvaluationLimit), upper = Owner.HGV(TipRollUpperEvaluationLimit);
+				return new DoubleRange(Math.Min(lower, upper), Math.Max(lower, upper));
+			}
+		}
+
+		public CEN AMGT => MeasurementDefinition;
+
+		/// <summary>
+		/// Use measured data, when there is any, in place of the specified modification
+		/// </summary>
+		public void OQGT(CEN P)
+		{
+			if (P == null)
+				return;
+			var curve = new ModificationCurve();
+			curve.AddRange(P);
+			SetMeasuredData(curve);
+		}
+
+		public double BTV(double P) => CalculateRelief(P);
+
+		/// <summary>
+		/// Total modification, and its linear relief, at a roll distance
+		/// </summary>
+		public double NQAT(double P) => CalculateRelief(Owner.TGV(P));
+
+		public double OQAT(double P) => CalculateLinearRelief(Owner.TGV(P));
+
+		public double GEGT => MaximumRelief;
+
+		public void ZHV(XmlElement P) => LoadIntoXmlElement(P);
+
+		public override bool STV => HasReport;
 
 		#endregion
 

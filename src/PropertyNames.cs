@@ -19,5 +19,7 @@ namespace CALLEMEX
         }
 
         public static string GetName(object owner, Expression<GXL> property) => NameOf(owner, property);
+
+        public static string GetLambdaName(this object owner, Expression<GXL> property) => NameOf(owner, property);
     }
 }

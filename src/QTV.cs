@@ -29,6 +29,8 @@ namespace CALLEMEX
 
         public HAL AnalysisCaseLog => AG;
 
+        public HAL LogFile => AG;
+
         // The element each object was read from.
         public Dictionary<object, XmlElement> PG { get; } = new Dictionary<object, XmlElement>(new SameObject());
 

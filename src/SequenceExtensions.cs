@@ -37,6 +37,8 @@ namespace CALLEMEX
             yield return P;
         }
 
+        public static IEnumerable<T> Yield<T>(this T P) => VUV.RT(P);
+
         public static IEnumerable<T> Prepend<T>(IEnumerable<T> P, IEnumerable<T> TT) => TT.Concat(P);
 
         // Pairs the items of two sequences so that as many equal items as possible face each

@@ -8,8 +8,8 @@ namespace CALLEMEX
 {
     /// <summary>
     /// Micro geometry of one flank of a cylindrical gear: its profile, lead and bias modifications
-    /// over the active profile (roll parameter 0 at the tip form diameter, 1 at the root form
-    /// diameter) and the face width.
+    /// over the active profile (roll parameter 0 at the root form diameter, 1 at the tip form
+    /// diameter, as the profile modification VCG takes its tip and root) and the face width.
     /// </summary>
     public sealed class YJM : FlankMicroGeometry
     {
@@ -118,9 +118,9 @@ namespace CALLEMEX
         /// <summary>
         /// Roll distance at a roll parameter, and the roll parameter of a roll distance.
         /// </summary>
-        public override double HGV(double rollParameter) => TipRollDistance + rollParameter * (RootRollDistance - TipRollDistance);
+        public override double HGV(double rollParameter) => RootRollDistance + rollParameter * (TipRollDistance - RootRollDistance);
 
-        public override double TGV(double rollDistance) => (rollDistance - TipRollDistance) / (RootRollDistance - TipRollDistance);
+        public override double TGV(double rollDistance) => (rollDistance - RootRollDistance) / (TipRollDistance - RootRollDistance);
 
         public override GFV GGV => SCV.SD;
 
