@@ -107,7 +107,19 @@ namespace CALLEMEX
         }
 
         public double ATFT { get; set; }
-        public LoadDistributionFactorMethods DZDT { get; set; }
+        private LoadDistributionFactorMethods loadDistributionFactorMethod;
+
+        /// <summary>
+        /// Load distribution factor method: from misalignment only under the AGMA rating (the only
+        /// one that offers it); otherwise the table method, as the AGMA Gleason mesh design falls
+        /// back to it. The method set is kept, so it comes back when the rating is AGMA again.
+        /// </summary>
+        public LoadDistributionFactorMethods DZDT
+        {
+            get => loadDistributionFactorMethod == LoadDistributionFactorMethods.FromMisalignment && !QTGT.ZQL ? LoadDistributionFactorMethods.FromTable : loadDistributionFactorMethod;
+            set => loadDistributionFactorMethod = value;
+        }
+
         public double STFT { get; set; }
         public MountingConditionsOfPinionAndWheel HGFT { get; set; }
         public int QBGT { get; set; }

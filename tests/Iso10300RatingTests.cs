@@ -19,7 +19,6 @@ namespace CALLEMEX.Tests
 #pragma warning restore 618
                 foreach (var gear in design.Gears)
                     gear.SDV = material;
-                ((OVU)design.OrderedMeshes.First()).DZDT = CALLEMEX.Gears.GearDesigns.Conical.LoadDistributionFactorMethods.FromTable;
                 IPG rating = ((ZAG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7).JTGT[0]).BYDT;
                 var pinion = (UNG)rating.ZKGT;
 
@@ -28,6 +27,9 @@ namespace CALLEMEX.Tests
                 // K_Halpha) (ISO 10300-2) and sigma_F = sigma_F0 K_A K_V K_Fbeta K_Falpha (ISO 10300-3), K_A = 1.
                 double dm1 = 10 * 0.012 - 0.02 * Math.Sin(Math.Atan(10.0 / 16.0));
                 Assert.Equal(2 * 100 / dm1, pinion.ACDT, 6);
+                // The new mesh's load distribution method is the table's (from misalignment is offered only under
+                // AGMA): K_Hbeta = 1.5 K_Hbeta-be with K_Hbeta-be = 1, the contact pattern checked under full load.
+                Assert.Equal(1.5, rating.GMDT, 12);
                 Assert.Equal(rating.FJDT * Math.Sqrt(rating.PUV * rating.GMDT * rating.FMDT) / 1e6, rating.KJDT / 1e6, 6);
                 Assert.Equal(pinion.DVDT * rating.PUV * rating.UMDT * rating.XMDT / 1e6, pinion.GVDT / 1e6, 6);
                 // sigma_FP = sigma_Flim Y_ST Y_NT Y_deltarelT Y_RrelT Y_X and S_F = sigma_FP / sigma_F.
