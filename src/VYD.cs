@@ -44,9 +44,12 @@ namespace CALLEMEX
         [BJV("SemiToppingStart")]
         private double semiToppingStart;
 
+        // A new hob has the first commit's default outside (tip) diameter of 100 mm, from which
+        // its reference diameter YDL is taken.
         [Obsolete("This constructor should be called by NamedDatabase.Create only.")]
         public VYD()
         {
+            HWO = 0.1;
         }
 
         public VYD(VYD P) : base(P)

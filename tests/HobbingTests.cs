@@ -22,6 +22,8 @@ namespace CALLEMEX.Tests
             double shift = (cut.ReferenceCircleToothThickness - Math.PI * mn / 2) / (2 * Math.Tan(20 * Math.PI / 180));
             Assert.Equal(d - 2 * (hob.SDL - shift), cut.RootDiameter, 9);
             Assert.Equal(d + 2 * mn, cut.TipFormDiameter, 9);
+            // The hob's reference diameter lies one addendum inside its 100 mm tip (it is put to the standard thickness).
+            Assert.Equal(0.1 - 2 * hob.SDL, hob.YDL, 12);
         }
     }
 }
