@@ -16,7 +16,7 @@ namespace CALLEMEX
         public const string Usage =
             "usage: CALLEMEX.exe DESIGN.xml [STEP ...]   load a gear set design, step from it to an object and print its properties\n" +
             "       each STEP applies to the object reached so far, starting at the design:\n" +
-            "         LABEL        a property's label steps into its value (in a list, NAME or INDEX steps into an item);\n" +
+            "         LABEL        a property's label (or name) steps into its value (in a list, NAME or INDEX steps into an item);\n" +
             "                      a button's label presses it, a drawing's label draws it\n" +
             "         API [ARG...] a property's or method's ApiName steps into it, called with the words after it as arguments\n" +
             "         MODE         a mode of the design (Design, MicroGeometry, BevelManufacturing, ...) steps into its injection\n" +
@@ -86,13 +86,15 @@ namespace CALLEMEX
                     }
                     item = next;
                 }
-                catch (Exception e) when (e is TargetInvocationException || e is LicensingException || e is InvalidOperationException || e is FormatException)
+                catch (Exception e)
                 {
                     Console.Error.WriteLine(steps[i] + ": " + (e.InnerException ?? e).Message);
                     return 1;
                 }
             }
-            Print(Name(item), item, "", new List<object>());
+            var printed = new List<object>();
+            foreach (object reached in item is IEnumerable list && !(item is string) && !Labelled(item).Any() ? list.Cast<object>() : new[] { item })
+                Print(Name(reached), reached, "", printed);
             return 0;
         }
 
@@ -138,13 +140,13 @@ namespace CALLEMEX
                 if (found != null)
                     return found;
             }
-            PropertyInfo property = Labelled(item).FirstOrDefault(p => Label(p).Name == step) ?? item.GetType().GetProperties().FirstOrDefault(p => Api(p) == step);
+            PropertyInfo property = NFL.CT(item, step) ?? item.GetType().GetProperties().FirstOrDefault(p => Api(p) == step);
             if (property != null)
             {
                 SFL label = Label(property);
                 if (label != null && label.Features.Length > 0 && !label.Features.Any(feature => WOL.CT(feature)))
                     throw new LicensingException(label.Features[0]);
-                object value = property.GetValue(item);
+                object value = property.GetValue(item) ?? throw new InvalidOperationException("nothing is set");
                 if (value is AOV button)
                     button.Perform();
                 else if (value is JOV command)
@@ -195,26 +197,36 @@ namespace CALLEMEX
         {
             Console.WriteLine(indent + "[" + title + "]");
             printed.Add(item);
+            // An object without labels prints as its value, or its public properties that hold plain values.
             if (!Labelled(item).Any())
-                Console.WriteLine(indent + "  " + Text(item));
+                foreach (string line in Plain(item.GetType()) || item is IEnumerable ? new[] { Text(item) } : item.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                    .Where(p => p.GetIndexParameters().Length == 0 && Plain(p.PropertyType)).Select(p => p.Name + " = " + Text(Value(p, item))))
+                    Console.WriteLine(indent + "  " + line);
             foreach (PropertyInfo property in Labelled(item))
             {
                 SFL label = Label(property);
                 if (label.Features.Length > 0 && !label.Features.Any(feature => WOL.CT(feature)))
                     continue;
-                object value;
-                try
-                {
-                    value = property.GetValue(item);
-                }
-                catch (TargetInvocationException e)
-                {
-                    value = "(" + e.InnerException?.Message + ")";
-                }
+                object value = Value(property, item);
                 Console.WriteLine(indent + "  " + label.Name + (string.IsNullOrEmpty(label.Symbol) ? "" : " [" + label.Symbol + "]") + " = " + (IsButton(value) ? "[button]" : Text(value)));
                 foreach (object inner in value is IEnumerable list && !(value is string) ? list.Cast<object>() : new[] { value })
                     if (inner != null && !IsButton(inner) && Labelled(inner).Any() && !printed.Any(x => ReferenceEquals(x, inner)))
                         Print(Name(inner), inner, indent + "    ", printed);
+            }
+        }
+
+        private static bool Plain(Type type) => type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal);
+
+        // The value of a property, or the reason it cannot be worked out in brackets.
+        private static object Value(PropertyInfo property, object item)
+        {
+            try
+            {
+                return property.GetValue(item);
+            }
+            catch (TargetInvocationException e)
+            {
+                return "(" + e.InnerException?.Message + ")";
             }
         }
 
