@@ -313,7 +313,12 @@ namespace CALLEMEX
             if (cutter == null)
                 return false;
             RWD settings = KUL.DT<RWD>(LDM.LYY.BLXT);
-            cutter.ENV(BNL, settings.OKJT(P), new XWD(double.PositiveInfinity, double.PositiveInfinity), P ? CRET : FRET);
+            // The limits: the edge radius of the design's rough cutter (an internal gear's: its
+            // pinion's rough cutter), and the stock a rough cutter leaves as protuberance, the
+            // design's allowance and the mean finish stock; a finish cutter leaves none.
+            double edgeRadius = BNL.PG() ? VQET.Select(mesh => mesh.OTGT(this).DJET.KPV).First() : BNL.WKL.PPFT.KPV;
+            double stock = P ? BNL.WKL.JCL + (VJET ? LJET.WTXT.MeanAverage : 0.0) : 0.0;
+            cutter.ENV(BNL, settings.OKJT(P), new XWD(edgeRadius, stock), P ? CRET : FRET);
             cutter.Name = TT ?? LQET(P);
             if (P)
                 DJET = cutter;

@@ -1,0 +1,27 @@
+using Xunit;
+using CALLEMEX.Gears.Manufacturing.Cylindrical;
+
+namespace CALLEMEX.Tests
+{
+    public class ShapingTests
+    {
+        [Fact]
+        public void ExamplePinionShapersLeaveTheFinishStockAsProtuberanceOnlyWhenRoughing()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            pinion.PEET = CylindricalMftRoughingMethods.Shaping;
+            pinion.LYHT = CylindricalMftFinishingMethods.Shaping;
+            Assert.True(pinion.JQET(true));
+            Assert.True(pinion.JQET(false));
+
+            // The rough shaper's protuberance leaves the design's mean finish stock of 0.04 mm (and its
+            // residual fillet undercut allowance, 0 here) for the finish shaper, which has none.
+            var rough = (YYD)pinion.DJET;
+            var finish = (YYD)pinion.QJET;
+            Assert.True(rough.NPV);
+            Assert.Equal(0.04e-3, rough.OPV, 9);
+            Assert.False(finish.NPV);
+        }
+    }
+}
