@@ -518,6 +518,12 @@ namespace CALLEMEX
         /// </summary>
         public override double WGV(FailureModes P)
         {
+            // The gear and set ratings ask the contact safety factor under Contact
+            // (FlankPittingAndWear); this rating rates it as Pitting.
+            if (P == FailureModes.Contact)
+            {
+                P = FailureModes.Pitting;
+            }
             var stress = LGV(P);
             switch (P)
             {

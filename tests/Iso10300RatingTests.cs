@@ -19,7 +19,8 @@ namespace CALLEMEX.Tests
 #pragma warning restore 618
                 foreach (var gear in design.Gears)
                     gear.SDV = material;
-                IPG rating = ((ZAG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7).JTGT[0]).BYDT;
+                var setRating = design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7);
+                IPG rating = ((ZAG)setRating.JTGT[0]).BYDT;
                 var pinion = (UNG)rating.ZKGT;
 
                 // 10 / 16 teeth, outer module 12 mm, face 20 mm at 90 deg: d_m1 = d_e1 - b sin(delta1) with
@@ -35,6 +36,8 @@ namespace CALLEMEX.Tests
                 // sigma_FP = sigma_Flim Y_ST Y_NT Y_deltarelT Y_RrelT Y_X and S_F = sigma_FP / sigma_F.
                 Assert.Equal(pinion.CPGT * pinion.CFDT * pinion.EWDT * pinion.SLDT * pinion.JFDT / 1e6, pinion.UVDT / 1e6, 6);
                 Assert.Equal(pinion.UVDT / pinion.GVDT, pinion.UKGT, 9);
+                // The set's contact safety factor is its gears' smallest, each rated on its loaded flank.
+                Assert.Equal(Math.Min(pinion.MKGT, ((UNG)rating.SKGT).MKGT), setRating.MKGT, 9);
             }
             finally
             {
