@@ -9,6 +9,7 @@ using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Translation;
 
 using CALLEMEX.Gears;
+using CALLEMEX.MastaAPI.GearAnalyses;
 
 namespace CALLEMEX
 {
@@ -289,10 +290,10 @@ namespace CALLEMEX
       /// <param name="flank"></param>
       /// <param name="contactResidual"></param>
       /// <returns></returns>
-      public BGU GetContactResidual(double rolldistance, GearFlanks flank, int contactResidual)
+      public CylindricalGearAnalysisContactResults GetContactResidual(double rolldistance, GearFlanks flank, int contactResidual)
       {
          int rolldistanceResidual = GetRolldistanceResidual(rolldistance, flank, contactResidual);
-         BGU res = (BGU)GetContactStiffnesses(InputGearRotationResidual, flank)[rolldistanceResidual];
+         CylindricalGearAnalysisContactResults res = (CylindricalGearAnalysisContactResults)GetContactStiffnesses(InputGearRotationResidual, flank)[rolldistanceResidual];
 
          return res;
       }
@@ -304,13 +305,13 @@ namespace CALLEMEX
       /// <param name="flank"></param>
       /// <param name="contacrosidual"></param>
       /// <returns></returns>
-      public BGU GetOutputContactResidual(double rolldistance, GearFlanks flank, int contacrosidual)
+      public CylindricalGearAnalysisContactResults GetOutputContactResidual(double rolldistance, GearFlanks flank, int contacrosidual)
       {
          // The index is found against the input gear's stiffnesses and reused for the output gear.
          // Both arrays are sized from the same alignment count for the flank.
          int rotrosidual = GetRolldistanceResidual(rolldistance, flank, contacrosidual);
 
-         BGU res = (BGU)GetContactStiffnesses(OutputGearRotationResidual, flank)[rotrosidual];
+         CylindricalGearAnalysisContactResults res = (CylindricalGearAnalysisContactResults)GetContactStiffnesses(OutputGearRotationResidual, flank)[rotrosidual];
 
          return res;
       }
@@ -710,7 +711,7 @@ namespace CALLEMEX
          }
       }
 
-      private BGU[] CalculateContactStiffnesses(JCU gear, GearFlanks flank, TaskProgress progress)
+      private CylindricalGearAnalysisContactResults[] CalculateContactStiffnesses(JCU gear, GearFlanks flank, TaskProgress progress)
       {
          if (progress == null)
          {
@@ -723,7 +724,7 @@ namespace CALLEMEX
          }
          // One stiffness per mesh alignment of the flank.
          int count = LBV(flank);
-         BGU[] stiffnesses = new BGU[count];
+         CylindricalGearAnalysisContactResults[] stiffnesses = new CylindricalGearAnalysisContactResults[count];
          using (TaskProgress task = progress.CreateNewTask("Calculating contact stiffness for " + gear.Name + " " + flank.DetermineCylindricalFlanks() + " Flank", count, true, false, false))
          {
             // Each iteration writes only its own index, so parallel iterations never share a slot.
@@ -826,7 +827,7 @@ namespace CALLEMEX
          return lines;
       }
 
-      private BGU CalculateContactStiffness(JCU gear, int rollAngleIndex, GearFlanks flank)
+      private CylindricalGearAnalysisContactResults CalculateContactStiffness(JCU gear, int rollAngleIndex, GearFlanks flank)
       {
          DZU gearGeometry = (DZU)gear;
          WRU rotationResidual = (WRU)ECRT(gear);
@@ -835,7 +836,7 @@ namespace CALLEMEX
          int contactNumber = GearSet.GetContactNumber(rollDistance, RollSettingsWithOffset());
          int firstSlice = contactNumber * RVV;
          bool isOutputGear = ReferenceEquals(gear, OutputGearRotationResidual.Gear);
-         BGU stiffness = new BGU(rotationResidual, flank, firstSlice, contactNumber, isOutputGear);
+         CylindricalGearAnalysisContactResults stiffness = new CylindricalGearAnalysisContactResults(rotationResidual, flank, firstSlice, contactNumber, isOutputGear);
          // The contact number is worked out again without wrapping. If wrapping raised it, the
          // roll distance is moved back by whole revolutions of the input gear. For example, a
          // difference of 1 with 20 teeth and a base pitch of 5 subtracts 100.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using CALLEMEX.Gears;
+using CALLEMEX.MastaAPI.GearAnalyses;
 
 namespace CALLEMEX
 {
@@ -51,7 +52,7 @@ namespace CALLEMEX
                         XHU[] data;
                         XHU[] loaded = MT(pair, dataElement);
                         data = loaded;
-                        // The BGU array read by MT is stored through KT as XHU data.
+                        // The CylindricalGearAnalysisContactResults array read by MT is stored through KT as XHU data.
                         KT(data, pair, flank);
                     }
                 }
@@ -61,7 +62,7 @@ namespace CALLEMEX
         /// <summary>
         /// Reads data from XML.
         /// </summary>
-        public BGU[] MT(PQU pair, System.Xml.XmlElement element)
+        public CylindricalGearAnalysisContactResults[] MT(PQU pair, System.Xml.XmlElement element)
         {
             // Only cylindrical pairs can be read; a conical pair throws.
             if (pair is SQU) {
@@ -69,11 +70,11 @@ namespace CALLEMEX
             }
             WRU cylindricalPair = (WRU)pair;
 
-            System.Collections.Generic.List<BGU> items = new System.Collections.Generic.List<BGU>();
+            System.Collections.Generic.List<CylindricalGearAnalysisContactResults> items = new System.Collections.Generic.List<CylindricalGearAnalysisContactResults>();
 
             // The cast throws if the element holds any non-element child nodes such as comments.
             foreach (System.Xml.XmlElement child in element.ChildNodes.Cast<System.Xml.XmlElement>()) {
-                items.Add(new BGU(cylindricalPair, child));
+                items.Add(new CylindricalGearAnalysisContactResults(cylindricalPair, child));
             }
             return items.ToArray();
         }

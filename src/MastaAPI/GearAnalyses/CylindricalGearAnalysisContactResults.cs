@@ -8,33 +8,33 @@ namespace CALLEMEX.MastaAPI.GearAnalyses
 	/// An intermediate result containing stiffness.
 	/// </summary>
 	[DescriptionAttribute("Cylindrical Gear Contact Stiffness")]
-	public sealed class CylindricalGearAnalysisContactResults : GearAnalysisContactResults
+	public sealed class CylindricalGearAnalysisContactResults : XHU
 	{
-		public CylindricalGearAnalysisContactResults(RatingAnalysisResults owner, XmlElement inputNode)
+		public CylindricalGearAnalysisContactResults(WRU owner, XmlElement inputNode)
 			: base(owner, inputNode)
 		{
 		}
 
-		public CylindricalGearAnalysisContactResults(RatingAnalysisResults owner, GearFlanks flank, int nodeRow, int nodeColumn, bool isInitiallyActive)
+		public CylindricalGearAnalysisContactResults(WRU owner, GearFlanks flank, int nodeRow, int nodeColumn, bool isInitiallyActive)
 			: base(owner, flank, nodeRow, nodeColumn, isInitiallyActive)
 		{
 		}
 
 		/// <summary>
-		/// The cast relies on every frame being created by CreateGearAnalysisValueItem below as a
-		/// ContactResult.
+		/// The cast relies on every frame being created by EYV below as a
+		/// SGU.
 		/// </summary>
-		public new ContactResult FrameFor(int id)
+		public new SGU DLQT(int id)
 		{
-			return (ContactResult)base.FrameFor(id);
+			return (SGU)base.DLQT(id);
 		}
 
-		protected override MastaValueItem CreateGearAnalysisValueItem(XMLSerialisationParser parserOuter)
+		protected override JPN EYV(MPN parserOuter)
 		{
 			// New frames start from a default solution; values are filled in later by
 			// deserialisation or calculation.
-			QuasiPermanentSolution emptySolution = default(QuasiPermanentSolution);
-			return new ContactResult(this, emptySolution);
+			QZP emptySolution = default(QZP);
+			return new SGU(this, emptySolution);
 		}
 	}
 }
