@@ -38,22 +38,27 @@ namespace CALLEMEX
             bool changed = false;
             if (KMGT >= CMGT)
             {
-                KMGT = 0;
-                CMGT = 1;
+                WCG = 0;
+                YCG = 1;
                 changed = true;
             }
             if (DMGT >= MMGT)
             {
-                DMGT = 0.0;
-                MMGT = 1;
+                ZCG = 0.0;
+                HFG = 1;
                 changed = true;
             }
             if (JMGT >= RMGT)
             {
-                JMGT = 0.0;
-                RMGT = 1;
+                GFG = 0.0;
+                UFG = 1;
                 changed = true;
             }
+            // The limits are put right in place and only the modification's own results are
+            // cleared: through the setters, each change refreshed the gear set, whose refresh
+            // (VQM.IOO) runs this again before the pair's second limit is set, without end.
+            if (changed)
+                IOO();
             return changed;
         }
 

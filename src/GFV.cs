@@ -20,7 +20,8 @@ namespace CALLEMEX
         // The metric units this quantity is given in by the calculations that name them.
         public KFV DIQG => QMQG;
         public KFV OKQG => QMQG;
-        public KFV TIQG => QMQG;
+        // The US customary unit: the inch for a length, the metric unit for the other quantities.
+        public KFV TIQG => Type == MeasurementType.Length ? new KFV("in", 0.0254) : QMQG;
         public KFV QOQG => QMQG;
         public KFV VXQG => QMQG;
         public KFV KOQG => QMQG;

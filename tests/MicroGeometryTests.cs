@@ -46,5 +46,37 @@ namespace CALLEMEX.Tests
             // A copy is read from the flank's saved form, which keeps the relief start.
             Assert.Equal(profile.BTV(0.9), new YJM(left, left.RIV).OUGT.BTV(0.9), 12);
         }
+
+        [Fact]
+        public void LdpTraceImportsIntoThePinionsMicroGeometryInSiAndUsUnits()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            DZU pinion = ((QYU)design.OrderedMeshes.First()).ITGT;
+            double db = pinion.UYO, dRoot = pinion.QWO, dTip = pinion.LOV, b = pinion.JRV;
+            // LDP: the profile over the roll angle in degrees, sqrt((d / db)^2 - 1) 180 / pi; the lead over the
+            // face width in mm (SI) or inches (US); deviations times the block's scaler, in mm or inches.
+            Func<double, double> rollAngle = d => Math.Sqrt(d * d / (db * db) - 1) * 180 / Math.PI;
+            double d34 = dRoot + 0.75 * (dTip - dRoot);
+            string path = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllLines(path, new[] { "TRACE SI 1 1", $"INVOLUTE {b * 500} 1 0.001 3",
+                $"{rollAngle(dRoot)} 0", $"{rollAngle(d34)} 5", $"{rollAngle(dTip)} 10", "END",
+                $"LEAD {rollAngle(d34)} 1 0.001 3", "0 2", $"{b * 500} 0", $"{b * 1000} 2", "END" });
+
+            // The set's own modifications are taken too (all zero here), which put the lead's crossed limits right.
+            var micro = new VQM(design, new WKV { VI = true, IV = true, XV = path });
+            YJM left = micro.NTGT.First(m => m.MFW == pinion).OEAT;
+            double f34 = (Math.Sqrt(d34 * d34 - db * db) - Math.Sqrt(dRoot * dRoot - db * db))
+                / (Math.Sqrt(dTip * dTip - db * db) - Math.Sqrt(dRoot * dRoot - db * db));
+            Assert.Equal(-10e-6, left.OUGT.BTV(1), 12);
+            Assert.Equal(-5e-6, left.OUGT.BTV(f34), 9);
+            Assert.Equal(-2e-6, left.VUGT.BTV(0), 12);
+
+            // 0.0001 in of crowning at the ends of a face width given in inches.
+            System.IO.File.WriteAllLines(path, new[] { "TRACE US 1 1", $"LEAD {rollAngle(d34)} 1 1 3",
+                "0 0.0001", $"{b / 0.0254 / 2} 0", $"{b / 0.0254} 0.0001", "END" });
+            left.HUAT(path);
+            Assert.Equal(-2.54e-6, left.VUGT.BTV(0), 12);
+            Assert.Equal(-2.54e-6, left.VUGT.BTV(1), 12);
+        }
     }
 }
