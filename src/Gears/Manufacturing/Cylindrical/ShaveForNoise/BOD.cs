@@ -494,6 +494,31 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.ShaveForNoise
             this.onPropertyChanged();
         }
 
+        // The gear-side counterparts of the shaver's redressing chart: for each redressing set, the
+        // gear diameter that a shaver limit meets at each redressing (x) against the shaver's normal
+        // thickness there (y).
+        [SFL("Redressing Root Diameter Chart")]
+        public UtilityGUI.Charts.Chart2dDefinition RedressingRootDiameterChart => RedressingDiameterChart("Gear Diameter at Shaver Tip", m => m.YAXT);
+
+        [SFL("Redressing Start of Active Profile Chart")]
+        public UtilityGUI.Charts.Chart2dDefinition RedressingStartActiveDiameterChart => RedressingDiameterChart("Gear Start of Active Profile", m => m.PAXT);
+
+        [SFL("Redressing End of Active Profile Chart")]
+        public UtilityGUI.Charts.Chart2dDefinition RedressingEndActiveDiameterChart => RedressingDiameterChart("Gear End of Active Profile", m => m.NAXT);
+
+        [SFL("Redressing Form Chart")]
+        public UtilityGUI.Charts.Chart2dDefinition RedressingFormChart => RedressingDiameterChart("Gear Diameter at Shaver Form", m => 2 * m.TIXT(m.QUJT.QWO / 2));
+
+        private UtilityGUI.Charts.Chart2dDefinition RedressingDiameterChart(string name, Func<NTM, double> gearDiameter)
+        {
+            var chart = new UtilityGUI.Charts.Chart2dDefinition(name);
+            foreach (RedressingType type in ZIV.Where(data.ST.ContainsKey))
+            {
+                chart.AddSeriesData(type.ToString(), data.ST[type].Redressings.Select(r => new UZP(gearDiameter(r.FUJT), r.FUJT.QUJT.XNV)).ToList());
+            }
+            return chart;
+        }
+
         private double AdjustedTipDiameter(IOD<DT> setting)
         {
             // The setting's HWO plus the data's XG, for example 200.0 + 0.5 = 200.5.
