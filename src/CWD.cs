@@ -141,8 +141,8 @@ namespace CALLEMEX
 		protected CWD()
 			: base()
 		{
-			// Only this constructor builds a default thickness. The copy constructor leaves that
-			// to the base copy.
+			// Only this constructor builds a default thickness; the copy constructor copies the
+			// original's.
 			var thickness = FHM.FQXT(this, thicknessTolerances, 0);
 			AttachThicknessTolerance(thickness);
 			this.AEJT = thickness;
@@ -155,6 +155,12 @@ namespace CALLEMEX
 		protected CWD(CWD P)
 			: base(P)
 		{
+			// The copy takes the saved fields and the tooth thickness specification of the original.
+			PropertyCopier.SetProperties<CWD>(this, P);
+			var thickness = FHM.FQXT(this, thicknessTolerances, 0);
+			AttachThicknessTolerance(thickness);
+			thickness.HFL(P.AEJT.SCL());
+			this.AEJT = thickness;
 		}
 
 		#region Tooth Thickness

@@ -37,6 +37,8 @@ namespace CALLEMEX
 		/// <param name="other">The shaver to copy.</param>
 		public GBD( GBD other) : base( other)
 		{
+			PropertyCopier.SetProperties(this, other);
+			rootFormDiameter = other.rootFormDiameter.Clone();
 		}
 
 		/// <summary>

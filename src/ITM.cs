@@ -141,6 +141,9 @@ namespace CALLEMEX
 
             // Both unknowns are bounded to the range from minus XBP.FT/2 to plus XBP.FT/2.
             solver.NG = new DoubleRange[] { new DoubleRange( -XBP.FT / 2, XBP.FT / 2 ), new DoubleRange( -XBP.FT / 2, XBP.FT / 2 ) };
+            // Damped: from the start below, a full Newton step on the involutes overshoots to the
+            // bounds and stays there.
+            solver.OG = true;
 
             // The starting point is 0 for the shaver angle and one degree for the gear angle, in
             // radians.

@@ -1,4 +1,7 @@
 using System;
+using System.Linq;
+using CALLEMEX.Gears.Manufacturing.Cylindrical;
+using CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics;
 using Xunit;
 
 namespace CALLEMEX.Tests
@@ -22,6 +25,56 @@ namespace CALLEMEX.Tests
             Assert.Equal(shaver.SYO * design.UBO / Math.Cos(shaver.MBO), shaver.YDL, 12);
             Assert.InRange(Math.Abs(shaved.DWET), 9.5 * Math.PI / 180, 10 * Math.PI / 180);
             Assert.Equal(shaved.NUQT, shaved.LOV, 9);
+        }
+
+        private static JKD PlungeShavedPinion()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            pinion.JQET(true);
+            pinion.LYHT = CylindricalMftFinishingMethods.PlungeShaving;
+            pinion.JQET(false);
+            return pinion;
+        }
+
+        [Fact]
+        public void ExamplePinionPlungeShavingDynamicsRedressTheShaver()
+        {
+            var dynamics = PlungeShavedPinion().AdditionalData.PlungeAnalysis;
+            dynamics.CMJT();
+            GBD shaver = dynamics.LUJT.WT;
+
+            // The new shaver and ten redressings of 0.1 mm down to the life thickness; the life
+            // shaver's tip is cut down so that it starts shaving where the new one does.
+            Assert.Equal(11, dynamics.RedressingSettings.Count);
+            Assert.Equal(shaver.XNV - 10 * dynamics.QMJT, dynamics.RMJT.Value, 12);
+            Assert.Equal(dynamics.NewCutterStartOfShaving.NSDT, dynamics.LifeCutterStartOfShaving.NSDT, 9);
+            Assert.InRange(dynamics.GMJT.Value, 0.19, shaver.HWO);
+
+            // The crossed-axis mesh without backlash, by hand: z1 inv(awt1) + z2 inv(awt2) = the
+            // sum of z inv(at) + 2 x tan(an), with sin(awt) sin(90 deg - beta_b) equal on both,
+            // gives awt = 21.5659 deg on the gear, 20.3519 deg on the shaver, and
+            // a = rb1 / cos(awt1) + rb2 / cos(awt2) = 136.1340 mm.
+            var mesh = new NTM(dynamics.LUJT.HG, shaver);
+            Assert.Equal(21.5659, mesh.EIXT * 180 / Math.PI, 4);
+            Assert.Equal(20.3519, mesh.JIXT * 180 / Math.PI, 4);
+            Assert.Equal(0.1361340, mesh.HDUT.Value, 7);
+        }
+
+        [Fact]
+        public void PlungeShavingViewModelChartsTheGearSideOfEachRedressing()
+        {
+            var model = new PlungeShavingDynamicsViewModel { Gear = PlungeShavedPinion() };
+            model.ProfileRangeCalculationSource = ActiveProfileRangeCalculationSource.DesignedGear;
+            model.Calculation.CMJT();
+            CSD gear = model.Calculation.LUJT.HG;
+
+            // The shaved profile starts at the gear's form circle at every redressing, charted as
+            // the roll angle there, sqrt((dFf / db)^2 - 1).
+            var points = model.CurrentRedressingChart2.SeriesDataFor("DesignedGear").ToList();
+            Assert.Equal(11, points.Count);
+            double rollAngle = Math.Sqrt(Math.Pow(gear.QWO / (2 * CGM.GT(gear)), 2) - 1);
+            Assert.All(points, p => Assert.Equal(rollAngle, p.X, 9));
         }
     }
 }

@@ -187,10 +187,11 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.ShaveForNoise
             get
             {
                 // The life shaver is a copy of the new shaver with its tip diameter and normal
-                // thickness replaced by the life values. Changes to it never reach data.WT.
+                // thickness replaced by the life values. Changes to it never reach data.WT. The
+                // thickness is given as a value (RMJT: the user's or new less ten redressings).
                 GBD value = GBD.OXJT(data.WT);
                 value.HWO = Property.Overridable<double>.TGUG(data.BT);
-                value.AEJT.WTXT.ROXT = data.YT;
+                value.AEJT.WTXT.ROXT = RMJT.Value;
                 return value;
             }
         }
