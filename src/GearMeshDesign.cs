@@ -2,6 +2,7 @@ namespace CALLEMEX
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using System.ComponentModel;
     using System.Linq.Expressions;
     using System.Text;
@@ -16,7 +17,7 @@ namespace CALLEMEX
     using CALLEMEX.UtilityGUI;
 
     [Description("Gear Mesh Design")]
-    public abstract class GearMeshDesign : CCU, IGearMeshDesign
+    public abstract class CCU : RCU, IGearMeshDesign
     {
         [XmlSerialized("CloneIDA")]
         private int _pinionID = -1;
@@ -24,13 +25,76 @@ namespace CALLEMEX
         [XmlSerialized("CloneIDB")]
         private int _wheelID = -1;
 
-        private GearDesign _pinionDesign;
+        private JCU _pinionDesign;
 
-        private GearDesign _wheelDesign;
+        private JCU _wheelDesign;
 
-        public abstract double GetTeethRatio(GearDesign gear);
+        public abstract double WGL(JCU gear);
 
         public override DynamicReportablePropertyCached CacheLockOwner => Set;
+
+        public JCU ITGT => Pinion;
+
+        public JCU PTGT => Wheel;
+
+        public DCU QTGT => Set;
+
+        public IReadOnlyList<JCU> NTGT => new[] { Pinion, Wheel };
+
+        // This mesh's model in the gear set's active FE model, null when there is none.
+        public RQU UUGT => QTGT.MXQT?.JTGT.FirstOrDefault(model => model.MFW == this);
+
+        public int FTGT
+        {
+            get => PinionID;
+            set => PinionID = value;
+        }
+
+        public int XTGT
+        {
+            get => WheelID;
+            set => WheelID = value;
+        }
+
+        public int UTGT(JCU P) => CloneID(P);
+
+        public int UTGT(int P) => CloneID(P);
+
+        public JCU OACT(JCU P) => OTGT(P);
+
+        public void EZRT(int P, int TT) => RefreshCloneIDForDeletionOf(P, TT);
+
+        /// <summary>
+        /// Tells the set that the gears and meshes need recalculation after a change to the mesh.
+        /// </summary>
+        internal void LTGT() => QTGT.AWRT();
+
+        /// <summary>
+        /// Turns an angle of gear <paramref name="P"/> into one of the other gear: z_P / z_other, as
+        /// WDU.ATRT takes it (gear B's speed is gear A's over IJMT(B), its torque gear A's times it).
+        /// </summary>
+        public double IJMT(JCU P) => WGL(P);
+
+        public double ZYW => SpeedRatio;
+
+        public double LZRT => ConstantContactRatio;
+
+        public double MeshRatio => ConstantContactRatio;
+
+        public double GetUnitlessMeshRatio(double P) => P < 1.0 ? 1.0 / P : P;
+
+        /// <summary>
+        /// Pitch line velocity of the mesh when its first gear turns at the angular speed P (signed,
+        /// rad/s), as the friction models take it; a mesh type with a pitch line overrides this, and
+        /// it is not defined (NaN) for one without.
+        /// </summary>
+        public virtual double SGL(double P) => double.NaN;
+
+        public double QYRT => MinimumApproxTransverseContactRatio;
+
+        public double RYRT => MinimumApproxAxialContactRatio;
+
+        public double JYRT => MinimumApproxTransverseAndAxialContactRatio;
 
         /// <summary>
         /// Matches by gear ID, checking the pinion first. An ID that belongs to neither gear throws
@@ -38,12 +102,12 @@ namespace CALLEMEX
         /// </summary>
         public int CloneID(int ID)
         {
-            if (ID == Pinion.ID)
+            if (ID == Pinion.HYTT)
             {
                 return PinionID;
             }
 
-            if (ID == Wheel.ID)
+            if (ID == Wheel.HYTT)
             {
                 return WheelID;
             }
@@ -51,7 +115,7 @@ namespace CALLEMEX
             throw new ArgumentException("Unknown gear in CloneID(GearDesign gear)");
         }
 
-        public int CloneID(GearDesign gear)
+        public int CloneID(JCU gear)
         {
             if (gear == Pinion)
             {
@@ -74,11 +138,11 @@ namespace CALLEMEX
         /// </summary>
         public void RefreshCloneIDForDeletionOf(int ID, int deletedID)
         {
-            if (ID == Pinion.ID && _pinionID > deletedID)
+            if (ID == Pinion.HYTT && _pinionID > deletedID)
             {
                 _pinionID--;
             }
-            else if (ID == Wheel.ID && _wheelID > deletedID)
+            else if (ID == Wheel.HYTT && _wheelID > deletedID)
             {
                 _wheelID--;
             }
@@ -103,14 +167,14 @@ namespace CALLEMEX
         /// with both gears. The clone IDs passed in follow the order of A and B, not the final
         /// roles.
         /// </summary>
-        protected GearMeshDesign(GearDesign A, GearDesign B, int pinionID, int wheelID)
+        protected CCU(JCU A, JCU B, int pinionID, int wheelID)
         {
-            if (A.Set != B.Set)
+            if (A.QTGT != B.QTGT)
             {
                 throw new InvalidOperationException("Attempt to mesh gears in different sets!");
             }
 
-            initialize(A, B, A.Set);
+            initialize(A, B, A.QTGT);
 
             // initialize may swap A and B to make B the pinion. In that case the clone IDs are
             // swapped too, so that each ID stays with its own gear.
@@ -126,7 +190,11 @@ namespace CALLEMEX
             }
         }
 
-        protected GearMeshDesign(GearSetDesign set)
+        protected CCU()
+        {
+        }
+
+        protected CCU(DCU set)
         {
         }
 
@@ -138,9 +206,9 @@ namespace CALLEMEX
         /// WheelID attributes. The links are set up only when no pinion is linked yet, so a mesh
         /// that already has its gears keeps them and is not registered with the set a second time.
         /// </summary>
-        public virtual void ReadGearMeshDesignXml(XmlElement xml, GearSetDesign setDesign)
+        public virtual void WHV(XmlElement xml, DCU setDesign)
         {
-            HRV.UG<GearMeshDesign>(xml, this);
+            HRV.UG<CCU>(xml, this);
 
             int pinionGearID = HRV.ReadAttribute<int>(xml, "PinionID");
 
@@ -148,7 +216,7 @@ namespace CALLEMEX
 
             if (_pinionDesign == null)
             {
-                initialize(setDesign.GetGearFromID(pinionGearID), setDesign.GetGearFromID(wheelGearID), setDesign);
+                initialize(setDesign.GetGearWithID(pinionGearID), setDesign.GetGearWithID(wheelGearID), setDesign);
             }
         }
 
@@ -157,9 +225,9 @@ namespace CALLEMEX
         /// gears and to the set only after the roles are fixed, because Set is read through the
         /// pinion.
         /// </summary>
-        protected void initialize(GearDesign A, GearDesign B, GearSetDesign GearSetDesignObj)
+        protected void initialize(JCU A, JCU B, DCU GearSetDesignObj)
         {
-            if (A.Set.CompareGearPair(A, B))
+            if (A.QTGT.ITL(A, B))
             {
                 _pinionDesign = B;
                 _wheelDesign = A;
@@ -170,9 +238,9 @@ namespace CALLEMEX
                 _wheelDesign = B;
             }
 
-            _pinionDesign.UpdateMeshes(this);
-            _wheelDesign.UpdateMeshes(this);
-            Set.AddMesh(this);
+            _pinionDesign.JGGT(this);
+            _wheelDesign.JGGT(this);
+            Set.ReturnNotifiedMesh(this);
         }
 
         public virtual void WriteGearMeshDesignXml(XElement xml)
@@ -180,25 +248,24 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// Detaches the mesh from the set and from both gears, then clears the set's pulley meshes.
+        /// Detaches the mesh from the set and from both gears.
         /// </summary>
-        public virtual void RemoveReferences()
+        public virtual void LGL()
         {
-            Set.RemoveMesh(this);
-            Pinion.RemoveMesh(this);
-            Wheel.RemoveMesh(this);
-            RemoveMeshFromPulleys();
+            Set.notifyDeletion(this);
+            Pinion.QGGT(this);
+            Wheel.QGGT(this);
         }
 
         /// <summary>
         /// Stores the gear IDs rather than the clone IDs. The clone IDs are written with the other
         /// properties by AutoXmlFormatter under CloneIDA and CloneIDB.
         /// </summary>
-        public void WriteToXML(XmlElement xmlParent)
+        public void ZHV(XmlElement xmlParent)
         {
             XmlElement element = HRV.WT(xmlParent, "GearMesh");
-            HRV.NT(element, "PinionID", Pinion.ID.ToString());
-            HRV.NT(element, "WheelID", Wheel.ID.ToString());
+            HRV.NT(element, "PinionID", Pinion.HYTT.ToString());
+            HRV.NT(element, "WheelID", Wheel.HYTT.ToString());
 
             WriteAdditionalXml(element);
 
@@ -209,18 +276,18 @@ namespace CALLEMEX
         /// The mesh number is taken from the pinion when the pinion has a valid one, and otherwise
         /// from the wheel.
         /// </summary>
-        public bool HasValidMeshNumber => Pinion.HasValidMeshNumber || Wheel.HasValidMeshNumber;
+        public bool OTL => Pinion.OTL || Wheel.OTL;
 
-        public int MeshNumber
+        public int VTL
         {
             get
             {
-                if (Pinion.HasValidMeshNumber)
+                if (Pinion.OTL)
                 {
-                    return Pinion.MeshNumber;
+                    return Pinion.VTL;
                 }
 
-                return Wheel.MeshNumber;
+                return Wheel.VTL;
             }
         }
 
@@ -228,64 +295,11 @@ namespace CALLEMEX
         {
         }
 
-        protected void RemoveMeshFromPulleys()
-        {
-            Set.RemoveMeshesFromPulleys();
-        }
-
-        /// <summary>
-        /// Returns the two gears in the order they are cut. Without a cut-in order on the set,
-        /// their positions in Set.Gears decide. With one, the (gear ID, clone ID) pairs are looked
-        /// up in the sequence. If neither pair is found, both indexes are equal and the wheel comes
-        /// first.
-        /// </summary>
-        public List<GearDesign> GearsInTheOrderOfTheInstructions
-        {
-            get
-            {
-                if (Set.GearsInCutInOrder == null)
-                {
-                    if (EnumerableExtensions.IndexOf(Set.Gears, Pinion) < EnumerableExtensions.IndexOf(Set.Gears, Wheel))
-                    {
-                        return new List<GearDesign>
-                        {
-                            Pinion,
-                            Wheel
-                        };
-                    }
-
-                    return new List<GearDesign>
-                    {
-                        Wheel,
-                        Pinion
-                    };
-                }
-
-                int pinionIndex = Set.GearsInCutInOrder.Sequence.IndexOf(Tuple.Create(Pinion.ID, PinionID));
-                int wheelIndex = Set.GearsInCutInOrder.Sequence.IndexOf(Tuple.Create(Wheel.ID, WheelID));
-
-                if (pinionIndex < wheelIndex)
-                {
-                    return new List<GearDesign>
-                    {
-                        Pinion,
-                        Wheel
-                    };
-                }
-
-                return new List<GearDesign>
-                {
-                    Wheel,
-                    Pinion
-                };
-            }
-        }
+        [InheritInCloneMode]
+        public JCU Pinion => _pinionDesign;
 
         [InheritInCloneMode]
-        public GearDesign Pinion => _pinionDesign;
-
-        [InheritInCloneMode]
-        public GearDesign Wheel => _wheelDesign;
+        public JCU Wheel => _wheelDesign;
 
         [Browsable(false)]
         [Nomenclature("Name", MeasurementType.Identifier)]
@@ -299,9 +313,9 @@ namespace CALLEMEX
             }
         }
 
-        public string PinionToWheelDescriptor => Pinion.GetCloneDescriptor(PinionID);
+        public string PinionToWheelDescriptor => Pinion.CBRT(PinionID);
 
-        public string WheelToPinionDescriptor => Wheel.GetCloneDescriptor(WheelID);
+        public string WheelToPinionDescriptor => Wheel.CBRT(WheelID);
 
         public override string ToString()
         {
@@ -310,7 +324,7 @@ namespace CALLEMEX
 
         public override string FullName => Set.FullName + " (" + Name + ")";
 
-        public int GetOtherCloneID(GearDesign gear)
+        public int QZRT(JCU gear)
         {
             if (Pinion == gear)
             {
@@ -325,7 +339,7 @@ namespace CALLEMEX
             throw new InvalidOperationException("Cannot find the other gear, specified gear does not exist in mesh");
         }
 
-        public GearDesign GetOtherFlank(GearDesign gear)
+        public JCU OTGT(JCU gear)
         {
             if (Pinion == gear)
             {
@@ -344,32 +358,32 @@ namespace CALLEMEX
         /// The set is reached through the pinion, so this needs the gears to have been linked by
         /// initialize first.
         /// </summary>
-        public GearSetDesign Set
+        public DCU Set
         {
             get
             {
-                return Pinion.Set;
+                return Pinion.QTGT;
             }
         }
 
-        public virtual bool EssentiallyEquals(GearMeshDesign other, StringBuilder sb)
+        public virtual bool ZTL(CCU other, StringBuilder sb)
         {
             // Compares with tolerances of 1e-12 and 1e-09.
             return AGV.QT(this, other, sb, 1e-12, 1e-09);
         }
 
-        public double GetAbsoluteTeethRatio(GearDesign gear)
+        public double GetAbsoluteTeethRatio(JCU gear)
         {
-            return Math.Abs(GetTeethRatio(gear));
+            return Math.Abs(WGL(gear));
         }
 
         /// <summary>
         /// The torque ratio is the negative inverse of the teeth ratio. For example, a teeth ratio
         /// of -2 gives 0.5. A teeth ratio of 0 gives infinity.
         /// </summary>
-        public double GetTorqueRatio(GearDesign gear)
+        public double GetTorqueRatio(JCU gear)
         {
-            return -1 / GetTeethRatio(gear);
+            return -1 / WGL(gear);
         }
 
         [Nomenclature("Speed Ratio A to B", MeasurementType.Ratio)]
@@ -382,7 +396,7 @@ namespace CALLEMEX
         {
             get
             {
-                return GetTeethRatio(Pinion);
+                return WGL(Pinion);
             }
         }
 
@@ -392,25 +406,6 @@ namespace CALLEMEX
             {
                 return GetTorqueRatio(Pinion);
             }
-        }
-
-        /// <summary>
-        /// Divides the rpm of the given gear by the rpm of the other. A gear that is not in this
-        /// mesh throws an exception, and an rpm of zero on the other gear gives infinity or NaN.
-        /// </summary>
-        public double GetNumberOfPassesInOneHuntingCycle(GearDesign A)
-        {
-            if (A == Wheel)
-            {
-                return Wheel.rpm / Pinion.rpm;
-            }
-
-            if (A == Pinion)
-            {
-                return Pinion.rpm / Wheel.rpm;
-            }
-
-            throw new InvalidOperationException("Gear is not in this mesh. ");
         }
 
         protected override IEnumerable<Expression<GXL>> readOnlyProperties
@@ -442,19 +437,6 @@ namespace CALLEMEX
             }
         }
 
-        public UnitSystem UnitSystemInExportedFiles
-        {
-            get
-            {
-                if (Set.ExportUnitSystem == null)
-                {
-                    return null;
-                }
-
-                return Set.ExportUnitSystem.GetUnitsOfMeasurement(this);
-            }
-        }
-
         public virtual VYM DrawingAtPhase(double phase, params string[] drawingOptions)
         {
             return new VYM();
@@ -462,29 +444,14 @@ namespace CALLEMEX
 
         public virtual string DrawingName => Name;
 
-        public virtual double GetEfficiency(EfficiencyRatingMethod method, double meshForce, GearFlanks flank)
+        public virtual double YGL(EfficiencyRatingMethod method, double meshForce, GearFlanks flank)
         {
             return 1.0;
         }
 
-        public virtual string EfficiencyMethodString(EfficiencyRatingMethod method)
+        public virtual string BGL(EfficiencyRatingMethod method)
         {
             return EnumHelper.GetDescription(method);
-        }
-
-        /// <summary>
-        /// Scales half the sum of the two tooth factors by the nominal contact ratio, then divides
-        /// by the total tooth count. This base class takes the nominal contact ratio as 1.
-        /// </summary>
-        public double GoodSpeedRatio
-        {
-            get
-            {
-                double pinionTeeth = Pinion.NumberOfTeeth(this);
-                double wheelTeeth = Wheel.NumberOfTeeth(this);
-                double result = NominalContactRatio * 0.5 * (GearMath.ToothFactor(pinionTeeth) + GearMath.ToothFactor(wheelTeeth)) / (pinionTeeth + wheelTeeth);
-                return result;
-            }
         }
 
         protected virtual double NominalContactRatio
@@ -506,7 +473,7 @@ namespace CALLEMEX
         {
             get
             {
-                int result = MathHelper.HighestCommonFactor(Pinion.TeethCount, Wheel.TeethCount);
+                int result = MathHelper.HighestCommonFactor(Pinion.SYO, Wheel.SYO);
                 return result;
             }
         }
@@ -532,13 +499,13 @@ namespace CALLEMEX
 
         [Nomenclature("Hunting Tooth Factor", MeasurementType.Ratio)]
         [Description("The Highest Common Factor of Teeth Numbers divided by the larger number of teeth")]
-        public double HuntingToothFactor => GetHuntingToothFactor(Pinion.TeethCount, Wheel.TeethCount);
+        public double HuntingToothFactor => GetHuntingToothFactor(Pinion.SYO, Wheel.SYO);
 
         /// <summary>
         /// A one-sided mesh looks up the mesh between the same two gears with both clone IDs at -1.
         /// Any other mesh gets null.
         /// </summary>
-        public GearMeshDesign MirrorGearMesh
+        public CCU MirrorGearMesh
         {
             get
             {
@@ -547,7 +514,7 @@ namespace CALLEMEX
                     return null;
                 }
 
-                return Set.GetGearMesh(Pinion.ID, Wheel.ID, -1, -1);
+                return Set.getMesh(Pinion.HYTT, Wheel.HYTT, -1, -1);
             }
         }
 
@@ -563,9 +530,9 @@ namespace CALLEMEX
 
             // Adds the warning whenever the factor is above the maximum in the set's rating
             // options. A value equal to the maximum passes.
-            if (HuntingToothFactor > Set.RatingOptions.MaximumHuntingToothFactor)
+            if (HuntingToothFactor > Set.CDGT.XSTT)
             {
-                StatusMessages.AddMessage(status, HuntingToothFactorTooLargeMessage, Set.RatingOptions.MaximumHuntingToothFactor.ToString());
+                StatusMessages.AddMessage(status, HuntingToothFactorTooLargeMessage, Set.CDGT.XSTT.ToString());
             }
         }
 
@@ -614,7 +581,7 @@ namespace CALLEMEX
         {
             get
             {
-                return Set.GearsInCutInOrder.MinimumAxialContactRatioSingleAndMultiContact(ApproximateMinimumAxialContactRatio(), useConstantContactRatio: false);
+                return ApproximateMinimumAxialContactRatio();
             }
         }
 
@@ -623,10 +590,7 @@ namespace CALLEMEX
         {
             get
             {
-                // The transverse rating uses the same set routine as the axial one, but with the
-                // constant contact ratio turned on. Both ratings read GearsInCutInOrder without a
-                // null check.
-                return Set.GearsInCutInOrder.MinimumAxialContactRatioSingleAndMultiContact(ApproximateMinimumTransverseContactRatio(), useConstantContactRatio: true);
+                return ApproximateMinimumTransverseContactRatio();
             }
         }
 
@@ -646,11 +610,11 @@ namespace CALLEMEX
                 IEnumerable<Expression<GXL>> properties = base.invalidReportableProperties;
                 // While the set is not validated, the three NVH contact-ratio ratings are listed
                 // as invalid to report.
-                properties = EnumerableExtensions.AppendIf(properties, !Set.IsValidated, () => MinimumApproxTransverseContactRatio);
-                properties = EnumerableExtensions.AppendIf(properties, !Set.IsValidated, () => MinimumApproxTransverseAndAxialContactRatio);
-                properties = EnumerableExtensions.AppendIf(properties, !Set.IsValidated, () => MinimumApproxAxialContactRatio);
+                properties = VUV.AT(properties, !Set.SBRT(), () => MinimumApproxTransverseContactRatio);
+                properties = VUV.AT(properties, !Set.SBRT(), () => MinimumApproxTransverseAndAxialContactRatio);
+                properties = VUV.AT(properties, !Set.SBRT(), () => MinimumApproxAxialContactRatio);
                 return properties;
             }
         }
-    } // class GearMeshDesign
+    } // class CCU
 }
