@@ -67,8 +67,9 @@ namespace CALLEMEX
         // Meets the other property within TT.
         public bool ZT<O>(Expression<Func<T, O>> P, double TT) => LT(P, TT);
 
-        // At least the other property, less TT.
-        public bool WT<O>(Expression<Func<T, O>> P, double TT) => Fail(Value < Other(P) - TT, "must not be less than " + NameOf(P.Body));
+        // Counted the other way (as a concave blade's angle, which is negative), meets the other
+        // property within TT.
+        public bool WT<O>(Expression<Func<T, O>> P, double TT) => Fail(!(Math.Abs(-Value - Other(P)) <= TT), "must equal minus " + NameOf(P.Body));
 
         // Within TT percent of the other property.
         public bool YT<O>(Expression<Func<T, O>> P, double TT)

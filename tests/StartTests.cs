@@ -94,6 +94,16 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void NewSpiralBevelSetMeetsItsOwnBladeAngleCheck()
+        {
+            string output = NewAndShown("SpiralBevelGearSetDesign");
+            // The wheel's blades are 22.5 deg, the concave one counted negative, each within 5 deg of the set's
+            // 20 deg pressure angle, so the new design has no status message.
+            Assert.Equal(-22.5 * Math.PI / 180, Printed(output, "Wheel Outer Blade Angle Concave"), 12);
+            Assert.Equal("", output.Split('\n').First(l => l.TrimStart().StartsWith("Design Status =")).Split('=')[1].Trim());
+        }
+
+        [Fact]
         public void NewKlingelnbergSpiralBevelSetHasItsCrownWheelAndMeanModule()
         {
             string output = NewAndShown("KlingelnbergSpiralBevelSetDesign");
