@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq.Expressions;
 
-using Utils = CALLEMEX.Utility.Utils;
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
 using CALLEMEX.Gears.Manufacturing.Cylindrical;
@@ -12,11 +11,7 @@ using CALLEMEX.MathUtility;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.UnitsAndMeasurements;
-using XMLTags = CALLEMEX.Gears.XMLTags;
 using MeasurementType = CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType;
-using static CALLEMEX.Utility.Globals;
-using static CALLEMEX.Gears.Globals;
-using static CALLEMEX.MathUtility.Globals;
 using static System.Math;
 using CALLEMEX.Utility.Translation;
 
@@ -27,7 +22,7 @@ namespace CALLEMEX
     /// </summary>
     ///
     [Description("Cylindrical Gear Hob Design")]
-    public sealed class Design_Hob_Gashed : Design_Hob
+    public sealed class VYD : NWD
     {
         #region ==Fields==
 
@@ -72,6 +67,10 @@ namespace CALLEMEX
         private double _tipControlDistance = 1e-05;
         [SerializedName("BladeControlDistance")]
         private double _bladeControlDistance = 1e-05;
+        [SerializedName("Height")]
+        private double _height;
+        [SerializedName("IsInSpecificAAManufactureMode")]
+        private bool _isInSpecificAAManufactureMode;
 
         #endregion
 
@@ -80,26 +79,26 @@ namespace CALLEMEX
         /// This constructor should be called by NamedDatabase.Create only
         /// </summary>
         [System.Obsolete("This constructor should be called by NamedDatabase.Create only.")]
-        public Design_Hob_Gashed()
+        public VYD()
         {
-            OutsideDiameter = 0.1;
-            NormalModule = 0.0041;
-            PressureAngle = UnitConversions.ToRadians(20);
+            HWO = 0.1;
+            UBO = 0.0041;
+            JBO = UnitConversions.ToRadians(20);
 
 
-            // The default tooth geometry is set before the protuberance flag. The HasProtuberance
-            // setter reads ProtuberanceHeight and the edge height, which depend on it.
-            NormalThickness = new Overridable<double>(0.007063, true);
-            TipHeightFromRefHeight = 0.0118;
+            // The default tooth geometry is set before the protuberance flag. The NPV
+            // setter reads VPV and the edge height, which depend on it.
+            XNV = new Overridable<double>(0.007063, true);
+            TUL = 0.0118;
             SemiToppingHeight = 11.543e-3;
-            SemiTippingAngle = UnitConversions.ToRadians(52.2);
-            TipHeightFromReferenceHeight = 0.00743;
-            EdgeRadius = 1.2e-3;
-            HasProtuberance = true;
-            ProtuberanceInMillimetres = 4.2e-5;
+            LPV = UnitConversions.ToRadians(52.2);
+            SDL = 0.00743;
+            KPV = 1.2e-3;
+            NPV = true;
+            OPV = 4.2e-5;
             ProtuberanceAngleGamma = UnitConversions.ToRadians(5.0);
-            WormType = WormType.ZA;
-            // The relief is set last because it depends on OutsideDiameter and NumberOfGashes.
+            GCJT = WormType.ZA;
+            // The relief is set last because it depends on HWO and BAJT.
             SecondaryBladeRelief = defaultSecondaryBladeRelief;
         }
 
@@ -107,8 +106,12 @@ namespace CALLEMEX
         /// A copy contructor
         /// </summary>
         /// <param name="rhs"></param>
-        public Design_Hob_Gashed(Design_Hob_Gashed rhs) : base(rhs)
+        public VYD(VYD rhs) : base(rhs)
         {
+            // The inputs of the hob and of its rack design (the cutter base copies its own).
+            for (Type type = typeof(VYD); type != typeof(IYD); type = type.BaseType)
+                foreach (var field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                    field.SetValue(this, field.GetValue(rhs));
         }
 
         #region ==Translatable Strings==
@@ -129,7 +132,7 @@ namespace CALLEMEX
             )]
         [Category("Edge Design Parameters")]
         public double ActualProtuberance
-        { get { return NominalHobDesign.ActualProtuberance; } }
+        { get { return VVJT.DVJT; } }
 
         /// <summary>
         /// The angle of the start of the protuberance section of the hob
@@ -146,69 +149,69 @@ namespace CALLEMEX
             get
             {
                 // With a spline edge, gamma is stored directly. Otherwise it is derived as
-                // PressureAngle − alpha, so gamma and alpha always sum to the pressure angle.
-                if (HobEdgeType == HobEdgeTypes.CatmullRomSpline)
+                // JBO − alpha, so gamma and alpha always sum to the pressure angle.
+                if (DIJT == HobEdgeTypes.CatmullRomSpline)
                     return _protuberanceAngle;
-                return PressureAngle - ProtuberancePressureAngleAlpha;
+                return JBO - IPV;
             }
             set
             {
-                if (HobEdgeType == HobEdgeTypes.CatmullRomSpline)
+                if (DIJT == HobEdgeTypes.CatmullRomSpline)
                 {
                     _protuberanceAngle = value;
                     OnChanged();
                 }
                 else
                 {
-                    // Because alpha = PressureAngle − gamma, the allowed alpha range [min, max]
-                    // maps to the gamma range [PressureAngle − max, PressureAngle − min].
-                    if (value < PressureAngle - NominalHobDesign.MaximumProtuberancePressureAngle || value > PressureAngle - NominalHobDesign.MinimumProtuberancePressureAngle)
+                    // Because alpha = JBO − gamma, the allowed alpha range [min, max]
+                    // maps to the gamma range [JBO − max, JBO − min].
+                    if (value < JBO - VVJT.QVJT || value > JBO - VVJT.RVJT)
                     {
                         var strMessage = "The angle of the protuberance blade relative to the main blade cannot be negative or make the protuberance blade go beyond vertical. The valid range is " +
-                             ((IUnit)CurrentUnits.Angle).ToDisplayString(PressureAngle - NominalHobDesign.MaximumProtuberancePressureAngle, true) + " to " +
-                             ((IUnit)CurrentUnits.Angle).ToDisplayString(PressureAngle - NominalHobDesign.MinimumProtuberancePressureAngle, true);
+                             (SCV.For(MeasurementType.Angle)).ToDisplayString(JBO - VVJT.QVJT, true) + " to " +
+                             (SCV.For(MeasurementType.Angle)).ToDisplayString(JBO - VVJT.RVJT, true);
 
                         throw new ArgumentOutOfRangeException("ProtuberanceAngleGamma", strMessage);
                     }
                     // The value is stored through alpha, which checks the range again and updates
                     // the protuberance height when the edge type is None.
-                    ProtuberancePressureAngleAlpha = PressureAngle - value;
+                    IPV = JBO - value;
                 }
 
             }
         }
-        public override double ProtuberancePressureAngleAlpha
+        public override double IPV
         {
             get
             {
                 // With no edge design, alpha comes from the nominal hob shape rather than from
                 // stored values.
-                if (HobEdgeType == HobEdgeTypes.None)
+                if (DIJT == HobEdgeTypes.Arc)
                 {
-                    return NominalHobDesign.ProtuberancePressureAngleAlpha;
+                    return VVJT.IPV;
                 }
 
-                return PressureAngle - ProtuberanceAngleGamma;
+                return JBO - ProtuberanceAngleGamma;
             }
             set
             {
-                if (value < NominalHobDesign.MinimumProtuberancePressureAngle || value > NominalHobDesign.MaximumProtuberancePressureAngle)
+                if (value < VVJT.RVJT || value > VVJT.QVJT)
                 {
                     string strMessage = "The protuberance pressure angle must be greater than the minimum protuberance blade pressure angle and less than the main blade pressure angle nearest the hob tip. " +
-                         "The valid range is " + ((IUnit)CurrentUnits.Angle).ToDisplayString(NominalHobDesign.MinimumProtuberancePressureAngle, true) + " to " +
-                         ((IUnit)CurrentUnits.Angle).ToDisplayString(NominalHobDesign.MaximumProtuberancePressureAngle, true);
+                         "The valid range is " + (SCV.For(MeasurementType.Angle)).ToDisplayString(VVJT.RVJT, true) + " to " +
+                         (SCV.For(MeasurementType.Angle)).ToDisplayString(VVJT.QVJT, true);
                     throw new ArgumentOutOfRangeException("ProtuberanceAngleAlpha", strMessage);
                 }
 
                 // With no edge type, the angle is not stored. Instead the protuberance height that
                 // produces this angle is set, and alpha is then read back from the nominal shape.
-                if (HobEdgeType == HobEdgeTypes.None)
+                if (DIJT == HobEdgeTypes.Arc)
                 {
-                    ProtuberanceHeight = NominalHobDesign.GetPressureAngleAtProtuberance(value);
+                    VPV = VVJT.UVJT(value);
                 }
                 else
                 {
-                    ProtuberanceAngleGamma = PressureAngle - value;
+                    ProtuberanceAngleGamma = JBO - value;
                 }
             }
         }
@@ -225,7 +228,7 @@ namespace CALLEMEX
             UnitsType = MeasurementType.Ratio1
         )]
         [Category("Cutter Design Details")]
-        public int NumberOfGashes
+        public int BAJT
         {
             get { return _numberOfGashes; }
             set { _numberOfGashes = value; OnChanged(); }
@@ -251,7 +254,7 @@ namespace CALLEMEX
 
         /// <summary>
         /// This is the default at an 11° relief angle. The status check warns outside the range
-        /// from 10° to 12°. All three values follow OutsideDiameter and NumberOfGashes.
+        /// from 10° to 12°. All three values follow HWO and BAJT.
         /// </summary>
         private double defaultSecondaryBladeRelief => GetSecondaryBladeRelief(UnitConversions.ToRadians(11));
 
@@ -265,11 +268,47 @@ namespace CALLEMEX
         /// </summary>
         private double GetSecondaryBladeRelief(double reliefAngle)
         {
-            return Pi * OutsideDiameter / NumberOfGashes * Tan(reliefAngle);
+            return PI * HWO / BAJT * Tan(reliefAngle);
         }
 
 
         #endregion
+
+        /// <summary>
+        /// The axial position of the hob section that is cut with.
+        /// </summary>
+        [SFL("Height", MeasurementType.Length)]
+        public double ZAJT
+        {
+            get { return _height; }
+            set { _height = value; OnChanged(); }
+        }
+
+        /// <summary>
+        /// Whether the hob is made for the specific gears it is linked to (SpecificGears), whose
+        /// status it then reports, in place of its own edge, protuberance and semi-topping inputs.
+        /// </summary>
+        [CALLEMEXAttribute(DisplayName = "Is In Specific AA Manufacture Mode?")]
+        public bool IsInSpecificAAManufactureMode
+        {
+            get { return _isInSpecificAAManufactureMode; }
+            set { _isInSpecificAAManufactureMode = value; OnChanged(); }
+        }
+
+        /// <summary>
+        /// The gears the hob is made for in specific AA manufacture mode.
+        /// </summary>
+        [Browsable(false)]
+        public List<SpecificGearLink> SpecificGears { get; } = new List<SpecificGearLink>();
+
+        // A copy of the hob with the tip and blade control distances P and TT, set as inputs (no refit).
+        internal VYD WithControlDistances(double P, double TT)
+        {
+            return new VYD(this) { _tipControlDistance = P, _bladeControlDistance = TT };
+        }
+
+        private static IUN CreateValueConstraint(VYD owner, Expression<Func<VYD, object>> property, DoubleRange range, double step) =>
+            DUN.AT(property, owner, range, step);
 
         #region ==Design Parameters==
         [CALLEMEXAttribute(
@@ -278,7 +317,7 @@ namespace CALLEMEX
         [Category("Edge Design Parameters")]
         [Description("Select different Hob Edge Types to get different ways to control the shape and size of the cutter tip, " +
             "and therefore the gear root fillet shape.")]
-        public HobEdgeTypes HobEdgeType
+        public HobEdgeTypes DIJT
         {
             get { return _hobEdgeType; }
             set
@@ -288,14 +327,14 @@ namespace CALLEMEX
                     // The edge height must be copied before _hobEdgeType changes. While the type
                     // is None, EdgeHeight reads the nominal blade height. This carries the
                     // protuberance end over as the spline edge height.
-                    if (_hobEdgeType == HobEdgeTypes.None &&
+                    if (_hobEdgeType == HobEdgeTypes.Arc &&
                         value == HobEdgeTypes.CatmullRomSpline)
                     {
                         // Copy the end of the protuberance section
                         // to be used as the edge height.
-                        if (HasProtuberance)
+                        if (NPV)
                         {
-                            EdgeHeight = ProtuberanceHeight;
+                            EdgeHeight = VPV;
                         }
                     }
 
@@ -316,9 +355,9 @@ namespace CALLEMEX
                 // While the type is None, each read overwrites the stored field with the nominal
                 // blade height. A later switch to a spline edge therefore starts from the latest
                 // nominal value.
-                if (HobEdgeType == HobEdgeTypes.None)
+                if (DIJT == HobEdgeTypes.Arc)
                 {
-                    _edgeHeight = NominalHobDesign.ToothBladeHeight;
+                    _edgeHeight = VVJT.ANV;
                 }
                 return _edgeHeight;
             }
@@ -331,7 +370,7 @@ namespace CALLEMEX
             )]
         [Description("This is the height of the edge circle from the tip.")]
         [Category("Edge Design Parameters")]
-        public override double EdgeRadiusInMillimetres
+        public override double XPV
         {
             get { return EdgeHeight; }
             set
@@ -339,16 +378,16 @@ namespace CALLEMEX
                 // With a spline edge, an edge height above the protuberance height raises the
                 // protuberance height to match. This writes the field, with a single OnChanged
                 // afterwards. For other edge types it throws.
-                if (HasProtuberance && value > ProtuberanceHeight)
+                if (NPV && value > VPV)
                 {
-                    if (HobEdgeType == HobEdgeTypes.CatmullRomSpline)
+                    if (DIJT == HobEdgeTypes.CatmullRomSpline)
                     {
                         _protuberanceHeight = value;
                     }
                     else
                     {
                         throw new InvalidOperationException("Edge Height cannot exceed protuberance height of:" +
-                                                            ((IUnit)CurrentUnits.Distance).ToDisplayString(ProtuberanceHeight, true));
+                                                            (SCV.For(MeasurementType.Length)).ToDisplayString(VPV, true));
                     }
                 }
                 else if (value <= 0)
@@ -365,14 +404,14 @@ namespace CALLEMEX
         /// </summary>
         [Category("Edge Design Parameters")]
         [CALLEMEXAttribute(DisplayName = "Has Protuberance?")]
-        public override bool HasProtuberance
+        public override bool NPV
         {
             get { return _hasProtuberance; }
             set
             {
                 if (_hasProtuberance != value)
                 {
-                    // The field is set before ProtuberanceHeight is assigned, so the OnChanged
+                    // The field is set before VPV is assigned, so the OnChanged
                     // calls that follow already see the protuberance as present.
                     _hasProtuberance = value;
 
@@ -380,15 +419,15 @@ namespace CALLEMEX
                     {
                         // The previous height is kept so that, with no edge type, it can act as a
                         // lower bound.
-                        var oldVal = ProtuberanceHeight;
+                        var oldVal = VPV;
 
-                        ProtuberanceHeight = EdgeRadiusInMillimetres;
+                        VPV = XPV;
 
-                        if (HobEdgeType == HobEdgeTypes.None)
+                        if (DIJT == HobEdgeTypes.Arc)
                         {
                             // The height is set at least 1% above the nominal protuberance point
                             // height, or at the previous height if that is larger.
-                            ProtuberanceHeight = Math.Max(NominalHobDesign.ProtuberancePointBladeHeight * 1.01, oldVal);
+                            VPV = Math.Max(VVJT.MVJT * 1.01, oldVal);
                         }
 
                     }
@@ -407,13 +446,13 @@ namespace CALLEMEX
             )]
         [Category("Edge Design Parameters")]
         [Description("The width of the flat top of the hob tooth.")]
-        public override double TipFilletRadiusInMillimetres
+        public override double RPV
         {
             get
             {
-                if (HobEdgeType == HobEdgeTypes.None)
+                if (DIJT == HobEdgeTypes.Arc)
                 {
-                    return NominalHobDesign.FlatTipWidth;
+                    return VVJT.LVJT;
                 }
                 return _flatTipWidth;
             }
@@ -430,7 +469,7 @@ namespace CALLEMEX
             )]
         [Category("Edge Design Parameters")]
         [Description("One of the parameters that controls the shape of hob tip that cuts the fillet on the gear.")]
-        public double TipControlDistance
+        public double MIJT
         {
             get { return _tipControlDistance; }
             set { _tipControlDistance = value; OnChanged(); }
@@ -443,7 +482,7 @@ namespace CALLEMEX
             DisplayName = "Blade Control Distance",
             UnitsType = MeasurementType.Distance
             )]
-        public double BladeControlDistance
+        public double EIJT
         {
             get { return _bladeControlDistance; }
             set { _bladeControlDistance = value; OnChanged(); }
@@ -505,7 +544,7 @@ namespace CALLEMEX
         )]
         public double ProtuberanceLength
         {
-            get { return NominalHobDesign.ProtuberanceLength; }
+            get { return VVJT.INV; }
         }
         #endregion
 
@@ -515,7 +554,7 @@ namespace CALLEMEX
         /// <summary>
         /// Read only string with the gear type name
         /// </summary>
-        public override TranslatableString0Parameters DesignTypeName => _strDesignTypeName;
+        public override TranslatableString0Parameters JNV => _strDesignTypeName;
 
         #endregion
 
@@ -524,7 +563,7 @@ namespace CALLEMEX
         /// <summary>
         /// Resets the design to the default
         /// </summary>
-        public override void ResetToDefault()
+        public override void GNV()
         {
             // The manufacture modes are cleared first, so the edge changes below are not
             // overridden by specific-mode reporting.
@@ -533,32 +572,32 @@ namespace CALLEMEX
                 IsInSpecificAAManufactureMode = false;
             }
 
-            if (IsInSpecificMaximumMode)
+            if (QNV)
             {
-                IsInSpecificMaximumMode = false;
+                QNV = false;
             }
 
-            if (HobEdgeType == HobEdgeTypes.None)
+            if (DIJT == HobEdgeTypes.Arc)
             {
-                if (HasProtuberance)
+                if (NPV)
                 {
-                    var protuberanceHeight = ProtuberanceHeight;
+                    var protuberanceHeight = VPV;
                     // Switching to a spline edge copies the protuberance height into the edge
                     // height. The edge radius is then set explicitly to the same value. This path
                     // returns early and leaves the tip control distance to the OnChanged solve.
-                    HobEdgeType = HobEdgeTypes.CatmullRomSpline;
-                    EdgeRadiusInMillimetres = protuberanceHeight;
-                    BladeControlDistance = 0.5 * NominalHobDesign.InsideEdgeConstructionChord;
-                    TipFilletRadiusInMillimetres = 0.0;
+                    DIJT = HobEdgeTypes.CatmullRomSpline;
+                    XPV = protuberanceHeight;
+                    EIJT = 0.5 * VVJT.GWJT;
+                    RPV = 0.0;
                     return;
                 }
 
                 // Estimate the edge from the nominal hob design
-                var toothHeight = NominalHobDesign.ToothBladeHeight;
-                HobEdgeType = HobEdgeTypes.CatmullRomSpline;
-                EdgeRadiusInMillimetres = toothHeight;
-                BladeControlDistance = 0.5 * NominalHobDesign.InsideEdgeConstructionChord;
-                TipControlDistance = 0.5 * NominalHobDesign.OutsideEdgeConstructionChord;
+                var toothHeight = VVJT.ANV;
+                DIJT = HobEdgeTypes.CatmullRomSpline;
+                XPV = toothHeight;
+                EIJT = 0.5 * VVJT.GWJT;
+                MIJT = 0.5 * VVJT.UWJT;
             }
         }
         #endregion
@@ -572,35 +611,35 @@ namespace CALLEMEX
         /// All properties in components must have constraints implemented otherwise
         /// the component will never show a valid design
         /// </remarks>
-        public override IValueEditConstraint[] ValueConstraints
+        public override IUN[] TNV
         {
             get
             {
                 // The array size must match the number of constraints added below: 3 common ones
                 // plus either 4 with a protuberance or 1 without. That makes 7 or 4.
-                IValueEditConstraint[] constr =
-                    new IValueEditConstraint[HasProtuberance ? 7 : 4];
+                IUN[] constr =
+                    new IUN[NPV ? 7 : 4];
                 int i = 0;
 
                 DoubleRange bladeControlDistanceRange = new DoubleRange(
                     0.0001,
-                    NominalHobDesign.InsideEdgeConstructionChord);
-                constr[i++] = CreateValueConstraint(this, (x => x.BladeControlDistance), bladeControlDistanceRange, 1e-6);
+                    VVJT.GWJT);
+                constr[i++] = CreateValueConstraint(this, (x => x.EIJT), bladeControlDistanceRange, 1e-6);
 
-                var maximumFlatTipWidth = FlatTipWidthLimits.Calculate(CutterProperties.TipThickness, CutterProperties.TipAngle).Maximum;
+                var maximumFlatTipWidth = VVJT.XNV - 2 * VVJT.SDL * Tan(JBO);
                 DoubleRange filletRadiusRange = new DoubleRange(0.000001, maximumFlatTipWidth);
 
-                constr[i++] = CreateValueConstraint(this, (x => x.TipFilletRadiusInMillimetres), filletRadiusRange, 0.01e-3);
+                constr[i++] = CreateValueConstraint(this, (x => x.RPV), filletRadiusRange, 0.01e-3);
 
-                constr[i++] = CreateValueConstraint(this, (x => x.AddendumHeight), new DoubleRange(0.75 * TipHeightFromReferenceHeight, 1.25 * TipHeightFromReferenceHeight), 1e-7);
+                constr[i++] = CreateValueConstraint(this, (x => x.SDL), new DoubleRange(0.75 * SDL, 1.25 * SDL), 1e-7);
 
               
 
-                if (HasProtuberance)
+                if (NPV)
                 {
                     // The upper limit is kept 0.0001 rad below the pressure angle, so the
                     // protuberance blade angle stays below the main blade angle.
-                    DoubleRange protAngleRangeGamma = new DoubleRange(0, PressureAngle - 0.0001);
+                    DoubleRange protAngleRangeGamma = new DoubleRange(0, JBO - 0.0001);
 
                     constr[i++] = CreateValueConstraint(this,
                                                         (x => x.ProtuberanceAngleGamma),
@@ -610,29 +649,29 @@ namespace CALLEMEX
                     // The allowed range is relative to the current value, from half to double. It
                     // therefore moves as the value is edited.
                     constr[i++] = CreateValueConstraint(this,
-                                                        (x => x.ProtuberanceInMillimetres),
-                                                        new DoubleRange(0.5 * ProtuberanceInMillimetres, 2 * ProtuberanceInMillimetres),
-                                                        0.002 * NormalModule);
+                                                        (x => x.OPV),
+                                                        new DoubleRange(0.5 * OPV, 2 * OPV),
+                                                        0.002 * UBO);
 
                     constr[i++] = CreateValueConstraint(this,
                                                         (x => x.ProtuberanceHeightFromEdgeDesign),
-                                                        new DoubleRange(0, Math.Max(ProtuberanceHeight, EdgeRadiusInMillimetres)),
-                                                        0.01 * NormalModule);
+                                                        new DoubleRange(0, Math.Max(VPV, XPV)),
+                                                        0.01 * UBO);
 
                     constr[i++] = CreateValueConstraint(this,
-                                                        (x => x.EdgeRadiusInMillimetres),
-                                                        new DoubleRange(0.5 * EdgeRadiusInMillimetres, ProtuberanceHeight),
-                                                        0.01 * NormalModule);
+                                                        (x => x.XPV),
+                                                        new DoubleRange(0.5 * XPV, VPV),
+                                                        0.01 * UBO);
                 }
                 else
                 {
-                    // BladeControlDistance is set for the duration of the range calculation and
+                    // EIJT is set for the duration of the range calculation and
                     // then restored. Each assignment fires OnChanged.
-                    double controlDistance = BladeControlDistance;
-                    BladeControlDistance = 0.9 * NominalHobDesign.InsideEdgeConstructionChord;
-                    var controlDistanceRange = new DoubleRange(1e-6, NominalHobDesign.OutsideEdgeConstructionChord);
-                    BladeControlDistance = controlDistance;
-                    constr[i++] = CreateValueConstraint(this, (x => x.TipControlDistance), controlDistanceRange, 1e-6);
+                    double controlDistance = EIJT;
+                    EIJT = 0.9 * VVJT.GWJT;
+                    var controlDistanceRange = new DoubleRange(1e-6, VVJT.UWJT);
+                    EIJT = controlDistance;
+                    constr[i++] = CreateValueConstraint(this, (x => x.MIJT), controlDistanceRange, 1e-6);
                 }
 
                 return constr;
@@ -646,20 +685,20 @@ namespace CALLEMEX
         /// </summary>
         private void SetTipEdgeControlDistanceAtMaxMaterialEdgeRadius()
         {
-            if (!HasProtuberance)
+            if (!NPV)
             {
                 throw new InvalidOperationException("No protuberance desired. ");
             }
 
             // Ensure the derived designs are re created
-            Cache.Clear();
+            Cache.AT();
 
             // The root is searched between 1e-9 and 0.2 with tolerances of 1e-9.
-            IRootFinder rootFinder = new BracketingSafeNewtonsMethod(new ConstructionDelegate(GetControlDistance), new DoubleRange(1.0E-9, 0.2), 1E-09, 1E-09);
-            double controlDistance = rootFinder.Solve();
+            FRN rootFinder = new IRN(new CRN(GetControlDistance), new DoubleRange(1.0E-9, 0.2), 1E-09, 1E-09);
+            double controlDistance = rootFinder.FU();
             if (!double.IsNaN(controlDistance))
             {
-                // This writes the field rather than the TipControlDistance property. The property
+                // This writes the field rather than the MIJT property. The property
                 // setter calls OnChanged, which would start this solve again.
                 _tipControlDistance = controlDistance;
             }
@@ -672,8 +711,8 @@ namespace CALLEMEX
         /// </summary>
         private double GetControlDistance(double P, params object[] TT)
         {
-            INominalHobDesign maxMaterial = NominalHobDesign.GetMaximumMaterialDesign(P, BladeControlDistance);
-            double H = NominalHobDesign.GetProtuberance(maxMaterial) - NominalHobDesign.Protuberance;
+            IBD maxMaterial = VVJT.GetMaximumMaterialDesign(P, EIJT);
+            double H = VVJT.GetProtuberance(maxMaterial) - VVJT.GVJT;
             return H;
         }      
 
@@ -683,7 +722,7 @@ namespace CALLEMEX
 
         [CALLEMEXAttribute(DisplayName = "Has Semi Topping Blade?")]
         [Description("Determines if the hob has a semi topping blade.")]
-        public override bool HasSemiToppingBlade
+        public override bool PPV
         {
             get { return _hasSemiToppingBlade; }
             set
@@ -696,16 +735,16 @@ namespace CALLEMEX
                         // When the semi-topping blade is turned on, a stored height outside the
                         // range from nominal top height to tip height is replaced. The replacement
                         // is the smaller of (tip − PNT), tip, and (top + 2e-3).
-                        if (SemiToppingHeight > TipHeightFromRefHeight ||
-                            SemiToppingHeight < NominalHobDesign.TopHeightFromReferenceHeight)
+                        if (SemiToppingHeight > TUL ||
+                            SemiToppingHeight < VVJT.HUL)
                         {
-                            SemiToppingHeight = Min(TipHeightFromRefHeight - GearDimensions.PNT, Min(TipHeightFromRefHeight, NominalHobDesign.TopHeightFromReferenceHeight + 2e-3));
+                            SemiToppingHeight = Min(TUL - GearDimensions.PNT, Min(TUL, VVJT.HUL + 2e-3));
                         }
 
                         // The angle must lie strictly between the pressure angle and 99% of the
                         // nominal maximum. Otherwise it is reset to the middle of that range. The
                         // field is written directly, with one OnChanged at the end.
-                        var ValidAps = new DoubleRange(PressureAngle, 0.99 * NominalHobDesign.MaxPressureAngle);
+                        var ValidAps = new DoubleRange(JBO, 0.99 * VVJT.ELJT);
                         if (!ValidAps.ContainsStrictly(_semiToppingAngle))
                         {
                             _semiToppingAngle = ValidAps.Middle;
@@ -722,7 +761,7 @@ namespace CALLEMEX
 
         public double ReferenceDiameter
         {
-            get { return NominalHobDesign.RDiaH; }
+            get { return YDL; }
         }
 
         #region ==Report Properties==
@@ -738,17 +777,17 @@ namespace CALLEMEX
 
                 // ProtuberanceLength can be yielded twice when there is no edge type and there is
                 // a protuberance.
-                if (HobEdgeType == HobEdgeTypes.None)
+                if (DIJT == HobEdgeTypes.Arc)
                 {
                     yield return () => ProtuberanceLength;
-                    yield return () => TipFilletRadiusInMillimetres;
-                    yield return () => EdgeRadiusInMillimetres;
+                    yield return () => RPV;
+                    yield return () => XPV;
                 }
 
-                if (HasProtuberance)
+                if (NPV)
                 {
                     yield return () => ProtuberanceLength;
-                    yield return () => TipControlDistance;
+                    yield return () => MIJT;
                 }
 
                 // With this setting active, the mode flags and the tolerances are never offered as
@@ -758,10 +797,10 @@ namespace CALLEMEX
                     yield break;
                 }
 
-                yield return () => IsInSpecificMaximumMode;
+                yield return () => QNV;
                 yield return () => IsInSpecificAAManufactureMode;
 
-                if (IsInSpecificMaximumMode)
+                if (QNV)
                 {
                     foreach (var property in toleranceProperties)
                     {
@@ -780,56 +819,56 @@ namespace CALLEMEX
                     yield return property;
                 }
 
-                yield return () => WormType;
+                yield return () => GCJT;
 
-                if (HobEdgeType == HobEdgeTypes.None)
+                if (DIJT == HobEdgeTypes.Arc)
                 {
-                    yield return () => TipControlDistance;
-                    yield return () => BladeControlDistance;
+                    yield return () => MIJT;
+                    yield return () => EIJT;
                     yield return () => OverallControlDistance;
                     yield return () => ControlDistanceRatio;
                     yield return () => ProtuberanceHeightFromEdgeDesign;
                 }
-                else if (HobEdgeType == HobEdgeTypes.CatmullRomSpline)
+                else if (DIJT == HobEdgeTypes.CatmullRomSpline)
                 {
-                    yield return () => EdgeRadius;
+                    yield return () => KPV;
                     yield return () => IsInSpecificAAManufactureMode;
-                    yield return () => HasFullEdgeRadius;
+                    yield return () => UCJT;
                 }
 
-                if (!HasProtuberance)
+                if (!NPV)
                 {
                     yield return () => ProtuberanceLength;
-                    yield return () => ProtuberanceHeight;
+                    yield return () => VPV;
                     yield return () => ProtuberanceAngleGamma;
-                    yield return () => ProtuberanceInMillimetres;
+                    yield return () => OPV;
                     yield return () => ProtuberanceFactor;
                 }
 
-                if (!HasSemiToppingBlade)
+                if (!PPV)
                 {
-                    yield return () => SemiTippingAngle;
+                    yield return () => LPV;
                     yield return () => SemiToppingHeight;
-                    yield return () => SemiToppingStart;
+                    yield return () => WPV;
                 }
 
                 // In specific maximum mode, only the tolerances whose feature is absent are
                 // invalid. Outside it, all tolerances are invalid.
-                if (IsInSpecificMaximumMode)
+                if (QNV)
                 {
-                    if (!HasSemiToppingBlade)
+                    if (!PPV)
                     {
                         yield return () => SemiTippingAngleTolerance;
                         yield return () => SemiToppingBladeHeightTolerance;
                     }
 
-                    if (!HasProtuberance)
+                    if (!NPV)
                     {
                         yield return () => ProtuberanceHeightTolerance;
                         yield return () => ProtuberanceTolerance;
                     }
 
-                    if (HobEdgeType == HobEdgeTypes.CatmullRomSpline)
+                    if (DIJT == HobEdgeTypes.CatmullRomSpline)
                     {
                         yield return () => EdgeRadiusTolerance;
                     }
@@ -846,23 +885,23 @@ namespace CALLEMEX
                 // reported as invalid.
                 if (IsInSpecificAAManufactureMode)
                 {
-                    yield return () => HasProtuberance;
-                    yield return () => ProtuberanceHeight;
+                    yield return () => NPV;
+                    yield return () => VPV;
                     yield return () => ProtuberanceAngleGamma;
-                    yield return () => HobEdgeType;
-                    yield return () => EdgeRadius;
-                    yield return () => HasFullEdgeRadius;
-                    yield return () => HasSemiToppingBlade;
-                    yield return () => SemiTippingAngle;
+                    yield return () => DIJT;
+                    yield return () => KPV;
+                    yield return () => UCJT;
+                    yield return () => PPV;
+                    yield return () => LPV;
                     yield return () => SemiToppingHeight;
-                    yield return () => SemiToppingStart;
-                    yield return () => TipFilletRadiusInMillimetres;
-                    yield return () => EdgeRadiusInMillimetres;
-                    yield return () => BladeControlDistance;
+                    yield return () => WPV;
+                    yield return () => RPV;
+                    yield return () => XPV;
+                    yield return () => EIJT;
                     yield return () => OverallControlDistance;
                     yield return () => ControlDistanceRatio;
-                    yield return () => TipControlDistance;
-                    yield return () => ProtuberanceInMillimetres;
+                    yield return () => MIJT;
+                    yield return () => OPV;
                     yield return () => ProtuberanceFactor;
                 }
             }
@@ -889,7 +928,7 @@ namespace CALLEMEX
          UnitsType = MeasurementType.Distance)]
         [GreaterThanValue(0.0, double.MaxValue)]
         [Category("Edge Design Parameters")]
-        public override double ProtuberanceInMillimetres
+        public override double OPV
         {
             // This reads as zero when there is no protuberance, but the stored value is kept for
             // when it is turned back on.
@@ -900,7 +939,7 @@ namespace CALLEMEX
                 // are silently ignored and the stored value is kept.
                 if (value < 0 || double.IsNaN(value))
                 {
-                    if (HasProtuberance)
+                    if (NPV)
                     {
                         throw new ArgumentOutOfRangeException("Protuberance", "Protuberance value must be greater than zero: ");
                     }
@@ -925,8 +964,8 @@ namespace CALLEMEX
         {
             // This is the protuberance divided by the normal module. For example, 0.000042 /
             // 0.0041 ≈ 0.0102.
-            get { return ProtuberanceInMillimetres / NormalModule; }
-            set { ProtuberanceInMillimetres = value * NormalModule; }
+            get { return OPV / UBO; }
+            set { OPV = value * UBO; }
         }
 
         #region __EVENT_HANDLERS__
@@ -934,8 +973,8 @@ namespace CALLEMEX
         public override void OnChanged()
         {
             if (!IsInSpecificAAManufactureMode &&
-                HobEdgeType == HobEdgeTypes.CatmullRomSpline &&
-                HasProtuberance)
+                DIJT == HobEdgeTypes.CatmullRomSpline &&
+                NPV)
             {
                 // This re-solves the tip control distance on every change while a spline edge with
                 // a protuberance is active. It keeps the maximum-material protuberance equal to
@@ -954,7 +993,7 @@ namespace CALLEMEX
         [Category("Edge Design Parameters")]
         [CALLEMEXAttribute(DisplayName = "Protuberance Height", Abbreviation = "H<sub>p</sub>", UnitsType = MeasurementType.Distance)]
         [Description("This is the height below the hob tip at which the protuberance blade starts.")]
-        public override double ProtuberanceHeight
+        public override double VPV
         {
             get { return _protuberanceHeight; }
             set { _protuberanceHeight = value; OnChanged(); }
@@ -970,17 +1009,17 @@ namespace CALLEMEX
 
         [CALLEMEXAttribute(DisplayName = "Semi Topping Start", Abbreviation = "h<sub>2</sub>", UnitsType = MeasurementType.Distance)]
         [Description("This is the distance of the start of the semi-topping blade relative to the hob datum.")]
-        public override double SemiToppingStart
+        public override double WPV
         {
             // This is relative to the hob datum. The start and the height always differ by
-            // TipHeightFromReferenceHeight.
-            get { return SemiToppingHeight - TipHeightFromReferenceHeight; }
-            set { SemiToppingHeight = value + TipHeightFromReferenceHeight; }
+            // SDL.
+            get { return SemiToppingHeight - SDL; }
+            set { SemiToppingHeight = value + SDL; }
         }
 
         [Description("The angle of the semi-topping blade from the vertical.")]
         [CALLEMEXAttribute(DisplayName = "Semi Topping Pressure Angle", Abbreviation = "&alpha;<sub>ps</sub>", UnitsType = MeasurementType.Angle)]
-        public override double SemiTippingAngle
+        public override double LPV
         {
             get { return _semiToppingAngle; }
             set { _semiToppingAngle = value; OnChanged(); }
@@ -1054,7 +1093,7 @@ namespace CALLEMEX
             // This is the protuberance height measured below the end of the edge circle. The
             // setter adds the edge height back.
             get { return _protuberanceHeight - EdgeHeight; }
-            set { ProtuberanceHeight = value + EdgeHeight; }
+            set { VPV = value + EdgeHeight; }
         }
 
         #endregion
@@ -1066,16 +1105,16 @@ namespace CALLEMEX
         /// </summary>
         [ExpandableProperty("Nominal Hob Shape")]
         [Browsable(false)]
-        public NominalHobDesign NominalHobDesign
+        public IBD VVJT
         {
             get
             {
-                NominalHobDesign result;
-                if (!Cache.TryGetValue("NominalHobDesign", out result))
+                IBD result;
+                if (!Cache.TryGetValue("IBD", out result))
                 {
                     // This is built once and cached under its key until the cache is cleared.
                     // Derived designs build their own copies from this object.
-                    Cache["NominalHobDesign"] = result = new NominalHobDesign(this);
+                    Cache["IBD"] = result = new IBD(this);
                 }
                 return result;
             }
@@ -1087,43 +1126,43 @@ namespace CALLEMEX
         /// </summary>
         [ExpandableProperty("Nominal Rack Shape")]
         [Browsable(false)]
-        public override IRackDesign ToRack => NominalHobDesign;
+        public override RBD CPV => VVJT;
 
         #region ==Min Max Design==
 
-        public override IToothSurfaceDesign MaxDesign => MaxHobDesign;
+        public override XBD MNV => MaxHobDesign;
 
         /// <summary>
         /// Calculated properties of the maximum material hob shape
         /// </summary>
         [ExpandableProperty("Maximum Hob Material Shape")]
         [Browsable(false)]
-        public NominalHobDesign MaxHobDesign
+        public IBD MaxHobDesign
         {
             get
             {
-                if (!IsInSpecificMaximumMode)
+                if (!QNV)
                 {
                     // Outside specific maximum mode, the maximum, minimum and highest-SAP designs
                     // are all the nominal design.
-                    return NominalHobDesign;
+                    return VVJT;
                 }
 
-                NominalHobDesign result;
+                IBD result;
                 if (!Cache.TryGetValue("MaxHobDesign", out result))
                 {
                     // This is maximum material. The tooth is thicker, with a higher addendum, a
                     // smaller edge radius, more protuberance, a higher protuberance start, an
                     // earlier semi-topping start and a larger semi-topping angle. Each change is
                     // half the tolerance, because the tolerances are total bands.
-                    var design = new NominalHobDesign(this);
-                    design.EdgeRadius -= EdgeRadiusTolerance * 0.5;
-                    design.Protuberance += ProtuberanceTolerance * 0.5;
-                    design.ProtuberanceHeight += ProtuberanceHeightTolerance * 0.5;
-                    design.TipHeightFromReferenceHeight += AddendumTolerance * 0.5;
-                    design.NormalThickness += NormalThicknessTolerance * 0.5;
-                    design.SemiToppingStart -= SemiToppingBladeHeightTolerance * 0.5;
-                    design.SemiTippingAngle += _semiToppingAngleTolerance * 0.5;
+                    var design = new IBD(this);
+                    design.KPV -= EdgeRadiusTolerance * 0.5;
+                    design.GVJT += ProtuberanceTolerance * 0.5;
+                    design.VPV += ProtuberanceHeightTolerance * 0.5;
+                    design.SDL += AddendumTolerance * 0.5;
+                    design.XNV += NormalThicknessTolerance * 0.5;
+                    design.WPV -= SemiToppingBladeHeightTolerance * 0.5;
+                    design.LPV += _semiToppingAngleTolerance * 0.5;
                     Cache["MaxHobDesign"] = result = design;
                 }
                 return result;
@@ -1131,7 +1170,7 @@ namespace CALLEMEX
         }
         #endregion
 
-        public override IToothSurfaceDesign MinDesign => MinHobDesign;
+        public override XBD UNV => MinHobDesign;
 
         #region ==Min Hob Design and Multi Start Hobs==
 
@@ -1140,28 +1179,28 @@ namespace CALLEMEX
         /// </summary>
         [Browsable(false)]
         [ExpandableProperty("Minimum Hob Material Shape")]
-        public NominalHobDesign MinHobDesign
+        public IBD MinHobDesign
         {
             get
             {
-                if (!IsInSpecificMaximumMode)
+                if (!QNV)
                 {
-                    return NominalHobDesign;
+                    return VVJT;
                 }
 
-                NominalHobDesign result;
+                IBD result;
                 if (!Cache.TryGetValue("MinHobDesign", out result))
                 {
                     // This is the exact mirror of the maximum-material design. Each tolerance half
                     // is applied with the opposite sign.
-                    var design = new NominalHobDesign(this);
-                    design.EdgeRadius += EdgeRadiusTolerance * 0.5;
-                    design.Protuberance -= ProtuberanceTolerance * 0.5;
-                    design.ProtuberanceHeight -= ProtuberanceHeightTolerance * 0.5;
-                    design.TipHeightFromReferenceHeight -= AddendumTolerance * 0.5;
-                    design.NormalThickness -= NormalThicknessTolerance * 0.5;
-                    design.SemiToppingStart += SemiToppingBladeHeightTolerance * 0.5;
-                    design.SemiTippingAngle -= _semiToppingAngleTolerance * 0.5;
+                    var design = new IBD(this);
+                    design.KPV += EdgeRadiusTolerance * 0.5;
+                    design.GVJT -= ProtuberanceTolerance * 0.5;
+                    design.VPV -= ProtuberanceHeightTolerance * 0.5;
+                    design.SDL -= AddendumTolerance * 0.5;
+                    design.XNV -= NormalThicknessTolerance * 0.5;
+                    design.WPV += SemiToppingBladeHeightTolerance * 0.5;
+                    design.LPV -= _semiToppingAngleTolerance * 0.5;
                     Cache["MinHobDesign"] = result = design;
                 }
 
@@ -1171,30 +1210,30 @@ namespace CALLEMEX
 
         #region ==Manufacturing Hobs==
 
-        public override IToothSurfaceDesign HighSAPDesign { get { return HighestSAPHob; } }
+        public override XBD RNV { get { return HighestSAPHob; } }
 
-        public NominalHobDesign HighestSAPHob
+        public IBD HighestSAPHob
         {
             get
             {
-                if (!IsInSpecificMaximumMode)
+                if (!QNV)
                 {
-                    return NominalHobDesign;
+                    return VVJT;
                 }
 
-                NominalHobDesign result;
+                IBD result;
                 if (!Cache.TryGetValue("HighestSAPHob", out result))
                 {
                     // This matches the maximum-material design except that the addendum is reduced
                     // by half its tolerance rather than increased.
-                    var design = new NominalHobDesign(this);
-                    design.EdgeRadius -= EdgeRadiusTolerance * 0.5;
-                    design.Protuberance += ProtuberanceTolerance * 0.5;
-                    design.ProtuberanceHeight += ProtuberanceHeightTolerance * 0.5;
-                    design.TipHeightFromReferenceHeight -= AddendumTolerance * 0.5;
-                    design.NormalThickness += NormalThicknessTolerance * 0.5;
-                    design.SemiToppingStart -= SemiToppingBladeHeightTolerance * 0.5;
-                    design.SemiTippingAngle += _semiToppingAngleTolerance * 0.5;
+                    var design = new IBD(this);
+                    design.KPV -= EdgeRadiusTolerance * 0.5;
+                    design.GVJT += ProtuberanceTolerance * 0.5;
+                    design.VPV += ProtuberanceHeightTolerance * 0.5;
+                    design.SDL -= AddendumTolerance * 0.5;
+                    design.XNV += NormalThicknessTolerance * 0.5;
+                    design.WPV -= SemiToppingBladeHeightTolerance * 0.5;
+                    design.LPV += _semiToppingAngleTolerance * 0.5;
                     Cache["HighestSAPHob"] = result = design;
                 }
                 return result;
@@ -1206,70 +1245,18 @@ namespace CALLEMEX
 
 
 
-        #region ==Report Generation==
-
-        protected override ExcelPackage GenerateExcelReport()
-        {
-            ExcelPackage result = new PointListExcelFactory();
-
-            // There are five columns: two label columns, then maximum, average (nominal) and
-            // minimum.
-            result.AddWorksheet(Name, 5);
-            result.FormatRow("", "", "Maximum", "Average", "Minimum");
-            // Every row lists the maximum, nominal and minimum designs in that order, matching the
-            // header row.
-            Columns.Add<NominalHobDesign>(result, x => x.TipHeightFromReferenceHeight, MaxHobDesign, NominalHobDesign, MinHobDesign);
-
-            Columns.Add<NominalHobDesign>(result, x => x.TopHeightFromReferenceHeight, MaxHobDesign, NominalHobDesign, MinHobDesign);
-            Columns.Add<NominalHobDesign>(result, x => x.TipHeightFromRefHeight, MaxHobDesign, NominalHobDesign, MinHobDesign);
-            Columns.Add<NominalHobDesign>(result, x => x.NormalThickness, MaxHobDesign, NominalHobDesign, MinHobDesign);
-
-            if (HasSemiToppingBlade)
-            {
-                Columns.Add<NominalHobDesign>(result, x => x.HasHobSemiTopping, MaxHobDesign, NominalHobDesign, MinHobDesign);
-                Columns.Add<NominalHobDesign>(result, x => x.SemiToppingStart, MaxHobDesign, NominalHobDesign, MinHobDesign);
-                Columns.Add<NominalHobDesign>(result, x => x.SemiToppingHeight, MaxHobDesign, NominalHobDesign, MinHobDesign);
-                Columns.Add<NominalHobDesign>(result, x => x.SemiTippingAngle, MaxHobDesign, NominalHobDesign, MinHobDesign);
-            }
-
-            if (HasProtuberance)
-            {
-                Columns.Add<NominalHobDesign>(result, x => x.Protuberance, MaxHobDesign, NominalHobDesign, MinHobDesign);
-                Columns.Add<NominalHobDesign>(result, x => x.ActualProtuberance, MaxHobDesign, NominalHobDesign, MinHobDesign);
-                Columns.Add<NominalHobDesign>(result, x => x.ProtuberancePressureAngleAlpha, MaxHobDesign, NominalHobDesign, MinHobDesign);
-                Columns.Add<NominalHobDesign>(result, x => x.ProtuberanceHeight, MaxHobDesign, NominalHobDesign, MinHobDesign);
-                Columns.Add<NominalHobDesign>(result, x => x.ProtuberanceLength, MaxHobDesign, NominalHobDesign, MinHobDesign);
-            }
-            if (HobEdgeType == HobEdgeTypes.None)
-            {
-                Columns.Add<NominalHobDesign>(result, x => x.EdgeRadius, MaxHobDesign, NominalHobDesign, MinHobDesign);
-            }
-
-            Columns.Add<NominalHobDesign>(result, x => x.TopEdgeRadius, MaxHobDesign, NominalHobDesign, MinHobDesign);
-
-            return result;
-        }
-
-        #endregion
-
         #region ==Status==
 
-        protected override void updateStatus(ObjectStatus status)
+        protected override void updateStatus(HAL status)
         {
             base.updateStatus(status);
-            // The remaining checks are skipped during an update. Each failed count check also
-            // stops the later checks.
-            if (IsBeingUpdated)
+            // Each failed count check stops the later checks.
+            if (PXL.P(status, this, x => x.TCJT).NT(1.0, 0.0))
             {
                 return;
             }
 
-            if (StatusChecks.CheckInteger(status, this, x => x.NumberOfStarts).ErrorIfLessThan(1.0, 0.0))
-            {
-                return;
-            }
-
-            if (StatusChecks.CheckInteger(status, this, x => x.NumberOfGashes).ErrorIfLessThanValue<int>(1, 0.0))
+            if (PXL.P(status, this, x => x.BAJT).NT(1, 0.0))
             {
                 return;
             }
@@ -1278,25 +1265,24 @@ namespace CALLEMEX
             {
                 foreach (SpecificGearLink gearLink in SpecificGears)
                 {
-                    if (gearLink.Gear != null && gearLink.Status.HasErrors)
+                    if (gearLink.Gear != null && gearLink.Status.EHGT)
                     {
-                        status.AddChildStatus(gearLink.Status);
+                        status.FZRG(gearLink.Status);
                     }
                 }
             }
 
-            NumericHelpers.WarnIfOutsideRange(StatusChecks.CheckDouble(status, this, x => x.SecondaryBladeRelief),
-                                              new DoubleRange(MinSecondaryBladeRelief, MaxSecondaryBladeRelief));
+            PXL.TT(status, this, x => x.SecondaryBladeRelief).BT(MinSecondaryBladeRelief, MaxSecondaryBladeRelief);
         }
 
-        protected override bool CanManufacture(GearToManufacture gear, bool checkOnly, string context, ObjectStatus status)
+        protected override bool FNV(FZD gear, bool checkOnly, string context, HAL status)
         {
-            bool result = base.CanManufacture(gear, checkOnly, context, status);
+            bool result = base.FNV(gear, checkOnly, context, status);
             // Internal gears always add an error to the status. The returned result is the base
             // result.
-            if (gear.GearType == InternalExternalType.Internal)
+            if (gear.QBO == InternalExternalType.Internal)
             {
-                StatusChecks.AddError(status, _strInternalGearsCannotBeHobbed);
+                PXL.ET(status, _strInternalGearsCannotBeHobbed);
             }
             return result;
         }
@@ -1305,87 +1291,87 @@ namespace CALLEMEX
 
         #region ==Design From Gear==
 
-        public override void SetDesignFromGear(CylindricalGearDesign gear, HobbingAllowances allowances, ProtuberanceSpecification protuberanceSpecification,
-                                               HobbingSettings settings, SemiToppingSpecification semiTopping = null)
+        public override void ENV(KGM gear, EZD allowances, XWD protuberanceSpecification,
+                                               SBD settings, FWD semiTopping = null)
         {
-            var geometry = (CylindricalGearGeometry)gear;
+            var geometry = (KGM)gear;
 
-            NormalModule = geometry.NormalModule;
+            UBO = geometry.UBO;
             // The root diameter is adjusted by an allowance given in multiples of the normal
             // module. The tip height comes from half the gear's outside-to-root depth plus the tip
             // clearance allowance.
-            double adjustedRootDiameter = gear.RootDiameter + geometry.NormalModule * allowances.RootDiameterAllowanceFactor;
-            TipHeightFromRefHeight = 0.5 * (gear.OutsideDiameter - adjustedRootDiameter) + allowances.TipClearanceFactor * geometry.NormalModule;
-            PressureAngle = geometry.PressureAngle;
+            double adjustedRootDiameter = gear.TWO + geometry.UBO * allowances.XDQT;
+            TUL = 0.5 * (gear.HWO - adjustedRootDiameter) + allowances.FDQT * geometry.UBO;
+            JBO = geometry.JBO;
 
             double hobAddendum = CylindricalGearFormulae.ReferenceDiameter(geometry) / 2.0 - adjustedRootDiameter / 2.0;
             // This is the space width on the reference circle. For example, with m = 0.004,
             // π·0.004 − 0.006283 ≈ 0.006283.
-            double spaceWidth = Pi * geometry.NormalModule - gear.NormalThickness;
-            SetThicknessAndAddendum(spaceWidth, hobAddendum);
+            double spaceWidth = PI * geometry.UBO - gear.XNV;
+            QCJT(spaceWidth, hobAddendum);
 
             // A protuberance of zero or close to it switches the protuberance off. Otherwise the
             // protuberance, the edge radius and then the default angle are set in that order,
             // because the default angle depends on the nominal shape.
-            if (AreClose(protuberanceSpecification.Protuberance, 0.0))
+            if (XBP.WG(protuberanceSpecification.DT, 0.0))
             {
-                HasProtuberance = false;
+                NPV = false;
             }
             else
             {
-                HasProtuberance = true;
-                ProtuberanceInMillimetres = protuberanceSpecification.Protuberance;
-                EdgeRadius = protuberanceSpecification.EdgeRadius;
-                ProtuberancePressureAngleAlpha = GetDefaultProtuberancePressureAngle();
+                NPV = true;
+                OPV = protuberanceSpecification.DT;
+                KPV = protuberanceSpecification.GT;
+                IPV = GetDefaultProtuberancePressureAngle();
             }
 
-            if (HasProtuberance)
+            if (NPV)
             {
                 // Each pass shrinks the edge radius by 5% until the protuberance height reaches
                 // the nominal top edge radius. The loop ends only once that condition holds,
                 // because nothing else in the loop changes the comparison.
-                while (ProtuberanceHeight < NominalHobDesign.TopEdgeRadius)
+                while (VPV < VVJT.CVJT)
                 {
-                    EdgeRadius = EdgeRadius * 0.95;
+                    KPV = KPV * 0.95;
                 }
             }
 
             // This runs whether or not there is a protuberance. It sets the edge radius to the
             // specified value, limited by the reference diameter.
-            EdgeRadius = Min(protuberanceSpecification.EdgeRadius, ReferenceDiameter);
+            KPV = Min(protuberanceSpecification.GT, ReferenceDiameter);
 
             if (semiTopping == null)
             {
                 // Without a semi-topping specification, the semi-topping start is placed at the
                 // tip height with a 45° angle. The blade flag is left unchanged.
-                SemiToppingHeight = TipHeightFromRefHeight;
-                SemiTippingAngle = UnitConversions.ToRadians(45);
+                SemiToppingHeight = TUL;
+                LPV = UnitConversions.ToRadians(45);
             }
             else
             {
-                double semiToppingDiameter = semiTopping.Diameter;
+                double semiToppingDiameter = semiTopping.ET;
                 // The semi-topping base diameter is converted to an equivalent normal pressure
                 // angle at the reference diameter, through the reference helix angle.
-                double semiToppingBaseDiameter = Cos(semiTopping.PressureAngle) * semiToppingDiameter;
+                double semiToppingBaseDiameter = Cos(semiTopping.QT) * semiToppingDiameter;
                 double referenceDiameter = CylindricalGearFormulae.ReferenceDiameter(geometry);
                 double transversePressureAngle = Acos(semiToppingBaseDiameter / referenceDiameter);
                 double referenceHelixAngle = CylindricalGearFormulae.HelixAngleAtDiameter(gear, referenceDiameter);
                 double normalPressureAngle = Atan(Tan(transversePressureAngle) * Cos(referenceHelixAngle));
 
                 // The semi topping angle is rounded to the nearest whole degree
-                SemiTippingAngle = UnitConversions.ToRadians(NumericHelpers.RoundToNearest(UnitConversions.ToDegrees(normalPressureAngle), 1.0));
+                LPV = UnitConversions.ToRadians(Round(UnitConversions.ToDegrees(normalPressureAngle)));
 
                 // After rounding, the transverse angle and base diameter are recomputed from the
                 // rounded angle, so the start height matches the angle actually used.
-                double roundedTransverseAngle = Atan(Tan(SemiTippingAngle) / Cos(referenceHelixAngle));
+                double roundedTransverseAngle = Atan(Tan(LPV) / Cos(referenceHelixAngle));
                 double roundedBaseDiameter = referenceDiameter * Cos(roundedTransverseAngle);
                 double rollAngle = Acos(roundedBaseDiameter / semiToppingDiameter);
                 double gearPressureAngle = CylindricalGearFormulae.PressureAngleAtDiameter(gear, referenceDiameter);
                 double radialOffset = referenceDiameter / 2.0 - semiToppingDiameter / 2.0 * Cos(rollAngle - roundedTransverseAngle);
-                double transverseThickness = (double)NormalThickness / Cos(referenceHelixAngle);
-                double angularOffset = rollAngle - roundedTransverseAngle - semiTopping.AngleOffset;
-                double transversePitch = CylindricalGearFormulae.TransversePitch(NormalModule, referenceHelixAngle);
-                double rackHeight = CylindricalGearFormulae.HeightForSpaceWidth(spaceWidth, NormalModule, PressureAngle);
+                double transverseThickness = (double)XNV / Cos(referenceHelixAngle);
+                double angularOffset = rollAngle - roundedTransverseAngle - semiTopping.JT;
+                double transversePitch = CylindricalGearFormulae.TransversePitch(UBO, referenceHelixAngle);
+                double rackHeight = CylindricalGearFormulae.HeightForSpaceWidth(spaceWidth, UBO, JBO);
 
                 double tangentialOffset = -referenceDiameter / 2.0 * angularOffset - transversePitch / 2.0
                                           + (transverseThickness / 2.0 + rackHeight * Tan(gearPressureAngle))
@@ -1396,10 +1382,10 @@ namespace CALLEMEX
                 double intersectionHeight = intersectionOffset / (1.0 - Tan(gearPressureAngle) / Tan(roundedTransverseAngle));
                 double semiToppingStart = rackHeight - intersectionHeight;
 
-                SemiToppingHeight = semiToppingStart + TipHeightFromReferenceHeight;
+                SemiToppingHeight = semiToppingStart + SDL;
                 // The flag is set last. Its setter clamps the height only if the height is out of
                 // range.
-                HasSemiToppingBlade = true;
+                PPV = true;
             }
 
             SecondaryBladeRelief = defaultSecondaryBladeRelief;
@@ -1411,28 +1397,28 @@ namespace CALLEMEX
             // nominal minimum protuberance pressure angle, with an upper bound from the floor of
             // the value shown. An empty or inverted range gives no steps.
             var angleRangeInDegrees = DoubleRange.CreateRangeExplicit(
-                Math.Max((int)Math.Ceiling(UnitConversions.ToDegrees(NominalHobDesign.MinimumProtuberancePressureAngle)), 5),
-                (int)Math.Floor(UnitConversions.ToDegrees(NominalHobDesign.InsideEdgeConstructionChord)));
+                Math.Max((int)Math.Ceiling(UnitConversions.ToDegrees(VVJT.RVJT)), 5),
+                (int)Math.Floor(UnitConversions.ToDegrees(VVJT.GWJT)));
 
             // The steps are half a degree. For example, a range from 5 to 9 has a spread of 4,
             // which gives 8 steps.
             int numberOfSteps = (int)Math.Round(angleRangeInDegrees.Spread / 0.5);
             if (numberOfSteps > 0)
             {
-                foreach (double angleInDegrees in EnumerableUtils.AsSequence<double>(angleRangeInDegrees.GriddedValues(numberOfSteps, false)))
+                foreach (double angleInDegrees in angleRangeInDegrees.GriddedValues(numberOfSteps, false))
                 {
-                    double protuberancePressureAngle = PressureAngle - UnitConversions.ToRadians(angleInDegrees);
-                    double protuberanceHeight = NominalHobDesign.GetPressureAngleAtProtuberance(protuberancePressureAngle);
+                    double protuberancePressureAngle = JBO - UnitConversions.ToRadians(angleInDegrees);
+                    double protuberanceHeight = VVJT.UVJT(protuberancePressureAngle);
                     // The first angle whose protuberance height does not exceed the tip height is
                     // returned. If none qualifies, the middle of the valid range is used.
-                    if (!(protuberanceHeight > TipHeightFromReferenceHeight))
+                    if (!(protuberanceHeight > SDL))
                     {
                         return protuberancePressureAngle;
                     }
                 }
             }
 
-            var validRange = new DoubleRange(NominalHobDesign.MinimumProtuberancePressureAngle, NominalHobDesign.MaximumProtuberancePressureAngle);
+            var validRange = new DoubleRange(VVJT.RVJT, VVJT.QVJT);
             return validRange.Middle;
         }
 
@@ -1440,78 +1426,78 @@ namespace CALLEMEX
 
         #region ==Conversions==
 
-        public Design_Shaper CreateEquivalentShaper(double helixAngle)
+        public YYD CreateEquivalentShaper(double helixAngle)
         {
-            var shaper = NamedDatabase.Create<Design_Shaper>();
+            var shaper = new YYD();
             // The very large tooth count makes the shaper behave almost as a rack with the hob's
             // profile.
-            shaper.NumberOfTeeth = 10000.0;
-            shaper.NormalModule = NormalModule;
-            shaper.PressureAngle = PressureAngle;
-            shaper.HelixAngle = helixAngle;
-            shaper.Hand = helixAngle > 0 ? Hand.Right : Hand.Left;
-            shaper.Tooth.NormalThickness.Specified = new Overridable<double>(NormalThickness.Value, true);
+            shaper.SYO = 10000.0;
+            shaper.UBO = UBO;
+            shaper.JBO = JBO;
+            shaper.MBO = helixAngle;
+            shaper.VKJT = helixAngle > 0 ? Hand.Right : Hand.Left;
+            shaper.AEJT.WTXT.ROXT = new Overridable<double>(XNV.Value, true);
             // The shaper's tip is measured from its own datum, so its addendum is taken off the
             // hob tip height.
-            shaper.TipHeightFromDatum = TipHeightFromReferenceHeight - (double)shaper.Tooth.AddendumFactor.Specified * NormalModule;
-            shaper.TipRadius = EdgeRadius;
-            shaper.EdgeType = ShaperEdgeTypes.SingleCircle;
+            shaper.MPJT = SDL - (double)shaper.AEJT.WNJT.ROXT * UBO;
+            shaper.KPV = KPV;
+            shaper.IPJT = ShaperEdgeTypes.SingleCircle;
 
-            if (HasProtuberance && ProtuberanceInMillimetres > 0)
+            if (NPV && OPV > 0)
             {
-                shaper.HasProtuberance = true;
-                shaper.ProtuberanceInMillimetres = ProtuberanceInMillimetres;
+                shaper.NPV = true;
+                shaper.OPV = OPV;
                 // The protuberance height and tip radius are then taken from, or limited by, the
                 // shaper's own limits.
-                shaper.ProtuberanceHeight = shaper.Limits.ProtuberanceHeight;
-                shaper.TipRadius = Math.Min(shaper.Limits.MaximumTipRadius, shaper.TipRadius);
+                shaper.VPV = shaper.KNJT.TBJT;
+                shaper.KPV = Math.Min(shaper.KNJT.HBJT, shaper.KPV);
             }
             else
             {
-                shaper.TipRadius = Math.Min(shaper.Limits.MaximumTipRadius, shaper.TipRadius);
+                shaper.KPV = Math.Min(shaper.KNJT.HBJT, shaper.KPV);
             }
 
-            shaper.HasSemiTopping = false;
+            shaper.CPJT = false;
             return shaper;
         }
 
-        public static Design_Hob_Gashed CreateFromDataSheet(HobDataSheet dataSheet)
+        public static VYD CreateFromDataSheet(HobDataSheet dataSheet)
         {
-            var hob = NamedDatabase.Create<Design_Hob_Gashed>();
-            hob.TipHeightFromReferenceHeight = dataSheet.Addendum;
-            hob.Dedendum = dataSheet.Dedendum;
-            hob.PressureAngle = dataSheet.PressureAngle;
+            var hob = new VYD();
+            hob.SDL = dataSheet.Addendum;
+            hob.HCJT = dataSheet.Dedendum;
+            hob.JBO = dataSheet.PressureAngle;
 
             if (dataSheet.NormalModule != 0)
             {
-                hob.NormalModule = dataSheet.NormalModule;
+                hob.UBO = dataSheet.NormalModule;
             }
             else
             {
                 // If no normal module is given, it is derived from the module, the lead angle and
                 // the pressure angle.
-                hob.NormalModule = dataSheet.Module * Math.Cos(dataSheet.LeadAngle) / Math.Cos(hob.PressureAngle);
+                hob.UBO = dataSheet.Module * Math.Cos(dataSheet.LeadAngle) / Math.Cos(hob.JBO);
             }
 
-            hob.NormalThickness = new Overridable<double>();
+            hob.XNV = new Overridable<double>();
 
             // A tip radius of zero means a full edge radius is used.
             if (dataSheet.TipRadius != 0)
             {
-                hob.EdgeRadius = dataSheet.TipRadius;
+                hob.KPV = dataSheet.TipRadius;
             }
             else
             {
-                hob.HasFullEdgeRadius = true;
+                hob.UCJT = true;
             }
 
-            hob.ProtuberanceInMillimetres = dataSheet.Protuberance;
+            hob.OPV = dataSheet.Protuberance;
             hob.ProtuberanceAngleGamma = dataSheet.ProtuberanceAngle;
-            hob.HasSemiToppingBlade = true;
+            hob.PPV = true;
             // The semi-topping blade is turned on before its start and angle are set, so any
             // clamping by the setter is replaced by the data sheet values.
-            hob.SemiToppingStart = dataSheet.SemiToppingStart;
-            hob.SemiTippingAngle = dataSheet.SemiToppingAngle;
+            hob.WPV = dataSheet.SemiToppingStart;
+            hob.LPV = dataSheet.SemiToppingAngle;
             return hob;
         }
 

@@ -71,6 +71,12 @@ namespace CALLEMEX
             }
         }
 
+        // The maximum material shape of the hob with the tip and blade control distances P and TT.
+        public IBD GetMaximumMaterialDesign(double P, double TT) => BNL.WithControlDistances(P, TT).MaxHobDesign;
+
+        // The protuberance a shape of the hob actually produces.
+        public double GetProtuberance(IBD P) => P.DVJT;
+
         private double SplineStartHeight(double bladeControlDistance, params object[] args)
         {
             CSM spline = KWJT(BNL.MIJT, bladeControlDistance);

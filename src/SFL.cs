@@ -39,7 +39,7 @@ namespace CALLEMEX
             Features = features ?? new UVL[0];
         }
 
-        public new string Name { get; }
+        public new string Name { get; protected set; }
 
         public string Symbol { get; set; }
 
