@@ -15,7 +15,8 @@ namespace CALLEMEX
 
         public static PLG Instance => LYY;
 
-        public CylindricalGearRatingMethods MJUT { get; set; } = CylindricalGearRatingMethods.ISO6336_2006;
+        // The standard that cylindrical gears are rated to: the rating settings' own (RatingSettings.RatingMethod).
+        public CylindricalGearRatingMethods MJUT { get => RatingSettings.Instance.RatingMethod; set => RatingSettings.Instance.RatingMethod = value; }
 
         public CylindricalGearRatingMethods RatingStandard { get => MJUT; set => MJUT = value; }
 

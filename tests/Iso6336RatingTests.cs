@@ -55,17 +55,17 @@ namespace CALLEMEX.Tests
         [Fact]
         public void ExamplePairDin3990AndAgma2101TakeTheirOwnFactors()
         {
-            var methods = PLG.LYY.MJUT;
+            var methods = RatingSettings.Instance.RatingMethod;
             try
             {
                 var design = (PWU)DCU.CreateObject(Example());
                 var iso = ((VLG)((YLG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7)).JTGT[0]).ISORatingResults;
-                PLG.LYY.MJUT = CALLEMEX.Materials.CylindricalGearRatingMethods.DIN3990;
+                RatingSettings.Instance.RatingMethod = CALLEMEX.Materials.CylindricalGearRatingMethods.DIN3990;
                 var din = ((VLG)((YLG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7)).JTGT[0]).ISORatingResults;
                 // DIN 3990 takes Z_beta = sqrt(cos beta) where ISO 6336:2006 takes 1 / sqrt(cos beta).
                 Assert.Equal(iso.OJMT * Math.Cos(25 * Math.PI / 180) / 1e6, din.OJMT / 1e6, 6);
 
-                PLG.LYY.MJUT = CALLEMEX.Materials.CylindricalGearRatingMethods.AGMA2101;
+                RatingSettings.Instance.RatingMethod = CALLEMEX.Materials.CylindricalGearRatingMethods.AGMA2101;
                 CWG agma = ((VLG)((YLG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7)).JTGT[0]).AGMARatingLib;
                 // AGMA 2101: W_t = 2 T / d_w1 with d_w1 = 2 a / (u + 1), and
                 // sigma_c = Z_E sqrt(W_t K_o K_v K_s K_H Z_R / (d_w1 b I)) with K_o = K_s = Z_R = 1.
@@ -76,7 +76,7 @@ namespace CALLEMEX.Tests
             }
             finally
             {
-                PLG.LYY.MJUT = methods;
+                RatingSettings.Instance.RatingMethod = methods;
             }
         }
 
