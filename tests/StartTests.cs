@@ -83,6 +83,26 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void AnUnknownDesignTypeOrStepExitsWithTwo()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            TextWriter error = Console.Error;
+            try
+            {
+                Console.SetError(TextWriter.Null);
+                File.WriteAllText(path, "<GearSetDesign Type=\"\" Name=\"Design\" />");
+                Assert.Equal(2, Program.Main(new[] { path }));
+                Run("new", "WormSetDesign", path);
+                Assert.Equal(2, Program.Main(new[] { path, "Gears", "Pinion" }));
+            }
+            finally
+            {
+                Console.SetError(error);
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void NewStraightBevelSetHasItsConeDistancesFromThePitchCone()
         {
             string output = NewAndShown("StraightBevelGearSetDesign");
