@@ -25,5 +25,33 @@ namespace CALLEMEX.Tests
             // The hob's reference diameter lies one addendum inside its 100 mm tip (it is put to the standard thickness).
             Assert.Equal(0.1 - 2 * hob.SDL, hob.YDL, 12);
         }
+
+        [Fact]
+        public void HobTolerancesGiveTheMaterialShapesAndAnInternalGearCannotBeHobbed()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            pinion.JQET(true);
+            var hob = (VYD)pinion.DJET;
+            double haP0 = hob.SDL, sP0 = hob.XNV.Value;
+
+            // Without tolerances every shape is the nominal one; with them each moves by half its band,
+            // thicker and longer for the maximum material, the highest start of active profile from a short tooth.
+            Assert.Same(hob.FPV, hob.MNV);
+            hob.QNV = true;
+            hob.AddendumTolerance = 1e-4;
+            hob.NormalThicknessTolerance = 4e-5;
+            Assert.Equal(haP0 + 5e-5, ((IBD)hob.MNV).SDL, 12);
+            Assert.Equal(sP0 + 2e-5, ((IBD)hob.MNV).XNV, 12);
+            Assert.Equal(haP0 - 5e-5, ((IBD)hob.UNV).SDL, 12);
+            Assert.Equal(sP0 - 2e-5, ((IBD)hob.UNV).XNV, 12);
+            Assert.Equal(haP0 - 5e-5, ((IBD)hob.RNV).SDL, 12);
+            Assert.Equal(sP0 + 2e-5, ((IBD)hob.RNV).XNV, 12);
+
+            DZU wheel = design.NTGT[1];
+            Assert.False(hob.FAJT(FZD.EGO(wheel, wheel.HRET), true, "Wheel").EHGT);
+            wheel.QBO = Geometry.TwoD.InternalExternalType.Internal;
+            Assert.True(hob.FAJT(FZD.EGO(wheel, wheel.HRET), true, "Wheel").EHGT);
+        }
     }
 }
