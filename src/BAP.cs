@@ -33,10 +33,13 @@ namespace CALLEMEX
 
         // Kinematic viscosity at 40°C in mm²/s: an ISO VG 100 oil, whose 100°C value is the 11 below.
         public double CCDG { get; set; } = 100.0;
-        public int JCDG { get; set; }
-        public int QCDG { get; set; }
-        public double RCDG { get; set; }
-        public double TUMT { get; set; }
+        // FZG scuffing load stage (A/8.3/90): 12, as DIN 51517-3 asks of a CLP gear oil.
+        public int JCDG { get; set; } = 12;
+        // Micropitting failure load stage (FVA 54 GF-C/8.3/90) and that test's oil temperature, °C.
+        public int QCDG { get; set; } = 9;
+        public double RCDG { get; set; } = 90.0;
+        // Lubricant factor X_L (ISO/TR 13989): 1 for a mineral oil.
+        public double TUMT { get; set; } = 1.0;
         public bool SFDG { get; set; }
         public ISOLubricantType LXDG { get; set; }
         public LubricantDefinition FXDG { get; set; }

@@ -106,5 +106,19 @@ namespace CALLEMEX.Tests
                 PLG.LYY.MJUT = methods;
             }
         }
+
+        [Fact]
+        public void ExamplePairIntegralScuffingTemperatureFromTheDefaultOilsLoadStage()
+        {
+            var design = (PWU)DCU.CreateObject(Example());
+            KBG rating = ((VLG)((YLG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7)).JTGT[0]).ISORatingResults;
+            // The default oil: mineral (X_L = 1), ISO VG 100, FZG load stage 12. ISO/TR 13989-2:
+            // T_1T = 3.726 S^2, theta_intS = 80 + 0.23 T_1T X_L + 1.5 X_WrelT 0.2 T_1T (100 / nu_40)^0.02 X_L.
+            double t1t = 3.726 * 12 * 12;
+            Assert.Equal(80 + 0.23 * t1t + 1.5 * rating.IUMT * 0.2 * t1t, rating.ZRV, 6);
+            Assert.False(double.IsNaN(rating.UQUT));
+            Assert.Equal(rating.ZRV / rating.AUMT, rating.UQUT, 9);
+        }
+
     }
 }
