@@ -530,6 +530,8 @@ namespace CALLEMEX
                 case ISOMaterialClasses.NH:
                 case ISOMaterialClasses.SA:
                 case ISOMaterialClasses.SC:
+                case ISOMaterialClasses.St:
+                case ISOMaterialClasses.Through_Hardened_Wrought_Steels:
                     return 0.3;
                 case ISOMaterialClasses.CL:
                 case ISOMaterialClasses.CM:
@@ -538,7 +540,12 @@ namespace CALLEMEX
                 case ISOMaterialClasses.GTS:
                 case ISOMaterialClasses.GTW:
                 case ISOMaterialClasses.GZ:
+                case ISOMaterialClasses.StCast:
+                case ISOMaterialClasses.Cast:
+                case ISOMaterialClasses.CastIron:
+                case ISOMaterialClasses.Nodular:
                     return 0.4;
+                case ISOMaterialClasses.CarburizedSteel:
                 case ISOMaterialClasses.IM:
                     if (materialOption == false)
                     {
@@ -547,8 +554,11 @@ namespace CALLEMEX
                         return 0.8 - 0.15 * rating.NPGT;
                     }
                     return 0.4;
+                case ISOMaterialClasses.InductionOrFlameHardened:
                 case ISOMaterialClasses.NI:
                     return 0.4;
+                case ISOMaterialClasses.Nitrided:
+                case ISOMaterialClasses.NitroCarburized:
                 case ISOMaterialClasses.OH:
                     return 0.3;
                 default:
@@ -572,6 +582,8 @@ namespace CALLEMEX
                 case ISOMaterialClasses.NH:
                 case ISOMaterialClasses.SA:
                 case ISOMaterialClasses.SC:
+                case ISOMaterialClasses.St:
+                case ISOMaterialClasses.Through_Hardened_Wrought_Steels:
                     return 0.5;
                 case ISOMaterialClasses.CL:
                 case ISOMaterialClasses.CM:
@@ -580,15 +592,23 @@ namespace CALLEMEX
                 case ISOMaterialClasses.GTS:
                 case ISOMaterialClasses.GTW:
                 case ISOMaterialClasses.GZ:
+                case ISOMaterialClasses.StCast:
+                case ISOMaterialClasses.Cast:
+                case ISOMaterialClasses.CastIron:
+                case ISOMaterialClasses.Nodular:
                     return 0.6;
+                case ISOMaterialClasses.CarburizedSteel:
                 case ISOMaterialClasses.IM:
                     if (materialOption == false)
                     {
                         return 0.7;
                     }
                     return 0.6;
+                case ISOMaterialClasses.InductionOrFlameHardened:
                 case ISOMaterialClasses.NI:
                     return 0.6;
+                case ISOMaterialClasses.Nitrided:
+                case ISOMaterialClasses.NitroCarburized:
                 case ISOMaterialClasses.OH:
                     return 0.3;
                 default:

@@ -120,5 +120,16 @@ namespace CALLEMEX.Tests
             Assert.Equal(rating.ZRV / rating.AUMT, rating.UQUT, 9);
         }
 
+        [Fact]
+        public void ExamplePairMeanStressRatioIsThatOfItsCaseHardenedSteel()
+        {
+            var design = (PWU)DCU.CreateObject(Example());
+            KBG rating = ((VLG)((YLG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7)).JTGT[0]).ISORatingResults;
+            var pinion = (OBG)rating.ZKGT;
+            // ISO 6336-3:2006 Annex B, Table B.1, case hardened steel, not shot peened:
+            // M = 0.8 - 0.15 Y_S (reference), 0.7 (static).
+            Assert.Equal(0.8 - 0.15 * pinion.NPGT, pinion.FSUT.QT, 9);
+            Assert.Equal(0.7, pinion.FSUT.JT, 9);
+        }
     }
 }
