@@ -41,6 +41,8 @@ namespace CALLEMEX
 		public JBD(JBD P)
 			: base(P)
 		{
+			// The copy takes the worm's saved inputs (tip diameter, addendum, whole depth, threads...).
+			PropertyCopier.SetProperties(this, P);
 		}
 
 		#endregion Public Constructors

@@ -148,6 +148,14 @@ namespace CALLEMEX
         }
         #endregion
 
+        /// <summary>
+        /// The thickness the tool leaves on its first and its second flank (a worm tooth adds it to
+        /// the worm's thickness).
+        /// </summary>
+        public double FirstFlankAllowance { get; set; }
+
+        public double SecondFlankAllowance { get; set; }
+
         #region Process Variation Values
         /// <summary>
         /// The start index variation error fan.

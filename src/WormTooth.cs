@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using CALLEMEX.Utility.Property;
 
 namespace CALLEMEX
 {
@@ -6,35 +7,35 @@ namespace CALLEMEX
    /// Worm Tooth
    /// </summary>
    [Description("Worm Grinder Tooth")]
-   public sealed class WormTooth : RackTooth
+   public sealed class WormTooth : ACD
    {
       #region Fields
 
-      private readonly Worm worm;
+      private readonly JBD worm;
       #endregion
 
       #region Constructor
 
-      public WormTooth(Worm worm)
+      public WormTooth(JBD worm)
          : base(worm)
       {
          this.worm = worm;
-         base.Geo = this.BuildGeometry();
+         base.OG = this.QG();
       }
       /// <summary>
       /// Settings act as the cutter whose flank allowances change the thickness.
       /// </summary>
-      public WormTooth(Worm worm, WormGeometryIterationSet settings)
+      public WormTooth(JBD worm, JXD settings)
          : base(worm, settings)
       {
          this.worm = worm;
-         base.Geo = this.BuildGeometry();
+         base.OG = this.QG();
       }
       #endregion
 
       #region Self
 
-      public Worm Worm
+      public JBD Worm
       {
          get
          {
@@ -49,29 +50,29 @@ namespace CALLEMEX
       /// Non-nominal flanks use a copy of the worm with the flank's allowance added to thickness,
       /// leaving the given worm unchanged.
       /// </summary>
-      private LinearCutter FlankCutter(bool first)
+      private KKM FlankCutter(bool first)
       {
-         LinearCutter cutter = new LinearCutter();
-         if (base.IsNominal)
+         KKM cutter = new KKM();
+         if (base.JT)
          {
-            cutter = this.Worm.Generator.Cutter;
+            cutter = this.Worm.FPV.MOV;
          }
          else
          {
-            Worm modified = new Worm(this.Worm);
-            modified.Thickness += first ? this.Cutter.FirstFlankAllowance : this.Cutter.SecondFlankAllowance;
-            cutter = modified.Generator.Cutter;
+            JBD modified = new JBD(this.Worm);
+            modified.XNV = OverridableBase<double>.TGUG(modified.XNV) + (first ? this.QT.FirstFlankAllowance : this.QT.SecondFlankAllowance);
+            cutter = modified.FPV.MOV;
          }
          return cutter;
       }
-      protected override LinearCutter FirstFlankCutter
+      protected override KKM VT
       {
          get
          {
             return FlankCutter( true );
          }
       }
-      protected override LinearCutter SecondFlankCutter
+      protected override KKM LT
       {
          get
          {

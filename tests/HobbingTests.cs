@@ -53,5 +53,28 @@ namespace CALLEMEX.Tests
             wheel.QBO = Geometry.TwoD.InternalExternalType.Internal;
             Assert.True(hob.FAJT(FZD.EGO(wheel, wheel.HRET), true, "Wheel").EHGT);
         }
+
+        [Fact]
+        public void GrindingWormSectionsFollowItsLeadAndStartIndexVariation()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            pinion.JQET(true);
+            pinion.LYHT = CALLEMEX.Gears.Manufacturing.Cylindrical.CylindricalMftFinishingMethods.WormGrinding;
+            pinion.JQET(false);
+            var worm = (JBD)pinion.QJET;
+            var input = new JID(pinion);
+            double Axial(YCD sections, int k) => sections.JT(2)[k].AT.FD(sections.JT(2)[k].AT.TRange.Min).IOA;
+
+            // A one-start worm's sections lie one lead apart: pz = pi mn / cos(gamma), sin(gamma) = mn / d.
+            double lead = Math.PI * design.UBO / Math.Cos(Math.Asin(design.UBO / worm.YDL));
+            var nominal = new YCD(worm, input);
+            Assert.Equal(lead, Axial(nominal, 1) - Axial(nominal, 0), 12);
+
+            // A start index variation of 10 um turns the start by 10 um / (d / 2), so moves it by that share
+            // of a turn of the lead.
+            input.ASET.UBET.JCIT[0] = 10e-6;
+            Assert.Equal(10e-6 / (worm.YDL / 2) / (2 * Math.PI) * lead, Axial(new YCD(worm, input), 0) - Axial(nominal, 0), 15);
+        }
     }
 }

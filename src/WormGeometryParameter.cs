@@ -1,7 +1,0 @@
-namespace CALLEMEX
-{
-    public class WormGeometryParameter
-    {
-        public WormGeometryIterationSet WormGeometryIterationSettings { get; set; }
-    }
-}
