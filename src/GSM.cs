@@ -351,7 +351,7 @@ namespace CALLEMEX
         }
     
         // The curve with each of its basic pieces moved in the plane by the transform given for it.
-        public virtual GSM ED(Func<GSM, WTE> P) => ESM.P(UU.Select(piece => (GSM)new Moved(piece, P(piece))));
+        public virtual GSM ED(Func<GSM, WTE> P) => ESM.P((UU.Any() ? UU.Cast<GSM>() : new[] { this }).Select(piece => (GSM)new Moved(piece, P(piece))));
 
         private sealed class Moved : ETE
         {

@@ -22,6 +22,8 @@ namespace CALLEMEX.Tests
             Assert.True(rough.NPV);
             Assert.Equal(0.04e-3, rough.OPV, 9);
             Assert.False(finish.NPV);
+            // The helical shaper's edge circle, mapped to the transverse section, cuts the rough gear.
+            Assert.False(((RSD)pinion.WJET.UKQT).CalculationStatus.EHGT);
         }
     }
 }
