@@ -10,7 +10,7 @@ namespace CALLEMEX
 	/// the sum of the profile, lead and bias modifications there.
 	/// </summary>
 	[Description("Conical Flank Ease Off Surface")]
-	public sealed class TOU : CCG
+	public sealed class TOU : FlankMicroGeometry
 	{
 		public TOU(QTD P) : base(P)
 		{

@@ -48,6 +48,17 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void SpiralBevelPinionsEaseOffTakesAProfileModification()
+        {
+            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            var manufacturing = (QMD)design.GetInjection(CALLEMEX.Gears.GearSetModes.BevelManufacturing);
+            VCG profile = manufacturing.PTET[0].XIMT.NAMT.OUGT;
+            profile.DJGT = 3e-6;
+            Assert.Equal(-3e-6, profile.BTV(0), 12);
+            Assert.Equal(0, profile.BTV(0.5), 12);
+        }
+
+        [Fact]
         public void LdpTraceImportsIntoThePinionsMicroGeometryInSiAndUsUnits()
         {
             var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
