@@ -76,5 +76,22 @@ namespace CALLEMEX.Tests
             input.ASET.UBET.JCIT[0] = 10e-6;
             Assert.Equal(10e-6 / (worm.YDL / 2) / (2 * Math.PI) * lead, Axial(new YCD(worm, input), 0) - Axial(nominal, 0), 15);
         }
+
+        [Fact]
+        public void RoughingHobWithProtuberanceProducesItWithArcAndFittedSplineEdges()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            var hob = new VYD();
+            hob.ENV(pinion.BNL, new EZD(true), new XWD(0.6e-3, 0.1e-3), pinion.CRET);
+
+            // The arc edge meets the protuberance blade; a spline edge's tip control distance is solved so that
+            // the hob still cuts the requested protuberance.
+            Assert.True(hob.NPV);
+            Assert.Equal(0.1e-3, hob.VVJT.DVJT, 9);
+            hob.GNV();
+            Assert.Equal(Gears.Manufacturing.Cylindrical.HobEdgeTypes.CatmullRomSpline, hob.DIJT);
+            Assert.Equal(0.1e-3, hob.VVJT.DVJT, 9);
+        }
     }
 }
