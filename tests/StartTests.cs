@@ -64,6 +64,11 @@ namespace CALLEMEX.Tests
             Assert.Equal(d * Math.Cos(transverse), Printed(output, "Base Diameter [d<sub>b</sub>]"), 12);
             Assert.Equal((involute(working) - involute(transverse)) * 72 / (2 * Math.Tan(pressureAngle)),
                 Printed(output, "Sum of Profile Shift Coefficients [&Sigma;x]"), 9);
+            // The mesh: speed ratio z1 / z2, torque ratio z2 / z1; 31 and 41 have no common factor, so
+            // the hunting tooth factor is 1 / 41.
+            Assert.Equal(31.0 / 41, Printed(output, "Speed Ratio A to B"), 12);
+            Assert.Equal(41.0 / 31, Printed(output, "Torque Ratio A to B"), 12);
+            Assert.Equal(1.0 / 41, Printed(output, "Hunting Tooth Factor"), 12);
         }
 
         [Fact]
