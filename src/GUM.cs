@@ -284,6 +284,7 @@ namespace CALLEMEX
 			set {
 			}
 		}
+		[SFL("Normal Module", MeasurementType.Length, new UVL[] { })]
 		public double GE {
 			get { return RU.UBO; }
 			set { RU.UBO = value; }
@@ -296,6 +297,7 @@ namespace CALLEMEX
 			get { return OverridableBase<double>.TGUG(RU.YYTT.JSFT.WTXT.EOXT); }
 			set { RU.YYTT.JSFT.WTXT.EOXT = new Overridable<double>(value, true); }
 		}
+		[SFL("Normal Pressure Angle", MeasurementType.Angle, new UVL[] { })]
 		public double QE {
 			get {
 				return RU.JBO;
