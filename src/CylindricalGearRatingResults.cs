@@ -440,7 +440,15 @@ namespace CALLEMEX
 
     [System.ComponentModel.Description("Calculated using equation 16 in ISO/TR 14179-1:2001.")]
     [SFL("Mechanical Advantage", "M", MeasurementType.Number)]
-    public double MechanicalAdvantage => MFW.MRUT;
+    public double MechanicalAdvantage
+    {
+      get
+      {
+        // M = 2 cos α_w (H_s + H_t) / (H_s² + H_t²), α_w the working transverse pressure angle.
+        double hs = SlidingRatioAtStartOfApproach, ht = SlidingRatioAtEndOfRecess;
+        return 2 * Math.Cos(ISORatingResults.DDUT) * (hs + ht) / (hs * hs + ht * ht);
+      }
+    }
 
     public override WPP JUV()
     {
@@ -520,6 +528,13 @@ namespace CALLEMEX
     public override EfficiencyRatingMethod KUV => ISORatingForCurrentScuffingFlank.KUV;
 
     /// <summary>
+    /// Mesh efficiency 1 - f_m H_v: the tooth power loss of ISO/TR 14179-2 (P_VZP = P f_m H_v) at the
+    /// mesh coefficient of friction; lossless where no friction method applies.
+    /// </summary>
+    [SFL("Mesh Efficiency", MeasurementType.Efficiency)]
+    public override double NDV => JUV() == null ? 1 : 1 - FrictionCoefficient * MtoothLossFactor;
+
+    /// <summary>
     /// Returns the mesh coefficient of friction for the scuffing flank.
     /// </summary>
     [SFL("Mesh Coefficient of Friction", "f<sub>m</sub>", MeasurementType.Number)]
@@ -590,7 +605,7 @@ namespace CALLEMEX
 
     [System.ComponentModel.Description("ISO/TR 14179-2:2001")]
     [SFL("Tooth Loss Factor", "H<sub>v</sub>", MeasurementType.Number)]
-    public double MtoothLossFactor => MFW.FRUT;
+    public double MtoothLossFactor => ISORatingResults.TEMT;
 
     [SFL("Mesh Coefficient of Friction (ISO TC60)", MeasurementType.Number)]
     public double MisoTC60

@@ -2860,9 +2860,9 @@ namespace CALLEMEX
                 if (PKGT.FYGT < 2)
                 {
                     return (KWP.RT(ZKGT.XHMT) + KWP.RT(SKGT.XHMT) + 1 - PKGT.FYGT) * (1.0 / ZKGT.QHTT + 1.0 / SKGT.QHTT) * XBP.FT
-                        / Math.Cos(ZKGT.MBO);
+                        / Math.Cos(ZKGT.XSGT);
                 }
-                return 0.5 * PKGT.FYGT * (1.0 / ZKGT.SYO + 1.0 / SKGT.SYO) * XBP.FT / Math.Cos(ZKGT.MBO);
+                return 0.5 * PKGT.FYGT * (1.0 / ZKGT.SYO + 1.0 / SKGT.SYO) * XBP.FT / Math.Cos(ZKGT.XSGT);
             }
         }
 

@@ -131,5 +131,31 @@ namespace CALLEMEX.Tests
             Assert.Equal(0.8 - 0.15 * pinion.NPGT, pinion.FSUT.QT, 9);
             Assert.Equal(0.7, pinion.FSUT.JT, 9);
         }
+
+        [Fact]
+        public void ExamplePairMeshEfficiencyFromItsToothLossFactor()
+        {
+            var design = (PWU)DCU.CreateObject(Example());
+            var mesh = (QYU)design.OrderedMeshes.First();
+            var results = (VLG)((YLG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7)).JTGT[0];
+
+            double mn = design.UBO, beta = 25 * Math.PI / 180, alphaN = 20 * Math.PI / 180, a = 0.09, u = 41.0 / 31.0;
+            double alphaT = Math.Atan(Math.Tan(alphaN) / Math.Cos(beta)), betaB = Math.Atan(Math.Tan(beta) * Math.Cos(alphaT));
+            double d1 = 31 * mn / Math.Cos(beta), d2 = 41 * mn / Math.Cos(beta);
+            double alphaWt = Math.Acos((d1 + d2) / 2 * Math.Cos(alphaT) / a);
+            double ra1 = d1 / 2 + mn, ra2 = d2 / 2 + mn * (1 + mesh.MFFT), rb1 = d1 / 2 * Math.Cos(alphaT), rb2 = d2 / 2 * Math.Cos(alphaT);
+            double rw1 = a / (u + 1), rw2 = a * u / (u + 1), pbt = Math.PI * mn * Math.Cos(alphaT) / Math.Cos(beta);
+            double eps1 = (Math.Sqrt(ra1 * ra1 - rb1 * rb1) - rw1 * Math.Sin(alphaWt)) / pbt;
+            double eps2 = (Math.Sqrt(ra2 * ra2 - rb2 * rb2) - rw2 * Math.Sin(alphaWt)) / pbt;
+            // ISO/TR 14179-2: H_v = pi (u + 1) / (z1 u cos beta_b) (1 - eps_alpha + eps_1^2 + eps_2^2), mesh efficiency 1 - f_m H_v.
+            double hv = Math.PI * (u + 1) / (31 * u * Math.Cos(betaB)) * (1 - eps1 - eps2 + eps1 * eps1 + eps2 * eps2);
+            Assert.Equal(hv, results.MtoothLossFactor, 9);
+            Assert.Equal(1 - results.FrictionCoefficient * hv, results.NDV, 9);
+
+            // ISO/TR 14179-1 eq. 16 to 18: M = 2 cos alpha_w (H_s + H_t) / (H_s^2 + H_t^2).
+            double hs = (u + 1) * (Math.Sqrt(Math.Pow(ra2 / rw2, 2) - Math.Pow(Math.Cos(alphaWt), 2)) - Math.Sin(alphaWt));
+            double ht = (u + 1) / u * (Math.Sqrt(Math.Pow(ra1 / rw1, 2) - Math.Pow(Math.Cos(alphaWt), 2)) - Math.Sin(alphaWt));
+            Assert.Equal(2 * Math.Cos(alphaWt) * (hs + ht) / (hs * hs + ht * ht), results.MechanicalAdvantage, 9);
+        }
     }
 }
