@@ -76,5 +76,18 @@ namespace CALLEMEX.Tests
             double rollAngle = Math.Sqrt(Math.Pow(gear.QWO / (2 * CGM.GT(gear)), 2) - 1);
             Assert.All(points, p => Assert.Equal(rollAngle, p.X, 9));
         }
+
+        [Fact]
+        public void PlungeShaverKeepsTheGearsNormalBasePitch()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            var model = Gears.Manufacturing.Cylindrical.PlungeShaving.PlungeShaverViewModel.CreatePlungeShaverViewModelForTest(new UTM(pinion.BNL, pinion.IKL));
+
+            // A shaver of 22 deg pressure angle takes the module mn cos(20 deg) / cos(22 deg), and its
+            // design copy follows it.
+            model.PlungeShaverInputs.EEJT = new Utility.Property.Overridable<double>(22 * Math.PI / 180);
+            Assert.Equal(design.UBO * Math.Cos(20 * Math.PI / 180) / Math.Cos(22 * Math.PI / 180), model.PlungeShaverInputs.MEJT.Value, 12);
+        }
     }
 }
