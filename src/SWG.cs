@@ -141,6 +141,17 @@ namespace CALLEMEX
             double initial = getValue();
 
             double original = BLUT.XDGT;
+            // Each value is set on the starting set: the setters may change the module, the helix
+            // or the pressure angle to keep the set valid, and a change left by one trial would
+            // give the next trial, and the value kept at the end, another design than the one rated.
+            double module = MFW.UBO, helix = MFW.MBO, pressureAngle = MFW.JBO;
+            Action<double> setFromStart = T =>
+            {
+                MFW.UBO = module;
+                MFW.MBO = helix;
+                MFW.JBO = pressureAngle;
+                setValue(T);
+            };
             // Every change made in the search sits between this call and the matching one in the
             // finally block, so that call runs even when the solver throws.
             MFW.KWRT();
@@ -152,7 +163,7 @@ namespace CALLEMEX
                 // never chosen.
                 Func<double, double> objective = T =>
                 {
-                    setValue(T);
+                    setFromStart(T);
                     if (BLUT.Status.EHGT)
                         return 100;
                     if (!ratingHadWarnings && BLUT.Status.HZRT)
@@ -173,7 +184,7 @@ namespace CALLEMEX
                     rootFinder.QD(val);
                 UZP result = rootFinder.CU();
 
-                setValue(rootFinder.BG.QOA);
+                setFromStart(rootFinder.BG.QOA);
 
                 // The optimum the root finder reports may be one where new warnings appear; only
                 // then is the fallback walk used.
@@ -191,15 +202,15 @@ namespace CALLEMEX
                     while (((!designHadWarnings && MFW.Status.HZRT)|| (!ratingHadWarnings && BLUT.Status.HZRT))
                         && Math.Abs(initial - found) > Math.Abs(getValue() - found))
                     {
-                        setValue(getValue() + direction * step);
+                        setFromStart(getValue() + direction * step);
                     }
-                    var newVal = BLUT.XDGT;
-                    // If warnings remain or the result is worse than the starting safety factor,
-                    // the initial value is restored, so the search never leaves the design worse
-                    // than it found it.
-                    if((!designHadWarnings && MFW.Status.HZRT)|| (!ratingHadWarnings && BLUT.Status.HZRT) || newVal < original)
-                        setValue(initial);
                 }
+                var newVal = BLUT.XDGT;
+                // If warnings remain or the result is worse than the starting safety factor,
+                // the initial value is restored, so the search never leaves the design worse
+                // than it found it.
+                if((!designHadWarnings && MFW.Status.HZRT)|| (!ratingHadWarnings && BLUT.Status.HZRT) || newVal < original)
+                    setFromStart(initial);
             }
             finally
             {
@@ -626,7 +637,14 @@ namespace CALLEMEX
         void SetHelixAngle(double P) => MFW.JEFT = P;
 
         double GetProfileShift() => OverridableBase<double>.TGUG(MFW.YYTT.JSFT.WNJT.JOXT);
-        void SetProfileShift(double P) => MFW.YYTT.JSFT.WNJT.JOXT = new Overridable<double>(P);
+        void SetProfileShift(double P)
+        {
+            MFW.YYTT.JSFT.WNJT.JOXT = new Overridable<double>(P);
+            // The thickness specification does not tell the set of its change; the set is
+            // recalculated, as the rating's own profile shift search (LLG.KKUT) does, so the
+            // rating reads the new shift.
+            MFW.FTL();
+        }
 
         double GetNormalModule() => MFW.UBO;
         void SetNormalModule(double P) => MFW.UEFT = P;

@@ -1,3 +1,4 @@
+using System;
 using CALLEMEX.Utility.Licensing;
 using Xunit;
 
@@ -13,6 +14,37 @@ namespace CALLEMEX.Tests
             var rating = (LLG)PWU.LUFT(2, LDM.LYY, RHM.Instance.AFV).EHL("Rating");
             var refusal = Assert.Throws<LicensingException>(() => rating.JKUT(true, true, true));
             Assert.Contains("GearSetOptimisation", refusal.Message);
+        }
+
+        // The example pair rated over the start's duty cycle (1000 rpm 100 N m 1e7 cycles, 1500 rpm 50 N m 1e8).
+        private static LLG DutyCycle()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            UXG dutyCycle = design.EHL("Duty Cycle");
+            dutyCycle.CXGT(design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7));
+            dutyCycle.CXGT(design.CreateAnalysisResult(1500 * Math.PI / 30, 50, 1e8));
+            return (LLG)dutyCycle;
+        }
+
+        [Fact]
+        public void HelixAngleSearchKeepsOrImprovesTheSafetyFactor()
+        {
+            LLG rating = DutyCycle();
+            double before = rating.XDGT;
+            // The search changes the module to keep the set valid; the angle it keeps is rated as it was found
+            // (it kept 30 deg on a module left by another trial: S_H 1.556 -> 0.520).
+            rating.QKUT.GWUT();
+            Assert.True(rating.XDGT >= before, $"S_H {before} -> {rating.XDGT}");
+        }
+
+        [Fact]
+        public void ProfileShiftSearchSeesItsOwnChanges()
+        {
+            LLG rating = DutyCycle();
+            double before = rating.XDGT;
+            // Each trial shift is rated: the rating stayed at its start (1.556) whatever the shift.
+            rating.QKUT.UWUT();
+            Assert.True(rating.XDGT > before + 0.01, $"S_H {before} -> {rating.XDGT}");
         }
     }
 }
