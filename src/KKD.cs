@@ -47,7 +47,9 @@ namespace CALLEMEX
             set => isTemporary = value;
         }
 
-        public override IEnumerable<CKG> ITV => MFW.KSV;
+        // The set's configurations that the name must differ from; reading KSV of a set that has
+        // none would make its default one, named as the first configuration is.
+        public override IEnumerable<CKG> ITV => MFW.CXCT ? MFW.KSV : Enumerable.Empty<CKG>();
 
         public override NRG HTV(JCU P) => new JKD((DZU)P, this);
 

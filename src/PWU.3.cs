@@ -257,6 +257,9 @@ namespace CALLEMEX
                 case GearSetModes.MicroGeometry:
                 case GearSetModes.MicroGeometryAdvancedLTCA:
                     return BWKT(true).Cast<CKG>().ToList();
+                case GearSetModes.CylindricalManufacturingPowerFlow:
+                case GearSetModes.CylindricalManufacturingStaticAnalysis:
+                    return KSV.Cast<CKG>().ToList();
                 default:
                     return new List<CKG>();
             }
@@ -271,6 +274,9 @@ namespace CALLEMEX
                 case GearSetModes.MicroGeometry:
                 case GearSetModes.MicroGeometryAdvancedLTCA:
                     return IKL;
+                case GearSetModes.CylindricalManufacturingPowerFlow:
+                case GearSetModes.CylindricalManufacturingStaticAnalysis:
+                    return SQFT;
                 default:
                     throw JMV.EG(P);
             }
@@ -284,6 +290,10 @@ namespace CALLEMEX
                 case GearSetModes.MicroGeometryAdvancedLTCA:
                     IKL = (VQM)TT;
                     break;
+                case GearSetModes.CylindricalManufacturingPowerFlow:
+                case GearSetModes.CylindricalManufacturingStaticAnalysis:
+                    activeManufacturingConfiguration = (KKD)TT;
+                    break;
                 default:
                     throw JMV.EG(P);
             }
@@ -291,10 +301,20 @@ namespace CALLEMEX
 
         protected override void CHL(CKG P, GearSetModes TT)
         {
-            if (TT != GearSetModes.MicroGeometry && TT != GearSetModes.MicroGeometryAdvancedLTCA)
+            if (IsManufacturing(TT))
+                manufacturingConfigurations.Remove((KKD)P);
+            else if (TT != GearSetModes.MicroGeometry && TT != GearSetModes.MicroGeometryAdvancedLTCA)
                 throw new InvalidOperationException("Invalid implementation type");
-            microGeometries.Remove((VQM)P);
+            else
+                microGeometries.Remove((VQM)P);
         }
+
+        // The manufacturing modes' new implementation detail is a new manufacturing configuration of
+        // the set, named apart from the others, as the bevel sets' (LNU) is theirs.
+        protected override CKG KHL(GearSetModes P) => IsManufacturing(P) ? HRFT() : base.KHL(P);
+
+        private static bool IsManufacturing(GearSetModes P) =>
+            P == GearSetModes.CylindricalManufacturingPowerFlow || P == GearSetModes.CylindricalManufacturingStaticAnalysis;
 
         // Sets the tooth counts of a gear pair from the centre distance of its mesh, keeping the
         // ratio: z1 = 2 a cos(beta) / ((u + 1) mn), with u signed for an internal wheel.
