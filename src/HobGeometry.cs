@@ -426,7 +426,7 @@ namespace CALLEMEX
     /// A component describing a solid hob.
     /// </summary>
     [Description("Hob Tooth")]
-    public class FCD : ACD
+    public class FCD : RackTooth
     {
         /// <summary>
         /// Involute range.

@@ -18,24 +18,24 @@ namespace CALLEMEX
       /// Plus one for right hand, minus one for left; flips the screw pitch and the lead function's
       /// angle.
       /// </summary>
-      protected double HandSign;
-      protected bool IsNominal;
-      protected RackCutter Cutter;
+      protected double ET;
+      protected bool JT;
+      protected EXD QT;
       /// <summary>
       /// Null until first requested; later rack or cutter changes are not picked up once filled.
       /// </summary>
-      private List<IGeometryString> secondFlankTeeth;
-      private List<IGeometryString> firstFlankTeeth;
-      private readonly Rack rack;
+      private List<GSM> secondFlankTeeth;
+      private List<GSM> firstFlankTeeth;
+      private readonly NWD rack;
       private readonly int toothCount;
       private readonly bool isLeftHand;
       private readonly double face;
-      private HomogeneousCoordinate geo;
+      private HHE geo;
 
       #endregion
 
-      protected abstract LinearCutter FirstFlankCutter { get; }
-      protected abstract LinearCutter SecondFlankCutter { get; }
+      protected abstract KKM VT { get; }
+      protected abstract KKM LT { get; }
 
       #region Constructors
 
@@ -45,35 +45,35 @@ namespace CALLEMEX
       protected RackTooth(bool leftHand, double face, int toothCount)
       {
          this.isLeftHand = leftHand;
-         this.HandSign = leftHand ? -1 : 1;
+         this.ET = leftHand ? -1 : 1;
          this.face = face;
          this.toothCount = toothCount;
       }
       /// <summary>
       /// Nominal form: flanks come from the unmodified cutter, with no allowances applied.
       /// </summary>
-      protected RackTooth(Rack rack)
+      protected RackTooth(NWD rack)
       {
          this.rack = rack;
-         this.isLeftHand = rack.Hand == Hand.Left;
-         this.HandSign = this.IsLeftHand ? -1 : 1;
-         this.toothCount = rack.ToothCount;
-         this.face = rack.Lead;
-         this.IsNominal = true;
+         this.isLeftHand = rack.VKJT == Hand.Left;
+         this.ET = this.IsLeftHand ? -1 : 1;
+         this.toothCount = rack.TCJT;
+         this.face = System.Math.Abs( rack.ECJT );
+         this.JT = true;
       }
       /// <summary>
       /// Non-nominal form: the cutter supplies per-flank allowances that derived classes add to the
       /// thickness.
       /// </summary>
-      protected RackTooth(Rack rack, RackCutter cutter)
+      protected RackTooth(NWD rack, EXD cutter)
       {
          this.rack = rack;
-         this.isLeftHand = rack.Hand == Hand.Left;
-         this.HandSign = this.IsLeftHand ? -1 : 1;
-         this.toothCount = rack.ToothCount;
-         this.face = rack.Lead;
-         this.IsNominal = false;
-         this.Cutter = cutter;
+         this.isLeftHand = rack.VKJT == Hand.Left;
+         this.ET = this.IsLeftHand ? -1 : 1;
+         this.toothCount = rack.TCJT;
+         this.face = System.Math.Abs( rack.ECJT );
+         this.JT = false;
+         this.QT = cutter;
       }
 
       #endregion
@@ -83,16 +83,16 @@ namespace CALLEMEX
       /// <summary>
       /// Combines first-flank teeth followed by second-flank teeth into one coordinate set.
       /// </summary>
-      protected HomogeneousCoordinate BuildGeometry()
+      protected HHE QG()
       {
-         return new HomogeneousCoordinate(this.AllTeeth().ToArray());
+         return new HHE(this.AllTeeth().ToArray());
       }
       /// <summary>
       /// Order matters: all first-flank teeth come before all second-flank teeth.
       /// </summary>
-      public List<IGeometryString> AllTeeth()
+      public List<GSM> AllTeeth()
       {
-         List<IGeometryString> teeth = new List<IGeometryString>();
+         List<GSM> teeth = new List<GSM>();
          teeth.AddRange(this.FirstFlankTeeth());
          teeth.AddRange(this.SecondFlankTeeth());
          return teeth;
@@ -100,12 +100,12 @@ namespace CALLEMEX
       /// <summary>
       /// Built once per instance; later calls return the same list object.
       /// </summary>
-      protected List<IGeometryString> SecondFlankTeeth()
+      protected List<GSM> SecondFlankTeeth()
       {
          return this.secondFlankTeeth
                     ?? ( this.secondFlankTeeth = this.Shape( this.SecondFlankCurves(), false ) );
       }
-      protected List<IGeometryString> FirstFlankTeeth()
+      protected List<GSM> FirstFlankTeeth()
       {
          return this.firstFlankTeeth
                     ?? ( this.firstFlankTeeth = this.Shape( this.FirstFlankCurves(), true ) );
@@ -115,31 +115,31 @@ namespace CALLEMEX
       /// Second-flank teeth are taken in reverse order so both flanks run the same way after the
       /// extra half-turn about Y mirrors the profile.
       /// </summary>
-      private List<ParametricCurve> SecondFlankCurves()
+      private List<GSM> SecondFlankCurves()
       {
-         List<ParametricCurve> curves = new List<ParametricCurve>();
-         LinearCutter cutter = this.SecondFlankCutter;
-         int count = cutter.Teeth.Count<IGeometryString>();
+         List<GSM> curves = new List<GSM>();
+         KKM cutter = this.LT;
+         int count = cutter.HX.Count<GSM>();
          // Pitch radius is tip radius less one addendum, e.g. tip diameter 60 and addendum 3 give
          // 27.
-         double pitchRadius = (this.rack.TipDiameter - this.rack.Addendum * 2.0) / 2.0;
-         AffineTransform shift;
+         double pitchRadius = (this.rack.HWO - this.rack.SDL * 2.0) / 2.0;
+         WTE shift;
          // Moves the profile a half pitch along X, e.g. module 2 gives 3.1416, with the opposite
          // sign to the first flank, so the two flanks sit on either side of the tooth.
-         Point3 offset = new Point3( this.rack.Module * Constants.Pi / 2.0, pitchRadius, 0.0 );
-         shift = new AffineTransform( new Matrix4( ref offset ) );
+         QZP offset = new QZP( this.rack.UBO * Constants.Pi / 2.0, pitchRadius, 0.0 );
+         shift = new WTE( new OOP( ref offset ) );
          for (int i = 0; i < count; i++)
          {
-            ParametricCurve tooth = cutter.Teeth.ElementAt<IGeometryString>( count - i - 1 ) as ParametricCurve;
-            AffineTransform turnX, turnY;
-            ParametricCurve placed;
+            GSM tooth = cutter.HX.ElementAt<GSM>( count - i - 1 );
+            WTE turnX, turnY;
+            GSM placed;
             EZP axis = new EZP(1.0, 0.0, 0.0);
-            turnX = new AffineTransform( new Matrix4( ref axis, System.Math.PI ) );
+            turnX = new WTE( new OOP( ref axis, System.Math.PI ) );
             axis = EZP.BVOT;
-            turnY = new AffineTransform( new Matrix4( ref axis, System.Math.PI ) );
+            turnY = new WTE( new OOP( ref axis, System.Math.PI ) );
             // Order of products: turn about X, then about Y, then shift; changing it moves the
             // flank to a different place.
-            placed = tooth.Transform( AffineTransform.Product( AffineTransform.Product( shift, turnY ), turnX ) ) as ParametricCurve;
+            placed = Moved( tooth, KGE.XT( KGE.XT( shift, turnY ), turnX ) );
             curves.Add( placed );
          }
          return curves;
@@ -149,23 +149,23 @@ namespace CALLEMEX
       /// First flank: only a half-turn about X and a shift of minus half a pitch; the teeth keep
       /// their original order.
       /// </summary>
-      private List<ParametricCurve> FirstFlankCurves()
+      private List<GSM> FirstFlankCurves()
       {
-         List<ParametricCurve> curves = new List<ParametricCurve>();
-         LinearCutter cutter = this.FirstFlankCutter;
-         int count = cutter.Teeth.Count<IGeometryString>();
-         double pitchRadius = (this.rack.TipDiameter - this.rack.Addendum * 2.0) / 2.0;
-         AffineTransform shift;
-         Point3 offset = new Point3( -this.rack.Module * Constants.Pi / 2.0, pitchRadius, 0.0 );
-         shift = new AffineTransform( new Matrix4( ref offset ) );
+         List<GSM> curves = new List<GSM>();
+         KKM cutter = this.VT;
+         int count = cutter.HX.Count<GSM>();
+         double pitchRadius = (this.rack.HWO - this.rack.SDL * 2.0) / 2.0;
+         WTE shift;
+         QZP offset = new QZP( -this.rack.UBO * Constants.Pi / 2.0, pitchRadius, 0.0 );
+         shift = new WTE( new OOP( ref offset ) );
          for (int i = 0; i < count; i++)
          {
-            ParametricCurve tooth = cutter.Teeth.ElementAt<IGeometryString>( i ) as ParametricCurve;
-            AffineTransform turnX;
-            ParametricCurve placed;
+            GSM tooth = cutter.HX.ElementAt<GSM>( i );
+            WTE turnX;
+            GSM placed;
             EZP axis = new EZP(1.0, 0.0, 0.0);
-            turnX = new AffineTransform( new Matrix4( ref axis, System.Math.PI ) );
-            placed = tooth.Transform( AffineTransform.Product( shift, turnX ) ) as ParametricCurve;
+            turnX = new WTE( new OOP( ref axis, System.Math.PI ) );
+            placed = Moved( tooth, KGE.XT( shift, turnX ) );
             curves.Add( placed );
          }
          return curves;
@@ -189,14 +189,14 @@ namespace CALLEMEX
             return this.isLeftHand;
          }
       }
-      public double Face
+      public double NG
       {
          get
          {
             return this.face;
          }
       }
-      public HomogeneousCoordinate Geo
+      public HHE OG
       {
          get
          {
@@ -211,98 +211,60 @@ namespace CALLEMEX
       /// <summary>
       /// Axial share of one tooth; zero tooth count gives infinity or NaN.
       /// </summary>
-      public double ToothWidth
+      public double VG
       {
          get
          {
-            return this.Face / this.ToothCount;
+            return this.NG / this.ToothCount;
          }
       }
 
       /// <summary>
       /// Maps rack-plane curves to the worm according to the worm type; an unknown type throws.
       /// </summary>
-      private List<IGeometryString> Shape( List<ParametricCurve> curves, bool first )
+      private List<GSM> Shape( List<GSM> curves, bool first )
       {
-         List<IGeometryString> shaped = new List<IGeometryString>();
-         double sign = this.rack.Hand == Hand.Left ? -1 : 1;
+         List<GSM> shaped = new List<GSM>();
          for (int i = 0; i < curves.Count; i++)
          {
-            switch (this.rack.WormType)
+            switch (this.rack.GCJT)
             {
             // For ZA and ZI the X axis is stretched by 1/cos(lead angle), taking a normal-section
             // profile to the axial section; e.g. a 5 degree lead gives about 1.0038.
             case WormType.ZA:
             {
-               ParametricCurve curve;
-               Matrix4 scaling;
-               AffineTransform stretch;
-               IGeometryString result;
+               GSM curve;
+               OOP scaling;
+               WTE stretch;
+               GSM result;
                curve = curves[i];
-               scaling = Matrix4.Scaling( 1.0 / System.Math.Cos( this.rack.LeadAngle ), 1.0, 1.0 );
-               stretch = new AffineTransform( scaling );
-               result = curve.Transform( stretch );
-               shaped.Add( result );
-               break;
-            }
-            // For ZN the profile is rolled on the roll radius, then turned a quarter turn about Y,
-            // with the direction set by hand.
-            case WormType.ZN:
-            {
-               ParametricCurve rolled;
-               AffineTransform turn;
-               IGeometryString result;
-               rolled = this.Roll( curves[i], first ) as ParametricCurve;
-               EZP axis = EZP.BVOT;
-               turn = new AffineTransform( new Matrix4( ref axis, sign * System.Math.PI / 2.0 ) );
-               result = rolled.Transform( turn );
+               scaling = new OOP( 1.0 / System.Math.Cos( this.rack.MCJT ), 0.0, 0.0, 0.0, 0.0, 1.0, 0.0, 0.0, 0.0, 0.0, 1.0, 0.0 );
+               stretch = new WTE( scaling );
+               result = Moved( curve, stretch );
                shaped.Add( result );
                break;
             }
             case WormType.ZI:
             {
-               ParametricCurve curve;
-               Matrix4 scaling;
-               AffineTransform stretch;
-               IGeometryString result;
+               GSM curve;
+               OOP scaling;
+               WTE stretch;
+               GSM result;
                curve = curves[i];
-               scaling = Matrix4.Scaling( 1.0 / System.Math.Cos( this.rack.LeadAngle ), 1.0, 1.0 );
-               stretch = new AffineTransform( scaling );
-               result = curve.Transform( stretch );
+               scaling = new OOP( 1.0 / System.Math.Cos( this.rack.MCJT ), 0.0, 0.0, 0.0, 0.0, 1.0, 0.0, 0.0, 0.0, 0.0, 1.0, 0.0 );
+               stretch = new WTE( scaling );
+               result = Moved( curve, stretch );
                shaped.Add( result );
                break;
             }
             default:
-               throw Errors.UnexpectedValue<WormType>( this.rack.WormType );
+               throw Errors.UnexpectedValue<WormType>( this.rack.GCJT );
             }
          }
          return shaped;
       }
 
-      /// <summary>
-      /// The first flank is also moved back one tooth width along Z so it lines up with the second
-      /// flank.
-      /// </summary>
-      private IGeometryString Roll( ParametricCurve curve, bool first )
-      {
-         double radius = this.rack.RollRadius;
-         double halfWidth = this.rack.RollWidth / 2.0;
-         IGeometryString rolled = GeometryOperations.Roll( curve, radius, halfWidth, first );
-
-         if (first)
-         {
-            AffineTransform shift;
-            IGeometryString shifted;
-            Point3 offset = new Point3( 0.0, 0.0, -this.ToothWidth );
-
-            shift = new AffineTransform( new Matrix4( ref offset ) );
-            shifted = ( rolled as ParametricCurve ).Transform( shift );
-            return shifted;
-         }
-         return rolled;
-      }
-
-      public List<IGeometryString> ReferenceLines( bool first )
+      public List<GSM> ReferenceLines( bool first )
       {
          return this.Shape( this.ReferenceCurves( first ), first );
       }
@@ -311,32 +273,32 @@ namespace CALLEMEX
       /// Places the single reference line with the same transforms as the matching flank, so the
       /// line lines up with its flank.
       /// </summary>
-      private List<ParametricCurve> ReferenceCurves( bool first )
+      private List<GSM> ReferenceCurves( bool first )
       {
-         List<ParametricCurve> curves = new List<ParametricCurve>();
-         IGeometryString line = first ? this.FirstFlankCutter.ReferenceLine : this.SecondFlankCutter.ReferenceLine;
-         double pitchRadius = (this.rack.TipDiameter - this.rack.Addendum * 2.0) / 2.0;
-         AffineTransform firstShift, secondShift;
-         Point3 offset = new Point3( -this.rack.Module * Constants.Pi / 2.0, pitchRadius, 0.0 );
-         firstShift = new AffineTransform( new Matrix4( ref offset ) );
-         offset = new Point3( this.rack.Module * Constants.Pi / 2.0, pitchRadius, 0.0 );
-         secondShift = new AffineTransform( new Matrix4( ref offset ) );
+         List<GSM> curves = new List<GSM>();
+         GSM line = first ? this.VT.TM : this.LT.TM;
+         double pitchRadius = (this.rack.HWO - this.rack.SDL * 2.0) / 2.0;
+         WTE firstShift, secondShift;
+         QZP offset = new QZP( -this.rack.UBO * Constants.Pi / 2.0, pitchRadius, 0.0 );
+         firstShift = new WTE( new OOP( ref offset ) );
+         offset = new QZP( this.rack.UBO * Constants.Pi / 2.0, pitchRadius, 0.0 );
+         secondShift = new WTE( new OOP( ref offset ) );
          EZP axis;
          if (first)
          {
-            ParametricCurve curve = line as ParametricCurve;
+            GSM curve = line;
             axis = new EZP(1.0, 0.0, 0.0);
-            AffineTransform turnX = new AffineTransform( new Matrix4( ref axis, System.Math.PI ) );
-            ParametricCurve placed = curve.Transform( AffineTransform.Product( firstShift, turnX ) ) as ParametricCurve;
+            WTE turnX = new WTE( new OOP( ref axis, System.Math.PI ) );
+            GSM placed = Moved( curve, KGE.XT( firstShift, turnX ) );
             curves.Add( placed );
          } else
          {
-            ParametricCurve curve = line as ParametricCurve;
+            GSM curve = line;
             axis = new EZP(1.0, 0.0, 0.0);
-            AffineTransform turnX = new AffineTransform( new Matrix4( ref axis, System.Math.PI ) );
+            WTE turnX = new WTE( new OOP( ref axis, System.Math.PI ) );
             axis = EZP.BVOT;
-            AffineTransform turnY = new AffineTransform( new Matrix4( ref axis, System.Math.PI ) );
-            ParametricCurve placed = curve.Transform( AffineTransform.Product( AffineTransform.Product( secondShift, turnY ), turnX ) ) as ParametricCurve;
+            WTE turnY = new WTE( new OOP( ref axis, System.Math.PI ) );
+            GSM placed = Moved( curve, KGE.XT( KGE.XT( secondShift, turnY ), turnX ) );
             curves.Add( placed );
          }
          return curves;
@@ -345,67 +307,68 @@ namespace CALLEMEX
       /// <summary>
       /// Screw motion applied after the fixed orientation.
       /// </summary>
-      protected virtual TransformationMatrix MachiningTransform()
+      protected virtual KGE MachiningTransform()
       {
-         return TransformationMatrix.Product( this.ScrewMotion(), this.Orientation() );
+         return KGE.XT( this.ScrewMotion(), this.Orientation() );
       }
       /// <summary>
       /// Quarter-turn about X, then about Y, both negative, to bring the rack frame into machine
       /// axes.
       /// </summary>
-      protected AffineTransform Orientation()
+      protected KGE Orientation()
       {
-         AffineTransform first, second, result;
+         WTE first, second;
+         KGE result;
          EZP axis = EZP.BVOT;
-         first = new AffineTransform( new Matrix4( ref axis, -Constants.Pi / 2.0 ) );
+         first = new WTE( new OOP( ref axis, -Constants.Pi / 2.0 ) );
          axis = new EZP(1.0, 0.0, 0.0);
-         second = new AffineTransform( new Matrix4( ref axis, -Constants.Pi / 2.0 ) );
-         result = AffineTransform.Product( first, second );
+         second = new WTE( new OOP( ref axis, -Constants.Pi / 2.0 ) );
+         result = KGE.XT( first, second );
          return result;
       }
       /// <summary>
-      /// Screw about Z with pitch |Face|/2π per radian, signed by hand; e.g. lead 10 gives about
+      /// Screw about Z with pitch |NG|/2π per radian, signed by hand; e.g. lead 10 gives about
       /// 1.5915 per radian.
       /// </summary>
-      protected TransformationMatrix ScrewMotion()
+      protected KGE ScrewMotion()
       {
-         TransformationMatrix screw;
+         KGE screw;
          EZP axis = EZP.ZVOT;
-         screw = new TransformationMatrix( ref axis, new HGE( this.LeadFunction ), this.HandSign * System.Math.Abs( this.Face ) / 2.0 / Constants.Pi );
+         screw = new KGE( in axis, new HGE( this.LeadFunction ), this.ET * System.Math.Abs( this.NG ) / 2.0 / Constants.Pi );
          return screw;
       }
       /// <summary>
       /// The angle is ignored here; derived classes may use it.
       /// </summary>
-      public virtual TransformationMatrix Positioning( double angle )
+      public virtual KGE Positioning( double angle )
       {
          return this.ScrewMotion();
       }
-      public Machining WholeMachining()
+      public UNM TD()
       {
-         Machining machining = new Machining( this.Geo, this.MachiningTransform() );
+         UNM machining = new UNM( this.OG, this.MachiningTransform() );
          return machining;
       }
-      public Machining FirstFlankMachining()
+      public UNM GD()
       {
-         Machining machining = new Machining( new HomogeneousCoordinate( this.FirstFlankTeeth() ), this.MachiningTransform() );
+         UNM machining = new UNM( new HHE( this.FirstFlankTeeth() ), this.MachiningTransform() );
          return machining;
       }
-      public Machining SecondFlankMachining()
+      public UNM DD()
       {
-         Machining machining = new Machining( new HomogeneousCoordinate( this.SecondFlankTeeth() ), this.MachiningTransform() );
+         UNM machining = new UNM( new HHE( this.SecondFlankTeeth() ), this.MachiningTransform() );
          return machining;
       }
-      public Machining FirstReferenceMachining()
+      public UNM UD()
       {
-         HomogeneousCoordinate lines = new HomogeneousCoordinate( this.ReferenceLines( true ) );
-         Machining machining = new Machining( lines, this.MachiningTransform() );
+         HHE lines = new HHE( this.ReferenceLines( true ) );
+         UNM machining = new UNM( lines, this.MachiningTransform() );
          return machining;
       }
-      public Machining SecondReferenceMachining()
+      public UNM MD()
       {
-         HomogeneousCoordinate lines = new HomogeneousCoordinate( this.ReferenceLines( false ) );
-         Machining machining = new Machining( lines, this.MachiningTransform() );
+         HHE lines = new HHE( this.ReferenceLines( false ) );
+         UNM machining = new UNM( lines, this.MachiningTransform() );
          return machining;
       }
 
@@ -414,7 +377,15 @@ namespace CALLEMEX
       /// </summary>
       private double LeadFunction( double angle, int order )
       {
-         return DGE.Identity.LT( this.HandSign * angle, order );
+         return DGE.DG( this.ET, DGE.Identity ).LT( angle, order );
+      }
+
+      /// <summary>
+      /// The curve with each of its basic pieces moved by the transform.
+      /// </summary>
+      private static GSM Moved( GSM curve, KGE transform )
+      {
+         return ESM.P( curve.UU.Select( piece => (GSM)piece.MP( transform ) ) );
       }
 
       #endregion

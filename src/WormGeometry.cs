@@ -150,8 +150,8 @@ namespace CALLEMEX
                GSM toothFirstReference = ESM.P(firstReferenceGeometry.UU.Select(curve => (GSM)curve.MP(move)));
                GSM toothSecondReference = ESM.P(secondReferenceGeometry.UU.Select(curve => (GSM)curve.MP(move)));
                PCD simpleTooth = new PCD();
-               UNM machining = new UNM(toothGeometry, cutterTooth.Thread);
-               simpleTooth.IT = cutterTooth.Thread;
+               UNM machining = new UNM(toothGeometry, cutterTooth.Positioning(parameter));
+               simpleTooth.IT = cutterTooth.Positioning(parameter);
                simpleTooth.AT = toothGeometry;
                simpleTooth.RT = machining;
                simpleTooth.KT = toothFirstFlank;
@@ -213,8 +213,8 @@ namespace CALLEMEX
                GSM toothFirstReference = ESM.P(firstReferenceGeometry.UU.Select(curve => (GSM)curve.MP(move)));
                GSM toothSecondReference = ESM.P(secondReferenceGeometry.UU.Select(curve => (GSM)curve.MP(move)));
                PCD simpleTooth = new PCD();
-               UNM machining = new UNM(toothGeometry, cutterTooth.Thread);
-               simpleTooth.IT = cutterTooth.Thread;
+               UNM machining = new UNM(toothGeometry, cutterTooth.Positioning(parameter));
+               simpleTooth.IT = cutterTooth.Positioning(parameter);
                simpleTooth.AT = toothGeometry;
                simpleTooth.RT = machining;
                simpleTooth.KT = toothFirstFlank;

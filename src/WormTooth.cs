@@ -7,7 +7,7 @@ namespace CALLEMEX
    /// Worm Tooth
    /// </summary>
    [Description("Worm Grinder Tooth")]
-   public sealed class WormTooth : ACD
+   public sealed class WormTooth : RackTooth
    {
       #region Fields
 
