@@ -16,7 +16,7 @@ namespace CALLEMEX
     /// </summary>
     [LinkedSetupLoader(typeof(XmlElement), typeof(ConicalGearSetDesign))]
     [System.ComponentModel.Description("Conical Set FE Model")]
-    public sealed class ConicalGearSetFEModel : GearSetFEModel
+    public sealed class ConicalGearSetFEModel : WQU
     {
         /// <summary>
         /// Bound under the name "FlankDataSource", so renaming that string breaks how it is bound.

@@ -26,8 +26,8 @@ namespace CALLEMEX
     /// </summary>
     [Description( "Gear Set FE Model" )]
     [WriteStateLoad( Exclude = true )]
-    [ReadStateLoad( typeof( XmlElement ), typeof( GearSetDesign ), Exclude = true )]
-    public abstract class GearSetFEModel : WQU, IResettable, ICopyPasteable<YGW>, IXmlExportable, IDesignObject, IStateSerializable, IVersionable, IReportable, INodalAnalysisModel, IDisposable, IGearSetFEModel
+    [ReadStateLoad( typeof( XmlElement ), typeof( DCU ), Exclude = true )]
+    public abstract class WQU : CKG, LTW, IResettable, ICopyPasteable<YGW>, IReportable, IDisposable
     {
         private bool isActive;
         [Serialisation.Transient]
@@ -36,24 +36,24 @@ namespace CALLEMEX
         private ElementOrder elementOrder;
         private bool isSelected;
 
-        public abstract IEnumerable<SurfaceWithBlock> LeftFlanks { get; }
-        public abstract IEnumerable<SurfaceWithBlock> RightFlanks { get; }
-        public abstract List<DesignItem> Meshes { get; }
+        public abstract IEnumerable<UVL> TSV { get; }
+        public abstract IEnumerable<UVL> GSV { get; }
+        public abstract List<CKG> KSV { get; }
 
         [StateField("NumberOfCoupledTeethEitherSide")]
-        protected int numberOfCoupledTeethEitherSide = -1;
+        protected int OUM = -1;
         [StateField( "Comment" )]
         private string comment = "";
 
-        protected GearSetFEModel( XmlElement element, GearSetDesign design ) : base( element, design )
+        protected WQU( XmlElement element, DCU design ) : base( element, design )
         {
         }
 
-        protected GearSetFEModel( GearSetDesign design ) : base( design, false )
+        protected WQU( DCU design ) : base( design, false )
         {
         }
 
-        protected GearSetFEModel( GearSetDesign design, ElementOrder elementOrder ) : this( design )
+        protected WQU( DCU design, ElementOrder elementOrder ) : this( design )
         {
             this.elementOrder = elementOrder;
         }
@@ -61,22 +61,6 @@ namespace CALLEMEX
         [ParameterDescription( "gear name" )]
         private static readonly TranslatableString1Parameter noFlankStiffnessModel = (TranslatableString1Parameter)"{0} does not have a calculated flank stiffness model, which is required when using Advanced LTCA";
         public static readonly TranslatableString0Parameters EarlierVersionMessage = (TranslatableString0Parameters)"FE Model created with an earlier version of MASTA";
-
-        /// <summary>
-        /// Passes only when every left flank has stiffness; an empty flank set counts as passing.
-        /// </summary>
-        public bool AllFlanksHaveStiffnessList => LeftFlanks.All( SurfaceWithBlockExtensions.HasStiffness );
-
-        /// <summary>
-        /// Passes only when every right flank has stiffness; an empty flank set counts as passing.
-        /// </summary>
-        public bool AllFlanksHaveStiffnessFunction => RightFlanks.All( SurfaceWithBlockExtensions.HasStiffness );
-
-        /// <summary>
-        /// True when either side is complete, so one side without stiffness data is enough to fail
-        /// the other check but not this one.
-        /// </summary>
-        public bool AllFlanksHaveStiffness => AllFlanksHaveStiffnessList || AllFlanksHaveStiffnessFunction;
 
         /// <summary>
         /// Each child element must carry a GearID attribute that resolves to a GearFEModel; the
@@ -87,21 +71,21 @@ namespace CALLEMEX
             XmlElement gears = input[ "Gears" ];
             foreach (XmlElement gear in gears.Cast<XmlElement>())
             {
-                GearFEModel obj = (GearFEModel)RGGT( HRV.ReadAttribute<int>( gear, "GearID" ), -1 );
+                PQU obj = (PQU)RGGT( HRV.ReadAttribute<int>( gear, "GearID" ), -1 );
                 obj.ReadData(gear);
             }
         }
 
-        public virtual bool UseFZ { get { return false; } set { ;} }
+        public virtual bool USV { get { return false; } set { ;} }
 
         /// <summary>
         /// Returns an empty string when the owning database is at or above the FE model version,
         /// otherwise the earlier-version message.
         /// </summary>
-        public virtual string GenerateValidityMessage( XmlElement element )
+        public virtual string MSV( XmlElement element )
         {
-            MastaDB thisdoc = XmlHelper.GetDatabase( element.OwnerDocument );
-            if ( thisdoc.Version < Versioning.FEModelVersion )
+            QTV thisdoc = HRV.HG( element.OwnerDocument );
+            if ( LBO.JT( thisdoc.FG, ZGV.FEModelVersion ) )
             {
                 return EarlierVersionMessage.ToString() ;
             }
@@ -110,37 +94,37 @@ namespace CALLEMEX
         }
 
         [NamedObjectList( "Mesh FE Models" )]
-        public IReadOnlyList<GearSetFEInterface> MeshInSetFEModels
+        public IReadOnlyList<RQU> MeshInSetFEModels
         {
-            get { return this.MeshFEModels; }
+            get { return this.JTGT; }
         }
         /// <summary>
         /// Builds a new list on every call, so changes made to the returned list are not reflected
         /// in the model.
         /// </summary>
-        public new List<GearSetFEInterface> MeshFEModels => base.MeshFEModels.Cast<GearSetFEInterface>().ToList();
+        public List<RQU> JTGT => Meshes.Cast<RQU>().ToList();
 
         [DebuggerBrowsable( DebuggerBrowsableState.Never )]
-        public List<GearSetFEInterface> MeshFEModelsSorted => CollectionUtility.Sorted( MeshFEModels, ( first, second ) => first.Name.CompareTo( second.Name ) );
+        public List<RQU> MeshFEModelsSorted => CollectionUtility.Sorted( JTGT, ( first, second ) => first.Name.CompareTo( second.Name ) );
         #region Corrected coupling
-        [PropertySheetField( "Number of Coupled Teeth Either Side", MeasurementType.Number ) ]
-        public virtual int NumberOfCoupledTeethEitherSide
+        [SFL( "Number of Coupled Teeth Either Side", MeasurementType.Number ) ]
+        public virtual int JSV
         {
             get
             {
                 // Turns the unset marker into 0 without raising a change notification.
-                if ( numberOfCoupledTeethEitherSide == -1 )
+                if ( OUM == -1 )
                 {
-                    numberOfCoupledTeethEitherSide = 0;
+                    OUM = 0;
                 }
 
-                return numberOfCoupledTeethEitherSide;
+                return OUM;
             }
             set
             {
-                if ( numberOfCoupledTeethEitherSide != value )
+                if ( OUM != value )
                 {
-                    numberOfCoupledTeethEitherSide = value;
+                    OUM = value;
                     OnChanged();
                 }
             }
@@ -150,22 +134,22 @@ namespace CALLEMEX
         /// Sets the field without calling OnChanged and skips the -1 to 0 normalisation, so
         /// passing -1 here leaves the value unset.
         /// </summary>
-        public void SetNumberOfCoupledTeethEitherSide( int value )
+        public void HIRT( int value )
         {
-            numberOfCoupledTeethEitherSide = value;
+            OUM = value;
         }
 
         #endregion Corrected coupling
         #region ElementOrder
 
         [PropertySheetField( "Element Order", MeasurementType.Number )]
-        public virtual ElementOrder ElementOrder
+        public virtual ElementOrder QSV
         {
             get
             {
                 // Element order only applies to Advanced LTCA; any other usage always reports
                 // Linear, whatever is stored.
-                if (Usage != FEModelUsage.AdvancedLtca)
+                if (NSV != FEModelUsage.AdvancedLtca)
                 {
 
                     return ElementOrder.Linear;
@@ -193,9 +177,9 @@ namespace CALLEMEX
                 }
                 // Element order is listed as an invalid property for non-LTCA usage, which matches
                 // the getter forcing it to Linear.
-                if (Usage != FEModelUsage.AdvancedLtca)
+                if (NSV != FEModelUsage.AdvancedLtca)
                 {
-                    yield return () => ElementOrder;
+                    yield return () => QSV;
                        
                 }
             }
@@ -205,13 +189,13 @@ namespace CALLEMEX
 
         public void ClearMeshStiffnesses()
         {
-            foreach ( GearSetFEInterface m in MeshFEModels )
+            foreach ( RQU m in JTGT )
             {
                 m.ClearStiffnesses();
             }  
         }
 
-        protected override void Dispose( bool disposing )
+        protected override void UTV( bool disposing )
         {
             if ( disposing )
             {
@@ -226,7 +210,7 @@ namespace CALLEMEX
                 GearSetFEModelDatabase database = MFW.getFeModelDataBaseCreateOnDemand( false );
                 database?.Remove( Key );
             }
-            base.Dispose( disposing );
+            base.UTV( disposing );
         }
 
         public FEToolSettings ToolSettings
@@ -246,33 +230,33 @@ namespace CALLEMEX
             }
         }
 
-        public override IEnumerable<DesignItem> RelatedItems
+        public override IEnumerable<CKG> ITV
         {
             get
             {
                 // Related items come from the database that matches this model's usage; when that
                 // database does not exist the result is empty.
-                GearSetFEModelDatabase database = Usage == FEModelUsage.AdvancedLtca ? MFW.getFeModelDataBaseCreateOnDemand( false ) : MFW.getTiffFeModelDataBaseCreateOnDemand( false );
+                GearSetFEModelDatabase database = NSV == FEModelUsage.AdvancedLtca ? MFW.getFeModelDataBaseCreateOnDemand( false ) : MFW.getTiffFeModelDataBaseCreateOnDemand( false );
                 if ( database == null )
                 {
-                    return Enumerable.Empty<DesignItem>();
+                    return Enumerable.Empty<CKG>();
                 }
-                IEnumerable<DesignItem> items = database.AllItems;
+                IEnumerable<CKG> items = database;
                 return items;
             }
         }
 
-        protected sealed override GearSetDesignBase CreateGearSetDesign( GearSetDefinition definition, GearSetModes modes )
+        protected sealed override RKG PTV( LDU definition, GearSetModes modes )
         {
             throw new Exception( "The method or operation is not implemented." );
         }
 
-        protected sealed override GearDesignBase CreateGearDesign( string name )
+        protected sealed override KKG NTV( string name )
         {
             throw new Exception( "The method or operation is not implemented." );
         }
 
-        public bool IsActive
+        public bool DIRT
         {
             get { return this.isActive; }
             set
@@ -298,7 +282,7 @@ namespace CALLEMEX
 
         public void ClearStiffnesses()
         {
-            foreach ( GearFEModel gear in Gears )
+            foreach ( PQU gear in Gears )
             {
                 gear.ClearStiffnesses();
             }
@@ -306,7 +290,7 @@ namespace CALLEMEX
 
         public void ClearStressInfluenceCoefficients( GearFlanks flank )
         {
-            foreach ( GearFEModel gear in Gears )
+            foreach ( PQU gear in Gears )
             {
                 gear.ClearStressInfluenceCoefficients( flank );
             }
@@ -376,15 +360,15 @@ namespace CALLEMEX
         #region member data consumed by other objects
 
         [NamedObjectList( "Gear FE Models" )]
-        public IReadOnlyList<GearFEModel> GearFEModels
+        public IReadOnlyList<PQU> GearFEModels
         {
             get { return Gears; }
         }
 
-        public new List<GearFEModel> Gears => base.Gears.Cast<GearFEModel>().ToList();
+        public new List<PQU> Gears => base.Gears.Cast<PQU>().ToList();
 
         [DebuggerBrowsable( DebuggerBrowsableState.Never )]
-        public List<GearFEModel> GearsSorted => CollectionUtility.Sorted( Gears, ( first, second ) => first.Name.CompareTo( second.Name ) );
+        public List<PQU> GearsSorted => CollectionUtility.Sorted( Gears, ( first, second ) => first.Name.CompareTo( second.Name ) );
 
         public bool AllGearsHaveStiffness
         {
@@ -402,11 +386,11 @@ namespace CALLEMEX
         {
             try
             {
-                foreach ( GearFEModel gear in Gears )
+                foreach ( PQU gear in Gears )
                 {
                     // Each gear gets its own subtask with two steps: stiffness generation, then
                     // influence coefficients for the worst flank.
-                    using ( TaskProgress task = progress.CreateNewTask( "Generating FE Data for " + gear.Design.Name, 2, true, false, false ) )
+                    using ( TaskProgress task = progress.CreateNewTask( "Generating FE Data for " + gear.MFW.Name, 2, true, false, false ) )
                     {
                         // An abort is checked before each step and ends the whole loop, so later
                         // gears are left without data.
@@ -430,7 +414,7 @@ namespace CALLEMEX
 
         public void CheckGearsHaveStiffness( MessageList message )
         {
-            foreach (GearFEModel m in Gears)
+            foreach (PQU m in Gears)
             {
                 // Gears that have no flank stiffness model each add one message naming the gear.
                 if ( m.FlankStiffness == null )
@@ -461,14 +445,14 @@ namespace CALLEMEX
 
         public bool IsIdentical( ICopyPasteable<YGW> other )
         {
-            GearSetFEModel model = other as GearSetFEModel;
+            WQU model = other as WQU;
             // 1e-08 and 1e-07 are the tolerances passed to the design comparison.
             return model != null && AGV.QT( this, model, new StringBuilder(), 1e-08, 1e-07 );
         }
 
         public void Paste( ICopyPasteable<YGW> source )
         {
-            GearSetFEModel model = source as GearSetFEModel;
+            WQU model = source as WQU;
             // Paste does nothing when the source is not a set FE model or is already identical, so
             // no change notification is raised in that case.
             if ( model != null && !IsIdentical( source ) )
@@ -478,8 +462,8 @@ namespace CALLEMEX
                     XmlDocument document = pooled.UD;
                     // The source is exported to XML and read back into this instance, so only
                     // serialised state is carried over.
-                    XmlExporter.Export( (IXmlExportable)source, document, false );
-                    StateSerializer.Read( this, document[ "Item" ], null );
+                    model.ZHV( document );
+                    KUL.JT( this, document[ SHV ], null );
                 }
                 OnChanged();
             }
@@ -490,7 +474,7 @@ namespace CALLEMEX
             using ( RQV pooled = new RQV() )
             {
                 XmlDocument document = pooled.UD;
-                StateSerializer.Write( this, document, "Clone", null, false, false );
+                KUL.MT( this, document, "Clone", null, false, false );
                 // Built through the (XmlElement, GearSetDesign) constructor of the runtime type,
                 // so every subclass needs that constructor.
                 ICopyPasteable<YGW> copy = ReadStateLoad.CreateInstance<ICopyPasteable<YGW>>( GetType(), new object[] { document[ "Clone" ], MFW } );
@@ -498,17 +482,12 @@ namespace CALLEMEX
             }
         }
 
-        public HistoryTracker History
-        {
-            get { throw new NotSupportedException( "History tracking is not supported for Gear FE models." ); }
-        }
-
         public bool SupportsHistory
         {
             get { return false; }
         }
 
-        public virtual void SetUsage( FEModelUsage usage )
+        public virtual void PSV( FEModelUsage usage )
         {
             // This base type accepts only Advanced LTCA; other usages must be handled by an
             // override.
@@ -518,9 +497,39 @@ namespace CALLEMEX
             }
         }
 
-        public virtual FEModelUsage Usage
+        public virtual FEModelUsage NSV
         {
             get { return FEModelUsage.AdvancedLtca; }
+        }
+
+        /// <summary>A copy of the model for the same design, made through its saved form.</summary>
+        public override CKG OTV()
+        {
+            var document = new XmlDocument();
+            ZHV( document );
+            WQU copy = MFW.BSV( document.DocumentElement );
+            copy.PSV( NSV );
+            return copy;
+        }
+
+        /// <summary>A copy of the model under a name of its own, added to the model's database.</summary>
+        public override CKG VTV()
+        {
+            var copy = (WQU)OTV();
+            copy.Name = LJV.CU( copy.Name, ITV, ' ', StringComparison.CurrentCulture );
+            ( NSV == FEModelUsage.AdvancedLtca ? MFW.getFeModelDataBaseCreateOnDemand( true ) : MFW.getTiffFeModelDataBaseCreateOnDemand( true ) ).FGO( copy );
+            return copy;
+        }
+
+        // The options the decks of the model are written with.
+        public HIN GIRT { get; } = new HIN();
+
+        /// <summary>
+        /// Discards what the mesh models have calculated, after a change that makes it stale.
+        /// </summary>
+        public new virtual void LTV()
+        {
+            foreach ( RQU mesh in JTGT ) mesh.IOO();
         }
 
         private void RunGenerateStiffnesses( TaskProgress progress )

@@ -384,6 +384,31 @@ namespace CALLEMEX
         /// <summary>The bending stiffness (stress compliance) model of the gear, once made or read.</summary>
         public RHU EXQT { get; set; }
 
+        /// <summary>The flank stiffness model of the gear (EXQT), as the gear set FE model checks it.</summary>
+        public RHU FlankStiffness => EXQT;
+
+        /// <summary>Builds the gear's FE model and reduces it to its flank stiffness (EXQT), in SI units.</summary>
+        public void GenerateStiffnesses(TaskProgress progress)
+        {
+            IZV();
+            EXQT = GZV(null, null, progress ?? TaskProgress.NullTaskProgress);
+        }
+
+        /// <summary>Reads the saved flank stiffness of the gear.</summary>
+        public void ReadData(XmlElement element) => EXQT = GZV(element);
+
+        public void ClearStiffnesses() => EXQT = null;
+
+        /// <summary>Marks the stress compliances of the flank (both for Worst) as not calculated.</summary>
+        public void ClearStressInfluenceCoefficients(GearFlanks flank)
+        {
+            if (EXQT == null) return;
+            if (flank != GearFlanks.FlankB) EXQT.ZCQT = false;
+            if (flank != GearFlanks.FlankA) EXQT.SCQT = false;
+        }
+
+        public void GenerateInfluenceCoefficients(GearFlanks flank, TaskProgress progress) => VZV(flank, progress);
+
         /// <summary>Whether the stress compliances of the flank are ready.</summary>
         public bool TFQT(GearFlanks P) => EXQT != null && EXQT.TFQT(P);
 

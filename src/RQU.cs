@@ -201,6 +201,9 @@ namespace CALLEMEX
         /// Clearing the cached nodes and the done flag makes the next access rebuild them from the
         /// current geometry.
         /// </summary>
+        /// <summary>Discards the mesh's calculated data (IOO), as the set FE model clears its stiffnesses.</summary>
+        public void ClearStiffnesses() => IOO();
+
         public override void IOO()
         {
             base.IOO();

@@ -21,5 +21,8 @@ namespace CALLEMEX
 
         // The profile shift distribution rule saved with the set.
         public static LBO ST => QTV.CurrentVersion;
+
+        // The layout of a saved FE model; one saved before it is to be made again.
+        public static LBO FEModelVersion => QTV.CurrentVersion;
     }
 }
