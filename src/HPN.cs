@@ -32,8 +32,17 @@ namespace CALLEMEX
         // The plane elements of the mesh: corners first, then any midside nodes.
         public IReadOnlyList<OIN> KT => elements;
 
-        // Adds a plane element.
-        public void ET(OIN P) => elements.Add(P);
+        // Adds a plane element, and those of its nodes the mesh does not hold yet.
+        public void ET(OIN P)
+        {
+            elements.Add(P);
+            foreach (ENN node in P.AT)
+                if (node != null && !AT.Contains(node))
+                {
+                    node.CQWT = AT.Count;
+                    AT.Add(node);
+                }
+        }
 
         // A new node on the arc about the axis from P to TT, at the fraction GT of the way: its
         // angle and radius are interpolated, its axial position too.
@@ -154,13 +163,14 @@ namespace CALLEMEX
             return copy;
         }
 
-        // Joins the mesh P to this one. Each node of P that lies on a node of TT (of this mesh) is
-        // replaced by that node; with DT given, the nodes of TT are matched to the nodes of DT only.
+        // Joins the mesh P to this one. Each node of P that lies on a node of TT (of this mesh, all
+        // of its nodes when TT is null) is replaced by that node; with DT given, the nodes of TT are
+        // matched to the nodes of DT only.
         public void CT(HPN P, List<ENN> TT, bool GT, List<ENN> DT)
         {
             List<ENN> candidates = DT ?? P.AT.Where(node => node != null).ToList();
             var replaced = new Dictionary<ENN, ENN>();
-            if (TT != null)
+            TT = TT ?? AT.ToList();
             {
                 foreach (ENN node in candidates)
                 {

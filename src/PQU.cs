@@ -81,8 +81,9 @@ namespace CALLEMEX
         [BJV("TipElementLayers")]
         private int tipLayers;
 
-        /// <summary>Number of element layers in the root.</summary>
-        public virtual int UZV { get => rootLayers; set => rootLayers = value; }
+        /// <summary>Number of element layers across the face width (the axial layers the section
+        /// is swept in); until it is set, the estimate WZV.</summary>
+        public virtual int UZV { get => rootLayers > 0 ? rootLayers : WZV(); set => rootLayers = value; }
 
         /// <summary>Number of element rows in the convex flank.</summary>
         public virtual int DZV { get => convexFlankRows; set => convexFlankRows = value; }
@@ -234,7 +235,7 @@ namespace CALLEMEX
 
         /// <summary>Estimate of the number of element layers along the face width; without a
         /// rule of its own a model keeps the number it has.</summary>
-        public virtual int WZV() => UZV;
+        public virtual int WZV() => rootLayers;
 
         /// <summary>The plane (transverse) mesh of the central tooth, made once.</summary>
         public HPN MXRT(TaskProgress P) => Cache.LT("ToothMesh2D", () => KZV(P ?? TaskProgress.NullTaskProgress, false));

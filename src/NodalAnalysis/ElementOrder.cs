@@ -1,11 +1,13 @@
 namespace CALLEMEX.NodalAnalysis
 {
+    // Linear is first order, and Quad and Quadratic are second order: the FE classes name each order
+    // both ways.
     public enum ElementOrder
     {
         FirstOrder,
-        Linear,
+        Linear = FirstOrder,
         Quad,
-        Quadratic,
-        SecondOrder,
+        Quadratic = Quad,
+        SecondOrder = Quad,
     }
 }
