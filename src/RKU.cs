@@ -385,7 +385,7 @@ namespace CALLEMEX
         {
             get
             {
-                return base.NTGT.Cast<WRU>().ToList();
+                return Gears.Cast<WRU>().ToList();
             }
         }
 
