@@ -245,6 +245,8 @@ namespace CALLEMEX
 
         public WXD DRET => Cache.LT("WormGrindingProcessSimulation", () => new WXD(this));
 
+        public ZPD ZRET => Cache.LT("HobbingProcessSimulation", () => new ZPD(this));
+
         public JQM IKL => (JQM)QTGT.MFW.IKL.PCW(BNL, -1);
 
         // The manufacturing configurations of the meshes of the gear.
