@@ -157,5 +157,17 @@ namespace CALLEMEX.Tests
             double ht = (u + 1) / u * (Math.Sqrt(Math.Pow(ra1 / rw1, 2) - Math.Pow(Math.Cos(alphaWt), 2)) - Math.Sin(alphaWt));
             Assert.Equal(2 * Math.Cos(alphaWt) * (hs + ht) / (hs * hs + ht * ht), results.MechanicalAdvantage, 9);
         }
+
+        [Fact]
+        public void ExamplePairDutyCycleNamesItsLoadCaseOfLowestStaticContactSafety()
+        {
+            var design = (PWU)DCU.CreateObject(Example());
+            var cases = new[] { 100.0, 200.0, 50.0 }.Select(t => design.CreateAnalysisResult(1000 * Math.PI / 30, t, 1e7)).ToList();
+            UXG dutyCycle = design.EHL("Duty Cycle");
+            cases.ForEach(dutyCycle.CXGT);
+            // Static contact safety falls as the torque rises: the 200 N m case has the lowest.
+            Assert.Equal(cases[1].DDGT.GTO.Name, dutyCycle.Gears[0].XKGT.Name);
+            Assert.NotEqual(cases[0].DDGT.GTO.Name, cases[1].DDGT.GTO.Name);
+        }
     }
 }
