@@ -9,7 +9,7 @@ namespace CALLEMEX
    /// cutting edge.
    /// </summary>
    [Description("Relieved Hob Tooth")]
-   public sealed class RelievedHobTooth : HobTooth
+   public sealed class RelievedHobTooth : FCD
    {
       #region Fields
 
@@ -17,7 +17,7 @@ namespace CALLEMEX
       #endregion
 
       #region Constructors 
-      public RelievedHobTooth(IHobEspecifications specification, bool leftHand, double lead, double diameter, double clearanceAngle, double radius, double flankAngle, int starts, DoubleRange profileRange)
+      public RelievedHobTooth(GCD specification, bool leftHand, double lead, double diameter, double clearanceAngle, double radius, double flankAngle, int starts, DoubleRange profileRange)
          : base(specification, leftHand, lead, diameter, starts, profileRange)
       {
          double complement = Constants.Pi / 2.0 - flankAngle;
@@ -27,10 +27,10 @@ namespace CALLEMEX
          // Turns relief per turn into per-radian offset: lead·relief/2π.
          this.offset = lead * relief / (Constants.Pi * 2.0);
       }
-      public RelievedHobTooth(Hob hob)
+      public RelievedHobTooth(VYD hob)
          : base(hob)
       {
-         this.offset = this.Lead * hob.Relief / (Constants.Pi * 2.0);
+         this.offset = this.NG * hob.SecondaryBladeRelief / (Constants.Pi * 2.0);
       }
 
       #endregion
@@ -47,43 +47,43 @@ namespace CALLEMEX
       #endregion
 
       #region Private
-      protected override List<ProfilePoint> ProfilePoints(double angle, DoubleRange range)
+      protected override List<UZP> OT(double angle, DoubleRange range)
       {
          // Radial shift grows linearly with angle; e.g. offset 0.1 and angle 2 give −0.2.
          double shift = -angle * Offset;
          DoubleRange shifted = range.Shift(shift);
          // Moving radially moves the flank sideways by tan(flank angle) times the shift.
-         double position = Flank.Position + System.Math.Tan(Flank.Angle) * shift;
-         ToothSideModifier modifier = new ToothSideModifier(Flank.Angle, position);
-         return modifier.Generate(shifted);
+         double position = HG.JT + System.Math.Tan(HG.ET) * shift;
+         NCD modifier = new NCD(HG.ET, position);
+         return modifier.XT(shifted);
       }
 
       /// <summary>
       /// Uses positioning at angle zero rather than the plain screw motion, so relief is included.
       /// </summary>
-      protected override TransformationMatrix MachiningTransform()
+      protected override KGE MachiningTransform()
       {
-         TransformationMatrix positioning = Positioning(0.0);
-         return TransformationMatrix.Product(positioning, this.Orientation());
+         KGE positioning = Positioning(0.0);
+         return KGE.XT(positioning, this.Orientation());
       }
 
       /// <summary>
       /// The relief term is applied along X and Y by cos and sin of the angle, with Y flipped for
       /// left hand, then composed with the screw motion.
       /// </summary>
-      public override TransformationMatrix Positioning(double angle)
+      public override KGE Positioning(double angle)
       {
          DGE relief = DGE.DG(DGE.Identity, -Offset);
          bool XAxis = true;
          double direction = XAxis ? -1 : 1;
          double hand = IsLeftHand ? -1 : 1;
-         TransformationMatrix offsetting = new TransformationMatrix(new DGE[]{ 
+         KGE offsetting = new KGE(new DGE[]{ 
             DGE.DG(DGE.DG(direction, relief), System.Math.Cos(angle)), 
             DGE.DG(DGE.DG(direction * hand, relief), System.Math.Sin(angle)),
             null,
             null,
          });
-         return TransformationMatrix.Product(this.ScrewMotion(), offsetting);
+         return KGE.XT(this.ScrewMotion(), offsetting);
       }
       #endregion
    }
