@@ -1368,7 +1368,6 @@ namespace CALLEMEX
         private double CZM;
         private MSU measurement;
         private JHD MBM;
-        private MetalPlasticType QBM;
         private bool tipDiameterSpecified;
         private Overridable<double> rootDiameter = new Overridable<double>();
         private Overridable<double> ABM = new Overridable<double>();

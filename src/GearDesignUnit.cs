@@ -112,7 +112,7 @@ namespace CALLEMEX
 		InternalExternalType internalExternalType = InternalExternalType.External;
 
 		[XMLPropertyOrElement("MetaPlasticType")]
-		MetalPlasticType metaPlasticType = MetalPlasticType.Metal;
+		MetalPlasticType QBM = MetalPlasticType.Metal;
 
 		[XMLPropertyOrElement("UserSpecifiedFactorForYeildPointUnderCompression")]
 		double userSpecifiedFactorForYeildPointUnderCompression = 1.1;

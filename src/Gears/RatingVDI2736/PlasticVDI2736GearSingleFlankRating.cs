@@ -67,11 +67,74 @@ public abstract class PlasticVDI2736GearSingleFlankRating : LVG
 	/// </summary>
 	public bool IsDriving => Power > 0;
 
+	/// <summary>
+	/// ϑ_Fla = ϑ_0 + P·μ·H_V·(k_ϑ,Fla/(b·z·(v·m_n)^0.75) + R_λ,G/A_G)·ED^0.64 (VDI 2736-2), an
+	/// override of the gear's input kept; null for a metal gear.
+	/// </summary>
 	[PropertyMetadata( "Flank Temperature", MeasurementType.Temperature )]
-	public Overridable<double> FlankTemperature => PlasticRatingHelper?.FlankTemperature;
+	public Overridable<double> FlankTemperature {
+		get {
+			PlasticGearRatingHelper helper = PlasticRatingHelper;
+			if ( helper == null ) {
+				return null;
+			}
+			helper.FlankTemperature = helper.FlankTemperature ?? new Overridable<double>();
+			helper.FlankTemperature.SetCalculatedValue( ToothTemperature( Mesh.FlankTemperatureCoefficient ) );
+			return helper.FlankTemperature;
+		}
+	}
 
+	/// <summary>
+	/// ϑ_Fuß as the flank temperature, with k_ϑ,Fuß.
+	/// </summary>
 	[PropertyMetadata( "Root Temperature", MeasurementType.Temperature )]
-	public Overridable<double> RootTemperature => PlasticRatingHelper?.RootTemperature;
+	public Overridable<double> RootTemperature {
+		get {
+			PlasticGearRatingHelper helper = PlasticRatingHelper;
+			if ( helper == null ) {
+				return null;
+			}
+			helper.RootTemperature = helper.RootTemperature ?? new Overridable<double>();
+			helper.RootTemperature.SetCalculatedValue( ToothTemperature( Mesh.RootTemperatureCoefficient ) );
+			return helper.RootTemperature;
+		}
+	}
+
+	/// <summary>
+	/// The VDI 2736-2 tooth temperature, °C, for the heat transfer coefficient k_ϑ: power P in W, b
+	/// and m_n in mm, v the pitch line velocity in m/s, z this gear's teeth, R_λ,G in K·m²/W over
+	/// A_G in m² (no housing term for an open housing, R_λ,G = 0), ED the relative engagement time.
+	/// </summary>
+	private double ToothTemperature( double coefficient ) {
+		double housing = FUV.HeatTransferResistanceOfHousing == 0.0 ?
+			0.0 :
+			FUV.HeatTransferResistanceOfHousing / FUV.HeatDissipatingSurfaceOfHousing;
+		double tooth = coefficient /
+			( FUV.UVGT * 1000.0 * Math.Abs( SYO ) * Math.Pow( FUV.IDUT * UBO * 1000.0, 0.75 ) );
+		return FUV.AirTemperature +
+			Math.Abs( Power ) * FUV.FrictionCoefficient * FUV.DegreeOfToothLossPercentage * ( tooth + housing ) *
+			Math.Pow( FUV.RelativeToothEngagementTime, 0.64 );
+	}
+
+	/// <summary>
+	/// The plastic gear's S-N curves at its flank and root temperatures, load cycles and lubricant;
+	/// null for a metal gear.
+	/// </summary>
+	[PropertyMetadata( "Plastic SN Curve for the Specified Operating Conditions" )]
+	public PlasticSNCurveForTheSpecifiedOperatingConditions PlasticSNCurve =>
+		Material == null ? null : new PlasticSNCurveForTheSpecifiedOperatingConditions( this, FUV );
+
+	/// <summary>
+	/// A plastic gear's S_H = σ_H,lim/σ_H and S_F = σ_F,lim/σ_F, the limits read off its S-N curves
+	/// at the flank and root temperatures (VDI 2736-2); a metal gear is rated as its ISO material.
+	/// </summary>
+	public override double WGV( FailureModes mode ) {
+		PlasticSNCurveForTheSpecifiedOperatingConditions curve = PlasticSNCurve;
+		if ( curve == null || ( mode != FailureModes.Contact && mode != FailureModes.Bending ) ) {
+			return base.WGV( mode );
+		}
+		return mode == FailureModes.Contact ? curve.ASNcontact / FlankPressure : curve.NSN / ToothRootStress;
+	}
 
 	[PropertyMetadata( "Life Cycles", MeasurementType.Cycles )]
 	public double LifeCycles => Cycles;
