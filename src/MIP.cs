@@ -203,7 +203,12 @@ namespace CALLEMEX
             new DIP("34CrNiMo6", HardnessType.Brinell, 295, 206e9, 0.3, 7830, 800e6, 1000e6),
         };
 
-        // The plastics of VDI 2736-1 the plastic database builds its materials from.
-        public static readonly IReadOnlyList<UIP> OIDG = new UIP[0];
+        // The plastics of VDI 2736-1 the plastic database builds its materials from: polyacetal
+        // (POM copolymer), with its nominal density, Poisson's ratio, heat conductivity, Young's
+        // modulus, permissible temperatures and glass transition and melting temperatures.
+        public static readonly IReadOnlyList<UIP> OIDG = new[]
+        {
+            new UIP("POM", PlasticMaterialClasses.Acetal, 1410, 0.35, 0.31, 2.8e9, 100, 140, -60, 166),
+        };
     }
 }
