@@ -17,22 +17,22 @@ namespace CALLEMEX.Tests
             mesh.ITGT.OHUT = MetalPlasticType.Plastic;
             mesh.PTGT.OHUT = MetalPlasticType.Plastic;
             PLG.LYY.MJUT = CylindricalGearRatingMethods.Plastic;
+            // The gears take k_theta,Fla = 2100 and k_theta,FuB = 9000 for oil on POM/POM (VDI 2736-2 Table 3).
+            var oil = mesh.ITGT.QTGT.YUB;
+            var lubricant = oil.ZXDG;
+            oil.ZXDG = VDI2736LubricantType.ISO_VG_68;
             var rating = (PlasticVDI2736GearMeshSingleFlankRating)
                 ((VLG)((YLG)design.CreateAnalysisResult(1000 * Math.PI / 30, 10, 1e7)).JTGT[0]).ISORatingForCurrentScuffingFlank;
-            var lubricant = rating.YUB.ZXDG;
             try
             {
-                // POM on POM in a closed housing, oil ISO VG 68, continuous running.
+                // POM on POM in a closed housing, continuous running.
                 var inputs = rating.Mesh;
                 inputs.AirTemperature = 20;
                 inputs.FrictionCoefficient = 0.04;
                 inputs.DegreeOfToothLossPercentage = 0.12;
                 inputs.RelativeToothEngagementTime = 1;
-                inputs.FlankTemperatureCoefficient = 2100;
-                inputs.RootTemperatureCoefficient = 9000;
                 inputs.HeatTransferResistanceOfHousing = 0.0925;
                 inputs.HeatDissipatingSurfaceOfHousing = 0.1;
-                rating.YUB.ZXDG = VDI2736LubricantType.ISO_VG_68;
                 var pinion = (PlasticVDI2736GearSingleFlankRating)rating.ZKGT;
 
                 // VDI 2736-2: theta = theta_0 + P mu H_V (k / (b z (v m_n)^0.75) + R / A_G) ED^0.64, P in W, b and m_n
@@ -53,7 +53,7 @@ namespace CALLEMEX.Tests
             }
             finally
             {
-                rating.YUB.ZXDG = lubricant;
+                oil.ZXDG = lubricant;
                 PLG.LYY.MJUT = methods;
             }
         }

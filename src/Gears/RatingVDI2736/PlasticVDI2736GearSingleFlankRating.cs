@@ -68,8 +68,9 @@ public abstract class PlasticVDI2736GearSingleFlankRating : LVG
 	public bool IsDriving => Power > 0;
 
 	/// <summary>
-	/// ϑ_Fla = ϑ_0 + P·μ·H_V·(k_ϑ,Fla/(b·z·(v·m_n)^0.75) + R_λ,G/A_G)·ED^0.64 (VDI 2736-2), an
-	/// override of the gear's input kept; null for a metal gear.
+	/// ϑ_Fla = ϑ_0 + P·μ·H_V·(k_ϑ,Fla/(b·z·(v·m_n)^0.75) + R_λ,G/A_G)·ED^0.64 (VDI 2736-2), k_ϑ,Fla
+	/// the gear's (from its lubricant and pairing, else the mesh's), an override of the gear's input
+	/// kept; null for a metal gear.
 	/// </summary>
 	[PropertyMetadata( "Flank Temperature", MeasurementType.Temperature )]
 	public Overridable<double> FlankTemperature {
@@ -79,7 +80,7 @@ public abstract class PlasticVDI2736GearSingleFlankRating : LVG
 				return null;
 			}
 			helper.FlankTemperature = helper.FlankTemperature ?? new Overridable<double>();
-			helper.FlankTemperature.SetCalculatedValue( ToothTemperature( Mesh.FlankTemperatureCoefficient ) );
+			helper.FlankTemperature.SetCalculatedValue( ToothTemperature( ( helper as LYG )?.SYUT?.Value ?? Mesh.FlankTemperatureCoefficient ) );
 			return helper.FlankTemperature;
 		}
 	}
@@ -95,7 +96,7 @@ public abstract class PlasticVDI2736GearSingleFlankRating : LVG
 				return null;
 			}
 			helper.RootTemperature = helper.RootTemperature ?? new Overridable<double>();
-			helper.RootTemperature.SetCalculatedValue( ToothTemperature( Mesh.RootTemperatureCoefficient ) );
+			helper.RootTemperature.SetCalculatedValue( ToothTemperature( ( helper as LYG )?.ZYUT?.Value ?? Mesh.RootTemperatureCoefficient ) );
 			return helper.RootTemperature;
 		}
 	}
