@@ -142,7 +142,9 @@ namespace CALLEMEX
         /// <inheritdoc/>
         protected override void TBV(PFG P)
         {
-            UHM.MFW.LVRT.UHV(P);
+            // A design outside any FE models and calculation (LVRT null, as a design loaded on
+            // its own) has none to take the candidate into.
+            UHM.MFW.LVRT?.UHV(P);
         }
 
         /// <summary>

@@ -46,5 +46,19 @@ namespace CALLEMEX.Tests
             rating.QKUT.UWUT();
             Assert.True(rating.XDGT > before + 0.01, $"S_H {before} -> {rating.XDGT}");
         }
+
+        [Fact]
+        public void ParetoOptimiserRunsOnADesignOutsideAnyModels()
+        {
+            // The example pair stands on its own (no FE models and calculation, LVRT): the optimiser
+            // runs its default search strategy on it (it threw a NullReferenceException in PEU.TBV).
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            var rating = (PFG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7);
+            PEU optimiser = rating.JFGT;
+            optimiser.VYV(CALLEMEX.MastaAPIUtility.TaskProgress.NullTaskProgress);
+            // The run ends with the original design as a candidate and the reasons the others are invalid.
+            Assert.NotNull(optimiser.VURT);
+            Assert.NotNull(optimiser.ReasonsForInvalidCandidates);
+        }
     }
 }
