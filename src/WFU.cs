@@ -28,13 +28,6 @@ namespace CALLEMEX
 			: this( 43, 14 )
 		{
 			GBO = 0.00635;
-			// The cutters' edge radii, 0.12 times the module, as the straight bevel set (DFU) gives
-			// its new cutters; a sharp (zero) edge leaves no root fillet to rate.
-			foreach( RNU gear in new[] { DAGT, IFCT[0] } )
-			{
-				gear.MQL.EKL = 0.12 * GBO;
-				gear.MQL.JKL = 0.12 * GBO;
-			}
 		}
 
 		[BJV( "MeanSpiralAngle" )]

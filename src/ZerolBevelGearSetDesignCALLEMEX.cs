@@ -26,13 +26,6 @@ namespace CALLEMEX
 			// pinion, so GAGT and DAGT already exist here.
 			GAGT.JRV = 0.015;
 			DAGT.JRV = 0.015;
-			// The cutters' edge radii, 0.12 times the module, as the straight bevel set (DFU) gives
-			// its new cutters; a sharp (zero) edge leaves no root fillet to rate.
-			foreach (RNU gear in new[] { DAGT, IFCT[0] })
-			{
-				gear.MQL.EKL = 0.12 * GBO;
-				gear.MQL.JKL = 0.12 * GBO;
-			}
 		}
 
 		public ACU(int P, params int[] TT)
@@ -468,14 +461,6 @@ namespace CALLEMEX
 		}
 
 		public new ACU QTGT => (ACU)base.QTGT;
-
-		// Writes the gear's cutter in its Cutter element, which XVU reads back, as the spiral and
-		// straight bevel gears (SFU, QFU) write theirs.
-		public override void NTL(XmlElement P)
-		{
-			MQL.ZHV(P.WT("Cutter"));
-			base.NTL(P);
-		}
 
 		[Description("This is the spiral angle at the geometric mean cone distance of the gear blank")]
 		[SFL("Mean Spiral Angle", "&psi;", MeasurementType.Angle, new UVL[0])]
