@@ -23,6 +23,8 @@ namespace CALLEMEX
             "         rate SPEED TORQUE CYCLES [SPEED TORQUE CYCLES ...]\n" +
             "                      rates the design at the first gear's speed (rad/s), torque (N m) and load cycles;\n" +
             "                      several load cases rate it over a duty cycle of them\n" +
+            "         ldp FILE [FILE]  imports the pinion's (and the wheel's) measured flank from an LDP file into a new micro geometry\n" +
+            "                      of a cylindrical pair, which becomes its active one\n" +
             "       CALLEMEX.exe new KIND DESIGN.xml    write a new design of KIND";
 
         public static int Main(string[] args)
@@ -114,7 +116,8 @@ namespace CALLEMEX
         private static IEnumerable<string> Steps(object item) =>
             Labelled(item).Select(p => Label(p).Name).Concat(item.GetType().GetMembers().Select(Api).Where(n => n != null))
                 .Concat(item is IEnumerable list && !(item is string) ? list.Cast<object>().Select((x, n) => n + " " + Name(x)) : Enumerable.Empty<string>())
-                .Concat(item is DCU ? Enum.GetNames(typeof(GearSetModes)).Concat(new[] { "rate" }) : Enumerable.Empty<string>()).Distinct();
+                .Concat(item is DCU ? Enum.GetNames(typeof(GearSetModes)).Concat(new[] { "rate" }) : Enumerable.Empty<string>())
+                .Concat(item is PWU ? new[] { "ldp" } : Enumerable.Empty<string>()).Distinct();
 
         // Applies the step at steps[i] to the item, taking the words it needs, and returns what it reaches, or null when it is not known.
         private static object Step(object item, string[] steps, ref int i)
@@ -130,6 +133,17 @@ namespace CALLEMEX
                 UXG dutyCycle = design.EHL("Duty Cycle");
                 cases.ForEach(dutyCycle.CXGT);
                 return dutyCycle;
+            }
+            if (item is PWU pair && step == "ldp" && i + 1 < steps.Length)
+            {
+                // The LDP import (VQM(PWU, WKV)), keeping the measured flanks active; the set holds the new micro geometry and uses it.
+                if (!System.IO.File.Exists(steps[i + 1]))
+                    throw new System.IO.FileNotFoundException("no LDP file " + steps[i + 1]);
+                var import = new WKV { IV = true, AV = true, XV = steps[++i], FV = i + 1 < steps.Length && System.IO.File.Exists(steps[i + 1]) ? steps[++i] : null };
+                var micro = new VQM(pair, import);
+                pair.SWKT(micro);
+                pair.IKL = micro;
+                return micro;
             }
             if (item is DCU && Enum.IsDefined(typeof(GearSetModes), step))
                 return ((DCU)item).GetInjection((GearSetModes)Enum.Parse(typeof(GearSetModes), step));

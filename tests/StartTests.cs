@@ -148,5 +148,33 @@ namespace CALLEMEX.Tests
             Assert.Equal(Math.Atan(1.0 / 12.0), Printed(output, "Reference Lead Angle [&gamma;]"), 12);
             Assert.Equal(Math.PI * 0.008, Printed(output, "Lead [P<sub>z1</sub>]"), 12);
         }
+
+        [Fact]
+        public void AnLdpFileImportsThroughTheStartIntoThePinionsMicroGeometry()
+        {
+            string design = Iso6336RatingTests.Example(), path = Path.GetTempFileName();
+            string pinion = Run(design, "Gears", "Pinion");
+            double db = Printed(pinion, "Base Diameter [d<sub>b</sub>]"), dRoot = Printed(pinion, "Root Form Diameter [d<sub>Ff</sub>]");
+            double dTip = Printed(pinion, "Tip Form Diameter [d<sub>Fa</sub>]"), b = Printed(pinion, "Face Width [b]"), d34 = dRoot + 0.75 * (dTip - dRoot);
+            // LDP: the profile over the roll angle sqrt((d / db)^2 - 1) 180 / pi, the lead over the face width, both in mm
+            // (SI); deviations times the block's scaler 0.001, in mm. The lead is crowned 2 um at the ends.
+            Func<double, double> rollAngle = d => Math.Sqrt(d * d / (db * db) - 1) * 180 / Math.PI;
+            File.WriteAllLines(path, new[] { "TRACE SI 1 1", $"INVOLUTE {b * 500} 1 0.001 3", $"{rollAngle(dRoot)} 0", $"{rollAngle(d34)} 5",
+                $"{rollAngle(dTip)} 10", "END", $"LEAD {rollAngle(d34)} 1 0.001 3", "0 2", $"{b * 500} 0", $"{b * 1000} 2", "END" });
+            try
+            {
+                string lead = Run(design, "ldp", path, "NTGT", "Pinion", "Left Flank", "VUGT", "ReliefOf", "0");
+                Assert.Equal(-2e-6, double.Parse(lead.Split('\n')[1], CultureInfo.InvariantCulture), 12);
+                // The measured profile over the roll distance sqrt(d^2 - db^2) / 2 takes 5 um off at d34 and 10 um at the tip form.
+                string[] profile = Run(design, "ldp", path, "NTGT", "Pinion", "Left Flank", "OUGT", "Measured Data", "Values").Split('\n');
+                Func<string, double[]> values = name => profile.Where(l => l.StartsWith("  " + name + " = ")).Select(l => double.Parse(l.Split('=')[1], CultureInfo.InvariantCulture)).ToArray();
+                Assert.Equal(new[] { 0, -5e-6, -10e-6 }, values("Y"));
+                Assert.Equal(Math.Sqrt(d34 * d34 - db * db) / 2, values("X")[1], 9);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 }
