@@ -310,8 +310,10 @@ namespace CALLEMEX
         }
 
         // The manufacturing modes' new implementation detail is a new manufacturing configuration of
-        // the set, named apart from the others, as the bevel sets' (LNU) is theirs.
-        protected override CKG KHL(GearSetModes P) => IsManufacturing(P) ? HRFT() : base.KHL(P);
+        // the set, named apart from the others, as the bevel sets' (LNU) is theirs; the micro geometry
+        // modes' a new micro geometry of the set, as TIU's is theirs.
+        protected override CKG KHL(GearSetModes P) => IsManufacturing(P) ? HRFT()
+            : P == GearSetModes.MicroGeometry || P == GearSetModes.MicroGeometryAdvancedLTCA ? ZWKT() : base.KHL(P);
 
         private static bool IsManufacturing(GearSetModes P) =>
             P == GearSetModes.CylindricalManufacturingPowerFlow || P == GearSetModes.CylindricalManufacturingStaticAnalysis;

@@ -48,6 +48,19 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void MicroGeometryModesInjectANewMicroGeometryOfTheSet()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            var first = (VQM)design.GetInjection(CALLEMEX.Gears.GearSetModes.MicroGeometry);
+            var second = (VQM)design.GetInjection(CALLEMEX.Gears.GearSetModes.MicroGeometryAdvancedLTCA);
+
+            // The first becomes the set's micro geometry in use; the next is added beside it under its own name.
+            Assert.Same(first, design.IKL);
+            Assert.Equal(new[] { first, second }, design.BWKT(false));
+            Assert.NotEqual(first.Name, second.Name);
+        }
+
+        [Fact]
         public void SpiralBevelPinionsEaseOffTakesAProfileModification()
         {
             var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
