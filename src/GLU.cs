@@ -138,6 +138,22 @@ namespace CALLEMEX
         // The normal pressure angle of the set, as the wheel's flanks take it.
         private double PressureAngle => this is JVU bevel ? bevel.NWO : 0.5 * (MRL + DRL);
 
+        /// <summary>
+        /// A new face-milled set's cutters: the wheel's finish cutter takes the set's wheel finish cutter
+        /// point width W_g (DML), and the cutters of the wheel and first pinion an edge radius of 0.12 m_et,
+        /// as the straight bevel set (DFU) gives its own; a sharp (zero) edge leaves no root fillet to rate,
+        /// and a zero point width holds no edge radius (the wheel's edge radius check, YOU.TVCT).
+        /// </summary>
+        protected void SetNewCutters()
+        {
+            DAGT.MQL.AXV = DML();
+            foreach (RNU gear in new RNU[] { DAGT, IFCT[0] })
+            {
+                gear.MQL.EKL = 0.12 * GBO;
+                gear.MQL.JKL = 0.12 * GBO;
+            }
+        }
+
         // Cutter tilt correction: r_c / (2 R_m2) - h_fm2 cos(theta_f2) / tan(delta_f2).
         public override double TEL(CALLEMEX.Gears.GearDesigns.Conical.ConicalManufactureMethods method)
         {

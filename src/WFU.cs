@@ -28,6 +28,7 @@ namespace CALLEMEX
 			: this( 43, 14 )
 		{
 			GBO = 0.00635;
+			SetNewCutters();
 		}
 
 		[BJV( "MeanSpiralAngle" )]

@@ -26,6 +26,7 @@ namespace CALLEMEX
 			// pinion, so GAGT and DAGT already exist here.
 			GAGT.JRV = 0.015;
 			DAGT.JRV = 0.015;
+			SetNewCutters();
 		}
 
 		public ACU(int P, params int[] TT)
@@ -461,6 +462,14 @@ namespace CALLEMEX
 		}
 
 		public new ACU QTGT => (ACU)base.QTGT;
+
+		// Writes the gear's cutter in its Cutter element, which XVU reads back, as the spiral and
+		// straight bevel gears (SFU, QFU) write theirs.
+		public override void NTL(XmlElement P)
+		{
+			MQL.ZHV(P.WT("Cutter"));
+			base.NTL(P);
+		}
 
 		[Description("This is the spiral angle at the geometric mean cone distance of the gear blank")]
 		[SFL("Mean Spiral Angle", "&psi;", MeasurementType.Angle, new UVL[0])]

@@ -44,5 +44,38 @@ namespace CALLEMEX.Tests
                 BQG.LYY.LZTT = method;
             }
         }
+
+        [Fact]
+        public void NewSpiralBevelPinionIsRatedInBendingOnItsCuttersEdgeRadius()
+        {
+            var method = BQG.LYY.LZTT;
+            try
+            {
+                var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+                BQG.LYY.LZTT = CALLEMEX.Gears.Materials.RatingMethods.ISO;
+#pragma warning disable 618
+                foreach (var gear in design.Gears)
+                    gear.SDV = new RZG();
+#pragma warning restore 618
+                var pinion = (UNG)((ZAG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7).JTGT[0]).BYDT.ZKGT;
+                // The new set's cutters have an edge radius of 0.12 m_et (6.35 mm), as the straight set's; the
+                // generated root fillet rho_F = rho_a0 + 2 G^2 m_mn / (cos(theta) (z_vn cos^2(theta) - 2 G)) (ISO 10300-3)
+                // is then finite, and so are sigma_F and S_F = sigma_FP / sigma_F.
+                Assert.Equal(0.12 * 0.00635, pinion.IKGT.MQL.EKL, 12);
+                // The wheel's finish cutter has the set's point width W_g, so its edges fit on it (no status).
+                var set = (GLU)design;
+                Assert.Equal(set.DML(), set.DAGT.MQL.AXV, 12);
+                Assert.InRange(set.DAGT.MQL.AXV, 2 * 0.12 * 0.00635 * Math.Tan(Math.PI / 4 - 22.5 * Math.PI / 360), 0.00635);
+                Assert.InRange(pinion.SVDT, pinion.IKGT.MQL.EKL, 0.01);
+                Assert.Equal(pinion.UVDT / pinion.GVDT, pinion.UKGT, 9);
+                Assert.InRange(pinion.UKGT, 0.1, 10);
+                // A zerol set keeps its cutters' edge radii through the file the start writes.
+                Assert.Equal(0.12 * 0.0025, ((RNU)StartDesignRatingTests.NewDesign("ZerolBevelGearSetDesign").Gears.First()).MQL.EKL, 12);
+            }
+            finally
+            {
+                BQG.LYY.LZTT = method;
+            }
+        }
     }
 }
