@@ -13,7 +13,7 @@ namespace CALLEMEX
 	/// together with a user-given set that can replace the calculated total in TCA.
 	/// </summary>
 	[Description("Conical Mesh Load Case")]
-	public class ConicalMeshLoadCase : MeshLoadCase
+	public class DUU : WDU
 	{
 		/// <summary>
 		/// The field keeps this persistent key while the property that exposes it is named
@@ -48,49 +48,60 @@ namespace CALLEMEX
 		[PersistentField("calculatedWheelMisalignmentsWithRespectToMeshPoint")]
 		private CALLEMEX.Misalignments _CalculatedWheelMisalignmentsWithRespectToMeshNode = new CALLEMEX.Misalignments();
 
-		public ConicalMeshLoadCase(GearSetDutyCycleRating parent, ConicalMeshLoadCaseGroup loadCaseGroup)
+		public DUU(CCU parent, UUU loadCaseGroup)
 			: base(parent, loadCaseGroup)
 		{
 		}
 
-		public ConicalMeshLoadCase(XmlElement element, ConicalGearSetDutyCycleRating shaft, ConicalMeshLoadCaseGroup loadCaseGroup)
+		public DUU(XmlElement element, WIU shaft, UUU loadCaseGroup)
 			: base(element, shaft, loadCaseGroup)
 		{
 		}
 
-		public new ConicalMeshLoadCaseGroup LoadCaseGroup =>
-			(ConicalMeshLoadCaseGroup) base.LoadCaseGroup;
+		public new UUU QTGT =>
+			(UUU) base.QTGT;
 
 		/// <summary>
 		/// Picks whichever of the two mesh ratings belongs to gear A, so callers get gear A's view
 		/// whether gear A drives or is driven.
 		/// </summary>
-		public ConicalMeshSingleFlankRating GearAMeshRating =>
-			(ConicalMeshSingleFlankRating) (GearAsDrivingMesh.GearSet == GearSet.GearA
-				? GearAsDrivingMesh
-				: GearAsDrivenMesh);
+		public TUU GearAMeshRating =>
+			(TUU) (ITGT.MFW == MFW.ITGT
+				? ITGT
+				: PTGT);
 
-		public new ConicalMeshSingleFlankRating GearAsDrivingMesh =>
-			(ConicalMeshSingleFlankRating) base.GearAsDrivingMesh;
+		public new TUU ITGT =>
+			(TUU) base.ITGT;
 
-		public new ConicalGearSetDutyCycleRating GearSet => (ConicalGearSetDutyCycleRating) base.GearSet;
+		public new WIU MFW => (WIU) base.MFW;
+
+		/// <summary>
+		/// True when gear A drives the mesh.
+		/// </summary>
+		public bool ZIGT => ReferenceEquals(PTRT, base.ITGT);
+
+		// The FE model of the mesh in the gear set FE model, as JCU.UUGT finds a gear's.
+		public ERU ADRT => MFW.QTGT.UUGT == null ? null : (ERU)MFW.QTGT.UUGT.PCW(MFW, -1);
+
+		// The settings of the tooth contact analysis of the load case.
+		public PPU YFV { get; set; } = new PPU();
 
 		/// <summary>
 		/// The flank follows the sign of gear A's TCA torque: a positive torque gives Flank2, while
 		/// zero or a negative torque gives Flank1.
 		/// </summary>
-		public override GearFlanks Flank => TorqueTCA > 0 ? GearFlanks.Flank2 : GearFlanks.Flank1;
+		public override GearFlanks AYV => TorqueTCA > 0 ? GearFlanks.Flank1 : GearFlanks.Flank2;
 
 		/// <summary>
 		/// When the torque belongs to the driving gear it is used as it is; otherwise it is
 		/// multiplied by the set's sign factor for the other gear, so both gears are judged against
 		/// one sign convention.
 		/// </summary>
-		protected override bool IsWorkingFlankTorque(double torqueForOneFlank, bool isForGearA)
+		protected override bool XYV(double torqueForOneFlank, bool isForGearA)
 		{
-			var wheelTorque = GearAsDrivingMesh.GearSet.IsGearA == isForGearA
+			var wheelTorque = (ITGT.MFW == MFW.ITGT) == isForGearA
 				? torqueForOneFlank
-				: (torqueForOneFlank * GearSet.SignTERT(isForGearA ? GearAsDrivenMesh.GearSet : GearAsDrivingMesh.GearSet));
+				: (torqueForOneFlank * MFW.IJMT(isForGearA ? PTGT.MFW : ITGT.MFW));
 
 			// A torque of exactly zero does not count as working.
 			return wheelTorque > 0;
@@ -211,40 +222,40 @@ namespace CALLEMEX
 		}
 
 		[AutomaticDescriptionBrowsableProperty("Active Flank")]
-		public ActiveConicalFlank ActiveFlank => GearAsDrivingMesh.GearSet.GetOriginalFlank(Flank);
+		public ActiveConicalFlank XVV => ITGT.MFW.DRCT(ITGT.MFW.MRCT(AYV));
 
 		/// <summary>
 		/// TorqueTCA is always gear A's torque and TorqueTCB is always gear B's, whichever gear
 		/// drives, so Flank keeps the same meaning when the driving gear changes.
 		/// </summary>
-		public double TorqueTCA => GearAsDrivingMesh.GearSet.IsGearA
-			? TorqueRPerU
-			: DrivenGearTorque;
+		public double TorqueTCA => ITGT.MFW == MFW.ITGT
+			? VTRT
+			: LTRT;
 
-		public double TorqueTCB => GearAsDrivingMesh.GearSet.IsGearA
-			? DrivenGearTorque
-			: TorqueRPerU;
+		public double TorqueTCB => ITGT.MFW == MFW.ITGT
+			? LTRT
+			: VTRT;
 
-		public bool IsDriveFlank => ActiveFlank == ActiveConicalFlank.Drive;
+		public bool IsDriveFlank => XVV == ActiveConicalFlank.Drive;
 
 		#endregion
 	}
 	/// <summary>
-	/// Specialised <see cref="LoadCaseGroup"/> for <see cref="BevelGearSetDutyCycleRating"/>.
+	/// Specialised <see cref="UUU"/> for the bevel sets (<see cref="JVU"/>).
 	/// </summary>
 	[Description("Bevel Set Load Case"), PersistentClass]
-	public sealed class BevelLoadCaseGroup : ConicalMeshLoadCaseGroup
+	public sealed class JUU : UUU
 	{
 		/// <summary>
 		/// Created under a bevel load case group database; the Database property below casts the
 		/// base database to that type.
 		/// </summary>
-		public BevelLoadCaseGroup(BevelGearSetLoadCaseGroupDatabase parent)
+		public JUU(JVU parent)
 			: base(parent)
 		{
 		}
 
-		public BevelLoadCaseGroup(XmlElement element, BevelGearSetLoadCaseGroupDatabase parent)
+		public JUU(XmlElement element, JVU parent)
 			: base(element, parent)
 		{
 		}
@@ -253,14 +264,14 @@ namespace CALLEMEX
 		/// The factory and reader methods cast the rating to its bevel type, so passing a rating of
 		/// any other type throws InvalidCastException.
 		/// </summary>
-		public override GearMeshLoadCase NewMeshLoadCase(GearSetDutyCycleRating ratings) => new BevelMeshLoadCase((BevelGearSetDutyCycleRating) ratings, this);
+		public override ORG HTV(CCU ratings) => new EUU((XOU) ratings, this);
 
-		public override GearSetLoadCase NewMeshLoadCase(GearSetRating rating) => new BevelGearSetLoadCase((BevelGearSetRating) rating, this);
+		public override NRG HTV(JCU rating) => new MUU((YOU) rating, this);
 
-		protected override GearSetLoadCase ReadSetLoadCase(XmlElement element, GearSetRating rating) => new BevelGearSetLoadCase(element, (BevelGearSetRating) rating, this);
+		protected override NRG TTV(XmlElement element, JCU rating) => new MUU(element, (YOU) rating, this);
 
-		protected override GearMeshLoadCase ReadMeshLoadCase(XmlElement element, GearSetDutyCycleRating ratings) => new BevelMeshLoadCase(element, (BevelGearSetDutyCycleRating) ratings, this);
+		protected override ORG GTV(XmlElement element, CCU ratings) => new EUU(element, (XOU) ratings, this);
 
-		public new BevelGearSetLoadCaseGroupDatabase Database => (BevelGearSetLoadCaseGroupDatabase) base.Database;
+		public new JVU MFW => (JVU) base.MFW;
 	}
 }
