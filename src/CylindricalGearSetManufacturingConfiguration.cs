@@ -14,17 +14,20 @@ namespace CALLEMEX
     /// Manufacturing configuration of a cylindrical gear set.
     /// </summary>
     [Description("Cylindrical Set Manufacturing Config")]
-    public sealed class CylindricalGearSetManufacturingConfiguration :
-        GearSetManufacturingConfiguration
+    public sealed class KKD :
+        CKG
         ,
-        IGearSetCalculationStatus,
-        IChangeNotifier
+        TTV
     {
+        [BJV("IsTemporary")]
+        private bool isTemporary;
+
         /// <summary>
-        /// Constructor.
+        /// Constructor. Named by the set that makes it (PWU.KSV, PWU.HRFT), once it is in the
+        /// set's list: naming it here checked the name against that list, which made another one.
         /// </summary>
         /// <param name="gearSet">The parent gear set.</param>
-        public CylindricalGearSetManufacturingConfiguration(CylindricalGearSet gearSet)
+        public KKD(PWU gearSet)
             : base(gearSet, false)
         {
         }
@@ -34,112 +37,53 @@ namespace CALLEMEX
         /// </summary>
         /// <param name="element">XmlElement to read</param>
         /// <param name="gearSet">Parent</param>
-        public CylindricalGearSetManufacturingConfiguration(XmlElement element, CylindricalGearSet gearSet)
+        public KKD(XmlElement element, DCU gearSet)
             : base(element, gearSet)
         {
         }
 
-        [field: NotPersisted]
+        // True for a configuration that is not kept when a design is opened.
+        public bool FKET
+        {
+            get => isTemporary;
+            set => isTemporary = value;
+        }
+
+        [field: Serialisation.Transient]
         public event EventHandler Changed;
 
         /// <summary>
-        /// Listeners of this object are notified first, then the base class, then every live snap
-        /// that belongs to this configuration on either gear.
+        /// Listeners of this object are notified first, then the base class.
         /// </summary>
         public override void OnChanged()
         {
-            EventsHelper.Raise(Changed, this);
+            QEV.LT(Changed, this);
             base.OnChanged();
-            foreach (var snap in this.CylindricalGearManufacturingConfigurationSnaps)
-            {
-                snap.OnChanged();
-            }
-        }
-
-        /// <summary>
-        /// Status applies only when at least one gear of the set has this configuration selected.
-        /// </summary>
-        public override bool calculationHasStatus
-        {
-            get { return Design.Gears.Any(UsesThisConfiguration); }
-        }
-
-        /// <summary>
-        /// Snaps are gathered from the current configurations of Gear A and Gear B. A gear without
-        /// a configuration adds nothing, so the result can be empty.
-        /// </summary>
-        internal IEnumerable<CylindricalGearManufacturingConfigurationSnap> CylindricalGearManufacturingConfigurationSnaps
-        {
-            get
-            {
-                List<CylindricalGearManufacturingConfigurationSnap> snaps
-                    = new List<CylindricalGearManufacturingConfigurationSnap>();
-                var gearA = Design.GearAManufacturingConfiguration(false);
-                if (gearA != null)
-                {
-                    snaps.AddRange(SnapsFor(gearA.SidesToApplyTo));
-                }
-
-                var gearB = Design.GearBManufacturingConfiguration(false);
-                if (gearB != null)
-                {
-                    snaps.AddRange(SnapsFor(gearB.SidesToApplyTo));
-                }
-
-                return snaps;
-            }
-        }
-
-        List<CylindricalGearManufacturingConfigurationSnap> SnapsFor(IEnumerable<SingleFlankRating> ratings)
-        {
-            List<CylindricalGearManufacturingConfigurationSnap> snaps
-                = new List<CylindricalGearManufacturingConfigurationSnap>();
-            foreach (var rating in ratings)
-            {
-                // A rating is kept only if it is a snap, still exists, and its owner's set
-                // configuration is this one. All other ratings are skipped.
-                var snap = rating as CylindricalGearManufacturingConfigurationSnap;
-                if (snap != null)
-                {
-                    if (snap.Exists && snap.Owner.SetConfiguration == this)
-                    {
-                        snaps.Add(snap);
-                    }
-                }
-            }
-
-            return snaps;
         }
 
         /// <summary>
         /// Disposes of this.
         /// </summary>
         /// <param name="disposing">True iff we're disposing of everything.</param>
-        protected override void Dispose(bool disposing)
+        protected override void UTV(bool disposing)
         {
-            // Handlers are cleared first so that no Changed event is raised during teardown. Once
-            // a snap's Exists is false, the snap no longer passes SnapsFor, so it drops out of
-            // later snap lists.
+            // Handlers are cleared first so that no Changed event is raised during teardown.
             if (disposing)
             {
                 Changed = null;
-                foreach (var snap in CylindricalGearManufacturingConfigurationSnaps)
-                {
-                    snap.Exists = false;
-                }
 
                 // The configuration is removed from the parent's list only while the gear set is
                 // still valid.
-                if (Design.IsValid)
+                if (Design.SBRT())
                 {
-                    Design.ManufacturingConfigurations.Remove(this);
+                    Design.KSV.Remove(this);
                 }
             }
 
-            base.Dispose(disposing);
+            base.UTV(disposing);
         }
 
-        public CylindricalGearSet GearSet
+        public PWU GearSet
         {
             get { return Design; }
         }
@@ -147,101 +91,80 @@ namespace CALLEMEX
         /// <summary>
         /// Parent gear set.
         /// </summary>
-        public new CylindricalGearSet Design
+        public PWU Design
         {
-            get { return (CylindricalGearSet)base.Design; }
+            get { return (PWU)base.MFW; }
         }
 
-        public override IEnumerable<GearSetManufacturingConfiguration> Siblings
+        public new PWU MFW => Design;
+
+        public override IEnumerable<CKG> ITV
         {
             get
             {
-                // An invalid gear set has no siblings, and its configuration list is not read.
-                if (!Design.IsValid)
+                // An invalid gear set has no siblings, and its configuration list is not read;
+                // nor is that of a set that has none yet (reading KSV would make its default one).
+                if (!Design.SBRT() || !Design.CXCT)
                 {
-                    return Enumerable.Empty<GearSetManufacturingConfiguration>();
+                    return Enumerable.Empty<CKG>();
                 }
 
-                return Design.ManufacturingConfigurations.Cast<GearSetManufacturingConfiguration>();
+                return Design.KSV.Cast<CKG>();
             }
         }
 
-        protected override GearManufacturingConfigurationDetail ReadGearConfiguration(XmlElement element, Gear gear)
+        protected override NRG TTV(XmlElement element, JCU gear)
         {
-            return new CylindricalManufacturedGear(element, (CylindricalGear)gear, this);
+            return new JKD(element, (DZU)gear, this);
         }
 
-        protected override GearMeshManufacturingConfigurationDetail ReadMeshConfiguration(
+        protected override ORG GTV(
             XmlElement element,
-            GearMeshDesign mesh)
+            CCU mesh)
         {
-            return new CylindricalMftMeshedGearSetManufacturingConfiguration(
+            return new RKD(
                 element,
-                (CylindricalGearMeshDesign)mesh,
+                (QYU)mesh,
                 this);
         }
 
-        /// <summary>
-        /// Both manufacturing modes build the same analysis type. Any other mode throws.
-        /// </summary>
-        protected override GearSetManufacturingAnalysis AnalysisFor(GearSetAnalysis analysis, GearSetModes mode)
-        {
-            if (mode == GearSetModes.CylindricalManufacturingStaticAnalysis)
-            {
-                return new CylindricalGearSetManufacturingAnalysis(
-                    this,
-                    (CylindricalGearSetAnalysis)analysis);
-            }
+        protected override RKG PTV(LDU P, GearSetModes TT) =>
+            throw new InvalidOperationException("A manufacturing configuration has no load case analysis of its own.");
 
-            if (mode == GearSetModes.CylindricalManufacturingPowerFlow)
-            {
-                return new CylindricalGearSetManufacturingAnalysis(
-                    this,
-                    (CylindricalGearSetAnalysis)analysis);
-            }
-
-            throw new Exception("The method or operation is not implemented.");
-        }
+        protected override KKG NTV(string P) =>
+            throw new InvalidOperationException("A manufacturing configuration has no duty cycles of its own.");
 
         /// <summary>
         /// The copy belongs to the same gear set but is not added to its configuration list.
         /// CopyToParent does that.
         /// </summary>
-        public override GearSetManufacturingConfiguration CopyConfig()
+        public override CKG OTV()
         {
-            GearSetManufacturingConfiguration copy =
-                (GearSetManufacturingConfiguration)Copy(Design);
+            CKG copy =
+                (CKG)MJY(Design);
             return copy;
         }
 
-        public override GearSetManufacturingConfiguration CopyToParent()
+        public override CKG VTV()
         {
-            CylindricalGearSetManufacturingConfiguration copy =
-                (CylindricalGearSetManufacturingConfiguration)CopyConfig();
+            KKD copy =
+                (KKD)OTV();
             // The name is made unique before the copy is added, so the copy never clashes with an
             // existing configuration. ' ' is the separator passed to UniqueName, and the
             // comparison is culture-sensitive.
-            copy.Name = NameUtility.UniqueName(copy.Name, Design.ManufacturingConfigurations, ' ', StringComparison.CurrentCulture);
-            Design.ManufacturingConfigurations.Add(copy);
-            // Initialisation runs only after the copy has its final name and is in the parent's
-            // list. Keep this order.
-            copy.InitialiseParameters();
+            copy.Name = LJV.CU(copy.Name, Design.KSV, ' ', StringComparison.CurrentCulture);
+            Design.KSV.Add(copy);
             return copy;
         }
 
-        protected override GearSetRatingManufacturingConfigurationFlag NCore(string name)
+        public override NRG HTV(JCU gear)
         {
-            return new CylindricalGearSetManufacturingConfigurationRatingFlagSnap(this, name);
+            return new JKD((DZU)gear, this);
         }
 
-        public override GearManufacturingConfigurationDetail CreateConfiguration(Gear gear)
+        public override ORG HTV(CCU mesh)
         {
-            return new CylindricalManufacturedGear((CylindricalGear)gear, this);
-        }
-
-        public override GearMeshManufacturingConfigurationDetail CreateConfiguration(GearMeshDesign mesh)
-        {
-            return new CylindricalMftMeshedGearSetManufacturingConfiguration((CylindricalGearMeshDesign)mesh, this);
+            return new RKD((QYU)mesh, this);
         }
 
         #region "Hide inherited members"
@@ -250,36 +173,36 @@ namespace CALLEMEX
         [NamedObjectListAttribute(
             "Cylindrical Mesh Manufacturing Configurations",
             new NamedObjectHandlerAttribute[] { })]
-        public IReadOnlyList<CylindricalMftMeshedGearSetManufacturingConfiguration> MeshedGearConfigs
+        public new IReadOnlyList<RKD> JTGT
         {
             // Every mesh configuration must be of the cylindrical type, or Cast throws when the
             // list is built. Each call returns a new list.
             get
-            { return base.MeshedGearConfigs.Cast<CylindricalMftMeshedGearSetManufacturingConfiguration>().ToList(); }
+            { return base.JTGT.Cast<RKD>().ToList(); }
         }
 
         [NamedObjectListAttribute(
             "Cylindrical Gear Manufacturing Configurations",
             new NamedObjectHandlerAttribute[] { })]
-        public IReadOnlyList<CylindricalManufacturedGear> ManufacturedGears
+        public new IReadOnlyList<JKD> NTGT
         {
             get
             {
-                return base.ManufacturedGears.Cast<CylindricalManufacturedGear>().ToList();
+                return base.NTGT.Cast<JKD>().ToList();
             }
         }
 
         /// <summary>
         /// Only the gear set's status is added, and nothing is added when the gear set is null.
         /// </summary>
-        protected override void updateStatus(CALLEMEX.Status status)
+        protected override void updateStatus(HAL status)
         {
             HHV owner;
             var gearSet = Design;
             owner = gearSet;
             if (owner != null)
             {
-                status.Add(owner.Status);
+                status.FZRG(owner.Status);
             }
         }
 
@@ -289,54 +212,10 @@ namespace CALLEMEX
             {
                 // Status also covers every manufactured gear and every mesh configuration, in
                 // addition to the base owners.
-                return base.RelatedStatusOwners.Concat(ManufacturedGears).Concat(MeshedGearConfigs);
+                return base.RelatedStatusOwners.Concat(NTGT).Concat(JTGT);
             }
         }
 
         #endregion
-
-        public bool IsDefault
-        {
-            get
-            {
-                // Only the exact default name, compared case-sensitively, can count as default.
-                // Any rename makes IsDefault false.
-                if (this.Name == "Manufacturing Configuration")
-                {
-                    // Each gear must use the first roughing and the first finishing method offered
-                    // for it, with default options. First() throws if a method list is empty. A
-                    // set with no manufactured gears counts as default.
-                    return this.ManufacturedGears.All(gear => gear.CylindricalMftRoughingMethod == CylindricalMftMethods.RoughingMethodsFor(gear.Gear).First()
-                        &&
-                        gear.RoughingOptions.IsDefault
-                        &&
-                        gear.CylindricalMftFinishingMethod == CylindricalMftMethods.FinishingMethodsFor(gear.Gear).First()
-                        &&
-                        gear.FinishingOptions.IsDefault);
-                }
-
-                return false;
-            }
-        }
-
-        public CylindricalMftRatingParams CreateRatingParams(CylindricalGearMeshDesign mesh, ReportApplyMethods applyMethod, bool overwrite, bool open)
-        {
-            // The configuration returned for the mesh must be the cylindrical mesh type, or the
-            // cast throws.
-            var ratingParams = new CylindricalMftRatingParams(
-                (CylindricalMftMeshedGearSetManufacturingConfiguration)this.MeshedGearSetConfiguration(mesh),
-                applyMethod,
-                overwrite,
-                open);
-
-            return ratingParams;
-        }
-
-        private bool UsesThisConfiguration(CylindricalGear gear)
-        {
-            // The gear's parent must be valid, the gear must have a configuration, and the
-            // selected configuration must belong to this set configuration.
-            return gear.Parent.IsValid && gear.HasManufacturingConfiguration && gear.ManufacturingSelection.Configuration.Parent == this;
-        }
     }
 }

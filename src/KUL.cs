@@ -43,8 +43,8 @@ namespace CALLEMEX
             return copy;
         }
 
-        // TT applied to a copy of P.
-        public static R QT<T, R>(T P, Func<T, R> TT) => TT(DT(P));
+        // TT applied to the saved state of P, from which TT makes its copy.
+        public static R QT<T, R>(T P, Func<XmlElement, R> TT) => TT(Write(P));
 
         private static XmlElement Write(object value)
         {

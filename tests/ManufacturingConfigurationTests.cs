@@ -1,4 +1,5 @@
 using CALLEMEX.Gears;
+using CALLEMEX.Gears.Manufacturing.Cylindrical;
 using Xunit;
 
 namespace CALLEMEX.Tests
@@ -17,6 +18,24 @@ namespace CALLEMEX.Tests
             Assert.Equal(new[] { first, second }, design.KSV);
             Assert.NotEqual(first.Name, second.Name);
             Assert.Same(first, design.HHL(GearSetModes.CylindricalManufacturingPowerFlow));
+        }
+
+        [Fact]
+        public void FilletOptimisationWorksOnACopyOfTheConfigurationMadeFromItsSavedForm()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            pinion.JQET(true);
+            var hob = pinion.DJET;
+            using (var optimisation = new PRD(pinion) { WMET = FilletOptimisationMethods.WorstISO })
+            {
+                // The copy is the set's saved configuration read back (it threw 'A KKD cannot be copied.'):
+                // the optimiser changes its own copy of the hob, never the configuration or the hob in use.
+                optimisation.OMET(MastaAPIUtility.TaskProgress.NullTaskProgress);
+                Assert.NotNull(optimisation.CGHT);
+                Assert.Same(hob, pinion.DJET);
+                Assert.Equal(new[] { design.SQFT }, design.KSV);
+            }
         }
     }
 }
