@@ -1286,9 +1286,9 @@ namespace CALLEMEX
 
         public override double CutterTiltCorrection(ConicalManufactureMethods manufactureMethod)
         {
-            // This is the cutter tilt correction: mean cutter radius over twice Rm, less the
-            // projected wheel mean dedendum over tan(root angle).
-            double num = this.CutterRadius / (2.0 * this.Wheel.MeanConeDistance) - this.Wheel.MeanDedendum * Math.Cos(this.Wheel.DedendumAngle) / Math.Tan(this.Wheel.RootAngle);
+            // The wheel's mean cone distance Rm (as the hypoid and Klingelnberg sets take theirs),
+            // less the projected wheel mean dedendum over tan(root angle).
+            double num = this.Wheel.MeanConeDistance - this.Wheel.MeanDedendum * Math.Cos(this.Wheel.DedendumAngle) / Math.Tan(this.Wheel.RootAngle);
             return num;
         }
 
