@@ -79,7 +79,7 @@ namespace CALLEMEX
             switch (resultType.TonumberType())
             {
                 case NumberType.ForcePerUnitLength: return SCV.BG;
-                case NumberType.Pressure: return SCV.PG;
+                case NumberType.Pressure: return SCV.Pressure;
                 case NumberType.Length: return SCV.SU;
                 case NumberType.Speed: return SCV.YU;
                 case NumberType.Probability: return SCV.MD;

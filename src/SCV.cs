@@ -23,7 +23,11 @@ namespace CALLEMEX
 
         public static readonly GFV UU = new GFV(MeasurementType.Stress, new KFV("MPa", 1e6));
 
-        public static readonly GFV PG = new GFV(MeasurementType.Pressure, new KFV("N/mm²", 1e6));
+        public static readonly GFV Pressure = new GFV(MeasurementType.Pressure, new KFV("N/mm²", 1e6));
+
+        // The oil's kinematic viscosity in the mesh friction models (Misharin XSG, Drozdov and
+        // Gavrikov JSG), which take it in cSt.
+        public static readonly GFV PG = new GFV(MeasurementType.KinematicViscosity, new KFV("cSt", 1e-6));
 
         public static readonly GFV GM = new GFV(MeasurementType.KinematicViscosity, new KFV("cSt", 1e-6));
 

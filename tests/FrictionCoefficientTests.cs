@@ -23,5 +23,13 @@ namespace CALLEMEX.Tests
             // Pitch line velocities above 50 m/s are taken as 50 m/s.
             Assert.Equal(Mu(30000, 50), Mu(30000, 80), 12);
         }
+
+        [Fact]
+        public void MisharinFrictionTakesTheOilViscosityInCentistokes()
+        {
+            // The mesh rating hands in the sum velocity (4 m/s), the sliding velocity (2 m/s) and the oil's
+            // kinematic viscosity in m^2/s (32 cSt): mu = 0.325 (4 x 2 x 32)^-0.25 = 0.325 / 4 = 0.08125.
+            Assert.Equal(0.08125, ((WPP)new XSG()).TG(4, 2, 0, 0, 32e-6, 0), 12);
+        }
     }
 }
