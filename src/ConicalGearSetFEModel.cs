@@ -14,68 +14,77 @@ namespace CALLEMEX
     /// <summary>
     /// Conical Gear Set Finite Element Model.
     /// </summary>
-    [LinkedSetupLoader(typeof(XmlElement), typeof(ConicalGearSetDesign))]
+    [ReadStateLoad(typeof(XmlElement), typeof(LNU))]
     [System.ComponentModel.Description("Conical Set FE Model")]
-    public sealed class ConicalGearSetFEModel : WQU
+    public sealed class CRU : WQU
     {
         /// <summary>
         /// Bound under the name "FlankDataSource", so renaming that string breaks how it is bound.
         /// </summary>
-        [BoundProperty("FlankDataSource")]
+        [BJV("FlankDataSource")]
         private FlankDataSource _flankDataSource;
 
         /// <summary>
         /// Can stay null while no configuration exists. The Configuration getter fills it lazily
         /// with the first available one.
         /// </summary>
-        private ConicalGearManufacturingConfiguration _selectedConfiguration;
+        private QMD _selectedConfiguration;
 
-        public ConicalGearSetFEModel(XmlElement xmlElement, ConicalGearSetDesign design) : base(xmlElement, design) { }
+        private bool manufacturingChecksOff;
 
-        public ConicalGearSetFEModel(ConicalGearSetDesign owner) : base(owner) { }
+        public CRU(XmlElement xmlElement, LNU design) : base(xmlElement, design) { }
 
-        public ConicalGearSetDesign Owner
+        public CRU(LNU owner) : base(owner) { }
+
+        public new LNU MFW
         {
-            get { return (ConicalGearSetDesign)base.Owner; }
+            get { return (LNU)base.MFW; }
         }
 
-        public override GearFEModel CreateToothFlankFEModel(GearDesignComponent gear)
+        // When set, the model is meshed without checking the manufacturing configuration.
+        public bool NPRT
         {
-            return new ConicalGearFEModel((ConicalGearDesign)gear, this);
+            get => manufacturingChecksOff;
+            set => manufacturingChecksOff = value;
         }
-        public override GearSetFEModelControl CreateToothFlankFEModel(GearSetDesignComponent set)
+
+        public override NRG HTV(JCU gear)
         {
-            return new ConicalGearSetFEModelControl((ConicalMeshDesignComponent)set, this);
+            return new SQU((RNU)gear, this);
+        }
+        public override ORG HTV(CCU set)
+        {
+            return new ERU((WIU)set, this);
         }
 
         /// <summary>
-        /// Every mesh model is created as ConicalGearSetFEModelControl, so this cast holds for all
+        /// Every mesh model is created as ERU, so this cast holds for all
         /// entries.
         /// </summary>
-        public new List<ConicalGearSetFEModelControl> FEModels => base.FEModels.Cast<ConicalGearSetFEModelControl>().ToList();
+        public new List<ERU> JTGT => base.JTGT.Cast<ERU>().ToList();
 
-        protected override GearFEModel LoadToothFlankFEModel(XmlElement xmlElement, GearDesignComponent gear)
+        protected override NRG TTV(XmlElement xmlElement, JCU gear)
         {
-            return new ConicalGearFEModel(xmlElement, (ConicalGearDesign)gear, this);
+            return new SQU(xmlElement, (RNU)gear, this);
         }
-        protected override GearSetFEModelControl LoadMeshFEModel(XmlElement xmlElement, GearSetDesignComponent set)
+        protected override ORG GTV(XmlElement xmlElement, CCU set)
         {
-            return new ConicalGearSetFEModelControl(xmlElement, (ConicalMeshDesignComponent)set, this);
+            return new ERU(xmlElement, (WIU)set, this);
         }
 
-        public override IEnumerable<DesignContext> ApplicableContexts
+        public override IEnumerable<UVL> TSV
         {
             get
             {
-                yield return DesignContext.ConicalGearSetFE;
+                yield return UVL.ConicalGearSetFE;
             }
         }
 
-        public override IEnumerable<DesignContext> ReportingContexts
+        public override IEnumerable<UVL> GSV
         {
             get
             {
-                yield return DesignContext.ConicalGearSetFE;
+                yield return UVL.ConicalGearSetFE;
             }
         }
 
@@ -84,7 +93,7 @@ namespace CALLEMEX
         /// always listed as invalid for reporting.
         /// </summary>
         [ReportableProperty("Element Order", (MeasurementType)56)]
-        public override ElementOrder ElementOrder
+        public override ElementOrder QSV
         {
             get { return ElementOrder.Linear; }
             set { }
@@ -94,18 +103,18 @@ namespace CALLEMEX
         /// Adds flank B to the sources offered by the base class. It mutates the list the base
         /// returns.
         /// </summary>
-        protected override List<GearFlanks> AvailableFlankDataSources
+        protected override List<GearFlanks> StressFlanks
         {
             get
             {
-                List<GearFlanks> list = base.AvailableFlankDataSources;
+                List<GearFlanks> list = base.StressFlanks;
                 list.Add(GearFlanks.FlankB);
                 return list;
             }
         }
 
         [ReportableProperty("Flank Data Source")]
-        public FlankDataSource FlankDataSource
+        public FlankDataSource CPRT
         {
             get { return _flankDataSource; }
             // Clears the report on every assignment, even when the value is unchanged.
@@ -115,44 +124,24 @@ namespace CALLEMEX
                 {
                     _flankDataSource = value;
                 }
-                ClearReport();
+                LTV();
             }
         }
 
         #region Selected Design
 
         /// <summary>
-        /// Flank reports live on the owner's components, not on this model, so they are cleared
-        /// here before the base report.
-        /// </summary>
-        public override void ClearReport()
-        {
-            foreach (var component in Owner.Components)
-            {
-                foreach (var result in component.Results)
-                {
-                    if (result is ConicalFlankReport)
-                    {
-                        result.ClearReport();
-                    }
-                }
-            }
-
-            base.ClearReport();
-        }
-
-        /// <summary>
         /// Only manufacturing configurations among the owner's components count. An empty list
         /// means no configuration can be selected.
         /// </summary>
-        public override List<GearManufacturingConfiguration> AvailableConfigurations => Owner.Components.Where(c => c is ConicalGearManufacturingConfiguration).ToList<GearManufacturingConfiguration>();
+        public override List<CKG> KSV => MFW.FXCT.Where(c => c is QMD).ToList<CKG>();
 
-        public List<ConicalGearManufacturingConfiguration> AvailableFEConfigurations => AvailableConfigurations.Cast<ConicalGearManufacturingConfiguration>().ToList();
+        public List<QMD> AvailableFEConfigurations => KSV.Cast<QMD>().ToList();
         
         /// <summary>
         /// Returns the first configuration whose name matches, or null when none does.
         /// </summary>
-        public ConicalGearManufacturingConfiguration GetConfigFromName(string name)
+        public QMD GetConfigFromName(string name)
         {
             foreach (var config in AvailableFEConfigurations)
             {
@@ -165,14 +154,14 @@ namespace CALLEMEX
         }
 
         [ReportableProperty("Selected Design")]
-        public ListWithSelectedItem<ConicalGearManufacturingConfiguration> SelectedConfiguration
+        public ListWithSelectedItem<QMD> SelectedConfiguration
         {
             // A new wrapper is built on each read from the current selection and list.
-            get { return new ListWithSelectedItem<ConicalGearManufacturingConfiguration>(Configuration, AvailableFEConfigurations); }
-            set { Configuration = value.SelectedItem; }
+            get { return new ListWithSelectedItem<QMD>(IPRT, AvailableFEConfigurations); }
+            set { IPRT = value.SelectedItem; }
         }
 
-        public ConicalGearManufacturingConfiguration Configuration
+        public QMD IPRT
         {
             get
             {
@@ -193,7 +182,7 @@ namespace CALLEMEX
                 if (_selectedConfiguration != value)
                 {
                     _selectedConfiguration = value;
-                    ClearReport();
+                    LTV();
                 }
             }
         }
@@ -202,14 +191,14 @@ namespace CALLEMEX
         /// Bound under the name "SelectedManufacturingConfigName". "None" stands for no selection
         /// in both directions.
         /// </summary>
-        [BoundProperty("SelectedManufacturingConfigName")]
+        [BJV("SelectedManufacturingConfigName")]
         public string SelectedManufacturingConfigName
         {
             get
             {
-                if (Configuration != null)
+                if (IPRT != null)
                 {
-                    return Configuration.Name;
+                    return IPRT.Name;
                 }
                 else
                 {
@@ -231,12 +220,6 @@ namespace CALLEMEX
             }
         }
 
-        /// <summary>
-        /// True when the owner has a defined tooth surface that is not set up identical to the real
-        /// design. The flank data source is then hidden from reporting.
-        /// </summary>
-        public bool SelectionCheck => Owner.ToothSurfaceIsDefined && !Owner.SetupIdenticalRealDesign;
-
         protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
             get
@@ -246,19 +229,14 @@ namespace CALLEMEX
                     yield return ex;
                 }
 
-                if (SelectionCheck)
-                {
-                    yield return () => FlankDataSource;
-                }
-
                 // The configuration choice only matters for manufacturing flank data, so it is
                 // hidden otherwise.
-                if (FlankDataSource != FlankDataSource.Manufacturing)
+                if (CPRT != FlankDataSource.Manufacturing)
                 {
                     yield return () => this.SelectedConfiguration;
                 }
 
-                yield return () => ElementOrder;
+                yield return () => QSV;
             }
         }
 

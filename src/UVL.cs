@@ -14,6 +14,7 @@ namespace CALLEMEX
         BendingStrenthAdvisory,
         CAGECutterDatabase,
         Conical,
+        ConicalGearSetFE,
         ConicalManufacturingConfigs,
         ContactStress,
         CylindricalGearPitting,

@@ -1,7 +1,0 @@
-namespace CALLEMEX
-{
-    public enum DesignContext
-    {
-        ConicalGearSetFE
-    }
-}
