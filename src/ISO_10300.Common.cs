@@ -17,61 +17,61 @@ namespace CALLEMEX
     /// Spiral Bevel Gear Single Flank Rating
     /// </summary>
     [System.ComponentModel.Description("Spiral Bevel Gear Single Flank Rating")]
-    public abstract class SpiralBevelRating : JFG
+    public abstract class EIG : GOG
     {
         /// <summary>
         /// Hardness Ratio Factor for Contact [-]
         /// </summary>
-        public abstract double HardnessRatioFactor { get; }
+        public abstract double JMV { get; }
 
         /// <summary>
         /// Contact stress used with the SN Curve for damage.
         /// </summary>
-        public abstract double EquivalentContactStress { get; }
+        public abstract double QMV { get; }
 
         /// <summary>
         /// Calculated Contact Stress
         /// </summary>
-        public abstract double CalculatedContactStress { get; }
+        public abstract double EMV { get; }
 
         /// <summary>
         /// Bending stress used with the SN Curve for damage.
         /// </summary>
-        public abstract double EquivalentBendingStress { get; }
+        public abstract double RMV { get; }
 
         /// <summary>
         /// Calculated Bending Stress
         /// </summary>
-        public abstract double CalculatedBendingStress { get; }
+        public abstract double MMV { get; }
 
         /// <summary>
         /// Contact Safety Factor for Fatigue
         /// </summary>
-        public abstract double ContactSafetyFactor { get; }
+        public abstract double KMV { get; }
 
         /// <summary>
         /// Bending Safety Factor for Fatigue
         /// </summary>
-        public abstract double BendingSafetyFactor { get; }
+        public abstract double CMV { get; }
 
         #region Constructor 
         /// <summary>
         /// The typed Gear, Mesh and Flank properties below cast the base values, so they must hold
         /// the spiral bevel types or reads throw InvalidCastException.
         /// </summary>
-        protected SpiralBevelRating(SpiralBevelGearDesign gear, SpiralBevelMeshRating mesh) : base(gear, mesh) { }
+        protected EIG(QIG gear, JIG mesh) : base(gear, mesh) { }
         #endregion
 
         #region Inner Classes
 
         /// <inheritdoc cref="GearSingleFlankRating.Gear"/>
-        public new SpiralBevelGearDesign Gear { get => (SpiralBevelGearDesign)base.Gear; set => base.Gear = value; }
+        public new QIG IKGT { get => (QIG)base.IKGT; set => base.IKGT = value; }
 
         /// <inheritdoc cref="GearSingleFlankRating.Mesh"/>
-        public new SpiralBevelMeshRating Mesh { get => (SpiralBevelMeshRating)base.Mesh; set => base.Mesh = value; }
+        public new JIG FUV { get => (JIG)base.FUV; set => base.FUV = value; }
 
         /// <inheritdoc cref="GearSingleFlankRating.Flank"/>
-        public new SpiralBevelFlankRating Flank { get => (SpiralBevelFlankRating)base.Flank; set => base.Flank = value; }
+        public new RIG PKGT { get => (RIG)base.PKGT; set => base.PKGT = value; }
 
         #endregion
 
@@ -80,28 +80,13 @@ namespace CALLEMEX
         /// <summary>
         /// Material of the gear.
         /// </summary>
-        public BevelGearMaterial Material => Gear.Material;
+        public THD SDV => IKGT.SDV;
 
         /// <summary>
         /// Base class code sees the bevel material through this property, and it reads
-        /// Gear.Material on every access.
+        /// the gear's material on every access.
         /// </summary>
-        public override GearMaterial BaseMaterial => Material;
-
-        /// <summary>
-        /// The scale factor used in the calculation (0.25 to 2.0)
-        /// </summary>
-        public double ScaleFactor => Gear.ScaleFactor;
-
-        /// <summary>
-        /// Gleason Distance Factor for Straddled Pinions (Straddled Gears = 1)
-        /// </summary>
-        public double StraddleDistanceFactor => Gear.StraddleDistanceFactor;
-
-        /// <summary>
-        /// Gear blank factor [-]
-        /// </summary>
-        public double GearBlankFactor => Gear.GearBlankFactor;
+        public override TTD ZGV => SDV;
 
         #endregion
 
@@ -112,7 +97,7 @@ namespace CALLEMEX
         /// </summary>
         [ResultProperty("Thermal Constant", "C<sub>a</sub>", MeasurementType.SpecificHeat)]
         [Description("Thermal Constant for gear material, assuming both wheel and pinion are made from the same material")]
-        public double ThermalConstant => UnitConversions.ThermalContactCoefficientImperialToMetric(Gear.Material.ScoringThermalConstant);
+        public double FWGT => UnitConversions.ThermalContactCoefficientImperialToMetric(SDV.XWGT);
 
         #endregion
 
@@ -121,80 +106,60 @@ namespace CALLEMEX
         /// <summary>
         /// Thermal Constant for Scoring [-]
         /// </summary>
-        public double ScoringThermalConstant => Gear.Material.ScoringThermalConstant;
+        public double XWGT => SDV.XWGT;
         /// <summary>
         /// Scale Factor for Allowable Stresses in Bending [-]
         /// </summary>
-        public double BendingScaleFactor => Gear.Material.BendingScaleFactor;
+        public double BBO => SDV.BBO;
         /// <summary>
         /// Scale Factor for Allowable Stresses in Contact [-]
         /// </summary>
-        public double ContactScaleFactor => Gear.Material.ContactScaleFactor;
-        /// <summary>
-        /// Geometry factor Ka
-        /// </summary>
-        public double GeometryFactorKa => Gear.GeometryFactorKa;
-        /// <summary>
-        /// Geometry factor I
-        /// </summary>
-        public double GeometryFactorI => Gear.GeometryFactorI;
+        public double NBO => SDV.NBO;
+        public double WWGT => IKGT.WWGT;
 
-        /// <summary>
-        /// Distance Factor [-]
-        /// </summary>
-        [ResultProperty("Distance Factor", "C<sub>10</sub>", MeasurementType.Normalised)]
-        public double DistanceFactor => GeometryFactorI;
-        /// <summary>
-        /// Lubricant factor Zs [-]
-        /// </summary>
-        public double LubricantFactor => Gear.LubricantFactor;
+        public double AWGT => IKGT.AWGT;
 
-        public double StrengthGeometryFactor => Gear.StrengthGeometryFactor;
+        public double CWGT => IKGT.CWGT;
 
-        /// <summary>
-        /// Load Sharing Factor [-]
-        /// </summary>
-        public double LoadSharingFactor => Gear.LoadSharingFactor;
+        public double KML => IKGT.KML;
 
         /// <summary>
         /// Geometry Factor J [-]
         /// </summary>
         [ResultProperty("Geometry Factor J", "J", MeasurementType.Normalised)]
-        public double GeometryFactorJ => Gear.GeometryFactorJ;
+        public double LWGT => IKGT.VWGT;
 
         /// <summary>
         /// Bending Strength Geometry Factor, YJ, must be provided by the user. [-]
         /// </summary>
         [ResultProperty("Bending Strength Geometry Factor", "Y<sub>J</sub>", MeasurementType.Normalised)]
-        public double BendingStrengthGeometryFactor => GeometryFactorJ;
-
-        public double WearFactor => Gear.WearFactor;
+        public double BendingStrengthGeometryFactor => LWGT;
 
         /// <summary>
         /// Durability (wear factor) factor Zw [-]
         /// </summary>
         [ResultProperty("Durability Factor", "Z", MeasurementType.Normalised)]
-        public double DurabilityFactor => Gear.DurabilityFactor;
+        public double YWGT => IKGT.YWGT;
 
         /// <summary>
         /// Life Factor [-]
         /// </summary>
         [ResultProperty("Life Factor (Contact)", "C<sub>L</sub>", MeasurementType.Normalised, Shorthand = "Life Factor")]
         [Description("The life factor is back calculated from the specified SN Curve.")]
-        public double ContactLifeFactor => Gear.Material.ContactLifeFactor(Gear.Cycles);
+        public double BWGT => SDV.BWGT(IKGT.OKGT);
 
         /// <summary>
         /// Life Factor [-]
         /// </summary>
         [ResultProperty("Life Factor (Bending)", "K<sub>L</sub>", MeasurementType.Normalised)]
         [Description("The life factor is back calculated from the specified SN Curve.")]
-        public double BendingLifeFactor => Gear.Material.BendingLifeFactor(Gear.Cycles);
+        public double ZWGT => SDV.ZWGT(IKGT.OKGT);
 
         /// <summary>
         /// Surface Condition Factor [-]
         /// </summary>
         [ResultProperty("Surface Condition Factor", "C<sub>f</sub>", MeasurementType.Normalised)]
-        public double SurfaceConditionFactor => Flank.SurfaceConditionFactor;
+        public double SWGT => PKGT.SurfaceConditionFactor == null ? 1 : OverridableBase<double>.TGUG(PKGT.SurfaceConditionFactor);
 
         #endregion
 
@@ -210,7 +175,7 @@ namespace CALLEMEX
         /// </summary>
         protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
-            // This is an iterator, so Gear.Material is checked when the sequence is enumerated,
+            // This is an iterator, so the gear's material is checked when the sequence is enumerated,
             // not when the property is read.
             get
             {
@@ -218,12 +183,12 @@ namespace CALLEMEX
                 foreach (var item in base.invalidReportableProperties) yield return item;
 
                 // These properties only averaged when not valid.
-                if (Gear.Material.SNCurveDefinition == SNCurveDefinition.Custom)
+                if (SDV.CCMT == SNCurveDefinition.Custom)
                 {
                     // The life factors are listed only for a Custom SN curve definition. With any
                     // other definition, only the base entries are returned.
-                    yield return () => BendingLifeFactor;
-                    yield return () => ContactLifeFactor;
+                    yield return () => ZWGT;
+                    yield return () => BWGT;
                 }
             }
         }
@@ -240,10 +205,10 @@ namespace CALLEMEX
             {
                 // An unloaded flank returns zero and skips the SN curve lookup and the equivalent
                 // stress.
-                if (!Flank.IsLoaded) return 0.0;
-                // This uses Gear.Cycles and the two-argument Damage overload. Damage(FailureModes,
+                if (TZO == 0) return 0.0;
+                // This uses the gear's cycles and the two-argument Damage overload. Damage(FailureModes,
                 // ...) below uses Cycles together with applyLimit and loadFactor.
-                var result = Material.ContactSNCurve.Damage(EquivalentContactStress, Gear.Cycles);
+                var result = new SNCurve(SDV.GCV).Damage(QMV, IKGT.OKGT);
                 return result;
             }
         }
@@ -255,8 +220,8 @@ namespace CALLEMEX
             get
             {
                 // This has the same unloaded short-circuit as ContactDamage.
-                if (!Flank.IsLoaded) return 0.0;
-                var result = Material.BendingSNCurve.Damage(EquivalentBendingStress, Gear.Cycles);
+                if (TZO == 0) return 0.0;
+                var result = new SNCurve(SDV.DCV).Damage(RMV, IKGT.OKGT);
                 return result;
             }
         }
@@ -271,10 +236,10 @@ namespace CALLEMEX
         /// <inheritdoc cref="GearSingleFlankRating.CalculatedStress(FailureModes)"/>
         public override double CalculatedStress(FailureModes mode) => mode switch
         {
-            FailureModes.ContactFatigue => CalculatedContactStress,
-            FailureModes.ContactStatic => CalculatedContactStress,
-            FailureModes.BendingStatic => CalculatedBendingStress,
-            FailureModes.BendingFatigue => CalculatedBendingStress,
+            FailureModes.ContactFatigue => EMV,
+            FailureModes.ContactStatic => EMV,
+            FailureModes.BendingStatic => MMV,
+            FailureModes.BendingFatigue => MMV,
             _ => double.NaN,
         };
 
@@ -285,25 +250,32 @@ namespace CALLEMEX
             // Static modes throw here, while CalculatedStress returns NaN for unhandled modes.
             if (mode != FailureModes.BendingFatigue && mode != FailureModes.ContactFatigue)
                 throw new InvalidOperationException("Damage calculation does not support " + EnumExtensions.ToDisplayString(mode));
-            SNCurve cfg = Material.GetSNCurve(mode, 1.0, 1.0); // Note magnitude isn't important for damage so ratio is just 1.0 or something over 1.0...
+            SNCurve cfg = new SNCurve(SDV.SGV(mode, 1.0, 1.0)); // Note magnitude isn't important for damage so ratio is just 1.0 or something over 1.0...
             // loadFactor scales the stress linearly before the curve lookup. For example, 1.2
             // times an equivalent stress of 1000 looks up 1200.
-            double working = loadFactor * (mode == FailureModes.BendingFatigue ? EquivalentBendingStress : EquivalentContactStress);
+            double working = loadFactor * (mode == FailureModes.BendingFatigue ? RMV : QMV);
             return cfg.Damage(working, Cycles, applyLimit);
         }
+
+        /// <summary>
+        /// Cycles at a stress are read through Damage, which serves the fatigue modes only: a
+        /// static mode has no life (NaN), as it has no reliability curve.
+        /// </summary>
+        protected override double BGV(FailureModes mode, double stress) =>
+            mode == FailureModes.BendingStatic || mode == FailureModes.ContactStatic ? double.NaN : base.BGV(mode, stress);
 
         /// <inheritdoc cref="GearSingleFlankRating.GetSafetyFactor(FailureModes)"/>
         public override double GetSafetyFactor(FailureModes mode)
         {
             // Every mode that is not bending, including unknown ones, takes the contact stress.
             // Unknown modes still end at NaN.
-            double w = mode == FailureModes.BendingStatic || mode == FailureModes.BendingFatigue ? EquivalentBendingStress : EquivalentContactStress;
+            double w = mode == FailureModes.BendingStatic || mode == FailureModes.BendingFatigue ? RMV : QMV;
             if (mode == FailureModes.ContactFatigue || mode == FailureModes.BendingFatigue)
             {
                 // The allowable stress at Cycles is divided by the equivalent stress. For example,
                 // 1500 / 1000 gives 1.5. A zero equivalent stress gives infinity, or NaN if the
                 // numerator is also zero.
-                SNCurve cfg = Material.GetSNCurve(mode, 1.0, 1.0);
+                SNCurve cfg = new SNCurve(SDV.SGV(mode, 1.0, 1.0));
                 return cfg.AllowableStress(Cycles) / w;
             }
             if (mode == FailureModes.ContactStatic || mode == FailureModes.BendingStatic)
@@ -322,7 +294,7 @@ namespace CALLEMEX
             // to the base implementation.
             if (mode == FailureModes.ContactStatic || mode == FailureModes.BendingStatic)
             {
-                SNCurve cfg = Material.GetSNCurve(mode, 1.0, 1.0);
+                SNCurve cfg = new SNCurve(SDV.SGV(mode, 1.0, 1.0));
                 return cfg.StaticLimit;
             }
             return base.GetStaticLimit(mode);
@@ -333,9 +305,9 @@ namespace CALLEMEX
         {
             // Fatigue and static modes share one required factor for each stress type.
             if (mode == FailureModes.BendingFatigue || mode == FailureModes.BendingStatic)
-                return OverridableBase<double>.GetValue(Flank.RequiredBendingSafetyFactor);
+                return OverridableBase<double>.GetValue(PKGT.SBDT);
             if (mode == FailureModes.ContactFatigue || mode == FailureModes.ContactStatic)
-                return OverridableBase<double>.GetValue(Flank.RequiredContactSafetyFactor);
+                return OverridableBase<double>.GetValue(PKGT.HZDT);
             return double.NaN;
         }
 
@@ -361,15 +333,15 @@ namespace CALLEMEX
             // Modes other than the two fatigue modes return null rather than throwing.
             double SM = double.NaN;
             if (mode == FailureModes.ContactFatigue)
-                SM = CalculatedContactStress / EquivalentContactStress;
+                SM = EMV / QMV;
             else if (mode == FailureModes.BendingFatigue)
-                SM = CalculatedBendingStress / EquivalentBendingStress;
+                SM = MMV / RMV;
             else
                 return null;
             // The stress ratio is passed as both scaling arguments. In the Gleason subclass it
             // works out to working stress / (scale factor × life factor). A zero calculated stress
             // makes this 0/0 and so NaN.
-            return Material.GetSNCurve(mode, SM, SM);
+            return new SNCurve(SDV.SGV(mode, SM, SM));
         }
 
         #endregion
