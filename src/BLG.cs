@@ -116,5 +116,41 @@ namespace CALLEMEX
         public CoefficientOfFrictionCalculationMethod UCGT { get; set; }
 
         public CALLEMEX.Materials.Efficiency.EfficiencyRatingMethod KUV { get; set; }
+
+        // The readable names of the rating (CylindricalGearRatingOutput and the mesh's properties).
+        public QXG DriveGear => WAGT;
+
+        public QXG DrivenGear => YAGT;
+
+        /// <summary>Required safety factor for contact.</summary>
+        public double PittingSFmin => NKUT;
+
+        /// <summary>Required safety factor for bending.</summary>
+        public double BendingSFmin => OKUT;
+
+        /// <summary>Duration of the load case.</summary>
+        public double EffectiveOperatingTime => HTO;
+
+        public TipReliefSource TipReliefSource { get; set; }
+
+        // Stresses of a contact pattern that a loaded tooth contact analysis hands to the rating,
+        // and the transverse load condition's contact stress; the rating builder hands none over.
+        public bool HasPrimarySignificantContactPattern { get; set; }
+
+        public bool HasSecondarySignificantContactPattern { get; set; }
+
+        public double MaxCalculatedBendingStress { get; set; } = double.NaN;
+
+        public double MaxCalculatedBendingStress_Pinion { get; set; } = double.NaN;
+
+        public string PrimaryStressSource { get; set; }
+
+        public string SecondaryStressSource { get; set; }
+
+        public string PrimaryContactLimit { get; set; }
+
+        public bool UseTransverseLoadFactors { get; set; }
+
+        public double CalculatedTransverseLoadConditionContactStress { get; set; } = double.NaN;
     }
 }

@@ -226,7 +226,7 @@ namespace CALLEMEX
                 // The nested call asks for a static mode, which is never a fatigue mode, so the
                 // recursion stops after one level.
                 if (bendPitt && !(this.Rating is EYG) && !(this.Rating is JYG))
-                    item = new CAP(new CXP.KXP((applyDeratingFactors, percentile) => CyclesToFailure(mode, applyDeratingFactors, percentile)), SafetyFactorItem(mode == FailureModes.PittingDestruction ? FailureModes.PittingStatic : FailureModes.BendingStatic, options, extended), Duration, safetyFactor => LifeAtSafetyFactor(mode, safetyFactor));
+                    item = new CAP(new CXP.DamageFunction((applyDeratingFactors, percentile) => CyclesToFailure(mode, applyDeratingFactors, percentile)), SafetyFactorItem(mode == FailureModes.PittingDestruction ? FailureModes.PittingStatic : FailureModes.BendingStatic, options, extended), Duration, safetyFactor => LifeAtSafetyFactor(mode, safetyFactor));
                 else
                     item = new CIP();
 

@@ -7,7 +7,7 @@ namespace CALLEMEX
     /// </summary>
     public sealed class CAP : CXP
     {
-        public CAP(KXP cyclesToFailure, CIP staticItem, double duration, Func<double, double> lifeAtSafetyFactor)
+        public CAP(DamageFunction cyclesToFailure, CIP staticItem, double duration, Func<double, double> lifeAtSafetyFactor)
             : base(cyclesToFailure, duration, lifeAtSafetyFactor)
         {
             StaticItem = staticItem;

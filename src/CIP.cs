@@ -20,6 +20,13 @@ namespace CALLEMEX
 
         public string ITT { get; set; }
 
+        // The readable names of the rating's safety factor item.
+        public double SafetyFactor { get => OVZ; set => OVZ = value; }
+
+        public double DutyFactor { get => BIDG; set => BIDG = value; }
+
+        public string ServiceFactor { get => ITT; set => ITT = value; }
+
         public bool YIDG { get; set; }
 
         private double StaticLife => double.IsNaN(OVZ) ? double.NaN : OVZ < 1 ? 0 : double.PositiveInfinity;

@@ -8,19 +8,19 @@ namespace CALLEMEX
     /// </summary>
     public class CXP : CIP
     {
-        public delegate double KXP(bool applyDeratingFactors, double percentile);
+        public delegate double DamageFunction(bool applyDeratingFactors, double percentile);
 
         private readonly Func<double, double> lifeAtSafetyFactor;
         private double? damage;
 
-        protected CXP(KXP cyclesToFailure, double duration, Func<double, double> lifeAtSafetyFactor)
+        protected CXP(DamageFunction cyclesToFailure, double duration, Func<double, double> lifeAtSafetyFactor)
         {
             CyclesToFailure = cyclesToFailure;
             HTO = duration;
             this.lifeAtSafetyFactor = lifeAtSafetyFactor;
         }
 
-        public KXP CyclesToFailure { get; }
+        public DamageFunction CyclesToFailure { get; }
 
         public double HTO { get; set; }
 

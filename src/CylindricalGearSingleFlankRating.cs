@@ -15,9 +15,20 @@ namespace CALLEMEX {
     using Utility.Property;
     using Utility.Translation;
   using CALLEMEX.Gears.Rating.Cylindrical;
+  using CommonCylindricalGear = JFG;
+  using CylindricalGearRatingCalculationProperties = DLG;
+  using CylindricalMesh = TLG;
+  using CylindricalGearRatingOutput = BLG;
+  using CylindricalGearMaterial = WHD;
+  using ApproximateFatigueCurve = XIP;
+  using DutyCycle = ZQG;
+  using SafetyFactorItem = CIP;
+  using FatigueSafetyFactorItem = FXP;
+  using ServiceFactors = YJG;
+  using DamageSafetyFactorItem = CXP;
 
   [Description("Cylindrical Gear Single Flank Rating")]
-  public abstract class CylindricalGearSingleFlankRating : CommonCylindricalGear
+  public abstract partial class CylindricalGearSingleFlankRating : CommonCylindricalGear
   {
     public abstract CylindricalGearMaterial Material { get; }
     protected abstract double FailureProbability(FailureModes mode);
@@ -572,7 +583,7 @@ namespace CALLEMEX {
       {
         // Both conditions are needed: the global LTCA setting must be on, and the root stress
         // source name must contain "ltca" in any letter case.
-        return (RatingSettings.Instance.EnableLTCARatingFactors && StringMethods.ContainsIgnoringCase(RootStressSource, "ltca"));
+        return (RatingSettings.Instance.UseLTCAStressesInGearRating && StringMethods.ContainsIgnoringCase(RootStressSource, "ltca"));
       }
     }
     /// <summary>
@@ -1059,10 +1070,10 @@ namespace CALLEMEX {
     /// Combining the reports means the geometry data-source warning also appears in the gear's
     /// overall status.
     /// </summary>
-    protected override void updateStatus(StatusReport status)
+    protected override void updateStatus(HAL status)
     {
       base.updateStatus(status);
-      status.Combine(DataSourceStatus);
+      status.FZRG(DataSourceStatus);
     }
 
     /// <summary>

@@ -86,9 +86,9 @@ namespace CALLEMEX
 					moment += GTUT / JRV * (Math.Pow(radiusOuter / 2, 4) - Math.Pow(radiusInner / 2, 4));
 				}
 
-				// The result is 0.5 * XBP.FT * SDV.GWHT times the summed fourth-power radius
+				// The result is 0.5 * XBP.FT * Material.GWHT times the summed fourth-power radius
 				// terms.
-				return 0.5 * XBP.FT * SDV.GWHT * moment;
+				return 0.5 * XBP.FT * Material.GWHT * moment;
 			}
 		}
 
@@ -149,7 +149,7 @@ namespace CALLEMEX
 						y = Math.Min(0.55 * f, v > 10 ? 22 : v > 5 ? 45 : double.PositiveInfinity);
 					else
 					{
-						double limit = SDV.OJV / 1e6;
+						double limit = Material.OJV / 1e6;
 						y = Math.Min(320 / limit * f, v > 10 ? 12800 / limit : v > 5 ? 25600 / limit : double.PositiveInfinity);
 					}
 					Cache["Ybeta"] = value = y / 1e6;
@@ -261,7 +261,7 @@ namespace CALLEMEX
 			return thetaf;
 		}
 
-		protected override double MJV()
+		protected override double CalculatedBendingStress()
 		{
 			// A zero SRV returns 0 directly without reading the other two factors.
 			if (SRV == 0)
@@ -273,7 +273,7 @@ namespace CALLEMEX
 		[SFL("Shot Peening Bending Stress Benefit", MeasurementType.MechanicalStress)]
 		public double ASUT => XJV;
 
-		public override double XJV => SDV.NFMT ? FYUT.XJV : 0;
+		public override double XJV => Material.NFMT ? FYUT.XJV : 0;
 
 		[SFL("Life Factor For Bending Stress", "Y<sub>NT</sub>", MeasurementType.MechanicalStressFactors)]
 		public override double SJV => base.SJV;
@@ -315,9 +315,9 @@ namespace CALLEMEX
 		{
 			get
 			{
-				// When YKGT is false, or DJV is NaN, the factor is reported as 1; the NaN case
+				// When HasRangeFactorsBending is false, or DJV is NaN, the factor is reported as 1; the NaN case
 				// matches the status warning about method D.
-				if (!YKGT)
+				if (!HasRangeFactorsBending)
 					return 1;
 
 				if (double.IsNaN(DJV))
@@ -339,7 +339,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				if (!YKGT)
+				if (!HasRangeFactorsBending)
 					return 1;
 				AHD material = FYUT;
 				double ys = NPGT;
@@ -372,7 +372,7 @@ namespace CALLEMEX
 				y = Math.Min(0.275 * f, v > 10 ? 11 : v > 5 ? 22 : double.PositiveInfinity);
 			else
 			{
-				double limit = SDV.OJV / 1e6;
+				double limit = Material.OJV / 1e6;
 				y = Math.Min(160 / limit * f, v > 10 ? 6400 / limit : v > 5 ? 12800 / limit : double.PositiveInfinity);
 			}
 			return y / 1e6;
@@ -394,7 +394,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				if (!YKGT)
+				if (!HasRangeFactorsBending)
 					return 1;
 				AHD material = FYUT;
 				double rz = IKGT.JTUT * 1e6;
@@ -414,7 +414,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				if (!YKGT)
+				if (!HasRangeFactorsBending)
 					return 1;
 				AHD material = FYUT;
 				double mn = UBO * 1000;
@@ -436,13 +436,13 @@ namespace CALLEMEX
 
 		[Description("A value of 1 will be shown when using a Custom SN Curve and the 'Apply Derating Factors to Custom SN Curve' on the gear's material is deselected.")]
 		[SFL("Work Hardening Factor", "Z<sub>W</sub>", MeasurementType.MechanicalStressFactors)]
-		public double DFDT => !WKGT ? 1 : NKV();
+		public double DFDT => !HasRangeFactorsContact ? 1 : NKV();
 
 		public double HHMT => 1 / (JRV * UBO) * XJMT * NPGT * FUV.WJMT;
 
 		public AHD FYUT => IKGT.SDV;
 
-		public override WHD SDV => FYUT;
+		public override WHD Material => FYUT;
 
 		[Description("This always has the value 1")]
 		[SFL("Lubricant Factor for Static Stress", "Z<sub>L(Stat)</sub>", MeasurementType.MechanicalStressFactors)]
@@ -450,7 +450,7 @@ namespace CALLEMEX
 
 		[Description("A value of 1 will be shown when using a Custom SN Curve and the 'Apply Derating Factors to Custom SN Curve' on the gear's material is deselected.")]
 		[SFL("Lubricant Factor for Reference Stress", "Z<sub>L(Ref)</sub>", MeasurementType.MechanicalStressFactors)]
-		public double GHMT => !WKGT ? 1 : FUV.KGMT + 4 * (1 - FUV.KGMT) / KWP.RT(1.2 + 134 / FUV.YUB.CCDG);
+		public double GHMT => !HasRangeFactorsContact ? 1 : FUV.KGMT + 4 * (1 - FUV.KGMT) / KWP.RT(1.2 + 134 / FUV.YUB.CCDG);
 
 		[SFL("Velocity Factor for Static Stress", "Z<sub>V(Stat)</sub>", MeasurementType.MechanicalStressFactors)]
 		[Description("This always has the value 1")]
@@ -458,7 +458,7 @@ namespace CALLEMEX
 
 		[SFL("Roughness Factor for Reference Stress", "Z<sub>R(Ref)</sub>", MeasurementType.MechanicalStressFactors)]
 		[Description("A value of 1 will be shown when using a Custom SN Curve and the 'Apply Derating Factors to Custom SN Curve' on the gear's material is deselected.")]
-		public double UHMT => !WKGT ? 1 : Math.Pow(3e-6 / FUV.ORV, FUV.CGMT);
+		public double UHMT => !HasRangeFactorsContact ? 1 : Math.Pow(3e-6 / FUV.ORV, FUV.CGMT);
 
 		[SFL("Roughness Factor for Static Stress", "Z<sub>R(Stat)</sub>", MeasurementType.MechanicalStressFactors)]
 		[Description("This always has the value 1")]
@@ -466,7 +466,7 @@ namespace CALLEMEX
 
 		[SFL("Velocity Factor for Reference Stress", "Z<sub>V(Ref)</sub>", MeasurementType.MechanicalStressFactors)]
 		[Description("A value of 1 will be shown when using a Custom SN Curve and the 'Apply Derating Factors to Custom SN Curve' on the gear's material is deselected.")]
-		public double EHMT => !WKGT ? 1 : FUV.KGMT + 0.02 + 2 * (0.98 - FUV.KGMT) / Math.Sqrt(0.8 + 32 / FUV.ADUT);
+		public double EHMT => !HasRangeFactorsContact ? 1 : FUV.KGMT + 0.02 + 2 * (0.98 - FUV.KGMT) / Math.Sqrt(0.8 + 32 / FUV.ADUT);
 
 		[Description("A value of 1 will be shown when using a Custom SN Curve and the 'Apply Derating Factors to Custom SN Curve' on the gear's material is deselected.")]
 		[SFL("Roughness Factor", "Z<sub>R</sub>", MeasurementType.MechanicalStressFactors)]
@@ -490,7 +490,7 @@ namespace CALLEMEX
 
 		[Description("A value of 1 will be shown when using a Custom SN Curve and the 'Apply Derating Factors to Custom SN Curve' on the gear's material is deselected.")]
 		[SFL("Size Factor", "Z<sub>X</sub>", MeasurementType.MechanicalStressFactors)]
-		public override double GQV => !WKGT
+		public override double GQV => !HasRangeFactorsContact
 			? 1
 			: Cache.LT("SizeFactorContact", OHMT);
 
@@ -498,7 +498,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				if (!WKGT)
+				if (!HasRangeFactorsContact)
 					return 1;
 				// Below 130 the value is held at 1.2 and above 470 at 1.0; in between it falls
 				// linearly by 1/1700 per unit, for example 300 gives 1.1.
@@ -518,7 +518,7 @@ namespace CALLEMEX
 
 		virtual protected double FRV()
 		{
-			if (!WKGT)
+			if (!HasRangeFactorsContact)
 				return 1;
 
 			return 1;
@@ -539,14 +539,14 @@ namespace CALLEMEX
 			{
 				// The checks are ordered, and the first match wins, so a material that sets more
 				// than one flag takes the earliest value.
-				if (SDV.GFV)
+				if (Material.GFV)
 					return 1.5;
 
-				if (SDV.MFV)
+				if (Material.MFV)
 					return 0.5;
 
-				if (SDV.HFV)
-					return SDV.PFMT >= 0.25 ? 0.95 : 1.0;
+				if (Material.HFV)
+					return Material.PFMT >= 0.25 ? 0.95 : 1.0;
 
 				if (FYUT.JFMT)
 					return 0.65;
@@ -584,7 +584,7 @@ namespace CALLEMEX
 				status.JT(MED);
 			// This warns when BNGT fell through to the default value 1.0; the HFV case with PFMT
 			// below 0.25 also yields 1.0 but is excluded here.
-			if (BNGT == 1.0 && (!SDV.HFV || SDV.PFMT >= 0.25))
+			if (BNGT == 1.0 && (!Material.HFV || Material.PFMT >= 0.25))
 				status.JT(EED);
 		}
 
@@ -624,7 +624,7 @@ namespace CALLEMEX
 					yield return property;
 				if (!WOL.CT(UVL.AddendumContactRatio))
 					yield return () => XGUT;
-				if (!SDV.NFMT)
+				if (!Material.NFMT)
 					yield return () => ASUT;
 				if (HGUT)
 					yield return () => SRV;
@@ -633,12 +633,12 @@ namespace CALLEMEX
 			}
 		}
 
-		public static double IHMT(double P, double TT, double GT, LVG DT, FailureModes UT)
+		public static double IHMT(double P, double TT, double GT, CylindricalGearSingleFlankRating DT, FailureModes UT)
 		{
 			// The curve parameters for the given failure mode are taken from DT's material, not
 			// necessarily this gear's, so the caller chooses which gear supplies them.
-			var speN = DT.SDV.XXMT(CurveMode(UT));
-			var speL = DT.SDV.ECV(CurveMode(UT));
+			var speN = DT.Material.XXMT(CurveMode(UT));
+			var speL = DT.Material.ECV(CurveMode(UT));
 			return XIP.IHMT(P, TT, GT, speN, speL);
 		}
 
@@ -671,8 +671,8 @@ namespace CALLEMEX
 			// load-sharing term and by P, becomes the result.
 			var limitContact = SGV(FailureModes.ContactFatigue).NXMT / 3;
 			var limitBending = SGV(FailureModes.Bending).NXMT / 3;
-			var tolerableContact = KJV(limitContact, false);
-			var tolerableBending = QJV(limitBending, false);
+			var tolerableContact = PermissibleContactStressAt(limitContact, false);
+			var tolerableBending = ContactStressAt(limitBending, false);
 			// With FUV.FYGT = 1 the multiplier is 1.0, and it grows by 0.75 per unit of contact
 			// ratio.
 			var varAlpha = FUV.YHMT(true, true) * (0.75 * FUV.FYGT + 0.25);

@@ -126,5 +126,92 @@ namespace CALLEMEX
         public double GJV { get; set; }
 
         public double DJV { get; set; }
+    
+
+        // The readable names of the first-commit rating (CylindricalGearRatingCalculationProperties)
+        // for the values above.
+        public MetalPlasticType MetalPlastic => OHUT;
+
+        /// <summary>A plastic gear: its material's S-N curves are read at its temperatures (VDI 2736).</summary>
+        public bool HasComplexMaterial => VHUT;
+
+        public bool IsPlasticConstant => VHUT;
+
+        /// <summary>Signed number of teeth.</summary>
+        public double Zs => QHTT;
+
+        public double NormalPressureAngle => JBO;
+
+        public double HelixAngle => MBO;
+
+        public double NormalModule => UBO;
+
+        public double FaceWidth => JRV;
+
+        public double ReferenceDiameter => CGM.RT(this);
+
+        /// <summary>Operating pitch diameter d_w.</summary>
+        public double PitchDiameter => ZDL;
+
+        public double TipDiameter => HWO;
+
+        public double RootDiameter => TWO;
+
+        public double TipFormDiameter => RTUT;
+
+        /// <summary>Root form diameter used in the rating.</summary>
+        public double FormDiameter => PMUT;
+
+        public bool IsInternal => AGY;
+
+        public double RimThickness => DTUT;
+
+        public double RootFilletWidthSection => TJV;
+
+        public double ArmBending => GJV;
+
+        public double RootFilletRadius => DJV;
+
+        public double FlankRoughness => IPGT;
+
+        public double FilletRoughness => JTUT;
+
+        public double RotationSpeed => TTO;
+
+        public Overridable<double> ReversedBendingFactor => CGUT;
+
+        public Overridable<double> WeldingFac => XGUT;
+
+        public double ThermalContactCoefficient => YTUT;
+
+        public CylindricalGearRatingGeometryDataSource GeometryCalcMode => VGUT;
+
+        /// <summary>Face width in contact with the mate: the face less the overhangs at either end.</summary>
+        public double EffectiveFaceWidth => Math.Abs(JRV) - ZHUT - SHUT;
+
+        /// <summary>Face width for the root stress: the gear's own, at most a module beyond the contact at either end.</summary>
+        public double StrengthFaceWidth => Math.Min(Math.Abs(JRV), EffectiveFaceWidth + 2 * UBO);
+
+        public double PinionFaceWidth => ((DLG)CMUT.WAGT).JRV;
+
+        public double WheelPitchDiameter => ((DLG)CMUT.YAGT).ZDL;
+
+        /// <summary>Permissible linear wear W_zul of the gear (VDI 2736-2).</summary>
+        public double PermissibleLinearWear { get; set; }
+
+        // Rating inputs that the design holds no value for (the rating builder leaves them unset):
+        // tip and root relief, a thermally stressed rim, a non-standard bar, an interference fit
+        // bore and a non-symmetric alloy (reversed bending factor 0.7).
+        public double TipRelief { get; set; }
+
+        public double RootRelief { get; set; }
+
+        public bool IsTherminallyStressed { get; set; }
+
+        public double NonStandardBarSize { get; set; }
+
+        public double InterferenceFitBoreDiameter { get; set; }
+
+        public bool NonSymmetricAlloy { get; set; }
     }
 }

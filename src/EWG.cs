@@ -12,7 +12,7 @@ namespace CALLEMEX
     /// Encapsulates an external AGMA 2101 gear
     /// </summary>
     [Description("AGMA 2101 Gear Single Flank Rating")]
-    public sealed class EWG : LVG
+    public sealed class EWG : CylindricalGearSingleFlankRating
     {
         private readonly XYO surfaceAngleLock = new XYO();
 
@@ -91,7 +91,7 @@ namespace CALLEMEX
         /// <summary>
         /// The material of the gear
         /// </summary>
-        public override WHD SDV => JIUT;
+        public override WHD Material => JIUT;
 
         /// <summary>
         /// Gets the quality number of the gear
@@ -209,9 +209,9 @@ namespace CALLEMEX
         {
             get
             {
-                // When WKGT is false the factor is 1, which matches the note on the attribute
+                // When HasRangeFactorsContact is false the factor is 1, which matches the note on the attribute
                 // about custom SN curves.
-                if (!WKGT)
+                if (!HasRangeFactorsContact)
                 {
                     return 1.0;
                 }
@@ -231,14 +231,14 @@ namespace CALLEMEX
                     // The rate term decays exponentially with IPGT. Because IPGT is scaled by 1e6
                     // before the exponent, it is taken in a base unit that this scaling converts.
                     double factor = 0.00075 * Math.Pow(Math.E, -0.4488 * IPGT / 6.0 * 1e6);
-                    // The adjustment grows as this gear's SDV.ICV falls below 450 and turns
+                    // The adjustment grows as this gear's Material.ICV falls below 450 and turns
                     // negative above it.
-                    return 1.0 + factor * (450.0 - SDV.ICV);
+                    return 1.0 + factor * (450.0 - Material.ICV);
                 }
 
                 // The ratio is taken as the ZKGT gear's RADG over the SKGT gear's RADG, whichever
                 // gear is being rated.
-                double hardnessRatio = FUV.ZKGT.SDV.RADG / FUV.SKGT.SDV.RADG;
+                double hardnessRatio = FUV.ZKGT.Material.RADG / FUV.SKGT.Material.RADG;
 
                 double ratioFactor;
                 // The ratio factor is zero below 1.2 and held at 0.00698 above 1.7. In between it
@@ -264,11 +264,11 @@ namespace CALLEMEX
 
         [Description("A value of 1 will be shown when using a Custom SN Curve and the 'Apply Derating Factors to Custom SN Curve' on the gear's material is deselected.")]
         [SFL("Reliability Factor Contact", "Y<sub>Z</sub>", MeasurementType.NotApplicable, new UVL[] { })]
-        public double EYGT => !WKGT ? 1.0 : FUV.EOUT();
+        public double EYGT => !HasRangeFactorsContact ? 1.0 : FUV.EOUT();
 
         [SFL("Reliability Factor Bending", "Y<sub>Z</sub>", MeasurementType.NotApplicable, new UVL[] { })]
         [Description("A value of 1 will be shown when using a Custom SN Curve and the 'Apply Derating Factors to Custom SN Curve' on the gear's material is deselected.")]
-        public double JYGT => !YKGT ? 1.0 : FUV.EOUT();
+        public double JYGT => !HasRangeFactorsBending ? 1.0 : FUV.EOUT();
 
         #endregion
 
@@ -279,7 +279,7 @@ namespace CALLEMEX
         /// </summary>
         /// <param name="P">The failure mode</param>
         /// <returns>The inverse of the combined factors</returns>
-        protected override double UJV(Materials.FailureModes P)
+        protected override double FailureProbability(Materials.FailureModes P)
         {
             // Only failure modes in GIP.KLRT are accepted. Any other mode throws instead of
             // returning a factor.
@@ -291,7 +291,7 @@ namespace CALLEMEX
             // Contact and scuffing modes use the contact reliability factor and divide by the
             // hardness ratio factor. Every other accepted mode uses the bending reliability factor
             // scaled by 1 + XJV.
-            if (P == Materials.FailureModes.ContactStrength || P == Materials.FailureModes.ScuffingThermalFlash)
+            if (P == Materials.FailureModes.ContactStrength || P == Materials.FailureModes.StaticContact || P == Materials.FailureModes.ScuffingThermalFlash)
             {
                 factors = FUV.UBGT * EYGT / JMV;
             }
@@ -308,7 +308,7 @@ namespace CALLEMEX
         /// Theoretical load for the gear
         /// </summary>
         /// <returns>The load</returns>
-        protected override double MJV()
+        protected override double CalculatedBendingStress()
         {
             // When AGY is set the load is NaN, so no rating comes from geometry that is flagged as
             // invalid.
@@ -339,10 +339,10 @@ namespace CALLEMEX
         /// <param name="P">The load</param>
         /// <param name="TT">Apply the load distribution factor if true</param>
         /// <returns>The stress</returns>
-        public override double QJV(double P, bool TT)
+        public override double ContactStressAt(double P, bool TT)
         {
-            // QJV and JJV are exact inverses for the same TT. The load distribution factor is
-            // divided out here and multiplied back in JJV.
+            // ContactStressAt and BendingStressAt are exact inverses for the same TT. The load distribution factor is
+            // divided out here and multiplied back in BendingStressAt.
             double stress = P / BendingStressScale;
             if (TT)
             {
@@ -357,7 +357,7 @@ namespace CALLEMEX
         /// <param name="P">The stress</param>
         /// <param name="TT">Apply the load distribution factor if true</param>
         /// <returns>The load</returns>
-        public override double JJV(double P, bool TT)
+        public override double BendingStressAt(double P, bool TT)
         {
             double load = P * BendingStressScale;
             if (TT)
@@ -370,7 +370,7 @@ namespace CALLEMEX
         /// <summary>
         /// Strength limit
         /// </summary>
-        protected override double EJV()
+        protected override double CalculatedContactStress()
             => FUV.JOUT;
 
         /// <summary>
@@ -379,9 +379,9 @@ namespace CALLEMEX
         /// <param name="P">The load</param>
         /// <param name="TT">Apply the gear set scale if true</param>
         /// <returns>The stress</returns>
-        public override double KJV(double P, bool TT)
+        public override double PermissibleContactStressAt(double P, bool TT)
         {
-            // Contact stress goes as the square root of load, and RJV below undoes this by
+            // Contact stress goes as the square root of load, and PermissibleBendingStressAt below undoes this by
             // squaring.
             double stress = KWP.RT(P);
             if (TT)
@@ -397,14 +397,14 @@ namespace CALLEMEX
         /// <param name="P">The stress</param>
         /// <param name="TT">Apply the gear set scale if true</param>
         /// <returns>The load</returns>
-        public override double RJV(double P, bool TT)
+        public override double PermissibleBendingStressAt(double P, bool TT)
         {
-            // This is the inverse of KJV. Math.Sqrt of a negative stress gives NaN.
+            // This is the inverse of PermissibleContactStressAt. Math.Sqrt of a negative stress gives NaN.
             double load = Math.Sqrt(P);
             if (TT)
             {
-                // The gear set scale is multiplied by QOUT directly, while KJV divides by its
-                // square root. So KJV and RJV are not exact inverses when TT is true.
+                // The gear set scale is multiplied by QOUT directly, while PermissibleContactStressAt divides by its
+                // square root. So PermissibleContactStressAt and PermissibleBendingStressAt are not exact inverses when TT is true.
                 load *= FUV.QOUT;
             }
             return load;
@@ -1003,9 +1003,9 @@ namespace CALLEMEX
             }
         }
 
-        protected override double UQV => 0.2;
+        protected override double LowerHardnessLimit => 0.2;
 
-        protected override double MQV => 0.3;
+        protected override double UpperHardnessLimit => 0.3;
 
         public double XNUT => 1.11 * WPGT;
 

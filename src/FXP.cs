@@ -6,7 +6,7 @@ namespace CALLEMEX
     /// </summary>
     public sealed class FXP : CXP
     {
-        public FXP(KXP cyclesToFailure, double duration)
+        public FXP(DamageFunction cyclesToFailure, double duration)
             : base(cyclesToFailure, duration, safetyFactor => cyclesToFailure(true, 50.0))
         {
         }

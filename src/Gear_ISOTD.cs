@@ -104,7 +104,7 @@ namespace CALLEMEX
 
         public double OCV
         {
-            get { return flankAnalysis.SDV.OCV; }
+            get { return flankAnalysis.Material.OCV; }
         }
 
         #region Chordal Tooth Thickness in Transverse Section at the Diameter Corresponding to the Middle Between B and D

@@ -35,8 +35,8 @@ namespace CALLEMEX
         {
             get
             {
-                // A false YKGT or a NaN DJV yields 1 before any material check.
-                if (!YKGT)
+                // A false HasRangeFactorsBending or a NaN DJV yields 1 before any material check.
+                if (!HasRangeFactorsBending)
                     return 1;
                 if (double.IsNaN(DJV))
                     return 1;

@@ -24,6 +24,15 @@ namespace CALLEMEX
 
         public MeshSingleFlankRating Mesh { get => MeshRating; set => MeshRating = value; }
 
+        /// <summary>The gear's rating inputs (the readable rating's name for IKGT).</summary>
+        public QXG Properties { get => Gear; set => Gear = value; }
+
+        /// <summary>The rateable mesh holding the load case (the readable rating's name for PKGT).</summary>
+        public RXG Output { get => Rating; set => Rating = value; }
+
+        /// <summary>Angular speed of the gear.</summary>
+        public virtual double ToothPassingSpeed => RotationSpeed;
+
         public RXG PKGT { get => Rating; set => Rating = value; }
 
         public object Flank { get; set; }
@@ -34,9 +43,9 @@ namespace CALLEMEX
 
         public double TTO => RotationSpeed;
 
-        public virtual TTD ZGV => Other(ref inMaterial, () => BaseMaterial, null);
+        public virtual TTD ZGV => Other(ref inMaterial, () => GearMaterial, null);
 
-        public virtual GearMaterial BaseMaterial => Other(ref inMaterial, () => ZGV, null) as GearMaterial;
+        public virtual GearMaterial GearMaterial => Other(ref inMaterial, () => ZGV, null) as GearMaterial;
 
         public sealed override TTD Material => ZGV;
 
@@ -61,6 +70,15 @@ namespace CALLEMEX
         public virtual double GetSafetyFactor(FailureModes mode) => Other(ref inSafety, () => WGV(mode), double.NaN);
 
         public sealed override double SafetyFactor(FailureModes mode) => WGV(mode);
+
+        /// <summary>Safety factor of a mode, as the cylindrical ratings name it.</summary>
+        public virtual double FailureMargin(FailureModes mode) => WGV(mode);
+
+        /// <summary>Calculated stress of a mode, as the cylindrical ratings name it.</summary>
+        public virtual double StressFor(FailureModes mode) => LGV(mode);
+
+        /// <summary>Allowable stress of a mode: its static stress limit unless a rating gives another.</summary>
+        public virtual double AllowableStress(FailureModes mode) => GetStaticLimit(mode);
 
         public virtual double VGV(FailureModes mode) => GetStaticLimit(mode);
 
@@ -89,6 +107,9 @@ namespace CALLEMEX
         /// </summary>
         public virtual XIP SGV(FailureModes mode) => ZGV.SGV(mode, 1, 1);
 
+        /// <summary>S-N curve of the flank, as the cylindrical ratings name it.</summary>
+        public virtual XIP FailureTimeData(FailureModes mode) => SGV(mode);
+
         public sealed override XIP SNCurve(FailureModes mode) => SGV(mode);
 
         /// <summary>
@@ -105,7 +126,16 @@ namespace CALLEMEX
         /// <summary>
         /// Reliability at a safety factor; NaN where the rating defines no reliability curve.
         /// </summary>
-        protected virtual double GetReliability(FailureModes mode, double safetyFactor) => double.NaN;
+        protected virtual double GetReliability(FailureModes mode, double safetyFactor) => FailureProbabilityForTypicalApplication(mode, safetyFactor);
+
+        /// <summary>Reliability at a safety factor, as the cylindrical ratings name it.</summary>
+        public virtual double RideReliability(FailureModes mode, double safetyFactor) => GetReliability(mode, safetyFactor);
+
+        /// <summary>
+        /// Reliability of a typical application at a safety factor; NaN where the rating defines
+        /// no reliability curve.
+        /// </summary>
+        protected virtual double FailureProbabilityForTypicalApplication(FailureModes mode, double safetyFactor) => double.NaN;
 
         public virtual CIP HEO(FailureModes mode, ZQG options, bool extended = true) => SafetyFactorItem(mode, options, extended);
 

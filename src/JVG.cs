@@ -200,6 +200,7 @@ namespace CALLEMEX
             factors.WPGT = gear.VNFT.WPGT;
             factors.YHUT = OverridableBase<double>.TGUG((OverridableBase<double>)gear.VNFT.YHUT);
             factors.JTUT = gear.VNFT.JTUT;
+            factors.PermissibleLinearWear = OverridableBase<double>.TGUG((OverridableBase<double>)gear.RGUT);
             factors.TZO = pair.PT.SMUT((JCU)gear);
             factors.TTO = pair.PT.KGRT(flank);
             factors.AMUT = System.Math.Abs(flank.QTRT);

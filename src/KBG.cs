@@ -197,7 +197,7 @@ namespace CALLEMEX
                 double cube = Math.Pow(Math.Cos(ZKGT.MBO), 3);
                 var stiffness = new SBG(AGY,
                     ZKGT.QHTT / cube, SKGT.QHTT / cube, ZKGT.WHUT, SKGT.WHUT, ZKGT.MBO,
-                ZKGT.JBO, SKGT.JBO, ZKGT.CSUT, SKGT.CSUT, ZKGT.SDV.ELO, SKGT.SDV.ELO, materialValue);
+                ZKGT.JBO, SKGT.JBO, ZKGT.CSUT, SKGT.CSUT, ZKGT.Material.ELO, SKGT.Material.ELO, materialValue);
 
                 return stiffness;
             }
@@ -301,7 +301,7 @@ namespace CALLEMEX
                 var wheelAllowance = SKGT.TNGT;
                 // Gears sharing a material use the wheel allowance alone. Different materials use
                 // the mean of both.
-                if (ZKGT.SDV == SKGT.SDV)
+                if (ZKGT.Material == SKGT.Material)
                 {
                     return wheelAllowance;
                 }
@@ -939,7 +939,7 @@ namespace CALLEMEX
         [SFL("Allowable Stress Number (Contact)", "&sigma;<sub>H lim</sub>", UVL.P)]
         public double JGMT
         {
-            get { return Math.Min(ZKGT.SDV.OJV, SKGT.SDV.OJV); }
+            get { return Math.Min(ZKGT.Material.OJV, SKGT.Material.OJV); }
         }
 
         public double QGMT
@@ -1000,7 +1000,7 @@ namespace CALLEMEX
         {
             get
             {
-                return Math.Min(ZKGT.SDV.RADG, SKGT.SDV.RADG);
+                return Math.Min(ZKGT.Material.RADG, SKGT.Material.RADG);
             }
         }
 
@@ -1008,7 +1008,7 @@ namespace CALLEMEX
         {
             get
             {
-                if (ZKGT.SDV.RADG < SKGT.SDV.RADG)
+                if (ZKGT.Material.RADG < SKGT.Material.RADG)
                 {
                     return ZKGT;
                 }
@@ -1199,7 +1199,7 @@ namespace CALLEMEX
             get
             {
                 var pinionRelief = ZKGT.FHMT;
-                if (ZKGT.SDV == SKGT.SDV)
+                if (ZKGT.Material == SKGT.Material)
                 {
                     return pinionRelief;
                 }
@@ -1570,7 +1570,7 @@ namespace CALLEMEX
 
         public double CDMT(double P)
         {
-            return new BJN(ZKGT.SDV.ELO, ZKGT.SDV.DWHT, SKGT.SDV.ELO, SKGT.SDV.DWHT).DG(HLUT, 1, PUUT(P), NUUT(P));
+            return new BJN(ZKGT.Material.ELO, ZKGT.Material.DWHT, SKGT.Material.ELO, SKGT.Material.DWHT).DG(HLUT, 1, PUUT(P), NUUT(P));
         }
 
         [SFL("Optimal Tip Relief - Part 1", "C<sub>eff</sub>", UVL.L)]

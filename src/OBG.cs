@@ -25,20 +25,31 @@ namespace CALLEMEX
 		// equivalent roughness R_zH of the mesh (3..16 um).
 		protected override double NKV()
 		{
-			double hardness = SDV.RADG;
-			if (!(hardness < FUV.OTGT(this).SDV.RADG))
+			double hardness = Material.RADG;
+			if (!(hardness < FUV.OTGT(this).Material.RADG))
 				return 1;
 			hardness = Math.Max(130, Math.Min(470, hardness));
 			double roughness = Math.Max(3, Math.Min(16, FUV.GJMT * 1e6));
 			return (1.2 - (hardness - 130) / 1700) * Math.Pow(3 / roughness, 0.15);
 		}
 
-		// Z_L Z_V Z_R Z_W Z_X for contact, Y_δrelT Y_RrelT Y_X for bending (ISO 6336-2, -3:2006).
-		protected override double UJV(FailureModes P)
+		// The derating of the material's curve: at its knee the reference values Z_L Z_V Z_R Z_W Z_X
+		// (contact), Y_δrelT Y_RrelT Y_X (bending); over its static region the static values; the
+		// curve takes them log-log in between, as each factor is taken at the flank's cycles
+		// (ISO 6336-2, -3:2006).
+		protected override double FailureProbability(FailureModes P)
 		{
-			return P == FailureModes.ContactStrength || P == FailureModes.ContactFatigue
-				? BCDT * JHMT * OKV * DFDT * GQV
-				: ISUT * XPGT * PSUT;
+			switch (P)
+			{
+				case FailureModes.ContactStrength:
+					return GHMT * EHMT * UHMT * DFDT * KHMT;
+				case FailureModes.StaticContact:
+					return THMT * DHMT * MHMT * DFDT * RHMT;
+				case FailureModes.StaticBending:
+					return ARV * BSUT * SSUT;
+				default:
+					return OSUT * YSUT * ZSUT;
+			}
 		}
 
 		// Y_B (ISO 6336-3:2006): 1.6 ln(2.242 h/s_R) for external gears with s_R/h below 1.2,

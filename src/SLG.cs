@@ -317,7 +317,7 @@ namespace CALLEMEX
             {
                 // Centrifugal stress grows with the square of the rim speed VFUT and is scaled by
                 // the ratio of mean rim radius to rim thickness.
-                return KWP.RT(this.VFUT) * this.WCUT.SDV.GWHT * (this.WCUT.DTUT + 0.5d * this.XHTT) / this.WCUT.DTUT;
+                return KWP.RT(this.VFUT) * this.WCUT.Material.GWHT * (this.WCUT.DTUT + 0.5d * this.XHTT) / this.WCUT.DTUT;
             }
         }
         public double XHTT

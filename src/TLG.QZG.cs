@@ -43,15 +43,15 @@ namespace CALLEMEX
             $"{JMV.ZT(CoefficientOfFrictionCalculationMethod.ISO14179Part2MartinsModification)} is not valid for {{0}}. Empirical load dependent lubricant parameter is only suitable for {JMV.ZT(ISOLubricantType.Mineral)} and {JMV.ZT(ISOLubricantType.PolyaGlycol)}. Analysis will be run using XL = 1.";
         
         [CALLEMEX.Utility.Property.NamedObjectListAttribute(@"Gear Single Flank Ratings")]
-        public System.Collections.Generic.IReadOnlyList<CALLEMEX.LVG> GCGT { get { return DCGT<CALLEMEX.LVG>(); } }
-        public new CALLEMEX.LVG ZKGT
+        public System.Collections.Generic.IReadOnlyList<CALLEMEX.CylindricalGearSingleFlankRating> GCGT { get { return DCGT<CALLEMEX.CylindricalGearSingleFlankRating>(); } }
+        public new CALLEMEX.CylindricalGearSingleFlankRating ZKGT
         {
-            get { return (CALLEMEX.LVG)(base.ZKGT); }
+            get { return (CALLEMEX.CylindricalGearSingleFlankRating)(base.ZKGT); }
             set { base.ZKGT = value; }
         }
-        public new CALLEMEX.LVG SKGT
+        public new CALLEMEX.CylindricalGearSingleFlankRating SKGT
         {
-            get { return (CALLEMEX.LVG)(base.SKGT); }
+            get { return (CALLEMEX.CylindricalGearSingleFlankRating)(base.SKGT); }
             set { base.SKGT = value; }
         }
         public new CALLEMEX.BLG PKGT
@@ -64,7 +64,7 @@ namespace CALLEMEX
         /// that is not that exact object falls through to the second rating, including null and
         /// unrelated designs.
         /// </summary>
-        public CALLEMEX.LVG SGUT(CALLEMEX.DLG P) { var design = P; return ((object)design == (object)ZKGT.IKGT) ? (ZKGT) : (SKGT); }
+        public CALLEMEX.CylindricalGearSingleFlankRating SGUT(CALLEMEX.DLG P) { var design = P; return ((object)design == (object)ZKGT.IKGT) ? (ZKGT) : (SKGT); }
         
         /// <summary>
         /// Load Case
@@ -291,7 +291,7 @@ namespace CALLEMEX
         {
             // The 1/π-style constant XBP.FT and Poisson terms KWP.RT feed the elasticity factor
             // from both gears' materials. This is consistent with the reduced modulus ZDUT below.
-            get { return System.Math.Sqrt(1 / (XBP.FT * (((1 - CALLEMEX.KWP.RT(ZKGT.SDV.DWHT))) / ZKGT.SDV.ELO + ((1 - CALLEMEX.KWP.RT(SKGT.SDV.DWHT))) / SKGT.SDV.ELO))); }
+            get { return System.Math.Sqrt(1 / (XBP.FT * (((1 - CALLEMEX.KWP.RT(ZKGT.Material.DWHT))) / ZKGT.Material.ELO + ((1 - CALLEMEX.KWP.RT(SKGT.Material.DWHT))) / SKGT.Material.ELO))); }
         }
         /// <summary>
         /// FlashTemperaturSlidingSpeed
@@ -438,8 +438,8 @@ namespace CALLEMEX
         {
             get
             {
-                var pinionCompliance = (1 - CALLEMEX.KWP.RT(ZKGT.SDV.DWHT)) / ZKGT.SDV.ELO;
-                var wheelCompliance = (1 - CALLEMEX.KWP.RT(SKGT.SDV.DWHT)) / SKGT.SDV.ELO;
+                var pinionCompliance = (1 - CALLEMEX.KWP.RT(ZKGT.Material.DWHT)) / ZKGT.Material.ELO;
+                var wheelCompliance = (1 - CALLEMEX.KWP.RT(SKGT.Material.DWHT)) / SKGT.Material.ELO;
                 var modulus = 2 / (pinionCompliance + wheelCompliance);
                 return modulus;
             }

@@ -11,6 +11,25 @@ namespace CALLEMEX
 {
     public abstract partial class TLG
     {
+        // The readable names of the rating (CylindricalMesh).
+        public BLG Properties => PKGT;
+
+        public CylindricalGearSingleFlankRating Pinion => ZKGT;
+
+        public CylindricalGearSingleFlankRating Wheel => SKGT;
+
+        /// <summary>Source of the face load factor, which the tooth root stresses come from.</summary>
+        public string FaceLoadingModel => TRV;
+
+        /// <summary>A mesh whose teeth come into contact: a positive transverse contact ratio.</summary>
+        public bool IsValid => FYGT > 0;
+
+        /// <summary>Roll distance of the pinion at a position on the line of action (given as its own).</summary>
+        public double PsiEnd(double position) => position;
+
+        /// <summary>Roll distance of the wheel at a position on the line of action given as the pinion's.</summary>
+        public double PsiStart(double position) => NUUT(position);
+
         /// <summary>
         /// Flash temperature at a line-of-action position. The optional arguments let callers
         /// override inputs.

@@ -13,7 +13,7 @@ using System.Xml;
 namespace CALLEMEX
 {
     [Description("Cylindrical Gear Material")]
-    public abstract class WHD : TTD, PTW
+    public abstract class WHD : GearMaterial, PTW
     {
 		public const string ACD = "Used in MASTA's scuffing rating calculations";
 
@@ -60,6 +60,56 @@ namespace CALLEMEX
 
         [BJV("WeldingFactor")]
         private Overridable<double> weldingFactor = new Overridable<double>(1);
+        #endregion
+
+        #region The readable names of the rating (CylindricalGearMaterial)
+
+        /// <summary>
+        /// The S-N curve of a mode with its endurance end scaled by one factor and its static end by
+        /// another (the readable name of SGV).
+        /// </summary>
+        public XIP FailureTimeData(Materials.FailureModes mode, double enduranceFactor, double staticFactor) => SGV(mode, enduranceFactor, staticFactor);
+
+        public double SigmaHlim => OJV;
+
+        public double SigmaFE => VJV;
+
+        public double BendingStressAllowableStrengthCurveRemoteEnd => KGUT;
+
+        /// <summary>Knee of the contact curve (N_C), where it reaches the endurance limit.</summary>
+        public double NCref => ECV(Materials.FailureModes.ContactStrength);
+
+        /// <summary>Knee of the bending curve.</summary>
+        public double FXref => ECV(Materials.FailureModes.BendingStrength);
+
+        /// <summary>
+        /// Life factor at the given cycles: the curve's allowable stress there over that at its knee
+        /// (Z_NT, Y_NT of ISO 6336-2, -3).
+        /// </summary>
+        public double StressLifeFactor(double cycles, Materials.FailureModes mode)
+        {
+            var curve = SGV(mode);
+            return curve.JPDG(cycles) / curve.JPDG(ECV(mode));
+        }
+
+        /// <summary>
+        /// A plastic has contact fatigue data where VDI 2736-2 or the user gives a flank curve; a
+        /// metal always has.
+        /// </summary>
+        public bool HasContactFatigueData => !(this is GSG plastic) || !new PlasticMaterialSpecification(plastic).IsFlankCurveUnavailable;
+
+        /// <summary>A plastic has no static contact strength; a metal's is its curve's static region.</summary>
+        public bool HasContactStaticData => !(this is GSG);
+
+        public bool IsCastIron => HFV;
+
+        public bool IsStructuralSteel => TFV;
+
+        /// <summary>No material of the program holds the hardness-dependent cast iron calculation.</summary>
+        public bool HasComplexCastIronCalc => false;
+
+        public double ReferenceHardness => RADG;
+
         #endregion
 
         #region Abstract members

@@ -128,6 +128,23 @@ namespace CALLEMEX
             return loadingRateFactor + (temperatureFactor - loadingRateFactor) * t;
         }
 
+        /// <summary>The allowable stress after the given cycles (the readable name of JPDG).</summary>
+        public double StressAtCycles(double cycles) => JPDG(cycles);
+
+        /// <summary>The stress of the static region (the readable name of NXMT).</summary>
+        public double StaticStress => NXMT;
+
+        /// <summary>
+        /// Damage of the given load cycles at a stress (Miner): the cycles over the cycles the curve
+        /// allows at that stress; none below the endurance stress. Whole counts every cycle; else
+        /// only those beyond the static region, which the static check rates.
+        /// </summary>
+        public double Damage(double stress, double cycles, bool whole)
+        {
+            double allowed = PPDG(stress);
+            return (whole ? cycles : Math.Max(0.0, cycles - KPDG)) / allowed;
+        }
+
         public XIP AFL() => new XIP(UPDG);
 
         public bool AOO(XIP P) => P != null && P.AWY == AWY && UPDG.Zip(P.UPDG, (a, b) => XBP.UD(a.QOA, b.QOA) && XBP.UD(a.ROA, b.ROA)).All(x => x);

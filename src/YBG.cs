@@ -16,7 +16,7 @@ namespace CALLEMEX
     /// describe a specific rating method.
     /// </summary>
     [Description("ISO 6336 Abstract Gear Single Flank Rating")]
-    public abstract class YBG : LVG
+    public abstract class YBG : CylindricalGearSingleFlankRating
     {
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace CALLEMEX
 
         #region computes
 
-        protected override double EJV()
+        protected override double CalculatedContactStress()
         {
             // Returns 0 without evaluating the square-root factors, so a zero OJMT yields 0 even
             // if those factors would be NaN.
@@ -75,14 +75,14 @@ namespace CALLEMEX
             get { return Math.Sqrt(FUV.DRV * FUV.MRV); }
         }
 
-        public override double RJV(double P, bool TT)
+        public override double PermissibleBendingStressAt(double P, bool TT)
         {
             double GT = Math.Sqrt(P) * FUV.VJMT * IKV;
             if (TT) GT *= MJMT;
             return GT;
         }
 
-        public override double KJV(double P, bool TT)
+        public override double PermissibleContactStressAt(double P, bool TT)
         {
             double GT = KWP.RT(P / FUV.VJMT / IKV);
             if (TT) GT /= KWP.RT(MJMT);
@@ -106,16 +106,16 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// QJV undoes JJV: QJV(JJV(P, TT), TT) == P when HKV, CIUT and, with TT, FIUT are nonzero.
+        /// ContactStressAt undoes BendingStressAt: ContactStressAt(BendingStressAt(P, TT), TT) == P when HKV, CIUT and, with TT, FIUT are nonzero.
         /// </summary>
-        public override double JJV(double P, bool TT)
+        public override double BendingStressAt(double P, bool TT)
         {
             double GT = P * HKV * CIUT;
             if (TT) GT *= FIUT;
             return GT;
         }
 
-        public override double QJV(double P, bool TT)
+        public override double ContactStressAt(double P, bool TT)
         {
             double GT = P / HKV / CIUT;
             if (TT) GT /= FIUT;
@@ -223,12 +223,12 @@ namespace CALLEMEX
             }
         }
 
-        protected override double UQV
+        protected override double LowerHardnessLimit
         {
             get { return 0.1; }
         }
 
-        protected override double MQV
+        protected override double UpperHardnessLimit
         {
             get { return 0.2; }
         }

@@ -220,7 +220,7 @@ namespace CALLEMEX
 				double value = hasToothLoad ? double.NaN : 0;
 				// Unloaded gives a value of 0 and a factor of 1. Loaded gives NaN for both.
 				double factor = hasToothLoad ? double.NaN : 1;
-				result = new CAP(new CXP.KXP((loaded, x) => value), GUV(mode == FailureModes.Contact ? FailureModes.StaticContact : FailureModes.StaticBending, hasToothLoad), HTO, new Func<double, double>(x => factor));
+				result = new CAP(new CXP.DamageFunction((loaded, x) => value), GUV(mode == FailureModes.Contact ? FailureModes.StaticContact : FailureModes.StaticBending, hasToothLoad), HTO, new Func<double, double>(x => factor));
 			}
 			else
 				result = new CIP();

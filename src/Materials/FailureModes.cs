@@ -93,12 +93,8 @@ namespace CALLEMEX.Materials
         TipRootBendingSheet,
         TipRootBendingSheetDamageLaw,
         TipRootBendingSheetOverload,
-        ToothContact,
-        ToothContactStatic,
         ToothFlankFracture,
         ToothInteriorFatigueFracture,
-        ToothRootBendingFatigue,
-        ToothRootBendingStatic,
         TransmissionError,
         Wear,
         WearMild,
@@ -124,6 +120,10 @@ namespace CALLEMEX.Materials
         [Description("StaticContact")] ContactUltimate = StaticContact,
         [Description("StaticContact")] StaticFlankPitting = StaticContact,
         [Description("StaticContact")] PittingStatic = StaticContact,
+        [Description("Contact")] ToothContact = Contact,
+        [Description("StaticContact")] ToothContactStatic = StaticContact,
+        [Description("Bending")] ToothRootBendingFatigue = Bending,
+        [Description("StaticBending")] ToothRootBendingStatic = StaticBending,
         // The ISO 10300-3 root bending safety factor (UNG S_F) asks its rating (WPG) for Bending.
         [Description("Bending")] Bending_Root = Bending,
     }

@@ -12,7 +12,7 @@ namespace CALLEMEX.Gears.RatingVDI2736 {
 /// σ_H = Z_E·Z_H·Z_ε·Z_β·√(K_H·F_t/(b·d_1)·(u+1)/u).
 /// </summary>
 [Description( "Plastic VDI 2736 Gear Single Flank Rating" )]
-public abstract class PlasticVDI2736GearSingleFlankRating : LVG
+public abstract class PlasticVDI2736GearSingleFlankRating : CylindricalGearSingleFlankRating
 {
 	protected PlasticVDI2736GearSingleFlankRating(
 		DLG gear,
@@ -40,7 +40,7 @@ public abstract class PlasticVDI2736GearSingleFlankRating : LVG
 	/// <summary>
 	/// The plastic material as its S-N curves are read; null for a metal gear.
 	/// </summary>
-	public new PlasticMaterialSpecification Material {
+	public PlasticMaterialSpecification PlasticMaterial {
 		get {
 			GSG plastic = ( IKGT as LYG )?.XYUT;
 			return plastic == null ? null : new PlasticMaterialSpecification( plastic );
@@ -50,7 +50,7 @@ public abstract class PlasticVDI2736GearSingleFlankRating : LVG
 	/// <summary>
 	/// The plastic material of a plastic gear; the ISO (else AGMA) material of a metal gear.
 	/// </summary>
-	public override WHD SDV {
+	public override WHD Material {
 		get {
 			if ( IKGT is VDI2736MetalGear metal ) {
 				return (WHD) metal.SecondaryRating ?? metal.PrimaryRating;
@@ -123,16 +123,16 @@ public abstract class PlasticVDI2736GearSingleFlankRating : LVG
 	/// </summary>
 	[PropertyMetadata( "Plastic SN Curve for the Specified Operating Conditions" )]
 	public PlasticSNCurveForTheSpecifiedOperatingConditions PlasticSNCurve =>
-		Material == null ? null : new PlasticSNCurveForTheSpecifiedOperatingConditions( this, FUV );
+		PlasticMaterial == null ? null : new PlasticSNCurveForTheSpecifiedOperatingConditions( this, FUV );
 
 	/// <summary>
 	/// A plastic gear's S_H = σ_H,lim/σ_H and S_F = σ_F,lim/σ_F, the limits read off its S-N curves
 	/// at the flank and root temperatures (VDI 2736-2); a metal gear is rated as its ISO material.
 	/// </summary>
-	public override double WGV( FailureModes mode ) {
+	public override double FailureMargin( FailureModes mode ) {
 		PlasticSNCurveForTheSpecifiedOperatingConditions curve = PlasticSNCurve;
 		if ( curve == null || ( mode != FailureModes.Contact && mode != FailureModes.Bending ) ) {
-			return base.WGV( mode );
+			return base.FailureMargin( mode );
 		}
 		return mode == FailureModes.Contact ? curve.ASNcontact / FlankPressure : curve.NSN / ToothRootStress;
 	}
@@ -223,30 +223,30 @@ public abstract class PlasticVDI2736GearSingleFlankRating : LVG
 	}
 
 	[PropertyMetadata( "Tooth Root Stress", "&sigma;<sub>F</sub>", MeasurementType.Stress )]
-	public double ToothRootStress => QJV( FUV.KDUT, true );
+	public double ToothRootStress => ContactStressAt( FUV.KDUT, true );
 
 	[PropertyMetadata( "Flank Pressure", "&sigma;<sub>H</sub>", MeasurementType.Stress )]
-	public double FlankPressure => KJV( FUV.KDUT, true );
+	public double FlankPressure => PermissibleContactStressAt( FUV.KDUT, true );
 
-	public override double QJV( double load, bool applyFactor ) =>
+	public override double ContactStressAt( double load, bool applyFactor ) =>
 		load * BendingStressScale * ( applyFactor ? FUV.FactorForToothRootLoad : 1.0 );
 
-	public override double JJV( double stress, bool applyFactor ) =>
+	public override double BendingStressAt( double stress, bool applyFactor ) =>
 		stress / BendingStressScale / ( applyFactor ? FUV.FactorForToothRootLoad : 1.0 );
 
-	public override double KJV( double load, bool applyFactor ) =>
+	public override double PermissibleContactStressAt( double load, bool applyFactor ) =>
 		ContactStressScale * Math.Sqrt( load * ( applyFactor ? FUV.FactorForToothFlankLoading : 1.0 ) );
 
-	public override double RJV( double stress, bool applyFactor ) {
+	public override double PermissibleBendingStressAt( double stress, bool applyFactor ) {
 		double root = stress / ContactStressScale;
 		return root * root / ( applyFactor ? FUV.FactorForToothFlankLoading : 1.0 );
 	}
 
-	protected override double MJV() => ToothRootStress;
+	protected override double CalculatedBendingStress() => ToothRootStress;
 
-	protected override double EJV() => FlankPressure;
+	protected override double CalculatedContactStress() => FlankPressure;
 
-	public override double LGV( FailureModes mode ) {
+	public override double StressFor( FailureModes mode ) {
 		switch ( mode ) {
 			case FailureModes.Pitting:
 			case FailureModes.Contact:
@@ -256,7 +256,7 @@ public abstract class PlasticVDI2736GearSingleFlankRating : LVG
 			case FailureModes.Bending:
 				return ToothRootStress;
 			default:
-				return double.NaN;
+				return base.StressFor( mode );
 		}
 	}
 
@@ -264,13 +264,13 @@ public abstract class PlasticVDI2736GearSingleFlankRating : LVG
 	/// VDI 2736 reads the permissible stresses straight off the material's curves for the flank
 	/// or root temperature and the lubricant, so no derating factor applies on top of them.
 	/// </summary>
-	protected override double UJV( FailureModes mode ) => 1.0;
+	protected override double FailureProbability( FailureModes mode ) => 1.0;
 
 	/// <summary>
 	/// The hardness limits of the cast iron welding factor have no meaning for plastic gears.
 	/// </summary>
-	protected override double UQV => double.NaN;
+	protected override double LowerHardnessLimit => double.NaN;
 
-	protected override double MQV => double.NaN;
+	protected override double UpperHardnessLimit => double.NaN;
 }
 }

@@ -457,7 +457,7 @@ public sealed class PlasticSNCurveForTheSpecifiedOperatingConditions : PlasticSN
 		GearRating = gearRating;
 		MeshRating = meshRating;
 		// CurveMaterial is only set here, so assigning GearRating later does not change it.
-		CurveMaterial = GearRating.Material;
+		CurveMaterial = GearRating.PlasticMaterial;
 	}
 
 	public PlasticVDI2736GearSingleFlankRating GearRating {
@@ -484,12 +484,12 @@ public sealed class PlasticSNCurveForTheSpecifiedOperatingConditions : PlasticSN
 	/// These members, and Mesh below, need GearRating to be set. The parameterless constructor
 	/// leaves it null.
 	/// </summary>
-	public PlasticMaterialSpecification Material => GearRating.Material;
+	public PlasticMaterialSpecification Material => GearRating.PlasticMaterial;
 
 	/// <summary>
 	/// Needs MetalPlasticGearRating to be assigned first. No constructor shown here sets it.
 	/// </summary>
-	public PlasticMaterialSpecification MetalPlasticGearMaterial => MetalPlasticGearRating.Material;
+	public PlasticMaterialSpecification MetalPlasticGearMaterial => MetalPlasticGearRating.PlasticMaterial;
 
 	public PlasticVDI2736AbstractRateableMesh Mesh => GearRating.Mesh;
 
@@ -745,7 +745,7 @@ public sealed class ISO63362019GearSingleFlankRating : OBG
 
 	double FaceContactRatio => Mesh.FYGT + Mesh.EDUT;
 
-	double SurfaceHardness => SDV.VADG;
+	double SurfaceHardness => Material.VADG;
 
 	double GetCriterionBLengthOfContactFactor( double ratingMinimumSafetyFactor ) {
 

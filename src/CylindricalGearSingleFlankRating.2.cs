@@ -12,10 +12,9 @@ namespace CALLEMEX
     /// builder copied in; the geometry of the involute is worked out from them here, and each
     /// standard supplies its stresses, permissible stresses and factors.
     /// </summary>
-    [Description("Cylindrical Gear Single Flank Rating")]
-    public abstract class LVG : JFG
+    public abstract partial class CylindricalGearSingleFlankRating
     {
-        protected LVG(DLG gear, TLG mesh) : base(gear, mesh) { }
+        
 
         public new DLG IKGT { get => (DLG)base.IKGT; set => base.IKGT = value; }
 
@@ -23,35 +22,17 @@ namespace CALLEMEX
 
         public new BLG PKGT { get => (BLG)base.PKGT; set => base.PKGT = value; }
 
-        /// <summary>Material of the gear.</summary>
-        public abstract WHD SDV { get; }
 
-        public override TTD ZGV => SDV;
+        public override TTD ZGV => Material;
 
-        /// <summary>The inverse of the combined derating factors of a failure mode.</summary>
-        protected abstract double UJV(FailureModes mode);
 
-        /// <summary>Calculated tooth root stress σF (the ISO ratings: σF0 KA KV KFβ KFα).</summary>
-        protected abstract double MJV();
 
-        /// <summary>Calculated contact stress σH (the ISO ratings: ZB,D σH0 √(KA KV KHβ KHα)).</summary>
-        protected abstract double EJV();
 
-        /// <summary>Bending stress from a load, with or without the load distribution factor.</summary>
-        public abstract double QJV(double load, bool applyFactor);
 
-        /// <summary>Load from a bending stress; the inverse of QJV.</summary>
-        public abstract double JJV(double stress, bool applyFactor);
 
-        /// <summary>Contact stress from a load, with or without the gear set scale.</summary>
-        public abstract double KJV(double load, bool applyFactor);
 
-        /// <summary>Load from a contact stress; the inverse of KJV.</summary>
-        public abstract double RJV(double stress, bool applyFactor);
 
-        protected abstract double UQV { get; }
 
-        protected abstract double MQV { get; }
 
         /// <summary>Tooth thickness at the critical section.</summary>
         public virtual double TJV => IKGT.TJV;
@@ -174,66 +155,57 @@ namespace CALLEMEX
         public bool HGUT => ZTUT.KD("ltca");
 
         /// <summary>Load cycles of the flank.</summary>
-        public double OKGT => Cycles;
+        public double LimitNumberOfCycles => Cycles;
+
+        public double OKGT => LimitNumberOfCycles;
+
+        /// <summary>Duration of the load case.</summary>
+        public double EffectiveOperatingTime => Output.EffectiveOperatingTime;
 
         /// <summary>Whether the derating factors apply to the material's contact curve.</summary>
-        public bool WKGT => SDV.WKGT;
+        public bool HasRangeFactorsContact => Material.WKGT;
 
         /// <summary>Whether the derating factors apply to the material's bending curve.</summary>
-        public bool YKGT => SDV.YKGT;
+        public bool HasRangeFactorsBending => Material.YKGT;
 
         /// <summary>Allowable stress number (contact) of the material.</summary>
-        public double OJV => SDV.OJV;
+        public double OJV => Material.OJV;
 
         /// <summary>Allowable stress number (bending) of the material.</summary>
-        public double VJV => SDV.VJV;
+        public double VJV => Material.VJV;
 
-        /// <summary>Calculated stress of a mode: σH for the contact modes, σF for the bending modes.</summary>
-        public override double LGV(FailureModes mode) =>
-            mode == FailureModes.Contact || mode == FailureModes.StaticContact ? EJV()
-            : mode == FailureModes.Bending || mode == FailureModes.StaticBending ? MJV() : base.LGV(mode);
+        /// <summary>Calculated stress of a mode (the first-commit StressFor).</summary>
+        public override double LGV(FailureModes mode) => StressFor(mode);
 
-        /// <summary>Fatigue safety factors S_H = σHG / σH and S_F = σFG / σF (ISO 6336-2, -3).</summary>
-        public override double WGV(FailureModes mode) =>
-            mode == FailureModes.Contact ? IJV / LGV(mode) : mode == FailureModes.Bending ? PJV / LGV(mode) : base.WGV(mode);
+        /// <summary>Safety factor of a mode (the first-commit FailureMargin).</summary>
+        public override double WGV(FailureModes mode) => FailureMargin(mode);
 
-        [SFL("Calculated Contact Stress", "&sigma;<sub>H</sub>", MeasurementType.Stress)]
-        public double ContactStress => LGV(FailureModes.Contact);
+        /// <summary>S-N curve of the flank (the first-commit FailureTimeData).</summary>
+        public override XIP SGV(FailureModes mode) => FailureTimeData(mode);
 
-        [SFL("Tooth Root Stress", "&sigma;<sub>F</sub>", MeasurementType.Stress)]
-        public double BendingStress => LGV(FailureModes.Bending);
+        /// <summary>Pitting stress limit σHG: the flank's derated curve at its load cycles.</summary>
+        public double IJV => PittingStressLimit;
 
-        [SFL("Contact Safety Factor for Fatigue", "S<sub>H</sub>", MeasurementType.SafetyFactor)]
-        public double ContactSafetyFactor => WGV(FailureModes.Contact);
-
-        [SFL("Bending Safety Factor for Fatigue", "S<sub>F</sub>", MeasurementType.SafetyFactor)]
-        public double BendingSafetyFactor => WGV(FailureModes.Bending);
-
-        /// <summary>Permissible contact stress: allowable stress number times life factor, derated.</summary>
-        [SFL("Pitting Stress Limit", "&sigma;<sub>HG</sub>", MeasurementType.Stress)]
-        public double IJV => OJV * YJV * UJV(FailureModes.ContactStrength);
-
-        /// <summary>Permissible bending stress: allowable stress number times life factor, derated.</summary>
-        [SFL("Tooth Root Stress Limit", "&sigma;<sub>FG</sub>", MeasurementType.Stress)]
-        public double PJV => VJV * SJV * UJV(FailureModes.BendingStrength);
+        /// <summary>Tooth root stress limit σFG: the flank's derated curve at its load cycles.</summary>
+        public double PJV => BendingStressLimit;
 
         /// <summary>Life factor for contact stress at the flank's load cycles.</summary>
         public virtual double YJV => LifeFactor(FailureModes.ContactStrength, OKGT);
 
         /// <summary>Life factor for static contact stress.</summary>
-        public virtual double BJV => LifeFactor(FailureModes.ContactStrength, SDV.XXMT(FailureModes.ContactStrength));
+        public virtual double BJV => LifeFactor(FailureModes.ContactStrength, Material.XXMT(FailureModes.ContactStrength));
 
         /// <summary>Life factor for reference contact stress.</summary>
-        public virtual double ZJV => LifeFactor(FailureModes.ContactStrength, SDV.ECV(FailureModes.ContactStrength));
+        public virtual double ZJV => LifeFactor(FailureModes.ContactStrength, Material.ECV(FailureModes.ContactStrength));
 
         /// <summary>Life factor for bending stress at the flank's load cycles.</summary>
         public virtual double SJV => LifeFactor(FailureModes.BendingStrength, OKGT);
 
         /// <summary>Life factor for static bending stress.</summary>
-        public virtual double HQV => LifeFactor(FailureModes.BendingStrength, SDV.XXMT(FailureModes.BendingStrength));
+        public virtual double HQV => LifeFactor(FailureModes.BendingStrength, Material.XXMT(FailureModes.BendingStrength));
 
         /// <summary>Life factor for reference bending stress.</summary>
-        public virtual double TQV => LifeFactor(FailureModes.BendingStrength, SDV.ECV(FailureModes.BendingStrength));
+        public virtual double TQV => LifeFactor(FailureModes.BendingStrength, Material.ECV(FailureModes.BendingStrength));
 
         /// <summary>Shot peening benefit on the bending strength; none unless the rating has one.</summary>
         public virtual double XJV => 0;
@@ -253,8 +225,8 @@ namespace CALLEMEX
         /// </summary>
         protected double LifeFactor(FailureModes mode, double cycles)
         {
-            var curve = SDV.SGV(CurveMode(mode));
-            return curve.JPDG(cycles) / curve.JPDG(SDV.ECV(CurveMode(mode)));
+            var curve = Material.SGV(CurveMode(mode));
+            return curve.JPDG(cycles) / curve.JPDG(Material.ECV(CurveMode(mode)));
         }
 
         /// <summary>
@@ -262,10 +234,10 @@ namespace CALLEMEX
         /// curve, its reference value from the knee on, and in between interpolated linearly on a
         /// log-log scale (ISO 6336-2, -3, limited life).
         /// </summary>
-        protected static double IHMT(double referenceValue, double staticValue, double cycles, LVG rating, FailureModes mode)
+        protected static double IHMT(double referenceValue, double staticValue, double cycles, CylindricalGearSingleFlankRating rating, FailureModes mode)
         {
             var curveMode = CurveMode(mode);
-            double staticCycles = rating.SDV.XXMT(curveMode), referenceCycles = rating.SDV.ECV(curveMode);
+            double staticCycles = rating.Material.XXMT(curveMode), referenceCycles = rating.Material.ECV(curveMode);
             if (cycles >= referenceCycles || referenceCycles <= staticCycles) return referenceValue;
             if (cycles <= staticCycles) return staticValue;
             double t = Math.Log(cycles / staticCycles) / Math.Log(referenceCycles / staticCycles);
