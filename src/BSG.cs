@@ -221,12 +221,16 @@ namespace CALLEMEX
 			switch (P)
 			{
 				case FailureModes.Scuffing:
+				case FailureModes.StaticBending:
 					return CFV;
 				case FailureModes.Pitting:
+				case FailureModes.StaticContact:
 					return KFV;
 				case FailureModes.BendingOneWay:
+				case FailureModes.Bending:
 					return BBO;
 				case FailureModes.BendingAlternating:
+				case FailureModes.Contact:
 					return NBO;
 				default:
 					throw JMV.EG(P);

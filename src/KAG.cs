@@ -383,12 +383,15 @@ namespace CALLEMEX
                 // Pitting and flash temperature share FUV.ZNGT; instantaneous temperature has no
                 // stress value here.
                 case FailureModes.Pitting:
+                case FailureModes.Contact:
                 case FailureModes.FlashTemperature:
+                case FailureModes.StaticContact:
                     return FUV.ZNGT;
                 case FailureModes.Bending:
                 case FailureModes.StaticBending:
                     return OPGT;
                 case FailureModes.InstantaneousTemperature:
+                case FailureModes.Scuffing:
                     return double.NaN;
                 default:
                     throw new NotSupportedException("Klingelnberg Conical gears do not support " + JMV.ZT<FailureModes>(P));
@@ -400,10 +403,13 @@ namespace CALLEMEX
             switch (P)
             {
                 case FailureModes.Pitting:
+                case FailureModes.Contact:
                 case FailureModes.Bending:
                 case FailureModes.FlashTemperature:
+                case FailureModes.StaticContact:
                 case FailureModes.StaticBending:
                 case FailureModes.InstantaneousTemperature:
+                case FailureModes.Scuffing:
                     // No value is given for any supported mode; unsupported modes still throw.
                     return double.NaN;
                 default:
@@ -416,7 +422,9 @@ namespace CALLEMEX
             switch (P)
             {
                 case FailureModes.Pitting:
+                case FailureModes.Contact:
                 case FailureModes.FlashTemperature:
+                case FailureModes.StaticContact:
                     return FUV.KNGT * FUV.FNGT;
                 case FailureModes.Bending:
                     return FUV.ONGT * FUV.ANGT * FPGT * XPGT * APGT;
@@ -424,6 +432,7 @@ namespace CALLEMEX
                     // Static bending uses the bending limit factor without ONGT.
                     return FUV.ANGT * FPGT * XPGT * APGT;
                 case FailureModes.InstantaneousTemperature:
+                case FailureModes.Scuffing:
                     return double.NaN;
                 default:
                     throw new NotSupportedException("Klingelnberg Conical gears do not support " + JMV.ZT<FailureModes>(P));
@@ -435,13 +444,16 @@ namespace CALLEMEX
             switch (P)
             {
                 case FailureModes.Pitting:
+                case FailureModes.Contact:
                 case FailureModes.FlashTemperature:
+                case FailureModes.StaticContact:
                 case FailureModes.Bending:
                 case FailureModes.StaticBending:
                     // Safety factor is the material KCMT value times the limit factor over the
                     // working stress; a zero stress gives infinity.
                     return SDV.KCMT(P) * LimitFactor(P) / LGV(P);
                 case FailureModes.InstantaneousTemperature:
+                case FailureModes.Scuffing:
                     // Instantaneous temperature returns FUV.DOGT directly, because LimitFactor and
                     // LGV give NaN for that mode.
                     return FUV.DOGT;
@@ -455,6 +467,7 @@ namespace CALLEMEX
             switch (P)
             {
                 case FailureModes.FlashTemperature:
+                case FailureModes.StaticContact:
                 case FailureModes.StaticBending:
                     // For these two modes the permissible value is the limit without dividing by
                     // stress; every other mode is handled by the base class.
@@ -483,6 +496,7 @@ namespace CALLEMEX
             switch (P)
             {
                 case FailureModes.Pitting:
+                case FailureModes.Contact:
                     n = FUV.ZNGT / FUV.QMV;
                     break;
                 case FailureModes.Bending:

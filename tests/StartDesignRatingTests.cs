@@ -31,7 +31,8 @@ namespace CALLEMEX.Tests
             DCU design = NewDesign("KlingelnbergSpiralBevelSetDesign");
             // Both gears share the default material, which holds no hardness: case hardened, 720 HV.
             ((WXU)design.Gears.First()).SDV.ICV = 720;
-            var rating = (CAG)((IXG)((AXG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7)).JTGT[0]).UIGT;
+            var set = design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7);
+            var rating = (CAG)((IXG)((AXG)set).JTGT[0]).UIGT;
 
             // 9 / 54 teeth, mean normal module 10.5 mm, mean spiral angle 30 deg: F_mt = 2 T1 / d_m1 with
             // d_m1 = z1 m_n / cos(beta_m); K_beta = 1.5 x 1.5 (KN 3030 table 5.3, industrial use, neither gear
@@ -39,6 +40,11 @@ namespace CALLEMEX.Tests
             Assert.Equal(2 * 100 / (9 * 0.0105 / Math.Cos(Math.PI / 6)), rating.QPGT, 6);
             Assert.Equal(2.25, rating.SPGT, 12);
             Assert.Equal(rating.CNGT / rating.ZNGT, rating.XNGT, 9);
+            // The set's safety factors are those its flank ratings rate: contact (pitting) S_H, bending
+            // S_F = sigma_FG / sigma_F of the weaker gear, and static contact with the static stress number.
+            Assert.Equal(rating.XNGT, set.MKGT, 9);
+            Assert.Equal(Math.Min(rating.ZKGT.LPGT, rating.SKGT.LPGT), set.UKGT, 9);
+            Assert.Equal(3.44e9 * rating.KNGT * rating.FNGT / rating.ZNGT, set.JKGT, 9);
         }
 
         [Fact]
