@@ -1591,7 +1591,13 @@ namespace CALLEMEX
         // Thermal contact coefficient of the flank (scuffing).
         public Overridable<double> YTUT
         {
-            get => thermalContactCoefficient;
+            // Unless the user gives it, the thermal contact coefficient is the material's, sqrt(k rho c) (WHD.YTUT).
+            get
+            {
+                if (!thermalContactCoefficient.Overridden && SDV is WHD material)
+                    thermalContactCoefficient.SetCalculatedValue(material.YTUT);
+                return thermalContactCoefficient;
+            }
             set
             {
                 thermalContactCoefficient = value;

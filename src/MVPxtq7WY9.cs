@@ -161,6 +161,17 @@ namespace CALLEMEX
             {
                 LYTT(notify);
             }
+            else if (notify && measurement == CALLEMEX.Gears.ToleranceMeasurement.Nominal && DefinesNominalThickness && (object)WYTT() != (object)this)
+            {
+                // The user's own nominal takes the group's from the member that held it.
+                foreach (CQG member in Members)
+                {
+                    if ((object)member != (object)this)
+                    {
+                        member.GYTT(CALLEMEX.Gears.ToleranceMeasurement.Nominal, CALLEMEX.Gears.GearDesigns.Cylindrical.ThicknessType.SpecifiedElsewhere, notify);
+                    }
+                }
+            }
         }
         /// <summary>
         /// A member defines the group nominal thickness unless it defers to another member; a

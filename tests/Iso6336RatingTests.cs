@@ -53,6 +53,29 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void MicropittingRatesAgainstTestGearsWhoseWheelTakesTheGivenProfileShift()
+        {
+            // The ISO/TR 15144-1 test gears as KBG builds them: z 16/24, m 4.5 mm, 20 deg, a = 91.5 mm. The wheel is given
+            // x2 = 0.1716, so the pinion's follows from the centre distance: cos a_w = 90 cos 20 deg / 91.5,
+            // x1 + x2 = (inv a_w - inv 20 deg) 40 / (2 tan 20 deg) = 0.35318, x1 = 0.18158.
+            using (var set = new PWU())
+            {
+                var pinion = set.CreateGear(16, new LDM());
+                var wheel = set.CreateGear(24, new LDM());
+                new QYU(pinion, wheel, 0.0915, -1, -1);
+                set.UBO = 0.0045;
+                set.MBO = 0;
+                set.JBO = 20 * Math.PI / 180;
+                wheel.JSFT.WNJT.JOXT = new CALLEMEX.Utility.Property.Overridable<double>(0.1716, true, null, null);
+                Assert.Equal(0.18158, pinion.JSFT.WNJT.JOXT.Value, 5);
+            }
+            // The example pair's micropitting then rates against them (its default oil: load stage 9): S_lambda is finite.
+            var design = (PWU)DCU.CreateObject(Example());
+            KBG rating = ((VLG)((YLG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7)).JTGT[0]).ISORatingResults;
+            Assert.InRange(rating.YUMT, 0.1, 100);
+        }
+
+        [Fact]
         public void ExamplePairDin3990AndAgma2101TakeTheirOwnFactors()
         {
             var methods = RatingSettings.Instance.RatingMethod;
