@@ -53,6 +53,33 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void SpurWheelRootFormDiameterIsWhereItsRackFilletEnds()
+        {
+            // The example made a spur pair 20/57, m 3 mm, a 116 mm, thickness fits f/26; the pinion unshifted, so the
+            // wheel takes x = (inv a_w - inv 20 deg) 77 / (2 tan 20 deg) = 0.16935 (cos a_w = 115.5 cos 20 deg / 116).
+            string path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, File.ReadAllText(Example()).Replace("NormalModule=\"0.0022709308609519764\"", "NormalModule=\"0.003\"")
+                    .Replace("HelixAngle=\"0.43633231299858238\"", "HelixAngle=\"0\"").Replace("NumberOfTeeth=\"31\"", "NumberOfTeeth=\"20\"")
+                    .Replace("NumberOfTeeth=\"41\"", "NumberOfTeeth=\"57\"").Replace("CentreDistance=\"0.09\"", "CentreDistance=\"0.116\"")
+                    .Replace("ToothThicknessReductionAllowance=\"h\" ToothThicknessTolerance=\"_25\"", "ToothThicknessReductionAllowance=\"f\" ToothThicknessTolerance=\"_26\""));
+                var wheel = (DZU)((PWU)DCU.CreateObject(path)).NTGT[1];
+                // The rack's edge (rho = 0.3 m, dedendum 1.25 m) ends its fillet at the involute where
+                // r_Ff^2 = r_b^2 + (r sin a - (h_fP - x m - rho (1 - sin a)) / sin a)^2.
+                double x = 0.169349, r = 85.5, alpha = 20 * Math.PI / 180, rb = r * Math.Cos(alpha);
+                double rise = r * Math.Sin(alpha) - (3.75 - 3 * x - 0.9 * (1 - Math.Sin(alpha))) / Math.Sin(alpha);
+                Assert.Equal(2 * Math.Sqrt(rb * rb + rise * rise), wheel.QWO * 1000, 3);
+                // The ball for the dimension over balls is sized from the form diameters.
+                Assert.InRange(wheel.JSFT.QVB.Value, 0.001, 0.01);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void MicropittingRatesAgainstTestGearsWhoseWheelTakesTheGivenProfileShift()
         {
             // The ISO/TR 15144-1 test gears as KBG builds them: z 16/24, m 4.5 mm, 20 deg, a = 91.5 mm. The wheel is given
