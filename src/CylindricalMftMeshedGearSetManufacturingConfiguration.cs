@@ -14,9 +14,9 @@ namespace CALLEMEX
     /// variants used for rating the mesh.
     /// </summary>
     [Description("Cylindrical Mesh Manufacturing Config")]
-    public sealed class CylindricalMftMeshedGearSetManufacturingConfiguration : GearSetManufacturingConfigurationRating
+    public sealed class RKD : MKG
     {
-        public CylindricalMftMeshedGearSetManufacturingConfiguration(CylindricalGearMeshDesign mesh, CylindricalGearSetManufacturingConfiguration setConfiguration)
+        public RKD(QYU mesh, KKD setConfiguration)
             : base(mesh, setConfiguration)
         {
         }
@@ -25,30 +25,31 @@ namespace CALLEMEX
         /// The element is not read here. A mesh configuration loaded from file starts with the same
         /// state as a newly created one.
         /// </summary>
-        public CylindricalMftMeshedGearSetManufacturingConfiguration(XmlElement element, CylindricalGearMeshDesign mesh, CylindricalGearSetManufacturingConfiguration setConfiguration)
+        public RKD(XmlElement element, QYU mesh, KKD setConfiguration)
             : base(mesh, setConfiguration)
         {
         }
 
-        public new CylindricalGearSetManufacturingConfiguration Parent
+        public new KKD QTGT
         {
-            get { return (CylindricalGearSetManufacturingConfiguration)base.Parent; }
+            get { return (KKD)base.QTGT; }
         }
 
-        public CylindricalGearMeshDesign Mesh { get { return (CylindricalGearMeshDesign)Design; } }
+        public QYU BNL { get { return (QYU)MFW; } }
 
         public bool IsAvailable { get { return true; } }
 
         public bool IsRatable { get { return true; } }
 
 
-        public new CylindricalManufacturedGear GearA { get { return (CylindricalManufacturedGear)base.GearA; } }
+        public new JKD ITGT { get { return (JKD)base.ITGT; } }
 
-        public new CylindricalManufacturedGear GearB { get { return (CylindricalManufacturedGear)base.GearB; } }
+        public new JKD PTGT { get { return (JKD)base.PTGT; } }
 
-        public new CylindricalManufacturedGear ConfigurationFor(GearManufacturingConfigurationDetail gear)
+        // The configuration of the other gear of the mesh.
+        public JKD OTGT(JKD gear)
         {
-            return (CylindricalManufacturedGear)base.ConfigurationFor(gear);
+            return ReferenceEquals(gear, ITGT) ? PTGT : ITGT;
         }
 
 
@@ -56,68 +57,47 @@ namespace CALLEMEX
         /// The pinion is the gear with fewer teeth. When the tooth counts are equal, GearA is the
         /// pinion and GearB is the wheel, so Pinion and Wheel never return the same gear.
         /// </summary>
-        public CylindricalManufacturedGear Pinion
+        public JKD Pinion
         {
             get
             {
-                if (Design.GearA.NumberOfTeeth > Design.GearB.NumberOfTeeth)
-                    return this.GearB;
+                if (ITGT.BNL.RBO > PTGT.BNL.RBO)
+                    return this.PTGT;
                 else
-                    return this.GearA;
+                    return this.ITGT;
             }
         }
 
-        public CylindricalManufacturedGear Wheel
+        public JKD Wheel
         {
             get
             {
-                if (Design.GearA.NumberOfTeeth > Design.GearB.NumberOfTeeth)
-                    return this.GearA;
+                if (ITGT.BNL.RBO > PTGT.BNL.RBO)
+                    return this.ITGT;
                 else
-                    return GearB;
+                    return PTGT;
             }
         }
 
-        /// <summary>
-        /// Margins are measured against the real mesh, which is built from each gear's nominal
-        /// rating limits.
-        /// </summary>
-        public double GearAStartMargin { get { return Calc.DesignMargin(GearA.Gear, RealGearMesh.Start); } }
-
-        public double GearAEndMargin { get { return Calc.DesignMargin(GearA.Gear, RealGearMesh.End); } }
-
-        /// <summary>
-        /// The real mesh is built from Gear A's side, so Gear B is measured against the partner
-        /// side's start.
-        /// </summary>
-        public double GearBStartMargin { get { return Calc.DesignMargin(GearB.Gear, RealGearMesh.Partner.Start); } }
-
-
-        /// <summary>
-        /// For example, a mesh allowance of 0.05 plus a design offset of 0.01 gives a total of
-        /// 0.06.
-        /// </summary>
-        public double TotalAllowance { get { return RealGearMesh.Allowance + ((CylindricalGearMeshDesign)Design).AllowanceOffset; } }
-
-        private CylindricalMftMeshedGearSet RealGearMesh
+        private UZD RealGearMesh
         {
             // The mesh is built once by CreateRealGearMesh and then reused from Cache under this
             // key.
-            get { return this.Cache.LazyLoad<CylindricalMftMeshedGearSet>("cylindricalManufacturedRealGearAInMeshForLtca", CreateRealGearMesh); }
+            get { return this.Cache.LT<UZD>("cylindricalManufacturedRealGearAInMeshForLtca", CreateRealGearMesh); }
         }
 
         [Description("As mated with Gear B manufactured for rating")]
         [NamedObjectListAttribute("Meshed Gear A as Manufactured", new NamedObjectHandlerAttribute[] { })]
-        public IReadOnlyList<CylindricalGearAsManufactured> MeshedGearA
+        public IReadOnlyList<XZD> MeshedGearA
         {
             get
             {
-                List<CylindricalGearAsManufactured> gears;
-                if (!this.Cache.TryGetValue<List<CylindricalGearAsManufactured>>("Meshed Gear A", out gears))
+                List<XZD> gears;
+                if (!this.Cache.TryGetValue<List<XZD>>("Meshed Gear A", out gears))
                 {
-                    // The order follows MeshedGearAVirtual, so item i here is the calculated gear
+                    // The order follows MKET, so item i here is the calculated gear
                     // of virtual item i.
-                    gears = MeshedGearAVirtual.Select(virtualGear => virtualGear.GearCalculated).ToList();
+                    gears = MKET.Select(virtualGear => virtualGear.VDQT).ToList();
                     this.Cache["Meshed Gear A"] = gears;
                 }
 
@@ -127,14 +107,14 @@ namespace CALLEMEX
 
         [Description("As mated with Gear A manufactured for rating")]
         [NamedObjectListAttribute("Meshed Gear B as Manufactured", new NamedObjectHandlerAttribute[] { })]
-        public IReadOnlyList<CylindricalGearAsManufactured> MeshedGearB
+        public IReadOnlyList<XZD> MeshedGearB
         {
             get
             {
-                List<CylindricalGearAsManufactured> gears;
-                if (!this.Cache.TryGetValue<List<CylindricalGearAsManufactured>>("Meshed Gear B", out gears))
+                List<XZD> gears;
+                if (!this.Cache.TryGetValue<List<XZD>>("Meshed Gear B", out gears))
                 {
-                    gears = MeshedGearBVirtual.Select(virtualGear => virtualGear.GearCalculated).ToList();
+                    gears = EKET.Select(virtualGear => virtualGear.VDQT).ToList();
                     this.Cache["Meshed Gear B"] = gears;
                 }
 
@@ -144,23 +124,23 @@ namespace CALLEMEX
 
         [NamedObjectListAttribute("Meshed Gear A as Manufactured (Virtual)", new NamedObjectHandlerAttribute[] { })]
         [Description("As mated with Gear B manufactured for rating")]
-        public IReadOnlyList<CylindricalGearAsManufacturedVirtual> MeshedGearAVirtual
+        public IReadOnlyList<IZD> MKET
         {
             get
             {
-                List<CylindricalGearAsManufacturedVirtual> gears;
-                if (!this.Cache.TryGetValue<List<CylindricalGearAsManufacturedVirtual>>("Meshed Gear A (Virtual)", out gears))
+                List<IZD> gears;
+                if (!this.Cache.TryGetValue<List<IZD>>("Meshed Gear A (Virtual)", out gears))
                 {
                     // There is always one entry for each tolerance state of Gear A, in the order
                     // lower, nominal, upper. Each entry is paired with Gear B's geometry and
                     // reference. Code that reads these lists by index depends on this order.
-                    gears = new List<CylindricalGearAsManufacturedVirtual>();
-                    var limits = GearA.Limits;
-                    var matingGeometry = GearB.Geometry;
-                    var matingReference = GearB.Reference;
-                    gears.Add(new CylindricalGearAsManufacturedVirtual(limits.LowerBasis, matingGeometry, Mesh, limits.Lower, matingReference));
-                    gears.Add(new CylindricalGearAsManufacturedVirtual(limits.NominalBasis, matingGeometry, Mesh, limits.Nominal, matingReference));
-                    gears.Add(new CylindricalGearAsManufacturedVirtual(limits.UpperBasis, matingGeometry, Mesh, limits.Upper, matingReference));
+                    gears = new List<IZD>();
+                    var limits = ITGT.BJET;
+                    var matingGeometry = PTGT.BJET.CKQT;
+                    var matingReference = PTGT.BJET.KKQT;
+                    gears.Add(new IZD(limits.JKQT, matingGeometry, BNL, limits.DKQT, matingReference));
+                    gears.Add(new IZD(limits.QKQT, matingGeometry, BNL, limits.UKQT, matingReference));
+                    gears.Add(new IZD(limits.RKQT, matingGeometry, BNL, limits.MKQT, matingReference));
                     this.Cache["Meshed Gear A (Virtual)"] = gears;
                 }
 
@@ -170,23 +150,23 @@ namespace CALLEMEX
 
         [NamedObjectListAttribute("Meshed Gear B as Manufactured (Virtual)", new NamedObjectHandlerAttribute[] { })]
         [Description("As mated with Gear A manufactured for rating")]
-        public IReadOnlyList<CylindricalGearAsManufacturedVirtual> MeshedGearBVirtual
+        public IReadOnlyList<IZD> EKET
         {
             get
             {
-                List<CylindricalGearAsManufacturedVirtual> gears;
-                if (!this.Cache.TryGetValue<List<CylindricalGearAsManufacturedVirtual>>("Meshed Gear B (Virtual)", out gears))
+                List<IZD> gears;
+                if (!this.Cache.TryGetValue<List<IZD>>("Meshed Gear B (Virtual)", out gears))
                 {
-                    // This mirrors MeshedGearAVirtual with the roles swapped: Gear B's limits are
+                    // This mirrors MKET with the roles swapped: Gear B's limits are
                     // paired with Gear A's geometry and reference, in the same lower, nominal,
                     // upper order.
-                    var limits = GearB.Limits;
-                    var matingGeometry = GearA.Geometry;
-                    var matingReference = GearA.Reference;
-                    gears = new List<CylindricalGearAsManufacturedVirtual>();
-                    gears.Add(new CylindricalGearAsManufacturedVirtual(limits.LowerBasis, matingGeometry, Mesh, limits.Lower, matingReference));
-                    gears.Add(new CylindricalGearAsManufacturedVirtual(limits.NominalBasis, matingGeometry, Mesh, limits.Nominal, matingReference));
-                    gears.Add(new CylindricalGearAsManufacturedVirtual(limits.UpperBasis, matingGeometry, Mesh, limits.Upper, matingReference));
+                    var limits = PTGT.BJET;
+                    var matingGeometry = ITGT.BJET.CKQT;
+                    var matingReference = ITGT.BJET.KKQT;
+                    gears = new List<IZD>();
+                    gears.Add(new IZD(limits.JKQT, matingGeometry, BNL, limits.DKQT, matingReference));
+                    gears.Add(new IZD(limits.QKQT, matingGeometry, BNL, limits.UKQT, matingReference));
+                    gears.Add(new IZD(limits.RKQT, matingGeometry, BNL, limits.MKQT, matingReference));
                     this.Cache["Meshed Gear B (Virtual)"] = gears;
                 }
 
@@ -195,49 +175,54 @@ namespace CALLEMEX
         }
 
         [NamedObjectListAttribute("Gear A as Manufactured", new NamedObjectHandlerAttribute[] { })]
-        public IReadOnlyList<CylindricalGearTooth> GearAAsManufactured
+        public IReadOnlyList<RSD> GearAAsManufactured
         {
             get
             {
-                List<CylindricalGearTooth> gears;
-                if (!this.Cache.TryGetValue<List<CylindricalGearTooth>>("Gear A as Manufactured", out gears))
+                List<RSD> gears;
+                if (!this.Cache.TryGetValue<List<RSD>>("Gear A as Manufactured", out gears))
                 {
                     // Unlike the meshed lists, this list is never written to Cache. Each call
                     // builds a new list from the current limits, in lower, nominal, upper order.
-                    var limits = GearA.Limits;
-                    gears = new List<CylindricalGearTooth>();
-                    gears.Add(limits.Lower);
-                    gears.Add(limits.Nominal);
-                    gears.Add(limits.Upper);
+                    var limits = ITGT.BJET;
+                    gears = new List<RSD>();
+                    gears.Add(limits.DKQT);
+                    gears.Add(limits.UKQT);
+                    gears.Add(limits.MKQT);
                 }
                 return gears;
             }
         }
 
         [NamedObjectListAttribute("Gear B as Manufactured", new NamedObjectHandlerAttribute[] { })]
-        public IReadOnlyList<CylindricalGearTooth> GearBAsManufactured
+        public IReadOnlyList<RSD> GearBAsManufactured
         {
             get
             {
-                List<CylindricalGearTooth> gears;
-                if (!this.Cache.TryGetValue<List<CylindricalGearTooth>>("Gear B as Manufactured", out gears))
+                List<RSD> gears;
+                if (!this.Cache.TryGetValue<List<RSD>>("Gear B as Manufactured", out gears))
                 {
-                    var limits = GearB.Limits;
-                    gears = new List<CylindricalGearTooth>();
-                    gears.Add(limits.Lower);
-                    gears.Add(limits.Nominal);
-                    gears.Add(limits.Upper);
+                    var limits = PTGT.BJET;
+                    gears = new List<RSD>();
+                    gears.Add(limits.DKQT);
+                    gears.Add(limits.UKQT);
+                    gears.Add(limits.MKQT);
                 }
                 return gears;
             }
         }
 
-        private CylindricalMftMeshedGearSet CreateRealGearMesh()
+        private UZD CreateRealGearMesh()
         {
-            // Each real gear uses the nominal rating limits, not the nominal entry of Limits that
-            // the as-manufactured lists use.
-            return new CylindricalMftMeshedGearSet(Mesh, new CylindricalRealGear(GearA.RatingLimits.Nominal), new CylindricalRealGear(GearB.RatingLimits.Nominal));
+            return new UZD(BNL, new JZD(ITGT.BJET.UKQT), new JZD(PTGT.BJET.UKQT));
         }
+
+        // The face width in mesh: where it starts and ends on the first gear, where it starts on the second.
+        public double SRET => ITGT.BNL.WBFT(BNL);
+        public double TKET => PTGT.BNL.WBFT(BNL);
+        public double HKET => ITGT.BNL.BBFT(BNL);
+
+        public double JDDT => BNL.JDDT;
     }
 
 }
