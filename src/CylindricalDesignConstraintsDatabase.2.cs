@@ -17,9 +17,9 @@ namespace CALLEMEX
     /// value for the parameter.
     /// </summary>
     [Description( "Cylindrical Gear Design Constraints" )]
-    public sealed class CylindricalDesignConstraintsDatabaseEntry : NamedDatabaseEntry
+    public sealed class MHM : WGW
     {
-        #region Character of a CylindricalDesignConstraintsDatabaseEntry instance
+        #region Character of a MHM instance
 
         /// <summary>
         /// Serialised under the element name "DesignConstraints"; the list order is the order in
@@ -32,120 +32,100 @@ namespace CALLEMEX
         /// Creates a new instance.
         /// </summary>
         [Obsolete( "This constructor should be called by NamedDatabase.Create only." )]
-        public CylindricalDesignConstraintsDatabaseEntry()
+        public MHM()
         {
             // A new entry starts with the built-in defaults. The copy constructor does not call
             // this, so a copy holds only what the base copy brings across.
             InstantiateDefaultConstraints();
         }
 
-        public CylindricalDesignConstraintsDatabaseEntry( CylindricalDesignConstraintsDatabaseEntry sivdbe )
+        public MHM( MHM sivdbe )
             : base( sivdbe )
         {
+            m_constraints.AddRange( sivdbe.m_constraints.Select( constraint => new DesignConstraint( constraint, this ) ) );
         }
 
         private void InstantiateDefaultConstraints()
         {
-            ExpandableExpression<CylindricalGearDesign> cgdExpression =
-                new ExpandableExpression<CylindricalGearDesign>( typeof( CylindricalGearDesign ), null, null );
+            ExpandableExpression<PWU> cgdExpression =
+                new ExpandableExpression<PWU>( typeof( PWU ), null, null );
 
             #region CylindricalGearDesign problem specific constraints
 
             // Ranges below are in SI base units: angles in radians via ToRadians, lengths in
             // metres, so a normal module of 5E-4 to 0.03 covers 0.5 mm to 30 mm.
-            AddConstraint( cgdExpression, cgd => cgd.APPRatio, 0.5, 1.5 );
             DesignConstraint pressureAngleConstraint =
-                AddConstraint( cgdExpression, cgd => cgd.NormalPressureAngle,
+                AddConstraint( cgdExpression, cgd => cgd.JBO,
                     0.0, UnitConversions.ToRadians( 35.0 ) );
 
             // Setting Severities to Error and Warning lets the user choose between the two. The
             // default severity that AddConstraint assigns stays at Warning.
-            pressureAngleConstraint.Severities = new List<StatusItemSeverity>
+            pressureAngleConstraint.PossibleClassesOfError = new List<StatusItemSeverity>
                 { StatusItemSeverity.Error, StatusItemSeverity.Warning };
 
-            AddConstraint( cgdExpression, cgd => cgd.HelixAngle,
+            AddConstraint( cgdExpression, cgd => cgd.MBO,
                 UnitConversions.ToRadians( 10.0 ), UnitConversions.ToRadians( 30.0 ) );
-            AddConstraint( cgdExpression, cgd => cgd.NormalModule, 5E-4, 0.03 );
+            AddConstraint( cgdExpression, cgd => cgd.UBO, 5E-4, 0.03 );
 
             #endregion
 
             #region CylindricalGear related constraints
 
-            ExpandableExpression<CylindricalGear> gExpression =
-                cgdExpression.EachMember<CylindricalGear>( cgd => cgd.Gears );
+            ExpandableExpression<DZU> gExpression =
+                cgdExpression.EachMember<DZU>( cgd => cgd.NTGT );
 
             // Tooth counts use the whole-number overload, so the bounds land in WholeNumberRange
             // rather than Range.
-            AddConstraint( gExpression, g => g.NumberOfTeeth, 8, 120 ).Severity =
+            AddConstraint( gExpression, g => g.SYO, 8, 120 ).SelectGearToApplyTo =
                 new EnumWithSelectedValue<StatusItemSeverity>( StatusItemSeverity.Warning );
             // An upper bound of PositiveInfinity makes this a minimum-only check.
             DesignConstraint tipThicknessConstraint = AddConstraint( gExpression, g => g.TipThicknessFactor, .3, double.PositiveInfinity );
-            tipThicknessConstraint.Severities = new List<StatusItemSeverity> { StatusItemSeverity.Error,
+            tipThicknessConstraint.PossibleClassesOfError = new List<StatusItemSeverity> { StatusItemSeverity.Error,
                 StatusItemSeverity.Warning };
 
             // Disabled by default. While disabled, LowerBoundFor reports NegativeInfinity, so
             // MinimumFaceWidthFor falls back to the ratio bound and zero.
-            AddConstraint( gExpression, g => g.FaceWidth, 1E-4, double.PositiveInfinity ).Enabled = false;
+            AddConstraint( gExpression, g => g.JRV, 1E-4, double.PositiveInfinity ).ReportableFieldSelected = false;
 
             DesignConstraint faceWidthRatioConstraint =
                 AddConstraint( gExpression, g => g.FaceWidthByDiameterRatio, .06, double.PositiveInfinity );
             // This repeats what the shared AddConstraint already sets, since new constraints start
             // enabled. It is kept explicit next to the disabled absolute face-width check.
-            faceWidthRatioConstraint.Enabled = true;
-            faceWidthRatioConstraint.Severity = new EnumWithSelectedValue<StatusItemSeverity>( StatusItemSeverity.Warning );
+            faceWidthRatioConstraint.ReportableFieldSelected = true;
+            faceWidthRatioConstraint.SelectGearToApplyTo = new EnumWithSelectedValue<StatusItemSeverity>( StatusItemSeverity.Warning );
 
             #endregion
 
             #region CylindricalGearSet related constraints
 
-            ExpandableExpression<CylindricalGearSet> gsExpression =
-                cgdExpression.EachMember<CylindricalGearSet>( cgd => cgd.GearSets );
-            DesignConstraint contactRatioConstraint = AddConstraint( gsExpression, gs => gs.ContactRatio,
+            ExpandableExpression<QYU> gsExpression =
+                cgdExpression.EachMember<QYU>( cgd => cgd.JTGT );
+            DesignConstraint contactRatioConstraint = AddConstraint( gsExpression, gs => gs.FYGT,
                 1.0, double.PositiveInfinity );
-            contactRatioConstraint.Severities = new List<StatusItemSeverity> { StatusItemSeverity.Error,
+            contactRatioConstraint.PossibleClassesOfError = new List<StatusItemSeverity> { StatusItemSeverity.Error,
                 StatusItemSeverity.Warning };
 
             DesignConstraint profileShiftConstraint =
-                AddConstraint( gsExpression, gs => gs.SumOfProfileShiftCoefficients, -1.5, 2.0 );
-            profileShiftConstraint.Severity = new EnumWithSelectedValue<StatusItemSeverity>( StatusItemSeverity.Error );
+                AddConstraint( gsExpression, gs => gs.MFFT, -1.5, 2.0 );
+            profileShiftConstraint.SelectGearToApplyTo = new EnumWithSelectedValue<StatusItemSeverity>( StatusItemSeverity.Error );
 
             #endregion
 
             #region CylindricalGearRim related constraints
 
-            // Rim constraints reach the rim through each gear's blank, so they are evaluated once
-            // per gear.
-            ExpandableExpression<CylindricalGearRim> rimExpression =
-                gExpression.Member( g => g.Blank ).Member( b => b.Rim );
+            // The gear holds its rim, so rim constraints are evaluated once per gear.
+            ExpandableExpression<DZU> rimExpression = gExpression;
 
             DesignConstraint webThicknessConstraint =
-                AddConstraint( rimExpression, r => r.WebThickness, 5E-4, double.PositiveInfinity );
-            // Disabled, like the absolute face width, so MinimumRimThicknessFor uses only the
-            // factor bound by default.
-            webThicknessConstraint.Enabled = false;
-            webThicknessConstraint.Severity = new EnumWithSelectedValue<StatusItemSeverity>( StatusItemSeverity.Warning );
+                AddConstraint( rimExpression, r => r.RealWebThickness, 5E-4, double.PositiveInfinity );
+            // Disabled, like the absolute face width.
+            webThicknessConstraint.ReportableFieldSelected = false;
+            webThicknessConstraint.SelectGearToApplyTo = new EnumWithSelectedValue<StatusItemSeverity>( StatusItemSeverity.Warning );
 
             DesignConstraint rimThicknessConstraint =
                 AddConstraint( rimExpression, r => r.RimThickness, 1E-3, double.PositiveInfinity );
-            rimThicknessConstraint.Enabled = false;
-            rimThicknessConstraint.Severity = new EnumWithSelectedValue<StatusItemSeverity>( StatusItemSeverity.Warning );
-
-            AddConstraint( rimExpression, r => r.RimThicknessFactor, .06, double.PositiveInfinity );
-            AddConstraint( rimExpression, r => r.WebThicknessFactor, .1, double.PositiveInfinity ).Enabled = false;
-            AddConstraint( rimExpression, r => r.HubThicknessFactor, .05, double.PositiveInfinity );
-
-            #endregion
-
-            #region CylindricalGearSetLoadCase related constraints
-
-            // Load cases are reached through each gear set, giving a nested per-set, per-load-case
-            // expansion.
-            ExpandableExpression<CylindricalGearSetLoadCase> lcExpression =
-                gsExpression.EachMember<CylindricalGearSetLoadCase>( gs => gs.LoadCases );
-            DesignConstraint safetyFactorConstraint = AddConstraint( lcExpression, lc => lc.SafetyFactor,
-                0.18, double.PositiveInfinity );
-            safetyFactorConstraint.Severities = new List<StatusItemSeverity> { StatusItemSeverity.Error,
-                StatusItemSeverity.Warning };
+            rimThicknessConstraint.ReportableFieldSelected = false;
+            rimThicknessConstraint.SelectGearToApplyTo = new EnumWithSelectedValue<StatusItemSeverity>( StatusItemSeverity.Warning );
 
             #endregion
         }
@@ -170,22 +150,22 @@ namespace CALLEMEX
             return AddConstraint( owner.Member( expression ), lowerBound, upperBound );
         }
 
-        private DesignConstraint AddConstraint( ExpandableValueExpression expression, double lowerBound, double upperBound )
+        private DesignConstraint AddConstraint( ReportablePropertyPath expression, double lowerBound, double upperBound )
         {
             // Built-in constraints are marked as not user-defined, and their severity defaults to
             // Warning. Callers may override the severity on the returned instance.
-            DesignConstraint dc = new DesignConstraint( expression, this ) { IsUserDefined = false };
-            dc.Range = new DoubleRange( lowerBound, upperBound );
-            dc.Severity = new EnumWithSelectedValue<StatusItemSeverity>( StatusItemSeverity.Warning );
+            DesignConstraint dc = new DesignConstraint( expression, this ) { CanDelete = false };
+            dc.ContraintRange = new DoubleRange( lowerBound, upperBound );
+            dc.SelectGearToApplyTo = new EnumWithSelectedValue<StatusItemSeverity>( StatusItemSeverity.Warning );
             AddConstraint( dc );
             return dc;
         }
 
-        private DesignConstraint AddConstraint( ExpandableValueExpression expression, int lowerBound, int upperBound )
+        private DesignConstraint AddConstraint( ReportablePropertyPath expression, int lowerBound, int upperBound )
         {
-            DesignConstraint dc = new DesignConstraint( expression, this ) { IsUserDefined = false };
-            dc.WholeNumberRange = new IntRange( lowerBound, upperBound );
-            dc.Severity = new EnumWithSelectedValue<StatusItemSeverity>( StatusItemSeverity.Warning );
+            DesignConstraint dc = new DesignConstraint( expression, this ) { CanDelete = false };
+            dc.LimitsI = new IntRange( lowerBound, upperBound );
+            dc.SelectGearToApplyTo = new EnumWithSelectedValue<StatusItemSeverity>( StatusItemSeverity.Warning );
             AddConstraint( dc );
             return dc;
         }
@@ -194,36 +174,36 @@ namespace CALLEMEX
         /// A missing or disabled constraint yields NegativeInfinity, meaning no lower limit.
         /// Callers can therefore combine bounds with Maximum without treating it as a special case.
         /// </summary>
-        public double LowerBoundFor<P>( Expression<Func<P, double>> expression )
+        public double WEXT<P>( Expression<Func<P, double>> expression )
         {
             DesignConstraint dc = ConstraintFor( expression );
 
-            return dc == null || !dc.Enabled ? double.NegativeInfinity : dc.Range.Min;
+            return dc == null || !dc.ReportableFieldSelected ? double.NegativeInfinity : dc.ContraintRange.Min;
         }
 
-        public double UpperBoundFor<P>( Expression<Func<P, double>> expression )
+        public double YEXT<P>( Expression<Func<P, double>> expression )
         {
             DesignConstraint dc = ConstraintFor( expression );
 
-            return dc == null || !dc.Enabled ? double.PositiveInfinity : dc.Range.Max;
+            return dc == null || !dc.ReportableFieldSelected ? double.PositiveInfinity : dc.ContraintRange.Max;
         }
 
-        public IntRange BoundsFor<P>( Expression<Func<P, int>> expression )
+        public IntRange BEXT<P>( Expression<Func<P, int>> expression )
         {
             DesignConstraint dc = ConstraintFor( expression );
 
             // A missing or disabled constraint yields the full int range, which acts as no
             // restriction.
-            return dc == null || !dc.Enabled ? new IntRange(int.MinValue, int.MaxValue) : dc.WholeNumberRange;
+            return dc == null || !dc.ReportableFieldSelected ? new IntRange(int.MinValue, int.MaxValue) : dc.LimitsI;
         }
 
-        public DoubleRange BoundsFor<P>( Expression<Func<P, double>> expression )
+        public DoubleRange BEXT<P>( Expression<Func<P, double>> expression )
         {
             DesignConstraint dc = ConstraintFor( expression );
 
-            return dc == null || !dc.Enabled
+            return dc == null || !dc.ReportableFieldSelected
                 ? new DoubleRange( double.NegativeInfinity, double.PositiveInfinity )
-                : dc.Range;
+                : dc.ContraintRange;
         }
 
         public DesignConstraint ConstraintFor<P>( Expression<Func<P, double>> expression )
@@ -242,7 +222,7 @@ namespace CALLEMEX
             // compares member paths. The first match wins if there are duplicates.
             ExpandableExpression<T> member = new ExpandableExpression<P>( null, null ).Member( expression );
 
-            return Constraints.FirstOrDefault( c => c.IsFor( member ) );
+            return Constraints.FirstOrDefault( c => c.MatchesPath( member ) );
         }
 
         /// <summary>
@@ -250,16 +230,16 @@ namespace CALLEMEX
         /// severity the flags cover: Error when either flag is set, or Warning when
         /// addCriticalError is set.
         /// </summary>
-        public void ApplyConstraints( CylindricalGearDesign design, ResolveAngle uv, bool addError,
+        public void ApplyConstraints( PWU design, HAL uv, bool addError,
             bool addCriticalError, bool isManualAction )
         {
             foreach( DesignConstraint constraint in Constraints )
             {
                 // The && binds tighter than ||, so the test reads as (either flag and Error) or
                 // (critical flag and Warning).
-                if( !constraint.IsValid( design, uv, addError, addCriticalError, isManualAction ) )
-                    if( ( addError || addCriticalError ) && constraint.Severity.SelectedItem == StatusItemSeverity.Error
-                        || addCriticalError && constraint.Severity.SelectedItem == StatusItemSeverity.Warning )
+                if( !constraint.checkValue( design, uv, addError, addCriticalError, isManualAction ) )
+                    if( ( addError || addCriticalError ) && constraint.SelectGearToApplyTo.SelectedItem == StatusItemSeverity.Error
+                        || addCriticalError && constraint.SelectGearToApplyTo.SelectedItem == StatusItemSeverity.Warning )
                         return;
             }
         }
@@ -273,7 +253,7 @@ namespace CALLEMEX
             get { return m_constraints; }
         }
 
-        public void AddConstraints( IEnumerable<IExpandableExpression> expressions )
+        public void AddConstraints( IEnumerable<ReportableProperty> expressions )
         {
             // Each expression becomes a constraint without a range or severity set here; those are
             // left to whatever DesignConstraint assigns.
@@ -293,15 +273,14 @@ namespace CALLEMEX
         /// <summary>
         /// See <see cref="m_constraints"/>.
         /// </summary>
-        public override IVisitableObject<DatabaseEntry> Clone()
+        public MHM Clone()
         {
-            CylindricalDesignConstraintsDatabaseEntry result =
-                (CylindricalDesignConstraintsDatabaseEntry) base.Clone();
+            MHM result = new MHM( this );
 
             // The cloned constraints must point at the clone, not at the source entry. Otherwise
             // edits to the copy would be resolved against the original database entry.
             foreach( DesignConstraint constraint in result.m_constraints )
-                constraint.Database = result;
+                constraint.DesignConstraintsConstraints = result;
 
             return result;
         }
@@ -312,22 +291,23 @@ namespace CALLEMEX
             // length. For example, with the absolute check disabled, 0.06 × 0.1 m gives 0.006 m.
             // Disabled bounds contribute NegativeInfinity and drop out.
             double resultObject = XMath.Maximum( 0.0,
-                LowerBoundFor<CylindricalGear>( g => g.FaceWidth ),
-                LowerBoundFor<CylindricalGear>( g => g.FaceWidthByDiameterRatio ) * referenceLength );
+                WEXT<DZU>( g => g.JRV ),
+                WEXT<DZU>( g => g.FaceWidthByDiameterRatio ) * referenceLength );
             return resultObject;
         }
 
-        public double MinimumRimThicknessFor( double referenceLength )
-        {
-            // Same scheme as face width, but the floor is 1E-6 rather than zero, so the result is
-            // always positive. For example, 0.06 × 0.2 m gives 0.012 m.
-            double resultObject = XMath.Maximum( 1E-6,
-                LowerBoundFor<CylindricalGearRim>( r => r.RimThickness ),
-                LowerBoundFor<CylindricalGearRim>( r => r.RimThicknessFactor ) * referenceLength );
-            return resultObject;
-        }
+        /// <summary>
+        /// The smallest tip thickness for a normal module: the lower bound of the tip thickness factor.
+        /// </summary>
+        public double TJXT( double P ) => WEXT<DZU>( g => g.TipThicknessFactor ) * P;
 
-        private DesignConstraint GetConstraint( IExpandableExpression expression )
+        /// <summary>
+        /// The smallest clearance between a gear's start of active profile and its root form
+        /// diameter for a normal module (DZU.DWFT, in modules); negative infinity when it has no constraint.
+        /// </summary>
+        public double HJXT( double P ) => WEXT<DZU>( x => x.DWFT ) * P;
+
+        private DesignConstraint GetConstraint( ReportableProperty expression )
         {
             return new DesignConstraint( expression, this );
         }
@@ -336,12 +316,12 @@ namespace CALLEMEX
     }
 
     /// <summary>
-    /// Provides a database of named <see cref="CylindricalDesignConstraintsDatabaseEntry"/> instances. Essentially a collection.
+    /// Provides a database of named <see cref="MHM"/> instances. Essentially a collection.
     /// </summary>
     [Description( "Cylindrical Gear Design Constraints Database" )]
-    public sealed class CylindricalDesignConstraintsDatabase : Database<CylindricalDesignConstraintsDatabaseEntry>
+    public sealed class RHM : Database<MHM>
     {
-        public CylindricalDesignConstraintsDatabase()
+        public RHM()
         {
         }
 
@@ -351,7 +331,7 @@ namespace CALLEMEX
         /// </summary>
         [Obsolete( "This constructor is to be used through Activator.CreateInstance by Database.Clone() only and " +
                    "should never be used outside of that context." )]
-        protected CylindricalDesignConstraintsDatabase( CylindricalDesignConstraintsDatabase cdcdb )
+        protected RHM( RHM cdcdb )
             : base( cdcdb )
         {
         }
@@ -366,14 +346,14 @@ namespace CALLEMEX
         /// <summary>
         /// Gets the singleton instance.
         /// </summary>
-        public static CylindricalDesignConstraintsDatabase Instance
+        public static RHM Instance
         {
             // Resolved from the current registry on every access, so the instance can change if
             // the registry does.
-            get { return XGW.OT.GT<CylindricalDesignConstraintsDatabase>(); }
+            get { return XGW.OT.GT<RHM>(); }
         }
 
-        protected override IEnumerable<CylindricalDesignConstraintsDatabaseEntry> GetInitialItems()
+        protected override IEnumerable<MHM> GetInitialItems()
         {
             yield return CreateItem( DefaultItemName );
         }
@@ -384,13 +364,13 @@ namespace CALLEMEX
 
             // FirstEntry is taken as the reference holding the full set of constraints. Only
             // entries from the original database are brought in line with it.
-            CylindricalDesignConstraintsDatabaseEntry defaultEntry = Items.First();
+            MHM defaultEntry = Items.First();
 
-            foreach( CylindricalDesignConstraintsDatabaseEntry entry in Items.Where( item => item.IsFromOriginalDatabase ) )
+            foreach( MHM entry in Items.Where( item => XFV.Contains( item.Name ) ) )
             {
                 // Make sure all new constraints are added.
                 foreach( DesignConstraint newConstraint in defaultEntry.Constraints.Where( constraint =>
-                    !entry.Constraints.Any( o => o.IsFor( constraint.Expression ) ) ) )
+                    !entry.Constraints.Any( o => o.MatchesPath( constraint.propertyPath ) ) ) )
                 {
                     // Copies the default's constraint but rebinds it to this entry, so the
                     // settings are shared while ownership is not.
@@ -399,7 +379,7 @@ namespace CALLEMEX
 
                 // Remove constraints whose member is not present anymore.
                 foreach( DesignConstraint conToRemove in entry.Constraints.Where(
-                    o => o.Expression.IsMissingMember ).ToList() )
+                    o => !o.propertyPath.IsValid ).ToList() )
                 {
                     // ToList above takes a snapshot, so removing entries does not modify the
                     // sequence while it is being enumerated.

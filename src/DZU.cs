@@ -17,7 +17,7 @@ using CALLEMEX.Gears.GearDesigns.Cylindrical;
 
 namespace CALLEMEX
 {
-    public partial class DZU : JCU,RNV,XYM,CYM,JMM,EYM,KGM,JYM,JLU,OEV
+    public partial class DZU : JCU,RNV,XYM,CYM,JMM,EYM,KGM,JYM,JLU,OEV,MacroGeometryD1
     {
         [SFL("Transverse Pressure Angle", "&alpha;<sub>t</sub>", MeasurementType.Angle)]
         public double DVGT
@@ -1701,6 +1701,10 @@ namespace CALLEMEX
 
         // Normal tooth thickness at the tip diameter.
         public double UUJT => PWFT(HWO);
+
+        // The tip thickness in normal modules, s_an / m_n, and the face width over the reference diameter, b / d (design constraints).
+        public double TipThicknessFactor => UUJT / UBO;
+        public double FaceWidthByDiameterRatio => JRV / YDL;
 
         // Whether the face width axis of a flank runs the other way (the right flank is seen from
         // the other side, see XGL).

@@ -13,18 +13,18 @@ using CALLEMEX.Utility.Property;
 namespace CALLEMEX {
     [Description("Cylindrical Gear Design Constraint")]
     public sealed class DesignConstraint : DataObjectBase, IImplementsDynamicComponent, IImplementsDynamicComponentListener, IImplementsSpecificXml, ICopyPastable {
-        public DesignConstraint(ReportableProperty design, DesignConstraints constraints) {
+        public DesignConstraint(ReportableProperty design, MHM constraints) {
             this.designConstraint = design.OwnerType;
             this.m_reportableFieldName = design.Name;
             this.m_path = design.Path.ToList();
             this.m_DesignConstraintsConstraints = constraints;
-            this.designConstraintsKey = this.m_DesignConstraintsConstraints.Key;
+            this.designConstraintsKey = this.m_DesignConstraintsConstraints.ROO;
         }
 
         public DesignConstraint() {
         }
 
-        public DesignConstraint(DesignConstraint toBeCopied, DesignConstraints constraints) {
+        public DesignConstraint(DesignConstraint toBeCopied, MHM constraints) {
             KUL.UT(this, toBeCopied);
             // Copies the copyable values, then takes the new parent directly. designConstraintsKey
             // comes from the copied values.
@@ -233,7 +233,7 @@ namespace CALLEMEX {
         }
 
         [BinarySave("IntegerRange")]
-        IntegerRange m_integerRange = new IntegerRange(1, 2);
+        IntRange m_integerRange = new IntRange(1, 2);
 
         /// <summary>
         /// Stored normalised, in SI units. LimitsD converts it to and from the current display
@@ -263,7 +263,7 @@ namespace CALLEMEX {
         }
 
         [FriendlyContract("Integer Range", new UVL[0])]
-        public IntegerRange LimitsI {
+        public IntRange LimitsI {
             get {
                 return this.m_integerRange;
             }
@@ -298,11 +298,6 @@ namespace CALLEMEX {
                 if (this.propertyPath.GetUnit() == null) {
                     yield return (() => UnitsString);
                 }
-                // Constraints that cannot be deleted do not offer the check-this-constraint
-                // action.
-                if (!this.CanDelete) {
-                    yield return (() => SelectGear);
-                }
             }
         }
 
@@ -323,7 +318,6 @@ namespace CALLEMEX {
                     yield return (() => LimitsD);
                     yield return (() => LimitsI);
                     yield return (() => UnitsString);
-                    yield return (() => SelectGear);
                 }
             }
         }
@@ -400,40 +394,28 @@ namespace CALLEMEX {
             }
         }
 
-        public ActionWithState SelectGear {
-            get {
-                var newActionWithState = new SimpleActionWithState(OnCheckConstraint);
-                newActionWithState.LeftImage = Images.CheckConstraint.ToImageSource();
-                return newActionWithState;
-            }
-        }
-
         #endregion
 
-        public DesignConstraints DesignConstraintsConstraints {
+        public MHM DesignConstraintsConstraints {
             get {
                 if (this.m_DesignConstraintsConstraints == null) {
                     // After loading, only the key is restored. The parent set is looked up by that
                     // key the first time it is needed.
-                    m_DesignConstraintsConstraints = CylindricalDesignConstraintsDatabase.Instance[this.designConstraintsKey];
+                    m_DesignConstraintsConstraints = RHM.Instance[this.designConstraintsKey];
                 }
                 return this.m_DesignConstraintsConstraints;
             }
             set {
                 this.m_DesignConstraintsConstraints = value;
                 // The key is kept in step with the parent set, because only the key is saved.
-                designConstraintsKey = value.Key;
+                designConstraintsKey = value.ROO;
             }
         }
 
         [UnitsLifeCycleIgnore]
-        DesignConstraints m_DesignConstraintsConstraints;
+        MHM m_DesignConstraintsConstraints;
 
         [BinarySave("DesignConstraintsKey")]
         YGW designConstraintsKey;
-
-        void OnCheckConstraint() {
-            DesignConstraintsConstraints?.CheckSingleConstraint(this);
-        }
     }
 }

@@ -9,6 +9,6 @@ namespace CALLEMEX
         public static ODM LYY => SharedSettingsStore.Current.Get<ODM>();
 
         // The design constraints applied to cylindrical gear designs.
-        public MHM TVRT { get; set; } = new MHM();
+        public MHM TVRT { get; set; } = RHM.Instance.AFV;
     }
 }

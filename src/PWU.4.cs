@@ -7,8 +7,22 @@ using CALLEMEX.Utility.Property;
 
 namespace CALLEMEX
 {
-    public partial class PWU
+    public partial class PWU : IInputUnitOfMeasurementChecking
     {
+        IEnumerable<MacroGeometryD1> IInputUnitOfMeasurementChecking.gearDescrption => NTGT;
+
+        IEnumerable<MacroGeometryD2> IInputUnitOfMeasurementChecking.gearDescrption2 => JTGT;
+
+        /// <summary>
+        /// The design constraints (VMFT) are checked first, their failures reported into the
+        /// design's status, then the gears, meshes and the design's own checks.
+        /// </summary>
+        protected override void updateValidityMessage(HAL status, bool stopOnFirstError, bool stopOnFirstErrorOrWarning, bool isTemporaryStatus)
+        {
+            VMFT.ApplyConstraints(this, status, stopOnFirstError, stopOnFirstErrorOrWarning, true);
+            base.updateValidityMessage(status, stopOnFirstError, stopOnFirstErrorOrWarning, isTemporaryStatus);
+        }
+
         /// <summary>
         /// Face width of the gears: sets all of them; blank (null) when they differ.
         /// </summary>

@@ -12,7 +12,7 @@ namespace CALLEMEX
     /// <summary>
     /// Cylindrical Gear Mesh Design.
     /// </summary>
-    public sealed class QYU : CCU, MYM
+    public sealed class QYU : CCU, MYM, MacroGeometryD2
     {
         [ParameterDescription("gear name")]
         public static readonly TranslatableString1Parameter NLM = (TranslatableString1Parameter)"{0} is below the minimum value.";

@@ -147,6 +147,8 @@ namespace CALLEMEX.MathUtility
         public DoubleRange ToSIUnitsFrom(KFV unit) => new DoubleRange(unit.RXY(Min), unit.RXY(Max));
         public DoubleRange ToSIUnitsFromCurrentUnitFor(GFV measurement) => ToSIUnitsFrom(measurement.QMQG);
         public DoubleRange FromSIUnitsToCurrentUnitFor(GFV measurement) => new DoubleRange(measurement.QXY(Min), measurement.QXY(Max));
+        // The range, held in SI units, in the current unit of the property's value; as it is for a value without unit.
+        public DoubleRange Denormalise(CALLEMEX.Utility.Property.ReportableProperty property) => property.GetUnit() == null ? this : FromSIUnitsToCurrentUnitFor(property.GetUnit());
 
         public void CheckRangeStrictly(string name, double value, MastaAPIUtility.UnitsAndMeasurements.MeasurementType type, string suffix)
         {
