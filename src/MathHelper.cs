@@ -6,7 +6,10 @@ namespace CALLEMEX
     {
         public const double Pi = XBP.FT;
 
-        public static double Root(double P) => Math.Sqrt(P);
+        // The square, as its first-commit callers take it: Benedict and Kelley's friction divides by
+        // v_s v_r^2 (its integral over the line of action holds only so), and the mortar probability
+        // curve gives S = 1 at 1 % as the typical application's 0.01 S^-11.28 does.
+        public static double Root(double P) => P * P;
 
         public static double Hypotenuse(double P, double TT) => XBP.YT(P, TT);
 

@@ -25,6 +25,15 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void BenedictAndKelleyFrictionDividesByTheSquareOfTheRollingVelocity()
+        {
+            // f = 0.0127 C_R log10(3.17e8 W / (mu v_s v_r^2)), C_R = 1 on a smooth flank; 1 in/s sliding, 2 in/s rolling,
+            // a load of 1 N m over 1 in (8.8507 lbf in / in) and 1 psi: 0.0127 log10(3.17e8 x 8.8507 / 4) = 0.112344.
+            var model = new BenedictAndKelley(0, 0.0254);
+            Assert.Equal(0.112344, model.RG(0.0508, 0.0254, 1, 6894.757, 0, 0), 6);
+        }
+
+        [Fact]
         public void MisharinFrictionTakesTheOilViscosityInCentistokes()
         {
             // The mesh rating hands in the sum velocity (4 m/s), the sliding velocity (2 m/s) and the oil's
