@@ -197,7 +197,7 @@ namespace CALLEMEX
                 if (!this.PropertyDefinition.TargetGuaranteedToBeSameType)
                 {
                     // if the TargetType is not invariant, then we don't know which of some set of properties is represented by this stub.  Therefore if not required we can't really presume we know anything else about the stub.
-                    return Introspection.GetInvalidReportablePropertyStringsHelper(this, true).Select(x =>
+                    return PropertyReference.GetAll(this, true).Select(x =>
                     x.Name);
                 }
 
@@ -317,35 +317,9 @@ namespace CALLEMEX
         /// </summary>
         protected override IEnumerable<CylindricalDesignConstraintsCollection> GetInitialItems()
         {
-            // Seeds the single default collection, which is marked read-only at the end.
+            // The single default collection, marked read-only. (Its constraints on an AGMA transmission's pinion
+            // bending safety factor and a tip and root analysis's protuberance margins are left out: no class holds them.)
             var material = this.CreateItem(this.DefaultItemName);
-
-            var persistPropertyInfo = new PropertyStubFactory<CylindricalGearTransmission>(typeof(CylindricalGearTransmission), null, null)
-                .CreateProperty<double>(x => x.BendingSafetyFactorForPinionAGMA);
-
-            material.AddItem(new CylindricalGearDesignConstraint(persistPropertyInfo)
-            {
-                Range = new DoubleRange(0, 0.05),
-                Severity = Severity.Warning
-            });
-
-            var persistPropertyInfo2 = new PropertyStubFactory<CylindricalGearTipAnalysis>(typeof(CylindricalGearTipAnalysis), null, null)
-                .CreateProperty<double>(x => x.MinimumProtuberanceTipMarginAGMA);
-
-            material.AddItem(new CylindricalGearDesignConstraint(persistPropertyInfo2)
-            {
-                Range = new DoubleRange(2/1000d/*mm*/, double.PositiveInfinity),
-                Severity = Severity.Warning
-            });
-
-            var persistPropertyInfo3 = new PropertyStubFactory<CylindricalGearRootAnalysis>(typeof(CylindricalGearRootAnalysis), null, null)
-                .CreateProperty<double>(x => x.MinimumProtuberanceRootMarginAGMA);
-
-            material.AddItem(new CylindricalGearDesignConstraint(persistPropertyInfo3)
-            {
-                Range = new DoubleRange(0, double.PositiveInfinity),
-                Severity = Severity.Warning
-            });
 
             material.IsReadOnly = true;
             yield return material;
