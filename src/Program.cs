@@ -117,7 +117,7 @@ namespace CALLEMEX
             Labelled(item).Select(p => Label(p).Name).Concat(item.GetType().GetMembers().Select(Api).Where(n => n != null))
                 .Concat(item is IEnumerable list && !(item is string) ? list.Cast<object>().Select((x, n) => n + " " + Name(x)) : Enumerable.Empty<string>())
                 .Concat(item is DCU ? Enum.GetNames(typeof(GearSetModes)).Concat(new[] { "rate" }) : Enumerable.Empty<string>())
-                .Concat(item is PWU ? new[] { "ldp" } : Enumerable.Empty<string>()).Distinct();
+                .Concat(item is PWU ? new[] { "ldp" } : Enumerable.Empty<string>()).Concat(item is PEU ? new[] { "search" } : Enumerable.Empty<string>()).Distinct();
 
         // Applies the step at steps[i] to the item, taking the words it needs, and returns what it reaches, or null when it is not known.
         private static object Step(object item, string[] steps, ref int i)
@@ -144,6 +144,12 @@ namespace CALLEMEX
                 pair.SWKT(micro);
                 pair.IKL = micro;
                 return micro;
+            }
+            if (item is PEU optimiser && step == "search")
+            {
+                // The design space search over the optimiser's strategy (nothing else in the program runs it); 'Reset Charts' then charts it.
+                optimiser.VYV(CALLEMEX.MastaAPIUtility.TaskProgress.NullTaskProgress);
+                return optimiser;
             }
             if (item is DCU && Enum.IsDefined(typeof(GearSetModes), step))
                 return ((DCU)item).GetInjection((GearSetModes)Enum.Parse(typeof(GearSetModes), step));

@@ -60,5 +60,22 @@ namespace CALLEMEX.Tests
             Assert.NotNull(optimiser.VURT);
             Assert.NotNull(optimiser.ReasonsForInvalidCandidates);
         }
+
+        [Fact]
+        public void DesignSpaceSearchChartsAreNamedAndRemoved()
+        {
+            // The search's charts (MJU, the first commit's ChartInfoBase) stand on the original design
+            // once the search has run; a new chart takes the lowest free number after "Chart".
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            PEU optimiser = ((PFG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7)).JFGT;
+            optimiser.VYV(CALLEMEX.MastaAPIUtility.TaskProgress.NullTaskProgress);
+            optimiser.LYV.Action(null);
+            MJU<PFG, CEU> first = Assert.Single(optimiser.GHM);
+            Assert.Equal("Chart", first.Name);
+            optimiser.WYV.Perform();
+            Assert.Equal("Chart 1", optimiser.GHM[1].Name);
+            first.RemoveChart.Perform();
+            Assert.Equal("Chart 1", Assert.Single(optimiser.GHM).Name);
+        }
     }
 }
