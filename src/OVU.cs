@@ -68,9 +68,11 @@ namespace CALLEMEX
         public double JMV { get; set; } = 1.0;
 
         /// <summary>
-        /// Elastic coefficient of the pair's materials.
+        /// Elastic coefficient C_p of the pair's materials (AGMA 2003-C10, Z_E):
+        /// sqrt(1 / (pi ((1 - nu_1^2) / E_1 + (1 - nu_2^2) / E_2))), 190 sqrt(N/mm^2) for steel on steel.
         /// </summary>
-        public double PTFT { get; set; }
+        public double PTFT => Math.Sqrt(1 / (Math.PI * ((1 - GAGT.SDV.DWHT * GAGT.SDV.DWHT) / GAGT.SDV.ELO
+            + (1 - DAGT.SDV.DWHT * DAGT.SDV.DWHT) / DAGT.SDV.ELO)));
 
         /// <summary>
         /// Surface condition factor C_f of the contact stress (AGMA 2003): 1 for gears of good

@@ -113,7 +113,11 @@ namespace CALLEMEX
 
         public double BACT { get; set; }
         public double YACT { get; set; }
-        public double WACT { get; set; }
+        /// <summary>
+        /// The mean section distance of the mesh: the wheel's mean cone distance R_m, from which the
+        /// meshed gears' mean sections (SOU.WDKT) and mean radii R_m sin(delta) are taken.
+        /// </summary>
+        public double WACT => (EIGT.VRL ? EIGT : QIGT).RIV.XQL;
         public double BICT { get; set; }
         public double ZICT { get; set; }
         public double TPCT { get; set; }

@@ -96,6 +96,23 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void NewStraightDiffBevelSetCarriesItsTorqueAtItsMeanPitchRadius()
+        {
+            DCU design = NewDesign("StraightDiffBevelGearSetDesign");
+            var mesh = (SXG)(object)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7).JTGT[0];
+            var pinion = mesh.JIGT.First(gear => !gear.MFW.VRL);
+            var wheel = (XVU)mesh.JIGT.First(gear => gear.MFW.VRL).MFW.RIV;
+
+            // Mean cone distance R_m = d_e2 / (2 sin delta_2) - b / 2 (ISO 23509), mean pitch radius
+            // r_m1 = R_m sin delta_1, F_mt = T_1 / r_m1.
+            double meanConeDistance = wheel.JEL / (2 * Math.Sin(wheel.GQL)) - wheel.JRV / 2;
+            Assert.Equal(100 / (meanConeDistance * Math.Sin(pinion.MFW.GQL)), pinion.IBDT, 6);
+            // AGMA 2003 elastic coefficient C_p = sqrt(1 / (pi ((1 - nu_1^2) / E_1 + (1 - nu_2^2) / E_2))).
+            var materials = design.Gears.Select(gear => ((JCU)gear).SDV).ToList();
+            Assert.Equal(Math.Sqrt(1 / (Math.PI * materials.Sum(m => (1 - m.DWHT * m.DWHT) / m.ELO))), ((OVU)mesh.MFW).PTFT, 6);
+        }
+
+        [Fact]
         public void NewSpiralBevelWheelHasItsGeneratingMachineSettings()
         {
             var design = (LNU)NewDesign("SpiralBevelGearSetDesign");
