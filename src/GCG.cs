@@ -32,7 +32,10 @@ namespace CALLEMEX
                 // Created on the first read; every later read returns the same instance.
                 if (cachedAnalysis == null)
                 {
-                    cachedAnalysis = new NKG(UUGT, MUGT, MFW);
+                    cachedAnalysis = new NKG(UUGT, MUGT, MFW)
+                    {
+                        NoContactResultsReason = string.Join(" ", JTGT.Select(P => ((HCG)P).DUGT).Where(P => !P.JDGT).Select(P => P.RJC).Where(P => !string.IsNullOrEmpty(P)))
+                    };
                 }
                 return cachedAnalysis;
             }

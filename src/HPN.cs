@@ -32,16 +32,27 @@ namespace CALLEMEX
         // The plane elements of the mesh: corners first, then any midside nodes.
         public IReadOnlyList<OIN> KT => elements;
 
-        // Adds a plane element, and those of its nodes the mesh does not hold yet.
+        // Adds a plane element, and those of its nodes the mesh does not hold yet; a node that lies
+        // on a node of the mesh is that node (with its tags), so elements built side by side join.
         public void ET(OIN P)
         {
             elements.Add(P);
-            foreach (ENN node in P.AT)
-                if (node != null && !AT.Contains(node))
+            for (int i = 0; i < P.AT.Count; i++)
+            {
+                ENN node = P.AT[i];
+                if (node == null || AT.Contains(node))
+                    continue;
+                ENN held = AT.FirstOrDefault(other => other != null && JZP.YT(new QZP(
+                    other.FAUG.QOA - node.FAUG.QOA, other.FAUG.ROA - node.FAUG.ROA, other.FAUG.IOA - node.FAUG.IOA)) < 1e-9);
+                if (held != null)
                 {
-                    node.CQWT = AT.Count;
-                    AT.Add(node);
+                    held.REMG.AddRange(node.REMG.Where(x => !held.REMG.Contains(x)));
+                    P.AT[i] = held;
+                    continue;
                 }
+                node.CQWT = AT.Count;
+                AT.Add(node);
+            }
         }
 
         // A new node on the arc about the axis from P to TT, at the fraction GT of the way: its

@@ -24,6 +24,9 @@ namespace CALLEMEX
 
         public NKG(WRU model, IEnumerable<RDU> contactResults, DZU settings)
         {
+            // The tooth's stresses are analysed on the set's TIFF FE model of the gear.
+            if (model == null)
+                throw new GearAnalysisException(GTU.WVU.Format(settings.QTGT.Name));
             this.analysisSettings = settings;
             this.gearModel = model;
             this.residualStressAnalysis = new WKG(model);
@@ -34,6 +37,10 @@ namespace CALLEMEX
         }
 
         public bool KT { get; private set; }
+
+        /// <summary>Why the set's loaded tooth contact gave no results: its meshes' RJC (the features the licence
+        /// refuses, or the analysis's error).</summary>
+        public string NoContactResultsReason { get; set; }
 
 
         private static readonly Dictionary<TIFFResultType, ContourRangeOptions> ContourOptionsCache = new Dictionary<TIFFResultType, ContourRangeOptions>();
@@ -67,6 +74,9 @@ namespace CALLEMEX
 
         public void FT(TaskProgress parentProgress)
         {
+            // The stress history is that of the loaded tooth contact; with none there is nothing to analyse.
+            if (this.contactStressHistories.Count == 0)
+                throw new GearAnalysisException("The loaded tooth contact analysis has no results" + (string.IsNullOrEmpty(NoContactResultsReason) ? "." : ": " + NoContactResultsReason));
             ETM settings = gearModel.MFW.UZFT.BKXT;
             bool flag = settings.SFXT;
             bool flag2 = settings.HXXT;

@@ -80,7 +80,7 @@ namespace CALLEMEX
             double length = Math.Sqrt(TT.QOA * TT.QOA + TT.ROA * TT.ROA + TT.IOA * TT.IOA);
             double kx = TT.QOA / length, ky = TT.ROA / length, kz = TT.IOA / length;
             double c = Math.Cos(P), s = Math.Sin(P);
-            string lines = "";
+            var lines = new System.Text.StringBuilder();
             foreach (ENN node in this.Where(node => node != null))
             {
                 QZP v = node.FAUG;
@@ -89,21 +89,21 @@ namespace CALLEMEX
                     v.QOA * c + (ky * v.IOA - kz * v.ROA) * s + kx * dot * (1 - c),
                     v.ROA * c + (kz * v.QOA - kx * v.IOA) * s + ky * dot * (1 - c),
                     v.IOA * c + (kx * v.ROA - ky * v.QOA) * s + kz * dot * (1 - c));
-                lines += Line(node);
+                lines.Append(Line(node));
             }
-            return lines;
+            return lines.ToString();
         }
 
         // Moves the nodes by P and writes each moved node as a deck line.
         public string XG(ref EZP P)
         {
-            string lines = "";
+            var lines = new System.Text.StringBuilder();
             foreach (ENN node in this.Where(node => node != null))
             {
                 node.FAUG = new QZP(node.FAUG.QOA + P.QOA, node.FAUG.ROA + P.ROA, node.FAUG.IOA + P.IOA);
-                lines += Line(node);
+                lines.Append(Line(node));
             }
-            return lines;
+            return lines.ToString();
         }
 
         private static string Line(ENN node) =>

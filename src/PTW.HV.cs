@@ -307,6 +307,8 @@ namespace CALLEMEX
             gearCoordinateSystem = gearCoordinates;
             Name = MPN.WTMG;
             ReduceStiffness(progress);
+            // The face width positions of the flank nodes just placed, as a saved model rebuilds them.
+            YCQT();
             CGMG(gearCoordinateSystem);
             FGMG(gearCoordinateSystem, coordinateSystem);
         }

@@ -117,7 +117,8 @@ namespace CALLEMEX
             Labelled(item).Select(p => Label(p).Name).Concat(item.GetType().GetMembers().Select(Api).Where(n => n != null))
                 .Concat(item is IEnumerable list && !(item is string) ? list.Cast<object>().Select((x, n) => n + " " + Name(x)) : Enumerable.Empty<string>())
                 .Concat(item is DCU ? Enum.GetNames(typeof(GearSetModes)).Concat(new[] { "rate" }) : Enumerable.Empty<string>())
-                .Concat(item is PWU ? new[] { "ldp" } : Enumerable.Empty<string>()).Concat(item is PEU ? new[] { "search" } : Enumerable.Empty<string>()).Distinct();
+                .Concat(item is PWU ? new[] { "ldp", "tiff" } : Enumerable.Empty<string>()).Concat(item is PEU ? new[] { "search" } : Enumerable.Empty<string>())
+                .Concat(item is RQU ? new[] { "apdl" } : Enumerable.Empty<string>()).Distinct();
 
         // Applies the step at steps[i] to the item, taking the words it needs, and returns what it reaches, or null when it is not known.
         private static object Step(object item, string[] steps, ref int i)
@@ -150,6 +151,20 @@ namespace CALLEMEX
                 // The design space search over the optimiser's strategy (nothing else in the program runs it); 'Reset Charts' then charts it.
                 optimiser.VYV(CALLEMEX.MastaAPIUtility.TaskProgress.NullTaskProgress);
                 return optimiser;
+            }
+            if (item is RQU feMesh && step == "apdl" && i + 1 < steps.Length)
+                return feMesh.PCRT(Number(steps[++i]), ((PWU)feMesh.QTGT.MFW).IKL); // the mesh FE model's ANSYS script at a drive angle (rad)
+            if (item is PWU tiffSet && step == "tiff" && i + 3 < steps.Length)
+            {
+                // TIFF of the pinion on the set's loaded tooth contact (the micro geometry's analysis) of one load case.
+                var load = (HUU)tiffSet.GHL();
+                ((SDU)load.Meshes[0]).ATRT(Number(steps[i + 1]), Number(steps[i + 2]), Number(steps[i + 3]));
+                var contact = (NDU)tiffSet.IKL.ZDGT(load, GearSetModes.MicroGeometry);
+                contact.WXW();
+                NKG tiff = ((GCG)contact.NBQT.PCW(tiffSet.NTGT[0], -1)).EUGT;
+                tiff.FT(MastaAPIUtility.TaskProgress.NullTaskProgress);
+                i += 3;
+                return tiff;
             }
             if (item is DCU && Enum.IsDefined(typeof(GearSetModes), step))
                 return ((DCU)item).GetInjection((GearSetModes)Enum.Parse(typeof(GearSetModes), step));

@@ -411,7 +411,7 @@ namespace CALLEMEX
                 // The radius never goes below VOFT, even when half of AOFT is smaller than it.
                 return Math.Max(MFW.AOFT / 2, MFW.VOFT);
             }
-            return MFW.QWO / 2;
+            return MFW.AOFT / 2;
         }
 
         protected override void EZV(Double P)

@@ -37,6 +37,40 @@ namespace CALLEMEX.Tests
 
             // The section is swept in the face width estimate's layers (6 to 15), not in none.
             Assert.InRange(pinion.UZV, 6, 15);
+            // It stands on the rim's inner circle: root radius less the rim, 1.2 whole depths (it stood on the root form
+            // circle, above the root, and folded): d_f 72.00 mm, d_a 82.22 mm give 36.00 - 1.2 x 5.11 = 29.87 mm.
+            double df = pinion.MFW.TWO, da = pinion.MFW.LOV;
+            Assert.Equal(df / 2 - 1.2 * (da - df) / 2, pinion.QZV(), 9);
+        }
+
+        [Fact]
+        public void ExamplePairMeshApdlScriptHoldsEveryNodeAndElementOfBothGears()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            var model = (RKU)design.AddNewFEModel();
+            string[] lines = model.MeshInSetFEModels[0].PCRT(0, design.IKL).Split('\n');
+            // One node line a node of each gear's solid mesh, numbers all (they were NaN), and their bricks.
+            int nodes = model.NTGT.Sum(gear => gear.JXRT.AT.Count);
+            Assert.True(lines.Count(l => l.StartsWith("N,")) >= nodes);
+            Assert.DoesNotContain(lines, l => l.Contains("NaN"));
+            Assert.True(lines.Count(l => l.StartsWith("E,")) >= model.NTGT.Sum(gear => gear.JXRT.KT.Count));
+        }
+
+        [Fact]
+        public void TiffReachesTheLoadedContactsLicenceRefusal()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            var load = (HUU)design.GHL();
+            ((SDU)load.Meshes[0]).ATRT(1000 * Math.PI / 30, 100, 1e7);
+            var contact = (NDU)design.IKL.ZDGT(load, CALLEMEX.Gears.GearSetModes.MicroGeometry);
+            contact.WXW();
+            var tiff = (GCG)contact.NBQT.PCW(design.NTGT[0], -1);
+            // Without a TIFF FE model there is no tooth to analyse (a NullReferenceException in NKG).
+            Assert.Contains("does not have an FE Model", Assert.Throws<CALLEMEX.Gears.GearAnalysisException>(() => tiff.EUGT).Message);
+            // With one, the run stops at the loaded contact's refusal (it reported results ready with no stress history).
+            design.AddNewTiffFEModel();
+            var refusal = Assert.Throws<CALLEMEX.Gears.GearAnalysisException>(() => tiff.EUGT.FT(CALLEMEX.MastaAPIUtility.TaskProgress.NullTaskProgress));
+            Assert.Contains("IdAndNameGroup", refusal.Message);
         }
     }
 }
