@@ -76,7 +76,7 @@ namespace CALLEMEX
                 foreach (var helix in new DoubleRange(0, design.XSO).GriddedValues(GridDensity))
                 {
                     design.JEFT = helix;
-                    foreach (var pressure in Limits.BEXT<PWU>(x => x.JBO).GriddedValues(GridDensity))
+                    foreach (var pressure in PressureAngles.GriddedValues(GridDensity))
                     {
                         design.CEFT = pressure;
                         foreach (var module in design.MQFT.GriddedValues(GridDensity))
@@ -225,7 +225,7 @@ namespace CALLEMEX
         public void RWUT()
         {
             var p = MFW;
-            OptimiseForMaximumSafetyFactor(() => p.JBO, x => p.CEFT = x, 1.0.ToRadians(), Limits.BEXT<PWU>(z => z.JBO));
+            OptimiseForMaximumSafetyFactor(() => p.JBO, x => p.CEFT = x, 1.0.ToRadians(), PressureAngles);
         }
 
         [SFL("Set Face Widths for Required Safety Factor")]
@@ -457,12 +457,24 @@ namespace CALLEMEX
             using (var gear = (PFG)BLUT.MJY(MFW.YUFT(null, false)))
             {
                 var pw = (PWU)gear.MFW;
-                return StepParameter<SafetyFactorOptimisationStepResultAngle>("Pressure Angle", gear, () => pw.JBO, x => pw.CEFT = x, Limits.BEXT<PWU>(z => z.JBO), 1.0.ToRadians());
+                return StepParameter<SafetyFactorOptimisationStepResultAngle>("Pressure Angle", gear, () => pw.JBO, x => pw.CEFT = x, PressureAngles, 1.0.ToRadians());
             }
         }
 
         MHM Limits =>
             ((PWU)BLUT.MFW).VMFT;
+
+        // The pressure angles searched: the constraint's range (from 0) above a pressure angle of 0, which has
+        // no involute (base circle = reference circle): the profile shift solves no thickness there, and
+        // the set left with none (NaN) rated Infinity at every angle tried after it.
+        DoubleRange PressureAngles
+        {
+            get
+            {
+                DoubleRange range = Limits.BEXT<PWU>(z => z.JBO);
+                return new DoubleRange(Math.Max(range.Min, 1.0.ToRadians()), range.Max);
+            }
+        }
 
         /// <summary>
         /// Steps the parameter down from its start to the lower limit, then up to the upper limit,

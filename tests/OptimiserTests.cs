@@ -38,6 +38,18 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void PressureAngleSearchStartsAboveZeroAndImprovesTheSafetyFactor()
+        {
+            LLG rating = DutyCycle();
+            double before = rating.XDGT;
+            // A trial at 0 deg (no involute) left the profile shift NaN and every later angle rated Infinity (kept 5 deg);
+            // the single case rates 1.566 at 20 deg, 1.625 at 30 deg and 1.621 at 35 deg, so the best lies near 31 deg.
+            rating.QKUT.RWUT();
+            Assert.InRange(((PWU)rating.MFW).JBO * 180 / Math.PI, 28, 34);
+            Assert.InRange(rating.XDGT, before + 0.03, 1.7);
+        }
+
+        [Fact]
         public void ProfileShiftSearchSeesItsOwnChanges()
         {
             LLG rating = DutyCycle();
