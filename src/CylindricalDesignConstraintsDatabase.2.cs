@@ -118,7 +118,8 @@ namespace CALLEMEX
 
             DesignConstraint webThicknessConstraint =
                 AddConstraint( rimExpression, r => r.RealWebThickness, 5E-4, double.PositiveInfinity );
-            // Disabled, like the absolute face width.
+            // Disabled, like the absolute face width, so MinimumRimThicknessFor uses only the
+            // factor bound by default.
             webThicknessConstraint.ReportableFieldSelected = false;
             webThicknessConstraint.SelectGearToApplyTo = new EnumWithSelectedValue<StatusItemSeverity>( StatusItemSeverity.Warning );
 
@@ -126,6 +127,9 @@ namespace CALLEMEX
                 AddConstraint( rimExpression, r => r.RimThickness, 1E-3, double.PositiveInfinity );
             rimThicknessConstraint.ReportableFieldSelected = false;
             rimThicknessConstraint.SelectGearToApplyTo = new EnumWithSelectedValue<StatusItemSeverity>( StatusItemSeverity.Warning );
+
+            // The rim thickness factor is the gear's rim thickness over its whole depth (WOFT, 1.2 by default).
+            AddConstraint( rimExpression, r => r.WOFT, .06, double.PositiveInfinity );
 
             #endregion
         }
@@ -293,6 +297,16 @@ namespace CALLEMEX
             double resultObject = XMath.Maximum( 0.0,
                 WEXT<DZU>( g => g.JRV ),
                 WEXT<DZU>( g => g.FaceWidthByDiameterRatio ) * referenceLength );
+            return resultObject;
+        }
+
+        public double MinimumRimThicknessFor( double referenceLength )
+        {
+            // Same scheme as face width, but the floor is 1E-6 rather than zero, so the result is
+            // always positive. The reference length is the whole depth, as the factor's.
+            double resultObject = XMath.Maximum( 1E-6,
+                WEXT<DZU>( r => r.RimThickness ),
+                WEXT<DZU>( r => r.WOFT ) * referenceLength );
             return resultObject;
         }
 
