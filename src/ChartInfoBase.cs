@@ -691,10 +691,10 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// A unique name is generated on first read if none is set, ignoring this chart so it does
-        /// not clash with its own name.
+        /// A unique name is generated on first read if none is set, among the charts before this
+        /// one (two unnamed charts asked each other for their names without end).
         /// </summary>
-        public override string Name => name ?? (name = NameUtility.GetUniqueName("Chart", CollectionUtility.Without(Optimiser.GHM, this, null), ' ', StringComparison.CurrentCulture));
+        public override string Name => name ?? (name = NameUtility.GetUniqueName("Chart", Optimiser.GHM.TakeWhile(chart => chart != this).ToList(), ' ', StringComparison.CurrentCulture));
 
         private string name;
 

@@ -83,9 +83,10 @@ namespace CALLEMEX.Tests
             optimiser.VYV(CALLEMEX.MastaAPIUtility.TaskProgress.NullTaskProgress);
             optimiser.LYV.Action(null);
             MJU<PFG, CEU> first = Assert.Single(optimiser.GHM);
-            Assert.Equal("Chart", first.Name);
             optimiser.WYV.Perform();
+            // Named only when read, the later chart first (each asked the other for its name, without end).
             Assert.Equal("Chart 1", optimiser.GHM[1].Name);
+            Assert.Equal("Chart", first.Name);
             first.RemoveChart.Perform();
             Assert.Equal("Chart 1", Assert.Single(optimiser.GHM).Name);
         }
