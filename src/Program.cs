@@ -118,7 +118,7 @@ namespace CALLEMEX
                 .Concat(item is IEnumerable list && !(item is string) ? list.Cast<object>().Select((x, n) => n + " " + Name(x)) : Enumerable.Empty<string>())
                 .Concat(item is DCU ? Enum.GetNames(typeof(GearSetModes)).Concat(new[] { "rate" }) : Enumerable.Empty<string>())
                 .Concat(item is PWU ? new[] { "ldp", "tiff" } : Enumerable.Empty<string>()).Concat(item is PEU ? new[] { "search" } : Enumerable.Empty<string>())
-                .Concat(item is RQU ? new[] { "apdl" } : Enumerable.Empty<string>()).Distinct();
+                .Concat(item is RQU ? new[] { "apdl" } : Enumerable.Empty<string>()).Concat(item is LLG ? new[] { "macro" } : Enumerable.Empty<string>()).Distinct();
 
         // Applies the step at steps[i] to the item, taking the words it needs, and returns what it reaches, or null when it is not known.
         private static object Step(object item, string[] steps, ref int i)
@@ -152,6 +152,8 @@ namespace CALLEMEX
                 optimiser.VYV(CALLEMEX.MastaAPIUtility.TaskProgress.NullTaskProgress);
                 return optimiser;
             }
+            if (item is LLG macroRating && step == "macro")
+                return macroRating.JKUT(true, true, true); // the macro geometry optimiser (GUM) of a duty cycle, over helix, pressure angle and module
             if (item is RQU feMesh && step == "apdl" && i + 1 < steps.Length)
                 return feMesh.PCRT(Number(steps[++i]), ((PWU)feMesh.QTGT.MFW).IKL); // the mesh FE model's ANSYS script at a drive angle (rad)
             if (item is PWU tiffSet && step == "tiff" && i + 3 < steps.Length)
