@@ -21,7 +21,7 @@ namespace CALLEMEX
 
         public int NumberOfTeeth => SYO;
 
-        public double MeanConeDistance => KVKT;
+        public double MeanConeDistance => XQL;
 
         public double OuterConeDistance => JEL / (2.0 * Math.Sin(GQL));
 
@@ -52,6 +52,67 @@ namespace CALLEMEX
         public double MeanSpiralAngle => KDL;
 
         public ConicalManufactureMethods ManufactureMethod => QQL;
+
+        [BJV("AGMAQualityNumber")]
+        private int agmaQualityNumber = 10;
+
+        /// <summary>
+        /// The gear's AGMA quality: the old number Q (AGMA 390.03, higher is finer) and the grade of
+        /// the newer standard that stands for it (AGMA 2009: B = 17 - Q, lower is finer).
+        /// </summary>
+        public AGMAGleasonConicalGearDesign Quality => this;
+
+        public AGMAGleasonConicalGearDesign QualitySettings => this;
+
+        public int AGMAQualityNumber
+        {
+            get => agmaQualityNumber;
+            set
+            {
+                agmaQualityNumber = value;
+                OnChanged();
+            }
+        }
+
+        public int AccuracyGradeNumber => AGMAQualityNumber;
+
+        public int AccuracyGradeRange => 17 - AGMAQualityNumber;
+
+        /// <summary>
+        /// The spiral angles of the gear's concave and convex flanks: those of the wheel flanks
+        /// they mesh with (the pinion's concave flank meets the wheel's convex one).
+        /// </summary>
+        public double ConcaveSpiralAngle => NAGT ? QTGT.WXCT : QTGT.YXCT;
+
+        public double ConvexSpiralAngle => NAGT ? QTGT.YXCT : QTGT.WXCT;
+
+        // The gear's pressure angle (drive flank), as the Gleason sliding velocity takes it.
+        public double PRADANG => FEL;
+
+        // The gear's outer addendum, as the Gleason pitch-line calculation (PCMO) takes it.
+        public double FaceWidthFactorL => SDL;
+
+        // Whether the gear's geometry has been worked out (its outer pitch diameter is a number).
+        public bool HasCalculatedDesign => !double.IsNaN(JEL);
+
+        /// <summary>
+        /// The gear's mean transverse circular thickness as it meshes, its backlash share taken
+        /// off, at the set's circular thickness factor (the wheel's sets its cutter point width).
+        /// </summary>
+        public double MatingMeanTransverseThickness
+        {
+            get
+            {
+                var set = (AGMAGleasonConicalGearSetDesign)QTGT;
+                return NAGT ? set.PinionMeanThickness(set.CircularThicknessFactor) : set.WheelMeanThickness(set.CircularThicknessFactor);
+            }
+        }
+
+        // The finish cutter the Gleason CAGE link gives the gear.
+        public GleasonCageCutter GleasonCutter => (NAGT ? QTGT.SHL.GAGT : QTGT.SHL.DAGT).XT;
+
+        // The imported KIMoS/GEMS geometry of the set the gear belongs to.
+        public ImportedConicalSetGeometry ImportedGeometry => QTGT.HTL?.RT;
 
         public HNU Cutter => MQL;
 

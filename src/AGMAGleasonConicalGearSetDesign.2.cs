@@ -21,6 +21,7 @@ using CALLEMEX.Utility.Translation;
 using CALLEMEX.Utility.UnitsAndMeasurements;
 using CALLEMEX.Utility.Zip;
 using WinForms = System.Windows.Forms;
+using GearSetDesign = CALLEMEX.DCU;
 
 // ReSharper disable CompareOfFloatsByEqualityOperator
 // ReSharper disable ForCanBeConvertedToForeach
@@ -167,14 +168,6 @@ namespace CALLEMEX
         private CutterMethod _myCutterMethod = CutterMethod.FaceMilling;
 
         public abstract void CheckCageVersion();
-
-        public abstract double FirstDerivedValue { get; }
-
-        public abstract double SecondDerivedValue { get; }
-
-        public abstract double ThirdDerivedValue { get; }
-
-        public abstract double FourthDerivedValue { get; }
 
         #region Kimos and GEMS
 

@@ -374,7 +374,7 @@ namespace CALLEMEX
             {
                 if (RIV.AGY)
                 {
-                    PXL.ET(status, tooManyTeethForInternalGear).YBRG = () => new[] { XSV.LERG(this, x => x.SYO, RIV.SYO) };
+                    PXL.ET(status, tooManyTeethForInternalGear).YBRG = () => new[] { PropertyFixes.Create(this, x => x.SYO, RIV.SYO) };
                     return;
                 }
 
@@ -396,12 +396,12 @@ namespace CALLEMEX
                     // The root that a tip just short of the point reaches.
                     double rootDiameter = (WorkingCentreDistance - MaximumTipRadius + 1e-5) * 2;
                     message.YBRG = RIV.UVFT
-                        ? (Func<IEnumerable<SPV>>)(() => new[] { XSV.LERG(RIV, x => x.CWHT, new Overridable<double>(rootDiameter)) })
-                        : () => new[] { XSV.LERG(this, x => x.HBHT, new Overridable<double>(FMXT(rootDiameter))) };
+                        ? (Func<IEnumerable<SPV>>)(() => new[] { PropertyFixes.Create(RIV, x => x.CWHT, new Overridable<double>(rootDiameter)) })
+                        : () => new[] { PropertyFixes.Create(this, x => x.HBHT, new Overridable<double>(FMXT(rootDiameter))) };
                 }
                 else if (!HasZeroToothSum)
                 {
-                    message.YBRG = () => new[] { XSV.LERG(this, x => x.WNJT, new Overridable<double>(-GearProfileShift, true)) };
+                    message.YBRG = () => new[] { PropertyFixes.Create(this, x => x.WNJT, new Overridable<double>(-GearProfileShift, true)) };
                 }
 
                 return;

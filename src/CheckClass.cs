@@ -381,27 +381,27 @@ namespace CALLEMEX
         /// </summary>
         private System.Collections.Generic.IEnumerable<SPV> VG()
         {
-            return new AOV[] { XSV.LERG<BJD, double, double>(this, x => x.PG, 0.004) };
+            return new AOV[] { PropertyFixes.Create<BJD, double, double>(this, x => x.PG, 0.004) };
         }
 
         private System.Collections.Generic.IEnumerable<SPV> LG()
         {
-            return new AOV[] { XSV.LERG<BJD, double, double>(this, x => x.PG, 0.004) };
+            return new AOV[] { PropertyFixes.Create<BJD, double, double>(this, x => x.PG, 0.004) };
         }
 
         private System.Collections.Generic.IEnumerable<SPV> WG()
         {
-            return new AOV[] { XSV.LERG<BJD, double, double>(this, x => x.NG, UnitConversions.ToRadians(25)) };
+            return new AOV[] { PropertyFixes.Create<BJD, double, double>(this, x => x.NG, UnitConversions.ToRadians(25)) };
         }
 
         private System.Collections.Generic.IEnumerable<SPV> YG()
         {
-            return new AOV[] { XSV.LERG<BJD, double, double>(this, x => x.IG, 0d) };
+            return new AOV[] { PropertyFixes.Create<BJD, double, double>(this, x => x.IG, 0d) };
         }
 
         private System.Collections.Generic.IEnumerable<SPV> BG()
         {
-            return new AOV[] { XSV.LERG<BJD, double, double>(this, x => x.AG, this.OG) };
+            return new AOV[] { PropertyFixes.Create<BJD, double, double>(this, x => x.AG, this.OG) };
         }
     }
 

@@ -3,11 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Xml;
+using CALLEMEX.Utility.Property;
 
 namespace CALLEMEX
 {
-    public abstract class ConicalGearMeshDesign : WIU
+    public abstract class ConicalGearMeshDesign : OVU, IGearSetAlgorithm
     {
+        [BJV("TotalBacklash")]
         private double totalBacklash;
 
         protected ConicalGearMeshDesign(DCU P) : base(P)
@@ -101,6 +103,104 @@ namespace CALLEMEX
                 }
             }
         }
+
+        /// <summary>
+        /// The mesh's normal backlash at the outer end, j_n: the value given where one is, else the
+        /// outer transverse circular backlash B taken to the normal at the wheel's spiral and
+        /// pressure angles, j_n = B cos(beta) cos(alpha_n).
+        /// </summary>
+        public bool IsNormalBacklashSpecified { get; set; }
+
+        public double SpecifiedNormalBacklash { get; set; }
+
+        public double NormalBacklash
+        {
+            get => IsNormalBacklashSpecified ? SpecifiedNormalBacklash : TotalBacklash * Math.Cos(Wheel.KDL) * Math.Cos(((Gears.GearDesigns.Bevel.BevelGearSetDesign)QTGT).MeanNormalPressureAngle);
+            set => TotalBacklash = value / (Math.Cos(Wheel.KDL) * Math.Cos(((Gears.GearDesigns.Bevel.BevelGearSetDesign)QTGT).MeanNormalPressureAngle));
+        }
+
+        /// <summary>
+        /// A member's share of the backlash by the set's distribution rule: all on the pinion, all
+        /// on the wheel, or half each.
+        /// </summary>
+        private double BacklashShare(bool isPinion)
+        {
+            switch (QTGT is AGMAGleasonConicalGearSetDesign set ? set.BacklashDistributionRuleSetting : Gears.GearDesigns.Conical.BacklashDistributionRule.DistributedEqually)
+            {
+                case Gears.GearDesigns.Conical.BacklashDistributionRule.AllOnPinion:
+                    return isPinion ? 1.0 : 0.0;
+                case Gears.GearDesigns.Conical.BacklashDistributionRule.AllOnWheel:
+                    return isPinion ? 0.0 : 1.0;
+                default:
+                    return 0.5;
+            }
+        }
+
+        /// <summary>
+        /// The backlash a member's transverse circular thickness is thinned by at the outer end, its
+        /// share of B; at the mean section in proportion to the cone distance, and there in the
+        /// normal section (times cos(beta_m)).
+        /// </summary>
+        public double OuterBacklashThicknessAllowance(bool isPinion) => BacklashShare(isPinion) * TotalBacklash;
+
+        public double MeanBacklashThicknessAllowance(bool isPinion) => OuterBacklashThicknessAllowance(isPinion) * ((LNU)QTGT).UXCT / ((LNU)QTGT).GXCT;
+
+        public double MeanNormalBacklashAllowance(bool isPinion) => MeanBacklashThicknessAllowance(isPinion) * Math.Cos(Wheel.KDL);
+
+        // The hypoid offset of the pinion, as the CAGE link takes it.
+        public double PinionOffset => Offset;
+
+        /// <summary>
+        /// The drawing of the mesh with the options chosen; by default the set's.
+        /// </summary>
+        public virtual VYM CreateDrawable(params string[] selectedDrawingOptions) => QTGT.EOV(selectedDrawingOptions);
+
+        /// <summary>
+        /// Reads the mesh from a legacy design's element; the base reads nothing.
+        /// </summary>
+        public virtual void ConstructFromXML(System.Xml.Linq.XElement designXML)
+        {
+        }
+
+        /// <summary>
+        /// The error of the strength balance at the set's current tooth thicknesses against the
+        /// strength factor k wanted: k = 1 - sigma_2 / sigma_1, each member's root stress taken as
+        /// Lewis's h / (F s^2) at the mean section (h the mean dedendum, F the face width, s the
+        /// mean normal circular thickness); equal stress is k = 0.
+        /// </summary>
+        public double StrengthFactorError(double strengthFactor)
+        {
+            var set = (AGMAGleasonConicalGearSetDesign)QTGT;
+            double cosine = Math.Cos(Wheel.KDL);
+            double pinionThickness = set.PinionMeanThickness(set.CircularThicknessFactor) * cosine;
+            double wheelThickness = set.WheelMeanThickness(set.CircularThicknessFactor) * cosine;
+            double pinionStress = (Pinion.AQL - Pinion.BEL) / (Pinion.JRV * pinionThickness * pinionThickness);
+            double wheelStress = (Wheel.AQL - Wheel.BEL) / (Wheel.JRV * wheelThickness * wheelThickness);
+            return 1.0 - wheelStress / pinionStress - strengthFactor;
+        }
+
+        /// <summary>
+        /// The toplands the mesh's topland report can show: those of each meshed gear whose mean
+        /// normal topland could be worked out. The pinion's root space is not worked out.
+        /// </summary>
+        public ToplandCheckInfo CheckedForToplandInfos => new ToplandCheckInfo
+        {
+            PinionOK = MeshedGearFor(Pinion) is WVU pinion && !double.IsNaN(pinion.FVKT),
+            WheelOK = MeshedGearFor(Wheel) is WVU wheel && !double.IsNaN(wheel.FVKT),
+        };
+
+        // Each member's data for the Gleason special-profile rating.
+        public GleasonGearRatingData PinionGearData { get; } = new GleasonGearRatingData();
+
+        public GleasonGearRatingData WheelGearData { get; } = new GleasonGearRatingData();
+
+        /// <summary>
+        /// The overload (application) factor of the mesh: its transmission's.
+        /// </summary>
+        public Overridable<double> OverloadFactor => QTGT.CDGT.TEB.VXTT;
+
+        // New CAGE link data: the mesh's results are worked out again.
+        public void RefreshCage() => OnChanged();
 
         /// <summary>
         /// The design is still valid but its results are out of date.

@@ -1044,7 +1044,7 @@ namespace CALLEMEX
 		public virtual bool DTL => false;
 
 		// The Gleason CAGE link gear set that GTL sets take their geometry from.
-		public virtual QUE SHL
+		public virtual GleasonGearSet SHL
 		{
 			get
 			{
@@ -1781,7 +1781,7 @@ namespace CALLEMEX
 		/// Higher reliability requires a higher factor: 1 in 10000 gives 1.5, 1 in 2 gives 0.7.
 		/// Unknown values throw.
 		/// </summary>
-		public static double SafetyRequirementsAGMAToSafetyFactor(SafetyRequirementsAGMA a)
+		public static double GetAGMABendingReliabilityFactor(SafetyRequirementsAGMA a)
 		{
 			switch (a)
 			{

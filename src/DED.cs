@@ -786,30 +786,30 @@ namespace CALLEMEX
 
         private IEnumerable<SPV> SuggestCutterRadius()
         {
-            return new AOV[] { XSV.LERG<PJD, double, double>(RAMT.JLMT, x => x.OXV, GAGT.CMUT.DAGT.MQL.OXV) };
+            return new AOV[] { PropertyFixes.Create<PJD, double, double>(RAMT.JLMT, x => x.OXV, GAGT.CMUT.DAGT.MQL.OXV) };
         }
 
         private IEnumerable<SPV> SuggestZeroIncrement()
         {
-            return new AOV[] { XSV.LERG<DED, double, double>(this, x => x.STET, 0) };
+            return new AOV[] { PropertyFixes.Create<DED, double, double>(this, x => x.STET, 0) };
         }
 
         private IEnumerable<SPV> SuggestBlankOffset()
         {
             // The suggested blank offset is zero when QTGT.WFCT is set and CMUT.LJL otherwise,
             // matching the two branches of BlankOffsetRange.
-            return new AOV[] { XSV.LERG<DED, double, double>(this, x => x.DNMT, QTGT.WFCT ? 0 : CMUT.LJL) };
+            return new AOV[] { PropertyFixes.Create<DED, double, double>(this, x => x.DNMT, QTGT.WFCT ? 0 : CMUT.LJL) };
         }
 
         private IEnumerable<SPV> SuggestConeDistance()
         {
-            return new AOV[] { XSV.LERG<DED, double, double>(this, x => x.HGET, QTGT.JXCT) };
+            return new AOV[] { PropertyFixes.Create<DED, double, double>(this, x => x.HGET, QTGT.JXCT) };
         }
 
         private IEnumerable<SPV> SuggestSpiralAngle()
         {
             double spiralAngle = QTGT.WFCT ? GAGT.KDL : GAGT.KEL;
-            return new AOV[] { XSV.LERG<DED, double, double>(this, x => x.GGET, spiralAngle) };
+            return new AOV[] { PropertyFixes.Create<DED, double, double>(this, x => x.GGET, spiralAngle) };
         }
     }
 }

@@ -1179,22 +1179,22 @@ namespace CALLEMEX
 
         private IEnumerable<SPV> MinimumBallDiameterFixes()
         {
-            return new[] { XSV.LERG<DTM, OverridableBase<double>, Overridable<double>>(this, x => x.QVB, new Overridable<double>(OCXT, true)) };
+            return new[] { PropertyFixes.Create<DTM, OverridableBase<double>, Overridable<double>>(this, x => x.QVB, new Overridable<double>(OCXT, true)) };
         }
 
         private IEnumerable<SPV> MaximumBallDiameterFixes()
         {
-            return new[] { XSV.LERG<DTM, OverridableBase<double>, Overridable<double>>(this, x => x.QVB, new Overridable<double>(NCXT, true)) };
+            return new[] { PropertyFixes.Create<DTM, OverridableBase<double>, Overridable<double>>(this, x => x.QVB, new Overridable<double>(NCXT, true)) };
         }
 
         private IEnumerable<SPV> MinimumSpanTeethFixes()
         {
-            return new[] { XSV.LERG<DTM, OverridableBase<int>, Overridable<int>>(this, x => x.BCXT, new Overridable<int>(SCXT, true)) };
+            return new[] { PropertyFixes.Create<DTM, OverridableBase<int>, Overridable<int>>(this, x => x.BCXT, new Overridable<int>(SCXT, true)) };
         }
 
         private IEnumerable<SPV> MaximumSpanTeethFixes()
         {
-            return new[] { XSV.LERG<DTM, OverridableBase<int>, Overridable<int>>(this, x => x.BCXT, new Overridable<int>(HFXT, true)) };
+            return new[] { PropertyFixes.Create<DTM, OverridableBase<int>, Overridable<int>>(this, x => x.BCXT, new Overridable<int>(HFXT, true)) };
         }
     }
 }

@@ -583,28 +583,28 @@ namespace CALLEMEX
                 {
                     copy.RRKT = JDKT();
                     if (copy.DDKT)
-                        suggestions.Add(XSV.LERG(this, x => x.RRKT, JDKT()));
+                        suggestions.Add(PropertyFixes.Create(this, x => x.RRKT, JDKT()));
                 }
                 copy.RRKT = RRKT;
                 if (EDKT() > 0.0)
                 {
                     copy.MML = EDKT();
                     if (copy.DDKT)
-                        suggestions.Add(XSV.LERG(this, x => x.MML, EDKT()));
+                        suggestions.Add(PropertyFixes.Create(this, x => x.MML, EDKT()));
                 }
                 copy.MML = MML;
                 if (QDKT() > 0.0)
                 {
                     copy.NQL = QDKT();
                     if (copy.DDKT)
-                        suggestions.Add(XSV.LERG(this, x => x.NQL, QDKT()));
+                        suggestions.Add(PropertyFixes.Create(this, x => x.NQL, QDKT()));
                 }
                 copy.NQL = NQL;
                 if (RDKT() > 0.0)
                 {
                     copy.QRKT = RDKT();
                     if (copy.DDKT)
-                        suggestions.Add(XSV.LERG(this, x => x.QRKT, RDKT()));
+                        suggestions.Add(PropertyFixes.Create(this, x => x.QRKT, RDKT()));
                 }
                 // Restores QRKT to NQL, not to its own previous value. The copy is disposed right
                 // after this.
@@ -614,7 +614,7 @@ namespace CALLEMEX
         }
         private IEnumerable<SPV> AddendumModificationSuggestions()
         {
-            AOV[] result = { XSV.LERG(this, x => x.FHTT, PML) };
+            AOV[] result = { PropertyFixes.Create(this, x => x.FHTT, PML) };
             return result;
         }
         private IEnumerable<SPV> CutterSuggestions()
@@ -622,7 +622,7 @@ namespace CALLEMEX
             List<AOV> suggestions = new List<AOV>();
             // CutterRange.GetFirstWithRadiusAbove is evaluated twice; the second call's result is the one stored.
             if (CutterRange.GetFirstWithRadiusAbove(LKKT, MML, false) != null)
-                suggestions.Add(XSV.LERG(this, x => x.PCKT, CutterRange.GetFirstWithRadiusAbove(LKKT, MML, false)));
+                suggestions.Add(PropertyFixes.Create(this, x => x.PCKT, CutterRange.GetFirstWithRadiusAbove(LKKT, MML, false)));
             return suggestions;
         }
         public override double GEL

@@ -35,7 +35,7 @@ namespace CALLEMEX
       WXL statusItem = statusItems.HVY(severity, P.With(formatter.TEQG(gear.TWO, true), formatter.TEQG(finishedRootDiameter, true)));
       // Links the status item to the root diameter property so it can be reached from the warning;
       // the property may come back null.
-      XSV rootDiameterProperty = XSV.VERG<DZU, Overridable<double>, Overridable<double>>(gear, x => x.JSFT.WNJT.COXT, new Overridable<double>(0, true, (string)null, (string)null));
+      PropertyFixes rootDiameterProperty = PropertyFixes.VERG<DZU, Overridable<double>, Overridable<double>>(gear, x => x.JSFT.WNJT.COXT, new Overridable<double>(0, true, (string)null, (string)null));
       if (rootDiameterProperty is object)
         statusItem.YBRG = () => new AOV[] { rootDiameterProperty };
 

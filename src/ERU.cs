@@ -93,7 +93,7 @@ namespace CALLEMEX {
 			YIN vl = new YIN();
 			// The shift sign depends on which gear QTGT.MFW names. It is +LJL when that is the
 			// pinion and -LJL otherwise.
-			double delRight = ((HXCT)QTGT.MFW.HXCT == HXCT.Pinion)?MFW.LJL: - MFW.LJL;
+			double delRight = ((HXCT)QTGT.MFW.HandOfSpiral == HXCT.Pinion)?MFW.LJL: - MFW.LJL;
 
 			EZP origin = EZP.YVOT;
 			EZP shift = new EZP(delRight, 0, 0);
@@ -203,7 +203,7 @@ namespace CALLEMEX {
             QZP p = new QZP(0.0, 0.0, this.SBV());
             p = JZP.CT(ref p, HZV());
 
-             double delRight = ((HXCT)QTGT.MFW.HXCT == HXCT.Pinion) ? MFW.LJL : -MFW.LJL;
+             double delRight = ((HXCT)QTGT.MFW.HandOfSpiral == HXCT.Pinion) ? MFW.LJL : -MFW.LJL;
 
              p = p.VQUG(delRight);
 
@@ -229,7 +229,7 @@ namespace CALLEMEX {
         public override string TZV(GearFlanks P, GearFlanks TT)
         {
             string value = "";
-            double delRight = ((HXCT)QTGT.MFW.HXCT == HXCT.Pinion) ? MFW.LJL : -MFW.LJL;
+            double delRight = ((HXCT)QTGT.MFW.HandOfSpiral == HXCT.Pinion) ? MFW.LJL : -MFW.LJL;
             EZP offset = EZP.YVOT;
             // These steps follow the same order as WBV: rotate the pinion, then shift it. The
             // NMODIF line and the wheel's mounting offset come after.

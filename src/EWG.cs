@@ -1020,7 +1020,7 @@ namespace CALLEMEX
             {
                 // Only contact fatigue, bending fatigue and static contact are supported. Every
                 // other mode gives NaN.
-                return DCU.SafetyRequirementsAGMAToSafetyFactor(FUV.SNUT);
+                return DCU.GetAGMABendingReliabilityFactor(FUV.SNUT);
             }
             return Double.NaN;
         }

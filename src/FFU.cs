@@ -13,7 +13,7 @@ using System.Xml.Linq;
 namespace CALLEMEX
 {
     [Description("Straight Bevel Diff Gear Set Design")]
-    public sealed class FFU : JVU
+    public sealed class FFU : AGMAGleasonConicalGearSetDesign
     {
         /// <summary>
         /// Default set: a 16-tooth wheel with one 10-tooth pinion.
@@ -198,9 +198,11 @@ namespace CALLEMEX
         /// </summary>
         public override CALLEMEX.MathUtility.DoubleRange QDL => new CALLEMEX.MathUtility.DoubleRange(10, 45).ToSIUnitsFrom(SCV.TT.OKQG);
 
-        public override double XDL => 1.788;
+        public override void CheckCageVersion() => GleasonGearSet.CheckVersion("straight bevel differential set");
 
-        public override double FDL => 1.6;
+        public override double RecommendedWholeDepthFactor => 1.788;
+
+        public override double RecommendedWorkingDepthFactor => 1.6;
 
         public override double IDL => 0.0000508;
 
@@ -264,7 +266,7 @@ namespace CALLEMEX
             }
         }
 
-        public override double ADL => 0.43;
+        public override double RecommendedWheelAddendumFactor => 0.43;
 
 
         [Category("Main")]

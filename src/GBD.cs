@@ -380,28 +380,28 @@ namespace CALLEMEX
 		{
 			return new AOV[]
 			{
-				XSV.LERG<GBD, double, double>(this, x => x.SYO, VUV.JT(XBP.JT, primeNumber => primeNumber - SYO))
+				PropertyFixes.Create<GBD, double, double>(this, x => x.SYO, VUV.JT(XBP.JT, primeNumber => primeNumber - SYO))
 			};
 		}
 
 		private IEnumerable<SPV> SuggestModule()
 		{
-			return new AOV[] { XSV.LERG<GBD, double, double>(this, x => x.UBO, IYD.BFU.OrderBy(module => Math.Abs(module - UBO)).First()) };
+			return new AOV[] { PropertyFixes.Create<GBD, double, double>(this, x => x.UBO, IYD.BFU.OrderBy(module => Math.Abs(module - UBO)).First()) };
 		}
 
 		private IEnumerable<SPV> SuggestPressureAngle()
 		{
-			return new AOV[] { XSV.LERG<GBD, double, double>(this, x => x.JBO, UnitConversions.ToRadians(20)) };
+			return new AOV[] { PropertyFixes.Create<GBD, double, double>(this, x => x.JBO, UnitConversions.ToRadians(20)) };
 		}
 
 		private IEnumerable<SPV> SuggestTipDiameter()
 		{
-			return new AOV[] { XSV.LERG<GBD, double, double>(this, x => x.HWO, UYO * 1.1) };
+			return new AOV[] { PropertyFixes.Create<GBD, double, double>(this, x => x.HWO, UYO * 1.1) };
 		}
 
 		private IEnumerable<SPV> SuggestRootFormDiameter()
 		{
-			return new AOV[] { XSV.LERG<GBD, Overridable<double>, Overridable<double>>(this, x => x.IOJT, new Overridable<double>()) };
+			return new AOV[] { PropertyFixes.Create<GBD, Overridable<double>, Overridable<double>>(this, x => x.IOJT, new Overridable<double>()) };
 		}
 
 		private IEnumerable<SPV> SuggestTipForMinimumThickness()
@@ -414,12 +414,12 @@ namespace CALLEMEX
 				// Tip diameter at which the tooth becomes pointed, derived from the centreline
 				// angle and the base diameter.
 				double tipDiameter = XBP.YT(XBP.LU(GOJT) * UYO, UYO);
-				suggestions.Add(XSV.LERG<GBD, double, double>(this, x => x.HWO, tipDiameter));
+				suggestions.Add(PropertyFixes.Create<GBD, double, double>(this, x => x.HWO, tipDiameter));
 				// Minimum tip thickness in the model's length units, used to back-solve a normal
 				// thickness for the current tip.
 				double minimumTipThickness = 0.0008;
 				double normalThickness = CGM.EG(this, HWO, minimumTipThickness);
-				suggestions.Add(XSV.LERG<GBD, Overridable<double>, Overridable<double>>(this, x => x.AEJT.WTXT.ROXT, new Overridable<double>(normalThickness)));
+				suggestions.Add(PropertyFixes.Create<GBD, Overridable<double>, Overridable<double>>(this, x => x.AEJT.WTXT.ROXT, new Overridable<double>(normalThickness)));
 			}
 			return suggestions;
 		}

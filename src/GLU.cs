@@ -169,7 +169,7 @@ namespace CALLEMEX
 
         // Blade groups of the wheel's face hobbing cutter; face milling has none.
         [SFL("Number of Blade Groups", CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Number)]
-        public double CFCT => XUFT == CutterMethod.FaceMilling ? 0 : ((FNU)DAGT.MQL).CFCT;
+        public double CutterNumberOfBladeGroups => XUFT == CutterMethod.FaceMilling ? 0 : ((FaceHobbingCutterDesign)DAGT.MQL).NumberOfBladeGroups;
 
         // The pressure angles of the coast (ERL) and the drive (JRL) flank, as the rating takes them.
         public double ERL => DRL;

@@ -225,12 +225,12 @@ namespace CALLEMEX
 			var setting = PXL.TT<BSU, double>(P, this, x => x.JTUT);
 			if (setting.AT(threshold, 0d))
 			{
-				setting.QT.YBRG = () => new AOV[] { XSV.LERG<BSU, double, double>(this, x => x.JTUT, threshold) };
+				setting.QT.YBRG = () => new AOV[] { PropertyFixes.Create<BSU, double, double>(this, x => x.JTUT, threshold) };
 			}
 			setting = PXL.TT<BSU, double>(P, this, x => x.IPGT);
 			if (setting.AT(threshold, 0d))
 			{
-				setting.QT.YBRG = () => new AOV[] { XSV.LERG<BSU, double, double>(this, x => x.IPGT, threshold) };
+				setting.QT.YBRG = () => new AOV[] { PropertyFixes.Create<BSU, double, double>(this, x => x.IPGT, threshold) };
 			}
 			return true;
 		}

@@ -12,7 +12,7 @@ using CALLEMEX.Utility;
 namespace CALLEMEX
 {
     [Description("Straight Bevel Gear Set Design")]
-    public sealed class DFU : JVU
+    public sealed class DFU : AGMAGleasonConicalGearSetDesign
     {
         /// <summary>
         /// By default the set has a 16-tooth wheel and one 10-tooth pinion.
@@ -174,7 +174,7 @@ namespace CALLEMEX
             }
         }
 
-        public override double ADL
+        public override double RecommendedWheelAddendumFactor
         {
             get
             {
@@ -182,7 +182,9 @@ namespace CALLEMEX
             }
         }
 
-        public override double XDL
+        public override void CheckCageVersion() => GleasonGearSet.CheckVersion("straight bevel set");
+
+        public override double RecommendedWholeDepthFactor
         {
             get
             {
@@ -190,7 +192,7 @@ namespace CALLEMEX
             }
         }
 
-        public override double FDL
+        public override double RecommendedWorkingDepthFactor
         {
             get
             {

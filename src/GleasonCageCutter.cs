@@ -2,7 +2,7 @@ namespace CALLEMEX
 {
     /// <summary>
     /// The cutter the Gleason CAGE link gives for one member of a conical set, in its own signs:
-    /// blade angles (MT convex, UT concave), nominal point width JT, cutter radius ET, edge radii
+    /// blade angles (MT convex, UT concave), nominal point width PointWidth, cutter radius ET, edge radii
     /// (AT concave, IT convex), point radii (QT convex, RT concave), toprem angles (CT concave,
     /// XT convex) and the blade angles at the toprem start (KT concave, FT convex).
     /// </summary>
@@ -12,7 +12,7 @@ namespace CALLEMEX
 
         public double UT { get; set; }
 
-        public double JT { get; set; }
+        public double PointWidth { get; set; }
 
         public double ET { get; set; }
 

@@ -27,6 +27,10 @@ namespace CALLEMEX
         public sealed override double NominalPointWidth { get => AXV; set => AXV = value; }
 
         public virtual double OXV { get => base.Radius; set => base.Radius = value; }
+
+        // The nominal diameter of the cutter head, twice its radius.
+        public double NominalDiameter => 2.0 * Radius;
+
         public sealed override double Radius { get => OXV; set => OXV = value; }
         public virtual double NXV { get => base.PointRadiusConvex; set => base.PointRadiusConvex = value; }
         public sealed override double PointRadiusConvex { get => NXV; set => NXV = value; }

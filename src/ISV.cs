@@ -99,7 +99,7 @@ namespace CALLEMEX
         // Offers P as the fix for the last failed check.
         public void DG(V P)
         {
-            if (QT != null) QT.YBRG = () => new AOV[] { XSV.LERG(owner, property, P) };
+            if (QT != null) QT.YBRG = () => new AOV[] { PropertyFixes.Create(owner, property, P) };
         }
 
         private bool Fail(bool failed, string requirement)

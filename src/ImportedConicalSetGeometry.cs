@@ -2,7 +2,7 @@ namespace CALLEMEX
 {
     /// <summary>
     /// The set geometry of an imported conical set design: outer transverse module, outer and
-    /// mean cone distance of the wheel.
+    /// mean cone distance of the wheel, pressure angle.
     /// </summary>
     public class ImportedConicalSetGeometry
     {
@@ -11,5 +11,8 @@ namespace CALLEMEX
         public double EG { get; set; }
 
         public double PT { get; set; }
+
+        // The pressure angle of the imported set, in radians.
+        public double PressureAngle { get; set; } = double.NaN;
     }
 }

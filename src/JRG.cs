@@ -930,7 +930,7 @@ namespace CALLEMEX
                     // applied to YUB.
                     err.YBRG = () =>
                         ((MGW<YGW, BAP>)PXP.Instance).XCV.Where(x => x.FXDG == LubricantDefinition.VDI2736)
-                        .Select(x => XSV.LERG<JRG, BAP, BAP>(this, j => YUB, x));
+                        .Select(x => PropertyFixes.Create<JRG, BAP, BAP>(this, j => YUB, x));
                 }
             }
             else if (YUB.FXDG == LubricantDefinition.VDI2736)
@@ -940,7 +940,7 @@ namespace CALLEMEX
                 // 2736, applied to YUB.
                 err.YBRG = () =>
                     ((MGW<YGW, BAP>)PXP.Instance).XCV.Where(x => x.FXDG != LubricantDefinition.VDI2736)
-                    .Select(x => XSV.LERG<JRG, BAP, BAP>(this, j => YUB, x));
+                    .Select(x => PropertyFixes.Create<JRG, BAP, BAP>(this, j => YUB, x));
             }
         }
 

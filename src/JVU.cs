@@ -170,11 +170,11 @@ namespace CALLEMEX
         /// The recommended whole depth, working depth and wheel addendum factors of the kind of
         /// bevel set, and its clearance allowance (none unless the kind asks for one).
         /// </summary>
-        public abstract double XDL { get; }
+        public double XDL => ((AGMAGleasonConicalGearSetDesign)this).RecommendedWholeDepthFactor;
 
-        public abstract double FDL { get; }
+        public double FDL => ((AGMAGleasonConicalGearSetDesign)this).RecommendedWorkingDepthFactor;
 
-        public abstract double ADL { get; }
+        public double ADL => ((AGMAGleasonConicalGearSetDesign)this).RecommendedWheelAddendumFactor;
 
         public virtual double IDL => 0.0;
 

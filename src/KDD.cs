@@ -1434,7 +1434,7 @@ namespace CALLEMEX
                     WXL angleWarning = PXL.JT(results, TopremAngleWarning, flankName);
                     angleWarning.YBRG = () => new[]
                     {
-                        XSV.LERG(MQL, property, UnitConversions.ToRadians(1.5))
+                        PropertyFixes.Create(MQL, property, UnitConversions.ToRadians(1.5))
                     };
                     return true;
                 }
@@ -1452,7 +1452,7 @@ namespace CALLEMEX
                     WXL lengthWarning = PXL.JT(results, TopremLengthTooShortWarning, flankName, ((GFV)SCV.SD).TEQG(IOMT, true));
                     lengthWarning.YBRG = () => new[]
                     {
-                        XSV.LERG(MQL, property, IOMT * 1.01)
+                        PropertyFixes.Create(MQL, property, IOMT * 1.01)
                     };
                 }
                 else if (MQL.IECT(ZRGT) && MQL.PECT(ZRGT) > IOMT * 1.05)
@@ -1464,7 +1464,7 @@ namespace CALLEMEX
                     {
                         lengthWarning.YBRG = () => new[]
                         {
-                            XSV.LERG(MQL, property, IOMT * 1.01)
+                            PropertyFixes.Create(MQL, property, IOMT * 1.01)
                         };
                     }
                 }

@@ -1109,7 +1109,7 @@ namespace CALLEMEX
             {
                 // The signed offset follows the hand. Right hand keeps LJL and left hand negates
                 // it.
-                if (HXCT == CALLEMEX.Gears.Hand.Right)
+                if (HandOfSpiral == CALLEMEX.Gears.Hand.Right)
                     return LJL;
                 else
                     return -LJL;
@@ -1349,21 +1349,21 @@ namespace CALLEMEX
                 {
                     copy.RRKT = QJKT();
                     if (copy.MJKT)
-                        suggestions.Add(XSV.LERG<KXU, double, double>(this, x => x.RRKT, QJKT()));
+                        suggestions.Add(PropertyFixes.Create<KXU, double, double>(this, x => x.RRKT, QJKT()));
                 }
                 copy.RRKT = RRKT;
                 if (QDKT() > 0)
                 {
                     copy.NQL = QDKT();
                     if (copy.MJKT)
-                        suggestions.Add(XSV.LERG<KXU, double, double>(this, x => x.NQL, QDKT()));
+                        suggestions.Add(PropertyFixes.Create<KXU, double, double>(this, x => x.NQL, QDKT()));
                 }
                 copy.NQL = NQL;
                 if (RDKT() > 0)
                 {
                     copy.QRKT = RDKT();
                     if (copy.MJKT)
-                        suggestions.Add(XSV.LERG<KXU, double, double>(this, x => x.QRKT, RDKT()));
+                        suggestions.Add(PropertyFixes.Create<KXU, double, double>(this, x => x.QRKT, RDKT()));
                 }
                 copy.QRKT = NQL;
             }
@@ -1373,7 +1373,7 @@ namespace CALLEMEX
         private IEnumerable<SPV> AddendumModificationSuggestions()
         {
             // Suggests raising the addendum modification to exactly the undercut minimum.
-            return new AOV[] { XSV.LERG<KXU, double, double>(this, x => x.FHTT, PML) };
+            return new AOV[] { PropertyFixes.Create<KXU, double, double>(this, x => x.FHTT, PML) };
         }
 
         private IEnumerable<SPV> CutterSuggestions()
@@ -1382,7 +1382,7 @@ namespace CALLEMEX
             // Otherwise the suggestion list is empty.
             if (CutterRange.GetFirstWithRadiusAbove(LKKT, MML, false) != null)
             {
-                return new AOV[] { XSV.LERG<KXU, CutterRange, CutterRange>(this, x => x.PCKT, CutterRange.GetFirstWithRadiusAbove(LKKT, MML, false)) };
+                return new AOV[] { PropertyFixes.Create<KXU, CutterRange, CutterRange>(this, x => x.PCKT, CutterRange.GetFirstWithRadiusAbove(LKKT, MML, false)) };
             }
             return Array.Empty<SPV>();
         }

@@ -11,7 +11,9 @@ namespace CALLEMEX
         public virtual bool IsGleasonGEMS => false;
 
         // The KIMoS or GEMS design the geometry is imported from, while DTL holds.
-        public ImportedConicalDesign HTL { get; set; }
+        public KimosXmlData HTL => ImportedXmlData;
+
+        public virtual KimosXmlData ImportedXmlData => null;
 
         /// <summary>
         /// Whether the geometry comes from the Gleason CAGE link.
@@ -19,7 +21,7 @@ namespace CALLEMEX
         public override bool GTL => IsGleasonCAGELink;
 
         // The Gleason CAGE link gear set the geometry comes from while GTL holds; the link sets it.
-        public override QUE SHL { get; set; }
+        public override GleasonGearSet SHL { get; set; }
 
         /// <summary>
         /// Whether the geometry comes from imported KIMoS or GEMS data.

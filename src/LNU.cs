@@ -698,7 +698,7 @@ namespace CALLEMEX
         /// <summary>
         /// Gets or sets the hand of the pinion.
         /// </summary>
-        public CALLEMEX.Gears.Hand HXCT
+        public CALLEMEX.Gears.Hand HandOfSpiral
         {
             get
             {

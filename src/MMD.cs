@@ -384,8 +384,8 @@ namespace CALLEMEX
             return
             new AOV[]
             {
-                    XSV.LERG<NJD, double, double>(MIMT.IWMT, (x => x.TMCT), requiredTmct),
-                    XSV.LERG<NJD, double, double>(MIMT.IWMT, (x => x.GMCT), requiredGmct)
+                    PropertyFixes.Create<NJD, double, double>(MIMT.IWMT, (x => x.TMCT), requiredTmct),
+                    PropertyFixes.Create<NJD, double, double>(MIMT.IWMT, (x => x.GMCT), requiredGmct)
             };
         }
     }

@@ -15,7 +15,7 @@ namespace CALLEMEX
 {
     #region Gear class
     [Description("Hypoid Gear Design")]
-    public sealed class OAU : XVU
+    public sealed class OAU : AGMAGleasonConicalGearDesign
     {
         public OAU(UAU gearSet, bool isGenerating) : base(gearSet, isGenerating)
         {
@@ -62,7 +62,7 @@ namespace CALLEMEX
                 double maximum = double.PositiveInfinity;
                 if (NAGT)
                 {
-                    maximum = Math.Min(CMUT.KTCT, maximum);
+                    maximum = Math.Min(CMUT.MaximumCutterEdgeRadius, maximum);
                 }
                 else
                 {
@@ -116,7 +116,7 @@ namespace CALLEMEX
                 // so the check passes after the fix.
                 warning.YBRG = () => new AOV[]
                 {
-                    XSV.LERG<UAU, Overridable, Overridable>(QTGT, x => x.WCKT, new Overridable((concaveWidth + convexWidth)*1.01, true)), 
+                    PropertyFixes.Create<UAU, Overridable, Overridable>(QTGT, x => x.WCKT, new Overridable((concaveWidth + convexWidth)*1.01, true)), 
                     new FOV(DVKT, "changing concave and convex edge radii.")
                 };
             }

@@ -786,7 +786,7 @@ namespace CALLEMEX
                 var message = PXL.ET(status, ConcaveEdgeRadiusTooLarge, SCV.SD.TEQG(radius, true));
                 // The suggested fix sets the edge radius to 99 percent of the reported limit, so
                 // that it ends just inside the limit.
-                message.YBRG = () => new AOV[] { XSV.LERG<AJD, double, double>(ELMT, x => x.EKL, 0.99 * radius) };
+                message.YBRG = () => new AOV[] { PropertyFixes.Create<AJD, double, double>(ELMT, x => x.EKL, 0.99 * radius) };
             }
             if (ELMT.RDET)
             {
@@ -794,7 +794,7 @@ namespace CALLEMEX
                 // The coast side reuses the concave message text, although the suggested fix edits
                 // JKL and not EKL.
                 var message = PXL.ET(status, ConcaveEdgeRadiusTooLarge, SCV.SD.TEQG(radius, true));
-                message.YBRG = () => new AOV[] { XSV.LERG<AJD, double, double>(ELMT, x => x.JKL, 0.99 * radius) };
+                message.YBRG = () => new AOV[] { PropertyFixes.Create<AJD, double, double>(ELMT, x => x.JKL, 0.99 * radius) };
             }
         }
 

@@ -429,7 +429,7 @@ namespace CALLEMEX
             }
         }
 
-        public Func<PWU, XSV> JQFT()
+        public Func<PWU, PropertyFixes> JQFT()
         {
             JQFT(EHGT());
             return LRFT;
@@ -572,7 +572,7 @@ namespace CALLEMEX
             };
         }
 
-        public Func<PWU, XSV> CQFT()
+        public Func<PWU, PropertyFixes> CQFT()
         {
             CQFT(UnitConversions.ToRadians(20), EHGT());
             return YRFT;
@@ -631,7 +631,7 @@ namespace CALLEMEX
             }
         }
 
-        public Func<PWU, XSV> FQFT()
+        public Func<PWU, PropertyFixes> FQFT()
         {
             FQFT(System.Math.Min(XSO, UnitConversions.ToRadians(25)), EHGT());
             return ZRFT;

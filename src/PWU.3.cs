@@ -90,7 +90,7 @@ namespace CALLEMEX
                 yield return j;
         }
 
-        private IEnumerable<AOV> DQP(Func<PWU, Func<PWU, XSV>> selector, HAL hal, PWU other)
+        private IEnumerable<AOV> DQP(Func<PWU, Func<PWU, PropertyFixes>> selector, HAL hal, PWU other)
         {
             // Only acts when the other pair is not already on DIN 3967; a pair already on it
             // yields nothing.
@@ -109,7 +109,7 @@ namespace CALLEMEX
 
                     // The fit system change is listed first, then the selector's change only if
                     // YERG holds, then one series change per gear.
-                    v.Add(XSV.LERG(this, x => x.NMFT, other.NMFT));
+                    v.Add(PropertyFixes.Create(this, x => x.NMFT, other.NMFT));
 
                     var jq = j(this);
 
@@ -119,14 +119,14 @@ namespace CALLEMEX
                     // Indexes both gear lists with the same i, so both pairs must have the same
                     // gear count.
                     for (int i = 0; i < NTGT.Count; i++)
-                        v.Add(XSV.LERG(NTGT[i].ZWFT, x => x.NSXT, other.NTGT[i].ZWFT.NSXT));
+                        v.Add(PropertyFixes.Create(NTGT[i].ZWFT, x => x.NSXT, other.NTGT[i].ZWFT.NSXT));
 
                     yield return new IOV(v.ToArray()) { WXY = true };
                 }
             }
         }
 
-        private IEnumerable<AOV> OJFT(Func<PWU, Func<PWU, XSV>> selector, HAL hal, PWU other) => DQP(selector, hal, other);
+        private IEnumerable<AOV> OJFT(Func<PWU, Func<PWU, PropertyFixes>> selector, HAL hal, PWU other) => DQP(selector, hal, other);
 
         private IEnumerable<AOV> DUP(HAL hal, PWU other)
         {
@@ -141,7 +141,7 @@ namespace CALLEMEX
             other.JQFT();
 
             if (!XBP.WG(other.UBO, UBO, 1e-9))
-                tss.Add(XSV.LERG(this, x => x.UBO, other.UBO));
+                tss.Add(PropertyFixes.Create(this, x => x.UBO, other.UBO));
 
             if (other.PJFT(Status))
                 yield return new IOV(tss.ToArray());
@@ -163,7 +163,7 @@ namespace CALLEMEX
 
                 if (other.PJFT(Status))
                 {
-                    tss.Add(XSV.LERG(YYTT, x => x.JSFT.WNJT.JOXT, other.YYTT.JSFT.WNJT.JOXT));
+                    tss.Add(PropertyFixes.Create(YYTT, x => x.JSFT.WNJT.JOXT, other.YYTT.JSFT.WNJT.JOXT));
                     yield return new IOV(tss.ToArray());
                     yield break;
                 }
@@ -177,10 +177,10 @@ namespace CALLEMEX
 
                 if (other.PJFT(hal))
                 {
-                    tss.Add(XSV.LERG(this, x => x.NMFT, other.NMFT));
+                    tss.Add(PropertyFixes.Create(this, x => x.NMFT, other.NMFT));
 
                     for (int i = 0; i < NTGT.Count; i++)
-                        tss.Add(XSV.LERG(NTGT[i].ZWFT, x => x.NSXT, other.NTGT[i].ZWFT.NSXT));
+                        tss.Add(PropertyFixes.Create(NTGT[i].ZWFT, x => x.NSXT, other.NTGT[i].ZWFT.NSXT));
 
                     yield return new IOV(tss.ToArray()) { WXY = true };
                     yield break;
@@ -194,7 +194,7 @@ namespace CALLEMEX
 
             if (other.PJFT(Status))
             {
-                yield return XSV.LERG(this, x => x.JBO, other.JBO);
+                yield return PropertyFixes.Create(this, x => x.JBO, other.JBO);
                 yield break;
             }
 
@@ -219,7 +219,7 @@ namespace CALLEMEX
                 // The suggested value is wrapped as an Overridable built from the other pair's
                 // result, with the flag set to true.
                 if (other.PJFT(hal))
-                    yield return XSV.LERG(YYTT, x => x.JSFT.WNJT.JOXT, new Overridable<double>(OverridableBase<double>.TGUG(other.YYTT.JSFT.WNJT.JOXT), true, null, null));
+                    yield return PropertyFixes.Create(YYTT, x => x.JSFT.WNJT.JOXT, new Overridable<double>(OverridableBase<double>.TGUG(other.YYTT.JSFT.WNJT.JOXT), true, null, null));
             }
         }
 

@@ -257,11 +257,11 @@ namespace CALLEMEX
         private void HKFT(double P) => YYTT.JSFT.WNJT.JOXT = new Overridable<double>(P);
 
         // Suggestions to give another set the module, pressure angle or helix angle found here.
-        private XSV LRFT(PWU P) => XSV.LERG(P, x => x.UBO, UBO);
+        private PropertyFixes LRFT(PWU P) => PropertyFixes.Create(P, x => x.UBO, UBO);
 
-        private XSV YRFT(PWU P) => XSV.LERG(P, x => x.JBO, JBO);
+        private PropertyFixes YRFT(PWU P) => PropertyFixes.Create(P, x => x.JBO, JBO);
 
-        private XSV ZRFT(PWU P) => XSV.LERG(P, x => x.MBO, MBO);
+        private PropertyFixes ZRFT(PWU P) => PropertyFixes.Create(P, x => x.MBO, MBO);
 
         // Creates a manufacturing configuration and makes it the active one.
         private void DKFT() => SQFT = HRFT();

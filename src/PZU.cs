@@ -295,7 +295,7 @@ namespace CALLEMEX
                 if (spread.NT(0d , 1e-9))
                 {
                     if (RGXT == FinishStockType.Toleranced)
-                        spread.QT.YBRG = () => new SPV[] {XSV.VERG(this , x => x.RGXT , FinishStockType.Design)};
+                        spread.QT.YBRG = () => new SPV[] {PropertyFixes.VERG(this , x => x.RGXT , FinishStockType.Design)};
                     valid = false;
                 }
             }
@@ -312,7 +312,7 @@ namespace CALLEMEX
                         SPV noStock = null;
                         // Clearing the stock is offered only when the mean average equals zero.
                         if (XBP.UD(0d, OverridableBase<double>.TGUG(WTXT.MeanAverage)))
-                            noStock = XSV.VERG(this , x => x.RGXT , FinishStockType.None);
+                            noStock = PropertyFixes.VERG(this , x => x.RGXT , FinishStockType.None);
 
                         // Suggested mean places the minimum at minimumStock: half the range plus
                         // the limit, e.g. range 0.02 gives 4e-05 + 0.01 = 0.01004.
@@ -323,10 +323,10 @@ namespace CALLEMEX
                         if (RGXT == FinishStockType.Design)
                         {
                             var referenceValue = new Overridable<double>(UEM.VT(OverridableBase<double>.TGUG(normalValue) , HGXT));
-                            return VUV.UG(new[] { noStock , XSV.VERG(this , x => x.WTXT.Nominal , normalValue) , XSV.VERG(this , x => x.BTXT.Nominal , referenceValue)});
+                            return VUV.UG(new[] { noStock , PropertyFixes.VERG(this , x => x.WTXT.Nominal , normalValue) , PropertyFixes.VERG(this , x => x.BTXT.Nominal , referenceValue)});
                         }
 
-                        return VUV.UG(new[]{noStock , XSV.VERG(this , x => x.WTXT.MeanAverage , normalValue)});
+                        return VUV.UG(new[]{noStock , PropertyFixes.VERG(this , x => x.WTXT.MeanAverage , normalValue)});
                     };
                     valid = false;
                 }
@@ -343,7 +343,7 @@ namespace CALLEMEX
                     {
                         SPV noStock = null;
                         if (XBP.UD(0d, OverridableBase<double>.TGUG(WTXT.MeanAverage)))
-                            noStock = XSV.VERG(this , x => x.RGXT , FinishStockType.None);
+                            noStock = PropertyFixes.VERG(this , x => x.RGXT , FinishStockType.None);
 
                         return VUV.UG(new[] {noStock});
                     };

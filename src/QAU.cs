@@ -20,7 +20,7 @@ namespace CALLEMEX
     /// the hypoid types OAU, WAU and UAU.
     /// </summary>
     [Description("Hypoid Gear Mesh Design")]
-    public sealed class QAU : OVU
+    public sealed class QAU : AGMAGleasonConicalGearMeshDesign
     {
 #region Fields -(2010.10.04)
         private static readonly TranslatableString0Parameters KKM;

@@ -4,7 +4,7 @@ namespace CALLEMEX
     /// A gear set calculated outside the program (the Gleason CAGE link gear set): a conical set
     /// whose geometry comes from it reads the calculated values and is checked through its status.
     /// </summary>
-    public abstract class QUE : CALLEMEX.Utility.CALLEMEXObjectBase
+    public abstract class QUE : CALLEMEX.Utility.DynamicReportablePropertyCached
     {
         // The calculation failed or gave values that cannot be used.
         public bool EHGT => Status.EHGT;

@@ -1351,7 +1351,7 @@ namespace CALLEMEX
         IEnumerable<SPV> ProtuberanceHeightSuggestions()
         {
             return new AOV[] {
-                XSV.LERG<NWD, double, double>(BNL, x => x.VPV, MVJT * 1.01) };
+                PropertyFixes.Create<NWD, double, double>(BNL, x => x.VPV, MVJT * 1.01) };
         }
 
         double CalculateMainBladePressureAngleNearestTip()

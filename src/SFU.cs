@@ -69,7 +69,7 @@ namespace CALLEMEX
                 double minimum = double.PositiveInfinity;
                 foreach (TXU tooth in JIGT.Cast<TXU>())
                 {
-                    minimum = Math.Min(NAGT ? tooth.CMUT.KTCT : tooth.CMUT.YTKT, minimum);
+                    minimum = Math.Min(NAGT ? tooth.CMUT.MaximumCutterEdgeRadius : tooth.CMUT.YTKT, minimum);
                 }
                 return minimum;
             }
@@ -139,7 +139,7 @@ namespace CALLEMEX
 
         private IEnumerable<SPV> MaximumFaceWidthLimits()
         {
-            return new AOV[] { XSV.LERG<SFU, double, double>(this, x => x.JRV, MGKT) };
+            return new AOV[] { PropertyFixes.Create<SFU, double, double>(this, x => x.JRV, MGKT) };
         }
 
     }

@@ -595,7 +595,7 @@ namespace CALLEMEX
             // not assigned here.
             if (gearSet.XUFT == CutterMethod.CutterDesignedSet)
             {
-                rating.YAGT.YKDT = gearSet.CFCT;
+                rating.YAGT.YKDT = gearSet.CutterNumberOfBladeGroups;
             }
 
             //related to adjusting allowable curvature and physical dims per the derive hub requirements
@@ -626,7 +626,7 @@ namespace CALLEMEX
 
             if (gearSet.XUFT == CutterMethod.CutterDesignedSet)
             {
-                rating.WAGT.YKDT = gearSet.CFCT;
+                rating.WAGT.YKDT = gearSet.CutterNumberOfBladeGroups;
             }
 
         }

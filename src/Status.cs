@@ -19,5 +19,7 @@ namespace CALLEMEX
         }
 
         public WXL AddInvalid(ITranslatableString0Parameters message) => ET(message);
+
+        public WXL AddInvalid(ITranslatableString1Parameter message, object parameter) => ET(message, parameter);
     }
 }

@@ -12,7 +12,7 @@ namespace CALLEMEX
     /// <summary>
     /// Hypoid Gear Set Design.
     /// </summary>
-    public sealed class UAU : GLU
+    public sealed class UAU : AGMAGleasonConicalGearSetDesign
     {
         protected UAU(int P, params int[] TT) : base(P, TT)
         {
@@ -123,18 +123,17 @@ namespace CALLEMEX
             return System.Math.Acos(System.Math.Max(-1.0, System.Math.Min(1.0, cosine)));
         }
 
-        /// <summary>
-        /// The mean normal module, from the wheel: m_mn = d_m2 cos(beta_m2) / z2. It follows from
-        /// the geometry and cannot be set.
-        /// </summary>
-        public override double MML
-        {
-            get => DAGT.CQL * System.Math.Cos(DAGT.KDL) / DAGT.SYO;
-            set => throw new System.InvalidOperationException("The mean normal module of a hypoid gear set follows from its geometry and cannot be set.");
-        }
+        // The set's spiral angle is its mean spiral angle.
+        public override double SpiralAngle { get => KDL; set => KDL = value; }
 
-        // No profile shift correction of the machine settings, whatever the manufacture method.
-        public override double HEL(CALLEMEX.Gears.GearDesigns.Conical.ConicalManufactureMethods method) => 0.0;
+        public override void CheckCageVersion() => GleasonGearSet.CheckVersion("hypoid set");
+
+        // The hypoid set recommends no depth factors of its own: the given ones stand.
+        public override double RecommendedWholeDepthFactor => double.NaN;
+
+        public override double RecommendedWorkingDepthFactor => double.NaN;
+
+        public override double RecommendedWheelAddendumFactor => double.NaN;
 
         /// <summary>
         /// One drawing of each mesh, named after it and drawn as the set draws its mesh; no

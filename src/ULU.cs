@@ -33,15 +33,15 @@ namespace CALLEMEX
 
         /// <summary>
         /// Restores the stored wheel cutter values after the base undo; assumes the design's gear
-        /// holds an FNU cutter, else the cast throws.
+        /// holds an FaceHobbingCutterDesign cutter, else the cast throws.
         /// </summary>
         public override void LOO(object obj)
         {
             base.LOO(obj);
             DDL design = SVQG(obj);
             GLU gear = design.MT<GLU>();
-            FNU wheelCutter = (FNU)gear.DAGT.MQL;
-            wheelCutter.CFCT = oldWheelCutterNumberOfBladeGroups;
+            FaceHobbingCutterDesign wheelCutter = (FaceHobbingCutterDesign)gear.DAGT.MQL;
+            wheelCutter.NumberOfBladeGroups = oldWheelCutterNumberOfBladeGroups;
             gear.DAGT.MQL.OXV = oldWheelCutterRadius;
         }
     }

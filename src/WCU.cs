@@ -275,13 +275,13 @@ namespace CALLEMEX
         private IEnumerable<SPV> CentreDistanceCorrections()
         {
             var statements = new List<AOV>();
-            statements.Add(XSV.LERG(this, x => x.HDUT, MSRT));
+            statements.Add(PropertyFixes.Create(this, x => x.HDUT, MSRT));
             // This is the wheel tooth count that fits the current centre distance: n = 2a'/m -
             // KSRT, rounded. The tooth change is only offered when n is positive.
             var n = (int)Math.Round(2 * centreDistance / QTGT.HSRT - GSRT.KSRT, 0);
             if (n > 0)
             {
-                statements.Add(XSV.LERG(DAGT, x => x.SYO, n));
+                statements.Add(PropertyFixes.Create(DAGT, x => x.SYO, n));
             }
 
             return statements;

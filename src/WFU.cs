@@ -20,7 +20,7 @@ using CALLEMEX.Utility.Translation;
 namespace CALLEMEX
 {
 	[Description( "Spiral Bevel Gear Set Design" )]
-	public sealed class WFU : JVU
+	public sealed class WFU : AGMAGleasonConicalGearSetDesign
 	{
 		public const string MQM = @"Default Create Spiral Bevel Gear Set Design Report";
 
@@ -72,9 +72,9 @@ namespace CALLEMEX
 		[NamedObjectList( "Spiral Bevel Meshes", Interleave = true )]
 		public IReadOnlyList<YFU> MWRT => EWRT<YFU>();
 
-		public override void WUL( XElement xml )
+		public override void ImportXml( XElement xml )
 		{
-			base.WUL( xml );
+			base.ImportXml( xml );
 			// A saved CutterRadius takes priority; without one, the radius is recomputed from
 			// BGFT.
 			if( xml.Element( "CutterRadius" ) != null )
@@ -453,7 +453,7 @@ namespace CALLEMEX
 			}
 		}
 
-		public override double FDL
+		public override double RecommendedWorkingDepthFactor
 		{
 			get
 			{
@@ -475,7 +475,12 @@ namespace CALLEMEX
 			}
 		}
 
-		public override double XDL
+		// The set's spiral angle is its mean spiral angle.
+		public override double SpiralAngle { get => KDL; set => KDL = value; }
+
+		public override void CheckCageVersion() => GleasonGearSet.CheckVersion("spiral bevel set");
+
+		public override double RecommendedWholeDepthFactor
 		{
 			get
 			{
@@ -506,7 +511,7 @@ namespace CALLEMEX
 			return ( wheelAddendumMultiplier - FDL / ( 2.0 * ratioSquared ) ) / ( 1.0 - 1.0 / ratioSquared );
 		}
 
-		public override double ADL
+		public override double RecommendedWheelAddendumFactor
 		{
 			get
 			{
@@ -592,7 +597,7 @@ namespace CALLEMEX
 		/// </summary>
 		/// <param name="status">Results of the validation.</param>
 		/// <param name="stopOnFirstError">True to stop auto check on first error. False to identify all errors.</param>
-		protected override void updateValidityMessage( HAL status, bool stopOnFirstError, bool stopOnFirstErrorOrWarning, bool isTemporaryStatus )
+		protected override void updateValidityMessage( DesignValidityStatus status, bool stopOnFirstError, bool stopOnFirstErrorOrWarning, bool isTemporaryStatus )
 		{
 			// The local checks run before the base validation, so when stopping on the first error
 			// these are reported first.

@@ -100,7 +100,7 @@ namespace CALLEMEX
         /// blade at pressure angle α taking D tan(45° − α / 2) of it. Not defined (NaN) for a mesh
         /// whose meshed gears have no toplands.
         /// </summary>
-        public virtual double KTCT
+        public virtual double MaximumCutterEdgeRadius
         {
             get
             {

@@ -845,12 +845,12 @@ namespace CALLEMEX
                     {
                         double suggestedRootDiameter = RIV.ZBV * CGM.P(RIV.YDL, RIV.UBO, RIV.JSFT.WNJT.JOXT.Value, suggestedDedendum);
                         message.YBRG =
-                            () => new[] { XSV.LERG(RIV, x => x.CWHT, new Overridable<double>(suggestedRootDiameter)) };
+                            () => new[] { PropertyFixes.Create(RIV, x => x.CWHT, new Overridable<double>(suggestedRootDiameter)) };
                     }
                     else
                     {
                         message.YBRG =
-                            () => new[] { XSV.LERG(this, x => x.HBHT, new Overridable<double>(suggestedDedendum)) };
+                            () => new[] { PropertyFixes.Create(this, x => x.HBHT, new Overridable<double>(suggestedDedendum)) };
                     }
                 }
             }
@@ -898,7 +898,7 @@ namespace CALLEMEX
             {
                 WXL message = PXL.JT(P, (ITranslatableString3Parameters)edgeRadiusTooSmall, RIV.Name, RIV.NYFT, SCV.SD.GEQG(minimumEdgeRadius, true));
                 message.YBRG =
-                    () => new[] { XSV.LERG(this, x => x.KPV, minimumEdgeRadius) };
+                    () => new[] { PropertyFixes.Create(this, x => x.KPV, minimumEdgeRadius) };
             }
 
             ISV<WSU, double> check = PXL.TT<WSU, double>(P, this, x => x.KPV);
@@ -907,7 +907,7 @@ namespace CALLEMEX
             if (check.AT<double>(x => x.WDXT, 1e-09))
             {
                 check.QT.YBRG =
-                    () => new[] { XSV.LERG(this, x => x.KPV, RIV.SVFT * UBO) };
+                    () => new[] { PropertyFixes.Create(this, x => x.KPV, RIV.SVFT * UBO) };
                 return false;
             }
             return true;
@@ -1331,7 +1331,7 @@ namespace CALLEMEX
                 if (check.NT(CGM.QU(RIV, maximumAngle), 0))
                 {
                     check.QT.YBRG =
-                        () => new[] { XSV.LERG(this, x => x.APFT, UnitConversions.ToRadians(Math.Ceiling(UnitConversions.ToDegrees(maximumAngle)))) };
+                        () => new[] { PropertyFixes.Create(this, x => x.APFT, UnitConversions.ToRadians(Math.Ceiling(UnitConversions.ToDegrees(maximumAngle)))) };
                 }
             }
             else if (APFT > 0)
@@ -1743,16 +1743,16 @@ namespace CALLEMEX
         {
             if (PDXT)
             {
-                return new[] { XSV.LERG(this, x => x.ODXT, CalculateProtuberanceHeight(0.09 * UBO) / UBO) };
+                return new[] { PropertyFixes.Create(this, x => x.ODXT, CalculateProtuberanceHeight(0.09 * UBO) / UBO) };
             }
-            return new[] { XSV.LERG(this, x => x.JCL, 0.09 * UBO) };
+            return new[] { PropertyFixes.Create(this, x => x.JCL, 0.09 * UBO) };
         }
 
         private IEnumerable<SPV> SuggestZeroResidualFilletUndercut()
         {
             if (!PDXT)
             {
-                return new[] { XSV.LERG(this, x => x.JCL, 0.0) };
+                return new[] { PropertyFixes.Create(this, x => x.JCL, 0.0) };
             }
             return Array.Empty<SPV>();
         }

@@ -156,11 +156,11 @@ namespace CALLEMEX
         /// A new tool is built on every read, so changing the returned object does not change this
         /// design; read it once when several fields are needed.
         /// </summary>
-        public FNU RQKT
+        public FaceHobbingCutterDesign RQKT
         {
             get
             {
-                FNU tool = new FNU(this, true);
+                FaceHobbingCutterDesign tool = new FaceHobbingCutterDesign(this, true);
                 tool.EKL = this.EKL; // concave blade edge radius
                 tool.JKL = this.JKL; // convex blade edge radius
                 tool.OXV = this.QTGT.VQL; // cutter module
@@ -200,7 +200,7 @@ namespace CALLEMEX
         /// <summary>
         /// Copies the RQKT tool and replaces only its module with GEL.
         /// </summary>
-        public override HNU EQL => new FNU(this, this.RQKT, true)
+        public override HNU EQL => new FaceHobbingCutterDesign(this, this.RQKT, true)
         {
             OXV = this.QTGT.GEL
         };

@@ -5,13 +5,13 @@ namespace CALLEMEX
     /// <summary>
     /// Bevel Gear Mesh Design.
     /// </summary>
-    public abstract class XOU : OVU
+    public abstract class XOU : AGMAGleasonConicalGearMeshDesign
     {
-        protected XOU(DCU P) : base(P)
+        protected XOU(DCU P) : base((AGMAGleasonConicalGearSetDesign)P)
         {
         }
 
-        protected XOU(JCU P, JCU TT, int GT, int DT) : base(P, TT, GT, DT)
+        protected XOU(JCU P, JCU TT, int GT, int DT) : base((AGMAGleasonConicalGearDesign)P, (AGMAGleasonConicalGearDesign)TT, GT, DT)
         {
         }
 
@@ -87,29 +87,14 @@ namespace CALLEMEX
         /// </summary>
         public double FYGT => new BevelVirtualCylindricalGearSet(this, true, WTFT).FYGT;
 
-        [BJV("TotalBacklash")]
-        private double totalBacklash;
-
-        /// <summary>
-        /// Backlash of the mesh at the outer end, B: the backlash the teeth are thinned for.
-        /// </summary>
-        [SFL("Backlash", "B", CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Linear)]
-        public double TotalBacklash
-        {
-            get => totalBacklash;
-            set
-            {
-                totalBacklash = value;
-                LTGT();
-            }
-        }
-
         /// <summary>
         /// A gear's share of the backlash at the outer end, taken off its chordal thickness: half
         /// to each member, pinion or wheel, as the Gleason straight bevel dimension sheet takes it
         /// (t<sub>c</sub> = t − t³ / 6D² − B / 2).
         /// </summary>
         public double FICT(bool isPinion) => 0.5 * TotalBacklash;
+
+        public override VYM CreateDrawable(params string[] P) => EOV(P);
 
         public double BACT { get; set; }
         public double YACT { get; set; }

@@ -1689,7 +1689,7 @@ namespace CALLEMEX
 
         private IEnumerable<SPV> RootDiameterSuggestions()
         {
-            return new AOV[] { XSV.LERG<YYD, double, double>(BNL, x => x.TWO, MainBladeEndRadius * 2d - 1e-05) };
+            return new AOV[] { PropertyFixes.Create<YYD, double, double>(BNL, x => x.TWO, MainBladeEndRadius * 2d - 1e-05) };
         }
 
         private YHE CreateMainBladeInvolute()

@@ -62,7 +62,7 @@ namespace CALLEMEX
                 // RKL takes the negated UT value while QKL takes MT unchanged.
                 IWMT.RKL = -vXml.DAGT.XT.UT;
 
-                IWMT.AXV = vXml.DAGT.XT.JT;
+                IWMT.AXV = vXml.DAGT.XT.PointWidth;
                 IWMT.OXV = vXml.DAGT.XT.ET;
                 IWMT.EKL = vXml.DAGT.XT.AT;
                 IWMT.JKL = vXml.DAGT.XT.IT;

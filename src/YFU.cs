@@ -119,7 +119,7 @@ namespace CALLEMEX
 		/// <summary>
 		/// Recommended D of the pinion, worked out as YTKT is for the wheel.
 		/// </summary>
-		public override double KTCT
+		public override double MaximumCutterEdgeRadius
 		{
 			get
 			{
@@ -248,7 +248,7 @@ namespace CALLEMEX
 			return true;
 		}
 
-		private IEnumerable<SPV> GetFirstLimitedProperties() => new[] { XSV.LERG( DAGT.MQL, x => x.EKL, DAGT.XVJT ) };
-		private IEnumerable<SPV> GetSecondLimitedProperties() => new[] { XSV.LERG( DAGT.MQL, x => x.JKL, DAGT.XVJT ) };
+		private IEnumerable<SPV> GetFirstLimitedProperties() => new[] { PropertyFixes.Create( DAGT.MQL, x => x.EKL, DAGT.XVJT ) };
+		private IEnumerable<SPV> GetSecondLimitedProperties() => new[] { PropertyFixes.Create( DAGT.MQL, x => x.JKL, DAGT.XVJT ) };
 	}
 }

@@ -8,7 +8,7 @@ namespace CALLEMEX
     /// <summary>
     /// Bevel Gear Design.
     /// </summary>
-    public abstract class YOU : XVU
+    public abstract class YOU : AGMAGleasonConicalGearDesign
     {
         protected YOU(LNU P, bool TT) : base(P, TT)
         {

@@ -15,7 +15,7 @@ namespace CALLEMEX
 {
 	/// <summary>Represents a pair of Gleason Zerol bevel gears.</summary>
 	[Description("Zerol Bevel Gear Set Design")]
-	public sealed class ACU : JVU
+	public sealed class ACU : AGMAGleasonZerolBevelGearSetDesign
 	{
 		private ZerolBevelGleasonToothTaperOption toothTaperOption;
 
@@ -178,10 +178,10 @@ namespace CALLEMEX
 			// in JDL.
 			return WZRT switch
 			{
-				ZerolBevelGleasonToothTaperOption.UserSpecified => ToothTaper.Duplex,
-				ZerolBevelGleasonToothTaperOption.FinePitch => ToothTaper.Duplex,
-				ZerolBevelGleasonToothTaperOption.CoarsePitch => ToothTaper.TiltedRootLine,
-				ZerolBevelGleasonToothTaperOption.DuplexGleasonOld => ToothTaper.Standard,
+				ZerolBevelGleasonToothTaperOption.UserSpecified => GleasonCALLEMEXLink.ToothTaper.Duplex,
+				ZerolBevelGleasonToothTaperOption.FinePitch => GleasonCALLEMEXLink.ToothTaper.Duplex,
+				ZerolBevelGleasonToothTaperOption.CoarsePitch => GleasonCALLEMEXLink.ToothTaper.TiltedRootLine,
+				ZerolBevelGleasonToothTaperOption.DuplexGleasonOld => GleasonCALLEMEXLink.ToothTaper.Standard,
 				_ => throw JMV.EG<ZerolBevelGleasonToothTaperOption>(WZRT),
 			};
 		}
@@ -234,11 +234,13 @@ namespace CALLEMEX
 		[SFL("Minimum Number Of Teeth for Recommended Tooth Proportions", new UVL[0])]
 		public override int CDL => 13;
 
-		public override double FDL => 2.0;
+		public override double RecommendedWorkingDepthFactor => 2.0;
 
-		public override double XDL => 2.188;
+		public override void CheckCageVersion() => GleasonGearSet.CheckVersion("zerol bevel set");
 
-		public override double ADL => 0.54;
+		public override double RecommendedWholeDepthFactor => 2.188;
+
+		public override double RecommendedWheelAddendumFactor => 0.54;
 
 		/// <summary>
 		/// 0.002 in is stored in metres so it can be added directly to ISCT and NSCT, which are in

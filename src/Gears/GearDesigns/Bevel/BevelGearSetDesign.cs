@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Xml;
 using System.Xml.Linq;
 using CALLEMEX.Gears.GearDesigns.Conical;
@@ -198,6 +199,98 @@ namespace CALLEMEX.Gears.GearDesigns.Bevel
             updateValidityMessage(dataStatus, stopOnFirstError, stopOnFirstErrorOrWarning, isTemporaryStatus);
             status.FZRG(dataStatus);
         }
+
+        /// <summary>
+        /// Whether the set can be rated at all; a kind of set whose data cannot be rated says no.
+        /// </summary>
+        public virtual bool IsRatingAvailable => true;
+
+        /// <summary>
+        /// The properties the set's design, summary, main and new-design views list; the kind of
+        /// set adds its own.
+        /// </summary>
+        protected virtual IEnumerable<Expression<GXL>> designProperties => Enumerable.Empty<Expression<GXL>>();
+
+        protected virtual IEnumerable<Expression<GXL>> summaryProperties => Enumerable.Empty<Expression<GXL>>();
+
+        protected virtual IEnumerable<Expression<GXL>> mainPropertyGetters => Enumerable.Empty<Expression<GXL>>();
+
+        protected virtual IEnumerable<Expression<GXL>> newVisiblePropertyGetters => Enumerable.Empty<Expression<GXL>>();
+
+        // The design last handed to the Gleason CAGE link (UpdateGleasonDesign); null until then.
+        protected GleasonSpiralBevelDesign _cachedGleasonDesign;
+
+        /// <summary>
+        /// The Gleason CAGE link design of the set, handed over on first use.
+        /// </summary>
+        protected GleasonSpiralBevelDesign GleasonDesign
+        {
+            get
+            {
+                if (_cachedGleasonDesign == null)
+                {
+                    UpdateGleasonDesign();
+                }
+                return _cachedGleasonDesign;
+            }
+        }
+
+        // Keeps the design the set has handed to the CAGE link.
+        protected void ApplyGleasonDesign(GleasonSpiralBevelDesign design) => _cachedGleasonDesign = design;
+
+        /// <summary>
+        /// The wheel's cutter as the set reports it: nominal radius, point width, convex blade
+        /// angle and edge radius; the program's blades have no hook angle (their cutting faces
+        /// lie in the cutter's axial plane).
+        /// </summary>
+        public double CutterNominalRadius => CutterRadius;
+
+        public double CutterPointWidthSetting => Wheel.MQL.PointWidth;
+
+        public double CutterBladeAngleSetting => Wheel.MQL.BladeAngle(true);
+
+        public double CutterEdgeRadiusSetting => Wheel.MQL.EdgeRadius(true);
+
+        public double CutterHookAngleSetting => 0.0;
+
+        /// <summary>
+        /// Whether both members are cut formate (not generated), and whether a hypoid set's wheel
+        /// is; the Gleason rating then takes the formate wheel's curvature factor.
+        /// </summary>
+        public bool FormateFormate => NTGT.Cast<RNU>().All(gear => IsFormate(gear.QQL));
+
+        public bool HypoidFormateWheel => IsHypoid && IsFormate(Wheel.QQL);
+
+        private static bool IsFormate(ConicalManufactureMethods method) =>
+            method == ConicalManufactureMethods.FormateTilt || method == ConicalManufactureMethods.FormateModifiedRoll || method == ConicalManufactureMethods.FormateUnModifiedRoll;
+
+        /// <summary>
+        /// Whether a mesh of the set takes the load distribution factor the user gives.
+        /// </summary>
+        public bool UserSpecifiedLoadDistributionFactor =>
+            WheelPairs.OfType<AGMAGleasonConicalGearMeshDesign>().Any(mesh => mesh.LoadDistributionFactorMethod.SelectedItem == LoadDistributionFactorMethods.UserSpecified);
+
+        /// <summary>
+        /// The lengthwise curvature factor for bending of the set's first mesh (AGMA 2003).
+        /// </summary>
+        public CurvatureFactorResult CurvatureFactorResult =>
+            new CurvatureFactorResult(WheelPairs.OfType<OVU>().Select(mesh => OverridableBase<double>.GetValue(mesh.ZBDT)).DefaultIfEmpty(double.NaN).First());
+
+        /// <summary>
+        /// The AGMA crowning factor applies under the AGMA rating; pinion and wheel can be rated
+        /// where the set can.
+        /// </summary>
+        public bool CrowningApplies => IsAGMARating;
+
+        public bool PinionCanBeRated => IsRatingAvailable;
+
+        public bool WheelCanBeRated => IsRatingAvailable;
+
+        // The set's mesh, whose results follow the CAGE link's data.
+        protected IGearSetAlgorithm GearMesh => WheelPairs.OfType<IGearSetAlgorithm>().First();
+
+        // Whether the CAGE link gives the tooth geometry (of a face hobbed set): only where it has calculated.
+        public bool HasCageToothGeometry => SHL != null && !SHL.IsCageException;
 
         public virtual UndoableChange CreateUndoAction(PropertyChange change, object newValue) => null;
     }

@@ -4,13 +4,13 @@ using System.ComponentModel;
 namespace CALLEMEX
 {
     /// <summary>
-    /// Face hobbing cutter head: CFCT blade groups (starts), each an outer (concave) and an inner
+    /// Face hobbing cutter head: NumberOfBladeGroups blade groups (starts), each an outer (concave) and an inner
     /// (convex) blade, on the cutter radius; the cutter of a Klingelnberg cyclo-palloid gear, whose
     /// set's cutter range (CutterRange) gives its radius and number of blade groups (KN 3028), and
     /// the wheel cutter of a face hobbed Gleason set.
     /// </summary>
     [Description("Face Hobbing Cutter")]
-    public sealed class FNU : HNU
+    public sealed class FaceHobbingCutterDesign : HNU
     {
         [BJV("NumberOfBladeGroups")]
         private int numberOfBladeGroups;
@@ -31,7 +31,7 @@ namespace CALLEMEX
         /// drive flank of the pinion, as a pinion cutter's does, and the convex blade that of the
         /// wheel. TT: the blades are fixed by the design (its own cutter), so not offered for edit.
         /// </summary>
-        public FNU(WXU P, bool TT)
+        public FaceHobbingCutterDesign(WXU P, bool TT)
         {
             this.cuttingShaftAngleOutside = P.NAGT;
             this.bladeTypeIsFixed = TT;
@@ -43,12 +43,12 @@ namespace CALLEMEX
         /// <summary>
         /// A copy of the cutter TT for the Klingelnberg gear P; DT as in the other constructor.
         /// </summary>
-        public FNU(WXU P, FNU TT, bool DT)
+        public FaceHobbingCutterDesign(WXU P, FaceHobbingCutterDesign TT, bool DT)
             : base(TT)
         {
             this.cuttingShaftAngleOutside = P.NAGT;
             this.bladeTypeIsFixed = DT;
-            this.numberOfBladeGroups = TT.CFCT;
+            this.numberOfBladeGroups = TT.NumberOfBladeGroups;
             this.pointWidth = TT.AXV;
         }
 
@@ -63,7 +63,7 @@ namespace CALLEMEX
         public override bool FXV => this.bladeTypeIsFixed;
 
         [SFL("Number of Blade Groups", CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Number)]
-        public int CFCT
+        public int NumberOfBladeGroups
         {
             get => this.numberOfBladeGroups;
             set

@@ -8,9 +8,9 @@ namespace CALLEMEX
     /// <summary>
     /// A value suggested for a property of an object, which the user may apply.
     /// </summary>
-    public class XSV : AOV
+    public class PropertyFixes : AOV
     {
-        private XSV(object owner, LambdaExpression property, object value)
+        private PropertyFixes(object owner, LambdaExpression property, object value)
         {
             Owner = owner;
             Property = property;
@@ -28,11 +28,11 @@ namespace CALLEMEX
 
         public string PropertyName => (Property.Body as MemberExpression)?.Member.Name;
 
-        public static XSV LERG<T, P, V>(T owner, Expression<Func<T, P>> TT, V GT) => new XSV(owner, TT, GT);
+        public static PropertyFixes Create<T, P, V>(T owner, Expression<Func<T, P>> TT, V GT) => new PropertyFixes(owner, TT, GT);
 
-        // As LERG, but null when the property already holds the value.
-        public static XSV VERG<T, P, V>(T owner, Expression<Func<T, P>> TT, V GT) =>
-            EqualityComparer<object>.Default.Equals(TT.Compile()(owner), GT) ? null : new XSV(owner, TT, GT);
+        // As Create, but null when the property already holds the value.
+        public static PropertyFixes VERG<T, P, V>(T owner, Expression<Func<T, P>> TT, V GT) =>
+            EqualityComparer<object>.Default.Equals(TT.Compile()(owner), GT) ? null : new PropertyFixes(owner, TT, GT);
 
         // Sets the property to the suggested value.
         public override void Perform()
