@@ -44,6 +44,35 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void ExamplePinionFlankStiffnessIsReducedFromItsHeldSolidModel()
+        {
+            // One tooth in two face layers keeps the solve short; the whole model is reduced as CalculateStiffnessFromFE does.
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            var model = (RKU)design.AddNewFEModel();
+            model.JSV = 0;
+            WRU pinion = model.NTGT[0];
+            pinion.UZV = 2;
+            pinion.GenerateStiffnesses(null);
+            // It threw 'not positive definite' (midside nodes without stiffness, unjoined rim elements).
+            var compliance = pinion.EXQT.YSL;
+            double Radius(int i) => Math.Sqrt(Math.Pow(pinion.EXQT.DGMG[i].LJIT.QOA, 2) + Math.Pow(pinion.EXQT.DGMG[i].LJIT.ROA, 2));
+            var tips = Enumerable.Range(0, compliance.WOW).Where(i => Radius(i) > pinion.MFW.LOV / 2 - 1e-6).ToList();
+            var roots = Enumerable.Range(0, compliance.WOW).Where(i => Radius(i) < pinion.MFW.QWO / 2 + 1e-6).ToList();
+            Assert.NotEmpty(tips);
+            Assert.NotEmpty(roots);
+            for (int i = 0; i < compliance.WOW; i++)
+                for (int r = 0; r < 3; r++)
+                {
+                    Assert.True(compliance[i, i, r, r] > 0);
+                    Assert.Equal(compliance[i, (i + 1) % compliance.WOW, r, 0], compliance[(i + 1) % compliance.WOW, i, 0, r], 15);
+                }
+            // A tip node gives more than a root form node, and at least what a cantilever of the tooth (h 5.1 mm, s 3.6 mm,
+            // b 20 mm) gives under a load spread over the face: 4 h^3 / (E b s^3) = 2.8e-9 m/N.
+            Assert.True(tips.Average(i => compliance[i, i, 0, 0]) > roots.Average(i => compliance[i, i, 0, 0]));
+            Assert.True(tips.Max(i => compliance[i, i, 0, 0]) > 2.8e-9);
+        }
+
+        [Fact]
         public void ExamplePairMeshApdlScriptHoldsEveryNodeAndElementOfBothGears()
         {
             var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
