@@ -4,14 +4,15 @@ namespace CALLEMEX
 {
     /// <summary>
     /// Safety factor of one failure mode: the factor reached (OVZ), the factor required (BIDG),
-    /// the label of the mode (ITT), and the life and damage that go with it. This base serves the
-    /// static modes: unless set, the life is infinite while the factor is at least 1 and zero
-    /// below it, and the damage is zero or infinite accordingly. Fatigue items derive from it.
+    /// the label of the mode (ITT), the reliability, life and damage that go with it. This base
+    /// serves the static modes: unless set, the life is infinite while the factor is at least 1
+    /// and zero below it, the damage zero or infinite accordingly, and the reliability not
+    /// rateable. Fatigue items derive from it.
     /// </summary>
     public class CIP : IComparable
     {
         private double? damage;
-        private double? life;
+        private double? reliability;
         private double? lifeAtReliability;
 
         public double OVZ { get; set; } = double.NaN;
@@ -38,12 +39,12 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// Life at the safety factor reached.
+        /// Reliability at the safety factor reached, as the gear ratings read it (Gear Reliability).
         /// </summary>
         public virtual double ZIDG
         {
-            get => life ?? StaticLife;
-            set => life = value;
+            get => reliability ?? double.NaN;
+            set => reliability = value;
         }
 
         /// <summary>

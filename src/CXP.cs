@@ -8,25 +8,26 @@ namespace CALLEMEX
     /// </summary>
     public class CXP : CIP
     {
-        public delegate double DamageFunction(bool applyDeratingFactors, double percentile);
+        public delegate double DamageFunction(bool isWhole, double stressFactor);
 
         private readonly Func<double, double> lifeAtSafetyFactor;
         private double? damage;
 
-        protected CXP(DamageFunction cyclesToFailure, double duration, Func<double, double> lifeAtSafetyFactor)
+        protected CXP(DamageFunction damage, double duration, Func<double, double> lifeAtSafetyFactor)
         {
-            CyclesToFailure = cyclesToFailure;
+            Damage = damage;
             HTO = duration;
             this.lifeAtSafetyFactor = lifeAtSafetyFactor;
         }
 
-        public DamageFunction CyclesToFailure { get; }
+        /// <summary>Damage of the item's load cycles, with the stress scaled by a factor.</summary>
+        public DamageFunction Damage { get; }
 
         public double HTO { get; set; }
 
         public override double AFGT
         {
-            get => damage ?? HTO / ZIDG;
+            get => damage ?? Damage(true, 1.0);
             set => damage = value;
         }
 

@@ -1,13 +1,13 @@
 namespace CALLEMEX
 {
     /// <summary>
-    /// Bending fatigue item of a gear: its life at a safety factor is the median (50th percentile)
-    /// derated cycles to failure.
+    /// Fatigue item of a gear from its damage function: its life at a safety factor is the
+    /// duration over the damage with the stress scaled by that factor.
     /// </summary>
     public sealed class FXP : CXP
     {
-        public FXP(DamageFunction cyclesToFailure, double duration)
-            : base(cyclesToFailure, duration, safetyFactor => cyclesToFailure(true, 50.0))
+        public FXP(DamageFunction damage, double duration)
+            : base(damage, duration, safetyFactor => duration / damage(true, safetyFactor))
         {
         }
     }

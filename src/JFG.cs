@@ -140,6 +140,29 @@ namespace CALLEMEX
         public virtual CIP HEO(FailureModes mode, ZQG options, bool extended = true) => SafetyFactorItem(mode, options, extended);
 
         /// <summary>
+        /// The flank's life at a safety factor as a time, as its items take it beside their
+        /// duration: the cycles it survives at that factor over its load cycles, times its duration.
+        /// </summary>
+        public override double LifeAtSafetyFactor(FailureModes mode, double safetyFactor) =>
+            base.LifeAtSafetyFactor(mode, safetyFactor) * Duration / NumberOfLoadCycles;
+
+        /// <summary>
+        /// The item of a fatigue mode holds the flank's damage (its load cycles over the cycles to
+        /// failure, Miner) and its reliability at its safety factor, as the gear and duty cycle
+        /// ratings read them (ZIDG).
+        /// </summary>
+        public override CIP SafetyFactorItem(FailureModes mode, ZQG options, bool extended = true)
+        {
+            CIP item = base.SafetyFactorItem(mode, options, extended);
+            if (item is CXP fatigue)
+            {
+                fatigue.AFGT = Damage(mode);
+                item.ZIDG = RideReliability(mode, item.OVZ);
+            }
+            return item;
+        }
+
+        /// <summary>
         /// Answers from the other member of a pair, or gives the fallback when that member has
         /// come back here because the rating overrides neither.
         /// </summary>

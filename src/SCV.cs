@@ -45,7 +45,8 @@ namespace CALLEMEX
 
         public static readonly GFV ZD = new GFV(MeasurementType.SafetyFactor, new KFV("", 1.0));
 
-        public static readonly GFV RT = new GFV(MeasurementType.Damage, new KFV("%", 0.01));
+        // Load cycles (the damage accumulation report's mesh cycles).
+        public static readonly GFV RT = new GFV(MeasurementType.Cycles, new KFV("", 1.0));
 
         public static readonly GFV ET = new GFV(MeasurementType.Force, new KFV("N", 1.0));
 

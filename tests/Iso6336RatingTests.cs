@@ -209,6 +209,28 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void ExamplePairDutyCycleDamageAndReliabilityFollowTheFlankCurveAndSafetyFactor()
+        {
+            var design = (PWU)DCU.CreateObject(Example());
+            // 300 N m for 1e6 cycles wears the pinion's flank; 100 N m for 1e7 stays under its endurance limit.
+            var cases = new[] { 300.0, 100.0 }.Select((t, i) => design.CreateAnalysisResult(1000 * Math.PI / 30, t, i == 0 ? 1e6 : 1e7)).ToList();
+            UXG dutyCycle = design.EHL("Duty Cycle");
+            cases.ForEach(dutyCycle.CXGT);
+            var pinion = (OBG)((VLG)((YLG)cases[0]).JTGT[0]).ISORatingResults.ZKGT;
+
+            // ISO 6336-2 curve of the pinion (case hardened, 1500 MPa): Z_NT 1.6 up to 1e5, 1 at N_C = 5e7, 0.85 at 1e10,
+            // log-log between; the static points take Z_L Z_V Z_R = 1, the others their reference values (Z_W = Z_X = 1).
+            double reference = pinion.GHMT * pinion.EHMT * pinion.UHMT, sigmaC = 1500e6 * reference, sigmaL = 0.85 * sigmaC;
+            double sigmaH = pinion.ContactStress;
+            Assert.InRange(sigmaH, sigmaL, sigmaC);
+            double cyclesToFailure = 5e7 * Math.Pow(1e10 / 5e7, Math.Log(sigmaH / sigmaC) / Math.Log(sigmaL / sigmaC));
+            Assert.Equal(1e6 / cyclesToFailure, dutyCycle.Gears[0].QDV, 9);
+
+            // Reliability of the typical application: 1 - 0.01 S_H^-11.28413 at the lowest contact safety factor.
+            Assert.Equal(1 - 0.01 * Math.Pow(pinion.ContactSafetyFactor, -11.28413), dutyCycle.Gears[0].DKGT, 9);
+        }
+
+        [Fact]
         public void ExamplePairDutyCycleNamesItsLoadCaseOfLowestStaticContactSafety()
         {
             var design = (PWU)DCU.CreateObject(Example());

@@ -137,6 +137,39 @@ public abstract class PlasticVDI2736GearSingleFlankRating : CylindricalGearSingl
 		return mode == FailureModes.Contact ? curve.ASNcontact / FlankPressure : curve.NSN / ToothRootStress;
 	}
 
+	/// <summary>
+	/// Damage of a plastic gear's load cycles (Miner): its cycles over those its S-N curve at the
+	/// flank or root temperature allows at the stress scaled by the factor; a metal gear's as its
+	/// material's.
+	/// </summary>
+	public override double Damage( FailureModes mode, bool isWhole = true, double fac = 1 ) {
+		PlasticSNCurveForTheSpecifiedOperatingConditions curve = PlasticSNCurve;
+		if ( curve == null || ( mode != FailureModes.Contact && mode != FailureModes.Bending ) ) {
+			return base.Damage( mode, isWhole, fac );
+		}
+		FailureModes curveMode = mode == FailureModes.Contact ? FailureModes.ContactPitting : FailureModes.Bending;
+		return Cycles / curve.reverseLogFunction( curveMode, StressFor( mode ) * fac );
+	}
+
+	/// <summary>
+	/// l_Fl: the length of the involute between the roll distances where the active contact starts
+	/// and ends, (ρ_end² - ρ_start²)/d_b.
+	/// </summary>
+	[PropertyMetadata( "Profile Line Length of The Active Tooth Flank", "l<sub>Fl</sub>", MeasurementType.Length )]
+	public double ProfileLineLength {
+		get {
+			double start = UTUT( FUV.DUUT ) * DGTT, end = UTUT( FUV.TUUT ) * DGTT;
+			return Math.Abs( end * end - start * start ) / UYO;
+		}
+	}
+
+	/// <summary>
+	/// W_m = T 2π N_L H_V k_w / (b z l_Fl) (VDI 2736-2, wear of a plastic gear).
+	/// </summary>
+	public override double AveragedLinerWear =>
+		Math.Abs( Torque ) * 2 * Math.PI * Cycles * FUV.DegreeOfToothLossPercentage * FUV.WearCoefficient /
+		( Math.Abs( FaceWidth ) * Math.Abs( QHTT ) * ProfileLineLength );
+
 	[PropertyMetadata( "Life Cycles", MeasurementType.Cycles )]
 	public double LifeCycles => Cycles;
 
