@@ -30,22 +30,6 @@ namespace CALLEMEX
         /// </summary>
         public bool LDL() => LDL(false);
 
-        [BJV("RequiredMinToplandToModuleFactor")]
-        private double requiredMinimumToplandToModuleFactor = 0.3;
-
-        // The smallest normal topland each member must have, as a multiple of the outer
-        // transverse module.
-        [SFL("Required Minimum Topland To Module Factor", CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Unitless)]
-        public double AUFT
-        {
-            get => requiredMinimumToplandToModuleFactor;
-            set
-            {
-                requiredMinimumToplandToModuleFactor = value;
-                AWRT();
-            }
-        }
-
         [BJV("GeometryMethod")]
         private AGMAGleasonConicalGearGeometryMethods geometryMethod;
 

@@ -25,7 +25,7 @@ namespace CALLEMEX
         {
         }
 
-        public new GLU QTGT => (GLU)base.QTGT;
+        public new AGMAGleasonConicalGearSetDesign QTGT => (AGMAGleasonConicalGearSetDesign)base.QTGT;
 
         public new XVU ITGT => (XVU)base.ITGT;
 

@@ -196,13 +196,13 @@ namespace CALLEMEX {
         }
 
         /// <inheritdoc />
-        public new GLU QTGT { get { return (GLU)base.QTGT; } }
+        public new AGMAGleasonConicalGearSetDesign QTGT { get { return (AGMAGleasonConicalGearSetDesign)base.QTGT; } }
 
         /// <summary>
         /// Returns the minimum required mean normal topland width.
         /// </summary>
         [SFL("Required Mean Normal Topland", MeasurementType.LengthWidthLineFaceWidth)]
-        public double IGFT { get { return QTGT.AUFT * GBO; } }
+        public double IGFT { get { return QTGT.RequiredMinToplandToModuleFactor * GBO; } }
 
         /// <summary>
         /// Max and Min throw on an empty point set. Only VGFT guards with AGFT.
@@ -236,7 +236,7 @@ namespace CALLEMEX {
         /// <summary>
         /// If the minimum topland to module factor exceeds the required factor the outcome is true, else false.
         /// </summary>
-        public bool WGFT { get { return LGFT > QTGT.AUFT; } }
+        public bool WGFT { get { return LGFT > QTGT.RequiredMinToplandToModuleFactor; } }
 
         protected override IEnumerable<Expression<GXL>> invalidReportableProperties {
             get {

@@ -18,7 +18,7 @@ namespace CALLEMEX
         /// <summary>
         /// The bevel set (spiral, Zerol, straight bevel and differential sets) of this mesh.
         /// </summary>
-        public new JVU QTGT => (JVU)base.QTGT;
+        public new AGMAGleasonConicalGearSetDesign QTGT => (AGMAGleasonConicalGearSetDesign)base.QTGT;
 
         public new YOU DAGT => (YOU)base.DAGT;
 

@@ -28,7 +28,7 @@ namespace CALLEMEX
             MQL = cutter == null ? (NAGT ? new AJD() : (HNU)new NJD()) : NAGT ? new AJD(cutter) : (HNU)new NJD(cutter);
         }
 
-        public new GLU QTGT => (GLU)base.QTGT;
+        public new AGMAGleasonConicalGearSetDesign QTGT => (AGMAGleasonConicalGearSetDesign)base.QTGT;
 
         /// <summary>
         /// Writes the material by name, which RNU's reading constructor finds again (as WXU writes
