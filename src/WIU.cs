@@ -29,6 +29,12 @@ namespace CALLEMEX
         public override double WGL(JCU P) => (double)P.SYO / OTGT(P).SYO;
 
         /// <summary>
+        /// Pitch line velocity at the mean point for a speed P of the mesh's first gear: |P| r_m, r_m
+        /// that gear's mean pitch radius (its meshed gear's VJL), as QYU gives a cylindrical pair's.
+        /// </summary>
+        public override double SGL(double P) => System.Math.Abs(P) * (EIGT.RIV == ITGT ? EIGT : QIGT).VJL;
+
+        /// <summary>
         /// Creates the meshed gear designs of the two gears.
         /// </summary>
         protected virtual void WDL()

@@ -107,6 +107,8 @@ namespace CALLEMEX.Tests
             // r_m1 = R_m sin delta_1, F_mt = T_1 / r_m1.
             double meanConeDistance = wheel.JEL / (2 * Math.Sin(wheel.GQL)) - wheel.JRV / 2;
             Assert.Equal(100 / (meanConeDistance * Math.Sin(pinion.MFW.GQL)), pinion.IBDT, 6);
+            // The mesh's pitch line velocity (the friction models' speed, ISO/TR 14179) v = omega_1 r_m1.
+            Assert.Equal(1000 * Math.PI / 30 * meanConeDistance * Math.Sin(pinion.MFW.GQL), mesh.MFW.SGL(1000 * Math.PI / 30), 9);
             // AGMA 2003 elastic coefficient C_p = sqrt(1 / (pi ((1 - nu_1^2) / E_1 + (1 - nu_2^2) / E_2))).
             var materials = design.Gears.Select(gear => ((JCU)gear).SDV).ToList();
             Assert.Equal(Math.Sqrt(1 / (Math.PI * materials.Sum(m => (1 - m.DWHT * m.DWHT) / m.ELO))), ((OVU)mesh.MFW).PTFT, 6);
