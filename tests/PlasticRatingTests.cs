@@ -57,5 +57,41 @@ namespace CALLEMEX.Tests
                 PLG.LYY.MJUT = methods;
             }
         }
+
+        [Fact]
+        public void ExamplePairInPlasticWearsByItsWearCoefficientAndToothLoss()
+        {
+            var methods = PLG.LYY.MJUT;
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            var mesh = (QYU)design.OrderedMeshes.First();
+            mesh.ITGT.OHUT = MetalPlasticType.Plastic;
+            mesh.PTGT.OHUT = MetalPlasticType.Plastic;
+            PLG.LYY.MJUT = CylindricalGearRatingMethods.Plastic;
+            try
+            {
+                var rating = (PlasticVDI2736GearMeshSingleFlankRating)
+                    ((VLG)((YLG)design.CreateAnalysisResult(1000 * Math.PI / 30, 10, 1e7)).JTGT[0]).ISORatingForCurrentScuffingFlank;
+                rating.Mesh.DegreeOfToothLossPercentage = 0.12;
+                rating.Mesh.WearCoefficientSmallerWheelDriving = rating.Mesh.WearCoefficientLargerWheelDriving = 1.2e-15;
+                var pinion = (PlasticVDI2736GearSingleFlankRating)rating.ZKGT;
+
+                // VDI 2736-2: W_m = T 2 pi N_L H_V k_w / (b z l_Fl), l_Fl the involute from the start of active
+                // contact (the wheel's tip) to the pinion's tip, (rho_a1^2 - rho_start^2) / d_b1; S_W = W_zul / W_m,
+                // W_zul = 0.15 m_n.
+                double mn = design.UBO, beta = 25 * Math.PI / 180, alphaT = Math.Atan(Math.Tan(20 * Math.PI / 180) / Math.Cos(beta));
+                double d1 = 31 * mn / Math.Cos(beta), d2 = 41 * mn / Math.Cos(beta), a = 0.09;
+                double rb1 = d1 / 2 * Math.Cos(alphaT), rb2 = d2 / 2 * Math.Cos(alphaT), alphaWt = Math.Acos((rb1 + rb2) / a);
+                double ra1 = d1 / 2 + mn, ra2 = d2 / 2 + mn * (1 + mesh.MFFT);
+                double rhoTip = Math.Sqrt(ra1 * ra1 - rb1 * rb1), rhoStart = a * Math.Sin(alphaWt) - Math.Sqrt(ra2 * ra2 - rb2 * rb2);
+                double lFl = (rhoTip * rhoTip - rhoStart * rhoStart) / (2 * rb1);
+                double wear = 10 * 2 * Math.PI * 1e7 * 0.12 * 1.2e-15 / (0.02 * 31 * lFl);
+                Assert.Equal(lFl, pinion.ProfileLineLength, 9);
+                Assert.Equal(0.15 * mn / wear, pinion.WSValue, 6);
+            }
+            finally
+            {
+                PLG.LYY.MJUT = methods;
+            }
+        }
     }
 }
