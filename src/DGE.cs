@@ -1,3 +1,4 @@
+global using ScalarFunction = CALLEMEX.DGE;
 using System;
 
 namespace CALLEMEX
@@ -14,6 +15,7 @@ namespace CALLEMEX
 
         // The value, as a root finder's function.
         public double OG(double P, params object[] TT) => LT(P, 0);
+        public double Evaluate(double t, params object[] arguments) => LT(t, 0);
 
         // The derivative as a function.
         public DGE Derivative => new Of((t, n) => LT(t, n + 1));
@@ -30,6 +32,9 @@ namespace CALLEMEX
         // Difference.
         public static DGE HG(DGE a, DGE b) => new Of((t, n) => a.LT(t, n) - b.LT(t, n));
         public static DGE HG(DGE a, double b) => HG(a, Constant(b));
+        public static DGE Difference(DGE a, DGE b) => HG(a, b);
+        public static DGE Difference(DGE a, double b) => HG(a, b);
+        public static DGE Offset(double a, DGE b) => ST(b, a);
 
         // Product, by Leibniz's rule.
         public static DGE DG(DGE a, DGE b) => new Of((t, n) =>

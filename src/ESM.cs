@@ -1,3 +1,4 @@
+global using HabitusFactory = CALLEMEX.ESM;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -11,5 +12,10 @@ namespace CALLEMEX
             List<GSM> pieces = curves.Where(c => !ReferenceEquals(c, null)).ToList();
             return pieces.Count == 0 ? null : pieces.Count == 1 ? pieces[0] : new HHE(pieces);
         }
+
+        public static GSM Combine(IEnumerable<GSM> curves) => P(curves);
+
+        // The curves as one path, however many.
+        public static HHE CreatePath(IEnumerable<GSM> curves) => new HHE(curves);
     }
 }

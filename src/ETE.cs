@@ -1,3 +1,4 @@
+global using Curve = CALLEMEX.ETE;
 using System;
 using System.Collections.Generic;
 using CALLEMEX.MathUtility;

@@ -7,7 +7,7 @@ namespace CALLEMEX
 {
     // A plane curve given by its point at each parameter of TRange. Derivatives, sampling,
     // trimming and intersections are worked out numerically; derived curves may do better.
-    public abstract class GSM
+    public abstract partial class GSM
     {
         private const int Samples = 200;
 
@@ -296,7 +296,7 @@ namespace CALLEMEX
 
         // The parameter near the guess whose point is nearest to the point (Newton steps on the
         // squared distance, kept within TRange).
-        private double Nearest(UZP point, double guess)
+        internal double Nearest(UZP point, double guess)
         {
             double t = guess;
             for (int k = 0; k < 20; k++)
@@ -351,7 +351,9 @@ namespace CALLEMEX
         }
     
         // The curve with each of its basic pieces moved in the plane by the transform given for it.
-        public virtual GSM ED(Func<GSM, WTE> P) => ESM.P((UU.Any() ? UU.Cast<GSM>() : new[] { this }).Select(piece => (GSM)new Moved(piece, P(piece))));
+        public GSM ED(Func<GSM, WTE> P) => Transform(P);
+
+        public virtual GSM Transform(Func<GSM, WTE> P) => ESM.P((UU.Any() ? UU.Cast<GSM>() : new[] { this }).Select(piece => (GSM)new Moved(piece, P(piece))));
 
         private sealed class Moved : ETE
         {

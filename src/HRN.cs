@@ -1,3 +1,4 @@
+global using CurveIntersection = CALLEMEX.HRN;
 using System;
 
 namespace CALLEMEX
@@ -21,6 +22,8 @@ namespace CALLEMEX
         public UZP JT { get; }
 
         public UZP QT { get; }
+        public UZP FirstPoint => JT;
+        public UZP SecondPoint => QT;
 
         // The distance between the two points.
         public double RT => UZP.HVIT(QT, JT).XEY;

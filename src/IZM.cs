@@ -1,3 +1,4 @@
+global using ArcCurve = CALLEMEX.IZM;
 using System;
 using CALLEMEX.Geometry.TwoD.Curves;
 using CALLEMEX.MathUtility;

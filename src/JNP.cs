@@ -1,3 +1,4 @@
+global using ArcSweep = CALLEMEX.JNP;
 using CALLEMEX.MathUtility;
 
 namespace CALLEMEX

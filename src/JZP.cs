@@ -1,3 +1,4 @@
+global using SpaceGeometry = CALLEMEX.JZP;
 using System;
 using CALLEMEX.MathUtility;
 
@@ -88,6 +89,7 @@ namespace CALLEMEX
             return Math.Sqrt(dx * dx + dy * dy + dz * dz);
         }
         public static double NG(QZP first, QZP second) => NG(ref first, ref second);
+        public static double Distance(QZP first, QZP second) => NG(ref first, ref second);
         public static double XG(ref readonly QZP first, ref readonly QZP second) => NG(in first, in second);
 
         public static bool YG(ref readonly QZP first, ref readonly QZP second, double tolerance) => NG(in first, in second) <= tolerance;

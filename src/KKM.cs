@@ -281,7 +281,7 @@ namespace CALLEMEX
         }
 
         // The form with each section moved piece by piece.
-        public override GSM ED(Func<GSM, WTE> P)
+        public override GSM Transform(Func<GSM, WTE> P)
         {
             var form = new KKM(this);
             for (int i = 0; i < sections.Length; i++)

@@ -6,8 +6,10 @@ namespace CALLEMEX
     /// <summary>
     /// A thread-safe cache of values by key.
     /// </summary>
-    public class MGV<K, V>
+    public class MGV<K, V> : IValueCache<K, V>
     {
+        T IValueCache<K, V>.GetOrAdd<T>(K key, Func<T> calculate) => LT(key, calculate);
+
         private readonly Dictionary<K, V> values = new Dictionary<K, V>();
 
         public V this[K P]

@@ -64,7 +64,7 @@ namespace CALLEMEX
             return false;
         }
 
-        private static bool SegmentsIntersect(PlanePoint a, PlanePoint b, PlanePoint c, PlanePoint d)
+        internal static bool SegmentsIntersect(PlanePoint a, PlanePoint b, PlanePoint c, PlanePoint d)
         {
             double d1 = Cross(c, d, a);
             double d2 = Cross(c, d, b);

@@ -1,3 +1,4 @@
+global using SpacePoint = CALLEMEX.QZP;
 using System;
 using CALLEMEX.MathUtility;
 
@@ -7,6 +8,7 @@ namespace CALLEMEX
     {
         public static readonly QZP KOA = new QZP(0.0, 0.0, 0.0);
         public static readonly QZP COA = new QZP(double.NaN, double.NaN, double.NaN);
+        public static QZP Origin => KOA;
 
         public QZP(double x, double y, double z)
         {

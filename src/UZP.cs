@@ -1,3 +1,4 @@
+global using PlanePoint = CALLEMEX.UZP;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,6 +10,8 @@ namespace CALLEMEX
     {
         public static readonly UZP KOA = new UZP(0.0, 0.0);
         public static readonly UZP COA = new UZP(double.NaN, double.NaN);
+        public static UZP Origin => KOA;
+        public static UZP NaN => COA;
 
         public UZP(double x, double y)
         {
@@ -32,6 +35,12 @@ namespace CALLEMEX
 
         public double XEY => Math.Sqrt(QOA * QOA + ROA * ROA);
         public double PXET => Math.Atan2(ROA, QOA);
+        public double Radius => XEY;
+        public double Angle => PXET;
+        public bool IsNaN => GVDG;
+
+        // The point halfway between the two.
+        public static UZP Between(UZP a, UZP b) => new UZP(0.5 * (a.QOA + b.QOA), 0.5 * (a.ROA + b.ROA));
         public bool GVDG => double.IsNaN(QOA) || double.IsNaN(ROA);
         public bool IJUG => GVDG;
         public bool SEUG => GVDG || double.IsInfinity(QOA) || double.IsInfinity(ROA);

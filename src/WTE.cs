@@ -1,3 +1,4 @@
+global using CurveConversion = CALLEMEX.WTE;
 namespace CALLEMEX
 {
     // A fixed rigid transform as a motion that does not vary with its parameter.
