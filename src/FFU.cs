@@ -314,8 +314,8 @@ namespace CALLEMEX
                     yield return () => HSCT;
                     yield return () => GSCT;
                 }
-                yield return () => ILGT;
-                yield return () => PLGT;
+                yield return () => AllowableScoringIndex;
+                yield return () => FactorOfSafetyForScoring;
                 yield return () => KDFT;
                 yield return () => QDFT;
                 yield return () => PWRT;

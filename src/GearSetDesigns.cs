@@ -220,10 +220,10 @@ namespace CALLEMEX
             {
                 foreach (Expression<GXL> property in base.invalidReportableProperties)
                     yield return property;
-                // ILGT is left out of reports only while YQL is false, but PWRT is always left
+                // AllowableScoringIndex is left out of reports only while YQL is false, but PWRT is always left
                 // out.
                 if (!YQL)
-                    yield return () => (object)ILGT;
+                    yield return () => (object)AllowableScoringIndex;
                 yield return () => PWRT;
             }
         }

@@ -138,34 +138,6 @@ namespace CALLEMEX
             }
         }
 
-        [BJV("AllowableScoringIndex")]
-        private double allowableScoringIndex = 260.0;
-
-        [BJV("FactorOfSafety")]
-        private double factorOfSafetyForScoring = 1.1;
-
-        [SFL("Allowable Scoring Index", "T<sub>a</sub>", CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Temperature)]
-        public double ILGT
-        {
-            get => allowableScoringIndex;
-            set
-            {
-                allowableScoringIndex = value;
-                AWRT();
-            }
-        }
-
-        [SFL("Safety Factor Scoring", "L<sub>R</sub>", CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Number)]
-        public double PLGT
-        {
-            get => factorOfSafetyForScoring;
-            set
-            {
-                factorOfSafetyForScoring = value;
-                AWRT();
-            }
-        }
-
         /// <summary>
         /// The recommended whole depth, working depth and wheel addendum factors of the kind of
         /// bevel set, and its clearance allowance (none unless the kind asks for one).

@@ -623,7 +623,7 @@ namespace CALLEMEX
 					yield return property;
 
 				if( YQL == false )
-					yield return () => ILGT;
+					yield return () => AllowableScoringIndex;
 			}
 		}
 
