@@ -87,6 +87,7 @@ namespace CALLEMEX.Tests
                 double wear = 10 * 2 * Math.PI * 1e7 * 0.12 * 1.2e-15 / (0.02 * 31 * lFl);
                 Assert.Equal(lFl, pinion.ProfileLineLength, 9);
                 Assert.Equal(0.15 * mn / wear, pinion.WSValue, 6);
+                Assert.Equal(wear / (0.15 * mn), pinion.MaxPhaseDamageWear, 9);
             }
             finally
             {

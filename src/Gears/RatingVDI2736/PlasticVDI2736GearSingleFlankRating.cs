@@ -140,9 +140,13 @@ public abstract class PlasticVDI2736GearSingleFlankRating : CylindricalGearSingl
 	/// <summary>
 	/// Damage of a plastic gear's load cycles (Miner): its cycles over those its S-N curve at the
 	/// flank or root temperature allows at the stress scaled by the factor; a metal gear's as its
-	/// material's.
+	/// material's. Its wear damage is the averaged linear wear (in proportion to the load) over
+	/// the permissible.
 	/// </summary>
 	public override double Damage( FailureModes mode, bool isWhole = true, double fac = 1 ) {
+		if ( mode == FailureModes.Wear ) {
+			return AveragedLinerWear * fac / PermissibleLinearWear;
+		}
 		PlasticSNCurveForTheSpecifiedOperatingConditions curve = PlasticSNCurve;
 		if ( curve == null || ( mode != FailureModes.Contact && mode != FailureModes.Bending ) ) {
 			return base.Damage( mode, isWhole, fac );
