@@ -268,17 +268,8 @@ namespace CALLEMEX
 
         // The crossing of the curve P with the line TT farthest out for an external gear, nearest in
         // for an internal one; null when they do not cross.
-        public static HRN PE(GSM P, GSM TT, Geometry.TwoD.InternalExternalType GT)
-        {
-            if (P == null || TT == null)
-                return null;
-            var crossings = P.PD(TT).ToList();
-            if (crossings.Count == 0)
-                return null;
-            return GT == Geometry.TwoD.InternalExternalType.External
-                ? crossings.OrderByDescending(c => c.JT.XEY).First()
-                : crossings.OrderBy(c => c.JT.XEY).First();
-        }
+        public static HRN PE(GSM P, GSM TT, Geometry.TwoD.InternalExternalType GT) =>
+            P == null || TT == null ? null : P.Intersect(TT, GT == Geometry.TwoD.InternalExternalType.External);
 
         // The form with each section moved piece by piece.
         public override GSM Transform(Func<GSM, WTE> P)
@@ -347,12 +338,7 @@ namespace CALLEMEX
             {
                 if (sections[i] == null)
                     continue;
-                var points = sections[i].HU(Samples).Select(p =>
-                {
-                    double helix = Math.Atan(Math.Tan(P) * p.XEY / TT);
-                    return new UZP(p.QOA * Math.Cos(helix), p.ROA);
-                }).ToList();
-                form.sections[i] = new HHE(points.Zip(points.Skip(1), QTE.MN));
+                form.sections[i] = CurveRemapping.Create(sections[i], P, TT).Apply();
             }
             return form;
         }
