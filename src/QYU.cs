@@ -6,6 +6,8 @@ using CALLEMEX.MathUtility;
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
 using CALLEMEX.Gears.Rating.Cylindrical;
 using CALLEMEX.Utility.Translation;
+using CALLEMEX.Utility.Property;
+using CALLEMEX.Materials;
 
 namespace CALLEMEX
 {
@@ -863,13 +865,41 @@ namespace CALLEMEX
         public double LNUT { get; set; }
         public double WNUT { get; set; }
         public double DOUT { get; set; }
-        public double FBUT { get; set; }
+        // The VDI 2736 inputs of a plastic mesh, as QVG hands them to the rating (XYG): the housing
+        // type, its openings (%), the relative engagement time ED (1: continuous running), the
+        // housing's heat dissipating surface A_G, the permissible wear, the housing's heat transfer
+        // resistance R_λ,G, and the wear coefficients of the pair.
+        public TypeOfMechanismHousing FBUT { get; set; }
         public double UBUT { get; set; }
-        public double MBUT { get; set; }
+        public double MBUT { get; set; } = 1.0;
         public double QBUT { get; set; }
         public double RBUT { get; set; }
-        public double EBUT { get; set; }
-        public double IQB { get; set; }
+        private readonly Overridable<double> toothLossFactor = new Overridable<double>(), frictionCoefficient = new Overridable<double>();
+        // The tooth loss factor of VDI 2736-2, H_V = π (u + 1) / (z_1 u cos β_b) (1 - ε_α + ε_1² + ε_2²),
+        // the addendum contact ratios ε_i = z_i / 2π (tan α_a,i - tan α_wt) of the gears; an override kept.
+        public Overridable<double> EBUT
+        {
+            get
+            {
+                double z1 = Math.Abs(ITGT.SYO), z2 = Math.Abs(PTGT.SYO), tanWt = Math.Tan(Math.Acos(ITGT.UYO / DFFT));
+                double e1 = z1 / (2 * Math.PI) * (Math.Tan(Math.Acos(ITGT.UYO / ITGT.HWO)) - tanWt);
+                double e2 = z2 / (2 * Math.PI) * (Math.Tan(Math.Acos(PTGT.UYO / PTGT.HWO)) - tanWt);
+                toothLossFactor.SetCalculatedValue(Math.PI * (z2 / z1 + 1) / (z2 * Math.Cos(QTGT.XSGT)) * (1 - e1 - e2 + e1 * e1 + e2 * e2));
+                return toothLossFactor;
+            }
+        }
+        // The coefficient of friction μ of VDI 2736-2 for the set's lubricant: 0.04 with oil, 0.09
+        // with grease; none for a dry-running or unspecified lubricant (to be given as an override).
+        public Overridable<double> IQB
+        {
+            get
+            {
+                VDI2736LubricantType lubricant = QTGT.YUB.ZXDG;
+                frictionCoefficient.SetCalculatedValue(lubricant == VDI2736LubricantType.Grease ? 0.09 :
+                    lubricant == VDI2736LubricantType.Oil || lubricant >= VDI2736LubricantType.ISO_VG_68 ? 0.04 : double.NaN);
+                return frictionCoefficient;
+            }
+        }
         public double JBUT { get; set; }
         public double IBUT { get; set; }
         public double PBUT { get; set; }

@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using CALLEMEX.Gears.RatingVDI2736;
+using CALLEMEX.Gears.GearDesigns.Cylindrical;
 
 namespace CALLEMEX
 {
@@ -32,26 +33,26 @@ namespace CALLEMEX
 
         public double KQMT { get; set; }
 
-        public double FBUT { get; set; }
+        public TypeOfMechanismHousing FBUT { get => MechanismHousingType; set => MechanismHousingType = value; }
 
-        public double IQB { get; set; }
+        public double IQB { get => FrictionCoefficient; set => FrictionCoefficient = value; }
 
-        public double EBUT { get; set; }
+        public double EBUT { get => DegreeOfToothLossPercentage; set => DegreeOfToothLossPercentage = value; }
 
-        public double UBUT { get; set; }
+        public double UBUT { get => PercentageOfOpeningsInTheMechanismHousingSurface; set => PercentageOfOpeningsInTheMechanismHousingSurface = value; }
 
-        public double MBUT { get; set; }
+        public double MBUT { get => RelativeToothEngagementTime; set => RelativeToothEngagementTime = value; }
 
-        public double JBUT { get; set; }
+        public double JBUT { get => HeatTransferResistanceOfHousing; set => HeatTransferResistanceOfHousing = value; }
 
-        public double QBUT { get; set; }
+        public double QBUT { get => HeatDissipatingSurfaceOfHousing; set => HeatDissipatingSurfaceOfHousing = value; }
 
-        public double RBUT { get; set; }
+        public double RBUT { get => PermissibleWear; set => PermissibleWear = value; }
 
-        public double KBUT { get; set; }
+        public double KBUT { get => AirTemperature; set => AirTemperature = value; }
 
-        public double IBUT { get; set; }
+        public double IBUT { get => WearCoefficientSmallerWheelDriving; set => WearCoefficientSmallerWheelDriving = value; }
 
-        public double PBUT { get; set; }
+        public double PBUT { get => WearCoefficientLargerWheelDriving; set => WearCoefficientLargerWheelDriving = value; }
     }
 }

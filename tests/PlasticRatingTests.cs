@@ -25,12 +25,15 @@ namespace CALLEMEX.Tests
                 ((VLG)((YLG)design.CreateAnalysisResult(1000 * Math.PI / 30, 10, 1e7)).JTGT[0]).ISORatingForCurrentScuffingFlank;
             try
             {
-                // POM on POM in a closed housing, continuous running.
+                // The mesh design hands the rating mu = 0.04 for oil, continuous running (ED = 1) and
+                // H_V = pi (u + 1) / (z1 u cos beta_b) (1 - eps_a + eps_1^2 + eps_2^2) = 0.1200100: alpha_wt = 21.5529 deg,
+                // eps_1 = 31 / 2pi (tan 28.7529 deg - tan alpha_wt) = 0.75836, eps_2 = 0.72834, beta_b = 23.3990 deg.
                 var inputs = rating.Mesh;
+                Assert.Equal(0.04, inputs.FrictionCoefficient);
+                Assert.Equal(1, inputs.RelativeToothEngagementTime);
+                Assert.Equal(0.1200100, inputs.DegreeOfToothLossPercentage, 6);
+                // POM on POM in a closed housing.
                 inputs.AirTemperature = 20;
-                inputs.FrictionCoefficient = 0.04;
-                inputs.DegreeOfToothLossPercentage = 0.12;
-                inputs.RelativeToothEngagementTime = 1;
                 inputs.HeatTransferResistanceOfHousing = 0.0925;
                 inputs.HeatDissipatingSurfaceOfHousing = 0.1;
                 var pinion = (PlasticVDI2736GearSingleFlankRating)rating.ZKGT;
@@ -39,8 +42,8 @@ namespace CALLEMEX.Tests
                 // in mm, v in m/s: P = 10 N m at 1000 rpm, b = 20 mm, z = 31, v = d_w1 omega / 2 with
                 // d_w1 = 2 a z1 / (z1 + z2) = 77.5 mm.
                 double power = 10 * 1000 * Math.PI / 30, v = 0.0775 / 2 * 1000 * Math.PI / 30, vm = Math.Pow(v * design.UBO * 1000, 0.75);
-                double flank = 20 + power * 0.04 * 0.12 * (2100 / (20 * 31 * vm) + 0.925);
-                double root = 20 + power * 0.04 * 0.12 * (9000 / (20 * 31 * vm) + 0.925);
+                double flank = 20 + power * 0.04 * inputs.DegreeOfToothLossPercentage * (2100 / (20 * 31 * vm) + 0.925);
+                double root = 20 + power * 0.04 * inputs.DegreeOfToothLossPercentage * (9000 / (20 * 31 * vm) + 0.925);
                 Assert.Equal(flank, pinion.FlankTemperature.Value, 6);
                 Assert.Equal(root, pinion.RootTemperature.Value, 6);
 
