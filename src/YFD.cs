@@ -680,7 +680,7 @@ namespace CALLEMEX {
 			ESD = (int)System.Math.Ceiling(MWET.SAXT / 2) + 2 * JSD;
 
 			RSD = (1 / USD - ((EYM)RIV).RBO / JSD) * XBP.FT * 2;//TS94.117.33
-			KSD = new DoubleRange(XBP.FT / 2 + CLET * 0.5,XBP.FT / 2 - CLET * 0.5);
+			KSD = new DoubleRange(XBP.FT / 2 - CLET * 0.5,XBP.FT / 2 + CLET * 0.5);
 			double E = MWET.AAXT;//TS94.117.36
 			double I = MWET.DUJT;
 			double J = CGM.GT((EYM)RIV);//TS94.117.37

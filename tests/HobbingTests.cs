@@ -55,6 +55,27 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void HobbingProcessSimulationCutsTheExamplePinionsLeadTrue()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            pinion.JQET(true);
+            var simulation = pinion.ZRET;
+            simulation.PYET.DLET = 0.008;
+            APD lead = simulation.GHJT;
+            lead.HSET = 1;
+            lead.BAV(MastaAPIUtility.TaskProgress.NullTaskProgress);
+            var ends = lead.USET(simulation.PYET.FYET - 1, true, MastaAPIUtility.TaskProgress.NullTaskProgress, false);
+
+            // The hob's cutting edges touch the tooth at the reference radius within half a pitch of the tooth
+            // (the window of accepted contacts was empty, so every lead value was NaN); an unmodified hob at a
+            // constant centre distance cuts a true helix: the same flank position at both face ends (b = 20 mm).
+            Assert.Equal(new[] { 0.01, -0.01 }, ends.Select(p => p.QOA).ToArray());
+            Assert.False(ends.Any(p => double.IsNaN(p.ROA)));
+            Assert.Equal(ends[0].ROA, ends[1].ROA, 5);
+        }
+
+        [Fact]
         public void GrindingWormSectionsFollowItsLeadAndStartIndexVariation()
         {
             var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
