@@ -40,6 +40,9 @@ namespace CALLEMEX
 		[Obsolete("This constructor should be called by NamedDatabase.Create only.")]
 		public BSG()
 		{
+			// A new material is as hard as the least its class allows (KN 3030 4.4.11.2): 720 HV for
+			// case hardened steel, whose stress numbers the class's lines give from it.
+			ICV = TCV.Min;
 		}
 
 		public BSG(BSG P) : base(P)

@@ -29,8 +29,8 @@ namespace CALLEMEX.Tests
         public void NewKlingelnbergSetIsRatedToKn3030()
         {
             DCU design = NewDesign("KlingelnbergSpiralBevelSetDesign");
-            // Both gears share the default material, which holds no hardness: case hardened, 720 HV.
-            ((WXU)design.Gears.First()).SDV.ICV = 720;
+            // Both gears share the default material: case hardened, as hard as its class allows at least, 720 HV.
+            Assert.Equal(720, ((WXU)design.Gears.First()).SDV.ICV);
             var set = design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7);
             var rating = (CAG)((IXG)((AXG)set).JTGT[0]).UIGT;
 
