@@ -513,6 +513,11 @@ namespace CALLEMEX
 
         private double FindIsoCriticalTheta()
         {
+            // Without a fillet curve there is no critical section, so its radius reads NaN (see XOV).
+            if( GSM.XC( this.PEQT.TM, (GSM) null))
+            {
+                return double.NaN;
+            }
             DoubleRange range = this.YMQT;
             IRN solver = new IRN( new CRN( this.IsoTangentResidual), range, 1e-09, 1e-09);
             solver.FM = InterpolationMethods.Linear;

@@ -665,8 +665,11 @@ namespace CALLEMEX
 
 		protected override IEnumerable<T> XRO()
 		{
-			// The table's default content is one item named "None", matching DefaultItemName.
-			yield return EGO(CEET);
+			// The table's default content is one item named "None", matching DefaultItemName; it is
+			// read only (UOO), so a configuration using it asks for a suitable cutter to be created.
+			T none = EGO(CEET);
+			none.UOO = true;
+			yield return none;
 		}
 
 		public override string NewItemName => newItemName;

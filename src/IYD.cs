@@ -115,7 +115,20 @@ namespace CALLEMEX
         /// Checks the cutter against the gear and adds what it finds to the status; true when the
         /// cutter can cut the gear. By default nothing is checked.
         /// </summary>
-        protected virtual bool FNV(FZD gear, bool check, string name, HAL status) => true;
+        protected virtual bool FNV(FZD gear, bool check, string name, HAL status)
+        {
+            // The normal base pitches, pi m_n cos(alpha_n), must match within 0.001 m_n of the cutter
+            // (any module and pressure angle with the gear's base pitch mesh with it).
+            double tolerance = UBO * 0.001;
+            if (!(Math.Abs(CGM.BT(gear) - Math.PI * UBO * Math.Cos(JBO)) <= tolerance))
+                PXL.ET(status, check ? CompatibleErrorWords : NormalErrorWords, name, (tolerance * 1000).ToString("0.######") + " mm");
+            return !status.EHGT;
+        }
+
+        [ParameterDescription("gear name", "accuracy required")]
+        public static readonly TranslatableString2Parameters CompatibleErrorWords = "Selected cutter of {0} is not compatible (Rough cutter normal base pitch does not match rough design. The accuracy required is {1}).";
+        [ParameterDescription("gear name", "accuracy required")]
+        public static readonly TranslatableString2Parameters NormalErrorWords = "Selected cutter of {0} is not compatible (Normal base pitches are not compatible. The accuracy required is {1}).";
 
         /// <summary>
         /// The tip transition curve of the cutter at a point; a cutter whose tip has no

@@ -260,7 +260,9 @@ namespace CALLEMEX
             foreach (RKD mesh in VQET)
             {
                 JKD mate = mesh.OTGT(this);
-                paths[mate.Name] = TipPath(mate, 100);
+                // A mate whose cutter simulation has errors (its default cutter, say) has no tip to follow.
+                if (!mate.BJET.Status.EHGT)
+                    paths[mate.Name] = TipPath(mate, 100);
             }
             return paths;
         });

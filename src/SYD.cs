@@ -176,6 +176,8 @@ namespace CALLEMEX
             double eLimit = 0.8 * relativeLimit;
             // This can only lower the radius, never raise it.
             OXV = Math.Min(eLimit, OXV);
+            // The wheel's edge rounds the gear's root as the design's cutter does (GT.GT, as the worm's).
+            KPV = GT.GT;
         }
         protected override Boolean FNV(FZD P, bool TT, string GT, HAL DT)
         {

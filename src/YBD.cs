@@ -1934,6 +1934,7 @@ namespace CALLEMEX
             // The largest circle that fits is first tried with the whole tooth height as the
             // radius. Without protuberance, that circle's radius is the answer.
             IZM edge = NHE.FA(TipEllipseNormalWide, mainCurve, toothHeight);
+            if (GSM.XC(edge, null)) { return 0d; }
 
             if (!HasProtuberanceBlade)
             {

@@ -52,8 +52,8 @@ namespace CALLEMEX
         // The parameter is the radius itself.
         public override double BD(double radius) => radius >= BaseRadius ? radius : double.NaN;
 
-        // The polar angle at the radius.
-        public double WI(double radius) => StartAngle + Inv(Math.Acos(BaseRadius / radius));
+        // The polar angle at the radius; below the base circle the flank runs on radially from the involute's start.
+        public double WI(double radius) => StartAngle + Inv(Math.Acos(Math.Min(1.0, BaseRadius / radius)));
 
         // The pressure angle at the diameter.
         public double CI(double diameter) => VI(2.0 * BaseRadius, diameter);

@@ -37,5 +37,22 @@ namespace CALLEMEX.Tests
                 Assert.Equal(new[] { design.SQFT }, design.KSV);
             }
         }
+
+        [Fact]
+        public void ANewConfigurationsDefaultToolsAreRefusedByTheirBasePitchUntilOneIsDesigned()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            // The hob database's read-only "None" (m_n 4.1 mm) has the normal base pitch pi 4.1 cos 20 deg = 12.10 mm,
+            // the pinion pi 2.2709 cos 20 deg = 6.704 mm: the simulation reports it, where it hobbed the pinion at x = 1.06.
+            Assert.True(pinion.DJET.UOO);
+            Assert.Contains("normal base pitch does not match", pinion.WJET.Status.ToString());
+            // So does the default shaper (no shape, m_n 0), where it threw.
+            pinion.PEET = Gears.Manufacturing.Cylindrical.CylindricalMftRoughingMethods.Shaping;
+            Assert.True(pinion.WJET.Status.EHGT);
+            pinion.PEET = Gears.Manufacturing.Cylindrical.CylindricalMftRoughingMethods.Hobbing;
+            Assert.True(pinion.JQET(true));
+            Assert.False(pinion.WJET.Status.EHGT);
+        }
     }
 }
