@@ -945,6 +945,7 @@ namespace CALLEMEX
         /// <summary>
         /// The helix angle, set so that the set stays valid.
         /// </summary>
+        [SFL("Helix Angle", CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Angle)]
         public double JEFT
         {
             get => MBO;
@@ -954,6 +955,7 @@ namespace CALLEMEX
         /// <summary>
         /// The normal pressure angle, set so that the set stays valid.
         /// </summary>
+        [SFL("Normal Pressure Angle", CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Angle)]
         public double CEFT
         {
             get => JBO;

@@ -99,13 +99,19 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// The values a variable gives: OQB values evenly from the lower to the upper bound, OQB
-        /// values from the lower bound in steps of YEY, or OQB values of the current value changed
+        /// The values a variable gives: OQB values evenly from BEY below to ZEY above the current value, OQB
+        /// values from BEY below it in steps of YEY, or OQB values of the current value changed
         /// over a percentage range.
         /// </summary>
         private static IEnumerable<double> Values(HDN variable, double current)
         {
             int count = Math.Max(variable.OQB, 1);
+            // The bounds and the step are in the unit the property is shown in (degrees for an
+            // angle, millimetres for a length), BEY below and ZEY above the current value: the
+            // helix 15 below and 5 above, the centre distance in steps of 2 mm from the current one.
+            GFV unit = variable.NORT.RIY();
+            double shown = unit == null ? current : unit.QXY(current);
+            IEnumerable<double> values;
             switch (variable.WEY)
             {
                 case SpecifyOptimisationInputAs.Percentage:
@@ -118,12 +124,12 @@ namespace CALLEMEX
                         .Select(percent => current * (1.0 + percent / 100.0)).ToList();
                 case SpecifyOptimisationInputAs.BoundsAndVector:
                     // OQB values from the lower bound in steps of YEY, stopping at the upper bound
-                    // when one above the lower is given.
+                    // when one is given.
                     var stepped = new List<double>();
                     for (int i = 0; i < count; i++)
                     {
-                        double value = variable.ZEY + i * variable.YEY;
-                        if (variable.BEY > variable.ZEY && value > variable.BEY + 1e-9 * Math.Abs(variable.YEY))
+                        double value = shown - variable.BEY + i * variable.YEY;
+                        if (variable.ZEY > 0 && value > shown + variable.ZEY + 1e-9 * Math.Abs(variable.YEY))
                         {
                             break;
                         }
@@ -131,10 +137,14 @@ namespace CALLEMEX
                         stepped.Add(value);
                     }
 
-                    return stepped;
+                    values = stepped;
+                    break;
                 default:
-                    return MathUtility.DoubleRange.GriddedValues(variable.ZEY, variable.BEY, count - 1).ToList();
+                    values = MathUtility.DoubleRange.GriddedValues(shown - variable.BEY, shown + variable.ZEY, count - 1);
+                    break;
             }
+
+            return values.Select(value => unit == null ? value : unit.RXY(value)).ToList();
         }
     }
 }
