@@ -60,25 +60,30 @@ namespace CALLEMEX
         protected virtual IEnumerable<string> XFV => new[] { DefaultItemName };
 
         /// <summary>
-        /// Items are made on first use, so that the default content is built only when needed.
+        /// Items are made on first use, so that the default content is built only when needed. They
+        /// are made under a lock: another thread (the gears of an FE model are worked out side by
+        /// side) waits for them rather than reading the table while it is still empty.
         /// </summary>
         private Dictionary<YGW, T> table
         {
             get
             {
-                if (!filled)
+                lock (items)
                 {
-                    filled = true;
-                    foreach (T item in XRO().ToList())
+                    if (!filled)
                     {
-                        if (item is XTW<YGW> keyed && keyed.ROO != null && !items.ContainsKey(keyed.ROO))
+                        filled = true;
+                        foreach (T item in XRO().ToList())
                         {
-                            items[keyed.ROO] = item;
+                            if (item is XTW<YGW> keyed && keyed.ROO != null && !items.ContainsKey(keyed.ROO))
+                            {
+                                items[keyed.ROO] = item;
+                            }
                         }
                     }
-                }
 
-                return items;
+                    return items;
+                }
             }
         }
 

@@ -154,6 +154,13 @@ namespace CALLEMEX
             }
             if (item is LLG macroRating && step == "macro")
                 return macroRating.JKUT(true, true, true); // the macro geometry optimiser (GUM) of a duty cycle, over helix, pressure angle and module
+            if (item is JKD gearConfig && step == "cutter" && i + 1 < steps.Length && (steps[i + 1] == "rough" || steps[i + 1] == "finish"))
+            {
+                // A suitable new rough or finish cutter of the gear (JKD.JQET), as its cutter simulation's "creating new suitable" fix makes it.
+                if (!gearConfig.JQET(steps[++i] == "rough"))
+                    throw new InvalidOperationException("no suitable cutter can be made: " + Name(gearConfig) + " has errors");
+                return gearConfig;
+            }
             if (item is RQU feMesh && step == "apdl" && i + 1 < steps.Length)
                 return feMesh.PCRT(Number(steps[++i]), ((PWU)feMesh.QTGT.MFW).IKL); // the mesh FE model's ANSYS script at a drive angle (rad)
             if (item is PWU tiffSet && step == "tiff" && i + 3 < steps.Length)
