@@ -358,9 +358,9 @@ namespace CALLEMEX
         public QFU(DFU gearSet, bool isPinion)
             : base(gearSet, isPinion)
         {
-            // Each new gear takes QFV from the shared UHD instance as its starting SDV; a gear
+            // Each new gear takes QFV from its material database EEL as its starting SDV; a gear
             // read from XML keeps whatever the XML supplies.
-            SDV = UHD.Instance.QFV;
+            SDV = EEL.QFV;
         }
 
         public QFU(DFU gearSet, XmlElement element)

@@ -35,9 +35,9 @@ namespace CALLEMEX
         public NFU(FFU parent, bool Create)
             : base(parent, Create)
         {
-            // A new design takes its initial SDV from UHD.Instance.QFV. The XML constructor does
+            // A new design takes its initial SDV from EEL.QFV. The XML constructor does
             // not set it here.
-            SDV = UHD.Instance.QFV;
+            SDV = EEL.QFV;
         }
 
         public NFU(FFU p, XmlElement temp_Desg)

@@ -18,7 +18,7 @@ namespace CALLEMEX
     {
         public SFU(WFU P, bool TT) : base(P, TT)
         {
-            SDV = UHD.Instance.QFV;
+            SDV = EEL.QFV;
         }
         public SFU(WFU P, XmlElement TT) : base(P, TT)
         {

@@ -31,6 +31,12 @@ namespace CALLEMEX
         public new AGMAGleasonConicalGearSetDesign QTGT => (AGMAGleasonConicalGearSetDesign)base.QTGT;
 
         /// <summary>
+        /// The material database of the bevel rating method (ZHD): the ISO database when the
+        /// gear is rated to ISO 10300, whose rating takes an ISO material (RZG).
+        /// </summary>
+        public override RSG EEL => (RSG)ZHD.P(this is OAU);
+
+        /// <summary>
         /// Writes the material by name, which RNU's reading constructor finds again (as WXU writes
         /// a Klingelnberg gear's).
         /// </summary>

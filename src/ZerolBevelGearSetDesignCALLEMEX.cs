@@ -455,7 +455,7 @@ namespace CALLEMEX
 		public NCU(ACU P, bool TT)
 			: base(P, TT)
 		{
-			SDV = UHD.Instance.QFV;
+			SDV = EEL.QFV;
 		}
 
 		public NCU(ACU P, XmlElement TT)

@@ -51,13 +51,13 @@ namespace CALLEMEX.Tests
             var method = BQG.LYY.LZTT;
             try
             {
-                var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+                // Rated to ISO 10300 from the start, a new set's gears take their default material from the ISO
+                // database (ZHD), an ISO material that the rating reads: S_H = sigma_HP / sigma_H.
                 BQG.LYY.LZTT = CALLEMEX.Gears.Materials.RatingMethods.ISO;
-#pragma warning disable 618
-                foreach (var gear in design.Gears)
-                    gear.SDV = new RZG();
-#pragma warning restore 618
+                var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
                 var pinion = (UNG)((ZAG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7).JTGT[0]).BYDT.ZKGT;
+                Assert.Same(FZG.Instance.QFV, pinion.SDV);
+                Assert.InRange(pinion.MKGT, 0.1, 10);
                 // The new set's cutters have an edge radius of 0.12 m_et (6.35 mm), as the straight set's; the
                 // generated root fillet rho_F = rho_a0 + 2 G^2 m_mn / (cos(theta) (z_vn cos^2(theta) - 2 G)) (ISO 10300-3)
                 // is then finite, and so are sigma_F and S_F = sigma_FP / sigma_F.
