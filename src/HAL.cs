@@ -136,7 +136,7 @@ namespace CALLEMEX
         {
             if (!WOL.CT(feature))
             {
-                ET(new TranslatableString0Parameters(message ?? WOL.FT(feature) + " is not licensed."));
+                ET(new TranslatableString0Parameters(message ?? WOL.FT(feature)));
             }
         }
 

@@ -99,7 +99,7 @@ namespace CALLEMEX.Tests
             // With one, the run stops at the loaded contact's refusal (it reported results ready with no stress history).
             design.AddNewTiffFEModel();
             var refusal = Assert.Throws<CALLEMEX.Gears.GearAnalysisException>(() => tiff.EUGT.FT(CALLEMEX.MastaAPIUtility.TaskProgress.NullTaskProgress));
-            Assert.Contains("IdAndNameGroup", refusal.Message);
+            Assert.EndsWith("has no results: IdAndNameGroup is not licensed.", refusal.Message);
         }
     }
 }

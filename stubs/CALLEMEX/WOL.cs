@@ -14,7 +14,8 @@ namespace CALLEMEX
 
         public static bool CT(Enum feature) => false;
 
-        public static string FT(UVL feature) => feature.ToString();
+        /// <summary>The service's refusal of a feature, as a reason a calculation reports.</summary>
+        public static string FT(UVL feature) => feature + " is not licensed.";
 
         public static FeatureSet PG(params Enum[] features) => new FeatureSet(features);
 
