@@ -240,9 +240,21 @@ namespace CALLEMEX
 
         public static double ED(this UZP P, UZP TT, double GT) => ED(P.QOA, P.ROA, TT.QOA, TT.ROA, GT);
 
-        // Root of P in the range TT.
-        public static double ED(CRN P, InterpolationMethods TT, DoubleRange GT, double DT, double ET, object[] FT) =>
-            Root(P, GT.Min, GT.Max, Math.Max(DT, ET), FT);
+        // Root of P in the range GT; Combi first brackets the first change of sign in 50 steps from
+        // the range's start, where the ends share a sign (a root before a pole, SOU's fillet point).
+        public static double ED(CRN P, InterpolationMethods TT, DoubleRange GT, double DT, double ET, object[] FT)
+        {
+            double start = GT.Min, end = GT.Max;
+            if (TT == InterpolationMethods.Combi && Math.Sign(P(start, FT)) == Math.Sign(P(end, FT)))
+            {
+                for (int i = 1; i <= 50; i++)
+                {
+                    end = GT.Min + (GT.Max - GT.Min) * i / 50;
+                    if (Math.Sign(P(end, FT)) != Math.Sign(P(start, FT))) break;
+                }
+            }
+            return Root(P, start, end, Math.Max(DT, ET), FT);
+        }
 
         // Index i with P(i) <= TT < P(i + 1) for increasing P(0..GT), limited to 0..GT - 1.
         public static int DU(Func<int, double> P, double TT, int GT)

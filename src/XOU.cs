@@ -96,15 +96,105 @@ namespace CALLEMEX
 
         public override VYM CreateDrawable(params string[] P) => EOV(P);
 
-        public double BACT { get; set; }
-        public double YACT { get; set; }
+        /// <summary>
+        /// The outer and inner section distances of the mesh: the wheel's outer cone distance
+        /// A_o = d_e2/(2 sin delta_2) and A_o - F (SOU.RLCT, SOU.KLCT).
+        /// </summary>
+        public double BACT => YACT - DAGT.JRV;
+        public double YACT => DAGT.JEL / (2.0 * System.Math.Sin(DAGT.GQL));
         /// <summary>
         /// The mean section distance of the mesh: the wheel's mean cone distance R_m, from which the
         /// meshed gears' mean sections (SOU.WDKT) and mean radii R_m sin(delta) are taken.
         /// </summary>
         public double WACT => (EIGT.VRL ? EIGT : QIGT).RIV.XQL;
-        public double BICT { get; set; }
-        public double ZICT { get; set; }
+
+        // The AGMA 2003 / Gleason geometry factors I and J, on the virtual spur gears of the mean
+        // normal section (the meshed gears' r_N = SOU.BLCT, r_bN = ZLCT, r_oN = SLCT), with the load
+        // sharing of ISO 10300 method B2 (contact lines a normal base pitch p_N apart in a path of
+        // m_o p_N, each carrying in proportion to the cube of its length).
+        private SOU PinionSection => (SOU)MeshedPinion;
+        private SOU WheelSection => (SOU)MeshedWheel;
+        private double NormalPressureAngle => QTGT.NWO;
+        private double BaseSpiralAngle => System.Math.Asin(System.Math.Sin(QTGT.KDL) * System.Math.Cos(NormalPressureAngle));
+        private static double Approach(SOU gear) => System.Math.Sqrt(gear.SLCT * gear.SLCT - gear.ZLCT * gear.ZLCT);
+
+        /// <summary>The sum of the meshed gears' mean normal pitch radii, r_N1 + r_N2.</summary>
+        public double SPCT => PinionSection.BLCT + WheelSection.BLCT;
+
+        /// <summary>Length of action in the mean normal section, Z_N.</summary>
+        private double PathOfAction => Approach(PinionSection) + Approach(WheelSection) - SPCT * System.Math.Sin(NormalPressureAngle);
+
+        /// <summary>Mean normal base pitch p_N = 2 pi r_m1 cos(psi) cos(phi_n) / z_1.</summary>
+        private double NormalBasePitch => System.Math.PI * GAGT.CQL * System.Math.Cos(QTGT.KDL) * System.Math.Cos(NormalPressureAngle) / GAGT.SYO;
+
+        /// <summary>
+        /// Modified contact ratio m_o = sqrt(m_p^2 + m_F^2): profile m_p = Z_N cos^2(psi_b) / p_N, face
+        /// m_F = F tan(psi) / p_m.
+        /// </summary>
+        private double ModifiedContactRatio
+        {
+            get
+            {
+                double profile = PathOfAction * System.Math.Pow(System.Math.Cos(BaseSpiralAngle), 2) / NormalBasePitch;
+                double face = TQL * System.Math.Tan(QTGT.KDL) * GAGT.SYO / (System.Math.PI * GAGT.CQL);
+                return System.Math.Sqrt(profile * profile + face * face);
+            }
+        }
+
+        /// <summary>
+        /// The load point on the path of action from its middle: one base pitch from its end for
+        /// m_o up to 2 (towards the tip for bending, the root for contact), else the middle.
+        /// </summary>
+        private double LoadPoint(bool bending)
+        {
+            double offset = ModifiedContactRatio > 2 ? 0 : NormalBasePitch * (1 - ModifiedContactRatio / 2);
+            return bending ? offset : -offset;
+        }
+
+        /// <summary>Share of the load on the contact line at y, ISO 10300-3 B2 (eq 59, 68, 69).</summary>
+        private double LoadSharing(double y)
+        {
+            double pathLength = ModifiedContactRatio * NormalBasePitch;
+            System.Func<double, double> cube = at => System.Math.Pow(System.Math.Max(pathLength * pathLength - 4 * at * at, 0), 1.5);
+            double sum = 0;
+            for (int line = -(int)ModifiedContactRatio - 1; line <= (int)ModifiedContactRatio + 1; line++)
+            {
+                sum += cube(y + line * NormalBasePitch);
+            }
+            return cube(y) / sum;
+        }
+
+        /// <summary>Distance along the path of action from its start to the bending load point (concave, convex).</summary>
+        public double BICT => PathOfAction / 2 + LoadPoint(true);
+        public double ZICT => BICT;
+
+        /// <summary>Length along the face over which the load stands, the contact pattern W F, within the spread of a contact line Z_N / tan(psi_b).</summary>
+        public double HNCT => System.Math.Min(WTFT * TQL, PathOfAction / System.Math.Tan(BaseSpiralAngle));
+
+        /// <summary>Load sharing ratio for bending, m_N.</summary>
+        public double TNCT => LoadSharing(LoadPoint(true));
+
+        /// <summary>Inertia factor K_i = C_i = 2 / m_o below a modified contact ratio of 2, else 1 (ISO 10300-2 eq 44).</summary>
+        public double KIGT => ModifiedContactRatio < 2 ? 2 / ModifiedContactRatio : 1;
+
+        /// <summary>
+        /// Pitting resistance geometry factor I: s_c = C_p sqrt(2 T_1 / (F d_1^2 I)) is Hertz's
+        /// C_p sqrt(W_N / (L rho)) for the normal load W_N = 2 T_1 / (d_m1 cos(phi_n) cos(psi)) on the
+        /// contact line through the load point, of length W F / cos(psi_b), carrying m_NI of it:
+        /// I = rho cos(phi_n) cos(psi) W A_m / (cos(psi_b) m_NI C_i d_1 A_o), rho the relative profile
+        /// radius of curvature there.
+        /// </summary>
+        public double OYGT
+        {
+            get
+            {
+                double pinionRadius = SPCT * System.Math.Sin(NormalPressureAngle) - Approach(WheelSection) + PathOfAction / 2 + LoadPoint(false);
+                double wheelRadius = SPCT * System.Math.Sin(NormalPressureAngle) - pinionRadius;
+                double curvature = pinionRadius * wheelRadius / (pinionRadius + wheelRadius);
+                return curvature * System.Math.Cos(NormalPressureAngle) * System.Math.Cos(QTGT.KDL) * WTFT * WACT
+                    / (System.Math.Cos(BaseSpiralAngle) * LoadSharing(LoadPoint(false)) * KIGT * GAGT.JEL * YACT);
+            }
+        }
         public double TPCT { get; set; }
         public double GPCT { get; set; }
         public double BLGT { get; set; }
@@ -112,13 +202,8 @@ namespace CALLEMEX
         public double ZLGT { get; set; }
         public double EICT { get; set; }
         public double JNCT { get; set; }
-        public double HNCT { get; set; }
-        public double TNCT { get; set; }
-        public double KIGT { get; set; }
-        public double OYGT { get; set; }
         public double FPCT { get; set; }
         public double QPCT { get; set; }
-        public double SPCT { get; set; }
         public double FTCT { get; set; }
         public double XTCT { get; set; }
         public Overridable<double> TLGT { get; set; }

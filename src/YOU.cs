@@ -183,7 +183,11 @@ namespace CALLEMEX
 
         public double GOCT { get; set; }
         public double KRCT { get; set; }
-        public double MBGT { get; set; }
+        /// <summary>
+        /// The cutter edge radius the root fillet is generated with (SOU: the edge's centre lies an
+        /// edge radius above the root): the smaller of the two blades' (RNU.OUL).
+        /// </summary>
+        public double MBGT => Math.Min(OUL(ConicalFlanks.Concave), OUL(ConicalFlanks.Convex));
 
         /// <summary>
         /// Geometric mean cone distance: the middle of the face of the blank, the outer cone

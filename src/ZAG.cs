@@ -81,11 +81,15 @@ namespace CALLEMEX
                         pair.UBGT = MFW.UBGT;
                         pair.JMV = MFW.JMV;
                         pair.ZUTT = TZDT();
-                        pair.SBDT = QTGT.MFW.KDFT;
-                        pair.HZDT = QTGT.MFW.QDFT;
+                        // K_R and C_R: the Gleason minimum factors of safety, or AGMA 2003's reliability factors.
+                        var set = (AGMAGleasonConicalGearSetDesign)QTGT.MFW;
+                        pair.SBDT = QTGT.VBDT ? set.GleasonMinimumFactorOfSafetyBending : set.ReliabilityFactorBending;
+                        pair.HZDT = QTGT.VBDT ? set.GleasonMinimumFactorOfSafetyContact : set.ReliabilityFactorContact;
                         foreach (var (gear, design) in new[] { (pair.WAGT, MFW.GAGT), (pair.YAGT, MFW.DAGT) })
                         {
-                            gear.VWGT = design.VWGT;
+                            // J of the flank the load case drives, from the meshed gear.
+                            var meshed = (SOU)MFW.MeshedGearFor(design);
+                            gear.VWGT = design.MRCT(DDGT.XVV) == Gears.GearDesigns.Conical.ConicalFlanks.Concave ? meshed.CUL : meshed.YWCT;
                             gear.WBDT = design.ZHFT.WBDT;
                             gear.JRV = design.JRV;
                             gear.SDV = (THD)design.SDV;

@@ -23,5 +23,26 @@ namespace CALLEMEX.Tests
             Assert.Equal(0.00410379, allOnPinion, 8);
             Assert.Equal(1e-4 * 133.578822 / 143.578822 * Math.Cos(Math.PI / 6), allOnWheel - allOnPinion, 9);
         }
+
+        [Fact]
+        public void StraightBevelPittingGeometryFactorIsHertzOnTheMeanNormalSection()
+        {
+            var set = (AGMAGleasonConicalGearSetDesign)StartDesignRatingTests.NewDesign("StraightBevelGearSetDesign");
+            var mesh = (XOU)set.Meshes[0];
+            // 10/16 teeth, m_et 12 mm, F 20 mm, phi 20 deg: the virtual spur gears of the mean normal section,
+            // r_N = r_m / cos(delta) (54.700 mm / cos 32.005 deg, 87.520 mm / cos 57.995 deg), tips at the mean
+            // addenda 13.807 and 7.674 mm; Z_N their length of action, p_N = pi d_m1 cos(phi) / z1; m_o = Z_N / p_N
+            // below 2, so one pair carries the load at the pinion's lowest point of single contact, Z_N - p_N from
+            // the start of action, and C_i = 2 / m_o; I = rho cos(phi) W A_m / (C_i d_1 A_o), W = 0.85.
+            double phi = Math.PI / 9, rN1 = 0.0645048585, rN2 = 0.1651324377, ro1 = rN1 + 0.0138073419, ro2 = rN2 + 0.0076741032;
+            double approach2 = Math.Sqrt(ro2 * ro2 - Math.Pow(rN2 * Math.Cos(phi), 2));
+            double zN = Math.Sqrt(ro1 * ro1 - Math.Pow(rN1 * Math.Cos(phi), 2)) + approach2 - (rN1 + rN2) * Math.Sin(phi);
+            double pN = Math.PI * 0.1094000212 * Math.Cos(phi) / 10, ci = 2 * pN / zN;
+            double rho1 = (rN1 + rN2) * Math.Sin(phi) - approach2 + zN - pN, rho2 = (rN1 + rN2) * Math.Sin(phi) - rho1;
+            double i = rho1 * rho2 / (rho1 + rho2) * Math.Cos(phi) * 0.85 * 0.1032077736 / (ci * 0.12 * 0.1132077736);
+            Assert.Equal(i, mesh.OYGT, 6);
+            Assert.Equal(ci, mesh.KIGT, 6);
+            Assert.Equal(1.0, mesh.TNCT, 12);
+        }
     }
 }

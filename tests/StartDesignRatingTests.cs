@@ -53,15 +53,19 @@ namespace CALLEMEX.Tests
             var rating = (EAG)NewDesign("SpiralBevelGearSetDesign").CreateAnalysisResult(104.72, 100, 1e7);
             UIG mesh = rating.JTGT[0].SYDT;
             DIG wheel = mesh.SKGT;
-            // The wheel's geometry factor J and reliability factor K_R, which the new set leaves 0, as given.
-            mesh.PKGT.YAGT.VWGT = 0.25;
-            mesh.PKGT.SBDT = new CALLEMEX.Utility.Property.Overridable<double>(1.0);
+            // The wheel's geometry factor J is its meshed gear's for the flank the pinion's torque drives
+            // (convex), the reliability factor K_R the set's Gleason minimum factor of safety, 1.
+            var meshed = (SOU)rating.JTGT[0].MFW.MeshedWheel;
+            Assert.Equal(meshed.YWCT, mesh.PKGT.YAGT.VWGT, 12);
+            Assert.InRange(meshed.YWCT, 0.1, 0.3);
+            Assert.Equal(1.0, mesh.PKGT.SBDT.Value);
+            double j = meshed.YWCT;
 
             // 14 / 43 teeth, outer module 6.35 mm, face 20 mm: S_t = W_t K_o K_s K_m / (K_v F m J) with
             // W_t = 2 T1 / (z1 m); S_wt = s_at K_L / (K_T K_R), K_L = 1.683 N^-0.0323 (the AGMA curve, 0.80 at 10^10) at the
             // wheel's 10^7 14/43 cycles; S_F = S_wt / S_t, and the flank's fatigue safety factor is read so.
             double wt = 2 * 100 / (14 * 0.00635), n = 1e7 * 14 / 43;
-            double st = wt * mesh.ZYGT.Value * mesh.HLGT.Value * mesh.ZUTT / (mesh.PUV.Value * 0.02 * 0.00635 * 0.25);
+            double st = wt * mesh.ZYGT.Value * mesh.HLGT.Value * mesh.ZUTT / (mesh.PUV.Value * 0.02 * 0.00635 * j);
             Assert.Equal(st, wheel.MMV, 3);
             Assert.Equal(275e6 * 1.683 * Math.Pow(n, -0.0323) / st, wheel.CMV, 5);
             Assert.Equal(wheel.CMV, wheel.SafetyFactor(CALLEMEX.Materials.FailureModes.BendingFatigue), 9);
