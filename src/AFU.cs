@@ -27,6 +27,7 @@ namespace CALLEMEX
 
         public double FYGT { get; set; }
         public double VHKT { get; set; }
-        public double ZUTT { get; set; }
+        // The load distribution factor K_m the differential rating (SXG) takes: the mesh design's.
+        public double ZUTT { get => LoadDistributionFactor; set => LoadDistributionFactor = value; }
     }
 }

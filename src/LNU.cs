@@ -1549,7 +1549,9 @@ namespace CALLEMEX
             {
                 case CALLEMEX.Gears.GearSetModes.BevelBlank:
                 case CALLEMEX.Gears.GearSetModes.BevelManufacturing:
-                    // BevelBlank and BevelManufacturing share one list. The result is a new list
+                case CALLEMEX.Gears.GearSetModes.BevelLTCA:
+                    // BevelBlank, BevelManufacturing and BevelLTCA (the ease-off TCA of a
+                    // manufacturing configuration's analysis) share one list. The result is a new list
                     // on each call, so changing it does not change the stored configs.
                     return this.FXCT.Cast<CKG>().ToList();
                 default:
@@ -1568,7 +1570,7 @@ namespace CALLEMEX
         /// <inheritdoc/>
         public override CKG HHL(GearSetModes gearType)
         {
-            if (gearType == GearSetModes.BevelManufacturing)
+            if (gearType == GearSetModes.BevelManufacturing || gearType == GearSetModes.BevelLTCA)
             {
                 return this.KXCT;
             }
@@ -1579,7 +1581,7 @@ namespace CALLEMEX
         /// <inheritdoc/>
         public override void THL(GearSetModes gearType, CKG config)
         {
-            if (gearType == GearSetModes.BevelManufacturing)
+            if (gearType == GearSetModes.BevelManufacturing || gearType == GearSetModes.BevelLTCA)
             {
                 // config must be an OTD, or the cast throws InvalidCastException.
                 this.KXCT = (OTD)config;
@@ -1633,7 +1635,7 @@ namespace CALLEMEX
         /// <inheritdoc/>
         protected override CKG KHL(GearSetModes gearType)
         {
-            if (gearType != GearSetModes.BevelManufacturing)
+            if (gearType != GearSetModes.BevelManufacturing && gearType != GearSetModes.BevelLTCA)
             {
                 throw new Exception("Invalid implementation type");
             }

@@ -6,6 +6,7 @@ using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns.Bevel;
 using CALLEMEX.GleasonCALLEMEXLink;
 using CALLEMEX.Utility.Property;
+using CALLEMEX.Utility.Translation;
 
 namespace CALLEMEX
 {
@@ -174,7 +175,29 @@ namespace CALLEMEX
 
         public Overridable<double> QDFT { get; set; } = new Overridable<double>();
 
+        /// <summary>
+        /// The hypoid dimension sheet, entries 1 to 217 that the hypoid gears, their machine
+        /// settings and the manufacturing dictionaries index. The program works it out only for the
+        /// Klingelnberg hypoid set (KXU.CJKT); for this set only the Gleason CAGE link, an outside
+        /// program, fills it, so a set without it says so in its status.
+        /// </summary>
         public double[] RJKT { get; set; }
+
+        private static readonly TranslatableString0Parameters NoDimensionSheet = (TranslatableString0Parameters)"The hypoid dimension sheet is worked out only by the Gleason CAGE link, an outside program: the set's geometry cannot be calculated.";
+
+        [FVV]
+        [SFL("Design Status")]
+        public HAL XTKT => Status;
+
+        protected override void updateValidityMessage(DesignValidityStatus status, bool stopOnFirstError, bool stopOnFirstErrorOrWarning, bool isTemporaryStatus)
+        {
+            if (RJKT == null)
+            {
+                PXL.ET(status, NoDimensionSheet);
+                return;
+            }
+            base.updateValidityMessage(status, stopOnFirstError, stopOnFirstErrorOrWarning, isTemporaryStatus);
+        }
         public double[] SOKT { get; set; }
         public double[] HVKT { get; set; }
         public List<UZP> IOKT { get; set; }

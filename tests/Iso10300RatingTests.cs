@@ -33,6 +33,8 @@ namespace CALLEMEX.Tests
                 Assert.Equal(1.5, rating.GMDT, 12);
                 Assert.Equal(rating.FJDT * Math.Sqrt(rating.PUV * rating.GMDT * rating.FMDT) / 1e6, rating.KJDT / 1e6, 6);
                 Assert.Equal(pinion.DVDT * rating.PUV * rating.UMDT * rating.XMDT / 1e6, pinion.GVDT / 1e6, 6);
+                // The contact stress the gear ratings ask under Contact is sigma_H (it was the root stress).
+                Assert.Equal(rating.KJDT, pinion.LGV(CALLEMEX.Materials.FailureModes.Contact), 6);
                 // sigma_FP = sigma_Flim Y_ST Y_NT Y_deltarelT Y_RrelT Y_X and S_F = sigma_FP / sigma_F.
                 Assert.Equal(pinion.CPGT * pinion.CFDT * pinion.EWDT * pinion.SLDT * pinion.JFDT / 1e6, pinion.UVDT / 1e6, 6);
                 Assert.Equal(pinion.UVDT / pinion.GVDT, pinion.UKGT, 9);

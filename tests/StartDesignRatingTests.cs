@@ -116,6 +116,22 @@ namespace CALLEMEX.Tests
             // AGMA 2003 elastic coefficient C_p = sqrt(1 / (pi ((1 - nu_1^2) / E_1 + (1 - nu_2^2) / E_2))).
             var materials = design.Gears.Select(gear => ((JCU)gear).SDV).ToList();
             Assert.Equal(Math.Sqrt(1 / (Math.PI * materials.Sum(m => (1 - m.DWHT * m.DWHT) / m.ELO))), ((OVU)mesh.MFW).PTFT, 6);
+            // The peak bending stress takes the mesh design's load distribution factor K_m (1 until set), and J:
+            // a finite stress and safety factor.
+            Assert.Equal(1.0, mesh.ZUTT);
+            Assert.InRange(pinion.OIGT, 1, 1000);
+        }
+
+        [Fact]
+        public void BevelLtcaInjectionIsTheManufacturingConfigurationAndAHypoidSetSaysWhyItHasNoGeometry()
+        {
+            var design = (LNU)NewDesign("SpiralBevelGearSetDesign");
+            // The ease-off TCA runs on a manufacturing configuration's analysis.
+            var ltca = design.GetInjection(CALLEMEX.Gears.GearSetModes.BevelLTCA);
+            Assert.IsType<QMD>(ltca);
+            Assert.Same(ltca, design.HHL(CALLEMEX.Gears.GearSetModes.BevelManufacturing));
+            var hypoid = (UAU)NewDesign("HypoidGearSetDesign");
+            Assert.Contains("Gleason CAGE link", hypoid.XTKT.ToString());
         }
 
         [Fact]
