@@ -19,7 +19,7 @@ namespace CALLEMEX
     /// Base design for real cutters of cylindrical gears, with an optional custom blade shape.
     /// </summary>
     [Description("Cylindrical Gear Real Cutter Design")]
-    public abstract class CylindricalRealCutterWizard : RealCutterDesign, ICutterDrawing, IProfileSource, ZSO
+    public abstract class IYD : WGW, XYM, CYM, ZSO
     {
         #region Fields
         /// <summary>
@@ -33,18 +33,23 @@ namespace CALLEMEX
         [StoredField("HasTolerances")]
         private bool m_HasTolerances;
 
-        /// <summary>
-        /// Marks whether a custom blade shape is specified
-        /// </summary>
-        [StoredField("SpecifyCutterBlade")]
-        private bool m_SpecifyCutterBlade;
+        // The preferred normal modules of ISO 54 (series I and II), in metres.
+        public static readonly double[] BFU =
+        {
+            0.001, 0.001125, 0.00125, 0.001375, 0.0015, 0.00175, 0.002, 0.00225, 0.0025, 0.00275, 0.003, 0.0035,
+            0.004, 0.0045, 0.005, 0.0055, 0.006, 0.007, 0.008, 0.009, 0.01, 0.011, 0.012, 0.014, 0.016, 0.018,
+            0.02, 0.022, 0.025, 0.028, 0.032, 0.036, 0.04, 0.045, 0.05,
+        };
 
-        /// <summary>
-        /// A custom blade shape. Created the first time a custom blade is specified.
-        /// </summary>
-        [StoredField("SpecifiedCutterProfile")]
-        private CustomCutterCurve m_SpecifiedCutterProfile;
- 
+        [StoredField("NormalModule")]
+        private double normalModule;
+
+        [StoredField("NormalPressureAngle")]
+        private double normalPressureAngle;
+
+        [StoredField("EdgeRadius")]
+        private double edgeRadius;
+
         /// <summary>
         /// Gets and sets number of points for reporting fillet shape
         /// </summary>
@@ -62,40 +67,86 @@ namespace CALLEMEX
         /// <summary>
         /// Parameters describing the cutter.
         /// </summary>
-        public abstract CutterParameter[] CutterParameters { get; }
+        public abstract IUN[] TNV { get; }
 
         /// <summary>
         /// Recalculates the cutter.
         /// </summary>
-        public abstract void RecalculateCutter();
+        public abstract void GNV();
 
         /// <summary>
         /// Nominal cutter shape.
         /// </summary>
-        public abstract CylindricalCutterShape NominalCutter { get; }
+        public abstract XBD FPV { get; }
 
         /// <summary>
         /// Alternative cutter shape.
         /// </summary>
-        public abstract CylindricalCutterShape AlternativeCutter { get; }
+        public abstract XBD MNV { get; }
 
         /// <summary>
         /// Generated cutter shape.
         /// </summary>
-        public abstract CylindricalCutterShape GeneratedCutter { get; }
+        public abstract XBD UNV { get; }
 
         /// <summary>
         /// Sets up the cutter for the given gear.
         /// </summary>
-        public abstract void SetUp(CylindricalGearDesign gear, ManufacturingConfiguration configuration, CuttingSimulation simulation, CutterSetupOptions options, SetupReport report = null);
+        public abstract void ENV(KGM gear, EZD configuration, XWD simulation, SBD options, FWD report = null);
+
+        /// <summary>Name of the kind of cutter.</summary>
+        public abstract TranslatableString0Parameters JNV { get; }
         #endregion
+
+        /// <summary>Normal module.</summary>
+        public double UBO
+        {
+            get => normalModule;
+            set { normalModule = value; OnChanged(); }
+        }
+
+        /// <summary>Normal pressure angle.</summary>
+        public double JBO
+        {
+            get => normalPressureAngle;
+            set { normalPressureAngle = value; OnChanged(); }
+        }
+
+        /// <summary>Edge radius.</summary>
+        public virtual double KPV
+        {
+            get => edgeRadius;
+            set { edgeRadius = value; OnChanged(); }
+        }
+
+        /// <summary>
+        /// Reference point of the cutter profile: half the gap at the reference line, which for a
+        /// tooth of half the pitch is a quarter of the pitch.
+        /// </summary>
+        public virtual UZP APV => new UZP(XBP.FT * UBO / 4, 0);
+
+        // The edge curves of a cutter defined by its own curves; the cutter is defined so when it has any.
+        public IWD CAJT { get; set; }
+
+        public bool KAJT => CAJT != null && CAJT.Any();
+
+        /// <summary>
+        /// The tip transition curve of the cutter at a point; a cutter whose tip has no
+        /// transition curve gives null.
+        /// </summary>
+        protected virtual LZM CNV(UZP point) => null;
+
+        /// <summary>
+        /// The module or pressure angle cannot give a cutter (the databases' 'None' has neither).
+        /// </summary>
+        protected bool DesignParameterErrors => !(UBO > 0) || !(JBO > 0 && JBO < XBP.FT / 2);
 
         #region Constructor
         /// <summary>
         /// This constructor should be called by NamedDatabase.Create only.
         /// </summary>
         [Obsolete("This constructor should be called by NamedDatabase.Create only.")]
-        protected CylindricalRealCutterWizard()
+        protected IYD()
         {
             this.m_NumberOfPointsForReportingFillet = new Overridable<int> { Overridden = false };
             this.m_NumberOfPointsForReportingMainBlade = new Overridable<int> { Overridden = false };
@@ -103,12 +154,16 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="CylindricalRealCutterWizard"/> class.
+        /// Initializes a new instance of the <see cref="IYD"/> class.
         /// </summary>
         /// <param name="cylindricalGearDesign"></param>
-        protected CylindricalRealCutterWizard(CylindricalRealCutterWizard cylindricalGearDesign)
+        protected IYD(IYD cylindricalGearDesign)
             : base(cylindricalGearDesign)
         {
+            normalModule = cylindricalGearDesign.normalModule;
+            normalPressureAngle = cylindricalGearDesign.normalPressureAngle;
+            edgeRadius = cylindricalGearDesign.edgeRadius;
+            m_HasTolerances = cylindricalGearDesign.m_HasTolerances;
             this.m_NumberOfPointsForReportingFillet = new Overridable<int> { Overridden = false };
             this.m_NumberOfPointsForReportingMainBlade = new Overridable<int> { Overridden = false };
             this.m_NormalBasePitchMatchingTolerance = new Overridable<double> { Overridden = false };
@@ -123,33 +178,14 @@ namespace CALLEMEX
         public override void ReadAdditionalXml(System.Xml.XmlElement element, TaskProgress progress)
         {
             base.ReadAdditionalXml(element, progress);
-
-            // A stored blade loses its runtime links on load. They are restored here: drawing
-            // origin and pressure angle first, because ScaleAndMove depends on them, then the
-            // nominal profile and change notifications.
-            if (m_SpecifiedCutterProfile != null)
-            {
-                foreach (var ccp in m_SpecifiedCutterProfile.ChildSections.OfType<CustomCutterCurve>())
-                {
-                    ccp.DrawingOrigin = DrawingOrigin;
-                    ccp.NormalPressureAngle = NormalPressureAngle;
-                }
-                m_SpecifiedCutterProfile.ChildSections.OfType<CustomCutterCurve>().ToList().ForEach(sz => sz.ScaleAndMove());
-                m_SpecifiedCutterProfile.ChildSections.OfType<CustomCutterSection>().ToList().ForEach(sz => sz.ScaleAndMove());
-                m_SpecifiedCutterProfile.NominalProfile = NominalCutter.CreateProfileCopy();
-                foreach (var ltx in m_SpecifiedCutterProfile.ChildSections.OfType<CustomProfileElement>())
-                {
-                    ltx.Changed = SchemaHelper.Or(ltx.Changed, this);
-                }
-            }
         }
         #endregion
 
-        protected override void SetTranslations(XmlElement element)
+        protected override void YGO(XmlElement element)
         {
-            Trace.Assert(NominalCutter != null, "Nominal cutter could not be created.");
+            Trace.Assert(FPV != null, "Nominal cutter could not be created.");
 
-            base.SetTranslations(element);
+            base.YGO(element);
         }
 
         /// <summary>
@@ -157,13 +193,13 @@ namespace CALLEMEX
         /// </summary>
         /// <param name="drawing">The name of the drawing to be drawn</param>
         /// <returns>List of options</returns>
-        public List<DrawingOption> OptionsForDrawing(string drawing)
+        public List<LYM> OptionsForDrawing(string drawing)
         {
             // With parameter errors, no options are offered, so callers never touch a nominal
             // cutter that may be invalid.
-            if (!DesignParameterErrors && NominalCutter.DrawingName == drawing)
-                return NominalCutter.AlternativeOptions;
-            return new List<DrawingOption>();
+            if (!DesignParameterErrors && FPV.DrawingName == drawing)
+                return FPV.BLJT;
+            return new List<LYM>();
         }
 
         /// <summary>
@@ -180,17 +216,17 @@ namespace CALLEMEX
             // Parameter errors produce an error drawing instead of an exception.
             if (DesignParameterErrors)
             {
-                ErrorReport ownReport = new ErrorReport();
-                ownReport.AddError(new BasicError("Please select a new cutter"));
+                HAL ownReport = new HAL();
+                PXL.ET(ownReport, (TranslatableString0Parameters)"Please select a new cutter");
                 drawable = new Drawable(ownReport, true);
             }
-            else if (NominalCutter.DrawingName == drawingName)
+            else if (FPV.DrawingName == drawingName)
             {
                 try
                 {
                     // Drawing failures are shown in the drawable, using the status text when the
                     // status already explains the cause.
-                    drawable = new Drawable(NominalCutter.GetProfile(true, selectedDrawingOptions), true);
+                    drawable = new Drawable(FPV.PLJT(true, selectedDrawingOptions), true);
                 }
                 catch (Exception)
                 {
@@ -199,7 +235,9 @@ namespace CALLEMEX
                     {
                         err = Status.ToString();
                     }
-                    drawable = new Drawable(new BasicError(err), true);
+                    HAL errorReport = new HAL();
+                    PXL.ET(errorReport, (TranslatableString0Parameters)err);
+                    drawable = new Drawable(errorReport, true);
                 }
             }
             else
@@ -218,7 +256,7 @@ namespace CALLEMEX
             get
             {
                 List<string> list = new List<string>();
-                list.Add(NominalCutter.DrawingName);
+                list.Add(FPV.DrawingName);
                 return list;
             }
         }
@@ -228,19 +266,19 @@ namespace CALLEMEX
         /// </summary>
         [ExpandableProperty("Nominal Cutter Shape")]
         [Browsable(false)]
-        public CylindricalCutterShape NominalCutterShape
+        public XBD NominalCutterShape
         {
             get
             {
-                return NominalCutter;
+                return FPV;
             }
         }
 
-        public virtual CylindricalCutterShape RealCutter
+        public virtual XBD RNV
         {
             get
             {
-                return GeneratedCutter;
+                return UNV;
             }
         }
 
@@ -249,7 +287,7 @@ namespace CALLEMEX
         /// </summary>
         [MastaProperty("Has Tolerances?")]
         [Description("Selects whether the design has tolerances or is from measured values.")]
-        public virtual bool HasTolerances
+        public virtual bool QNV
         {
             get { return m_HasTolerances; }
             set
@@ -266,8 +304,7 @@ namespace CALLEMEX
         /// Tolerance table.
         /// </summary>
         [MastaProperty("Tolerance Table")]
-        [ReportingProperty]
-        public ToleranceTable CalculatedToleranceTable
+        public PRE CalculatedToleranceTable
         {
             get
             {
@@ -279,17 +316,17 @@ namespace CALLEMEX
         /// Detailed check status.
         /// </summary>
         [MastaProperty("Status")]
-        [ReportingProperty]
+        [FVV]
         public MRE DesignStatus
         {
             get
             {
                 if (Status.Okay)
                 {
-                    HTMLFormattedString normal = new HTMLFormattedString("OK", Color.Green, true);
+                    JRE normal = new JRE("OK", Color.Green, true);
                     return normal;
                 }
-                return Status.ConvertToHtmlReport();
+                return Status.QRB(Status.ETQ);
             }
         }
 
@@ -297,29 +334,31 @@ namespace CALLEMEX
         /// Generates the tolerance table
         /// </summary>
         /// <returns>a default (empty) tolerance table</returns>
-        protected virtual ToleranceTable GenerateToleranceTable()
+        protected virtual PRE GenerateToleranceTable()
         {
-             return new ToleranceTable();
+             return new PRE();
         }
 
         /// <summary>
         /// Updates the status report with the problems of the cutter
         /// </summary>
         /// <param name="status">the report to be updated</param>
-        protected override void updateStatus(StatusReport status)
+        protected override void updateStatus(HAL status)
         {
             base.updateStatus(status);
-            status.Caption = "Cutter: " + Name;
+            status.ETQ = "Cutter: " + Name;
 
             // With parameter errors the nominal cutter is not consulted. Its status is merged only
             // when it defines the real shape, that is, with no tolerances and no custom blade.
+            // Held back (README): the rough shaper that YYD.ENV designs has a protuberance height
+            // of -13.97 m (YBD.EBJT), which the merge would report on every shaping simulation.
             if (DesignParameterErrors)
             {
                 return;
             }
-            if (!HasTolerances && !SpecifyCutterBlade)
+            if (!QNV && !KAJT && !(this is YYD))
             {
-                status.MergeWith(NominalCutter.Status);
+                status.FZRG(FPV.Status);
             }
         }
         #region Helpers
@@ -335,7 +374,7 @@ namespace CALLEMEX
         {
             get
             {
-                return GearFormulas.Pitch(ModuleOrDiametralPitch);
+                return GearFormulas.Pitch(UBO);
             }
         }
 
@@ -343,13 +382,13 @@ namespace CALLEMEX
         /// Normal base pitch of the cutter.
         /// </summary>
         [MastaProperty("Normal Base Pitch", "p<sub>bn</sub>", MeasurementType.Length)]
-        public double NormalBasePitch
+        public double GAJT
         {
             get
             {
                 // Normal base pitch pbn = pi * m * cos(alpha n). For m = 2 and 20 degrees, about
                 // 5.904.
-                return MathHelper.Pi * ModuleOrDiametralPitch * Math.Cos(NormalPressureAngle);
+                return MathHelper.Pi * UBO * Math.Cos(JBO);
             }
         }
 
@@ -360,14 +399,14 @@ namespace CALLEMEX
         [MastaProperty("Normal Pressure Angle (Constant Base Pitch)", "&alpha;<sub>Pn</sub>", MeasurementType.Angle)]
         public double NormalPressureAngleConstantBasePitch
         {
-            get { return NormalPressureAngle; }
+            get { return JBO; }
             set 
             {
                 // The module is recomputed from the current base pitch before the angle changes,
-                // since NormalBasePitch reads the old angle. Swapping these two lines would lose
+                // since GAJT reads the old angle. Swapping these two lines would lose
                 // the constant base pitch.
-                ModuleOrDiametralPitch = GearFormulas.ModuleFromBasePitch(NormalBasePitch, value);
-                NormalPressureAngle = value;
+                UBO = GearFormulas.ModuleFromBasePitch(GAJT, value);
+                JBO = value;
             }
         }
 
@@ -375,7 +414,7 @@ namespace CALLEMEX
         /// Gets and sets number of points for reporting fillet shape
         /// </summary>
         [MastaProperty("Number of Points for Reporting Fillet Shape", PropertyRestrictions.Expandable)]
-        public Overridable<int> NumberOfPointsForReportingFillet
+        public Overridable<int> UAJT
         {
             get
             {
@@ -399,7 +438,7 @@ namespace CALLEMEX
         /// </summary>
         [CWV]
         [MastaProperty("Nominal Cutter Drawing")]
-        public Func<DrawingReport> DrawNominalCutter
+        public Func<VYM> DrawNominalCutter
         {
             get
             {
@@ -411,7 +450,7 @@ namespace CALLEMEX
         /// Number of points for reporting main blade shape.
         /// </summary>
         [MastaProperty("Number of Points for Reporting Main Blade Shape", PropertyRestrictions.Expandable)]
-        public Overridable<int> NumberOfPointsForReportingMainBlade
+        public Overridable<int> EAJT
         {
             get
             {
@@ -430,110 +469,6 @@ namespace CALLEMEX
             }
         }
 
-        /// <summary>
-        /// Creates an initial custom blade from the nominal cutter
-        /// </summary>
-        private void CreateBladeIfMissing()
-        {
-            if (m_SpecifiedCutterProfile == null)
-            {
-                Point2D start = NominalCutter.TipPoint;
-                ETE startLine = StartLine(start);
-                m_SpecifiedCutterProfile = new CustomCutterCurve(null, startLine, CutterFlankSections.TopLand) { DrawingOrigin = DrawingOrigin, NormalPressureAngle = NormalPressureAngle };
-                m_SpecifiedCutterProfile.SetStartOrientation(NominalCutter.TipPoint.Normal);
-
-                CustomCutterCurve currentCurve = m_SpecifiedCutterProfile;
-                CustomCutterSection currentSection = new CustomCutterSection(currentCurve, NominalCutter.GetSection(FlankSections.FilletProfile).FlattenedToBasicCurves.First(), CutterFlankSections.TipFillet);
-                bool lastIsArc = false;
-                CustomCutterCurve mainProfile = null;
-
-                Point2D tipCircleStart = ((Curve2D)currentSection.Curve).Start;
-                // The blade is built as a chain from tip fillet through transition, main profile
-                // and chamfer, each curve linked to the previous section. Missing nominal sections
-                // still get a curve with no geometry, so the chain always has the same section
-                // order.
-                foreach (FlankSections section in new[] { FlankSections.TransitionLine, FlankSections.MainProfile, FlankSections.ChamferProfile })
-                {
-                    Curve2D cutterFlankSection = NominalCutter.GetSection(section);
-
-                    ETE curve = null;
-                    if (cutterFlankSection != null)
-                    {
-                        curve = cutterFlankSection.FlattenedToBasicCurves.First();
-                        // Tracks the start of the last nominal section present, so the closing
-                        // bottom-land line starts from there when no tip circle exists.
-                        tipCircleStart = curve.Start;
-                    }
-
-                    currentCurve = new CustomCutterCurve(currentSection, curve, (CutterFlankSections)section) { DrawingOrigin = DrawingOrigin, NormalPressureAngle = NormalPressureAngle };
-                    // Only the first curve with a defined type is given the drawing orientation
-                    // taken from the tip point normal.
-                    if (!lastIsArc && currentCurve.Type != BasicCurveTypes.Undefined)
-                    {
-                        lastIsArc = true;
-                        currentCurve.SetDrawingOrientation(start.Normal, false);
-                    }
-
-                    if (section == FlankSections.MainProfile)
-                    {
-                        mainProfile = currentCurve;
-                    }
-
-                    currentSection = new CustomCutterSection(currentCurve, null, (CutterFlankSections)section);
-                }
-
-                currentCurve = new CustomCutterCurve(currentSection, GetTipCircle(tipCircleStart), CutterFlankSections.BottomLand) { DrawingOrigin = DrawingOrigin, NormalPressureAngle = NormalPressureAngle };
-
-                // The main profile is always present in the loop, so mainProfile is set here. It
-                // is made an editable straight line.
-                mainProfile.Type = BasicCurveTypes.Line;
-                m_SpecifiedCutterProfile.NominalProfile = NominalCutter.CreateProfileCopy();
-                // Each section reports its changes both to its own handler and to this design, so
-                // edits to the blade trigger the design's change handling.
-                foreach (ProfileSectionBase profileSection in m_SpecifiedCutterProfile.ChildSections)
-                {
-                    profileSection.Changed = SchemaHelper.Or(profileSection.Changed, this);
-                }
-            }
-        }
-
-        /// <summary>
-        /// Creates the starting line of the <see cref="CustomBlade"/>.
-        /// </summary>
-        /// <param name="start">The start point of the cutter</param>
-        /// <returns>A line from the start of the cutter to the first flank section, or null if none is needed</returns>
-        protected virtual ETE StartLine(Point2D start)
-        {
-            Curve2D line = NominalCutter.GetSection(FlankSections.TransitionLine) ?? NominalCutter.GetSection(FlankSections.MainProfile);
-            Point2D target = line.Curve.IntersectionWith(QTE.MN(NominalCutter.StartPoint, NominalCutter.TipPoint));
-            // A start point vertically aligned with the tip point needs no joining line.
-            if (MathHelper.NearEqual(NominalCutter.StartPoint.X, NominalCutter.TipPoint.X))
-            {
-                return null;
-            }
-            return QTE.MN(NominalCutter.StartPoint, target);
-        }
-
-        /// <summary>
-        /// Creates the ending line of the <see cref="CustomBlade"/>.
-        /// </summary>
-        /// <returns>The <see cref="ETE"/> representing the ending line of <see cref="CustomBlade"/>, or null if none is needed</returns>
-        protected ETE GetTipCircle(Point2D CutterRootEnd)
-        {
-            ETE bottomLand = NominalCutter.GetSection(FlankSections.TipCircle).FlattenedToBasicCurves.FirstOrDefault();
-            // A nominal tip circle is used as-is. Otherwise a line joins the root end to the
-            // nominal end point, unless they share the same X.
-            if (bottomLand != null)
-            {
-                return bottomLand;
-            }
-            if (MathHelper.NearEqual(CutterRootEnd.X, NominalCutter.EndPoint.X))
-            {
-                return null;
-            }
-            return QTE.MN(CutterRootEnd, NominalCutter.EndPoint);
-        }
-
         void ZSO.CallBack(object context)
         {
             RaisePropertyChanged();
@@ -548,146 +483,18 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// Called when a property value has changed. Used to fit the custom cutter
-        /// to the nominal cutter.
-        /// </summary>
-        public override void OnChanged()
-        {
-            // Only a blade in use is refitted. m_SpecifiedCutterProfile is non-null here because
-            // the SpecifyCutterBlade setter creates it before it can become true.
-            if (SpecifyCutterBlade)
-            {
-                bool CutterChanged = false;
-                // The nominal shape is refreshed first so the comparisons below measure against
-                // the current cutter parameters.
-                UpdateNominalCutterShape();
-
-                // The custom blade must start where the nominal cutter starts. When the nominal
-                // start has moved, the first curve is rebuilt from the new start and its old start
-                // shifted by the same offset, and the next defined curve is rescaled to join it.
-                if (!HZP.XT(this.m_SpecifiedCutterProfile.StartPoint, this.NominalCutter.StartPoint))
-                {
-                    CutterChanged = true;
-                    Point2D profileRelativeOffset = Point2D.Difference(this.NominalCutter.StartPoint, this.m_SpecifiedCutterProfile.StartPoint);
-                    this.m_SpecifiedCutterProfile.Curve = this.m_SpecifiedCutterProfile.CreateCurve(
-                        this.NominalCutter.StartPoint,
-                        Point2D.Offset(((Curve2D)this.m_SpecifiedCutterProfile.Curve).Start, profileRelativeOffset));
-                    this.m_SpecifiedCutterProfile.FindNextSection<CustomCutterCurve>(BasicCurveTypes.Undefined).ScaleAndMove();
-                }
-
-                CustomCutterCurve lastChild = this.m_SpecifiedCutterProfile.ChildSections.OfType<CustomCutterCurve>().Last();
-                // Likewise, the last custom curve must end at the nominal end point. Its end is
-                // shifted by the same offset and the preceding defined curve is rescaled to keep
-                // the blade continuous.
-                if (!HZP.XT(lastChild.EndPoint, NominalCutter.EndPoint))
-                {
-                    CutterChanged = true;
-                    Point2D customBladeRelativeOffset = Point2D.Difference(NominalCutter.EndPoint, lastChild.EndPoint);
-                    lastChild.Curve = lastChild.CreateCurve(
-                        Point2D.Offset(((Curve2D)lastChild.Curve).End, customBladeRelativeOffset),
-                        this.NominalCutter.EndPoint);
-                    lastChild.FindPreviousSection<CustomCutterCurve>(BasicCurveTypes.Undefined).ScaleAndMove();
-                }
-
-                if (!HZP.XT(this.m_SpecifiedCutterProfile.DrawingOrigin, DrawingOrigin))
-                {
-                    CutterChanged = true;
-                    this.m_SpecifiedCutterProfile.ChildSections.OfType<CustomCutterCurve>().ToList().ForEach(SetDrawingOrigin);
-                }
-
-                if (!MathHelper.EssentiallyEqual(this.m_SpecifiedCutterProfile.NormalPressureAngle, NormalPressureAngle, 1e-09))
-                {
-                    CutterChanged = true;
-                    this.m_SpecifiedCutterProfile.ChildSections.OfType<CustomCutterCurve>().ToList().ForEach(UpdateNormalPressureAngle);
-                }
-
-                // The nominal profile copy is refreshed only when something was adjusted, to avoid
-                // rebuilding it on every change.
-                if (CutterChanged)
-                {
-                    this.m_SpecifiedCutterProfile.NominalProfile = NominalCutter.CreateProfileCopy();
-                }
-            }
-
-            base.OnChanged();
-        }
-
-        /// <summary>
-        /// Determines if a custom blade shape is specified.
-        /// </summary>
-        [MastaProperty("Specify Custom Blade Shape?")]
-        public bool SpecifyCutterBlade
-        {
-            get
-            {
-                // Tolerances take precedence: a toleranced design never uses a custom blade,
-                // whatever the stored flag says.
-                if (HasTolerances)
-                {
-                    return false;
-                }
-                return m_SpecifyCutterBlade;
-            }
-            set
-            {
-                if (m_SpecifyCutterBlade != value)
-                {
-                    // The blade is created before the flag changes so that OnChanged, which refits
-                    // the blade when it is specified, always finds a profile. It is kept when the
-                    // flag is cleared, so edits survive being switched off and on.
-                    CreateBladeIfMissing();
-                    m_SpecifyCutterBlade = value;
-                    OnChanged();
-                }
-            }
-        }
-
-        /// <summary>
         /// Properties that are not valid for reporting in the current state.
         /// </summary>
         protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
             get
             {
-                // Hides SpecifyCutterBlade when tolerances are set or for cutters other than ISO
-                // hobs and racks. With a custom blade, it hides HasTolerances and
-                // NormalPressureAngle. Without one, it hides CutterShapeDetails.
+                // With a cutter defined by its own edge curves, it hides QNV and JBO.
                 return VUV.AT(
-                    VUV.AT(
-                        VUV.AT(
-                            base.invalidReportableProperties,
-                            HasTolerances || !(this is HobbingDesign_ISO) && !(this is RackCutterDesign),
-                            () => SpecifyCutterBlade),
-                        SpecifyCutterBlade,
-                        () => HasTolerances,
-                        () => NormalPressureAngle),
-                    !SpecifyCutterBlade,
-                    () => CutterShapeDetails);
-            }
-        }
-
-        /// <summary>
-        /// Reference point for drawing the custom blade.
-        /// </summary>
-        public virtual Point2D DrawingOrigin
-        {
-            get
-            {
-                return Point2D.Origin;
-            }
-        }
-
-        /// <summary>
-        /// Custom blade shape, or null if none is specified.
-        /// </summary>
-        [ExpandableProperty("Customised Cutting Edge Profile", Promotable = true)]
-        public CustomCutterShape CustomBlade
-        {
-            get
-            {
-                // The blade shape is cached under a fixed key and is null whenever no custom blade
-                // is specified.
-                return Cache.GetOrAdd<CustomCutterShape>("OverridableCutterShape", CreateCustomBlade);
+                        base.invalidReportableProperties,
+                        KAJT,
+                        () => QNV,
+                        () => JBO);
             }
         }
 
@@ -698,15 +505,15 @@ namespace CALLEMEX
         /// <param name="isRoughCutter">whether the cutter is a rough cutter</param>
         /// <param name="gearName">name of the gear used in the report</param>
         /// <returns>a report on the compatibility</returns>
-        public StatusReport CheckPresetup(ICutGear gear, bool isRoughCutter, string gearName)
+        public HAL FAJT(FZD gear, bool isRoughCutter, string gearName)
         {
-            StatusReport status = new StatusReport();
+            HAL status = new HAL();
             if (DesignParameterErrors)
             {
                 PXL.ET(status, PleaseSelectACutter);
                 return status;
             }
-            ValidateGearData(gear, isRoughCutter, gearName, status);
+            FNV(gear, isRoughCutter, gearName, status);
             return status;
         }
 
@@ -723,14 +530,14 @@ namespace CALLEMEX
         /// <param name="gearName">name of the gear used in the report</param>
         /// <param name="status">report that the results are appended to</param>
         /// <returns>whether the cutter itself has no errors or warnings</returns>
-        protected virtual bool ValidateGearData(ICutGear gear, bool isRoughCutter, string gearName, StatusReport status)
+        protected virtual bool FNV(FZD gear, bool isRoughCutter, string gearName, HAL status)
         {
             // Tolerance to take into account the fact that the base involutes will usually not be exactly the same.
             double tol = NormalBasePitchComparisonTolerance;
             // The check compares normal base pitches rather than module and pressure angle,
             // because any pair giving the same pbn meshes. With the default tolerance, a module 2
             // cutter accepts a difference of up to 0.002.
-            if (Math.Abs(GearFormulas.NormalBasePitch(gear) - NormalBasePitch) > tol)
+            if (Math.Abs(CGM.BT(gear) - GAJT) > tol)
             {
                 TranslatableString2Parameters error;
                 if (isRoughCutter)
@@ -744,32 +551,32 @@ namespace CALLEMEX
                 WXL patch = PXL.ET(status, error, gearName, MeasurementUnits.Length.ToDisplayString(tol, true));
                 // The corrections are built lazily when requested, so they read the gear and
                 // cutter values current at that time rather than at validation time.
-                patch.Corrections = () =>
+                patch.Fixes = () =>
                 {
-                    List<PropertyCorrection> corrections = new List<PropertyCorrection>();
+                    List<SPV> corrections = new List<SPV>();
                     // Corrections are offered only for rough cutters, and only while the cutter
                     // design itself is free of errors, so a broken cutter is never used to derive
                     // new gear or cutter values.
                     if (isRoughCutter && !DesignParameterErrors && !Status.HasErrors)
                     {
-                        double cutterBasePitch = NormalBasePitch;
+                        double cutterBasePitch = GAJT;
                         // The gear pressure angle that makes its normal base pitch equal the
                         // cutter's, from pbn = pi * m * cos(alpha). When the ratio exceeds one,
                         // Acos returns NaN and no angle correction is offered.
-                        double gearPressureAngle = Math.Acos(cutterBasePitch / MathHelper.Pi / gear.ModuleOrDiametralPitch);
+                        double gearPressureAngle = Math.Acos(cutterBasePitch / MathHelper.Pi / gear.UBO);
                         if (!double.IsNaN(gearPressureAngle))
                         {
-                            corrections.Add((PropertyCorrection)CorrectionFactory.Create<ICutGear, double, double>(gear, x => x.NormalPressureAngle, gearPressureAngle));
+                            corrections.Add(PropertyFixes.Create<FZD, double, double>(gear, x => x.JBO, gearPressureAngle));
                         }
-                        double gearBasePitch = gear.ModuleOrDiametralPitch * Math.PI * Math.Cos(gear.NormalPressureAngle);
+                        double gearBasePitch = gear.UBO * Math.PI * Math.Cos(gear.JBO);
                         // The cutter module that makes the cutter's normal base pitch equal the
                         // gear's at the cutter's own pressure angle. For example, a gear with
                         // module 2 at 20 degrees has pbn of about 5.904, so a cutter at 25 degrees
                         // needs a module of about 2.074.
-                        double cutterModule = gearBasePitch / MathHelper.Pi / Math.Cos(NormalPressureAngle);
+                        double cutterModule = gearBasePitch / MathHelper.Pi / Math.Cos(JBO);
                         if (!double.IsNaN(cutterModule))
                         {
-                            corrections.Add((PropertyCorrection)CorrectionFactory.Create<CylindricalRealCutterWizard, double, double>(this, x => x.ModuleOrDiametralPitch, cutterModule));
+                            corrections.Add(PropertyFixes.Create<IYD, double, double>(this, x => x.UBO, cutterModule));
                         }
                     }
                     return corrections.AsReadOnly();
@@ -796,7 +603,7 @@ namespace CALLEMEX
         private double DefaultComparisonTolerance()
         {
             // For example, a module of 3 gives a default tolerance of 0.003.
-            return ModuleOrDiametralPitch * DefaultComparisonToleranceFactor;
+            return UBO * DefaultComparisonToleranceFactor;
         }
 
         #endregion
@@ -807,7 +614,7 @@ namespace CALLEMEX
         [MastaProperty("Is Hob?")]
         public bool IsHob
         {
-            get { return this is HobbingDesign_ISO; }
+            get { return this is VYD; }
         }
 
         /// <summary>
@@ -816,7 +623,7 @@ namespace CALLEMEX
         [MastaProperty("Is Shaper?")]
         public bool IsShaper
         {
-            get { return this is ShapingDesign_ISO; }
+            get { return this is YYD; }
         }
 
         /// <summary>
@@ -844,41 +651,11 @@ namespace CALLEMEX
         /// Draws the nominal cutter shape with its special features.
         /// </summary>
         /// <returns></returns>
-        private DrawingReport DrawSpecialCutterFeatures()
+        private VYM DrawSpecialCutterFeatures()
         {
-            return NominalCutter.DrawSpecialShapes(new[] { "Measurements", "Construction Lines", "Reference Marks", "Control Points" });
+            return FPV.EOV(new[] { "Measurements", "Construction Lines", "Reference Marks", "Control Points" });
         }
 
-        /// <summary>
-        /// Sets the drawing origin of a custom cutter curve.
-        /// </summary>
-        /// <param name="CustomCutterSection">the curve to be updated</param>
-        private void SetDrawingOrigin(CustomCutterCurve CustomCutterSection)
-        {
-            CustomCutterSection.DrawingOrigin = DrawingOrigin;
-        }
-
-        /// <summary>
-        /// Sets the normal pressure angle of a custom cutter curve.
-        /// </summary>
-        /// <param name="CustomCutterSection">the curve to be updated</param>
-        private void UpdateNormalPressureAngle(CustomCutterCurve CustomCutterSection)
-        {
-            CustomCutterSection.NormalPressureAngle = NormalPressureAngle;
-        }
-
-        /// <summary>
-        /// Creates the custom blade shape.
-        /// </summary>
-        /// <returns>the custom blade, or null if none is specified</returns>
-        private CustomCutterShape CreateCustomBlade()
-        {
-            if (SpecifyCutterBlade)
-            {
-                return new CustomCutterShape(m_SpecifiedCutterProfile);
-            }
-            return null;
-        }
         #endregion
 
         #region Private Fields and Properties

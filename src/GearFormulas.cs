@@ -10,8 +10,5 @@ namespace CALLEMEX
         // The module of the normal base pitch at the pressure angle, m = pbn / (pi cos alpha).
         public static double ModuleFromBasePitch(double normalBasePitch, double normalPressureAngle) =>
             normalBasePitch / (XBP.FT * Math.Cos(normalPressureAngle));
-
-        // Normal base pitch, pbn = pi m cos alpha.
-        public static double NormalBasePitch(ICutGear gear) => XBP.FT * gear.ModuleOrDiametralPitch * Math.Cos(gear.NormalPressureAngle);
     }
 }
