@@ -153,7 +153,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				return ShavingMeshing.PT.TM.HU(20);
+				return ShavingMeshing.PT.FilletProfile.HU(20);
 			}
 		}
 

@@ -12,7 +12,7 @@ namespace CALLEMEX
     public sealed class CRD
     {
         // The cutter's form.
-        public KKM MT { get; set; }
+        public Proflare MT { get; set; }
 
         // The cutter's own motion in the machine frame (shift of a rack, turn of a shaper cutter).
         public KGE CT { get; set; }
@@ -40,9 +40,9 @@ namespace CALLEMEX
         // The gear's form this motion cuts: each piece of each cutter section moved into the gear's
         // frame over the range of its parameter in which it cuts (P gives it), the pieces that cut
         // over no range left out.
-        public KKM ET(Func<ETE, DoubleRange> P)
+        public Proflare ET(Func<ETE, DoubleRange> P)
         {
-            var form = new KKM(MT.VU) { UM = MT.UM };
+            var form = new Proflare(MT.MaxY) { IsInternal = MT.IsInternal };
             KGE motion = XT;
             foreach (FlankSections section in Enum.GetValues(typeof(FlankSections)))
             {

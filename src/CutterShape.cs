@@ -164,7 +164,7 @@ namespace CALLEMEX
             if (GSM.IC(this.MOV, null))
             {
                 const double Tolerance = 1E-5;
-                KKM rightShape = this is YBD ? this.NormalSectionCutterShape : this.MOV;
+                Proflare rightShape = this is YBD ? this.NormalSectionCutterShape : this.MOV;
                 if (options.Contains("Monochrome"))
                 {
                     foreach (var section in rightShape.UU)
@@ -253,18 +253,18 @@ namespace CALLEMEX
             return YCUT.LT("CutterNormalShapeSectionFor" + section.ToString(), () => UOV(section));
         }
 
-        public virtual KKM MOV
+        public virtual Proflare MOV
         {
             get
             {
-                KKM shape;
+                Proflare shape;
                 // A stored null also counts as found, so a failed or empty build is not retried
                 // until the cache is cleared through CTV.
                 if (YCUT.FT("CutterShapeForGearRightFlank", out shape))
                     return shape;
                 try
                 {
-                    shape = new KKM();
+                    shape = new Proflare();
                     IWD sections = BNL.CAJT;
                     // When KAJT is set, the sections come from the design's CAJT items grouped by
                     // YCJT, and each group key is cast straight to FlankSections; otherwise each
@@ -301,11 +301,11 @@ namespace CALLEMEX
             }
         }
 
-        private KKM NormalSectionCutterShape
+        private Proflare NormalSectionCutterShape
         {
             get
             {
-                KKM shape;
+                Proflare shape;
                 if (YCUT.FT("CutterShapeForGearRightFlankInNormalSection", out shape))
                     return shape;
                 // Only YBD builds a normal-section shape; every other type caches and returns
@@ -315,7 +315,7 @@ namespace CALLEMEX
                     {
                         // Follows the same steps as MOV but takes each flank from WLJT, the
                         // normal-section cache, instead of LLJT.
-                        shape = new KKM();
+                        shape = new Proflare();
                         IWD sections = BNL.CAJT;
                         if (BNL.KAJT)
                         {
@@ -409,10 +409,10 @@ namespace CALLEMEX
             {
                 return VUV.AT(
                            VUV.AT(base.invalidReportableProperties,
-                                  GSM.XC(this.MOV, null) || GSM.XC(this.MOV.TM, null),
+                                  GSM.XC(this.MOV, null) || GSM.XC(this.MOV.FilletProfile, null),
                                   new Expression<GXL>[]{
                                       () => this.OLJT}),
-                           GSM.XC(this.MOV, null) || GSM.XC(this.MOV.SU, null),
+                           GSM.XC(this.MOV, null) || GSM.XC(this.MOV.MainProfile, null),
                            new Expression<GXL>[]{
                                () => this.VLJT});
             }
@@ -426,12 +426,12 @@ namespace CALLEMEX
         #region Helper Methods
         private List<KBD> CalculateFilletPoints()
         {
-            if (GSM.XC(this.MOV, null) || GSM.XC(this.MOV.TM, null))
+            if (GSM.XC(this.MOV, null) || GSM.XC(this.MOV.FilletProfile, null))
                 return null;
             // Samples TM using the design's UAJT count, read through OverridableBase, and the
             // values 7, 1E-10, 1E-10; the list is cached under "FilletPointsMV2d", including a
             // null result.
-            return this.MOV.TM.SD(OverridableBase<int>.TGUG(this.BNL.UAJT), 7, 1E-10, 1E-10)
+            return this.MOV.FilletProfile.SD(OverridableBase<int>.TGUG(this.BNL.UAJT), 7, 1E-10, 1E-10)
                               .Select(x => new KBD(x))
                               .ToList();
         }
@@ -441,7 +441,7 @@ namespace CALLEMEX
             // well.
             if (GSM.XC(this.MOV, null))
                 return null;
-            return this.MOV.SU.SD(OverridableBase<int>.TGUG(this.BNL.EAJT), 5, 1E-10, 1E-10)
+            return this.MOV.MainProfile.SD(OverridableBase<int>.TGUG(this.BNL.EAJT), 5, 1E-10, 1E-10)
                               .Select(x => new KBD(x))
                               .ToList();
         }
@@ -458,13 +458,13 @@ namespace CALLEMEX
         protected override GSM YNV(FlankSections section) { return null; }
         [SFL("Right Hand Cutting Edge Shape", MeasurementType.Length)]
         public CEN PNJT { get { return this.BNL.PNJT; } }
-        private KKM cutterShape;
+        private Proflare cutterShape;
         /// <summary>
         /// This shape is never built or cached; it is whatever was last assigned to TWJT, and it is
         /// null until then.
         /// </summary>
-        public override KKM MOV { get { return this.TWJT; } }
-        public KKM TWJT { get { return this.cutterShape; } set { this.cutterShape = value; } }
+        public override Proflare MOV { get { return this.TWJT; } }
+        public Proflare TWJT { get { return this.cutterShape; } set { this.cutterShape = value; } }
         /// <summary>
         /// Corner points and the normal-section shape are not supported for the formed wheel
         /// grinder, so ZLJT throws for this type.

@@ -1575,7 +1575,7 @@ namespace CALLEMEX
         public double? RVFT => UVFT ? OverridableBase<double>.TGUG(CWHT) : (double?)null;
 
         // The right flank shape of the rack or cutter (or manufacturing configuration) in force.
-        public KKM KCL => WKL.KCL;
+        public Proflare KCL => WKL.KCL;
 
         // Radius of curvature of the flank at the tip, used where contact is at the tip edge.
         public Overridable<double> ESFT

@@ -300,7 +300,7 @@ namespace CALLEMEX
 		public DxfModel LXAT()
 		{
 			DxfModel dxfModel = new DxfModel();
-			KKM profile = this.FXAT.OEAT.IG;
+			Proflare profile = this.FXAT.OEAT.IG;
 			// With no right-hand gear profile the model is returned empty.
 			if (GSM.XC(profile, null))
 			{

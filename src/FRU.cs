@@ -28,7 +28,7 @@ namespace CALLEMEX
 
         private const int FineSamples = 200;
 
-        private readonly KKM shape;
+        private readonly Proflare shape;
         private readonly WRU model;
         private readonly double halfPitch;
 
@@ -37,7 +37,7 @@ namespace CALLEMEX
 
         /// <summary>The mesh of the tooth form P (its right flank, tip to root) of the model TT,
         /// over the half angle GT from the tooth centre line to the space centre.</summary>
-        public FRU(KKM P, WRU TT, double GT)
+        public FRU(Proflare P, WRU TT, double GT)
         {
             shape = P;
             model = TT;
@@ -118,23 +118,23 @@ namespace CALLEMEX
         private HPN Mesh()
         {
             int acrossHalf = Math.Max(1, model.XFRT / 2);
-            int tipCount = shape.BU != null ? acrossHalf : 0;
+            int tipCount = shape.TipCircle != null ? acrossHalf : 0;
             int flankCount = Math.Max(1, model.DZV);
-            int filletCount = shape.TM != null ? Math.Max(1, model.AFRT) : 0;
-            int rootCount = shape.GM != null ? Math.Max(1, model.AFRT / 2) : 0;
+            int filletCount = shape.FilletProfile != null ? Math.Max(1, model.AFRT) : 0;
+            int rootCount = shape.RootCircle != null ? Math.Max(1, model.AFRT / 2) : 0;
             int rows = acrossHalf + Math.Max(1, model.MZV);
             int step = Midside ? 2 : 1;
 
             // The form's points, tip to root, section group by group.
             var top = new List<UZP>();
             UZP last = shape.VQ(shape.TRange.Min);
-            AddSpan(top, Polyline(new[] { shape.BU }, ref last), tipCount * step);
+            AddSpan(top, Polyline(new[] { shape.TipCircle }, ref last), tipCount * step);
             int tipEnd = top.Count == 0 ? 0 : top.Count - 1;
-            AddSpan(top, Polyline(new[] { shape.ZU, shape.SU, shape.HM }, ref last), flankCount * step);
+            AddSpan(top, Polyline(new[] { shape.ChamferProfile, shape.MainProfile, shape.TransitionLine }, ref last), flankCount * step);
             int flankEnd = top.Count - 1;
-            AddSpan(top, Polyline(new[] { shape.TM }, ref last), filletCount * step);
+            AddSpan(top, Polyline(new[] { shape.FilletProfile }, ref last), filletCount * step);
             int filletEnd = top.Count - 1;
-            AddSpan(top, Polyline(new[] { shape.GM }, ref last), rootCount * step);
+            AddSpan(top, Polyline(new[] { shape.RootCircle }, ref last), rootCount * step);
 
             int nc = top.Count - 1, nr = rows * step;
             columns = nc / step;

@@ -32,7 +32,7 @@ namespace CALLEMEX
 			// runs from the tip point to the point at diameter GT.
 			double tipDiameter = P.HWO, thickness = P.XNV, tipArc = MT( P, TT, GT, thickness, tipDiameter );
 			YHE curve = YHE.WA( CGM.JU( P, tipDiameter, tipArc ), CGM.JU( P, GT, CGM.RG( P, GT, thickness ) ) );
-			double rolled = KKM.OJ( curve, true ).OG( curve.BD( GT / 2 ) );
+			double rolled = Proflare.OJ( curve, true ).OG( curve.BD( GT / 2 ) );
 			return new FWD( P, rolled, GT, thickness );
 		}
 

@@ -17,7 +17,7 @@ namespace CALLEMEX
         /// wheel profile or meets it more than once, or when the limit angle matches other than one
         /// parameter.
         /// </summary>
-        private KKM BuildWheelProfile()
+        private Proflare BuildWheelProfile()
         {
             double pitchParameter = CGM.RG(HU, CGM.RT(HU), HU.XNV);
             UZP pitchPoint = CGM.JU(HU, CGM.RT(HU), pitchParameter);
@@ -49,7 +49,7 @@ namespace CALLEMEX
             }
 
             UZP offset = UZP.HVIT(pitchPoint, intersection.QT);
-            KKM profile;
+            Proflare profile;
             // Offsets shorter than 1e-9 reuse OT.TWJT untranslated.
             if (XBP.NG(offset.XEY, 1E-9))
             {
@@ -58,23 +58,23 @@ namespace CALLEMEX
             else
             {
                 WTE translation = new WTE(new OOP(offset.WOIT()));
-                profile = (KKM)OT.TWJT.ED(new Func<GSM, WTE>(shape => translation));
+                profile = (Proflare)OT.TWJT.ED(new Func<GSM, WTE>(shape => translation));
             }
 
             UZP limitPoint = limitLine.XN;
             // Single throws unless exactly one profile parameter matches the limit point's PXET.
             double limitParameter = profile.RD(limitPoint.PXET, 0).Single();
-            return profile.VJ(new CALLEMEX.MathUtility.DoubleRange(profile.TRange.Max, limitParameter));
+            return profile.Segment(new CALLEMEX.MathUtility.DoubleRange(limitParameter, profile.TRange.Max));
         }
 
         protected override CRD QT
         {
             get
             {
-                KKM st = BuildWheelProfile();
+                Proflare st = BuildWheelProfile();
 
                 CRD retr = new CRD();
-                retr.MT = new KKM(st);
+                retr.MT = new Proflare(st);
 
                 // The wheel has no cutter motion here, so CT and FT both get WTE.IT() and RT stays
                 // null.
@@ -234,7 +234,7 @@ namespace CALLEMEX
             get
             {
                 // Reading this evaluates PT.
-                double maxRad = Math.Max(this.PT.SU.ER.XEY, this.PT.SU.JR.XEY);
+                double maxRad = Math.Max(this.PT.MainProfile.ER.XEY, this.PT.MainProfile.JR.XEY);
                 // NaN when ST.DGTT exceeds the larger radius. Example: radius 50 and DGTT 30 give
                 // 40.
                 double radialHeight = Math.Sqrt(maxRad * maxRad - ST.DGTT * ST.DGTT);
@@ -248,11 +248,11 @@ namespace CALLEMEX
             get
             {
                 CRD retr = new CRD();
-                KKM newkkm = new KKM(GU.MOV);
+                Proflare newkkm = new Proflare(GU.MOV);
 
                 if (HU.QBO == InternalExternalType.External)
                 {
-                    newkkm.UM = true;
+                    newkkm.IsInternal = true;
                 }
 
                 retr.MT = newkkm;
@@ -562,20 +562,20 @@ namespace CALLEMEX
         /// <inheritdoc/>
         protected override CRD QT => throw new InvalidOperationException("Not required for shaving");
 
-        public override KKM PT
+        public override Proflare PT
         {
             get
             {
-                if (!ET.FT("TransverseRightFlankShapeJustThisProcess", out KKM retr))
+                if (!ET.FT("TransverseRightFlankShapeJustThisProcess", out Proflare retr))
                 {
-                    retr = new KKM(HU.RBO);
-                    retr.UM = HU.QBO == InternalExternalType.Internal;
+                    retr = new Proflare(HU.RBO);
+                    retr.IsInternal = HU.QBO == InternalExternalType.Internal;
 
                     double initialrolloutdistance = JD.FI(XBP.FT / 2);
 
                     CALLEMEX.MathUtility.DoubleRange rolloutvaluerange = new CALLEMEX.MathUtility.DoubleRange(ED, JD.VQ(initialrolloutdistance).XEY);
 
-                    retr.SU = JD.VJ(new CALLEMEX.MathUtility.DoubleRange(rolloutvaluerange), false).KK();
+                    retr.MainProfile = JD.VJ(new CALLEMEX.MathUtility.DoubleRange(rolloutvaluerange), false).KK();
 
                     UZP rolloutStart = JD.VQ(rolloutvaluerange.Min);
                     UZP tipPoint = UD(PD.Min);
@@ -584,7 +584,7 @@ namespace CALLEMEX
                     // so no zero-length line is stored.
                     if (HZP.DT(rolloutStart, tipPoint) > Tolerance)
                     {
-                        retr.HM = QTE.MN(rolloutStart, tipPoint);
+                        retr.TransitionLine = QTE.MN(rolloutStart, tipPoint);
                     }
 
                     GSM flankShape = new XZM(CALLEMEX.MathUtility.DoubleRange.CreateRangeExplicit(PD.Min, OD), new CZM(FlankPoint), Array.Empty<FZM>());
@@ -598,26 +598,26 @@ namespace CALLEMEX
                         flankShape = new HHE(new GSM[] { new XZM(CALLEMEX.MathUtility.DoubleRange.CreateRangeExplicit(PD.Min, middleParameter), new CZM(LowerFlankPoint), Array.Empty<FZM>()), new XZM(CALLEMEX.MathUtility.DoubleRange.CreateRangeExplicit(middleParameter, OD), new CZM(UpperFlankPoint), Array.Empty<FZM>()) });
                     }
 
-                    retr.TM = flankShape;
+                    retr.FilletProfile = flankShape;
 
                     if (NBO.P)
                     {
-                        GSM.IC(retr.HM, null);
+                        GSM.IC(retr.TransitionLine, null);
                     }
 
-                    UZP beststartpoint = retr.TM.JR;
+                    UZP beststartpoint = retr.FilletProfile.JR;
 
                     // External shapes run from the start point's angle to XBP.FT/2. Internal ones
                     // run from XBP.FT/2 − XBP.FT/retr.VU to the start point's angle.
-                    double l = retr.UM ? beststartpoint.PXET : (XBP.FT / 2 - XBP.FT / retr.VU);
-                    double x = retr.UM ? (XBP.FT / 2) : beststartpoint.PXET;
+                    double l = retr.IsInternal ? beststartpoint.PXET : (XBP.FT / 2 - XBP.FT / retr.MaxY);
+                    double x = retr.IsInternal ? (XBP.FT / 2) : beststartpoint.PXET;
                     double deltax = x - l;
                     double excludeshortsegments = beststartpoint.XEY;
 
                     // GM stays unset when the span is within 1e-8 of zero.
                     if (!XBP.ZG(0, deltax, 1e-8))
                     {
-                        retr.GM = new IZM(UZP.KOA, excludeshortsegments, new JNP(l, deltax));
+                        retr.RootCircle = new IZM(UZP.KOA, excludeshortsegments, new JNP(l, deltax));
                     }
 
 

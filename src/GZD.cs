@@ -53,12 +53,12 @@ namespace CALLEMEX
             // Half the difference of the two section diameters, plus the extra offset read from
             // TT, sets the rack position used when the profile is generated.
             double rackOffset = ( YZU.UT( section) - CGM.RT( (EYM) section)) / 2.0 + TT.LHET.JRET.YDET.JE;
-            Func<KKM> profileProvider;
+            Func<Proflare> profileProvider;
             if( testOnly)
             {
                 // The lambdas are stored and not run here, so the profile is made only when the
                 // base setup asks for it. rackOffset is captured after it has been computed.
-                profileProvider = () => KKM.EM( rackOffset, YZU.GT( section));
+                profileProvider = () => Proflare.Generate( rackOffset, YZU.GT( section));
             }
             else
             {
@@ -245,7 +245,7 @@ namespace CALLEMEX
                 }
                 if( P.Contains( "Pressure Angle at Tip"))
                 {
-                    double tipRadius = this.PEQT.SU.ER.XEY;
+                    double tipRadius = this.PEQT.MainProfile.ER.XEY;
                     double tipLoadAngle = ( new CZD( this)).ET( tipRadius);
                     loadAngles.Add( tipLoadAngle);
                 }
@@ -417,7 +417,7 @@ namespace CALLEMEX
             // angle of 0.5 this is 1.118 times that radius.
             double contactRadius = Math.Sqrt( KWP.RT( rollAngle) + 1.0) * ( CGM.DT( (EYM) this.RIV) / 2.0);
 
-            double profileParameter = this.PEQT.SU.BD( Math.Abs( contactRadius));
+            double profileParameter = this.PEQT.MainProfile.BD( Math.Abs( contactRadius));
 
             TBM group = new TBM();
             // A NaN parameter means the radius is not on the profile, and no load line is drawn.
@@ -425,7 +425,7 @@ namespace CALLEMEX
             {
                 return group;
             }
-            UZP contactPoint = this.PEQT.SU.VQ( profileParameter);
+            UZP contactPoint = this.PEQT.MainProfile.VQ( profileParameter);
             UZP loadPoint = new UZP( 0, loadPointHeight);
             if( CGM.PG( this.RIV))
             {
@@ -494,7 +494,7 @@ namespace CALLEMEX
 
         private double GetFilletRadius( double theta)
         {
-            GSM fillet = this.PEQT.TM;
+            GSM fillet = this.PEQT.FilletProfile;
             if( GSM.XC( fillet, (GSM) null))
             {
                 return double.NaN;
@@ -514,7 +514,7 @@ namespace CALLEMEX
         private double FindIsoCriticalTheta()
         {
             // Without a fillet curve there is no critical section, so its radius reads NaN (see XOV).
-            if( GSM.XC( this.PEQT.TM, (GSM) null))
+            if( GSM.XC( this.PEQT.FilletProfile, (GSM) null))
             {
                 return double.NaN;
             }
@@ -533,7 +533,7 @@ namespace CALLEMEX
         /// </summary>
         private double IsoTangentResidual( double theta, params object[] args)
         {
-            double filletAngle = this.PEQT.TM.SK( theta);
+            double filletAngle = this.PEQT.FilletProfile.SK( theta);
             double tangentAngle = YZU.QT( this.JUQT.BNL, PLG.LYY.MJUT, this.JUQT.BNL.VHUT);
             if( CGM.PG( this.RIV))
             {
@@ -582,11 +582,11 @@ namespace CALLEMEX
         {
             get
             {
-                if( GSM.XC( this.PEQT.TM, (GSM) null))
+                if( GSM.XC( this.PEQT.FilletProfile, (GSM) null))
                 {
                     return this.YMQT;
                 }
-                double start = this.PEQT.TM.AD( this.YMQT);
+                double start = this.PEQT.FilletProfile.AD( this.YMQT);
                 if( double.IsNaN( start))
                 {
                     return this.YMQT;

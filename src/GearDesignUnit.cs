@@ -238,7 +238,7 @@ namespace CALLEMEX
 			LocationClearanceFitDinRoundnessToleranceValues.Add(new Point2D(0.005, 0.188));
 		}
 
-		KRM CreateFlankShape(KKM options, int pointCount)
+		KRM CreateFlankShape(Proflare options, int pointCount)
 		{
 			// When there are no options the result is null instead of a shape, so callers must
 			// handle the null.
@@ -277,7 +277,7 @@ namespace CALLEMEX
 		KRM CreateInvoluteRightFlankShape() => CreateFlankShape(FlankShapeOptions, KRM.AT);
 
 		// The right flank shape that the rack or cutter (or manufacturing configuration) in force gives.
-		public KKM FlankShapeOptions
+		public Proflare FlankShapeOptions
 		{
 			get { return WKL.KCL; }
 		}

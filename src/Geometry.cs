@@ -605,7 +605,7 @@ namespace CALLEMEX
             }
         }
 
-        public KKM KCL => FGXT.PEQT;
+        public Proflare KCL => FGXT.PEQT;
 
         public double CCL(CALLEMEX.Gears.GearDesigns.Cylindrical.TolerancedMetalMeasurements P)
         {
@@ -654,7 +654,7 @@ namespace CALLEMEX
 
 		public double PCL => KCL.QE * 2;
 
-		public bool NCL => KCL.WE;
+		public bool NCL => KCL.HasChamferProfile;
 
 		public HAL OCL => ((CALLEMEXObjectBase)KGXT).Status;
 

@@ -62,10 +62,10 @@ namespace CALLEMEX
 				return ((MGV<string, object>)this.ET).LT<CRD>("CuttingMotion", this.CreateCuttingMotion);
 				}
 			}
-		public virtual KKM PT
+		public virtual Proflare PT
 			{
 			get {
-				return ((MGV<string, object>)this.ET).LT<KKM>("TransverseRightFlankShapeJustThisProcess", this.CreateFlankShape);
+				return ((MGV<string, object>)this.ET).LT<Proflare>("TransverseRightFlankShapeJustThisProcess", this.CreateFlankShape);
 				}
 			}
 		public virtual List<GSM> NT
@@ -239,16 +239,16 @@ namespace CALLEMEX
 		private CRD CreateCuttingMotion()
 			{
 			CRD result= this.QT;
-			result.MT.VU = this.HU.RBO;
+			result.MT.MaxY = this.HU.RBO;
 			return result;
 			}
 		#endregion
-		private KKM CreateFlankShape()
+		private Proflare CreateFlankShape()
 			{
 
 			CRD crdObj = this.CuttingMotion;
 
-			KKM result = crdObj.ET(tooth=>this.IT(tooth));
+			Proflare result = crdObj.ET(tooth=>this.IT(tooth));
 			return result;
 			}
 		#endregion Methods

@@ -607,9 +607,9 @@ namespace CALLEMEX
         /// <summary>
         /// Location of the cutting tool.
         /// </summary>
-        private KKM JG(bool reverse)
+        private Proflare JG(bool reverse)
         {
-            KKM noCut = new KKM();
+            Proflare noCut = new Proflare();
             if (JT)
             {
                 noCut = ZT.FPV.MOV;
@@ -627,10 +627,10 @@ namespace CALLEMEX
         /// <summary>
         /// Leading flank cutting tool. (reverse hand to visualize profile)
         /// </summary>
-        protected override KKM VT => JG(true);
+        protected override Proflare VT => JG(true);
         /// <summary>
         /// Trailing flank cutting tool. (reverse hand to visualize profile)
         /// </summary>
-        protected override KKM LT => JG(false);
+        protected override Proflare LT => JG(false);
     }
 }

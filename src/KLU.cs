@@ -10,7 +10,7 @@ namespace CALLEMEX
         private readonly KGM rack; 
         private readonly OQM stressSample;
 
-        public KLU(KGM rack, KKM sm, OQM stressSample, int nBladesGroups) 
+        public KLU(KGM rack, Proflare sm, OQM stressSample, int nBladesGroups) 
             : base(sm, nBladesGroups, 5, 5, 80) 
         { 
             this.rack = rack; 

@@ -4,7 +4,7 @@ using System.Linq;
 namespace CALLEMEX
 {
     /// <summary>
-    /// Point representation of a tooth profile built from a <see cref="KKM"/> curve.
+    /// Point representation of a tooth profile built from a <see cref="Proflare"/> curve.
     /// </summary>
     public class KRM
     {
@@ -22,7 +22,7 @@ namespace CALLEMEX
         private CEN K;
         private CEN F;
         private OEV O;
-        private readonly KKM X;
+        private readonly Proflare X;
 
         /// <summary>
         /// Default Number of Points for the addendum-side curve
@@ -65,7 +65,7 @@ namespace CALLEMEX
         /// <param name="GT">Number of Points for the topland.  Default is <see cref="IT"/> points</param>
         /// <param name="DT">Number of Points for the dedendum-side curve.  Default is <see cref="PT"/> points</param>
         /// <param name="UT">Number of Points for the root and tip curves.  Default is <see cref="NT"/> points</param>
-        public KRM(KKM P, int TT = AT, int GT = IT, int DT = PT, int UT = NT)
+        public KRM(Proflare P, int TT = AT, int GT = IT, int DT = PT, int UT = NT)
         {
             X = P;
             T = TT;
@@ -99,37 +99,37 @@ namespace CALLEMEX
         /// <summary>
         ///  Helix Angle Of the Post Shift Tooth
         /// </summary>
-        public double BT { get { return X.VU; } }
+        public double BT { get { return X.MaxY; } }
 
         /// <summary>
         /// Indicates whether this <see cref="KRM"/> object is from a Right-Hand Gear or not.
         /// </summary>
-        public bool ZT { get { return X.UM; } }
+        public bool ZT { get { return X.IsInternal; } }
 
         /// <summary>
         /// The Points of the Tooth Forming the Topland (If applicable)
         /// </summary>
-        public CEN ST { get { if (J == null) J = OG(X.ZU, U, G); return J; } }
+        public CEN ST { get { if (J == null) J = OG(X.ChamferProfile, U, G); return J; } }
 
         /// <summary>
         /// The Points of the Tooth forming the Clothoid Curve on the Addendum
         /// </summary>
-        public virtual CEN OT { get { if (Q == null) Q = OG(X.SU, T, G); return Q; } }
+        public virtual CEN OT { get { if (Q == null) Q = OG(X.MainProfile, T, G); return Q; } }
 
         /// <summary>
         /// The Points of the Tooth forming the Clothoid Curve on the Dedendum
         /// </summary>
-        public CEN HG { get { if (R == null) R = OG(X.HM, M, G); return R; } }
+        public CEN HG { get { if (R == null) R = OG(X.TransitionLine, M, G); return R; } }
 
         /// <summary>
         /// The Points of the Tooth forming the Unrelieved Root 
         /// </summary>
-        public CEN TG { get { if (K == null) K = OG(X.TM, E, G); return K; } }
+        public CEN TG { get { if (K == null) K = OG(X.FilletProfile, E, G); return K; } }
 
         /// <summary>
         /// The Points of the Tooth forming the Unrelieved Tip
         /// </summary>
-        public CEN DG { get { if (F == null) F = OG(X.GM, E, G); return F; } }
+        public CEN DG { get { if (F == null) F = OG(X.RootCircle, E, G); return F; } }
 
         /// <summary>
         /// The Closed path form for the <see cref="KRM"/>
@@ -279,7 +279,7 @@ namespace CALLEMEX
         /// The Base Curve for the <see cref="KRM"/> Class
         /// </summary>
 
-        public KKM IG { get { return X; } }
+        public Proflare IG { get { return X; } }
 
 
         /// <summary>

@@ -64,7 +64,7 @@ namespace CALLEMEX {
              KGE functions=new KGE(new DGE[] {new TGE( new HGE( MU ) ),new TGE( new HGE( SpecialShift ),"specialShift" ), null, null });
             WTE scaling= new WTE(transform);
  result.CT = KGE.XT( functions, scaling );
-            result.RT=new HGE( RollAngle ); KKM profile=new KKM( GU.MOV );
+            result.RT=new HGE( RollAngle ); Proflare profile=new Proflare( GU.MOV );
             // Only the first profile segment where the offset curve has a root fixes the limiting
             // parameter. If the point at that root fails the XBP.NG check, the search stops and
             // nothing is recorded.

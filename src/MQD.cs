@@ -51,12 +51,12 @@ namespace CALLEMEX
 
         #region Public properties
 
-        public KKM YDET
+        public Proflare YDET
         {
             get
             {
                 // Radius is half the tip diameter's effective value.
-                KKM result = KKM.EM(OverridableBase<double>.TGUG(SDET) / 2.0, CGM.LG(gear));
+                Proflare result = Proflare.Generate(OverridableBase<double>.TGUG(SDET) / 2.0, CGM.LG(gear));
                 return result;
             }
         }

@@ -26,7 +26,7 @@ namespace CALLEMEX
         private SimulationStatus _cache_LeftFlank;
         private HSD _vCalculation;
         private SimulationTypes _simulationType;
-        private Func<KKM> _getIdealisedSAW;
+        private Func<Proflare> _getIdealisedSAW;
         private readonly int _toothProfilePoints = 60;
 
         protected ManufacturedGear()
@@ -52,7 +52,7 @@ namespace CALLEMEX
             bool hasConformalSection,
             ManufacturedGear referenceGear,
             HSD vCalculation,
-            Func<KKM> getIdealisedSAW)
+            Func<Proflare> getIdealisedSAW)
         {
             _vCalculation = vCalculation;
             _getIdealisedSAW = getIdealisedSAW;
@@ -70,7 +70,7 @@ namespace CALLEMEX
 
         public void init(DZU vGear, NSD contactLineResult, bool hasConformalSection, ManufacturedGear referenceGear, HSD vCalc)
         {
-            Func<KKM> getIdealisedShape;
+            Func<Proflare> getIdealisedShape;
             // A conformal section takes its idealised shape from the design result; a finishing
             // gear takes the processed shape of its rough reference gear.
             if (hasConformalSection)
@@ -301,7 +301,7 @@ namespace CALLEMEX
                 }
                 // The chamfer pressure angle is reported invalid unless the processed shape's WE
                 // flag is set.
-                if (!RightFlankShapeAfterProcess.WE)
+                if (!RightFlankShapeAfterProcess.HasChamferProfile)
                     yield return () => ChamferTransversePressureAngleAtTipFormPoint;
                 if (Calculation is OZD)
                 {
@@ -340,9 +340,9 @@ namespace CALLEMEX
             // point on the centre line at that radius is returned.
             if (XBP.WG(diameter, Math.Abs(TipDiameter), 1e-09))
             {
-                if (RightFlankShapeAfterProcess.BU == null)
+                if (RightFlankShapeAfterProcess.TipCircle == null)
                     return new UZP(0d, diameter / 2d);
-                return RightFlankShapeAfterProcess.BU.JR;
+                return RightFlankShapeAfterProcess.TipCircle.JR;
             }
             double t = ((GSM)RightFlankShapeAfterProcess).BD(Math.Abs(diameter / 2d));
             // A radius outside the profile returns UZP.COA. Callers test it through IJUG.
@@ -442,7 +442,7 @@ namespace CALLEMEX
 
         private bool MatingGearCollisionResult(List<UZP> points)
         {
-            GSM fillet = RightFlankShapeAfterProcess.TM;
+            GSM fillet = RightFlankShapeAfterProcess.FilletProfile;
             // Without a fillet there is nothing to interfere with, so the check passes.
             if (fillet == null)
             {
@@ -554,7 +554,7 @@ namespace CALLEMEX
             // a status message instead of surfacing later from a property getter.
             try
             {
-                KKM justThisProcess = RightFlankShapeJustThisProcess;
+                Proflare justThisProcess = RightFlankShapeJustThisProcess;
             }
             catch (Exception ex)
             {
@@ -563,7 +563,7 @@ namespace CALLEMEX
             }
             try
             {
-                KKM combined = CombinedRightFlankShape;
+                Proflare combined = CombinedRightFlankShape;
             }
             catch (Exception ex)
             {
@@ -584,12 +584,12 @@ namespace CALLEMEX
                 return status;
             // Missing main or fillet profiles are checked first, because every later check reads
             // diameters taken from those profiles.
-            if (TransverseRightFlankShapeJustThisProcess.SU == null)
+            if (TransverseRightFlankShapeJustThisProcess.MainProfile == null)
             {
                 PXL.ET(status, (ITranslatableString0Parameters)NO_MAIN_PROFILE);
                 return status;
             }
-            if (TransverseRightFlankShapeJustThisProcess.TM == null)
+            if (TransverseRightFlankShapeJustThisProcess.FilletProfile == null)
             {
                 PXL.ET(status, (ITranslatableString0Parameters)NO_FILLET_PROFILE);
                 return status;
@@ -615,7 +615,7 @@ namespace CALLEMEX
             }
             // The transition-blade warning applies only when both the cutter and the cut profile
             // have an HM segment, and never for ASD or GSD.
-            if (!(this is ASD) && !(this is GSD) && Cutter.MOV.HM != null && TransverseRightFlankShapeJustThisProcess.HM != null)
+            if (!(this is ASD) && !(this is GSD) && Cutter.MOV.TransitionLine != null && TransverseRightFlankShapeJustThisProcess.TransitionLine != null)
             {
                 PXL.JT(status, (ITranslatableString0Parameters)TRANSITION_BLADE_USED);
             }
@@ -817,9 +817,9 @@ namespace CALLEMEX
         {
             get
             {
-                if (RightFlankShapeAfterProcess.TM != null)
+                if (RightFlankShapeAfterProcess.FilletProfile != null)
                 {
-                    return RightFlankShapeAfterProcess.TM.TRange;
+                    return RightFlankShapeAfterProcess.FilletProfile.TRange;
                 }
                 return new DoubleRange(double.NaN);
             }
@@ -833,11 +833,11 @@ namespace CALLEMEX
             }
             // Parameters outside this fillet's range are answered by the rough reference gear's
             // fillet, so the caller sees one continuous curve.
-            if (!RightFlankShapeAfterProcess.TM.TRange.ContainsDistance(t))
+            if (!RightFlankShapeAfterProcess.FilletProfile.TRange.ContainsDistance(t))
             {
                 return ReferenceGear.FilletPointAt(t);
             }
-            return RightFlankShapeAfterProcess.TM.VQ(t);
+            return RightFlankShapeAfterProcess.FilletProfile.VQ(t);
         }
 
         public UZP FilletTangentAt(double t)
@@ -846,7 +846,7 @@ namespace CALLEMEX
             {
                 return UZP.COA;
             }
-            return RightFlankShapeAfterProcess.TM.LQ(t);
+            return RightFlankShapeAfterProcess.FilletProfile.LQ(t);
         }
 
         public UZP FilletNormalAt(double t)
@@ -855,12 +855,12 @@ namespace CALLEMEX
             {
                 return UZP.COA;
             }
-            return RightFlankShapeAfterProcess.TM.YQ(t);
+            return RightFlankShapeAfterProcess.FilletProfile.YQ(t);
         }
 
         public CEN TransverseFilletPoints
         {
-            get { return TransverseRightFlankShapeJustThisProcess.TM.IR(80, 6, 1e-10, 1e-10); }
+            get { return TransverseRightFlankShapeJustThisProcess.FilletProfile.IR(80, 6, 1e-10, 1e-10); }
         }
 
         public List<JAL<NBM>> GetMatingGearTipPaths()
@@ -1078,7 +1078,7 @@ namespace CALLEMEX
 
         private void FilterCEN(CEN P)
         {
-            UZP tip = RightFlankShapeAfterProcess.SU.JR;
+            UZP tip = RightFlankShapeAfterProcess.MainProfile.JR;
             for (int i = 0; i < P.Count; i++)
             {
                 // Points within distance 2 of the tip end are dropped. The index is stepped back
@@ -1101,12 +1101,12 @@ namespace CALLEMEX
             }
         }
 
-        public KKM RightFlankShapeAfterProcess
+        public Proflare RightFlankShapeAfterProcess
         {
             get
             {
-                KKM shape;
-                if (!Cache.FT<KKM>("RightFlankShapeAfterProcess", out shape))
+                Proflare shape;
+                if (!Cache.FT<Proflare>("RightFlankShapeAfterProcess", out shape))
                 {
                     // When the cutter is flagged by BNL.UOO or the calculation failed, the
                     // idealised input shape stands in. Downstream geometry then still has a
@@ -1121,27 +1121,27 @@ namespace CALLEMEX
             }
         }
 
-        private KKM CombinedRightFlankShape
+        private Proflare CombinedRightFlankShape
         {
             get
             {
-                KKM shape;
+                Proflare shape;
                 // This key differs from the public property's key only by its initial letter. The
                 // two are separate cache entries, one holding the raw combination and one the
                 // fallback-aware result.
-                if (!Cache.FT<KKM>("rightFlankShapeAfterProcess", out shape))
+                if (!Cache.FT<Proflare>("rightFlankShapeAfterProcess", out shape))
                 {
-                    KKM before = IdealisedRightFlankShape;
-                    KKM cut = RightFlankShapeJustThisProcess;
+                    Proflare before = IdealisedRightFlankShape;
+                    Proflare cut = RightFlankShapeJustThisProcess;
                     // An empty side is ignored. In a conformal section, when XBP.UD matches the
                     // two shapes' JE values, the cut alone is kept. Otherwise the cut is combined
                     // onto the prior shape.
                     if (!cut.HX.Any())
-                        shape = new KKM(before);
+                        shape = new Proflare(before);
                     else if (!before.HX.Any())
-                        shape = new KKM(cut);
+                        shape = new Proflare(cut);
                     else if (HasConformalSection && XBP.UD(before.JE, cut.JE))
-                        shape = new KKM(cut);
+                        shape = new Proflare(cut);
                     else
                         shape = cut.JM(before);
                     Cache["rightFlankShapeAfterProcess"] = shape;
@@ -1150,19 +1150,19 @@ namespace CALLEMEX
             }
         }
 
-        public KKM RightFlankShapeAfterProcessNormalSection
+        public Proflare RightFlankShapeAfterProcessNormalSection
         {
             get
             {
-                KKM shape;
-                if (!Cache.FT<KKM>("RightFlankShapeAfterProcessNormalSection", out shape))
+                Proflare shape;
+                if (!Cache.FT<Proflare>("RightFlankShapeAfterProcessNormalSection", out shape))
                 {
                     shape = RightFlankShapeAfterProcess;
                     // Only when YZU.MT is false is the shape mapped into the normal section
                     // through RJ; otherwise the transverse shape is reused unchanged.
                     if (!YZU.MT(GearGeometry))
                     {
-                        shape = shape.RJ(CGM.YG(GearGeometry), CGM.RT((EYM)GearGeometry) / 2d);
+                        shape = shape.Remap(CGM.YG(GearGeometry), CGM.RT((EYM)GearGeometry) / 2d);
                     }
                     Cache["RightFlankShapeAfterProcessNormalSection"] = shape;
                 }
@@ -1170,12 +1170,12 @@ namespace CALLEMEX
             }
         }
 
-        private KKM RightFlankShapeJustThisProcess
+        private Proflare RightFlankShapeJustThisProcess
         {
             get
             {
-                KKM shape;
-                if (!Cache.FT<KKM>("rightFlankShapeJustThisProcess", out shape))
+                Proflare shape;
+                if (!Cache.FT<Proflare>("rightFlankShapeJustThisProcess", out shape))
                 {
                     shape = Calculation.PT;
                     Cache["rightFlankShapeJustThisProcess"] = shape;
@@ -1188,7 +1188,7 @@ namespace CALLEMEX
         [SFL("Transverse Chamfer Angle Straight Line Approximation", MeasurementType.JobAngle)]
         public double RawChamferAngleDegrees
         {
-            get { return RightFlankShapeAfterProcess.VE; }
+            get { return RightFlankShapeAfterProcess.ChamferAngle * 180.0 / Math.PI; }
         }
 
         public HSD Calculation
@@ -1201,17 +1201,17 @@ namespace CALLEMEX
             get { return Calculation.NT; }
         }
 
-        public KKM TransverseRightFlankShapeJustThisProcess
+        public Proflare TransverseRightFlankShapeJustThisProcess
         {
             get
             {
-                KKM shape;
-                if (!Cache.FT<KKM>("TransverseRightFlankShapeJustThisProcess", out shape))
+                Proflare shape;
+                if (!Cache.FT<Proflare>("TransverseRightFlankShapeJustThisProcess", out shape))
                 {
-                    // On failure this is a bare KKM built from CGM.LG of the geometry, not the
+                    // On failure this is a bare Proflare built from CGM.LG of the geometry, not the
                     // idealised shape, so checks on SU and TM see nulls.
                     if (Cutter.BNL.UOO || CalculationStatus.EHGT)
-                        shape = new KKM(CGM.LG(GearGeometry));
+                        shape = new Proflare(CGM.LG(GearGeometry));
                     else
                         shape = RightFlankShapeJustThisProcess;
                     Cache["TransverseRightFlankShapeJustThisProcess"] = shape;
@@ -1220,7 +1220,7 @@ namespace CALLEMEX
             }
         }
 
-        public KKM IdealisedRightFlankShape
+        public Proflare IdealisedRightFlankShape
         {
             get { return _getIdealisedSAW(); }
         }
@@ -1295,7 +1295,7 @@ namespace CALLEMEX
                 // A notch is reported when the fillet fails HK against the profile cut in this
                 // pass. It is suppressed for conformal sections and whenever the hook-height
                 // warning already applies.
-                return RightFlankShapeAfterProcess.TM.HK((GSM)TransverseRightFlankShapeJustThisProcess);
+                return RightFlankShapeAfterProcess.FilletProfile.HK((GSM)TransverseRightFlankShapeJustThisProcess);
             }
         }
 
@@ -1303,11 +1303,11 @@ namespace CALLEMEX
         {
             get
             {
-                if (RightFlankShapeAfterProcess.TM == null)
+                if (RightFlankShapeAfterProcess.FilletProfile == null)
                     return false;
                 // A missing idealised fillet counts as a hook-height warning, but only when the
                 // processed shape has a fillet.
-                return IdealisedRightFlankShape.TM == null || !RightFlankShapeAfterProcess.TM.HK(IdealisedRightFlankShape.TM);
+                return IdealisedRightFlankShape.FilletProfile == null || !RightFlankShapeAfterProcess.FilletProfile.HK(IdealisedRightFlankShape.FilletProfile);
             }
         }
 
@@ -1330,25 +1330,25 @@ namespace CALLEMEX
                     // NaN candidates are dropped before taking the limiting radius, so a rough
                     // gear with no undercut diameter still yields a window.
                     double[] anyoneElse = VUV.BT<double>(new double[] { CGM.DT((EYM)GearGeometry) / 2d, ReferenceGear.RootRadius, ReferenceGear.ResidualFilletUndercutDiameter / 2d }, double.IsNaN).ToArray();
-                    KKM finished = TransverseRightFlankShapeJustThisProcess;
-                    double minYAllowed = finished.SU.BD(XBP.TG(anyoneElse));
+                    Proflare finished = TransverseRightFlankShapeJustThisProcess;
+                    double minYAllowed = finished.MainProfile.BD(XBP.TG(anyoneElse));
                     if (double.IsNaN(minYAllowed))
-                        minYAllowed = finished.SU.TRange.Max;
+                        minYAllowed = finished.MainProfile.TRange.Max;
                     // This stays 5e-08 below the tip form radius for the same reason as the
                     // min/max window: a lookup exactly at the curve end can return NaN.
-                    double maxYAllowed = finished.SU.BD(TipFormDiameter / 2d - 5e-08);
+                    double maxYAllowed = finished.MainProfile.BD(TipFormDiameter / 2d - 5e-08);
                     if (double.IsNaN(maxYAllowed))
-                        maxYAllowed = finished.SU.TRange.Min;
+                        maxYAllowed = finished.MainProfile.TRange.Min;
                     DoubleRange merge = DoubleRange.CreateRangeExplicit(maxYAllowed, minYAllowed);
-                    GSM idealIn = finished.SU.VJ(merge, false);
+                    GSM idealIn = finished.MainProfile.VJ(merge, false);
                     CEN refined = idealIn.IR(OverridableBase<int>.TGUG(Design.WQET), 3, 1e-10, 1e-10);
                     // The designed SAP point is spliced in among the sampled points at the
                     // position set by radius, so the list always carries an entry at the SAP when
                     // it lies on the profile.
-                    double calcSap = finished.SU.BD(Math.Abs(LowestSAPDiameter / 2d));
+                    double calcSap = finished.MainProfile.BD(Math.Abs(LowestSAPDiameter / 2d));
                     if (!double.IsNaN(calcSap))
                     {
-                        UZP sapPoint = finished.SU.VQ(calcSap);
+                        UZP sapPoint = finished.MainProfile.VQ(calcSap);
                         int izul = VUV.DT<UZP>(refined, p => p.XEY < sapPoint.XEY);
                         refined.FCJT(izul, sapPoint);
                     }
@@ -1391,18 +1391,18 @@ namespace CALLEMEX
                     // and lowest SAP radius up to just below the tip form radius. The 5e-08 offset
                     // keeps the upper lookup inside the curve instead of landing on its end point.
                     DoubleRange radii = DoubleRange.CreateRangeExplicit(XBP.TG(new double[] { CGM.DT((EYM)GearGeometry) / 2d, ReferenceGear.RootRadius, LowestSAPDiameter / 2d }), TipFormDiameter / 2d - 5e-08);
-                    KKM finishedShape = TransverseRightFlankShapeJustThisProcess;
+                    Proflare finishedShape = TransverseRightFlankShapeJustThisProcess;
                     // A radius that cannot be located falls back to an end of the parameter range.
                     // The lower radius maps to TRange.Max and the upper to TRange.Min, so the
                     // curve parameter runs opposite to radius here.
-                    double minYAllowed = finishedShape.SU.BD(radii.Min);
+                    double minYAllowed = finishedShape.MainProfile.BD(radii.Min);
                     if (double.IsNaN(minYAllowed))
-                        minYAllowed = finishedShape.SU.TRange.Max;
-                    double maxYAllowed = finishedShape.SU.BD(radii.Max);
+                        minYAllowed = finishedShape.MainProfile.TRange.Max;
+                    double maxYAllowed = finishedShape.MainProfile.BD(radii.Max);
                     if (double.IsNaN(maxYAllowed))
-                        maxYAllowed = finishedShape.SU.TRange.Min;
+                        maxYAllowed = finishedShape.MainProfile.TRange.Min;
                     DoubleRange merge = DoubleRange.CreateRangeExplicit(maxYAllowed, minYAllowed);
-                    GSM finished = finishedShape.SU.VJ(merge, false);
+                    GSM finished = finishedShape.MainProfile.VJ(merge, false);
                     // Stock at a finished-curve parameter is the angular gap to the rough profile
                     // at the same radius, turned into an arc: (angle difference) x radius x scale.
                     // For example, 0.002 rad at radius 40 with scale 1 gives 0.08.
@@ -1554,7 +1554,7 @@ namespace CALLEMEX
         protected virtual double CalculateFinishCutterTipToFilletClearance()
         {
             bool flag = false;
-            GSM fillet = TransverseRightFlankShapeJustThisProcess.TM;
+            GSM fillet = TransverseRightFlankShapeJustThisProcess.FilletProfile;
             // The nearest point is chosen from the fillet's intersections with the idealised shape
             // together with the closest approach between them. No candidate means zero clearance.
             HRN nearest = fillet.EC(VUV.UG<HRN>(VUV.XT<HRN>(fillet.PD((GSM)IdealisedRightFlankShape), new HRN[] { fillet.EC((GSM)IdealisedRightFlankShape, flag) })).ToList(), flag);
@@ -1578,7 +1578,7 @@ namespace CALLEMEX
             {
                 return Cache.LT<UZP>("TheoreticalFinishFormPoint", () =>
                 {
-                    GSM mainProfile = TransverseRightFlankShapeJustThisProcess.SU;
+                    GSM mainProfile = TransverseRightFlankShapeJustThisProcess.MainProfile;
                     if (mainProfile != null)
                     {
                         return mainProfile.JR;
@@ -1612,11 +1612,11 @@ namespace CALLEMEX
                 double t = _contactLineResult.PRQT[index].DGQT;
                 // NaN when this gear is not in the result's list, or when the critical-section
                 // parameter is not strictly inside the fillet range.
-                if (!RightFlankShapeAfterProcess.TM.TRange.ContainsStrictly(t))
+                if (!RightFlankShapeAfterProcess.FilletProfile.TRange.ContainsStrictly(t))
                 {
                     return double.NaN;
                 }
-                return RightFlankShapeAfterProcess.TM.PC(t);
+                return RightFlankShapeAfterProcess.FilletProfile.PC(t);
             }
         }
 

@@ -371,7 +371,7 @@ namespace CALLEMEX
 
         private double GetSectionBoundary([In] [CEG] ref QZP position)
         {
-            GSM u = this.gearModel.SPRT.SU;
+            GSM u = this.gearModel.SPRT.MainProfile;
             UZP jr = u.JR;
             UZP qr = u.QR;
             // The section boundary is a straight line through JR with slope qr.ROA / -qr.QOA,
@@ -519,7 +519,7 @@ namespace CALLEMEX
                         {
                             return;
                         }
-                        KKM profile = this.BT.SPRT;
+                        Proflare profile = this.BT.SPRT;
                         QZP qzp;
                         QZP position = item.FAUG;
                         double num = profile.FM(ref position, out qzp);
@@ -535,10 +535,10 @@ namespace CALLEMEX
                             // taken from the offset between the projected point and the node.
                             if (Math.Abs(num2) < 1E-08)
                             {
-                                double num4 = profile.SU.BD(JZP.WT(ref qzp));
+                                double num4 = profile.MainProfile.BD(JZP.WT(ref qzp));
                                 if (!double.IsNaN(num4))
                                 {
-                                    uzp = profile.SU.LQ(num4).LUUG();
+                                    uzp = profile.MainProfile.LQ(num4).LUUG();
                                 }
                             }
                             else

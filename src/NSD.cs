@@ -202,7 +202,7 @@ namespace CALLEMEX {
                     // using this ratio before plotting. Otherwise the raw points are used.
                     // Math.Abs keeps the ratio's sign independent of the sign of RIV.LG().
                     var alpha = XBP.FT / Math.Abs(cutter.RIV.LG());
-                    foreach (var point in cutter.PEQT.SU.BR(9)) { plotCurve.FGO(cutter.RIV.PG() ? point.PT(alpha) : point); }
+                    foreach (var point in cutter.PEQT.MainProfile.BR(9)) { plotCurve.FGO(cutter.RIV.PG() ? point.PT(alpha) : point); }
                     plotCurve.VPUG();
                     if (cutter.RIV.PG())
                     {

@@ -76,9 +76,9 @@ namespace CALLEMEX
             }
         }
 
-        private KKM CreateGearToothShape()
+        private Proflare CreateGearToothShape()
         {
-            KKM kkmres = WG ? YG.PEQT : CT.KCL;
+            Proflare kkmres = WG ? YG.PEQT : CT.KCL;
 
             if (!CT.AGY) // no tipping 
             {
@@ -90,7 +90,7 @@ namespace CALLEMEX
 
             // With tipping, ED is given a curve built at the origin with CT.WYRT in place of the
             // tooth shape's own.
-            return (KKM)((GSM)kkmres).ED(_ => tipCurve);
+            return (Proflare)((GSM)kkmres).ED(_ => tipCurve);
         }
 
         public HPN ZG(TaskProgress P, bool TT)
@@ -128,12 +128,12 @@ namespace CALLEMEX
             return TransversePlaneMesh.OG(P);
         }
 
-        protected internal KKM GD
+        protected internal Proflare GD
         {
             get { return BT.LT("GearToothShape", CreateGearToothShape); }
         }
 
-        public KKM DD
+        public Proflare DD
         {
             get
             {
@@ -383,9 +383,9 @@ namespace CALLEMEX
             return new FRU(DD, KT, CT.WYRT * Math.Cos(CT.MBO));
         }
 
-        private KKM CreateNormalGearToothShape()
+        private Proflare CreateNormalGearToothShape()
         {
-            return CreateGearToothShape().RJ(CT.MBO, CT.ZNJT);
+            return CreateGearToothShape().Remap(CT.MBO, CT.ZNJT);
         }
 
         #endregion

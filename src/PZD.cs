@@ -27,8 +27,8 @@ public sealed class PZD : NSD
 			double num = a.ZNJT * 2.0;
 			if (!DHV.GT(GT.WJET.UKQT))
 			{
-				KKM cutterSpec = GT.WJET.UKQT.BEQT;
-				GSM cutterSection = cutterSpec.SU;
+				Proflare cutterSpec = GT.WJET.UKQT.BEQT;
+				GSM cutterSection = cutterSpec.MainProfile;
 				double operationLimit = GT.ERET;
 				double cutterLimit = cutterSpec.QE;
 				double x = (double)a.ZBV * cutterSection.ER.XEY;

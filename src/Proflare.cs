@@ -13,7 +13,7 @@ namespace CALLEMEX
   /// <summary>
   /// This class represents an entire profile of tooth, notionally for a cutting tool.
   /// </summary>
-  public sealed class Proflare : ExtendingPath, IEnumerable<KeyValuePair<FlankSections, Habitus>>
+  public sealed partial class Proflare : ExtendingPath, IEnumerable<KeyValuePair<FlankSections, Habitus>>
   {
     #region Member variables & initialization
 
@@ -1294,16 +1294,21 @@ namespace CALLEMEX
       {
         if (inRange.Contains(kvPair.Value))
         {
-          var overlap = kvPair.Value.TRange.IntersectionExact(remaining);
+          // The section's span on this profile's parameter, cut on the section's own parameter.
+          var span = SpanOf(lookup[kvPair.Key]);
+          var overlap = span.IntersectionExact(remaining);
           // The lower bound is moved past each used piece, so a parameter shared by two sections
           // is assigned only once.
           overlap = overlap.IntersectionExact(remaining);
 
           if (overlap.IsValid && overlap.Spread > 0d)
           {
-            var piece = kvPair.Value.Segment(overlap, false);
+            var shift = kvPair.Value.TRange.Min - span.Min;
+            // A section wholly in the range (its start shared with the one before) is kept as it is.
+            var piece = overlap.Min <= NumberHelper.NextUp(span.Min) && overlap.Max >= span.Max ? kvPair.Value
+              : kvPair.Value.Segment(new DoubleRange(overlap.Min + shift, overlap.Max + shift), false);
             sections.Add(kvPair.Key, piece);
-            remaining.Min = NumberHelper.NextUp(piece.TRange.Max);
+            remaining.Min = NumberHelper.NextUp(overlap.Max);
           }
         }
       }

@@ -940,7 +940,7 @@ namespace CALLEMEX
                     // This finds where a line from the semi-topping start, running ten times
                     // further than the flank end, crosses the outer curve. The crossing gives the
                     // protuberance dimension.
-                    HRN intersection = KKM.PE(MOV.TM,
+                    HRN intersection = Proflare.DetermineRackPitchIntersection(MOV.FilletProfile,
                                        QTE.WA(
                                            SemiToppingStartNode(),
                                            UZP.SOIT(10,
@@ -963,7 +963,7 @@ namespace CALLEMEX
                     }
                 }
 
-                var curve = MOV.TM?.FlattenedToBasicCurves.FirstOrDefault();
+                var curve = MOV.FilletProfile?.FlattenedToBasicCurves.FirstOrDefault();
                 if(curve is IZM arc)
                 {
                     // The arc parameter used is where the tangent direction is 3π/4 + JBO/2.
@@ -1340,8 +1340,8 @@ namespace CALLEMEX
         {
             if (BNL.KAJT) {
                 // Before the outer curve exists, the actual protuberance is taken as 0.
-                if(MOV != null && MOV.TM != null) {
-                    return DLJT(MOV.TM);
+                if(MOV != null && MOV.FilletProfile != null) {
+                    return DLJT(MOV.FilletProfile);
                 }
                 else return 0;
             }

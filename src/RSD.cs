@@ -15,7 +15,7 @@ namespace CALLEMEX
 
         public void DUQT(DZU P, NSD TT, bool testOnly, RSD DT, HSD UT) => init(P, TT, testOnly, DT, UT);
 
-        protected void GUQT(Func<CSD> P, NSD TT, bool GT, RSD DT, HSD UT, Func<KKM> MT) => init(P, TT, GT, DT, UT, MT);
+        protected void GUQT(Func<CSD> P, NSD TT, bool GT, RSD DT, HSD UT, Func<Proflare> MT) => init(P, TT, GT, DT, UT, MT);
 
         public SimulationTypes NDQT { get => SimulationType; set => SimulationType = value; }
 
@@ -59,21 +59,21 @@ namespace CALLEMEX
         public UZP BMQT(double P) => FilletPointAt(P);
         public UZP ZMQT(double P) => FilletTangentAt(P);
 
-        public KKM PEQT => RightFlankShapeAfterProcess;
+        public Proflare PEQT => RightFlankShapeAfterProcess;
 
         // The points of the fillet and the main (involute) profile after the process, from the tip
         // down, P along each; with doVirtualConversion, of the shape in the normal section.
         public IEnumerable<UZP> FEQT(int P, bool doVirtualConversion)
         {
-            KKM shape = doVirtualConversion ? RightFlankShapeAfterProcessNormalSection : PEQT;
-            foreach (GSM section in new[] { shape.SU, shape.TM })
+            Proflare shape = doVirtualConversion ? RightFlankShapeAfterProcessNormalSection : PEQT;
+            foreach (GSM section in new[] { shape.MainProfile, shape.FilletProfile })
             {
                 if (section == null) continue;
                 foreach (UZP point in section.IR(P, 6)) yield return point;
             }
         }
-        public KKM BEQT => TransverseRightFlankShapeJustThisProcess;
-        public KKM ZEQT => IdealisedRightFlankShape;
+        public Proflare BEQT => TransverseRightFlankShapeJustThisProcess;
+        public Proflare ZEQT => IdealisedRightFlankShape;
 
         public JRM REQT => ToothShape;
         public JRM CEQT => NormalGearShape;

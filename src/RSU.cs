@@ -366,7 +366,7 @@ namespace CALLEMEX
 
         public HAL OCL => ( (CALLEMEXObjectBase)PPFT ).Status;
 
-        public KKM KCL => PPFT.LMXT;
+        public Proflare KCL => PPFT.LMXT;
         #endregion
 
         public void IOO()

@@ -34,8 +34,8 @@ namespace CALLEMEX
 
       #endregion
 
-      protected abstract KKM VT { get; }
-      protected abstract KKM LT { get; }
+      protected abstract Proflare VT { get; }
+      protected abstract Proflare LT { get; }
 
       #region Constructors
 
@@ -118,7 +118,7 @@ namespace CALLEMEX
       private List<GSM> SecondFlankCurves()
       {
          List<GSM> curves = new List<GSM>();
-         KKM cutter = this.LT;
+         Proflare cutter = this.LT;
          int count = cutter.HX.Count<GSM>();
          // Pitch radius is tip radius less one addendum, e.g. tip diameter 60 and addendum 3 give
          // 27.
@@ -152,7 +152,7 @@ namespace CALLEMEX
       private List<GSM> FirstFlankCurves()
       {
          List<GSM> curves = new List<GSM>();
-         KKM cutter = this.VT;
+         Proflare cutter = this.VT;
          int count = cutter.HX.Count<GSM>();
          double pitchRadius = (this.rack.HWO - this.rack.SDL * 2.0) / 2.0;
          WTE shift;
@@ -276,7 +276,7 @@ namespace CALLEMEX
       private List<GSM> ReferenceCurves( bool first )
       {
          List<GSM> curves = new List<GSM>();
-         GSM line = first ? this.VT.TM : this.LT.TM;
+         GSM line = first ? this.VT.FilletProfile : this.LT.FilletProfile;
          double pitchRadius = (this.rack.HWO - this.rack.SDL * 2.0) / 2.0;
          WTE firstShift, secondShift;
          QZP offset = new QZP( -this.rack.UBO * Constants.Pi / 2.0, pitchRadius, 0.0 );

@@ -190,16 +190,16 @@ namespace CALLEMEX
         /// <returns>A copy of this grinder holding the nominal cutter design.</returns>
         public SYD ONJT(FZD P, double TT, double GT)
         {
-            KKM TXT = new KKM(CGM.LG(P));
+            Proflare TXT = new Proflare(CGM.LG(P));
             double rightRadius = XBP.FT / 2;
-            double leftRadius = rightRadius - TXT.OU;
+            double leftRadius = rightRadius - TXT.RackHeight;
             double modVal = CGM.NT(P, OverridableBase<double>.TGUG(P.AEJT.WTXT.ROXT));
 
             // Under CGM.PG the offset is measured from the other side: OU minus the computed
             // value.
             if (CGM.PG(P))
             {
-                modVal = TXT.OU - modVal;
+                modVal = TXT.RackHeight - modVal;
             }
 
             YHE rightCuttingEdge = new YHE(CGM.DT((EYM)P) / 2, rightRadius - modVal);
@@ -254,27 +254,27 @@ namespace CALLEMEX
 
                     // The chamfer angle is three times OU, in radians for Math.Tan. With OU = 0.2,
                     // X = 1 and OXV = 0.1, the intercept is 1.1 × tan 0.6 ≈ 0.75.
-                    double bottomChamferPressureAngle = TXT.OU * 3;
+                    double bottomChamferPressureAngle = TXT.RackHeight * 3;
                     double leftIntercept = (X + OXV - leftBottom) * Math.Tan(bottomChamferPressureAngle);
 
-                    TXT.BU = QTE.MN(new UZP(leftIntercept, leftBottom), ((GSM)rightIntercept).ER);
-                    TXT.ZU = rightIntercept;
+                    TXT.TipCircle = QTE.MN(new UZP(leftIntercept, leftBottom), ((GSM)rightIntercept).ER);
+                    TXT.ChamferProfile = rightIntercept;
                 }
             }
 
-            TXT.SU = (CGM.PG(P)) ? newRightCuttingEdgeGeom : newRightCuttingEdgeGeom.KK();
+            TXT.MainProfile = (CGM.PG(P)) ? newRightCuttingEdgeGeom : newRightCuttingEdgeGeom.KK();
 
             // A straight segment is added only when CGM.PG does not hold and DT / 2 lies beyond
             // the index point.
             if (!CGM.PG(P) && CGM.DT((EYM)P) / 2 > indexPoint)
             {
-                TXT.HM = QTE.MN(rightCuttingEdge.VQ(CGM.DT((EYM)P) / 2), rightCuttingEdge.VQ(indexPoint));
+                TXT.TransitionLine = QTE.MN(rightCuttingEdge.VQ(CGM.DT((EYM)P) / 2), rightCuttingEdge.VQ(indexPoint));
             }
 
             //Take over what the gear set needs.
             GSM leftF = !GSM.XC(left, null) ? (GSM)new HHE(theIntersection, left) : theIntersection;
-            TXT.TM = (CGM.PG(P)) ? leftF.KK() : leftF;
-            TXT.UM = CGM.PG(P);
+            TXT.FilletProfile = (CGM.PG(P)) ? leftF.KK() : leftF;
+            TXT.IsInternal = CGM.PG(P);
             // The results go onto a new SYD built from this one.
             var PNJT = new SYD(this);
             PNJT.JBO = CGM.QU(P, rightCuttingEdge.CI(GT));

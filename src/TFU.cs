@@ -249,10 +249,10 @@ namespace CALLEMEX
 			{
 				double startRoll = EHKT.LQ(EHKT.TRange.Min).PXET;
 				GSM flank = XTE.PN(EHKT.ER, startRoll, startRoll + EHKT.ER.PXET - XBP.FT / 2.0);
-				KKM toothForm = new KKM((double)this.SYO)
+				Proflare toothForm = new Proflare((double)this.SYO)
 				{
-					SU = EHKT,
-					TM = flank
+					MainProfile = EHKT,
+					FilletProfile = flank
 				};
 				KRM model = new KRM(toothForm, 15, 5, 5, 1);
 				model.UG = this;

@@ -293,14 +293,14 @@ namespace CALLEMEX
         private List<Double> CalculateRollDistances(Int32 P)
         {
             List<Double> rollDistances = new List<Double>();
-            KKM rootGeometry = CentralTooth.GD;
+            Proflare rootGeometry = CentralTooth.GD;
             // An empty list is cached and returned when the central tooth has no root geometry.
             // LZV and CalculateContactLineLength then run with no roll distances.
             if (GSM.XC(rootGeometry, null))
             {
                 return rollDistances;
             }
-            GSM profile = rootGeometry.SU;
+            GSM profile = rootGeometry.MainProfile;
             UZP PointAtParameter(Double parameter) { return profile.VQ(profile.BD(parameter)); }
             // The profile's start point sets the lower end of the gridded range.
             UZP startPoint = profile.ER;
@@ -354,7 +354,7 @@ namespace CALLEMEX
             }
         }
 
-        public KKM SPRT
+        public Proflare SPRT
         {
             get
             {

@@ -1674,11 +1674,11 @@ namespace CALLEMEX
             }
         }
 
-        public KKM LMXT
+        public Proflare LMXT
         {
             get
             {
-                return Cache.LT<KKM>("RightFlankShape", CalculateRightFlankShape);
+                return Cache.LT<Proflare>("RightFlankShape", CalculateRightFlankShape);
             }
         }
 
@@ -1790,14 +1790,14 @@ namespace CALLEMEX
             return formDiameter;
         }
 
-        private KKM CalculateRightFlankShape()
+        private Proflare CalculateRightFlankShape()
         {
             DZU gear = RIV;
             if (gear.Status.EHGT)
             {
                 return null;
             }
-            KKM shape = new KKM(gear.SYO);
+            Proflare shape = new Proflare(gear.SYO);
             double tipRadius = Math.Abs(NUQT / 2);
             UZP tipPoint = new UZP(0, tipRadius);
             if (gear.AGY)
@@ -1812,43 +1812,43 @@ namespace CALLEMEX
                 {
                     tipArc = tipArc.DXY();
                 }
-                shape.BU = new IZM(UZP.KOA, tipRadius, tipArc);
+                shape.TipCircle = new IZM(UZP.KOA, tipRadius, tipArc);
             }
-            shape.ZU = OUXT ? QTE.MN(involuteTip, OMXT) : null;
-            shape.SU = QMXT;
+            shape.ChamferProfile = OUXT ? QTE.MN(involuteTip, OMXT) : null;
+            shape.MainProfile = QMXT;
             GSM fillet = TransverseGearFillet.IT;
             // A connecting line is added only when the fillet does not end exactly at the flank,
             // or for the AUM case shown.
             if (!TransverseGearFillet.PT || this is AUM && ((AUM)this).SYO == 10000)
             {
                 UZP filletEnd = gear.AGY ? fillet.JR : fillet.ER;
-                if (!HZP.XT(shape.SU.JR, filletEnd))
+                if (!HZP.XT(shape.MainProfile.JR, filletEnd))
                 {
-                    shape.HM = QTE.MN(shape.SU.JR, filletEnd);
+                    shape.TransitionLine = QTE.MN(shape.MainProfile.JR, filletEnd);
                 }
             }
-            shape.TM = fillet;
-            double rootRadius = shape.TM.JR.XEY;
+            shape.FilletProfile = fillet;
+            double rootRadius = shape.FilletProfile.JR.XEY;
             UZP rootPoint = new UZP(0, rootRadius);
             if (!gear.AGY)
             {
                 rootPoint = HZP.PT(rootPoint, -0.5 * CGM.BD(gear));
             }
-            if (!HZP.XT(rootPoint, shape.TM.JR))
+            if (!HZP.XT(rootPoint, shape.FilletProfile.JR))
             {
-                JNP rootArc = new JNP(shape.TM.JR.PXET, rootPoint.PXET, RIV.AGY);
+                JNP rootArc = new JNP(shape.FilletProfile.JR.PXET, rootPoint.PXET, RIV.AGY);
                 if (RIV.AGY)
                 {
                     rootArc = rootArc.DXY();
                 }
-                shape.GM = new IZM(UZP.KOA, rootRadius, rootArc);
+                shape.RootCircle = new IZM(UZP.KOA, rootRadius, rootArc);
             }
-            shape.UM = gear.AGY;
+            shape.IsInternal = gear.AGY;
             if (!(TransverseGearFillet is QRM))
             {
                 // Any fillet other than QRM must end on the root circle, within a tolerance of
                 // 1e-7.
-                Trace.Assert(XBP.WG(shape.TM.JR.XEY, Math.Abs(OUQT) / 2, 1e-07), "Wrong root diameter!");
+                Trace.Assert(XBP.WG(shape.FilletProfile.JR.XEY, Math.Abs(OUQT) / 2, 1e-07), "Wrong root diameter!");
             }
             return shape;
         }

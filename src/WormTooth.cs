@@ -50,9 +50,9 @@ namespace CALLEMEX
       /// Non-nominal flanks use a copy of the worm with the flank's allowance added to thickness,
       /// leaving the given worm unchanged.
       /// </summary>
-      private KKM FlankCutter(bool first)
+      private Proflare FlankCutter(bool first)
       {
-         KKM cutter = new KKM();
+         Proflare cutter = new Proflare();
          if (base.JT)
          {
             cutter = this.Worm.FPV.MOV;
@@ -65,14 +65,14 @@ namespace CALLEMEX
          }
          return cutter;
       }
-      protected override KKM VT
+      protected override Proflare VT
       {
          get
          {
             return FlankCutter( true );
          }
       }
-      protected override KKM LT
+      protected override Proflare LT
       {
          get
          {
