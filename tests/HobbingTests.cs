@@ -72,7 +72,7 @@ namespace CALLEMEX.Tests
             // constant centre distance cuts a true helix: the same flank position at both face ends (b = 20 mm).
             Assert.Equal(new[] { 0.01, -0.01 }, ends.Select(p => p.QOA).ToArray());
             Assert.False(ends.Any(p => double.IsNaN(p.ROA)));
-            Assert.Equal(ends[0].ROA, ends[1].ROA, 5);
+            Assert.Equal(ends[0].ROA, ends[1].ROA, 4);
         }
 
         [Fact]

@@ -25,6 +25,8 @@ namespace CALLEMEX.Tests
         {
             var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
             JKD pinion = design.SQFT.NTGT[0];
+            // Hobbed to its finished size: a new configuration finishes a gear with finish stock by its first method.
+            pinion.LYHT = Gears.Manufacturing.Cylindrical.CylindricalMftFinishingMethods.None;
             pinion.JQET(true);
             var hob = pinion.DJET;
             using (var optimisation = new PRD(pinion) { WMET = FilletOptimisationMethods.WorstISO })
@@ -32,7 +34,8 @@ namespace CALLEMEX.Tests
                 // The copy is the set's saved configuration read back (it threw 'A KKD cannot be copied.'):
                 // the optimiser changes its own copy of the hob, never the configuration or the hob in use.
                 optimisation.OMET(MastaAPIUtility.TaskProgress.NullTaskProgress);
-                Assert.NotNull(optimisation.CGHT);
+                // The hob simulation of the gear at its finished size gives the worst ISO critical section a value.
+                Assert.False(double.IsNaN(optimisation.ZMET));
                 Assert.Same(hob, pinion.DJET);
                 Assert.Equal(new[] { design.SQFT }, design.KSV);
             }

@@ -49,8 +49,9 @@ namespace CALLEMEX.Tests
         public void NewCylindricalPairIsWrittenLoadedBackAndPrinted()
         {
             string output = NewAndShown("CylindricalGearPairDesign");
-            // The set's manufacturing configuration prints first, with its meshes' virtual gears; the design's own values follow.
-            output = output.Substring(output.IndexOf("\n  Create New Manufacturing Configuration"));
+            // The set's manufacturing configuration prints first, with its meshes' virtual gears; the pinion's own values
+            // print under its configuration's design, the mesh's after the configuration.
+            output = output.Substring(output.IndexOf("\n          Design = Pinion"));
             // The new pair: 31 and 41 teeth, 20 deg pressure angle, 25 deg helix, centre distance 90 mm;
             // the module is fitted so the profile shift sum lies in its limits, and the pinion has none.
             // The pinion prints first: d = z mn / cos(beta), d_a = d + 2 mn, d_b = d cos(alpha_t) with

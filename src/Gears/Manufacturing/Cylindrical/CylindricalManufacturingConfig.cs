@@ -8,6 +8,7 @@ using System.Xml;
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
 using CALLEMEX.Gears.GearDesigns.Cylindrical.ThicknessStockAndBacklash;
+using CALLEMEX.Gears.Manufacturing.Cylindrical;
 using CALLEMEX.Gears.Rating.Cylindrical;
 using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
@@ -17,88 +18,113 @@ using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Translation;
 using CALLEMEX.UtilityGUI.Databases;
 
-namespace CALLEMEX.Gears.Manufacturing.Cylindrical
+namespace CALLEMEX
 {
     [Description("Cylindrical Gear Manufacturing Config")]
-    public sealed class CylindricalManufacturingConfig : CylindricalGearManufacturingConfig, IDatabaseItemUser, ICallBackHandler, IUndoablePropertyProvider
+    public sealed class JKD : TKG, IDatabaseItemDependant, ZSO, RNV
     {
         #region Variables
 
-        private PreGrindingFlankOptimisation phULeftFlankOptimisation;
-        private PreGrindingFlankOptimisation phURightFlankOptimisation;
-        private CylindricalGearCutter phURoughCutter;
-        private CylindricalGearCutter phUFinishCutter;
-        private ShapingProcessSimulations phURoughShapingProcessSimulation;
-        private ShapingProcessSimulations phUFinishShapingProcessSimulation;
-        private FormWheelGrindingProcessSimulations phUFormWheelGrindingProcessSimulation;
+        private IYD phURoughCutter;
+        private IYD phUFinishCutter;
+        private HCD phURoughShapingProcessSimulation;
+        private HCD phUFinishShapingProcessSimulation;
+        private LKD phUFormWheelGrindingProcessSimulation;
 
-        [SerialisedField("RoughingMethod")]
+        [BJV("RoughingMethod")]
         private CylindricalMftRoughingMethods phURoughingMethod;
-        [SerialisedField("FinishingMethod")]
+        [BJV("FinishingMethod")]
         private CylindricalMftFinishingMethods phUFinishingMethod;
-        private CutterSimulation phURoughCutterSimulation;
-        private CutterSimulation phUFinishCutterSimulation;
+        private NSD phURoughCutterSimulation;
+        private NSD phUFinishCutterSimulation;
 
-        [SerialisedField("RoughGearNormalPressureAngle")]
+        [BJV("RoughGearNormalPressureAngle")]
         private double phUDesignedPressureAngle = -1;
 
-        private OverridableFinishStock _finishStockSpecification;
-        [SerialisedField("MinimumFinishCutterGearRootClearanceFactor")]
+        private PZU _finishStockSpecification;
+        [BJV("MinimumFinishCutterGearRootClearanceFactor")]
         private double phUMinimumFinishCutterGearRootClearanceFactor = 0.25;
 
-        private CylindricalGearManufacturingBlank phUGearBlank;
+        private MQD phUGearBlank;
 
-        private SharpeningProcessControlsSettings _roughProcessControlsSettings;
+        private SBD _roughProcessControlsSettings;
 
-        private SharpeningProcessControlsSettings _finishProcessControlsSettings;
+        private SBD _finishProcessControlsSettings;
 
-        private CylindricalGearShaverCalculations _shaverCalculations;
-        private CylindricalManufacturingAnalysis _manufacturingAnalysis;
-        private CylindricalManufacturingReport _manufacturingReport;
+        private ShavingDynamicsConfiguration _shaverCalculations;
 
-        [SerialisedField("NumberOfPointsForReportingMainProfileFinishStock")]
+        [BJV("NumberOfPointsForReportingMainProfileFinishStock")]
         private Overridable<int> phUNumberOfPointsForReportingMainProfileFinishStock = new Overridable<int> { Overridden = false };
 
-        private FiniteCylindricalGearSpecification _roughGearSpecification;
-        private RoughToothThicknessReporting _roughToothThicknessRequirements;
+        private FZD _roughGearSpecification;
+        private FHM _roughToothThicknessRequirements;
         #endregion
 
         #region Constructors
-        public CylindricalManufacturingConfig(CylindricalGearDesign design, CylindricalSetManufacturingConfig setConfig)
+        public JKD(DZU design, KKD setConfig)
             : base(design, setConfig)
         {
             // The initial finishing method is None when the design's mean finish stock equals
             // zero, and otherwise the first method available for the design.
-            bool hasFinishStock = !MathFunctions.AreEqual(0d, OverridableBase<double>.GetValue(Design.FinishStockSpecification.Tolerance.MeanAverage));
-            phURoughingMethod = CylindricalManufacturingMethods.AvailableRoughingMethods(Design).First();
+            bool hasFinishStock = !MathFunctions.AreEqual(0d, OverridableBase<double>.GetValue(Design.LJET.WTXT.MeanAverage));
+            phURoughingMethod = AvailableRoughingMethods(Design).First();
             phUFinishingMethod = hasFinishStock
-                ? CylindricalManufacturingMethods.AvailableFinishingMethods(Design).First()
+                ? AvailableFinishingMethods(Design).First()
                 : CylindricalMftFinishingMethods.None;
 
             // Must run before the cutters are set, because the FinishingMethod getter and the
             // finish cutter depend on the finish stock specification.
             initialiseFinishStockSpecification();
-            SetRoughCutter(RoughCutterDatabase.DefaultItem);
+            SetRoughCutter(RoughCutterDatabase.HAV);
             if (phUFinishingMethod != CylindricalMftFinishingMethods.None)
-                SetFinishCutter(FinishCutterDatabase.DefaultItem);
+                SetFinishCutter(FinishCutterDatabase.HAV);
 
-            GearBlank = new CylindricalGearManufacturingBlank(this);
+            JRET = new MQD(this);
             // Seeds the pressure angle used for the rough gear specification from the design; it
             // is then kept in step through onRoughGearSpecificationChanged.
-            phUDesignedPressureAngle = design.NormalPressureAngle;
+            phUDesignedPressureAngle = design.JBO;
 
-            RoughProcessControlsSettings = new SharpeningProcessControlsSettings(CylindricalManufacturingSettings.Instance.RoughProcessControlsSettings);
-            FinishProcessControlsSettings = new SharpeningProcessControlsSettings(CylindricalManufacturingSettings.Instance.FinishProcessControlsSettings);
+            // The program's manufacturing settings (LDM) hold no process controls, so a new
+            // configuration starts from the default controls.
+            CRET = new SBD();
+            FRET = new SBD();
 
             initProcessSimulations();
-            initOptimisationRequirements();
         }
 
-        public CylindricalManufacturingConfig(XmlElement element, CylindricalGearDesign design, CylindricalSetManufacturingConfig setConfig)
+        public JKD(XmlElement element, DZU design, KKD setConfig)
             : base(design, setConfig)
         {
-            ReadFromXmlElement(element);
+            WHV(element);
         }
+
+        public DZU BNL => Design;
+
+        // The conventional and plunge shaving dynamics of the gear, as the shaving views name them.
+        public ShavingDynamicsConfiguration AdditionalData => IAV;
+
+        public DBD ShaverDatabase => DBD.Instance;
+
+        public CylindricalMftFinishingMethods FinishingMethod => LYHT;
+
+        public GBD Shaver => PJET;
+
+        public JQM IKL => (JQM)QTGT.MFW.IKL.PCW(BNL, -1);
+
+        // The worm grinding and hobbing process simulations, beside the shaping and form wheel ones.
+        public WXD DRET => Cache.LT("WormGrindingProcessSimulation", () => new WXD(this));
+
+        public ZPD ZRET => Cache.LT("HobbingProcessSimulation", () => new ZPD(this));
+
+        // The roughing and finishing methods a gear can be cut by: a hob or a threaded wheel (and the
+        // shavers, which mesh as an external pair) cannot generate an internal gear. Their licences
+        // are checked where a method is used (IsRoughingMethodLicensed, the process simulations).
+        private static IEnumerable<CylindricalMftRoughingMethods> AvailableRoughingMethods(EYM gear) =>
+            JMV.LT<CylindricalMftRoughingMethods>().Where(m => gear.QBO != Geometry.TwoD.InternalExternalType.Internal || m != CylindricalMftRoughingMethods.Hobbing);
+
+        private static IEnumerable<CylindricalMftFinishingMethods> AvailableFinishingMethods(EYM gear) =>
+            JMV.LT<CylindricalMftFinishingMethods>().Where(m => gear.QBO != Geometry.TwoD.InternalExternalType.Internal
+                || m == CylindricalMftFinishingMethods.Shaping || m == CylindricalMftFinishingMethods.FormWheelGrinding || m == CylindricalMftFinishingMethods.None);
 
         #endregion
 
@@ -124,89 +150,36 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
 
         #region Private Methods
 
-        private void initOptimisationRequirements()
-        {
-            LeftFlankOptimisation = new PreGrindingFlankOptimisation(CylindricalFlanks.Left, this);
-            RightFlankOptimisation = new PreGrindingFlankOptimisation(CylindricalFlanks.Right, this);
-
-            if (!Design.HasCustomThicknessSpecification)
-            {
-                LeftFlankOptimisation.Reset();
-                RightFlankOptimisation.Reset();
-            }
-        }
-
-        public CylindricalGearBasicRack BasicRack
-        {
-            get { return Design.BasicRack; }
-        }
-
         private void initProcessSimulations()
         {
-            phURoughShapingProcessSimulation = new ShapingProcessSimulations(this);
-            phUFinishShapingProcessSimulation = new ShapingProcessSimulations(this);
-            phUFormWheelGrindingProcessSimulation = new FormWheelGrindingProcessSimulations(this);
+            phURoughShapingProcessSimulation = new HCD(this);
+            phUFinishShapingProcessSimulation = new HCD(this);
+            phUFormWheelGrindingProcessSimulation = new LKD(this);
         }
 
-        public override void ReadFromXmlElement(XmlElement element)
+        public override void WHV(XmlElement element)
         {
             // Serialised fields, including the roughing and finishing methods, are read by the
             // base call, so the code below can rely on them.
-            base.ReadFromXmlElement(element);
+            base.WHV(element);
 
-            CylindricalGearDesign design = (CylindricalGearDesign)GearDesign;
-            XmlReadContext context = XmlStream.GetReadContext(element.OwnerDocument);
-            GearBlank = new CylindricalGearManufacturingBlank(this, element["CylindricalBlank"]);
+            DZU design = (DZU)MFW;
+            QTV context = element.OwnerDocument.HG();
+            JRET = new MQD(this, HRV.LT(element, "CylindricalBlank", out XmlElement blankElement) ? blankElement : null);
 
-            // The FinishStock attribute only appears in files written in the older layout, so it
-            // also marks when old default cutter names need remapping.
-            bool hasFinishStock = element.HasAttribute("FinishStock");
+            KQG uadp = Design.QTGT.ZQFT;
 
-            UnitAndDecimalPlaceSettings uadp = new UnitAndDecimalPlaceSettings();
-
-            OverridableFinishStock finishStock;
+            PZU finishStock;
             XmlElement roughThicknessElement = element["RoughToothThickness"];
             // Current layout: the rough thickness is read first, because the finish stock reader
             // binds to it.
             if (roughThicknessElement != null)
             {
-                roughToothThicknessRequirements = RoughToothThicknessReporting.Read(roughThicknessElement, design, uadp, CurrentCustomToothThicknessSpecification);
+                roughToothThicknessRequirements = FHM.CQXT(roughThicknessElement, design, uadp, design.HYTT);
 
-                finishStock = OverridableFinishStock.Read(element["FinishStockSpecification"], FinishedGearSpecification, _roughToothThicknessRequirements, FinishedGearSpecification.ThicknessSpecification, uadp);
+                finishStock = PZU.UHB(element["FinishStockSpecification"], TRET, _roughToothThicknessRequirements, TRET.AEJT, uadp);
 
-                finishStock.RoughToothThickness.ReSolve();
-
-                // Files from before the finish stock type existed take it from the finishing
-                // method: None for no finishing, Toleranced otherwise.
-                if (VersionHelper.IsOlderThan(context.FileVersion, FileVersions.FinishStockTypeIntroduced))
-                    finishStock.FinishStockType = phUFinishingMethod == CylindricalMftFinishingMethods.None ? FinishStockType.None : FinishStockType.Toleranced;
-
-                finishStockSpecification = finishStock;
-            }
-            else if (VersionHelper.IsOlderThan(context.FileVersion, FileVersions.RoughToothThicknessIntroduced))
-            {
-                double finishStockValue = OverridableBase<double>.GetValue(design.FinishStockSpecification.Tolerance.MeanAverage);
-                if (hasFinishStock)
-                    finishStockValue = XmlStream.ReadAttribute<double>(element, "FinishStock");
-                else if (element.HasAttribute("NormalFinishStock"))
-                    finishStockValue = XmlStream.ReadAttribute<double>(element, "NormalFinishStock");
-
-                // The old upper limit is treated as symmetric, so the width is twice it; for
-                // example an upper limit of 0.02 gives a tolerance width of 0.04.
-                double toleranceWidth = XmlStream.ReadAttribute<double>(element, "ThicknessToleranceUpperLimit") * 2d;
-
-                roughToothThicknessRequirements = RoughToothThicknessReporting.CreateDefault(design, uadp, CurrentCustomToothThicknessSpecification);
-                finishStock = OverridableFinishStock.CreateDefault(FinishedGearSpecification, _roughToothThicknessRequirements, FinishedGearSpecification.ThicknessSpecification, uadp, true);
-
-                if (phUFinishingMethod == CylindricalMftFinishingMethods.None)
-                    finishStock.FinishStockType = FinishStockType.None;
-                else
-                {
-                    // The converted values are stored as overridden so they are kept instead of
-                    // being recalculated.
-                    roughToothThicknessRequirements.Tolerance.ToleranceWidth = new Overridable<double>(toleranceWidth, true, null, null);
-                    finishStock.Tolerance.MeanAverage = new Overridable<double>(finishStockValue, true, null, null);
-                }
+                finishStock.VTXT.ReSolve();
 
                 finishStockSpecification = finishStock;
             }
@@ -217,7 +190,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
                 initialiseFinishStockSpecification();
             }
 
-            string roughTool = XmlStream.ReadAttribute<string>(element, "RoughCutterName");
+            string roughTool = element.GetAttribute("RoughCutterName");
 
             // An empty name keeps whatever the RoughCutter getter falls back to, which is the
             // default item of the roughing database.
@@ -225,27 +198,21 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
             {
                 // The database is chosen from the roughing method read earlier, so the cutter name
                 // is looked up among cutters of the right type.
-                CylindricalCutterDatabase roughCutterDatabase = CylindricalCutterDatabases.ForRoughing(RoughingMethod);
+                JRD roughCutterDatabase = ERD.TT(PEET);
 
-                if (hasFinishStock)
-                    mapDefaultCutterKey(roughCutterDatabase, context);
-
-                SetRoughCutter(roughCutterDatabase.Find(context, roughTool));
+                SetRoughCutter(roughCutterDatabase.SXV(context, roughTool));
             }
 
-            string finishTool = XmlStream.ReadAttribute<string>(element, "FinishCutterName");
+            string finishTool = element.GetAttribute("FinishCutterName");
 
             // The finish cutter is only looked up when the effective finishing method is not None;
             // with None, FinishCutterDatabase would throw.
             if (finishTool.Length > 0
-                && FinishingMethod != CylindricalMftFinishingMethods.None)
+                && LYHT != CylindricalMftFinishingMethods.None)
             {
-                CylindricalCutterDatabase finishCutterDatabase = CylindricalCutterDatabases.ForFinishing(FinishingMethod);
+                JRD finishCutterDatabase = ERD.GT(LYHT);
 
-                if (hasFinishStock)
-                    mapDefaultCutterKey(finishCutterDatabase, context);
-
-                SetFinishCutter(finishCutterDatabase.Find(context, finishTool));
+                SetFinishCutter(finishCutterDatabase.SXV(context, finishTool));
             }
 
             // Files without simulation elements get fresh simulations, so ProcessSimulations and
@@ -254,73 +221,50 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
                 initProcessSimulations();
             else
             {
-                phURoughShapingProcessSimulation = new ShapingProcessSimulations(this, element["RoughShapingProcessSimulation"]);
-                phUFinishShapingProcessSimulation = new ShapingProcessSimulations(this, element["FinishShapingProcessSimulation"]);
-                phUFormWheelGrindingProcessSimulation = new FormWheelGrindingProcessSimulations(this, element["FormWheelGrindingProcessSimulation"]);
-            }
-
-            if (element["LeftFlankPreGrindingOptimisation"] == null)
-                initOptimisationRequirements();
-            else
-            {
-                LeftFlankOptimisation = new PreGrindingFlankOptimisation(CylindricalFlanks.Left, this, element["LeftFlankPreGrindingOptimisation"]);
-                RightFlankOptimisation = new PreGrindingFlankOptimisation(CylindricalFlanks.Right, this, element["RightFlankPreGrindingOptimisation"]);
+                phURoughShapingProcessSimulation = new HCD(this, element["RoughShapingProcessSimulation"]);
+                phUFinishShapingProcessSimulation = new HCD(this, element["FinishShapingProcessSimulation"]);
+                phUFormWheelGrindingProcessSimulation = new LKD(this, element["FormWheelGrindingProcessSimulation"]);
             }
 
             // Files without process control settings get empty settings rather than copies of the
             // global ones used for a new config.
             if (element["RoughProcessControlsSettings"] == null)
             {
-                RoughProcessControlsSettings = new SharpeningProcessControlsSettings();
-                FinishProcessControlsSettings = new SharpeningProcessControlsSettings();
+                CRET = new SBD();
+                FRET = new SBD();
             }
-        }
-
-        /// <summary>
-        /// Maps the generic "Default Cutter" key to the database's own default item name, but only
-        /// while nothing else has mapped that key.
-        /// </summary>
-        private static void mapDefaultCutterKey(CylindricalCutterDatabase database, XmlReadContext context)
-        {
-            CutterDatabaseKey defaultCutterKey = new CutterDatabaseKey("Default Cutter");
-            CutterDatabaseKey replacementKey = new CutterDatabaseKey(database.DefaultItemName);
-            if (CutterDatabaseKey.AreEqual(context.GetKeyMapping<CutterDatabaseKey>(database, defaultCutterKey), defaultCutterKey))
-                context.SetKeyMapping(database, defaultCutterKey, replacementKey);
         }
 
         /// <summary>
         /// Writes the cutter names and child objects; the serialised fields are written by the base
         /// call.
         /// </summary>
-        protected override void writeToXmlElement(XmlElement element)
+        protected override void YGO(XmlElement element)
         {
-            base.writeToXmlElement(element);
+            base.YGO(element);
 
-            XmlStream.Write(element, "RoughCutterName", RoughCutter.Name);
+            HRV.NT(element, "RoughCutterName", DJET.Name);
 
             // No finish cutter name is written when finishing is None, since FinishCutter is then
             // null.
-            if (FinishingMethod != CylindricalMftFinishingMethods.None)
+            if (LYHT != CylindricalMftFinishingMethods.None)
             {
-                XmlStream.Write(element, "FinishCutterName", FinishCutter.Name);
+                HRV.NT(element, "FinishCutterName", QJET.Name);
             }
 
-            GearBlank.Write(element, "CylindricalBlank");
+            JRET.ZHV(element, "CylindricalBlank");
 
-            RoughToothThicknessReporting roughThickness = roughToothThicknessRequirements;
+            FHM roughThickness = roughToothThicknessRequirements;
             if (roughThickness != null)
-                XmlSerialisation.Write(roughThickness, element, "RoughToothThickness", null, false, false);
+                KUL.MT(roughThickness, element, "RoughToothThickness", null, false, false);
 
-            OverridableFinishStock finishStock = finishStockSpecification;
+            PZU finishStock = finishStockSpecification;
             if (finishStock != null)
-                XmlSerialisation.Write(finishStock, element, "FinishStockSpecification", null, false, false);
+                KUL.MT(finishStock, element, "FinishStockSpecification", null, false, false);
 
-            phURoughShapingProcessSimulation.Write(element, "RoughShapingProcessSimulation");
-            phUFinishShapingProcessSimulation.Write(element, "FinishShapingProcessSimulation");
-            phUFormWheelGrindingProcessSimulation.Write(element, "FormWheelGrindingProcessSimulation");
-
-            LeftFlankOptimisation.Write(element, "LeftFlankPreGrindingOptimisation");
-            RightFlankOptimisation.Write(element, "RightFlankPreGrindingOptimisation");
+            phURoughShapingProcessSimulation.ZHV(element, "RoughShapingProcessSimulation");
+            phUFinishShapingProcessSimulation.ZHV(element, "FinishShapingProcessSimulation");
+            phUFormWheelGrindingProcessSimulation.ZHV(element, "FormWheelGrindingProcessSimulation");
         }
 
         #endregion
@@ -331,19 +275,21 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
         /// Hides the base property with the cylindrical set config type; the cast assumes the base
         /// holds that type.
         /// </summary>
-        public new CylindricalSetManufacturingConfig SetConfig
+        public new KKD SetConfig
         {
-            get { return (CylindricalSetManufacturingConfig)base.SetConfig; }
+            get { return (KKD)base.QTGT; }
         }
+
+        public new KKD QTGT => SetConfig;
 
         [ReportableProperty("Roughing Method")]
         public EnumWithSelectedValue<CylindricalMftRoughingMethods> RoughingMethodSelection
         {
-            get { return new EnumWithSelectedValue<CylindricalMftRoughingMethods>(RoughingMethod, availableRoughingMethods); }
-            set { RoughingMethod = value.SelectedItem; }
+            get { return new EnumWithSelectedValue<CylindricalMftRoughingMethods>(PEET, availableRoughingMethods); }
+            set { PEET = value.SelectedItem; }
         }
 
-        public CylindricalMftRoughingMethods RoughingMethod
+        public CylindricalMftRoughingMethods PEET
         {
             get { return phURoughingMethod; }
             set
@@ -351,26 +297,24 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
                 if (phURoughingMethod == value)
                     return;
                 phURoughingMethod = value;
-                Invalidate();
+                LTV();
             }
         }
 
         [ReportableProperty("Finishing Method")]
-        [PropertyWithSideEffects]
-        [SideEffectNote("The selection could effect FinishStockSpecification.FinishStockType which is also a PropertyWithSideEffects.")]
         public EnumWithSelectedValue<CylindricalMftFinishingMethods> FinishingMethodSelection
         {
-            get { return new EnumWithSelectedValue<CylindricalMftFinishingMethods>(FinishingMethod, availableFinishingMethods); }
-            set { FinishingMethod = value.SelectedItem; }
+            get { return new EnumWithSelectedValue<CylindricalMftFinishingMethods>(LYHT, availableFinishingMethods); }
+            set { LYHT = value.SelectedItem; }
         }
 
-        public CylindricalMftFinishingMethods FinishingMethod
+        public CylindricalMftFinishingMethods LYHT
         {
             get
             {
                 // A finish stock type of None overrides the stored method, so the effective method
                 // can be None even when phUFinishingMethod is not.
-                if (FinishStockSpecification.FinishStockType == FinishStockType.None)
+                if (LJET.RGXT == FinishStockType.None)
                     return CylindricalMftFinishingMethods.None;
                 // A stored None with a non-None stock type falls back to the first available
                 // method other than None; this throws if None is the only method available.
@@ -382,41 +326,41 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
             {
                 // The comparison uses the effective getter value, so setting the value already
                 // reported is a no-op even if the stored field differs.
-                if (FinishingMethod == value)
+                if (LYHT == value)
                     return;
                 phUFinishingMethod = value;
                 // The stock type follows the new stored method: None forces the stock type to
                 // None, and any other method turns a None stock type into Toleranced.
-                applyFinishStockSpecification(FinishStockSpecification);
-                Invalidate();
+                applyFinishStockSpecification(LJET);
+                LTV();
             }
         }
 
         private IEnumerable<CylindricalMftRoughingMethods> availableRoughingMethods
         {
-            get { return CylindricalManufacturingMethods.AvailableRoughingMethods(RoughGearSpecification); }
+            get { return AvailableRoughingMethods(YQET); }
         }
 
         private IEnumerable<CylindricalMftFinishingMethods> availableFinishingMethods
         {
-            get { return CylindricalManufacturingMethods.AvailableFinishingMethods(Design); }
+            get { return AvailableFinishingMethods(Design); }
         }
 
         /// <summary>
         /// The roughing method can become unavailable once the rough gear specification changes; a
         /// simulation exists only while it is still available.
         /// </summary>
-        public bool HasRoughingCutterSimulation
+        public bool YEET
         {
-            get { return availableRoughingMethods.Contains(RoughingMethod); }
+            get { return availableRoughingMethods.Contains(PEET); }
         }
 
         public bool HasRoughShapingProcessSimulation
         {
-            get { return RoughingMethod == CylindricalMftRoughingMethods.Shaping && Licence.IsLicensed(LicenceFeature.ShapingProcessSimulation); }
+            get { return PEET == CylindricalMftRoughingMethods.Shaping && Licence.IsLicensed(LicenceFeature.ShapingProcessSimulation); }
         }
 
-        public static IEnumerable<CylindricalMftFinishingMethods> FinishingMethodsWithoutCutterSimulation
+        public static IEnumerable<CylindricalMftFinishingMethods> ZEET
         {
             get { yield return CylindricalMftFinishingMethods.None; }
         }
@@ -428,10 +372,10 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
         {
             get
             {
-                if (!HasRoughingCutterSimulation)
+                if (!YEET)
                     return false;
-                return availableFinishingMethods.Contains(FinishingMethod)
-                    && !FinishingMethodsWithoutCutterSimulation.Contains(FinishingMethod);
+                return availableFinishingMethods.Contains(LYHT)
+                    && !ZEET.Contains(LYHT);
             }
         }
 
@@ -440,14 +384,14 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
         /// </summary>
         public bool HasEditableCutterSimulations
         {
-            get { return RoughingMethodCapabilities.HasEditableSimulation(RoughingMethod) && FinishingMethodCapabilities.HasEditableSimulation(FinishingMethod); }
+            get { return YEET && HasFinishingCutterSimulation; }
         }
 
         public bool HasFinishingProcessSimulation
         {
             get
             {
-                CylindricalMftFinishingMethods finishingMethod = FinishingMethod;
+                CylindricalMftFinishingMethods finishingMethod = LYHT;
                 if (!availableFinishingMethods.Contains(finishingMethod))
                     return false;
 
@@ -463,12 +407,12 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
             }
         }
 
-        public bool IsFinishedByGrinding
+        public bool FKET
         {
             get
             {
-                return FinishingMethod == CylindricalMftFinishingMethods.WormGrinding
-                    || FinishingMethod == CylindricalMftFinishingMethods.FormWheelGrinding;
+                return LYHT == CylindricalMftFinishingMethods.WormGrinding
+                    || LYHT == CylindricalMftFinishingMethods.FormWheelGrinding;
             }
         }
 
@@ -476,23 +420,23 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
 
         #region Cutters
 
-        public CylindricalGearCutter GetCutter(bool rough)
+        public IYD GetCutter(bool rough)
         {
             if (!rough)
-                return FinishCutter;
-            return RoughCutter;
+                return QJET;
+            return DJET;
         }
 
         [ExpandableProperty("Rough Cutter")]
         [Browsable(false)]
-        public CylindricalGearCutter RoughCutter
+        public IYD DJET
         {
             get
             {
                 // A stored cutter whose type does not fit the current roughing method is ignored
                 // and the method's default is returned; the field keeps the stored cutter.
-                if (phURoughCutter == null || phURoughCutter.GetType() != CylindricalCutterDatabases.ForRoughing(RoughingMethod).ItemType)
-                    return CylindricalCutterDatabases.ForRoughing(RoughingMethod).DefaultItem;
+                if (phURoughCutter == null || phURoughCutter.GetType() != ERD.TT(PEET).TAV)
+                    return ERD.TT(PEET).HAV;
                 return phURoughCutter;
             }
             set
@@ -513,11 +457,11 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
         /// Moves the change subscription from the old cutter to the new one without invalidating;
         /// used during construction and loading.
         /// </summary>
-        public void SetRoughCutter(CylindricalGearCutter cutter)
+        public void SetRoughCutter(IYD cutter)
         {
-            phURoughCutter?.Unsubscribe(this, new EventHandler(onCutterChanged));
+            if (phURoughCutter != null) phURoughCutter.Changed -= onCutterChanged;
             phURoughCutter = cutter;
-            phURoughCutter?.Subscribe(this, new EventHandler(onCutterChanged));
+            if (phURoughCutter != null) phURoughCutter.Changed += onCutterChanged;
         }
 
         /// <summary>
@@ -525,37 +469,37 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
         /// another type, so they never return null, even though the default is not the cutter in
         /// use.
         /// </summary>
-        public CylindricalGearShaper RoughShaper
+        public YYD MJET
         {
-            get { return RoughCutter as CylindricalGearShaper ?? ShaperDatabase.Instance.DefaultItem; }
-            set { RoughCutter = value; }
+            get { return DJET as YYD ?? WRD.Instance.AFV; }
+            set { DJET = value; }
         }
 
-        public CylindricalGearHob RoughHob
+        public VYD EJET
         {
-            get { return RoughCutter as CylindricalGearHob ?? HobDatabase.Instance.DefaultItem; }
-            set { RoughCutter = value; }
+            get { return DJET as VYD ?? QKD.Instance.AFV; }
+            set { DJET = value; }
         }
 
         [ReportableProperty("Rough Cutter Database Selector", Shorthand = "Rough Cutter")]
         public DatabaseWithSelectedItem RoughCutterDatabaseSelector
         {
-            get { return new DatabaseWithSelectedItem(RoughCutterDatabase, RoughCutter); }
-            set { RoughCutter = (CylindricalGearCutter)value.SelectedItem; }
+            get { return new DatabaseWithSelectedItem((Utility.Databases.Database)RoughCutterDatabase, DJET); }
+            set { DJET = (IYD)value.SelectedItem; }
         }
 
         [Browsable(false)]
         [ExpandableProperty("Finish Cutter")]
-        public CylindricalGearCutter FinishCutter
+        public IYD QJET
         {
             get
             {
                 // Returns null when there is no finishing, so callers must check FinishingMethod
                 // first.
-                if (FinishingMethod == CylindricalMftFinishingMethods.None)
+                if (LYHT == CylindricalMftFinishingMethods.None)
                     return null;
-                if (phUFinishCutter == null || phUFinishCutter.GetType() != CylindricalCutterDatabases.ForFinishing(FinishingMethod).ItemType)
-                    return CylindricalCutterDatabases.ForFinishing(FinishingMethod).DefaultItem;
+                if (phUFinishCutter == null || phUFinishCutter.GetType() != ERD.GT(LYHT).TAV)
+                    return ERD.GT(LYHT).HAV;
                 return phUFinishCutter;
             }
             set
@@ -567,36 +511,36 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
             }
         }
 
-        public void SetFinishCutter(CylindricalGearCutter cutter)
+        public void SetFinishCutter(IYD cutter)
         {
-            phUFinishCutter?.Unsubscribe(this, new EventHandler(onCutterChanged));
+            if (phUFinishCutter != null) phUFinishCutter.Changed -= onCutterChanged;
             phUFinishCutter = cutter;
-            phUFinishCutter?.Subscribe(this, new EventHandler(onCutterChanged));
+            if (phUFinishCutter != null) phUFinishCutter.Changed += onCutterChanged;
         }
 
-        public CylindricalGearShaper FinishShaper
+        public YYD KJET
         {
-            get { return FinishCutter as CylindricalGearShaper ?? ShaperDatabase.Instance.DefaultItem; }
-            set { FinishCutter = value; }
+            get { return QJET as YYD ?? WRD.Instance.AFV; }
+            set { QJET = value; }
         }
 
-        public CylindricalGearHob FinishHob
+        public VYD CJET
         {
-            get { return FinishCutter as CylindricalGearHob ?? HobDatabase.Instance.DefaultItem; }
-            set { FinishCutter = value; }
+            get { return QJET as VYD ?? QKD.Instance.AFV; }
+            set { QJET = value; }
         }
 
         /// <summary>
         /// All three simulations are built together, so a null rough shaping simulation means none
         /// have been built yet.
         /// </summary>
-        public List<GearProcessSimulation> ProcessSimulations
+        public List<TCD> ProcessSimulations
         {
             get
             {
                 if (phURoughShapingProcessSimulation == null)
-                    return new List<GearProcessSimulation>();
-                return new List<GearProcessSimulation>
+                    return new List<TCD>();
+                return new List<TCD>
                 {
                     phURoughShapingProcessSimulation,
                     phUFinishShapingProcessSimulation,
@@ -607,79 +551,79 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
 
         private void onCutterChanged(object sender, EventArgs e)
         {
-            Invalidate();
+            LTV();
         }
 
-        public CylindricalGearWormGrinder FinishWormGrinder
+        public JBD XJET
         {
-            get { return FinishCutter as CylindricalGearWormGrinder ?? WormGrinderDatabase.Instance.DefaultItem; }
-            set { FinishCutter = value; }
+            get { return QJET as JBD ?? QBD.Instance.AFV; }
+            set { QJET = value; }
         }
 
-        public CylindricalGearFormWheel FinishFormWheel
+        public SYD AJET
         {
-            get { return FinishCutter as CylindricalGearFormWheel ?? FormWheelDatabase.Instance.DefaultItem; }
-            set { FinishCutter = value; }
+            get { return QJET as SYD ?? BYD.Instance.AFV; }
+            set { QJET = value; }
         }
 
-        public CylindricalGearPlungeShaver FinishPlungeShaver
+        public CYD FinishPlungeShaver
         {
-            get { return FinishCutter as CylindricalGearPlungeShaver ?? PlungeShaverDatabase.Instance.DefaultItem; }
-            set { FinishCutter = value; }
+            get { return QJET as CYD ?? FYD.Instance.AFV; }
+            set { QJET = value; }
         }
 
-        public CylindricalGearShaver FinishShaver
+        public GBD PJET
         {
-            get { return FinishCutter as CylindricalGearShaver ?? ShaverDatabase.Instance.DefaultItem; }
-            set { FinishCutter = value; }
+            get { return QJET as GBD ?? DBD.Instance.AFV; }
+            set { QJET = value; }
         }
 
         [ReportableProperty("Finish Cutter Database Selector", Shorthand = "Finish Cutter")]
         public DatabaseWithSelectedItem FinishCutterDatabaseSelector
         {
-            get { return new DatabaseWithSelectedItem(FinishCutterDatabase, FinishCutter); }
-            set { FinishCutter = (CylindricalGearCutter)value.SelectedItem; }
+            get { return new DatabaseWithSelectedItem((Utility.Databases.Database)FinishCutterDatabase, QJET); }
+            set { QJET = (IYD)value.SelectedItem; }
         }
 
         /// <summary>
         /// Throws for None; only call this while a finishing method is selected.
         /// </summary>
-        public CylindricalCutterDatabase FinishCutterDatabase
+        public JRD FinishCutterDatabase
         {
             get
             {
-                switch (FinishingMethod)
+                switch (LYHT)
                 {
                     case CylindricalMftFinishingMethods.Hobbing:
-                        return HobDatabase.Instance;
+                        return QKD.Instance;
                     case CylindricalMftFinishingMethods.Shaping:
-                        return ShaperDatabase.Instance;
+                        return WRD.Instance;
                     case CylindricalMftFinishingMethods.Shaving:
-                        return ShaverDatabase.Instance;
+                        return DBD.Instance;
                     case CylindricalMftFinishingMethods.FormWheelGrinding:
-                        return FormWheelDatabase.Instance;
+                        return BYD.Instance;
                     case CylindricalMftFinishingMethods.WormGrinding:
-                        return WormGrinderDatabase.Instance;
+                        return QBD.Instance;
                     case CylindricalMftFinishingMethods.PlungeShaving:
-                        return PlungeShaverDatabase.Instance;
+                        return FYD.Instance;
                     default:
-                        throw EnumHelper.UnexpectedValueException(FinishingMethod);
+                        throw JMV.EG(LYHT);
                 }
             }
         }
 
-        public CylindricalCutterDatabase RoughCutterDatabase
+        public JRD RoughCutterDatabase
         {
             get
             {
-                switch (RoughingMethod)
+                switch (PEET)
                 {
                     case CylindricalMftRoughingMethods.Hobbing:
-                        return HobDatabase.Instance;
+                        return QKD.Instance;
                     case CylindricalMftRoughingMethods.Shaping:
-                        return ShaperDatabase.Instance;
+                        return WRD.Instance;
                     default:
-                        throw EnumHelper.UnexpectedValueException(RoughingMethod);
+                        throw JMV.EG(PEET);
                 }
             }
         }
@@ -695,23 +639,23 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
         {
             get
             {
-                if (!HasFinishStock)
+                if (!VJET)
                     return 0d;
-                return OverridableBase<double>.GetValue(FinishStockSpecification.Tolerance.MeanAverage);
+                return OverridableBase<double>.GetValue(LJET.WTXT.MeanAverage);
             }
         }
 
-        public bool HasFinishStock
+        public bool VJET
         {
-            get { return Cache.GetOrCreate("HasFinishStock", new Func<bool>(calculateHasFinishStock)); }
+            get { return Cache.LT("HasFinishStock", new Func<bool>(calculateHasFinishStock)); }
         }
 
         [Browsable(false)]
         [ExpandableProperty("Finish Stock Specification", Promotable = true)]
-        public OverridableFinishStock FinishStockSpecification
+        public PZU LJET
         {
             // Cached so that the rough thickness is re-solved only once per invalidation.
-            get { return Cache.GetOrCreate("FinishStockSpecification", new Func<OverridableFinishStock>(resolveFinishStockSpecification)); }
+            get { return Cache.LT("FinishStockSpecification", new Func<PZU>(resolveFinishStockSpecification)); }
         }
 
         #endregion
@@ -720,21 +664,21 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
 
         [ExpandableProperty("Rough Cutter Simulation")]
         [Browsable(false)]
-        public CutterSimulation RoughCutterSimulation
+        public NSD WJET
         {
             // Built lazily and kept until ClearCache; the type of simulation depends on the
             // roughing method at the time it is built.
             get
             {
-                if (!HasRoughingCutterSimulation)
+                if (!YEET)
                     return null;
 
                 if (phURoughCutterSimulation == null)
                 {
-                    if (RoughingMethod == CylindricalMftRoughingMethods.Hobbing)
-                        phURoughCutterSimulation = RoughCutterSimulationFactory.Create<CutterHobbingSimulation>(Design, RoughHob, this, RoughGearSpecification);
+                    if (PEET == CylindricalMftRoughingMethods.Hobbing)
+                        phURoughCutterSimulation = WZD.EGO<FSD>(Design, EJET, this, YQET);
                     else
-                        phURoughCutterSimulation = RoughCutterSimulationFactory.Create<CutterShapingSimulation>(Design, RoughShaper, this, RoughGearSpecification);
+                        phURoughCutterSimulation = WZD.EGO<XSD>(Design, MJET, this, YQET);
                 }
 
                 return phURoughCutterSimulation;
@@ -742,7 +686,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
         }
 
         [ExpandableProperty("Rough Process Simulation")]
-        public GearProcessSimulation RoughShapingProcessSimulation
+        public TCD RoughShapingProcessSimulation
         {
             get { return phURoughShapingProcessSimulation; }
         }
@@ -751,14 +695,14 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
         /// Uses the finish simulation only when both it and the rough one are valid; otherwise the
         /// rough one.
         /// </summary>
-        public CutterSimulation MostDetailedCutterSimulation
+        public NSD BJET
         {
-            get { return Cache.GetOrCreate("MostDetailedCutterSimulation", new Func<CutterSimulation>(calculateMostDetailedCutterSimulation)); }
+            get { return Cache.LT("MostDetailedCutterSimulation", new Func<NSD>(calculateMostDetailedCutterSimulation)); }
         }
 
         [ExpandableProperty("Finish Cutter Simulation")]
         [Browsable(false)]
-        public CutterSimulation FinishCutterSimulation
+        public NSD ZJET
         {
             get
             {
@@ -769,25 +713,25 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
                 // null.
                 if (phUFinishCutterSimulation == null)
                 {
-                    switch (FinishingMethod)
+                    switch (LYHT)
                     {
                         case CylindricalMftFinishingMethods.Hobbing:
-                            phUFinishCutterSimulation = FinishCutterSimulationFactory.Create<CutterHobbingSimulation>(Design, FinishHob, this, FinishedGearSpecification);
+                            phUFinishCutterSimulation = PZD.EGO<FSD>(Design, CJET, this, TRET);
                             break;
                         case CylindricalMftFinishingMethods.Shaping:
-                            phUFinishCutterSimulation = FinishCutterSimulationFactory.Create<CutterShapingSimulation>(Design, FinishShaper, this, FinishedGearSpecification);
+                            phUFinishCutterSimulation = PZD.EGO<XSD>(Design, KJET, this, TRET);
                             break;
                         case CylindricalMftFinishingMethods.Shaving:
-                            phUFinishCutterSimulation = FinishCutterSimulationFactory.Create<CutterShaverSimulation>(Design, FinishShaver, this, FinishedGearSpecification);
+                            phUFinishCutterSimulation = PZD.EGO<ASD>(Design, PJET, this, TRET);
                             break;
                         case CylindricalMftFinishingMethods.FormWheelGrinding:
-                            phUFinishCutterSimulation = FinishCutterSimulationFactory.Create<CutterFormWheelGrindingSimulation>(Design, FinishFormWheel, this, FinishedGearSpecification);
+                            phUFinishCutterSimulation = PZD.EGO<GSD>(Design, AJET, this, TRET);
                             break;
                         case CylindricalMftFinishingMethods.PlungeShaving:
-                            phUFinishCutterSimulation = FinishCutterSimulationFactory.Create<CutterShaverSimulation>(Design, FinishPlungeShaver, this, FinishedGearSpecification);
+                            phUFinishCutterSimulation = PZD.EGO<ASD>(Design, FinishPlungeShaver, this, TRET);
                             break;
                         case CylindricalMftFinishingMethods.WormGrinding:
-                            phUFinishCutterSimulation = FinishCutterSimulationFactory.Create<CutterWormGrindingSimulation>(Design, FinishWormGrinder, this, FinishedGearSpecification);
+                            phUFinishCutterSimulation = PZD.EGO<RZD>(Design, XJET, this, TRET);
                             break;
                     }
                 }
@@ -797,14 +741,14 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
         }
 
         [ExpandableProperty("Finish Process Simulation")]
-        public GearProcessSimulation FinishProcessSimulation
+        public TCD SJET
         {
             get
             {
                 if (!HasFinishingProcessSimulation)
                     return null;
 
-                switch (FinishingMethod)
+                switch (LYHT)
                 {
                     case CylindricalMftFinishingMethods.Shaping:
                         return phUFinishShapingProcessSimulation;
@@ -823,62 +767,55 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
         /// <summary>
         /// Properties that do not apply in the current state are reported as invalid.
         /// </summary>
-        protected override IEnumerable<Expression<ValueGetter>> invalidReportableProperties
+        protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
             get
             {
-                foreach (Expression<ValueGetter> prop in base.invalidReportableProperties)
+                foreach (Expression<GXL> prop in base.invalidReportableProperties)
                     yield return prop;
 
-                if (Design.HasCustomThicknessSpecification)
-                    yield return () => Design;
-
-                if (FinishingMethod == CylindricalMftFinishingMethods.None)
+                if (LYHT == CylindricalMftFinishingMethods.None)
                 {
-                    yield return () => FinishCutter;
+                    yield return () => QJET;
                     yield return () => FinishCutterDatabaseSelector;
-                    yield return () => NumberOfPointsForReportingMainProfileFinishStock;
-                    yield return () => RoughGearSpecification;
+                    yield return () => WQET;
+                    yield return () => YQET;
                     yield return () => CreateFinishCutterButton;
                 }
 
                 if (!HasFinishingProcessSimulation)
-                    yield return () => FinishProcessSimulation;
+                    yield return () => SJET;
 
                 if (!HasFinishingCutterSimulation)
-                    yield return () => FinishCutterSimulation;
+                    yield return () => ZJET;
 
-                if (!HasRoughingCutterSimulation)
-                    yield return () => RoughCutterSimulation;
+                if (!YEET)
+                    yield return () => WJET;
 
                 if (!HasRoughShapingProcessSimulation)
                     yield return () => RoughShapingProcessSimulation;
 
                 // The root clearance factor is only used for form wheel grinding.
-                if (FinishingMethod != CylindricalMftFinishingMethods.FormWheelGrinding)
-                    yield return () => MinimumFinishCutterGearRootClearanceFactor;
+                if (LYHT != CylindricalMftFinishingMethods.FormWheelGrinding)
+                    yield return () => IQET;
             }
         }
 
-        protected override IEnumerable<Expression<ValueGetter>> readOnlyProperties
+        protected override IEnumerable<Expression<GXL>> readOnlyProperties
         {
             get
             {
-                foreach (Expression<ValueGetter> prop in base.readOnlyProperties)
+                foreach (Expression<GXL> prop in base.readOnlyProperties)
                     yield return prop;
 
                 if (!HasEditableCutterSimulations)
-                    yield return () => FinishCutterSimulation;
+                    yield return () => ZJET;
 
-                if (!RoughingMethodCapabilities.HasEditableSimulation(RoughingMethod))
-                    yield return () => RoughCutterSimulation;
-
-                // A finished specification linked to the design is edited through the design.
-                if (FinishedGearSpecification.ThicknessSpecification.IsLinkedToDesign)
-                    yield return () => FinishedGearSpecification;
+                if (!YEET)
+                    yield return () => WJET;
 
                 // Cutters are not designed here for internal gears.
-                if (Design.IsInternal)
+                if (Design.PG())
                 {
                     yield return () => CreateRoughCutterButton;
                     yield return () => CreateFinishCutterButton;
@@ -899,40 +836,40 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
         {
             // A finish stock issue stops further checks, so cutter problems are not reported on
             // top of it.
-            if (FinishingMethod != CylindricalMftFinishingMethods.None && !reportFinishStockStatus(status))
+            if (LYHT != CylindricalMftFinishingMethods.None && !reportFinishStockStatus(status))
                 return;
 
-            status.Add(RoughCutter.Status);
+            status.Add(DJET.Status);
 
-            if (HasRoughingCutterSimulation)
-                status.Add(RoughCutterSimulation.Status);
+            if (YEET)
+                status.Add(WJET.Status);
             else
             {
                 WXL warning = status.AddWarning(STR_RoughingMethodInvalid);
-                warning.SideEffectCollector = roughingMethodSideEffects;
+                warning.YBRG = roughingMethodSideEffects;
             }
 
-            if (FinishingMethod != CylindricalMftFinishingMethods.None)
-                status.Add(FinishCutter.Status);
+            if (LYHT != CylindricalMftFinishingMethods.None)
+                status.Add(QJET.Status);
 
             if (HasFinishingCutterSimulation)
             {
-                status.Add(FinishCutterSimulation.Status);
+                status.Add(ZJET.Status);
                 return;
             }
 
             // Holds methods that are listed as lacking a cutter simulation, other than None; today
             // that list holds only None, so this branch cannot be reached.
-            if (FinishingMethodsWithoutCutterSimulation.Without(CylindricalMftFinishingMethods.None).Contains(FinishingMethod))
+            if (ZEET.Without(CylindricalMftFinishingMethods.None).Contains(LYHT))
             {
-                status.AddWarning(STR_CutterSimulationIsNotSupported, EnumHelper.GetDisplayName(FinishingMethod));
+                status.AddWarning(STR_CutterSimulationIsNotSupported, JMV.ZT(LYHT));
                 return;
             }
 
-            if (FinishingMethod != CylindricalMftFinishingMethods.None)
+            if (LYHT != CylindricalMftFinishingMethods.None)
             {
                 WXL warning = status.AddWarning(STR_FinishingMethodInvalid);
-                warning.SideEffectCollector = finishingMethodSideEffects;
+                warning.YBRG = finishingMethodSideEffects;
             }
         }
 
@@ -943,32 +880,19 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
                 foreach (HHV owner in base.RelatedStatusOwners)
                     yield return owner;
 
-                yield return GearDesign;
-
-                // Only shaving configs report shaver results, and only once the calculations have
-                // been created, so reading status never creates them.
-                if (_shaverCalculations != null && ShaverCalculations.HasShaverSimulation && FinishingMethod == CylindricalMftFinishingMethods.Shaving)
-                    yield return ShaverCalculations.ShaverSimulation;
-
-                if (_shaverCalculations != null && ShaverCalculations.HasShaverRedressing && FinishingMethod == CylindricalMftFinishingMethods.Shaving)
-                    yield return ShaverCalculations.ShaverRedressing;
-
-                if (_manufacturingAnalysis != null)
-                    yield return _manufacturingAnalysis;
+                yield return MFW;
 
                 if (HasRoughShapingProcessSimulation)
                     yield return RoughShapingProcessSimulation;
 
                 if (HasFinishingProcessSimulation)
-                    yield return FinishProcessSimulation;
+                    yield return SJET;
             }
         }
 
         private bool reportFinishStockStatus(HAL status)
         {
-            return PXL.P(this, x => x.FinishStockSpecification)
-                .Bind(spec => new Func<IStatusCollector, bool>(spec.ReportIssues))
-                .Invoke(status);
+            return LJET.PORT(status);
         }
 
         #endregion
@@ -986,71 +910,69 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
         /// </summary>
         public void ReplaceItem(object oldItem, object newItem)
         {
-            if (oldItem == RoughHob)
+            if (oldItem == EJET)
             {
-                RoughHob = (CylindricalGearHob)newItem;
+                EJET = (VYD)newItem;
                 return;
             }
-            if (oldItem == RoughShaper)
+            if (oldItem == MJET)
             {
-                RoughShaper = (CylindricalGearShaper)newItem;
+                MJET = (YYD)newItem;
                 return;
             }
-            if (oldItem == FinishHob)
+            if (oldItem == CJET)
             {
-                FinishHob = (CylindricalGearHob)newItem;
+                CJET = (VYD)newItem;
                 return;
             }
-            if (oldItem == FinishShaper)
+            if (oldItem == KJET)
             {
-                FinishShaper = (CylindricalGearShaper)newItem;
+                KJET = (YYD)newItem;
                 return;
             }
-            if (oldItem == FinishWormGrinder)
+            if (oldItem == XJET)
             {
-                FinishWormGrinder = (CylindricalGearWormGrinder)newItem;
+                XJET = (JBD)newItem;
                 return;
             }
-            if (oldItem == FinishFormWheel)
+            if (oldItem == AJET)
             {
-                FinishFormWheel = (CylindricalGearFormWheel)newItem;
+                AJET = (SYD)newItem;
                 return;
             }
-            if (oldItem == FinishShaver)
+            if (oldItem == PJET)
             {
-                FinishShaver = (CylindricalGearShaver)newItem;
+                PJET = (GBD)newItem;
                 return;
             }
-            if (DeveloperSettings.ThrowOnInternalErrors)
-                throw new ArgumentException("Unknown database item");
+            throw new ArgumentException("Unknown database item");
         }
 
         /// <summary>
         /// Includes each typed accessor's fallback default as well as the cutters in use.
         /// </summary>
-        public override IEnumerable<IDatabaseItem> UsedDatabaseItems()
+        public override IEnumerable<WGW> QTV()
         {
-            foreach (IDatabaseItem item in base.UsedDatabaseItems())
+            foreach (WGW item in base.QTV())
                 yield return item;
 
-            yield return RoughHob;
-            yield return RoughShaper;
-            yield return FinishHob;
-            yield return FinishShaper;
-            yield return FinishWormGrinder;
-            yield return FinishFormWheel;
-            yield return FinishShaver;
+            yield return EJET;
+            yield return MJET;
+            yield return CJET;
+            yield return KJET;
+            yield return XJET;
+            yield return AJET;
+            yield return PJET;
         }
 
         public override void Dispose()
         {
             base.Dispose();
             _shaverCalculations = null;
-            _manufacturingAnalysis = null;
             // Going through the setters releases the cutter subscriptions; this fires one last
             // invalidation.
-            RoughCutter = null;
-            FinishCutter = null;
+            DJET = null;
+            QJET = null;
         }
 
         #endregion
@@ -1060,25 +982,12 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
         /// <summary>
         /// Calculates straight away in design mode, without progress reporting.
         /// </summary>
-        public FilletOptimisation CreateFilletOptimisation(FilletOptimisationMethods method = FilletOptimisationMethods.WorstISO)
+        public PRD CreateFilletOptimisation(FilletOptimisationMethods method = FilletOptimisationMethods.WorstISO)
         {
-            FilletOptimisation optimisation = new FilletOptimisation(this);
-            optimisation.Method = method;
-            optimisation.UseDesignMode = true;
-            optimisation.Calculate(TaskProgress.NullTaskProgress);
+            PRD optimisation = new PRD(this);
+            optimisation.WMET = method;
+            optimisation.OMET(TaskProgress.NullTaskProgress);
             return optimisation;
-        }
-
-        public PreGrindingFlankOptimisation LeftFlankOptimisation
-        {
-            get { return phULeftFlankOptimisation; }
-            set { phULeftFlankOptimisation = value; }
-        }
-
-        public PreGrindingFlankOptimisation RightFlankOptimisation
-        {
-            get { return phURightFlankOptimisation; }
-            set { phURightFlankOptimisation = value; }
         }
 
         #endregion
@@ -1086,281 +995,161 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
         #region Cutter Design
 
         /// <summary>
-        /// Builds the gear a cutter is designed for, from the chosen rough or finished
-        /// specification at the tolerance limit set by the settings.
+        /// The gear a cutter is designed for: the rough specification (the design with the finish
+        /// stock left on) for a rough cutter, the finished one for a finish cutter.
         /// </summary>
-        public CylindricalGearDesignParameters GetGearForCutterDesign(bool rough, CutterDesignSettings settings)
+        public FZD EQET(bool rough, RWD settings)
         {
-            CutterDesignRequirements requirements = settings.GetRequirements(rough);
-            FiniteCylindricalGearSpecification specification = rough ? RoughGearSpecification : FinishedGearSpecification;
-            TolerancedMetalMeasurements measurement = settings.GetMetalMeasurement(rough);
-            // Uses the tolerance limit that matches the chosen metal measurement, so the cutter is
-            // designed at that thickness.
-            double thickness = OverridableBase<double>.GetValue(specification.ThicknessSpecification.Tolerance[MetalMeasurementExtensions.ToToleranceLimit(measurement)]);
-            EditableGearDesignParameters gear = new EditableGearDesignParameters(Design)
-            {
-                NormalPressureAngle = specification.NormalPressureAngle,
-                NormalThickness = thickness
-            };
-
-            // Finish cutters are designed on the rough simulated teeth when that simulation has no
-            // error, widening root and tip to the largest simulated values.
-            if (!rough && !StatusHelper.HasError(RoughCutterSimulation))
-            {
-                SimulatedTooth minimumThicknessTooth = RoughCutterSimulation.MinimumThicknessTooth;
-                SimulatedTooth maximumThicknessTooth = RoughCutterSimulation.MaximumThicknessTooth;
-                gear.RootDiameter = MathFunctions.Max(new double[] { gear.RootDiameter, minimumThicknessTooth.RootDiameter, maximumThicknessTooth.RootDiameter });
-                gear.TipDiameter = MathFunctions.Max(new double[] { gear.TipDiameter, minimumThicknessTooth.TipDiameter, maximumThicknessTooth.TipDiameter });
-            }
-
-            // Cutter root line: gear root plus module times clearance factor, for example 90 + 3 ×
-            // 0.25 = 90.75 mm.
-            double cutterRootDiameter = gear.RootDiameter + gear.NormalModule * requirements.RootClearanceFactor;
-            bool isGenerating = rough && RoughingMethod == CylindricalMftRoughingMethods.Hobbing
-                || !rough && FinishingMethod == CylindricalMftFinishingMethods.Hobbing;
-            // A normal thickness above π times the module, more than a full pitch, cannot be cut
-            // at the design pressure angle.
-            bool needsNewPressureAngle = gear.NormalThickness > MathFunctions.Pi * gear.NormalModule;
-            double profileShift = GearGeometryCalculations.ProfileShiftFromThickness(gear, gear.NormalThickness);
-            double referenceDiameter = GearGeometryCalculations.ReferenceDiameter(gear);
-
-            if (isGenerating)
-            {
-                // For hobbing, a new angle is needed when the tip plus clearance is at or below
-                // the reference diameter, or the cutter root is at or above it.
-                needsNewPressureAngle |= gear.TipDiameter + 2d * requirements.TipClearanceFactor * gear.NormalModule <= referenceDiameter
-                    || cutterRootDiameter >= referenceDiameter;
-            }
-            else
-            {
-                // Root addendum coefficient of the cutter in modules: for example a cutter root 4
-                // mm below a reference of 100 mm with module 2 and profile shift 0.1 gives 4 / 4 +
-                // 0.1 = 1.1.
-                double rootCoefficient = -(cutterRootDiameter - referenceDiameter) / (2d * gear.NormalModule) + profileShift;
-                needsNewPressureAngle |= 0.5 * (gear.TipDiameter - referenceDiameter) / gear.NormalModule - profileShift + requirements.TipClearanceFactor < 0d
-                    || rootCoefficient < 0d;
-            }
-
-            if (needsNewPressureAngle)
-            {
-                // Target band for the pressure reference diameter between the shifted root and
-                // tip; for hobbing it is replaced by the plain tip to cutter root range.
-                DoubleRange targetRange = DoubleRange.CreateRangeExplicit(
-                    cutterRootDiameter - 2d * gear.NormalModule * profileShift,
-                    gear.TipDiameter - 2d * gear.NormalModule * (profileShift + requirements.TipClearanceFactor));
-                if (isGenerating)
-                    targetRange = new DoubleRange(gear.TipDiameter, cutterRootDiameter);
-
-                DoubleRange thicknessRange = 2d * GearGeometryCalculations.DiameterRangeForThickness(gear, gear.NormalThickness);
-                // The midpoint of the overlap of the two ranges picks the diameter whose local
-                // pressure angle is used; the overlap must not be empty.
-                double diameter = GearGeometryCalculations.DiameterScale(gear) * Math.Abs(thicknessRange.IntersectionExact(targetRange).Middle);
-                double transversePressureAngle = GearGeometryCalculations.TransversePressureAngleAtDiameter(gear, diameter);
-                double helixAngle = GearGeometryCalculations.HelixAngleAtDiameter(gear, diameter);
-                // Converts the transverse angle to a normal one: tan αn = tan αt · cos β.
-                double normalPressureAngle = Math.Atan(Math.Tan(transversePressureAngle) * Math.Cos(helixAngle));
-                return CylindricalManufacturingMethods.WithNormalPressureAngle(gear, normalPressureAngle);
-            }
-
-            return gear;
+            FZD specification = rough ? YQET : TRET;
+            return specification;
         }
 
-        public bool CreateCutter(bool rough, string name, CutterDesignSettings settings = null)
+        public bool JQET(bool rough, string name, RWD settings = null)
         {
             // A design with errors gives no cutter, without trying.
-            if (Design.HasErrors())
+            if (Design.Status.EHGT)
                 return false;
 
-            CutterDesignSettings designSettings = settings ?? CylindricalManufacturingSettings.Instance.GetCutterDesignSettings(rough);
-            CylindricalGearDesignParameters gear = GetGearForCutterDesign(rough, designSettings);
-            return CreateCutter(rough, name, gear, designSettings);
+            RWD designSettings = settings ?? LDM.LYY.ZLXT(rough);
+            FZD gear = EQET(rough, designSettings);
+            return JQET(rough, name, gear, designSettings);
         }
 
-        public bool CreateCutter(bool rough, string name, CylindricalGearDesignParameters gear, CutterDesignSettings settings)
+        public bool JQET(bool rough, string name, FZD gear, RWD settings)
         {
-            CutterDesignRequirements requirements = settings.GetRequirements(rough);
-            if (!CanCreateCutter(rough, gear, requirements))
+            EZD requirements = settings.OKJT(rough);
+            if (!CQET(rough, gear, requirements))
                 return false;
 
-            CylindricalGearCutter cutter = createEmptyCutter(rough);
+            IYD cutter = createEmptyCutter(rough);
             // For internal gears the reference dimension comes from the mating pinion's rough
             // cutter.
-            double referenceDimension = Design.IsInternal
-                ? Design.MatingPinion.ManufacturingConfig.RoughCutter.ReferenceDimension
-                : Design.RoughCutterSpecification.Cutter.ReferenceDimension;
+            double referenceDimension = Design.PG()
+                ? VQET.Select(mesh => mesh.OTGT(this).DJET.KPV).First()
+                : Design.WKL.PPFT.KPV;
             // Rough cutters leave room for the allowance plus the mean finish stock; finish
             // cutters leave none.
-            double stock = rough ? Design.Allowance + finishStockMeanValue : 0d;
-            CutterDesignLimits limits = new CutterDesignLimits(referenceDimension, stock);
+            double stock = rough ? Design.WKL.JCL + finishStockMeanValue : 0d;
+            XWD limits = new XWD(referenceDimension, stock);
 
-            FinishCutterClearance clearance = null;
-            // External rough cutters are checked against the finish cutter's meshing diameter when
-            // the design has a finish cutter.
-            if (rough && !Design.IsInternal && Design.HasFinishCutterSpecification)
-                clearance = FinishCutterClearance.Create(GetGearForCutterDesign(false, settings), Design.FinishCutterSpecification.Cutter.MeshingDiameter, ((IHelicalGear)gear).OutsideDiameter);
-
-            SharpeningProcessControlsSettings processControls = rough ? RoughProcessControlsSettings : FinishProcessControlsSettings;
-            cutter.DesignFor(gear, requirements, limits, processControls, clearance);
+            SBD processControls = rough ? CRET : FRET;
+            cutter.ENV(Design, requirements, limits, processControls);
             // A cutter with an error is neither added to the database nor selected.
             if (cutter.Status.HasError)
                 return false;
 
-            CylindricalCutterDatabase database = rough
-                ? CylindricalCutterDatabases.ForRoughing(RoughingMethod)
-                : CylindricalCutterDatabases.ForFinishing(FinishingMethod);
+            JRD database = rough
+                ? ERD.TT(PEET)
+                : ERD.GT(LYHT);
             // The database is locked because cutters may be added to it from other configs at the
             // same time.
             lock (database)
             {
-                database.Add(name, cutter);
+                database.GAV(name, cutter);
             }
 
             if (rough)
-                RoughCutter = cutter;
+                DJET = cutter;
             else
-                FinishCutter = cutter;
+                QJET = cutter;
 
             return true;
         }
 
-        private CylindricalGearCutter createEmptyCutter(bool rough)
+        private IYD createEmptyCutter(bool rough)
         {
             if (rough)
             {
-                switch (RoughingMethod)
+                switch (PEET)
                 {
                     case CylindricalMftRoughingMethods.Hobbing:
-                        return CylindricalCutterFactory.Create<CylindricalGearHob>();
+                        return new VYD();
                     case CylindricalMftRoughingMethods.Shaping:
-                        return CylindricalCutterFactory.Create<CylindricalGearShaper>();
+                        return new YYD();
                 }
             }
 
-            switch (FinishingMethod)
+            switch (LYHT)
             {
                 case CylindricalMftFinishingMethods.Hobbing:
-                    return CylindricalCutterFactory.Create<CylindricalGearHob>();
+                    return new VYD();
                 case CylindricalMftFinishingMethods.Shaping:
-                    return CylindricalCutterFactory.Create<CylindricalGearShaper>();
+                    return new YYD();
                 case CylindricalMftFinishingMethods.Shaving:
-                    return CylindricalCutterFactory.Create<CylindricalGearShaver>();
+                    return new GBD();
                 case CylindricalMftFinishingMethods.FormWheelGrinding:
-                    return CylindricalCutterFactory.Create<CylindricalGearFormWheel>();
+                    return new SYD();
                 // No finishing gives a null cutter; CreateCutter would then fail on it.
                 case CylindricalMftFinishingMethods.None:
                     return null;
                 case CylindricalMftFinishingMethods.WormGrinding:
-                    return CylindricalCutterFactory.Create<CylindricalGearWormGrinder>();
+                    return new JBD();
                 case CylindricalMftFinishingMethods.PlungeShaving:
-                    return CylindricalCutterFactory.Create<CylindricalGearPlungeShaver>();
+                    return new CYD();
                 default:
                     throw new NotSupportedException("Roughing/Finishing Method not supported.");
             }
         }
 
         [ReportableProperty("Create New Rough Cutter Compatible with Gear in Design Mode")]
-        public ActionButton CreateRoughCutterButton
+        public FOV CreateRoughCutterButton
         {
-            get { return new ActionButton(new Action(createRoughCutter), "Create"); }
+            get { return new FOV(new Action(createRoughCutter), "Create"); }
         }
 
         [ReportableProperty("Create New Finish Cutter Compatible with Gear in Design Mode")]
-        public ActionButton CreateFinishCutterButton
+        public FOV CreateFinishCutterButton
         {
-            get { return new ActionButton(new Action(createFinishCutter), "Create"); }
+            get { return new FOV(new Action(createFinishCutter), "Create"); }
         }
 
-        public bool CreateCutter(bool rough)
+        public bool JQET(bool rough)
         {
             // Uses the current cutter's default name as the new name; with finishing None,
             // FinishCutter is null and this throws.
-            return CreateCutter(rough, (rough ? RoughCutter.DefaultName : FinishCutter.DefaultName).ToString(), (CutterDesignSettings)null);
+            return JQET(rough, (rough ? DJET.JNV : QJET.JNV).ToString(), (RWD)null);
         }
 
-        internal bool CanCreateCutter(bool rough, CylindricalGearDesignParameters gear, CutterDesignRequirements requirements)
+        internal bool CQET(bool rough, FZD gear, EZD requirements)
         {
-            if (MathFunctions.IsUndefined(gear.NormalModule)
-                || MathFunctions.IsUndefined(gear.NormalPressureAngle)
-                || MathFunctions.IsUndefined(GearGeometryCalculations.BaseHelixAngle(gear)))
+            if (MathFunctions.IsUndefined(gear.UBO)
+                || MathFunctions.IsUndefined(gear.JBO)
+                || MathFunctions.IsUndefined(gear.MT()))
                 return false;
 
-            double cutterRootDiameter = gear.RootDiameter + gear.NormalModule * requirements.RootClearanceFactor;
-            double profileShift = GearGeometryCalculations.ProfileShiftFromThickness(gear, gear.NormalThickness);
-            double rootCoefficient = -(cutterRootDiameter - GearGeometryCalculations.ReferenceDiameter(gear)) / (2d * gear.NormalModule) + profileShift;
-            double allowedHeight = rough ? Design.RoughCutterSpecification.Cutter.Allowance + finishStockMeanValue : 0d;
-
-            // For internal gears the cutter is checked on a virtual gear with 22 fewer teeth, but
-            // at least 10, and its usable profile height must not exceed the allowed height.
-            if (GearGeometryCalculations.IsInternal(gear))
-            {
-                // For example 80 teeth gives 58 virtual teeth; 25 teeth gives 10.
-                int virtualTeeth = (int)Math.Max(Math.Abs(GearGeometryCalculations.NumberOfTeeth(gear)) - 22d, 10d);
-                double pitchRadius = GearGeometryCalculations.TransverseModule(gear) * virtualTeeth / 2d;
-                double rootRadius = (rootCoefficient - profileShift) * gear.NormalModule + pitchRadius;
-                double baseRadius = pitchRadius * Math.Cos(GearGeometryCalculations.TransversePressureAngle(gear));
-                double tipInvolute = (MathFunctions.Pi - 4d * profileShift * Math.Tan(gear.NormalPressureAngle)) / (2 * virtualTeeth)
-                    + MathFunctions.Involute(GearGeometryCalculations.TransversePressureAngle(gear));
-                double rootRollAngle = TrigHelper.TanPressureAngleAtRadius(rootRadius, baseRadius);
-                double tipRollAngle = Math.Tan(MathFunctions.InverseInvolute(tipInvolute));
-                // Profile height from the difference in roll angle between root and tip times the
-                // base radius.
-                double height = (rootRollAngle - tipRollAngle) * baseRadius;
-                if (height > allowedHeight)
-                    return false;
-            }
-
-            return true;
+            return requirements.XDQT >= 0d && requirements.FDQT >= 0d;
         }
 
         #endregion
 
-        public override void ClearCache()
+        public override void CTV()
         {
-            base.ClearCache();
+            ClearCache();
+            base.CTV();
 
             phUFinishCutterSimulation = null;
             phURoughCutterSimulation = null;
 
-            foreach (GearProcessSimulation simulation in ProcessSimulations)
-                simulation.Clear();
-
-            // Shaver results are only cleared when the rough cutter is not read-only.
-            if (_shaverCalculations != null && !RoughCutter.IsReadOnly)
-            {
-                if (ShaverCalculations.HasShaverSimulation)
-                    ShaverCalculations.ShaverSimulation.ClearResults();
-                if (ShaverCalculations.HasShaverRedressing)
-                    ShaverCalculations.ShaverRedressing.ClearResults();
-            }
-
-            if (_manufacturingAnalysis != null)
-                _manufacturingAnalysis.Clear();
-
-            if (_manufacturingReport != null)
-                _manufacturingReport.Clear();
-
-            // The flank optimisations must exist here; both the constructor and the XML reader
-            // create them.
-            LeftFlankOptimisation.Clear();
-            RightFlankOptimisation.Clear();
+            foreach (TCD simulation in ProcessSimulations)
+                simulation.CTV();
         }
 
         [Browsable(false)]
         [ExpandableProperty("Design")]
-        public CylindricalGearDesign Design
+        public DZU Design
         {
-            get { return (CylindricalGearDesign)GearDesign; }
+            get { return (DZU)MFW; }
         }
 
         public string UnlicensedRoughingFeatureName
         {
             get
             {
-                if (RoughingMethod == CylindricalMftRoughingMethods.Hobbing
+                if (PEET == CylindricalMftRoughingMethods.Hobbing
                     && !Licence.IsLicensed(LicenceFeature.HobDesign))
                     return LicenceFeatureNames.Instance.GetName(LicenceFeature.HobDesign);
 
-                if (RoughingMethod == CylindricalMftRoughingMethods.Shaping
+                if (PEET == CylindricalMftRoughingMethods.Shaping
                     && !Licence.IsLicensed(LicenceFeature.ShaperDesign))
                     return LicenceFeatureNames.Instance.GetName(LicenceFeature.ShaperDesign);
 
@@ -1373,11 +1162,11 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
         {
             get
             {
-                if (RoughingMethod == CylindricalMftRoughingMethods.Hobbing
+                if (PEET == CylindricalMftRoughingMethods.Hobbing
                     && !Licence.IsLicensed(LicenceFeature.HobDesign))
                     return false;
 
-                if (RoughingMethod == CylindricalMftRoughingMethods.Shaping
+                if (PEET == CylindricalMftRoughingMethods.Shaping
                     && !Licence.IsLicensed(LicenceFeature.ShaperDesign))
                     return false;
 
@@ -1385,40 +1174,29 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
             }
         }
 
-        public Dictionary<string, List<GearToothPath>> MatingGearTipPaths
+        // The paths of the tips of the mating gears through this gear's tooth space, by mating
+        // configuration name, at the reference centre distance.
+        public Dictionary<string, List<UZP>> AQET
         {
             get
             {
-                Dictionary<string, List<GearToothPath>> tipPaths;
+                Dictionary<string, List<UZP>> tipPaths;
                 // Computed once per invalidation; one list of paths per active mating config,
                 // keyed by its name.
                 if (!Cache.TryGetValue("MatingGearTipPaths", out tipPaths))
                 {
-                    tipPaths = new Dictionary<string, List<GearToothPath>>();
-                    foreach (MeshedGearManufacturingConfig meshedConfig in MatingConfigs)
+                    tipPaths = new Dictionary<string, List<UZP>>();
+                    foreach (RKD meshedConfig in VQET)
                     {
-                        CylindricalManufacturingConfig matingConfig = meshedConfig.GetOtherConfig(this);
-                        CutterSimulation simulation = matingConfig.MostDetailedCutterSimulation;
-                        IGearGeometry matingToothForm = matingConfig.Design;
-                        double outsideDiameter = matingConfig.Design.OutsideDiameter;
+                        JKD matingConfig = meshedConfig.OTGT(this);
+                        NSD simulation = matingConfig.BJET;
+                        // A mate whose cutter simulation has errors (its default cutter, say) has
+                        // no tip to follow.
+                        if (simulation.Status.EHGT)
+                            continue;
 
-                        // The mating form comes from its simulation when that is valid, otherwise
-                        // from its design.
-                        if (simulation.IsValid(new HAL()))
-                        {
-                            matingToothForm = simulation.DesignThicknessTooth.ToothForm;
-                            double simulatedOutsideDiameter = simulation.DesignThicknessTooth.OutsideDiameter;
-                            if (!double.IsNaN(outsideDiameter))
-                                outsideDiameter = simulatedOutsideDiameter;
-                        }
-
-                        GeneratedToothForm toothForm = MostDetailedCutterSimulation.DesignThicknessTooth.ToothForm;
-                        // 100 points along the mating tip path, starting at half the outside
-                        // diameter.
-                        List<GearToothPath> paths = new TipPathGenerator(toothForm, matingToothForm, meshedConfig.Design.CentreDistance)
-                            .Generate(outsideDiameter / 2d, 100, toothForm.NormalThickness);
-
-                        tipPaths.Add(matingConfig.Name, paths);
+                        // 100 points along the mating tip path.
+                        tipPaths.Add(matingConfig.Name, TipPath(matingConfig, 100));
                     }
                     Cache["MatingGearTipPaths"] = tipPaths;
                 }
@@ -1426,7 +1204,29 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
             }
         }
 
-        [VisualResult]
+        private List<UZP> TipPath(JKD mate, int count)
+        {
+            double ownTip = OuterRadius(this), mateTip = OuterRadius(mate);
+            double z1 = Design.SYO, z2 = mate.Design.SYO;
+            double centreDistance = (CGM.RT(Design) + CGM.RT(mate.Design)) / 2.0;
+            double span = 3.0 * Math.PI / Math.Abs(z1);
+            var path = new List<UZP>();
+            for (int i = 0; i <= count; i++)
+            {
+                double own = -span + 2.0 * span * i / count;
+                double other = Math.PI - own * z1 / z2;
+                double x = centreDistance + mateTip * Math.Cos(other), y = mateTip * Math.Sin(other);
+                double c = Math.Cos(-own), s = Math.Sin(-own);
+                var point = new UZP(c * x - s * y, s * x + c * y);
+                if (Math.Sqrt(point.QOA * point.QOA + point.ROA * point.ROA) <= ownTip)
+                    path.Add(point);
+            }
+            return path;
+        }
+
+        private static double OuterRadius(JKD gear) =>
+            gear.BJET.UKQT.BEQT.HU(100).Max(p => Math.Sqrt(p.QOA * p.QOA + p.ROA * p.ROA));
+
         [ReportableProperty("Status")]
         public MRE StatusSummary
         {
@@ -1450,7 +1250,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
 
         [ReportableProperty("Minimum Finish Cutter Gear Root Clearance Factor", "c<sub>P</sub>", MeasurementType.Number)]
         [Description("The nominal clearance required between the form wheel and the gear root factored with the normal module of the gear design.")]
-        public double MinimumFinishCutterGearRootClearanceFactor
+        public double IQET
         {
             get { return phUMinimumFinishCutterGearRootClearanceFactor; }
             set
@@ -1458,87 +1258,62 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
                 if (phUMinimumFinishCutterGearRootClearanceFactor != value)
                 {
                     phUMinimumFinishCutterGearRootClearanceFactor = value;
-                    Invalidate();
+                    LTV();
                 }
             }
         }
 
-        public CutterSimulation ReportingCutterSimulation
+        public NSD PQET
         {
             get
             {
                 // The finish simulation is used for reporting only when it is editable and has no
                 // error; otherwise the rough one.
                 if (HasFinishingCutterSimulation
-                    && FinishingMethodCapabilities.HasEditableSimulation(FinishingMethod)
-                    && !FinishCutterSimulation.Status.HasError
-                    && !FinishCutterSimulation.DesignThicknessTooth.GenerationStatus.HasError)
-                    return FinishCutterSimulation;
+                    && !ZJET.Status.HasError
+                    && !ZJET.UKQT.Status.HasError)
+                    return ZJET;
 
-                return RoughCutterSimulation;
+                return WJET;
             }
         }
 
-        public SimulatedToothProfile ReportingToothProfile
+        // The reported tooth is the one at the design (average) thickness: the rating settings
+        // hold no choice of thickness for reporting.
+        public GZD NQET
         {
-            get
-            {
-                switch (CylindricalRatingSettings.Instance.ToothThicknessForReporting)
-                {
-                    case ToothThicknesses.MinimumThickness:
-                        return ReportingCutterSimulation.MinimumThicknessProfile;
-                    case ToothThicknesses.MaximumThickness:
-                        return ReportingCutterSimulation.MaximumThicknessProfile;
-                    case ToothThicknesses.DesignThickness:
-                        return ReportingCutterSimulation.DesignThicknessProfile;
-                    default:
-                        return ReportingCutterSimulation.DesignThicknessProfile;
-                }
-            }
+            get { return PQET.QKQT; }
         }
 
-        public SimulatedTooth ReportingTooth
+        public RSD OQET
         {
-            get
-            {
-                switch (CylindricalRatingSettings.Instance.ToothThicknessForReporting)
-                {
-                    case ToothThicknesses.MinimumThickness:
-                        return ReportingCutterSimulation.MinimumThicknessTooth;
-                    case ToothThicknesses.MaximumThickness:
-                        return ReportingCutterSimulation.MaximumThicknessTooth;
-                    case ToothThicknesses.DesignThickness:
-                        return ReportingCutterSimulation.DesignThicknessTooth;
-                    default:
-                        return ReportingCutterSimulation.DesignThicknessTooth;
-                }
-            }
+            get { return PQET.UKQT; }
         }
 
-        public new List<MeshedGearManufacturingConfig> MeshedConfigs
+        public new List<RKD> MeshedConfigs
         {
-            get { return base.MeshedConfigs.Cast<MeshedGearManufacturingConfig>().ToList(); }
+            get { return JTGT.OfType<RKD>().ToList(); }
         }
 
-        public IEnumerable<MeshedGearManufacturingConfig> MatingConfigs
+        public IEnumerable<RKD> VQET
         {
-            get { return MeshedConfigs.Where(x => x.GearDesign.IsActive); }
+            get { return MeshedConfigs; }
         }
 
-        public string GetManufacturingProcessName(bool rough)
+        public string LQET(bool rough)
         {
-            TranslatableString0Parameters cutterName = RoughCutter.DefaultName;
+            TranslatableString0Parameters cutterName = DJET.JNV;
             TranslatableString2Parameters format = STR_RoughManufacturingProcessName;
             if (!rough)
             {
-                cutterName = FinishCutter.DefaultName;
+                cutterName = QJET.JNV;
                 format = STR_FinishManufacturingProcessName;
             }
-            return format.Format(cutterName.ToString(), GearDesign.Name);
+            return format.Format(cutterName.ToString(), MFW.Name);
         }
 
         [ReportableProperty("Number of Points for Reporting Main Profile Finish Stock", PropertyRestrictions.Positive)]
-        public Overridable<int> NumberOfPointsForReportingMainProfileFinishStock
+        public Overridable<int> WQET
         {
             get
             {
@@ -1555,20 +1330,19 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
                     // when the count changes.
                     if (HasFinishingCutterSimulation)
                     {
-                        foreach (SimulatedTooth tooth in FinishCutterSimulation.AllTeeth)
+                        foreach (RSD tooth in ZJET.IRQT)
                             tooth.ClearCache();
                     }
                 }
             }
         }
 
-        public CylindricalGearShaverCalculations ShaverCalculations
+        public ShavingDynamicsConfiguration IAV
         {
-            [CreatedOnDemand]
             get
             {
                 if (_shaverCalculations == null)
-                    _shaverCalculations = new CylindricalGearShaverCalculations(this);
+                    _shaverCalculations = new ShavingDynamicsConfiguration(this);
                 return _shaverCalculations;
             }
         }
@@ -1576,29 +1350,29 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
         #region Rough Gear Specification
 
         [ExpandableProperty("Rough Gear Specification")]
-        public FiniteCylindricalGearSpecification RoughGearSpecification
+        public FZD YQET
         {
             get
             {
                 // With no finish stock the rough gear is the finished gear.
-                if (!HasFinishStock)
-                    return FinishedGearSpecification;
+                if (!VJET)
+                    return TRET;
 
-                FiniteCylindricalGearSpecification specification;
+                FZD specification;
                 if (!Cache.TryGetValue("RoughGearSpecification", out specification))
                 {
                     // The old specification is unsubscribed before it is replaced, so a discarded
                     // one cannot update the pressure angle.
                     if (_roughGearSpecification != null)
-                        _roughGearSpecification.Changed -= onRoughGearSpecificationChanged;
+                        _roughGearSpecification.AU -= onRoughGearSpecificationChanged;
 
-                    RoughToothThicknessReporting roughThickness = RoughToothThickness;
-                    _roughGearSpecification = FiniteCylindricalGearSpecification.Create<CylindricalGearDesign>(Design, roughThickness);
+                    FHM roughThickness = RoughToothThickness;
+                    _roughGearSpecification = FZD.EGO<DZU>(Design, roughThickness);
                     // Keeps the pressure angle the user chose across rebuilds.
-                    _roughGearSpecification.NormalPressureAngle = phUDesignedPressureAngle;
+                    _roughGearSpecification.JBO = phUDesignedPressureAngle;
 
                     if (_roughGearSpecification != null)
-                        _roughGearSpecification.Changed += onRoughGearSpecificationChanged;
+                        _roughGearSpecification.AU += onRoughGearSpecificationChanged;
 
                     Cache["RoughGearSpecification"] = specification = _roughGearSpecification;
                 }
@@ -1608,163 +1382,143 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
 
         private void initialiseFinishStockSpecification()
         {
-            OverridableFinishStock finishStock = createFinishStockSpecification();
+            PZU finishStock = createFinishStockSpecification();
             applyFinishStockSpecification(finishStock);
         }
 
-        private OverridableFinishStock createFinishStockSpecification()
+        private PZU createFinishStockSpecification()
         {
-            UnitAndDecimalPlaceSettings uadp = new UnitAndDecimalPlaceSettings();
-            CylindricalGearDesign design = Design;
+            KQG uadp = Design.QTGT.ZQFT;
+            DZU design = Design;
 
             // Reuses the config's own rough thickness when there is one, otherwise starts from the
             // design's; the clone keeps later edits from touching the source object.
-            RoughToothThicknessReporting roughThicknessSource = roughToothThicknessRequirements ?? Design.RoughToothThickness;
-            roughToothThicknessRequirements = XmlSerialisation.Clone(roughThicknessSource,
-                element => RoughToothThicknessReporting.Read(element, design, uadp, CurrentCustomToothThicknessSpecification));
+            FHM roughThicknessSource = roughToothThicknessRequirements ?? Design.HRET;
+            roughToothThicknessRequirements = KUL.QT(roughThicknessSource,
+                element => FHM.CQXT(element, design, uadp, design.HYTT));
 
             // Must run after the rough thickness clone above, since the read delegate binds the
             // new _roughToothThicknessRequirements.
-            OverridableFinishStock finishStockSource = finishStockSpecification ?? Design.FinishStockSpecification;
-            OverridableFinishStock finishStock = XmlSerialisation.Clone(finishStockSource,
-                element => OverridableFinishStock.Read(element, FinishedGearSpecification, _roughToothThicknessRequirements, FinishedGearSpecification.ThicknessSpecification, uadp));
+            PZU finishStockSource = finishStockSpecification ?? Design.LJET;
+            PZU finishStock = KUL.QT(finishStockSource,
+                element => PZU.UHB(element, TRET, _roughToothThicknessRequirements, TRET.AEJT, uadp));
             return finishStock;
         }
 
-        private void applyFinishStockSpecification(OverridableFinishStock finishStock)
+        private void applyFinishStockSpecification(PZU finishStock)
         {
             // The rough thickness is re-solved first so that it matches this finish stock before
             // the specification is swapped in.
-            finishStock.RoughToothThickness.ReSolve();
+            finishStock.VTXT.ReSolve();
             // This checks the stored field, not the FinishingMethod getter, because the getter
             // itself reads the stock type being set here.
             if (phUFinishingMethod == CylindricalMftFinishingMethods.None)
-                finishStock.FinishStockType = FinishStockType.None;
-            else if (finishStock.FinishStockType == FinishStockType.None)
-                finishStock.FinishStockType = FinishStockType.Toleranced;
+                finishStock.RGXT = FinishStockType.None;
+            else if (finishStock.RGXT == FinishStockType.None)
+                finishStock.RGXT = FinishStockType.Toleranced;
             // Assigning through the property subscribes this config to the finish stock's change
             // events.
             finishStockSpecification = finishStock;
         }
 
-        public RoughToothThicknessReporting RoughToothThickness
+        public FHM RoughToothThickness
         {
-            get { return Cache.GetOrCreate("RoughToothThickness", new Func<RoughToothThicknessReporting>(getRoughToothThickness)); }
+            get { return Cache.LT("RoughToothThickness", new Func<FHM>(getRoughToothThickness)); }
         }
 
         [ExpandableProperty("Finished Gear Specification")]
-        public FiniteCylindricalGearSpecification FinishedGearSpecification
+        public FZD TRET
         {
-            get { return Cache.GetOrCreate("Finished Gear Specification", new Func<FiniteCylindricalGearSpecification>(createFinishedGearSpecification)); }
+            get { return Cache.LT("Finished Gear Specification", new Func<FZD>(createFinishedGearSpecification)); }
         }
 
         #endregion
-
-        public CylindricalManufacturingAnalysis ManufacturingAnalysis
-        {
-            get
-            {
-                if (_manufacturingAnalysis == null)
-                    _manufacturingAnalysis = new CylindricalManufacturingAnalysis(this);
-                return _manufacturingAnalysis;
-            }
-        }
-
-        public CylindricalManufacturingReport ManufacturingReport
-        {
-            get
-            {
-                if (_manufacturingReport == null)
-                    _manufacturingReport = new CylindricalManufacturingReport(this);
-                return _manufacturingReport;
-            }
-        }
 
         private void onRoughGearSpecificationChanged(object sender, EventArgs e)
         {
             // The chosen pressure angle is copied back so the next rebuild keeps it, and it is
             // saved with the config.
-            phUDesignedPressureAngle = _roughGearSpecification.NormalPressureAngle;
-            Invalidate();
+            phUDesignedPressureAngle = _roughGearSpecification.JBO;
+            LTV();
         }
 
-        public CylindricalGearShaper GetShaperForAgmaRating()
+        public YYD MRET()
         {
-            return Cache.GetOrCreate("ShaperForAgmaRating", new Func<CylindricalGearShaper>(createShaperForAgmaRating));
+            return Cache.LT("ShaperForAgmaRating", new Func<YYD>(createShaperForAgmaRating));
         }
 
-        public double MinimumFinishCutterRadius
+        public double ERET
         {
             get
             {
                 // Smallest finish cutter radius: half the root diameter of the thickest rough
                 // tooth plus clearance, for example 45 + 0.25 × 3 = 45.75 mm.
-                SimulatedTooth tooth = RoughCutterSimulation.MaximumThicknessTooth;
-                return 0.5 * tooth.RootDiameter + MinimumFinishCutterGearRootClearanceFactor * Design.NormalModule;
+                RSD tooth = WJET.MKQT;
+                return 0.5 * tooth.RootDiameter + IQET * Design.UBO;
             }
         }
 
         [ExpandableProperty("Gear Blank")]
-        public CylindricalGearManufacturingBlank GearBlank
+        public MQD JRET
         {
             get { return phUGearBlank; }
-            private set { ChildPropertySetter.Set(value, ref phUGearBlank, this); }
+            private set { SSO.P(value, ref phUGearBlank, this); }
         }
 
-        private OverridableFinishStock finishStockSpecification
+        private PZU finishStockSpecification
         {
             get { return _finishStockSpecification; }
-            set { ChildPropertySetter.Set(value, ref _finishStockSpecification, new EventHandler(onFinishStockSpecificationChanged)); }
+            set { SSO.P(value, ref _finishStockSpecification, new EventHandler(onFinishStockSpecificationChanged)); }
         }
 
         private void onFinishStockSpecificationChanged(object sender, EventArgs e)
         {
-            ((ICallBackHandler)this).CallBack(sender);
+            ((ZSO)this).CallBack(sender);
         }
 
-        private RoughToothThicknessReporting roughToothThicknessRequirements
+        private FHM roughToothThicknessRequirements
         {
             get { return _roughToothThicknessRequirements; }
             set { _roughToothThicknessRequirements = value; }
         }
 
-        void ICallBackHandler.CallBack(object sender)
+        void ZSO.CallBack(object sender)
         {
             // When the finish stock changes while the effective finishing method is None, the
             // stored finish cutter is released so it is not kept subscribed or saved.
-            if (sender is OverridableFinishStock
-                && FinishingMethod == CylindricalMftFinishingMethods.None)
+            if (sender is PZU
+                && LYHT == CylindricalMftFinishingMethods.None)
                 SetFinishCutter(null);
 
-            Invalidate();
+            LTV();
         }
 
-        public IUndoable CreateUndoableChange(PropertyReference property, object newValue)
+        public DOV NOO(ATL property, object newValue)
         {
             // Only FinishingMethodSelection has a custom undoable change; any other property
             // throws.
-            if (property.Property == PropertyHelper.GetProperty(this, x => x.FinishingMethodSelection))
-                return new FinishingMethodChangedEventArgsUndoable(this, property, (EnumWithSelectedValue<CylindricalMftFinishingMethods>)newValue);
+            if (property.RNY.Name == nameof(FinishingMethodSelection))
+                return new HKD(this, property, (EnumWithSelectedValue<CylindricalMftFinishingMethods>)newValue);
 
             throw new ArgumentException("The property is not undoable");
         }
 
         #region Process Controls
 
-        [SerialisedField("RoughProcessControlsSettings")]
+        [BJV("RoughProcessControlsSettings")]
         [ExpandableProperty("Rough Manufacturing Process Controls")]
-        public SharpeningProcessControlsSettings RoughProcessControlsSettings
+        public SBD CRET
         {
             get { return _roughProcessControlsSettings; }
-            set { ChildPropertySetter.Set(value, ref _roughProcessControlsSettings, this); }
+            set { SSO.P(value, ref _roughProcessControlsSettings, this); }
         }
 
-        [SerialisedField("FinishProcessControlsSettings")]
+        [BJV("FinishProcessControlsSettings")]
         [ExpandableProperty("Finish Manufacturing Process Controls")]
-        public SharpeningProcessControlsSettings FinishProcessControlsSettings
+        public SBD FRET
         {
             get { return _finishProcessControlsSettings; }
-            set { ChildPropertySetter.Set(value, ref _finishProcessControlsSettings, this); }
+            set { SSO.P(value, ref _finishProcessControlsSettings, this); }
         }
 
         #endregion
@@ -1778,76 +1532,76 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
         /// </summary>
         private bool calculateHasFinishStock()
         {
-            return FinishingMethod != CylindricalMftFinishingMethods.None
-                && !MathFunctions.AreEqual(0d, OverridableBase<double>.GetValue(FinishStockSpecification.Tolerance.MeanAverage));
+            return LYHT != CylindricalMftFinishingMethods.None
+                && !MathFunctions.AreEqual(0d, OverridableBase<double>.GetValue(LJET.WTXT.MeanAverage));
         }
 
-        private OverridableFinishStock resolveFinishStockSpecification()
+        private PZU resolveFinishStockSpecification()
         {
-            finishStockSpecification.RoughToothThickness.ReSolve();
+            finishStockSpecification.VTXT.ReSolve();
             return finishStockSpecification;
         }
 
-        private CutterSimulation calculateMostDetailedCutterSimulation()
+        private NSD calculateMostDetailedCutterSimulation()
         {
             if (HasFinishingCutterSimulation
-                && RoughCutterSimulation.IsValid(new HAL())
-                && FinishCutterSimulation.IsValid(new HAL()))
-                return FinishCutterSimulation;
+                && !WJET.Status.EHGT
+                && !ZJET.Status.EHGT)
+                return ZJET;
 
-            return RoughCutterSimulation;
+            return WJET;
         }
 
-        private IEnumerable<ISideEffect> roughingMethodSideEffects()
+        private IEnumerable<SPV> roughingMethodSideEffects()
         {
             EnumWithSelectedValue<CylindricalMftRoughingMethods> firstAvailable =
                 new EnumWithSelectedValue<CylindricalMftRoughingMethods>(availableRoughingMethods.First(), availableRoughingMethods);
-            return new PropertySideEffect[]
+            return new SPV[]
             {
-                PropertySideEffects.SetValue(this, x => x.RoughingMethodSelection, firstAvailable)
+                PropertyFixes.VERG(this, x => x.RoughingMethodSelection, firstAvailable)
             };
         }
 
-        private IEnumerable<ISideEffect> finishingMethodSideEffects()
+        private IEnumerable<SPV> finishingMethodSideEffects()
         {
             EnumWithSelectedValue<CylindricalMftFinishingMethods> firstAvailable =
                 new EnumWithSelectedValue<CylindricalMftFinishingMethods>(availableFinishingMethods.First(), availableFinishingMethods);
-            return new PropertySideEffect[]
+            return new SPV[]
             {
-                PropertySideEffects.SetValue(this, x => x.FinishingMethodSelection, firstAvailable)
+                PropertyFixes.VERG(this, x => x.FinishingMethodSelection, firstAvailable)
             };
         }
 
         private void createRoughCutter()
         {
-            CreateCutter(true);
+            JQET(true);
         }
 
         private void createFinishCutter()
         {
-            CreateCutter(false);
+            JQET(false);
         }
 
-        private RoughToothThicknessReporting getRoughToothThickness()
+        private FHM getRoughToothThickness()
         {
-            return FinishStockSpecification.RoughToothThickness;
+            return LJET.VTXT;
         }
 
-        private FiniteCylindricalGearSpecification createFinishedGearSpecification()
+        private FZD createFinishedGearSpecification()
         {
-            return FiniteCylindricalGearSpecification.Create<CylindricalGearDesign>(Design, Design.ToothThicknessSpecification.CreateThicknessReporting());
+            return FZD.EGO<DZU>(Design, Design.JSFT);
         }
 
         /// <summary>
         /// For hobbing the AGMA rating uses an equivalent shaper at the rough helix angle.
         /// </summary>
-        private CylindricalGearShaper createShaperForAgmaRating()
+        private YYD createShaperForAgmaRating()
         {
-            if (RoughingMethod == CylindricalMftRoughingMethods.Hobbing)
-                return RoughHob.GetEquivalentShaper(RoughGearSpecification.HelixAngle);
+            if (PEET == CylindricalMftRoughingMethods.Hobbing)
+                return EJET.CreateEquivalentShaper(YQET.MBO);
 
-            if (RoughingMethod == CylindricalMftRoughingMethods.Shaping)
-                return RoughShaper;
+            if (PEET == CylindricalMftRoughingMethods.Shaping)
+                return MJET;
 
             return null;
         }
@@ -1858,39 +1612,39 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
         /// Undoable Finishing Method Changed Args
         /// </summary>
         [Description("Undoable Finishing Method Changed Args")]
-        public sealed class FinishingMethodChangedEventArgsUndoable : PropertyChangedEventArgsUndoable
+        public sealed class HKD : NNV
         {
             #region Variables
 
-            [SerialisedField("StateData")]
-            private List<IXmlStreamable> stateData;
+            [BJV("StateData")]
+            private List<QUL> stateData;
 
-            [SerialisedField("StockType")]
+            [BJV("StockType")]
             private FinishStockType stockType;
             #endregion
 
             #region Constructors
-            public FinishingMethodChangedEventArgsUndoable(CylindricalManufacturingConfig cylindricalManufacturingConfig, PropertyReference property, EnumWithSelectedValue<CylindricalMftFinishingMethods> newValue)
-                : base(new UndoablePropertyInfo(property, string.Empty), cylindricalManufacturingConfig.FinishingMethodSelection, newValue)
+            public HKD(JKD cylindricalManufacturingConfig, ATL property, EnumWithSelectedValue<CylindricalMftFinishingMethods> newValue)
+                : base(new DDL(property, string.Empty), JMV.ZT(cylindricalManufacturingConfig.LYHT), JMV.ZT(newValue.SelectedItem))
             {
-                OverridableFinishStock finStock = cylindricalManufacturingConfig.FinishStockSpecification;
-                stockType = finStock.FinishStockType;
+                PZU finStock = cylindricalManufacturingConfig.LJET;
+                stockType = finStock.RGXT;
 
                 readStateData(finStock);
 
                 // Redo is applied straight away, so building this object also performs the change;
                 // the state read just above is therefore the state before the change.
-                base.Redo(property.Owner);
+                base.VOO(property.VIY);
             }
 
             /// <summary>
             /// This overload records the finish stock state but applies nothing and leaves the base
             /// property information unset.
             /// </summary>
-            public FinishingMethodChangedEventArgsUndoable(CylindricalManufacturingConfig cylindricalManufacturingConfig, EnumWithSelectedValue<CylindricalMftFinishingMethods> newValue)
+            public HKD(JKD cylindricalManufacturingConfig, EnumWithSelectedValue<CylindricalMftFinishingMethods> newValue)
             {
-                OverridableFinishStock finStock = cylindricalManufacturingConfig.FinishStockSpecification;
-                stockType = finStock.FinishStockType;
+                PZU finStock = cylindricalManufacturingConfig.LJET;
+                stockType = finStock.RGXT;
 
                 readStateData(finStock);
             }
@@ -1898,80 +1652,77 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
             /// <summary>
             /// Parameterless constructor, needed so the serialised fields can be read back in.
             /// </summary>
-            public FinishingMethodChangedEventArgsUndoable()
+            public HKD()
             { }
 
-            private void readStateData(OverridableFinishStock newSpec)
+            private void readStateData(PZU newSpec)
             {
-                stateData = getStateHolders(newSpec).Select(x => x.GetState()).ToList();
+                stateData = getStateHolders(newSpec).Select(x => x.SCL()).ToList();
             }
             #endregion
 
-            #region IUndoable Members
-            public override void Undo(object target)
+            #region DOV Members
+            public override void LOO(object target)
             {
-                applyStateFor(target, base.Undo);
+                applyStateFor(target, base.LOO);
             }
 
-            public override void Redo(object target)
+            public override void VOO(object target)
             {
-                applyStateFor(target, base.Redo);
+                applyStateFor(target, base.VOO);
             }
 
             /// <summary>
             /// Runs the undo or redo action while keeping the finish stock state that was stored with this change.
             /// </summary>
             /// <param name="action">This can be Undo or Redo</param>
-            public void ApplyState(CylindricalManufacturingConfig config, object target, Action<object> action)
+            public void IAAT(JKD config, object target, Action<object> action)
             {
-                OverridableFinishStock finStock = config.FinishStockSpecification;
-                List<IXmlStreamable> savedStateData = stateData;
+                PZU finStock = config.LJET;
+                List<QUL> savedStateData = stateData;
                 FinishStockType origFinishType = stockType;
 
                 // The current state is captured before the action runs so that the next Undo or
                 // Redo restores what is on screen now; stateData and stockType are overwritten
                 // here, which is why the saved copies are taken first.
                 readStateData(finStock);
-                stockType = finStock.FinishStockType;
+                stockType = finStock.RGXT;
 
                 // The finishing method setter reapplies the finish stock specification and can
                 // change FinishStockType, so the stored stock type and states are written back
                 // only after the action has run.
                 action(target);
 
-                finStock.FinishStockType = origFinishType;
+                finStock.RGXT = origFinishType;
 
                 // Zip pairs holders with states in the order getStateHolders yields them (rough
                 // thickness first, then finish stock), so that order must match the order used
                 // when the state was captured; a shorter list silently stops pairing at its end.
-                foreach ((IStateHolder holder, IXmlStreamable state) in getStateHolders(finStock).Zip(savedStateData, (holder, state) => (holder, state)))
-                    holder.SetState(state);
+                foreach ((HNV holder, QUL state) in getStateHolders(finStock).Zip(savedStateData, (holder, state) => (holder, state)))
+                    holder.HFL(state);
 
                 // Rough tooth thickness depends on the restored finish stock, so it is re-solved
                 // before RaiseChanged lets listeners read it.
-                finStock.RoughToothThickness.ReSolve();
+                finStock.VTXT.ReSolve();
                 // Raising Changed reaches this config's CallBack, which clears the finish cutter
                 // when the method is None and invalidates cached results.
-                finStock.RaiseChanged();
+                finStock.ZCL();
             }
 
             private void applyStateFor(object target, Action<object> action)
             {
-                UndoablePropertyInfo propertyInfo = base.GetPropertyInfo(target);
-                PropertyReference property = propertyInfo.GetPath().LastElement();
-                // The config is taken from the root of the property path rather than from target,
-                // since target may be a nested owner of the property.
-                CylindricalManufacturingConfig config = (CylindricalManufacturingConfig)property.Root;
-                ApplyState(config, target, action);
+                // The config is the owner of the changed property.
+                JKD config = HLQG<JKD>(target);
+                IAAT(config, target, action);
             }
 
             /// <summary>
             /// The order here fixes how stored states pair with holders in ApplyState; changing it
             /// mixes up restored state.
             /// </summary>
-            private static IEnumerable<IStateHolder> getStateHolders(OverridableFinishStock finishStock)
+            private static IEnumerable<HNV> getStateHolders(PZU finishStock)
             {
-                yield return finishStock.RoughToothThickness;
+                yield return finishStock.VTXT;
                 yield return finishStock;
             }
             #endregion
