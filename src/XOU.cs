@@ -97,6 +97,28 @@ namespace CALLEMEX
         public override VYM CreateDrawable(params string[] P) => EOV(P);
 
         /// <summary>
+        /// Mesh efficiency with the coefficient of friction P: the loss of the sliding along the
+        /// profiles of the mesh's ISO 10300 method B1 virtual cylindrical gears, eta = 1 - mu H_V,
+        /// with their tooth loss factor H_V = pi (u_v + 1) / (z_v1 u_v cos(beta_vb)) (1 - eps_va +
+        /// eps_1^2 + eps_2^2), as a cylindrical pair's (ISO/TR 14179-2); the worst flank is the
+        /// less efficient.
+        /// </summary>
+        public override double YGL(CALLEMEX.Materials.Efficiency.EfficiencyRatingMethod P, double TT, CALLEMEX.Gears.GearFlanks GT)
+        {
+            if (GT == CALLEMEX.Gears.GearFlanks.Worst)
+            {
+                return System.Math.Min(YGL(P, TT, CALLEMEX.Gears.GearFlanks.FlankA), YGL(P, TT, CALLEMEX.Gears.GearFlanks.FlankB));
+            }
+            var virtualSet = new BevelVirtualCylindricalGearSet(this, GT == CALLEMEX.Gears.GearFlanks.FlankA, WTFT);
+            GPG pinion = virtualSet.VirtualPinion, wheel = virtualSet.VirtualWheel;
+            double ratio = wheel.NSGT / pinion.NSGT;
+            double baseHelixAngle = System.Math.Asin(System.Math.Sin(pinion.MBO) * System.Math.Cos(QTGT.NWO));
+            double lossFactor = System.Math.PI * (ratio + 1) / (pinion.NSGT * ratio * System.Math.Cos(baseHelixAngle))
+                * (1 - virtualSet.FYGT + pinion.ZOGT * pinion.ZOGT + wheel.ZOGT * wheel.ZOGT);
+            return 1 - TT * lossFactor;
+        }
+
+        /// <summary>
         /// The outer and inner section distances of the mesh: the wheel's outer cone distance
         /// A_o = d_e2/(2 sin delta_2) and A_o - F (SOU.RLCT, SOU.KLCT).
         /// </summary>

@@ -80,6 +80,12 @@ namespace CALLEMEX
         public override double CQL => QTGT.GBO * SYO - JRV * Math.Sin(GQL);
 
         /// <summary>
+        /// The pitch diameter the mesh's friction model (VSG) takes its load intensity at: the mean
+        /// pitch diameter, as the hypoid and Klingelnberg gears give it.
+        /// </summary>
+        public override double FQL => CQL;
+
+        /// <summary>
         /// Mean cone distance: the mean pitch radius over the sine of the pitch angle.
         /// </summary>
         public override double XQL => CQL / (2.0 * Math.Sin(GQL));

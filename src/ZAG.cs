@@ -72,6 +72,9 @@ namespace CALLEMEX
                         pair.NWO = MFW.QTGT.MRL;
                         pair.YBDT = YBDT;
                         pair.BBDT = Math.Max(DDGT.ITGT.EQV, DDGT.PTGT.EQV);
+                        // AGMA 2003's operating temperature (K_T) and crowning factor Z_xc, as the Gleason rating's.
+                        pair.RBGT = pair.BBDT;
+                        pair.JLGT = MFW.CrowningFactorAGMA;
                         pair.ZBDT = OverridableBase<double>.TGUG(MFW.ZBDT);
                         pair.PUV = MFW.PUV;
                         pair.HLGT = QTGT.HLGT;

@@ -44,5 +44,22 @@ namespace CALLEMEX.Tests
             Assert.Equal(ci, mesh.KIGT, 6);
             Assert.Equal(1.0, mesh.TNCT, 12);
         }
+
+        [Fact]
+        public void SpiralBevelMeshLosesTheSlidingAlongItsVirtualCylindricalGearsProfiles()
+        {
+            var design = StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            var mesh = (SOG)(object)design.CreateAnalysisResult(104.72, 100, 1e7).JTGT[0];
+            // The ISO/TR 14179-1 coefficient of friction at the mean pitch radius (it took the pinion's unset
+            // pitch diameter, 0, so mu was 0 and the efficiency 1), and eta = 1 - mu H_V with the tooth loss
+            // factor of the mesh's ISO 10300 B1 virtual cylindrical gears, H_V = pi (u_v + 1) / (z_v1 u_v
+            // cos(beta_vb)) (1 - eps_va + eps_1^2 + eps_2^2).
+            Assert.InRange(mesh.EUV, 0.005, 0.1);
+            var set = new BevelVirtualCylindricalGearSet((XOU)mesh.MFW, true, 0.85);
+            GPG pinion = set.VirtualPinion, wheel = set.VirtualWheel;
+            double u = wheel.NSGT / pinion.NSGT, betaB = Math.Asin(Math.Sin(Math.PI / 6) * Math.Cos(Math.PI / 9));
+            double hv = Math.PI * (u + 1) / (pinion.NSGT * u * Math.Cos(betaB)) * (1 - set.FYGT + Math.Pow(pinion.ZOGT, 2) + Math.Pow(wheel.ZOGT, 2));
+            Assert.Equal(1 - mesh.EUV * hv, mesh.NDV, 9);
+        }
     }
 }
