@@ -995,13 +995,79 @@ namespace CALLEMEX
         #region Cutter Design
 
         /// <summary>
-        /// The gear a cutter is designed for: the rough specification (the design with the finish
-        /// stock left on) for a rough cutter, the finished one for a finish cutter.
+        /// Builds the gear a cutter is designed for, from the chosen rough or finished
+        /// specification at the tolerance limit set by the settings.
         /// </summary>
-        public FZD EQET(bool rough, RWD settings)
+        public KGM EQET(bool rough, RWD settings)
         {
+            EZD requirements = settings.OKJT(rough);
             FZD specification = rough ? YQET : TRET;
-            return specification;
+            TolerancedMetalMeasurements measurement = settings.IKJT(rough);
+            // Uses the tolerance limit that matches the chosen metal measurement, so the cutter is
+            // designed at that thickness.
+            double thickness = OverridableBase<double>.GetValue(specification.AEJT.WTXT[QQG.TT(QQG.GT(measurement))]);
+            EditableGearDesignParameters gear = new EditableGearDesignParameters(Design)
+            {
+                JBO = specification.JBO,
+                XNV = thickness
+            };
+
+            // Cutter root line: gear root plus module times clearance factor, for example 90 + 3 ×
+            // 0.25 = 90.75 mm.
+            double cutterRootDiameter = gear.TWO + gear.UBO * requirements.XDQT;
+            bool isGenerating = rough && PEET == CylindricalMftRoughingMethods.Hobbing
+                || !rough && LYHT == CylindricalMftFinishingMethods.Hobbing;
+            // A normal thickness above π times the module, more than a full pitch, cannot be cut
+            // at the design pressure angle.
+            bool needsNewPressureAngle = gear.XNV > MathFunctions.Pi * gear.UBO;
+            double profileShift = GearGeometryCalculations.ProfileShiftFromThickness(gear, gear.XNV);
+            double referenceDiameter = CGM.RT(gear);
+
+            if (isGenerating)
+            {
+                // For hobbing, a new angle is needed when the tip plus clearance is at or below
+                // the reference diameter, or the cutter root is at or above it.
+                needsNewPressureAngle |= gear.HWO + 2d * requirements.FDQT * gear.UBO <= referenceDiameter
+                    || cutterRootDiameter >= referenceDiameter;
+            }
+            else
+            {
+                // Root addendum coefficient of the cutter in modules: for example a cutter root 4
+                // mm below a reference of 100 mm with module 2 and profile shift 0.1 gives 4 / 4 +
+                // 0.1 = 1.1.
+                double rootCoefficient = -(cutterRootDiameter - referenceDiameter) / (2d * gear.UBO) + profileShift;
+                needsNewPressureAngle |= 0.5 * (gear.HWO - referenceDiameter) / gear.UBO - profileShift + requirements.FDQT < 0d
+                    || rootCoefficient < 0d;
+            }
+
+            if (needsNewPressureAngle)
+            {
+                // Target band for the pressure reference diameter between the shifted root and
+                // tip; for hobbing it is replaced by the plain tip to cutter root range.
+                DoubleRange targetRange = DoubleRange.CreateRangeExplicit(
+                    cutterRootDiameter - 2d * gear.UBO * profileShift,
+                    gear.HWO - 2d * gear.UBO * (profileShift + requirements.FDQT));
+                if (isGenerating)
+                    targetRange = new DoubleRange(Math.Min(gear.HWO, cutterRootDiameter), Math.Max(gear.HWO, cutterRootDiameter));
+
+                DoubleRange thicknessRange = 2d * GearGeometryCalculations.DiameterRangeForThickness(gear, gear.XNV);
+                // The midpoint of the overlap of the two ranges picks the diameter whose local
+                // pressure angle is used; the overlap must not be empty.
+                double diameter = CGM.IG(gear) * Math.Abs(thicknessRange.IntersectionExact(targetRange).Middle);
+                double transversePressureAngle = GearGeometryCalculations.TransversePressureAngleAtDiameter(gear, diameter);
+                double helixAngle = CGM.NG(gear, diameter);
+                // Converts the transverse angle to a normal one: tan αn = tan αt · cos β.
+                double normalPressureAngle = Math.Atan(Math.Tan(transversePressureAngle) * Math.Cos(helixAngle));
+                // The same tooth at that pressure angle: the normal base pitch and base helix kept.
+                ZZU tooth = YZU.P(gear, gear.XNV, normalPressureAngle);
+                gear.UBO = tooth.UBO;
+                gear.JBO = tooth.JBO;
+                gear.MBO = tooth.MBO;
+                gear.XNV = tooth.XNV;
+                return gear;
+            }
+
+            return gear;
         }
 
         public bool JQET(bool rough, string name, RWD settings = null)
@@ -1011,11 +1077,11 @@ namespace CALLEMEX
                 return false;
 
             RWD designSettings = settings ?? LDM.LYY.ZLXT(rough);
-            FZD gear = EQET(rough, designSettings);
+            KGM gear = EQET(rough, designSettings);
             return JQET(rough, name, gear, designSettings);
         }
 
-        public bool JQET(bool rough, string name, FZD gear, RWD settings)
+        public bool JQET(bool rough, string name, KGM gear, RWD settings)
         {
             EZD requirements = settings.OKJT(rough);
             if (!CQET(rough, gear, requirements))
@@ -1033,7 +1099,7 @@ namespace CALLEMEX
             XWD limits = new XWD(referenceDimension, stock);
 
             SBD processControls = rough ? CRET : FRET;
-            cutter.ENV(Design, requirements, limits, processControls);
+            cutter.ENV(gear, requirements, limits, processControls);
             // A cutter with an error is neither added to the database nor selected.
             if (cutter.Status.HasError)
                 return false;
@@ -1110,14 +1176,39 @@ namespace CALLEMEX
             return JQET(rough, (rough ? DJET.JNV : QJET.JNV).ToString(), (RWD)null);
         }
 
-        internal bool CQET(bool rough, FZD gear, EZD requirements)
+        internal bool CQET(bool rough, KGM gear, EZD requirements)
         {
             if (MathFunctions.IsUndefined(gear.UBO)
                 || MathFunctions.IsUndefined(gear.JBO)
-                || MathFunctions.IsUndefined(gear.MT()))
+                || MathFunctions.IsUndefined(CGM.MT(gear)))
                 return false;
 
-            return requirements.XDQT >= 0d && requirements.FDQT >= 0d;
+            double cutterRootDiameter = gear.TWO + gear.UBO * requirements.XDQT;
+            double profileShift = GearGeometryCalculations.ProfileShiftFromThickness(gear, gear.XNV);
+            double rootCoefficient = -(cutterRootDiameter - CGM.RT(gear)) / (2d * gear.UBO) + profileShift;
+            double allowedHeight = rough ? Design.WKL.JCL + finishStockMeanValue : 0d;
+
+            // For internal gears the cutter is checked on a virtual gear with 22 fewer teeth, but
+            // at least 10, and its usable profile height must not exceed the allowed height.
+            if (CGM.PG(gear))
+            {
+                // For example 80 teeth gives 58 virtual teeth; 25 teeth gives 10.
+                int virtualTeeth = (int)Math.Max(Math.Abs(gear.RBO) - 22d, 10d);
+                double pitchRadius = CGM.CT(gear) * virtualTeeth / 2d;
+                double rootRadius = (rootCoefficient - profileShift) * gear.UBO + pitchRadius;
+                double baseRadius = pitchRadius * Math.Cos(CGM.UT(gear));
+                double tipInvolute = (MathFunctions.Pi - 4d * profileShift * Math.Tan(gear.JBO)) / (2 * virtualTeeth)
+                    + MathFunctions.Involute(CGM.UT(gear));
+                double rootRollAngle = TrigHelper.TanPressureAngleAtRadius(rootRadius, baseRadius);
+                double tipRollAngle = Math.Tan(MathFunctions.InverseInvolute(tipInvolute));
+                // Profile height from the difference in roll angle between root and tip times the
+                // base radius.
+                double height = (rootRollAngle - tipRollAngle) * baseRadius;
+                if (height > allowedHeight)
+                    return false;
+            }
+
+            return true;
         }
 
         #endregion
