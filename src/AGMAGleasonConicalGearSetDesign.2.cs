@@ -795,6 +795,8 @@ namespace CALLEMEX
 
         #region Cutter Geometry
 
+        public double CutterNumberOfBladeGroups => NumberOfBladeGroups;
+
         [Reportable("Number of Blade Groups", MeasurementType.None)]
         public double NumberOfBladeGroups
         {

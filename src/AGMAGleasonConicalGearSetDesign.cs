@@ -222,7 +222,7 @@ namespace CALLEMEX
         {
             get
             {
-                return GearRatingSettings.Current.BevelRatingMethod == RatingMethods.Gleason;
+                return this.IsHypoid ? BQG.LYY.WZTT == CALLEMEX.Gears.Rating.Hypoid.HypoidRatingMethod.Gleason : GearRatingSettings.Current.BevelRatingMethod == RatingMethods.Gleason;
             }
         }
 
@@ -230,7 +230,7 @@ namespace CALLEMEX
         {
             get
             {
-                return GearRatingSettings.Current.BevelRatingMethod == RatingMethods.ISO;
+                return this.IsHypoid ? BQG.LYY.WZTT == CALLEMEX.Gears.Rating.Hypoid.HypoidRatingMethod.ISO : GearRatingSettings.Current.BevelRatingMethod == RatingMethods.ISO;
             }
         }
 
@@ -238,7 +238,7 @@ namespace CALLEMEX
         {
             get
             {
-                return GearRatingSettings.Current.BevelRatingMethod == RatingMethods.AGMA;
+                return !this.IsHypoid && GearRatingSettings.Current.BevelRatingMethod == RatingMethods.AGMA;
             }
         }
 
@@ -2482,7 +2482,7 @@ namespace CALLEMEX
 
         [ReportProperty("Specified Pinion Dedendum Angle", MeasurementType.Angle, new UVL[0])]
         [Category("Inputs for Tooth Proportions")]
-        public double SpecifiedPinionDedendumAngle
+        public virtual double SpecifiedPinionDedendumAngle
         {
             get
             {
@@ -2519,7 +2519,7 @@ namespace CALLEMEX
 
         [Category("Inputs for Tooth Proportions")]
         [ReportProperty("Specified Wheel Dedendum Angle", MeasurementType.Angle, new UVL[0])]
-        public double SpecifiedWheelDedendumAngle
+        public virtual double SpecifiedWheelDedendumAngle
         {
             get
             {

@@ -141,8 +141,8 @@ namespace CALLEMEX
                     rateablePair.JMV = MFW.JMV;
                     rateablePair.ZUTT = this.TZDT();
                     rateablePair.MBDT = MFW.MBDT;
-                    rateablePair.SBDT = QTGT.MFW.KDFT;
-                    rateablePair.HZDT = QTGT.MFW.QDFT;
+                    rateablePair.SBDT = QTGT.MFW.ReliabilityFactorBending;
+                    rateablePair.HZDT = QTGT.MFW.ReliabilityFactorContact;
                     }
 
 

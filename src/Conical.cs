@@ -241,7 +241,7 @@ namespace CALLEMEX
 		#endregion
 	}
 	/// <summary>
-	/// Specialised <see cref="UUU"/> for the bevel sets (<see cref="JVU"/>).
+	/// Specialised <see cref="UUU"/> for the bevel sets (<see cref="AGMAGleasonConicalGearSetDesign"/>).
 	/// </summary>
 	[Description("Bevel Set Load Case"), PersistentClass]
 	public sealed class JUU : UUU
@@ -250,12 +250,12 @@ namespace CALLEMEX
 		/// Created under a bevel load case group database; the Database property below casts the
 		/// base database to that type.
 		/// </summary>
-		public JUU(JVU parent)
+		public JUU(AGMAGleasonConicalGearSetDesign parent)
 			: base(parent)
 		{
 		}
 
-		public JUU(XmlElement element, JVU parent)
+		public JUU(XmlElement element, AGMAGleasonConicalGearSetDesign parent)
 			: base(element, parent)
 		{
 		}
@@ -272,6 +272,6 @@ namespace CALLEMEX
 
 		protected override ORG GTV(XmlElement element, CCU ratings) => new EUU(element, (XOU) ratings, this);
 
-		public new JVU MFW => (JVU) base.MFW;
+		public new AGMAGleasonConicalGearSetDesign MFW => (AGMAGleasonConicalGearSetDesign) base.MFW;
 	}
 }

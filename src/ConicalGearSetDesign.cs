@@ -7,9 +7,6 @@ namespace CALLEMEX
 {
     public abstract class ConicalGearSetDesign : LNU
     {
-        [BJV("UseRecommendedToothProportions")]
-        private bool useRecommendedToothProportions = true;
-
         protected ConicalGearSetDesign(int P, params int[] TT) : base(P, TT)
         {
         }
@@ -25,33 +22,6 @@ namespace CALLEMEX
         public static XElement GearElement(bool findWheel, XElement xElement) => FFCT(findWheel, xElement);
 
         public bool IsGleasonGems => IsGleasonGEMS;
-
-        /// <summary>
-        /// Whether the tooth proportion factors follow the recommended values rather than those
-        /// the user gave.
-        /// </summary>
-        public bool UseRecommendedToothProportions
-        {
-            get
-            {
-                return useRecommendedToothProportions;
-            }
-
-            set
-            {
-                if (useRecommendedToothProportions != value)
-                {
-                    useRecommendedToothProportions = value;
-                    OnChanged();
-                }
-            }
-        }
-
-        public bool BZCT
-        {
-            get { return UseRecommendedToothProportions; }
-            set { UseRecommendedToothProportions = value; }
-        }
 
         public double WheelPitchDiameter
         {

@@ -14,7 +14,7 @@ namespace CALLEMEX
     public sealed class EAG : LAG
     {
         public EAG(WFU gearSet, UUU context)
-          : base((JVU)gearSet, context)
+          : base((AGMAGleasonConicalGearSetDesign)gearSet, context)
         {
         }
 
@@ -22,12 +22,12 @@ namespace CALLEMEX
         /// Passes the override rating method on to the base along with the gear set and context.
         /// </summary>
         public EAG(WFU gearSet, UUU context, Gears.GearDesigns.Bevel.OverrideRatingMethods overrideRatingMethod)
-          : base((JVU)gearSet, context, overrideRatingMethod)
+          : base((AGMAGleasonConicalGearSetDesign)gearSet, context, overrideRatingMethod)
         {
         }
 
         public EAG(XmlElement element, WFU gearSet)
-          : base(element, (JVU)gearSet)
+          : base(element, (AGMAGleasonConicalGearSetDesign)gearSet)
         {
         }
 

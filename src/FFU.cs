@@ -173,7 +173,7 @@ namespace CALLEMEX
         /// <summary>
         /// Circular thickness factor is the only tooth thickness method offered.
         /// </summary>
-        protected override List<ToothThicknessSpecificationMethod> GUL => new List<ToothThicknessSpecificationMethod> { ToothThicknessSpecificationMethod.CircularThicknessFactor };
+        protected override List<ToothThicknessSpecificationMethod> AllowableToothThicknessSpecificationMethods => new List<ToothThicknessSpecificationMethod> { ToothThicknessSpecificationMethod.CircularThicknessFactor };
 
         public override bool RHL
         {
@@ -196,7 +196,7 @@ namespace CALLEMEX
         /// The permitted range of 10 to 45 is given in the unit named by SCV.TT.OKQG and is
         /// converted to SI units.
         /// </summary>
-        public override CALLEMEX.MathUtility.DoubleRange QDL => new CALLEMEX.MathUtility.DoubleRange(10, 45).ToSIUnitsFrom(SCV.TT.OKQG);
+        public override CALLEMEX.MathUtility.DoubleRange DefaultPressureAngleRange => new CALLEMEX.MathUtility.DoubleRange(10, 45).ToSIUnitsFrom(SCV.TT.OKQG);
 
         public override void CheckCageVersion() => GleasonGearSet.CheckVersion("straight bevel differential set");
 
@@ -204,7 +204,7 @@ namespace CALLEMEX
 
         public override double RecommendedWorkingDepthFactor => 1.6;
 
-        public override double IDL => 0.0000508;
+        public override double AdditionalOuterWholeDepth => 0.0000508;
 
         /// <summary>
         /// The length "h" of the differential frame, as shown on Gleason's StraightBevel Diff page 213
@@ -213,7 +213,7 @@ namespace CALLEMEX
         /// <summary>
         /// The axial distance of the overall height of the 'h'-length of the differential frame, as shown on Gleason's StraightBevel Diff page 213
         /// </summary>
-        public double FHKT => DZCT * GBO + (!MSCT && IDL != 0 ? IDL : 0);
+        public double FHKT => DZCT * GBO + (!MSCT && AdditionalOuterWholeDepth != 0 ? AdditionalOuterWholeDepth : 0);
         /// <summary>
         /// The axial length 'D' of the cross-shaft
         /// </summary>
@@ -222,7 +222,7 @@ namespace CALLEMEX
         /// <summary>
         /// The length 'A' of the pinionAxis to the base of the 'D' connector
         /// </summary>
-        public double AHKT => MSCT ? QSCT * XHKT : USCT * GBO;
+        public double AHKT => MSCT ? MeanAddendumFactor * XHKT : WheelAddendumMultiplier * GBO;
 
         /// <summary>
         /// The distance from the base of the 'D' connector to the upper limit of the 'h' length
@@ -240,28 +240,28 @@ namespace CALLEMEX
         public double NHKT => FHKT - PHKT;
 
 
-        public override double XUL
+        public override double SpecifiedPinionDedendumAngle
         {
             get
             {
                 double HHGT = 0;
-                // Angle from the frame height left above the cross-shaft, less IDL, over the frame
-                // length h. For example, with NHKT = 0.01, IDL = 0.0000508 and CHKT = 0.05, the
+                // Angle from the frame height left above the cross-shaft, less AdditionalOuterWholeDepth, over the frame
+                // length h. For example, with NHKT = 0.01, AdditionalOuterWholeDepth = 0.0000508 and CHKT = 0.05, the
                 // angle is atan(0.0099492 / 0.05), about 0.197 rad. A zero CHKT makes the quotient
                 // infinite or NaN rather than throwing.
-                HHGT = Math.Atan((NHKT - IDL) / CHKT);
+                HHGT = Math.Atan((NHKT - AdditionalOuterWholeDepth) / CHKT);
                 return HHGT;
             }
         }
 
-        public override double AUL
+        public override double SpecifiedWheelDedendumAngle
         {
             get
             {
                 double HHGT = 0;
                 // Same form as XUL, but it uses the distance from the 'D' connector base to the
                 // top of h.
-                HHGT = Math.Atan((IHKT - IDL) / CHKT);
+                HHGT = Math.Atan((IHKT - AdditionalOuterWholeDepth) / CHKT);
                 return HHGT;
             }
         }
@@ -274,7 +274,7 @@ namespace CALLEMEX
         [SFL("Derating Factor", MastaAPIUtility.UnitsAndMeasurements.MeasurementType.UnitlessRatio)]
         public double RIGT { get => deratingFactor; set { if (value <= 0) throw new InvalidOperationException("Value must be greater than 0. "); if (value > 1) throw new InvalidOperationException("Value cannot be greater than 1. "); deratingFactor = value; AWRT(); } }
 
-        sealed protected override List<CALLEMEX.Gears.SpiralBevelToothTaper> IUL
+        sealed protected override List<CALLEMEX.Gears.SpiralBevelToothTaper> ValidTaperSpecificationEnums
         {
             get
             {
@@ -286,12 +286,12 @@ namespace CALLEMEX
             }
         }
 
-        public override bool DUL => true;
+        public override bool CutterDependentPropertiesInvalid => true;
 
         /// <summary>
         /// Only the AGMA and Gleason geometry methods are listed as allowed.
         /// </summary>
-        public override List<AGMAGleasonConicalGearGeometryMethods> MUL => new List<AGMAGleasonConicalGearGeometryMethods> { AGMAGleasonConicalGearGeometryMethods.AGMA, AGMAGleasonConicalGearGeometryMethods.Gleason };
+        public override List<AGMAGleasonConicalGearGeometryMethods> ValidGearMethods => new List<AGMAGleasonConicalGearGeometryMethods> { AGMAGleasonConicalGearGeometryMethods.AGMA, AGMAGleasonConicalGearGeometryMethods.Gleason };
 
         
         public override VYM EOV(params string[] P)
@@ -307,17 +307,17 @@ namespace CALLEMEX
                 {
                     yield return V;
                 }
-                // These three properties are reported only while BZCT is set.
-                if (BZCT)
+                // These three properties are reported only while UseRecommendedToothProportions is set.
+                if (UseRecommendedToothProportions)
                 {
-                    yield return () => ZZCT;
-                    yield return () => HSCT;
-                    yield return () => GSCT;
+                    yield return () => WholeDepthFactor;
+                    yield return () => WorkingDepthFactor;
+                    yield return () => WheelAddendumFactor;
                 }
                 yield return () => AllowableScoringIndex;
                 yield return () => FactorOfSafetyForScoring;
-                yield return () => KDFT;
-                yield return () => QDFT;
+                yield return () => ReliabilityFactorBending;
+                yield return () => ReliabilityFactorContact;
                 yield return () => PWRT;
             }
         }

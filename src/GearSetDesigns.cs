@@ -144,7 +144,7 @@ namespace CALLEMEX
             }
         }
 
-        protected override List<ToothThicknessSpecificationMethod> GUL
+        protected override List<ToothThicknessSpecificationMethod> AllowableToothThicknessSpecificationMethods
         {
             get
             {
@@ -166,7 +166,7 @@ namespace CALLEMEX
             }
         }
 
-        public override bool DUL
+        public override bool CutterDependentPropertiesInvalid
         {
             get
             {
@@ -200,11 +200,11 @@ namespace CALLEMEX
             }
         }
 
-        public override bool UUL
+        public override bool IsTiltedAboutLargeEnd
         {
             get
             {
-                return WQL;
+                return IsStandardGleason;
             }
         }
 
@@ -228,7 +228,7 @@ namespace CALLEMEX
             }
         }
 
-        public override List<AGMAGleasonConicalGearGeometryMethods> MUL
+        public override List<AGMAGleasonConicalGearGeometryMethods> ValidGearMethods
         {
             get
             {

@@ -98,12 +98,12 @@ namespace CALLEMEX
 		#endregion Methods
 
 		#region Properties
-		public new GLU MFW
+		public new AGMAGleasonConicalGearSetDesign MFW
 		{
 			get
 			{
-				// Throws InvalidCastException if the base MFW is not a GLU.
-				return (GLU)base.MFW;
+				// Throws InvalidCastException if the base MFW is not a AGMAGleasonConicalGearSetDesign.
+				return (AGMAGleasonConicalGearSetDesign)base.MFW;
 			}
 		}
 		public new System.Collections.Generic.IReadOnlyList<SOG> JTGT

@@ -829,9 +829,9 @@ namespace CALLEMEX
         {
             get
             {
-                // The stored value is used only for a JVU with GTL set; every other set scales GBO
+                // The stored value is used only for an AGMAGleasonConicalGearSetDesign with GTL set; every other set scales GBO
                 // by XBP.FT.
-                return this is JVU && this.GTL ? this.SHL.EHGT ? double.NaN : this.SHL.PBIT.NZIT.DT : XBP.FT * this.GBO;
+                return this is AGMAGleasonConicalGearSetDesign && this.GTL ? this.SHL.EHGT ? double.NaN : this.SHL.PBIT.NZIT.DT : XBP.FT * this.GBO;
             }
         }
 

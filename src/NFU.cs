@@ -60,7 +60,7 @@ namespace CALLEMEX
             {
                 // The mate's outer thickness FOCT, narrowed on each side by HUL * tan(NWO) over
                 // the depth HUL.
-                double outer_top_land_top = EPGT.FOCT - 2 * HUL * Math.Tan(QTGT.NWO);
+                double outer_top_land_top = EPGT.FOCT - 2 * HUL * Math.Tan(QTGT.PressureAngle);
                 return outer_top_land_top - IIM;
             }
         }
@@ -72,7 +72,7 @@ namespace CALLEMEX
             {
                 // The large-end width of the mate's tooth is scaled by (GXCT - CMUT.TQL) / GXCT to
                 // get the small end, so it shrinks linearly along the face toward the apex.
-                double inner_top_land_top = (QTGT.GXCT - CMUT.TQL) / QTGT.GXCT * (EPGT.FOCT - 2 * HUL * Math.Tan(QTGT.NWO));
+                double inner_top_land_top = (QTGT.GXCT - CMUT.TQL) / QTGT.GXCT * (EPGT.FOCT - 2 * HUL * Math.Tan(QTGT.PressureAngle));
                 return inner_top_land_top - IIM;
             }
         }
@@ -94,7 +94,7 @@ namespace CALLEMEX
         {
             get
             {
-                return BHKT / ZHKT * Math.Cos(QTGT.NWO);
+                return BHKT / ZHKT * Math.Cos(QTGT.PressureAngle);
             }
         }
 
@@ -105,10 +105,10 @@ namespace CALLEMEX
             {
                 // Interference limit: combines this gear's geometry with that of the mate returned
                 // by EPGT, using its HTKT ratio and BHKT as well as this gear's BHKT and SHKT.
-                double value = (BHKT - SHKT - Math.Cos(Math.Asin(EPGT.HTKT) + QTGT.NWO) / EPGT.HTKT * EPGT.BHKT * Math.Sin(QTGT.NWO));
+                double value = (BHKT - SHKT - Math.Cos(Math.Asin(EPGT.HTKT) + QTGT.PressureAngle) / EPGT.HTKT * EPGT.BHKT * Math.Sin(QTGT.PressureAngle));
                 // XBP.FT / 4 - NWO / 2 is half the angle between a radial line and the flank at
                 // pressure angle NWO.
-                value /= (Math.Cos(QTGT.NWO) * Math.Sin(XBP.FT / 4 - QTGT.NWO / 2));
+                value /= (Math.Cos(QTGT.PressureAngle) * Math.Sin(XBP.FT / 4 - QTGT.PressureAngle / 2));
                 return value;
             }
         }
@@ -121,7 +121,7 @@ namespace CALLEMEX
                 // Cutter-blade limit: the small-end point width WHKT must hold the edge radius on
                 // both blade corners, so it is halved and divided by the tangent of the same half
                 // angle.
-                double value = WHKT / (2 * Math.Tan(XBP.FT / 4 - QTGT.NWO / 2));
+                double value = WHKT / (2 * Math.Tan(XBP.FT / 4 - QTGT.PressureAngle / 2));
                 return value;
             }
         }

@@ -1030,7 +1030,7 @@ namespace CALLEMEX
                     yield return () => VWGT;
                     yield return () => KWKT;
                 }
-                if (QTGT.XUFT == CutterMethod.HFT)
+                if (QTGT.ManufacturingMethod == CutterMethod.HFT)
                 {
                     yield return () => FVKT;
                 }
@@ -1976,8 +1976,8 @@ namespace CALLEMEX
                 }
                 else
                 {
-                    // Without a cutterRadius, the radius comes from QTGT.BGFT().
-                    MQL.OXV = QTGT.BGFT();
+                    // Without a cutterRadius, the radius comes from QTGT.GetStandardCutterRadius().
+                    MQL.OXV = QTGT.GetStandardCutterRadius();
                 }
 
                 // Imported edge radii that do not fit the point width are cut to 99% of the limit.

@@ -25,7 +25,7 @@ namespace CALLEMEX
         {
             // The method fields are set before VTET so the refreshed settings follow the set's
             // defaults, not the field initialisers.
-            if (P is GLU)
+            if (P is AGMAGleasonConicalGearSetDesign)
             {
                 manufactureMethod = MFW.DAGT.QQL;
                 machineSettingCalculationMethod = MFW.DAGT.RQL;

@@ -28,7 +28,7 @@ namespace CALLEMEX
             gearSet.RFKT = UnitConversions.ToRadians(48d);
             gearSet.SML = UnitConversions.ToRadians(20);
             gearSet.GBO = UnitConversions.InchesToMetres(0.23934897079942558);
-            gearSet.MDFT = SpiralBevelToothTaper.Duplex;
+            gearSet.ToothTaper = SpiralBevelToothTaper.Duplex;
             // Both angles on the second member reuse the set's angle, so they follow that single
             // value.
             gearSet.DAGT.MQL.TMCT = gearSet.SML;
@@ -185,12 +185,12 @@ namespace CALLEMEX
         {
             ACU gearSet = new ACU();
             gearSet.GBO = UnitConversions.InchesToMetres(0.1);
-            gearSet.NWO = UnitConversions.ToRadians(20);
+            gearSet.PressureAngle = UnitConversions.ToRadians(20);
             gearSet.GAGT.SYO = 16;
             gearSet.DAGT.SYO = 49;
             gearSet.GAGT.JRV = UnitConversions.InchesToMetres(0.625);
             gearSet.DAGT.JRV = UnitConversions.InchesToMetres(0.625);
-            gearSet.MDFT = SpiralBevelToothTaper.Standard;
+            gearSet.ToothTaper = SpiralBevelToothTaper.Standard;
             gearSet.DAGT.MQL.GMCT = UnitConversions.ToRadians(20);
             gearSet.DAGT.MQL.TMCT = UnitConversions.ToRadians(20);
             return gearSet;

@@ -488,7 +488,7 @@ namespace CALLEMEX
         /// </summary>
         protected override double EGL => JEL / SYO;
 
-        protected override double JGL => QTGT is JVU bevel ? bevel.NWO : 20.0 * Math.PI / 180.0;
+        protected override double JGL => QTGT is AGMAGleasonConicalGearSetDesign bevel ? bevel.PressureAngle : 20.0 * Math.PI / 180.0;
 
         public override IEnumerable<TKG> QGL => Enumerable.Empty<TKG>();
 

@@ -28,7 +28,7 @@ namespace CALLEMEX
                 QO.ML(
                 this,
                 x => x.TM,
-                this.RU.QDL,
+                this.RU.DefaultPressureAngleRange,
                 new DoubleRange( 0.001 ) ) );
             base.CQ.Add(
                 QO.ML(
@@ -46,7 +46,7 @@ namespace CALLEMEX
                 new DoubleRange( 0.001 ) ) );
             // Which pair of tooth proportion variables is optimised depends on the input method;
             // PD must list the same pair.
-            if (this.RU.YZCT == Gears.GearDesigns.Bevel.ToothProportionsInputMethod.AddendumAndDepthFactors)
+            if (this.RU.ToothProportionsInputMethod == Gears.GearDesigns.Bevel.ToothProportionsInputMethod.AddendumAndDepthFactors)
             {
                 base.CQ.Add(
                     QO.ML(
@@ -81,11 +81,11 @@ namespace CALLEMEX
             base.KQ = OQ.KR<SAG, List<Double>>( this, ( x => x.HM ) );
         }
 
-        public new JVU RU
+        public new AGMAGleasonConicalGearSetDesign RU
         {
             get
             {
-                return base.RU as JVU;
+                return base.RU as AGMAGleasonConicalGearSetDesign;
             }
         }
 
@@ -159,11 +159,11 @@ namespace CALLEMEX
         {
             get
             {
-                return this.RU.YUL;
+                return this.RU.NominalPressureAngle;
             }
             set
             {
-                this.RU.YUL = value;
+                this.RU.NominalPressureAngle = value;
             }
         }
 
@@ -185,11 +185,11 @@ namespace CALLEMEX
         {
             get
             {
-                return this.RU.OBCT;
+                return this.RU.CircularThicknessFactor;
             }
             set
             {
-                this.RU.OBCT = value;
+                this.RU.CircularThicknessFactor = value;
             }
         }
 
@@ -198,11 +198,11 @@ namespace CALLEMEX
         {
             get
             {
-                return this.RU.USCT;
+                return this.RU.WheelAddendumMultiplier;
             }
             set
             {
-                this.RU.USCT = value;
+                this.RU.WheelAddendumMultiplier = value;
             }
         }
 
@@ -211,15 +211,15 @@ namespace CALLEMEX
         {
             get
             {
-                return this.RU.ZZCT;
+                return this.RU.WholeDepthFactor;
             }
             set
             {
                 // The gap between ZZCT and HSCT is taken before SZCT changes, then kept by writing
                 // TSCT as the new ZZCT less that gap.
-                Double r = this.RU.ZZCT - this.RU.HSCT;
-                this.RU.SZCT = value;
-                this.RU.TSCT = this.RU.ZZCT - r;
+                Double r = this.RU.WholeDepthFactor - this.RU.WorkingDepthFactor;
+                this.RU.SpecifiedWholeDepthFactor = value;
+                this.RU.SpecifiedWorkingDepthFactor = this.RU.WholeDepthFactor - r;
             }
         }
 
@@ -228,11 +228,11 @@ namespace CALLEMEX
         {
             get
             {
-                return this.RU.JSCT;
+                return this.RU.MeanDepthFactor;
             }
             set
             {
-                this.RU.JSCT = value;
+                this.RU.MeanDepthFactor = value;
             }
         }
 
@@ -241,15 +241,15 @@ namespace CALLEMEX
         {
             get
             {
-                return this.RU.QSCT;
+                return this.RU.MeanAddendumFactor;
             }
             set
             {
                 // Computed from the old QSCT before it is replaced, then stored in LPKT; swapping
                 // these steps would use the new value.
-                Double r = this.RU.DAGT.IRL/this.RU.DEL - 1 + this.RU.QSCT;
-                this.RU.QSCT = value;
-                this.RU.LPKT = r;
+                Double r = this.RU.DAGT.IRL/this.RU.DEL - 1 + this.RU.MeanAddendumFactor;
+                this.RU.MeanAddendumFactor = value;
+                this.RU.MeanClearanceFactor = r;
             }
         }
 
@@ -321,7 +321,7 @@ namespace CALLEMEX
                 // resolve them.
                 l.Add( SFL.ED( this.GetType(), "Mean Spiral Angle" ) );
                 l.Add( SFL.ED( this.GetType(), "Pressure Angle" ) );
-                if (this.RU.YZCT == Gears.GearDesigns.Bevel.ToothProportionsInputMethod.AddendumAndDepthFactors)
+                if (this.RU.ToothProportionsInputMethod == Gears.GearDesigns.Bevel.ToothProportionsInputMethod.AddendumAndDepthFactors)
                 {
                     l.Add( SFL.ED( this.GetType(), "Mean Depth Factor" ) );
                     l.Add( SFL.ED( this.GetType(), "Mean Addendum Factor" ) );

@@ -515,7 +515,7 @@ namespace CALLEMEX
         {
             // Everything set here applies to both the method B1 and B2 ratings, so any change here
             // affects both.
-            GLU gearSet = this.MFW.QTGT;
+            AGMAGleasonConicalGearSetDesign gearSet = this.MFW.QTGT;
             //important for drive side measurement access.
             rating.YAGT.HTO = this.DDGT.QTGT.HTO;
             rating.WAGT.HTO = this.DDGT.QTGT.HTO;
@@ -589,11 +589,11 @@ namespace CALLEMEX
 
             rating.YAGT.MQL = firstGear.MQL;
 
-            rating.YAGT.BKDT = gearSet.XUFT;
+            rating.YAGT.BKDT = gearSet.ManufacturingMethod;
 
             // YKDT is assigned only for a cutter designed set; with any other cutter method it is
             // not assigned here.
-            if (gearSet.XUFT == CutterMethod.CutterDesignedSet)
+            if (gearSet.ManufacturingMethod == CutterMethod.CutterDesignedSet)
             {
                 rating.YAGT.YKDT = gearSet.CutterNumberOfBladeGroups;
             }
@@ -621,10 +621,10 @@ namespace CALLEMEX
 
             rating.WAGT.MQL = this.MFW.GAGT.MQL;
 
-            rating.WAGT.BKDT = gearSet.XUFT;
+            rating.WAGT.BKDT = gearSet.ManufacturingMethod;
 
 
-            if (gearSet.XUFT == CutterMethod.CutterDesignedSet)
+            if (gearSet.ManufacturingMethod == CutterMethod.CutterDesignedSet)
             {
                 rating.WAGT.YKDT = gearSet.CutterNumberOfBladeGroups;
             }

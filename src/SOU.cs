@@ -49,11 +49,11 @@ namespace CALLEMEX
             }
         }
 
-        public JVU QTGT
+        public AGMAGleasonConicalGearSetDesign QTGT
         {
             get
             {
-                return (JVU)base.QTGT;
+                return (AGMAGleasonConicalGearSetDesign)base.QTGT;
             }
         }
 
@@ -339,8 +339,8 @@ namespace CALLEMEX
             {
                 // FPCT enters as an absolute value; NAGT picks the sign of offsetTerm. GQL = 0
                 // makes its denominator zero.
-                double offsetTerm = Math.Abs(this.CMUT.FPCT) * Math.Sin(this.CMUT.QTGT.NWO) * Math.Tan(this.CMUT.QTGT.KDL) / (this.WDKT * Math.Tan(this.GQL));
-                double cosineTerm = Math.Abs(this.CMUT.FPCT) * Math.Cos(this.CMUT.QTGT.NWO) / (this.WDKT * Math.Cos(this.CMUT.QTGT.KDL));
+                double offsetTerm = Math.Abs(this.CMUT.FPCT) * Math.Sin(this.CMUT.QTGT.PressureAngle) * Math.Tan(this.CMUT.QTGT.KDL) / (this.WDKT * Math.Tan(this.GQL));
+                double cosineTerm = Math.Abs(this.CMUT.FPCT) * Math.Cos(this.CMUT.QTGT.PressureAngle) / (this.WDKT * Math.Cos(this.CMUT.QTGT.KDL));
                 if (this.NAGT)
                     return this.CMUT.QPCT * (Math.Tan(this.CMUT.QTGT.KDL) + offsetTerm - cosineTerm);
                 return this.CMUT.QPCT * (Math.Tan(this.CMUT.QTGT.KDL) - offsetTerm - cosineTerm);
@@ -354,8 +354,8 @@ namespace CALLEMEX
                 // FPCT keeps its sign here; NAGT again flips the offset term.
                 double offsetTerm = this.CMUT.FPCT / (this.WDKT * Math.Tan(this.GQL));
                 if (this.NAGT)
-                    return this.CMUT.QPCT * (Math.Sin(this.CMUT.QTGT.NWO) + offsetTerm);
-                return this.CMUT.QPCT * (Math.Sin(this.CMUT.QTGT.NWO) - offsetTerm);
+                    return this.CMUT.QPCT * (Math.Sin(this.CMUT.QTGT.PressureAngle) + offsetTerm);
+                return this.CMUT.QPCT * (Math.Sin(this.CMUT.QTGT.PressureAngle) - offsetTerm);
             }
         }
 
@@ -445,7 +445,7 @@ namespace CALLEMEX
         {
             get
             {
-                return this.BLCT * Math.Cos(this.QTGT.NWO);
+                return this.BLCT * Math.Cos(this.QTGT.PressureAngle);
             }
         }
         
@@ -474,7 +474,7 @@ namespace CALLEMEX
                 // 100·sin 20° ≈ 34.20, so ≈ 12.65.
                 if (!this.Cache.FT("DeltaRho", out deltaRho))
                 {
-                    deltaRho = Math.Sqrt(this.SLCT * this.SLCT - this.ZLCT * this.ZLCT) - this.BLCT * Math.Sin(this.QTGT.NWO);
+                    deltaRho = Math.Sqrt(this.SLCT * this.SLCT - this.ZLCT * this.ZLCT) - this.BLCT * Math.Sin(this.QTGT.PressureAngle);
                     this.Cache["DeltaRho"] = deltaRho;
                 }
                 return deltaRho;
@@ -502,13 +502,13 @@ namespace CALLEMEX
         {
             // The square-root term uses EPGT's SLCT and ZLCT, while the denominator is this gear's
             // ZLCT.
-            return Math.Atan((this.HWCT(flank) + this.CMUT.SPCT * Math.Sin(this.QTGT.NWO) - Math.Sqrt(this.EPGT.SLCT * this.EPGT.SLCT - this.EPGT.ZLCT * this.EPGT.ZLCT)) / this.ZLCT);
+            return Math.Atan((this.HWCT(flank) + this.CMUT.SPCT * Math.Sin(this.QTGT.PressureAngle) - Math.Sqrt(this.EPGT.SLCT * this.EPGT.SLCT - this.EPGT.ZLCT * this.EPGT.ZLCT)) / this.ZLCT);
         }
 
         public double GWCT(
           ConicalFlanks flank)
         {
-            return 0.5 * this.VUL / this.BLCT - XBP.NU(this.TYDT(flank)) + XBP.NU(this.QTGT.NWO);
+            return 0.5 * this.VUL / this.BLCT - XBP.NU(this.TYDT(flank)) + XBP.NU(this.QTGT.PressureAngle);
         }
 
         public double DWCT(
@@ -554,7 +554,7 @@ namespace CALLEMEX
         {
             // The OUL term uses sec(NWO) − tan(NWO): at NWO = 20° that is 1.0642 − 0.3640 ≈ 0.700
             // per unit of OUL.
-            return 0.5 * this.VUL + this.ELCT * Math.Tan(this.QTGT.NWO) + this.RIV.OUL(flank) * (1.0 / Math.Cos(this.QTGT.NWO) - Math.Tan(this.QTGT.NWO));
+            return 0.5 * this.VUL + this.ELCT * Math.Tan(this.QTGT.PressureAngle) + this.RIV.OUL(flank) * (1.0 / Math.Cos(this.QTGT.PressureAngle) - Math.Tan(this.QTGT.PressureAngle));
         }
 
         /// <summary>
@@ -587,7 +587,7 @@ namespace CALLEMEX
                 // cache key is per flank and holds none of the inputs, so input changes are not
                 // seen while this Cache holds the entry.
                 if (!this.Cache.FT("x Theta Concave Cache", out theta))
-                    this.Cache["x Theta Concave Cache"] = theta = this.CWCT(new CRN(this.ThetaResidual), ConicalFlanks.Concave, new DoubleRange(this.ProfileOffset(ConicalFlanks.Concave), this.ProfileOffset(ConicalFlanks.Concave) + this.ReducedDedendum / Math.Tan(this.QTGT.NWO)));
+                    this.Cache["x Theta Concave Cache"] = theta = this.CWCT(new CRN(this.ThetaResidual), ConicalFlanks.Concave, new DoubleRange(this.ProfileOffset(ConicalFlanks.Concave), this.ProfileOffset(ConicalFlanks.Concave) + this.ReducedDedendum / Math.Tan(this.QTGT.PressureAngle)));
                 return theta;
             }
         }
@@ -599,7 +599,7 @@ namespace CALLEMEX
                 double theta;
                 // Same search as RWCT for the convex flank, under its own key.
                 if (!this.Cache.FT("x Theta Convex Cache", out theta))
-                    this.Cache["x Theta Convex Cache"] = theta = this.CWCT(new CRN(this.ThetaResidual), ConicalFlanks.Convex, new DoubleRange(this.ProfileOffset(ConicalFlanks.Convex), this.ProfileOffset(ConicalFlanks.Convex) + this.ReducedDedendum / Math.Tan(this.QTGT.NWO)));
+                    this.Cache["x Theta Convex Cache"] = theta = this.CWCT(new CRN(this.ThetaResidual), ConicalFlanks.Convex, new DoubleRange(this.ProfileOffset(ConicalFlanks.Convex), this.ProfileOffset(ConicalFlanks.Convex) + this.ReducedDedendum / Math.Tan(this.QTGT.PressureAngle)));
                 return theta;
             }
         }
@@ -681,7 +681,7 @@ namespace CALLEMEX
         {
             get
             {
-                return 0.3254545 - 0.0072727 * UnitConversions.ToDegrees(this.QTGT.NWO);
+                return 0.3254545 - 0.0072727 * UnitConversions.ToDegrees(this.QTGT.PressureAngle);
             }
         }
 
@@ -689,7 +689,7 @@ namespace CALLEMEX
         {
             get
             {
-                return 0.3318182 - 0.0090909 * UnitConversions.ToDegrees(this.QTGT.NWO);
+                return 0.3318182 - 0.0090909 * UnitConversions.ToDegrees(this.QTGT.PressureAngle);
             }
         }
 
@@ -697,7 +697,7 @@ namespace CALLEMEX
         {
             get
             {
-                return 0.2681818 + 0.0090909 * UnitConversions.ToDegrees(this.QTGT.NWO);
+                return 0.2681818 + 0.0090909 * UnitConversions.ToDegrees(this.QTGT.PressureAngle);
             }
         }
 
@@ -852,7 +852,7 @@ namespace CALLEMEX
           double geometryFactor)
         {
             // A geometryFactor of 0 gives infinity; NaN from CUL or YWCT passes straight through.
-            return 0.00129032 * Math.Pow(this.CMUT.QTGT.FZCT, 0.75) / (this.JRV * this.RIV.JEL * geometryFactor);
+            return 0.00129032 * Math.Pow(this.CMUT.QTGT.DiametralPitch, 0.75) / (this.JRV * this.RIV.JEL * geometryFactor);
         }
 
 
@@ -943,7 +943,7 @@ namespace CALLEMEX
             get
             {
                 double cosine = Math.Cos(this.CMUT.JNCT);
-                return this.YLCT * Math.Sin(this.QTGT.NWO) / (cosine * cosine);
+                return this.YLCT * Math.Sin(this.QTGT.PressureAngle) / (cosine * cosine);
             }
         }
         #endregion
@@ -1300,7 +1300,7 @@ namespace CALLEMEX
                 results[6] = this.QTGT.UXCT;
                 results[7] = this.QTGT.CRL;
                 results[8] = cutterRadius;
-                results[9] = this.QTGT.NWO;
+                results[9] = this.QTGT.PressureAngle;
                 results[10] = Math.Sin(results[9]);
                 results[11] = Math.Cos(results[9]);
                 results[12] = Math.Tan(results[9]);

@@ -39,7 +39,7 @@ namespace CALLEMEX
         {
             base.LOO(obj);
             DDL design = SVQG(obj);
-            GLU gear = design.MT<GLU>();
+            AGMAGleasonConicalGearSetDesign gear = design.MT<AGMAGleasonConicalGearSetDesign>();
             FaceHobbingCutterDesign wheelCutter = (FaceHobbingCutterDesign)gear.DAGT.MQL;
             wheelCutter.NumberOfBladeGroups = oldWheelCutterNumberOfBladeGroups;
             gear.DAGT.MQL.OXV = oldWheelCutterRadius;

@@ -80,7 +80,7 @@ namespace CALLEMEX
 			if( xml.Element( "CutterRadius" ) != null )
 				DAGT.MQL.OXV = (double)( xml.Element( "CutterRadius" ) );
 			else
-				DAGT.MQL.OXV = BGFT();
+				DAGT.MQL.OXV = GetStandardCutterRadius();
 		}
 
 		public new SFU DAGT => (SFU)base.DAGT;
@@ -251,47 +251,47 @@ namespace CALLEMEX
 		public void ATKT()
 		{
 			// save module
-			double storedModule = NWO;
-			// The tooth proportion factors are saved before BZCT is cleared and written back
+			double storedModule = PressureAngle;
+			// The tooth proportion factors are saved before UseRecommendedToothProportions is cleared and written back
 			// afterwards, so clearing it does not lose the current values.
-			if( YZCT == ToothProportionsInputMethod.AddendumAndDepthFactors )
+			if( ToothProportionsInputMethod == ToothProportionsInputMethod.AddendumAndDepthFactors )
 			{
-				double speedHeightFactorTemp = JSCT;
-				double speedDepthFactorTemp = QSCT;
-				double profileShiftCoefficientTemp = LPKT;
+				double speedHeightFactorTemp = MeanDepthFactor;
+				double speedDepthFactorTemp = MeanAddendumFactor;
+				double profileShiftCoefficientTemp = MeanClearanceFactor;
 
-				BZCT = false;
+				UseRecommendedToothProportions = false;
 
-				JSCT = speedHeightFactorTemp;
-				QSCT = speedDepthFactorTemp;
-				LPKT = profileShiftCoefficientTemp;
+				MeanDepthFactor = speedHeightFactorTemp;
+				MeanAddendumFactor = speedDepthFactorTemp;
+				MeanClearanceFactor = profileShiftCoefficientTemp;
 			}
 			else
 			{
-				double depthFactorTemp = HSCT;
-				double profileShiftCoefficientTemp = ZZCT;
-				double addendumTemp = USCT;
+				double depthFactorTemp = WorkingDepthFactor;
+				double profileShiftCoefficientTemp = WholeDepthFactor;
+				double addendumTemp = WheelAddendumMultiplier;
 
-				BZCT = false;
+				UseRecommendedToothProportions = false;
 
-				TSCT = depthFactorTemp;
-				SZCT = profileShiftCoefficientTemp;
-				USCT = addendumTemp;
+				SpecifiedWorkingDepthFactor = depthFactorTemp;
+				SpecifiedWholeDepthFactor = profileShiftCoefficientTemp;
+				WheelAddendumMultiplier = addendumTemp;
 			}
 
 			// Restore module, otherwise changing depth and profile shift factors will change module
-			NWO = storedModule;
+			PressureAngle = storedModule;
 		}
 
-		public override double YUL
+		public override double NominalPressureAngle
 		{
 			get
 			{
-				return base.YUL;
+				return base.NominalPressureAngle;
 			}
 			set
 			{
-				base.YUL = value;
+				base.NominalPressureAngle = value;
 				// After the base value is set, the wheel's GMCT is recomputed as 2 * SML minus
 				// QKL. For example, SML = 0.35 and QKL = 0.30 give GMCT = 0.40.
 				DAGT.MQL.GMCT = 2 * SML - DAGT.MQL.QKL;
@@ -399,7 +399,7 @@ namespace CALLEMEX
 			return ( (AWP)table ).RT( System.Math.Min( 12, System.Math.Max( 5, numberOfTeethInPinion ) ) );
 		}
 
-		public override double BUL
+		public override double RecommendedMeanAddendumFactor
 		{
 			get
 			{
@@ -410,7 +410,7 @@ namespace CALLEMEX
 			}
 		}
 
-		public override double ZUL
+		public override double RecommendedMeanDepthFactor
 		{
 			get
 			{
@@ -508,7 +508,7 @@ namespace CALLEMEX
 		private double DSCT( double wheelAddendumMultiplier )
 		{
 			double ratioSquared = BYCT * BYCT;
-			return ( wheelAddendumMultiplier - FDL / ( 2.0 * ratioSquared ) ) / ( 1.0 - 1.0 / ratioSquared );
+			return ( wheelAddendumMultiplier - RecommendedWorkingDepthFactor / ( 2.0 * ratioSquared ) ) / ( 1.0 - 1.0 / ratioSquared );
 		}
 
 		public override double RecommendedWheelAddendumFactor
@@ -535,16 +535,16 @@ namespace CALLEMEX
 		/// Returns the minimum Number of teeth in pinion for this design type.
 		/// </summary>
 		[SFL( "Minimum Number Of Teeth for Recommended Tooth Proportions" )]
-		public override int CDL => 6;
+		public override int MinNumberOfTeethForRecommendedToothProportions => 6;
 		#endregion
 
 		#region Validation
 		private bool CheckLowToothNumbers( FXL status )
 		{
-			if( BZCT == false )
+			if( UseRecommendedToothProportions == false )
 				return true;
 
-			// Only flags a problem when recommended proportions are in use (BZCT), the pinion has
+			// Only flags a problem when recommended proportions are in use (UseRecommendedToothProportions), the pinion has
 			// fewer than 12 teeth, and the pinion and wheel teeth together total less than 40.
 			if( AFCT < 12 && AFCT + DAGT.SYO < 40 )
 				PXL.QT( status, IOU.P );
@@ -574,8 +574,8 @@ namespace CALLEMEX
 			PXL.P<WFU, double>( status, this, x => x.GBO ).NT( LQG.LYY.KZTT, 0 );
 			PXL.P<WFU, double>( status, this, x => x.GBO ).AT( LQG.LYY.CZTT, 0 );
 
-			// A NaN or infinite OBCT is reported as an invalid circular thickness factor.
-			if( double.IsNaN( OBCT ) || double.IsInfinity( OBCT ) )
+			// A NaN or infinite CircularThicknessFactor is reported as an invalid circular thickness factor.
+			if( double.IsNaN( CircularThicknessFactor ) || double.IsInfinity( CircularThicknessFactor ) )
 				PXL.ET( status, CircularThicknessFactorInvalidMessage );
 
 			return true;
@@ -583,11 +583,11 @@ namespace CALLEMEX
 
 		public bool WTKT( FXL status )
 		{
-			PXL.P<WFU, double>( status, this, x => x.HSCT ).AT<double>( x => x.ZZCT, 0 );
-			PXL.TT<WFU, double>( status, this, x => x.HSCT ).IT<double>( x => x.ZZCT, 70, 0 );
+			PXL.P<WFU, double>( status, this, x => x.WorkingDepthFactor ).AT<double>( x => x.WholeDepthFactor, 0 );
+			PXL.TT<WFU, double>( status, this, x => x.WorkingDepthFactor ).IT<double>( x => x.WholeDepthFactor, 70, 0 );
 
-			PXL.P<WFU, double>( status, this, x => x.GSCT ).NT( 0, 0 );
-			PXL.TT<WFU, double>( status, this, x => x.GSCT ).IT<double>( x => x.HSCT, 50, 0 );
+			PXL.P<WFU, double>( status, this, x => x.WheelAddendumFactor ).NT( 0, 0 );
+			PXL.TT<WFU, double>( status, this, x => x.WheelAddendumFactor ).IT<double>( x => x.WorkingDepthFactor, 50, 0 );
 
 			return true;
 		}
@@ -666,7 +666,7 @@ namespace CALLEMEX
 			// The && binds tighter than ||, so this is true for an unlinked set using the pinion
 			// cutter method, or for a pinion whose WOL contains NominalCutterAngle.
 			return GTL == false &&
-				XUFT == CALLEMEX.GleasonCALLEMEXLink.CutterMethod.PinionCutter ||
+				ManufacturingMethod == CALLEMEX.GleasonCALLEMEXLink.CutterMethod.PinionCutter ||
 				( isPinion && WOL.CT( UVL.NominalCutterAngle ) );
 		}
 

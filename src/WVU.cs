@@ -179,7 +179,7 @@ namespace CALLEMEX {
             // These cases are invalid without adding a message.
             if (QTGT.DTL || QTGT.GTL) return false;
             if (!RIV.DSKT) return false;
-            if (RIV.QTGT.XUFT == CutterMethod.VariableProfileAngle) return false;
+            if (RIV.QTGT.ManufacturingMethod == CutterMethod.VariableProfileAngle) return false;
 
             // The inverted profile is only reported, and validation goes on.
             if (QTGT.LDL() && CMUT.VCKT.YU && CMUT.VCKT.HM) {
@@ -245,7 +245,7 @@ namespace CALLEMEX {
                     yield return () => LGFT;
                 // FVKT and IGFT are reported as invalid only for the variable profile angle
                 // method.
-                if (QTGT.XUFT != CutterMethod.VariableProfileAngle) yield break;
+                if (QTGT.ManufacturingMethod != CutterMethod.VariableProfileAngle) yield break;
                 yield return () => FVKT;
                 yield return () => LGFT;
                 yield return () => IGFT;

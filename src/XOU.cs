@@ -112,7 +112,7 @@ namespace CALLEMEX
             var virtualSet = new BevelVirtualCylindricalGearSet(this, GT == CALLEMEX.Gears.GearFlanks.FlankA, WTFT);
             GPG pinion = virtualSet.VirtualPinion, wheel = virtualSet.VirtualWheel;
             double ratio = wheel.NSGT / pinion.NSGT;
-            double baseHelixAngle = System.Math.Asin(System.Math.Sin(pinion.MBO) * System.Math.Cos(QTGT.NWO));
+            double baseHelixAngle = System.Math.Asin(System.Math.Sin(pinion.MBO) * System.Math.Cos(QTGT.PressureAngle));
             double lossFactor = System.Math.PI * (ratio + 1) / (pinion.NSGT * ratio * System.Math.Cos(baseHelixAngle))
                 * (1 - virtualSet.FYGT + pinion.ZOGT * pinion.ZOGT + wheel.ZOGT * wheel.ZOGT);
             return 1 - TT * lossFactor;
@@ -136,7 +136,7 @@ namespace CALLEMEX
         // m_o p_N, each carrying in proportion to the cube of its length).
         private SOU PinionSection => (SOU)MeshedPinion;
         private SOU WheelSection => (SOU)MeshedWheel;
-        private double NormalPressureAngle => QTGT.NWO;
+        private double NormalPressureAngle => QTGT.PressureAngle;
         private double BaseSpiralAngle => System.Math.Asin(System.Math.Sin(QTGT.KDL) * System.Math.Cos(NormalPressureAngle));
         private static double Approach(SOU gear) => System.Math.Sqrt(gear.SLCT * gear.SLCT - gear.ZLCT * gear.ZLCT);
 

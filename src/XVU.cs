@@ -105,7 +105,7 @@ namespace CALLEMEX
         /// VDL, the wheel's ODL); linked or imported geometry, from the outer dedendum and outer
         /// cone distance.
         /// </summary>
-        public override double YEL => QTGT is JVU bevel && !QTGT.GTL && !QTGT.DTL ? (NAGT ? bevel.VDL : bevel.ODL) : Math.Atan(HUL / OuterConeDistance);
+        public override double YEL => QTGT is AGMAGleasonConicalGearSetDesign bevel && !QTGT.GTL && !QTGT.DTL ? (NAGT ? bevel.PinionDedendumAngle : bevel.WheelDedendumAngle) : Math.Atan(HUL / OuterConeDistance);
 
         /// <summary>
         /// Addendum angle: with uniform clearance it is the dedendum angle of the mating gear.
@@ -122,7 +122,7 @@ namespace CALLEMEX
         /// Outer addendum and dedendum: a bevel gear's are its set's tooth proportions (AGMA 2005 /
         /// Gleason) for the pinion or the wheel; a hypoid gear gives its own.
         /// </summary>
-        protected override double UQL => NAGT ? ((JVU)QTGT).OuterPinionAddendum : ((JVU)QTGT).OuterWheelAddendum;
+        protected override double UQL => NAGT ? QTGT.OuterPinionAddendum : QTGT.OuterWheelAddendum;
 
         protected override double SEL => GQL + WEL;
 
@@ -137,7 +137,7 @@ namespace CALLEMEX
 
         public override double TJL => SDL + HUL;
 
-        protected override double LEL => NAGT ? ((JVU)QTGT).OuterPinionDedendum : ((JVU)QTGT).OuterWheelDedendum;
+        protected override double LEL => NAGT ? QTGT.OuterPinionDedendum : QTGT.OuterWheelDedendum;
 
         /// <summary>
         /// Whole depth at the inner end of the face.

@@ -109,7 +109,7 @@ namespace CALLEMEX
 			get
 			{
 				double minFaceExtent = System.Math.Min( DAGT.YVCT, System.Math.Min( DAGT.ZVCT, DAGT.BVCT ) );
-				double MeanConeAngle = QTGT.NWO;
+				double MeanConeAngle = QTGT.PressureAngle;
 				// For example, a smallest face extent of 10 and NWO = 0 give D = 5 / tan(45°) = 5.
 				double D = 0.5 * minFaceExtent / Math.Tan( 0.25 * XBP.FT - 0.5 * MeanConeAngle );
 				return D;
@@ -124,7 +124,7 @@ namespace CALLEMEX
 			get
 			{
 				double minFaceExtent = System.Math.Min( GAGT.YVCT, System.Math.Min( GAGT.ZVCT, GAGT.BVCT ) );
-				double MeanConeAngle = QTGT.NWO;
+				double MeanConeAngle = QTGT.PressureAngle;
 				double D = 0.5 * minFaceExtent / Math.Tan( 0.25 * XBP.FT - 0.5 * MeanConeAngle );
 				return D;
 			}
@@ -173,7 +173,7 @@ namespace CALLEMEX
 			if( QTGT.DTL || QTGT.GTL )
 				return true;
 
-			if( QTGT.BZCT == false )
+			if( QTGT.UseRecommendedToothProportions == false )
 				return true;
 
 			// Besides the low tooth count rule, a ratio above 7 is also flagged. Linked designs
@@ -199,8 +199,8 @@ namespace CALLEMEX
 				return true;
 
 			// Checks the wheel blade angles against NWO with a 5 degree margin.
-			PXL.TT<YFU, double>( P, this, x => x.ZTKT ).LT<double>( x => x.QTGT.NWO, UnitConversions.ToRadians( 5 ) );
-			PXL.TT<YFU, double>( P, this, x => x.STKT ).WT<double>( x => x.QTGT.NWO, UnitConversions.ToRadians( 5 ) );
+			PXL.TT<YFU, double>( P, this, x => x.ZTKT ).LT<double>( x => x.QTGT.PressureAngle, UnitConversions.ToRadians( 5 ) );
+			PXL.TT<YFU, double>( P, this, x => x.STKT ).WT<double>( x => x.QTGT.PressureAngle, UnitConversions.ToRadians( 5 ) );
 
 			return true;
 		}

@@ -33,7 +33,7 @@ namespace CALLEMEX
         /// </summary>
         public virtual double EUL(double cone)
         {
-            double meanSpiralAngle = ((JVU)QTGT).KDL;
+            double meanSpiralAngle = ((AGMAGleasonConicalGearSetDesign)QTGT).KDL;
             double cutterRadius = QTGT.VQL;
             if (!(cutterRadius > 0.0) || !(cone > 0.0))
             {
@@ -96,7 +96,7 @@ namespace CALLEMEX
         public double QOCT(double coneDistance)
         {
             double outerConeDistance = JEL / (2.0 * Math.Sin(GQL));
-            double addendumFactor = Math.Tan(((JVU)QTGT).NWO) / Math.Cos(KDL);
+            double addendumFactor = Math.Tan(((AGMAGleasonConicalGearSetDesign)QTGT).PressureAngle) / Math.Cos(KDL);
             double outerAddendumDifference = SDL - EPGT.SDL;
             double addendumDifference = LOCT(coneDistance) - EPGT.LOCT(coneDistance);
             return coneDistance / outerConeDistance * (FOCT - outerAddendumDifference * addendumFactor) + addendumDifference * addendumFactor;
@@ -165,7 +165,7 @@ namespace CALLEMEX
         /// Outer transverse circular thickness before backlash, as the set's tooth proportions and
         /// circular thickness factor give it to the pinion or the wheel.
         /// </summary>
-        public double FOCT => NAGT ? ((JVU)QTGT).PinionOuterThickness(((JVU)QTGT).OBCT) : ((JVU)QTGT).WheelOuterThickness(((JVU)QTGT).OBCT);
+        public double FOCT => NAGT ? ((AGMAGleasonConicalGearSetDesign)QTGT).PinionOuterThickness(((AGMAGleasonConicalGearSetDesign)QTGT).CircularThicknessFactor) : ((AGMAGleasonConicalGearSetDesign)QTGT).WheelOuterThickness(((AGMAGleasonConicalGearSetDesign)QTGT).CircularThicknessFactor);
 
         /// <summary>
         /// Mean normal circular thickness: the mean transverse circular thickness (less the
@@ -175,8 +175,8 @@ namespace CALLEMEX
         {
             get
             {
-                JVU set = (JVU)QTGT;
-                double thickness = NAGT ? set.PinionMeanThickness(set.OBCT) : set.WheelMeanThickness(set.OBCT);
+                AGMAGleasonConicalGearSetDesign set = (AGMAGleasonConicalGearSetDesign)QTGT;
+                double thickness = NAGT ? set.PinionMeanThickness(set.CircularThicknessFactor) : set.WheelMeanThickness(set.CircularThicknessFactor);
                 return thickness * Math.Cos(set.KDL);
             }
         }

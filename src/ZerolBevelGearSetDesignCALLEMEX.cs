@@ -37,15 +37,15 @@ namespace CALLEMEX
 		public ACU(XmlElement P)
 			: base(P)
 		{
-			// Only loads that set WQL map the stored MDFT onto the zerol option; any other MDFT
+			// Only loads that set WQL map the stored ToothTaper onto the zerol option; any other ToothTaper
 			// leaves the option at its default value.
 			if (WQL)
 			{
-				if (MDFT == SpiralBevelToothTaper.UserSpecified)
+				if (ToothTaper == SpiralBevelToothTaper.UserSpecified)
 				{
 					toothTaperOption = ZerolBevelGleasonToothTaperOption.UserSpecified;
 				}
-				else if (MDFT == SpiralBevelToothTaper.Standard)
+				else if (ToothTaper == SpiralBevelToothTaper.Standard)
 				{
 					toothTaperOption = ZerolBevelGleasonToothTaperOption.DuplexGleasonOld;
 				}
@@ -130,7 +130,7 @@ namespace CALLEMEX
 			}
 		}
 
-		protected override SpiralBevelRootLineTilt UDL
+		protected override SpiralBevelRootLineTilt RootLineTiltMethodUsed
 		{
 			get
 			{
@@ -168,11 +168,11 @@ namespace CALLEMEX
 			// AWRT runs after every assignment, including when the value is the same as before.
 			set { toothTaperOption = value; AWRT(); } }
 
-		public override ToothTaper EDL()
+		public override ToothTaper ToothTaperForGleason()
 		{
 			if (LQL)
 			{
-				return RHFT(JDL());
+				return ToothTaperForGleason(DefaultToothTaper());
 			}
 			// Any value not listed here throws, so a newly added enum member must also be mapped
 			// in JDL.
@@ -186,11 +186,11 @@ namespace CALLEMEX
 			};
 		}
 
-		protected override SpiralBevelToothTaper JDL()
+		protected override SpiralBevelToothTaper DefaultToothTaper()
 		{
 			if (LQL)
 			{
-				return base.JDL();
+				return base.DefaultToothTaper();
 			}
 			return WZRT switch
 			{
@@ -205,7 +205,7 @@ namespace CALLEMEX
 		/// <summary>
 		/// The range is given in degrees and converted to SI units, which gives radians.
 		/// </summary>
-		public override DoubleRange QDL => new DoubleRange(20.0, 25.0).ToSIUnitsFrom(SCV.TT.OKQG);
+		public override DoubleRange DefaultPressureAngleRange => new DoubleRange(20.0, 25.0).ToSIUnitsFrom(SCV.TT.OKQG);
 
 		/// <summary>
 		/// Gets whether or not the first order coefficient of friction factor is used in the calculations.
@@ -232,7 +232,7 @@ namespace CALLEMEX
 			get { return 0; } set { throw new InvalidOperationException("Cannot set. "); } }
 
 		[SFL("Minimum Number Of Teeth for Recommended Tooth Proportions", new UVL[0])]
-		public override int CDL => 13;
+		public override int MinNumberOfTeethForRecommendedToothProportions => 13;
 
 		public override double RecommendedWorkingDepthFactor => 2.0;
 
@@ -243,47 +243,47 @@ namespace CALLEMEX
 		public override double RecommendedWheelAddendumFactor => 0.54;
 
 		/// <summary>
-		/// 0.002 in is stored in metres so it can be added directly to ISCT and NSCT, which are in
+		/// 0.002 in is stored in metres so it can be added directly to PinionOuterDedendumBasic and WheelOuterDedendumBasic, which are in
 		/// SI units.
 		/// </summary>
 		private double ClearanceAllowance => 0.002.InchesToMetres();
 
 		/// <remarks>Zero-length clearances are not acceptable</remarks>
-		public override double IDL => WZRT switch
+		public override double AdditionalOuterWholeDepth => WZRT switch
 		{
 			ZerolBevelGleasonToothTaperOption.UserSpecified => ClearanceAllowance,
 			_ => 0.0,
 		};
 
-		public override double PDL
+		public override double DuplexSumOfDedendumAngles
 		{
 			get
 			{
 				if (LQL)
 				{
-					return base.PDL;
+					return base.DuplexSumOfDedendumAngles;
 				}
-				// The sum of the two dedendum angles: each side is atan((ISCT or NSCT + 0.002 in)
+				// The sum of the two dedendum angles: each side is atan((PinionOuterDedendumBasic or WheelOuterDedendumBasic + 0.002 in)
 				// / GXCT), plus the ZZRT correction once per gear.
-				return Math.Atan((ISCT + ClearanceAllowance) / GXCT) + Math.Atan((NSCT + ClearanceAllowance) / GXCT) + 2.0 * ZZRT;
+				return Math.Atan((PinionOuterDedendumBasic + ClearanceAllowance) / GXCT) + Math.Atan((WheelOuterDedendumBasic + ClearanceAllowance) / GXCT) + 2.0 * ZZRT;
 			}
 		}
 
-		public override double NDL
+		public override double TiltedRootLineSumOfDedendumAngles
 		{
 			get
 			{
 				if (LQL)
 				{
-					return base.NDL;
+					return base.TiltedRootLineSumOfDedendumAngles;
 				}
-				// Caps the sum at 1.2 × WSCT but never lets it exceed PDL. For example, with WSCT
-				// = 0.05 rad and PDL = 0.055 rad, the result is 0.055 rather than 0.06.
-				return Math.Min(1.2 * WSCT, PDL);
+				// Caps the sum at 1.2 × StandardSumOfDedendumAngles but never lets it exceed DuplexSumOfDedendumAngles. For example, with StandardSumOfDedendumAngles
+				// = 0.05 rad and DuplexSumOfDedendumAngles = 0.055 rad, the result is 0.055 rather than 0.06.
+				return Math.Min(1.2 * StandardSumOfDedendumAngles, DuplexSumOfDedendumAngles);
 			}
 		}
 
-		public override double ODL
+		public override double WheelDedendumAngle
 		{
 			get
 			{
@@ -295,18 +295,18 @@ namespace CALLEMEX
 				}
 				if (LQL)
 				{
-					return base.ODL;
+					return base.WheelDedendumAngle;
 				}
 				if (WZRT == ZerolBevelGleasonToothTaperOption.UserSpecified)
 				{
-					// For a user-specified taper, the ZZRT correction is added to AUL.
-					return AUL + ZZRT;
+					// For a user-specified taper, the ZZRT correction is added to SpecifiedWheelDedendumAngle.
+					return SpecifiedWheelDedendumAngle + ZZRT;
 				}
-				return base.ODL;
+				return base.WheelDedendumAngle;
 			}
 		}
 
-		public override double VDL
+		public override double PinionDedendumAngle
 		{
 			get
 			{
@@ -316,14 +316,14 @@ namespace CALLEMEX
 				}
 				if (LQL)
 				{
-					return base.VDL;
+					return base.PinionDedendumAngle;
 				}
 				if (WZRT == ZerolBevelGleasonToothTaperOption.UserSpecified)
 				{
-					// The same ZZRT correction as in ODL is applied here to XUL.
-					return XUL + ZZRT;
+					// The same ZZRT correction as in WheelDedendumAngle is applied here to SpecifiedPinionDedendumAngle.
+					return SpecifiedPinionDedendumAngle + ZZRT;
 				}
-				return base.VDL;
+				return base.PinionDedendumAngle;
 			}
 		}
 
@@ -335,7 +335,7 @@ namespace CALLEMEX
 			// Divides by the wheel's JRV in inches and by num, so JRV and GXCT must be non-zero;
 			// the square root needs IQL·sin(GQL) to be non-negative.
 			num2 -= 300.0 / (DAGT.JRV.MetresToInches() * num) * Math.Sqrt(GAGT.IQL.MetresToInches() * Math.Sin(DAGT.GQL));
-			num2 -= 14.0 * FZCT / num;
+			num2 -= 14.0 * DiametralPitch / num;
 			// The bracketed quantity is in minutes of arc: it is divided by 60 to give degrees,
 			// then converted to radians.
 			return (num2 / 60.0).ToRadians();
@@ -346,14 +346,14 @@ namespace CALLEMEX
 			get
 			{
 				TBP interpolator = new TBP();
-				// The three points (20°, 22.5°, 25°) match the 20–25 range returned by QDL, so NWO
+				// The three points (20°, 22.5°, 25°) match the 20–25 range returned by QDL, so PressureAngle
 				// in degrees is expected to fall inside that span.
 				interpolator.BT(new UZP(20.0, DedendumAngleCorrection(6668.0)));
 				interpolator.BT(new UZP(22.5, DedendumAngleCorrection(4868.0)));
 				interpolator.BT(new UZP(25.0, DedendumAngleCorrection(3412.0)));
-				// NWO is in radians and the table is keyed in degrees, so NWO is converted before
+				// PressureAngle is in radians and the table is keyed in degrees, so PressureAngle is converted before
 				// interpolating.
-				return interpolator.RT(NWO.ToDegrees());
+				return interpolator.RT(PressureAngle.ToDegrees());
 			}
 		}
 
@@ -368,7 +368,7 @@ namespace CALLEMEX
 				{
 					yield return item;
 				}
-				// WZRT is reported when LQL is true and MDFT otherwise, which is the reverse of
+				// WZRT is reported when LQL is true and ToothTaper otherwise, which is the reverse of
 				// the branches EDL and JDL use for WZRT.
 				if (LQL)
 				{
@@ -376,9 +376,9 @@ namespace CALLEMEX
 				}
 				else
 				{
-					yield return () => MDFT;
+					yield return () => ToothTaper;
 				}
-				yield return () => MZCT;
+				yield return () => RootLineTiltMethod;
 			}
 		}
 
@@ -390,7 +390,7 @@ namespace CALLEMEX
 				{
 					// Returns true only when neither GTL nor DTL is set and the cutter method is
 					// face milled.
-					return XUFT == CutterMethod.FaceMilled;
+					return ManufacturingMethod == CutterMethod.FaceMilled;
 				}
 				return false;
 			}

@@ -61,5 +61,18 @@ namespace CALLEMEX.Tests
             double hv = Math.PI * (u + 1) / (pinion.NSGT * u * Math.Cos(betaB)) * (1 - set.FYGT + Math.Pow(pinion.ZOGT, 2) + Math.Pow(wheel.ZOGT, 2));
             Assert.Equal(1 - mesh.EUV * hv, mesh.NDV, 9);
         }
+
+        [Fact]
+        public void TheSetsWholeDepthFactorReachesTheGearBlanks()
+        {
+            var set = (AGMAGleasonConicalGearSetDesign)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            set.UseRecommendedToothProportions = false;
+            set.WholeDepthFactor = 2.0;
+            // Old Gleason factors, m_et 6.35 mm: h_t = 2.0 m_et = 12.70 mm (1.888 m_et = 11.99 mm before), the
+            // working depth 1.7 m_et and so the outer addenda unchanged, the dedenda taking the rest.
+            Assert.Equal(0.0127, set.DAGT.TJL, 9);
+            Assert.Equal(0.0127, set.IFCT[0].TJL, 9);
+            Assert.Equal(0.0127 - set.OuterWheelAddendum, set.Wheel.OuterDedendum, 9);
+        }
     }
 }

@@ -65,7 +65,7 @@ namespace CALLEMEX.Tests
                 // is then finite, and so are sigma_F and S_F = sigma_FP / sigma_F.
                 Assert.Equal(0.12 * 0.00635, pinion.IKGT.MQL.EKL, 12);
                 // The wheel's finish cutter has the set's point width W_g, so its edges fit on it (no status).
-                var set = (GLU)design;
+                var set = (AGMAGleasonConicalGearSetDesign)design;
                 Assert.Equal(set.DML(), set.DAGT.MQL.AXV, 12);
                 Assert.InRange(set.DAGT.MQL.AXV, 2 * 0.12 * 0.00635 * Math.Tan(Math.PI / 4 - 22.5 * Math.PI / 360), 0.00635);
                 Assert.InRange(pinion.SVDT, pinion.IKGT.MQL.EKL, 0.01);

@@ -11,7 +11,7 @@ namespace CALLEMEX.Gears.GearDesigns.Bevel
     /// <summary>
     /// Bevel Gear Set Design under the names that the readable set design uses.
     /// </summary>
-    public abstract class BevelGearSetDesign : JVU
+    public abstract class BevelGearSetDesign : ConicalGearSetDesign
     {
         protected BevelGearSetDesign(int pType, params int[] otherParallelSpecificationTypes) : base(pType, otherParallelSpecificationTypes)
         {
@@ -24,6 +24,114 @@ namespace CALLEMEX.Gears.GearDesigns.Bevel
         protected BevelGearSetDesign(XElement xelement, AGMAGleasonConicalGearGeometryMethods gearDesignMethod) : base(xelement, gearDesignMethod)
         {
         }
+
+        public new XVU DAGT => (XVU)base.DAGT;
+
+        // The set's (first) pinion; the conical set's getPinion (DCU.Pinion, CTL) gives its reference gear, the wheel.
+        public new RNU Pinion => IFCT.FirstOrDefault();
+
+        public IReadOnlyList<YOU> NTGT => Gears.Cast<YOU>().ToList();
+
+        public List<XOU> JTGT => WheelPairs.Cast<XOU>().ToList();
+
+        /// <summary>
+        /// LDL for the set as a whole, no member's own options counted.
+        /// </summary>
+        public bool LDL() => LDL(false);
+
+        // The method the geometry is worked out by (AGMA 2005, Gleason, or taken from the CAGE
+        // link or imported KIMoS/GEMS data).
+        public abstract AGMAGleasonConicalGearGeometryMethods GDFT { get; set; }
+
+        // Standard AGMA (AGMA 2005) and standard Gleason geometry; rated to AGMA 2003, ISO 10300 or
+        // by the Gleason method.
+        public override bool LQL => IsStandardAGMA;
+
+        public override bool WQL => IsStandardGleason;
+
+        public override bool ZQL => IsAGMARating;
+
+        public override bool BQL => IsISORating;
+
+        public override bool YQL => IsGleasonRating;
+
+        // Mean working depth, clearance and outer working depth under the conical set's names.
+        public override double DEL => MeanWorkingDepth;
+
+        public override double OQL => Clearance;
+
+        public override double SQL
+        {
+            get => OuterWorkingDepth;
+            set => OuterWorkingDepth = value;
+        }
+
+        public override double SML
+        {
+            get => MeanNormalPressureAngle;
+            set => MeanNormalPressureAngle = value;
+        }
+
+        /// <summary>
+        /// A new face-milled set's cutters: the wheel's finish cutter takes the set's wheel finish cutter
+        /// point width W_g (DML), and the cutters of the wheel and first pinion an edge radius of 0.12 m_et,
+        /// as the straight bevel set (DFU) gives its own; a sharp (zero) edge leaves no root fillet to rate,
+        /// and a zero point width holds no edge radius (the wheel's edge radius check, YOU.TVCT).
+        /// </summary>
+        protected void SetNewCutters()
+        {
+            DAGT.MQL.AXV = DML();
+            foreach (RNU gear in new RNU[] { DAGT, IFCT[0] })
+            {
+                gear.MQL.EKL = 0.12 * GBO;
+                gear.MQL.JKL = 0.12 * GBO;
+            }
+        }
+
+        // The pressure angles of the coast (ERL) and the drive (JRL) flank, as the rating takes them.
+        public double ERL => DRL;
+
+        public double JRL => MRL;
+
+        // The pinion of the set: the gear marked as pinion.
+        private XVU PinionMember => (XVU)Gears.First(gear => ((RNU)gear).NAGT);
+
+        // Offset angle in the pitch plane, zeta_mp (ISO 23509): the pinion's mean spiral angle less
+        // the wheel's, zero for bevel gears.
+        public double RRL => PinionMember.KDL - DAGT.KDL;
+
+        // Limit pressure angle, alpha_lim (ISO 23509), from the pitch angles, mean cone distances and
+        // mean spiral angles of pinion and wheel; zero for bevel gears, whose cone distances and
+        // spiral angles are equal.
+        public double KRL
+        {
+            get
+            {
+                XVU pinion = PinionMember;
+                XVU wheel = DAGT;
+                double tanPinion = System.Math.Tan(pinion.GQL);
+                double tanWheel = System.Math.Tan(wheel.GQL);
+                return -System.Math.Atan(tanPinion * tanWheel / System.Math.Cos(RRL)
+                    * (pinion.XQL * System.Math.Sin(pinion.KDL) - wheel.XQL * System.Math.Sin(wheel.KDL))
+                    / (pinion.XQL * tanPinion + wheel.XQL * tanWheel));
+            }
+        }
+
+        // Gear ratio u = z2 / z1.
+        public double BYCT => DAGT.SYO / AFCT;
+
+        // The set's mean spiral angle.
+        public virtual double KDL { get; set; }
+
+        public double TJL { get; set; }
+
+        // Straight bevel differential: DDFT, the frame inputs (whether the cross-shaft sets the frame,
+        // the frame height and cross-shaft length as factors of the module) and DVGT.
+        public double DVGT { get; set; }
+        public bool DDFT { get; set; }
+        public bool MSCT { get; set; }
+        public double DZCT { get; set; }
+        public double UZCT { get; set; }
 
         public abstract Overridable<double> IdealCircularThicknessFactor { get; set; }
 
@@ -64,7 +172,7 @@ namespace CALLEMEX.Gears.GearDesigns.Bevel
 
         public bool IsGleason => IsGleasonCAGELink;
 
-        public bool IsHypoid => ZFCT;
+        public bool IsHypoid => YFCT;
 
         public bool UsesImportedXmlData => IsKimosOrGEMS;
 
