@@ -66,7 +66,7 @@ namespace CALLEMEX
             => new APG(XZDT));
 
         protected override EPG TMV(bool P) => Cache.LT("virtualCylindricalGearSetForPittingMethodB1", TT =>
-            new HypoidVirtualCylindricalGearSet(MFW, P, MFW.WTFT));
+            new HypoidVirtualCylindricalGearSet(MFW, P, MFW.WheelEffectiveFaceWidthFactor));
 
         /// <summary>
         /// Starts from the base B1 set and overwrites per-gear values with the design's QTGT
@@ -120,7 +120,7 @@ namespace CALLEMEX
                     // Takes the larger of the two EQV values, e.g. 1.2 and 1.5 give 1.5.
                     rateablePair.BBDT = Math.Max(DDGT.ITGT.EQV, DDGT.PTGT.EQV);
                     rateablePair.ZBDT = OverridableBase<double>.TGUG(MFW.ZBDT);
-                    rateablePair.PUV = this.MFW.PUV;
+                    rateablePair.PUV = this.MFW.DynamicFactorContact;
                     rateablePair.HLGT = this.QTGT.HLGT;
                     rateablePair.TLGT = this.QTGT.TLGT;
                     rateablePair.OYGT = MFW.QTGT.OYGT;
@@ -137,10 +137,10 @@ namespace CALLEMEX
                     rateablePair.WAGT.MYO = GAGT.MFW.IQL;
                     rateablePair.YAGT.MYO = DAGT.MFW.IQL;
                     rateablePair.SYGT = MFW.PTFT;
-                    rateablePair.UBGT = MFW.UBGT;
-                    rateablePair.JMV = MFW.JMV;
+                    rateablePair.UBGT = MFW.TemperatureFactor;
+                    rateablePair.JMV = MFW.HardnessRatioFactor;
                     rateablePair.ZUTT = this.TZDT();
-                    rateablePair.MBDT = MFW.MBDT;
+                    rateablePair.MBDT = MFW.SurfaceConditionFactor;
                     rateablePair.SBDT = QTGT.MFW.ReliabilityFactorBending;
                     rateablePair.HZDT = QTGT.MFW.ReliabilityFactorContact;
                     }

@@ -36,10 +36,10 @@ namespace CALLEMEX
 			this.unit = P;
 			this.pinionSynthesis = TT;
 			this.wheelSynthesis = GT;
-			var SetProps = (P as OVU);
+			var SetProps = (P as ConicalGearMeshDesign);
 			ConicalManufactureMethods manufactureMethod;
 			ConicalMachineSettingCalculationMethods calculationMethod;
-			// Units without OVU properties fall back to GeneratingTilt and the CALLEMEX
+			// Units without ConicalGearMeshDesign properties fall back to GeneratingTilt and the CALLEMEX
 			// calculation method.
 			if (SetProps is object) {
 				manufactureMethod = SetProps.DAGT.QQL;

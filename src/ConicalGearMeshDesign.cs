@@ -4,10 +4,11 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Xml;
 using CALLEMEX.Utility.Property;
+using CALLEMEX.Utility.Translation;
 
 namespace CALLEMEX
 {
-    public abstract class ConicalGearMeshDesign : OVU, IGearSetAlgorithm
+    public abstract class ConicalGearMeshDesign : WIU, IGearSetAlgorithm
     {
         [BJV("TotalBacklash")]
         private double totalBacklash;
@@ -18,6 +19,75 @@ namespace CALLEMEX
 
         protected ConicalGearMeshDesign(JCU P, JCU TT, int GT, int DT) : base(P, TT, GT, DT)
         {
+        }
+
+        [ParameterDescription("gear name", "limit")]
+        public static readonly TranslatableString2Parameters JNM = (TranslatableString2Parameters)"The first limited value of {0} is greater than its limit ({1}).";
+
+        [ParameterDescription("gear name", "limit")]
+        public static readonly TranslatableString2Parameters QNM = (TranslatableString2Parameters)"The second limited value of {0} is greater than its limit ({1}).";
+
+        public new AGMAGleasonConicalGearSetDesign QTGT => (AGMAGleasonConicalGearSetDesign)base.QTGT;
+
+        public new XVU ITGT => (XVU)base.ITGT;
+
+        public new XVU PTGT => (XVU)base.PTGT;
+
+        public new XVU DAGT => (XVU)base.DAGT;
+
+        public new XVU GAGT => (XVU)base.GAGT;
+
+        /// <summary>
+        /// The tooth contact calculation of the mesh from its gears' cutters, with the toplands of
+        /// both members along the face; kept until the cache is cleared.
+        /// </summary>
+        public BMD VCKT
+        {
+            get
+            {
+                if (!Cache.FT("ToothContact", out BMD toothContact))
+                {
+                    Cache["ToothContact"] = toothContact = new BMD(this);
+                }
+                return toothContact;
+            }
+        }
+
+        /// <summary>
+        /// Elastic coefficient C_p of the pair's materials (AGMA 2003-C10, Z_E):
+        /// sqrt(1 / (pi ((1 - nu_1^2) / E_1 + (1 - nu_2^2) / E_2))), 190 sqrt(N/mm^2) for steel on steel.
+        /// </summary>
+        public double PTFT => Math.Sqrt(1 / (Math.PI * ((1 - GAGT.SDV.DWHT * GAGT.SDV.DWHT) / GAGT.SDV.ELO
+            + (1 - DAGT.SDV.DWHT * DAGT.SDV.DWHT) / DAGT.SDV.ELO)));
+
+        private readonly Overridable<double> lengthwiseCurvatureFactor = new Overridable<double>();
+
+        /// <summary>
+        /// Lengthwise curvature factor for bending (AGMA 2003): 1 for straight and zerol teeth, for
+        /// spiral teeth 0.211 (rc / Am)^q + 0.789 with q = 0.279 / log10(sin βm), from the cutter
+        /// radius and the wheel's mean cone distance and mean spiral angle.
+        /// </summary>
+        public Overridable<double> ZBDT
+        {
+            get
+            {
+                if (!lengthwiseCurvatureFactor.Overridden)
+                {
+                    lengthwiseCurvatureFactor.SetCalculatedValue(LengthwiseCurvatureFactor());
+                }
+                return lengthwiseCurvatureFactor;
+            }
+        }
+
+        private double LengthwiseCurvatureFactor()
+        {
+            double spiralAngle = Math.Abs(DAGT.KDL);
+            if (spiralAngle < 1e-9)
+            {
+                return 1.0;
+            }
+            double exponent = 0.279 / Math.Log10(Math.Sin(spiralAngle));
+            return 0.211 * Math.Pow(QTGT.VQL / DAGT.KVKT, exponent) + 0.789;
         }
 
         public override void WHV(XmlElement P, DCU TT)

@@ -20,7 +20,7 @@ namespace CALLEMEX
         /// through the base fields, so the base must be built first; that holds because the base
         /// call runs before this body.
         /// </summary>
-        protected DPG(OVU P, bool TT, bool GT) : base(P, TT, GT)
+        protected DPG(ConicalGearMeshDesign P, bool TT, bool GT) : base(P, TT, GT)
         {
             WVG = P.QTGT.GBO;
             YVG = P.DAGT.KDL;
@@ -30,7 +30,7 @@ namespace CALLEMEX
 
         #region Cone Data
 
-        protected OVU ISGT => (OVU)KSGT;
+        protected ConicalGearMeshDesign ISGT => (ConicalGearMeshDesign)KSGT;
 
         protected XVU DHDT => ISGT.DAGT;
 

@@ -19,7 +19,7 @@ namespace CALLEMEX
         /// Pinion and wheel are built from the same set data and flank choice; only the pinion flag
         /// differs.
         /// </summary>
-        protected EPG(OVU P, Boolean TT, Double GT) : base(new GPG(P, TT, true), new GPG(P, TT, false), P)
+        protected EPG(ConicalGearMeshDesign P, Boolean TT, Double GT) : base(new GPG(P, TT, true), new GPG(P, TT, false), P)
         {
             isDriveFlank = TT;
 
@@ -30,7 +30,7 @@ namespace CALLEMEX
 
         protected Boolean UTDT  => isDriveFlank;
 
-        protected OVU ISGT  => (OVU) KSGT;
+        protected ConicalGearMeshDesign ISGT  => (ConicalGearMeshDesign) KSGT;
 
         // ISO 10300-1:2014 Annex A. Alternative Calculation of the Virtual Teeth
 

@@ -54,13 +54,13 @@ namespace CALLEMEX
 		/// </summary>
 		protected override void KU()
 		{
-			// The upper bound is the radial reach divided by the cosine of ARL; for an OVU blank
+			// The upper bound is the radial reach divided by the cosine of ARL; for an ConicalGearMeshDesign blank
 			// it is reduced by ATFT before the lower bound is taken from it.
 			double ubound = (this.OJ.NRL + this.OJ.DJL) / Math.Cos(this.OJ.ARL);
-			OVU v = this.BE as OVU;
+			AGMAGleasonConicalGearMeshDesign v = this.BE as AGMAGleasonConicalGearMeshDesign;
 			if (v != null)
 			{
-				ubound -= v.ATFT;
+				ubound -= v.PinionFaceWidthOffset;
 			}
 			// The search window spans the larger JRV of the two sides below the upper bound, so
 			// whichever side reaches further is covered.

@@ -9,10 +9,10 @@ namespace CALLEMEX
     {
 
 
-        private OVU ISGT => (OVU)KSGT;
+        private ConicalGearMeshDesign ISGT => (ConicalGearMeshDesign)KSGT;
 
 
-        public GPG(OVU P, bool TT, bool GT) : base(P, TT, GT) { }
+        public GPG(ConicalGearMeshDesign P, bool TT, bool GT) : base(P, TT, GT) { }
 
         [LHV("ISO 10300-1:2014", "A 7")]
         [SFL("Root Diameter of Virtual Cylindrical Gear", "d<sub>vf</sub>", MeasurementType.DefaultLinear)]

@@ -56,11 +56,11 @@ namespace CALLEMEX
 
 		private void checkLoadDistributionFactorMethods(HAL status)
 		{
-			foreach (OVU mesh in MFW.JTGT)
+			foreach (AGMAGleasonConicalGearMeshDesign mesh in MFW.JTGT)
 			{
 				// Each mesh is checked on its own, so this warning is added once for every mesh
 				// that meets all five conditions.
-				if (!LBDT && VBDT && mesh.DZDT == CALLEMEX.Gears.GearDesigns.Conical.LoadDistributionFactorMethods.FromTable &&
+				if (!LBDT && VBDT && mesh.LoadDistributionFactorMethodIndependent == CALLEMEX.Gears.GearDesigns.Conical.LoadDistributionFactorMethods.FromTable &&
 					MFW.CDGT.TEB.TCUT == TransmissionApplications.Automotive && mesh.QBGT == 0)
 				{
 					status.ET(automotiveMountingNotSupported);
@@ -68,7 +68,7 @@ namespace CALLEMEX
 
 				// Unlike the automotive check, this one ignores LBDT and depends only on VBDT and
 				// the mesh's method.
-				if (!VBDT && mesh.DZDT == CALLEMEX.Gears.GearDesigns.Conical.LoadDistributionFactorMethods.FromMisalignment)
+				if (!VBDT && mesh.LoadDistributionFactorMethodIndependent == CALLEMEX.Gears.GearDesigns.Conical.LoadDistributionFactorMethods.FromMisalignment)
 				{
 					status.ET(misalignmentMethodNotSupported);
 				}

@@ -12,9 +12,9 @@ namespace CALLEMEX
         /// Method B2 virtual gear set; most values here are relative, divided by the wheel
         /// reference value QHDT, so they carry no length unit.
         /// </summary>
-        protected JPG(DPG P, DPG TT, OVU GT) : base(P, TT, GT) { }
+        protected JPG(DPG P, DPG TT, ConicalGearMeshDesign GT) : base(P, TT, GT) { }
 
-        protected OVU ISGT  => (OVU) KSGT;
+        protected ConicalGearMeshDesign ISGT  => (ConicalGearMeshDesign) KSGT;
 
         //ISO 10300 - 3:2014 6.2.3 Equivalent cylindrical gear pair(Method B2)
 

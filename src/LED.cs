@@ -60,9 +60,9 @@ namespace CALLEMEX
 		{
 			get
 			{
-				// The centre is moved by ATFT only for OVU blanks, and the sign of the move
+				// The centre is moved by ATFT only for ConicalGearMeshDesign blanks, and the sign of the move
 				// depends on whether YSRT is zero.
-				double progressed = (BE is OVU) ? ((OVU)BE).ATFT : 0;
+				double progressed = (BE is AGMAGleasonConicalGearMeshDesign) ? ((AGMAGleasonConicalGearMeshDesign)BE).PinionFaceWidthOffset : 0;
 				int sign = OJ.YSRT == 0 ? 1 : -1;
 				double center;
 				center = sign * Math.Abs(progressed) / (PJ.RD.OXV * Math.Cos(VJ.KEL));

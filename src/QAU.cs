@@ -87,12 +87,12 @@ namespace CALLEMEX
 
         public OAU GAGT
         {
-            get { return (OAU)((OVU)this).GAGT; }
+            get { return (OAU)((ConicalGearMeshDesign)this).GAGT; }
         }
 
         public OAU DAGT
         {
-            get { return (OAU)((OVU)this).DAGT; }
+            get { return (OAU)((ConicalGearMeshDesign)this).DAGT; }
         }
 
         /// <summary>
@@ -276,7 +276,7 @@ namespace CALLEMEX
             {
                 foreach (var property in base.invalidReportableProperties)
                     yield return property;
-                yield return () => ATFT;
+                yield return () => PinionFaceWidthOffset;
                 // ATFT is always listed as invalid. ZBDT is listed unless both JHL and QHL are
                 // true.
                 if (this.QTGT.JHL && this.QTGT.QHL)

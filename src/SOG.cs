@@ -218,7 +218,7 @@ namespace CALLEMEX
             // takes 1.5 × EZDT (a sample set with one member cantilevered gives 1.5 × 1.32 =
             // 1.98). Anything else takes JZDT. Unknown methods throw ArgumentException.
             Double factor = 0;
-            switch (MFW.DZDT)
+            switch (MFW.LoadDistributionFactorMethodIndependent)
             {
                 case LoadDistributionFactorMethods.FromMisalignment:
                     factor = QTGT.VBDT ? UZDT : Double.NaN;
@@ -245,7 +245,7 @@ namespace CALLEMEX
 
                 case LoadDistributionFactorMethods.UserSpecified:
                     // The user value is returned as entered, with no lower bound applied.
-                    factor = MFW.STFT;
+                    factor = MFW.LoadDistributionFactor;
                     break;
                 default:
                     throw new ArgumentException("Invalid Load Distribution Factor");
@@ -278,7 +278,7 @@ namespace CALLEMEX
         /// factor.
         /// </summary>
         [SFL("Load Distribution Factor Method")]
-        public LoadDistributionFactorMethods DZDT => MFW.DZDT;
+        public LoadDistributionFactorMethods DZDT => MFW.LoadDistributionFactorMethodIndependent;
 
         /// <summary>
         /// ISO 10300-1:2001(E) 8.4.3.3
@@ -336,13 +336,13 @@ namespace CALLEMEX
                 // cantilevered members, and the sample-set estimate is higher than the
                 // light-test-load value for every mounting case. TZDT multiplies these values by
                 // 1.5.
-                switch (MFW.TGFT)
+                switch (MFW.VerificationOfContactPattern)
                 {
                     case VerificationOfContactPattern.ForEachGearSetInItsHousingUnderFullLoad:
                         return 1;
 
                     case VerificationOfContactPattern.ForEachGearSetUnderLightTestLoad:
-                        MountingConditionsOfPinionAndWheel mountingConditions = MFW.HGFT;
+                        MountingConditionsOfPinionAndWheel mountingConditions = MFW.MountingCondition;
                         switch (mountingConditions)
                         {
                             case MountingConditionsOfPinionAndWheel.NeitherMemberCantileverMounted:
@@ -357,7 +357,7 @@ namespace CALLEMEX
                                 throw new ArgumentException("Invalid Mounting Conditions Of Pinion And Wheel");
                         }
                     case VerificationOfContactPattern.ForASampleGearSetAndEstimatedForFullLoad:
-                        switch (MFW.HGFT)
+                        switch (MFW.MountingCondition)
                         {
                             case MountingConditionsOfPinionAndWheel.NeitherMemberCantileverMounted:
                                 return 1.2;
@@ -391,7 +391,7 @@ namespace CALLEMEX
                 // = 1.306. This is doubled to 2.612 when LTFT is false.
                 var factor = RZDT + 5.6 * size * size;
 
-                return MFW.LTFT ? factor : factor * 2;
+                return MFW.IsCrowned ? factor : factor * 2;
             }
         }
 
@@ -499,7 +499,7 @@ namespace CALLEMEX
             // values below are set only for method B1.
             this.ConfigureRating(rating);
 
-            rating.UCDT = MFW.YTFT;
+            rating.UCDT = MFW.ProfileCrowningSetting;
 
             //the pinion we are requiring for rating is by  convention the convex gear
             //but we assigned hand of spin to be the convex gear. This means we must adjust
@@ -564,7 +564,7 @@ namespace CALLEMEX
             // here.
             if (BQG.LYY.TSTT == PittingFactorCalculationMethod.MethodC)
             {
-                rating.JCDT = MFW.GGFT;
+                rating.JCDT = MFW.Iso10300GearSetFinishingMethods;
             }
 
             //gear geometry and ratings for cutter physical dimensions
@@ -728,7 +728,7 @@ namespace CALLEMEX
         #region FOGConcrete
 
         ///<inheritdoc />
-        public new OVU MFW => (OVU)base.MFW;
+        public new AGMAGleasonConicalGearMeshDesign MFW => (AGMAGleasonConicalGearMeshDesign)base.MFW;
 
         ///<inheritdoc />
         public new IReadOnlyList<BOG> NTGT => base.NTGT.Cast<BOG>().ToList();

@@ -1268,7 +1268,7 @@ namespace CALLEMEX
                 // With NAGT set, ATFT·tan(GQL) comes off the outer distance before scaling by
                 // 2/GBO.
                 if (this.NAGT)
-                    return 2.0 * (this.OMKT(Sections.Outer) - this.CMUT.ATFT * Math.Tan(this.GQL)) / GBO;
+                    return 2.0 * (this.OMKT(Sections.Outer) - this.CMUT.PinionFaceWidthOffset * Math.Tan(this.GQL)) / GBO;
                 return 2.0 * this.OMKT(Sections.Outer) / GBO;
             }
         }

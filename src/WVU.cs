@@ -28,7 +28,7 @@ namespace CALLEMEX {
         /// <summary>
         /// Returns the associated calculation object.
         /// </summary>
-        public new OVU CMUT { get { return (OVU)base.CMUT; } }
+        public new AGMAGleasonConicalGearMeshDesign CMUT { get { return (AGMAGleasonConicalGearMeshDesign)base.CMUT; } }
 
         /// <summary>
         /// Half of TQL, with the size of ATFT added to one side only: to the NAGT side when ATFT is
@@ -37,9 +37,9 @@ namespace CALLEMEX {
         /// </summary>
         public double JGFT {
             get {
-                if (CMUT.ATFT > 0) {
+                if (CMUT.PinionFaceWidthOffset > 0) {
                     if (NAGT)
-                        return 0.5 * CMUT.TQL + CMUT.ATFT;
+                        return 0.5 * CMUT.TQL + CMUT.PinionFaceWidthOffset;
                     else
                         return 0.5 * CMUT.TQL;
                 }
@@ -47,7 +47,7 @@ namespace CALLEMEX {
                     if (NAGT)
                         return 0.5 * CMUT.TQL;
                     else
-                        return 0.5 * CMUT.TQL - CMUT.ATFT;
+                        return 0.5 * CMUT.TQL - CMUT.PinionFaceWidthOffset;
                 }
             }
         }
@@ -58,7 +58,7 @@ namespace CALLEMEX {
 
                 // Only the NAGT side is shortened, by ATFT projected through the cosine of GQL.
                 if (NAGT)
-                    distance -= (CMUT.ATFT * Math.Cos(GQL));
+                    distance -= (CMUT.PinionFaceWidthOffset * Math.Cos(GQL));
 
                 return distance;
             }

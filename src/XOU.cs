@@ -85,7 +85,7 @@ namespace CALLEMEX
         /// Transverse contact ratio of the mesh: that of its ISO 10300 method B1 virtual cylindrical
         /// gears (drive flank), with the mesh's effective face width factor.
         /// </summary>
-        public double FYGT => new BevelVirtualCylindricalGearSet(this, true, WTFT).FYGT;
+        public double FYGT => new BevelVirtualCylindricalGearSet(this, true, WheelEffectiveFaceWidthFactor).FYGT;
 
         /// <summary>
         /// A gear's share of the backlash at the outer end, taken off its chordal thickness: half
@@ -109,7 +109,7 @@ namespace CALLEMEX
             {
                 return System.Math.Min(YGL(P, TT, CALLEMEX.Gears.GearFlanks.FlankA), YGL(P, TT, CALLEMEX.Gears.GearFlanks.FlankB));
             }
-            var virtualSet = new BevelVirtualCylindricalGearSet(this, GT == CALLEMEX.Gears.GearFlanks.FlankA, WTFT);
+            var virtualSet = new BevelVirtualCylindricalGearSet(this, GT == CALLEMEX.Gears.GearFlanks.FlankA, WheelEffectiveFaceWidthFactor);
             GPG pinion = virtualSet.VirtualPinion, wheel = virtualSet.VirtualWheel;
             double ratio = wheel.NSGT / pinion.NSGT;
             double baseHelixAngle = System.Math.Asin(System.Math.Sin(pinion.MBO) * System.Math.Cos(QTGT.PressureAngle));
@@ -191,7 +191,7 @@ namespace CALLEMEX
         public double ZICT => BICT;
 
         /// <summary>Length along the face over which the load stands, the contact pattern W F, within the spread of a contact line Z_N / tan(psi_b).</summary>
-        public double HNCT => System.Math.Min(WTFT * TQL, PathOfAction / System.Math.Tan(BaseSpiralAngle));
+        public double HNCT => System.Math.Min(WheelEffectiveFaceWidthFactor * TQL, PathOfAction / System.Math.Tan(BaseSpiralAngle));
 
         /// <summary>Load sharing ratio for bending, m_N.</summary>
         public double TNCT => LoadSharing(LoadPoint(true));
@@ -213,7 +213,7 @@ namespace CALLEMEX
                 double pinionRadius = SPCT * System.Math.Sin(NormalPressureAngle) - Approach(WheelSection) + PathOfAction / 2 + LoadPoint(false);
                 double wheelRadius = SPCT * System.Math.Sin(NormalPressureAngle) - pinionRadius;
                 double curvature = pinionRadius * wheelRadius / (pinionRadius + wheelRadius);
-                return curvature * System.Math.Cos(NormalPressureAngle) * System.Math.Cos(QTGT.KDL) * WTFT * WACT
+                return curvature * System.Math.Cos(NormalPressureAngle) * System.Math.Cos(QTGT.KDL) * WheelEffectiveFaceWidthFactor * WACT
                     / (System.Math.Cos(BaseSpiralAngle) * LoadSharing(LoadPoint(false)) * KIGT * GAGT.JEL * YACT);
             }
         }

@@ -138,13 +138,13 @@ namespace CALLEMEX
 			// linked to the property that is over the limit.
 			if( DAGT.MQL.EKL > DAGT.XVJT )
 			{
-				WXL info1 = PXL.JT( status, OVU.JNM, DAGT.Name, ( (GFV)SCV.SD ).TEQG( DAGT.XVJT, true ) );
+				WXL info1 = PXL.JT( status, ConicalGearMeshDesign.JNM, DAGT.Name, ( (GFV)SCV.SD ).TEQG( DAGT.XVJT, true ) );
 				info1.YBRG = GetFirstLimitedProperties;
 			}
 
 			if( DAGT.MQL.JKL > DAGT.XVJT )
 			{
-				WXL Info2 = PXL.JT( status, OVU.QNM, DAGT.Name, ( (GFV)SCV.SD ).TEQG( DAGT.XVJT, true ) );
+				WXL Info2 = PXL.JT( status, ConicalGearMeshDesign.QNM, DAGT.Name, ( (GFV)SCV.SD ).TEQG( DAGT.XVJT, true ) );
 				Info2.YBRG = GetSecondLimitedProperties;
 			}
 		}

@@ -43,7 +43,7 @@ namespace CALLEMEX
         protected override NPG HMV => Cache.LT("iso10300BevelMeshSingleFlankRatingMethodB2", P => new XPG(XZDT));
 
         protected override EPG TMV(bool P) => Cache.LT("virtualCylindricalGearSetForPittingMethodB1", TT =>
-            new BevelVirtualCylindricalGearSet(MFW, P, MFW.WTFT));
+            new BevelVirtualCylindricalGearSet(MFW, P, MFW.WheelEffectiveFaceWidthFactor));
 
         protected override JPG DMV(bool P) => Cache.LT("virtualCylindricalGearSetIso10300MethodB2", TT =>
             new BevelVirtualCylindricalGearPair(MFW, P));
@@ -76,13 +76,13 @@ namespace CALLEMEX
                         pair.RBGT = pair.BBDT;
                         pair.JLGT = MFW.CrowningFactorAGMA;
                         pair.ZBDT = OverridableBase<double>.TGUG(MFW.ZBDT);
-                        pair.PUV = MFW.PUV;
+                        pair.PUV = MFW.DynamicFactorContact;
                         pair.HLGT = QTGT.HLGT;
                         pair.TLGT = QTGT.TLGT;
                         pair.OYGT = MFW.OYGT;
                         pair.SYGT = MFW.PTFT;
-                        pair.UBGT = MFW.UBGT;
-                        pair.JMV = MFW.JMV;
+                        pair.UBGT = MFW.TemperatureFactor;
+                        pair.JMV = MFW.HardnessRatioFactor;
                         pair.ZUTT = TZDT();
                         // K_R and C_R: the Gleason minimum factors of safety, or AGMA 2003's reliability factors.
                         var set = (AGMAGleasonConicalGearSetDesign)QTGT.MFW;

@@ -115,7 +115,7 @@ namespace CALLEMEX.Tests
             Assert.Equal(1000 * Math.PI / 30 * meanConeDistance * Math.Sin(pinion.MFW.GQL), mesh.MFW.SGL(1000 * Math.PI / 30), 9);
             // AGMA 2003 elastic coefficient C_p = sqrt(1 / (pi ((1 - nu_1^2) / E_1 + (1 - nu_2^2) / E_2))).
             var materials = design.Gears.Select(gear => ((JCU)gear).SDV).ToList();
-            Assert.Equal(Math.Sqrt(1 / (Math.PI * materials.Sum(m => (1 - m.DWHT * m.DWHT) / m.ELO))), ((OVU)mesh.MFW).PTFT, 6);
+            Assert.Equal(Math.Sqrt(1 / (Math.PI * materials.Sum(m => (1 - m.DWHT * m.DWHT) / m.ELO))), ((ConicalGearMeshDesign)mesh.MFW).PTFT, 6);
             // The peak bending stress takes the mesh design's load distribution factor K_m (1 until set), and J:
             // a finite stress and safety factor.
             Assert.Equal(1.0, mesh.ZUTT);
