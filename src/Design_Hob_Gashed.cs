@@ -1501,6 +1501,26 @@ namespace CALLEMEX
             return hob;
         }
 
+        /// <summary>
+        /// The hob of an FCA input file (IYU.SIFT): its data sheet, a value a line after the name
+        /// that HobDataSheet gives it (lengths in metres, angles in radians), made by CreateFromDataSheet;
+        /// a protuberance on the sheet is the hob's.
+        /// </summary>
+        public static VYD DPJT(MCV P)
+        {
+            var dataSheet = new HobDataSheet();
+            foreach (string line in P.Lines)
+            {
+                string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                var value = words.Length == 2 ? typeof(HobDataSheet).GetProperty(words[0]) : null;
+                if (value != null)
+                    value.SetValue(dataSheet, double.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+            }
+            var hob = CreateFromDataSheet(dataSheet);
+            hob.NPV = dataSheet.Protuberance > 0;
+            return hob;
+        }
+
         #endregion
     }
 }

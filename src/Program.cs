@@ -117,7 +117,7 @@ namespace CALLEMEX
             Labelled(item).Select(p => Label(p).Name).Concat(item.GetType().GetMembers().Select(Api).Where(n => n != null))
                 .Concat(item is IEnumerable list && !(item is string) ? list.Cast<object>().Select((x, n) => n + " " + Name(x)) : Enumerable.Empty<string>())
                 .Concat(item is DCU ? Enum.GetNames(typeof(GearSetModes)).Concat(new[] { "rate" }) : Enumerable.Empty<string>())
-                .Concat(item is PWU ? new[] { "ldp", "tiff" } : Enumerable.Empty<string>()).Concat(item is PEU ? new[] { "search" } : Enumerable.Empty<string>())
+                .Concat(item is PWU ? new[] { "ldp", "tiff", "fca" } : Enumerable.Empty<string>()).Concat(item is PEU ? new[] { "search" } : Enumerable.Empty<string>())
                 .Concat(item is RQU ? new[] { "apdl" } : Enumerable.Empty<string>()).Concat(item is LLG ? new[] { "macro" } : Enumerable.Empty<string>()).Distinct();
 
         // Applies the step at steps[i] to the item, taking the words it needs, and returns what it reaches, or null when it is not known.
@@ -145,6 +145,17 @@ namespace CALLEMEX
                 pair.SWKT(micro);
                 pair.IKL = micro;
                 return micro;
+            }
+            if (item is PWU fcaSet && step == "fca" && i + 1 < steps.Length)
+            {
+                // The FCA import (LYU): the gears on basic rack geometry, each reads the FCA input (IYU.SIFT), and the configuration made from it becomes their geometry.
+                var import = new LYU(fcaSet);
+                import.EPFT();
+                var input = new MCV(steps[++i]);
+                foreach (IYU gear in import.NTGT)
+                    gear.SIFT(input);
+                import.JPFT(MastaAPIUtility.TaskProgress.NullTaskProgress);
+                return fcaSet.NTGT[0].KSFT.FORT.LPFT;
             }
             if (item is PEU optimiser && step == "search")
             {
