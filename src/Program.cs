@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Xml;
 using CALLEMEX.Gears;
+using CALLEMEX.Gears.Manufacturing.Cylindrical;
 using CALLEMEX.Utility.Licensing;
 
 namespace CALLEMEX
@@ -167,8 +168,15 @@ namespace CALLEMEX
                 return macroRating.JKUT(true, true, true); // the macro geometry optimiser (GUM) of a duty cycle, over helix, pressure angle and module
             if (item is JKD gearConfig && step == "cutter" && i + 1 < steps.Length && (steps[i + 1] == "rough" || steps[i + 1] == "finish"))
             {
-                // A suitable new rough or finish cutter of the gear (JKD.JQET), as its cutter simulation's "creating new suitable" fix makes it.
-                if (!gearConfig.JQET(steps[++i] == "rough"))
+                // A suitable new rough or finish cutter of the gear (JKD.JQET), as its cutter simulation's "creating new suitable" fix makes it;
+                // a roughing or finishing method named after it (Shaping, FormWheelGrinding, ...) is the gear's first.
+                bool rough = steps[++i] == "rough";
+                if (i + 1 < steps.Length && (rough ? Argument(steps[i + 1], typeof(CylindricalMftRoughingMethods)) : Argument(steps[i + 1], typeof(CylindricalMftFinishingMethods))) is object method)
+                {
+                    if (rough) gearConfig.PEET = (CylindricalMftRoughingMethods)method; else gearConfig.LYHT = (CylindricalMftFinishingMethods)method;
+                    i++;
+                }
+                if (!gearConfig.JQET(rough))
                     throw new InvalidOperationException("no suitable cutter can be made: " + Name(gearConfig) + " has errors");
                 return gearConfig;
             }
