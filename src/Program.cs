@@ -180,6 +180,16 @@ namespace CALLEMEX
                     throw new InvalidOperationException("no suitable cutter can be made: " + Name(gearConfig) + " has errors");
                 return gearConfig;
             }
+            if (item is JKD filletGear && step == "fillet" && i + 1 < steps.Length && Argument(steps[i + 1], typeof(FilletOptimisationMethods)) is FilletOptimisationMethods filletMethod)
+            {
+                // The rough cutter's fillet optimisation (PRD) on a copy of the configuration by the method (ISO, WorstISO); its HTML report.
+                i++;
+                using (var optimisation = new PRD(filletGear) { WMET = filletMethod })
+                {
+                    optimisation.OMET(MastaAPIUtility.TaskProgress.NullTaskProgress);
+                    return optimisation.CGHT;
+                }
+            }
             if (item is RQU feMesh && step == "apdl" && i + 1 < steps.Length)
                 return feMesh.PCRT(Number(steps[++i]), ((PWU)feMesh.QTGT.MFW).IKL); // the mesh FE model's ANSYS script at a drive angle (rad)
             if (item is PWU tiffSet && step == "tiff" && i + 3 < steps.Length)
