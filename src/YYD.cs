@@ -542,7 +542,9 @@ namespace CALLEMEX
                 if (IPJT == ShaperEdgeTypes.SingleCircle)
                 {
                 // The root search over [1, int.MaxValue] runs only for single-circle edges.
-                var rd = new IRN(new CRN(MinimumTeethFunction), new DoubleRange(1, int.MaxValue), 0.1, 1.0e-6)
+                // The search ends within a tenth of a tooth (IRN's step tolerance) where the function is
+                // within 1e-6 of zero (its tolerance).
+                var rd = new IRN(new CRN(MinimumTeethFunction), new DoubleRange(1, int.MaxValue), 1.0e-6, 0.1)
                 {
                     CM = false
                 };

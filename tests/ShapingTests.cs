@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 using CALLEMEX.Gears.Manufacturing.Cylindrical;
 
@@ -24,6 +25,14 @@ namespace CALLEMEX.Tests
             Assert.False(finish.NPV);
             // The helical shaper's edge circle, mapped to the transverse section, cuts the rough gear.
             Assert.False(((RSD)pinion.WJET.UKQT).CalculationStatus.EHGT);
+
+            // Its tooth count: the 75 mm nominal diameter over the transverse module, 0.075 cos(25 deg) /
+            // 2.2709 mm = 29.93, so 30, above the fewest teeth that keep the shaper from undercut,
+            // 2 cos(beta) / (1 - cos(alpha_t)) (h_f0* - x_0); a pointed-tip search stopped at once at the
+            // range's end made that 10000 (a 25 m shaper).
+            Assert.Equal(30, rough.SYO);
+            double fewest = 2 * Math.Cos(rough.MBO) / (1 - Math.Cos(rough.DVGT)) * (rough.JPJT - rough.AEJT.WNJT.ROXT.Value);
+            Assert.Equal(fewest, rough.HNJT, 9);
         }
     }
 }
