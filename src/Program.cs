@@ -166,19 +166,21 @@ namespace CALLEMEX
             }
             if (item is LLG macroRating && step == "macro")
                 return macroRating.JKUT(true, true, true); // the macro geometry optimiser (GUM) of a duty cycle, over helix, pressure angle and module
-            if (item is JKD gearConfig && step == "cutter" && i + 1 < steps.Length && (steps[i + 1] == "rough" || steps[i + 1] == "finish"))
+            if ((item is JKD || item is KKD) && step == "cutter" && i + 1 < steps.Length && (steps[i + 1] == "rough" || steps[i + 1] == "finish"))
             {
-                // A suitable new rough or finish cutter of the gear (JKD.JQET), as its cutter simulation's "creating new suitable" fix makes it;
-                // a roughing or finishing method named after it (Shaping, FormWheelGrinding, ...) is the gear's first.
+                // A suitable new rough or finish cutter of the gear (JKD.JQET), as its cutter simulation's "creating new suitable" fix makes it,
+                // or of each gear of a set's configuration; a roughing or finishing method named after it (Shaping, FormWheelGrinding, ...) is set first.
                 bool rough = steps[++i] == "rough";
-                if (i + 1 < steps.Length && (rough ? Argument(steps[i + 1], typeof(CylindricalMftRoughingMethods)) : Argument(steps[i + 1], typeof(CylindricalMftFinishingMethods))) is object method)
+                object method = i + 1 < steps.Length ? Argument(steps[i + 1], rough ? typeof(CylindricalMftRoughingMethods) : typeof(CylindricalMftFinishingMethods)) : null;
+                i += method == null ? 0 : 1;
+                foreach (JKD gearConfig in item is KKD setConfig ? setConfig.NTGT.ToArray() : new[] { (JKD)item })
                 {
-                    if (rough) gearConfig.PEET = (CylindricalMftRoughingMethods)method; else gearConfig.LYHT = (CylindricalMftFinishingMethods)method;
-                    i++;
+                    if (method != null && rough) gearConfig.PEET = (CylindricalMftRoughingMethods)method;
+                    if (method != null && !rough) gearConfig.LYHT = (CylindricalMftFinishingMethods)method;
+                    if (!gearConfig.JQET(rough))
+                        throw new InvalidOperationException("no suitable cutter can be made: " + Name(gearConfig) + " has errors");
                 }
-                if (!gearConfig.JQET(rough))
-                    throw new InvalidOperationException("no suitable cutter can be made: " + Name(gearConfig) + " has errors");
-                return gearConfig;
+                return item;
             }
             if (item is JKD filletGear && step == "fillet" && i + 1 < steps.Length && Argument(steps[i + 1], typeof(FilletOptimisationMethods)) is FilletOptimisationMethods filletMethod)
             {
