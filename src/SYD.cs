@@ -178,6 +178,9 @@ namespace CALLEMEX
             OXV = Math.Min(eLimit, OXV);
             // The wheel's edge rounds the gear's root as the design's cutter does (GT.GT, as the worm's).
             KPV = GT.GT;
+            // It grinds the gear's module and pressure angle, as the grinding worm takes them.
+            UBO = P.UBO;
+            JBO = P.JBO;
         }
         protected override Boolean FNV(FZD P, bool TT, string GT, HAL DT)
         {

@@ -34,5 +34,28 @@ namespace CALLEMEX.Tests
             double fewest = 2 * Math.Cos(rough.MBO) / (1 - Math.Cos(rough.DVGT)) * (rough.JPJT - rough.AEJT.WNJT.ROXT.Value);
             Assert.Equal(fewest, rough.HNJT, 9);
         }
-    }
+    
+
+        [Fact]
+        public void ExamplePinionFormWheelGrindsItsNominalThicknessFromTheLeastFinishCutterRadius()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            Assert.True(pinion.JQET(true));
+            pinion.LYHT = CylindricalMftFinishingMethods.FormWheelGrinding;
+            Assert.True(pinion.JQET(false));
+
+            // The form wheel takes the gear's module (it had none, so it was refused as 'Please select a
+            // cutter.'); its centre sits its radius (100 mm) beyond the least finish cutter radius, half the
+            // thickest rough tooth's root diameter plus the clearance factor 0.25 m_n, and it grinds the
+            // design's nominal thickness.
+            var wheel = (SYD)pinion.QJET;
+            Assert.Equal(design.UBO, wheel.UBO, 12);
+            Assert.False(pinion.ZJET.Status.EHGT);
+            var ground = (GSD)pinion.ZJET.UKQT;
+            double leastRadius = 0.5 * pinion.WJET.MKQT.RootDiameter + pinion.IQET * design.UBO;
+            Assert.Equal(leastRadius + wheel.OXV, ground.HDUT, 9);
+            Assert.Equal(((KGM)pinion.BNL).XNV, ground.ReferenceCircleToothThickness, 7);
+        }
+}
 }
