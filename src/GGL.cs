@@ -24,11 +24,15 @@ namespace CALLEMEX
         public GGL(object root, ATL parent, string propertyName = null)
             : this(root, Step(parent == null ? Itself : ValuesOf(parent), propertyName), PropertyOf(parent, root, propertyName))
         {
+            steps = (parent?.GPY ?? new string[0]).Concat(propertyName == null ? new string[0] : new[] { propertyName }).ToList();
+            types = parent?.DPY;
         }
 
         public GGL(ATL source)
             : this(source is null ? null : source.GetType().GetProperty(nameof(Root))?.GetValue(source), ValuesOf(source), source?.RNY)
         {
+            steps = source?.GPY ?? new string[0];
+            types = source?.DPY;
         }
 
         private GGL(object root, Func<object, IEnumerable<object>> values, PropertyInfo property)
@@ -64,6 +68,18 @@ namespace CALLEMEX
 
         public object Root { get; }
 
+        // The labels of the steps from the path's start (as WTL walks them): a list's label ends in
+        // ':' and is followed by XGL.JCN, which stands for each of its items (a leaf names its item).
+        private IReadOnlyList<string> steps = new string[0];
+
+        // Where the last list's XGL.JCN stands in the steps, and that list's items.
+        private int itemStep = -1;
+
+        private Func<object, IEnumerable<object>> items;
+
+        // The type the path starts from.
+        private Type Start => DPY[0];
+
         // The objects that hold the property at the end of the path, one for each value, when the
         // last step is a single property.
         private Func<object, IEnumerable<object>> owners;
@@ -77,7 +93,55 @@ namespace CALLEMEX
 
         private IReadOnlyList<Type> Then(Type next) => DPY.Concat(new[] { next }).ToList();
 
-        public ATL RPY(object root, bool keepTitle) => new GGL<T>(root, values, keepTitle ? RNY : null) { owners = owners, types = types };
+        /// <summary>
+        /// The same path from another root. A root that is not of the path's start type but holds one
+        /// (a rating for a path from its design) starts the path at that property, the first step.
+        /// </summary>
+        public ATL RPY(object root, bool keepTitle)
+        {
+            PropertyInfo route = Route(root);
+            if (route == null)
+            {
+                return new GGL<T>(root, values, keepTitle ? RNY : null) { owners = owners, types = types, steps = steps, itemStep = itemStep, items = items };
+            }
+
+            Func<object, object> via = r => r == null ? null : route.GetValue(r, null);
+            Func<object, IEnumerable<object>> inner = values, innerOwners = owners, innerItems = items;
+            return new GGL<T>(root, r => inner(via(r)), keepTitle ? RNY : null)
+            {
+                owners = innerOwners == null ? null : (Func<object, IEnumerable<object>>)(r => innerOwners(via(r))),
+                types = new[] { root.GetType() }.Concat(DPY).ToList(),
+                steps = new[] { StepName(root.GetType(), route) }.Concat(steps).ToList(),
+                itemStep = itemStep < 0 ? -1 : itemStep + 1,
+                items = innerItems == null ? null : (Func<object, IEnumerable<object>>)(r => innerItems(via(r))),
+            };
+        }
+
+        // The property of the root that holds the path's start: one of the start's type, else one
+        // whose value is of it.
+        private PropertyInfo Route(object root)
+        {
+            if (root == null || Start.IsInstanceOfType(root))
+            {
+                return null;
+            }
+
+            PropertyInfo[] properties = root.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public)
+                .Where(p => p.GetIndexParameters().Length == 0).ToArray();
+            return properties.FirstOrDefault(p => Start.IsAssignableFrom(p.PropertyType))
+                ?? properties.Where(p => p.PropertyType != typeof(object) && p.PropertyType.IsAssignableFrom(Start))
+                    .FirstOrDefault(p => { try { return Start.IsInstanceOfType(p.GetValue(root, null)); } catch (Exception) { return false; } });
+        }
+
+        // The label a step is walked by: the property's SFL label where it finds the property, else its name.
+        private static string StepName(Type holder, PropertyInfo property)
+        {
+            string label = property?.GetCustomAttributes<SFL>(true).FirstOrDefault()?.Name;
+            return label != null && WTL.Find(holder, label)?.Name == property.Name ? label : property?.Name;
+        }
+
+        private IReadOnlyList<string> Then(PropertyInfo property, bool list) =>
+            property == null ? steps : steps.Concat(list ? new[] { StepName(typeof(T), property) + ":", XGL.JCN } : new[] { StepName(typeof(T), property) }).ToList();
 
         public void SetValueAt(object root, int index, object value)
         {
@@ -91,9 +155,9 @@ namespace CALLEMEX
 
         public object VIY => values(Root).FirstOrDefault();
 
-        public string YIY => RNY == null ? typeof(T).Name : RNY.GetCustomAttribute<SFL>(true)?.Name ?? RNY.Name;
+        public string YIY => RNY == null ? typeof(T).Name : RNY.GetCustomAttributes<SFL>(true).FirstOrDefault()?.Name ?? RNY.Name;
 
-        public IReadOnlyList<string> GPY => values(Root).Select(v => v is OEV named ? named.Name : v?.ToString()).ToList();
+        public IReadOnlyList<string> GPY => steps;
 
         public PropertyInfo RNY { get; }
 
@@ -107,7 +171,7 @@ namespace CALLEMEX
 
         public GFV RIY()
         {
-            SFL label = RNY?.GetCustomAttribute<SFL>(true);
+            SFL label = RNY?.GetCustomAttributes<SFL>(true).FirstOrDefault();
             return label == null ? null : SCV.For(label.MeasurementType);
         }
 
@@ -122,7 +186,14 @@ namespace CALLEMEX
             int count = values(Root).Count();
             if (count <= 1)
                 return new ATL[] { this };
-            IEnumerable<ATL> each = Enumerable.Range(0, count).Select(i => (ATL)new GGL<T>(Root, r => values(r).Skip(i).Take(1), RNY));
+            // Each leaf names its item in the last list it passes, where each item gives one value.
+            List<string> names = itemStep < 0 ? null : items(Root).Select(v => (v as OEV)?.Name).ToList();
+            bool named = names != null && names.Count == count && names.All(n => !string.IsNullOrEmpty(n)) && names.Distinct().Count() == count;
+            IEnumerable<ATL> each = Enumerable.Range(0, count).Select(i => (ATL)new GGL<T>(Root, r => values(r).Skip(i).Take(1), RNY)
+            {
+                types = types,
+                steps = named ? steps.Select((step, k) => k == itemStep ? names[i] : step).ToList() : steps,
+            });
             return includeSelf ? new ATL[] { this }.Concat(each) : each;
         }
 
@@ -142,7 +213,7 @@ namespace CALLEMEX
         public GGL<U> NFRG<U>(Expression<Func<T, U>> selector)
         {
             Func<T, U> step = selector.Compile();
-            return new GGL<U>(Root, r => values(r).OfType<T>().Select(v => (object)step(v)), PropertyOf(selector)) { owners = r => values(r).OfType<T>().Cast<object>(), types = Then(typeof(U)) };
+            return new GGL<U>(Root, r => values(r).OfType<T>().Select(v => (object)step(v)), PropertyOf(selector)) { owners = r => values(r).OfType<T>().Cast<object>(), types = Then(typeof(U)), steps = Then(PropertyOf(selector), false), itemStep = itemStep, items = items };
         }
 
         public GGL<U> CreateReferenceTo<U>(Expression<Func<T, U>> selector) => NFRG(selector);
@@ -150,18 +221,25 @@ namespace CALLEMEX
         public GGL<U> OFRG<U>(Expression<Func<T, IEnumerable<U>>> selector)
         {
             Func<T, IEnumerable<U>> step = selector.Compile();
-            return new GGL<U>(Root, r => values(r).OfType<T>().SelectMany(v => step(v) ?? Enumerable.Empty<U>()).Cast<object>(), PropertyOf(selector)) { types = Then(typeof(U)) };
+            return new GGL<U>(Root, r => values(r).OfType<T>().SelectMany(v => step(v) ?? Enumerable.Empty<U>()).Cast<object>(), PropertyOf(selector)) { types = Then(typeof(U)), steps = Then(PropertyOf(selector), true), itemStep = PropertyOf(selector) == null ? -1 : steps.Count + 1 }.Listing();
         }
 
         public GGL<U> OFRG<U>(Expression<Func<T, IReadOnlyCollection<U>>> selector)
         {
             Func<T, IReadOnlyCollection<U>> step = selector.Compile();
-            return new GGL<U>(Root, r => values(r).OfType<T>().SelectMany(v => (IEnumerable<U>)step(v) ?? Enumerable.Empty<U>()).Cast<object>(), PropertyOf(selector)) { types = Then(typeof(U)) };
+            return new GGL<U>(Root, r => values(r).OfType<T>().SelectMany(v => (IEnumerable<U>)step(v) ?? Enumerable.Empty<U>()).Cast<object>(), PropertyOf(selector)) { types = Then(typeof(U)), steps = Then(PropertyOf(selector), true), itemStep = PropertyOf(selector) == null ? -1 : steps.Count + 1 }.Listing();
         }
 
         public GGL<U> RFRG<U>()
         {
-            return new GGL<U>(Root, r => values(r).OfType<U>().Cast<object>(), RNY);
+            return new GGL<U>(Root, r => values(r).OfType<U>().Cast<object>(), RNY) { types = types, steps = steps, itemStep = itemStep, items = items };
+        }
+
+        // A path that ends in a list's items: they are the items its leaves name.
+        private GGL<T> Listing()
+        {
+            items = values;
+            return this;
         }
     }
 }

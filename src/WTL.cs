@@ -10,8 +10,8 @@ namespace CALLEMEX
     /// <summary>
     /// A path by property labels: from the root, each label names a property (by its SFL label, its
     /// description or its name); a label ending in ':' steps into the items of the list it names,
-    /// and XGL.JCN after it stands for each of those items. The filter keeps the values of the
-    /// allowed types.
+    /// and XGL.JCN after it stands for each of those items (another label after it, one item's
+    /// name, keeps that item). The filter keeps the values of the allowed types.
     /// </summary>
     public class WTL : ATL
     {
@@ -60,10 +60,19 @@ namespace CALLEMEX
                 current.Add(new KeyValuePair<object, object>(null, root));
             }
 
+            bool listed = false;
             foreach (string index in indices)
             {
+                bool item = listed;
+                listed = false;
                 if (index == XGL.JCN)
                 {
+                    continue;
+                }
+
+                if (item && current.Any(pair => (pair.Value as OEV)?.Name == index))
+                {
+                    current = current.Where(pair => (pair.Value as OEV)?.Name == index).ToList();
                     continue;
                 }
 
@@ -91,6 +100,7 @@ namespace CALLEMEX
                 }
 
                 current = next;
+                listed = list;
             }
 
             if (map != null)
@@ -113,10 +123,10 @@ namespace CALLEMEX
             return result;
         }
 
-        private static PropertyInfo Find(Type type, string label)
+        internal static PropertyInfo Find(Type type, string label)
         {
             PropertyInfo[] properties = type.GetProperties(BindingFlags.Instance | BindingFlags.Public);
-            return properties.FirstOrDefault(p => p.GetCustomAttribute<SFL>(true)?.Name == label)
+            return properties.FirstOrDefault(p => p.GetCustomAttributes<SFL>(true).FirstOrDefault()?.Name == label)
                 ?? properties.FirstOrDefault(p => p.GetCustomAttribute<DescriptionAttribute>(true)?.Description == label)
                 ?? properties.FirstOrDefault(p => p.Name == label);
         }
@@ -186,7 +196,7 @@ namespace CALLEMEX
 
         public GFV RIY()
         {
-            SFL label = RNY?.GetCustomAttribute<SFL>(true);
+            SFL label = RNY?.GetCustomAttributes<SFL>(true).FirstOrDefault();
             return label == null ? null : SCV.For(label.MeasurementType);
         }
 
@@ -228,7 +238,9 @@ namespace CALLEMEX
             }
 
             GFV unit = inCurrentUnits && Options.InCurrentUnits ? RIY() : null;
-            IEnumerable<double> numbers = found.OfType<IConvertible>().Select(value => value.ToDouble(null))
+            // An overridable value is plotted as its value (its override, else its calculated value).
+            IEnumerable<double> numbers = found.Select(value => value is Utility.Property.OverridableBase<double> overridable ? Utility.Property.OverridableBase<double>.TGUG(overridable) : value)
+                .OfType<IConvertible>().Select(value => value.ToDouble(null))
                 .Select(value => unit == null ? value : unit.QXY(value));
             values = (includeDuplicates ? numbers : numbers.Distinct()).ToList();
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using CALLEMEX.Utility.Licensing;
 using Xunit;
 
@@ -89,6 +90,26 @@ namespace CALLEMEX.Tests
             Assert.Equal("Chart", first.Name);
             first.RemoveChart.Perform();
             Assert.Equal("Chart 1", Assert.Single(optimiser.GHM).Name);
+        }
+
+        [Fact]
+        public void DesignSpaceSearchChartPlotsEachCandidatesVariables()
+        {
+            // The strategy's variables are paths from the design (GGL); the chart walks them from each
+            // candidate's rating by their step labels (GPY, the design first), so its X axis and bars
+            // hold one value a displayed candidate, the candidate design's own (they were empty).
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            PEU optimiser = ((PFG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7)).JFGT;
+            optimiser.VYV(CALLEMEX.MastaAPIUtility.TaskProgress.NullTaskProgress);
+            optimiser.LYV.Action(null);
+            MJU<PFG, CEU> chart = Assert.Single(optimiser.GHM);
+            var candidates = optimiser.AllCandidateDesignsToDisplay;
+            Assert.True(candidates.Count > 1);
+            ATL variable = optimiser.DesignSpaceSearchStrategy.PropertiesList[0].NORT;
+            chart.ChartPropertyX.VCRG(optimiser, out System.Collections.Generic.List<double> x, true, false);
+            Assert.Equal(candidates.Select(c => Convert.ToDouble(variable.RPY(c.MBV.MFW, true).VIY)), x);
+            Assert.NotEmpty(chart.Bars);
+            Assert.All(chart.Bars, bar => { bar.ZJRT.VCRG(optimiser, out var values, true, false); Assert.Equal(candidates.Count, values.Count); });
         }
     }
 }
