@@ -528,11 +528,11 @@ namespace CALLEMEX
     public override EfficiencyRatingMethod KUV => ISORatingForCurrentScuffingFlank.KUV;
 
     /// <summary>
-    /// Mesh efficiency 1 - f_m H_v: the tooth power loss of ISO/TR 14179-2 (P_VZP = P f_m H_v) at the
-    /// mesh coefficient of friction; lossless where no friction method applies.
+    /// Mesh efficiency: the mesh design's at the mesh coefficient of friction (QYU.YGL, 1 - f_m H_v, the
+    /// tooth power loss of ISO/TR 14179-2); lossless where no friction method applies.
     /// </summary>
     [SFL("Mesh Efficiency", MeasurementType.Efficiency)]
-    public override double NDV => JUV() == null ? 1 : 1 - FrictionCoefficient * MtoothLossFactor;
+    public override double NDV => YGL(FrictionCoefficient);
 
     /// <summary>
     /// Returns the mesh coefficient of friction for the scuffing flank.

@@ -32,8 +32,10 @@ namespace CALLEMEX
             double scaledLoad = UnitConversions.MetresToInches(tangentialLoad);
             double width = UnitConversions.MetresToInches(faceWidth);
 
-            double stress = UnitSystems.Stress.PoundsPerSquareInch.FromSI(gearNumerator);
-            double moment = UnitSystems.Torque.PoundInches.FromSI(gearRatio) / UnitConversions.MetresToInches(this.referenceLength);
+            // Benedict and Kelley take the dynamic viscosity in centipoise (mPa s) and the normal load
+            // in lbf per inch of face width (the load's N as N m gives lbf in, an inch of it lbf).
+            double stress = 1e3 * gearNumerator;
+            double moment = UnitSystems.Torque.PoundInches.FromSI(UnitConversions.InchesToMetres(gearRatio)) / UnitConversions.MetresToInches(this.referenceLength);
             // Log10 returns NaN when its argument is negative and infinity when the load, width or
             // stress is zero; the result is returned unchecked.
             double result = 0.0127 * (50.0 / (50.0 - microInches)) * System.Math.Log10(3.17e8 * moment / (stress * scaledLoad * MathHelper.Root(width)));
@@ -61,8 +63,9 @@ namespace CALLEMEX
 
             double microInches = 1e6 * UnitConversions.MetresToInches(roughness);
 
-            double stress = UnitSystems.Stress.PoundsPerSquareInch.FromSI(effectiveDiameterMax);
-            double moment = UnitSystems.Torque.PoundInches.FromSI(safetyFactor2) / UnitConversions.MetresToInches(this.referenceLength);
+            // The viscosity in centipoise and the normal load in lbf per inch of face width, as above.
+            double stress = 1e3 * effectiveDiameterMax;
+            double moment = UnitSystems.Torque.PoundInches.FromSI(UnitConversions.InchesToMetres(safetyFactor2)) / UnitConversions.MetresToInches(this.referenceLength);
 
             // The profile is averaged over this span; equal start and end give zero, and the ratio
             // below then becomes NaN and is replaced by 1.

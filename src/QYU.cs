@@ -900,6 +900,10 @@ namespace CALLEMEX
                 return frictionCoefficient;
             }
         }
+        // The mesh efficiency at a coefficient of friction, 1 - μ H_V: the tooth power loss of
+        // ISO/TR 14179-2, P_VZP = P μ H_V, with the tooth loss factor above (the mesh ratings pass their μ).
+        public override double YGL(Materials.Efficiency.EfficiencyRatingMethod method, double meshForce, GearFlanks flank) =>
+            1 - meshForce * OverridableBase<double>.TGUG((OverridableBase<double>)EBUT);
         public double JBUT { get; set; }
         public double IBUT { get; set; }
         public double PBUT { get; set; }

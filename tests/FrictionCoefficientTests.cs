@@ -27,10 +27,10 @@ namespace CALLEMEX.Tests
         [Fact]
         public void BenedictAndKelleyFrictionDividesByTheSquareOfTheRollingVelocity()
         {
-            // f = 0.0127 C_R log10(3.17e8 W / (mu v_s v_r^2)), C_R = 1 on a smooth flank; 1 in/s sliding, 2 in/s rolling,
-            // a load of 1 N m over 1 in (8.8507 lbf in / in) and 1 psi: 0.0127 log10(3.17e8 x 8.8507 / 4) = 0.112344.
+            // f = 0.0127 C_R log10(3.17e8 W / (mu v_s v_r^2)), W in lbf/in, mu in cP, v in in/s; C_R = 1 on a smooth
+            // flank; 1 in/s sliding, 2 in/s rolling, a load of 1 lbf (4.4482 N) over 1 in and 1 cP: 0.0127 log10(3.17e8 / 4) = 0.100317.
             var model = new BenedictAndKelley(0, 0.0254);
-            Assert.Equal(0.112344, model.RG(0.0508, 0.0254, 1, 6894.757, 0, 0), 6);
+            Assert.Equal(0.100317, model.RG(0.0508, 0.0254, 4.4482216, 0.001, 0, 0), 6);
         }
 
         [Fact]

@@ -201,6 +201,10 @@ namespace CALLEMEX.Tests
             double hv = Math.PI * (u + 1) / (31 * u * Math.Cos(betaB)) * (1 - eps1 - eps2 + eps1 * eps1 + eps2 * eps2);
             Assert.Equal(hv, results.MtoothLossFactor, 9);
             Assert.Equal(1 - results.FrictionCoefficient * hv, results.NDV, 9);
+            Assert.Equal(1 - 0.05 * hv, mesh.YGL(default, 0.05, default), 9);
+            // Benedict and Kelley, f = 0.0127 C_R log10(3.17e8 W / (mu v_s v_r^2)) in lbf/in, cP and in/s, averaged over
+            // the active line of action (F_bn 3023.3 N over 20 mm, mu 5.317 cP, Ra 0.55 um: C_R 1.7639): 0.12122 (was 0.3102).
+            Assert.Equal(0.12122, results.FrictionCoefficient, 4);
 
             // ISO/TR 14179-1 eq. 16 to 18: M = 2 cos alpha_w (H_s + H_t) / (H_s^2 + H_t^2).
             double hs = (u + 1) * (Math.Sqrt(Math.Pow(ra2 / rw2, 2) - Math.Pow(Math.Cos(alphaWt), 2)) - Math.Sin(alphaWt));
