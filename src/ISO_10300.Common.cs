@@ -257,13 +257,6 @@ namespace CALLEMEX
             return cfg.Damage(working, Cycles, applyLimit);
         }
 
-        /// <summary>
-        /// Cycles at a stress are read through Damage, which serves the fatigue modes only: a
-        /// static mode has no life (NaN), as it has no reliability curve.
-        /// </summary>
-        protected override double BGV(FailureModes mode, double stress) =>
-            mode == FailureModes.BendingStatic || mode == FailureModes.ContactStatic ? double.NaN : base.BGV(mode, stress);
-
         /// <inheritdoc cref="GearSingleFlankRating.GetSafetyFactor(FailureModes)"/>
         public override double GetSafetyFactor(FailureModes mode)
         {

@@ -14,7 +14,7 @@ namespace CALLEMEX
     [Description("Gear Single Flank Rating")]
     public abstract class JFG : GearSingleFlankRating
     {
-        private bool inStress, inCycles, inSafety, inMaterial;
+        private bool inStress, inCycles, inSafety, inMaterial, inRequired, inReliability;
 
         protected JFG(QXG gear, MeshSingleFlankRating meshRating) : base(gear, meshRating) { }
 
@@ -87,20 +87,30 @@ namespace CALLEMEX
         public sealed override double StaticStressLimit(FailureModes mode) => VGV(mode);
 
         /// <summary>
-        /// The stress the S-N curve is read at; by default the calculated stress.
+        /// The stress the S-N curve is read at: the calculated stress.
         /// </summary>
-        protected virtual double YGV(FailureModes mode) => LGV(mode);
-
-        protected sealed override double ReferenceStress(FailureModes mode) => YGV(mode);
+        protected sealed override double ReferenceStress(FailureModes mode) => LGV(mode);
 
         /// <summary>
-        /// Cycles the flank survives at the given stress; by default the applied cycles over the
-        /// damage with the stress scaled from the reference stress to the given one.
+        /// Cycles the flank survives at the given stress: the applied cycles over the damage with the
+        /// stress scaled from the calculated stress to the given one.
         /// </summary>
-        protected virtual double BGV(FailureModes mode, double stress) =>
-            NumberOfLoadCycles / Damage(mode, true, stress / YGV(mode));
+        protected sealed override double CyclesAtStress(FailureModes mode, double stress) =>
+            NumberOfLoadCycles / Damage(mode, true, stress / LGV(mode));
 
-        protected sealed override double CyclesAtStress(FailureModes mode, double stress) => BGV(mode, stress);
+        /// <summary>
+        /// Required safety factor of a mode (GetRequiredSafetyFactor, as the spiral bevel rating names
+        /// it: the hypoid and bevel ratings give the set's minimum factors or 1 here); NaN where the
+        /// rating defines none.
+        /// </summary>
+        protected virtual double YGV(FailureModes mode) => Other(ref inRequired, () => GetRequiredSafetyFactor(mode), double.NaN);
+
+        /// <summary>
+        /// Reliability at a safety factor (GetReliability: the hypoid and bevel ratings' 1 - 0.01 S^-k);
+        /// by default that of a typical application.
+        /// </summary>
+        protected virtual double BGV(FailureModes mode, double safetyFactor) =>
+            Other(ref inReliability, () => GetReliability(mode, safetyFactor), FailureProbabilityForTypicalApplication(mode, safetyFactor));
 
         /// <summary>
         /// S-N curve of the flank; by default the material curve without derating.
@@ -121,12 +131,13 @@ namespace CALLEMEX
         /// <summary>
         /// Required safety factor; NaN where the rating defines none, as for unrated modes.
         /// </summary>
-        protected virtual double GetRequiredSafetyFactor(FailureModes mode) => double.NaN;
+        protected virtual double GetRequiredSafetyFactor(FailureModes mode) => Other(ref inRequired, () => YGV(mode), double.NaN);
 
         /// <summary>
         /// Reliability at a safety factor; NaN where the rating defines no reliability curve.
         /// </summary>
-        protected virtual double GetReliability(FailureModes mode, double safetyFactor) => FailureProbabilityForTypicalApplication(mode, safetyFactor);
+        protected virtual double GetReliability(FailureModes mode, double safetyFactor) =>
+            Other(ref inReliability, () => BGV(mode, safetyFactor), FailureProbabilityForTypicalApplication(mode, safetyFactor));
 
         /// <summary>Reliability at a safety factor, as the cylindrical ratings name it.</summary>
         public virtual double RideReliability(FailureModes mode, double safetyFactor) => GetReliability(mode, safetyFactor);

@@ -40,6 +40,9 @@ namespace CALLEMEX.Tests
                 Assert.Equal(pinion.UVDT / pinion.GVDT, pinion.UKGT, 9);
                 // The set's contact safety factor is its gears' smallest, each rated on its loaded flank.
                 Assert.Equal(Math.Min(pinion.MKGT, ((UNG)rating.SKGT).MKGT), setRating.MKGT, 9);
+                // Its reliability at a safety factor is the rating's curve (YGV/BGV are the required safety factor and the
+                // reliability, GetRequiredSafetyFactor and GetReliability): 1 - 0.01 S^-11.81235 in bending (it was NaN).
+                Assert.Equal(1 - 0.01 * Math.Pow(1.2, -11.81235), pinion.RideReliability(CALLEMEX.Materials.FailureModes.Bending, 1.2), 12);
             }
             finally
             {
