@@ -44,7 +44,9 @@ namespace CALLEMEX
         public ISOLubricantType LXDG { get; set; }
         public LubricantDefinition FXDG { get; set; }
         public LubricantDelivery OXDG { get; set; }
-        public VDI2736LubricantType ZXDG { get; set; }
+        // The lubricant's kind for VDI 2736 (plastic gears): the default detail is an oil (its ISO VG 100
+        // has no VDI 2736 viscosity class of its own), which sets the plastic mesh's μ and k_θ.
+        public VDI2736LubricantType ZXDG { get; set; } = VDI2736LubricantType.Oil;
 
         // How the bearings of the set are lubricated: a flinger or carrier raises the sump
         // parameter for tooth temperature (AGMA 925-A03).

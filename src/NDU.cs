@@ -431,7 +431,9 @@ namespace CALLEMEX
                 JQ = value;
             }
         }
-        double JMD;
+        // The air temperature (ambient and assembly) in °C that the VDI 2736 tooth temperatures start
+        // from: a room's 20 °C unless set.
+        double JMD = 20.0;
         public double KBUT
         {
             get

@@ -153,6 +153,31 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void PlasticAndMetalPlasticPairsPrintTheirVdi2736TemperaturesAndSafetyFactors()
+        {
+            // The examples in POM (and steel on POM) rated from the start at 10 N m, 1000 rpm, with the set's default oil
+            // (VDI 2736: mu 0.04) and the load case's 20 C air, in the default open housing (no R_lambda,G term), ED 1:
+            // theta_Fla = 20 + P mu H_V k_Fla / (b z (v m_n)^0.75), P = 1047.2 W, H_V 0.12001, b 20 mm, v = 0.0775 / 2 x 104.72
+            // m/s; k_Fla 2100 for POM on POM, 900 for steel on POM (VDI 2736-2). Each POM gear's S_F is sigma_F,lim / sigma_F,
+            // the POM curve at its root temperature; S_W is printed (no wear coefficient given: no wear, infinite).
+            string folder = Path.GetDirectoryName(Iso6336RatingTests.Example());
+            double power = 10 * 104.72, v = 0.0775 / 2 * 104.72;
+            foreach (var (file, gear, z, k) in new[] { ("plastic-gear-pair.xml", "[Pinion]", 31, 2100.0), ("metal-plastic-gear-pair.xml", "[Wheel]", 41, 900.0) })
+            {
+                string output = Run(Path.Combine(folder, file), "rate", "104.72", "10", "1e7", "Cylindrical Mesh Ratings", "0", "Mesh Single Flank Rating");
+                output = output.Substring(output.IndexOf(gear));
+                double mn = Printed(output, "Normal Module [m<sub>n</sub>]"), flank = Printed(output, "Flank Temperature");
+                Assert.Equal(20 + power * 0.04 * 0.12001 * k / (20 * z * Math.Pow(v * mn * 1000, 0.75)), flank, 3);
+                double root = Printed(output, "Root Temperature"), cycles = Printed(output, "Life Cycles");
+                double sigmaF = 30 - 0.22 * root + (4600 - 900 * Math.Pow(root, 0.3)) * Math.Pow(cycles, -1.0 / 3);
+                Assert.True(root > flank);
+                Assert.Equal(sigmaF * 1e6 / Printed(output, "Tooth Root Stress [&sigma;<sub>F</sub>]"), Printed(output, "Bending Safety Factor for Fatigue [S<sub>F</sub>]"), 6);
+                Assert.True(Printed(output, "Contact Safety Factor for Fatigue [S<sub>H</sub>]") > 0);
+                Assert.Equal(double.PositiveInfinity, Printed(output, "Safety Factor (Wear) [S<sub>W</sub>]"));
+            }
+        }
+
+        [Fact]
         public void AnLdpFileImportsThroughTheStartIntoThePinionsMicroGeometry()
         {
             string design = Iso6336RatingTests.Example(), path = Path.GetTempFileName();
