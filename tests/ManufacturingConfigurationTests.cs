@@ -57,5 +57,21 @@ namespace CALLEMEX.Tests
             Assert.True(pinion.JQET(true));
             Assert.False(pinion.WJET.Status.EHGT);
         }
+
+        [Fact]
+        public void ANewConfigurationFinishesAGearWithFinishStockAndItsRoughHobLeavesTheStock()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            // The example pinion keeps a mean finish stock of 0.04 mm, so it is finished by its first method.
+            Assert.Equal(Gears.Manufacturing.Cylindrical.CylindricalMftFinishingMethods.Hobbing, pinion.LYHT);
+            // The button designs the rough hob: its protuberance is the allowance (0) and the mean finish stock.
+            pinion.CreateRoughCutterButton.Action();
+            Assert.Equal(0.04e-3, ((VYD)pinion.DJET).OPV, 9);
+            Assert.False(pinion.WJET.Status.EHGT);
+            // The form wheel grinding process simulation is refused by the licence.
+            pinion.LYHT = Gears.Manufacturing.Cylindrical.CylindricalMftFinishingMethods.FormWheelGrinding;
+            Assert.Null(pinion.SJET);
+        }
     }
 }
