@@ -196,6 +196,10 @@ namespace CALLEMEX
         /// <summary>Load sharing ratio for bending, m_N.</summary>
         public double TNCT => LoadSharing(LoadPoint(true));
 
+        /// <summary>Load sharing ratio for contact, m_NI, and the length of the contact line through its load point, W F / cos(psi_b).</summary>
+        public double ContactLoadSharingRatio => LoadSharing(LoadPoint(false));
+        public double ContactLineLength => WheelEffectiveFaceWidthFactor * TQL / System.Math.Cos(BaseSpiralAngle);
+
         /// <summary>Inertia factor K_i = C_i = 2 / m_o below a modified contact ratio of 2, else 1 (ISO 10300-2 eq 44).</summary>
         public double KIGT => ModifiedContactRatio < 2 ? 2 / ModifiedContactRatio : 1;
 

@@ -80,6 +80,10 @@ namespace CALLEMEX
                         pair.HLGT = QTGT.HLGT;
                         pair.TLGT = QTGT.TLGT;
                         pair.OYGT = MFW.OYGT;
+                        pair.FYGT = MFW.FYGT;
+                        pair.KIGT = pair.LYGT = MFW.KIGT;
+                        pair.YYGT = MFW.ContactLoadSharingRatio;
+                        pair.WYGT = MFW.ContactLineLength;
                         pair.SYGT = MFW.PTFT;
                         pair.UBGT = MFW.TemperatureFactor;
                         pair.JMV = MFW.HardnessRatioFactor;

@@ -59,6 +59,10 @@ namespace CALLEMEX.Tests
             Assert.Equal(meshed.YWCT, mesh.PKGT.YAGT.VWGT, 12);
             Assert.InRange(meshed.YWCT, 0.1, 0.3);
             Assert.Equal(1.0, mesh.PKGT.SBDT.Value);
+            // The rating shows the mesh's geometry factor inputs: its inertia factor C_i and contact ratio.
+            var meshDesign = (XOU)rating.JTGT[0].MFW;
+            Assert.Equal(meshDesign.KIGT, mesh.LYGT, 12);
+            Assert.Equal(meshDesign.FYGT, mesh.FYGT, 12);
             double j = meshed.YWCT;
 
             // 14 / 43 teeth, outer module 6.35 mm, face 20 mm: S_t = W_t K_o K_s K_m / (K_v F m J) with
