@@ -963,8 +963,10 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// The normal module, set so that the set stays valid.
+        /// The normal module, set so that the set stays valid; a search steps it in micrometres, as the
+        /// safety factor searches report it (short length).
         /// </summary>
+        [SFL("Normal Module", CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.LengthShort)]
         public double UEFT
         {
             get => UBO;

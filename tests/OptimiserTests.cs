@@ -61,17 +61,46 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
-        public void ParetoOptimiserRunsOnADesignOutsideAnyModels()
+        public void ParetoSearchOfTheExamplePairKeepsTheCentreDistancesItsProfileShiftAllows()
         {
-            // The example pair stands on its own (no FE models and calculation, LVRT): the optimiser
-            // runs its default search strategy on it (it threw a NullReferenceException in PEU.TBV).
+            // The example pair stands on its own (no FE models and calculation, LVRT; it threw a NullReferenceException
+            // in PEU.TBV). The default strategy takes the centre distance in 2 mm steps from its 90 mm and two rating
+            // factors, 10 values each: 1000 candidates.
             var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
             var rating = (PFG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7);
             PEU optimiser = rating.JFGT;
             optimiser.VYV(CALLEMEX.MastaAPIUtility.TaskProgress.NullTaskProgress);
-            // The run ends with the original design as a candidate and the reasons the others are invalid.
-            Assert.NotNull(optimiser.VURT);
-            Assert.NotNull(optimiser.ReasonsForInvalidCandidates);
+            // The sum of profile shift a centre distance needs: inv(alpha_wt) = inv(alpha_t) + 2 tan(alpha_n) (x1 + x2) / (z1 + z2),
+            // cos(alpha_wt) = a_0 cos(alpha_t) / a, a_0 = m_n (z1 + z2) / (2 cos(beta)) = 90.20 mm: 0.837 at 92 mm, 1.866 at
+            // 94 mm, 2.98 at 96 mm, above the constraint's 2; so 3 x 10 x 10 = 300 candidates are valid.
+            double Inv(double a) => Math.Tan(a) - a;
+            double alphaT = Math.Atan(Math.Tan(20 * Math.PI / 180) / Math.Cos(25 * Math.PI / 180));
+            double a0 = 2.27093086 * 72 / (2 * Math.Cos(25 * Math.PI / 180));
+            double SumOfShift(double a) => (Inv(Math.Acos(a0 * Math.Cos(alphaT) / a)) - Inv(alphaT)) * 72 / (2 * Math.Tan(20 * Math.PI / 180));
+            var candidates = optimiser.TURT.Cast<PWU>().ToList();
+            Assert.Equal(300, candidates.Count);
+            Assert.Equal(new[] { 90.0, 92.0, 94.0 }, candidates.Select(c => Math.Round(c.JTGT[0].HDUT * 1000, 6)).Distinct().OrderBy(a => a));
+            Assert.All(candidates, c => Assert.Equal(SumOfShift(c.JTGT[0].HDUT * 1000), c.JTGT[0].MFFT, 3));
+            Assert.Equal(7, optimiser.ReasonsForInvalidCandidates.Count(r => r.StartsWith("100 x ") && r.Contains("Sum of Profile Shift")));
+        }
+
+        [Fact]
+        public void PowerDensitySearchStepsTheNormalModuleInMicrometres()
+        {
+            // The power density strategy steps the normal module by 20 from the design's: in micrometres, as the
+            // safety factor searches report a module (it was read in metres, 20 m steps, and every candidate was invalid).
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            PEU optimiser = ((PFG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7)).JFGT;
+            ZDN strategy = XJU.Instance.FCV(NJU.BGM);
+            foreach (HDN input in strategy.PropertiesList.Where(p => p.Name != "Normal Module"))
+                input.OQB = 1;
+            optimiser.DesignSpaceSearchStrategy = strategy;
+            optimiser.VYV(CALLEMEX.MastaAPIUtility.TaskProgress.NullTaskProgress);
+            var modules = optimiser.TURT.Cast<PWU>().Select(c => Math.Round(c.UBO * 1e6, 3)).ToList();
+            Assert.Equal(5, modules.Count);
+            Assert.Contains(2270.931, modules);
+            Assert.Contains(2290.931, modules);
+            Assert.Contains(2310.931, modules);
         }
 
         [Fact]
