@@ -10,7 +10,7 @@ namespace CALLEMEX
     [Description("Straight Bevel Diff Meshed Gear Rating")]
     public sealed class DAG : COG
     {
-        public DAG(VFU meshedGear, SXG meshRating)
+        public DAG(StraightBevelDiffMeshedGear meshedGear, SXG meshRating)
           : base(meshedGear, meshRating)
         {
         }
@@ -21,7 +21,7 @@ namespace CALLEMEX
 
         public TAG BRGT => (TAG)base.BRGT;
 
-        public VFU MFW => (VFU)base.MFW;
+        public StraightBevelDiffMeshedGear MFW => (StraightBevelDiffMeshedGear)base.MFW;
 
         [SFL("Peak Torque", MeasurementType.Torque)]
         [Description("This is the torque, according to the load case, for one single mesh.")]
@@ -29,7 +29,7 @@ namespace CALLEMEX
 
         [SFL("Performance Torque", MeasurementType.Torque)]
         [Description("The performance torque for a single mesh. Pinion Performance Torque is specified via the Properties Grid for a Straight Bevel Diff Gear Mesh. The value according to Gleason should represent the maximum sustained loads.")]
-        public double AIGT => !this.MFW.NAGT ? this.FIGT.MFW.VHKT * this.FIGT.MFW.LBZ : this.FIGT.MFW.VHKT;
+        public double AIGT => !this.MFW.NAGT ? this.FIGT.MFW.PinionPerformanceTorque * this.FIGT.MFW.LBZ : this.FIGT.MFW.PinionPerformanceTorque;
 
         [Description("The allowable static bending stress under performance torque. This is the endurance limit of the gear material. In 'Passenger Car Drive Axle Design' by Gleason, the performance torque is considered to be the maximum sustained loads.")]
         [SFL("Allowable Bending Stress for Performance Torque", MeasurementType.Stress)]
@@ -49,7 +49,7 @@ namespace CALLEMEX
 
         [SFL("Total Transmitted Peak Torque", "T<sub>max</sub>", MeasurementType.Torque)]
         [Description("This is the peak torque for a single mesh multiplied by the total number of meshes")]
-        public double VIGT => this.XIGT * 2.0 * (double)this.MFW.QTGT.RHKT;
+        public double VIGT => this.XIGT * 2.0 * (double)this.MFW.QTGT.NumberOfPlanetGears;
 
         [Description("According to 'Passenger Car Drive Axle Gear Design', Gleason 1972")]
         [SFL("Calculated Bending Stress for Peak Torque", "S<sub>peak</sub>", MeasurementType.Stress)]
@@ -57,7 +57,7 @@ namespace CALLEMEX
 
         [SFL("Total Torque Transmitted", "T", MeasurementType.Torque)]
         [Description("This is the performance torque for a single mesh multiplied by the total number of meshes")]
-        public double WIGT => this.AIGT * (double)this.MFW.QTGT.RHKT * 2.0;
+        public double WIGT => this.AIGT * (double)this.MFW.QTGT.NumberOfPlanetGears * 2.0;
 
         [SFL("Calculated Bending Stress for Performance Torque", "S<sub>per</sub>", MeasurementType.Stress)]
         [Description("According to 'Passenger Car Drive Axle Gear Design', Gleason 1972")]

@@ -748,7 +748,7 @@ namespace CALLEMEX
 					},
 					{
 						"StraightDiffBevelGearSetDesign",
-						flag(typeof(FFU), (XmlElement element) => new FFU(element))
+						flag(typeof(StraightBevelDiffGearSet), (XmlElement element) => new StraightBevelDiffGearSet(element))
 					},
 					{
 						"StraightBevelGearSetDesign",

@@ -83,7 +83,7 @@ namespace CALLEMEX
                     {
                         baseClassNamespace = gearsAssemblyType.FullName;
                     }
-                    else if (gear == typeof(NFU))
+                    else if (gear == typeof(StraightBevelDiffGear))
                     {
                         baseClassNamespace = gearsAssemblyNamespace + ".Conical.ConicalGearRating";
                     }
@@ -145,7 +145,7 @@ namespace CALLEMEX
                     {
                         baseClassNamespace = gearMeshAssemblyType.FullName;
                     }
-                    else if (mesh == typeof(AFU))
+                    else if (mesh == typeof(StraightBevelDiffGearMeshDesign))
                     {
                         baseClassNamespace = gearMeshAssemblyNamespace + ".Conical.ConicalGearMeshRating";
                     }
@@ -208,7 +208,7 @@ namespace CALLEMEX
                     {
                         baseClassNamespace = gearSetAssemblyType.FullName;
                     }
-                    else if (gearSet == typeof(FFU))
+                    else if (gearSet == typeof(StraightBevelDiffGearSet))
                     {
                         baseClassNamespace = gearSetAssemblyNamespace + ".Conical.ConicalGearSetRating";
                     }

@@ -16,12 +16,12 @@ namespace CALLEMEX
     [Description("Straight Bevel Diff Gear Set Rating")]
     public sealed class GAG : XOG
     {
-        public GAG(FFU gearSet, UUU context)
+        public GAG(StraightBevelDiffGearSet gearSet, UUU context)
           : base((LNU)gearSet, (LDU)context)
         {
         }
 
-        public GAG(XmlElement element, FFU gearSet)
+        public GAG(XmlElement element, StraightBevelDiffGearSet gearSet)
           : base(element, (LNU)gearSet)
         {
         }
@@ -43,7 +43,7 @@ namespace CALLEMEX
 
         [CALLEMEX.Utility.Property.ExpandablePropertyAttribute("Straight Bevel Diff Gear Set")]
         [Browsable(false)]
-        public new FFU MFW => (FFU)base.MFW;
+        public new StraightBevelDiffGearSet MFW => (StraightBevelDiffGearSet)base.MFW;
 
         [NamedObjectListAttribute("Straight Bevel Diff Mesh Ratings")]
         [Browsable(false)]
@@ -57,13 +57,13 @@ namespace CALLEMEX
         /// Gear designs produce TAG and mesh designs produce SXG. The XML overloads also pass the
         /// saved element on.
         /// </summary>
-        public override NRG HTV(JCU design) => (NRG)new TAG((NFU)design, this);
+        public override NRG HTV(JCU design) => (NRG)new TAG((StraightBevelDiffGear)design, this);
 
-        public override ORG HTV(CCU design) => (ORG)new SXG((AFU)design, this);
+        public override ORG HTV(CCU design) => (ORG)new SXG((StraightBevelDiffGearMeshDesign)design, this);
 
-        protected override NRG TTV(XmlElement element, JCU design) => (NRG)new TAG(element, (NFU)design, this);
+        protected override NRG TTV(XmlElement element, JCU design) => (NRG)new TAG(element, (StraightBevelDiffGear)design, this);
 
-        protected override ORG GTV(XmlElement element, CCU design) => (ORG)new SXG(element, (AFU)design, this);
+        protected override ORG GTV(XmlElement element, CCU design) => (ORG)new SXG(element, (StraightBevelDiffGearMeshDesign)design, this);
 
         private static readonly CALLEMEX.Utility.Translation.TranslatableString0Parameters PerformanceTorqueNotSet = (TO)"Pinion Performance Torque has not been set. Set the performance torque in the Properties Grid for the gear mesh.";
     }

@@ -657,7 +657,7 @@ namespace CALLEMEX
         {
             get
             {
-                return this is FFU;
+                return this is StraightBevelDiffGearSet;
             }
         }
 

@@ -967,7 +967,7 @@ namespace CALLEMEX
         {
             get
             {
-                // HYCT is yielded twice when YQL is false and QTGT is DFU or FFU.
+                // HYCT is yielded twice when YQL is false and QTGT is DFU or StraightBevelDiffGearSet.
                 foreach (Expression<GXL> expression in base.invalidReportableProperties)
                     yield return expression;
                 if (!this.QTGT.YQL)
@@ -978,7 +978,7 @@ namespace CALLEMEX
                 }
                 if (!this.QTGT.ZQL)
                     yield return () => this.TYCT;
-                if (this.QTGT is DFU || this.QTGT is FFU)
+                if (this.QTGT is DFU || this.QTGT is StraightBevelDiffGearSet)
                 {
                     yield return () => this.YWCT;
                     yield return () => this.HYCT;

@@ -16,7 +16,7 @@ namespace CALLEMEX
 
         #region Constructors
 
-        public SXG(AFU P, GAG TT) : base((WIU)P, (XOG)TT)
+        public SXG(StraightBevelDiffGearMeshDesign P, GAG TT) : base((WIU)P, (XOG)TT)
         {
             // Wraps each gear of the design mesh in a gear rating bound to this mesh, so EIGT and
             // QIGT are never left unset after this constructor.
@@ -24,7 +24,7 @@ namespace CALLEMEX
             QIGT = new DAG(P.QIGT, this);
         }
 
-        public SXG(System.Xml.XmlElement P, AFU TT, GAG GT) : base(P, (WIU)TT, (XOG)GT)
+        public SXG(System.Xml.XmlElement P, StraightBevelDiffGearMeshDesign TT, GAG GT) : base(P, (WIU)TT, (XOG)GT)
         {
         }
 
@@ -132,9 +132,9 @@ namespace CALLEMEX
 
         [ExpandableProperty("Straight Bevel Diff Gear Mesh")]
         [Browsable(false)]
-        public new AFU MFW
+        public new StraightBevelDiffGearMeshDesign MFW
         {
-            get { return (AFU)base.MFW; }
+            get { return (StraightBevelDiffGearMeshDesign)base.MFW; }
         }
 
         [Browsable(false)]

@@ -8,6 +8,8 @@ using CALLEMEX.MathUtility;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using System.Linq;
 using System.Linq.Expressions;
+using DesignStatus = CALLEMEX.HAL;
+using ObjectGetter = CALLEMEX.GXL;
 
 namespace CALLEMEX
 {
@@ -155,6 +157,15 @@ namespace CALLEMEX
         }
 
 
+        public new StraightBevelDiffGearSet QTGT => GearSet;
+
+        public new StraightBevelDiffMeshedGear EIGT => MeshedGearA;
+
+        public new StraightBevelDiffMeshedGear QIGT => MeshedGearB;
+
+        // The load distribution factor K_m the differential rating (SXG) takes: the mesh design's.
+        public double ZUTT { get => LoadDistributionFactor; set => LoadDistributionFactor = value; }
+
         //Rating
 
         /// <summary>
@@ -192,23 +203,8 @@ namespace CALLEMEX
 
                 // These rating results are listed as not applicable to this mesh, and they are
                 // added after whatever the base class already excludes.
-                yield return () => ContactRatio;
-                yield return () => LoadSharingRatio;
-                yield return () => DynamicFactor;
                 yield return () => LoadDistributionFactor;
                 yield return () => OverloadFactor;
-                yield return () => DutyCycleRating;
-                yield return () => ContactStressResults;
-                yield return () => MeshEfficiency;
-                yield return () => SafetyFactorForContact;
-                yield return () => BendingStressResults;
-                yield return () => SafetyFactorForBending;
-                yield return () => ScuffingResults;
-                yield return () => SafetyFactorForScuffing;
-                yield return () => MicropittingResults;
-                yield return () => WearResults;
-                yield return () => LubricationDetail;
-                yield return () => FatigueLifeResults;
             }
         }
     }

@@ -15,7 +15,7 @@ namespace CALLEMEX
     [Description("Straight Bevel Diff Gear Rating")]
     public sealed class TAG : KOG
     {
-        public TAG(NFU gear, GAG gearSetRating)
+        public TAG(StraightBevelDiffGear gear, GAG gearSetRating)
           : base(gear, gearSetRating)
         {
         }
@@ -24,7 +24,7 @@ namespace CALLEMEX
         /// Sets up exactly like the plain constructor, then hands the saved element to WHV, so
         /// restoring runs only after the base setup is complete.
         /// </summary>
-        public TAG(XmlElement element, NFU gear, GAG gearSetRating)
+        public TAG(XmlElement element, StraightBevelDiffGear gear, GAG gearSetRating)
           : base(gear, gearSetRating)
         {
             this.WHV(element);
@@ -112,7 +112,7 @@ namespace CALLEMEX
 
         [CALLEMEX.Utility.Property.ExpandablePropertyAttribute("Straight Bevel Diff Gear")]
         [Browsable(false)]
-        public NFU MFW => (NFU)base.MFW;
+        public StraightBevelDiffGear MFW => (StraightBevelDiffGear)base.MFW;
 
         public GAG QTGT => (GAG)base.QTGT;
 

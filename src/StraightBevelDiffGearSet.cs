@@ -13,12 +13,12 @@ using System.Xml.Linq;
 namespace CALLEMEX
 {
     [Description("Straight Bevel Diff Gear Set Design")]
-    public sealed class FFU : AGMAGleasonConicalGearSetDesign
+    public sealed class StraightBevelDiffGearSet : AGMAGleasonConicalGearSetDesign
     {
         /// <summary>
         /// Default set: a 16-tooth wheel with one 10-tooth pinion.
         /// </summary>
-        public FFU()
+        public StraightBevelDiffGearSet()
             : this(
                   16,
                   new int[] { 10 }
@@ -35,7 +35,7 @@ namespace CALLEMEX
         [BJV("DeratingFactor")]
         private double deratingFactor = 1;
 
-        public FFU(System.Xml.Linq.XElement xElement, AGMAGleasonConicalGearGeometryMethods method)
+        public StraightBevelDiffGearSet(System.Xml.Linq.XElement xElement, AGMAGleasonConicalGearGeometryMethods method)
             : base(xElement, method)
         {
 
@@ -44,7 +44,7 @@ namespace CALLEMEX
         /// <summary>
         /// Creates the specified diff GearSetDesign
         /// </summary>
-        public FFU(int valueW, params int[] valuesP)
+        public StraightBevelDiffGearSet(int valueW, params int[] valuesP)
            : base(valueW, valuesP)
         {
             // The diff constructor fixes these two base settings; the XML constructors leave them
@@ -53,40 +53,40 @@ namespace CALLEMEX
             NQL = 0.192;
         }
 
-        public FFU(System.Xml.XmlElement xmlElement) : base(xmlElement)
+        public StraightBevelDiffGearSet(System.Xml.XmlElement xmlElement) : base(xmlElement)
         {
 
         }
 
         [NamedObjectList("Straight Bevel Diff Gears", Interleave = true)]
-        public new IReadOnlyList<NFU> NTGT
+        public new IReadOnlyList<StraightBevelDiffGear> NTGT
         {
             // Builds a new list on every read, so a caller holding the list sees a copy, not later
             // changes to the set.
             [DebuggerHidden]
             get => base.NTGT
-                .Cast<NFU>()
+                .Cast<StraightBevelDiffGear>()
                 .ToList();
         }
 
         [NamedObjectList("Straight Bevel Diff Meshes", Interleave = true)]
-        public new IReadOnlyList<AFU> MWRT
+        public new IReadOnlyList<StraightBevelDiffGearMeshDesign> MWRT
         {
             [DebuggerHidden]
-            get => this.EWRT<AFU>();
+            get => this.EWRT<StraightBevelDiffGearMeshDesign>();
         }
 
         public override JCU AHL(
             System.Xml.XmlElement element)
         {
-            return new NFU(
+            return new StraightBevelDiffGear(
                this,
                element);
         }
 
         protected override CCU IHL()
         {
-            return new AFU(this);
+            return new StraightBevelDiffGearMeshDesign(this);
         }
 
         public override CXG MHL(
@@ -103,14 +103,14 @@ namespace CALLEMEX
 
         protected override void IHL(JCU gear, JCU pinion, int PG, int PP)
         {
-            new AFU((NFU)gear, (NFU)pinion, PG, PP);
+            new StraightBevelDiffGearMeshDesign((StraightBevelDiffGear)gear, (StraightBevelDiffGear)pinion, PG, PP);
         }
 
         public override RNU GDL()
         {
             // Each added planet is built as a pinion and registered in the set before it is
             // returned.
-            NFU planetGear = new NFU(this, true);
+            StraightBevelDiffGear planetGear = new StraightBevelDiffGear(this, true);
             QDW(planetGear);
             return planetGear;
         }
@@ -118,18 +118,18 @@ namespace CALLEMEX
         /// <summary>
         /// The designated pinion gear.
         /// </summary>
-        public NFU GAGT => base.NTGT[1] as NFU;
+        public StraightBevelDiffGear GAGT => base.NTGT[1] as StraightBevelDiffGear;
 
         /// <summary>
         /// The designated wheel gear.
         /// </summary>
-        public new NFU DAGT => (NFU)base.DAGT;
+        public new StraightBevelDiffGear DAGT => (StraightBevelDiffGear)base.DAGT;
 
         /// <summary>
         /// Gets the gear in the gearset that is NOT the given gear in the set.
         /// If the given gear is not in the set, an error is thrown.
         /// </summary>
-        public NFU OTGT(NFU pinion)
+        public StraightBevelDiffGear OTGT(StraightBevelDiffGear pinion)
         {
             // Compares references, so only the two gears returned by GAGT and DAGT match; any
             // further pinion added by DDL is not recognised and throws.
@@ -152,7 +152,7 @@ namespace CALLEMEX
         {
             // The wheel must be added first, because GAGT reads index 1 as the pinion and so
             // relies on the wheel sitting at index 0.
-            NFU wheelGear = new NFU(this, false);
+            StraightBevelDiffGear wheelGear = new StraightBevelDiffGear(this, false);
             wheelGear.SYO = valueW_G;
             wheelGear.Name = "Wheel";
             QDW(wheelGear);
@@ -161,7 +161,7 @@ namespace CALLEMEX
             int i = 1;
             foreach (int value in values_P)
             {
-                NFU pinionGear = new NFU(this, true);
+                StraightBevelDiffGear pinionGear = new StraightBevelDiffGear(this, true);
                 pinionGear.SYO = value;
                 pinionGear.Name = string.Concat("Pinion ", i);
                 i++;
@@ -186,11 +186,11 @@ namespace CALLEMEX
         }
 
         [Browsable(false)]
-        public int RHKT { get => numberOfPinions; set { if (numberOfPinions != value) { numberOfPinions = value; AWRT(); } } }
+        public int NumberOfPlanetGears { get => numberOfPinions; set { if (numberOfPinions != value) { numberOfPinions = value; AWRT(); } } }
         /// <summary>
-        /// Unlike RHKT, every assignment triggers AWRT, even when the value is unchanged.
+        /// Unlike NumberOfPlanetGears, every assignment triggers AWRT, even when the value is unchanged.
         /// </summary>
-        public int KHKT { get => numberOfWheels; set { numberOfWheels = value; AWRT(); } }
+        public int NumberOfSideGears { get => numberOfWheels; set { numberOfWheels = value; AWRT(); } }
 
         /// <summary>
         /// The permitted range of 10 to 45 is given in the unit named by SCV.TT.OKQG and is

@@ -8,12 +8,12 @@ namespace CALLEMEX
 {
     /// <seealso cref="SOU" />
     [Description("Straight Bevel Diff Meshed Gear Design")]
-    public sealed class VFU : SOU
+    public sealed class StraightBevelDiffMeshedGear : SOU
     {
         /// <summary>
-        /// Initializes a new instance of the <see cref="VFU"/> class.
+        /// Initializes a new instance of the <see cref="StraightBevelDiffMeshedGear"/> class.
         /// </summary>
-        public VFU(AFU P, NFU TT) : base(P, TT)
+        public StraightBevelDiffMeshedGear(StraightBevelDiffGearMeshDesign P, StraightBevelDiffGear TT) : base(P, TT)
         { }
 
         #region Properties
@@ -43,17 +43,22 @@ namespace CALLEMEX
         /// <summary>
         /// Gets the CalculationVariablesAndRanges Geometry of the bevel gear design.
         /// </summary>
-        public new FFU QTGT => (FFU)base.QTGT;
+        public new StraightBevelDiffGearSet QTGT => (StraightBevelDiffGearSet)base.QTGT;
 
         /// <summary>
         /// Gets the WheelCalculatedValues that are calculated during calculation.
         /// </summary>
-        public new AFU CMUT => (AFU)base.CMUT;
+        public new StraightBevelDiffGearMeshDesign CMUT => (StraightBevelDiffGearMeshDesign)base.CMUT;
 
         /// <summary>
         /// Gets the user entered values.
         /// </summary>
-        public new NFU RIV => (NFU)base.RIV;
+        public new StraightBevelDiffGear RIV => (StraightBevelDiffGear)base.RIV;
+
+        /// <summary>
+        /// The gear's outer pitch diameter d_e.
+        /// </summary>
+        public double OuterPitchDiameter => RIV.JEL;
         #endregion
         public override double VUL => XLCT;
         #region Calculations
@@ -95,10 +100,10 @@ namespace CALLEMEX
         public double CTKT(ConicalFlanks P)
         {
             double Q = KTKT(P);
-            // Worked example: with RHKT = 4 and RIGT = 1 the inner term is (4 - 2) * 1 + 2 = 4, so
+            // Worked example: with NumberOfPlanetGears = 4 and RIGT = 1 the inner term is (4 - 2) * 1 + 2 = 4, so
             // the divisor is 8 * KIGT. A zero divisor yields infinity or NaN rather than an
             // exception.
-            double QC = 61000 * Q * CMUT.ZUTT / (2 * ((QTGT.RHKT - 2) * QTGT.RIGT + 2) * CMUT.KIGT);
+            double QC = 61000 * Q * CMUT.ZUTT / (2 * ((QTGT.NumberOfPlanetGears - 2) * QTGT.RIGT + 2) * CMUT.KIGT);
             return QC;
         }
 

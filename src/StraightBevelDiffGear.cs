@@ -9,16 +9,16 @@ using System.Xml;
 namespace CALLEMEX
 {
     [System.ComponentModel.Description("Straight Bevel Diff Gear Design")]
-    public sealed class NFU : YOU
+    public sealed class StraightBevelDiffGear : YOU
     {
-        new public FFU QTGT
+        new public StraightBevelDiffGearSet QTGT
         {
             get
             {
-                return (FFU)base.QTGT;
+                return (StraightBevelDiffGearSet)base.QTGT;
             }
         }
-        public NFU EPGT
+        public StraightBevelDiffGear EPGT
         {
             get
             {
@@ -32,7 +32,7 @@ namespace CALLEMEX
         [BJV("EdgeRadiusType")]
         private EdgeRadiusType _edgeradiustype = EdgeRadiusType.CalculatedMax;
 
-        public NFU(FFU parent, bool Create)
+        public StraightBevelDiffGear(StraightBevelDiffGearSet parent, bool Create)
             : base(parent, Create)
         {
             // A new design takes its initial SDV from EEL.QFV. The XML constructor does
@@ -40,7 +40,7 @@ namespace CALLEMEX
             SDV = EEL.QFV;
         }
 
-        public NFU(FFU p, XmlElement temp_Desg)
+        public StraightBevelDiffGear(StraightBevelDiffGearSet p, XmlElement temp_Desg)
             : base(p, temp_Desg)
         {
         }
