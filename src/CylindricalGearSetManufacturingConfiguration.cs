@@ -128,11 +128,10 @@ namespace CALLEMEX
                 this);
         }
 
-        protected override RKG PTV(LDU P, GearSetModes TT) =>
-            throw new InvalidOperationException("A manufacturing configuration has no load case analysis of its own.");
+        // A load case of the set rated on this configuration's gears (the power flow mode's analysis).
+        protected override RKG PTV(LDU P, GearSetModes TT) => new ManufacturedGearSetLoadCase(this, (HUU)P);
 
-        protected override KKG NTV(string P) =>
-            throw new InvalidOperationException("A manufacturing configuration has no duty cycles of its own.");
+        protected override KKG NTV(string P) => new CylindricalManufacturedGearSetDutyCycle(this, P);
 
         /// <summary>
         /// The copy belongs to the same gear set but is not added to its configuration list.

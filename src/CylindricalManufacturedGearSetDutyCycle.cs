@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Xml;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Report;
@@ -8,29 +9,33 @@ using CALLEMEX.Utility.Report;
 namespace CALLEMEX
 {
     [Description("Cylindrical Manufactured Gear Set Duty Cycle")]
-    public sealed class CylindricalManufacturedGearSetDutyCycle : GearSetDutyCycle
+    public sealed class CylindricalManufacturedGearSetDutyCycle : KKG
     {
-        public CylindricalManufacturedGearSetDutyCycle(CylindricalManufacturingConfiguration configuration, string name)
+        public CylindricalManufacturedGearSetDutyCycle(KKD configuration, string name)
             : base(configuration, false, name)
         {
         }
 
-        public override GearDutyCycleAnalysis CreateAnalysis(GearDesignAnalysis gearAnalysis)
+        public override NRG HTV(JCU gearAnalysis)
         {
             // The cast throws if a non-cylindrical analysis is passed in.
-            return new CylindricalManufacturedGearDutyCycle((CylindricalGearDesignAnalysis)gearAnalysis, this);
+            return new ManufacturedGearDutyCycle((DZU)gearAnalysis, this);
         }
 
-        public override GearMeshDutyCycleAnalysis CreateAnalysis(GearMeshDesignAnalysis meshAnalysis)
+        public override ORG HTV(CCU meshAnalysis)
         {
-            return new CylindricalManufacturedGearMeshDutyCycle((CylindricalGearMeshDesignAnalysis)meshAnalysis, this);
+            return new ManufacturedGearMeshDutyCycle((QYU)meshAnalysis, this);
         }
 
-        public IEnumerable<CylindricalManufacturedGearSetLoadCase> CylindricalLoadCases
+        protected override NRG TTV(XmlElement element, JCU gear) => HTV(gear);
+
+        protected override ORG GTV(XmlElement element, CCU mesh) => HTV(mesh);
+
+        public IEnumerable<ManufacturedGearSetLoadCase> CylindricalLoadCases
         {
             // Every load case analysis must be a cylindrical manufactured load case, or
             // enumeration throws.
-            get { return LoadCaseAnalyses.Cast<CylindricalManufacturedGearSetLoadCase>(); }
+            get { return YDGT.Cast<ManufacturedGearSetLoadCase>(); }
         }
 
         /// <summary>
@@ -40,40 +45,40 @@ namespace CALLEMEX
         protected override void updateStatus(HAL status)
         {
             base.updateStatus(status);
-            status.Include(((CALLEMEXObjectBase)Configuration).Status);
+            status.Include(((CALLEMEXObjectBase)VHV).Status);
             status.Include(((CALLEMEXObjectBase)Rating).Status);
         }
 
         [ExpandableProperty("Rating")]
-        public DutyCycleRating Rating
+        public LLG Rating
         {
             get
             {
                 // A new rating is built on every read from the current load cases, so repeated
                 // access does the work again and yields a new instance.
-                var rating = new DutyCycleRating(ManufacturingConfiguration.GearSetDesign, DutyCycleName);
+                var rating = new LLG(ManufacturingConfiguration.GearSet, LMB);
                 foreach (var loadCase in CylindricalLoadCases)
                 {
-                    rating.AddLoadCaseRating(loadCase.Rating);
+                    rating.CXGT(loadCase.Rating);
                 }
                 return rating;
             }
         }
 
         [ExpandableProperty("Manufacturing Configuration")]
-        public CylindricalManufacturingConfiguration ManufacturingConfiguration
+        public KKD ManufacturingConfiguration
         {
-            get { return (CylindricalManufacturingConfiguration)Configuration; }
+            get { return (KKD)VHV; }
         }
 
-        public override ReportableObject GetReportObject(CustomReporterDisplayTypes displayType)
+        public override UZV JTV(CustomReporterDisplayTypes displayType)
         {
             // This display type reports the manufacturing configuration instead of the duty cycle.
             if (displayType == (CustomReporterDisplayTypes)1)
             {
                 return ManufacturingConfiguration;
             }
-            return base.GetReportObject(displayType);
+            return base.JTV(displayType);
         }
     }
 }

@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Xml;
 using CALLEMEX.Gears.Manufacturing.Cylindrical;
 using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.MathUtility;
+using CALLEMEX.Materials;
 using CALLEMEX.Utility.Property;
 using CALLEMEX.Utility.Report;
 
@@ -14,27 +16,29 @@ namespace CALLEMEX
 	///     Load case for cylindrical manufactured gear
 	/// </summary>
 	[Description("Cylindrical Manufactured Gear Load Case")]	
-	public sealed class ManufacturedGearLoadCase : GearLoadCase, IRichDataSource
+	public sealed class ManufacturedGearLoadCase : ZRG, CLV
 	{
 		#region -- PUBLIC CTORS  -------------------------------------------------------
 
-		public ManufacturedGearLoadCase(ManufacturedGear gear, ManufacturedGearSetLoadCase parent) : base(gear, parent) { }
+		public ManufacturedGearLoadCase(DZU gear, ManufacturedGearSetLoadCase parent) : base(gear, parent) { }
+
+		public ManufacturedGearLoadCase(XmlElement element, DZU gear, ManufacturedGearSetLoadCase parent) : base(gear, parent) { WHV(element); }
 
 		#endregion
 
 		#region -- PUBLIC OBJECTS  --
 
 
-		public new ManufacturedGearSetLoadCase Parent { get { return (ManufacturedGearSetLoadCase)base.Parent; } }
+		public ManufacturedGearSetLoadCase Parent { get { return (ManufacturedGearSetLoadCase)base.QTGT; } }
 		/// <summary>
 		/// Looked up through the parent's manufactured power flow on every read rather than stored.
 		/// The cast throws if the linked object is not a GearManufacturingConfig.
 		/// </summary>
-		public new JKD Gear { get { return (JKD)Parent.ManufacturedGears.GetLinkedObject(this); } }
+		public JKD Gear { get { return (JKD)Parent.ManufacturedGears.PCW(MFW, UTGT); } }
 
 		#region -- LOCAL OVERRIDES
 
-		public override GearManufacturingConfigBase mGear { get { return Gear; } }
+		public TKG mGear { get { return Gear; } }
 
 		public override IEnumerable<HHV> RelatedStatusOwners
 		{
@@ -45,7 +49,7 @@ namespace CALLEMEX
 
 		#endregion
 
-		public IReportData GetExportData(CustomReporterDisplayTypes displayType)
+		public UZV JTV(CustomReporterDisplayTypes displayType)
 		{
 			// return export data based on the display type requested
 			if (displayType == CustomReporterDisplayTypes.RateableDataItem)
@@ -65,27 +69,27 @@ namespace CALLEMEX
 	///     Duty cycle for cylindrical manufactured gear
 	/// </summary>
 	[Description("Cylindrical Manufactured Gear Duty Cycle")]	
-	public sealed class ManufacturedGearDutyCycle : GearDutyCycle, IRichDataSource
+	public sealed class ManufacturedGearDutyCycle : SRG, CLV
 	{
 		#region -- PUBLIC CTORS  -------------------------------------------------------
 
-		public ManufacturedGearDutyCycle(ManufacturedGear gear, ManufacturedGearSetDutyCycle parent) : base(gear, parent) { }
+		public ManufacturedGearDutyCycle(DZU gear, CylindricalManufacturedGearSetDutyCycle parent) : base(gear, parent) { }
 
 		#endregion
 
 		#region -- PUBLIC OBJECTS  --
 
-		public IReportData GetExportData(CustomReporterDisplayTypes displayType)
+		public UZV JTV(CustomReporterDisplayTypes displayType)
 		{
 			// Unlike the load case, the duty cycle hands every display type to its parent set.
-			return Parent.GetExportData(displayType);
+			return Parent.JTV(displayType);
 		}
 
-		public new ManufacturedGearSetDutyCycle Parent { get { return (ManufacturedGearSetDutyCycle)base.Parent; } }
+		public CylindricalManufacturedGearSetDutyCycle Parent { get { return (CylindricalManufacturedGearSetDutyCycle)base.QTGT; } }
 		/// <summary>
 		/// Same linked lookup as the load case, through the duty cycle's parent.
 		/// </summary>
-		public new JKD Gear { get { return (JKD)Parent.ManufacturedGears.GetLinkedObject(this); } }
+		public JKD Gear { get { return (JKD)Parent.ManufacturingConfiguration.PCW(MFW, UTGT); } }
 
 		#region -- LOCAL OVERRIDES
 
@@ -103,12 +107,15 @@ namespace CALLEMEX
 	///     Mesh load case for cylindrical manufactured gear
 	/// </summary>
 	[Description("Cylindrical Manufactured Gear Mesh Load Case")]	
-	public sealed class ManufacturedGearMeshLoadCase : GearMeshLoadCase
+	public sealed class ManufacturedGearMeshLoadCase : DKG
 	{
 		#region -- PUBLIC CTORS  -------------------------------------------------------
 
-		public ManufacturedGearMeshLoadCase(ManufacturedGearPair gearPair, ManufacturedGearSetLoadCase parent)
+		public ManufacturedGearMeshLoadCase(QYU gearPair, ManufacturedGearSetLoadCase parent)
 			: base(gearPair, parent) { }
+
+		public ManufacturedGearMeshLoadCase(XmlElement element, QYU gearPair, ManufacturedGearSetLoadCase parent)
+			: base(element, gearPair, parent) { }
 
 		#endregion
 	}
@@ -118,11 +125,11 @@ namespace CALLEMEX
 	///     Mesh Duty cycle for cylindrical manufactured gear
 	/// </summary>
 	[Description("Cylindrical Manufactured Gear Mesh Duty Cycle")]
-	public sealed class ManufacturedGearMeshDutyCycle : GearMeshDutyCycle
+	public sealed class ManufacturedGearMeshDutyCycle : UKG
 	{
 		#region -- PUBLIC CTORS  -------------------------------------------------------
 
-		public ManufacturedGearMeshDutyCycle(ManufacturedGearPair gearPair, ManufacturedGearSetDutyCycle parent)
+		public ManufacturedGearMeshDutyCycle(QYU gearPair, CylindricalManufacturedGearSetDutyCycle parent)
 			: base(gearPair, parent)
 		{ }
 
@@ -134,64 +141,71 @@ namespace CALLEMEX
 	///     Load case for cylindrical manufactured gear set
 	/// </summary>
 	[Description("Cylindrical Manufactured Gear Set Load Case")]	
-	public sealed class ManufacturedGearSetLoadCase : GearSetLoadCase
+	public sealed class ManufacturedGearSetLoadCase : RKG
 	{
 		#region -- PUBLIC CTORS  ------------------------------
 
-		public ManufacturedGearSetLoadCase(ManufacturedPowerFlow powerFlow, PowerFlowLoadCase load) : base(powerFlow, load)
+		public ManufacturedGearSetLoadCase(KKD powerFlow, HUU load) : base(powerFlow, load)
 		{
 			
 		}
 
 		#endregion
 
-		protected override void createRelatedMeshLoadCases(TaskProgress progress, bool includeLinked = true)
+		protected override void FTV(TaskProgress progress, bool includeLinked = true)
 		{
 			// The foreach casts each mesh and throws if Meshes holds any other type.
 			// createMeshLoadCase only produces this type.
 			foreach (ManufacturedGearMeshLoadCase mesh in Meshes)
 			{
 				// Linked meshes are left untouched when includeLinked is false.
-				if (!mesh.IsLinked || includeLinked)
+				if (!mesh.WCW || includeLinked)
 				{
-					// Only flags are set here. Meshes are marked as not stressing, with duty
-					// cycles and ratings already created.
-					mesh.Stressing = false;
-					mesh.DutyCyclesCreated = true;
-					mesh.RatingsCreated = true;
+					// Only flags are set here. Meshes are marked as not stressing (no failed
+					// analysis), with duty cycles (results) and ratings (valid results) already created.
+					mesh.MDGT = false;
+					mesh.EDGT = true;
+					mesh.JDGT = true;
 				}
 			}
 		}
 
-		public override GearMeshLoadCaseBase createMeshLoadCase(GearPair gearPair)
+		public override ORG HTV(CCU gearPair)
 		{
 			// The cast throws unless a ManufacturedGearPair is passed. The same applies to
 			// ManufacturedGear below.
-			return new ManufacturedGearMeshLoadCase((ManufacturedGearPair)gearPair, this);
+			return new ManufacturedGearMeshLoadCase((QYU)gearPair, this);
 		}
 
-		public override GearLoadCaseBase createGearLoadCase(Gear gear)
+		public override NRG HTV(JCU gear)
 		{
-			return new ManufacturedGearLoadCase((ManufacturedGear)gear, this);
+			return new ManufacturedGearLoadCase((DZU)gear, this);
 		}
+
+		protected override NRG TTV(XmlElement element, JCU gear) => new ManufacturedGearLoadCase(element, (DZU)gear, this);
+
+		protected override ORG GTV(XmlElement element, CCU gearPair) => new ManufacturedGearMeshLoadCase(element, (QYU)gearPair, this);
+
+		// A manufactured load case has no loaded tooth contact results: its gears are rated (Rating).
+		protected override HEU ATV() => null;
 
 		#region -- PUBLIC OBJECTS  ---------------------------
 
-		public new PowerFlowLoadCase Load
+		public HUU Load
 		{
-			get { return (PowerFlowLoadCase)base.Load; }
+			get { return (HUU)base.DDGT; }
 		}
 
 		#endregion
 
 		#region -- PROTECTED METHODS  -----------------------------------
 
-		protected override void updateStatus(CALLEMEXStatus status)
+		protected override void updateStatus(HAL status)
 		{
 			base.updateStatus(status);
-			status.Append(ManufacturedGears.Status);	// manufactured gears
+			status.Include(ManufacturedGears.Status);	// manufactured gears
 			// Rating builds a new object on each read, so this status comes from a fresh rating.
-			status.Append(Rating.Status);	// cylindrical gear rating
+			status.Include(Rating.Status);	// cylindrical gear rating
 		}
 
 		#endregion
@@ -199,23 +213,23 @@ namespace CALLEMEX
 		#region -- PUBLIC PROPERTIES  ---------------------------------
 
 		[ExpandableProperty("Rating")]
-		public ManufacturedGearRating Rating
+		public YLG Rating
 		{
 			// Not cached: every access constructs a new ISO rating from the current power flow and
 			// load.
-			get { return new ManufacturedGearRating(ManufacturedGears, Load, GearRating.StandardsCategory.ISO); }
+			get { return new YLG(ManufacturedGears, Load, CylindricalGearRatingMethods.ISO6336_2006); }
 		}
 
 		[ExpandableProperty("Manufacturing Configuration")]
-		public ManufacturedPowerFlow ManufacturedGears
+		public KKD ManufacturedGears
 		{
-			get { return (ManufacturedPowerFlow)PowerFlow; }
+			get { return (KKD)VHV; }
 		}
 
 
 		#region -- LOCAL OVERRIDES
 
-		public override IReportData GetExportData(CustomReporterDisplayTypes displayType)
+		public override UZV JTV(CustomReporterDisplayTypes displayType)
 		{
 			// Gear data reports the manufactured power flow itself. Other types fall through to
 			// the base.
@@ -224,13 +238,7 @@ namespace CALLEMEX
 				return ManufacturedGears;
 			}
 
-			return base.GetExportData(displayType);
-		}
-
-		protected override GearSetDutyCycleBase CreateGearSetDutyCycle()
-		{
-			// Always null, so this load case never yields a set duty cycle.
-			return null;
+			return base.JTV(displayType);
 		}
 
 

@@ -24,6 +24,7 @@ namespace CALLEMEX
             "         rate SPEED TORQUE CYCLES [SPEED TORQUE CYCLES ...]\n" +
             "                      rates the design at the first gear's speed (rad/s), torque (N m) and load cycles;\n" +
             "                      several load cases rate it over a duty cycle of them\n" +
+            "                      (at a manufacturing configuration: its power flow load cases and duty cycle)\n" +
             "         ldp FILE [FILE]  imports the pinion's (and the wheel's) measured flank from an LDP file into a new micro geometry\n" +
             "                      of a cylindrical pair, which becomes its active one\n" +
             "       CALLEMEX.exe new KIND DESIGN.xml    write a new design of KIND";
@@ -117,7 +118,7 @@ namespace CALLEMEX
         private static IEnumerable<string> Steps(object item) =>
             Labelled(item).Select(p => Label(p).Name).Concat(item.GetType().GetMembers().Select(Api).Where(n => n != null))
                 .Concat(item is IEnumerable list && !(item is string) ? list.Cast<object>().Select((x, n) => n + " " + Name(x)) : Enumerable.Empty<string>())
-                .Concat(item is DCU ? Enum.GetNames(typeof(GearSetModes)).Concat(new[] { "rate" }) : Enumerable.Empty<string>())
+                .Concat(item is DCU ? Enum.GetNames(typeof(GearSetModes)).Concat(new[] { "rate" }) : item is KKD ? new[] { "rate" } : Enumerable.Empty<string>())
                 .Concat(item is PWU ? new[] { "ldp", "tiff", "fca" } : Enumerable.Empty<string>()).Concat(item is PEU ? new[] { "search" } : Enumerable.Empty<string>())
                 .Concat(item is RQU ? new[] { "apdl" } : Enumerable.Empty<string>()).Concat(item is LLG ? new[] { "macro" } : Enumerable.Empty<string>()).Distinct();
 
@@ -134,6 +135,22 @@ namespace CALLEMEX
                     return cases.FirstOrDefault();
                 UXG dutyCycle = design.EHL("Duty Cycle");
                 cases.ForEach(dutyCycle.CXGT);
+                return dutyCycle;
+            }
+            if (item is KKD configuration && step == "rate")
+            {
+                // The set's load cases rated on the manufacturing configuration's gears (its power flow analyses), over its duty cycle when several.
+                var cases = new List<RKG>();
+                for (; i + 3 < steps.Length && double.TryParse(steps[i + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out _); i += 3)
+                {
+                    var load = configuration.MFW.GHL();
+                    ((WDU)load.Meshes[0]).ATRT(Number(steps[i + 1]), Number(steps[i + 2]), Number(steps[i + 3]));
+                    cases.Add(configuration.ZDGT(load, GearSetModes.CylindricalManufacturingPowerFlow));
+                }
+                if (cases.Count < 2)
+                    return cases.FirstOrDefault();
+                KKG dutyCycle = configuration.SDGT("Duty Cycle");
+                cases.ForEach(dutyCycle.FGO);
                 return dutyCycle;
             }
             if (item is PWU pair && step == "ldp" && i + 1 < steps.Length)

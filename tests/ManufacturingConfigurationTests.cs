@@ -1,3 +1,4 @@
+using System.Linq;
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.Manufacturing.Cylindrical;
 using Xunit;
@@ -18,6 +19,26 @@ namespace CALLEMEX.Tests
             Assert.Equal(new[] { first, second }, design.KSV);
             Assert.NotEqual(first.Name, second.Name);
             Assert.Same(first, design.HHL(GearSetModes.CylindricalManufacturingPowerFlow));
+        }
+
+        [Fact]
+        public void PowerFlowLoadCasesAreRatedOnTheConfigurationOverItsDutyCycle()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            var configuration = (KKD)design.GetInjection(GearSetModes.CylindricalManufacturingPowerFlow);
+            var dutyCycle = (CylindricalManufacturedGearSetDutyCycle)configuration.SDGT("Duty Cycle");
+            foreach (var (speed, torque, cycles) in new[] { (1000 * System.Math.PI / 30, 100.0, 1e7), (1500 * System.Math.PI / 30, 50.0, 1e8) })
+            {
+                LDU load = design.GHL();
+                ((WDU)load.Meshes[0]).ATRT(speed, torque, cycles);
+                dutyCycle.FGO(configuration.ZDGT(load, GearSetModes.CylindricalManufacturingPowerFlow));
+            }
+            // The duty cycle rates each load case on the configuration's gears (it threw: no duty cycles of its own):
+            // the pinion's loaded flank takes 1e7 + 1e8 cycles, and S_H is the set's own duty cycle's, 1.5562.
+            LLG rating = dutyCycle.Rating;
+            Assert.Equal(1.1e8, rating.Gears[0].DDV.QKGT, 1e-3);
+            Assert.Equal(1.55624502, rating.XDGT, 6);
+            Assert.Same(configuration.NTGT[0], dutyCycle.CylindricalLoadCases.First().NTGT.Cast<ManufacturedGearLoadCase>().First().Gear);
         }
 
         [Fact]
