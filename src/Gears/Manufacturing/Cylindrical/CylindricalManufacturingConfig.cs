@@ -1006,7 +1006,7 @@ namespace CALLEMEX
             // Uses the tolerance limit that matches the chosen metal measurement, so the cutter is
             // designed at that thickness.
             double thickness = OverridableBase<double>.GetValue(specification.AEJT.WTXT[QQG.TT(QQG.GT(measurement))]);
-            EditableGearDesignParameters gear = new EditableGearDesignParameters(Design)
+            MTM gear = new MTM(Design)
             {
                 JBO = specification.JBO,
                 XNV = thickness
