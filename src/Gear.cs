@@ -21,7 +21,7 @@ namespace CALLEMEX
 		private readonly PWU gearSet;
 		private CreateNewSuitableCutterOption createNewSuitableCutters;
 		private CreateNewSuitableCutterOption useAsDesignModeGeometry;
-		private readonly IReadOnlyList<OYU> gears;
+		private readonly IReadOnlyList<GearManufacturingSetupViewModel> gears;
 		#endregion
 
 		#region Constructors
@@ -29,7 +29,7 @@ namespace CALLEMEX
 		{
 			gearSet = set;
 			ManufacturingConfigName = gearSet.CXCT ? "Manufacturing Configuration".CU(gearSet.KSV) : "Manufacturing Configuration";
-			gears = gearSet.NTGT.Select(gear => new OYU(gear, this)).ToList();
+			gears = gearSet.NTGT.Select(gear => new GearManufacturingSetupViewModel(gear, this)).ToList();
 		}
 		#endregion
 		#region Properties
@@ -40,7 +40,7 @@ namespace CALLEMEX
 			set;
 		}
 
-		public IReadOnlyList<OYU> Gears => gears;
+		public IReadOnlyList<GearManufacturingSetupViewModel> Gears => gears;
 		public CreateNewSuitableCutterOption CreateNewSuitableCutters
 		{
 			// When the set's check returns true, this always reads No, whatever was stored. Line

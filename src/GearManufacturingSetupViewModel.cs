@@ -14,7 +14,7 @@ namespace CALLEMEX
 	{
 		#region Instance fields and properties
 
-		private readonly DerivedCylindricalGearSetDesign gearSetDesign;
+		private readonly DZU gearSetDesign;
 		private readonly bool isIsoSeries;
 		private readonly ICylindricalManufacturingSetupOptions setupOptions;
 
@@ -28,25 +28,25 @@ namespace CALLEMEX
 
 		#region Constructors
 
-		public GearManufacturingSetupViewModel(DerivedCylindricalGearSetDesign design, ICylindricalManufacturingSetupOptions options)
+		public GearManufacturingSetupViewModel(DZU design, ICylindricalManufacturingSetupOptions options)
 		{
 			setupOptions = options;
 			this.gearSetDesign = design;
 
-			// A nonzero mean lead angle on the worm gear marks the ISO series; that flag drives
-			// the finishing default and which fields are read-only.
-			isIsoSeries = (design.WormGear.MeanPitchLeadAngle.MeanAverage != 0);
+			// A nonzero mean finish stock of the gear (as IYU checks it) marks a gear that is
+			// finished; that flag drives the finishing default and which fields are read-only.
+			isIsoSeries = (design.LJET.WTXT.MeanAverage != 0);
 
 			// The rough pressure angle starts from the design's normal profile angle, recorded as
 			// calculated "From Gear Design" so an override can be told apart.
-			var defaultRoughingPressueAngle = new Overridable<double>(gearSetDesign.ActualProfileAngleNormalToMeanHelix, false);
-			defaultRoughingPressueAngle.SetCalculatedValue(gearSetDesign.ActualProfileAngleNormalToMeanHelix, "From Gear Design");
+			var defaultRoughingPressueAngle = new Overridable<double>(gearSetDesign.JBO, false);
+			defaultRoughingPressueAngle.SetCalculatedValue(gearSetDesign.JBO, "From Gear Design");
 			this.RoughPressureAngle = defaultRoughingPressueAngle;
 			// Roughing takes the first suggested method with no ISO check, unlike finishing below.
-			this.RoughingMethod = CylindricalGenerationMethodOptions.GetSuggestedRoughingMethodsFor(this.gearSetDesign).First();
-			// Non-ISO sets always start on Skiving, whatever the suggestion list holds; First()
+			this.RoughingMethod = YZU.ET(this.gearSetDesign).First();
+			// A gear without finish stock is not finished (None), whatever the suggestion list holds; First()
 			// throws if the suggested roughing or finishing list is empty.
-			this.FinishingMethod = isIsoSeries ? CylindricalGenerationMethodOptions.GetSuggestedFinishingMethodsFor(this.gearSetDesign).First() : CylindricalMftFinishingMethods.Skiving;
+			this.FinishingMethod = isIsoSeries ? YZU.JT(this.gearSetDesign).First() : CylindricalMftFinishingMethods.None;
 		}
 
 		#endregion Constructors
@@ -60,7 +60,7 @@ namespace CALLEMEX
 					obsoleteMethods = FinishingMethodOptions.ObsoleteMethods;
 
 				// show all not obsolete methods
-				return new EnumWithSelectedValue<CylindricalMftFinishingMethods>(this.FinishingMethod, CylindricalGenerationMethodOptions.GetSuggestedFinishingMethodsFor(this.gearSetDesign).Except(obsoleteMethods));
+				return new EnumWithSelectedValue<CylindricalMftFinishingMethods>(this.FinishingMethod, YZU.JT(this.gearSetDesign).Except(obsoleteMethods));
 			}
 			set
 			{
@@ -77,7 +77,7 @@ namespace CALLEMEX
 		[ReportablePropertyName("Roughing Method")]
 		public EnumWithSelectedValue<CylindricalMftRoughingMethods> RoughingMethodForPropertyGrid
 		{
-			get { return new EnumWithSelectedValue<CylindricalMftRoughingMethods>(this.RoughingMethod, CylindricalGenerationMethodOptions.GetSuggestedRoughingMethodsFor(this.gearSetDesign)); }
+			get { return new EnumWithSelectedValue<CylindricalMftRoughingMethods>(this.RoughingMethod, YZU.ET(this.gearSetDesign)); }
 			set
 			{
 				this.RoughingMethod = value.SelectedItem;
@@ -143,7 +143,7 @@ namespace CALLEMEX
 					yield return property;
 				}
 
-				// For non-ISO sets the finishing method stays at its default and the rough
+				// For a gear without finish stock the finishing method stays at None and the rough
 				// pressure angle at the design value, so both are shown read-only.
 				if (isIsoSeries == false)
 				{
