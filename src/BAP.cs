@@ -46,6 +46,7 @@ namespace CALLEMEX
         public LubricantDelivery OXDG { get; set; }
         // The lubricant's kind for VDI 2736 (plastic gears): the default detail is an oil (its ISO VG 100
         // has no VDI 2736 viscosity class of its own), which sets the plastic mesh's μ and k_θ.
+        [SFL("VDI 2736 Lubricant")]
         public VDI2736LubricantType ZXDG { get; set; } = VDI2736LubricantType.Oil;
 
         // How the bearings of the set are lubricated: a flinger or carrier raises the sump

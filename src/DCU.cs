@@ -658,7 +658,10 @@ namespace CALLEMEX
 		public DCU MJY(RQV serializerOfOther, bool includeCalculatedStuff)
 		{
 			DCU gearSetDesign = DCU.CreateObject(serializerOfOther);
+			JRG ownGroup = gearSetDesign.transmissionErrorSetup;
 			gearSetDesign.AssignTransmissionErrorSetup(this.GearSetTransmissionErrorSetup);
+			if (ownGroup != this.GearSetTransmissionErrorSetup)
+				ownGroup?.Dispose();
 			gearSetDesign.LVRT = this.LVRT;
 			if (includeCalculatedStuff)
 			{
@@ -680,6 +683,8 @@ namespace CALLEMEX
 			DCU gearSetDesign = xmlSerializer.VG<DCU>(DCU.AllKnownElementNames, e);
 			if (gearSetDesign != null)
 			{
+				if (e[JRG.USTT] != null)
+					gearSetDesign.AssignTransmissionErrorSetup(new JRG(e[JRG.USTT]));
 				gearSetDesign.inflateIDsFromXML(e);
 				gearSetDesign.PHL(e);
 				gearSetDesign.VSV(e);
@@ -815,6 +820,8 @@ namespace CALLEMEX
 				XmlElement xmlElement = HRV.WT(node, "GearSetDesign");
 				HRV.NT(xmlElement, "Type", this.XmlName);
 				AUL.ET(xmlElement, this, false, (Type)null);
+				// The set's design group (its lubricant, default materials and required safety factors).
+				this.GearSetTransmissionErrorSetup.ZHV(xmlElement);
 				this.YGO(xmlElement, includeCalculatedStuff);
 
 				XmlElement xmlElement2 = HRV.WT(xmlElement, "Gears");

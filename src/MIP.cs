@@ -85,8 +85,10 @@ namespace CALLEMEX
         {
             public UIP(string name, PlasticMaterialClasses materialClass, double density, double poissonsRatio,
                 double heatConductivity, double youngsModulus, double continuousTemperature, double intermittentTemperature,
-                double glassTransitionTemperature, double meltingTemperature)
+                double glassTransitionTemperature, double meltingTemperature, double[] wearAgainstSteel, double[] wearAgainstItself)
             {
+                KW = wearAgainstSteel;
+                KP = wearAgainstItself;
                 JD = name;
                 PT = materialClass;
                 PG = density;
@@ -145,6 +147,14 @@ namespace CALLEMEX
             /// Melting temperature, °C.
             /// </summary>
             public double LT { get; }
+
+            /// <summary>
+            /// Wear coefficients k_w, m³/(N m), of the plastic running against steel and against a gear
+            /// of its own kind: dry running, grease lubricated and oil lubricated (VDI 2736-2).
+            /// </summary>
+            public double[] KW { get; }
+
+            public double[] KP { get; }
         }
 
         // The hardness tables the ISO database builds its classified materials from, one table
@@ -208,7 +218,9 @@ namespace CALLEMEX
         // modulus, permissible temperatures and glass transition and melting temperatures.
         public static readonly IReadOnlyList<UIP> OIDG = new[]
         {
-            new UIP("POM", PlasticMaterialClasses.Acetal, 1410, 0.35, 0.31, 2.8e9, 100, 140, -60, 166),
+            // Wear coefficients (dry, grease, oil) in 1e-6 mm³/(N m): POM on steel 1.6, 0.2, 0.02; POM on POM 10, 1.2, 0.12.
+            new UIP("POM", PlasticMaterialClasses.Acetal, 1410, 0.35, 0.31, 2.8e9, 100, 140, -60, 166,
+                new[] { 1.6e-15, 0.2e-15, 0.02e-15 }, new[] { 10e-15, 1.2e-15, 0.12e-15 }),
         };
     }
 }

@@ -117,5 +117,16 @@ namespace CALLEMEX
         /// Melting temperature, °C.
         /// </summary>
         public double SRDG() => data?.LT ?? double.NaN;
+
+        /// <summary>
+        /// Wear coefficient k_w, m³/(N m), against steel (else against a gear of its own kind) with the
+        /// lubricant: dry running, grease, or oil (of any viscosity class); NaN for an unspecified one.
+        /// </summary>
+        public double WearCoefficient(VDI2736LubricantType lubricant, bool againstSteel)
+        {
+            int index = lubricant == VDI2736LubricantType.Dry_Running ? 0 : lubricant == VDI2736LubricantType.Grease ? 1 :
+                lubricant == VDI2736LubricantType.Unspecified ? -1 : 2;
+            return data == null || index < 0 ? double.NaN : (againstSteel ? data.KW : data.KP)[index];
+        }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml;
+using CALLEMEX.Materials;
 
 namespace CALLEMEX
 {
@@ -25,11 +26,21 @@ namespace CALLEMEX
         public override string NewItemName => "New Lubrication Detail";
 
         /// <summary>
-        /// The database starts with one detail, which has the lubrication detail's own defaults.
+        /// The database starts with the detail that has the lubrication detail's own defaults, and the
+        /// VDI 2736 lubrication of plastic gears: dry running, grease and oil (the VDI 2736 lubricant
+        /// kinds the plastic rating tells apart, named 'VDI 2736 Dry Running', 'VDI 2736 Grease' and 'VDI 2736
+        /// Oil'; the default oil's properties otherwise).
         /// </summary>
         protected override IEnumerable<BAP> XRO()
         {
             yield return EGO(new YGW(DefaultItemName));
+            foreach (var kind in new[] { VDI2736LubricantType.Dry_Running, VDI2736LubricantType.Grease, VDI2736LubricantType.Oil })
+            {
+                BAP detail = EGO(new YGW("VDI 2736 " + kind.ToString().Replace('_', ' ')));
+                detail.FXDG = LubricantDefinition.VDI2736;
+                detail.ZXDG = kind;
+                yield return detail;
+            }
         }
 
         /// <summary>

@@ -25,6 +25,7 @@ namespace CALLEMEX
             "                      rates the design at the first gear's speed (rad/s), torque (N m) and load cycles;\n" +
             "                      several load cases rate it over a duty cycle of them\n" +
             "                      (at a manufacturing configuration: its power flow load cases and duty cycle)\n" +
+            "         lubricant NAME  sets the set's lubrication detail to the database's of that name (VDI 2736 Grease, ...)\n" +
             "         ldp FILE [FILE]  imports the pinion's (and the wheel's) measured flank from an LDP file into a new micro geometry\n" +
             "                      of a cylindrical pair, which becomes its active one\n" +
             "       CALLEMEX.exe new KIND DESIGN.xml    write a new design of KIND";
@@ -118,7 +119,7 @@ namespace CALLEMEX
         private static IEnumerable<string> Steps(object item) =>
             Labelled(item).Select(p => Label(p).Name).Concat(item.GetType().GetMembers().Select(Api).Where(n => n != null))
                 .Concat(item is IEnumerable list && !(item is string) ? list.Cast<object>().Select((x, n) => n + " " + Name(x)) : Enumerable.Empty<string>())
-                .Concat(item is DCU ? Enum.GetNames(typeof(GearSetModes)).Concat(new[] { "rate" }) : item is KKD ? new[] { "rate" } : Enumerable.Empty<string>())
+                .Concat(item is DCU ? Enum.GetNames(typeof(GearSetModes)).Concat(new[] { "rate", "lubricant" }) : item is KKD ? new[] { "rate" } : Enumerable.Empty<string>())
                 .Concat(item is PWU ? new[] { "ldp", "tiff", "fca" } : Enumerable.Empty<string>()).Concat(item is PEU ? new[] { "search" } : Enumerable.Empty<string>())
                 .Concat(item is RQU ? new[] { "apdl" } : Enumerable.Empty<string>()).Concat(item is LLG ? new[] { "macro" } : Enumerable.Empty<string>()).Distinct();
 
@@ -222,6 +223,12 @@ namespace CALLEMEX
                 tiff.FT(MastaAPIUtility.TaskProgress.NullTaskProgress);
                 i += 3;
                 return tiff;
+            }
+            if (item is DCU lubricated && step == "lubricant" && i + 1 < steps.Length)
+            {
+                // The set's lubrication detail (its design group's, JRG.YUB), chosen from the database by name, as the design file names it.
+                lubricated.CDGT.YUB = PXP.Instance.FCV(steps[++i]) ?? throw new ArgumentException("no lubrication detail " + steps[i] + "; the details are: " + string.Join(", ", PXP.Instance.XCV.Select(Name)));
+                return lubricated;
             }
             if (item is DCU && Enum.IsDefined(typeof(GearSetModes), step))
                 return ((DCU)item).GetInjection((GearSetModes)Enum.Parse(typeof(GearSetModes), step));

@@ -905,8 +905,20 @@ namespace CALLEMEX
         public override double YGL(Materials.Efficiency.EfficiencyRatingMethod method, double meshForce, GearFlanks flank) =>
             1 - meshForce * OverridableBase<double>.TGUG((OverridableBase<double>)EBUT);
         public double JBUT { get; set; }
-        public double IBUT { get; set; }
-        public double PBUT { get; set; }
+        private readonly Overridable<double> wearSmallerDriving = new Overridable<double>(), wearLargerDriving = new Overridable<double>();
+        // The wear coefficient k_w of VDI 2736-2 with the smaller (IBUT) or the larger (PBUT) gear driving, from
+        // the plastic table for the set's lubricant: the plastic gear's against steel in a metal-plastic pair,
+        // the larger of the two plastics' against their own kind in a plastic pair; 0 for a metal pair. An
+        // override is kept.
+        public Overridable<double> IBUT => WearCoefficient(wearSmallerDriving);
+        public Overridable<double> PBUT => WearCoefficient(wearLargerDriving);
+        private Overridable<double> WearCoefficient(Overridable<double> coefficient)
+        {
+            VDI2736LubricantType lubricant = QTGT.YUB.ZXDG;
+            double Of(DZU gear) => gear.VHUT && gear.XYUT?.KRMT != null ? gear.XYUT.KRMT.WearCoefficient(lubricant, !(ITGT.VHUT && PTGT.VHUT)) : 0;
+            coefficient.SetCalculatedValue(Math.Max(Of(ITGT), Of(PTGT)));
+            return coefficient;
+        }
         public double MRUT { get; set; }
         public double FRUT { get; set; }
         public double AZRT { get; set; }

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using CALLEMEX.Gears.RatingVDI2736;
 using CALLEMEX.Materials;
+using CALLEMEX.Utility.Property;
 using Xunit;
 
 namespace CALLEMEX.Tests
@@ -96,6 +97,26 @@ namespace CALLEMEX.Tests
             {
                 PLG.LYY.MJUT = methods;
             }
+        }
+
+        [Fact]
+        public void TheLubricantIsSavedWithTheDesignAndSetsTheWearCoefficient()
+        {
+            // The POM pair saved with the database's VDI 2736 grease names it in its design group and reads it back; the
+            // mesh hands the rating the grease's mu (0.09) and the plastic table's k_w of POM on POM with grease, 1.2e-6
+            // mm^3/(N m); with oil 0.12e-6 (it was 0 for every lubricant, so S_W was infinite).
+            string path = System.IO.Path.GetTempFileName();
+            var design = DCU.CreateObject(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Iso6336RatingTests.Example()), "plastic-gear-pair.xml"));
+            Assert.Equal(0.12, OverridableBase<double>.TGUG((OverridableBase<double>)((QYU)design.OrderedMeshes.First()).IBUT) * 1e15, 9);
+            design.CDGT.YUB = PXP.Instance.FCV("VDI 2736 Grease");
+            design.writeTo(path);
+            var loaded = DCU.CreateObject(path);
+            Assert.Equal(VDI2736LubricantType.Grease, loaded.CDGT.YUB.ZXDG);
+            var rating = (PlasticVDI2736GearMeshSingleFlankRating)
+                ((VLG)((YLG)loaded.CreateAnalysisResult(1000 * Math.PI / 30, 10, 1e7)).JTGT[0]).ISORatingForCurrentScuffingFlank;
+            Assert.Equal(0.09, rating.FrictionCoefficient);
+            Assert.Equal(1.2, rating.WearCoefficient * 1e15, 9);
+            System.IO.File.Delete(path);
         }
     }
 }

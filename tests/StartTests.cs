@@ -159,10 +159,11 @@ namespace CALLEMEX.Tests
             // (VDI 2736: mu 0.04) and the load case's 20 C air, in the default open housing (no R_lambda,G term), ED 1:
             // theta_Fla = 20 + P mu H_V k_Fla / (b z (v m_n)^0.75), P = 1047.2 W, H_V 0.12001, b 20 mm, v = 0.0775 / 2 x 104.72
             // m/s; k_Fla 2100 for POM on POM, 900 for steel on POM (VDI 2736-2). Each POM gear's S_F is sigma_F,lim / sigma_F,
-            // the POM curve at its root temperature; S_W is printed (no wear coefficient given: no wear, infinite).
+            // the POM curve at its root temperature; S_W = W_zul / W_m, W_zul = 0.15 m_n, W_m = T 2 pi N_L H_V k_w / (b z l_Fl), k_w of
+            // the plastic table for oil: 0.12e-6 mm^3/(N m) for POM on POM, 0.02e-6 for POM on steel (pinion: 3.376 um, S_W 100.89).
             string folder = Path.GetDirectoryName(Iso6336RatingTests.Example());
             double power = 10 * 104.72, v = 0.0775 / 2 * 104.72;
-            foreach (var (file, gear, z, k) in new[] { ("plastic-gear-pair.xml", "[Pinion]", 31, 2100.0), ("metal-plastic-gear-pair.xml", "[Wheel]", 41, 900.0) })
+            foreach (var (file, gear, z, k, kw) in new[] { ("plastic-gear-pair.xml", "[Pinion]", 31, 2100.0, 0.12e-15), ("metal-plastic-gear-pair.xml", "[Wheel]", 41, 900.0, 0.02e-15) })
             {
                 string output = Run(Path.Combine(folder, file), "rate", "104.72", "10", "1e7", "Cylindrical Mesh Ratings", "0", "Mesh Single Flank Rating");
                 output = output.Substring(output.IndexOf(gear));
@@ -173,7 +174,8 @@ namespace CALLEMEX.Tests
                 Assert.True(root > flank);
                 Assert.Equal(sigmaF * 1e6 / Printed(output, "Tooth Root Stress [&sigma;<sub>F</sub>]"), Printed(output, "Bending Safety Factor for Fatigue [S<sub>F</sub>]"), 6);
                 Assert.True(Printed(output, "Contact Safety Factor for Fatigue [S<sub>H</sub>]") > 0);
-                Assert.Equal(double.PositiveInfinity, Printed(output, "Safety Factor (Wear) [S<sub>W</sub>]"));
+                double wear = Printed(output, "Torque [T]") * 2 * Math.PI * cycles * 0.12001 * kw / (0.02 * z * Printed(output, "Profile Line Length of The Active Tooth Flank [l<sub>Fl</sub>]"));
+                Assert.Equal(0.15 * mn / wear, Printed(output, "Safety Factor (Wear) [S<sub>W</sub>]"), 2);
             }
         }
 

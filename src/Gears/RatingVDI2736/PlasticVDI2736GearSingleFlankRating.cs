@@ -168,9 +168,10 @@ public abstract class PlasticVDI2736GearSingleFlankRating : CylindricalGearSingl
 	}
 
 	/// <summary>
-	/// W_m = T 2π N_L H_V k_w / (b z l_Fl) (VDI 2736-2, wear of a plastic gear).
+	/// W_m = T 2π N_L H_V k_w / (b z l_Fl) (VDI 2736-2, wear of a plastic gear; k_w is the plastic's, so
+	/// the metal gear of a mixed mesh wears none).
 	/// </summary>
-	public override double AveragedLinerWear =>
+	public override double AveragedLinerWear => IsMetal ? 0.0 :
 		Math.Abs( Torque ) * 2 * Math.PI * Cycles * FUV.DegreeOfToothLossPercentage * FUV.WearCoefficient /
 		( Math.Abs( FaceWidth ) * Math.Abs( QHTT ) * ProfileLineLength );
 
