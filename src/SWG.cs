@@ -464,9 +464,10 @@ namespace CALLEMEX
         MHM Limits =>
             ((PWU)BLUT.MFW).VMFT;
 
-        // The pressure angles searched: the constraint's range (from 0) above a pressure angle of 0, which has
-        // no involute (base circle = reference circle): the profile shift solves no thickness there, and
-        // the set left with none (NaN) rated Infinity at every angle tried after it.
+        // The pressure angles searched: the constraint's range (from 0) from the searches' first 1 deg step: 0 has
+        // no involute (base circle = reference circle), the set's profile shift solves no thickness there (its
+        // thickness solve throws 'over-constrains' through the setter's shift fix, PWU.AQFT), and the search
+        // ended on a NaN rating.
         DoubleRange PressureAngles
         {
             get

@@ -51,6 +51,24 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void FaceWidthCommandSizesTheFacesToTheRequiredSafetyFactor()
+        {
+            // 'Set Face Widths for Required Safety Factor' keeps the safety factor at the requirement, not above it: the faces
+            // become the narrowest (in 0.1 mm) whose safety factor, normalised against the set's requirement (1), clears 1 by
+            // the search's 0.001; 0.1 mm narrower falls short.
+            LLG rating = DutyCycle();
+            var design = (PWU)rating.MFW;
+            rating.QKUT.OXGT();
+            double width = design.NTGT[0].JRV;
+            Assert.Equal(width, design.NTGT[1].JRV);
+            Assert.Equal(Math.Round(width * 1e4), width * 1e4, 6);
+            Assert.InRange(rating.XDGT, 1.001, 1.05);
+            foreach (DZU gear in design.NTGT)
+                gear.JRV = width - 1e-4;
+            Assert.True(rating.XDGT < 1.001, $"S {rating.XDGT} at {width - 1e-4} m");
+        }
+
+        [Fact]
         public void ProfileShiftSearchSeesItsOwnChanges()
         {
             LLG rating = DutyCycle();
