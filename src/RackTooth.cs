@@ -276,7 +276,7 @@ namespace CALLEMEX
       private List<GSM> ReferenceCurves( bool first )
       {
          List<GSM> curves = new List<GSM>();
-         GSM line = first ? this.VT.FilletProfile : this.LT.FilletProfile;
+         GSM line = first ? this.VT.MainProfile : this.LT.MainProfile;
          double pitchRadius = (this.rack.HWO - this.rack.SDL * 2.0) / 2.0;
          WTE firstShift, secondShift;
          QZP offset = new QZP( -this.rack.UBO * Constants.Pi / 2.0, pitchRadius, 0.0 );

@@ -67,12 +67,13 @@ namespace CALLEMEX.Tests
             lead.BAV(MastaAPIUtility.TaskProgress.NullTaskProgress);
             var ends = lead.USET(simulation.PYET.FYET - 1, true, MastaAPIUtility.TaskProgress.NullTaskProgress, false);
 
-            // The hob's cutting edges touch the tooth at the reference radius within half a pitch of the tooth
-            // (the window of accepted contacts was empty, so every lead value was NaN); an unmodified hob at a
-            // constant centre distance cuts a true helix: the same flank position at both face ends (b = 20 mm).
+            // The hob's straight flank lines touch the tooth at the reference radius within half a pitch of the tooth
+            // (the window of accepted contacts was empty, so every lead value was NaN; the hob's tip fillets in their
+            // place left the flank 0.6 mm thick); an unmodified hob at a constant centre distance cuts a true helix
+            // on the rough tooth's involute: the same flank position at both face ends (b = 20 mm), within 1 um.
             Assert.Equal(new[] { 0.01, -0.01 }, ends.Select(p => p.QOA).ToArray());
-            Assert.False(ends.Any(p => double.IsNaN(p.ROA)));
-            Assert.Equal(ends[0].ROA, ends[1].ROA, 4);
+            Assert.All(ends, p => Assert.InRange(p.ROA, -1e-6, 1e-6));
+            Assert.Equal(ends[0].ROA, ends[1].ROA, 6);
         }
 
         [Fact]
