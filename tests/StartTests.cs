@@ -180,6 +180,18 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void TheLubricantStepChoosesTheSetsLubricationDetail()
+        {
+            // 'lubricant NAME' takes the database's detail as the set's: the POM pair greased rates with the grease's mu 0.09
+            // and k_w of POM on POM with grease, 1.2e-6 mm^3/(N m); an unknown name is refused with the names there are.
+            string plastic = Path.Combine(Path.GetDirectoryName(Iso6336RatingTests.Example()), "plastic-gear-pair.xml");
+            string output = Run(plastic, "lubricant", "VDI 2736 Grease", "rate", "104.72", "10", "1e7", "Cylindrical Mesh Ratings", "0", "Mesh Single Flank Rating");
+            Assert.Equal(0.09, Printed(output, "Coefficient of Friction [&mu;]"));
+            Assert.Equal(1.2, Printed(output, "Wear Coefficient [k<sub>w</sub>]") * 1e15, 9);
+            Assert.Equal(1, Program.Main(new[] { plastic, "lubricant", "Water" }));
+        }
+
+        [Fact]
         public void AnLdpFileImportsThroughTheStartIntoThePinionsMicroGeometry()
         {
             string design = Iso6336RatingTests.Example(), path = Path.GetTempFileName();
