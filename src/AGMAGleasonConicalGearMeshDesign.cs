@@ -66,6 +66,9 @@ namespace CALLEMEX
         {
             // The gear-set constructor does not reset the factors. Only this path and ReadXml do.
             ResetCalculatedRatingFactors();
+            // A new mesh takes the table method, the fallback: from misalignment needs a system
+            // deflection's misalignment, which a set designed on its own has not.
+            loadDistributionFactorMethod = LoadDistributionFactorMethods.FromTable;
         }
 
         protected AGMAGleasonConicalGearMeshDesign(AGMAGleasonConicalGearSetDesign gearSet)
@@ -438,6 +441,9 @@ namespace CALLEMEX
                 }
             }
         }
+
+        // The lengthwise curvature factor as the ratings read it.
+        public Overridable<double> ZBDT => ToothLengthwiseCurvatureFactor;
 
         [System.ComponentModel.Category("Rating")]
         [ReportedProperty("Tooth Lengthwise Curvature Factor", "Y<sub>&beta;</sub>", MeasurementType.Number, new PropertyFlag[] { })]

@@ -23,6 +23,9 @@ namespace CALLEMEX
 
         public RNU RIV => gear;
 
+        // A meshed gear is named after its gear (the base named every one "Component 1").
+        public override string Name => gear.Name;
+
         public LNU QTGT => mesh.QTGT;
 
         public bool NAGT => gear.NAGT;

@@ -60,34 +60,24 @@ namespace CALLEMEX
         public double PTFT => Math.Sqrt(1 / (Math.PI * ((1 - GAGT.SDV.DWHT * GAGT.SDV.DWHT) / GAGT.SDV.ELO
             + (1 - DAGT.SDV.DWHT * DAGT.SDV.DWHT) / DAGT.SDV.ELO)));
 
-        private readonly Overridable<double> lengthwiseCurvatureFactor = new Overridable<double>();
-
         /// <summary>
-        /// Lengthwise curvature factor for bending (AGMA 2003): 1 for straight and zerol teeth, for
+        /// Lengthwise curvature factor for bending (AGMA 2003 K_x): 1 for straight and zerol teeth, for
         /// spiral teeth 0.211 (rc / Am)^q + 0.789 with q = 0.279 / log10(sin βm), from the cutter
-        /// radius and the wheel's mean cone distance and mean spiral angle.
+        /// radius and the wheel's mean cone distance and mean spiral angle. The mesh keeps it in its
+        /// Tooth Lengthwise Curvature Factor (ZBDT).
         /// </summary>
-        public Overridable<double> ZBDT
+        public double CalculatedLengthwiseCurvatureFactor
         {
             get
             {
-                if (!lengthwiseCurvatureFactor.Overridden)
+                double spiralAngle = Math.Abs(DAGT.KDL);
+                if (spiralAngle < 1e-9)
                 {
-                    lengthwiseCurvatureFactor.SetCalculatedValue(LengthwiseCurvatureFactor());
+                    return 1.0;
                 }
-                return lengthwiseCurvatureFactor;
+                double exponent = 0.279 / Math.Log10(Math.Sin(spiralAngle));
+                return 0.211 * Math.Pow(QTGT.VQL / DAGT.XQL, exponent) + 0.789;
             }
-        }
-
-        private double LengthwiseCurvatureFactor()
-        {
-            double spiralAngle = Math.Abs(DAGT.KDL);
-            if (spiralAngle < 1e-9)
-            {
-                return 1.0;
-            }
-            double exponent = 0.279 / Math.Log10(Math.Sin(spiralAngle));
-            return 0.211 * Math.Pow(QTGT.VQL / DAGT.KVKT, exponent) + 0.789;
         }
 
         public override void WHV(XmlElement P, DCU TT)

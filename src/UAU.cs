@@ -169,13 +169,6 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// Reliability factors of the rating, for bending and for contact.
-        /// </summary>
-        public Overridable<double> KDFT { get; set; } = new Overridable<double>();
-
-        public Overridable<double> QDFT { get; set; } = new Overridable<double>();
-
-        /// <summary>
         /// The hypoid dimension sheet, entries 1 to 217 that the hypoid gears, their machine
         /// settings and the manufacturing dictionaries index. The program works it out only for the
         /// Klingelnberg hypoid set (KXU.CJKT); for this set only the Gleason CAGE link, an outside
@@ -214,7 +207,6 @@ namespace CALLEMEX
         public double QPKT { get; set; }
         public bool RPKT { get; set; }
         public override AGMAGleasonConicalGearGeometryMethods GDFT { get => base.GDFT; set => base.GDFT = value; }
-        public SpiralBevelToothTaper MDFT { get; set; }
         public double RFKT { get; set; }
         public double WDET { get; set; }
         public double LBZ { get; set; }

@@ -22,6 +22,11 @@ namespace CALLEMEX
 
         public new YOU DAGT => (YOU)base.DAGT;
 
+        /// <summary>
+        /// A bevel mesh's calculated lengthwise curvature factor for bending is AGMA 2003's K_x.
+        /// </summary>
+        public override double ToothLengthwiseCurvatureFactor_Yb => CalculatedLengthwiseCurvatureFactor;
+
         public new YOU GAGT => (YOU)base.GAGT;
 
         /// <summary>
@@ -232,9 +237,26 @@ namespace CALLEMEX
         public double QPCT { get; set; }
         public double FTCT { get; set; }
         public double XTCT { get; set; }
-        public Overridable<double> TLGT { get; set; }
-        public double EPCT { get; set; }
-        public double MPCT { get; set; }
-        public double ITFT { get; set; }
+
+        /// <summary>
+        /// The contact size factor the meshed gears' durability factors Z take (SOU): the mesh's
+        /// Size Factor (Contact) where it is overridden, else C_s = 0.00492 b + 0.4375 (b the wheel's
+        /// face width in mm, 12.7 to 114.3; 0.5 below, 1 above), AGMA 2003's and Gleason's alike; the
+        /// elastic coefficient C_p the mesh's.
+        /// </summary>
+        public Overridable<double> TLGT => SizeFactorContact;
+
+        public double EPCT
+        {
+            get
+            {
+                double faceWidth = DAGT.JRV * 1000;
+                return faceWidth < 12.7 ? 0.5 : faceWidth > 114.3 ? 1 : 0.00492 * faceWidth + 0.4375;
+            }
+        }
+
+        public double MPCT => EPCT;
+
+        public double ITFT => PTFT;
     }
 }

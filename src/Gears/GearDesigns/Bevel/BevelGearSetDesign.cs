@@ -382,7 +382,7 @@ namespace CALLEMEX.Gears.GearDesigns.Bevel
         /// The lengthwise curvature factor for bending of the set's first mesh (AGMA 2003).
         /// </summary>
         public CurvatureFactorResult CurvatureFactorResult =>
-            new CurvatureFactorResult(WheelPairs.OfType<ConicalGearMeshDesign>().Select(mesh => OverridableBase<double>.GetValue(mesh.ZBDT)).DefaultIfEmpty(double.NaN).First());
+            new CurvatureFactorResult(WheelPairs.OfType<ConicalGearMeshDesign>().Select(mesh => mesh.CalculatedLengthwiseCurvatureFactor).DefaultIfEmpty(double.NaN).First());
 
         /// <summary>
         /// The AGMA crowning factor applies under the AGMA rating; pinion and wheel can be rated

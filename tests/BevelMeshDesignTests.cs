@@ -1,0 +1,48 @@
+using System;
+using CALLEMEX.Gears.GearDesigns.Conical;
+using CALLEMEX.Utility.Property;
+using Xunit;
+
+namespace CALLEMEX.Tests
+{
+    public class BevelMeshDesignTests
+    {
+        [Fact]
+        public void NewBevelMeshRatedToAgmaTakesTheTableLoadDistributionFactor()
+        {
+            var method = BQG.LYY.LZTT;
+            try
+            {
+                BQG.LYY.LZTT = CALLEMEX.Gears.Materials.RatingMethods.AGMA;
+                var design = StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+                var mesh = (XOU)((AGMAGleasonConicalGearSetDesign)design).Meshes[0];
+                // From misalignment, offered under AGMA, has no misalignment to read in a set designed on its own (K_m NaN).
+                Assert.Equal(LoadDistributionFactorMethods.FromTable, mesh.LoadDistributionFactorMethodIndependent);
+                var rating = (SOG)(object)design.CreateAnalysisResult(104.72, 100, 1e7).JTGT[0];
+                // AGMA 2003: K_m = K_mb + 5.6e-6 b^2 (b 20 mm), K_mb 1.25 with neither member straddle mounted, doubled uncrowned.
+                Assert.Equal(2 * (1.25 + 5.6 * 0.02 * 0.02), rating.TZDT(), 12);
+            }
+            finally
+            {
+                BQG.LYY.LZTT = method;
+            }
+        }
+
+        [Fact]
+        public void SpiralBevelMeshedGearsGiveTheirDurabilityAndLengthwiseCurvatureFactors()
+        {
+            var set = (AGMAGleasonConicalGearSetDesign)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            var mesh = (XOU)set.Meshes[0];
+            var pinion = (SOU)mesh.MeshedGearFor(mesh.Pinion);
+            Assert.Equal("Pinion", pinion.Name);
+            // Z = C_p / d sqrt(2 C_s / (F I)) in psi and inches: d 14 x 6.35 mm, F 20 mm, C_s = 0.00492 x 20 + 0.4375.
+            double cp = Math.Sqrt(mesh.PTFT * mesh.PTFT / 6894.757293168), inch = 0.0254;
+            Assert.Equal(cp / (0.0889 / inch) * Math.Sqrt(2 * (0.00492 * 20 + 0.4375) / (0.02 / inch * mesh.OYGT)), pinion.TYCT, 6);
+            // AGMA 2003 K_x = 0.211 (r_c / A_m)^q + 0.789, q = 0.279 / log10(sin 30 deg), r_c 76.2 mm, A_m 133.579 mm;
+            // the mesh keeps it in its first-commit store, which the ratings read.
+            double q = 0.279 / Math.Log10(0.5);
+            Assert.Equal(0.211 * Math.Pow(0.0762 / 0.133578822, q) + 0.789, OverridableBase<double>.TGUG(mesh.ZBDT), 6);
+            Assert.Same(mesh.ToothLengthwiseCurvatureFactor, mesh.ZBDT);
+        }
+    }
+}
