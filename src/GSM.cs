@@ -222,13 +222,28 @@ namespace CALLEMEX
         }
 
         // Crossings with the other curve, refined by Newton steps from the crossing polyline segments.
+        // Each basic piece of either curve is sampled and refined on its own, so a short piece and a
+        // crossing at a join of pieces are kept; a crossing at a join is given once. They come in the order of this curve's parameter.
         public List<GRN> SQ(GSM other)
         {
             var result = new List<GRN>();
-            var s = TRange.GriddedValues(Samples).ToList();
-            var t = other.TRange.GriddedValues(Samples).ToList();
-            var a = s.Select(VQ).ToList();
-            var b = t.Select(other.VQ).ToList();
+            foreach (GSM p in Basic(this))
+                foreach (GSM q in Basic(other))
+                    foreach (GRN g in Crossings(p, q))
+                        if (result.All(r => Math.Abs(r.UT - g.UT) > 1e-9))
+                            result.Add(g);
+            return result.OrderBy(g => g.UT).ToList();
+        }
+
+        // The basic pieces, each on the curve's own parameter, or the curve itself.
+        private static IEnumerable<GSM> Basic(GSM curve) => curve.UU.Any() ? curve.UU.Cast<GSM>() : new[] { curve };
+
+        private static IEnumerable<GRN> Crossings(GSM p, GSM q)
+        {
+            var s = p.TRange.GriddedValues(Samples).ToList();
+            var t = q.TRange.GriddedValues(Samples).ToList();
+            var a = s.Select(p.VQ).ToList();
+            var b = t.Select(q.VQ).ToList();
             for (int i = 1; i < a.Count; i++)
                 for (int j = 1; j < b.Count; j++)
                 {
@@ -236,19 +251,16 @@ namespace CALLEMEX
                     double si = s[i - 1] + u * (s[i] - s[i - 1]), tj = t[j - 1] + v * (t[j] - t[j - 1]);
                     for (int n = 0; n < 20; n++)
                     {
-                        UZP f = UZP.HVIT(VQ(si), other.VQ(tj));
-                        UZP da = Derivative(si, 1), db = other.Derivative(tj, 1);
+                        UZP f = UZP.HVIT(p.VQ(si), q.VQ(tj));
+                        UZP da = p.Derivative(si, 1), db = q.Derivative(tj, 1);
                         double det = -da.QOA * db.ROA + db.QOA * da.ROA;
                         if (det == 0.0 || f.XEY < 1e-14) break;
                         si -= (-db.ROA * f.QOA + db.QOA * f.ROA) / det;
                         tj -= (-da.ROA * f.QOA + da.QOA * f.ROA) / det;
                     }
-                    if (!TRange.ContainsApproximately(si, 1e-12) || !other.TRange.ContainsApproximately(tj, 1e-12)) continue;
-                    UZP p = VQ(si);
-                    if (result.All(g => Math.Abs(g.UT - si) > 1e-9))
-                        result.Add(new GRN(si, tj, p));
+                    if (!p.TRange.ContainsApproximately(si, 1e-12) || !q.TRange.ContainsApproximately(tj, 1e-12)) continue;
+                    yield return new GRN(si, tj, p.VQ(si));
                 }
-            return result;
         }
 
         // True when the curves cross: a crossing where their tangents differ, so that a stretch

@@ -209,7 +209,7 @@ namespace CALLEMEX
             // Only the size of TT counts; its sign is dropped.
             double X = Math.Abs(TT);
             double leftMost = (CGM.PG(P)) ? Math.Abs(CGM.DT((EYM)P) / 2) : rightCuttingEdge.TRange.Max;
-            JNP leftCutEdgeHand = (CGM.PG(P)) ? new JNP(rightRadius, rightCuttingEdge.VQ(X).PXET) : new JNP(rightCuttingEdge.VQ(X).PXET, leftRadius);
+            JNP leftCutEdgeHand = (CGM.PG(P)) ? new JNP(rightRadius, rightCuttingEdge.VQ(X).PXET, false) : new JNP(rightCuttingEdge.VQ(X).PXET, leftRadius, false);
             ETE left = new IZM(UZP.KOA, X, leftCutEdgeHand);
 
             var right = (ETE)rightCuttingEdge.VJ(new DoubleRange(X, leftMost));

@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using Xunit;
+using CALLEMEX.Gears.Manufacturing.Cylindrical;
+
+namespace CALLEMEX.Tests
+{
+    public class FormWheelTests
+    {
+        [Fact]
+        public void SpurPinionFormWheelCopiesItsTipRoundingIntoTheFilletAndGivesTheIsoRootChordByHand()
+        {
+            // A new pair made spur, 20/40, m 3 mm, a 90 mm (unshifted).
+            string path = Path.GetTempFileName();
+            try
+            {
+                Program.Main(new[] { "new", "CylindricalGearPairDesign", path });
+                File.WriteAllText(path, File.ReadAllText(path).Replace("NormalModule=\"0.0022709308609519764\"", "NormalModule=\"0.003\"")
+                    .Replace("HelixAngle=\"0.43633231299858238\"", "HelixAngle=\"0\"").Replace("NumberOfTeeth=\"31\"", "NumberOfTeeth=\"20\"")
+                    .Replace("NumberOfTeeth=\"41\"", "NumberOfTeeth=\"40\""));
+                var design = (PWU)DCU.CreateObject(path);
+                JKD pinion = design.SQFT.NTGT[0];
+                Assert.True(pinion.JQET(true));
+                pinion.LYHT = CylindricalMftFinishingMethods.FormWheelGrinding;
+                Assert.True(pinion.JQET(false));
+                // The wheel's pitch point meets its profile once: its root arc runs from the flank to the gap's
+                // middle (it ran back into the tooth, 'Sequence contains more than one element').
+                Assert.False(pinion.ZJET.Status.EHGT);
+                var ground = (GSD)pinion.ZJET.UKQT;
+                Proflare wheel = ground.HUQT.TWJT;
+                GZD section = pinion.ZJET.QKQT;
+
+                // The flank below the base circle runs radially at psi_b = s_n / d + inv(20 deg) from the tooth's
+                // middle, the wheel's edge (rho = 0.3 m_n) rounds it into the root arc of radius r_X. A form wheel
+                // copies that rounding: rho_F = 0.9 mm. The edge's centre lies at r_X + rho, psi_b + asin(rho / (r_X + rho))
+                // from the tooth's middle, so the ISO section (fillet tangent at 30 deg) is
+                // s_Fn = 2 ((r_X + rho) sin(psi_b + asin(rho / (r_X + rho))) - rho cos 30 deg).
+                double alpha = 20 * Math.PI / 180, rho = 0.0009;
+                double psiB = ground.ReferenceCircleToothThickness / 0.06 + Math.Tan(alpha) - alpha;
+                Assert.Equal(Math.PI / 2 - psiB, wheel.FilletProfile.ER.PXET, 6);
+                double centre = wheel.FilletProfile.JR.XEY + rho;
+                double chord = 2 * (centre * Math.Sin(psiB + Math.Asin(rho / centre)) - rho * Math.Cos(Math.PI / 6));
+                Assert.Equal(rho, section.ZTQT, 9);
+                Assert.Equal(chord * 1000, section.BTQT * 1000, 3);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+    }
+}
