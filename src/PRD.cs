@@ -273,6 +273,13 @@ namespace CALLEMEX
             double err2, err3;
 
             // With no ZJET result, the stub penalty stays 0 and the tip check reads WJET instead.
+            // A finishing simulation with errors (no suitable finish cutter) has no shape to read.
+            if (wj != null && wj.DKQT.XMQT.EHGT)
+            {
+                message = wj.DKQT.XMQT.ToString();
+                isValid = false;
+                return double.NaN;
+            }
             if (wj != null)
             {
                 const double StubLimit = 5e-6;
@@ -389,8 +396,8 @@ namespace CALLEMEX
 
                     if (WMET == CALLEMEX.Gears.Manufacturing.Cylindrical.FilletOptimisationMethods.WorstISO)
                     {
-                        // Sets TAPT on cell (3, 3) to 3, the Improvement cell of the Y_S row.
-                        summaryTable.FCV(3, 3).TAPT = 3;
+                        // Sets TAPT on cell (2, 3) to 3, the Improvement cell of the Y_S row (after the title and the headings).
+                        summaryTable.FCV(2, 3).TAPT = 3;
                         double cfn, cfe, cfp, ffn, ffe, ffp;
                         cfn = OriginalAnalysis.OTQT;
                         cfe = OriginalAnalysis.PTQT;
@@ -521,12 +528,12 @@ edge, the resulting new Worst ISO Critical Section is redetermined."
         /// </summary>
         void AddCriticalSectionTable(RKD face, PRE table, int index)
         {
-            const int numRowsPerTable = 8;
+            const int numRowsPerTable = 7;
             double igm;
             igm = CalculateCriticalSectionParameter(face);
-            // Each face's block takes 8 rows, and the Y_S Improvement cell is offset by 5. For
-            // example, index 1 gives row 13.
-            int ff = index * numRowsPerTable + 5;
+            // Each face's block takes 7 rows after the table's title, and the Y_S Improvement cell
+            // is offset by 3. For example, index 1 gives row 10.
+            int ff = index * numRowsPerTable + 3;
             double ffa, ffr, ffm;
             double cca, ccr, ccm, ccz;
             ffa = OriginalAnalysis.RGQT(igm);

@@ -1,0 +1,47 @@
+using System;
+using Xunit;
+using CALLEMEX.Gears.Manufacturing.Cylindrical;
+
+namespace CALLEMEX.Tests
+{
+    public class FilletOptimisationTests
+    {
+        [Fact]
+        public void ExamplePinionsIsoObjectiveIsTheRootFactorsByHandAndItsReportIsWritten()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            // The example pinion is hobbed and finished by hobbing: both hobs are designed first.
+            Assert.True(pinion.JQET(true));
+            Assert.True(pinion.JQET(false));
+            using (var optimisation = new PRD(pinion) { WMET = FilletOptimisationMethods.ISO })
+            {
+                // At the start the objective is Y_F Y_S at the ISO section of the hobbed pinion (ISO 6336-3, load at
+                // alpha_Fen): Y_F = 6 (h_Fe / m_n) cos(alpha_Fen) / ((s_Fn / m_n)^2 cos(alpha_n)),
+                // Y_S = (1.2 + 0.13 L) q_s^(1 / (1.21 + 2.3 / L)), L = s_Fn / h_Fe, q_s = s_Fn / (2 rho_F), and 1e6 per
+                // metre that the finish hob's tip clears the fillet by less than 5 um, the least SAP clears the form
+                // radius by less than 125 um or the root diameter passes the design's (59.95 here).
+                GZD section = pinion.WJET.JKQT;
+                double load = optimisation.IMUT, m = 0.0022709308609519764, s = section.BTQT, h = section.MGQT(load), rho = section.ZTQT;
+                double yF = 6 * h / m * Math.Cos(load) / (s / m * s / m * Math.Cos(20 * Math.PI / 180));
+                double l = s / h, yS = (1.2 + 0.13 * l) * Math.Pow(s / (2 * rho), 1 / (1.21 + 2.3 / l));
+                var objective = (double)optimisation.YMET(out bool valid, out string message);
+                Assert.True(valid, message);
+                double penalty = 1e6 * (Math.Max(0, 5e-6 - pinion.ZJET.DKQT.AJQT) + Math.Max(0, 125e-6 - pinion.ZJET.ZRQT)
+                    + Math.Max(0, pinion.WJET.MKQT.OUQT - pinion.BNL.TWO));
+                Assert.Equal(yF * yS + penalty, objective, 9);
+                Assert.Equal(3.2202, yF * yS, 4);
+                Assert.Equal(59.95, penalty, 2);
+
+                // The optimisation runs and its report tables take their rows in place (the row index of the
+                // improvement cell was past the table's rows): the section's Y_S, Y_F, s_Fn, h_Fe and rho_F.
+                Assert.True(optimisation.OMET(MastaAPIUtility.TaskProgress.NullTaskProgress));
+                Assert.False(double.IsNaN(optimisation.ZMET));
+                string report = optimisation.CGHT.JCPT;
+                Assert.Contains("ISO 6336 Critical Section", report);
+                Assert.Contains("rowspan=\"2\"", report);
+                Assert.DoesNotContain("NaN", report);
+            }
+        }
+    }
+}
