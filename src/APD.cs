@@ -279,6 +279,14 @@ namespace CALLEMEX
             }
         }
 
+        // The simulation's achieved grades (UXD) hold this summary from its construction, so it
+        // follows each calculation.
+        protected override void onPropertyChanged()
+        {
+            HHJT();
+            base.onPropertyChanged();
+        }
+
         private void HHJT()
         {
             summaryData.AWET = AWET;

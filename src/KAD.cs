@@ -228,7 +228,7 @@ namespace CALLEMEX
 
                         // Iterations are capped at 10 to bound cost. This runs once per step,
                         // section and k.
-                        YRN rootSolver = new YRN( new CRN( objective.Invoke ), searchRange, tolerance, stepTolerance, Array.Empty<object>() ) { UE = maxIterations };
+                        YRN rootSolver = new YRN( new CRN( objective.Invoke ), searchRange, tolerance, stepTolerance, Array.Empty<object>() ) { UE = maxIterations, CM = false };
                         double solution = ( (FRN) rootSolver ).FU();
 
                         // The point is re-solved at the found root because the captured parameter
@@ -395,7 +395,7 @@ namespace CALLEMEX
 
                         // Iterations are capped at 8 here, against 10 in PZET, and the tolerance
                         // is looser at 1e-07.
-                        YRN rootSolver = new YRN( new CRN( objective.Invoke ), searchRange, tolerance, stepTolerance, Array.Empty<object>() ) { UE = maxIterations };
+                        YRN rootSolver = new YRN( new CRN( objective.Invoke ), searchRange, tolerance, stepTolerance, Array.Empty<object>() ) { UE = maxIterations, CM = false };
 
                         double solution = ( (FRN) rootSolver ).FU();
 

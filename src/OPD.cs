@@ -90,6 +90,14 @@ namespace CALLEMEX
 			}
 		}
 
+        // The simulation's achieved grades (UXD) hold this summary from its construction, so it
+        // follows each calculation.
+        protected override void onPropertyChanged()
+        {
+            _ = VYET;
+            base.onPropertyChanged();
+        }
+
         public SFD VYET
 	    {
 	        get

@@ -157,6 +157,14 @@ namespace CALLEMEX
 
         public List<UZP> VWET => OSD;
         public List<UZP> LWET => NSD;
+        // The simulation's achieved grades (UXD) hold this summary from its construction, so it
+        // follows each calculation.
+        protected override void onPropertyChanged()
+        {
+            _ = VYET;
+            base.onPropertyChanged();
+        }
+
         public SFD VYET
         {
             get

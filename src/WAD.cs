@@ -96,6 +96,14 @@ namespace CALLEMEX
         }
 
         // The summary of both flanks, refreshed on each read.
+        // The simulation's achieved grades (UXD) hold this summary from its construction, so it
+        // follows each calculation.
+        protected override void onPropertyChanged()
+        {
+            _ = NYET;
+            base.onPropertyChanged();
+        }
+
         public ZFD NYET
         {
             get

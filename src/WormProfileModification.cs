@@ -272,6 +272,14 @@ namespace CALLEMEX
                 return new DFD(YWET, GXM, true, evaluatedRange, radialRange); }
         }
 
+        // The simulation's achieved grades (UXD) hold this summary from its construction, so it
+        // follows each calculation.
+        protected override void onPropertyChanged()
+        {
+            _ = OYET;
+            base.onPropertyChanged();
+        }
+
         public HXD OYET
         {
             get

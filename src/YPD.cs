@@ -207,6 +207,14 @@ namespace CALLEMEX
         /// Refreshes one shared wrapper on each read, so every caller sees the same object holding
         /// the latest lists.
         /// </summary>
+        // The simulation's achieved grades (UXD) hold this summary from its construction, so it
+        // follows each calculation.
+        protected override void onPropertyChanged()
+        {
+            _ = OYET;
+            base.onPropertyChanged();
+        }
+
         public HXD OYET
         {
             get

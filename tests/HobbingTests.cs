@@ -77,6 +77,56 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void GearMountingRunoutMovesTheHobbedFlankByItsEccentricity()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            pinion.JQET(true);
+            var simulation = pinion.ZRET;
+            APD lead = simulation.GHJT;
+            lead.HSET = 0;
+            var mounting = simulation.PYET.AYET;
+            mounting.VTJT = 0.02;
+            double Flank(bool runout, double angle)
+            {
+                mounting.LTJT = runout;
+                mounting.ITJT = mounting.PTJT = 20e-6;
+                mounting.NTJT = mounting.OTJT = angle;
+                simulation.PYET.DLET = 0.008;
+                lead.BAV(MastaAPIUtility.TaskProgress.NullTaskProgress);
+                return lead.USET(0, true, MastaAPIUtility.TaskProgress.NullTaskProgress, false).Single().ROA;
+            }
+            double nominal = Flank(false, 0), along = Flank(true, 0) - nominal, across = Flank(true, Math.PI / 2) - nominal;
+
+            // The same runout at both check planes sets the gear e = 20 um off the table's axis: a tooth is cut
+            // shifted by e, so its flank moves by e's part along the flank's normal, and two shifts at right angles
+            // move it by e in all: e^2 = along^2 + across^2. Over a turn the teeth's flanks then lie within +-e
+            // (F_p = 2 e / cos(alpha_t) on the reference circle).
+            Assert.Equal(20e-6, Math.Sqrt(along * along + across * across), 7);
+        }
+
+        [Fact]
+        public void WormGrindingProcessSimulationGrindsTheExamplePinionsLeadTrueAndGradesIt()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            pinion.JQET(true);
+            pinion.LYHT = CALLEMEX.Gears.Manufacturing.Cylindrical.CylindricalMftFinishingMethods.WormGrinding;
+            pinion.JQET(false);
+            var simulation = pinion.DRET;
+            simulation.PYET.DLET = 0.008;
+            WAD lead = simulation.UZET;
+            lead.HSET = 0;
+            lead.AVET.Action(null);
+
+            // Each contact is the least stock over a turn of the worm (the minimiser stopped at its 10 steps
+            // without a result, so every lead value was NaN): a true worm grinds the flanks on the involute.
+            Assert.All(lead.NYET.IWET.Concat(lead.NYET.AWET), p => Assert.InRange(p.ROA, -1e-6, 1e-6));
+            // The simulation's achieved grade follows the calculation (it read the summary made before it: NaN).
+            Assert.False(double.IsNaN(simulation.YYET));
+        }
+
+        [Fact]
         public void GrindingWormSectionsFollowItsLeadAndStartIndexVariation()
         {
             var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
