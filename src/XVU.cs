@@ -104,10 +104,11 @@ namespace CALLEMEX
         /// Dedendum angle: a bevel gear's is the one its set's tooth taper gives it (the pinion's
         /// VDL, the wheel's ODL); linked or imported geometry, from the outer dedendum and outer
         /// cone distance.
-        /// The set's tooth proportions are kept until the set or a gear changes (AWRT clears the
-        /// gears' caches), as the tooth contact calculation (BMD) reads them in its root searches.
+        /// The set's tooth proportions are kept in its cache until the set or a gear changes (AWRT
+        /// clears it), as the tooth contact calculation (BMD) reads them in its root searches, with
+        /// the gear's own cache off.
         /// </summary>
-        public override double YEL => Cache.LT("YEL", () => QTGT is AGMAGleasonConicalGearSetDesign bevel && !QTGT.GTL && !QTGT.DTL ? (NAGT ? bevel.PinionDedendumAngle : bevel.WheelDedendumAngle) : Math.Atan(HUL / OuterConeDistance));
+        public override double YEL => QTGT.Cache.LT("YEL" + HYTT, () => QTGT is AGMAGleasonConicalGearSetDesign bevel && !QTGT.GTL && !QTGT.DTL ? (NAGT ? bevel.PinionDedendumAngle : bevel.WheelDedendumAngle) : Math.Atan(HUL / OuterConeDistance));
 
         /// <summary>
         /// Addendum angle: with uniform clearance it is the dedendum angle of the mating gear.
@@ -124,7 +125,7 @@ namespace CALLEMEX
         /// Outer addendum and dedendum: a bevel gear's are its set's tooth proportions (AGMA 2005 /
         /// Gleason) for the pinion or the wheel; a hypoid gear gives its own.
         /// </summary>
-        protected override double UQL => Cache.LT("UQL", () => NAGT ? QTGT.OuterPinionAddendum : QTGT.OuterWheelAddendum);
+        protected override double UQL => QTGT.Cache.LT("UQL" + HYTT, () => NAGT ? QTGT.OuterPinionAddendum : QTGT.OuterWheelAddendum);
 
         protected override double SEL => GQL + WEL;
 
@@ -139,7 +140,7 @@ namespace CALLEMEX
 
         public override double TJL => SDL + HUL;
 
-        protected override double LEL => Cache.LT("LEL", () => NAGT ? QTGT.OuterPinionDedendum : QTGT.OuterWheelDedendum);
+        protected override double LEL => QTGT.Cache.LT("LEL" + HYTT, () => NAGT ? QTGT.OuterPinionDedendum : QTGT.OuterWheelDedendum);
 
         /// <summary>
         /// Whole depth at the inner end of the face.
