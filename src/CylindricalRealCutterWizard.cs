@@ -350,13 +350,11 @@ namespace CALLEMEX
 
             // With parameter errors the nominal cutter is not consulted. Its status is merged only
             // when it defines the real shape, that is, with no tolerances and no custom blade.
-            // Held back (README): the rough shaper that YYD.ENV designs has a protuberance height
-            // of -13.97 m (YBD.EBJT), which the merge would report on every shaping simulation.
             if (DesignParameterErrors)
             {
                 return;
             }
-            if (!QNV && !KAJT && !(this is YYD))
+            if (!QNV && !KAJT)
             {
                 status.FZRG(FPV.Status);
             }

@@ -57,5 +57,20 @@ namespace CALLEMEX.Tests
             Assert.Equal(leastRadius + wheel.OXV, ground.HDUT, 9);
             Assert.Equal(((KGM)pinion.BNL).XNV, ground.ReferenceCircleToothThickness, 7);
         }
+
+        [Fact]
+        public void ShaperReportsItsNominalShapesErrors()
+        {
+            // The shaper's status takes in its nominal shape's (YBD), as every cutter's does: an edge radius
+            // above the single circle maximum leaves no room for the main blade.
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            pinion.LYHT = CylindricalMftFinishingMethods.Shaping;
+            Assert.True(pinion.JQET(false));
+            var shaper = (YYD)pinion.QJET;
+            Assert.False(shaper.Status.EHGT);
+            shaper.KPV = 2 * ((YBD)shaper.FPV).HBJT;
+            Assert.Contains(shaper.Status.SZRG, e => e.ToString().Contains("Single Circle Maximum Edge Radius"));
+        }
 }
 }
