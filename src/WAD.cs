@@ -95,7 +95,13 @@ namespace CALLEMEX
             return result.OrderByDescending(x => x.QOA).ToList();
         }
 
-        // The summary of both flanks, refreshed on each read.
+        // Each flank's helix deviations and grades, as the hobbing lead calculation (APD) shows them.
+        [ExpandableProperty("Right Flank")]
+        public SCD PWET => new SCD(OSD, GXM, false, rotationRange, faceWidthRange);
+
+        [ExpandableProperty("Left Flank")]
+        public SCD NWET => new SCD(NSD, GXM, true, rotationRange, faceWidthRange);
+
         // The simulation's achieved grades (UXD) hold this summary from its construction, so it
         // follows each calculation.
         protected override void onPropertyChanged()
@@ -104,14 +110,15 @@ namespace CALLEMEX
             base.onPropertyChanged();
         }
 
+        // The summary of both flanks, refreshed on each read.
         public ZFD NYET
         {
             get
             {
                 summaryData.AWET = OSD;
                 summaryData.IWET = NSD;
-                summaryData.PWET = new SCD(OSD, GXM, false, rotationRange, faceWidthRange);
-                summaryData.NWET = new SCD(NSD, GXM, true, rotationRange, faceWidthRange);
+                summaryData.PWET = PWET;
+                summaryData.NWET = NWET;
                 summaryData.OWET = hasBeenCalculated;
                 return summaryData;
             }
