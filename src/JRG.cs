@@ -178,7 +178,7 @@ namespace CALLEMEX
 			XmlElement a;
 			// The lubricant comes from the first source found, in this order: an embedded
 			// LubricationDetail element, a lubricant named by attribute in the database, or the
-			// database default.
+			// database default (also for a name the database does not hold).
 			if (HRV.LT(P, "LubricationDetail", out a))
 			{
 				BAP ca = PXP.Instance.PRDG(a);
@@ -186,7 +186,7 @@ namespace CALLEMEX
 			}
 			else if (P.HasAttribute(LubricationDetailNameKey))
 			{
-				YUB = PXP.Instance.SXV(A, P.GetAttribute(LubricationDetailNameKey));
+				YUB = PXP.Instance.SXV(A, P.GetAttribute(LubricationDetailNameKey)) ?? PXP.Instance.IRDG;
 			}
 			else
 			{

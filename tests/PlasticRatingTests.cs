@@ -116,6 +116,9 @@ namespace CALLEMEX.Tests
                 ((VLG)((YLG)loaded.CreateAnalysisResult(1000 * Math.PI / 30, 10, 1e7)).JTGT[0]).ISORatingForCurrentScuffingFlank;
             Assert.Equal(0.09, rating.FrictionCoefficient);
             Assert.Equal(1.2, rating.WearCoefficient * 1e15, 9);
+            // A detail the database does not hold gives way to the database's default (it left the set with none).
+            System.IO.File.WriteAllText(path, System.IO.File.ReadAllText(path).Replace("\"VDI 2736 Grease\"", "\"My Oil\""));
+            Assert.Same(PXP.Instance.IRDG, DCU.CreateObject(path).CDGT.YUB);
             System.IO.File.Delete(path);
         }
     }
