@@ -28,8 +28,8 @@ namespace CALLEMEX
             }
         }
 
-        // The property of P with the name or label TT, else null.
+        // The property of P with the name or label TT (its first label), else null.
         public static PropertyInfo CT(object P, string TT) =>
-            P?.GetType().GetProperties().FirstOrDefault(property => property.Name == TT || property.GetCustomAttribute<SFL>()?.Name == TT);
+            P?.GetType().GetProperties().FirstOrDefault(property => property.Name == TT || property.GetCustomAttributes(typeof(SFL), true).OfType<SFL>().FirstOrDefault()?.Name == TT);
     }
 }

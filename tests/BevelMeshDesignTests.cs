@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using CALLEMEX.Gears.GearDesigns.Conical;
 using CALLEMEX.Utility.Property;
 using Xunit;
@@ -43,6 +44,29 @@ namespace CALLEMEX.Tests
             double q = 0.279 / Math.Log10(0.5);
             Assert.Equal(0.211 * Math.Pow(0.0762 / 0.133578822, q) + 0.789, OverridableBase<double>.TGUG(mesh.ZBDT), 6);
             Assert.Same(mesh.ToothLengthwiseCurvatureFactor, mesh.ZBDT);
+        }
+
+        [Fact]
+        public void TheStartReachesTheSetsKimosExportBehindItsLicence()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            TextWriter console = Console.Out, error = Console.Error;
+            var output = new StringWriter();
+            try
+            {
+                Console.SetOut(TextWriter.Null);
+                Program.Main(new[] { "new", "SpiralBevelGearSetDesign", path });
+                Console.SetError(output);
+                // A label step found its property by the first label of each (a property with two threw 'Multiple custom attributes').
+                Assert.Equal(1, Program.Main(new[] { path, "Export KIMoS KIP File" }));
+                Assert.Contains("KIMoS is not licensed", output.ToString());
+            }
+            finally
+            {
+                Console.SetOut(console);
+                Console.SetError(error);
+                File.Delete(path);
+            }
         }
     }
 }
