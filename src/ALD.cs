@@ -54,9 +54,10 @@ namespace CALLEMEX
             new ALD(crossedAxisModel.QIXT, crossedAxisModel.ZAXT, shaverSurface, crossedAxisModel.HDUT, crossedAxisModel.DWET);
 
         /// <summary>
-        /// The roll angle range of the gear profile, from the start to the end of the active profile.
+        /// The profile range of the gear, from the start to the end of the active profile, as the
+        /// radii by which the tooth surface (XDM.HXL, UGM) takes its profile positions.
         /// </summary>
-        public static DoubleRange AHB(KGM gear) => new DoubleRange(CGM.ZG((EYM)gear, gear.QWO / 2), CGM.ZG((EYM)gear, gear.LOV / 2));
+        public static DoubleRange AHB(KGM gear) => new DoubleRange(gear.QWO / 2, gear.LOV / 2);
 
         /// <summary>
         /// The range along the shaver axis that the contact with both gear flanks covers.
@@ -208,7 +209,7 @@ namespace CALLEMEX
             foreach (HWD poi in PointsToMeasure)
             {
                 bool left = poi.ZRGT == Gears.Manufacturing.Cylindrical.Flank.Left;
-                double[] contact = Contact(poi.JRV, CGM.ZG((EYM)gear, poi.OXV), left, out double angle);
+                double[] contact = Contact(poi.JRV, poi.OXV, left, out double angle);
                 if (contact == null)
                     continue;
                 QZP q = Turn(ShaverBodyPoint(contact, angle), (left ? turnLeft : turnRight) + toCentre);

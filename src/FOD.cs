@@ -282,7 +282,7 @@ namespace CALLEMEX
         private double InterpolateContactLength(List<UZP> contactLengths, double rotationAngle)
         {
             double length=0;
-            var angleRange=new MathUtility.DoubleRange(contactLengths[0].QOA,contactLengths.Last().QOA);
+            var angleRange=new MathUtility.DoubleRange(new[]{contactLengths[0].QOA,contactLengths.Last().QOA});
             // Angles outside the traced range, with a tolerance of 1e-8, contribute zero length.
             // GetTotalContactLength relies on this when it adds lengths for neighbouring teeth.
             if(!angleRange.ContainsApproximately(rotationAngle,1e-08))
@@ -387,8 +387,8 @@ namespace CALLEMEX
             {
                 var z=startZ+i*zStep;
                 // A z just past the face edge, within one step, is snapped onto endZ. Anything
-                // further out ends the line.
-                if(!faceWidthRange.ContainsStrictly(z))
+                // further out ends the line; a line that starts on a face edge starts there.
+                if(!faceWidthRange.ContainsApproximately(z,tolerance))
                 {
                     if(!(Math.Abs(z-endZ)<Math.Abs(zStep)))
                     {
@@ -398,8 +398,8 @@ namespace CALLEMEX
                 }
                 var rollAngle=SolveRollAngle(z,rotationAngle,rightFlank);
                 // The line ends at the first z where no roll angle solves the mesh inside the roll
-                // range.
-                if(!rollAngleRange.ContainsStrictly(rollAngle)||double.IsNaN(rollAngle))
+                // range; a line that starts at an end of the profile starts there.
+                if(!rollAngleRange.ContainsApproximately(rollAngle,tolerance)||double.IsNaN(rollAngle))
                 {
                     break;
                 }

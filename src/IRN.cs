@@ -101,6 +101,7 @@ namespace CALLEMEX
                 }
             }
             double previous = min, fPrevious = Evaluate(min);
+            if (Math.Abs(fPrevious) <= tolerance) return min;
             for (int i = 1; i <= ScanIntervals; i++)
             {
                 double x = min + (max - min) * i / ScanIntervals;

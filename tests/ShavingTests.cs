@@ -89,5 +89,30 @@ namespace CALLEMEX.Tests
             model.PlungeShaverInputs.EEJT = new Utility.Property.Overridable<double>(22 * Math.PI / 180);
             Assert.Equal(design.UBO * Math.Cos(20 * Math.PI / 180) / Math.Cos(22 * Math.PI / 180), model.PlungeShaverInputs.MEJT.Value, 12);
         }
+
+        [Fact]
+        public void PlungeShaverMeetsTheGearTipFormAndItsDynamicsTraceWholeContactLines()
+        {
+            JKD pinion = PlungeShavedPinion();
+            var shaver = (CYD)pinion.QJET;
+
+            // The shaver's form circle meets the gear's tip form circle (82.218 mm) on the
+            // crossed-axis path of contact, the common normal through the pitch point: roll
+            // sqrt(rFa^2 - rb1^2) - rb1 tan(awt1) = s cos(bb1) on the gear, rb2 tan(awt2) - s cos(bb2)
+            // on the shaver, so dFf0 = 191.0103 mm; its face width spans the contacts of the
+            // gear's 20 mm face, 21.90 mm.
+            Assert.Equal(0.1910103, shaver.IOJT.Value, 6);
+            Assert.InRange(shaver.JRV, 0.02, 0.025);
+
+            // Plunge shaving dynamics of the new shaver: a contact line that crosses the whole
+            // face runs along the base helix, b / cos(bb1) = 20 mm / cos 23.399 deg = 21.792 mm;
+            // the relative forces on the centre plane are finite.
+            var dynamics = (DVD<FOD>)pinion.AdditionalData.PlungeAnalysis;
+            dynamics.CMJT();
+            FOD redressing = dynamics.RedressingMinSSPMinESP.Redressings[0];
+            redressing.WGJT();
+            Assert.InRange(redressing.VGJT().Max(p => p.ROA), 0.021782, 0.021802);
+            Assert.All(dynamics.MinStartMinEndOfShavingProfileChart.SeriesDataFor("Relative Force On Center Plane"), p => Assert.False(double.IsNaN(p.ROA) || double.IsInfinity(p.ROA)));
+        }
     }
 }
