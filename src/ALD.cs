@@ -42,7 +42,7 @@ namespace CALLEMEX
             ratio = gear.RBO / mate.RBO;
             // The sign of the shaft angle goes with the hands of gear and shaver: when the middle
             // of the flank finds no mesh position, the axes cross the other way.
-            if (Contact(0, AHB(gear).Middle, true, out _) == null)
+            if (Contact(0, ProfileRadii(gear).Middle, true, out _) == null)
                 sinShaftAngle = -sinShaftAngle;
         }
 
@@ -54,10 +54,15 @@ namespace CALLEMEX
             new ALD(crossedAxisModel.QIXT, crossedAxisModel.ZAXT, shaverSurface, crossedAxisModel.HDUT, crossedAxisModel.DWET);
 
         /// <summary>
-        /// The profile range of the gear, from the start to the end of the active profile, as the
-        /// radii by which the tooth surface (XDM.HXL, UGM) takes its profile positions.
+        /// The profile range of the gear, from the start to the end of the active profile, in roll
+        /// distance, as the profile modification segments (KRD, the pre-grinding flank optimisation
+        /// NRD) take it.
         /// </summary>
-        public static DoubleRange AHB(KGM gear) => new DoubleRange(gear.QWO / 2, gear.LOV / 2);
+        public static DoubleRange AHB(KGM gear) => new DoubleRange(CGM.ED((EYM)gear, gear.QWO), CGM.ED((EYM)gear, gear.LOV));
+
+        // The same range as the radii by which the tooth surface (XDM.HXL, UGM) takes its profile
+        // positions.
+        private static DoubleRange ProfileRadii(KGM gear) => new DoubleRange(gear.QWO / 2, gear.LOV / 2);
 
         /// <summary>
         /// The range along the shaver axis that the contact with both gear flanks covers.
@@ -65,7 +70,7 @@ namespace CALLEMEX
         public DoubleRange AQJT(TaskProgress progress)
         {
             var axial = new List<double>();
-            DoubleRange rollRange = AHB(gear);
+            DoubleRange rollRange = ProfileRadii(gear);
             foreach (bool leftFlank in new[] { true, false })
             {
                 foreach (double z in FaceWidths)
@@ -86,13 +91,13 @@ namespace CALLEMEX
         /// Along the shaver face width, the shaver radius that meets the gear's start of active
         /// profile: the shaver tip must reach at least this far.
         /// </summary>
-        public List<UZP> WJJT(bool leftFlank, TaskProgress progress) => ContactsAtRoll(AHB(gear).Min, leftFlank, progress);
+        public List<UZP> WJJT(bool leftFlank, TaskProgress progress) => ContactsAtRoll(ProfileRadii(gear).Min, leftFlank, progress);
 
         /// <summary>
         /// Along the shaver face width, the shaver radius that meets the gear's end of active
         /// profile: the shaver form radius must not lie above it.
         /// </summary>
-        public List<UZP> YJJT(bool leftFlank, TaskProgress progress) => ContactsAtRoll(AHB(gear).Max, leftFlank, progress);
+        public List<UZP> YJJT(bool leftFlank, TaskProgress progress) => ContactsAtRoll(ProfileRadii(gear).Max, leftFlank, progress);
 
         private IEnumerable<double> FaceWidths => new DoubleRange(-gear.JRV / 2, gear.JRV / 2).GriddedValues(FaceWidthSteps - 1);
 
@@ -175,7 +180,7 @@ namespace CALLEMEX
         public XDM getSolvedPlungeShaver(TaskProgress progress)
         {
             DoubleRange axialRange = AQJT(progress);
-            DoubleRange rollRange = AHB(gear);
+            DoubleRange rollRange = ProfileRadii(gear);
             var flanks = new Dictionary<bool, List<double[]>>();
             foreach (bool leftFlank in new[] { true, false })
             {

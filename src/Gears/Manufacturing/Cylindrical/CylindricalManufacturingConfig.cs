@@ -26,6 +26,8 @@ namespace CALLEMEX
         #region Variables
 
         private IYD phURoughCutter;
+        private NRD phULeftFlankOptimisation;
+        private NRD phURightFlankOptimisation;
         private IYD phUFinishCutter;
         private HCD phURoughShapingProcessSimulation;
         private HCD phUFinishShapingProcessSimulation;
@@ -90,6 +92,7 @@ namespace CALLEMEX
             FRET = new SBD();
 
             initProcessSimulations();
+            initOptimisationRequirements();
         }
 
         public JKD(XmlElement element, DZU design, KKD setConfig)
@@ -149,6 +152,17 @@ namespace CALLEMEX
         #endregion
 
         #region Private Methods
+
+        private void initOptimisationRequirements()
+        {
+            LeftFlankOptimisation = new NRD(CylindricalFlanks.Left, this);
+            RightFlankOptimisation = new NRD(CylindricalFlanks.Right, this);
+
+            // The default profiles: five points over the flank (the custom thickness
+            // specification, which would keep them empty, is not built).
+            LeftFlankOptimisation.CT();
+            RightFlankOptimisation.CT();
+        }
 
         private void initProcessSimulations()
         {
@@ -226,6 +240,14 @@ namespace CALLEMEX
                 phUFormWheelGrindingProcessSimulation = new LKD(this, element["FormWheelGrindingProcessSimulation"]);
             }
 
+            if (element["LeftFlankPreGrindingOptimisation"] == null)
+                initOptimisationRequirements();
+            else
+            {
+                LeftFlankOptimisation = new NRD(CylindricalFlanks.Left, this, element["LeftFlankPreGrindingOptimisation"]);
+                RightFlankOptimisation = new NRD(CylindricalFlanks.Right, this, element["RightFlankPreGrindingOptimisation"]);
+            }
+
             // Files without process control settings get empty settings rather than copies of the
             // global ones used for a new config.
             if (element["RoughProcessControlsSettings"] == null)
@@ -265,6 +287,8 @@ namespace CALLEMEX
             phURoughShapingProcessSimulation.ZHV(element, "RoughShapingProcessSimulation");
             phUFinishShapingProcessSimulation.ZHV(element, "FinishShapingProcessSimulation");
             phUFormWheelGrindingProcessSimulation.ZHV(element, "FormWheelGrindingProcessSimulation");
+            LeftFlankOptimisation.QT(element, "LeftFlankPreGrindingOptimisation");
+            RightFlankOptimisation.QT(element, "RightFlankPreGrindingOptimisation");
         }
 
         #endregion
@@ -990,6 +1014,18 @@ namespace CALLEMEX
             return optimisation;
         }
 
+        public NRD LeftFlankOptimisation
+        {
+            get { return phULeftFlankOptimisation; }
+            set { phULeftFlankOptimisation = value; }
+        }
+
+        public NRD RightFlankOptimisation
+        {
+            get { return phURightFlankOptimisation; }
+            set { phURightFlankOptimisation = value; }
+        }
+
         #endregion
 
         #region Cutter Design
@@ -1223,6 +1259,10 @@ namespace CALLEMEX
 
             foreach (TCD simulation in ProcessSimulations)
                 simulation.CTV();
+
+            // The flank optimisations are clipped again to the flank's roll distances.
+            LeftFlankOptimisation.TG();
+            RightFlankOptimisation.TG();
         }
 
         [Browsable(false)]
