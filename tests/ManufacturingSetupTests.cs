@@ -33,5 +33,23 @@ namespace CALLEMEX.Tests
             var copy = (KKD)design.SQFT.OTV();
             Assert.Equal(left.PT.MEET.Select(segment => segment.DMET), copy.NTGT[0].LeftFlankOptimisation.PT.MEET.Select(segment => segment.DMET));
         }
+
+        [Fact]
+        public void MeshConfigurationsVirtualGearsKeepTheGearsNormalThickness()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            foreach (JKD gear in design.SQFT.NTGT)
+                gear.JQET(true);
+            RKD mesh = design.SQFT.JTGT[0];
+
+            // The pinion's virtual spur gear (ISO 6336-3) at its minimum thickness: the normal
+            // thickness on its reference circle dn = d / cos^2(bb) = 92.221 mm is the gear's own,
+            // x = (sn / mn - pi / 2) / (2 tan an), and its tip form dn + dFa - d = 96.763 mm.
+            GZD pinion = mesh.MKET[0].LDQT;
+            RSD real = mesh.ITGT.BJET.DKQT;
+            Assert.Equal(real.IUQT, pinion.IUQT, 9);
+            Assert.Equal((pinion.IUQT / design.UBO - Math.PI / 2) / (2 * Math.Tan(20 * Math.PI / 180)), pinion.ProfileShiftCoefficient, 9);
+            Assert.Equal(pinion.ReferenceDiameter + real.LOV - real.ReferenceDiameter, pinion.LOV, 6);
+        }
     }
 }
