@@ -266,13 +266,9 @@ namespace CALLEMEX
                 }
                 else
                 {
-                    KGE cutterTransform = new KGE(EZP.ZVOT, CutterRotationFunction);
-                    if (HU.QBO == InternalExternalType.Internal)
-                    {
-                        // Internal gears compose the cutter rotation with a further fixed rotation
-                        // of XBP.FT about the same axis.
-                        cutterTransform = KGE.XT(cutterTransform, new WTE(new OOP(EZP.ZVOT, XBP.FT)));
-                    }
+                    // The cutter rotation is composed with a further fixed rotation of XBP.FT about
+                    // the same axis (the gear is set back by the matching half pitch in GearRotation).
+                    KGE cutterTransform = KGE.XT(new KGE(EZP.ZVOT, CutterRotationFunction), new WTE(new OOP(EZP.ZVOT, XBP.FT)));
                     retr.CT = cutterTransform;
                     retr.RT = new HGE(GearRotation);
                     // The abs keeps the frame offset positive even if TG is negative.
@@ -305,16 +301,24 @@ namespace CALLEMEX
             {
                 return 0;
             }
-            double res = 0;
-            if (TT == 0)
+            double angle = AngleFromCutterCenter(P, TT, GT);
+            double rotation = RotationFunction(GT).LT(P, TT);
+            if (HU.QBO == InternalExternalType.Internal)
             {
-                res = Math.PI / 2;//90 degrees
+                // The π/2 start is a constant, so only order 0 includes it. Higher orders are just the
+                // negated derivative sums.
+                return (TT == 0 ? Math.PI / 2 : 0) - angle - rotation;//90 degrees
             }
 
-            // The π/2 start is a constant, so only order 0 includes it. Higher orders are just the
-            // negated derivative sums.
-            res -= AngleFromCutterCenter(P, TT, GT) + RotationFunction(GT).LT(P, TT);
-            return res;
+            // An external gear's pitch point lies between the centres, at -π/2 from the cutter centre,
+            // which after the half turn of QT is the turn -angle - rotation - π. Of the two crossings
+            // of the normal with the pitch circle, the one nearer the point is taken: the other where
+            // the point's normal points away from the cutter centre (p · n < 0), whichever way the
+            // piece runs.
+            double tangentAngle = GT.KD(1).LT(P, 0);
+            double across = GT.JK.LT(P, 0) * Math.Cos(tangentAngle) - GT.UK.LT(P, 0) * Math.Sin(tangentAngle);
+            double res = across < 0 ? angle - rotation : -angle - rotation;
+            return TT == 0 ? XBP.XU(res - (across < 0 ? 0 : Math.PI)) : res;
         }
 
         private double ContactFunction(double parameter, int order, ETE flank) => ContactFunction(flank).LT(parameter, order);
@@ -378,9 +382,10 @@ namespace CALLEMEX
         {
             //if gear radius is smaller than cutter radius, then it flips
             double drehwinkel = CutterRotationFunction.LT(parameter, order) * ST.BNL.SYO / CGM.LG(HU);
-            if (order == 0 && HU.QBO == InternalExternalType.Internal)
+            if (order == 0)
             {
                 //This change is because the internal arcs are symmetrical rather than making the internal arc on both sides the same. 
+                // An external gear is set back alike, for the cutter's half turn in QT, so that a cutter tooth stands in a space.
                 drehwinkel -= XBP.FT / Math.Abs(CGM.LG(HU));
             }
             return drehwinkel;

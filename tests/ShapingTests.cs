@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Xunit;
 using CALLEMEX.Gears.Manufacturing.Cylindrical;
 
@@ -71,6 +72,43 @@ namespace CALLEMEX.Tests
             Assert.False(shaper.Status.EHGT);
             shaper.KPV = 2 * ((YBD)shaper.FPV).HBJT;
             Assert.Contains(shaper.Status.SZRG, e => e.ToString().Contains("Single Circle Maximum Edge Radius"));
+        }
+        [Fact]
+        public void SpurPinionFinishShaperCutsAnInvoluteAndTheRootAtTheCentreDistanceLessItsTip()
+        {
+            // The shaper's turn for each point of its form took the pitch point on the cutter's +x axis and
+            // the far crossing of the normal with the pitch circle: the main profile's turns (3.9-4.3 rad) left
+            // [-pi, pi] and the cut had no main profile ('Unable to generate a main profile').
+            // The spur pair 20/40, m 3 mm, a 90 mm (unshifted).
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, File.ReadAllText(Iso6336RatingTests.Example()).Replace("NormalModule=\"0.0022709308609519764\"", "NormalModule=\"0.003\"")
+                .Replace("HelixAngle=\"0.43633231299858238\"", "HelixAngle=\"0\"").Replace("NumberOfTeeth=\"31\"", "NumberOfTeeth=\"20\"")
+                .Replace("NumberOfTeeth=\"41\"", "NumberOfTeeth=\"40\""));
+            var design = (PWU)DCU.CreateObject(path);
+            File.Delete(path);
+            JKD pinion = design.SQFT.NTGT[0];
+            pinion.PEET = CylindricalMftRoughingMethods.Shaping;
+            pinion.LYHT = CylindricalMftFinishingMethods.Shaping;
+            Assert.True(pinion.JQET(true));
+            Assert.True(pinion.JQET(false));
+            HSD calc = ((RSD)pinion.ZJET.UKQT).Calculation;
+            Proflare cut = calc.PT;
+            // Centre distance of the unshifted 42-tooth shaper: m (z + z0) / 2 = 3 * 62 / 2 = 93 mm.
+            var shaper = (YYD)pinion.QJET;
+            Assert.Equal(42, shaper.SYO);
+            Assert.Equal(0.093 - ((XBD)calc.GU).MOV[FlankSections.RootCircle].ER.XEY, cut[FlankSections.RootCircle].JR.XEY, 9);
+            // The involute of base radius 30 cos 20 deg: psi + inv(alpha_r) holds along the flank.
+            GSM flank = cut[FlankSections.MainProfile];
+            double rb = 0.03 * Math.Cos(20 * Math.PI / 180), first = double.NaN;
+            for (int i = 1; i < 8; i++)
+            {
+                var q = flank.VQ(flank.TRange.Min + flank.TRange.Spread * i / 8);
+                if (q.XEY < 0.0285 || q.XEY > 0.0325) continue;
+                double alpha = Math.Acos(rb / q.XEY), held = Math.PI / 2 - q.PXET + Math.Tan(alpha) - alpha;
+                if (double.IsNaN(first)) first = held;
+                Assert.Equal(first, held, 6);
+            }
+            Assert.False(double.IsNaN(first));
         }
 }
 }
