@@ -161,7 +161,9 @@ namespace CALLEMEX
 
         public PropertyInfo RNY { get; }
 
-        public IEnumerable<object> IPY => values(Root);
+        // The values the path reaches, then their keys: the object it starts from and the items of its
+        // last list that they are reached through (a leaf's own item), which an input setter is keyed by.
+        public IEnumerable<object> IPY => values(Root).Concat(Itself(Root)).Concat(items?.Invoke(Root) ?? Enumerable.Empty<object>());
 
         public bool NIY => false;
 
@@ -181,6 +183,8 @@ namespace CALLEMEX
             return unit == null || string.IsNullOrEmpty(unit.QMQG.Symbol) ? YIY : YIY + " " + unit.QMQG.SymbolWithBrackets;
         }
 
+        public override string ToString() => ECRG(true);
+
         public IEnumerable<ATL> ZRRG(bool includeSelf)
         {
             int count = values(Root).Count();
@@ -189,10 +193,12 @@ namespace CALLEMEX
             // Each leaf names its item in the last list it passes, where each item gives one value.
             List<string> names = itemStep < 0 ? null : items(Root).Select(v => (v as OEV)?.Name).ToList();
             bool named = names != null && names.Count == count && names.All(n => !string.IsNullOrEmpty(n)) && names.Distinct().Count() == count;
+            Func<object, IEnumerable<object>> all = items;
             IEnumerable<ATL> each = Enumerable.Range(0, count).Select(i => (ATL)new GGL<T>(Root, r => values(r).Skip(i).Take(1), RNY)
             {
                 types = types,
                 steps = named ? steps.Select((step, k) => k == itemStep ? names[i] : step).ToList() : steps,
+                items = named ? r => all(r).Skip(i).Take(1) : (Func<object, IEnumerable<object>>)null,
             });
             return includeSelf ? new ATL[] { this }.Concat(each) : each;
         }

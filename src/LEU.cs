@@ -53,8 +53,10 @@ namespace CALLEMEX
             rule = TT.JBV(rule);
 
             // All values of the input across candidates, including duplicates, so a count matches
-            // one value per candidate.
-            rule.VCRG(chart.Optimiser, out List<double> values, true, false);
+            // one value per candidate; in the unit the slider shows its value in (they were in SI
+            // units, so a selected candidate's 90 mm centre distance lay outside its 0.09 ~ 0.094
+            // range and the slider matched no candidate).
+            rule.VCRG(chart.Optimiser, out List<double> values, true, true);
 
             allValues = new List<double>(values);
 

@@ -118,15 +118,18 @@ namespace CALLEMEX
             {
                 // The last delegate disposes both the inner object and its wrapper, which is how
                 // the strategy releases candidates it throws away.
-                List<PGN<PFG>> candidates = DesignSpaceSearchStrategy.VYV<PFG, DCU>(pu, CreateCandidate, static P => P?.MFW, static P => { P.MFW.Dispose(); P.Dispose(); });
+                // Each setter is keyed by the last key of its value's path (ATL.IPY: the item of its
+                // last list, a gear or the mesh, else the design), so a chart's slider finds the
+                // setter's own value among the path's.
+                List<PGN<PFG>> candidates = DesignSpaceSearchStrategy.VYV<PFG, DCU>(pu, CreateCandidate, static P => P?.MFW, static P => { P.MFW.Dispose(); P.Dispose(); }, static P => P.IPY.Last());
 
                 IEnumerable<ATL> rules = candidates.Select(static P => P.BFUG);
                 // The names are indexed by group position below, so this list must hold at least
-                // one entry per distinct key, in the same order as the grouping.
+                // one entry per distinct variable, in the same order as the grouping.
                 List<string> Strings = GURT(rules);
-                // Each distinct key becomes one optimisation target; the targets are sorted by
+                // Each variable becomes one optimisation target; the targets are sorted by
                 // name after the name for each group index is assigned.
-                DURT(candidates.GroupBy(static P => P.YFUG).Select((P, TT) => new WEU<PFG>(Strings[TT], P.Key, P)).OrderBy(static P => P.Name));
+                DURT(candidates.GroupBy(static P => P.OptimiserInput).Select((P, TT) => new WEU<PFG>(Strings[TT], P.Key, P)).OrderBy(static P => P.Name));
             }
 
             // The base run happens only after the targets are set up, so it sees the new candidate

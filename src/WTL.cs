@@ -245,6 +245,22 @@ namespace CALLEMEX
             values = (includeDuplicates ? numbers : numbers.Distinct()).ToList();
         }
 
+        // What a chart shows of the path: its title with its unit, and the values it plots (over the
+        // candidates when it starts from the optimiser), in that unit.
+        public string Name => ECRG(true);
+
+        [SFL("Values")]
+        public List<double> Values
+        {
+            get
+            {
+                VCRG(Root, out List<double> values, true, true);
+                return values;
+            }
+        }
+
+        public override string ToString() => Name;
+
         public virtual ATL RPY(object root, bool keepTitle) => new WTL(root, indices, new DGL(Filter), Options, Distinct, leaf, map);
 
         public void SetValueAt(object root, int index, object value)

@@ -50,9 +50,10 @@ namespace CALLEMEX
         /// <summary>
         /// Makes the input setters of the search: one for each value that a variable's path reaches
         /// in a design made with create (started from the object that root gives), with the values
-        /// that the variable gives it. The design is released with dispose afterwards.
+        /// that the variable gives it, keyed by key (from the value's path), else by the variable. The design is
+        /// released with dispose afterwards unless setters start from it.
         /// </summary>
-        public List<PGN<T>> VYV<T, TRoot>(TaskProgress progress, Func<T> create, Func<T, TRoot> root, Action<T> dispose) where T : class
+        public List<PGN<T>> VYV<T, TRoot>(TaskProgress progress, Func<T> create, Func<T, TRoot> root, Action<T> dispose, Func<ATL, object> key = null) where T : class
         {
             var setters = new List<PGN<T>>();
             T design = create();
@@ -75,7 +76,7 @@ namespace CALLEMEX
                             HDN input = variable;
                             // Where the path reaches several values (e.g. one on each gear), the prefix numbers them.
                             string prefix = leaves.Count > 1 ? "#" + (i + 1) : string.Empty;
-                            setters.Add(new PGN<T>(variable, start, variable, prefix, Values(variable, current.ToDouble(null)),
+                            setters.Add(new PGN<T>(variable, start, key == null ? variable : key(leaves[i]), prefix, Values(variable, current.ToDouble(null)),
                                 d => ValueAt(input, root(d), index),
                                 (d, value) => input.NORT.SetValueAt(root(d), index, value)));
                         }
@@ -86,7 +87,12 @@ namespace CALLEMEX
             }
             finally
             {
-                dispose(design);
+                // The setters start from the design (their paths are walked from it again), so it is
+                // released only when none does.
+                if (setters.Count == 0)
+                {
+                    dispose(design);
+                }
             }
 
             return setters;

@@ -157,6 +157,25 @@ namespace CALLEMEX.Tests
             Assert.Equal(candidates.Select(c => Convert.ToDouble(variable.RPY(c.MBV.MFW, true).VIY)), x);
             Assert.NotEmpty(chart.Bars);
             Assert.All(chart.Bars, bar => { bar.ZJRT.VCRG(optimiser, out var values, true, false); Assert.Equal(candidates.Count, values.Count); });
+            // An axis shows its title and unit (it printed its type name) and plots in that unit.
+            Assert.Equal("Centre Distance (mm)", chart.ChartPropertyX.ToString());
+            System.Collections.Generic.IEnumerable<double> Round(System.Collections.Generic.IEnumerable<double> values) => values.Select(a => Math.Round(a, 9));
+            Assert.Equal(Round(x.Select(a => a * 1000)), Round(((WTL)chart.ChartPropertyX).Values));
+            // A slider for each varied setter, keyed by the item its value is reached through (the mesh, each gear),
+            // so the wheel's holds the wheel's values, not the pinion's (the setters' key was in no path's values:
+            // no slider). The centre distance's: 90, 92, 94 mm, each candidate's own.
+            double Addendum(CEU c, int gear) => ((PWU)c.MBV.MFW).NTGT[gear].QSFT.PPFT.ZYHT;
+            Assert.Equal(3, chart.InputSliders.Count);
+            Assert.Equal(Round(x.Select(a => a * 1000)), Round(chart.InputSliders[0].RQRT));
+            Assert.Equal(new[] { 90.0, 94.0 }, new[] { chart.InputSliders[0].KQRT.Range.Min, chart.InputSliders[0].KQRT.Range.Max });
+            Assert.Equal(candidates.Select(c => Addendum(c, 0)), chart.InputSliders[1].RQRT);
+            Assert.Equal(candidates.Select(c => Addendum(c, 1)), chart.InputSliders[2].RQRT);
+            // Moved to a candidate's values, the sliders select it.
+            CEU wanted = candidates[candidates.Count / 2];
+            chart.InputSliders[0].KQRT = new FCL<CALLEMEX.MathUtility.DoubleRange, double>(chart.InputSliders[0].KQRT.Range, ((PWU)wanted.MBV.MFW).JTGT[0].HDUT * 1000);
+            chart.InputSliders[1].KQRT = new FCL<CALLEMEX.MathUtility.DoubleRange, double>(chart.InputSliders[1].KQRT.Range, Addendum(wanted, 0));
+            chart.InputSliders[2].KQRT = new FCL<CALLEMEX.MathUtility.DoubleRange, double>(chart.InputSliders[2].KQRT.Range, Addendum(wanted, 1));
+            Assert.Same(wanted, optimiser.JMRT);
         }
     }
 }
