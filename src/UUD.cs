@@ -258,7 +258,9 @@ namespace CALLEMEX
         private double OBMT(double value, params object[] args)
         {
             pitchAngle = value;
-            if (!VBMT())
+            // The offset that ZNMT is solved for does not change with BNMT, so ZNMT is solved once
+            // for each pitch angle.
+            if (!WBMT() || !VBMT())
             {
                 return Double.NaN;
             }
@@ -284,18 +286,15 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// Objective for BNMT. It solves ZNMT first, then compares the outer-section distance with
-        /// the machine point.
+        /// Objective for BNMT. It works out the settings at the solved ZNMT, then compares the
+        /// outer-section distance with the machine point.
         /// </summary>
         private double LBMT(double value, params object[] args)
         {
             BNMT = value;
-            if (!WBMT())
-            {
-                return Double.NaN;
-            }
+            YBMT(ZNMT);
 
-            // Must run after WBMT, because BBMT sets sliderOffset to zero on every run. The
+            // Must run after YBMT, because BBMT sets sliderOffset to zero on every run. The
             // properties used here also call FOMT.
             sliderOffset = MBMT * Math.Tan(pitchAngle) * Math.Sin(XBMT) - IBMT * Math.Cos(XBMT) - DNMT * Math.Tan(XNMT) / Math.Tan(ABMT);
             QZP outerPoint = HLMT(Sections.Outer);
