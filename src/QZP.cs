@@ -30,7 +30,8 @@ namespace CALLEMEX
 
         public double this[int index] => index == 0 ? QOA : index == 1 ? ROA : index == 2 ? IOA : throw new IndexOutOfRangeException();
 
-        public double BT() => Math.Sqrt(QOA * QOA + ROA * ROA + IOA * IOA);
+        // The radius about the x axis, a conical gear's axis (as JZP.BT): its callers take it as the radius that turns a load into a torque or that gives the cone distance.
+        public double BT() => Math.Sqrt(ROA * ROA + IOA * IOA);
         public double YT() => Math.Sqrt(QOA * QOA + ROA * ROA);
 
         // Rotation about the z axis.

@@ -507,7 +507,9 @@ namespace CALLEMEX
         public override bool AGL(CCU P) => P != null && P.PTGT == this;
         [BJV("IsPinion")]
         public bool NAGT { get; set; }
-        public Hand YSRT { get; set; }
+        private Hand? hand;
+        // The hand of spiral: the set's pinion hand (HandOfSpiral) for its pinion, the other hand for its wheel, unless set.
+        public Hand YSRT { get => hand ?? (QTGT == null || NAGT == (QTGT.HandOfSpiral == Hand.Left) ? Hand.Left : Hand.Right); set => hand = value; }
         public bool VRL => !NAGT;
         // Each kind of gear works out these in its calculation members: face angle (SEL), pitch
         // angle (REL), outer addendum (UQL), outer dedendum (LEL), mean dedendum (ZEL), face and
