@@ -1502,23 +1502,12 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// The hob of an FCA input file (IYU.SIFT): its data sheet, a value a line after the name
-        /// that HobDataSheet gives it (lengths in metres, angles in radians), made by CreateFromDataSheet;
-        /// a protuberance on the sheet is the hob's.
+        /// The hob of an FCA input file (IYU.SIFT). Nothing in the code describes the FCA input's
+        /// format (only its file filter, *.txt), so no file can be read into a hob: the import is refused.
         /// </summary>
         public static VYD DPJT(MCV P)
         {
-            var dataSheet = new HobDataSheet();
-            foreach (string line in P.Lines)
-            {
-                string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-                var value = words.Length == 2 ? typeof(HobDataSheet).GetProperty(words[0]) : null;
-                if (value != null)
-                    value.SetValue(dataSheet, double.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
-            }
-            var hob = CreateFromDataSheet(dataSheet);
-            hob.NPV = dataSheet.Protuberance > 0;
-            return hob;
+            throw new CommandFailedException("The FCA input file format is not in the code: nothing describes how " + P.FileName + " gives a hob", null);
         }
 
         #endregion

@@ -1,19 +1,13 @@
-using System.Collections.Generic;
-using System.IO;
-
 namespace CALLEMEX
 {
-    // An FCA input file: its name and its lines of text.
+    // An FCA input file, by its name.
     public sealed class MCV
     {
         public MCV(string fileName)
         {
             FileName = fileName;
-            Lines = File.ReadAllLines(fileName);
         }
 
         public string FileName { get; }
-
-        public IReadOnlyList<string> Lines { get; }
     }
 }
