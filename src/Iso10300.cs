@@ -508,6 +508,14 @@ namespace CALLEMEX
         /// <returns></returns>
         public override double VGV(FailureModes P)
         {
+            // Static strength (ISO 10300-2, -3 with ISO 6336-2, -3): sigma_HP,stat = sigma_Hlim Z_NT,stat Z_W and
+            // sigma_FP,stat = sigma_FE Y_NT,stat Y_deltarelT, the static life factors those of the material class
+            // (the start of its contact life factor curve, its static bending point); Z_L Z_V Z_R, Z_X, Y_RrelT
+            // and Y_X are 1 for static stress.
+            if (P == FailureModes.StaticContact)
+                return KPGT * ContactLifeFactorCurve(1)[0].ROA * DFDT;
+            if (P == FailureModes.StaticBending)
+                return CPGT * StaticBendingLifeFactorPoint.ROA * NEV();
             if (P == FailureModes.ScuffingIntegralTemperatureCriterion ||
                 P == FailureModes.ScuffingFlashTemperatureCriterion)
                 return SGV(P).NXMT;
@@ -534,6 +542,10 @@ namespace CALLEMEX
                         return AEV() / stress;
                     case FailureModes.Bending:
                         return EFDT / stress;
+                    case FailureModes.StaticContact:
+                    case FailureModes.StaticBending:
+                        // The static strength over the static stress, the load case's.
+                        return VGV(P) / stress;
                     case FailureModes.ScuffingIntegralTemperatureCriterion:
                     case FailureModes.ScuffingFlashTemperatureCriterion:
                         // For scuffing, the allowable value is the temperature taken from the

@@ -55,11 +55,11 @@ namespace CALLEMEX
 
          public IPG BODT=>FUV as IPG;
         /// <summary>
-        /// Cached per failure mode. Pitting, contact (as the gear ratings ask it, WPG.WGV) and
-        /// reverse bending read the contact stress from BODT; every other mode returns MFDT.
+        /// Cached per failure mode. Pitting, contact (as the gear ratings ask it, WPG.WGV), static
+        /// contact and reverse bending read the contact stress from BODT; every other mode returns MFDT.
         /// </summary>
         public override double LGV(FailureModes P)=>Cache.LT("CalculatedStressFor"+ (int)P,()=>
-            (P==FailureModes.Pitting|| P==FailureModes.Contact|| P==FailureModes.Bending_Reverse)?BODT.KJDT:MFDT);
+            (P==FailureModes.Pitting|| P==FailureModes.Contact|| P==FailureModes.StaticContact|| P==FailureModes.Bending_Reverse)?BODT.KJDT:MFDT);
 
         protected override double AEV()=>ZODT;
         protected override double IEV()=>SLDT;

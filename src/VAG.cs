@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml;
+using CALLEMEX.Materials;
 
 namespace CALLEMEX
 {
@@ -13,5 +15,23 @@ namespace CALLEMEX
         public new YOU MFW => (YOU)base.MFW;
 
         public new LAG QTGT => (LAG)base.QTGT;
+
+        /// <summary>
+        /// The conical gear's modes and, where the set is rated to ISO 10300 (whose flank ratings give the
+        /// static safety factors, WPG), static bending and contact.
+        /// </summary>
+        protected override List<FailureModes> UDV
+        {
+            get
+            {
+                var modes = base.UDV;
+                if (QTGT.LBDT && modes.Count > 0)
+                {
+                    modes.Add(FailureModes.StaticBending);
+                    modes.Add(FailureModes.StaticContact);
+                }
+                return modes;
+            }
+        }
     }
 }

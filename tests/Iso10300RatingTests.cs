@@ -82,5 +82,29 @@ namespace CALLEMEX.Tests
                 BQG.LYY.LZTT = method;
             }
         }
-    }
+
+        [Fact]
+        public void NewSpiralBevelSetIsRatedStaticallyToIso10300()
+        {
+            var method = BQG.LYY.LZTT;
+            try
+            {
+                BQG.LYY.LZTT = CALLEMEX.Gears.Materials.RatingMethods.ISO;
+                var setRating = StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign").CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7);
+                IPG rating = ((ZAG)setRating.JTGT[0]).BYDT;
+                var pinion = (UNG)rating.ZKGT;
+                // sigma_HP,stat = sigma_Hlim Z_NT,stat Z_W and sigma_FP,stat = sigma_FE Y_NT,stat Y_deltarelT over the
+                // load case's stresses; the default ISO material is nitrided: Z_NT,stat 1.6, Y_NT,stat 2.5.
+                Assert.Equal(pinion.KPGT * 1.6 * pinion.DFDT / rating.KJDT, pinion.WGV(CALLEMEX.Materials.FailureModes.StaticContact), 9);
+                Assert.Equal(pinion.CPGT * 2.5 * pinion.EWDT / pinion.GVDT, pinion.WGV(CALLEMEX.Materials.FailureModes.StaticBending), 9);
+                // The set's static safety factors are its gears' smallest (NaN: the bevel gear rating rated no static mode).
+                Assert.Equal(pinion.WGV(CALLEMEX.Materials.FailureModes.StaticContact), setRating.JKGT, 9);
+                Assert.Equal(pinion.WGV(CALLEMEX.Materials.FailureModes.StaticBending), setRating.EKGT, 9);
+            }
+            finally
+            {
+                BQG.LYY.LZTT = method;
+            }
+        }
+}
 }
