@@ -443,8 +443,10 @@ namespace CALLEMEX
                     result = WCDT * NEV() * JFDT;
                     break;
                 case FailureModes.Pitting:
+                case FailureModes.Contact:
                 case FailureModes.ScuffingIntegralTemperatureCriterion:
-                    // Pitting and integral-temperature scuffing share the flank-side product:
+                    // Pitting (Contact, as the gear ratings ask its damage) and integral-temperature
+                    // scuffing share the flank-side product:
                     // lubricant, roughness, speed, work hardening, FEV and XEV factors.
                     result = BCDT * HFDT * JYZ * DFDT * FEV() * XEV();
                     break;

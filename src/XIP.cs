@@ -107,9 +107,12 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// Safety factor of <paramref name="stress"/> (scaled by <paramref name="factor"/>) against the allowable stress after <paramref name="cycles"/> cycles.
+        /// Cycles to failure at <paramref name="stress"/> (over <paramref name="factor"/>), as the ISO 10300 and hypoid
+        /// flank ratings' cycles to failure (WPG, NNG ESO) take it: the cycles at which the curve comes down to that
+        /// stress, infinite below the endurance stress. The flank's <paramref name="cycles"/> and derating flag
+        /// <paramref name="fatigue"/> do not change the reading.
         /// </summary>
-        public double ESO(double stress, double cycles, bool fatigue, double factor = 1) => JPDG(fatigue ? cycles : UPDG[0].QOA) * factor / stress;
+        public double ESO(double stress, double cycles, bool fatigue, double factor = 1) => PPDG(stress / factor);
 
         /// <summary>
         /// Factor on the stress of a point between the static limit and the knee: the loading-rate
