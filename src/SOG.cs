@@ -600,8 +600,8 @@ namespace CALLEMEX
 
             //related to adjusting allowable curvature and physical dims per the derive hub requirements
             //scales allowable principal curve values per s_Hnp & s_Fnp Annex C ANSI/AGMA 2003-B97
-            rating.YAGT.SDV = (RZG)this.MFW.DAGT.SDV;
-            rating.WAGT.SDV = (RZG)this.MFW.GAGT.SDV;
+            rating.YAGT.SDV = IsoMaterial(this.MFW.DAGT);
+            rating.WAGT.SDV = IsoMaterial(this.MFW.GAGT);
 
             XVU secondGear = GAGT.MFW;
 
@@ -630,6 +630,14 @@ namespace CALLEMEX
             }
 
         }
+
+        /// <summary>
+        /// The ISO material (RZG) the ISO 10300 rating of a gear takes: the gear's own where its set is rated to
+        /// ISO 10300 (its database, XVU.EEL, is then the ISO one); under another rating method the gear holds an
+        /// AGMA or Gleason material, and the rating takes the ISO database's material of that name, else the
+        /// ISO database's default, which a new gear takes under ISO 10300.
+        /// </summary>
+        private static RZG IsoMaterial(XVU gear) => gear.SDV as RZG ?? FZG.Instance[gear.SDV.Name] ?? FZG.Instance.QFV;
 
         protected VPG<DPG> XZDT
         {

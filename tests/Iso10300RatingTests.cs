@@ -132,5 +132,28 @@ namespace CALLEMEX.Tests
                 BQG.LYY.LZTT = method;
             }
         }
-}
+
+        [Fact]
+        public void NewSpiralBevelSetUnderGleasonIsRatedToIso10300OnAnIsoMaterial()
+        {
+            var method = BQG.LYY.LZTT;
+            try
+            {
+                // Under the Gleason rating the gears hold the AGMA/Gleason database's material, which the ISO 10300
+                // rating cannot read (a cast error): it takes the ISO database's material of that name, else its default.
+                BQG.LYY.LZTT = CALLEMEX.Gears.Materials.RatingMethods.Gleason;
+                var design = StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+                Assert.IsNotType<RZG>(design.Gears.First().SDV);
+                IPG rating = ((ZAG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7).JTGT[0]).BYDT;
+                var pinion = (UNG)rating.ZKGT;
+                Assert.Same(FZG.Instance.QFV, pinion.SDV);
+                Assert.Equal(pinion.ZODT / rating.KJDT, pinion.MKGT, 9);
+                Assert.InRange(pinion.MKGT, 0.1, 10);
+            }
+            finally
+            {
+                BQG.LYY.LZTT = method;
+            }
+        }
+    }
 }
