@@ -19,7 +19,9 @@ namespace CALLEMEX
     {
         public OAU(UAU gearSet, bool isGenerating) : base(gearSet, isGenerating)
         {
-            SDV = UHD.Instance.VCMT;
+            // The Gleason default material under the Gleason hypoid rating; under ISO 10300 its database (EEL, the
+            // ISO one) holds no Gleason material, so the gear takes that database's default, as other bevel gears do.
+            SDV = EEL == UHD.Instance ? UHD.Instance.VCMT : EEL.QFV;
             // Generating construction defaults to the generating tilt method; otherwise formate
             // tilt is used.
             if (isGenerating)

@@ -155,5 +155,23 @@ namespace CALLEMEX.Tests
                 BQG.LYY.LZTT = method;
             }
         }
+
+        [Fact]
+        public void NewHypoidSetRatedToIso10300KeepsAnIsoMaterial()
+        {
+            var method = BQG.LYY.WZTT;
+            try
+            {
+                // Under the ISO 10300 hypoid rating a new hypoid gear takes the ISO database's default, as other bevel
+                // gears take their rating's; it took the Gleason default, which the file it writes could not find again.
+                BQG.LYY.WZTT = CALLEMEX.Gears.Rating.Hypoid.HypoidRatingMethod.ISO;
+                var design = StartDesignRatingTests.NewDesign("HypoidGearSetDesign");
+                Assert.All(design.Gears, gear => Assert.Same(FZG.Instance.QFV, gear.SDV));
+            }
+            finally
+            {
+                BQG.LYY.WZTT = method;
+            }
+        }
     }
 }
