@@ -33,6 +33,18 @@ namespace CALLEMEX
         [StoredField("HasTolerances")]
         private bool m_HasTolerances;
 
+        /// <summary>
+        /// Marks whether a custom blade shape is specified
+        /// </summary>
+        [StoredField("SpecifyCutterBlade")]
+        private bool m_SpecifyCutterBlade;
+
+        /// <summary>
+        /// A custom blade shape. Created the first time a custom blade is specified.
+        /// </summary>
+        [StoredField("SpecifiedCutterProfile")]
+        private QYD m_SpecifiedCutterProfile;
+
         // The preferred normal modules of ISO 54 (series I and II), in metres.
         public static readonly double[] BFU =
         {
@@ -120,15 +132,10 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// Reference point of the cutter profile: half the gap at the reference line, which for a
-        /// tooth of half the pitch is a quarter of the pitch.
+        /// Reference point for drawing the custom blade: the flank at the reference line, half the
+        /// gap from the gap's middle, which for a tooth of half the pitch is a quarter of the pitch.
         /// </summary>
         public virtual UZP APV => new UZP(XBP.FT * UBO / 4, 0);
-
-        // The edge curves of a cutter defined by its own curves; the cutter is defined so when it has any.
-        public IWD CAJT { get; set; }
-
-        public bool KAJT => CAJT != null && CAJT.Any();
 
         /// <summary>
         /// The tip transition curve of the cutter at a point; a cutter whose tip has no
@@ -178,6 +185,25 @@ namespace CALLEMEX
         public override void ReadAdditionalXml(System.Xml.XmlElement element, TaskProgress progress)
         {
             base.ReadAdditionalXml(element, progress);
+
+            // A stored blade loses its runtime links on load. They are restored here: drawing
+            // origin and pressure angle first, because LFJT depends on them, then the
+            // nominal profile and change notifications.
+            if (m_SpecifiedCutterProfile != null)
+            {
+                foreach (var ccp in m_SpecifiedCutterProfile.ACJT.OfType<QYD>())
+                {
+                    ccp.YFJT = APV;
+                    ccp.BFJT = JBO;
+                }
+                m_SpecifiedCutterProfile.ACJT.OfType<QYD>().ToList().ForEach(sz => sz.LFJT());
+                m_SpecifiedCutterProfile.ACJT.OfType<RYD>().ToList().ForEach(sz => sz.LFJT());
+                m_SpecifiedCutterProfile.ZKJT = FPV.ZLJT();
+                foreach (var ltx in m_SpecifiedCutterProfile.ACJT.OfType<TYD>())
+                {
+                    ltx.Changed += OnBladeChanged;
+                }
+            }
         }
         #endregion
 
@@ -467,6 +493,108 @@ namespace CALLEMEX
             }
         }
 
+        /// <summary>
+        /// Creates an initial custom blade from the nominal cutter
+        /// </summary>
+        private void CreateBladeIfMissing()
+        {
+            if (m_SpecifiedCutterProfile == null)
+            {
+                UZP start = FPV.GOV;
+                LZM startLine = StartLine(start);
+                m_SpecifiedCutterProfile = new QYD(null, startLine, CutterFlankSections.TopLand) { YFJT = APV, BFJT = JBO };
+
+                QYD currentCurve = m_SpecifiedCutterProfile;
+                RYD currentSection = new RYD(currentCurve, FirstBasicCurve(FPV.LLJT(FlankSections.FilletProfile)), CutterFlankSections.TipFillet);
+                QYD mainProfile = null;
+
+                UZP tipCircleStart = currentSection.FCV.ER;
+                // The blade is built as a chain from tip fillet through transition, main profile
+                // and chamfer, each curve linked to the previous section. Missing nominal sections
+                // still get a curve with no geometry, so the chain always has the same section
+                // order.
+                foreach (FlankSections section in new[] { FlankSections.TransitionLine, FlankSections.MainProfile, FlankSections.ChamferProfile })
+                {
+                    GSM cutterFlankSection = FPV.LLJT(section);
+
+                    LZM curve = null;
+                    if (cutterFlankSection != null)
+                    {
+                        curve = FirstBasicCurve(cutterFlankSection);
+                        // Tracks the start of the last nominal section present, so the closing
+                        // bottom-land line starts from there when no tip circle exists.
+                        tipCircleStart = curve.ER;
+                    }
+
+                    currentCurve = new QYD(currentSection, curve, (CutterFlankSections)section) { YFJT = APV, BFJT = JBO };
+
+                    if (section == FlankSections.MainProfile)
+                    {
+                        mainProfile = currentCurve;
+                    }
+
+                    currentSection = new RYD(currentCurve, null, (CutterFlankSections)section);
+                }
+
+                currentCurve = new QYD(currentSection, GetTipCircle(tipCircleStart), CutterFlankSections.BottomLand) { YFJT = APV, BFJT = JBO };
+
+                // The main profile is always present in the loop, so mainProfile is set here. It
+                // is made an editable straight line.
+                mainProfile.OCJT = BasicCurveTypes.Line;
+                m_SpecifiedCutterProfile.ZKJT = FPV.ZLJT();
+                // Each section reports its changes both to its own handler and to this design, so
+                // edits to the blade trigger the design's change handling.
+                foreach (LWD profileSection in m_SpecifiedCutterProfile.ACJT)
+                {
+                    profileSection.Changed += OnBladeChanged;
+                }
+            }
+        }
+
+        // The first basic curve of a section of the nominal cutter.
+        private static LZM FirstBasicCurve(GSM section) => section.UU.First() as LZM;
+
+        /// <summary>
+        /// Creates the starting line of the <see cref="CAJT"/>.
+        /// </summary>
+        /// <param name="start">The start point of the cutter</param>
+        /// <returns>A line from the start of the cutter to the first flank section, or null if none is needed</returns>
+        protected virtual LZM StartLine(UZP start)
+        {
+            GSM line = FPV.LLJT(FlankSections.TransitionLine) ?? FPV.LLJT(FlankSections.MainProfile);
+            LZM flank = FirstBasicCurve(line);
+            UZP target = new EBM(flank.ER, flank.JR).KJ(new EBM(FPV.HOV, FPV.GOV));
+            // A start point vertically aligned with the tip point needs no joining line.
+            if (XBP.NG(FPV.HOV.QOA - FPV.GOV.QOA, 1e-09))
+            {
+                return null;
+            }
+            return QTE.MN(FPV.HOV, target);
+        }
+
+        /// <summary>
+        /// Creates the ending line of the <see cref="CAJT"/>.
+        /// </summary>
+        /// <returns>The <see cref="LZM"/> representing the ending line of <see cref="CAJT"/>, or null if none is needed</returns>
+        protected LZM GetTipCircle(UZP CutterRootEnd)
+        {
+            GSM tipCircle = FPV.LLJT(FlankSections.TipCircle);
+            LZM bottomLand = tipCircle == null ? null : FirstBasicCurve(tipCircle);
+            // A nominal tip circle is used as-is. Otherwise a line joins the root end to the
+            // nominal end point, unless they share the same X.
+            if (bottomLand != null)
+            {
+                return bottomLand;
+            }
+            if (XBP.NG(CutterRootEnd.QOA - FPV.TOV.QOA, 1e-09))
+            {
+                return null;
+            }
+            return QTE.MN(CutterRootEnd, FPV.TOV);
+        }
+
+        private void OnBladeChanged(object sender, EventArgs e) => ((ZSO)this).CallBack(sender);
+
         void ZSO.CallBack(object context)
         {
             RaisePropertyChanged();
@@ -481,18 +609,131 @@ namespace CALLEMEX
         }
 
         /// <summary>
+        /// Called when a property value has changed. Used to fit the custom cutter
+        /// to the nominal cutter.
+        /// </summary>
+        public override void OnChanged()
+        {
+            // Only a blade in use is refitted. m_SpecifiedCutterProfile is non-null here because
+            // the KAJT setter creates it before it can become true.
+            if (KAJT && m_SpecifiedCutterProfile != null)
+            {
+                bool CutterChanged = false;
+                // The nominal shape is refreshed first so the comparisons below measure against
+                // the current cutter parameters.
+                UpdateNominalCutterShape();
+
+                // The custom blade must start where the nominal cutter starts. When the nominal
+                // start has moved, the first curve is rebuilt from the new start and its old start
+                // shifted by the same offset, and the next defined curve is rescaled to join it.
+                if (!HZP.XT(this.m_SpecifiedCutterProfile.MXJT, this.FPV.HOV))
+                {
+                    CutterChanged = true;
+                    UZP profileRelativeOffset = UZP.HVIT(this.FPV.HOV, this.m_SpecifiedCutterProfile.MXJT);
+                    this.m_SpecifiedCutterProfile.FCV = this.m_SpecifiedCutterProfile.WFJT(
+                        this.FPV.HOV,
+                        UZP.FUCT(this.m_SpecifiedCutterProfile.FCV.JR, profileRelativeOffset));
+                    this.m_SpecifiedCutterProfile.HFJT<QYD>(BasicCurveTypes.Undefined).LFJT();
+                }
+
+                QYD lastChild = this.m_SpecifiedCutterProfile.ACJT.OfType<QYD>().Last();
+                // Likewise, the last custom curve must end at the nominal end point. Its end is
+                // shifted by the same offset and the preceding defined curve is rescaled to keep
+                // the blade continuous.
+                if (!HZP.XT(lastChild.EXJT, FPV.TOV))
+                {
+                    CutterChanged = true;
+                    UZP customBladeRelativeOffset = UZP.HVIT(FPV.TOV, lastChild.EXJT);
+                    lastChild.FCV = lastChild.WFJT(
+                        UZP.FUCT(lastChild.FCV.ER, customBladeRelativeOffset),
+                        this.FPV.TOV);
+                    lastChild.SCJT<QYD>(BasicCurveTypes.Undefined).LFJT();
+                }
+
+                if (!HZP.XT(this.m_SpecifiedCutterProfile.YFJT, APV))
+                {
+                    CutterChanged = true;
+                    this.m_SpecifiedCutterProfile.ACJT.OfType<QYD>().ToList().ForEach(SetDrawingOrigin);
+                }
+
+                if (!XBP.BG(this.m_SpecifiedCutterProfile.BFJT, JBO, 1e-09))
+                {
+                    CutterChanged = true;
+                    this.m_SpecifiedCutterProfile.ACJT.OfType<QYD>().ToList().ForEach(UpdateNormalPressureAngle);
+                }
+
+                // The nominal profile copy is refreshed only when something was adjusted, to avoid
+                // rebuilding it on every change.
+                if (CutterChanged)
+                {
+                    this.m_SpecifiedCutterProfile.ZKJT = FPV.ZLJT();
+                }
+            }
+
+            base.OnChanged();
+        }
+
+        /// <summary>
+        /// Determines if a custom blade shape is specified.
+        /// </summary>
+        [MastaProperty("Specify Custom Blade Shape?")]
+        public bool KAJT
+        {
+            get
+            {
+                // Tolerances take precedence: a toleranced design never uses a custom blade,
+                // whatever the stored flag says.
+                if (QNV)
+                {
+                    return false;
+                }
+                return m_SpecifyCutterBlade;
+            }
+            set
+            {
+                if (m_SpecifyCutterBlade != value)
+                {
+                    // The blade is created before the flag changes so that OnChanged, which refits
+                    // the blade when it is specified, always finds a profile. It is kept when the
+                    // flag is cleared, so edits survive being switched off and on.
+                    CreateBladeIfMissing();
+                    m_SpecifyCutterBlade = value;
+                    OnChanged();
+                }
+            }
+        }
+
+        /// <summary>
         /// Properties that are not valid for reporting in the current state.
         /// </summary>
         protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
             get
             {
-                // With a cutter defined by its own edge curves, it hides QNV and JBO.
+                // Hides KAJT when tolerances are set or for cutters other than hobs and racks.
+                // With a custom blade, it hides QNV and JBO.
                 return VUV.AT(
+                    VUV.AT(
                         base.invalidReportableProperties,
-                        KAJT,
-                        () => QNV,
-                        () => JBO);
+                        QNV || !(this is NWD),
+                        () => KAJT),
+                    KAJT,
+                    () => QNV,
+                    () => JBO);
+            }
+        }
+
+        /// <summary>
+        /// Custom blade shape, or null if none is specified.
+        /// </summary>
+        [ExpandableProperty("Customised Cutting Edge Profile", Promotable = true)]
+        public IWD CAJT
+        {
+            get
+            {
+                // The blade shape is cached under a fixed key and is null whenever no custom blade
+                // is specified.
+                return Cache.GetOrAdd<IWD>("OverridableCutterShape", CreateCustomBlade);
             }
         }
 
@@ -652,6 +893,45 @@ namespace CALLEMEX
         private VYM DrawSpecialCutterFeatures()
         {
             return FPV.EOV(new[] { "Measurements", "Construction Lines", "Reference Marks", "Control Points" });
+        }
+
+        /// <summary>
+        /// The nominal cutter shape is worked out again from the current cutter parameters.
+        /// </summary>
+        private void UpdateNominalCutterShape()
+        {
+            FPV.CTV();
+        }
+
+        /// <summary>
+        /// Sets the drawing origin of a custom cutter curve.
+        /// </summary>
+        /// <param name="CustomCutterSection">the curve to be updated</param>
+        private void SetDrawingOrigin(QYD CustomCutterSection)
+        {
+            CustomCutterSection.YFJT = APV;
+        }
+
+        /// <summary>
+        /// Sets the normal pressure angle of a custom cutter curve.
+        /// </summary>
+        /// <param name="CustomCutterSection">the curve to be updated</param>
+        private void UpdateNormalPressureAngle(QYD CustomCutterSection)
+        {
+            CustomCutterSection.BFJT = JBO;
+        }
+
+        /// <summary>
+        /// Creates the custom blade shape.
+        /// </summary>
+        /// <returns>the custom blade, or null if none is specified</returns>
+        private IWD CreateCustomBlade()
+        {
+            if (KAJT)
+            {
+                return new IWD(m_SpecifiedCutterProfile);
+            }
+            return null;
         }
 
         #endregion

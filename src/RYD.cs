@@ -85,8 +85,9 @@ namespace CALLEMEX
                 QYD lead = this.SCJT<TYD>( BasicCurveTypes.Point ) as QYD;
                 QYD cntr = this.HFJT<TYD>( BasicCurveTypes.Point ) as QYD;
 
-                // A sharp corner is only built when the neighbour found by SCJT is also KCJT.
-                if ( lead == null || cntr == null || lead != KCJT )
+                // A sharp corner is only built when the neighbour found by SCJT is also KCJT, and
+                // beside a section with no curve (one the nominal cutter has not) there is none.
+                if ( lead == null || cntr == null || lead != KCJT || lead.FCV == null || cntr.FCV == null )
                     return null;
 
                 LZM leadLeg1 = lead.FCV;

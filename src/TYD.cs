@@ -19,7 +19,11 @@ namespace CALLEMEX
         public abstract LZM HNV(bool bottomLand);
         public override LZM CopyToToolBasic(bool bottomLand) => HNV(bottomLand);
 
-        public BasicCurveTypes OCJT { get => BasicType; set => BasicType = value; }
+        // The type of the section's curve as the section makes it: a fillet's arc (RYD, NHE.FA) is a fillet and a
+        // fillet with no curve a sharp corner; a profile's arc by radius (QYD, NHE.IA) is its B-spline and a
+        // profile with no curve undefined (the curve reads Unset when there is none).
+        public BasicCurveTypes OCJT { get => this is RYD ? (FCV == null ? BasicCurveTypes.Point : FCV is IZM ? BasicCurveTypes.Fillet : BasicType)
+                : FCV == null ? BasicCurveTypes.Undefined : FCV is IZM ? BasicCurveTypes.BSpline : BasicType; set => BasicType = value; }
         public CutterFlankSections YCJT { get => CurveCutSection; set => CurveCutSection = value; }
         public bool JFJT => GSM.IC(FCV, null);
         public QTE DFJT => ProtuberanceLine;

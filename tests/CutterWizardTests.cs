@@ -1,4 +1,5 @@
 using System.Linq;
+using CALLEMEX.Gears.Manufacturing.Cylindrical;
 using Xunit;
 
 namespace CALLEMEX.Tests
@@ -24,6 +25,29 @@ namespace CALLEMEX.Tests
             fix.Perform();
             Assert.Equal(2.27093086095198e-3, hob.UBO, 12);
             Assert.False(hob.FAJT(FZD.EGO(pinion, pinion.HRET), true, "Pinion").EHGT);
+        }
+
+        [Fact]
+        public void CustomBladeIsCutByTheCutterSimulation()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD configuration = design.SQFT.NTGT[0];
+            configuration.JQET(true);
+            var hob = (VYD)configuration.DJET;
+            double nominal = configuration.BJET.UKQT.ReferenceCircleToothThickness;
+
+            // The custom blade starts as the nominal hob's edge, top land to bottom land, and cuts the same gear.
+            hob.KAJT = true;
+            Assert.Equal(new[] { CutterFlankSections.TopLand, CutterFlankSections.TipFillet, CutterFlankSections.ProtuberanceBlade, CutterFlankSections.MainProfile, CutterFlankSections.BottomLand },
+                hob.CAJT.Where(c => c.FCV != null).Select(c => c.YCJT).Distinct().ToArray());
+            Assert.Contains("Rough: Custom main blade specified.", configuration.BJET.Status.ToString());
+            Assert.Equal(nominal, configuration.BJET.UKQT.ReferenceCircleToothThickness, 9);
+
+            // Its main profile turned 0.5 deg about the reference point: the rack's gap at the rolling line
+            // y = -x m_n widens by 2 x m_n (tan 20.5 deg - tan 20 deg) = 2 x 0.0894774 mm x 0.0099145 = 1.7743 um.
+            var main = hob.CAJT.OfType<QYD>().Single(c => c.YCJT == CutterFlankSections.MainProfile && c.FCV != null);
+            main.NFJT = 0.5 * System.Math.PI / 180;
+            Assert.Equal(nominal + 1.7743e-6, configuration.BJET.UKQT.ReferenceCircleToothThickness, 9);
         }
     }
 }
