@@ -61,8 +61,8 @@ namespace CALLEMEX
                     pair = new RIG
                     {
                         YIY = Name,
-                        WAGT = { Name = GAGT.Name, OKGT = EDV(GAGT), TTO = DDGT.QGRT(GAGT.DDGT), HTO = GAGT.DDGT.HTO, TZO = DDGT.SMUT(GAGT.MFW) },
-                        YAGT = { Name = DAGT.Name, OKGT = EDV(DAGT), TTO = DDGT.QGRT(DAGT.DDGT), HTO = DAGT.DDGT.HTO, TZO = DDGT.SMUT(DAGT.MFW) }
+                        WAGT = { Name = GAGT.Name, OKGT = EDV(GAGT), TTO = DDGT.QGRT(GAGT.DDGT), HTO = GAGT.DDGT.HTO, TZO = DDGT.SMUT(GAGT.MFW), CLGT = GAGT.DDGT.EQV },
+                        YAGT = { Name = DAGT.Name, OKGT = EDV(DAGT), TTO = DDGT.QGRT(DAGT.DDGT), HTO = DAGT.DDGT.HTO, TZO = DDGT.SMUT(DAGT.MFW), CLGT = DAGT.DDGT.EQV }
                     };
                     if (QTGT.VZDT && QTGT.LZDT)
                     {
@@ -92,6 +92,10 @@ namespace CALLEMEX
                         var set = (AGMAGleasonConicalGearSetDesign)QTGT.MFW;
                         pair.SBDT = QTGT.VBDT ? set.GleasonMinimumFactorOfSafetyBending : set.ReliabilityFactorBending;
                         pair.HZDT = QTGT.VBDT ? set.GleasonMinimumFactorOfSafetyContact : set.ReliabilityFactorContact;
+                        // Scoring: the set's allowable scoring index T_a and factor of safety L_R; each gear's blank
+                        // temperature T_i (above) is its load case's sump temperature.
+                        pair.ILGT = set.AllowableScoringIndex;
+                        pair.PLGT = set.FactorOfSafetyForScoring;
                         foreach (var (gear, design) in new[] { (pair.WAGT, MFW.GAGT), (pair.YAGT, MFW.DAGT) })
                         {
                             // J of the flank the load case drives, from the meshed gear.

@@ -173,5 +173,29 @@ namespace CALLEMEX.Tests
                 BQG.LYY.WZTT = method;
             }
         }
+
+        [Fact]
+        public void NewSpiralBevelSetsGleasonScoringTakesTheSetsScoringInputs()
+        {
+            var method = BQG.LYY.LZTT;
+            try
+            {
+                // The Gleason scoring rating reads the set's allowable scoring index T_a and factor of safety L_R and each
+                // gear's blank temperature T_i, its load case's sump temperature (all unset, NaN): T_W = T_a / L_R.
+                BQG.LYY.LZTT = CALLEMEX.Gears.Materials.RatingMethods.Gleason;
+                var design = (AGMAGleasonConicalGearSetDesign)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+                var mesh = (ZAG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7).JTGT[0];
+                UIG rating = mesh.SYDT;
+                Assert.Equal(design.AllowableScoringIndex, rating.ILGT);
+                Assert.Equal(design.FactorOfSafetyForScoring, rating.PLGT);
+                Assert.Equal(design.AllowableScoringIndex / design.FactorOfSafetyForScoring, rating.ZKGT.WorkingScoringIndex, 12);
+                Assert.Equal(mesh.GAGT.DDGT.EQV, rating.ZKGT.GearBlankTemperature);
+                Assert.InRange(rating.ZKGT.GearBlankTemperature, 0, 200);
+            }
+            finally
+            {
+                BQG.LYY.LZTT = method;
+            }
+        }
     }
 }
