@@ -257,6 +257,15 @@ namespace CALLEMEX
             return cfg.Damage(working, Cycles, applyLimit);
         }
 
+        /// <summary>
+        /// A static mode has no S-N life (Damage refuses it): at a safety factor the flank lasts while the static
+        /// limit holds, and fails at once past it. The fatigue items nest the static ones, whose life this gives.
+        /// </summary>
+        public override double LifeAtSafetyFactor(FailureModes mode, double safetyFactor) =>
+            mode == FailureModes.ContactStatic || mode == FailureModes.BendingStatic
+                ? (safetyFactor * CalculatedStress(mode) <= GetStaticLimit(mode) ? double.PositiveInfinity : 0)
+                : base.LifeAtSafetyFactor(mode, safetyFactor);
+
         /// <inheritdoc cref="GearSingleFlankRating.GetSafetyFactor(FailureModes)"/>
         public override double GetSafetyFactor(FailureModes mode)
         {

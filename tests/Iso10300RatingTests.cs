@@ -197,5 +197,26 @@ namespace CALLEMEX.Tests
                 BQG.LYY.LZTT = method;
             }
         }
+
+        [Fact]
+        public void NewSpiralBevelSetRatedToGleasonTakesItsGearsSafetyFactors()
+        {
+            var method = BQG.LYY.LZTT;
+            try
+            {
+                // The set's fatigue safety factors are its gears' smallest C_R and K_R; they threw: a fatigue item nests
+                // the static one, whose life asked the Gleason flank rating for a static damage, which it refuses.
+                BQG.LYY.LZTT = CALLEMEX.Gears.Materials.RatingMethods.Gleason;
+                var setRating = StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign").CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7);
+                UIG rating = ((ZAG)setRating.JTGT[0]).SYDT;
+                Assert.Equal(Math.Min(rating.ZKGT.KMV, rating.SKGT.KMV), setRating.MKGT, 9);
+                Assert.Equal(Math.Min(rating.ZKGT.CMV, rating.SKGT.CMV), setRating.UKGT, 9);
+                Assert.InRange(setRating.MKGT, 0.1, 10);
+            }
+            finally
+            {
+                BQG.LYY.LZTT = method;
+            }
+        }
     }
 }
