@@ -56,7 +56,7 @@ namespace CALLEMEX
 
 		private void checkLoadDistributionFactorMethods(HAL status)
 		{
-			foreach (AGMAGleasonConicalGearMeshDesign mesh in MFW.JTGT)
+			foreach (AGMAGleasonConicalGearMeshDesign mesh in ((DCU)MFW).JTGT)
 			{
 				// Each mesh is checked on its own, so this warning is added once for every mesh
 				// that meets all five conditions.

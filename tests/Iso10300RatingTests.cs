@@ -218,5 +218,14 @@ namespace CALLEMEX.Tests
                 BQG.LYY.LZTT = method;
             }
         }
+
+        [Fact]
+        public void NewHypoidSetsRatingSaysWhyItHasNoGeometry()
+        {
+            // A hypoid set has no dimension sheet (only the Gleason CAGE link fills it): its rating's status report says
+            // so (it threw 'Specified cast is not valid': the set's mesh list cast its hypoid meshes to bevel meshes).
+            var setRating = StartDesignRatingTests.NewDesign("HypoidGearSetDesign").CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7);
+            Assert.Contains("Gleason CAGE link", ((CXG)setRating).DIGT.ToString());
+        }
     }
 }

@@ -365,7 +365,7 @@ namespace CALLEMEX.Gears.GearDesigns.Bevel
         /// Whether both members are cut formate (not generated), and whether a hypoid set's wheel
         /// is; the Gleason rating then takes the formate wheel's curvature factor.
         /// </summary>
-        public bool FormateFormate => NTGT.Cast<RNU>().All(gear => IsFormate(gear.QQL));
+        public bool FormateFormate => Gears.Cast<RNU>().All(gear => IsFormate(gear.QQL));
 
         public bool HypoidFormateWheel => IsHypoid && IsFormate(Wheel.QQL);
 
