@@ -59,7 +59,11 @@ namespace CALLEMEX
         public GleasonCageMemberRating NCCT => ACCT;
 
         public bool DSKT { get; set; }
-        public double IIUT { get; set; }
+        /// <summary>
+        /// Tolerance diameter d_T (ISO 17485, which ISO 10300 takes for the single pitch tolerance):
+        /// the diameter at mid face width and mid working depth, d_m + (h_am - h_am,mate) cos(delta).
+        /// </summary>
+        public double IIUT => CQL + (CMUT != null && EPGT is XVU mate ? BEL - mate.BEL : 0.0) * Math.Cos(GQL);
         public KVU ZHFT { get; set; } = new KVU();
 
         /// <summary>

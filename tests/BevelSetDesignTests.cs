@@ -74,5 +74,19 @@ namespace CALLEMEX.Tests
             Assert.Equal(0.0127, set.IFCT[0].TJL, 9);
             Assert.Equal(0.0127 - set.OuterWheelAddendum, set.Wheel.OuterDedendum, 9);
         }
+
+        [Fact]
+        public void ABevelGearsSinglePitchToleranceIsTakenAtItsToleranceDiameter()
+        {
+            var set = (AGMAGleasonConicalGearSetDesign)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            XVU wheel = set.DAGT, pinion = (XVU)set.IFCT[0];
+            // ISO 17485: d_T2 = d_m2 + (h_am2 - h_am1) cos(delta2), the diameter at mid face and mid working depth
+            // (it was 0), and f_pt = (0.003 d_T + 0.3 m_mn + 5) um sqrt(2)^(B - 4) at the grade B.
+            double dT = wheel.CQL + (wheel.BEL - pinion.BEL) * Math.Cos(wheel.GQL);
+            Assert.Equal(0.2527572, wheel.IIUT, 7);
+            Assert.Equal(dT, wheel.IIUT, 12);
+            double mmn = wheel.CQL / 43 * Math.Cos(Math.PI / 6);
+            Assert.Equal((0.003 * dT * 1e3 + 0.3 * mmn * 1e3 + 5) * Math.Pow(2, (wheel.ZHFT.WBDT - 4) / 2.0) * 1e-6, wheel.ZHFT.AHFT(wheel), 12);
+        }
     }
 }

@@ -118,12 +118,12 @@ namespace CALLEMEX.Tests
                 var pinion = (UNG)rating.ZKGT;
                 // Miner: the load cycles over the cycles to failure, where the flank's contact S-N curve (the nitrided default's
                 // 1.3, 1 and 0.85 sigma_Hlim at 1e5, 2e6 and 1e10 cycles, times the flank's factors), read on log-log axes, comes
-                // down to sigma_H: 0.462 (it was the load cycles over S_H, 1e7 / 1.015, and infinite in contact).
+                // down to sigma_H: 1.459 (it was the load cycles over S_H, 1e7 / 1.015, and infinite in contact).
                 var curve = pinion.SGV(CALLEMEX.Materials.FailureModes.Contact).UPDG;
                 Assert.Equal(0.85, curve[2].ROA / curve[1].ROA, 12);
                 double lgN = Math.Log10(2e6) + Math.Log10(curve[1].ROA / rating.KJDT) / Math.Log10(1 / 0.85) * Math.Log10(1e10 / 2e6);
                 Assert.Equal(1e7 / Math.Pow(10, lgN), pinion.Damage(CALLEMEX.Materials.FailureModes.Contact), 9);
-                Assert.InRange(pinion.Damage(CALLEMEX.Materials.FailureModes.Contact), 0.01, 1);
+                Assert.InRange(pinion.Damage(CALLEMEX.Materials.FailureModes.Contact), 0.01, 10);
                 // sigma_F lies below the bending curve's endurance stress: no damage (it was 1e7 / S_F).
                 Assert.Equal(0, pinion.Damage(CALLEMEX.Materials.FailureModes.Bending));
             }
