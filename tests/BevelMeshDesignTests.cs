@@ -68,5 +68,19 @@ namespace CALLEMEX.Tests
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void NewSpiralBevelWheelsToplandIsItsCuttersSlotAtTheSetsPressureAngle()
+        {
+            var set = (AGMAGleasonConicalGearSetDesign)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            var mesh = set.GetMeshes<ConicalGearMeshDesign>()[0];
+            // The wheel cutter's blades stand at the set's 20 deg (they were 22.5 deg, so the wheel tooth was cut
+            // thinner: mean topland 2.81 mm). By hand at the mean section: slot W_g + 2 h_fm tan 20 deg =
+            // 4.104 + 2 x 8.192 x 0.364, normal pitch 18.560 cos 30 deg, less 2 h_am tan 20 deg (h_am 2.879 mm).
+            Assert.Equal(set.PressureAngle, set.DAGT.MQL.QKL, 12);
+            double slot = set.WheelFinishCutterPointWidth + 2 * 0.008192 * Math.Tan(set.PressureAngle);
+            double topland = 0.018560 * Math.Cos(Math.PI / 6) - slot - 2 * 0.002879 * Math.Tan(set.PressureAngle);
+            Assert.Equal(topland, mesh.VCKT.JU[4].IOA, 4);
+        }
     }
 }

@@ -125,9 +125,9 @@ namespace CALLEMEX.Tests
         public void NewSpiralBevelSetMeetsItsOwnBladeAngleCheck()
         {
             string output = NewAndShown("SpiralBevelGearSetDesign");
-            // The wheel's blades are 22.5 deg, the concave one counted negative, each within 5 deg of the set's
-            // 20 deg pressure angle, so the new design has no status message.
-            Assert.Equal(-22.5 * Math.PI / 180, Printed(output, "Wheel Outer Blade Angle Concave"), 12);
+            // The wheel's blades stand at the set's 20 deg pressure angle, the concave one counted negative, each
+            // within 5 deg of it, so the new design has no status message.
+            Assert.Equal(-20 * Math.PI / 180, Printed(output, "Wheel Outer Blade Angle Concave"), 12);
             Assert.Equal("", output.Split('\n').First(l => l.TrimStart().StartsWith("Design Status =")).Split('=')[1].Trim());
         }
 

@@ -76,10 +76,14 @@ namespace CALLEMEX.Gears.GearDesigns.Bevel
         /// A new face-milled set's cutters: the wheel's finish cutter takes the set's wheel finish cutter
         /// point width W_g (DML), and the cutters of the wheel and first pinion an edge radius of 0.12 m_et,
         /// as the straight bevel set (DFU) gives its own; a sharp (zero) edge leaves no root fillet to rate,
-        /// and a zero point width holds no edge radius (the wheel's edge radius check, YOU.TVCT).
+        /// and a zero point width holds no edge radius (the wheel's edge radius check, YOU.TVCT). The wheel
+        /// cutter's blades stand at the set's normal pressure angle, at which W_g is worked out and which
+        /// the spiral mesh (YFU) checks them against (the cutter's own 22.5 deg cut a thinner wheel tooth).
         /// </summary>
         protected void SetNewCutters()
         {
+            DAGT.MQL.TMCT = SML;
+            DAGT.MQL.GMCT = SML;
             DAGT.MQL.AXV = DML();
             foreach (RNU gear in new RNU[] { DAGT, IFCT[0] })
             {
