@@ -115,7 +115,8 @@ namespace CALLEMEX.Tests
             optimiser.DesignSpaceSearchStrategy = strategy;
             optimiser.VYV(CALLEMEX.MastaAPIUtility.TaskProgress.NullTaskProgress);
             var modules = optimiser.TURT.Cast<PWU>().Select(c => Math.Round(c.UBO * 1e6, 3)).ToList();
-            Assert.Equal(5, modules.Count);
+            // Five steps from one below the design's; the lowest (2250.931 um) is invalid where its profile shift sum (2.065) exceeds 2.
+            Assert.Subset(new System.Collections.Generic.HashSet<double> { 2250.931, 2270.931, 2290.931, 2310.931, 2330.931 }, new System.Collections.Generic.HashSet<double>(modules));
             Assert.Contains(2270.931, modules);
             Assert.Contains(2290.931, modules);
             Assert.Contains(2310.931, modules);
