@@ -121,7 +121,7 @@ namespace CALLEMEX
                 .Concat(item is IEnumerable list && !(item is string) ? list.Cast<object>().Select((x, n) => n + " " + Name(x)) : Enumerable.Empty<string>())
                 .Concat(item is DCU ? Enum.GetNames(typeof(GearSetModes)).Concat(new[] { "rate", "lubricant" }) : item is KKD ? new[] { "rate" } : Enumerable.Empty<string>())
                 .Concat(item is PWU ? new[] { "ldp", "tiff", "fca" } : Enumerable.Empty<string>()).Concat(item is PEU ? new[] { "search" } : Enumerable.Empty<string>())
-                .Concat(item is RQU ? new[] { "apdl" } : Enumerable.Empty<string>()).Concat(item is LLG ? new[] { "macro" } : Enumerable.Empty<string>()).Distinct();
+                .Concat(item is RQU ? new[] { "apdl" } : Enumerable.Empty<string>()).Concat(item is LLG ? new[] { "macro" } : Enumerable.Empty<string>()).Concat(new[] { "set" }).Distinct();
 
         // Applies the step at steps[i] to the item, taking the words it needs, and returns what it reaches, or null when it is not known.
         private static object Step(object item, string[] steps, ref int i)
@@ -229,6 +229,19 @@ namespace CALLEMEX
                 // The set's lubrication detail (its design group's, JRG.YUB), chosen from the database by name, as the design file names it.
                 lubricated.CDGT.YUB = PXP.Instance.FCV(steps[++i]) ?? throw new ArgumentException("no lubrication detail " + steps[i] + "; the details are: " + string.Join(", ", PXP.Instance.XCV.Select(Name)));
                 return lubricated;
+            }
+            if (step == "set" && i + 2 < steps.Length)
+            {
+                // An input of the object reached, by its label or name (a path of them, 'Rough Cutter/Number of Gashes'), set to the
+                // word that follows (a number, a flag, a choice's name); the steps go on from the object reached.
+                string[] path = steps[i + 1].Split('/');
+                object owner = path.Take(path.Length - 1).Aggregate(item, (o, name) => NFL.CT(o, name)?.GetValue(o) ?? throw new ArgumentException("no " + name + " on " + Name(o)));
+                PropertyInfo setting = NFL.CT(owner, path.Last());
+                if (setting == null || !setting.CanWrite)
+                    throw new ArgumentException("no input " + path.Last() + " on " + Name(owner));
+                setting.SetValue(owner, Argument(steps[i + 2], setting.PropertyType) ?? throw new ArgumentException(steps[i + 2] + " is no " + setting.PropertyType.Name));
+                i += 2;
+                return item;
             }
             if (item is DCU && Enum.IsDefined(typeof(GearSetModes), step))
                 return ((DCU)item).GetInjection((GearSetModes)Enum.Parse(typeof(GearSetModes), step));

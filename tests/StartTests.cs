@@ -46,6 +46,14 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void SetStepTurnsOnTheRoughHobsCustomBladeWhichTheCutterSimulationCuts()
+        {
+            string output = NewAndShown("CylindricalGearPairDesign", "Cylindrical Gear Set Manufacturing Configuration", "NTGT", "Pinion",
+                "cutter", "rough", "set", "Rough Cutter/Specify Custom Blade Shape?", "True", "Rough Cutter Simulation");
+            Assert.Contains("Rough: Custom main blade specified.", output);
+        }
+
+        [Fact]
         public void NewCylindricalPairIsWrittenLoadedBackAndPrinted()
         {
             string output = NewAndShown("CylindricalGearPairDesign");
