@@ -98,8 +98,8 @@ namespace CALLEMEX
         public static double NT(EZP first, EZP second) => NT(ref first, ref second);
         public static double Dot(EZP first, EZP second) => NT(ref first, ref second);
 
-        public static double ST(EZP vector) => vector.Length;
-        public static double Magnitude(EZP vector) => ST(vector);
+        public static double ST(EZP vector) => vector.NT(vector);
+        public static double Magnitude(EZP vector) => vector.Length;
         public static double WT(ref readonly EZP vector) => vector.Length;
         public static double WT(EZP vector) => WT(ref vector);
         public static double WT(ref readonly QZP point) => point.BT();

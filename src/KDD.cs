@@ -1615,8 +1615,9 @@ namespace CALLEMEX
         public EZP WVMT(OED point)
         {
             EZP direction = new EZP(0, point.EM.ROA, point.EM.IOA);
-            // The direction keeps only the ROA and IOA parts of the normal and is then normalised.
-            // A normal with no component in those axes divides by zero.
+            // The direction keeps only the ROA and IOA parts of the normal and is divided by its
+            // squared length (JZP.ST), so that a step of the ease off along it moves the point by
+            // the ease off along the normal. A normal with no component in those axes divides by zero.
             EZP unitDirection = EZP.SOIT(1 / JZP.ST(direction), ref direction);
             int handSign = GAGT.YSRT == 0 ? 1 : -1;
             return EZP.SOIT(-handSign * MOMT * YVMT(point), ref unitDirection);

@@ -23,5 +23,22 @@ namespace CALLEMEX.Tests
             QZP point = settings.OPMT.UM;
             Assert.InRange(Math.Atan2(point.BT(), point.QOA), settings.GAGT.GQL - 0.002, settings.GAGT.GQL + 0.002);
         }
+
+        [Fact]
+        public void WheelFlankPointsCurvaturesAreThoseOfTheGeneratedFlank()
+        {
+            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            TMD flank = ((QMD)design.GetInjection(GearSetModes.BevelManufacturing)).PTET[0].XIMT;
+            double a = flank.DAGT.TCCT(0), h = 1e-4;
+            Func<double, JJD> point = v => new JJD(flank.UAMT.VPMT, flank.ZRGT, a, v);
+            JJD mean = point(0), above = point(h), below = point(-h);
+            // The normal curvature up the profile, -dN.dr / dr.dr from the neighbouring points, is the one that the
+            // point's curvatures (along JM, across it and mixed) give in that direction; JZP.ST, the squared length
+            // that the generated curvature (TQD.JG) divides by, was the length: 22.5 1/m across JM for 6.36.
+            EZP dr = new EZP(above.UM.QOA - below.UM.QOA, above.UM.ROA - below.UM.ROA, above.UM.IOA - below.UM.IOA);
+            EZP dn = EZP.HVIT(above.EM, below.EM);
+            double c = dr.NT(mean.JM) / dr.Length, s = dr.NT(EZP.SOIT(mean.EM, mean.JM)) / dr.Length;
+            Assert.Equal(-dn.NT(dr) / dr.NT(dr), mean.IE * c * c + 2 * mean.PE * c * s + mean.NE * s * s, 2);
+        }
     }
 }
