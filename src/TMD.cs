@@ -145,7 +145,11 @@ namespace CALLEMEX
             {
                 return new DUD(this, null);
             }
-            throw new InvalidOperationException("Gleason method not implemented");
+            // No class works the pinion's settings out from the control parameters that the other wheel
+            // settings hand it (EUD: the SGT ones, YJD; MUD: the SGM ones, WJD), so the refusal names them.
+            string parameters = ((DescriptionAttribute)TypeDescriptor.GetAttributes(BPMT)[typeof(DescriptionAttribute)]).Description;
+            throw new InvalidOperationException("Gleason method not implemented: no pinion calculation reads the wheel's "
+                + parameters + "; use the CALLEMEX or Specified method");
         }
 
         /// <summary>

@@ -40,5 +40,14 @@ namespace CALLEMEX.Tests
             double c = dr.NT(mean.JM) / dr.Length, s = dr.NT(EZP.SOIT(mean.EM, mean.JM)) / dr.Length;
             Assert.Equal(-dn.NT(dr) / dr.NT(dr), mean.IE * c * c + 2 * mean.PE * c * s + mean.NE * s * s, 2);
         }
+
+        [Fact]
+        public void SpiralBevelPinionsGleasonSettingsAreRefusedNamingTheWheelsControlParameters()
+        {
+            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            TMD flank = ((QMD)design.GetInjection(GearSetModes.BevelManufacturing)).PTET[0].XIMT;
+            // The wheel's generating tilt settings (EUD) hand the pinion the SGT control parameters, which no class reads.
+            Assert.Contains("SGT Control Parameters", Assert.Throws<InvalidOperationException>(() => flank.QZMT).Message);
+        }
     }
 }
