@@ -43,6 +43,7 @@ namespace CALLEMEX
             // constructor having created at least one pinion from pinionTeeth.
             IFCT[0].MQL.EKL = cutterValue;
             IFCT[0].MQL.JKL = cutterValue;
+            SetNewCutters();
         }
 
         public DFU(XmlElement element)

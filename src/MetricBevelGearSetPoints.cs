@@ -48,7 +48,7 @@ namespace CALLEMEX
         /// <summary>
         /// Rotation sign by hand: -1 for a right-hand member, +1 otherwise.
         /// </summary>
-        protected int DJ { get { return VJ.YSRT == Hand.Right ? -1 : +1; } }
+        protected int DJ { get { return OJ.YSRT == Hand.Right ? -1 : +1; } }
 
         /// <summary>Populate <see cref="GJ"/></summary>
         protected void UJ()

@@ -70,17 +70,25 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
-        public void NewSpiralBevelWheelsToplandIsItsCuttersSlotAtTheSetsPressureAngle()
+        public void NewSpiralBevelSetsMeanNormalToplandsAreThoseOfItsCutTeeth()
         {
             var set = (AGMAGleasonConicalGearSetDesign)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
             var mesh = set.GetMeshes<ConicalGearMeshDesign>()[0];
+            var wheel = (WVU)mesh.MeshedGearFor(set.DAGT);
+            var pinion = (WVU)mesh.PinionMeshedGear;
             // The wheel cutter's blades stand at the set's 20 deg (they were 22.5 deg, so the wheel tooth was cut
             // thinner: mean topland 2.81 mm). By hand at the mean section: slot W_g + 2 h_fm tan 20 deg =
             // 4.104 + 2 x 8.192 x 0.364, normal pitch 18.560 cos 30 deg, less 2 h_am tan 20 deg (h_am 2.879 mm).
             Assert.Equal(set.PressureAngle, set.DAGT.MQL.QKL, 12);
             double slot = set.WheelFinishCutterPointWidth + 2 * 0.008192 * Math.Tan(set.PressureAngle);
-            double topland = 0.018560 * Math.Cos(Math.PI / 6) - slot - 2 * 0.002879 * Math.Tan(set.PressureAngle);
-            Assert.Equal(topland, mesh.VCKT.JU[4].IOA, 4);
+            Assert.Equal(0.018560 * Math.Cos(Math.PI / 6) - slot - 2 * 0.002879 * Math.Tan(set.PressureAngle), wheel.FVKT, 4);
+            // The pinion's tip line is the wheel's flank turned into mesh on the pinion's face cone (it was 70 deg
+            // off the pitch line: 185 mm). Its tooth fills that slot; on the virtual gear of the mean normal section
+            // (r_vn = 57.99 mm, r_a = r_vn + h_am1 = 64.99 mm) the involute gives 3.64 mm at the tip.
+            double rb = 0.05799 * Math.Cos(set.PressureAngle), ra = 0.06499, alphaA = Math.Acos(rb / ra);
+            double inv(double a) => Math.Tan(a) - a;
+            double tipThickness = 2 * ra * (slot / (2 * 0.05799) + inv(set.PressureAngle) - inv(alphaA));
+            Assert.InRange(pinion.FVKT, 0.98 * tipThickness, 1.03 * tipThickness);
         }
     }
 }
