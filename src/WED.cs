@@ -145,7 +145,9 @@ namespace CALLEMEX
                 firstDirection = EZP.HVIT(EZP.SOIT(direction, Math.Cos(principalAngle)), EZP.SOIT(binormal, Math.Sin(principalAngle)));
                 secondDirection = EZP.FUCT(EZP.SOIT(direction, Math.Sin(principalAngle)), EZP.SOIT(binormal, Math.Cos(principalAngle)));
             }
-            EZP lengthDirection = EZP.FUCT(EZP.SOIT(EZP.AYDG(direction), LQ.UHET), EZP.SOIT(binormal, LQ.MHET));
+            // The frame of the path of contact, turned by DZMT: its length direction takes the reversed
+            // direction, square to the height direction.
+            EZP lengthDirection = EZP.FUCT(EZP.SOIT(direction.GEY(), LQ.UHET), EZP.SOIT(binormal, LQ.MHET));
             EZP heightDirection = EZP.FUCT(EZP.SOIT(direction, LQ.MHET), EZP.SOIT(binormal, LQ.UHET));
             var ratioVector = new EZP(1d / LQ.CMUT.LBZ, 0d, 0d);
             var unitX = new EZP(1d, 0d, 0d);
@@ -180,9 +182,9 @@ namespace CALLEMEX
             double inducedA = JZP.NT(normalRate, lengthDirection) * JZP.NT(normalRate, lengthDirection) / denominator;
             double inducedB = JZP.NT(normalRate, lengthDirection) * JZP.NT(normalRate, heightDirection) / denominator;
             double inducedC = JZP.NT(normalRate, heightDirection) * JZP.NT(normalRate, heightDirection) / denominator;
-            // Plain Atan (not Atan2) here, so the angle stays within plus or minus 45 degrees and
-            // the root search centres on it.
-            double inducedAngle = 0.5 * Math.Atan(2d * inducedB / (inducedA - inducedC));
+            // The induced curvature is of rank one, along the normal's rate: the root search centres on
+            // that principal direction (tan = B / A); the half angle of 2B / (A - C) took the other one where A < C.
+            double inducedAngle = Math.Atan(inducedB / inducedA);
             double contactScale = KM * 8d * LQ.NIMT / (LQ.WSMT * LQ.WSMT);
             double velocityFirst = JZP.NT(relativeVelocity, direction);
             double velocitySecond = JZP.NT(relativeVelocity, binormal);

@@ -49,5 +49,19 @@ namespace CALLEMEX.Tests
             // The wheel's generating tilt settings (EUD) hand the pinion the SGT control parameters, which no class reads.
             Assert.Contains("SGT Control Parameters", Assert.Throws<InvalidOperationException>(() => flank.QZMT).Message);
         }
+
+        [Fact]
+        public void SpiralBevelPinionsMeanContactCurvaturesAreAGeneratedPinions()
+        {
+            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
+            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            // The concave (drive) flank bends across its profile against its length (a saddle), the convex (coast)
+            // one both ways alike; the contact direction search missed its root on both, and the pinion took the
+            // wheel's curvatures (drive 12.60 / 5.94 / 0.76 1/m, now 10.28 / -63.19 / -10.09).
+            WED drive = manufacturing.PTET[0].XIMT.QZMT.OPMT, coast = manufacturing.PTET[0].AIMT.QZMT.OPMT;
+            Assert.InRange(drive.IE * drive.NE - drive.PE * drive.PE, double.MinValue, -100);
+            Assert.InRange(coast.IE * coast.NE - coast.PE * coast.PE, 100, double.MaxValue);
+        }
     }
 }
