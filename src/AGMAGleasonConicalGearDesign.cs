@@ -53,30 +53,9 @@ namespace CALLEMEX
 
         public ConicalManufactureMethods ManufactureMethod => QQL;
 
-        [BJV("AGMAQualityNumber")]
-        private int agmaQualityNumber = 10;
+        public KVU Quality => ZHFT;
 
-        /// <summary>
-        /// The gear's AGMA quality: the old number Q (AGMA 390.03, higher is finer) and the grade of
-        /// the newer standard that stands for it (AGMA 2009: B = 17 - Q, lower is finer).
-        /// </summary>
-        public AGMAGleasonConicalGearDesign Quality => this;
-
-        public AGMAGleasonConicalGearDesign QualitySettings => this;
-
-        public int AGMAQualityNumber
-        {
-            get => agmaQualityNumber;
-            set
-            {
-                agmaQualityNumber = value;
-                OnChanged();
-            }
-        }
-
-        public int AccuracyGradeNumber => AGMAQualityNumber;
-
-        public int AccuracyGradeRange => 17 - AGMAQualityNumber;
+        public KVU QualitySettings => ZHFT;
 
         /// <summary>
         /// The spiral angles of the gear's concave and convex flanks: those of the wheel flanks

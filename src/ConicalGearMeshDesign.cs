@@ -241,13 +241,34 @@ namespace CALLEMEX
 
         /// <summary>
         /// The toplands the mesh's topland report can show: those of each meshed gear whose mean
-        /// normal topland could be worked out. The pinion's root space is not worked out.
+        /// normal topland could be worked out, and the pinion's root space at each section of the
+        /// tooth contact (BMD.NE: the section's number, the normal and the transverse width) where
+        /// its root space lines could be worked out (BMD.ZU).
         /// </summary>
-        public ToplandCheckInfo CheckedForToplandInfos => new ToplandCheckInfo
+        public ToplandCheckInfo CheckedForToplandInfos
         {
-            PinionOK = MeshedGearFor(Pinion) is WVU pinion && !double.IsNaN(pinion.FVKT),
-            WheelOK = MeshedGearFor(Wheel) is WVU wheel && !double.IsNaN(wheel.FVKT),
-        };
+            get
+            {
+                var info = new ToplandCheckInfo
+                {
+                    PinionOK = MeshedGearFor(Pinion) is WVU pinion && !double.IsNaN(pinion.FVKT),
+                    WheelOK = MeshedGearFor(Wheel) is WVU wheel && !double.IsNaN(wheel.FVKT),
+                };
+                if (info.PinionOK && VCKT.ZU)
+                {
+                    foreach (QZP space in VCKT.NE)
+                    {
+                        info.PinionRootSpaceDataCollection.Add(new ToplandCheckInfo.RootSpaceData
+                        {
+                            ColumnTitle = space.QOA.ToString(System.Globalization.CultureInfo.CurrentCulture),
+                            NormalRS = space.ROA,
+                            TransverseRS = space.IOA,
+                        });
+                    }
+                }
+                return info;
+            }
+        }
 
         // Each member's data for the Gleason special-profile rating.
         public GleasonGearRatingData PinionGearData { get; } = new GleasonGearRatingData();

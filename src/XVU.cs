@@ -69,7 +69,26 @@ namespace CALLEMEX
         /// the diameter at mid face width and mid working depth, d_m + (h_am - h_am,mate) cos(delta).
         /// </summary>
         public double IIUT => CQL + (CMUT != null && EPGT is XVU mate ? BEL - mate.BEL : 0.0) * Math.Cos(GQL);
-        public KVU ZHFT { get; set; } = new KVU();
+        [BJV("AGMAQualityNumber")]
+        private int agmaQualityNumber = 11;
+
+        private KVU quality;
+
+        /// <summary>
+        /// The gear's accuracy (its Quality): the AGMA quality number it saves and the grade, pitch
+        /// tolerance and deviation that follow from it.
+        /// </summary>
+        public KVU ZHFT => quality ?? (quality = new KVU(this));
+
+        internal int AgmaQualityNumber
+        {
+            get => agmaQualityNumber;
+            set
+            {
+                agmaQualityNumber = value;
+                OnChanged();
+            }
+        }
 
         /// <summary>
         /// Surface roughness of the flanks and fillets, as the ISO 10300 rating takes it.

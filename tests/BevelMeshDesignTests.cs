@@ -90,5 +90,21 @@ namespace CALLEMEX.Tests
             double tipThickness = 2 * ra * (slot / (2 * 0.05799) + inv(set.PressureAngle) - inv(alphaA));
             Assert.InRange(pinion.FVKT, 0.98 * tipThickness, 1.03 * tipThickness);
         }
+
+        [Fact]
+        public void TheToplandReportGivesThePinionsRootSpaceWhereItsRootLinesAreWorkedOut()
+        {
+            var set = (AGMAGleasonConicalGearSetDesign)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            var mesh = set.GetMeshes<ConicalGearMeshDesign>()[0];
+            // At 20 deg the pinion's concave flank, conjugate to the wheel's, ends above the root line less the
+            // clearance: no root space. Cut by 22.5 deg blades (a thinner wheel tooth) it reaches it at each of the
+            // tooth contact's 11 sections, the normal width less than the transverse one (it was never worked out).
+            Assert.False(mesh.CheckedForToplandInfos.PinionRootSpaceOK);
+            set.DAGT.MQL.TMCT = set.DAGT.MQL.GMCT = 22.5 * Math.PI / 180;
+            mesh = set.GetMeshes<ConicalGearMeshDesign>()[0];
+            var spaces = mesh.CheckedForToplandInfos.PinionRootSpaceDataCollection;
+            Assert.Equal(11, spaces.Count);
+            Assert.All(spaces, space => Assert.InRange(space.NormalRS, 0.5 * space.TransverseRS, space.TransverseRS));
+        }
     }
 }

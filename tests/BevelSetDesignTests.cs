@@ -81,12 +81,22 @@ namespace CALLEMEX.Tests
             var set = (AGMAGleasonConicalGearSetDesign)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
             XVU wheel = set.DAGT, pinion = (XVU)set.IFCT[0];
             // ISO 17485: d_T2 = d_m2 + (h_am2 - h_am1) cos(delta2), the diameter at mid face and mid working depth
-            // (it was 0), and f_pt = (0.003 d_T + 0.3 m_mn + 5) um sqrt(2)^(B - 4) at the grade B.
+            // (it was 0), and f_pt = (0.003 d_T + 0.3 m_mn + 5) um sqrt(2)^(B - 4) at the grade B = 17 - Q that
+            // stands for the AGMA quality number Q the gear saves (11: B 6) and the AGMA rating takes.
             double dT = wheel.CQL + (wheel.BEL - pinion.BEL) * Math.Cos(wheel.GQL);
             Assert.Equal(0.2527572, wheel.IIUT, 7);
+            Assert.Equal(11, wheel.ZHFT.WBDT);
+            Assert.Equal(6, ((AGMAGleasonConicalGearDesign)wheel).Quality.AccuracyGradeRange);
             Assert.Equal(dT, wheel.IIUT, 12);
             double mmn = wheel.CQL / 43 * Math.Cos(Math.PI / 6);
-            Assert.Equal((0.003 * dT * 1e3 + 0.3 * mmn * 1e3 + 5) * Math.Pow(2, (wheel.ZHFT.WBDT - 4) / 2.0) * 1e-6, wheel.ZHFT.AHFT(wheel), 12);
+            Assert.Equal((0.003 * dT * 1e3 + 0.3 * mmn * 1e3 + 5) * Math.Pow(2, (6 - 4) / 2.0) * 1e-6, wheel.ZHFT.AHFT(wheel), 12);
+            // The quality number set on the gear's Quality is the one it saves (the Quality's own was a second,
+            // unsaved store: 6, taken as the grade, against the gear's saved Q 10).
+            ((AGMAGleasonConicalGearDesign)wheel).QualitySettings.AGMAQualityNumber = 8;
+            string path = System.IO.Path.GetTempFileName();
+            set.writeTo(path);
+            Assert.Equal(8, ((XVU)((AGMAGleasonConicalGearSetDesign)DCU.CreateObject(path)).DAGT).ZHFT.WBDT);
+            System.IO.File.Delete(path);
         }
     }
 }
