@@ -375,6 +375,14 @@ namespace CALLEMEX
         {
             DGE angleFunction = ContactFunction(flank).ED();
             double angle = angleFunction.LT(parameter, order);
+            // A cut that starts or ends at a shoulder (FT's root, found to 1e-9) starts where the normal
+            // touches the pitch circle: there |contact| is 1 within that tolerance, and the asin is +-pi/2.
+            if (order == 0 && double.IsNaN(angle))
+            {
+                double contact = ContactFunction(parameter, 0, flank);
+                if (Math.Abs(contact) - 1 <= 1e-9)
+                    return Math.Sign(contact) * Math.PI / 2;
+            }
             return angle;
         }
 

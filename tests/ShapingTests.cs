@@ -74,6 +74,24 @@ namespace CALLEMEX.Tests
             Assert.Contains(shaper.Status.SZRG, e => e.ToString().Contains("Single Circle Maximum Edge Radius"));
         }
         [Fact]
+        public void ExamplePinionRoughShaperWithProtuberanceCutsItsFilletFromItsShoulderAndTheRootWithItsTip()
+        {
+            // The rough shaper's protuberance blade leans so steeply that its normals miss the shaper's
+            // pitch circle: it cuts nothing. Its edge circle cuts from the shoulder where its normal
+            // touches the pitch circle, |sin| = 1 to the search's tolerance; the asin there was NaN, so
+            // the fillet's first point and the rough root diameter were NaN.
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            pinion.PEET = CylindricalMftRoughingMethods.Shaping;
+            Assert.True(pinion.JQET(true));
+            var cut = (XSD)pinion.WJET.UKQT;
+            GSM fillet = cut.Calculation.PT[FlankSections.FilletProfile];
+            Assert.False(double.IsNaN(fillet.ER.XEY) || double.IsNaN(fillet.JR.XEY));
+            // The shaper's tip circle sweeps the root: d_f = 2 (a_0 - d_a0 / 2) = 71.999 mm.
+            Assert.Equal(2 * (cut.HDUT - cut.EIUT.ASGT), cut.RootDiameter, 9);
+        }
+
+        [Fact]
         public void SpurPinionFinishShaperCutsAnInvoluteAndTheRootAtTheCentreDistanceLessItsTip()
         {
             // The shaper's turn for each point of its form took the pitch point on the cutter's +x axis and
