@@ -52,8 +52,8 @@ public sealed class CZD : KZD
 		}
 		else
 		{
-			// Thickness comes from the design's tolerance table at the extent matching the
-			// simulation type.
+			// The profile shift coefficient comes from the design's tolerance table at the extent
+			// matching the simulation type.
 			CALLEMEX.Gears.GearDesigns.Cylindrical.ToleranceExtents toleranceExtents = ToleranceExtent();
 			thickness = OverridableBase<double>.TGUG(gearDesign.JSFT.WNJT[QQG.TT(toleranceExtents)]);
 		}

@@ -43,7 +43,7 @@ namespace CALLEMEX
         // virtual-thickness simulation, else the design's.
         public double YDL => IsVirtualThicknessSimulation ? YZU.UT(JUQT.BNL) : JUQT.BNL.YDL;
         public double FUQT => ReferenceCircleToothThickness;
-        public double PUQT => VBaseCircleToothThickness;
+        public double PUQT => ProfileShiftCoefficient;
         public double VMQT => TransverseRootFilletRadius;
         public double SEQT => SapToFormRadiusClearance;
         public double AJQT => FinishCutterTipToFilletClearance;

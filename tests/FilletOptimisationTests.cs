@@ -30,7 +30,7 @@ namespace CALLEMEX.Tests
                 double penalty = 1e6 * (Math.Max(0, 5e-6 - pinion.ZJET.DKQT.AJQT) + Math.Max(0, 125e-6 - pinion.ZJET.ZRQT)
                     + Math.Max(0, pinion.WJET.MKQT.OUQT - pinion.BNL.TWO));
                 Assert.Equal(yF * yS + penalty, objective, 9);
-                Assert.Equal(3.2202, yF * yS, 4);
+                Assert.Equal(3.2237, yF * yS, 4);
                 Assert.Equal(59.95, penalty, 2);
 
                 // The optimisation runs and its report tables take their rows in place (the row index of the

@@ -48,5 +48,32 @@ namespace CALLEMEX.Tests
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void SpurPinionFormWheelLoadAngleAtTheOuterPointOfSingleContactIsIsosByHand()
+        {
+            // The spur pair 20/40, m 3 mm, a 90 mm (unshifted).
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, File.ReadAllText(Iso6336RatingTests.Example()).Replace("NormalModule=\"0.0022709308609519764\"", "NormalModule=\"0.003\"")
+                .Replace("HelixAngle=\"0.43633231299858238\"", "HelixAngle=\"0\"").Replace("NumberOfTeeth=\"31\"", "NumberOfTeeth=\"20\"")
+                .Replace("NumberOfTeeth=\"41\"", "NumberOfTeeth=\"40\""));
+            var design = (PWU)DCU.CreateObject(path);
+            File.Delete(path);
+            JKD pinion = design.SQFT.NTGT[0];
+            Assert.True(pinion.JQET(true));
+            pinion.LYHT = CylindricalMftFinishingMethods.FormWheelGrinding;
+            Assert.True(pinion.JQET(false));
+            // ISO 6336-3 method B: alpha_Fen = alpha_en - gamma_e at the outer point of single contact d_en,
+            // gamma_e = (pi/2 + 2 x tan alpha_n) / z + inv alpha_n - inv alpha_en = s_n / d + inv alpha_n - inv alpha_en,
+            // with x the ground tooth's profile shift coefficient (CZD read the thickness on the generating
+            // circle, which a form wheel has not: NaN, and so the worst ISO fillet).
+            IZD mesh = pinion.ZJET.ORQT[0];
+            double sn = mesh.LDQT.ETQT.ReferenceCircleToothThickness * 1000, a = 20 * Math.PI / 180;
+            double rb1 = 30 * Math.Cos(a), rb2 = 60 * Math.Cos(a), pb = Math.PI * 3 * Math.Cos(a), roll1 = Math.Sqrt(33 * 33 - rb1 * rb1);
+            double eps = (roll1 + Math.Sqrt(63 * 63 - rb2 * rb2) - 90 * Math.Sin(a)) / pb;
+            double alphaEn = Math.Acos(rb1 / Math.Sqrt(Math.Pow(roll1 - pb * (eps - 1), 2) + rb1 * rb1));
+            double gammaE = sn / 60 + Math.Tan(a) - a - (Math.Tan(alphaEn) - alphaEn);
+            Assert.Equal(alphaEn - gammaE, mesh.YDQT, 8);
+        }
     }
 }
