@@ -176,12 +176,14 @@ namespace CALLEMEX
                         // root.
                         return toothWidth;
                     };
+                    // The minimiser is capped at 8 steps to bound the cost and gives its best angle
+                    // (CM off): a capped search over the whole turn never converges to 1e-9, so
+                    // it gave NaN for every thread and pitch.
                     var rootFinder = new YRN(new CRN(widthError.Invoke), new DoubleRange(-XBP.FT, XBP.FT), 1e-09, 1e-09)
                     {
-                        UE = 8
+                        UE = 8,
+                        CM = false
                     };
-                    // A NaN result means no sign change was found for this thread and pitch, and
-                    // the pair adds no point.
                     double rootAngle = rootFinder.FU();
                     if (!double.IsNaN(rootAngle))
                     {

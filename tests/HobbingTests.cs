@@ -127,6 +127,23 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void WormGrindingCutterCalculationPlacesThePointOfInterestOnTheWorm()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            pinion.JQET(true);
+            pinion.LYHT = CALLEMEX.Gears.Manufacturing.Cylindrical.CylindricalMftFinishingMethods.WormGrinding;
+            pinion.JQET(false);
+            NXD cutter = pinion.DRET.KZET;
+            cutter.HZET.Action(null);
+            // Each thread and pitch's search takes the best of its 8 minimiser steps (the capped minimiser
+            // gave NaN for every search, so the worm radius and axial position were NaN). The gear point
+            // (39.02 mm on the face's middle) meets the worm about the centre distance less its radius.
+            Assert.False(double.IsNaN(cutter.WBET));
+            Assert.InRange(cutter.LBET - (cutter.HDUT - cutter.VBET.OXV), -50e-6, 50e-6);
+        }
+
+        [Fact]
         public void GrindingWormSectionsFollowItsLeadAndStartIndexVariation()
         {
             var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
