@@ -7,7 +7,9 @@ namespace CALLEMEX
     public class NND : CALLEMEXObjectBase
     {
         [BJV("IncludeMountingError")] private bool include;
-        [BJV("CheckPlaneDistance")] private double checkPlaneDistance;
+        // 50 mm apart, as the first commit's gear runout sections (the shaping simulation's "Distance Between Two
+        // Sections"): the axis tilts by the runouts' difference over it, which a distance of 0 leaves undefined.
+        [BJV("CheckPlaneDistance")] private double checkPlaneDistance = 0.05;
         [BJV("UpperRunout")] private double upperRunout;
         [BJV("UpperRunoutAngle")] private double upperRunoutAngle;
         [BJV("LowerRunout")] private double lowerRunout;

@@ -86,7 +86,6 @@ namespace CALLEMEX.Tests
             APD lead = simulation.GHJT;
             lead.HSET = 0;
             var mounting = simulation.PYET.AYET;
-            mounting.VTJT = 0.02;
             double Flank(bool runout, double angle)
             {
                 mounting.LTJT = runout;
