@@ -30,8 +30,13 @@ namespace CALLEMEX
         {
         }
 
-        // Takes over the whole saved state of the shaper P.
-        public void GOO(YYD P) => KUL.UT(this, P);
+        // Takes over the whole saved state of the shaper P, its tooth thickness specification too, as the
+        // copy constructor does (KUL.UT writes the [BJV] members only, and CWD writes the specification in YGO).
+        public void GOO(YYD P)
+        {
+            KUL.UT(this, P);
+            AEJT.HFL(P.AEJT.SCL());
+        }
 
         private const string StorageOnlyDescription = "This parameter is not used in cutter simulation and should be only used for storage.";
         private const string StorageCategory = "Cutter Storage Parameters";

@@ -92,6 +92,27 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void ExamplePinionsVirtualSpurShaperKeepsTheShapersToothThickness()
+        {
+            // The ISO 6336-3 virtual gears are cut by the shaper's virtual spur shaper (DOV), made through a
+            // copy of the shaper (GOO): the copy lost its tooth thickness (0, shift -2.158), so the virtual
+            // shaper was pointed below its tip and the rough cutter simulation had errors.
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            pinion.PEET = CylindricalMftRoughingMethods.Shaping;
+            Assert.True(pinion.JQET(true));
+            var shaper = (YYD)pinion.DJET;
+            var spur = (YYD)shaper.DOV();
+            Assert.Equal(shaper.KNJT.HSJT, spur.KNJT.HSJT, 12);
+            // Pointed where inv(alpha) = s_n / d_v + inv(20 deg) + sigma_P / r_bv: 97.0629 mm on the 39.30-tooth spur shaper.
+            double a = 20 * Math.PI / 180, d = spur.SYO * spur.UBO, rb = d / 2 * Math.Cos(a);
+            double inv = spur.KNJT.HSJT / d + Math.Tan(a) - a + spur.OPV / rb, lo = 0, hi = 1.5;
+            for (int i = 0; i < 60; i++) { double m = (lo + hi) / 2; if (Math.Tan(m) - m < inv) lo = m; else hi = m; }
+            Assert.Equal(2 * rb / Math.Cos(lo), spur.KNJT.GSJT, 9);
+            Assert.False(pinion.WJET.JKQT.CalculationStatus.EHGT);
+        }
+
+        [Fact]
         public void SpurPinionFinishShaperCutsAnInvoluteAndTheRootAtTheCentreDistanceLessItsTip()
         {
             // The shaper's turn for each point of its form took the pitch point on the cutter's +x axis and
