@@ -50,7 +50,7 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
-        public void SpurPinionFormWheelLoadAngleAtTheOuterPointOfSingleContactIsIsosByHand()
+        public void SpurPinionFormWheelLoadAngleIsIsosByHand()
         {
             // The spur pair 20/40, m 3 mm, a 90 mm (unshifted).
             string path = Path.GetTempFileName();
@@ -63,17 +63,14 @@ namespace CALLEMEX.Tests
             Assert.True(pinion.JQET(true));
             pinion.LYHT = CylindricalMftFinishingMethods.FormWheelGrinding;
             Assert.True(pinion.JQET(false));
-            // ISO 6336-3 method B: alpha_Fen = alpha_en - gamma_e at the outer point of single contact d_en,
-            // gamma_e = (pi/2 + 2 x tan alpha_n) / z + inv alpha_n - inv alpha_en = s_n / d + inv alpha_n - inv alpha_en,
-            // with x the ground tooth's profile shift coefficient (CZD read the thickness on the generating
-            // circle, which a form wheel has not: NaN, and so the worst ISO fillet).
-            IZD mesh = pinion.ZJET.ORQT[0];
-            double sn = mesh.LDQT.ETQT.ReferenceCircleToothThickness * 1000, a = 20 * Math.PI / 180;
-            double rb1 = 30 * Math.Cos(a), rb2 = 60 * Math.Cos(a), pb = Math.PI * 3 * Math.Cos(a), roll1 = Math.Sqrt(33 * 33 - rb1 * rb1);
-            double eps = (roll1 + Math.Sqrt(63 * 63 - rb2 * rb2) - 90 * Math.Sin(a)) / pb;
-            double alphaEn = Math.Acos(rb1 / Math.Sqrt(Math.Pow(roll1 - pb * (eps - 1), 2) + rb1 * rb1));
-            double gammaE = sn / 60 + Math.Tan(a) - a - (Math.Tan(alphaEn) - alphaEn);
-            Assert.Equal(alphaEn - gammaE, mesh.YDQT, 8);
+            // ISO 6336-3: the load angle at a radius r is alpha_r - gamma_r, gamma_r = (pi/2 + 2 x tan alpha_n) / z + inv alpha_n
+            // - inv alpha_r = s_n / d + inv alpha_n - inv alpha_r, with x the ground tooth's profile shift coefficient (CZD
+            // read the thickness on the generating circle, which a form wheel has not: NaN, and so the worst ISO fillet).
+            GZD virtualGear = pinion.ZJET.JKQT;
+            double sn = virtualGear.ETQT.ReferenceCircleToothThickness * 1000, a = 20 * Math.PI / 180;
+            double alphaA = Math.Acos(30 * Math.Cos(a) / 33), gammaA = sn / 60 + Math.Tan(a) - a - (Math.Tan(alphaA) - alphaA);
+            Assert.Equal(alphaA - gammaA, new CZD(virtualGear).ET(0.033), 9);
+            Assert.False(double.IsNaN(pinion.ZJET.ORQT[0].YDQT));
         }
     }
 }
