@@ -21,10 +21,11 @@ namespace CALLEMEX
 
         protected RNU(DCU P, XmlElement TT) : base(P, TT)
         {
-            // The material a conical gear writes by name (WXU.NTL), found in its kind's database.
+            // The material a conical gear writes by name (WXU.NTL), found in its kind's database, else in the bevel
+            // database it belongs to (ISO or AGMA/Gleason): a file written under another bevel rating setting.
             string material = HRV.ReadAttribute<string>(TT, "BevelGearMaterial");
             if (material != null)
-                SDV = EEL[new YGW(material)];
+                SDV = EEL[new YGW(material)] ?? ((RSG)UHD.Instance)[new YGW(material)] ?? ((RSG)FZG.Instance)[new YGW(material)];
         }
 
         public new LNU QTGT => (LNU)base.QTGT;

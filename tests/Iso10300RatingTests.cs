@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -226,6 +227,30 @@ namespace CALLEMEX.Tests
             // so (it threw 'Specified cast is not valid': the set's mesh list cast its hypoid meshes to bevel meshes).
             var setRating = StartDesignRatingTests.NewDesign("HypoidGearSetDesign").CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7);
             Assert.Contains("Gleason CAGE link", ((CXG)setRating).DIGT.ToString());
+        }
+
+        [Fact]
+        public void BevelSetWrittenUnderIso10300OpensUnderGleason()
+        {
+            var method = BQG.LYY.LZTT;
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            TextWriter console = Console.Out;
+            try
+            {
+                BQG.LYY.LZTT = CALLEMEX.Gears.Materials.RatingMethods.ISO;
+                Console.SetOut(TextWriter.Null);
+                Program.Main(new[] { "new", "SpiralBevelGearSetDesign", path });
+                // Its gears' ISO material is not in the Gleason setting's database: it is found in the one it belongs to
+                // (the file threw 'Attempt to set bevel gear material to null').
+                BQG.LYY.LZTT = CALLEMEX.Gears.Materials.RatingMethods.Gleason;
+                Assert.All(DCU.CreateObject(path).Gears, gear => Assert.Same(FZG.Instance.QFV, gear.SDV));
+            }
+            finally
+            {
+                Console.SetOut(console);
+                File.Delete(path);
+                BQG.LYY.LZTT = method;
+            }
         }
     }
 }
