@@ -559,7 +559,22 @@ namespace CALLEMEX
                                          select ((XFG)rating).HEO(mode, flank, lowerIsBetter);
                 // Each rating's result for the same mode and flank goes through XXP.P, and the
                 // result at KT[0] is the one kept.
-                return XXP.P(input).KT[0];
+                List<CIP> items = input.ToList();
+                CIP result = XXP.P(items).KT[0];
+                // Miner: the load cases' fatigue damages and durations add up over the duty cycle (it kept the worst
+                // case's); the life at a safety factor is the duration over the cases' damages there. The safety
+                // factor stays the worst case's.
+                if (result is CAP worst && items.Count > 1 && items.All(item => item is CXP))
+                {
+                    List<CXP> cases = items.Cast<CXP>().ToList();
+                    double duration = cases.Sum(item => item.HTO);
+                    result = new CAP(worst.Damage, worst.StaticItem, duration, safetyFactor => 100 * duration / cases.Sum(item => item.CRDG(safetyFactor)))
+                    {
+                        OVZ = worst.OVZ, BIDG = worst.BIDG, ITT = worst.ITT, YIDG = worst.YIDG, ZIDG = worst.ZIDG,
+                        AFGT = cases.Sum(item => item.AFGT)
+                    };
+                }
+                return result;
             });
         }
         /// ------------------------------------------------------------------------------------------------- 

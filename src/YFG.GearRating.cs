@@ -218,8 +218,9 @@ namespace CALLEMEX
 			if (mode == FailureModes.BendingStrength || mode == FailureModes.Contact)
 			{
 				double value = hasToothLoad ? double.NaN : 0;
-				// Unloaded gives a value of 0 and a factor of 1. Loaded gives NaN for both.
-				double factor = hasToothLoad ? double.NaN : 1;
+				// Unloaded gives a damage of 0 and an infinite life at any safety factor (no share of the duty cycle's
+				// damage). Loaded gives NaN for both.
+				double factor = hasToothLoad ? double.NaN : double.PositiveInfinity;
 				result = new CAP(new CXP.DamageFunction((loaded, x) => value), GUV(mode == FailureModes.Contact ? FailureModes.StaticContact : FailureModes.StaticBending, hasToothLoad), HTO, new Func<double, double>(x => factor));
 			}
 			else

@@ -252,5 +252,30 @@ namespace CALLEMEX.Tests
                 BQG.LYY.LZTT = method;
             }
         }
+
+        [Fact]
+        public void NewSpiralBevelDutyCycleAddsItsLoadCasesDamages()
+        {
+            var method = BQG.LYY.LZTT;
+            try
+            {
+                BQG.LYY.LZTT = CALLEMEX.Gears.Materials.RatingMethods.ISO;
+                DCU design = StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+                UXG dutyCycle = design.EHL("Duty Cycle");
+                var cases = new[] { 100.0, 90.0 }.Select(torque => design.CreateAnalysisResult(1000 * Math.PI / 30, torque, 1e7)).ToList();
+                cases.ForEach(dutyCycle.CXGT);
+                var pinions = cases.Select(set => set.NTGT.First(gear => gear.Name == "Pinion")).ToList();
+                // Miner: the duty cycle's damage is the sum of its load cases' (it was the worst case's, 1.459 of 1.758).
+                Assert.All(pinions, pinion => Assert.InRange(pinion.QDV, 0.01, 10));
+                Assert.Equal(pinions.Sum(pinion => pinion.QDV), dutyCycle.Gears.First(gear => gear.Name == "Pinion").QDV, 9);
+                // An unloaded flank takes no share of the damage (its share was 100 x its duration in seconds).
+                var unloaded = new[] { CALLEMEX.Gears.GearFlanks.FlankA, CALLEMEX.Gears.GearFlanks.FlankB }.Single(flank => pinions[0].EDV(flank) == 0);
+                Assert.Equal(0, ((CXP)pinions[0].HEO(CALLEMEX.Materials.FailureModes.Contact, unloaded)).CRDG(1));
+            }
+            finally
+            {
+                BQG.LYY.LZTT = method;
+            }
+        }
     }
 }
