@@ -107,7 +107,7 @@ namespace CALLEMEX
             {
                 return KDL;
             }
-            double meanConeDistance = KVKT;
+            double meanConeDistance = XQL;
             double sine = (coneDistance * coneDistance - meanConeDistance * meanConeDistance + 2.0 * meanConeDistance * cutterRadius * Math.Sin(KDL)) / (2.0 * coneDistance * cutterRadius);
             return Math.Asin(Math.Max(-1.0, Math.Min(1.0, sine)));
         }

@@ -231,7 +231,12 @@ namespace CALLEMEX
         public double BLGT { get; set; }
         public double LLGT { get; set; }
         public double ZLGT { get; set; }
-        public double EICT { get; set; }
+        /// <summary>
+        /// The spiral angle at the outer section (the wheel's, at A_o), at which the meshed gears' outer
+        /// normal thickness is taken to the transverse section (SOU.PLCT) for the outer rack section of
+        /// their tooth model, as the mean one is at the mean spiral angle (SOU.ALCT).
+        /// </summary>
+        public double EICT => DAGT.SpiralAngleAt(YACT);
         public double JNCT { get; set; }
         public double FPCT { get; set; }
         public double QPCT { get; set; }

@@ -106,5 +106,22 @@ namespace CALLEMEX.Tests
             Assert.Equal(11, spaces.Count);
             Assert.All(spaces, space => Assert.InRange(space.NormalRS, 0.5 * space.TransverseRS, space.TransverseRS));
         }
+
+        [Fact]
+        public void ASpiralBevelGearsOuterThicknessIsTakenToTheTransverseSectionAtItsOuterSpiralAngle()
+        {
+            var set = (AGMAGleasonConicalGearSetDesign)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            var mesh = (XOU)set.GetMeshes<ConicalGearMeshDesign>()[0];
+            // A face-milled tooth's spiral angle at cone distance A: sin(psi) = (A^2 - A_m^2 + 2 A_m r_c sin(psi_m)) /
+            // (2 A r_c), r_c 76.2 mm, A_m 133.58 mm (it took A_m as 0: 70.4 deg at the heel, 54.2 deg at the toe).
+            double Psi(double A) => Math.Asin((A * A - 0.13357882 * 0.13357882 + 2 * 0.13357882 * 0.0762 * 0.5) / (2 * A * 0.0762));
+            Assert.Equal(Psi(0.14357882), mesh.EICT, 6);
+            Assert.Equal(Psi(0.12357882), set.WheelInnerSpiralAngle, 6);
+            // The outer normal chordal thickness to the transverse section (the tooth model's outer rack section; it
+            // was left normal): the pinion's is about the set's outer transverse circular thickness t, 12.4947 mm.
+            var pinion = (SOU)mesh.EIGT;
+            Assert.Equal(pinion.NLCT / Math.Cos(Psi(0.14357882)), pinion.PLCT, 9);
+            Assert.InRange(pinion.PLCT, 0.01245, 0.0125);
+        }
     }
 }
