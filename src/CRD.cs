@@ -39,27 +39,55 @@ namespace CALLEMEX
 
         // The gear's form this motion cuts: each piece of each cutter section moved into the gear's
         // frame over the range of its parameter in which it cuts (P gives it), the pieces that cut
-        // over no range left out.
+        // over no range left out; what is left of the gear is the envelope of those cuts, from the
+        // tooth centre line at the tip to the space centre at the root, each piece of it in the
+        // section of the cutter section that cut it.
         public Proflare ET(Func<ETE, DoubleRange> P)
         {
-            var form = new Proflare(MT.MaxY) { IsInternal = MT.IsInternal };
+            var cuts = new List<KeyValuePair<FlankSections, ETE>>();
             KGE motion = XT;
             foreach (FlankSections section in Enum.GetValues(typeof(FlankSections)))
             {
-                var cut = new List<GSM>();
                 foreach (ETE piece in MT.SectionPieces(section))
                 {
                     DoubleRange range = P(piece);
+                    // The motion takes the piece that holds its parameter (the next piece at this
+                    // one's end, the one before a rounding below its start): a cut reaching either
+                    // end stops just inside it, on its own piece.
+                    double inset = 1e-9 * piece.TRange.Spread;
+                    range = new DoubleRange(Math.Max(range.Min, piece.TRange.Min + inset), Math.Min(range.Max, piece.TRange.Max - inset));
                     if (range.Spread > 0.0)
-                        cut.AddRange(KTE.AN(piece, motion, range));
+                        cuts.AddRange(KTE.AN(piece, motion, range).Select(c => new KeyValuePair<FlankSections, ETE>(section, (ETE)c)));
                 }
-                GSM made = ESM.P(cut);
-                // A section runs as the form does, from the tooth centre line at the tip down to the
-                // root (its polar angle falling); a cut made along the cutter the other way is turned.
-                if (made != null)
-                    form[section] = made.ER.PXET < made.JR.PXET ? made.KK() : made;
             }
-            return form;
+            if (cuts.Count == 0)
+                return new Proflare(MT.MaxY);
+            // The gear is internal where its root lies outside its tip (a shaper's form is marked
+            // internal for an external gear, a rack's is not). Its form runs from the tooth centre
+            // line at the tip to the space centre at the root (the polar angle falling), an internal
+            // one the other way, and each cut is turned to run as it does.
+            bool isInternal = cuts[cuts.Count - 1].Value.CR.XEY > cuts[0].Value.CR.XEY;
+            if (isInternal)
+                cuts.Reverse();
+            var form = new Proflare(MT.MaxY) { IsInternal = isInternal };
+            var sections = new KeyedList<FlankSections, IEnumerable<ETE>>();
+            foreach (var cut in cuts)
+                sections.Add(cut.Key, InSector((cut.Value.ER.PXET < cut.Value.JR.PXET) != isInternal ? cut.Value.KK() : cut.Value, form.RackHeight).ToList());
+            return form.Envelope(sections);
+        }
+
+        // The parts of a cut between the tooth centre line and the space centre line (half a pitch, P,
+        // below it): a cut past the space centre is the next flank's, and the form ends there.
+        private static IEnumerable<ETE> InSector(ETE cut, double P)
+        {
+            double high = Math.PI / 2.0, low = high - P, margin = 1e-9 * cut.TRange.Spread;
+            var bounds = cut.RD(low).Concat(cut.RD(high)).Where(t => t > cut.TRange.Min + margin && t < cut.TRange.Max - margin).OrderBy(t => t).ToList();
+            if (bounds.Count == 0)
+                return new[] { cut };
+            bounds.Insert(0, cut.TRange.Min);
+            bounds.Add(cut.TRange.Max);
+            return Enumerable.Range(1, bounds.Count - 1).Select(i => cut.VJ(bounds[i - 1], bounds[i], false))
+                .Where(piece => piece.CR.PXET >= low && piece.CR.PXET <= high);
         }
     }
 }

@@ -315,7 +315,10 @@ namespace CALLEMEX
             {
                 UZP r = UZP.HVIT(VQ(t), point), d1 = Derivative(t, 1), d2 = Derivative(t, 2);
                 double g = r.MYDG(d1), dg = d1.MYDG(d1) + r.MYDG(d2);
-                if (dg <= 0.0 || double.IsNaN(dg)) break;
+                // Where the curvature term fails (a cut's second derivative near the end of its motion's
+                // range), the step is the one that takes the point onto the curve (Gauss-Newton).
+                if (dg <= 0.0 || double.IsNaN(dg)) dg = d1.MYDG(d1);
+                if (!(dg > 0.0)) break;
                 double next = TRange.Clip(t - g / dg);
                 if (Math.Abs(next - t) < 1e-15 * Math.Max(1.0, Math.Abs(t))) { t = next; break; }
                 t = next;
@@ -336,16 +339,17 @@ namespace CALLEMEX
             return u >= 0.0 && u <= 1.0 && v >= 0.0 && v <= 1.0;
         }
 
-        // Roots of the function over TRange: sign changes on a grid, refined by bisection.
+        // Roots of the function over TRange: sign changes on a grid, refined by bisection; an end
+        // within rounding (1e-12) of a root, as a curve cut at one, is one.
         private IEnumerable<double> Roots(Func<double, double> f, bool angular)
         {
             var ts = TRange.GriddedValues(Samples).ToList();
             double prevT = ts[0], prevF = f(prevT);
-            if (prevF == 0.0) yield return prevT;
+            if (Math.Abs(prevF) <= 1e-12) yield return prevT;
             for (int i = 1; i < ts.Count; i++)
             {
                 double t = ts[i], ft = f(t);
-                if (ft == 0.0) yield return t;
+                if (ft == 0.0 || (i == ts.Count - 1 && Math.Abs(ft) <= 1e-12)) yield return t;
                 else if (prevF * ft < 0.0 && (!angular || Math.Abs(prevF - ft) < Math.PI))
                 {
                     double lo = prevT, hi = t, flo = prevF;

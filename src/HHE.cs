@@ -135,31 +135,10 @@ namespace CALLEMEX
             return true;
         }
 
-        // The curves with each run of pieces that continue one another on the same parameter
-        // (cut at the next double up) joined into one.
-        public static List<GSM> Merge(List<GSM> curves)
-        {
-            var result = new List<GSM>();
-            var run = new List<GSM>();
-            foreach (GSM curve in curves)
-            {
-                if (run.Count > 0)
-                {
-                    GSM last = run[run.Count - 1];
-                    bool continues = (curve.TRange.Min == last.TRange.Max || curve.TRange.Min == NumberHelper.NextUp(last.TRange.Max))
-                        && UZP.HVIT(curve.ER, last.JR).XEY <= 1e-10;
-                    if (!continues)
-                    {
-                        result.Add(run.Count == 1 ? run[0] : new HHE(run.Select(r => new KeyValuePair<double, GSM>(r.TRange.Min, r))));
-                        run.Clear();
-                    }
-                }
-                run.Add(curve);
-            }
-            if (run.Count > 0)
-                result.Add(run.Count == 1 ? run[0] : new HHE(run.Select(r => new KeyValuePair<double, GSM>(r.TRange.Min, r))));
-            return result;
-        }
+        // The curves of a path through the crossing graph, each piece as the graph holds it: two
+        // paths keep the pieces they share alike, as the envelope's comparison of them takes them
+        // (a run of pieces joined into one would be a new curve in each path).
+        public static List<GSM> Merge(List<GSM> curves) => new List<GSM>(curves);
 
         private void Changed()
         {

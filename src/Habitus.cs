@@ -73,13 +73,25 @@ namespace CALLEMEX
             return curve is ETE piece ? piece.OnShifted(shift) : new HHE(new[] { new KeyValuePair<double, GSM>(min, curve) });
         }
 
-        // The crossings of each pair of the curves.
+        // The crossings of each pair of the curves, and where an end of one meets an end of the
+        // other (within a billionth of the radius), as consecutive curves of a form meet.
         public static List<CurveCrossing> FindCrossings(List<GSM> curves)
         {
             var result = new List<CurveCrossing>();
             for (int i = 0; i < curves.Count; i++)
                 for (int j = i + 1; j < curves.Count; j++)
-                    result.AddRange(curves[i].SQ(curves[j]).Select(g => new CurveCrossing(curves[i], curves[j], g.UT, g.MT)));
+                {
+                    GSM a = curves[i], b = curves[j];
+                    var found = a.SQ(b).Select(g => new CurveCrossing(a, b, g.UT, g.MT)).ToList();
+                    foreach (double s in new[] { a.TRange.Min, a.TRange.Max })
+                        foreach (double t in new[] { b.TRange.Min, b.TRange.Max })
+                        {
+                            UZP p = a.VQ(s);
+                            if (UZP.HVIT(p, b.VQ(t)).XEY <= 1e-9 * Math.Max(1.0, p.XEY) && !found.Any(c => c.ParameterOn(a) == s && c.ParameterOn(b) == t))
+                                found.Add(new CurveCrossing(a, b, s, t));
+                        }
+                    result.AddRange(found);
+                }
             return result;
         }
 

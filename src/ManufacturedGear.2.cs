@@ -1143,7 +1143,7 @@ namespace CALLEMEX
                     else if (HasConformalSection && XBP.UD(before.JE, cut.JE))
                         shape = new Proflare(cut);
                     else
-                        shape = cut.JM(before);
+                        shape = cut.Intersection(before);
                     Cache["rightFlankShapeAfterProcess"] = shape;
                 }
                 return shape;

@@ -39,11 +39,17 @@ namespace CALLEMEX
         public static bool IsClockwise(IEnumerable<PlanePoint> points) => new Polygon(points).SignedArea < 0d;
 
         /// <summary>
-        /// Whether two edges that do not share a vertex meet.
+        /// Whether two edges that do not share a vertex meet; a point repeating the one before it
+        /// (where two pieces of a curve join) is one vertex.
         /// </summary>
         public static bool IsSelfIntersecting(IEnumerable<PlanePoint> points)
         {
-            List<PlanePoint> p = points.ToList();
+            var p = new List<PlanePoint>();
+            foreach (PlanePoint point in points)
+                if (p.Count == 0 || UZP.HVIT(point, p[p.Count - 1]).XEY > 1e-12)
+                    p.Add(point);
+            if (p.Count > 1 && UZP.HVIT(p[0], p[p.Count - 1]).XEY <= 1e-12)
+                p.RemoveAt(p.Count - 1);
             int n = p.Count;
             for (int i = 0; i < n; i++)
             {

@@ -190,34 +190,5 @@ namespace CALLEMEX
             TT = new QZP(nearest.QOA, nearest.ROA, P.IOA);
             return Math.Sqrt(best);
         }
-
-        // This form cut onto the form P as the written tooth form combined them: the sections this
-        // process made, and P's where it made none. The material left lies inside both forms: a cut
-        // reaching past P's tip circle is kept inside it, and the tip circle runs from the centre
-        // line to where the cut crosses it. (Intersection, the envelope of the two, refuses a cut
-        // that does not cross P twice, as the shaper's rough cut does not yet.)
-        public Proflare JM(Proflare P)
-        {
-            var form = new Proflare(this);
-            GSM tip = P.TipCircle;
-            if (tip != null && !IsInternal && JE > tip.ER.XEY)
-            {
-                double t = BD(tip.ER.XEY);
-                double edge = double.IsNaN(t) ? double.NaN : tip.RD(VQ(t).PXET).DefaultIfEmpty(double.NaN).First();
-                if (!double.IsNaN(edge))
-                {
-                    form = Segment(new DoubleRange(t, TRange.Max));
-                    double centre = tip.ER.PXET > tip.JR.PXET ? tip.TRange.Min : tip.TRange.Max;
-                    GSM arc = tip.VJ(Math.Min(edge, centre), Math.Max(edge, centre), false);
-                    form.TipCircle = arc.ER.PXET < arc.JR.PXET ? arc.KK() : arc;
-                }
-            }
-            foreach (FlankSections section in Enum.GetValues(typeof(FlankSections)))
-            {
-                if (form[section] == null)
-                    form[section] = P[section];
-            }
-            return form;
-        }
     }
 }

@@ -541,9 +541,13 @@ namespace CALLEMEX
       }
     }
 
-    public Proflare ApplyModifier(CurveModifier modifier, Func<Curve, DoubleRange> rangeSelector = null)
+    public Proflare ApplyModifier(CurveModifier modifier, Func<Curve, DoubleRange> rangeSelector = null) => Envelope(ModifySections(modifier, rangeSelector));
+
+    /// <summary>
+    /// The envelope of the sections' curves, each piece of it in the section of the curve it lies on.
+    /// </summary>
+    internal Proflare Envelope(KeyedList<FlankSections, IEnumerable<Curve>> sections)
     {
-      var sections = ModifySections(modifier, rangeSelector);
       // The modified curves can cross or stick out, so the outer envelope is rebuilt and each
       // piece is classified back to the section whose modified curve it overlaps.
       var envelope = BuildSectionEnvelope(sections, IsInternal);

@@ -20,7 +20,8 @@ namespace CALLEMEX.Tests
                 // alpha_Fen): Y_F = 6 (h_Fe / m_n) cos(alpha_Fen) / ((s_Fn / m_n)^2 cos(alpha_n)),
                 // Y_S = (1.2 + 0.13 L) q_s^(1 / (1.21 + 2.3 / L)), L = s_Fn / h_Fe, q_s = s_Fn / (2 rho_F), and 1e6 per
                 // metre that the finish hob's tip clears the fillet by less than 5 um, the least SAP clears the form
-                // radius by less than 125 um or the root diameter passes the design's (59.95 here).
+                // radius by less than 125 um or the root diameter passes the design's (254.97 here: the thickest finish
+                // flank meets the thinnest rough flank's protuberance undercut above the least SAP radius).
                 GZD section = pinion.WJET.JKQT;
                 double load = optimisation.IMUT, m = 0.0022709308609519764, s = section.BTQT, h = section.MGQT(load), rho = section.ZTQT;
                 double yF = 6 * h / m * Math.Cos(load) / (s / m * s / m * Math.Cos(20 * Math.PI / 180));
@@ -31,7 +32,7 @@ namespace CALLEMEX.Tests
                     + Math.Max(0, pinion.WJET.MKQT.OUQT - pinion.BNL.TWO));
                 Assert.Equal(yF * yS + penalty, objective, 9);
                 Assert.Equal(3.2237, yF * yS, 4);
-                Assert.Equal(59.95, penalty, 2);
+                Assert.Equal(254.97, penalty, 2);
 
                 // The optimisation runs and its report tables take their rows in place (the row index of the
                 // improvement cell was past the table's rows): the section's Y_S, Y_F, s_Fn, h_Fe and rho_F.

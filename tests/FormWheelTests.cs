@@ -31,17 +31,18 @@ namespace CALLEMEX.Tests
                 GZD section = pinion.ZJET.QKQT;
 
                 // The flank below the base circle runs radially at psi_b = s_n / d + inv(20 deg) from the tooth's
-                // middle, the wheel's edge (rho = 0.3 m_n) rounds it into the root arc of radius r_X. A form wheel
-                // copies that rounding: rho_F = 0.9 mm. The edge's centre lies at r_X + rho, psi_b + asin(rho / (r_X + rho))
-                // from the tooth's middle, so the ISO section (fillet tangent at 30 deg) is
-                // s_Fn = 2 ((r_X + rho) sin(psi_b + asin(rho / (r_X + rho))) - rho cos 30 deg).
-                double alpha = 20 * Math.PI / 180, rho = 0.0009;
+                // middle, the wheel's edge (rho = 0.3 m_n = 0.9 mm) rounds it into the root arc of radius r_X, which
+                // stands 0.25 m_n above the rough root. The ground gear is what both cuts leave: below its rounding,
+                // whose 30 deg tangent point lies 0.45 mm above r_X, the rough hob's protuberance had cut deeper, so
+                // the ISO section (fillet tangent at 30 deg) lies on the rough fillet and rho_F, s_Fn are the rough
+                // gear's (the wheel's cut alone, put in place of the rough sections, gave rho_F = 0.9 mm).
+                double alpha = 20 * Math.PI / 180;
                 double psiB = ground.ReferenceCircleToothThickness / 0.06 + Math.Tan(alpha) - alpha;
                 Assert.Equal(Math.PI / 2 - psiB, wheel.FilletProfile.ER.PXET, 6);
-                double centre = wheel.FilletProfile.JR.XEY + rho;
-                double chord = 2 * (centre * Math.Sin(psiB + Math.Asin(rho / centre)) - rho * Math.Cos(Math.PI / 6));
-                Assert.Equal(rho, section.ZTQT, 9);
-                Assert.Equal(chord * 1000, section.BTQT * 1000, 3);
+                GZD rough = pinion.WJET.QKQT;
+                Assert.Equal(rough.ZTQT, section.ZTQT, 12);
+                Assert.Equal(rough.BTQT, section.BTQT, 12);
+                Assert.NotEqual(0.0009, section.ZTQT, 4);
             }
             finally
             {
