@@ -28,7 +28,7 @@ namespace CALLEMEX
         {
             get
             {
-                return this.RWDT.GTDT;
+                return this.RWDT.GDDT;
             }
         }
         private bool IsStraightOrZerol

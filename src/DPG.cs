@@ -22,7 +22,7 @@ namespace CALLEMEX
         /// </summary>
         protected DPG(ConicalGearMeshDesign P, bool TT, bool GT) : base(P, TT, GT)
         {
-            WVG = P.QTGT.GBO;
+            WVG = P.QTGT.MML;
             YVG = P.DAGT.KDL;
             BVG = P.GAGT.KDL;
             ZVG = OHDT;
@@ -69,7 +69,7 @@ namespace CALLEMEX
         public double GQL => NAGT ? UHDT.GQL : DHDT.GQL;
 
         /// <summary>
-        /// Addendum is divided by GHDT, so every B-method length here is dimensionless.
+        /// Addendum is divided by GHDT, the mean normal module, so every B-method length here is dimensionless.
         /// </summary>
         protected override double TEV => MHDT.BEL / QHDT;
 

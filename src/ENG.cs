@@ -146,10 +146,11 @@ namespace CALLEMEX
         /// </summary>
         public override double LGV(FailureModes P)
         {
-            // Contact pitting and scuffing share the set-level contact stress; every other mode
-            // uses this member's root stress. The result is cached per failure mode, keyed by the
-            // enum's integer value.
-            return Cache.LT(string.Concat("CalculatedStressFor", (int)P),() => P == FailureModes.ContactPitting || P == FailureModes.ContactScuffing ? QWDT.RRDT : UYDT);
+            // The contact modes (pitting, as the flank rating rates Contact, static contact and scuffing) share the
+            // set-level contact stress; every other mode uses this member's root stress. The result is cached per
+            // failure mode, keyed by the enum's integer value.
+            return Cache.LT(string.Concat("CalculatedStressFor", (int)P),() => P == FailureModes.ContactPitting || P == FailureModes.ContactScuffing
+                || P == FailureModes.Pitting || P == FailureModes.Contact || P == FailureModes.StaticContact ? QWDT.RRDT : UYDT);
         }
 
         /// <summary>
@@ -233,7 +234,7 @@ namespace CALLEMEX
         {
             get
             {
-                return this.WGV(FailureModes.ContactPitting);
+                return this.WGV(FailureModes.Contact);
             }
         }
         [SFL("Cos Pressure Angle At Point Of Load Application", "cos<sub>αL</sub>", MeasurementType.Ratio, new UVL[0])]

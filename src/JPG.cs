@@ -9,8 +9,8 @@ namespace CALLEMEX
     public abstract partial class JPG : MPG<DPG>
     {
         /// <summary>
-        /// Method B2 virtual gear set; most values here are relative, divided by the wheel
-        /// reference value QHDT, so they carry no length unit.
+        /// Method B2 virtual gear set; most values here are relative, divided by the mean normal
+        /// module QHDT, so they carry no length unit.
         /// </summary>
         protected JPG(DPG P, DPG TT, ConicalGearMeshDesign GT) : base(P, TT, GT) { }
 
@@ -42,7 +42,7 @@ namespace CALLEMEX
 
         protected override Double VMV => ZHDT * XBP.FT * DTDT / Math.Sin(VirtualWheel.MBO);
 
-        protected override Double OMV => DAGT.JRV / QHDT;
+        protected override Double OMV => DAGT.JRV;
 
         [SFL("Angular Pitch Of Virtual Cylindrical Wheel", "θ<sub>v2</sub>", MeasurementType.Angle)]
         [LHV("ISO 10300-1:2014", "B 10")]

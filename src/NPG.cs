@@ -58,7 +58,7 @@ namespace CALLEMEX
                 base.SKGT = value;
             }
         }
-        double VirtualFaceWidth => GRDT.GTDT;
+        double VirtualFaceWidth => GRDT.GDDT;
         double VirtualHelixAngle => DRDT.XSGT;
         double VirtualPressureAngle => DRDT.OHDT;
         protected override double EEV()
@@ -205,7 +205,7 @@ namespace CALLEMEX
         [SFL("Length Of Contact Line", "g<sub>c</sub>", MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Unitless)]
         [LHV("ISO 10300-2:2014", "39")]
         public double GGDT => LengthOfContactLine(EKDT);
-        private double LengthOfContactLine(double yI) => LengthOfAction(yI) * KRDT * yI / KWP.RT(CRDT);
+        private double LengthOfContactLine(double yI) => LengthOfAction(yI) * KRDT * GRDT.TDDT / KWP.RT(CRDT);
         [SFL("Position Change Alone Path Of Contact", "g<sub>ηΔ</sub>", MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Unitless)]
         [LHV("ISO 10300-2:2014", "40")]
         public double WRDT => PositionChangeAlongPathOfContact(EKDT);
@@ -214,7 +214,7 @@ namespace CALLEMEX
             double THCT = GRDT.OGDT;
             double ALM = VirtualBaseHelixAngle;
             double LI = LengthOfContactLine(yI);
-            double PI = LengthOfAction(yI);
+            double PI = CRDT;
 
 
             // The wheel curvature term SKGT.DYDT is subtracted, so the result is measured from the

@@ -277,5 +277,30 @@ namespace CALLEMEX.Tests
                 BQG.LYY.LZTT = method;
             }
         }
+
+        [Fact]
+        public void NewSpiralBevelSetIsRatedToIso10300MethodB2InUnitsOfTheMeanNormalModule()
+        {
+            var method = BQG.LYY.LZTT;
+            try
+            {
+                BQG.LYY.LZTT = CALLEMEX.Gears.Materials.RatingMethods.ISO;
+                DCU design = StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+                XPG At(double torque) => ((ZAG)design.CreateAnalysisResult(1000 * Math.PI / 30, torque, 1e7).JTGT[0]).ZYDT;
+                XPG rating = At(400);
+                // B2's virtual gears are in units of the mean normal module: r_vn1 = z1 / (2 cos(delta1) cos^3(beta_m)),
+                // 14 / 43 teeth at 30 deg (it divided by the outer transverse module: 9.132).
+                Assert.Equal(14 / (2 * Math.Cos(Math.Atan(14.0 / 43)) * Math.Pow(Math.Cos(Math.PI / 6), 3)), rating.GRDT.VirtualPinion.FHDT, 9);
+                // K_V-B's K = b f_p,eff c' / (K_A F_vmt) c_v1,2 + c_v3 takes the face width in metres (b / m_mn: K_V 3.43).
+                Assert.InRange(rating.PUV, 1, 1.1);
+                // Z_I is positive (-0.018) and S_H = sigma_HP / sigma_H finite, falling with the load (NaN).
+                Assert.InRange(rating.VYGT, 0.05, 0.3);
+                Assert.InRange(((ENG)rating.ZKGT).MKGT, 0.5, ((ENG)At(100).ZKGT).MKGT - 0.5);
+            }
+            finally
+            {
+                BQG.LYY.LZTT = method;
+            }
+        }
     }
 }
