@@ -24,7 +24,11 @@ namespace CALLEMEX
             this.arguments = arguments ?? Array.Empty<object>();
         }
 
-        public int UE { get; set; } = 200;
+        // The number of equal parts of the range that are each searched, the lowest minimum kept: 1, the whole
+        // range, as its callers (PED, FillDistance) set it.
+        public int UE { get; set; } = 1;
+
+        private const int MostIterations = 200;
 
         // When set, a search that has not converged gives NaN; BG then holds the best point found.
         public bool CM { get; set; } = true;
@@ -38,7 +42,19 @@ namespace CALLEMEX
 
         public UZP CU()
         {
-            double a = Math.Min(range.Min, range.Max), b = Math.Max(range.Min, range.Max);
+            double low = Math.Min(range.Min, range.Max), part = (Math.Max(range.Min, range.Max) - low) / Math.Max(1, UE);
+            UZP best = UZP.COA;
+            for (int i = 0; i < Math.Max(1, UE); i++)
+            {
+                UZP found = CU(low + i * part, low + (i + 1) * part);
+                if (double.IsNaN(best.ROA) || found.ROA < best.ROA)
+                    best = found;
+            }
+            return best;
+        }
+
+        private UZP CU(double a, double b)
+        {
             BG = UZP.COA;
             double x = a + GoldenSection * (b - a), fx = double.NaN;
             foreach (double guess in guesses)
@@ -53,7 +69,7 @@ namespace CALLEMEX
             }
             if (double.IsNaN(fx)) fx = Evaluate(x);
             double w = x, v = x, fw = fx, fv = fx, d = 0.0, e = 0.0;
-            for (int i = 0; i < UE; i++)
+            for (int i = 0; i < MostIterations; i++)
             {
                 double middle = 0.5 * (a + b);
                 double tolerance1 = stepTolerance * Math.Abs(x) + tolerance, tolerance2 = 2.0 * tolerance1;
