@@ -29,8 +29,9 @@ namespace CALLEMEX
         // Polar angle about the z axis.
         public static double UG(ref readonly QZP point) => Math.Atan2(point.ROA, point.QOA);
         public static double UG(QZP point) => UG(ref point);
-        // Polar angle about the x axis (a conical gear's), from y towards z.
-        public static double TG(QZP point) => Math.Atan2(point.IOA, point.ROA);
+        // Polar angle about the x axis (a conical gear's), from y towards -z: its callers turn a point onto another by
+        // CT (y towards z) through the difference TG(point) - TG(other) (the CC angle, HDD's conjugate alignment).
+        public static double TG(QZP point) => Math.Atan2(-point.IOA, point.ROA);
 
         public static QZP JT(ref readonly QZP point, double angle) => new QZP(new EZP(point).JT(angle));
         public static QZP JT(QZP point, double angle) => JT(ref point, angle);
