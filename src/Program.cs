@@ -195,7 +195,7 @@ namespace CALLEMEX
                 {
                     if (method != null && rough) gearConfig.PEET = (CylindricalMftRoughingMethods)method;
                     if (method != null && !rough) gearConfig.LYHT = (CylindricalMftFinishingMethods)method;
-                    if (!gearConfig.JQET(rough))
+                    if ((rough || gearConfig.LYHT != CylindricalMftFinishingMethods.None) && !gearConfig.JQET(rough)) // an unfinished gear has no finish cutter
                         throw new InvalidOperationException("no suitable cutter can be made: " + Name(gearConfig) + " has errors");
                 }
                 return item;
