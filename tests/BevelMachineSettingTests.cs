@@ -63,5 +63,29 @@ namespace CALLEMEX.Tests
             Assert.InRange(drive.IE * drive.NE - drive.PE * drive.PE, double.MinValue, -100);
             Assert.InRange(coast.IE * coast.NE - coast.PE * coast.PE, 100, double.MaxValue);
         }
+
+        [Fact]
+        public void SpecifiedPinionSettingsGiveAFlankGridWithItsFilletBoundary()
+        {
+            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
+            // Specified takes the method's settings over first: the Gleason method's are refused.
+            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            manufacturing.WTET = ConicalMachineSettingCalculationMethods.Specified;
+            TMD flank = manufacturing.PTET[0].XIMT;
+            // The drive flank's settings that the CALLEMEX method gives where its offset is zero (trial curvature
+            // 0.477 1/m): offset, centre to back, sliding base, cradle, swivel, tilt, radial, ratio of roll, root.
+            HQD settings = flank.XHET;
+            settings.JG = 0; settings.ST = -0.0032720640264358; settings.HG = 0.00259903210765536;
+            settings.EG = 0.672602018757381; settings.BT = 4.83612185878302; settings.YT = 0.0529035552462205;
+            settings.PT = 0.111665259447894; settings.UG = 3.15139509764814; settings.ZT = 0.27485270529;
+            KDD pinion = flank.QZMT;
+            pinion.UNMT(0.08088);
+            // The fillet/flank boundary points (PED) are the grid's first row; their section search (YRN) took
+            // UE = 1 as its most iterations, never converged and left every grid point NaN.
+            OED[,] grid = pinion.MVMT();
+            foreach (OED point in grid)
+                Assert.False(double.IsNaN(point.UM.QOA));
+        }
     }
 }
