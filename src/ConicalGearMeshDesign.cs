@@ -240,6 +240,20 @@ namespace CALLEMEX
         }
 
         /// <summary>
+        /// A change to the set forgets the mesh's calculated values (DCU.InvokeRecalculationRequired
+        /// clears the set, its gears and its meshes) and with them its meshed gears', which stand on
+        /// the set's tooth thickness (their J factors, thicknesses and tip points).
+        /// </summary>
+        public override void IOO()
+        {
+            base.IOO();
+            foreach (BNU meshed in SZRT)
+            {
+                meshed?.IOO();
+            }
+        }
+
+        /// <summary>
         /// The toplands the mesh's topland report can show: those of each meshed gear whose mean
         /// normal topland could be worked out, and the pinion's root space at each section of the
         /// tooth contact (BMD.NE: the section's number, the normal and the transverse width) where

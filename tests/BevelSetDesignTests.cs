@@ -25,6 +25,19 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void TheMeshedGearsJFactorsFollowTheSetsToothThickness()
+        {
+            var set = (AGMAGleasonConicalGearSetDesign)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            var mesh = (XOU)set.Meshes[0];
+            var pinion = (SOU)mesh.MeshedGearFor(mesh.Pinion);
+            Assert.Equal(0.224348, pinion.CUL, 6);
+            // Within one design, as a set loaded with K = 0.2 gives it (the start: set "Circular Thickness
+            // Factor" 0.2); the meshed gear kept 0.224348, that of K = 0.1038.
+            set.CircularThicknessFactor = 0.2;
+            Assert.Equal(0.241025, pinion.CUL, 6);
+        }
+
+        [Fact]
         public void StraightBevelPittingGeometryFactorIsHertzOnTheMeanNormalSection()
         {
             var set = (AGMAGleasonConicalGearSetDesign)StartDesignRatingTests.NewDesign("StraightBevelGearSetDesign");
