@@ -224,19 +224,24 @@ namespace CALLEMEX
 
         /// <summary>
         /// The error of the strength balance at the set's current tooth thicknesses against the
-        /// strength factor k wanted: k = 1 - sigma_2 / sigma_1, each member's root stress taken as
-        /// Lewis's h / (F s^2) at the mean section (h the mean dedendum, F the face width, s the
-        /// mean normal circular thickness); equal stress is k = 0.
+        /// strength factor k wanted: k = 1 - sigma_1 / sigma_2, the pinion's bending stress on its
+        /// drive flank over the wheel's. At one tangential force the AGMA 2003 / Gleason root
+        /// stress of each member goes as 1 / (F J), the other factors being the mesh's, so
+        /// sigma_1 / sigma_2 = F_2 J_2 / (F_1 J_1), J the geometry factor of the meshed gear's drive
+        /// flank (SOU). Equal stress is k = 0; equal life k = 0.18, the pinion, which turns u times
+        /// as often, the less stressed.
         /// </summary>
         public double StrengthFactorError(double strengthFactor)
         {
-            var set = (AGMAGleasonConicalGearSetDesign)QTGT;
-            double cosine = Math.Cos(Wheel.KDL);
-            double pinionThickness = set.PinionMeanThickness(set.CircularThicknessFactor) * cosine;
-            double wheelThickness = set.WheelMeanThickness(set.CircularThicknessFactor) * cosine;
-            double pinionStress = (Pinion.AQL - Pinion.BEL) / (Pinion.JRV * pinionThickness * pinionThickness);
-            double wheelStress = (Wheel.AQL - Wheel.BEL) / (Wheel.JRV * wheelThickness * wheelThickness);
-            return 1.0 - wheelStress / pinionStress - strengthFactor;
+            double pinionStrength = Pinion.JRV * DriveGeometryFactor(Pinion);
+            double wheelStrength = Wheel.JRV * DriveGeometryFactor(Wheel);
+            return 1.0 - wheelStrength / pinionStrength - strengthFactor;
+        }
+
+        private double DriveGeometryFactor(ConicalGearDesign gear)
+        {
+            var meshed = (SOU)MeshedGearFor(gear);
+            return gear.MRCT(Gears.GearDesigns.Conical.ActiveConicalFlank.Drive) == Gears.GearDesigns.Conical.ConicalFlanks.Concave ? meshed.CUL : meshed.YWCT;
         }
 
         /// <summary>

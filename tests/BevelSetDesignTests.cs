@@ -1,5 +1,6 @@
 using System;
 using CALLEMEX.Gears.GearDesigns.Conical;
+using CALLEMEX.Gears.GearDesigns.Bevel;
 using Xunit;
 
 namespace CALLEMEX.Tests
@@ -35,6 +36,22 @@ namespace CALLEMEX.Tests
             // Factor" 0.2); the meshed gear kept 0.224348, that of K = 0.1038.
             set.CircularThicknessFactor = 0.2;
             Assert.Equal(0.241025, pinion.CUL, 6);
+        }
+
+        [Fact]
+        public void EqualStressAndEqualLifeBalanceTheMembersDriveFlankJFactors()
+        {
+            var set = (AGMAGleasonConicalGearSetDesign)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            var mesh = (XOU)set.Meshes[0];
+            SOU pinion = (SOU)mesh.MeshedGearFor(mesh.Pinion), wheel = (SOU)mesh.MeshedGearFor(mesh.Wheel);
+            // Equal face widths (20 mm): the bending stresses go as 1 / J of the drive flanks (pinion concave,
+            // wheel convex), equal for equal stress, sigma_1 = 0.82 sigma_2 for equal life (k = 0.18).
+            set.ToothThicknessSpecificationMethod = ToothThicknessSpecificationMethod.EqualStress;
+            Assert.Equal(-0.09127, set.CircularThicknessFactor, 4);
+            Assert.Equal(1.0, wheel.YWCT / pinion.CUL, 4);
+            set.ToothThicknessSpecificationMethod = ToothThicknessSpecificationMethod.EqualLife;
+            Assert.Equal(0.03513, set.CircularThicknessFactor, 4);
+            Assert.Equal(0.82, wheel.YWCT / pinion.CUL, 4);
         }
 
         [Fact]
