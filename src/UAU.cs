@@ -172,9 +172,16 @@ namespace CALLEMEX
         /// The hypoid dimension sheet, entries 1 to 217 that the hypoid gears, their machine
         /// settings and the manufacturing dictionaries index. The program works it out only for the
         /// Klingelnberg hypoid set (KXU.CJKT); for this set only the Gleason CAGE link, an outside
-        /// program, fills it, so a set without it says so in its status.
+        /// program, fills it, so a set without it says so in its status, and a value that reads it
+        /// says so in its place.
         /// </summary>
-        public double[] RJKT { get; set; }
+        public double[] RJKT
+        {
+            get => dimensionSheet ?? throw new System.InvalidOperationException(NoDimensionSheet.ToString());
+            set => dimensionSheet = value;
+        }
+
+        private double[] dimensionSheet;
 
         private static readonly TranslatableString0Parameters NoDimensionSheet = (TranslatableString0Parameters)"The hypoid dimension sheet is worked out only by the Gleason CAGE link, an outside program: the set's geometry cannot be calculated.";
 
@@ -184,7 +191,7 @@ namespace CALLEMEX
 
         protected override void updateValidityMessage(DesignValidityStatus status, bool stopOnFirstError, bool stopOnFirstErrorOrWarning, bool isTemporaryStatus)
         {
-            if (RJKT == null)
+            if (dimensionSheet == null)
             {
                 PXL.ET(status, NoDimensionSheet);
                 return;
