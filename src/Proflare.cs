@@ -1067,13 +1067,18 @@ namespace CALLEMEX
 
           if (length > 1e-10)
           {
-            curves.Add(path[i].From.Curve);
+            // A piece the path runs from its end to its start is taken reversed, the same reversed
+            // piece in every path (paths are compared piece by piece).
+            var piece = path[i].From.Curve;
+            curves.Add(oriented[i].From.Parameter > oriented[i].To.Parameter ? ReversedPieces.GetValue(piece, c => c.KK()) : piece);
           }
         }
       }
 
       return ExtendingPath.Merge(curves);
     }
+
+    private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Habitus, Habitus> ReversedPieces = new System.Runtime.CompilerServices.ConditionalWeakTable<Habitus, Habitus>();
 
     private static CurveNode FindNode(double parameter, List<CurveNode> nodes)
     {

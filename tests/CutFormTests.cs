@@ -56,5 +56,20 @@ namespace CALLEMEX.Tests
             Assert.Equal(tip, shaped.TipFormDiameter, 9);
             Assert.False(double.IsNaN(shaped.RootDiameter));
         }
+
+        [Fact]
+        public void SpurPinionRoughShaperFilletRunsFromItsTopToTheRoot()
+        {
+            // The envelope took a piece it ran from its end to its start as the piece was, so the shaper's fillet ran
+            // from the root up: no 30 deg tangent was found and the ISO and transverse root fillet radii read NaN.
+            JKD pinion = SpurPair().SQFT.NTGT[0];
+            pinion.PEET = CylindricalMftRoughingMethods.Shaping;
+            Assert.True(pinion.JQET(true));
+            RSD shaped = pinion.WJET.UKQT;
+            Assert.True(shaped.PEQT.FilletProfile.ER.XEY > shaped.PEQT.FilletProfile.JR.XEY);
+            // A spur gear's transverse section is its ISO section: the two radii are one.
+            Assert.Equal(1.52618e-3, pinion.WJET.QKQT.ZTQT, 8);
+            Assert.Equal(pinion.WJET.QKQT.ZTQT, shaped.VMQT, 12);
+        }
     }
 }
