@@ -20,8 +20,11 @@ namespace CALLEMEX
 
         public override UZP VQ(double t) => Derivative(t, 0);
 
-        // The tangent (first derivative) at the parameter.
-        public new UZP YQ(double t) => Derivative(t, 1);
+        // The curvature vector (second derivative) at the parameter: its callers' edge limits are where it turns
+        // horizontal at the tip end (past the maximum blade control distance the edge sags below the tip line)
+        // and along the blade at the blade end (past the maximum tip control distance it bulges past the blade,
+        // a protuberance); the tangent there is set by one control point alone, whatever the other's distance.
+        public new UZP YQ(double t) => Derivative(t, 2);
 
         protected internal override UZP Derivative(double t, int order) =>
             new UZP(Component(p0.QOA, p1.QOA, p2.QOA, p3.QOA, t, order), Component(p0.ROA, p1.ROA, p2.ROA, p3.ROA, t, order));

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 using CALLEMEX.Gears.Manufacturing.Cylindrical;
 
@@ -43,6 +44,24 @@ namespace CALLEMEX.Tests
                 Assert.Contains("rowspan=\"2\"", report);
                 Assert.DoesNotContain("NaN", report);
             }
+        }
+
+        [Fact]
+        public void SplineHobsMaximumBladeControlDistanceKeepsItsEdgeAboveTheTipLine()
+        {
+            // The optimisation starts from the rough hob's spline edge (GNV) and bounds its blade control distance by
+            // GWJT, where the spline's curvature vector at the tip end turns horizontal: past it the edge sags below
+            // the tip line and folds into a corner. GWJT searched the tangent there, horizontal whatever the distance,
+            // so it read the middle of its range (15 mm for m 3) and the spur pinion's optimised rho_F was 1.2e-10 mm.
+            JKD pinion = ((PWU)DCU.CreateObject(Iso6336RatingTests.Example())).SQFT.NTGT[0];
+            Assert.True(pinion.JQET(true));
+            var hob = (VYD)pinion.DJET;
+            hob.GNV();
+            IBD edge = hob.VVJT;
+            Func<double, double> lowest = d => { CSM s = edge.KWJT(hob.MIJT, d); return Enumerable.Range(0, 101).Min(i => s.VQ(i / 100.0).ROA) - s.VQ(0).ROA; };
+            Assert.Equal(0, edge.KWJT(hob.MIJT, edge.GWJT).YQ(0).ROA, 9);
+            Assert.True(lowest(edge.GWJT) > -1e-12);
+            Assert.True(lowest(1.5 * edge.GWJT) < -1e-6);
         }
     }
 }
