@@ -1038,7 +1038,7 @@ namespace CALLEMEX
             // cached normal edge shape is used. A missing shape or distance gives 0.
             if (GSM.IC(edgeShape, null))
             {
-                distance = mainBlade.EC(edgeShape, true);
+                distance = GreatestOffset(mainBlade, edgeShape);
                 if ((object)distance != null)
                 {
                     return distance.RT;
@@ -1049,12 +1049,46 @@ namespace CALLEMEX
             {
                 return 0d;
             }
-            HRN edgeDistance = mainBlade.EC(EdgeShapeNormal, true);
+            HRN edgeDistance = GreatestOffset(mainBlade, EdgeShapeNormal);
             if ((object)edgeDistance != null)
             {
                 return edgeDistance.RT;
             }
             return 0d;
+        }
+
+        // The protuberance: the edge's greatest offset beyond the main blade (to the right of its
+        // direction), from the main blade point nearest to it (inside the main blade) to the edge
+        // point, as the hob's actual protuberance (RBD.DLJT) is the greatest bulge beyond its main
+        // flank. Null where no edge point lies beyond the main blade.
+        private static HRN GreatestOffset(GSM mainBlade, GSM edge)
+        {
+            double guess = mainBlade.TRange.Middle;
+            Func<double, HRN> offset = t =>
+            {
+                UZP point = edge.VQ(t);
+                guess = mainBlade.Nearest(point, guess);
+                if (Math.Abs(guess - mainBlade.TRange.Min) <= 1e-9 * mainBlade.TRange.Spread || Math.Abs(guess - mainBlade.TRange.Max) <= 1e-9 * mainBlade.TRange.Spread)
+                    return null;
+                return new HRN(guess, t, mainBlade.VQ(guess), point);
+            };
+            Func<HRN, double> beyond = c => c == null ? double.NegativeInfinity : -c.CT(mainBlade.LQ(c.MT));
+            List<double> grid = edge.TRange.GriddedValues(200).ToList();
+            int best = -1;
+            double largest = 0d;
+            for (int i = 0; i < grid.Count; i++)
+            {
+                double value = beyond(offset(grid[i]));
+                if (value > largest) { largest = value; best = i; }
+            }
+            if (best < 0) return null;
+            double low = grid[Math.Max(best - 1, 0)], high = grid[Math.Min(best + 1, grid.Count - 1)];
+            for (int k = 0; k < 60; k++)
+            {
+                double a = low + (high - low) / 3d, b = high - (high - low) / 3d;
+                if (beyond(offset(a)) < beyond(offset(b))) low = a; else high = b;
+            }
+            return offset(0.5 * (low + high));
         }
 
         private GSM FilletTransverse
@@ -2231,7 +2265,7 @@ namespace CALLEMEX
             if (BNL.IPJT == ShaperEdgeTypes.CatmullRomSpline)
             {
                 GSM mainBlade = MainBladeNormalWide.VJ(new DoubleRange(MainBladeEndRadius, ASGT), false);
-                HRN distance = mainBlade.EC(CatmullRomEdgeNormal, true);
+                HRN distance = GreatestOffset(mainBlade, CatmullRomEdgeNormal);
                 return distance.QT;
             }
             return EdgeShapeNormalSmall.JR;

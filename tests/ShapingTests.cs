@@ -92,6 +92,20 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void ShapersActualProtuberanceIsItsEdgesGreatestOffsetBeyondTheMainBlade()
+        {
+            // The actual protuberance took the closest approach of the edge to the main blade, where the edge
+            // crosses it: 3e-15 m. The edge circle bulges 40.0 um beyond the main involute, the requested 40 um.
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            pinion.PEET = CylindricalMftRoughingMethods.Shaping;
+            Assert.True(pinion.JQET(true));
+            var shaper = (YYD)pinion.DJET;
+            Assert.Equal(40e-6, shaper.OPV, 9);
+            Assert.InRange(shaper.KPJT, 39.9e-6, 40.1e-6);
+        }
+
+        [Fact]
         public void ExamplePinionsVirtualSpurShaperKeepsTheShapersToothThickness()
         {
             // The ISO 6336-3 virtual gears are cut by the shaper's virtual spur shaper (DOV), made through a
