@@ -8,7 +8,7 @@ namespace CALLEMEX.Tests
     public class CutFormTests
     {
         // The spur pair 20/40, m 3 mm, a 90 mm (unshifted).
-        private static PWU SpurPair()
+        internal static PWU SpurPair()
         {
             string path = Path.GetTempFileName();
             File.WriteAllText(path, File.ReadAllText(Iso6336RatingTests.Example()).Replace("NormalModule=\"0.0022709308609519764\"", "NormalModule=\"0.003\"")

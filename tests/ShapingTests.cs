@@ -133,12 +133,7 @@ namespace CALLEMEX.Tests
             // the far crossing of the normal with the pitch circle: the main profile's turns (3.9-4.3 rad) left
             // [-pi, pi] and the cut had no main profile ('Unable to generate a main profile').
             // The spur pair 20/40, m 3 mm, a 90 mm (unshifted).
-            string path = Path.GetTempFileName();
-            File.WriteAllText(path, File.ReadAllText(Iso6336RatingTests.Example()).Replace("NormalModule=\"0.0022709308609519764\"", "NormalModule=\"0.003\"")
-                .Replace("HelixAngle=\"0.43633231299858238\"", "HelixAngle=\"0\"").Replace("NumberOfTeeth=\"31\"", "NumberOfTeeth=\"20\"")
-                .Replace("NumberOfTeeth=\"41\"", "NumberOfTeeth=\"40\""));
-            var design = (PWU)DCU.CreateObject(path);
-            File.Delete(path);
+            var design = CutFormTests.SpurPair();
             JKD pinion = design.SQFT.NTGT[0];
             pinion.PEET = CylindricalMftRoughingMethods.Shaping;
             pinion.LYHT = CylindricalMftFinishingMethods.Shaping;
