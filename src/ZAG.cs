@@ -100,7 +100,12 @@ namespace CALLEMEX
                         {
                             // J of the flank the load case drives, from the meshed gear.
                             var meshed = (SOU)MFW.MeshedGearFor(design);
-                            gear.VWGT = design.MRCT(DDGT.XVV) == Gears.GearDesigns.Conical.ConicalFlanks.Concave ? meshed.CUL : meshed.YWCT;
+                            bool concave = design.MRCT(DDGT.XVV) == Gears.GearDesigns.Conical.ConicalFlanks.Concave;
+                            gear.VWGT = concave ? meshed.CUL : meshed.YWCT;
+                            // Gleason's strength factor Q (s_t = Q T) and durability factor Z (s_c = Z sqrt(T)),
+                            // which the scoring's assumed maximum pinion torque reads.
+                            gear.WWGT = concave ? meshed.KUL : meshed.HYCT;
+                            gear.YWGT = meshed.GYCT;
                             gear.WBDT = design.ZHFT.WBDT;
                             gear.JRV = design.JRV;
                             gear.SDV = (THD)design.SDV;

@@ -73,6 +73,12 @@ namespace CALLEMEX.Tests
             Assert.Equal(st, wheel.MMV, 3);
             Assert.Equal(275e6 * 1.683 * Math.Pow(n, -0.0323) / st, wheel.CMV, 5);
             Assert.Equal(wheel.CMV, wheel.SafetyFactor(CALLEMEX.Materials.FailureModes.BendingFatigue), 9);
+
+            // Scoring's assumed maximum pinion torque T_PA = min(s_at / Q, (s_ac / Z)^2), with the pinion's strength
+            // factor Q (s_t = Q T, psi per lb in) of its driving concave flank and durability factor Z: here s_at / Q,
+            // 275 MPa = 39885 psi.
+            var pinion = (SOU)rating.JTGT[0].MFW.MeshedPinion;
+            Assert.Equal(275e6 / 6894.757 / pinion.KUL * 0.1129848, mesh.MWGT, 2);
         }
 
         [Fact]
