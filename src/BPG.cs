@@ -39,6 +39,7 @@ namespace CALLEMEX
                 return XBP.WG(this.IKGT.KDL, 0, 1E-09);
             }
         }
+        private DPG MateVirtualGear => this.CCDT ? this.DRDT : this.URDT;
         private double BaseRadius
         {
             get
@@ -147,7 +148,8 @@ namespace CALLEMEX
         {
             get
             {
-                return ((this.RKDT * this.LoadPositionFactor * this.NWDT) / KWP.RT(this.LoadPositionDenominator));
+                // Equation 61 at a zero spiral angle, in metres as OEV's readers take it.
+                return ((this.SpiralTerm * this.RKDT * this.LoadPositionFactor * this.NWDT * this.AWDT) / KWP.RT(this.LoadPositionDenominator));
             }
         }
         [LHV("ISO 10300-3:2014", "61")]
@@ -207,12 +209,12 @@ namespace CALLEMEX
         {
             get
             {
-                // tan α_L = (y + term·sin α − sqrt(r_a² − r_b²)) / r_b. The square root is NaN if
-                // PWDT.HWO is smaller than the base radius, assuming that value is the radius
-                // being squared.
+                // tan α_L = (y + a_v·sin α − sqrt(r_a² − r_b²)) / r_b: y runs along the path of contact from
+                // where the mate's tip meets this gear, so r_a and r_b under the root are the mate's; α is the
+                // virtual gears' pressure angle, that of their base radii.
                 double tanPressureAngle = ((this.LoadPointPosition + 
-                               (this.RWDT.MVGT * Math.Sin(this.OWDT)) - 
-                                Math.Sqrt((KWP.RT(this.PWDT.HWO) - KWP.RT(this.BaseRadius)))) / this.BaseRadius);
+                               (this.RWDT.MVGT * Math.Sin(this.PWDT.OHDT)) - 
+                                Math.Sqrt((KWP.RT(this.MateVirtualGear.IHDT) - KWP.RT(this.MateVirtualGear.VHDT)))) / this.BaseRadius);
                 return Math.Atan(tanPressureAngle);
             }
         }
@@ -223,10 +225,10 @@ namespace CALLEMEX
         {
             get
             {
-                // Half angle = half the thickness divided by the base radius, minus inv(α_L), plus
-                // inv(α). This is the involute relation between the two pressure angles.
-                double angle = ((((this.IKGT.LKDT / 2) / this.BaseRadius) - XBP.NU(this.UXDT)) + 
-                            XBP.NU(this.OWDT));
+                // Half angle = half the thickness divided by the pitch radius (both relative), minus
+                // inv(α_L), plus inv(α) at the pitch circle: the involute relation between the two.
+                double angle = ((((this.PWDT.AHDT / 2) / this.PitchRadius) - XBP.NU(this.UXDT)) + 
+                            XBP.NU(this.PWDT.OHDT));
                 return angle;
             }
         }
@@ -267,21 +269,21 @@ namespace CALLEMEX
             }
         }
         /// <summary>
-        /// Searches for the critical-section parameter between g_f0 and g_f0 plus half of the value
-        /// AWDT. Returns NaN when the solver finds no root, and that NaN then passes into every
+        /// Searches for the critical-section parameter between g_f0 and g_f0 plus half the pitch
+        /// radius, half a radian of roll (ξ = g / r). Returns NaN when the solver finds no root, and that NaN then passes into every
         /// quantity derived from it.
         /// </summary>
         private double SolveCriticalSectionParameter()
         {
             DoubleRange range = new DoubleRange(XXDT, 
-                                               (XXDT + (this.AWDT * 0.5)));
+                                               (XXDT + (this.PitchRadius * 0.5)));
             Func<double, object[], double> balance = new Func<double, object[], double>(BalanceResidual);
             IRN solver = new IRN(new CRN(balance.Invoke), range, 1E-09, 1E-08);
-            // Seeds ten starting points spaced 0.005·AWDT apart from g_f0, covering the first 4.5%
-            // of the 0.5·AWDT search span. With AWDT = 10, the seeds run from g_f0 to g_f0 + 0.45.
+            // Seeds ten starting points spaced 0.005·r apart from g_f0, covering the first 4.5%
+            // of the search span.
             for (int guessIndex = 0; guessIndex < 10; guessIndex++)
             {
-                solver.QD(XXDT + (0.005 * this.AWDT) * guessIndex);
+                solver.QD(XXDT + (0.005 * this.PitchRadius) * guessIndex);
             }
             double root = ((FRN)solver).FU();
             if (!double.IsNaN(root))
@@ -308,11 +310,12 @@ namespace CALLEMEX
             get
             {
                 double pointWidth = this.PWDT.AHDT;
-                // g0 = half the point width + tool addendum·tan α + edge radius·(1 − cos α)/cos α.
-                // When α is 0, this reduces to half the point width.
+                // g0 = half the tooth thickness + tool addendum·tan α + edge radius·(1 − sin α)/cos α,
+                // where the centre of the tool's edge radius lies, tangent to its tip line and flank.
+                // When α is 0, it lies an edge radius beyond the flank.
                 double result = (0.5 * pointWidth + 
                             (this.ToolAddendum * Math.Tan(this.OWDT)) + 
-                             (this.EdgeRadius * ((1 - Math.Cos(this.OWDT)) / Math.Cos(this.OWDT))));
+                             (this.EdgeRadius * ((1 - Math.Sin(this.OWDT)) / Math.Cos(this.OWDT))));
                 return result;
             }
         }

@@ -90,6 +90,10 @@ namespace CALLEMEX
         /// </summary>
         double ShaftAngle { get { return this.shaftAngle; } }
         protected double AWDT { get { return PWDT.GHDT; } }
+        /// <summary>
+        /// The outer transverse module m_et, to which Y_J and Y_P refer the stress (AGMA's J).
+        /// </summary>
+        double OuterTransverseModule { get { return PWDT.KSGT.QTGT.GBO; } }
         double FaceWidth { get { return IKGT.JRV; } }
         protected override double IEV()
         {
@@ -349,7 +353,7 @@ namespace CALLEMEX
             {
                 // DTDT appears here and also divides the nominal stress, so it cancels out of
                 // MYDT.
-                return VYDT / this.VUV * ShaftAngle * DTDT / KWP.RT(AWDT);
+                return VYDT / this.VUV * ShaftAngle * DTDT / KWP.RT(OuterTransverseModule);
             }
         }
         [SFL("Permissible Tooth Root Stress Method B2", "σ<sub>FP-B2</sub>", MeasurementType.Stress, new UVL[0])]
@@ -429,11 +433,8 @@ namespace CALLEMEX
         {
             get
             {
-                // Coefficients are applied to the clearance angle in degrees, and the result is
-                // converted again as though it were radians. M and O below follow the same
-                // pattern.
-                double l = 0.3254545 - 0.0072727 * UnitConversions.ToDegrees(OWDT);
-                return UnitConversions.ToDegrees(l);
+                // Coefficients are applied to the pressure angle in degrees; L, M and O below are plain numbers.
+                return 0.3254545 - 0.0072727 * UnitConversions.ToDegrees(OWDT);
             }
         }
         /// <summary>
@@ -445,8 +446,7 @@ namespace CALLEMEX
         {
             get
             {
-                double m = 0.3318182 - 0.0090909 * UnitConversions.ToDegrees(OWDT);
-                return UnitConversions.ToDegrees(m);
+                return 0.3318182 - 0.0090909 * UnitConversions.ToDegrees(OWDT);
             }
         }
         /// <summary>
@@ -458,8 +458,7 @@ namespace CALLEMEX
         {
             get
             {
-                double o = 0.2681818 + 0.0090909 * UnitConversions.ToDegrees(OWDT);
-                return UnitConversions.ToDegrees(o);
+                return 0.2681818 + 0.0090909 * UnitConversions.ToDegrees(OWDT);
             }
         }
         /// <summary>
@@ -626,8 +625,8 @@ namespace CALLEMEX
         {
             double ratio = QWDT.AKDT;
             // The evaluation order is left to right, so each division applies to the whole running
-            // product. A zero CWDT, FaceWidth or AWDT makes the result infinite or NaN.
-            double gf = WEV / (RYDT * ratio * DKDT) * YEV / CWDT * UVGT / FaceWidth * ShaftAngle / AWDT;
+            // product. A zero CWDT, FaceWidth or module makes the result infinite or NaN.
+            double gf = WEV / (RYDT * ratio * DKDT) * YEV / CWDT * UVGT / FaceWidth * ShaftAngle / OuterTransverseModule;
             return gf;
         }
     }

@@ -302,5 +302,33 @@ namespace CALLEMEX.Tests
                 BQG.LYY.LZTT = method;
             }
         }
-    }
+
+        [Fact]
+        public void NewSpiralBevelSetsMethodB2RootStressIsFoundAtTheLoadPointOnItsPathOfContact()
+        {
+            var method = BQG.LYY.LZTT;
+            try
+            {
+                BQG.LYY.LZTT = CALLEMEX.Gears.Materials.RatingMethods.ISO;
+                DCU design = StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+                XPG At(double torque) => ((ZAG)design.CreateAnalysisResult(1000 * Math.PI / 30, torque, 1e7).JTGT[0]).ZYDT;
+                XPG rating = At(400);
+                foreach (BPG gear in new[] { rating.ZKGT, rating.SKGT })
+                {
+                    // The load point lies on the gear's flank, y_3 along the path of contact from where the mate's tip
+                    // meets it: below the tip (it took its own tip diameter: wheel -0.968 rad, pinion 1.100 rad).
+                    DPG own = gear == rating.ZKGT ? rating.GRDT.VirtualPinion : rating.GRDT.VirtualWheel;
+                    Assert.InRange(gear.UXDT, 0, Math.Acos(own.VHDT / own.IHDT));
+                    // The weakest section is found (S_N cot(tau) / h_N = 2), so the root stress is finite (NaN).
+                    Assert.Equal(2, gear.GADT, 6);
+                }
+                // S_F-B2 falls with the load.
+                Assert.InRange(((ENG)rating.ZKGT).UKGT, 0.5, ((ENG)At(100).ZKGT).UKGT / 3);
+            }
+            finally
+            {
+                BQG.LYY.LZTT = method;
+            }
+        }
+}
 }
