@@ -74,6 +74,13 @@ namespace CALLEMEX
         public Double YGDT => Math.Atan(Math.Sin(WheelAngle) * Math.Tan(YHDT) / Math.Cos(LGDT));
 
         /// <summary>
+        /// sin(w) / sin(β_m1 − λ_1), the quotient of the tangents of equations 26 and 24 times that of their
+        /// cosines: finite where both angles are 0 (β_m = 0, straight and zerol), as the quotient of the sines is not.
+        /// </summary>
+        public Double ContactLineSineRatio => Math.Sin(WheelAngle) * (Math.Cos(RRL) - Math.Cos(PinionSpiralAngle) * Math.Cos(EHDT) * Math.Tan(YHDT) * Math.Tan(EHDT))
+            / (Math.Cos(LGDT) * Math.Cos(PinionSpiralAngle) * Math.Cos(EHDT)) * Math.Cos(YGDT) / Math.Cos(VGDT);
+
+        /// <summary>
         /// Cosine of the base spiral angle from its tangent, tan times cosine of the wheel angle,
         /// via 1/sqrt(1 + tan²); shared by the base spiral angle and the base pitch.
         /// </summary>

@@ -234,7 +234,7 @@ namespace CALLEMEX
 
                 double P1 = GRDT.RRL;
 
-                double X = (KWP.RT(Math.Sin(N1)) * Math.Cos(M1) * Math.Cos(P1 - G1) * Math.Cos(G1) / KWP.RT(Math.Sin(GRDT.VGDT)) / Math.Sin(VirtualPressureAngle) / Math.Cos(P1));
+                double X = (KWP.RT(GRDT.ContactLineSineRatio) * Math.Cos(M1) * Math.Cos(P1 - G1) * Math.Cos(G1) / Math.Sin(VirtualPressureAngle) / Math.Cos(P1));
 
                 return X;
             }

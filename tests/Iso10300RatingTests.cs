@@ -304,7 +304,7 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
-        public void NewSpiralBevelSetsMethodB2RootStressIsFoundAtTheLoadPointOnItsPathOfContact()
+        public void NewBevelSetsMethodB2RootStressIsFoundAtTheLoadPointOnItsPathOfContact()
         {
             var method = BQG.LYY.LZTT;
             try
@@ -324,6 +324,11 @@ namespace CALLEMEX.Tests
                 }
                 // S_F-B2 falls with the load.
                 Assert.InRange(((ENG)rating.ZKGT).UKGT, 0.5, ((ENG)At(100).ZKGT).UKGT / 3);
+                // On a straight set (beta_m = 0) Z_I's X, sin^2(w) / sin^2(beta_m1 - lambda_1) ..., is sin(alpha)
+                // (0 / 0: Z_I, sigma_H and S_H were NaN).
+                XPG straight = ((ZAG)StartDesignRatingTests.NewDesign("StraightBevelGearSetDesign").CreateAnalysisResult(1000 * Math.PI / 30, 400, 1e7).JTGT[0]).ZYDT;
+                Assert.Equal(Math.Sin(straight.GRDT.VirtualWheel.OHDT), straight.BRDT, 12);
+                Assert.InRange(((ENG)straight.ZKGT).MKGT, 0.5, 10);
             }
             finally
             {
