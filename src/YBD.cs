@@ -1423,9 +1423,9 @@ namespace CALLEMEX
         private double BladeControlDistanceResidual(double distance, params object[] args)
         {
             CSM spline = VZJT(BNL.MIJT, distance);
-            // The residual is the y of the spline's unit tangent at t = 0. Zero means the spline
-            // leaves the tip control point horizontally, which is the limit of the blade control
-            // distance.
+            // The residual is the y of the spline's unit curvature vector (YQ, the second derivative)
+            // at t = 0, the tip end. Zero means it turns horizontal there, which is the limit of the
+            // blade control distance.
             UZP tangent = spline.YQ(0d).LUUG();
             return tangent.ROA;
         }
@@ -1440,8 +1440,8 @@ namespace CALLEMEX
         {
             CSM spline = VZJT(distance, BNL.EIJT);
             UZP tangent = spline.YQ(1d).LUUG();
-            // The residual is the tangent at t = 1 expressed in the main blade's end direction.
-            // Zero x means the spline arrives parallel to the main blade.
+            // The residual is the curvature vector at t = 1 expressed in the main blade's end direction.
+            // Zero x means it runs along the main blade.
             double angle = MainBladeNormal.LQ(MainBladeEndRadius).PXET - XBP.FT * 0.5;
             return HZP.PT(tangent, -angle).QOA;
         }
