@@ -1606,8 +1606,9 @@ namespace CALLEMEX
         public double QWKT
         {
             // Geometry factor J: JWKT*LVKT*YLKT over 1.5*SAKT*F*m^2*HIKT. Any of these at zero
-            // makes it infinite or NaN.
-            get { return (JWKT*LVKT*YLKT)/(1.5*QTGT.SAKT*this.JRV*QTGT.GBO*QTGT.GBO*QTGT.HIKT); }
+            // makes it infinite or NaN. The set's J inputs come with its dimension sheet, so without the
+            // sheet J gives the sheet's reason (the wheel's inputs read nothing else of it).
+            get { _ = QTGT.RJKT; return (JWKT*LVKT*YLKT)/(1.5*QTGT.SAKT*this.JRV*QTGT.GBO*QTGT.GBO*QTGT.HIKT); }
         }
 
         public double RWKT

@@ -65,6 +65,14 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void AHypoidWheelsGeometryFactorSaysItNeedsTheDimensionSheet()
+        {
+            // The wheel's J reads only the set's J inputs, which come with the sheet: an empty exception before.
+            var set = (UAU)StartDesignRatingTests.NewDesign("HypoidGearSetDesign");
+            Assert.Contains("Gleason CAGE link", Assert.Throws<InvalidOperationException>(() => set.DAGT.VWGT).Message);
+        }
+
+        [Fact]
         public void StraightBevelPittingGeometryFactorIsHertzOnTheMeanNormalSection()
         {
             var set = (AGMAGleasonConicalGearSetDesign)StartDesignRatingTests.NewDesign("StraightBevelGearSetDesign");
