@@ -229,8 +229,8 @@ namespace CALLEMEX
                 // off the pinion. A negative offset is added to the wheel. For example, pinion
                 // 100, wheel 98 and offset 3 give min(97, 98) = 97.
                 if (PinionFaceWidthOffset > 0)
-                    return Math.Min(Pinion.OuterConeDistance - PinionFaceWidthOffset, Wheel.OuterConeDistance);
-                return Math.Min(Pinion.OuterConeDistance, Wheel.OuterConeDistance + PinionFaceWidthOffset);
+                    return Math.Min(Pinion.FaceWidth - PinionFaceWidthOffset, Wheel.FaceWidth);
+                return Math.Min(Pinion.FaceWidth, Wheel.FaceWidth + PinionFaceWidthOffset);
             }
         }
 

@@ -30,20 +30,12 @@ namespace CALLEMEX
         public new YOU GAGT => (YOU)base.GAGT;
 
         /// <summary>
-        /// Net face width: the length of the pitch cone element that both faces cover (the pitch
-        /// cones of a bevel pair share their apex), from the nearer of the two outer ends to the
-        /// farther of the two inner ends.
+        /// Net face width: the length of the pitch cone element that both faces cover, the mesh design's, which
+        /// takes the pinion's face width offset (the members' outer cone distances, worked out from the pitch
+        /// diameters, are one).
         /// </summary>
         [SFL("Net Face Width", "F'", CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.LengthShort)]
-        public override double TQL
-        {
-            get
-            {
-                double pinionOuter = GAGT.JEL / (2.0 * System.Math.Sin(GAGT.GQL));
-                double wheelOuter = DAGT.JEL / (2.0 * System.Math.Sin(DAGT.GQL));
-                return System.Math.Min(pinionOuter, wheelOuter) - System.Math.Max(pinionOuter - GAGT.JRV, wheelOuter - DAGT.JRV);
-            }
-        }
+        public override double TQL => NetFacewidth;
 
         // The meshed gears of a bevel mesh are bevel meshed gears.
         public new SOU EIGT => (SOU)base.EIGT;

@@ -123,5 +123,16 @@ namespace CALLEMEX.Tests
             Assert.Equal(pinion.NLCT / Math.Cos(Psi(0.14357882)), pinion.PLCT, 9);
             Assert.InRange(pinion.PLCT, 0.01245, 0.0125);
         }
+
+        [Fact]
+        public void NetFaceWidthIsTheFaceCommonToBothMembers()
+        {
+            // The first commit's F' took the members' outer cone distances for their face widths (140.58 mm here).
+            var mesh = (XOU)((AGMAGleasonConicalGearSetDesign)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign")).Meshes[0];
+            mesh.PinionFaceWidthOffset = 0.003;
+            // Both faces 20 mm, the pinion's 3 mm further out: 17 mm in common, as the rating takes it.
+            Assert.Equal(0.017, mesh.NetFacewidth, 12);
+            Assert.Equal(0.017, mesh.TQL, 12);
+        }
     }
 }

@@ -57,8 +57,8 @@ namespace CALLEMEX.Tests
         [Fact]
         public void AHypoidMeshsNetFaceWidthSaysItNeedsTheDimensionSheet()
         {
-            // The pinion's outer cone distance reads the hypoid dimension sheet (its outer pitch diameter, entry
-            // 210), which only the Gleason CAGE link fills: a NullReferenceException before.
+            // The pinion's face width reads the hypoid dimension sheet (entry 207), which only the Gleason CAGE link
+            // fills: a NullReferenceException before.
             var set = (UAU)StartDesignRatingTests.NewDesign("HypoidGearSetDesign");
             var error = Assert.Throws<InvalidOperationException>(() => set.Meshes[0].NetFacewidth);
             Assert.Contains("Gleason CAGE link", error.Message);
