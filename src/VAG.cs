@@ -17,15 +17,15 @@ namespace CALLEMEX
         public new LAG QTGT => (LAG)base.QTGT;
 
         /// <summary>
-        /// The conical gear's modes and, where the set is rated to ISO 10300 (whose flank ratings give the
-        /// static safety factors, WPG), static bending and contact.
+        /// The conical gear's modes and static bending and contact, whose safety factors the flank ratings give
+        /// (ISO 10300: WPG; AGMA 2003 and Gleason: EIG, on the material's static limits).
         /// </summary>
         protected override List<FailureModes> UDV
         {
             get
             {
                 var modes = base.UDV;
-                if (QTGT.LBDT && modes.Count > 0)
+                if (modes.Count > 0)
                 {
                     modes.Add(FailureModes.StaticBending);
                     modes.Add(FailureModes.StaticContact);

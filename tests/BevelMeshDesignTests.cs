@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using CALLEMEX.Gears.GearDesigns.Conical;
 using CALLEMEX.Utility.Property;
 using Xunit;
@@ -133,6 +134,27 @@ namespace CALLEMEX.Tests
             // Both faces 20 mm, the pinion's 3 mm further out: 17 mm in common, as the rating takes it.
             Assert.Equal(0.017, mesh.NetFacewidth, 12);
             Assert.Equal(0.017, mesh.TQL, 12);
+        }
+
+        [Fact]
+        public void GleasonGearRatingGivesItsFlanksStaticSafetyFactors()
+        {
+            var method = BQG.LYY.LZTT;
+            try
+            {
+                BQG.LYY.LZTT = CALLEMEX.Gears.Materials.RatingMethods.Gleason;
+                var rating = (EAG)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign").CreateAnalysisResult(104.72, 100, 1e7);
+                var flank = rating.JTGT[0].SYDT.ZKGT;
+                var pinion = rating.NTGT.First(gear => gear.Name == flank.Name);
+                // The static limit over the stress, 3440 / 768.17 MPa = 4.4782 (NaN before: the gear rated no static mode).
+                Assert.Equal(flank.GetStaticLimit(CALLEMEX.Materials.FailureModes.ContactStatic) / flank.QMV, pinion.HEO(CALLEMEX.Materials.FailureModes.StaticContact).OVZ, 9);
+                Assert.InRange(pinion.HEO(CALLEMEX.Materials.FailureModes.StaticContact).OVZ, 4.47, 4.49);
+                Assert.InRange(pinion.HEO(CALLEMEX.Materials.FailureModes.StaticBending).OVZ, 13.9, 14.0);
+            }
+            finally
+            {
+                BQG.LYY.LZTT = method;
+            }
         }
     }
 }
