@@ -503,9 +503,9 @@ namespace CALLEMEX
         double Increment(bool i)
         {
             double sign = i ? 1 : -1;
-            // The toe and heel increments differ only in the sign of OEV. Dividing by the pressure
-            // angle in radians fails when that angle is zero.
-            double val = ((FaceWidth - XYDT) / 2 - sign * this.OEV) / PressureAngle;
+            // The toe and heel increments differ only in the sign of OEV; each runs along the tooth, at
+            // the spiral angle to the face width, as the whole leftover width of NYDT and OYDT.
+            double val = ((FaceWidth - XYDT) / 2 - sign * this.OEV) / Math.Cos(PressureAngle);
             return val;
         }
 
@@ -567,12 +567,11 @@ namespace CALLEMEX
         {
             get
             {
-                double mt = LEV;
-                // The 0.0254 factor scales LEV before it is compared with the increments. When
-                // both increments are zero the Atan2 terms vanish and the effective width equals
-                // XYDT.
-                double bce = 0.0254 * mt * Math.Cos(PressureAngle) *
-                    (Math.Atan2(NYDT, 0.0254 * mt) + Math.Atan2(OYDT, 0.0254 * mt))
+                // The load height h_N is relative: in metres h_N m_mn. When both increments are zero
+                // the Atan2 terms vanish and the effective width equals XYDT.
+                double mt = LEV * AWDT;
+                double bce = mt * Math.Cos(PressureAngle) *
+                    (Math.Atan2(NYDT, mt) + Math.Atan2(OYDT, mt))
                     + XYDT;
                 return bce;
             }

@@ -321,6 +321,8 @@ namespace CALLEMEX.Tests
                     Assert.InRange(gear.UXDT, 0, Math.Acos(own.VHDT / own.IHDT));
                     // The weakest section is found (S_N cot(tau) / h_N = 2), so the root stress is finite (NaN).
                     Assert.Equal(2, gear.GADT, 6);
+                    // The effective face width is within the face width (the pinion's was 22.5 of 20 mm).
+                    Assert.InRange(gear.UVGT, 0, gear.IKGT.JRV);
                 }
                 // S_F-B2 falls with the load.
                 Assert.InRange(((ENG)rating.ZKGT).UKGT, 0.5, ((ENG)At(100).ZKGT).UKGT / 3);
