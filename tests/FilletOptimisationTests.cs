@@ -47,6 +47,34 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void UnfinishedProtuberanceHobbedSpurPinionsSapPenaltyReadsItsUndercutFormDiameter()
+        {
+            // An unfinished gear's objective takes the least SAP to form radius clearance from the rough simulation's
+            // smallest active profile. The SAP by hand: the wheel's tip (63 mm) meets the line of action 28.1091 mm
+            // from its base circle, a sin(alpha) = 30.7818 mm, r_SAP = sqrt(28.1908^2 + 2.6727^2) = 28.3172 mm. The
+            // 40 um protuberance undercuts the involute up to d_Ff 57.1211 mm (the hob's edge rolled on the pinion's
+            // 30 mm pitch circle, 1 um steps), so the clearance is -243.3 um and the penalty 1e6 (125 + 243.3) um.
+            JKD pinion = CutFormTests.SpurPair().SQFT.NTGT[0];
+            pinion.LYHT = CylindricalMftFinishingMethods.None;
+            Assert.True(pinion.JQET(true));
+            var hob = (VYD)pinion.DJET;
+            hob.NPV = true;
+            hob.OPV = 40e-6;
+            using (var optimisation = new PRD(pinion) { WMET = FilletOptimisationMethods.ISO })
+            {
+                var objective = (double)optimisation.YMET(out bool valid, out string message);
+                Assert.True(valid, message);
+                RSD active = pinion.WJET.EKQT;
+                Assert.Equal(0.0566344, active.EUQT.IQQT, 7);
+                Assert.Equal(0.0571211, active.QWO, 7);
+                GZD section = pinion.WJET.JKQT;
+                double load = optimisation.IMUT, sap = 1e6 * (125e-6 - (active.EUQT.IQQT - active.QWO) / 2);
+                Assert.Equal(368.3, sap, 1);
+                Assert.Equal(section.QGQT(load) * section.RGQT(load) + sap + 1e6 * Math.Max(0, pinion.WJET.MKQT.OUQT - pinion.BNL.TWO), objective, 9);
+            }
+        }
+
+        [Fact]
         public void SplineHobsMaximumBladeControlDistanceKeepsItsEdgeAboveTheTipLine()
         {
             // The optimisation starts from the rough hob's spline edge (GNV) and bounds its blade control distance by
