@@ -130,7 +130,9 @@ namespace CALLEMEX
         {
             if (CAMT.OTET)
             {
-                return new TUD(this, null, XHET);
+                // The mean contact conditions, which the CALLEMEX control parameters give, set the CC angle that turns the
+                // specified pinion into its tooth against the reference flank; without them the ease off holds that turn.
+                return new TUD(this, BPMT is BJD ? MeanContactLoadConditions() : null, XHET);
             }
             if (CAMT.WTET == ConicalMachineSettingCalculationMethods.CALLEMEX)
             {

@@ -64,8 +64,9 @@ namespace CALLEMEX.Tests
             Assert.InRange(coast.IE * coast.NE - coast.PE * coast.PE, 100, double.MaxValue);
         }
 
-        [Fact]
-        public void SpecifiedPinionSettingsGiveAFlankGridWithItsFilletBoundary()
+        // The drive flank's settings that the CALLEMEX method gives where its offset is zero (trial curvature 0.477 1/m),
+        // taken as specified ones: offset, centre to back, sliding base, cradle, swivel, tilt, radial, ratio of roll, root.
+        private static KDD SpecifiedDrivePinion()
         {
             var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
             var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
@@ -73,19 +74,34 @@ namespace CALLEMEX.Tests
             manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
             manufacturing.WTET = ConicalMachineSettingCalculationMethods.Specified;
             TMD flank = manufacturing.PTET[0].XIMT;
-            // The drive flank's settings that the CALLEMEX method gives where its offset is zero (trial curvature
-            // 0.477 1/m): offset, centre to back, sliding base, cradle, swivel, tilt, radial, ratio of roll, root.
             HQD settings = flank.XHET;
             settings.JG = 0; settings.ST = -0.0032720640264358; settings.HG = 0.00259903210765536;
             settings.EG = 0.672602018757381; settings.BT = 4.83612185878302; settings.YT = 0.0529035552462205;
             settings.PT = 0.111665259447894; settings.UG = 3.15139509764814; settings.ZT = 0.27485270529;
             KDD pinion = flank.QZMT;
             pinion.UNMT(0.08088);
+            return pinion;
+        }
+
+        [Fact]
+        public void SpecifiedPinionSettingsGiveAFlankGridWithItsFilletBoundary()
+        {
             // The fillet/flank boundary points (PED) are the grid's first row; their section search (YRN) took
             // UE = 1 as its most iterations, never converged and left every grid point NaN.
-            OED[,] grid = pinion.MVMT();
+            OED[,] grid = SpecifiedDrivePinion().MVMT();
             foreach (OED point in grid)
                 Assert.False(double.IsNaN(point.UM.QOA));
+        }
+
+        [Fact]
+        public void SpecifiedPinionIsTurnedIntoItsToothByTheMeanContactPoint()
+        {
+            // The CC angle turns the pinion so that it meets its reference flank at the mean contact point; the specified
+            // settings had no mean contact conditions, so it stayed 0 and the ease off held the whole turn (heel tip
+            // -6.17 mm, now -0.038 mm as the CALLEMEX settings' own).
+            KDD pinion = SpecifiedDrivePinion();
+            Assert.InRange(pinion.HOMT, -0.19, -0.18);
+            Assert.InRange(pinion.UOMT, -0.0001, 0);
         }
     }
 }
