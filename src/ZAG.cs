@@ -130,7 +130,7 @@ namespace CALLEMEX
                 }
                 if (QTGT.LBDT)
                 {
-                    return BQG.LYY.ZZTT == ISO10300RatingMethod.B1 ? (DOG)BYDT : ZYDT;
+                    return BQG.LYY.BZTT == ISO10300RatingMethod.B1 ? (DOG)BYDT : ZYDT;
                 }
                 return AYDT;
             }
@@ -165,11 +165,11 @@ namespace CALLEMEX
                 {
                     yield return () => AYDT;
                 }
-                if (!(QTGT.LBDT && BQG.LYY.ZZTT == ISO10300RatingMethod.B1))
+                if (!(QTGT.LBDT && BQG.LYY.BZTT == ISO10300RatingMethod.B1))
                 {
                     yield return () => BYDT;
                 }
-                if (!(QTGT.LBDT && BQG.LYY.ZZTT == ISO10300RatingMethod.B2))
+                if (!(QTGT.LBDT && BQG.LYY.BZTT == ISO10300RatingMethod.B2))
                 {
                     yield return () => ZYDT;
                 }
