@@ -562,15 +562,27 @@ namespace CALLEMEX
                 List<CIP> items = input.ToList();
                 CIP result = XXP.P(items).KT[0];
                 // Miner: the load cases' fatigue damages and durations add up over the duty cycle (it kept the worst
-                // case's); the life at a safety factor is the duration over the cases' damages there. The safety
-                // factor stays the worst case's.
+                // case's); the life at a safety factor is the duration over the cases' damages there, and the safety
+                // factor is where their shares of the damage add up to 100 %, found by halving between the worst
+                // case's (where that case alone takes 100 %) and a factor where they fall below.
                 if (result is CAP worst && items.Count > 1 && items.All(item => item is CXP))
                 {
                     List<CXP> cases = items.Cast<CXP>().ToList();
                     double duration = cases.Sum(item => item.HTO);
-                    result = new CAP(worst.Damage, worst.StaticItem, duration, safetyFactor => 100 * duration / cases.Sum(item => item.CRDG(safetyFactor)))
+                    Func<double, double> shares = safetyFactor => cases.Sum(item => item.CRDG(safetyFactor));
+                    double low = worst.OVZ, high = worst.OVZ;
+                    if (shares(high) > 100 && shares(1e-6 * high) <= 100)
                     {
-                        OVZ = worst.OVZ, BIDG = worst.BIDG, ITT = worst.ITT, YIDG = worst.YIDG, ZIDG = worst.ZIDG,
+                        while (shares(low) > 100) low /= 2;
+                        for (int i = 0; i < 60; i++)
+                        {
+                            double middle = Math.Sqrt(low * high);
+                            if (shares(middle) > 100) high = middle; else low = middle;
+                        }
+                    }
+                    result = new CAP(worst.Damage, worst.StaticItem, duration, safetyFactor => 100 * duration / shares(safetyFactor))
+                    {
+                        OVZ = low, BIDG = worst.BIDG, ITT = worst.ITT, YIDG = worst.YIDG, ZIDG = worst.ZIDG,
                         AFGT = cases.Sum(item => item.AFGT)
                     };
                 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using CALLEMEX.Gears.GearDesigns.Conical;
 using CALLEMEX.Gears.GearDesigns.Bevel;
 using Xunit;
@@ -70,6 +71,33 @@ namespace CALLEMEX.Tests
             // The wheel's J reads only the set's J inputs, which come with the sheet: an empty exception before.
             var set = (UAU)StartDesignRatingTests.NewDesign("HypoidGearSetDesign");
             Assert.Contains("Gleason CAGE link", Assert.Throws<InvalidOperationException>(() => set.DAGT.VWGT).Message);
+        }
+
+        [Fact]
+        public void BevelDutyCyclesSafetyFactorIsWhereItsLoadCasesDamagesAddUpToTheWhole()
+        {
+            var method = BQG.LYY.LZTT;
+            try
+            {
+                BQG.LYY.LZTT = CALLEMEX.Gears.Materials.RatingMethods.Gleason;
+                DCU design = StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+                UXG dutyCycle = design.EHL("Duty Cycle");
+                var cases = new[] { (104.72, 1000.0, 1e7), (157.08, 500.0, 1e8) }.Select(c => design.CreateAnalysisResult(c.Item1, c.Item2, c.Item3)).ToList();
+                cases.ForEach(dutyCycle.CXGT);
+                var pinions = cases.Select(set => set.NTGT.First(gear => gear.Name == "Pinion")).ToList();
+                var flank = new[] { CALLEMEX.Gears.GearFlanks.FlankA, CALLEMEX.Gears.GearFlanks.FlankB }.Single(f => pinions[0].EDV(f) > 0);
+                double worst = pinions[0].HEO(CALLEMEX.Materials.FailureModes.Contact, flank).OVZ;
+                double duty = dutyCycle.Gears.First(gear => gear.Name == "Pinion").HEO(CALLEMEX.Materials.FailureModes.Contact, flank).OVZ;
+                // Miner: the cases' shares of the damage at the duty cycle's S_H add up to 100 % (the worst case's S_H, 0.93436,
+                // was kept, where it alone takes 100 % and the other 3.16 %); 0.93261, by hand the Gleason curve's slope
+                // N ~ S^-16.61 (C_L = 3.4822 N^-0.0602): (0.93261 / 0.93436)^16.61 = 0.9694, the first case's share.
+                Assert.Equal(100, pinions.Sum(pinion => ((CXP)pinion.HEO(CALLEMEX.Materials.FailureModes.Contact, flank)).CRDG(duty)), 6);
+                Assert.InRange(duty, 0.9 * worst, 0.999 * worst);
+            }
+            finally
+            {
+                BQG.LYY.LZTT = method;
+            }
         }
 
         [Fact]

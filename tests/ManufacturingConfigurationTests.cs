@@ -34,10 +34,10 @@ namespace CALLEMEX.Tests
                 dutyCycle.FGO(configuration.ZDGT(load, GearSetModes.CylindricalManufacturingPowerFlow));
             }
             // The duty cycle rates each load case on the configuration's gears (it threw: no duty cycles of its own):
-            // the pinion's loaded flank takes 1e7 + 1e8 cycles, and S_H is the set's own duty cycle's, 1.5562.
+            // the pinion's loaded flank takes 1e7 + 1e8 cycles, and S_H is the set's own duty cycle's, 1.5079 (Miner: its two cases take 64.3 + 35.7 % of the life).
             LLG rating = dutyCycle.Rating;
             Assert.Equal(1.1e8, rating.Gears[0].DDV.QKGT, 1e-3);
-            Assert.Equal(1.55624502, rating.XDGT, 6);
+            Assert.Equal(1.50786867, rating.XDGT, 6);
             Assert.Same(configuration.NTGT[0], dutyCycle.CylindricalLoadCases.First().NTGT.Cast<ManufacturedGearLoadCase>().First().Gear);
         }
 
