@@ -40,15 +40,17 @@ namespace CALLEMEX
             OG = damped;
         }
 
-        public KRN(DRN function, double differenceStep, bool damped) : this(function, damped)
+        // The precision the function is worked to (the callers' solver precision): a forward difference's step is its
+        // square root, where the difference's round-off and truncation errors are alike.
+        public KRN(DRN function, double precision, bool damped) : this(function, damped)
         {
-            this.differenceStep = differenceStep;
+            differenceStep = Math.Sqrt(precision);
         }
 
         // Bounds of the unknowns, one for each.
         public DoubleRange[] NG { get; set; }
 
-        // When set, a step that makes the residual larger is halved until it does not.
+        // When set, a step that makes the residual larger is halved until it does not; one that no halving makes smaller fails.
         public bool OG { get; set; }
 
         public NewtonRaphsonStatus YG { get; private set; }
@@ -88,6 +90,11 @@ namespace CALLEMEX
                     factor /= 2.0;
                     next = Clamp(Move(x, step, factor, scale));
                     nextResidual = function(next);
+                }
+                if (OG && !(Norm(nextResidual) <= norm))
+                {
+                    YG = NewtonRaphsonStatus.Failed;
+                    return x;
                 }
                 double change = Enumerable.Range(0, x.Length).Max(i => Math.Abs(next[i] - x[i]) - relativeStepTolerance * Math.Abs(x[i]));
                 x = next;

@@ -166,19 +166,17 @@ namespace CALLEMEX
                             double lead = (axialShift - origin) * QSD + (QSD * (axialShift - contact[0]) - contact[0] * QSD) * FSD;
                             double leadOffset = lead / USD / XBP.FT / 2 * toothWidth;
                             double axial = wormPoint.IOA + angle * FSD / XBP.FT / 2 * toothWidth - leadOffset;
-                            // The root is where the axial offset reaches plus or minus toothWidth.
-                            // Example: toothWidth 2 and axial 1.5 give a residual of 0.5.
+                            // Least where the axial offset is largest, the point the gear's tooth
+                            // envelopes the worm's at: toothWidth 2 and axial 1.5 give 0.5.
                             return toothWidth - Math.Abs(axial);
                         }
 
                         // When no contact is found the residual is the full tooth width, the same
-                        // value as zero axial offset, so a failed solve is never reported as a
-                        // root.
+                        // value as zero axial offset, so a failed solve is never taken as the
+                        // least.
                         return toothWidth;
                     };
-                    // The minimiser is capped at 8 steps to bound the cost and gives its best angle
-                    // (CM off): a capped search over the whole turn never converges to 1e-9, so
-                    // it gave NaN for every thread and pitch.
+                    // The minimiser searches the turn in 8 parts (UE) and gives its best angle (CM off).
                     var rootFinder = new YRN(new CRN(widthError.Invoke), new DoubleRange(-XBP.FT, XBP.FT), 1e-09, 1e-09)
                     {
                         UE = 8,

@@ -126,7 +126,7 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
-        public void WormGrindingCutterCalculationEndsItsWormTurnSearchesWithAFinitePoint()
+        public void WormGrindingCutterCalculationGivesTheWormStraightFlanksAtItsPressureAngle()
         {
             var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
             JKD pinion = design.SQFT.NTGT[0];
@@ -134,11 +134,19 @@ namespace CALLEMEX.Tests
             pinion.LYHT = CALLEMEX.Gears.Manufacturing.Cylindrical.CylindricalMftFinishingMethods.WormGrinding;
             pinion.JQET(false);
             NXD cutter = pinion.DRET.KZET;
-            cutter.HZET.Action(null);
-            // Each thread and pitch's search of the worm turn ends (the capped minimiser gave NaN for every search, so the
-            // worm radius and axial position were NaN). Where it ends is not yet the contact: see the README's known limits.
-            Assert.False(double.IsNaN(cutter.WBET));
-            Assert.False(double.IsNaN(cutter.LBET));
+            cutter.JVET = 2;
+            cutter.SBET.Action(null);
+            // Each flank of the worm's axial section (axial, worm radius), from the gear's root form to its middle, runs
+            // at the worm's pressure angle, the example's 20 deg (its lead angle, m_n / d about 0.006 rad, leaves it
+            // within 0.001 deg; 19.86 deg, the gear's root form end bends it). It scattered -40..+51 um, flanks 16.9 / 21.1 deg,
+            // while the worm-turn search's contact solves all failed.
+            foreach (string flank in new[] { "Left", "Right" })
+            {
+                var points = cutter.ZBET.SeriesDataFor(flank).ToList();
+                Assert.Equal(3, points.Count);
+                double angle = Math.Atan(Math.Abs((points[1].QOA - points[0].QOA) / (points[1].ROA - points[0].ROA)));
+                Assert.InRange(angle * 180 / Math.PI, 19.8, 20.2);
+            }
         }
 
         [Fact]
