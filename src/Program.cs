@@ -119,7 +119,7 @@ namespace CALLEMEX
         private static IEnumerable<string> Steps(object item) =>
             Labelled(item).Select(p => Label(p).Name).Concat(item.GetType().GetMembers().Select(Api).Where(n => n != null))
                 .Concat(item is IEnumerable list && !(item is string) ? list.Cast<object>().Select((x, n) => n + " " + Name(x)) : Enumerable.Empty<string>())
-                .Concat(item is DCU ? Enum.GetNames(typeof(GearSetModes)).Concat(new[] { "rate", "lubricant" }) : item is KKD ? new[] { "rate" } : Enumerable.Empty<string>())
+                .Concat(item is DCU ? Enum.GetNames(typeof(GearSetModes)).Concat(new[] { "rate", "lubricant" }) : item is KKD || item is OTD ? new[] { "rate" } : Enumerable.Empty<string>())
                 .Concat(item is PWU ? new[] { "ldp", "tiff", "fca" } : Enumerable.Empty<string>()).Concat(item is PEU ? new[] { "search" } : Enumerable.Empty<string>())
                 .Concat(item is RQU ? new[] { "apdl" } : Enumerable.Empty<string>()).Concat(item is LLG ? new[] { "macro" } : Enumerable.Empty<string>()).Concat(new[] { "set" }).Distinct();
 
@@ -138,15 +138,16 @@ namespace CALLEMEX
                 cases.ForEach(dutyCycle.CXGT);
                 return dutyCycle;
             }
-            if (item is KKD configuration && step == "rate")
+            if (item is CKG configuration && (item is KKD || item is OTD) && step == "rate")
             {
-                // The set's load cases rated on the manufacturing configuration's gears (its power flow analyses), over its duty cycle when several.
+                // The set's load cases rated on the manufacturing configuration's gears (its power flow analyses; a bevel one's
+                // loaded tooth contact, BevelLTCA), over its duty cycle when several.
                 var cases = new List<RKG>();
                 for (; i + 3 < steps.Length && double.TryParse(steps[i + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out _); i += 3)
                 {
                     var load = configuration.MFW.GHL();
                     ((WDU)load.Meshes[0]).ATRT(Number(steps[i + 1]), Number(steps[i + 2]), Number(steps[i + 3]));
-                    cases.Add(configuration.ZDGT(load, GearSetModes.CylindricalManufacturingPowerFlow));
+                    cases.Add(configuration.ZDGT(load, item is OTD ? GearSetModes.BevelLTCA : GearSetModes.CylindricalManufacturingPowerFlow));
                 }
                 if (cases.Count < 2)
                     return cases.FirstOrDefault();

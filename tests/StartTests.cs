@@ -140,6 +140,15 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void ASpiralBevelSetsLoadedToothContactIsRatedOnItsManufacturingConfigurationBehindTheLicence()
+        {
+            // 'rate' at the set's BevelLTCA configuration makes the load case's conical loaded tooth contact (AGU, QGU), which
+            // holds the ease-off TCA; its licence check refuses it before it solves.
+            string output = NewAndShown("SpiralBevelGearSetDesign", "BevelLTCA", "rate", "104.72", "100", "1e7", "Status", "SZRG", "0", "WBRG");
+            Assert.Contains("Conical is not licensed.", output);
+        }
+
+        [Fact]
         public void NewKlingelnbergSpiralBevelSetHasItsCrownWheelAndMeanModule()
         {
             string output = NewAndShown("KlingelnbergSpiralBevelSetDesign");
