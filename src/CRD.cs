@@ -72,7 +72,7 @@ namespace CALLEMEX
             var form = new Proflare(MT.MaxY) { IsInternal = isInternal };
             var sections = new KeyedList<FlankSections, IEnumerable<ETE>>();
             foreach (var cut in cuts)
-                sections.Add(cut.Key, InSector((cut.Value.ER.PXET < cut.Value.JR.PXET) != isInternal ? cut.Value.KK() : cut.Value, form.RackHeight).ToList());
+                sections.Add(cut.Key, InSector((cut.Value.ER.PXET < cut.Value.VQ(cut.Value.TRange.Min + 1e-3 * cut.Value.TRange.Spread).PXET) != isInternal ? cut.Value.KK() : cut.Value, form.RackHeight).ToList());
             return form.Envelope(sections);
         }
 

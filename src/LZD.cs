@@ -87,7 +87,7 @@ namespace CALLEMEX {
             return 0;
         }
         protected override double FT( double parameter, ETE segment ) {
-            return ((GSM)segment).UK.LT( parameter, 1 );
+            return -((GSM)segment).UK.LT( parameter, 1 );
         }
 
         /// <summary>

@@ -54,6 +54,19 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void ASplineEdgedHobWhoseEdgeTurnsBackCutsTheArcHobsRoot()
+        {
+            string Cut(params string[] edge) => Run(new[] { Iso6336RatingTests.Example(), "Cylindrical Gear Set Manufacturing Configuration", "NTGT", "Pinion",
+                "cutter", "rough", "cutter", "finish" }.Concat(edge).Concat(new[] { "WJET" }).ToArray());
+            // The Catmull-Rom edge at blade control distance 0.225 mm, protuberance 69.6 um, turns past vertical and back by 2.6 um
+            // near the blade: each hob piece's cutting range keeps the side that cuts (the pieces run from the hob's tip up), and
+            // each cut is turned by its first step, not by its ends (d_f 82.2 mm, or 'Unable to calculate gear shape').
+            string spline = Cut("set", "Rough Cutter/Hob Edge Type", "CatmullRomSpline", "set", "Rough Cutter/Blade Control Distance", "0.000225",
+                "set", "Rough Cutter/Protuberance", "0.0000696");
+            Assert.Equal(Printed(Cut(), "Root Diameter [d<sub>f</sub>]"), Printed(spline, "Root Diameter [d<sub>f</sub>]"), 6);
+        }
+
+        [Fact]
         public void NewCylindricalPairIsWrittenLoadedBackAndPrinted()
         {
             string output = NewAndShown("CylindricalGearPairDesign");
