@@ -321,9 +321,9 @@ namespace CALLEMEX
         {
             get
             {
-                // GeneratingTilt appears in both YTET and BTET, so it adds both roll angle and
-                // crown height offsets.
-                return BKDT == ConicalManufactureMethods.GeneratingTilt || BKDT == ConicalManufactureMethods.FormateModifiedRoll;
+                // The formate wheels: their readers take them as such (formate specified settings SJD,
+                // the single indexing settings JUD, the wheel's own cone as the pinion's generating gear).
+                return BKDT == ConicalManufactureMethods.FormateTilt || BKDT == ConicalManufactureMethods.FormateModifiedRoll;
             }
         }
 
@@ -336,7 +336,8 @@ namespace CALLEMEX
         {
             get
             {
-                return (BKDT == ConicalManufactureMethods.GeneratingTilt ||
+                // The wheels that are not generated (YDD.BWMT: "only ... if the wheel is generated").
+                return (BKDT == ConicalManufactureMethods.FormateTilt ||
                         BKDT == ConicalManufactureMethods.FormateModifiedRoll ||
                         BKDT == ConicalManufactureMethods.Helixform);
             }

@@ -418,12 +418,14 @@ namespace CALLEMEX
             // QBMT calls FOMT before returning curvature, which YBMT has just set.
             double curvatureDelta = QBMT - curvatureTerm;
             double curvatureSum = QBMT + 1.0 / coneFactor;
-            double swivelCorrection = curvatureSum / (reducedCurvature * (tanPrincipal + spiralTerm * Math.Cos(root) / curvatureDelta));
-            double swivel = Math.Atan(tanSpiral - swivelCorrection);
+            // The swivel's correction over curvatureDelta, so that the cutter distance keeps its finite limit where the
+            // correction and curvatureDelta are both zero (no offset: swivel = spiral angle).
+            double swivelRate = curvatureSum / (reducedCurvature * (tanPrincipal * curvatureDelta + spiralTerm * Math.Cos(root)));
+            double swivel = Math.Atan(tanSpiral - swivelRate * curvatureDelta);
             double sinSwivel = Math.Sin(swivel);
             double cosSwivel = Math.Cos(swivel);
             double tanSwivel = sinSwivel / cosSwivel;
-            double swivelTerm = (tanSpiral - tanSwivel) * spiralTerm / curvatureDelta - Math.Tan(root) * (1.0 + tanSwivel * tanSpiral);
+            double swivelTerm = swivelRate * spiralTerm - Math.Tan(root) * (1.0 + tanSwivel * tanSpiral);
             double distance = tanSpiral / (cosSwivel * curvatureSum * swivelTerm + sinSwivel / (cone * Math.Cos(spiralAngle)));
             double tilt = Math.Atan(1.0 / (distance * QBMT));
             double sinTilt = Math.Sin(tilt);

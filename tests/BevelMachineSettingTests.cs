@@ -64,6 +64,24 @@ namespace CALLEMEX.Tests
             Assert.InRange(coast.IE * coast.NE - coast.PE * coast.PE, 100, double.MaxValue);
         }
 
+        [Fact]
+        public void SpiralBevelPinionsDriveSettingsByTheCallemexMethodAreThoseOfAGeneratedWheel()
+        {
+            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
+            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            // The generating tilt wheel is generated (YTET took it for a formate one: its specified settings SJD and a
+            // pinion generating gear of the wheel's cone, whose trial curvatures held no zero offset).
+            Assert.IsType<HQD>(manufacturing.MIMT.ZWMT);
+            UUD pinion = (UUD)manufacturing.PTET[0].XIMT.QZMT;
+            // Zero offset where the cutter distance was 0/0: pitch angle NaN, now 19.3 deg; ratio of roll near
+            // 1 / sin(delta_1) = 3.23 and machine root near the root angle (16.29 deg) on a near crown generating gear.
+            Assert.InRange(pinion.PBMT, 0.33, 0.34);
+            Assert.InRange(pinion.FNMT, 3.1, 3.2);
+            Assert.InRange(pinion.XNMT, pinion.GAGT.CRCT - 0.02, pinion.GAGT.CRCT);
+            Assert.False(double.IsNaN(pinion.HOMT));
+        }
+
         // The drive flank's settings that the CALLEMEX method gives where its offset is zero (trial curvature 0.477 1/m),
         // taken as specified ones: offset, centre to back, sliding base, cradle, swivel, tilt, radial, ratio of roll, root.
         private static KDD SpecifiedDrivePinion()
