@@ -114,12 +114,14 @@ namespace CALLEMEX.Tests
                 input.OQB = 1;
             optimiser.DesignSpaceSearchStrategy = strategy;
             optimiser.VYV(CALLEMEX.MastaAPIUtility.TaskProgress.NullTaskProgress);
+            // The module's five values: the design's (2270.931 um) and four 20 um steps above it.
+            PGN<PFG> module = Assert.Single(optimiser.InputSetters, s => s.Name == "Normal Module");
+            Assert.Equal(new[] { 2270.931, 2290.931, 2310.931, 2330.931, 2350.931 }, module.WFUG().Select(m => Math.Round(m * 1e6, 3)));
+            // Each candidate is set in the setters' order (helix 10 deg, module, pressure angle 17.5 deg), and each
+            // setter keeps the set valid: the first four keep their module, the fifth's profile shift sum at 17.5 deg
+            // (2.065) exceeds 2, so the pressure angle's repair (PWU.KEFT) moves its module into the valid range.
             var modules = optimiser.TURT.Cast<PWU>().Select(c => Math.Round(c.UBO * 1e6, 3)).ToList();
-            // Five steps from one below the design's; the lowest (2250.931 um) is invalid where its profile shift sum (2.065) exceeds 2.
-            Assert.Subset(new System.Collections.Generic.HashSet<double> { 2250.931, 2270.931, 2290.931, 2310.931, 2330.931 }, new System.Collections.Generic.HashSet<double>(modules));
-            Assert.Contains(2270.931, modules);
-            Assert.Contains(2290.931, modules);
-            Assert.Contains(2310.931, modules);
+            Assert.Equal(new[] { 2270.931, 2290.931, 2310.931, 2330.931 }, modules.Take(4));
         }
 
         [Fact]
