@@ -279,7 +279,7 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
-        public void NewSpiralBevelSetIsRatedToIso10300MethodB2InUnitsOfTheMeanNormalModule()
+        public void NewBevelSetsAreRatedToIso10300MethodB2InUnitsOfTheMeanNormalModuleWithTheRootStressAtTheLoadPoint()
         {
             var method = BQG.LYY.LZTT;
             try
@@ -296,23 +296,6 @@ namespace CALLEMEX.Tests
                 // Z_I is positive (-0.018) and S_H = sigma_HP / sigma_H finite, falling with the load (NaN).
                 Assert.InRange(rating.VYGT, 0.05, 0.3);
                 Assert.InRange(((ENG)rating.ZKGT).MKGT, 0.5, ((ENG)At(100).ZKGT).MKGT - 0.5);
-            }
-            finally
-            {
-                BQG.LYY.LZTT = method;
-            }
-        }
-
-        [Fact]
-        public void NewBevelSetsMethodB2RootStressIsFoundAtTheLoadPointOnItsPathOfContact()
-        {
-            var method = BQG.LYY.LZTT;
-            try
-            {
-                BQG.LYY.LZTT = CALLEMEX.Gears.Materials.RatingMethods.ISO;
-                DCU design = StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
-                XPG At(double torque) => ((ZAG)design.CreateAnalysisResult(1000 * Math.PI / 30, torque, 1e7).JTGT[0]).ZYDT;
-                XPG rating = At(400);
                 foreach (BPG gear in new[] { rating.ZKGT, rating.SKGT })
                 {
                     // The load point lies on the gear's flank, y_3 along the path of contact from where the mate's tip
