@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using CALLEMEX.Gears.GearDesigns.Cylindrical.MicroGeometry;
 using Xunit;
 
 namespace CALLEMEX.Tests
@@ -101,6 +102,40 @@ namespace CALLEMEX.Tests
             left.HUAT(path);
             Assert.Equal(-2.54e-6, left.VUGT.BTV(0), 12);
             Assert.Equal(-2.54e-6, left.VUGT.BTV(1), 12);
+        }
+
+        [Fact]
+        public void LoadedContactViewOptionsHideWhatTheMicroGeometrysLtcaHasNotCalculated()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            var loadCase = (HUU)design.GHL();
+            ((SDU)loadCase.Meshes[0]).ATRT(1000 * Math.PI / 30, 100, 1e7);
+            var ltca = (NDU)design.IKL.ZDGT(loadCase, CALLEMEX.Gears.GearSetModes.MicroGeometry);
+            ltca.WXW();
+            var view = new MicroGeometry3DViewableOptions(WhichViewAreMicroGeometryOptionsFor.LTCA3D)
+            {
+                RatingOutput = new MicroGeometryRatingCalculationOutput(ltca),
+                drawingLegend = new CALLEMEX.UtilityGUI.DrawingLegend()
+            };
+
+            // The licence refuses the LTCA, so its output is not calculated: the unloaded gap and the root
+            // stress options are hidden, the contact options shown; the plain micro geometry view hides them all.
+            Assert.Same(design, view.RatingOutput.GearSetDesign);
+            Assert.False(view.RatingOutput.IsCalculated);
+            var hidden = view.InvalidReportablePropertyStrings.ToList();
+            Assert.Contains("maxAmountOfUnloadedGap", hidden);
+            Assert.Contains("WhatStressToHighlight", hidden);
+            Assert.DoesNotContain("showForceArrows", hidden);
+            Assert.DoesNotContain("drawingLegend", hidden);
+            Assert.Contains("showForceArrows", new MicroGeometry3DViewableOptions(WhichViewAreMicroGeometryOptionsFor.MicroGeometry).InvalidReportablePropertyStrings);
+
+            // A micro geometry's output offers no gap between loaded flanks; the legend's size is seeded once.
+            Assert.DoesNotContain(CALLEMEX.Gears.LTCA.ContactResultType.GapBetweenLoadedFlanksTransverse, view.PossibleContactResultTypesToRecord);
+            view.contactLegendOptions.Value = 0.25;
+            view.showContactPoints = true;
+            view.contactLegendOptions.Value = 0.75;
+            view.showContactPoints = false;
+            Assert.Equal(0.25, ((CALLEMEX.UtilityGUI.DrawingLegend)view.drawingLegend).SizeAdjustor.Value);
         }
     }
 }

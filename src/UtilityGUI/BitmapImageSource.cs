@@ -4,18 +4,22 @@ using System.Windows.Media.Imaging;
 
 namespace CALLEMEX.UtilityGUI
 {
-    // A picture held as a resource of an assembly, loaded when first asked for.
+    // A picture held as a resource of an assembly, loaded when first asked for. Its pack URI is
+    // read then too, as the pack scheme is known only once WPF is loaded; the picture is held as
+    // an object, so that the class loads where WPF's PresentationCore is absent (Mono).
     public sealed class BitmapImageSource
     {
-        private ImageSource image;
+        private readonly string uri;
+
+        private object image;
 
         public BitmapImageSource(string assembly, ResourceLocation location, string fileName)
         {
-            Uri = new Uri("pack://application:,,,/" + assembly + ";component/" + location.Folder + "/" + fileName, UriKind.Absolute);
+            uri = "pack://application:,,,/" + assembly + ";component/" + location.Folder + "/" + fileName;
         }
 
-        public Uri Uri { get; }
+        public Uri Uri => new Uri(uri, UriKind.Absolute);
 
-        public ImageSource ImageSource => image ?? (image = new BitmapImage(Uri));
+        public ImageSource ImageSource => (ImageSource)(image ?? (image = new BitmapImage(Uri)));
     }
 }

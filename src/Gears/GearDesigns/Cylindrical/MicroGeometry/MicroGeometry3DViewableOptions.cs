@@ -463,7 +463,7 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical.MicroGeometry
                 // output, all licences present, the finite element root stress method, and root
                 // stress or root zone results. If any one fails, the stress selector, toggle and
                 // legend are all hidden.
-                if (!(RatingOutput != null && RatingOutput.IsCalculated && RatingOutput.HasLicences(out IReadOnlyList<LicenseFeature> missingLicences)
+                if (!(RatingOutput != null && RatingOutput.IsCalculated && RatingOutput.HasLicences(out IReadOnlyList<UVL> missingLicences)
                       && RatingOutput.RootStressMethod == RootStressCalculationMethod.FiniteElement && (RatingOutput.HasRootStressResults || RatingOutput.HasRootZoneResults)))
                 {
                     yield return () => WhatStressToHighlight;
