@@ -428,6 +428,12 @@ namespace CALLEMEX
 
 		#region Numeric Solver
 
+		/// <summary>
+		/// The angle at which a designed shaver crosses the gear: the 10 deg by which a new plunge
+		/// shaver's helix differs from the gear's (RVD.GEJT).
+		/// </summary>
+		private static readonly double CrossedAxesAngle = UnitConversions.ToRadians(10);
+
         private double SolverObjective(double tipDiameter, double thicknessFactor, double targetValue, double tipAllowance, double formFactor, ZZU gear, SBD settings)
 		{
 			HWO = tipDiameter;
@@ -465,8 +471,9 @@ namespace CALLEMEX
 		}
 
 		/// <summary>
-		/// Designs the shaver for the gear P: the gear's module and pressure angle, the hand opposite
-		/// to the gear's so the crossed-axes angle is the difference of the helix angles, and the tip
+		/// Designs the shaver for the gear P: the gear's module and pressure angle, the helix and hand
+		/// that cross the axes at CrossedAxesAngle (the helix angles' difference when the hands are
+		/// opposite, their sum when alike: |beta - 10 deg|, opposite hand above 10 deg), and the tip
 		/// diameter (with it the tooth count and thickness, see SolverObjective) and the thickness
 		/// factor searched so the shaved form radius is the gear's form radius and the tip clears the
 		/// gear root by TT.XDQT mn, with a prime number of teeth: tips from half to one and a half the
@@ -477,7 +484,8 @@ namespace CALLEMEX
 		{
 			UBO = P.UBO;
 			JBO = P.JBO;
-			VKJT = P.EBO ? Hand.Right : Hand.Left;
+			MBO = Math.Abs(P.MBO - CrossedAxesAngle);
+			VKJT = (P.MBO > CrossedAxesAngle) == P.EBO ? Hand.Right : Hand.Left;
 			var gear = new ZZU(P, P.XNV);
 			double formRadius = P.QWO / 2;
 			double datumShift = (P.XNV - 0.5 * XBP.FT * P.UBO) / (2 * Math.Tan(P.JBO));

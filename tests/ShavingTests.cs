@@ -27,6 +27,64 @@ namespace CALLEMEX.Tests
             Assert.Equal(shaved.NUQT, shaved.LOV, 9);
         }
 
+        // The second pair: z 23/57, m_n 3 mm, beta 15 deg, b 30 mm, a 125 mm, from the example.
+        private static PWU SecondPair()
+        {
+            string path = System.IO.Path.GetTempFileName();
+            try
+            {
+                System.IO.File.WriteAllText(path, System.IO.File.ReadAllText(Iso6336RatingTests.Example())
+                    .Replace("NormalModule=\"0.0022709308609519764\"", "NormalModule=\"0.003\"")
+                    .Replace("HelixAngle=\"0.43633231299858238\"", "HelixAngle=\"0.26179938779914941\"")
+                    .Replace("NumberOfTeeth=\"31\"", "NumberOfTeeth=\"23\"").Replace("NumberOfTeeth=\"41\"", "NumberOfTeeth=\"57\"")
+                    .Replace("FaceWidth=\"0.02\"", "FaceWidth=\"0.03\"").Replace("CentreDistance=\"0.09\"", "CentreDistance=\"0.125\""));
+                return (PWU)DCU.CreateObject(path);
+            }
+            finally
+            {
+                System.IO.File.Delete(path);
+            }
+        }
+
+        private static JKD Shaved(PWU design, CylindricalMftFinishingMethods method)
+        {
+            JKD pinion = design.SQFT.NTGT[0];
+            pinion.JQET(true);
+            pinion.LYHT = method;
+            pinion.JQET(false);
+            return pinion;
+        }
+
+        [Fact]
+        public void ShaverOfA15DegreeGearCrossesItsAxisAt10Degrees()
+        {
+            JKD pinion = Shaved(SecondPair(), CylindricalMftFinishingMethods.Shaving);
+            var shaver = (GBD)pinion.QJET;
+            var shaved = (ASD)pinion.ZJET.UKQT;
+
+            // The left hand 15 deg pinion takes a right hand 5 deg shaver: the axes cross at the
+            // difference, 10 deg (a little under at the operating helix angles), and the shaver
+            // reaches below the reference circle.
+            Assert.Equal(5 * Math.PI / 180, shaver.MBO, 12);
+            Assert.Equal(Gears.Hand.Right, shaver.VKJT);
+            Assert.InRange(Math.Abs(shaved.DWET), 9.5 * Math.PI / 180, 10 * Math.PI / 180);
+            Assert.True(shaved.HDUT < shaver.HWO / 2 + CGM.RT(shaved.RIV) / 2);
+
+            // Its conventional shaving dynamics redress the shaver and chart finite forces (the
+            // torque, Relative Force 3, between the range's ends, where it has no tooth count).
+            var dynamics = (DVD<SND>)pinion.AdditionalData.ConventionalAnalysis;
+            dynamics.CMJT();
+            Assert.Equal(11, dynamics.RedressingSettings.Count);
+            Assert.InRange(dynamics.GMJT.Value, 0.9 * shaver.HWO, shaver.HWO);
+            var chart = dynamics.MinStartMinEndOfShavingProfileChart;
+            foreach (string series in new[] { "Relative Force 1", "Relative Force 2", "Relative Force 3" })
+            {
+                var points = chart.SeriesDataFor(series).ToList();
+                Assert.Equal(101, points.Count);
+                Assert.All(series.EndsWith("3") ? points.Skip(1).Take(99) : points, p => Assert.False(double.IsNaN(p.ROA) || double.IsInfinity(p.ROA)));
+            }
+        }
+
         private static JKD PlungeShavedPinion()
         {
             var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
