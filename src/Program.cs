@@ -28,6 +28,10 @@ namespace CALLEMEX
             "         lubricant NAME  sets the set's lubrication detail to the database's of that name (VDI 2736 Grease, ...)\n" +
             "         ldp FILE [FILE]  imports the pinion's (and the wheel's) measured flank from an LDP file into a new micro geometry\n" +
             "                      of a cylindrical pair, which becomes its active one\n" +
+            "         dxf          a cylindrical gear's drawing as a DXF model: its entities, the teeth's outlines\n" +
+            "         flanks FOLDER  writes the four flank files of a bevel pinion's manufacturing configuration into the folder\n" +
+            "         optimise     runs the design's own optimiser on a duty cycle's rating (a spiral or hypoid bevel set's); licensed\n" +
+            "         rate ...     at a cylindrical set's micro geometry: its loaded tooth contact of the load cases, over its duty cycle\n" +
             "       CALLEMEX.exe new KIND DESIGN.xml    write a new design of KIND";
 
         public static int Main(string[] args)
@@ -65,6 +69,7 @@ namespace CALLEMEX
                 design = (DCU)withSettings.Invoke(new object[] { LDM.LYY });
             else
                 design = (DCU)Activator.CreateInstance(type);
+            (design as SDM)?.BYXT(); // a planetary train's planet circle from its centre distances
             design.writeTo(path);
             Console.WriteLine("wrote " + kind + " to " + path);
             return 0;
@@ -121,7 +126,9 @@ namespace CALLEMEX
                 .Concat(item is IEnumerable list && !(item is string) ? list.Cast<object>().Select((x, n) => n + " " + Name(x)) : Enumerable.Empty<string>())
                 .Concat(item is DCU ? Enum.GetNames(typeof(GearSetModes)).Concat(new[] { "rate", "lubricant" }) : item is KKD || item is OTD ? new[] { "rate" } : Enumerable.Empty<string>())
                 .Concat(item is PWU ? new[] { "ldp", "tiff", "fca" } : Enumerable.Empty<string>()).Concat(item is PEU ? new[] { "search" } : Enumerable.Empty<string>())
-                .Concat(item is RQU ? new[] { "apdl" } : Enumerable.Empty<string>()).Concat(item is LLG ? new[] { "macro" } : Enumerable.Empty<string>()).Concat(new[] { "set" }).Distinct();
+                .Concat(item is RQU ? new[] { "apdl" } : Enumerable.Empty<string>()).Concat(item is DZU ? new[] { "dxf" } : Enumerable.Empty<string>())
+                .Concat(item is ODD ? new[] { "flanks" } : Enumerable.Empty<string>()).Concat(item is UXG ? new[] { "optimise" } : Enumerable.Empty<string>())
+                .Concat(item is VQM ? new[] { "rate" } : Enumerable.Empty<string>()).Concat(item is LLG ? new[] { "macro" } : Enumerable.Empty<string>()).Concat(new[] { "set" }).Distinct();
 
         // Applies the step at steps[i] to the item, taking the words it needs, and returns what it reaches, or null when it is not known.
         private static object Step(object item, string[] steps, ref int i)
@@ -154,6 +161,38 @@ namespace CALLEMEX
                 KKG dutyCycle = configuration.SDGT("Duty Cycle");
                 cases.ForEach(dutyCycle.FGO);
                 return dutyCycle;
+            }
+            if (item is VQM microGeometry && step == "rate")
+            {
+                // The set's load cases' loaded tooth contact on the micro geometry (NDU), over its duty cycle (LQM) when several.
+                var cases = new List<RKG>();
+                for (; i + 3 < steps.Length && double.TryParse(steps[i + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out _); i += 3)
+                {
+                    var load = microGeometry.MFW.GHL();
+                    ((WDU)load.Meshes[0]).ATRT(Number(steps[i + 1]), Number(steps[i + 2]), Number(steps[i + 3]));
+                    cases.Add(microGeometry.ZDGT(load, GearSetModes.MicroGeometry));
+                }
+                if (cases.Count < 2)
+                    return cases.FirstOrDefault();
+                KKG dutyCycle = microGeometry.SDGT("Duty Cycle");
+                cases.ForEach(dutyCycle.FGO);
+                return dutyCycle;
+            }
+            if (item is DZU drawnGear && step == "dxf")
+                return drawnGear.GSFT.LXAT().Entities; // the gear drawing's DXF model (ERM): the outlines of its teeth, in the drawing's length unit
+            if (item is ODD flankPinion && step == "flanks" && i + 1 < steps.Length)
+            {
+                // The four flank files of the pinion's and wheel's concave and convex flanks from manufacturing (ODD.FWMT), as they are named in the folder.
+                string folder = steps[++i];
+                List<string> files = new[] { "Pinion Concave.txt", "Wheel Convex.txt", "Pinion Convex.txt", "Wheel Concave.txt" }.Select(name => HEV.FT(folder, name)).ToList();
+                flankPinion.FWMT(folder, false);
+                return files;
+            }
+            if (item is UXG optimised && step == "optimise")
+            {
+                // The design's own optimiser of the rating (ZHL: a spiral bevel set's SAG, a hypoid set's KNG), run on one initial design.
+                using (HRG setOptimiser = optimised.MFW.ZHL(optimised))
+                    return setOptimiser.VU(1).UT[0].UT.MJY();
             }
             if (item is PWU pair && step == "ldp" && i + 1 < steps.Length)
             {

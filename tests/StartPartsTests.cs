@@ -1,0 +1,149 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace CALLEMEX.Tests
+{
+    // The parts of the first commit that only a start step reaches: the gear drawing's DXF model, the bevel flank export,
+    // the bevel optimisers, the micro geometry's duty cycle, and the planet circle of a new planetary train.
+    public class StartPartsTests
+    {
+        // The exit code of the start with the arguments, and what it prints (its errors after its output).
+        private static (int, string) Started(params string[] args)
+        {
+            TextWriter console = Console.Out, error = Console.Error;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            Console.SetError(output);
+            try
+            {
+                return (Program.Main(args), output.ToString());
+            }
+            finally
+            {
+                Console.SetOut(console);
+                Console.SetError(error);
+            }
+        }
+
+        private static string Run(params string[] args)
+        {
+            var (code, output) = Started(args);
+            Assert.True(code == 0, output);
+            return output;
+        }
+
+        private static string NewDesign(string kind)
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            Run("new", kind, path);
+            return path;
+        }
+
+        private static double[] Printed(string output, string label) =>
+            output.Split('\n').Where(l => l.TrimStart().StartsWith(label + " ")).Select(l => double.Parse(l.Substring(l.IndexOf('=') + 1).Trim(), CultureInfo.InvariantCulture)).ToArray();
+
+        [Fact]
+        public void TheGearDrawingsDxfModelHoldsTheOutlinesOfEachTooth()
+        {
+            // ERM.LXAT: each of the pinion's 31 teeth adds the outlines of both its flanks (involute, fillet, root and tip) in mm;
+            // the first, the involute, runs from the root form circle d_Ff = 73.861 mm to the tip circle d_a = 82.218 mm.
+            string design = Iso6336RatingTests.Example(), pinion = Run(design, "Gears", "Pinion");
+            Assert.Equal(0, Run(design, "Gears", "Pinion", "dxf").Split('\n').Count(l => l.StartsWith("[DxfLwPolyline]")) % 31);
+            string flank = Run(design, "Gears", "Pinion", "dxf", "0", "Vertices");
+            double[] x = Printed(flank, "X"), y = Printed(flank, "Y");
+            double[] radii = x.Zip(y, (a, b) => Math.Sqrt(a * a + b * b) * 2e-3).ToArray();
+            Assert.Equal(Printed(pinion, "Root Form Diameter [d<sub>Ff</sub>]")[0], radii.Min(), 9);
+            Assert.Equal(Printed(pinion, "Tip Diameter [d<sub>a</sub>]")[0], radii.Max(), 9);
+        }
+
+        [Fact]
+        public void TheBevelFlankExportWritesTheFourFlanksBetweenTheConeDistances()
+        {
+            // ODD.FWMT of a new spiral set's pinion on the CALLEMEX method: the four flank files, each a 7 x 9 grid of points (mm)
+            // with unit normals, across the face from the inner cone distance A_o - F = 143.579 - 20 = 123.579 mm to the heel.
+            string design = NewDesign("SpiralBevelGearSetDesign"), folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string output = Run(design, "BevelManufacturing", "set", "WTET", "CALLEMEX", "PTET", "0", "flanks", folder);
+                Assert.Equal(new[] { "Pinion Concave.txt", "Wheel Convex.txt", "Pinion Convex.txt", "Wheel Concave.txt" }.Select(name => Path.Combine(folder, name)),
+                    output.Split('\n').Where(l => l.StartsWith("  ")).Select(l => l.Trim()));
+                double outer = Printed(Run(design), "Wheel Outer Cone Distance [A<sub>o</sub>]")[0];
+                foreach (string file in Directory.GetFiles(folder))
+                {
+                    double[][] rows = File.ReadLines(file).Where(l => char.IsDigit(l[0])).Select(l => l.Replace(" mm", "").Split(' ').Select(w => double.Parse(w, CultureInfo.InvariantCulture)).ToArray()).ToArray();
+                    Assert.Equal(63, rows.Length);
+                    Assert.All(rows, r => Assert.Equal(1, Math.Sqrt(r[5] * r[5] + r[6] * r[6] + r[7] * r[7]), 5));
+                    double[] apex = rows.Select(r => Math.Sqrt(r[2] * r[2] + r[3] * r[3] + r[4] * r[4])).ToArray();
+                    Assert.Equal((outer - 0.02) * 1000, apex.Min(), 1);
+                    Assert.InRange(apex.Max(), outer * 1000 - 1, outer * 1000 + 1);
+                }
+            }
+            finally
+            {
+                File.Delete(design);
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void TheSpiralBevelSetsOptimiserIsRefusedByTheLicence()
+        {
+            // The design's optimiser of its duty cycle's rating (WFU.ZHL: SAG) is made and runs the strength optimisation, whose
+            // licence check the stand-in refuses; a single load case has no duty cycle to optimise.
+            string design = NewDesign("SpiralBevelGearSetDesign");
+            try
+            {
+                var (code, output) = Started(design, "rate", "104.72", "100", "1e7", "157.08", "50", "1e8", "optimise");
+                Assert.Equal(1, code);
+                Assert.Contains("optimise: GearSetOptimisation is not licensed.", output);
+                Assert.Equal(2, Started(design, "rate", "104.72", "100", "1e7", "optimise").Item1);
+            }
+            finally
+            {
+                File.Delete(design);
+            }
+        }
+
+        [Fact]
+        public void TheMicroGeometrysDutyCycleRatesItsLoadCases()
+        {
+            // 'rate' at the micro geometry makes each load case's loaded tooth contact (NDU) and their duty cycle (LQM): the pinion
+            // runs 1e7 + 1e8 cycles, the wheel 1.1e8 x 31 / 41; its rating is the design's duty cycle rating of those load cases.
+            string design = Iso6336RatingTests.Example();
+            string[] cases = { "rate", "104.72", "100", "1e7", "157.08", "50", "1e8" };
+            string micro = Run(new[] { design, "MicroGeometry" }.Concat(cases).ToArray());
+            string own = Run(new[] { design }.Concat(cases).Concat(new[] { "Pinion" }).ToArray());
+            double[] cycles = Printed(micro, "Cycles");
+            Assert.Contains(1.1e8, cycles);
+            Assert.Contains(cycles, c => Math.Abs(c - 1.1e8 * 31 / 41) < 1e-3);
+            double contact = Printed(micro, "Contact Safety Factor for Fatigue").Where(s => !double.IsInfinity(s)).Min();
+            Assert.InRange(contact, 1.4, 1.6);
+            Assert.Contains(contact, Printed(own, "Contact Safety Factor for Fatigue"));
+        }
+
+        [Fact]
+        public void ANewPlanetaryTrainsPlanetCircleComesFromItsCentreDistances()
+        {
+            // SDM.BYXT when the train is made: the planet circle is the sum of the meshes' centre distances, sun to planet
+            // (23 + 22) 3.3 mm / 2 and planet to annulus (67 - 22) 3.3 mm / 2, 148.5 mm (it was 50 mm), so the three planets
+            // (tip 83.16 mm) have room: 148.5 mm sin 60 deg = 128.6 mm.
+            string design = NewDesign("CylindricalGearPlanetaryTrainDesign");
+            try
+            {
+                double[] centres = Printed(Run(design, "Cylindrical Meshes"), "Centre Distance [a']");
+                Assert.Equal(new[] { 0.07425, 0.07425 }, centres.Select(a => Math.Round(a, 9)));
+                double circle = Printed(Run(design, "Gears", "Planet", "KNL"), "Planet Diameter")[0];
+                Assert.Equal(centres.Sum(), circle, 12);
+                Assert.True(circle * Math.Sin(Math.PI / 3) > Printed(Run(design, "Gears", "Planet"), "Tip Diameter [d<sub>a</sub>]")[0]);
+            }
+            finally
+            {
+                File.Delete(design);
+            }
+        }
+    }
+}
