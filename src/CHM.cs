@@ -479,12 +479,12 @@ namespace CALLEMEX
                     }
                     else
                     {
-                        // This walks the meshes starting from the YYTT gear. Each mesh's MFFT sum
-                        // minus the running value gives the next gear's coefficient. For example,
-                        // a sum of 0.3 and a root value of 0.1 give 0.2. A NaN sum resets the
-                        // value to 0.
+                        // This walks the meshes starting from the YYTT gear (PBRT lists them from
+                        // this gear towards the root, so backwards). Each mesh's MFFT sum minus
+                        // the running value gives the next gear's coefficient. For example, a sum
+                        // of 0.3 and a root value of 0.1 give 0.2. A NaN sum resets the value to 0.
                         coefficient = gear.QTGT.YYTT.JSFT.NFL;
-                        foreach (var mesh in VUV.ZT(meshes))
+                        foreach (var mesh in Enumerable.Reverse(meshes))
                         {
                             var sum = mesh.MFFT;
                             if (double.IsNaN(sum))

@@ -1,0 +1,49 @@
+using System;
+using System.Linq;
+using System.Xml;
+using Xunit;
+
+namespace CALLEMEX.Tests
+{
+    public class CylindricalSetDesignTests
+    {
+        // The example pair as a set, with a 55-tooth third gear meshing the wheel at 120 mm.
+        private static PWU ExampleChainOfThree()
+        {
+            using (var file = new RQV())
+            {
+            XmlDocument document = file.UD;
+            document.Load(Iso6336RatingTests.Example());
+            document.DocumentElement.SetAttribute("Type", "CylindricalGearSetDesign");
+            var wheel = (XmlElement)document.DocumentElement["Gears"].LastChild;
+            var third = (XmlElement)wheel.CloneNode(true);
+            third.SetAttribute("GearID", "2");
+            third.SetAttribute("NumberOfTeeth", "55");
+            third.SetAttribute("Name", "Third");
+            wheel.ParentNode.AppendChild(third);
+            var mesh = (XmlElement)document.DocumentElement["Meshes"].FirstChild.CloneNode(true);
+            mesh.SetAttribute("PinionID", "1");
+            mesh.SetAttribute("WheelID", "2");
+            mesh.SetAttribute("CentreDistance", "0.12");
+            document.DocumentElement["Meshes"].AppendChild(mesh);
+            return (PWU)DCU.CreateObject(file);
+            }
+        }
+
+        [Fact]
+        public void AThirdGearInAChainTakesItsMeshsProfileShiftSumLessTheWheels()
+        {
+            PWU set = ExampleChainOfThree();
+            DZU third = set.NTGT[2];
+            QYU mesh = set.JTGT[1];
+            // ISO 21771, m_n 2.27093 mm, alpha_n 20 deg, beta 25 deg: sum x of 31/41 at 90 mm -0.089639 (x1 0, so x2),
+            // of 41/55 at 120 mm -0.119519, so x3 = -0.119519 + 0.089639 = -0.029880 (the walk from the third gear
+            // to the root gave +0.029880, d_a 142.4908 mm, epsilon_alpha 1.57215);
+            // d_a3 = 55 m_n / cos beta + 2 m_n (1 + x3) = 137.8168 + 4.4026 = 142.2194 mm;
+            // epsilon_alpha = (sqrt(r_a2^2 - r_b2^2) + sqrt(r_a3^2 - r_b3^2) - a' sin alpha_wt) / p_bt = 1.529855.
+            Assert.Equal(-0.119518711, mesh.MFFT, 8);
+            Assert.Equal(0.142219376, third.HWO, 8);
+            Assert.Equal(1.5298547, mesh.FYGT, 6);
+        }
+    }
+}
