@@ -481,6 +481,37 @@ namespace CALLEMEX
             }
         }
 
+        /// <summary>
+        /// Places the gears of a set read from a file, which holds no positions, from the meshes'
+        /// centre distances as DDL does when it builds one: the root gear at the origin and each
+        /// gear met through a mesh a centre distance from its mate along x (along the planet's
+        /// first planet angle where a planet is in the mesh), an internal gear on the other side.
+        /// </summary>
+        private void PlaceGearsFromCentreDistances()
+        {
+            if (YYTT == null)
+            {
+                return;
+            }
+            var placed = new HashSet<Tuple<DZU, int>> { Tuple.Create(YYTT, -1) };
+            var queue = new Queue<Tuple<DZU, int>>(placed);
+            while (queue.Count > 0)
+            {
+                Tuple<DZU, int> gear = queue.Dequeue();
+                foreach (QYU mesh in JTGT.Where(m => m.ITGT == gear.Item1 ? m.FTGT == gear.Item2 : m.PTGT == gear.Item1 && m.XTGT == gear.Item2))
+                {
+                    var mate = Tuple.Create((DZU)mesh.OTGT(gear.Item1), mesh.QZRT(gear.Item1));
+                    if (placed.Add(mate))
+                    {
+                        double angle = ((mate.Item1 as KUM) ?? (gear.Item1 as KUM))?.KNL.DBTT ?? 0.0;
+                        double distance = mate.Item1.AGY ? -Math.Abs(mesh.HDUT) : Math.Abs(mesh.HDUT);
+                        mate.Item1.PNFT(mate.Item2, UZP.FUCT(gear.Item1.INFT(gear.Item2), UZP.YEUG(distance, angle)));
+                        queue.Enqueue(mate);
+                    }
+                }
+            }
+        }
+
         public void GMFT(LDM P)
         {
             NMFT = P.NMFT;
@@ -814,6 +845,7 @@ namespace CALLEMEX
         protected override void PHL(XmlElement P)
         {
             var C = P.OwnerDocument.HG();
+            PlaceGearsFromCentreDistances();
 
             if (C.FG.JT(ZGV.MT))
             {

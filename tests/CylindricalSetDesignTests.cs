@@ -45,5 +45,27 @@ namespace CALLEMEX.Tests
             Assert.Equal(0.142219376, third.HWO, 8);
             Assert.Equal(1.5298547, mesh.FYGT, 6);
         }
+
+        [Fact]
+        public void ALoadedSetStandsItsGearsAtTheMeshesCentreDistances()
+        {
+            // The example pair, read from its file: the set drawing places the wheel 90 mm along x (it drew it about
+            // the origin, on the pinion), its tip circle (d_a 106.868 mm) from 36.566 to 143.434 mm.
+            var pair = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            var drawing = (TBM)((VYM)pair.GearSetDrawing()).Content;
+            var wheel = ((TBM)drawing.Elements[1]).Outline.ToList();
+            Assert.Equal(0.09 + 0.106868227 / 2, wheel.Max(p => p.QOA), 8);
+            Assert.Equal(0.09 - 0.106868227 / 2, wheel.Min(p => p.QOA), 8);
+
+            // A planetary train read back (Copy): the planet at the sun mesh's 74.25 mm on its first planet angle, its
+            // planet circle 2 a; the annulus on the sun, through the internal mesh (all stood at the origin).
+            var planetary = (SDM)new SDM(LDM.LYY).MJY();
+
+            KUM planet = planetary.PYXT[0];
+            Assert.Equal(0.07425, planet.INFT(-1).XEY, 12);
+            Assert.Equal(planet.KNL.DBTT, planet.INFT(-1).PXET, 12);
+            Assert.Equal(0.1485, planet.KNL.EEW, 12);
+            Assert.Equal(0.0, planetary.NYXT[0].INFT(-1).XEY, 12);
+        }
     }
 }
