@@ -841,6 +841,10 @@ namespace CALLEMEX
         public double FYGT => Math.Abs(ITGT.BBFT(this) - ITGT.WBFT(this)) / QTGT.KTUT;
         // Total contact ratio: εγ = εα + εβ.
         public double JDDT => FYGT + EDUT;
+        // The contact ratios the mesh's NVH ratings take (CCU): its overlap ratio εβ and its
+        // transverse contact ratio εα.
+        protected override double ApproximateMinimumAxialContactRatio() => EDUT;
+        protected override double ApproximateMinimumTransverseContactRatio() => FYGT;
         // The face width of the mesh: where the faces of its gears, both centred on the plane of
         // the set, overlap.
         public double UVGT => Math.Min(Math.Abs(ITGT.JRV), Math.Abs(PTGT.JRV));

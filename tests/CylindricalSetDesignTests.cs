@@ -67,5 +67,16 @@ namespace CALLEMEX.Tests
             Assert.Equal(0.1485, planet.KNL.EEW, 12);
             Assert.Equal(0.0, planetary.NYXT[0].INFT(-1).XEY, 12);
         }
+
+        [Fact]
+        public void AMeshsNvhContactRatioRatingsAreItsOverlapAndTransverseContactRatios()
+        {
+            // Example mesh: epsilon_beta = b sin beta / (pi m_n) = 0.02 x 0.422618 / (pi x 2.270931 mm) = 1.184744;
+            // epsilon_alpha (ISO 21771) 1.486693. All three printed 0.
+            var mesh = ((PWU)DCU.CreateObject(Iso6336RatingTests.Example())).JTGT[0];
+            Assert.Equal(1.1847439, mesh.MinimumApproxAxialContactRatio, 6);
+            Assert.Equal(1.486693, mesh.MinimumApproxTransverseContactRatio, 6);
+            Assert.Equal(1.1847439, mesh.MinimumApproxTransverseAndAxialContactRatio, 6);
+        }
     }
 }
