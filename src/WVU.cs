@@ -73,8 +73,8 @@ namespace CALLEMEX {
         }
 
         /// <summary>
-        /// The first and last point readers throw on an empty array; QGFT must hold at least one
-        /// point.
+        /// The first and last points of QGFT; the toplands at the toe and heel are NaN, as the mean
+        /// one (FVKT) is, where the topland cannot be worked out (QGFT is null).
         /// </summary>
         public double RGFT {
             get {
@@ -84,6 +84,7 @@ namespace CALLEMEX {
 
         public double KGFT {
             get {
+                if (!AGFT) return double.NaN;
                 return QGFT[0].IOA;
             }
         }
@@ -96,6 +97,7 @@ namespace CALLEMEX {
 
         public double FGFT {
             get {
+                if (!AGFT) return double.NaN;
                 return QGFT[QGFT.Length - 1].IOA;
             }
         }

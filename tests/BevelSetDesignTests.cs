@@ -174,5 +174,20 @@ namespace CALLEMEX.Tests
             Assert.Equal(8, ((XVU)((AGMAGleasonConicalGearSetDesign)DCU.CreateObject(path)).DAGT).ZHFT.WBDT);
             System.IO.File.Delete(path);
         }
+
+        [Fact]
+        public void ASpiralSetWhoseFaceReachesTheOuterConeDistanceHasNoTopland()
+        {
+            var set = (AGMAGleasonConicalGearSetDesign)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            // Face 145 mm past the outer cone distance 143.58 mm: the tooth contact finds no wheel topland (QGFT null),
+            // and the design status read its heel end unchecked (NullReferenceException); the heel and toe toplands
+            // are NaN as the mean one is, and the meshed wheel says so in its own status.
+            foreach (var gear in set.Gears)
+                gear.JRV = 0.145;
+            Assert.False(set.Status.EHGT);
+            var wheel = (WVU)((XOU)set.Meshes[0]).WheelMeshedGear;
+            Assert.True(double.IsNaN(wheel.FGFT) && double.IsNaN(wheel.KGFT) && double.IsNaN(wheel.FVKT));
+            Assert.True(wheel.Status.EHGT);
+        }
     }
 }
