@@ -45,6 +45,13 @@ namespace CALLEMEX
         {
         }
 
+        // The cutter is written in the gear's Cutter element, as the straight bevel gear's (QFU) is.
+        public override void NTL(XmlElement element)
+        {
+            MQL.ZHV(HRV.WT(element, "Cutter"));
+            base.NTL(element);
+        }
+
         #region Tooth Thickness
 
         /// <summary>

@@ -51,6 +51,7 @@ namespace CALLEMEX
             // to whatever the element holds.
             DDFT = false;
             NQL = 0.192;
+            SetNewCutters();
         }
 
         public StraightBevelDiffGearSet(System.Xml.XmlElement xmlElement) : base(xmlElement)

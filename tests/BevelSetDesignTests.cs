@@ -189,5 +189,21 @@ namespace CALLEMEX.Tests
             Assert.True(double.IsNaN(wheel.FGFT) && double.IsNaN(wheel.KGFT) && double.IsNaN(wheel.FVKT));
             Assert.True(wheel.Status.EHGT);
         }
+
+        [Fact]
+        public void ANewStraightDifferentialSetsMeanToplandIsWorkedOut()
+        {
+            // A new differential set's wheel finish cutter had no point width (the straight set's new cutters were not
+            // given, nor saved with its gears), so the tooth contact could not work out the toplands; and the set's
+            // transverse pressure angle DVGT, which the mean section's profile runs at, was an input nothing set (0),
+            // so the roll of its tip point was 0/0. Both NaN; now the tooth contact's mean normal topland and the
+            // mean section's mean topland of the 10/16 pinion (m_et 12 mm, 20 deg) agree within 3 %: 9.23 and 9.02 mm.
+            var set = (StraightBevelDiffGearSet)StartDesignRatingTests.NewDesign("StraightDiffBevelGearSetDesign");
+            var mesh = (ConicalGearMeshDesign)set.Meshes[0];
+            var pinion = (StraightBevelDiffMeshedGear)mesh.PinionMeshedGear;
+            Assert.Equal(Math.PI / 9, set.DVGT, 12);
+            Assert.Equal(0.009227, pinion.FVKT, 6);
+            Assert.Equal(0.009016, pinion.FTKT, 6);
+        }
     }
 }

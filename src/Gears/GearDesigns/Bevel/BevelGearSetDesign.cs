@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
@@ -129,9 +130,12 @@ namespace CALLEMEX.Gears.GearDesigns.Bevel
 
         public double TJL { get; set; }
 
-        // Straight bevel differential: DDFT, the frame inputs (whether the cross-shaft sets the frame,
-        // the frame height and cross-shaft length as factors of the module) and DVGT.
-        public double DVGT { get; set; }
+        // The transverse pressure angle, tan(alpha_t) = tan(alpha_n) / cos(beta_m), the flank line of the
+        // meshed gears' mean section profiles (QXU, SOU).
+        public double DVGT => Math.Atan(Math.Tan(SML) / Math.Cos(KDL));
+
+        // Straight bevel differential: DDFT and the frame inputs (whether the cross-shaft sets the frame,
+        // the frame height and cross-shaft length as factors of the module).
         public bool DDFT { get; set; }
         public bool MSCT { get; set; }
         public double DZCT { get; set; }
