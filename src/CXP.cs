@@ -12,6 +12,7 @@ namespace CALLEMEX
 
         private readonly Func<double, double> lifeAtSafetyFactor;
         private double? damage;
+        private double? life;
 
         protected CXP(DamageFunction damage, double duration, Func<double, double> lifeAtSafetyFactor)
         {
@@ -29,6 +30,16 @@ namespace CALLEMEX
         {
             get => damage ?? Damage(true, 1.0);
             set => damage = value;
+        }
+
+        /// <summary>
+        /// Life of the item's loads as they are (safety factor 1): its duration over its damage (Miner), not the
+        /// static life of the base.
+        /// </summary>
+        public override double SIDG
+        {
+            get => life ?? lifeAtSafetyFactor(1.0);
+            set => life = value;
         }
 
         /// <summary>

@@ -232,6 +232,11 @@ namespace CALLEMEX.Tests
 
             // Reliability of the typical application: 1 - 0.01 S_H^-11.28413 at the lowest contact safety factor.
             Assert.Equal(1 - 0.01 * Math.Pow(pinion.ContactSafetyFactor, -11.28413), dutyCycle.Gears[0].DKGT, 9);
+
+            // ISO 6336-6, Miner: the duty cycle is repeated until its damage reaches 1, so it lasts its 1.1e7 cycles and its
+            // 6e4 s + 6e5 s (1e6 and 1e7 cycles at 1000 rpm) over its damage (they were the static life, infinite).
+            Assert.Equal(1, dutyCycle.Gears[0].KDV / (1.1e7 * cyclesToFailure / 1e6), 9);
+            Assert.Equal(1, dutyCycle.Gears[0].XDV / (6.6e5 * cyclesToFailure / 1e6), 9);
         }
 
         [Fact]
