@@ -264,8 +264,9 @@ namespace CALLEMEX
 			get
 			{
 				// Friction methods on offer. With the estimated bulk tooth temperature on (IVXT),
-				// Variable is removed, so the choices depend on IVXT.
-				List<CALLEMEX.Gears.GearDesigns.Cylindrical.ScuffingCoefficientOfFrictionMethods> result = PLG.LYY.AJUT;
+				// Variable is removed, so the choices depend on IVXT. A copy: the settings' list is
+				// the whole program's.
+				List<CALLEMEX.Gears.GearDesigns.Cylindrical.ScuffingCoefficientOfFrictionMethods> result = new List<CALLEMEX.Gears.GearDesigns.Cylindrical.ScuffingCoefficientOfFrictionMethods>( PLG.LYY.AJUT );
 				if( this.IVXT )
 				{
 					// Remove is a no-op when Variable is not in the list.
@@ -280,12 +281,13 @@ namespace CALLEMEX
 			get
 			{
 				// Turning IVXT on can leave a stored Variable method outside FVXT. The getter then
-				// falls back to the first offered method before returning.
-				if( !this.FVXT.Contains( this.coefficientOfFrictionMethod ) )
+				// takes the calculated constant, the friction worked out as Variable's is, where it
+				// is offered (else the first offered method), and keeps the stored choice.
+				List<CALLEMEX.Gears.GearDesigns.Cylindrical.ScuffingCoefficientOfFrictionMethods> offered = this.FVXT;
+				if( !offered.Contains( this.coefficientOfFrictionMethod ) )
 				{
-					// This writes the field without calling MSW, so reading RDUT can change stored
-					// state with no notification. FVXT[0] throws if no methods are offered.
-					this.coefficientOfFrictionMethod = this.FVXT[0];
+					return offered.Contains( CALLEMEX.Gears.GearDesigns.Cylindrical.ScuffingCoefficientOfFrictionMethods.CalculatedConstant )
+						? CALLEMEX.Gears.GearDesigns.Cylindrical.ScuffingCoefficientOfFrictionMethods.CalculatedConstant : offered[0];
 				}
 				return this.coefficientOfFrictionMethod;
 			}
@@ -442,7 +444,7 @@ namespace CALLEMEX
 
 		/// <summary>
 		/// Starts as Variable, which FVXT offers only while IVXT is off. IVXT also defaults to
-		/// true, so the RDUT getter falls back on first read.
+		/// true, so the RDUT getter gives the calculated constant in its place.
 		/// </summary>
 		[BJV( "CoefficientOfFrictionMethod" )]
 		private CALLEMEX.Gears.GearDesigns.Cylindrical.ScuffingCoefficientOfFrictionMethods coefficientOfFrictionMethod =

@@ -203,8 +203,10 @@ namespace CALLEMEX.Tests
             Assert.Equal(1 - results.FrictionCoefficient * hv, results.NDV, 9);
             Assert.Equal(1 - 0.05 * hv, mesh.YGL(default, 0.05, default), 9);
             // Benedict and Kelley, f = 0.0127 C_R log10(3.17e8 W / (mu v_s v_r^2)) in lbf/in, cP and in/s, averaged over
-            // the active line of action (F_bn 3023.3 N over 20 mm, mu 5.317 cP, Ra 0.55 um: C_R 1.7639): 0.12122 (was 0.3102).
-            Assert.Equal(0.12122, results.FrictionCoefficient, 4);
+            // the active line of action (F_bn 3023.3 N over 20 mm, Ra 0.55 um: C_R 1.7639; mu 19.529 cP, the oil at the bulk
+            // temperature 74.7 C that the flash temperature at the calculated friction gives): 0.10857 (was 0.3102; at the
+            // flash temperature of mu_m 0.5, 104.8 C and 5.317 cP: 0.12122 = 0.10857 + 0.0127 C_R log10(19.529 / 5.317)).
+            Assert.Equal(0.10857, results.FrictionCoefficient, 4);
 
             // ISO/TR 14179-1 eq. 16 to 18: M = 2 cos alpha_w (H_s + H_t) / (H_s^2 + H_t^2).
             double hs = (u + 1) * (Math.Sqrt(Math.Pow(ra2 / rw2, 2) - Math.Pow(Math.Cos(alphaWt), 2)) - Math.Sin(alphaWt));
@@ -237,6 +239,29 @@ namespace CALLEMEX.Tests
             // 6e4 s + 6e5 s (1e6 and 1e7 cycles at 1000 rpm) over its damage (they were the static life, infinite).
             Assert.Equal(1, dutyCycle.Gears[0].KDV / (1.1e7 * cyclesToFailure / 1e6), 9);
             Assert.Equal(1, dutyCycle.Gears[0].XDV / (6.6e5 * cyclesToFailure / 1e6), 9);
+        }
+
+        [Fact]
+        public void ExamplePairFlashTemperatureTakesTheCalculatedFrictionInPlaceOfTheVariable()
+        {
+            // The example names the 'Variable' friction method with the estimated bulk temperature, which does not offer it.
+            var design = (PWU)DCU.CreateObject(Example());
+            var mesh = (QYU)design.OrderedMeshes.First();
+            KBG rating = ((VLG)((YLG)design.CreateAnalysisResult(1000 * Math.PI / 30, 200, 1e7)).JTGT[0]).ISORatingResults;
+
+            // ISO/TS 6336-20: mu_m = 0.06 (w_Bt / (v_SigmaC rho_redC))^0.2 X_L X_R (N/mm, m/s, mm), v_SigmaC = 2 v_t sin a_wt at
+            // d_w1 = 2 a / (u + 1), rho_redC = u / (1 + u)^2 a sin a_wt; it took the user's constant, 0.5.
+            double u = 41.0 / 31.0, a = 0.09, alphaT = Math.Atan(Math.Tan(20 * Math.PI / 180) / Math.Cos(25 * Math.PI / 180));
+            double alphaWt = Math.Acos((31 + 41) * design.UBO / Math.Cos(25 * Math.PI / 180) / 2 * Math.Cos(alphaT) / a);
+            double vSum = 2 * 1000 * Math.PI / 30 * a / (u + 1) * Math.Sin(alphaWt), rho = u / ((1 + u) * (1 + u)) * a * Math.Sin(alphaWt);
+            double mu = 0.06 * Math.Pow(rating.LRV / 1000 / (vSum * rho * 1000), 0.2) * rating.GUMT * rating.OKV;
+            Assert.Equal(CALLEMEX.Gears.GearDesigns.Cylindrical.ScuffingCoefficientOfFrictionMethods.CalculatedConstant, rating.RDUT);
+            Assert.Equal(mu, rating.YDUT, 9);
+
+            // The method is kept, and so is the program's list of methods: without the estimated temperature it is offered.
+            Assert.Contains(CALLEMEX.Gears.GearDesigns.Cylindrical.ScuffingCoefficientOfFrictionMethods.Variable, PLG.LYY.AJUT);
+            design.QMUT.IVXT = false;
+            Assert.Equal(CALLEMEX.Gears.GearDesigns.Cylindrical.ScuffingCoefficientOfFrictionMethods.Variable, design.QMUT.RDUT);
         }
 
         [Fact]
