@@ -868,7 +868,9 @@ namespace CALLEMEX
         public double SWGT { get; set; } = 1.0;
         public double LNUT { get; set; }
         public double WNUT { get; set; }
-        public double DOUT { get; set; }
+        // The filter cutoff wave length L_x of the flanks' roughness, 0.8 mm (AGMA 925-A03), against which the
+        // AGMA specific film thickness is taken.
+        public double DOUT { get; set; } = 0.0008;
         // The VDI 2736 inputs of a plastic mesh, as QVG hands them to the rating (XYG): the housing
         // type, its openings (%), the relative engagement time ED (1: continuous running), the
         // housing's heat dissipating surface A_G, the permissible wear, the housing's heat transfer

@@ -265,6 +265,19 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void ExamplePairAgmaSpecificFilmThicknessAtItsFilterCutoff()
+        {
+            var design = (PWU)DCU.CreateObject(Example());
+            CWG agma = ((VLG)((YLG)design.CreateAnalysisResult(1000 * Math.PI / 30, 200, 1e7)).JTGT[0]).AGMARatingLib;
+            // AGMA 925-A03: lambda = h / (sigma sqrt(2 b_H / L_x)), the roughness measured at L_x = 0.8 mm taken at the contact
+            // band 2 b_H; smallest where the film is thinnest, at the lowest point of single contact (it was 0: L_x was 0).
+            double lowest = agma.RUUT(EVG.DT);
+            Assert.Equal(agma.TAB, agma.USDT(lowest), 12);
+            Assert.Equal(agma.TAB / (agma.YVUT * Math.Sqrt(2 * agma.TLUT(lowest) / 0.0008)), agma.MLUT, 9);
+            Assert.InRange(agma.MLUT, 0.1, 10);
+        }
+
+        [Fact]
         public void ExamplePairDutyCycleNamesItsLoadCaseOfLowestStaticContactSafety()
         {
             var design = (PWU)DCU.CreateObject(Example());
