@@ -152,8 +152,9 @@ namespace CALLEMEX
                     }
 
                 // Applied as an override, so the chosen value replaces the last trial shift left
-                // on the gear.
+                // on the gear; the set is recalculated, as after each trial, so it is rated there.
                 MFW.YYTT.JSFT.WNJT.JOXT = new Overridable<double>(bestProfileShift, true);
+                MFW.FTL();
                 }
             finally
                 {

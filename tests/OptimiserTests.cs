@@ -79,6 +79,31 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void RatingsProfileShiftCommandRatesTheShiftItKeeps()
+        {
+            // 300 N m for 1e7 cycles at 1000 rpm, 150 N m for 1e8 at 1500 rpm: the pinion's shift that rates best is kept and
+            // the set rated there, as a design given that shift rates (the set stayed at the last trial's shift, lower).
+            Func<PWU, LLG> dutyCycle = design =>
+            {
+                UXG rating = design.EHL("Duty Cycle");
+                rating.CXGT(design.CreateAnalysisResult(1000 * Math.PI / 30, 300, 1e7));
+                rating.CXGT(design.CreateAnalysisResult(1500 * Math.PI / 30, 150, 1e8));
+                return (LLG)rating;
+            };
+            var searched = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            LLG rating = dutyCycle(searched);
+            double before = rating.XDGT;
+            rating.KKUT();
+            double kept = searched.YYTT.JSFT.WNJT.JOXT.Value;
+            Assert.True(rating.XDGT >= before, $"S {before} -> {rating.XDGT} at x {kept}");
+
+            var given = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            given.YYTT.JSFT.WNJT.JOXT = new CALLEMEX.Utility.Property.Overridable<double>(kept, true);
+            given.FTL();
+            Assert.Equal(dutyCycle(given).XDGT, rating.XDGT, 9);
+        }
+
+        [Fact]
         public void ParetoSearchOfTheExamplePairKeepsTheCentreDistancesItsProfileShiftAllows()
         {
             // The example pair stands on its own (no FE models and calculation, LVRT; it threw a NullReferenceException
