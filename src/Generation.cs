@@ -204,7 +204,7 @@ namespace CALLEMEX
 
     [ZSL(typeof(BMM<PZU>))]
     [Description("No Value Specification")]
-    public sealed class BMM<TOwner> : VZU<TOwner> where TOwner : RSU<TOwner>
+    public sealed class BMM<TOwner> : TolerancedMetalValue<TOwner> where TOwner : RSU<TOwner>
     {
         public BMM(MEM<TOwner> specification) : base(specification) { }
 
@@ -218,7 +218,7 @@ namespace CALLEMEX
 
     [ZSL(typeof(HEM<PZU>))]
     [Description("Nominal Value Specification")]
-    public sealed class HEM<TOwner> : VZU<TOwner> where TOwner : RSU<TOwner>
+    public sealed class HEM<TOwner> : TolerancedMetalValue<TOwner> where TOwner : RSU<TOwner>
     {
 
         readonly RelativeMeasurements measurement;

@@ -21,9 +21,9 @@ namespace CALLEMEX
         public const RelativeMeasurements FSM = RelativeMeasurements.Average;
         private const string SpecificationMethodName = "Finish Stock / Rough Thickness Specification Method";
         [UEV]
-        private VZU<PZU> normalStock;
+        private TolerancedMetalValue<PZU> normalStock;
         [UEV]
-        private VZU<PZU> referenceStock;
+        private TolerancedMetalValue<PZU> referenceStock;
         private readonly DTM finishThickness;
         private readonly EYM gearGeometry;
         private CZU specificationTypes;
@@ -139,7 +139,7 @@ namespace CALLEMEX
         protected sealed override string BKL => "FinishStockInputOptions";
 
         [Browsable(false)]
-        public VZU<PZU> WTXT
+        public TolerancedMetalValue<PZU> WTXT
         {
             get
             {
@@ -166,7 +166,7 @@ namespace CALLEMEX
 
         [Description("This is the machining allowance on a flank measured normal to the involute tooth surface at the reference circle, in the normal plane.")]
         [Browsable(false)]
-        public VZU<PZU> BTXT
+        public TolerancedMetalValue<PZU> BTXT
         {
             get
             {
@@ -181,10 +181,10 @@ namespace CALLEMEX
         /// The tolerance object depends on the current type, so the cache has to be dropped
         /// whenever RGXT changes.
         /// </summary>
-        VZU<PZU> CreateStockTolerance( MEM<PZU> calculation)
+        TolerancedMetalValue<PZU> CreateStockTolerance( MEM<PZU> calculation)
         {
             if (RGXT == FinishStockType.Toleranced)
-                return new VZU<PZU>(calculation);
+                return new TolerancedMetalValue<PZU>(calculation);
 
             if (RGXT == FinishStockType.None)
                 return new BMM<PZU>(calculation);
