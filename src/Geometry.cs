@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using CALLEMEX.Gears;
+using CALLEMEX.Gears.GearDesigns.Cylindrical;
 using CALLEMEX.Gears.Rating.Cylindrical;
 using CALLEMEX.Materials;
 using CALLEMEX.MathUtility;

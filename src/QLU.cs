@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using CALLEMEX.Gears.GearDesigns.Cylindrical;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.MathUtility;
 using CALLEMEX.Materials;

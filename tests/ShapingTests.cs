@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Xunit;
+using CALLEMEX.Gears.GearDesigns.Cylindrical;
 using CALLEMEX.Gears.Manufacturing.Cylindrical;
 
 namespace CALLEMEX.Tests
@@ -157,6 +158,24 @@ namespace CALLEMEX.Tests
                 Assert.Equal(first, held, 6);
             }
             Assert.False(double.IsNaN(first));
+        }
+
+        [Fact]
+        public void APinionTypeCuttersShaperTakesItsAddendumAndDedendumInNormalModules()
+        {
+            // The example pinion (helix 25 deg) given by a pinion type cutter (PinionTypeCutter.cs, built as AUM).
+            // Its shaper (the AGMA shaper, KFL) takes the cutter's addendum and dedendum factors in normal modules,
+            // as its tip radius is d_0 / 2 + (h_a0* + x_0) m_n: together the gear's whole depth, (d_a - d_f) / 2 / m_n
+            // = 2.25. Taken in transverse modules they gave 2.25 cos(beta) = 2.039, a shaper tip too low for its edge
+            // radius ('Edge Radius must not be greater than Single Circle Maximum Edge Radius').
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            DZU pinion = design.NTGT[0];
+            pinion.PYFT = GeometrySpecificationType.PinionTypeCutter;
+            AUM cutter = pinion.RSFT.ZGXT;
+            YYD shaper = cutter.SUXT;
+            Assert.Equal(2.25, (cutter.NUQT - cutter.OUQT) / 2 / design.UBO, 9);
+            Assert.Equal(2.25, shaper.EPJT + shaper.JPJT, 9);
+            Assert.False(shaper.Status.EHGT);
         }
 }
 }
