@@ -6,6 +6,7 @@ using CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics;
 using CALLEMEX.Gears.Manufacturing.Cylindrical.ShaveForNoise;
 using CALLEMEX.Utility;
 using CALLEMEX.Utility.Property;
+using CALLEMEX.Utility.Translation;
 using CALLEMEX.UtilityGUI.Charts;
 
 namespace CALLEMEX
@@ -52,6 +53,28 @@ namespace CALLEMEX
         
         #region Properties
 
+        private static readonly TranslatableString0Parameters NoShaver =
+            "The redressings are not calculated: the shaver is the database's read-only '{0}', as the gear's finish cutter is not a shaver (its finishing method is {1}).";
+
+        private string NoShaverReason => string.Format(NoShaver.TranslatableString, LUJT.WT?.Name, LUJT.FG?.LYHT);
+
+        // The redressings of a limit case, which CMJT calculates only with a shaver; without one,
+        // the reason.
+        private NOD<GT> RedressingOf(RedressingType type)
+        {
+            if (!LUJT.ST.TryGetValue(type, out NOD<GT> redressing))
+            {
+                throw new System.InvalidOperationException(NoShaverReason);
+            }
+            return redressing;
+        }
+
+        private GT SelectedRedressingOf(RedressingType type)
+        {
+            RedressingOf(type);
+            return LUJT.ZT.TryGetValue(type, out GT selected) ? selected : null;
+        }
+
         [SFL("Calculate Minimum and Maximum Start of Shaving Profile?")]
         public bool CalculateMinMaxSSP { get => calculateMinMaxSSP; set { calculateMinMaxSSP = value; onPropertyChanged(); } }
         private bool calculateMinMaxSSP;
@@ -76,7 +99,7 @@ namespace CALLEMEX
                 var redressings = redressing.Redressings.Where(design=>design.TUJT).ToList();
                 
                 
-                return new ListWithSelectedItem<GT>(MMJT(LUJT.ZT[RedressingType.MinSSPMinESP], redressing), redressings);
+                return new ListWithSelectedItem<GT>(MMJT(SelectedRedressingOf(RedressingType.MinSSPMinESP), redressing), redressings);
             }
 
             set
@@ -136,7 +159,7 @@ namespace CALLEMEX
             {
                 // Without a selection for this case an empty chart is returned instead of
                 // throwing.
-                if (LUJT.ZT[RedressingType.MinSSPMinESP]!=null)
+                if (SelectedRedressingOf(RedressingType.MinSSPMinESP) != null)
                 {
                     return ((GT)MMJT(LUJT.ZT[RedressingType.MinSSPMinESP], RedressingMinSSPMinESP)).WIV("Redressing at Minimum Start and End of Shaving Profile", LUJT.DG);
                 }
@@ -149,7 +172,7 @@ namespace CALLEMEX
         {
             get
             {
-                if (LUJT.ZT[RedressingType.MinSSPMaxESP] != null)
+                if (SelectedRedressingOf(RedressingType.MinSSPMaxESP) != null)
                 {
                     return ((GT)MMJT(LUJT.ZT[RedressingType.MinSSPMaxESP], RedressingMinSSPMaxESP)).WIV("Redressing at Minimum Start and Maximum End of Shaving Profile", LUJT.DG);
                 }
@@ -162,7 +185,7 @@ namespace CALLEMEX
         {
             get
             {
-                if (LUJT.ZT[RedressingType.MaxSSPMinESP] != null)
+                if (SelectedRedressingOf(RedressingType.MaxSSPMinESP) != null)
                 {
                     return ((GT)MMJT(LUJT.ZT[RedressingType.MaxSSPMinESP], RedressingMaxSSPMinESP)).WIV("Redressing at Maximum Start and Minimum End of Shaving Profile", LUJT.DG);
                 }
@@ -175,7 +198,7 @@ namespace CALLEMEX
         {
             get
             {
-                if (LUJT.ZT[RedressingType.MaxSSPMaxESP] != null)
+                if (SelectedRedressingOf(RedressingType.MaxSSPMaxESP) != null)
                 {
                     return ((GT)MMJT(LUJT.ZT[RedressingType.MaxSSPMaxESP], RedressingMaxSSPMaxESP)).WIV("Redressing at Maximum Start and End of Shaving Profile", LUJT.DG);
                 }
@@ -260,7 +283,7 @@ namespace CALLEMEX
         {
             get
             {
-                return LUJT.ST[RedressingType.MinSSPMinESP];
+                return RedressingOf(RedressingType.MinSSPMinESP);
             }
         }
 
@@ -269,7 +292,7 @@ namespace CALLEMEX
         {
             get
             {
-                return LUJT.ST[RedressingType.MinSSPMaxESP];
+                return RedressingOf(RedressingType.MinSSPMaxESP);
             }
         }
 
@@ -278,7 +301,7 @@ namespace CALLEMEX
         {
             get
             {
-                return LUJT.ST[RedressingType.MaxSSPMaxESP];
+                return RedressingOf(RedressingType.MaxSSPMaxESP);
             }
         }
 
@@ -287,7 +310,7 @@ namespace CALLEMEX
         {
             get
             {
-                return LUJT.ST[RedressingType.MaxSSPMinESP];
+                return RedressingOf(RedressingType.MaxSSPMinESP);
             }
         }
 
@@ -336,6 +359,11 @@ namespace CALLEMEX
         protected override void updateStatus(HAL status)
         {
             base.updateStatus(status);
+            // CMJT calculates no redressings without a shaver.
+            if (LUJT.WT == null || LUJT.WT.UOO)
+            {
+                status.ET((TranslatableString0Parameters)NoShaverReason);
+            }
 
             // Status from the four redressing results is merged only when Overridable; null
             // results are skipped so a case that has not been calculated cannot throw.

@@ -85,6 +85,22 @@ namespace CALLEMEX.Tests
             }
         }
 
+        [Fact]
+        public void PlungeShavingRedressingsOfAHobbedGearSayTheyHaveNoShaver()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            pinion.JQET(true);
+            pinion.JQET(false);
+
+            // Finished by hobbing, the gear has no shaver: the dynamics run on the database's
+            // read-only one and calculate no redressings, and their charts say so.
+            var dynamics = (DVD<FOD>)pinion.AdditionalData.PlungeAnalysis;
+            var error = Assert.Throws<InvalidOperationException>(() => dynamics.MinStartMinEndOfShavingProfileChart);
+            Assert.Contains("not a shaver (its finishing method is Hobbing)", error.Message);
+            Assert.Contains(dynamics.Status.SZRG, item => item.ToString().Contains("not a shaver"));
+        }
+
         private static JKD PlungeShavedPinion()
         {
             var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
