@@ -10,13 +10,15 @@ namespace CALLEMEX
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Method, AllowMultiple = false, Inherited = true)]
     public class SFL : NFL
     {
+        // Where a label gives no MeasurementType, a UVL in its place is the value's measurement (Length, Temperature, ...), the
+        // features following it; where it gives one, every UVL after it is a feature.
         public SFL(string name, params UVL[] features)
-            : this(name, null, MeasurementType.None, features)
+            : this(name, null, Measurement(features), Licensed(features))
         {
         }
 
         public SFL(string name, string symbol, params UVL[] features)
-            : this(name, symbol, MeasurementType.None, features)
+            : this(name, symbol, Measurement(features), Licensed(features))
         {
         }
 
@@ -38,6 +40,23 @@ namespace CALLEMEX
             MeasurementType = measurementType;
             Features = features ?? new UVL[0];
         }
+
+        // The UVL codes that name a measurement, not a licence feature, and the measurement each is.
+        private static readonly Dictionary<UVL, MeasurementType> Units = new Dictionary<UVL, MeasurementType>
+        {
+            [UVL.L] = MeasurementType.LengthShort, [UVL.LS] = MeasurementType.Length, [UVL.F] = MeasurementType.Temperature,
+            [UVL.H] = MeasurementType.TemperatureDifference, [UVL.X] = MeasurementType.SafetyFactor, [UVL.P] = MeasurementType.Stress,
+            [UVL.B] = MeasurementType.StiffnessPerUnitFaceWidth, [UVL.I] = MeasurementType.Time, [UVL.D] = MeasurementType.Density,
+            [UVL.FL] = MeasurementType.ForcePerUnitLength, [UVL.M] = MeasurementType.Torque, [UVL.N] = MeasurementType.RotationSpeed,
+            [UVL.G] = MeasurementType.RelativeMassPerUnitFaceWidth, [UVL.V] = MeasurementType.Text,
+            [UVL.PVC] = MeasurementType.PressureViscosityCoefficient, [UVL.KCV] = MeasurementType.DynamicViscosity, [UVL.TEF] = MeasurementType.Factor
+        };
+
+        private static MeasurementType Measurement(UVL[] features) =>
+            features != null && features.Length > 0 && Units.TryGetValue(features[0], out MeasurementType type) ? type : MeasurementType.None;
+
+        private static UVL[] Licensed(UVL[] features) =>
+            features != null && features.Length > 0 && Units.ContainsKey(features[0]) ? features.Skip(1).ToArray() : features;
 
         public new string Name { get; protected set; }
 

@@ -39,6 +39,24 @@ namespace CALLEMEX.Tests
             }
         }
 
+        // Runs the start, which is to fail, and returns its exit code and what it wrote to the error stream.
+        private static (int, string) Failed(params string[] args)
+        {
+            TextWriter console = Console.Out, error = Console.Error;
+            var reason = new StringWriter();
+            Console.SetOut(TextWriter.Null);
+            Console.SetError(reason);
+            try
+            {
+                return (Program.Main(args), reason.ToString());
+            }
+            finally
+            {
+                Console.SetOut(console);
+                Console.SetError(error);
+            }
+        }
+
         private static double Printed(string output, string label)
         {
             string line = output.Split('\n').First(l => l.TrimStart().StartsWith(label + " "));
@@ -247,6 +265,25 @@ namespace CALLEMEX.Tests
             {
                 File.Delete(path);
             }
+        }
+
+        [Fact]
+        public void RatingValuesLabelledByTheirUnitCodePrintAndAreStepsWhileMicropittingStaysLicensed()
+        {
+            // A UVL in a label's measurement place (UVL.X, F, B, I, ...) is the value's unit, not a licence feature: the scuffing
+            // safety factors and temperatures print and can be stepped to; micropitting's S_lambda (UVL.X, UVL.RB) stays licensed.
+            string[] rating = { Iso6336RatingTests.Example(), "rate", "104.72", "100", "1e7", "Cylindrical Mesh Ratings", "0", "Mesh Single Flank Rating" };
+            string output = Run(rating);
+            // ISO/TR 13989-2 eq. 14: S_intS = theta_intS / theta_int; ISO/TR 13989-1: theta_B,max = theta_M + theta_fl,max.
+            Assert.Equal(Printed(output, "Integral Scuffing Temperature [&thetasym;<sub>intS</sub>]") / Printed(output, "Integral Contact Temperature [&thetasym;<sub>int</sub>]"),
+                Printed(output, "Scuffing Safety Factor - Integral Temperature Method [S<sub>intS</sub>]"), 12);
+            Assert.Equal(Printed(output, "Bulk Tooth Temperature - Flash Temperature Method [&Theta;<sub>M</sub>]") + Printed(output, "Maximum Flash Temperature [&Theta;<sub>flmax</sub>]"),
+                Printed(output, "Maximum Contact Temperature [&Theta;<sub>Bmax</sub>]"), 9);
+            Assert.True(Printed(output, "Single Stiffness [c']") > 0);
+            Assert.DoesNotContain("Micropitting Safety Factor [", output);
+            Assert.Equal(Printed(output, "Scuffing Safety Factor - Flash Temperature Method [S<sub>B</sub>]"),
+                double.Parse(Run(rating.Concat(new[] { "Scuffing Safety Factor - Flash Temperature Method" }).ToArray()).Split('\n')[1], CultureInfo.InvariantCulture));
+            Assert.Equal((1, "Micropitting Safety Factor: RB is not licensed.\n"), Failed(rating.Concat(new[] { "Micropitting Safety Factor" }).ToArray()));
         }
     }
 }
