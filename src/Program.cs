@@ -77,7 +77,16 @@ namespace CALLEMEX
 
         private static int Show(string path, string[] steps)
         {
-            DCU design = DCU.CreateObject(path);
+            DCU design;
+            try
+            {
+                design = DCU.CreateObject(path);
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine(path + ": " + (e.InnerException ?? e).Message);
+                return 1;
+            }
             if (design == null)
             {
                 Console.Error.WriteLine("unknown design type in " + path + "; the kinds are: " + string.Join(", ", DCU.AllKnownElementNames.Keys));
@@ -108,10 +117,33 @@ namespace CALLEMEX
             return 0;
         }
 
-        private static SFL Label(PropertyInfo property) => property.GetCustomAttributes(typeof(SFL), true).OfType<SFL>().FirstOrDefault();
+        // A property's label, that of its base declaration where an override has none of its own.
+        private static SFL Label(PropertyInfo property) => Attribute.GetCustomAttributes(property, typeof(SFL), true).OfType<SFL>().FirstOrDefault();
 
-        private static string Api(MemberInfo member) =>
-            member.GetCustomAttributes(true).Select(a => a is WUL w ? w.ApiName ?? member.Name : a is YUL y ? y.ApiName ?? member.Name : null).FirstOrDefault(n => n != null);
+        // The property of the item with that label or name.
+        private static PropertyInfo Property(object item, string name) => item.GetType().GetProperties().FirstOrDefault(p => p.Name == name || Label(p)?.Name == name);
+
+        // A member's ApiName; none where its attributes name a type that cannot be loaded (a window of the GUI, PresentationFramework).
+        private static string Api(MemberInfo member)
+        {
+            try
+            {
+                return member.GetCustomAttributes(true).Select(a => a is WUL w ? w.ApiName ?? member.Name : a is YUL y ? y.ApiName ?? member.Name : null).FirstOrDefault(n => n != null);
+            }
+            catch (Exception e) when (e is System.IO.FileNotFoundException || e is System.IO.FileLoadException || e is TypeLoadException)
+            {
+                return null;
+            }
+        }
+
+        // The property, refused where its label ties it to licensed features none of which is licensed.
+        private static PropertyInfo Licensed(PropertyInfo property)
+        {
+            SFL label = Label(property);
+            if (label != null && label.Features.Length > 0 && !label.Features.Any(feature => WOL.CT(feature)))
+                throw new LicensingException(label.Features[0]);
+            return property;
+        }
 
         private static IEnumerable<PropertyInfo> Labelled(object item) =>
             item.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => Label(p) != null && p.GetIndexParameters().Length == 0);
@@ -150,6 +182,8 @@ namespace CALLEMEX
                 // The set's load cases rated on the manufacturing configuration's gears (its power flow analyses; a bevel one's
                 // loaded tooth contact, BevelLTCA), over its duty cycle when several.
                 var cases = new List<RKG>();
+                if (item is OTD && i + 6 < steps.Length && double.TryParse(steps[i + 4], NumberStyles.Float, CultureInfo.InvariantCulture, out _))
+                    throw new ArgumentException("a bevel set's manufacturing configuration rates one load case: it has no duty cycle (QMD.NTV)");
                 for (; i + 3 < steps.Length && double.TryParse(steps[i + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out _); i += 3)
                 {
                     var load = configuration.MFW.GHL();
@@ -274,12 +308,15 @@ namespace CALLEMEX
             {
                 // An input of the object reached, by its label or name (a path of them, 'Rough Cutter/Number of Gashes'), set to the
                 // word that follows (a number, a flag, a choice's name); the steps go on from the object reached.
+                // Each name of the path is refused where a step to it would be (a licensed feature).
                 string[] path = steps[i + 1].Split('/');
-                object owner = path.Take(path.Length - 1).Aggregate(item, (o, name) => NFL.CT(o, name)?.GetValue(o) ?? throw new ArgumentException("no " + name + " on " + Name(o)));
-                PropertyInfo setting = NFL.CT(owner, path.Last());
-                if (setting == null || !setting.CanWrite)
+                object owner = path.Take(path.Length - 1).Aggregate(item, (o, name) =>
+                    (Property(o, name) is PropertyInfo through ? Licensed(through).GetValue(o) : null) ?? throw new ArgumentException("no " + name + " on " + Name(o)));
+                PropertyInfo setting = Property(owner, path.Last());
+                if (setting == null || !Licensed(setting).CanWrite)
                     throw new ArgumentException("no input " + path.Last() + " on " + Name(owner));
-                setting.SetValue(owner, Argument(steps[i + 2], setting.PropertyType) ?? throw new ArgumentException(steps[i + 2] + " is no " + setting.PropertyType.Name));
+                object value = Choice(steps[i + 2], setting.PropertyType, () => setting.GetValue(owner)) ?? Argument(steps[i + 2], setting.PropertyType);
+                setting.SetValue(owner, value ?? throw new ArgumentException(steps[i + 2] + " is no " + setting.PropertyType.Name));
                 i += 2;
                 return item;
             }
@@ -292,13 +329,15 @@ namespace CALLEMEX
                 if (found != null)
                     return found;
             }
-            PropertyInfo property = NFL.CT(item, step) ?? item.GetType().GetProperties().FirstOrDefault(p => Api(p) == step);
+            PropertyInfo property = Property(item, step) ?? item.GetType().GetProperties().FirstOrDefault(p => Api(p) == step);
             if (property != null)
             {
-                SFL label = Label(property);
-                if (label != null && label.Features.Length > 0 && !label.Features.Any(feature => WOL.CT(feature)))
-                    throw new LicensingException(label.Features[0]);
-                object value = property.GetValue(item) ?? throw new InvalidOperationException("nothing is set");
+                object value = Licensed(property).GetValue(item);
+                // A gear's finish process simulation is there only where its method's is licensed (JKD.HasFinishingProcessSimulation).
+                if (value == null && item is JKD simulated && property.Name == nameof(JKD.SJET))
+                    LicensingException.P(simulated.LYHT == CylindricalMftFinishingMethods.FormWheelGrinding ? LicenceFeature.FormWheelGrindingProcessSimulation : LicenceFeature.ShapingProcessSimulation);
+                if (value == null)
+                    throw new InvalidOperationException("nothing is set");
                 if (value is AOV button)
                     button.Perform();
                 else if (value is JOV command)
@@ -333,6 +372,7 @@ namespace CALLEMEX
         // A word as a value of the type, or null when it is none.
         private static object Argument(string word, Type type)
         {
+            type = Nullable.GetUnderlyingType(type) ?? type;
             try
             {
                 return type.IsEnum ? Enum.Parse(type, word) : Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
@@ -341,6 +381,17 @@ namespace CALLEMEX
             {
                 return null;
             }
+        }
+
+        // A word as the choice of that name in a choice list (EnumWithSelectedValue) of the same choices as the current one, or null.
+        private static object Choice(string word, Type type, Func<object> current)
+        {
+            if (!type.IsGenericType || type.GetGenericTypeDefinition() != typeof(Utility.Property.EnumWithSelectedValue<>) || !(current() is object list))
+                return null;
+            var available = (IEnumerable)type.GetProperty("AvailableValues").GetValue(list);
+            object choice = available.Cast<object>().FirstOrDefault(x => x.ToString() == word)
+                ?? throw new ArgumentException(word + " is not one of " + string.Join(", ", available.Cast<object>()));
+            return Activator.CreateInstance(type, choice, available);
         }
 
         // Prints the SFL-labelled properties of an object; those tied to licensed features show only when licensed. A property whose value
@@ -361,10 +412,19 @@ namespace CALLEMEX
                     continue;
                 object value = Value(property, item);
                 Console.WriteLine(indent + "  " + label.Name + (string.IsNullOrEmpty(label.Symbol) ? "" : " [" + label.Symbol + "]") + " = " + (IsButton(value) ? "[button]" : Text(value)));
-                foreach (object inner in value is IEnumerable list && !(value is string) ? list.Cast<object>() : new[] { value })
+                // A list of designs or of a search's candidates prints as its count: each is a step away.
+                foreach (object inner in value is IEnumerable list && !(value is string) ? list.Cast<object>().Where(x => !IsDesign(x)) : new[] { value })
                     if (inner != null && !IsButton(inner) && Labelled(inner).Any() && !printed.Any(x => ReferenceEquals(x, inner)))
                         Print(Name(inner), inner, indent + "    ", printed);
             }
+        }
+
+        private static bool IsDesign(object item)
+        {
+            for (Type type = item?.GetType(); type != null; type = type.BaseType)
+                if (type == typeof(DCU) || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(OMU<,>))
+                    return true;
+            return false;
         }
 
         private static bool Plain(Type type) => type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal);

@@ -285,5 +285,51 @@ namespace CALLEMEX.Tests
                 double.Parse(Run(rating.Concat(new[] { "Scuffing Safety Factor - Flash Temperature Method" }).ToArray()).Split('\n')[1], CultureInfo.InvariantCulture));
             Assert.Equal((1, "Micropitting Safety Factor: RB is not licensed.\n"), Failed(rating.Concat(new[] { "Micropitting Safety Factor" }).ToArray()));
         }
+
+        [Fact]
+        public void SetRefusesAPathThroughALicensedStepAndGivesNullablesAndChoicesTheirValue()
+        {
+            string design = Iso6336RatingTests.Example();
+            // 'LTCA Settings' is refused as a step is (it crashed mono when set walked through it).
+            Assert.Equal((1, "set: ShowAllProperties is not licensed.\n"), Failed(design, "set", "LTCA Settings/NKXT", "0.1"));
+            // The set's face width (double?) sets both gears'; the roughing method is a choice list of Hobbing and Shaping.
+            Assert.Equal(0.025, Printed(Run(design, "set", "Face Width", "0.025", "Gears", "Wheel"), "Face Width [b]"));
+            string[] pinion = { design, "Cylindrical Gear Set Manufacturing Configuration", "NTGT", "Pinion", "set", "Roughing Method" };
+            Assert.Equal("[CylindricalMftRoughingMethods]\n  Shaping\n", Run(pinion.Concat(new[] { "Shaping", "PEET" }).ToArray()).Replace("\r", ""));
+            Assert.Equal((1, "set: Milling is not one of Hobbing, Shaping\n"), Failed(pinion.Concat(new[] { "Milling" }).ToArray()));
+        }
+
+        [Fact]
+        public void TheAgmaGradersOverridesPrintByTheLabelsOfTheirBaseDeclarations()
+        {
+            string output = Run(Iso6336RatingTests.Example(), "Gears", "Pinion", "NLUT");
+            Assert.True(Printed(output, "Total Cumulative Pitch Deviation [F<sub>p</sub>]") > Printed(output, "Cumulative Pitch Deviation [F<sub>pk</sub>]"));
+        }
+
+        [Fact]
+        public void LoadErrorsRefusedSimulationsAndBevelDutyCyclesExitWithTheirReason()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml"), design = Iso6336RatingTests.Example();
+            try
+            {
+                File.WriteAllText(path, File.ReadAllText(design).Replace("ISOMaterialName=\"Default Material\"", "ISOMaterialName=\"Unobtainium\""));
+                Assert.Equal((1, path + ": Attempt to set gear material to null\n"), Failed(path));
+                Run("new", "SpiralBevelGearSetDesign", path);
+                // An unknown step lists what can follow, skipping the members whose types are the GUI's.
+                var (code, reason) = Failed(path, "Nothing");
+                Assert.Equal(2, code);
+                Assert.Contains("what can follow: Spiral Bevel Gears, ", reason);
+                Assert.Equal((1, "rate: a bevel set's manufacturing configuration rates one load case: it has no duty cycle (QMD.NTV)\n"),
+                    Failed(path, "BevelLTCA", "rate", "104.72", "100", "1e7", "157", "50", "1e8"));
+                File.WriteAllText(path, File.ReadAllText(path).Replace("<GearSetDesign ", "<GearSetDesign JSONFileName=\"not base 64\" "));
+                Assert.Equal(1, Failed(path).Item1);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+            Assert.Equal((1, "Finish Process Simulation: ShapingProcessSimulation is not licensed.\n"), Failed(design, "Cylindrical Gear Set Manufacturing Configuration",
+                "NTGT", "Pinion", "cutter", "rough", "cutter", "finish", "Shaping", "Finish Process Simulation"));
+        }
     }
 }
