@@ -24,7 +24,7 @@ namespace CALLEMEX
             "         rate SPEED TORQUE CYCLES [SPEED TORQUE CYCLES ...]\n" +
             "                      rates the design at the first gear's speed (rad/s), torque (N m) and load cycles;\n" +
             "                      several load cases rate it over a duty cycle of them\n" +
-            "                      (at a manufacturing configuration: its power flow load cases and duty cycle)\n" +
+            "                      (at a manufacturing configuration: its power flow load cases and duty cycle; at a bevel one, one load case)\n" +
             "         lubricant NAME  sets the set's lubrication detail to the database's of that name (VDI 2736 Grease, ...)\n" +
             "         ldp FILE [FILE]  imports the pinion's (and the wheel's) measured flank from an LDP file into a new micro geometry\n" +
             "                      of a cylindrical pair, which becomes its active one\n" +
