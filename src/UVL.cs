@@ -1,7 +1,8 @@
 namespace CALLEMEX
 {
     /// <summary>
-    /// The licensed features that the licence service (<see cref="WOL"/>) is asked about.
+    /// The licensed features that the licence service (<see cref="WOL"/>) is asked about, and the measurement codes
+    /// (L, LS, F, H, X, P, B, I, D, FL, M, N, G, V, PVC, KCV, TEF) that a label gives in its measurement type's place (<see cref="SFL"/>).
     /// </summary>
     public enum UVL
     {
