@@ -244,6 +244,10 @@ namespace CALLEMEX
 			IRN global30 = new IRN(new CRN(OBMT), global16, 1E-14, 1E-11);
 			global30.QD(GAGT.CRCT);
             pitchAngle = global30.FU();
+            // Where no pitch angle is found the settings are worked out at it (NaN), so that none of the
+            // last trial's is left to be taken as solved.
+            if (Double.IsNaN(pitchAngle))
+                BBMT();
         }
 
         private static readonly TranslatableString0Parameters YID =
@@ -449,8 +453,8 @@ namespace CALLEMEX
             double sliding = cone / cosPitch - radial * cosRotation / cosMachineRoot;
             double cutterRadius = principalRadius - AAD * VNMT / Math.Cos(root);
             // Rounds to five decimals by adding half a unit and truncating. For example, 3.1234567
-            // becomes 3.12346.
-            cutterRadius = (int)((cutterRadius + 0.000005) * 100000) / 100000.0;
+            // becomes 3.12346; NaN stays NaN.
+            cutterRadius = Math.Truncate((cutterRadius + 0.000005) * 100000) / 100000.0;
             double horizontal = cutterRadius * cosTiltedRoot - WPMT * sinTiltedRoot + AAD * Math.Tan(root);
             double vertical = cutterRadius * sinTiltedRoot + WPMT * cosTiltedRoot - AAD;
             double radialX = (distance - horizontal * sinSwivel) * sinTilt - vertical * cosTilt;

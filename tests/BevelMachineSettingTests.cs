@@ -121,5 +121,19 @@ namespace CALLEMEX.Tests
             Assert.InRange(pinion.HOMT, -0.19, -0.18);
             Assert.InRange(pinion.UOMT, -0.0001, 0);
         }
+
+        [Fact]
+        public void APinionsCallemexSettingsThatAreNotSolvedAreNotGiven()
+        {
+            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
+            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            // The coast flank's pitch angle search finds no root (README): its settings were the last trial's, printed
+            // as solved (cutter radius 0.07063 m, CC angle 0.1022 rad); now NaN, and the flank says why.
+            KDD coast = manufacturing.PTET[0].AIMT.QZMT;
+            Assert.True(double.IsNaN(((UUD)coast).PBMT));
+            Assert.True(double.IsNaN(coast.VQL) && double.IsNaN(coast.HOMT) && double.IsNaN(coast.KNMT));
+            Assert.Contains(coast.AVMT.SZRG, error => error.ToString().Contains("Machine Setting cannot be calculated"));
+        }
     }
 }
