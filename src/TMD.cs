@@ -408,7 +408,8 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// A table of the points of a grid: row, column, position and normal.
+        /// A table of the points of a grid: row, column, position and normal; no points where the grid could not be
+        /// worked out (null: the tooth contact says why, BMD's fillet grid error).
         /// </summary>
         private static PRE PointTable(string title, QED[,] points)
         {
@@ -422,7 +423,7 @@ namespace CALLEMEX
             header[1].TAPT = 2;
             dataTable.ONB(header);
             dataTable.ONB("x", "y", "z", "x", "y", "z");
-            for (int i = 0; i < points.GetLength(0); i++)
+            for (int i = 0; points != null && i < points.GetLength(0); i++)
             {
                 for (int j = 0; j < points.GetLength(1); j++)
                 {

@@ -135,5 +135,18 @@ namespace CALLEMEX.Tests
             Assert.True(double.IsNaN(coast.VQL) && double.IsNaN(coast.HOMT) && double.IsNaN(coast.KNMT));
             Assert.Contains(coast.AVMT.SZRG, error => error.ToString().Contains("Machine Setting cannot be calculated"));
         }
+
+        [Fact]
+        public void TheMeshConfigsFilletGridsGiveTheWheelsGridsThatCannotBeWorkedOutAsNoPoints()
+        {
+            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
+            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            // The tooth contact's wheel fillet grids (BMD.TD, GD) are null where a point fails ('Cannot calculate the
+            // fillet grid'); the table of such a grid ended the mesh config's Fillet Grids in NullReferenceException.
+            MMD mesh = ((ODD)manufacturing.PTET[0]).UAMT;
+            Assert.Null(mesh.VPMT.GD);
+            Assert.NotNull(mesh.RIMT);
+        }
     }
 }
