@@ -145,6 +145,16 @@ namespace CALLEMEX
             return property;
         }
 
+        // The value of the item's property, refused as the licence refuses it.
+        private static object Reached(PropertyInfo property, object item)
+        {
+            object value = Licensed(property).GetValue(item);
+            // A gear's finish process simulation is there only where its method's is licensed (JKD.HasFinishingProcessSimulation).
+            if (value == null && item is JKD simulated && property.Name == nameof(JKD.SJET))
+                LicensingException.P(simulated.LYHT == CylindricalMftFinishingMethods.FormWheelGrinding ? LicenceFeature.FormWheelGrindingProcessSimulation : LicenceFeature.ShapingProcessSimulation);
+            return value;
+        }
+
         private static IEnumerable<PropertyInfo> Labelled(object item) =>
             item.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => Label(p) != null && p.GetIndexParameters().Length == 0);
 
@@ -311,7 +321,7 @@ namespace CALLEMEX
                 // Each name of the path is refused where a step to it would be (a licensed feature).
                 string[] path = steps[i + 1].Split('/');
                 object owner = path.Take(path.Length - 1).Aggregate(item, (o, name) =>
-                    (Property(o, name) is PropertyInfo through ? Licensed(through).GetValue(o) : null) ?? throw new ArgumentException("no " + name + " on " + Name(o)));
+                    (Property(o, name) is PropertyInfo through ? Reached(through, o) : null) ?? throw new ArgumentException("no " + name + " on " + Name(o)));
                 PropertyInfo setting = Property(owner, path.Last());
                 if (setting == null || !Licensed(setting).CanWrite)
                     throw new ArgumentException("no input " + path.Last() + " on " + Name(owner));
@@ -332,10 +342,7 @@ namespace CALLEMEX
             PropertyInfo property = Property(item, step) ?? item.GetType().GetProperties().FirstOrDefault(p => Api(p) == step);
             if (property != null)
             {
-                object value = Licensed(property).GetValue(item);
-                // A gear's finish process simulation is there only where its method's is licensed (JKD.HasFinishingProcessSimulation).
-                if (value == null && item is JKD simulated && property.Name == nameof(JKD.SJET))
-                    LicensingException.P(simulated.LYHT == CylindricalMftFinishingMethods.FormWheelGrinding ? LicenceFeature.FormWheelGrindingProcessSimulation : LicenceFeature.ShapingProcessSimulation);
+                object value = Reached(property, item);
                 if (value == null)
                     throw new InvalidOperationException("nothing is set");
                 if (value is AOV button)

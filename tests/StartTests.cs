@@ -297,6 +297,9 @@ namespace CALLEMEX.Tests
             string[] pinion = { design, "Cylindrical Gear Set Manufacturing Configuration", "NTGT", "Pinion", "set", "Roughing Method" };
             Assert.Equal("[CylindricalMftRoughingMethods]\n  Shaping\n", Run(pinion.Concat(new[] { "Shaping", "PEET" }).ToArray()).Replace("\r", ""));
             Assert.Equal((1, "set: Milling is not one of Hobbing, Shaping\n"), Failed(pinion.Concat(new[] { "Milling" }).ToArray()));
+            // A path through the finish process simulation is refused as the step to it is (it said 'no Finish Process Simulation').
+            Assert.Equal((1, "set: ShapingProcessSimulation is not licensed.\n"), Failed(design, "Cylindrical Gear Set Manufacturing Configuration", "NTGT", "Pinion",
+                "cutter", "rough", "cutter", "finish", "Shaping", "set", "Finish Process Simulation/Name", "x"));
         }
 
         [Fact]
