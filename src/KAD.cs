@@ -38,6 +38,7 @@ namespace CALLEMEX
                 return;
             }
 
+            TZET( YAET.ZJET );
             this.worm = YAET.XJET;
             RSD wormData = YAET.ZJET.DKQT;
             this.BDU = wormData.HMQT;

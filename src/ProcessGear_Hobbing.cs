@@ -56,6 +56,7 @@ namespace CALLEMEX
                 return;
             }
             RSD toolData;
+            TZET(processSimulation.KHJT == ActiveProcessMethod.RoughProcessSimulation ? YAET.WJET : YAET.ZJET);
             if (processSimulation.KHJT == ActiveProcessMethod.RoughProcessSimulation)
             {
                 hob = YAET.EJET;

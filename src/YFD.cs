@@ -1082,6 +1082,14 @@ namespace CALLEMEX {
 			MT = WLET(Z * FSD,A,ref TT,B,AC);
 			return MT.IOA - P;
 		}
+		// The cutter simulation's own check that its cutter can cut the gear (NSD.TKQT), made before any search: a
+		// cutter that is not of the gear's normal base pitch is refused with the cutter simulation's reason.
+		protected static void TZET(NSD P) {
+			HAL A = P.MQL.FAJT(P.LRQT, P.VRQT, P.Name);
+			if (A.EHGT) {
+				throw new InvalidOperationException(A.WOY(Utility.ModelValidation.StatusItemSeverity.Error, false));
+			}
+		}
 		protected UZP OLET(double P,double TT,[System.Runtime.InteropServices.In, CEG] ref QZP GT,ref double DT,double UT,out QZP MT) {
 			QZP B = new QZP(GT.QOA,GT.ROA,GT.IOA + CSD * (0.5 - GSD / 2)); //TZ93.108.5
 			QZP C = B;

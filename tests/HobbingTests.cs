@@ -77,6 +77,20 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void HobbingProcessSimulationRefusesAHobNotOfTheGearsNormalBasePitchAtOnce()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+
+            // A new configuration's hob is the database's "None", which the cutter simulation refuses as not of the
+            // gear's normal base pitch; the process simulation refuses it with that reason before it searches (it
+            // searched about 10 minutes for contacts that the hob cannot make).
+            var refusal = Assert.Throws<InvalidOperationException>(() => pinion.ZRET.GHJT.AVET.Action(null));
+            Assert.Contains("normal base pitch", refusal.Message);
+            Assert.Equal(string.Join(" ", pinion.WJET.Status.SZRG), refusal.Message);
+        }
+
+        [Fact]
         public void GearMountingRunoutMovesTheHobbedFlankByItsEccentricity()
         {
             var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
