@@ -173,7 +173,9 @@ namespace CALLEMEX
                             IRN interpolation = new IRN( new CRN( profileFunction.Invoke ), curve.TRange, 1e-09, 1e-09, Array.Empty<object>() );
                             interpolation.FM = InterpolationMethods.Newton;
 
-                            return ( (FRN) interpolation ).FU();
+                            // The worm's edge, as the hob's (MPD), has no contact at this radius where it lies on one
+                            // side of it at both ends.
+                            return BracketsRoot( profileFunction, curve.TRange, 1e-09 ) ? ( (FRN) interpolation ).FU() : double.NaN;
                         };
 
                         Func<double, object[], double> objective = delegate ( double s, object[] args )

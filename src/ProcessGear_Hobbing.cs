@@ -227,6 +227,13 @@ namespace CALLEMEX
                         // each tooth gets its own captured copies.
                         Func<double, object[], double> function = (parameter, arguments) => PLET(zPlane, angleRange, offset, profile, out contactZ, position, parameter, out contactPoint);
                         var solver = new IRN(new CRN(function), profile.TRange, 1e-9, 1e-9) { FM = default(InterpolationMethods) };
+                        // The edge's radius in the plane runs one way along it, so where it lies on one side of the
+                        // radius at both ends this section does not touch this tooth at this step; the search
+                        // would scan the whole edge for a sign change (some 120 rotation solves) to find that.
+                        if (!BracketsRoot(function, profile.TRange, 1e-9))
+                        {
+                            continue;
+                        }
                         var root = ((FRN)solver).FU();
                         // A NaN root means this tool section does not touch this tooth at this
                         // step.

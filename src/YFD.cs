@@ -1090,6 +1090,12 @@ namespace CALLEMEX {
 				throw new InvalidOperationException(A.WOY(Utility.ModelValidation.StatusItemSeverity.Error, false));
 			}
 		}
+		// Whether a root search over the range can find one: the function's values at the range's ends lie on
+		// both sides of zero, or one lies within the tolerance of it or cannot be had.
+		protected static bool BracketsRoot(Func<double, object[], double> function, DoubleRange range, double tolerance) {
+			double atMin = function(range.Min, null), atMax = function(range.Max, null);
+			return !(System.Math.Abs(atMin) > tolerance && System.Math.Abs(atMax) > tolerance && System.Math.Sign(atMin) == System.Math.Sign(atMax));
+		}
 		protected UZP OLET(double P,double TT,[System.Runtime.InteropServices.In, CEG] ref QZP GT,ref double DT,double UT,out QZP MT) {
 			QZP B = new QZP(GT.QOA,GT.ROA,GT.IOA + CSD * (0.5 - GSD / 2)); //TZ93.108.5
 			QZP C = B;
