@@ -134,7 +134,6 @@ namespace CALLEMEX
             List<UZP> result = new List<UZP>();
             contacts = new List<QZP>();
             DoubleRange searchRange = new DoubleRange( 0, XBP.FT * 2 );
-            int maxIterations = 10;
 
             for ( int step = firstStep; step <= lastStep; step++ )
             {
@@ -229,9 +228,9 @@ namespace CALLEMEX
                             return start;
                         };
 
-                        // Iterations are capped at 10 to bound cost. This runs once per step,
-                        // section and k.
-                        YRN rootSolver = new YRN( new CRN( objective.Invoke ), searchRange, tolerance, stepTolerance, Array.Empty<object>() ) { UE = maxIterations, CM = false };
+                        // The least stock over the worm turn, searched as one range (YRN.UE, its number of parts,
+                        // 1). This runs once per step, section and k.
+                        YRN rootSolver = new YRN( new CRN( objective.Invoke ), searchRange, tolerance, stepTolerance, Array.Empty<object>() ) { UE = 1, CM = false };
                         double solution = ( (FRN) rootSolver ).FU();
 
                         // The point is re-solved at the found root because the captured parameter
