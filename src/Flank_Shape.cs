@@ -861,9 +861,9 @@ namespace CALLEMEX
                     // reaches radius ED2.
                     double l1 = XD(ED2, new DoubleRange(OD, 4 * XBP.FT / VG.RBO));
                     // Mirrors l1 about OD, so the range is symmetric around OD. Example: OD = 0.2
-                    // and l1 = 0.5 give l3 = −0.1.
+                    // and l1 = 0.5 give l3 = −0.1, the range's Min, where the tip path starts.
                     double l3 = -l1 + 2 * OD;
-                    ET["Phi0Range"] = phiRange = new DoubleRange(l1, l3);
+                    ET["Phi0Range"] = phiRange = new DoubleRange(l3, l1);
                 }
                 return phiRange;
             }

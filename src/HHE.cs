@@ -102,6 +102,7 @@ namespace CALLEMEX
         public override GSM Segment(DoubleRange range, bool extend)
         {
             var parts = new List<KeyValuePair<double, GSM>>();
+            double end = double.NaN;
             for (int i = 0; i < Segments.Count; i++)
             {
                 DoubleRange span = SpanOf(i);
@@ -111,8 +112,13 @@ namespace CALLEMEX
                 GSM piece = Segments[i].Value;
                 double shift = piece.TRange.Min - span.Min;
                 parts.Add(new KeyValuePair<double, GSM>(a, a <= span.Min && b >= span.Max ? piece : piece.Segment(new DoubleRange(a + shift, b + shift), extend)));
+                end = b;
             }
-            return new HHE(parts);
+            // The part ends where it was cut, not a rounding away (the sum of its pieces' spans).
+            var part = new HHE(parts);
+            if (parts.Count > 0)
+                part.range = new DoubleRange(parts[0].Key, end);
+            return part;
         }
 
         // The pieces whose spans meet the range.

@@ -61,8 +61,8 @@ namespace CALLEMEX
         // The mesh diameter at the roll distance along the line of action from the base circle.
         public static double TI(double rollDistance, double baseRadius) => 2.0 * Math.Sqrt(baseRadius * baseRadius + rollDistance * rollDistance);
 
-        // Half the arc thickness at the radius of the tooth centred on the vertical axis.
-        public double LI(double radius) => radius * (Math.PI / 2.0 - WI(radius));
+        // The radius where the involute's transverse pressure angle is the given one.
+        public double LI(double pressureAngle) => BaseRadius / Math.Cos(pressureAngle);
 
         public double NI(double diameter) => 0.5 * diameter;
         public UZP JI(double radius) => VQ(radius);

@@ -86,6 +86,38 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void ShavedMinimumThicknessToothKeepsItsFillet()
+        {
+            // The shaver's tip path starts at the shaved form circle, just below the end of the
+            // shaved involute, and the minimum and average thickness teeth keep a fillet below
+            // it, on both pairs.
+            foreach (PWU design in new[] { (PWU)DCU.CreateObject(Iso6336RatingTests.Example()), SecondPair() })
+            {
+                var shaved = Shaved(design, CylindricalMftFinishingMethods.Shaving).ZJET;
+                foreach (RSD tooth in new[] { shaved.DKQT, shaved.UKQT })
+                {
+                    Assert.False(tooth.Status.EHGT, tooth.Status.ToString());
+                    Assert.NotEmpty(tooth.GearFilletPoints);
+                }
+                // Its generating circle is where the shaving mesh's transverse pressure angle
+                // meets the involute: d_v = d_b / cos(alpha'_t), 72.081 mm / cos 21.534 deg =
+                // 77.490 mm on the example's minimum thickness tooth.
+                var minimum = (ASD)shaved.DKQT;
+                Assert.Equal(CGM.DT(minimum.RIV) / Math.Cos(minimum.HRQT), minimum.GeneratingCircleDiameter, 12);
+                if (design.NTGT[0].RBO == 31)
+                {
+                    // The example's minimum thickness tooth has its ISO form and stress
+                    // correction factors, as the average one has.
+                    foreach (GZD tooth in new[] { shaved.JKQT, shaved.QKQT })
+                    {
+                        Assert.InRange(tooth.DDQT, 1, 2.5);
+                        Assert.InRange(tooth.UDQT, 1, 4);
+                    }
+                }
+            }
+        }
+
+        [Fact]
         public void PlungeShavingRedressingsOfAHobbedGearSayTheyHaveNoShaver()
         {
             var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
