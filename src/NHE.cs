@@ -132,7 +132,9 @@ namespace CALLEMEX
                 u2 -= (j1.QOA * f.ROA - f.QOA * j1.ROA) / det;
                 if (double.IsNaN(u1) || double.IsNaN(u2)) return false;
             }
-            return false;
+            // Newton stalls at the rounding of the curves' normals (on a curve metres from the origin over a tiny
+            // parameter range, above 1e-12 m): a centre met to 1e-6 of the radius still fits.
+            return Residual(u1, u2).XEY < 1e-6 * radius && OnCurve(first, u1) && OnCurve(second, u2);
         }
 
         // Whether the parameter lies on the curve, also on a piece run backwards (its range from
