@@ -166,11 +166,11 @@ namespace CALLEMEX
         private static IEnumerable<string> Steps(object item) =>
             Labelled(item).Select(p => Label(p).Name).Concat(item.GetType().GetMembers().Select(Api).Where(n => n != null))
                 .Concat(item is IEnumerable list && !(item is string) ? list.Cast<object>().Select((x, n) => n + " " + Name(x)) : Enumerable.Empty<string>())
-                .Concat(item is DCU ? Enum.GetNames(typeof(GearSetModes)).Concat(new[] { "rate", "lubricant" }) : item is KKD || item is OTD ? new[] { "rate" } : Enumerable.Empty<string>())
+                .Concat(item is DCU ? Enum.GetNames(typeof(GearSetModes)).Concat(new[] { "rate", "lubricant" }) : item is KKD || item is OTD || item is VQM ? new[] { "rate" } : Enumerable.Empty<string>())
                 .Concat(item is PWU ? new[] { "ldp", "tiff", "fca" } : Enumerable.Empty<string>()).Concat(item is PEU ? new[] { "search" } : Enumerable.Empty<string>())
                 .Concat(item is RQU ? new[] { "apdl" } : Enumerable.Empty<string>()).Concat(item is DZU ? new[] { "dxf" } : Enumerable.Empty<string>())
                 .Concat(item is ODD ? new[] { "flanks" } : Enumerable.Empty<string>()).Concat(item is UXG ? new[] { "optimise" } : Enumerable.Empty<string>())
-                .Concat(item is VQM ? new[] { "rate" } : Enumerable.Empty<string>()).Concat(item is LLG ? new[] { "macro" } : Enumerable.Empty<string>()).Concat(new[] { "set" }).Distinct();
+                .Concat(item is LLG ? new[] { "macro" } : Enumerable.Empty<string>()).Concat(new[] { "set" }).Distinct();
 
         // Applies the step at steps[i] to the item, taking the words it needs, and returns what it reaches, or null when it is not known.
         private static object Step(object item, string[] steps, ref int i)
@@ -187,10 +187,11 @@ namespace CALLEMEX
                 cases.ForEach(dutyCycle.CXGT);
                 return dutyCycle;
             }
-            if (item is CKG configuration && (item is KKD || item is OTD) && step == "rate")
+            if (item is CKG configuration && (item is KKD || item is OTD || item is VQM) && step == "rate")
             {
                 // The set's load cases rated on the manufacturing configuration's gears (its power flow analyses; a bevel one's
-                // loaded tooth contact, BevelLTCA), over its duty cycle when several.
+                // loaded tooth contact, BevelLTCA) or on the micro geometry (its loaded tooth contact, NDU), over its duty cycle
+                // (LQM for a micro geometry) when several.
                 var cases = new List<RKG>();
                 if (item is OTD && i + 6 < steps.Length && double.TryParse(steps[i + 4], NumberStyles.Float, CultureInfo.InvariantCulture, out _))
                     throw new ArgumentException("a bevel set's manufacturing configuration rates one load case: it has no duty cycle (QMD.NTV)");
@@ -198,27 +199,11 @@ namespace CALLEMEX
                 {
                     var load = configuration.MFW.GHL();
                     ((WDU)load.Meshes[0]).ATRT(Number(steps[i + 1]), Number(steps[i + 2]), Number(steps[i + 3]));
-                    cases.Add(configuration.ZDGT(load, item is OTD ? GearSetModes.BevelLTCA : GearSetModes.CylindricalManufacturingPowerFlow));
+                    cases.Add(configuration.ZDGT(load, item is OTD ? GearSetModes.BevelLTCA : item is VQM ? GearSetModes.MicroGeometry : GearSetModes.CylindricalManufacturingPowerFlow));
                 }
                 if (cases.Count < 2)
                     return cases.FirstOrDefault();
                 KKG dutyCycle = configuration.SDGT("Duty Cycle");
-                cases.ForEach(dutyCycle.FGO);
-                return dutyCycle;
-            }
-            if (item is VQM microGeometry && step == "rate")
-            {
-                // The set's load cases' loaded tooth contact on the micro geometry (NDU), over its duty cycle (LQM) when several.
-                var cases = new List<RKG>();
-                for (; i + 3 < steps.Length && double.TryParse(steps[i + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out _); i += 3)
-                {
-                    var load = microGeometry.MFW.GHL();
-                    ((WDU)load.Meshes[0]).ATRT(Number(steps[i + 1]), Number(steps[i + 2]), Number(steps[i + 3]));
-                    cases.Add(microGeometry.ZDGT(load, GearSetModes.MicroGeometry));
-                }
-                if (cases.Count < 2)
-                    return cases.FirstOrDefault();
-                KKG dutyCycle = microGeometry.SDGT("Duty Cycle");
                 cases.ForEach(dutyCycle.FGO);
                 return dutyCycle;
             }
