@@ -85,7 +85,7 @@ namespace CALLEMEX
         public double SUCT(ActiveConicalFlank P) => EdgeRadius(P);
         public bool IECT(ActiveConicalFlank P) => HasToprem(P);
         public double NECT(ActiveConicalFlank P) => BladeStartParameter(P);
-        public double BECT(bool P) => ArcLengthToTip(P);
+        public double BECT(bool P) => EdgeRadiusSweepAngle(P);
         public double UJCT(double u, bool convex) => CircumferentialCurvature(u, convex);
         public QZP VECT(double angle, double u, bool convex) => BladeInCutterSys(angle, u, convex);
         public EZP LECT(double angle, double u, bool convex, Hand hand) => BladeTangentInCutterSys(angle, u, convex, hand);

@@ -25,10 +25,10 @@ namespace CALLEMEX
         // The distance of the blade point from the tool axis.
         public double DM => FU.VECT(0.0, RR, RM == ActiveConicalFlank.Drive).YT();
 
-        // The range searched for RR: the blade span of the flank unless set.
+        // The range searched for RR: the cutter's blade range unless set.
         public DoubleRange KR
         {
-            get => workingRange ?? new DoubleRange(0.0, FU.BECT(RM == ActiveConicalFlank.Drive));
+            get => workingRange ?? FU.MJCT;
             set => workingRange = value;
         }
 

@@ -148,5 +148,29 @@ namespace CALLEMEX.Tests
             Assert.Null(mesh.VPMT.GD);
             Assert.NotNull(mesh.RIMT);
         }
+
+        [Fact]
+        public void SpiralBevelPinionsDriveFilletIsGeneratedByItsCuttersEdgeRadiusDownToItsFlank()
+        {
+            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
+            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            KDD drive = manufacturing.PTET[0].XIMT.QZMT;
+            // The fillet rows run over the edge radius's angle, 0 at the tip to 90 deg - 14 deg where it meets the blade;
+            // the range was the circular arc blade's arc length to its tip, NaN for this straight blade's edge radius 0
+            // (every point NaN, 'Failed to calculate Pinion Fillet.'). The wheel's points took it as their blade's range.
+            Assert.Empty(drive.AVMT.SZRG);
+            QED[,] fillet = drive.RVMT;
+            OED[] boundary = drive.GVMT;
+            int last = fillet.GetUpperBound(0);
+            for (int j = 0; j < boundary.Length; j++)
+            {
+                // The edge radius's last point is where the blade starts: the fillet's last row is the fillet/flank boundary.
+                Assert.Equal(boundary[j].UM.QOA, fillet[last, j].UM.QOA, 9);
+                Assert.Equal(boundary[j].UM.ROA, fillet[last, j].UM.ROA, 9);
+                Assert.Equal(boundary[j].UM.IOA, fillet[last, j].UM.IOA, 9);
+                Assert.Equal(boundary[j].EM.ROA, fillet[last, j].EM.ROA, 9);
+            }
+        }
     }
 }
