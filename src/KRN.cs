@@ -97,12 +97,15 @@ namespace CALLEMEX
                     return x;
                 }
                 double change = Enumerable.Range(0, x.Length).Max(i => Math.Abs(next[i] - x[i]) - relativeStepTolerance * Math.Abs(x[i]));
+                double newtonChange = Enumerable.Range(0, x.Length).Max(i => Math.Abs(step[i] * (scale == null ? 1.0 : scale[i])) - relativeStepTolerance * Math.Abs(x[i]));
                 x = next;
                 residual = nextResidual;
                 norm = Norm(residual);
                 if (change <= stepTolerance)
                 {
-                    YG = double.IsNaN(norm) ? NewtonRaphsonStatus.Failed : NewtonRaphsonStatus.Success;
+                    // Converged where Newton's own step is that small, or the residual is. A step that the bounds or the
+                    // damping cut to nothing (an unknown held at its bound) leaves the residual unsolved, and fails.
+                    YG = norm <= residualTolerance || (newtonChange <= stepTolerance && !double.IsNaN(norm)) ? NewtonRaphsonStatus.Success : NewtonRaphsonStatus.Failed;
                     return x;
                 }
             }

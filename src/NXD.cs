@@ -176,10 +176,12 @@ namespace CALLEMEX
                         // least.
                         return toothWidth;
                     };
-                    // The minimiser searches the turn in 8 parts (UE) and gives its best angle (CM off).
-                    var rootFinder = new YRN(new CRN(widthError.Invoke), new DoubleRange(-XBP.FT, XBP.FT), 1e-09, 1e-09)
+                    // The minimiser searches the tooth's whole pass through the mesh, ESD worm turns each way (the
+                    // thread loop's bound), one part a turn (UE), and gives its best angle (CM off): the contact by
+                    // the gear's root form lies more than half a turn from the axial section.
+                    var rootFinder = new YRN(new CRN(widthError.Invoke), new DoubleRange(-XBP.FT * 2 * ESD, XBP.FT * 2 * ESD), 1e-09, 1e-09)
                     {
-                        UE = 8,
+                        UE = 2 * ESD,
                         CM = false
                     };
                     double rootAngle = rootFinder.FU();

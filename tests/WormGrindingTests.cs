@@ -17,16 +17,22 @@ namespace CALLEMEX.Tests
             NXD cutter = pinion.DRET.KZET;
             cutter.JVET = 2;
             cutter.SBET.Action(null);
-            // Each flank of the worm's axial section (axial, worm radius), from the gear's root form to its middle, runs
-            // at the worm's pressure angle, the example's 20 deg (its lead angle, m_n / d about 0.006 rad, leaves it
-            // within 0.001 deg; 19.86 deg, the gear's root form end bends it). It scattered -40..+51 um, flanks 16.9 / 21.1 deg,
-            // while the worm-turn search's contact solves all failed.
+            // Each flank of the worm's axial section (axial, worm radius), from the gear's root form to its middle and on
+            // to its tip, runs at the worm's pressure angle, the example's 20 deg (its lead angle, m_n / d about 0.006 rad,
+            // leaves it within 0.001 deg; 20.09 deg on both flanks and halves), its points on the worm radii asked for.
+            // It scattered -40..+51 um, flanks 16.9 / 21.1 deg, while the worm-turn search's contact solves all failed;
+            // it bent to 19.77..19.86 deg by the root form, moving with the input's last bits, while the search missed
+            // that contact, more than half a turn from the axial section, and the tip's point lay 0.4 mm off its radius.
             foreach (string flank in new[] { "Left", "Right" })
             {
                 var points = cutter.ZBET.SeriesDataFor(flank).ToList();
                 Assert.Equal(3, points.Count);
-                double angle = Math.Atan(Math.Abs((points[1].QOA - points[0].QOA) / (points[1].ROA - points[0].ROA)));
-                Assert.InRange(angle * 180 / Math.PI, 19.8, 20.2);
+                Assert.Equal(points[0].ROA - points[1].ROA, points[1].ROA - points[2].ROA, 7);
+                for (int i = 1; i < 3; i++)
+                {
+                    double angle = Math.Atan(Math.Abs((points[i].QOA - points[i - 1].QOA) / (points[i].ROA - points[i - 1].ROA)));
+                    Assert.InRange(angle * 180 / Math.PI, 19.8, 20.2);
+                }
             }
         }
 
