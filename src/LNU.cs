@@ -1168,7 +1168,7 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// Gets the effective point width.
+        /// Gets the wheel's mean cone distance, the cone distance of the pinion's rough settings' reference point (DED).
         /// CXR().
         /// </summary>
         public double JXCT

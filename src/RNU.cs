@@ -540,7 +540,9 @@ namespace CALLEMEX
         public double VWGT { get; set; }
         public double LXKT { get; set; }
         public double RRCT { get; set; }
-        public double SKCT { get; set; }
+        // The cone distance of the pinion's rough settings' reference point (LNU.JXCT, DED's L_rp, which DED keeps
+        // within half a face width of it): the mean cone distance.
+        public double SKCT => XQL;
         public double XRCT => Math.Sin(GQL);
         // The gear's imported KIMoS or GEMS geometry, while its set takes imported data.
         public ImportedConicalGearGeometry OHFT { get; set; }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns.Conical;
 using CALLEMEX.Utility.Property;
 using Xunit;
@@ -155,6 +156,22 @@ namespace CALLEMEX.Tests
             {
                 BQG.LYY.LZTT = method;
             }
+        }
+
+        [Fact]
+        public void ThePinionsRoughSettingsTakeTheirReferencePointAtTheMeanConeDistance()
+        {
+            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
+            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            DED rough = ((ODD)manufacturing.PTET[0]).YLMT;
+            // L_rp is the wheel's mean cone distance (LNU.JXCT read RNU.SKCT, which nothing set: 0, every setting NaN).
+            Assert.Equal(design.UXCT, rough.HGET, 12);
+            // By hand, blank offset 0: ratio of roll L / (L sin delta_1 + V cos delta_1), V = 0.1 m_et; radial setting
+            // sqrt(L^2 + r_c^2 - 2 L r_c sin psi), rough cutter radius r_c 76.2 mm, psi 30 deg.
+            double delta = ((RNU)design.NTGT[1]).GQL, L = 0.133578822, V = 0.000635, rc = 0.0762;
+            Assert.Equal(L / (L * Math.Sin(delta) + V * Math.Cos(delta)), rough.FNMT, 9);
+            Assert.Equal(Math.Sqrt(L * L + rc * rc - L * rc), rough.CNMT, 9);
         }
     }
 }
