@@ -236,7 +236,8 @@ namespace CALLEMEX
 
         /// <summary>
         /// Searches the pitch angle within ±25% of GAGT.CRCT, starting from CRCT. For example, 0.4
-        /// gives the range 0.3 to 0.5.
+        /// gives the range 0.3 to 0.5. Where that range holds no sign change, the pitch angles
+        /// between 0 and 90 deg are scanned for one, which is then refined.
         /// </summary>
         public override void EXV()
         {
@@ -244,6 +245,15 @@ namespace CALLEMEX
 			IRN global30 = new IRN(new CRN(OBMT), global16, 1E-14, 1E-11);
 			global30.QD(GAGT.CRCT);
             pitchAngle = global30.FU();
+            if (Double.IsNaN(pitchAngle))
+            {
+                IRN scan = new IRN(new CRN(OBMT), new DoubleRange(0.001, 0.5 * Math.PI - 0.001), 1E-14, 1E-11);
+                scan.QD(GAGT.CRCT);
+                pitchAngle = scan.FU();
+                // A sign change where the objective jumps (the tilt's half turn) is no root.
+                if (!scan.RM)
+                    pitchAngle = Double.NaN;
+            }
             // Where no pitch angle is found the settings are worked out at it (NaN), so that none of the
             // last trial's is left to be taken as solved.
             if (Double.IsNaN(pitchAngle))

@@ -137,6 +137,26 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void CallemexPitchAngleSearchScansBeyondItsBracketForTheRoot()
+        {
+            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            design.NFCT.SYO = 12;
+            design.DAGT.SYO = 37;
+            ((WFU)design).KDL = 35 * Math.PI / 180;
+            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
+            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            UUD drive = (UUD)manufacturing.PTET[0].XIMT.QZMT;
+            // The objective is 1.014 mm at 21 deg and -0.686 mm at 22 deg: its root, 21.60 deg by linear interpolation, lies
+            // above the bracket, 0.75 to 1.25 times the root angle 15.94 deg, which held no sign change (all NaN before).
+            Assert.InRange(drive.PBMT * 180 / Math.PI, 21.58, 21.62);
+            Assert.True(drive.PBMT > 1.25 * drive.GAGT.CRCT);
+            // A near crown generating gear: ratio of roll near 1 / sin(delta_1) = 3.240.
+            Assert.InRange(drive.FNMT, 3.2, 3.3);
+            Assert.False(double.IsNaN(drive.VQL) || double.IsNaN(drive.HOMT));
+            Assert.DoesNotContain(drive.AVMT.SZRG, error => error.ToString().Contains("Machine Setting cannot be calculated"));
+        }
+
+        [Fact]
         public void TheMeshConfigsFilletGridsGiveTheWheelsGridsThatCannotBeWorkedOutAsNoPoints()
         {
             var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
