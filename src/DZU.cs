@@ -1702,9 +1702,10 @@ namespace CALLEMEX
         // Normal tooth thickness at the tip diameter.
         public double UUJT => PWFT(HWO);
 
-        // The tip thickness in normal modules, s_an / m_n, and the face width over the reference diameter, b / d (design constraints).
+        // The tip thickness in normal modules, s_an / m_n, and the face width over the reference diameter's size, b / |d| (design
+        // constraints; an internal gear's diameters are negative).
         public double TipThicknessFactor => UUJT / UBO;
-        public double FaceWidthByDiameterRatio => JRV / YDL;
+        public double FaceWidthByDiameterRatio => JRV / Math.Abs(YDL);
 
         // Whether the face width axis of a flank runs the other way (the right flank is seen from
         // the other side, see XGL).

@@ -69,6 +69,21 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void AnAnnulusWarnsOfItsFaceWidthOverDiameterOnlyBelowTheConstraintsMinimum()
+        {
+            // The face width over the reference diameter's size, at least 0.06 by the default constraints: a new train's
+            // annulus, b 40 mm over d -221.1 mm (67 x 3.3 mm), 0.180914 (it gave -0.180914 and warned at every face width);
+            // at 13 mm, 0.058797, it warns.
+            var train = (SDM)new SDM(LDM.LYY).MJY();
+            DZU annulus = train.NYXT[0];
+            Func<string[]> warnings = () => train.Status.SZRG.Concat(train.Status.GSRG).Select(m => m.WBRG.ToString()).Where(m => m.StartsWith("FaceWidthByDiameterRatio")).ToArray();
+            Assert.Equal(0.04 / 0.2211, annulus.FaceWidthByDiameterRatio, 12);
+            Assert.Empty(warnings());
+            annulus.JRV = 0.013;
+            Assert.Equal(new[] { "FaceWidthByDiameterRatio is 0.0587969, which is outside the range 0.06 to Infinity." }, warnings());
+        }
+
+        [Fact]
         public void AMeshsNvhContactRatioRatingsAreItsOverlapAndTransverseContactRatios()
         {
             // Example mesh: epsilon_beta = b sin beta / (pi m_n) = 0.02 x 0.422618 / (pi x 2.270931 mm) = 1.184744;
