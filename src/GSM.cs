@@ -207,19 +207,10 @@ namespace CALLEMEX
         public IEnumerable<double> RD(double angle, int order = 0) =>
             Roots(t => Math.IEEERemainder((order == 0 ? VQ(t).PXET : SK(t)) - angle, 2.0 * Math.PI), true);
 
-        // The parameter halfway along the arc length of the range.
-        public double AD(DoubleRange range)
-        {
-            var ts = range.GriddedValues(Samples).ToList();
-            var lengths = new List<double> { 0.0 };
-            for (int i = 1; i < ts.Count; i++)
-                lengths.Add(lengths[i - 1] + UZP.HVIT(VQ(ts[i]), VQ(ts[i - 1])).XEY);
-            double half = 0.5 * lengths[lengths.Count - 1];
-            int k = lengths.FindIndex(l => l >= half);
-            if (k <= 0) return ts[0];
-            double f = (half - lengths[k - 1]) / (lengths[k] - lengths[k - 1]);
-            return ts[k - 1] + f * (ts[k] - ts[k - 1]);
-        }
+        // The parameter of the range where the curve crosses the y axis (x = 0: a tooth's centre line), NaN where it
+        // does not: the cut point of a cutter's tip that crosses its tooth's centre line (WSU.TrimFilletCurve keeps
+        // the side of positive x), and where a fillet's root chord 2x is 0 (GZD's AGMA search starts above it).
+        public double AD(DoubleRange range) => Roots(t => VQ(t).QOA, false, range).DefaultIfEmpty(double.NaN).First();
 
         // Crossings with the other curve, refined by Newton steps from the crossing polyline segments.
         // Each basic piece of either curve is sampled and refined on its own, so a short piece and a
@@ -339,11 +330,11 @@ namespace CALLEMEX
             return u >= 0.0 && u <= 1.0 && v >= 0.0 && v <= 1.0;
         }
 
-        // Roots of the function over TRange: sign changes on a grid, refined by bisection; an end
+        // Roots of the function over TRange (or the range given): sign changes on a grid, refined by bisection; an end
         // within rounding (1e-12) of a root, as a curve cut at one, is one.
-        private IEnumerable<double> Roots(Func<double, double> f, bool angular)
+        private IEnumerable<double> Roots(Func<double, double> f, bool angular, DoubleRange range = null)
         {
-            var ts = TRange.GriddedValues(Samples).ToList();
+            var ts = (range ?? TRange).GriddedValues(Samples).ToList();
             double prevT = ts[0], prevF = f(prevT);
             if (Math.Abs(prevF) <= 1e-12) yield return prevT;
             for (int i = 1; i < ts.Count; i++)

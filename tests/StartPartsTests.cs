@@ -49,14 +49,16 @@ namespace CALLEMEX.Tests
         public void TheGearDrawingsDxfModelHoldsTheOutlinesOfEachTooth()
         {
             // ERM.LXAT: each of the pinion's 31 teeth adds the outlines of both its flanks (involute, fillet, root and tip) in mm;
-            // the first, the involute, runs from the root form circle d_Ff = 73.861 mm to the tip circle d_a = 82.218 mm.
+            // the first, the involute, runs from the root form circle d_Ff = 73.861 mm to the tip circle d_a = 82.218 mm; the
+            // third, the root, lies on the root circle d_f = 71.999 mm (72.312 mm, where the rack's tip arc was cut in half).
             string design = Iso6336RatingTests.Example(), pinion = Run(design, "Gears", "Pinion");
             Assert.Equal(0, Run(design, "Gears", "Pinion", "dxf").Split('\n').Count(l => l.StartsWith("[DxfLwPolyline]")) % 31);
-            string flank = Run(design, "Gears", "Pinion", "dxf", "0", "Vertices");
-            double[] x = Printed(flank, "X"), y = Printed(flank, "Y");
-            double[] radii = x.Zip(y, (a, b) => Math.Sqrt(a * a + b * b) * 2e-3).ToArray();
+            double[] Diameters(string outline) =>
+                Printed(outline, "X").Zip(Printed(outline, "Y"), (a, b) => Math.Sqrt(a * a + b * b) * 2e-3).ToArray();
+            double[] radii = Diameters(Run(design, "Gears", "Pinion", "dxf", "0", "Vertices"));
             Assert.Equal(Printed(pinion, "Root Form Diameter [d<sub>Ff</sub>]")[0], radii.Min(), 9);
             Assert.Equal(Printed(pinion, "Tip Diameter [d<sub>a</sub>]")[0], radii.Max(), 9);
+            Assert.All(Diameters(Run(design, "Gears", "Pinion", "dxf", "2", "Vertices")), d => Assert.Equal(Printed(pinion, "Root Diameter")[0], d, 9));
         }
 
         [Fact]
