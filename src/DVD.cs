@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Linq.Expressions;
+using CALLEMEX.Gears.Manufacturing.Cylindrical;
 using CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics;
 using CALLEMEX.Gears.Manufacturing.Cylindrical.ShaveForNoise;
 using CALLEMEX.Utility;
@@ -56,7 +57,12 @@ namespace CALLEMEX
         private static readonly TranslatableString0Parameters NoShaver =
             "The redressings are not calculated: the shaver is the database's read-only '{0}', as the gear's finish cutter is not a shaver (its finishing method is {1}).";
 
-        private string NoShaverReason => string.Format(NoShaver.TranslatableString, LUJT.WT?.Name, LUJT.FG?.LYHT);
+        private static readonly TranslatableString0Parameters NoShaverMade =
+            "The redressings are not calculated: no shaver has been made for the gear (its finishing method is {1}; the shaver is the database's read-only '{0}'): 'Create New Finish Cutter Compatible with Gear in Design Mode' ('cutter finish' at the start) makes one.";
+
+        // The cause by the gear's finishing method: a shaving method whose shaver has not been made yet, or another method.
+        private string NoShaverReason => string.Format((LUJT.FG?.LYHT == CylindricalMftFinishingMethods.Shaving || LUJT.FG?.LYHT == CylindricalMftFinishingMethods.PlungeShaving
+            ? NoShaverMade : NoShaver).TranslatableString, LUJT.WT?.Name, LUJT.FG?.LYHT);
 
         // The redressings of a limit case, which CMJT calculates only with a shaver; without one,
         // the reason.
