@@ -312,9 +312,10 @@ namespace CALLEMEX
     }
 
     /// <summary>
-    /// Returns NaN when gridTValue lies on a range boundary or outside every range, because
+    /// Returns NaN when gridTValue lies on a boundary between two ranges or outside every range, because
     /// ContainsStrictly excludes the endpoints. A NaN then carries into the relative force and
-    /// torque at that point.
+    /// torque at that point. The grid's two ends are the first range's start and the last range's end
+    /// (to the grid's rounding): they are kept inside, with the count of that end's range.
     /// </summary>
     private double GetCycleZNumber(bool reversed, double gridTValue)
     {
@@ -328,6 +329,12 @@ namespace CALLEMEX
           return n;
         }
       }
+      Tuple<int, DoubleRange> first = actives[0], last = actives[actives.Count - 1];
+      double rounding = 1e-9 * Math.Abs(last.Item2.Max - first.Item2.Min);
+      if (Math.Abs(gridTValue - first.Item2.Min) <= rounding)
+        return first.Item1;
+      if (Math.Abs(gridTValue - last.Item2.Max) <= rounding)
+        return last.Item1;
       return double.NaN;
     }
 

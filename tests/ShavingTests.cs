@@ -71,7 +71,7 @@ namespace CALLEMEX.Tests
             Assert.True(shaved.HDUT < shaver.HWO / 2 + CGM.RT(shaved.RIV) / 2);
 
             // Its conventional shaving dynamics redress the shaver and chart finite forces (the
-            // torque, Relative Force 3, between the range's ends, where it has no tooth count).
+            // torque, Relative Force 3, at its two ends too: each end takes the tooth count of its range).
             var dynamics = (DVD<SND>)pinion.AdditionalData.ConventionalAnalysis;
             dynamics.CMJT();
             Assert.Equal(11, dynamics.RedressingSettings.Count);
@@ -81,7 +81,7 @@ namespace CALLEMEX.Tests
             {
                 var points = chart.SeriesDataFor(series).ToList();
                 Assert.Equal(101, points.Count);
-                Assert.All(series.EndsWith("3") ? points.Skip(1).Take(99) : points, p => Assert.False(double.IsNaN(p.ROA) || double.IsInfinity(p.ROA)));
+                Assert.All(points, p => Assert.False(double.IsNaN(p.ROA) || double.IsInfinity(p.ROA)));
             }
         }
 

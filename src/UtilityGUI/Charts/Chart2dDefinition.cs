@@ -34,6 +34,8 @@ namespace CALLEMEX.UtilityGUI.Charts
 
         public IEnumerable<string> SeriesNames => series.Keys;
 
+        // The points of the series of that name (the start reaches them by this name).
+        [WUL]
         public IEnumerable<UZP> SeriesDataFor(string name) => series[name];
 
         public IEnumerable<string> TooltipsFor(string name) => barTooltips[name];
