@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Xml;
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.Manufacturing.Cylindrical;
+using CALLEMEX.Utility;
 using CALLEMEX.Utility.Licensing;
 
 namespace CALLEMEX
@@ -386,18 +387,22 @@ namespace CALLEMEX
             return Activator.CreateInstance(type, choice, available);
         }
 
-        // Prints the SFL-labelled properties of an object; those tied to licensed features show only when licensed. A property whose value
-        // is itself such an object, or a list of them, is printed under its label, each object once; buttons print as [button].
+        // Prints the SFL-labelled properties of an object, less those it lists as invalid or hidden (an object that lists them all is its
+        // name alone); those tied to licensed features show only when licensed. A property whose value is itself such an object, or a
+        // list of them, is printed under its label, each object once; buttons print as [button].
         private static void Print(string title, object item, string indent, List<object> printed)
         {
             Console.WriteLine(indent + "[" + title + "]");
             printed.Add(item);
+            ICollection<string> notReported = NotReported(item);
+            if (notReported == null)
+                return; // an object none of whose properties can be reported is its name alone
             // An object without labels prints as its value, or its public properties that hold plain values.
             if (!Labelled(item).Any())
                 foreach (string line in Plain(item.GetType()) || item is IEnumerable ? new[] { Text(item) } : item.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
                     .Where(p => p.GetIndexParameters().Length == 0 && Plain(p.PropertyType)).Select(p => p.Name + " = " + Text(Value(p, item))))
                     Console.WriteLine(indent + "  " + line);
-            foreach (PropertyInfo property in Labelled(item))
+            foreach (PropertyInfo property in Labelled(item).Where(p => !notReported.Contains(p.Name)))
             {
                 SFL label = Label(property);
                 if (label.Features.Length > 0 && !label.Features.Any(feature => WOL.CT(feature)))
@@ -410,6 +415,12 @@ namespace CALLEMEX
                         Print(Name(inner), inner, indent + "    ", printed);
             }
         }
+
+        // The names of the properties that the object lists as not to be reported, invalid now or hidden; null where it lists all as invalid.
+        private static ICollection<string> NotReported(object item) =>
+            item is CALLEMEXObjectBase reportable ? (reportable.AllPropertiesAreInvalid ? null : reportable.InvalidReportablePropertyStrings.Concat(reportable.HiddenReportablePropertyStrings).ToList())
+            : item is OQG planets ? (planets.AllPropertiesAreInvalid ? null : planets.InvalidReportablePropertyStrings.Concat(planets.HiddenReportablePropertyStrings).ToList())
+            : new List<string>();
 
         private static bool IsDesign(object item)
         {

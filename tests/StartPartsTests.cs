@@ -56,7 +56,7 @@ namespace CALLEMEX.Tests
             double[] Diameters(string outline) =>
                 Printed(outline, "X").Zip(Printed(outline, "Y"), (a, b) => Math.Sqrt(a * a + b * b) * 2e-3).ToArray();
             double[] radii = Diameters(Run(design, "Gears", "Pinion", "dxf", "0", "Vertices"));
-            Assert.Equal(Printed(pinion, "Root Form Diameter [d<sub>Ff</sub>]")[0], radii.Min(), 9);
+            Assert.Equal(double.Parse(Run(design, "Gears", "Pinion", "Root Form Diameter").Split('\n')[1], CultureInfo.InvariantCulture), radii.Min(), 9);
             Assert.Equal(Printed(pinion, "Tip Diameter [d<sub>a</sub>]")[0], radii.Max(), 9);
             Assert.All(Diameters(Run(design, "Gears", "Pinion", "dxf", "2", "Vertices")), d => Assert.Equal(Printed(pinion, "Root Diameter")[0], d, 9));
         }

@@ -244,8 +244,10 @@ namespace CALLEMEX.Tests
         {
             string design = Iso6336RatingTests.Example(), path = Path.GetTempFileName();
             string pinion = Run(design, "Gears", "Pinion");
-            double db = Printed(pinion, "Base Diameter [d<sub>b</sub>]"), dRoot = Printed(pinion, "Root Form Diameter [d<sub>Ff</sub>]");
-            double dTip = Printed(pinion, "Tip Form Diameter [d<sub>Fa</sub>]"), b = Printed(pinion, "Face Width [b]"), d34 = dRoot + 0.75 * (dTip - dRoot);
+            // The gear lists its form diameters as not reported (DZU), so they are steps, not lines of its print.
+            Func<string, double> step = label => double.Parse(Run(design, "Gears", "Pinion", label).Split('\n')[1], CultureInfo.InvariantCulture);
+            double db = Printed(pinion, "Base Diameter [d<sub>b</sub>]"), dRoot = step("Root Form Diameter");
+            double dTip = step("Tip Form Diameter"), b = Printed(pinion, "Face Width [b]"), d34 = dRoot + 0.75 * (dTip - dRoot);
             // LDP: the profile over the roll angle sqrt((d / db)^2 - 1) 180 / pi, the lead over the face width, both in mm
             // (SI); deviations times the block's scaler 0.001, in mm. The lead is crowned 2 um at the ends.
             Func<double, double> rollAngle = d => Math.Sqrt(d * d / (db * db) - 1) * 180 / Math.PI;
@@ -271,18 +273,18 @@ namespace CALLEMEX.Tests
         public void RatingValuesLabelledByTheirUnitCodePrintAndAreStepsWhileMicropittingStaysLicensed()
         {
             // A UVL in a label's measurement place (UVL.X, F, B, I, ...) is the value's unit, not a licence feature: the scuffing
-            // safety factors and temperatures print and can be stepped to; micropitting's S_lambda (UVL.X, UVL.RB) stays licensed.
+            // safety factors and temperatures can be stepped to (the rating's print leaves them out, as it lists them as invalid
+            // without the CylindricalGearRating licence, ZBG.ERV); micropitting's S_lambda (UVL.X, UVL.RB) stays licensed.
             string[] rating = { Iso6336RatingTests.Example(), "rate", "104.72", "100", "1e7", "Cylindrical Mesh Ratings", "0", "Mesh Single Flank Rating" };
             string output = Run(rating);
+            Func<string, double> step = label => double.Parse(Run(rating.Concat(new[] { label }).ToArray()).Split('\n')[1], CultureInfo.InvariantCulture);
             // ISO/TR 13989-2 eq. 14: S_intS = theta_intS / theta_int; ISO/TR 13989-1: theta_B,max = theta_M + theta_fl,max.
-            Assert.Equal(Printed(output, "Integral Scuffing Temperature [&thetasym;<sub>intS</sub>]") / Printed(output, "Integral Contact Temperature [&thetasym;<sub>int</sub>]"),
-                Printed(output, "Scuffing Safety Factor - Integral Temperature Method [S<sub>intS</sub>]"), 12);
-            Assert.Equal(Printed(output, "Bulk Tooth Temperature - Flash Temperature Method [&Theta;<sub>M</sub>]") + Printed(output, "Maximum Flash Temperature [&Theta;<sub>flmax</sub>]"),
-                Printed(output, "Maximum Contact Temperature [&Theta;<sub>Bmax</sub>]"), 9);
+            Assert.Equal(step("Integral Scuffing Temperature") / step("Integral Contact Temperature"), step("Scuffing Safety Factor - Integral Temperature Method"), 12);
+            Assert.Equal(step("Bulk Tooth Temperature - Flash Temperature Method") + step("Maximum Flash Temperature"), step("Maximum Contact Temperature"), 9);
             Assert.True(Printed(output, "Single Stiffness [c']") > 0);
             Assert.DoesNotContain("Micropitting Safety Factor [", output);
-            Assert.Equal(Printed(output, "Scuffing Safety Factor - Flash Temperature Method [S<sub>B</sub>]"),
-                double.Parse(Run(rating.Concat(new[] { "Scuffing Safety Factor - Flash Temperature Method" }).ToArray()).Split('\n')[1], CultureInfo.InvariantCulture));
+            Assert.DoesNotContain("Scuffing Safety Factor - Flash Temperature Method", output);
+            Assert.True(step("Scuffing Safety Factor - Flash Temperature Method") > 1);
             Assert.Equal((1, "Micropitting Safety Factor: RB is not licensed.\n"), Failed(rating.Concat(new[] { "Micropitting Safety Factor" }).ToArray()));
         }
 
@@ -333,6 +335,24 @@ namespace CALLEMEX.Tests
             }
             Assert.Equal((1, "Finish Process Simulation: ShapingProcessSimulation is not licensed.\n"), Failed(design, "Cylindrical Gear Set Manufacturing Configuration",
                 "NTGT", "Pinion", "cutter", "rough", "cutter", "finish", "Shaping", "Finish Process Simulation"));
+        }
+
+        [Fact]
+        public void ThePrintLeavesOutWhatTheObjectReachedListsAsInvalidOrHidden()
+        {
+            // A steel gear's single flank rating lists its wear and, under fatigue, its static safety factors as invalid; the fatigue
+            // ones print. The unloaded left flank's rating (IVG: no cycle points) lists all its properties: it prints as its name alone.
+            string design = Iso6336RatingTests.Example();
+            string mesh = Run(design, "rate", "104.72", "100", "1e7", "Cylindrical Mesh Ratings", "0", "Mesh Single Flank Rating");
+            Assert.True(Printed(mesh, "Contact Safety Factor for Fatigue [S<sub>H</sub>]") > 1);
+            Assert.DoesNotContain("Safety Factor (Wear)", mesh);
+            Assert.DoesNotContain("Static Safety Factor (Contact)", mesh);
+            Assert.Contains("Left Flank Rating = CALLEMEX.IVG\n    [Cylindrical Gear Flank Rating]\n  Right Flank Rating",
+                Run(design, "rate", "104.72", "100", "1e7", "Gear Ratings", "0").Replace("\r", ""));
+            // The bevel cutter hides its point radii under their base names (Cutter.PointRadiusConvex): the wheel rough cutter's
+            // own labelled ones (VJD) print once.
+            string cutter = NewAndShown("SpiralBevelGearSetDesign", "BevelManufacturing", "Gear Manufacturing Configurations", "Wheel", "Wheel Rough Cutter");
+            Assert.Single(cutter.Split('\n'), l => l.TrimStart().StartsWith("Inner Blade Point Radius Convex ="));
         }
     }
 }

@@ -74,6 +74,19 @@ namespace CALLEMEX.Utility
 
         protected virtual bool allPropertiesAreInvalid => false;
 
+        /// <summary>
+        /// The names of the properties that cannot be reported now.
+        /// </summary>
+        public virtual IEnumerable<string> InvalidReportablePropertyStrings =>
+            invalidReportableProperties.Select(property => YFL.MT(this, property)).Concat(invalidReportablePropertyStrings).Distinct();
+
+        /// <summary>
+        /// The names of the properties that the reports do not show.
+        /// </summary>
+        public IEnumerable<string> HiddenReportablePropertyStrings => hiddenReportableProperties.Select(property => YFL.MT(this, property));
+
+        public bool AllPropertiesAreInvalid => allPropertiesAreInvalid;
+
         public virtual ELV IsReadyToReport()
         {
             return Status.EHGT ? new ELV(false, Status.ToString()) : new ELV(true, string.Empty);
