@@ -94,16 +94,19 @@ namespace CALLEMEX
                 return 2;
             }
             object item = design;
+            string title = Name(design);
             for (int i = 0; i < steps.Length; i++)
             {
                 try
                 {
+                    string step = steps[i];
                     object next = Step(item, steps, ref i);
                     if (next == null)
                     {
                         Console.Error.WriteLine("no step " + steps[i] + " on " + Name(item) + "; what can follow: " + string.Join(", ", Steps(item)));
                         return 2;
                     }
+                    title = next == item ? title : step;
                     item = next;
                 }
                 catch (Exception e)
@@ -113,8 +116,18 @@ namespace CALLEMEX
                 }
             }
             var printed = new List<object>();
-            foreach (object reached in item is IEnumerable list && !(item is string) && !Labelled(item).Any() ? list.Cast<object>() : new[] { item })
-                Print(Name(reached), reached, "", printed);
+            object[] items = item is IEnumerable list && !(item is string) && !Labelled(item).Any() ? list.Cast<object>().ToArray() : null;
+            if (items != null && (items.Length == 0 || items.Any(IsDesign)))
+            {
+                // A list of designs prints as its count and its items' names, each a step away, as it does inside an object.
+                Console.WriteLine("[" + title + "]");
+                Console.WriteLine("  " + Text(items));
+                for (int n = 0; n < items.Length; n++)
+                    Console.WriteLine("  " + n + " " + Name(items[n]));
+            }
+            else
+                foreach (object reached in items ?? new[] { item })
+                    Print(Name(reached), reached, "", printed);
             return 0;
         }
 
