@@ -1604,14 +1604,18 @@ namespace CALLEMEX
         {
             get
             {
+                // The critical section is that of the virtual gear of the same thickness: a virtual
+                // gear's own, and the minimum active profile's that of the maximum thickness, whose
+                // tolerance extent it takes (CZD).
+                GZD virtualGear = this as GZD ?? (SimulationType == SimulationTypes.MinimumActiveProfile ? _contactLineResult.RKQT : null);
                 int index = VUV.DT<ManufacturedGear>(_contactLineResult.IRQT, this);
-                if (index < 0)
+                if (virtualGear == null && index < 0)
                 {
                     return double.NaN;
                 }
-                double t = _contactLineResult.PRQT[index].DGQT;
-                // NaN when this gear is not in the result's list, or when the critical-section
-                // parameter is not strictly inside the fillet range.
+                double t = (virtualGear ?? _contactLineResult.PRQT[index]).DGQT;
+                // NaN when this gear has no virtual gear, or when the critical-section parameter is
+                // not strictly inside the fillet range.
                 if (!RightFlankShapeAfterProcess.FilletProfile.TRange.ContainsStrictly(t))
                 {
                     return double.NaN;

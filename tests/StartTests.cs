@@ -354,5 +354,19 @@ namespace CALLEMEX.Tests
             string cutter = NewAndShown("SpiralBevelGearSetDesign", "BevelManufacturing", "Gear Manufacturing Configurations", "Wheel", "Wheel Rough Cutter");
             Assert.Single(cutter.Split('\n'), l => l.TrimStart().StartsWith("Inner Blade Point Radius Convex ="));
         }
+
+        [Fact]
+        public void VirtualGearsAndTheMinimumActiveProfileTakeTheirRootFilletRadiusAtTheirCriticalSection()
+        {
+            // The transverse root fillet radius at the ISO 6336 critical section of the virtual gear of the same thickness: a virtual
+            // gear's own (its root fillet radius for ISO rating), the minimum active profile's that of the maximum thickness.
+            string[] pinion = { Iso6336RatingTests.Example(), "Cylindrical Gear Set Manufacturing Configuration", "NTGT", "Pinion", "cutter", "rough" };
+            string minimum = Run(pinion.Concat(new[] { "WJET", "Minimum Thickness (Virtual)" }).ToArray());
+            Assert.Equal(Printed(minimum, "Root Fillet Radius for ISO Rating ="), Printed(minimum, "Transverse Root Fillet Radius"), 15);
+            Assert.InRange(Printed(minimum, "Transverse Root Fillet Radius"), 0.5e-3, 1.5e-3);
+            string[] finish = pinion.Concat(new[] { "cutter", "finish", "ZJET" }).ToArray();
+            Assert.Equal(Printed(Run(finish.Concat(new[] { "Maximum Thickness" }).ToArray()), "Transverse Root Fillet Radius"),
+                Printed(Run(finish.Concat(new[] { "Smallest Active Profile" }).ToArray()), "Transverse Root Fillet Radius"), 15);
+        }
     }
 }
