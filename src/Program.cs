@@ -100,6 +100,8 @@ namespace CALLEMEX
                 try
                 {
                     string step = steps[i];
+                    if (step != "set")
+                        Update(item);
                     object next = Step(item, steps, ref i);
                     if (next == null)
                     {
@@ -114,6 +116,15 @@ namespace CALLEMEX
                     Console.Error.WriteLine(steps[i] + ": " + (e.InnerException ?? e).Message);
                     return 1;
                 }
+            }
+            try
+            {
+                Update(item);
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine(title + ": " + (e.InnerException ?? e).Message);
+                return 1;
             }
             var printed = new List<object>();
             object[] items = item is IEnumerable list && !(item is string) && !Labelled(item).Any() ? list.Cast<object>().ToArray() : null;
@@ -163,9 +174,15 @@ namespace CALLEMEX
         private static object Reached(PropertyInfo property, object item)
         {
             object value = Licensed(property).GetValue(item);
-            // A gear's finish process simulation is there only where its method's is licensed (JKD.HasFinishingProcessSimulation).
+            // A gear's finish process simulation is there only where its method's is licensed (JKD.HasFinishingProcessSimulation),
+            // its rough one only where it is shaped and the shaping process simulation is licensed (HasRoughShapingProcessSimulation).
             if (value == null && item is JKD simulated && property.Name == nameof(JKD.SJET))
                 LicensingException.P(simulated.LYHT == CylindricalMftFinishingMethods.FormWheelGrinding ? LicenceFeature.FormWheelGrindingProcessSimulation : LicenceFeature.ShapingProcessSimulation);
+            if (item is JKD shaped && property.Name == nameof(JKD.RoughShapingProcessSimulation) && !shaped.HasRoughShapingProcessSimulation)
+            {
+                LicensingException.P(LicenceFeature.ShapingProcessSimulation);
+                return null; // a gear roughed by another method has none
+            }
             return value;
         }
 
@@ -371,6 +388,13 @@ namespace CALLEMEX
                 return method.ReturnType == typeof(void) ? item : result;
             }
             return null;
+        }
+
+        // A process simulation is run, as its Update button runs it, before it is read (TCD.XNET, behind its licence check).
+        private static void Update(object item)
+        {
+            if (item is TCD simulation && !simulation.FNET)
+                simulation.XNET(MastaAPIUtility.TaskProgress.NullTaskProgress);
         }
 
         private static double Number(string word) => double.Parse(word, NumberStyles.Float, CultureInfo.InvariantCulture);

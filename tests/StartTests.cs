@@ -368,5 +368,15 @@ namespace CALLEMEX.Tests
             Assert.Equal(Printed(Run(finish.Concat(new[] { "Maximum Thickness" }).ToArray()), "Transverse Root Fillet Radius"),
                 Printed(Run(finish.Concat(new[] { "Smallest Active Profile" }).ToArray()), "Transverse Root Fillet Radius"), 15);
         }
+
+        [Fact]
+        public void TheRoughShapingProcessSimulationIsReachedBehindItsLicenceChecks()
+        {
+            // A shaped gear's rough process simulation is refused as its finish one is (JKD.HasRoughShapingProcessSimulation); reached
+            // as one of the gear's process simulations, it is run (TCD.XNET), whose own check refuses the calculation.
+            string[] shaped = { Iso6336RatingTests.Example(), "Cylindrical Gear Set Manufacturing Configuration", "NTGT", "Pinion", "cutter", "rough", "Shaping" };
+            Assert.Equal((1, "Rough Process Simulation: ShapingProcessSimulation is not licensed.\n"), Failed(shaped.Concat(new[] { "Rough Process Simulation" }).ToArray()));
+            Assert.Contains("\nError ProcessSimulation is not licensed.", Run(shaped.Concat(new[] { "ProcessSimulations", "0" }).ToArray()));
+        }
     }
 }
