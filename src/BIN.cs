@@ -189,7 +189,7 @@ namespace CALLEMEX
                     {
                         deck.Append(i == 0 ? "E" : "EMORE");
                         for (int j = i; j < Math.Min(i + 8, nodes.Count); j++)
-                            deck.Append("," + (nodes[j].CQWT + 1));
+                            deck.Append("," + nodes[j].DeckNumber);
                         deck.AppendLine();
                     }
                 }

@@ -29,6 +29,12 @@ namespace CALLEMEX
         // The node's number in the model, counted from zero; decks write it counted from one.
         public int CQWT { get; set; }
 
+        // The nodes that a deck holds before this node's model, whose numbers its own follow.
+        public int DeckOffset { get; set; }
+
+        // The node's number in a deck: counted from one, after the nodes of the models written before its own.
+        public int DeckNumber => CQWT + 1 + DeckOffset;
+
         // The row of the node in the model's load and deflection arrays.
         public int HOO => CQWT;
 
@@ -45,13 +51,13 @@ namespace CALLEMEX
         // The node command of a deck in the export's length unit; P2 modifies an existing node.
         public string IJY(HIN P, bool P2)
         {
-            return (P2 ? "NMODIF," : "N,") + (CQWT + 1) + "," + P.IT.QXY(FAUG.QOA) + "," + P.IT.QXY(FAUG.ROA) + "," + P.IT.QXY(FAUG.IOA) + Environment.NewLine;
+            return (P2 ? "NMODIF," : "N,") + DeckNumber + "," + P.IT.QXY(FAUG.QOA) + "," + P.IT.QXY(FAUG.ROA) + "," + P.IT.QXY(FAUG.IOA) + Environment.NewLine;
         }
 
         // The single-node element at this node, such as a pilot node.
         public string OEMG(HIN P)
         {
-            return "E," + (CQWT + 1) + Environment.NewLine;
+            return "E," + DeckNumber + Environment.NewLine;
         }
 
         // A copy of the grid moved by P2 along the axis; with P3 the odd columns are left out to be merged.

@@ -7,7 +7,7 @@ namespace CALLEMEX
     /// <summary>
     /// Writes the parts of an FE script (APDL deck) that join the gear models of a mesh: the
     /// element types, the couplings of pilot nodes, the contact pairs of the flanks and the
-    /// stiffness elements between two nodes. Node numbers are written counted from one.
+    /// stiffness elements between two nodes. Nodes are written by their deck numbers (ENN.DeckNumber).
     /// </summary>
     public static class FZN
     {
@@ -76,7 +76,7 @@ namespace CALLEMEX
             foreach (ENN node in P)
             {
                 if (node != null)
-                    text.AppendLine("NSEL,A,NODE,," + (node.CQWT + 1));
+                    text.AppendLine("NSEL,A,NODE,," + node.DeckNumber);
             }
             text.AppendLine("ESLN,S,0");
             text.AppendLine("TYPE," + TT);
@@ -118,7 +118,7 @@ namespace CALLEMEX
             }
             text.AppendLine("TYPE," + (P ? SymmetricStiffness : UnsymmetricStiffness));
             text.AppendLine("REAL," + realSet);
-            text.AppendLine("E," + (GT.CQWT + 1) + "," + (DT.CQWT + 1));
+            text.AppendLine("E," + GT.DeckNumber + "," + DT.DeckNumber);
             return text.ToString();
         }
     }

@@ -31,7 +31,7 @@ namespace CALLEMEX
             var lines = new System.Text.StringBuilder();
             lines.AppendLine("NSEL,NONE");
             foreach (ENN node in this.Where(node => node != null))
-                lines.AppendLine("NSEL,A,NODE,," + (node.CQWT + 1));
+                lines.AppendLine("NSEL,A,NODE,," + node.DeckNumber);
             lines.AppendLine("CM," + KG + ",NODE");
             lines.AppendLine("ALLSEL");
             return lines.ToString();
@@ -107,6 +107,6 @@ namespace CALLEMEX
         }
 
         private static string Line(ENN node) =>
-            "NMODIF," + (node.CQWT + 1) + "," + QEV.RT(node.FAUG.QOA) + "," + QEV.RT(node.FAUG.ROA) + "," + QEV.RT(node.FAUG.IOA) + Environment.NewLine;
+            "NMODIF," + node.DeckNumber + "," + QEV.RT(node.FAUG.QOA) + "," + QEV.RT(node.FAUG.ROA) + "," + QEV.RT(node.FAUG.IOA) + Environment.NewLine;
     }
 }

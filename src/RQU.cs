@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using CALLEMEX.MastaAPIUtility.UnitsAndMeasurements;
 using CALLEMEX.Utility.UnitsAndMeasurements;
 
@@ -283,7 +284,10 @@ namespace CALLEMEX
                 JQM pilotCoordSys1 = (JQM) TT.PCW(ITGT.MFW, MFW.FTGT);
                 JQM pilotCoordSys2 = (JQM) TT.PCW(PTGT.MFW, MFW.XTGT);
 
-                //Then the gears
+                //Then the gears, the second's nodes numbered after the first's
+                int firstGearNodes = DeckNodes(ITGT);
+                ITGT.GART().ForEach(node => node.DeckOffset = 0);
+                PTGT.GART().ForEach(node => node.DeckOffset = firstGearNodes);
                 stringBuilder.Append(((WRU) ITGT).DPRT(pilotCoordSys1, nDM, flanks, false));
                 stringBuilder.Append(((WRU) PTGT).DPRT(pilotCoordSys2, nDM, drive, false));
             }
@@ -511,27 +515,15 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// The number of the first pilot node: the one after the highest of both gears' mesh
-        /// nodes, so that no pilot node takes a mesh node's number in the script.
+        /// The number of the first pilot node: the one after both gears' mesh nodes (the second
+        /// gear's numbered after the first's), so that no pilot node takes a mesh node's number
+        /// in the script.
         /// </summary>
-        private int FirstPilotNodeNumber
-        {
-            get
-            {
-                int highest = -1;
-                foreach (PQU gear in new[] { ITGT, PTGT })
-                {
-                    if (gear == null)
-                        continue;
-                    foreach (ENN node in gear.JXRT.AT)
-                    {
-                        if (node != null && node.CQWT > highest)
-                            highest = node.CQWT;
-                    }
-                }
-                return highest + 1;
-            }
-        }
+        private int FirstPilotNodeNumber => DeckNodes(ITGT) + DeckNodes(PTGT);
+
+        // The numbers a gear's mesh takes in the script: one past its highest node number.
+        private static int DeckNodes(PQU gear) =>
+            gear == null ? 0 : gear.JXRT.AT.Where(node => node != null).Select(node => node.CQWT + 1).DefaultIfEmpty(0).Max();
 
         public double TZO
         {
