@@ -577,23 +577,21 @@ namespace CALLEMEX
          CylindricalFlanks lFlank = flankA.DetermineCylindricalFlanks();
          CylindricalFlanks rFlank = _FlankB.DetermineCylindricalFlanks();
 
-         string txt = "";
-         // Each gear turns about its own axis.
-         EZP transform = EZP.ZVOT;
-         // Rotations are written before translations, with the input gear before the output gear
-         // in each.
-         txt += InputGearRotationResidual.JXRT.AT.AG(GetLocalRootAngle(lFlank), ref transform);
-         transform = EZP.ZVOT;
-         txt += OutputGearRotationResidual.JXRT.AT.AG(GetOutputLocalRootAngle(rFlank), ref transform);
+         // Each gear's nodes turn about its own axis (the global cylindrical system), then move to its
+         // centre in the set, by commands on the nodes the script holds (NGEN of the gear's node
+         // component), so that the micro geometry's modified flank nodes (WRU.RNRT) keep their
+         // modification and the model's own nodes stay where its stiffness takes them.
+         return Place(InputGearRotationResidual, GetLocalRootAngle(lFlank), YBV())
+            + Place(OutputGearRotationResidual, GetOutputLocalRootAngle(rFlank), BBV());
+      }
 
-         QZP position = YBV();
-         transform = new EZP(ref position);
-         txt += InputGearRotationResidual.JXRT.AT.XG(ref transform);
-         position = BBV();
-         transform = new EZP(ref position);
-         txt += OutputGearRotationResidual.JXRT.AT.XG(ref transform);
-
-         return txt;
+      // The deck lines that turn a gear's nodes by the angle about the z axis, then move them by the
+      // position, in the deck's length unit.
+      private string Place(WRU gear, double angle, QZP position)
+      {
+         KFV unit = TheGearMeshResidual.GIRT.IT;
+         return string.Join(Environment.NewLine, "CSYS,1", "NGEN,2,0," + gear.GXRT + ",,,0," + QEV.RT(angle * 180d / Math.PI) + ",0",
+            "CSYS,0", "NGEN,2,0," + gear.GXRT + ",,," + QEV.RT(unit.QXY(position.QOA)) + "," + QEV.RT(unit.QXY(position.ROA)) + "," + QEV.RT(unit.QXY(position.IOA)), "");
       }
 
       private FTM RollSettingsWithoutOffset()

@@ -824,8 +824,10 @@ namespace CALLEMEX
                         EZP normal = CGM.SD(MFW, rollDistance, axialPosition, flank);
                         EZP rotatedNormal = normal.SYDG(EZP.ZVOT, tooth.RT * MFW.YYRT);
                         String line = "";
-                        line += "N,";
-                        line += LJV.AG(16, node.CQWT) + ",";
+                        // The node, defined unmodified with its mesh, is modified (NMODIF) under its
+                        // deck number.
+                        line += "NMODIF,";
+                        line += LJV.AG(16, node.DeckNumber) + ",";
                         // Each node is moved against its flank normal by the modification value.
                         // The normal is rotated into the tooth's own angular position first.
                         line += LJV.AG(16, TT.IT.QXY(node.FAUG.QOA - scale * rotatedNormal.QOA * modification)) + ",";
