@@ -617,45 +617,47 @@ namespace CALLEMEX
       /// </summary>
       private static double RollOffset => 0d;
 
+      /// <summary>
+      /// The turn of the input gear's mesh about its axis: as the set phases it (MeshTurn), then towards
+      /// the flank in contact by half the backlash angle, as GDU places the first gear, less a clearance of
+      /// 1.5e-05 (in SI lengths) at the base circle that keeps the flanks apart at the start (for example a
+      /// base radius of 0.03 gives 1.5e-05 / 0.03 = 5e-04 rad). Its right flank faces the turn's positive
+      /// sense.
+      /// </summary>
       private double GetLocalRootAngle(CylindricalFlanks flank)
       {
          DZU gear = InputGearRotationResidual.MFW;
-         BEM rollPosition = gear.GetRollPosition(0d, GearSet.FTGT, GearSet, flank, 0d, 0d, RollSettingsWithoutOffset());
-         // A clearance of 1.5e-05 (in SI lengths) at the base circle keeps the flanks apart at the
-         // start; for example a base radius of 0.03 gives 1.5e-05 / 0.03 = 5e-04 rad. Abs keeps
-         // this positive whatever the sign of BaseRadius.
          double tolerance = 1.5e-05;
-         double offset = tolerance / Math.Abs(gear.DGTT);
-         // Adds half the backlash angle, as GDU places the first gear.
-         offset += CGM.CU(GearSet.ITGT, OverridableBase<double>.ValueOf(GearSet.LAFT.WTXT.MeanAverage)) / 2d;
-         // The roll position is counted in pitches, so it is multiplied by the angular pitch.
-         double angle = rollPosition.QT * gear.YYRT + gear.GetReferenceAngle(0d, GearSet.FTGT) + offset;
-         // Internal gears step back one further pitch on top of the pitch removed for every gear.
-         if (gear.AGY)
-         {
-            angle -= gear.YYRT;
-         }
-         angle -= gear.YYRT;
-         return angle;
+         double offset = CGM.CU(GearSet.ITGT, OverridableBase<double>.ValueOf(GearSet.LAFT.WTXT.MeanAverage)) / 2d - tolerance / Math.Abs(gear.DGTT);
+         return MeshTurn(gear, GearSet.FTGT, YBV(), BBV(), 0d) + (flank == CylindricalFlanks.Right ? offset : -offset);
       }
 
+      /// <summary>
+      /// The turn of the output gear's mesh about its axis: as the set phases it (MeshTurn), its tooth 0
+      /// half a pitch to the side of the mesh's centre line where it meets the input gear's tooth 0 on the
+      /// flank in contact, as the contact pairs (NCRT) join them: the right flanks meet on the input
+      /// gear's positive side, which an external mate sees on its negative one.
+      /// </summary>
       private double GetOutputLocalRootAngle(CylindricalFlanks flank)
       {
          DZU gear = OutputGearRotationResidual.MFW;
-         BEM rollPosition = gear.GetRollPosition(0d, GearSet.XTGT, GearSet, flank, 0d, 0d, RollSettingsWithoutOffset());
-         double angle = rollPosition.QT * gear.YYRT + gear.GetReferenceAngle(0d, GearSet.XTGT);
-         if (GearSet.IsInternal)
-         {
-            // For an internal gear set the output gear turns by half its tooth count in pitches.
-            angle += gear.SYO * 0.5 * gear.YYRT;
-         }
-         if (gear.AGY)
-         {
-            angle -= gear.YYRT;
-         }
-         angle -= gear.YYRT;
-         angle += gear.YYRT;
-         return angle;
+         double side = flank == CylindricalFlanks.Right ? -ZBV() : ZBV();
+         return MeshTurn(gear, GearSet.XTGT, BBV(), YBV(), side * gear.WYRT);
+      }
+
+      /// <summary>
+      /// The turn about its axis of a gear's mesh, whose tooth 0 stands on the y axis at the start of its
+      /// face (DZU.IZFT), that stands it as the set phases it: its reference tooth's direction at mid face
+      /// (GetReferenceAngle), turned by the whole pitches that bring it nearest to the direction of the mesh
+      /// from the gear's centre (towards its mate, away from an internal one) turned by P; less the quarter
+      /// turn from the y axis and the helix's turn over half the face (QZFT).
+      /// </summary>
+      private double MeshTurn(DZU gear, int clone, QZP centre, QZP mateCentre, double P)
+      {
+         double towards = Math.Atan2(mateCentre.ROA - centre.ROA, mateCentre.QOA - centre.QOA) + (GearSet.OTGT(gear).AGY ? Math.PI : 0d) + P;
+         double angle = gear.GetReferenceAngle(0d, clone);
+         angle += gear.YYRT * Math.Round((towards - angle) / gear.YYRT);
+         return angle - Math.PI / 2d - gear.QZFT * gear.JRV / 2d;
       }
 
       /// <summary>

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using CALLEMEX.Gears;
 using Xunit;
 
 namespace CALLEMEX.Tests
@@ -83,6 +85,78 @@ namespace CALLEMEX.Tests
             Assert.True(lines.Count(l => l.StartsWith("N,")) >= nodes);
             Assert.DoesNotContain(lines, l => l.Contains("NaN"));
             Assert.True(lines.Count(l => l.StartsWith("E,")) >= model.NTGT.Sum(gear => gear.JXRT.KT.Count));
+        }
+
+        [Fact]
+        public void ExamplePairMeshApdlScriptMeshesTheGearsNumbersThemApartAndKeepsTheCrowning()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            var model = (RKU)design.AddNewFEModel();
+            RQU mesh = model.MeshInSetFEModels[0];
+            WRU pinion = model.NTGT[0], wheel = model.NTGT[1];
+            // Two face layers keep the script short: node planes 5 mm apart.
+            pinion.UZV = wheel.UZV = 2;
+            List<ENN> Flanks(WRU gear) => gear.VFRT.SelectMany(tooth => tooth.WT.Concat(tooth.YT)).ToList();
+
+            // The nodes where the script leaves them before its rotations: node lines, each number
+            // defined once, and the gears' NGEN turns and moves of their node components.
+            Dictionary<int, double[]> Nodes(string script)
+            {
+                double Number(string word) => double.Parse(word, CultureInfo.InvariantCulture);
+                var nodes = new Dictionary<int, double[]>();
+                var components = new Dictionary<string, List<int>>();
+                var selected = new List<int>();
+                bool cylindrical = false;
+                foreach (string[] f in script.Split('\n').Select(l => l.Trim().Split(',').Select(s => s.Trim()).ToArray()).TakeWhile(f => f[0] != "*DO"))
+                {
+                    if (f[0] == "N")
+                        nodes.Add(int.Parse(f[1]), f.Skip(2).Take(3).Select(Number).ToArray());
+                    else if (f[0] == "NMODIF" && f[2] != "")
+                        nodes[int.Parse(f[1])] = f.Skip(2).Take(3).Select(Number).ToArray();
+                    else if (f[0] == "NSEL" && f[1] == "NONE")
+                        selected = new List<int>();
+                    else if (f[0] == "NSEL")
+                        selected.Add(int.Parse(f[4]));
+                    else if (f[0] == "CM")
+                        components[f[1]] = selected;
+                    else if (f[0] == "CSYS")
+                        cylindrical = f[1] == "1";
+                    else if (f[0] == "NGEN")
+                        foreach (double[] p in components[f[3]].Select(id => nodes[id]))
+                        {
+                            double turn = cylindrical ? Number(f[7]) * Math.PI / 180 : 0, x = p[0], y = p[1];
+                            p[0] = x * Math.Cos(turn) - y * Math.Sin(turn) + (cylindrical ? 0 : Number(f[6]));
+                            p[1] = x * Math.Sin(turn) + y * Math.Cos(turn) + (cylindrical ? 0 : Number(f[7]));
+                            p[2] += Number(f[8]);
+                        }
+                }
+                return nodes;
+            }
+
+            foreach (double angle in new[] { 0, 0.3 })
+            {
+                Dictionary<int, double[]> nodes = Nodes(mesh.PCRT(angle, design.IKL));
+                // Both gears' nodes and the pilot nodes, one number each (the wheel's took the pinion's).
+                Assert.True(nodes.Count > pinion.GART().Count + wheel.GART().Count);
+                // The flanks in contact of the teeth the contact pairs join (tooth 0 of each, QCRT's flank at
+                // the drive angle) meet: their nearest nodes lie within the mean working normal backlash,
+                // 0.136 mm (they stood 99 mm apart, each gear turned to face a mate along +y).
+                GearFlanks flank = mesh.QCRT(angle);
+                double nearest = pinion.DART(0).ZT(flank).Min(p => wheel.DART(0).ZT(flank).Min(w =>
+                    Math.Sqrt(nodes[p.DeckNumber].Zip(nodes[w.DeckNumber], (a, b) => (a - b) * (a - b)).Sum())));
+                Assert.InRange(nearest, 0, 0.136e-3);
+            }
+
+            // A crowning of 10 um on the pinion's flanks moves each flank node by its relief, 10 um at the
+            // face ends, 2.5 um 5 mm in, along the line of action; the wheel stays.
+            Dictionary<int, double[]> plain = Nodes(mesh.PCRT(0, design.IKL));
+            var micro = (JQM)design.IKL.NTGT[0];
+            micro.OEAT.VUGT.TMGT = micro.LEAT.VUGT.TMGT = 10e-6;
+            Dictionary<int, double[]> crowned = Nodes(mesh.PCRT(0, design.IKL));
+            double Moved(ENN node) => Math.Sqrt(plain[node.DeckNumber].Zip(crowned[node.DeckNumber], (a, b) => (a - b) * (a - b)).Sum());
+            foreach (ENN node in Flanks(pinion))
+                Assert.Equal(10e-6 * Math.Pow((node.FAUG.IOA - 0.01) / 0.01, 2), Moved(node), 9);
+            Assert.All(Flanks(wheel), node => Assert.Equal(0, Moved(node)));
         }
 
         [Fact]
