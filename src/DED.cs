@@ -267,8 +267,10 @@ namespace CALLEMEX
             double driveWidth = AGET.UM.QOA;
             QZP drivePoint = AGET.UM;
             driveRoughCut = new ZED(RAMT, ActiveConicalFlank.Drive, driveWidth, JZP.BT(ref drivePoint));
-            QZP coastFinish = XGET.UM;
-            QZP driveFinish = AGET.UM;
+            // The finish points are turned by their flank's gap (RNU.LRCT) into the tooth space that
+            // the finish stock (ODD.NLMT) measures, as it turns them.
+            QZP coastFinish = JZP.CT(XGET.UM, GAGT.LRCT(XGET.RM));
+            QZP driveFinish = JZP.CT(AGET.UM, GAGT.LRCT(AGET.RM));
             QZP coastRough = coastRoughCut.UM;
             double coastDistance = JZP.XG(ref coastRough, ref coastFinish);
             QZP driveRough = driveRoughCut.UM;

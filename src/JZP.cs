@@ -91,7 +91,10 @@ namespace CALLEMEX
         }
         public static double NG(QZP first, QZP second) => NG(ref first, ref second);
         public static double Distance(QZP first, QZP second) => NG(ref first, ref second);
-        public static double XG(ref readonly QZP first, ref readonly QZP second) => NG(in first, in second);
+        // The angle about a conical gear's axis x between two points (0 to pi, whichever way round): DED, its caller, signs
+        // it by the pinion's hand and turns its rough slot by it (CT).
+        public static double XG(ref readonly QZP first, ref readonly QZP second) =>
+            Math.Atan2(Math.Abs(first.ROA * second.IOA - first.IOA * second.ROA), first.ROA * second.ROA + first.IOA * second.IOA);
 
         public static bool YG(ref readonly QZP first, ref readonly QZP second, double tolerance) => NG(in first, in second) <= tolerance;
 

@@ -272,12 +272,12 @@ namespace CALLEMEX
         public int NQCT(GearFlanks P) => NQCT(MRCT(P));
 
         /// <summary>
-        /// The rotation about the gear axis that takes a flank of a tooth to the tooth space it
-        /// bounds together with the other flank of the next tooth: the concave flank moves by one
-        /// angular pitch (YYRT), the inverse of the turn that joins a slot's flanks into a tooth
-        /// (HRU.XG); the convex flank stays.
+        /// The rotation about the gear axis (JZP.CT) that takes a flank to the tooth space it bounds
+        /// with the other flank of the next tooth: the concave flank moves by one angular pitch (YYRT)
+        /// onto the next tooth's, across the space from this tooth's convex flank (+YYRT for a left
+        /// hand, -YYRT for the right hand, its mirror image); the convex flank stays.
         /// </summary>
-        public double LRCT(ActiveConicalFlank P) => MRCT(P) == ConicalFlanks.Concave ? (YSRT == Hand.Right ? YYRT : -YYRT) : 0.0;
+        public double LRCT(ActiveConicalFlank P) => MRCT(P) == ConicalFlanks.Concave ? (YSRT == Hand.Right ? -YYRT : YYRT) : 0.0;
 
         /// <summary>
         /// The gear flank that a conical flank is reported as: the drive flank is flank A.

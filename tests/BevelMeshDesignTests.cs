@@ -173,5 +173,25 @@ namespace CALLEMEX.Tests
             Assert.Equal(L / (L * Math.Sin(delta) + V * Math.Cos(delta)), rough.FNMT, 9);
             Assert.Equal(Math.Sqrt(L * L + rc * rc - L * rc), rough.CNMT, 9);
         }
+
+        [Fact]
+        public void ThePinionsRoughSlotIsTurnedIntoTheToothSpaceOfItsFinishFlanks()
+        {
+            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            ((WFU)design).KDL = 35 * Math.PI / 180;
+            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
+            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            ODD pinion = (ODD)manufacturing.PTET[0];
+            DED rough = pinion.YLMT;
+            // First row, mid face. The concave flank turned by its gap bounds a tooth space with the convex flank: 0.2182 ->
+            // -0.2306 rad against the convex's -0.1280 rad, a 0.1026 rad (4.0 mm) space (it was turned the other way, 0.795 rad).
+            double concave = JZP.TG(JZP.CT(rough.XGET.UM, pinion.MFW.LRCT(ActiveConicalFlank.Drive)));
+            double convex = JZP.TG(rough.AGET.UM);
+            Assert.InRange(convex - concave, 0.100, 0.105);
+            // The rough slot (its sides at 0.0580 and -0.0536 rad) is turned by the mean angle between its sides and those
+            // flanks, 0.1815 rad, so that its middle is the space's; HOMT averaged two distances (6.31, 3.34 mm) into 0.0048.
+            double roughMiddle = 0.5 * (JZP.TG(rough.IGET.UM) + JZP.TG(rough.PGET.UM)) - rough.HOMT;
+            Assert.Equal(0.5 * (concave + convex), roughMiddle, 9);
+        }
     }
 }
