@@ -223,7 +223,16 @@ namespace CALLEMEX
         }
 
 
-        public HQD SPMT => basicSettings;
+        // Read through the settings' calculation, as the finish settings' (KDD.SPMT) are: the set-up (ZPMT) that the rough
+        // points are generated with is built from them, and was otherwise built from the previous settings' values.
+        public HQD SPMT
+        {
+            get
+            {
+                EnsureCalculated();
+                return basicSettings;
+            }
+        }
 
         public TQD ZPMT => cache.LT<TQD>("BasicMachineSetUp", CreateBasicMachineSetUp);
 

@@ -192,5 +192,25 @@ namespace CALLEMEX.Tests
                 Assert.Equal(boundary[j].EM.ROA, fillet[last, j].EM.ROA, 9);
             }
         }
+
+        [Fact]
+        public void ThePinionsRoughSlotIsTurnedByItsOwnSettings()
+        {
+            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            ((WFU)design).KDL = 35 * Math.PI / 180;
+            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
+            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            ODD pinion = (ODD)manufacturing.PTET[0];
+            DED rough = pinion.YLMT;
+            double turn = rough.HOMT, coneDistance = rough.HGET;
+            // The finish stock's score (ODD.PLMT, the rough settings' optimiser's objective) at another reference cone
+            // distance, then at the start's: the rough points took the set-up of the settings worked out before, so the
+            // turn was the other cone distance's (0.1057 rad for 0.1815).
+            rough.HGET = coneDistance + 0.005;
+            pinion.PLMT(rough.DGET);
+            rough.HGET = coneDistance;
+            pinion.PLMT(rough.DGET);
+            Assert.Equal(turn, rough.HOMT, 12);
+        }
     }
 }
