@@ -19,7 +19,7 @@ namespace CALLEMEX
     /// Base design for real cutters of cylindrical gears, with an optional custom blade shape.
     /// </summary>
     [Description("Cylindrical Gear Real Cutter Design")]
-    public abstract class IYD : WGW, XYM, CYM, ZSO
+    public abstract class IYD : XYD, XYM, CYM, ZSO
     {
         #region Fields
         /// <summary>
@@ -52,15 +52,6 @@ namespace CALLEMEX
             0.004, 0.0045, 0.005, 0.0055, 0.006, 0.007, 0.008, 0.009, 0.01, 0.011, 0.012, 0.014, 0.016, 0.018,
             0.02, 0.022, 0.025, 0.028, 0.032, 0.036, 0.04, 0.045, 0.05,
         };
-
-        [StoredField("NormalModule")]
-        private double normalModule;
-
-        [StoredField("NormalPressureAngle")]
-        private double normalPressureAngle;
-
-        [StoredField("EdgeRadius")]
-        private double edgeRadius;
 
         /// <summary>
         /// Gets and sets number of points for reporting fillet shape
@@ -105,31 +96,7 @@ namespace CALLEMEX
         /// Sets up the cutter for the given gear.
         /// </summary>
         public abstract void ENV(KGM gear, EZD configuration, XWD simulation, SBD options, FWD report = null);
-
-        /// <summary>Name of the kind of cutter.</summary>
-        public abstract TranslatableString0Parameters JNV { get; }
         #endregion
-
-        /// <summary>Normal module.</summary>
-        public double UBO
-        {
-            get => normalModule;
-            set { normalModule = value; OnChanged(); }
-        }
-
-        /// <summary>Normal pressure angle.</summary>
-        public double JBO
-        {
-            get => normalPressureAngle;
-            set { normalPressureAngle = value; OnChanged(); }
-        }
-
-        /// <summary>Edge radius.</summary>
-        public virtual double KPV
-        {
-            get => edgeRadius;
-            set { edgeRadius = value; OnChanged(); }
-        }
 
         /// <summary>
         /// Reference point for drawing the custom blade: the flank at the reference line, half the
@@ -167,9 +134,6 @@ namespace CALLEMEX
         protected IYD(IYD cylindricalGearDesign)
             : base(cylindricalGearDesign)
         {
-            normalModule = cylindricalGearDesign.normalModule;
-            normalPressureAngle = cylindricalGearDesign.normalPressureAngle;
-            edgeRadius = cylindricalGearDesign.edgeRadius;
             m_HasTolerances = cylindricalGearDesign.m_HasTolerances;
             this.m_NumberOfPointsForReportingFillet = new Overridable<int> { Overridden = false };
             this.m_NumberOfPointsForReportingMainBlade = new Overridable<int> { Overridden = false };

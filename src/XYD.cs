@@ -66,6 +66,10 @@ namespace CALLEMEX
 		/// information is to be copied.</param>
 		protected XYD(XYD P) : base(P)
 		{
+			normalModule = P.normalModule;
+			normalPressureAngle = P.normalPressureAngle;
+			edgeRadius = P.edgeRadius;
+			normalPressureAngleOverridden = P.normalPressureAngleOverridden;
 		}
 
 		/// <summary>

@@ -144,6 +144,15 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void PlungeShaverListsItsEdgeRadiusAsNotReported()
+        {
+            // The plunge shaver's list of what it does not report (the start's print reads it) takes its edge
+            // radius from the abstract cutter design it is (XYD): the shaver has none.
+            var shaver = (CYD)PlungeShavedPinion().QJET;
+            Assert.Contains(nameof(XYD.KPV), shaver.InvalidReportablePropertyStrings);
+        }
+
+        [Fact]
         public void ExamplePinionPlungeShavingDynamicsRedressTheShaver()
         {
             var dynamics = PlungeShavedPinion().AdditionalData.PlungeAnalysis;
