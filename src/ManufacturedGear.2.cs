@@ -1605,10 +1605,12 @@ namespace CALLEMEX
             get
             {
                 // The critical section is that of the virtual gear of the same thickness: a virtual
-                // gear's own, and the minimum active profile's that of the maximum thickness, whose
-                // tolerance extent it takes (CZD).
-                GZD virtualGear = this as GZD ?? (SimulationType == SimulationTypes.MinimumActiveProfile ? _contactLineResult.RKQT : null);
-                int index = VUV.DT<ManufacturedGear>(_contactLineResult.IRQT, this);
+                // gear's own, and the minimum active profile's that of the thickness calculator of its
+                // own normal thickness (the minimum in a rough simulation, the maximum in a finish one).
+                GZD virtualGear = this as GZD;
+                int index = SimulationType == SimulationTypes.MinimumActiveProfile
+                    ? VUV.DT(_contactLineResult.IRQT, g => g.GearGeometry.XNV == GearGeometry.XNV)
+                    : VUV.DT<ManufacturedGear>(_contactLineResult.IRQT, this);
                 if (virtualGear == null && index < 0)
                 {
                     return double.NaN;

@@ -71,5 +71,17 @@ namespace CALLEMEX.Tests
             Assert.Equal(1.52618e-3, pinion.WJET.QKQT.ZTQT, 8);
             Assert.Equal(pinion.WJET.QKQT.ZTQT, shaped.VMQT, 12);
         }
+
+        [Fact]
+        public void RoughSmallestActiveProfileTakesTheRootFilletRadiusOfItsOwnThickness()
+        {
+            // The rough simulation cuts its smallest active profile at the minimum thickness, and its transverse root
+            // fillet radius took the maximum thickness's critical section: 1.1023 mm where its own tooth's is 1.0927 mm.
+            JKD pinion = ((PWU)DCU.CreateObject(Iso6336RatingTests.Example())).SQFT.NTGT[0];
+            Assert.True(pinion.JQET(true));
+            NSD rough = pinion.WJET;
+            Assert.Equal(rough.DKQT.IUQT, rough.EKQT.IUQT, 12);
+            Assert.Equal(rough.DKQT.VMQT, rough.EKQT.VMQT, 12);
+        }
     }
 }
