@@ -49,8 +49,9 @@ namespace CALLEMEX
             return new UZP(radius * Math.Cos(angle), radius * Math.Sin(angle));
         }
 
-        // The parameter is the radius itself.
-        public override double BD(double radius) => radius >= BaseRadius ? radius : double.NaN;
+        // The parameter is the radius itself; a radius on the base circle but for a rounding (the involute's own start
+        // point's, worked out from its coordinates) is the base circle's.
+        public override double BD(double radius) => radius >= BaseRadius ? radius : XBP.LG(radius, BaseRadius, 0.0, 1e-12) ? BaseRadius : double.NaN;
 
         // The polar angle at the radius; below the base circle the flank runs on radially from the involute's start.
         public double WI(double radius) => StartAngle + Inv(Math.Acos(Math.Min(1.0, BaseRadius / radius)));

@@ -93,5 +93,31 @@ namespace CALLEMEX.Tests
             Assert.Equal(1.486693, mesh.MinimumApproxTransverseContactRatio, 6);
             Assert.Equal(1.1847439, mesh.MinimumApproxTransverseAndAxialContactRatio, 6);
         }
+
+        [Fact]
+        public void ASunWhoseFormCircleIsItsBaseCircleIsDrawnWithItsInvoluteFromThere()
+        {
+            // A new train at m_n 3 mm: an undercut sun of 18 teeth (x -0.6, alpha_n 22.5 deg) whose fillet meets no involute,
+            // so its form circle is the closest approach, the involute's start on the base circle (d_b 49.889 mm), 27
+            // planets' teeth and a 72-tooth annulus at 67.5 mm. That point's radius, from its coordinates, rounded below
+            // r_b, where the involute's parameter (YHE.BD) was NaN: 30 NaN points on each tooth's involute, 4 on its tip arc.
+            using (var file = new RQV())
+            {
+                new SDM(LDM.LYY).writeTo(file.UD);
+                XmlElement root = file.UD.DocumentElement;
+                root.SetAttribute("NormalModule", "0.003");
+                var teeth = new[] { "18", "27", "72" };
+                foreach (var gear in root["Gears"].ChildNodes.Cast<XmlElement>().Select((g, i) => (g, i)))
+                    gear.g.SetAttribute("NumberOfTeeth", teeth[gear.i]);
+                foreach (XmlElement mesh in root["Meshes"].ChildNodes)
+                    mesh.SetAttribute("CentreDistance", "0.0675");
+                DZU sun = ((DCU)DCU.CreateObject(file)).NTGT.OfType<DZU>().First();
+                Assert.Equal(sun.UYO, sun.RSFT.PPFT.MMXT, 12);
+                var outlines = sun.GSFT.LXAT().Entities.OfType<WW.Cad.Model.Entities.DxfLwPolyline>().ToList();
+                Assert.All(outlines.SelectMany(o => o.Vertices), v => Assert.False(double.IsNaN(v.X) || double.IsNaN(v.Y)));
+                var start = outlines[0].Vertices[0];
+                Assert.Equal(sun.UYO / 2 * 1e3, Math.Sqrt(start.X * start.X + start.Y * start.Y), 9);
+            }
+        }
     }
 }
