@@ -1751,7 +1751,7 @@ namespace CALLEMEX
             }
         }
 
-        IEnumerable<Expression<GXL>> ScuffingReportableProperties
+        internal IEnumerable<Expression<GXL>> ScuffingReportableProperties
         {
             get
             {

@@ -2991,7 +2991,7 @@ namespace CALLEMEX
             }
         }
 
-        IEnumerable<Expression<GXL>> ScuffingReportProperties
+        internal IEnumerable<Expression<GXL>> ScuffingReportProperties
         {
             get
             {

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Reflection;
 using System.Xml;
 using CALLEMEX.Gears;
@@ -173,6 +174,11 @@ namespace CALLEMEX
         // The value of the item's property, refused as the licence refuses it.
         private static object Reached(PropertyInfo property, object item)
         {
+            // A rating withholds its scuffing values where its licence (ERV) is refused: CWG and KBG list them (UMUT and their scuffing
+            // lists) as invalid unless ERV and OFGT hold, TLG its sorted lists unless ERV. Without ERV a step to one is refused.
+            if (item is TLG rating && !rating.ERV && new Expression<GXL>[] { () => rating.GMUT, () => rating.DMUT }.Concat(rating is CWG agma ? agma.UMUT.Concat(agma.ScuffingReportableProperties)
+                : rating is KBG iso ? iso.UMUT.Concat(iso.ScuffingReportProperties) : Enumerable.Empty<Expression<GXL>>()).Any(withheld => YFL.MT(rating, withheld) == property.Name))
+                throw new LicensingException(UVL.CylindricalGearRating);
             object value = Licensed(property).GetValue(item);
             // A gear's finish process simulation is there only where its method's is licensed (JKD.HasFinishingProcessSimulation),
             // its rough one only where it is shaped and the shaping process simulation is licensed (HasRoughShapingProcessSimulation).

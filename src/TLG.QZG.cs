@@ -701,7 +701,7 @@ namespace CALLEMEX
             }
         }
 
-        protected System.Collections.Generic.IEnumerable<System.Linq.Expressions.Expression<GXL>> UMUT
+        protected internal System.Collections.Generic.IEnumerable<System.Linq.Expressions.Expression<GXL>> UMUT
         {
             get
             {

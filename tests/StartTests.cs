@@ -270,22 +270,21 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
-        public void RatingValuesLabelledByTheirUnitCodePrintAndAreStepsWhileMicropittingStaysLicensed()
+        public void RatingValuesLabelledByTheirUnitCodePrintWhileScuffingAndMicropittingStayLicensed()
         {
-            // A UVL in a label's measurement place (UVL.X, F, B, I, ...) is the value's unit, not a licence feature: the scuffing
-            // safety factors and temperatures can be stepped to (the rating's print leaves them out, as it lists them as invalid
-            // without the CylindricalGearRating licence, ZBG.ERV); micropitting's S_lambda (UVL.X, UVL.RB) stays licensed.
+            // A UVL in a label's measurement place (UVL.X, F, L, ...) is the value's unit, not a licence feature. The scuffing safety
+            // factors and temperatures, which the mesh rating lists as invalid without its licence (ZBG.ERV, CylindricalGearRating),
+            // are refused by a step, as micropitting's S_lambda (UVL.X, UVL.RB) is; a value it lists for another reason stays a step.
             string[] rating = { Iso6336RatingTests.Example(), "rate", "104.72", "100", "1e7", "Cylindrical Mesh Ratings", "0", "Mesh Single Flank Rating" };
             string output = Run(rating);
-            Func<string, double> step = label => double.Parse(Run(rating.Concat(new[] { label }).ToArray()).Split('\n')[1], CultureInfo.InvariantCulture);
-            // ISO/TR 13989-2 eq. 14: S_intS = theta_intS / theta_int; ISO/TR 13989-1: theta_B,max = theta_M + theta_fl,max.
-            Assert.Equal(step("Integral Scuffing Temperature") / step("Integral Contact Temperature"), step("Scuffing Safety Factor - Integral Temperature Method"), 12);
-            Assert.Equal(step("Bulk Tooth Temperature - Flash Temperature Method") + step("Maximum Flash Temperature"), step("Maximum Contact Temperature"), 9);
             Assert.True(Printed(output, "Single Stiffness [c']") > 0);
             Assert.DoesNotContain("Micropitting Safety Factor [", output);
             Assert.DoesNotContain("Scuffing Safety Factor - Flash Temperature Method", output);
-            Assert.True(step("Scuffing Safety Factor - Flash Temperature Method") > 1);
+            Assert.Equal((1, "Scuffing Safety Factor - Flash Temperature Method: CylindricalGearRating is not licensed.\n"),
+                Failed(rating.Concat(new[] { "Scuffing Safety Factor - Flash Temperature Method" }).ToArray()));
             Assert.Equal((1, "Micropitting Safety Factor: RB is not licensed.\n"), Failed(rating.Concat(new[] { "Micropitting Safety Factor" }).ToArray()));
+            Assert.DoesNotContain("Equivalent Misalignment Due To System Deflection", output);
+            Assert.Equal("[Double]\n  0\n", Run(rating.Concat(new[] { "Equivalent Misalignment Due To System Deflection" }).ToArray()).Replace("\r", ""));
         }
 
         [Fact]
