@@ -85,7 +85,8 @@ namespace CALLEMEX.Utility
         /// </summary>
         public IEnumerable<string> HiddenReportablePropertyStrings => hiddenReportableProperties.Select(property => YFL.MT(this, property));
 
-        public bool AllPropertiesAreInvalid => allPropertiesAreInvalid;
+        // Internal: it is no value of the object, and the print lists an unlabelled object's public plain properties (Program.Print).
+        internal bool AllPropertiesAreInvalid => allPropertiesAreInvalid;
 
         public virtual ELV IsReadyToReport()
         {
