@@ -358,7 +358,7 @@ namespace CALLEMEX.Tests
         public void VirtualGearsAndTheMinimumActiveProfileTakeTheirRootFilletRadiusAtTheirCriticalSection()
         {
             // The transverse root fillet radius at the ISO 6336 critical section of the virtual gear of the same thickness: a virtual
-            // gear's own (its root fillet radius for ISO rating), the minimum active profile's that of the maximum thickness.
+            // gear's own (its root fillet radius for ISO rating), the finish simulation's minimum active profile's that of the maximum thickness.
             string[] pinion = { Iso6336RatingTests.Example(), "Cylindrical Gear Set Manufacturing Configuration", "NTGT", "Pinion", "cutter", "rough" };
             string minimum = Run(pinion.Concat(new[] { "WJET", "Minimum Thickness (Virtual)" }).ToArray());
             Assert.Equal(Printed(minimum, "Root Fillet Radius for ISO Rating ="), Printed(minimum, "Transverse Root Fillet Radius"), 15);
