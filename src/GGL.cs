@@ -143,13 +143,21 @@ namespace CALLEMEX
         private IReadOnlyList<string> Then(PropertyInfo property, bool list) =>
             property == null ? steps : steps.Concat(list ? new[] { StepName(typeof(T), property) + ":", XGL.JCN } : new[] { StepName(typeof(T), property) }).ToList();
 
+        // Gives the value at the index as the design takes an edit of it: an overridable value as a specified
+        // (overridden) one.
         public void SetValueAt(object root, int index, object value)
         {
             object owner = owners?.Invoke(root).ElementAtOrDefault(index);
             if (owner == null || RNY == null || !RNY.CanWrite)
                 return;
-            RNY.SetValue(owner, Convert.ChangeType(value, Nullable.GetUnderlyingType(RNY.PropertyType) ?? RNY.PropertyType), null);
+            Type type = Nullable.GetUnderlyingType(RNY.PropertyType) ?? RNY.PropertyType;
+            RNY.SetValue(owner, type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Utility.Property.Overridable<>)
+                ? Activator.CreateInstance(type, Convert.ChangeType(value, type.GetGenericArguments()[0]), true)
+                : Convert.ChangeType(value, type), null);
         }
+
+        // A value the path reaches as a number: an overridable one's value.
+        private static object Number(object value) => value is Utility.Property.OverridableBase<double> overridable ? overridable.Value : value;
 
         public IEnumerable<object> AllFrom(object root) => values(root);
 
@@ -210,6 +218,7 @@ namespace CALLEMEX
             IEnumerable<double> found = candidates.Cast<object>()
                 .Select(candidate => candidate.GetType().GetProperty("MBV")?.GetValue(candidate, null) ?? candidate)
                 .SelectMany(design => values(design))
+                .Select(Number)
                 .OfType<IConvertible>()
                 .Select(value => value.ToDouble(null))
                 .Select(value => unit == null ? value : unit.QXY(value));

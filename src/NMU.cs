@@ -243,7 +243,7 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// Makes a candidate for every combination of the values of the input setters, keeps the
+        /// Makes a candidate for every combination of the steps of the optimisation targets, keeps the
         /// valid ones and numbers them.
         /// </summary>
         public virtual void VYV(TaskProgress progress)
@@ -261,20 +261,27 @@ namespace CALLEMEX
             IQV.XG(ref MHM);
             IQV.XG(ref EHM);
             EHM = new KHM<TT>(candidate => candidate.Dispose());
-            List<PGN<P>> setters = InputSetters.ToList();
-            List<IReadOnlyList<double>> values = setters.Select(setter => setter.WFUG()).ToList();
-            long count = values.Aggregate(1L, (product, list) => product * list.Count);
+            // A target is one variable of the strategy, with a setter for each value its path reaches (one on each
+            // gear): its setters take their values together, the k-th of each (a gear's own values, from its own
+            // value), so a variable over the gears is one input, and the candidates are the combinations of the
+            // targets' steps.
+            List<List<PGN<P>>> inputs = targets.Select(target => target.InputSetters.ToList()).Where(setters => setters.Count > 0).ToList();
+            List<int> steps = inputs.Select(setters => setters.Min(setter => setter.WFUG().Count)).ToList();
+            long count = steps.Aggregate(1L, (product, n) => product * n);
             object logger = new object();
             using (TaskProgress task = progress.CreateNewTask("Evaluating Candidates", count, true))
             {
-                int[] index = new int[setters.Count];
+                int[] index = new int[inputs.Count];
                 for (long n = 0; n < count && !task.IsAborting; n++)
                 {
                     P design = BYV();
                     TBV(design);
-                    for (int i = 0; i < setters.Count; i++)
+                    for (int i = 0; i < inputs.Count; i++)
                     {
-                        setters[i].Apply(design, values[i][index[i]]);
+                        foreach (PGN<P> setter in inputs[i])
+                        {
+                            setter.Apply(design, setter.WFUG()[index[i]]);
+                        }
                     }
 
                     if (!HBV(design, logger))
@@ -285,10 +292,10 @@ namespace CALLEMEX
                         EHM.Add(candidate);
                     }
 
-                    // The next combination: the last setter varies fastest.
-                    for (int i = setters.Count - 1; i >= 0; i--)
+                    // The next combination: the last input varies fastest.
+                    for (int i = inputs.Count - 1; i >= 0; i--)
                     {
-                        if (++index[i] < values[i].Count)
+                        if (++index[i] < steps[i])
                         {
                             break;
                         }

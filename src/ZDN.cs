@@ -67,7 +67,8 @@ namespace CALLEMEX
                         List<ATL> leaves = variable.NORT.RPY(start, true).ZRRG(false).ToList();
                         for (int i = 0; i < leaves.Count; i++)
                         {
-                            if (!(leaves[i].VIY is IConvertible current))
+                            // An overridable value (a dedendum factor) is varied as its value.
+                            if (!(Number(leaves[i].VIY) is IConvertible current))
                             {
                                 continue;
                             }
@@ -100,9 +101,11 @@ namespace CALLEMEX
 
         private static double ValueAt(HDN variable, object start, int index)
         {
-            object value = variable.NORT.RPY(start, true).IPY.ElementAtOrDefault(index);
+            object value = Number(variable.NORT.RPY(start, true).IPY.ElementAtOrDefault(index));
             return value is IConvertible number ? number.ToDouble(null) : double.NaN;
         }
+
+        private static object Number(object value) => value is Utility.Property.OverridableBase<double> overridable ? overridable.Value : value;
 
         /// <summary>
         /// The values a variable gives: OQB values evenly from BEY below to ZEY above the current value, OQB

@@ -108,7 +108,8 @@ namespace CALLEMEX.Tests
         {
             // The example pair stands on its own (no FE models and calculation, LVRT; it threw a NullReferenceException
             // in PEU.TBV). The default strategy takes the centre distance in 2 mm steps from its 90 mm and two rating
-            // factors, 10 values each: 1000 candidates.
+            // factors (the basic rack's addendum and dedendum factors, each one input for both gears), 10 values each:
+            // 1000 candidates.
             var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
             var rating = (PFG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7);
             PEU optimiser = rating.JFGT;
@@ -191,18 +192,19 @@ namespace CALLEMEX.Tests
             Assert.Equal(Round(x.Select(a => a * 1000)), Round(((WTL)chart.ChartPropertyX).Values));
             // A slider for each varied setter, keyed by the item its value is reached through (the mesh, each gear),
             // so the wheel's holds the wheel's values, not the pinion's (the setters' key was in no path's values:
-            // no slider). The centre distance's: 90, 92, 94 mm, each candidate's own.
-            double Addendum(CEU c, int gear) => ((PWU)c.MBV.MFW).NTGT[gear].QSFT.PPFT.ZYHT;
-            Assert.Equal(3, chart.InputSliders.Count);
+            // no slider). The centre distance's: 90, 92, 94 mm, each candidate's own; then each gear's dedendum and
+            // addendum factors (the targets by name).
+            double Factor(CEU c, int gear, bool dedendum) => dedendum ? ((PWU)c.MBV.MFW).NTGT[gear].QSFT.PPFT.HBHT.Value : ((PWU)c.MBV.MFW).NTGT[gear].QSFT.PPFT.ZYHT;
+            Assert.Equal(5, chart.InputSliders.Count);
             Assert.Equal(Round(x.Select(a => a * 1000)), Round(chart.InputSliders[0].RQRT));
             Assert.Equal(new[] { 90.0, 94.0 }, new[] { chart.InputSliders[0].KQRT.Range.Min, chart.InputSliders[0].KQRT.Range.Max });
-            Assert.Equal(candidates.Select(c => Addendum(c, 0)), chart.InputSliders[1].RQRT);
-            Assert.Equal(candidates.Select(c => Addendum(c, 1)), chart.InputSliders[2].RQRT);
+            for (int k = 1; k < 5; k++)
+                Assert.Equal(candidates.Select(c => Factor(c, (k - 1) % 2, k < 3)), chart.InputSliders[k].RQRT);
             // Moved to a candidate's values, the sliders select it.
-            CEU wanted = candidates[candidates.Count / 2];
+            CEU wanted = candidates[candidates.Count / 2 + 13];
             chart.InputSliders[0].KQRT = new FCL<CALLEMEX.MathUtility.DoubleRange, double>(chart.InputSliders[0].KQRT.Range, ((PWU)wanted.MBV.MFW).JTGT[0].HDUT * 1000);
-            chart.InputSliders[1].KQRT = new FCL<CALLEMEX.MathUtility.DoubleRange, double>(chart.InputSliders[1].KQRT.Range, Addendum(wanted, 0));
-            chart.InputSliders[2].KQRT = new FCL<CALLEMEX.MathUtility.DoubleRange, double>(chart.InputSliders[2].KQRT.Range, Addendum(wanted, 1));
+            for (int k = 1; k < 5; k++)
+                chart.InputSliders[k].KQRT = new FCL<CALLEMEX.MathUtility.DoubleRange, double>(chart.InputSliders[k].KQRT.Range, Factor(wanted, (k - 1) % 2, k < 3));
             Assert.Same(wanted, optimiser.JMRT);
         }
     }
