@@ -143,13 +143,18 @@ namespace CALLEMEX
         private IReadOnlyList<string> Then(PropertyInfo property, bool list) =>
             property == null ? steps : steps.Concat(list ? new[] { StepName(typeof(T), property) + ":", XGL.JCN } : new[] { StepName(typeof(T), property) }).ToList();
 
-        // Gives the value at the index as the design takes an edit of it: an overridable value as a specified
-        // (overridden) one.
+        // Gives the value at the index as the design takes an edit of it: a mesh's centre distance through its set
+        // (PWU.OQFT, which works the set out again), an overridable value as a specified (overridden) one.
         public void SetValueAt(object root, int index, object value)
         {
             object owner = owners?.Invoke(root).ElementAtOrDefault(index);
             if (owner == null || RNY == null || !RNY.CanWrite)
                 return;
+            if (owner is QYU mesh && RNY.Name == nameof(QYU.HDUT))
+            {
+                mesh.QTGT.OQFT(mesh, Convert.ToDouble(value));
+                return;
+            }
             Type type = Nullable.GetUnderlyingType(RNY.PropertyType) ?? RNY.PropertyType;
             RNY.SetValue(owner, type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Utility.Property.Overridable<>)
                 ? Activator.CreateInstance(type, Convert.ChangeType(value, type.GetGenericArguments()[0]), true)

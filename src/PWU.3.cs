@@ -339,7 +339,8 @@ namespace CALLEMEX
 
         public JCU DWRT(int P) => GetGearWithID(P);
 
-        // A change of the gear positions: the results that depend on them are recalculated.
-        public void CWRT() => AWRT();
+        // A change of the gear positions (a centre distance, PWU.OQFT): the set is worked out again (FTL: the gears'
+        // thicknesses solved again, so their profile shifts follow the mesh) and its results recalculated.
+        public void CWRT() => FTL();
     }
 }

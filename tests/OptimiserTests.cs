@@ -129,6 +129,46 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void DesignSpaceSearchCandidatesAreTheirDesignsSavedAndLoadedAndVaryTheDedendumFactor()
+        {
+            // The default strategy's three inputs at two values each (centre distance 90, 92 mm; basic rack addendum
+            // factor 1, 3; dedendum factor 1.25, 3.25), each given to both gears: 8 candidates. The dedendum factor (an
+            // overridable value) was never varied, and the centre distance was set past the set's own path (PWU.OQFT),
+            // so the wheel kept its 90 mm profile shift (at 92 mm: x2 -0.0896, eps_alpha 0.787, S_H1 1.400 against the
+            // saved design's 0.8365, 1.383, 1.619).
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            PEU optimiser = ((PFG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7)).JFGT;
+            var strategy = new ZDN();
+            foreach (HDN input in XJU.Instance.AFV.PropertiesList)
+                strategy.DAUG(new HDN(input.NORT, strategy) { WEY = input.WEY, YEY = input.YEY, OQB = 2 });
+            optimiser.DesignSpaceSearchStrategy = strategy;
+            optimiser.VYV(CALLEMEX.MastaAPIUtility.TaskProgress.NullTaskProgress);
+            Assert.Equal(3, optimiser.OptimisationTargets.Count);
+            var sets = optimiser.AllCandidateDesignsToDisplay.Select(c => (PWU)c.MBV.MFW).ToList();
+            Assert.Equal(8, sets.Count);
+            double Dedendum(DZU gear) => gear.QSFT.PPFT.HBHT.Value;
+            Assert.Equal(new[] { 1.25, 3.25 }, sets.Select(c => Dedendum(c.NTGT[1])).Distinct().OrderBy(h => h));
+            Assert.All(sets, c => Assert.Equal(Dedendum(c.NTGT[0]), Dedendum(c.NTGT[1])));
+            double SafetyFactor(PWU set) => ((OBG)((VLG)((YLG)set.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7)).JTGT[0]).ISORatingResults.ZKGT).ContactSafetyFactor;
+            foreach (PWU searched in sets)
+            {
+                var saved = (PWU)searched.MJY();
+                DZU wheel = searched.NTGT[1], loaded = saved.NTGT[1];
+                Assert.Equal(loaded.JSFT.WNJT.JOXT.Value, wheel.JSFT.WNJT.JOXT.Value, 9);
+                Assert.Equal(loaded.HWO, wheel.HWO, 9);
+                Assert.Equal(loaded.TWO, wheel.TWO, 9);
+                Assert.Equal(saved.JTGT[0].FYGT, searched.JTGT[0].FYGT, 9);
+                Assert.Equal(SafetyFactor(saved), SafetyFactor(searched), 6);
+            }
+            // At 92 mm, addendum factor 1: x2 = sum x 0.83646 (x1 0); d_f = d - 2 m_n (h_fP* - x) moves 2 m_n = 4.5419 mm a
+            // unit of h_fP*, so 9.0837 mm from 1.25 to 3.25.
+            var at92 = sets.Where(c => Math.Abs(c.JTGT[0].HDUT - 0.092) < 1e-9 && c.NTGT[1].QSFT.PPFT.ZYHT == 1).OrderBy(c => Dedendum(c.NTGT[1])).ToList();
+            Assert.Equal(0.8365, at92[0].NTGT[1].JSFT.WNJT.JOXT.Value, 4);
+            Assert.Equal(1.383, at92[0].JTGT[0].FYGT, 3);
+            Assert.Equal(2 * 2 * design.UBO, at92[0].NTGT[1].TWO - at92[1].NTGT[1].TWO, 9);
+        }
+
+        [Fact]
         public void PowerDensitySearchStepsTheNormalModuleInMicrometres()
         {
             // The power density strategy steps the normal module by 20 from the design's: in micrometres, as the
