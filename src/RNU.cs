@@ -262,10 +262,13 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// The sign that turns a normal distance into one out of the flank's material: concave
-        /// flanks face one way round the axis, convex flanks the other.
+        /// The sign that turns a flank's normal (EM) out of the tooth, as the conventions report has the normals and a
+        /// positive ease off (material removed) and finish stock (material left) take it. The normals a cutter generates
+        /// turn with the hand (its blade tangent's sign, Cutter.BladeTangentInCutterSys; KDD.WVMT moves a pinion point out
+        /// of its tooth along -hand x flank times it): a right hand gear's concave normals point out of the tooth and its
+        /// convex ones in, a left hand gear's the other way.
         /// </summary>
-        public int NQCT(ConicalFlanks P) => P == ConicalFlanks.Concave ? 1 : -1;
+        public int NQCT(ConicalFlanks P) => (P == ConicalFlanks.Concave) == (YSRT == Hand.Right) ? 1 : -1;
 
         public int NQCT(ActiveConicalFlank P) => NQCT(MRCT(P));
 

@@ -116,10 +116,10 @@ namespace CALLEMEX.Tests
         {
             // The CC angle turns the pinion so that it meets its reference flank at the mean contact point; the specified
             // settings had no mean contact conditions, so it stayed 0 and the ease off held the whole turn (heel tip
-            // -6.17 mm, now -0.038 mm as the CALLEMEX settings' own).
+            // -6.17 mm, now 0.038 mm as the CALLEMEX settings' own: positive, material removed).
             KDD pinion = SpecifiedDrivePinion();
             Assert.InRange(pinion.HOMT, -0.19, -0.18);
-            Assert.InRange(pinion.UOMT, -0.0001, 0);
+            Assert.InRange(pinion.UOMT, 0, 0.0001);
         }
 
         [Fact]

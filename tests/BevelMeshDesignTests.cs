@@ -193,5 +193,31 @@ namespace CALLEMEX.Tests
             double roughMiddle = 0.5 * (JZP.TG(rough.IGET.UM) + JZP.TG(rough.PGET.UM)) - rough.HOMT;
             Assert.Equal(0.5 * (concave + convex), roughMiddle, 9);
         }
+
+        // The new spiral set at 35 deg of the hand given, its pinion's manufacturing configuration by the CALLEMEX method.
+        private static ODD SpiralPinionAt35Degrees(Hand hand)
+        {
+            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            ((WFU)design).KDL = 35 * Math.PI / 180;
+            design.HandOfSpiral = hand;
+            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
+            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            return (ODD)manufacturing.PTET[0];
+        }
+
+        [Fact]
+        public void ThePinionsFinishStockIsTheMaterialTheRoughSlotLeaves()
+        {
+            ODD pinion = SpiralPinionAt35Degrees(Hand.Left);
+            // Convex flank, fourth row at mid face: at the finish point's x and radius the rough flank lies 0.0147 rad
+            // (0.63 mm of arc at r 43.1 mm) on the tooth space's side (the tooth lies at larger angles), so the finish
+            // cut takes that off: the stock is the gap along the finish normal, positive (it read -0.465 mm).
+            Assert.True(pinion.YLMT.BGET);
+            OED finish = pinion.AIMT.KSMT[3, 4];
+            ZED rough = pinion.KLMT[3, 4];
+            double gap = (JZP.TG(finish.UM) - JZP.TG(rough.UM)) * JZP.BT(finish.UM);
+            Assert.InRange(gap, 0.6e-3, 0.66e-3);
+            Assert.InRange(pinion.NLMT(finish, rough), 0.4e-3, gap);
+        }
     }
 }
