@@ -1717,13 +1717,15 @@ namespace CALLEMEX
         {
             // The search covers the whole turn from -pi to pi, whatever the section, and looks for
             // the fillet parameter where the point's QOA matches the section's inner or outer
-            // reference.
+            // reference. It runs over the cutter angle taken the way round the hand's machine turns (a right hand's is
+            // the mirror image: YED's tangent, TQD's signs), so that its walk from 0, which IRN takes above the guess
+            // first, meets the tip point nearest the work for either hand, not the one across the cutter.
             IRN solver = new IRN(new CRN(FilletSectionError), GetFilletSearchRange(section), 1E-11, 1E-11, section);
             solver.QD(0);
             solver.WU = 0.01;
             // The solver leaves filletParameter at the last value tried. It is set explicitly from
             // the result before the final point is built.
-            filletParameter = solver.FU();
+            filletParameter = FilletHandSign * solver.FU();
             QZP point = GetFilletPoint();
             // ZPMT.MT runs after the point is taken, once the search is finished.
             ZPMT.MT();
@@ -1735,11 +1737,13 @@ namespace CALLEMEX
             Sections section = (Sections) arguments[0];
             // The shared field is written for each trial, so HLMT must not run at the same time on
             // the same instance.
-            filletParameter = parameter;
+            filletParameter = FilletHandSign * parameter;
             QZP point = GetFilletPoint();
             double error = section == Sections.Inner ? point.QOA - GAGT.CCCT(QXV).QOA : point.QOA - GAGT.FCCT(QXV).QOA;
             return error;
         }
+
+        private int FilletHandSign => GAGT.YSRT == Hand.Left ? 1 : -1;
 
         private QZP GetFilletPoint()
         {

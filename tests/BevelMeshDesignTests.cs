@@ -219,5 +219,20 @@ namespace CALLEMEX.Tests
             Assert.InRange(gap, 0.6e-3, 0.66e-3);
             Assert.InRange(pinion.NLMT(finish, rough), 0.4e-3, gap);
         }
+
+        [Fact]
+        public void ARightHandPinionsFinishStockIsTheLeftHandsMirrorImage()
+        {
+            ODD left = SpiralPinionAt35Degrees(Hand.Left), right = SpiralPinionAt35Degrees(Hand.Right);
+            // The convex settings' fillet search took, for a right hand, the cutter's tip across the cutter (r 61.2 mm
+            // at the inner section, not 34.7 mm), so they were NaN and so was every stock.
+            Assert.Equal(left.AIMT.QZMT.VQL, right.AIMT.QZMT.VQL, 9);
+            Assert.True(left.YLMT.BGET && right.YLMT.BGET);
+            var leftStocks = left.FLMT;
+            var rightStocks = right.FLMT;
+            Assert.Equal(144, rightStocks.Count);
+            for (int i = 0; i < leftStocks.Count; i++)
+                Assert.Equal(leftStocks[i], rightStocks[i], 6);
+        }
     }
 }
