@@ -206,7 +206,7 @@ namespace CALLEMEX
                 .Concat(item is DCU ? Enum.GetNames(typeof(GearSetModes)).Concat(new[] { "rate", "lubricant" }) : item is KKD || item is OTD || item is VQM ? new[] { "rate" } : Enumerable.Empty<string>())
                 .Concat(item is PWU ? new[] { "ldp", "tiff", "fca" } : Enumerable.Empty<string>()).Concat(item is PEU ? new[] { "search" } : Enumerable.Empty<string>())
                 .Concat(item is RQU ? new[] { "apdl" } : Enumerable.Empty<string>()).Concat(item is DZU ? new[] { "dxf" } : Enumerable.Empty<string>())
-                .Concat(item is ODD ? new[] { "flanks" } : Enumerable.Empty<string>()).Concat(item is UXG ? new[] { "optimise" } : Enumerable.Empty<string>())
+                .Concat(item is ODD ? new[] { "flanks" } : Enumerable.Empty<string>()).Concat(item is UXG || item is DED ? new[] { "optimise" } : Enumerable.Empty<string>())
                 .Concat(item is LLG ? new[] { "macro" } : Enumerable.Empty<string>()).Concat(new[] { "set" }).Distinct();
 
         // Applies the step at steps[i] to the item, taking the words it needs, and returns what it reaches, or null when it is not known.
@@ -253,6 +253,13 @@ namespace CALLEMEX
                 List<string> files = new[] { "Pinion Concave.txt", "Wheel Convex.txt", "Pinion Convex.txt", "Wheel Concave.txt" }.Select(name => HEV.FT(folder, name)).ToList();
                 flankPinion.FWMT(folder, false);
                 return files;
+            }
+            if (item is DED roughSettings && step == "optimise" && i + 1 < steps.Length)
+            {
+                // The pinion's rough settings optimised to a target stock (DED.LGET: blank offset, increment, reference cone
+                // distance and spiral angle), which nothing else in the program runs.
+                roughSettings.LGET(Number(steps[++i]));
+                return roughSettings;
             }
             if (item is UXG optimised && step == "optimise")
             {

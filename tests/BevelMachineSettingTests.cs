@@ -1,4 +1,7 @@
 using System;
+using System.Globalization;
+using System.IO;
+using System.Text.RegularExpressions;
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns.Conical;
 using Xunit;
@@ -211,6 +214,37 @@ namespace CALLEMEX.Tests
             rough.HGET = coneDistance;
             pinion.PLMT(rough.DGET);
             Assert.Equal(turn, rough.HOMT, 12);
+        }
+
+        [Fact]
+        public void ThePinionsRoughSettingsAreOptimisedToTheStockFromTheStart()
+        {
+            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            ((WFU)design).KDL = 35 * Math.PI / 180;
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            design.writeTo(path);
+            TextWriter console = Console.Out;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                // DED.LGET (blank offset, increment, reference cone distance, spiral angle) had no caller; at the start's
+                // settings the concave stock is -0.82 to 0.76 mm, 48 of its 63 points below the 0.3 mm minimum.
+                Assert.Equal(0, Program.Main(new[] { path, "BevelManufacturing", "set", "WTET", "CALLEMEX", "PTET", "0",
+                    "Pinion Rough Machine Setting", "optimise", "0.0003", "Pinion Config", "Mesh Config", "Finish Stock Report" }));
+            }
+            finally
+            {
+                Console.SetOut(console);
+                File.Delete(path);
+            }
+            // Each flank's 7 x 9 table (mm): rows 2 to 7 now at or above the minimum (concave 0.39 to 0.97 mm); the first
+            // row, the finish flanks' fillet/flank boundary, lies below the rough flanks (README): concave 0.15 to 0.40 mm.
+            var stocks = Regex.Matches(output.ToString(), @"<td>(-?[0-9.E+-]+) mm</td>");
+            Assert.Equal(126, stocks.Count);
+            for (int k = 0; k < 126; k++)
+                if (k % 63 >= 9)
+                    Assert.InRange(double.Parse(stocks[k].Groups[1].Value, CultureInfo.InvariantCulture), 0.3, 3);
         }
     }
 }
