@@ -185,7 +185,11 @@ namespace CALLEMEX
             var dblPB = dblSig + dblFF;
             var dblQ = QD.CQL / (2.0 * QD.XRCT); // Either FW or convex
             FD = QD.CRCT;
-            var dblXA = dblXC;
+            // The mean point's distance from the cradle axis, where the cutter is set and the roll is pure: the work's
+            // crossing point lies BD from the machine centre along its axis, at the machine root angle FD, and its
+            // mean point MJL along the axis and r_m from it. A hypoid's radial motion (below) moves it to XC; XC
+            // itself is that distance only for a constant depth (theta_f 0), and keeps the sliding base at 0.
+            var dblXA = KD.YFCT ? dblXC : (QD.MJL + BD) * AD + QD.CQL / 2.0 * XD;
             // Tangent of the cradle offset; this divides by dblXA·cos(dblPB), so a zero cutter
             // radius or a right angle would divide by zero.
             double dblL = ((RD.OXV / WD) - (dblB * YD) / WD - dblXA * Math.Sin(dblPB)) / (dblXA * Math.Cos(dblPB));

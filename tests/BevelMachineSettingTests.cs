@@ -77,15 +77,18 @@ namespace CALLEMEX.Tests
             // pinion generating gear of the wheel's cone, whose trial curvatures held no zero offset).
             Assert.IsType<HQD>(manufacturing.MIMT.ZWMT);
             UUD pinion = (UUD)manufacturing.PTET[0].XIMT.QZMT;
-            // Zero offset where the cutter distance was 0/0: pitch angle NaN, now 19.3 deg; ratio of roll near
-            // 1 / sin(delta_1) = 3.23 and machine root near the root angle (16.29 deg) on a near crown generating gear.
-            Assert.InRange(pinion.PBMT, 0.33, 0.34);
-            Assert.InRange(pinion.FNMT, 3.1, 3.2);
-            Assert.InRange(pinion.XNMT, pinion.GAGT.CRCT - 0.02, pinion.GAGT.CRCT);
+            // Zero offset where the cutter distance was 0/0: pitch angle NaN, then 19.3 deg on the wheel rolled 3 mm toward
+            // its toe; now 13.03 deg, where the toe's fillet meets the blank's root line (the objective +0.19 mm at 12.90 deg,
+            // -0.81 mm at 13.60 deg; from 14.7 deg up the heel's search has no root). Ratio of roll 2.80; machine root
+            // 11.24 deg, the pitch angle less 90 - 88.21 deg (BBMT's atan(1 / (s QBMT))), 5 deg below the root angle. With
+            // the coast's settings, which now solve, the pinion is 10.058 mm thick (normal) at mid face pitch (design 10.067).
+            Assert.InRange(pinion.PBMT, 0.226, 0.229);
+            Assert.InRange(pinion.FNMT, 2.78, 2.82);
+            Assert.InRange(pinion.XNMT, 0.19, 0.20);
             Assert.False(double.IsNaN(pinion.HOMT));
         }
 
-        // The drive flank's settings that the CALLEMEX method gives where its offset is zero (trial curvature 0.477 1/m),
+        // The drive flank's settings that the CALLEMEX method gives where its offset is zero (trial curvature 0.270 1/m),
         // taken as specified ones: offset, centre to back, sliding base, cradle, swivel, tilt, radial, ratio of roll, root.
         private static KDD SpecifiedDrivePinion()
         {
@@ -96,11 +99,11 @@ namespace CALLEMEX.Tests
             manufacturing.WTET = ConicalMachineSettingCalculationMethods.Specified;
             TMD flank = manufacturing.PTET[0].XIMT;
             HQD settings = flank.XHET;
-            settings.JG = 0; settings.ST = -0.0032720640264358; settings.HG = 0.00259903210765536;
-            settings.EG = 0.672602018757381; settings.BT = 4.83612185878302; settings.YT = 0.0529035552462205;
-            settings.PT = 0.111665259447894; settings.UG = 3.15139509764814; settings.ZT = 0.27485270529;
+            settings.JG = 0; settings.ST = -0.0170795936059963; settings.HG = 0.0153455920927152;
+            settings.EG = 0.710780357223828; settings.BT = 4.45009556680342; settings.YT = 0.0289689477120328;
+            settings.PT = 0.0993743783904462; settings.UG = 2.80234388208269; settings.ZT = 0.196163277457667;
             KDD pinion = flank.QZMT;
-            pinion.UNMT(0.08088);
+            pinion.UNMT(0.07527);
             return pinion;
         }
 
@@ -119,9 +122,11 @@ namespace CALLEMEX.Tests
         {
             // The CC angle turns the pinion so that it meets its reference flank at the mean contact point; the specified
             // settings had no mean contact conditions, so it stayed 0 and the ease off held the whole turn (heel tip
-            // -6.17 mm, now 0.038 mm as the CALLEMEX settings' own: positive, material removed).
+            // -6.17 mm, now 0.061 mm as the CALLEMEX settings' own: positive, material removed). It is minus the mean
+            // contact point's angle about the pinion's axis: -0.1883 rad while the wheel's slot lay 0.0140 rad off centre;
+            // its drive flank at mid face pitch has since turned 0.01565 rad, 0.0481 rad of the pinion's (x 43/14).
             KDD pinion = SpecifiedDrivePinion();
-            Assert.InRange(pinion.HOMT, -0.19, -0.18);
+            Assert.InRange(pinion.HOMT, -0.141, -0.139);
             Assert.InRange(pinion.UOMT, 0, 0.0001);
         }
 
@@ -129,10 +134,15 @@ namespace CALLEMEX.Tests
         public void APinionsCallemexSettingsThatAreNotSolvedAreNotGiven()
         {
             var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            design.NFCT.SYO = 12;
+            design.DAGT.SYO = 37;
+            ((WFU)design).KDL = 35 * Math.PI / 180;
             var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
             manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
-            // The coast flank's pitch angle search finds no root (README): its settings were the last trial's, printed
-            // as solved (cutter radius 0.07063 m, CC angle 0.1022 rad); now NaN, and the flank says why.
+            // A coast flank whose pitch angle search finds no root (12/37 at 35 deg: below 19.5 deg its zero offset needs a
+            // trial curvature below 0, from 19.7 to 24.3 deg the objective is -1.31 to -3.00 mm): its settings were the last
+            // trial's, printed as solved (new spiral set: cutter radius 0.07063 m, CC angle 0.1022 rad); now NaN, and the
+            // flank says why. The new spiral set's coast solves since its wheel is rolled at its mean point.
             KDD coast = manufacturing.PTET[0].AIMT.QZMT;
             Assert.True(double.IsNaN(((UUD)coast).PBMT));
             Assert.True(double.IsNaN(coast.VQL) && double.IsNaN(coast.HOMT) && double.IsNaN(coast.KNMT));
@@ -143,18 +153,18 @@ namespace CALLEMEX.Tests
         public void CallemexPitchAngleSearchScansBeyondItsBracketForTheRoot()
         {
             var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
-            design.NFCT.SYO = 12;
-            design.DAGT.SYO = 37;
-            ((WFU)design).KDL = 35 * Math.PI / 180;
+            design.NFCT.SYO = 13;
+            design.DAGT.SYO = 40;
             var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
             manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
             UUD drive = (UUD)manufacturing.PTET[0].XIMT.QZMT;
-            // The objective is 1.014 mm at 21 deg and -0.686 mm at 22 deg: its root, 21.60 deg by linear interpolation, lies
-            // above the bracket, 0.75 to 1.25 times the root angle 15.94 deg, which held no sign change (all NaN before).
-            Assert.InRange(drive.PBMT * 180 / Math.PI, 21.58, 21.62);
-            Assert.True(drive.PBMT > 1.25 * drive.GAGT.CRCT);
-            // A near crown generating gear: ratio of roll near 1 / sin(delta_1) = 3.240.
-            Assert.InRange(drive.FNMT, 3.2, 3.3);
+            // 13/40 at 30 deg: the bracket, 0.75 to 1.25 times the root angle 16.13 deg, holds no sign change (-0.370 mm at
+            // 12.10 deg to -1.63 mm at 13.06 deg, then no heel root); the scan has 1.260 mm at 10.84 deg and 0.090 mm at
+            // 11.74 deg: its root, 11.81 deg by linear interpolation, lies below the bracket (all NaN before the scan; 12/37
+            // at 35 deg, scanned to 21.6 deg on the wheel rolled 3 mm toward its toe, now has its root at 15.97 deg inside).
+            Assert.InRange(drive.PBMT * 180 / Math.PI, 11.79, 11.83);
+            Assert.True(drive.PBMT < 0.75 * drive.GAGT.CRCT);
+            Assert.InRange(drive.FNMT, 2.78, 2.83);
             Assert.False(double.IsNaN(drive.VQL) || double.IsNaN(drive.HOMT));
             Assert.DoesNotContain(drive.AVMT.SZRG, error => error.ToString().Contains("Machine Setting cannot be calculated"));
         }
@@ -245,6 +255,36 @@ namespace CALLEMEX.Tests
             for (int k = 0; k < 126; k++)
                 if (k % 63 >= 9)
                     Assert.InRange(double.Parse(stocks[k].Groups[1].Value, CultureInfo.InvariantCulture), 0.3, 3);
+        }
+
+        [Fact]
+        public void TheWheelsCallemexSettingsCutTheCuttersSlotAtItsMeanPoint()
+        {
+            foreach (var taper in new[] { SpiralBevelToothTaper.Standard, SpiralBevelToothTaper.Duplex })
+            {
+                var design = (AGMAGleasonConicalGearSetDesign)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+                design.ToothTaper = taper;
+                var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
+                double gleason = ((KUD)manufacturing.MIMT.LWMT).JG;
+                manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+                var settings = (KUD)manufacturing.MIMT.LWMT;
+                RNU wheel = settings.QD;
+                BMD mesh = manufacturing.PTET[0].XIMT.UAMT.VPMT;
+                var drive = new JJD(mesh, ActiveConicalFlank.Drive, new UZP(wheel.XQL, 0));
+                var coast = new JJD(mesh, ActiveConicalFlank.Coast, new UZP(wheel.XQL, 0));
+                // The wheel's slot at mid face pitch, normal to its spiral, is the cutter's at the mean dedendum above its
+                // tip: W + 2 h_f tan 20 deg, 10.067 mm. The work's mean point lies (MJL + MCCB) cos(gamma_m) + r_m
+                // sin(gamma_m) from the cradle axis; the cutter was set and rolled at R_m - h_f cos(theta_f) / tan(delta_f),
+                // 2.98 mm toward the toe of a standard taper (slot 10.40 mm) and 0.87 mm of a duplex one (MCCB -5.94 mm,
+                // slot 10.09 mm), which R_m cos(theta_f) misses by 1.95 mm toward the heel (slot 10.27 mm).
+                double slot = Math.Abs(Math.IEEERemainder(JZP.TG(drive.UM) - JZP.TG(coast.UM), 2 * Math.PI)) * JZP.BT(drive.UM) * Math.Cos(design.KDL);
+                double hand = settings.RD.AXV + 2 * wheel.IRL * Math.Tan(design.PressureAngle);
+                Assert.InRange(slot, hand - 0.02e-3, hand + 0.02e-3);
+                // Standard taper: the work's mean point lies R_m cos(theta_f) from the cradle axis and rolls at the Gleason
+                // method's cos(theta_f) / sin(delta_2).
+                if (taper == SpiralBevelToothTaper.Standard)
+                    Assert.Equal(gleason, settings.JG, 6);
+            }
         }
     }
 }

@@ -209,15 +209,19 @@ namespace CALLEMEX.Tests
         public void ThePinionsFinishStockIsTheMaterialTheRoughSlotLeaves()
         {
             ODD pinion = SpiralPinionAt35Degrees(Hand.Left);
-            // Convex flank, fourth row at mid face: at the finish point's x and radius the rough flank lies 0.0147 rad
-            // (0.63 mm of arc at r 43.1 mm) on the tooth space's side (the tooth lies at larger angles), so the finish
-            // cut takes that off: the stock is the gap along the finish normal, positive (it read -0.465 mm).
+            // Convex flank, fourth row at mid face: at the finish point's x and radius the rough flank lies 0.0197 rad
+            // (0.849 mm of arc at r 43.09 mm) on the tooth space's side (the tooth lies at larger angles), so the finish
+            // cut takes that off: the stock is the gap along the finish normal, positive (it read -0.465 mm), 0.622 mm,
+            // about the gap times cos 20 deg cos 35 deg. The gap was 0.634 mm while the wheel was rolled 3 mm toward its
+            // toe: the pinion was 10.402 mm thick (normal) at mid face pitch, now 10.060 mm (the wheel's slot here, W +
+            // 2 h_f tan 20 deg, 10.067 mm), and the rough slot centred on the space leaves about 0.171 mm more a flank,
+            // 0.22 mm of arc.
             Assert.True(pinion.YLMT.BGET);
             OED finish = pinion.AIMT.KSMT[3, 4];
             ZED rough = pinion.KLMT[3, 4];
             double gap = (JZP.TG(finish.UM) - JZP.TG(rough.UM)) * JZP.BT(finish.UM);
-            Assert.InRange(gap, 0.6e-3, 0.66e-3);
-            Assert.InRange(pinion.NLMT(finish, rough), 0.4e-3, gap);
+            Assert.InRange(gap, 0.82e-3, 0.88e-3);
+            Assert.InRange(pinion.NLMT(finish, rough), 0.55e-3, gap);
         }
 
         [Fact]

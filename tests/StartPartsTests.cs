@@ -78,12 +78,8 @@ namespace CALLEMEX.Tests
                 {
                     double[][] rows = File.ReadLines(file).Where(l => char.IsDigit(l[0])).Select(l => l.Replace(" mm", "").Split(' ').Select(w => double.Parse(w, CultureInfo.InvariantCulture)).ToArray()).ToArray();
                     Assert.Equal(63, rows.Length);
-                    // The pinion's convex (coast) settings are not solved (README), so its points are not given.
-                    if (file.EndsWith("Pinion Convex.txt"))
-                    {
-                        Assert.All(rows, r => Assert.True(double.IsNaN(r[2])));
-                        continue;
-                    }
+                    // The pinion's convex (coast) settings solve since the wheel is rolled at its mean point (they had no
+                    // root, and its points were NaN, while it was rolled 3 mm toward its toe).
                     Assert.All(rows, r => Assert.Equal(1, Math.Sqrt(r[5] * r[5] + r[6] * r[6] + r[7] * r[7]), 5));
                     double[] apex = rows.Select(r => Math.Sqrt(r[2] * r[2] + r[3] * r[3] + r[4] * r[4])).ToArray();
                     Assert.Equal((outer - 0.02) * 1000, apex.Min(), 1);
