@@ -170,6 +170,24 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void CallemexTrialCurvatureSearchPassesTheTiltsHalfTurn()
+        {
+            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            design.NFCT.SYO = 16;
+            design.DAGT.SYO = 48;
+            ((WFU)design).KDL = 35 * Math.PI / 180;
+            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
+            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            UUD drive = (UUD)manufacturing.PTET[0].XIMT.QZMT;
+            // 16/48 at 35 deg: walking up from 0.5 1/m, the drive's trial curvature meets the cutter distance's sign flip at
+            // 0.5213 1/m (the tilt's half turn: offset +65.2 to -65.2 mm), which is no root; past it the offset is zero at
+            // 0.87 1/m, where the pitch angle is 16.88 deg (every setting NaN before).
+            Assert.InRange(drive.PBMT * 180 / Math.PI, 16.85, 16.91);
+            Assert.InRange(drive.QBMT, 0.86, 0.88);
+            Assert.False(double.IsNaN(drive.VQL) || double.IsNaN(drive.HOMT));
+        }
+
+        [Fact]
         public void TheMeshConfigsFilletGridsGiveTheWheelsGridsThatCannotBeWorkedOutAsNoPoints()
         {
             var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
