@@ -175,8 +175,9 @@ namespace CALLEMEX
         private static object Reached(PropertyInfo property, object item)
         {
             // A rating withholds its scuffing values where its licence (ERV) is refused: CWG and KBG list them (UMUT and their scuffing
-            // lists) as invalid unless ERV and OFGT hold, TLG its sorted lists unless ERV. Without ERV a step to one is refused.
-            if (item is TLG rating && !rating.ERV && new Expression<GXL>[] { () => rating.GMUT, () => rating.DMUT }.Concat(rating is CWG agma ? agma.UMUT.Concat(agma.ScuffingReportableProperties)
+            // lists) as invalid unless ERV and OFGT hold, TLG its sorted lists unless ERV. Without ERV a step to one, or to the
+            // unsorted results they are made from (HMUT, TMUT), is refused.
+            if (item is TLG rating && !rating.ERV && new Expression<GXL>[] { () => rating.GMUT, () => rating.DMUT, () => rating.HMUT, () => rating.TMUT }.Concat(rating is CWG agma ? agma.UMUT.Concat(agma.ScuffingReportableProperties)
                 : rating is KBG iso ? iso.UMUT.Concat(iso.ScuffingReportProperties) : Enumerable.Empty<Expression<GXL>>()).Any(withheld => YFL.MT(rating, withheld) == property.Name))
                 throw new LicensingException(UVL.CylindricalGearRating);
             object value = Licensed(property).GetValue(item);

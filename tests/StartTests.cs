@@ -283,6 +283,10 @@ namespace CALLEMEX.Tests
             Assert.Equal((1, "Scuffing Safety Factor - Flash Temperature Method: CylindricalGearRating is not licensed.\n"),
                 Failed(rating.Concat(new[] { "Scuffing Safety Factor - Flash Temperature Method" }).ToArray()));
             Assert.Equal((1, "Micropitting Safety Factor: RB is not licensed.\n"), Failed(rating.Concat(new[] { "Micropitting Safety Factor" }).ToArray()));
+            // The unsorted scuffing results the sorted lists are made from (HMUT, TMUT) are refused with them, on the AGMA rating too.
+            Assert.Equal((1, "HMUT: CylindricalGearRating is not licensed.\n"), Failed(rating.Concat(new[] { "HMUT" }).ToArray()));
+            Assert.Equal((1, "TMUT: CylindricalGearRating is not licensed.\n"),
+                Failed(rating.Take(7).Concat(new[] { "AGMA Cylindrical Mesh Single Flank Rating", "TMUT" }).ToArray()));
             Assert.DoesNotContain("Equivalent Misalignment Due To System Deflection", output);
             Assert.Equal("[Double]\n  0\n", Run(rating.Concat(new[] { "Equivalent Misalignment Due To System Deflection" }).ToArray()).Replace("\r", ""));
         }
