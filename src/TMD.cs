@@ -368,7 +368,7 @@ namespace CALLEMEX
         {
             get
             {
-                JJD[,] grid = WheelFlankIsConcave ? UAMT.VPMT.LG() : UAMT.VPMT.VG();
+                JJD[,] grid = WheelFlankIsConcave ? UAMT.VPMT.VG() : UAMT.VPMT.LG();
                 return PointTable("Wheel " + DAGT.MRCT(ZRGT) + " Flank Data From Manufacturing", grid);
             }
         }

@@ -66,6 +66,9 @@ namespace CALLEMEX.Tests
         {
             // ODD.FWMT of a new spiral set's pinion on the CALLEMEX method: the four flank files, each a 7 x 9 grid of points (mm)
             // with unit normals, across the face from the inner cone distance A_o - F = 143.579 - 20 = 123.579 mm to the heel.
+            // Each wheel file holds its named flank: developed onto its cone (about x), its mid row runs on an arc about the
+            // cutter centre, of the outside blade's radius on the concave flank (80.2 mm) and the inside blade's on the convex
+            // (72.8 mm), R_c 76.2 mm between them (the two were swapped, issue 60).
             string design = NewDesign("SpiralBevelGearSetDesign"), folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             Directory.CreateDirectory(folder);
             try
@@ -73,7 +76,8 @@ namespace CALLEMEX.Tests
                 string output = Run(design, "BevelManufacturing", "set", "WTET", "CALLEMEX", "PTET", "0", "flanks", folder);
                 Assert.Equal(new[] { "Pinion Concave.txt", "Wheel Convex.txt", "Pinion Convex.txt", "Wheel Concave.txt" }.Select(name => Path.Combine(folder, name)),
                     output.Split('\n').Where(l => l.StartsWith("  ")).Select(l => l.Trim()));
-                double outer = Printed(Run(design), "Wheel Outer Cone Distance [A<sub>o</sub>]")[0];
+                string set = Run(design);
+                double outer = Printed(set, "Wheel Outer Cone Distance [A<sub>o</sub>]")[0], cutter = Printed(set, "Cutter Radius [R<sub>c</sub>]")[0] * 1000;
                 foreach (string file in Directory.GetFiles(folder))
                 {
                     double[][] rows = File.ReadLines(file).Where(l => char.IsDigit(l[0])).Select(l => l.Replace(" mm", "").Split(' ').Select(w => double.Parse(w, CultureInfo.InvariantCulture)).ToArray()).ToArray();
@@ -84,6 +88,17 @@ namespace CALLEMEX.Tests
                     double[] apex = rows.Select(r => Math.Sqrt(r[2] * r[2] + r[3] * r[3] + r[4] * r[4])).ToArray();
                     Assert.Equal((outer - 0.02) * 1000, apex.Min(), 1);
                     Assert.InRange(apex.Max(), outer * 1000 - 1, outer * 1000 + 1);
+                    if (Path.GetFileName(file).StartsWith("Wheel"))
+                    {
+                        double[][] d = rows.Skip(27).Take(9).Select(r =>
+                        {
+                            double a = Math.Sqrt(r[2] * r[2] + r[3] * r[3] + r[4] * r[4]), phi = Math.Atan2(r[4], -r[3]) * Math.Sqrt(1 - r[2] * r[2] / (a * a));
+                            return new[] { a * Math.Cos(phi), a * Math.Sin(phi) };
+                        }).ToArray();
+                        double Side(int i, int j) => Math.Sqrt(Math.Pow(d[i][0] - d[j][0], 2) + Math.Pow(d[i][1] - d[j][1], 2));
+                        double radius = Side(0, 4) * Side(4, 8) * Side(8, 0) / 2 / Math.Abs((d[4][0] - d[0][0]) * (d[8][1] - d[0][1]) - (d[4][1] - d[0][1]) * (d[8][0] - d[0][0]));
+                        Assert.InRange((radius - cutter) * (file.EndsWith("Concave.txt") ? 1 : -1), 2, 6);
+                    }
                 }
             }
             finally
