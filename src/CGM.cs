@@ -957,9 +957,10 @@ namespace CALLEMEX
         /// <returns>Returns the polar angle range.</returns>
         public static YHE WD(this EYM P, double TT)
         {
-            // The range starts at the base radius and spans half of FT minus the arc height at TT.
+            // The range starts at the base radius and spans half of FT minus the arc height at TT. The involute takes
+            // the base circle's radius, an internal gear's too (GT is negative there), and its callers radii as sizes.
             double S2 = XBP.FT / 2 - P.YD(TT);
-            double S3 = P.GT();
+            double S3 = Math.Abs(P.GT());
             YHE PE = new YHE(S3, S2);
             return PE;
         }

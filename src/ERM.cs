@@ -306,10 +306,10 @@ namespace CALLEMEX
 			{
 				return dxfModel;
 			}
-			// When the two extents are equal (within 1e-9) the outline TG is left out of the
-			// export.
-			double firstExtent = Math.Abs(profile.EE * 2.0);
-			double secondExtent = Math.Abs(profile.QE * 2.0);
+			// When the two extents, the root and the root form diameter (an internal gear's outer radii), are equal
+			// (within 1e-9) the outline TG is left out of the export.
+			double firstExtent = Math.Abs((profile.IsInternal ? profile.JE : profile.EE) * 2.0);
+			double secondExtent = Math.Abs((profile.IsInternal ? profile.KE : profile.QE) * 2.0);
 			for (int i = 0; i < this.ToothCount; i++)
 			{
 				double angle = XBP.FT * 2.0 * i / this.ToothCount;

@@ -88,8 +88,10 @@ namespace CALLEMEX
 				JNP Q = new JNP(0.5 * XBP.FT + (U - T), System.Math.Tan(B) - XBP.NU(P.DVGT), false);
 				IZM R = new IZM(new UZP(V, W), X, Q);
 				UZP M = ((GSM)XT).VQ(((GSM)XT).BD(System.Math.Abs(P.MMXT / 2)));
-				QTE G = QTE.MN(M, ((GSM)R).JR);
-				return new HHE(R, G);
+				// From the involute's form point along the line to the arc's end, then round the arc to the root
+				// circle, so the fillet ends on the root as the drawing's root arc takes it.
+				GSM arc = ((GSM)R).KK();
+				return new HHE(QTE.MN(M, arc.ER), arc);
 			}
 		}
 

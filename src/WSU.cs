@@ -1008,11 +1008,13 @@ namespace CALLEMEX
                 ESM.P(fillet.UU.SelectMany(segment => KTE.AN(segment, UFL.XT, null))).KK();
         }
 
+        // Minus the slope of the cutter tip, so that y times it less x (PDM's profile offset) is the move that brings
+        // the tip point's normal through the pitch point (it was the slope, and the fillet was cut off the involute).
         protected DGE XTDT
         {
             get
             {
-                return DGE.TG(DFL.DU(1));
+                return DGE.TG(DGE.DG(-1.0, DFL.DU(1)));
             }
         }
 

@@ -97,10 +97,11 @@ namespace CALLEMEX.Tests
         [Fact]
         public void ASunWhoseFormCircleIsItsBaseCircleIsDrawnWithItsInvoluteFromThere()
         {
-            // A new train at m_n 3 mm: an undercut sun of 18 teeth (x -0.6, alpha_n 22.5 deg) whose fillet meets no involute,
-            // so its form circle is the closest approach, the involute's start on the base circle (d_b 49.889 mm), 27
-            // planets' teeth and a 72-tooth annulus at 67.5 mm. That point's radius, from its coordinates, rounded below
-            // r_b, where the involute's parameter (YHE.BD) was NaN: 30 NaN points on each tooth's involute, 4 on its tip arc.
+            // A new train at m_n 3 mm: an undercut sun of 18 teeth (x -0.6, alpha_n 22.5 deg), 27 planets' teeth and a
+            // 72-tooth annulus at 67.5 mm. Its fillet, the rack tip's path, cuts the involute at d_Ff 49.9522 mm, by hand too,
+            // above d_b 49.889 mm (it met none while the tip was moved the mirrored way, and the form circle was the closest
+            // approach, the involute's start on the base circle, where the involute's parameter, YHE.BD, was NaN: 30 NaN
+            // points on each tooth's involute, 4 on its tip arc).
             using (var file = new RQV())
             {
                 new SDM(LDM.LYY).writeTo(file.UD);
@@ -112,11 +113,40 @@ namespace CALLEMEX.Tests
                 foreach (XmlElement mesh in root["Meshes"].ChildNodes)
                     mesh.SetAttribute("CentreDistance", "0.0675");
                 DZU sun = ((DCU)DCU.CreateObject(file)).NTGT.OfType<DZU>().First();
-                Assert.Equal(sun.UYO, sun.RSFT.PPFT.MMXT, 12);
+                Assert.Equal(0.0499522, sun.RSFT.PPFT.MMXT, 7);
                 var outlines = sun.GSFT.LXAT().Entities.OfType<WW.Cad.Model.Entities.DxfLwPolyline>().ToList();
                 Assert.All(outlines.SelectMany(o => o.Vertices), v => Assert.False(double.IsNaN(v.X) || double.IsNaN(v.Y)));
                 var start = outlines[0].Vertices[0];
-                Assert.Equal(sun.UYO / 2 * 1e3, Math.Sqrt(start.X * start.X + start.Y * start.Y), 9);
+                Assert.Equal(sun.RSFT.PPFT.MMXT / 2 * 1e3, Math.Sqrt(start.X * start.X + start.Y * start.Y), 9);
+            }
+        }
+
+        [Fact]
+        public void ATrainsSunAndAnnulusOutlinesAreClosedOnTheirInvolutes()
+        {
+            // A new train (m_n 3.3 mm, alpha_n 22.5 deg): the sun (23 teeth, x -0.6) is cut by its rack's tip, whose move
+            // along the pitch line brings the tip point's normal through the pitch point (it was the move of the point
+            // mirrored, so the fillet started 4.41 deg, 2.70 mm, into the space). Its involute meets the fillet at
+            // r_Ff 35.0616 mm, by hand s/(2r) + inv alpha_t - inv alpha_Ff = 2.5610 + 1.2327 - 0.0000 = 3.7937 deg from the
+            // tooth centre (s 3.39259 mm, the thickness less its allowance), to r_a 39.27 mm at 1.6593 deg. The annulus (67 teeth) runs from its form
+            // circle, r_Ff 116.2425 mm, e/(2r) + inv alpha_t - inv alpha = 0.4259 deg from the space centre (e = pi m - s,
+            // s 3.38759 mm), to its tip circle, r_a 109.23 mm, 2.0819 deg, then its fillet down to the root circle (its
+            // involute lay on the base circle, r_b -102.13 mm, and its fillet ran through the centre, to r 5.55 mm).
+            var train = (SDM)new SDM(LDM.LYY).MJY();
+            foreach (var (gear, form, tip) in new[] { (train.NTGT.OfType<DZU>().First(), 3.7937, 1.6593), (train.NYXT[0], 0.4259, 2.0819) })
+            {
+                var outlines = gear.GSFT.LXAT().Entities.OfType<WW.Cad.Model.Entities.DxfLwPolyline>().ToList();
+                var ends = outlines.SelectMany(o => new[] { o.Vertices[0], o.Vertices[o.Vertices.Count - 1] }).ToList();
+                Func<WW.Math.Point2D, WW.Math.Point2D, double> apart = (a, b) => Math.Sqrt((a.X - b.X) * (a.X - b.X) + (a.Y - b.Y) * (a.Y - b.Y));
+                Assert.All(ends.Select((e, i) => ends.Where((f, j) => j / 2 != i / 2).Min(f => apart(e, f))), gap => Assert.InRange(gap, 0, 1e-3));
+                double root = Math.Abs(gear.TWO) / 2e-3, top = Math.Abs(gear.HWO) / 2e-3;
+                Assert.All(outlines.SelectMany(o => o.Vertices), v => Assert.InRange(Math.Sqrt(v.X * v.X + v.Y * v.Y), Math.Min(root, top) - 1e-9, Math.Max(root, top) + 1e-9));
+                var involute = outlines[0].Vertices;
+                Func<WW.Math.Point2D, double> radius = v => Math.Sqrt(v.X * v.X + v.Y * v.Y), angle = v => Math.Atan2(v.X, v.Y) * 180 / Math.PI;
+                Assert.Equal(Math.Abs(gear.QWO) / 2e-3, radius(involute[0]), 6);
+                Assert.Equal(form, angle(involute[0]), 4);
+                Assert.Equal(top, radius(involute[involute.Count - 1]), 6);
+                Assert.Equal(tip, angle(involute[involute.Count - 1]), 4);
             }
         }
     }
