@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using CALLEMEX.MathUtility;
 
 namespace CALLEMEX
 {
@@ -23,7 +24,8 @@ namespace CALLEMEX
 
         public YHE XT => involute;
 
-        public GSM IT => fillet;
+        // The fillet from its crossing with the involute down to the root; past the crossing it runs in the space.
+        public GSM IT => PT ? fillet.VJ(new DoubleRange(Crossing.MT, fillet.TRange.Max)) : fillet;
 
         // Without a crossing, the form diameter is taken at the closest approach and is approximate.
         public double AT => Crossing == null ? double.NaN : 2.0 * Crossing.QT.XEY;

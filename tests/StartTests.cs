@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace CALLEMEX.Tests
@@ -380,6 +382,40 @@ namespace CALLEMEX.Tests
             string[] shaped = { Iso6336RatingTests.Example(), "Cylindrical Gear Set Manufacturing Configuration", "NTGT", "Pinion", "cutter", "rough", "Shaping" };
             Assert.Equal((1, "Rough Process Simulation: ShapingProcessSimulation is not licensed.\n"), Failed(shaped.Concat(new[] { "Rough Process Simulation" }).ToArray()));
             Assert.Contains("\nError ProcessSimulation is not licensed.", Run(shaped.Concat(new[] { "ProcessSimulations", "0" }).ToArray()));
+        }
+
+        [Fact]
+        public void AnUndercutSunsToothIsBoundedByItsInvoluteAndTheFilletThatUndercutsIt()
+        {
+            // A new train changed in its file to an undercut sun (18 teeth, m_n 3 mm, x -0.6, alpha_n 22.5 deg; 27-tooth planets and a
+            // 72-tooth annulus at a 67.5 mm). The rack tip's path cuts the involute above the base circle (r_b 24.9447 mm), by hand at
+            // r 24.9761 mm: the flank's involute (outline 0) runs from it to the tip corner, where the tip arc (3) starts, and the fillet
+            // (1) from it, into the tooth below, to the root circle (2, r_f 21.45 mm). Before, the fillet ran on above the crossing, its
+            // branch in the space, to 25.0925 mm.
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            try
+            {
+                Run("new", "CylindricalGearPlanetaryTrainDesign", path);
+                var teeth = new Queue<string>(new[] { "18", "27", "72" });
+                string xml = Regex.Replace(File.ReadAllText(path), "NumberOfTeeth=\"\\d+\"", m => $"NumberOfTeeth=\"{teeth.Dequeue()}\"");
+                File.WriteAllText(path, xml.Replace("NormalModule=\"0.0033\"", "NormalModule=\"0.003\"").Replace("CentreDistance=\"0.07425\"", "CentreDistance=\"0.0675\""));
+                Assert.Equal(18 * 2 * 4, Run(path, "Gears", "Sun", "dxf").Split('\n').Count(l => l.StartsWith("[DxfLwPolyline]")));
+                double[] Values(string outline, string label) => outline.Split('\n').Where(l => l.TrimStart().StartsWith(label + " = "))
+                    .Select(l => double.Parse(l.Substring(l.IndexOf('=') + 1), CultureInfo.InvariantCulture)).ToArray();
+                var outlines = Enumerable.Range(0, 4).Select(n => Run(path, "Gears", "Sun", "dxf", n.ToString(), "Vertices"))
+                    .Select(o => Values(o, "X").Zip(Values(o, "Y"), (x, y) => (r: Math.Sqrt(x * x + y * y), x, y)).ToList()).ToList();
+                double Gap((double r, double x, double y) a, (double r, double x, double y) b) => Math.Sqrt(Math.Pow(a.x - b.x, 2) + Math.Pow(a.y - b.y, 2));
+                Assert.InRange(Gap(outlines[0][0], outlines[1][0]), 0, 1e-3);
+                Assert.InRange(Gap(outlines[1].Last(), outlines[2][0]), 0, 1e-3);
+                Assert.InRange(Gap(outlines[0].Last(), outlines[3][0]), 0, 1e-3);
+                Assert.Equal(24.9761, outlines[1][0].r, 4);
+                Assert.Contains(outlines[1], p => Math.Atan2(p.x, p.y) < Math.Atan2(outlines[1][0].x, outlines[1][0].y));
+                Assert.All(outlines.SelectMany(o => o), p => Assert.InRange(p.r, 21.45 - 1e-6, 28.2 + 1e-6));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
         }
     }
 }
