@@ -1513,10 +1513,10 @@ namespace CALLEMEX
                 DoubleRange range = fillet.TRange;
                 double tipParameter = fillet.BD(Math.Abs(LOV / 2));
                 double formParameter = fillet.BD(Math.Abs(MMXT / 2));
-                // The flank runs from the form diameter to the tip form diameter. Both are clipped
-                // to the fillet's range.
+                // The flank between the form diameter and the tip form diameter, both clipped to the fillet's range. It runs
+                // from the tip form diameter down, as the outline's sections do from the tip to the root.
                 DoubleRange flankRange = new DoubleRange(range.Clip(formParameter), range.Clip(tipParameter));
-                return fillet.VJ(flankRange, false);
+                return fillet.VJ(flankRange, false).KK();
             }
         }
 

@@ -116,7 +116,7 @@ namespace CALLEMEX.Tests
                 Assert.Equal(0.0499522, sun.RSFT.PPFT.MMXT, 7);
                 var outlines = sun.GSFT.LXAT().Entities.OfType<WW.Cad.Model.Entities.DxfLwPolyline>().ToList();
                 Assert.All(outlines.SelectMany(o => o.Vertices), v => Assert.False(double.IsNaN(v.X) || double.IsNaN(v.Y)));
-                var start = outlines[0].Vertices[0];
+                var start = outlines[0].Vertices[outlines[0].Vertices.Count - 1];
                 Assert.Equal(sun.RSFT.PPFT.MMXT / 2 * 1e3, Math.Sqrt(start.X * start.X + start.Y * start.Y), 9);
             }
         }
@@ -126,11 +126,11 @@ namespace CALLEMEX.Tests
         {
             // A new train (m_n 3.3 mm, alpha_n 22.5 deg): the sun (23 teeth, x -0.6) is cut by its rack's tip, whose move
             // along the pitch line brings the tip point's normal through the pitch point (it was the move of the point
-            // mirrored, so the fillet started 4.41 deg, 2.70 mm, into the space). Its involute meets the fillet at
-            // r_Ff 35.0616 mm, by hand s/(2r) + inv alpha_t - inv alpha_Ff = 2.5610 + 1.2327 - 0.0000 = 3.7937 deg from the
-            // tooth centre (s 3.39259 mm, the thickness less its allowance), to r_a 39.27 mm at 1.6593 deg. The annulus (67 teeth) runs from its form
-            // circle, r_Ff 116.2425 mm, e/(2r) + inv alpha_t - inv alpha = 0.4259 deg from the space centre (e = pi m - s,
-            // s 3.38759 mm), to its tip circle, r_a 109.23 mm, 2.0819 deg, then its fillet down to the root circle (its
+            // mirrored, so the fillet started 4.41 deg, 2.70 mm, into the space). Its involute runs from r_a 39.27 mm at
+            // 1.6593 deg from the tooth centre down to where it meets the fillet, r_Ff 35.0616 mm, by hand s/(2r) + inv alpha_t
+            // - inv alpha_Ff = 2.5610 + 1.2327 - 0.0000 = 3.7937 deg (s 3.39259 mm, the thickness less its allowance). The annulus (67 teeth) runs
+            // from its tip circle, r_a 109.23 mm, 2.0819 deg from the space centre, to its form circle, r_Ff 116.2425 mm, e/(2r) + inv alpha_t
+            // - inv alpha = 0.4259 deg (e = pi m - s, s 3.38759 mm), then its fillet down to the root circle (its
             // involute lay on the base circle, r_b -102.13 mm, and its fillet ran through the centre, to r 5.55 mm).
             var train = (SDM)new SDM(LDM.LYY).MJY();
             foreach (var (gear, form, tip) in new[] { (train.NTGT.OfType<DZU>().First(), 3.7937, 1.6593), (train.NYXT[0], 0.4259, 2.0819) })
@@ -143,10 +143,10 @@ namespace CALLEMEX.Tests
                 Assert.All(outlines.SelectMany(o => o.Vertices), v => Assert.InRange(Math.Sqrt(v.X * v.X + v.Y * v.Y), Math.Min(root, top) - 1e-9, Math.Max(root, top) + 1e-9));
                 var involute = outlines[0].Vertices;
                 Func<WW.Math.Point2D, double> radius = v => Math.Sqrt(v.X * v.X + v.Y * v.Y), angle = v => Math.Atan2(v.X, v.Y) * 180 / Math.PI;
-                Assert.Equal(Math.Abs(gear.QWO) / 2e-3, radius(involute[0]), 6);
-                Assert.Equal(form, angle(involute[0]), 4);
-                Assert.Equal(top, radius(involute[involute.Count - 1]), 6);
-                Assert.Equal(tip, angle(involute[involute.Count - 1]), 4);
+                Assert.Equal(Math.Abs(gear.QWO) / 2e-3, radius(involute[involute.Count - 1]), 6);
+                Assert.Equal(form, angle(involute[involute.Count - 1]), 4);
+                Assert.Equal(top, radius(involute[0]), 6);
+                Assert.Equal(tip, angle(involute[0]), 4);
             }
         }
     }

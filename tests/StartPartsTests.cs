@@ -49,7 +49,7 @@ namespace CALLEMEX.Tests
         public void TheGearDrawingsDxfModelHoldsTheOutlinesOfEachTooth()
         {
             // ERM.LXAT: each of the pinion's 31 teeth adds the outlines of both its flanks (involute, fillet, root and tip) in mm;
-            // the first, the involute, runs from the root form circle d_Ff = 73.861 mm to the tip circle d_a = 82.218 mm; the
+            // the first, the involute, runs from the tip circle d_a = 82.218 mm to the root form circle d_Ff = 73.861 mm; the
             // third, the root, lies on the root circle d_f = 71.999 mm (72.312 mm, where the rack's tip arc was cut in half).
             string design = Iso6336RatingTests.Example(), pinion = Run(design, "Gears", "Pinion");
             Assert.Equal(0, Run(design, "Gears", "Pinion", "dxf").Split('\n').Count(l => l.StartsWith("[DxfLwPolyline]")) % 31);
@@ -59,6 +59,23 @@ namespace CALLEMEX.Tests
             Assert.Equal(double.Parse(Run(design, "Gears", "Pinion", "Root Form Diameter").Split('\n')[1], CultureInfo.InvariantCulture), radii.Min(), 9);
             Assert.Equal(Printed(pinion, "Tip Diameter [d<sub>a</sub>]")[0], radii.Max(), 9);
             Assert.All(Diameters(Run(design, "Gears", "Pinion", "dxf", "2", "Vertices")), d => Assert.Equal(Printed(pinion, "Root Diameter")[0], d, 9));
+        }
+
+        [Fact]
+        public void APinionSpecifiedByItsPinionTypeCutterIsDrawnWithoutALineAcrossItsTooth()
+        {
+            // The example pinion specified by a pinion-type cutter (made from its basic rack, of 10000 teeth, for which WSU joins
+            // the main profile's end, JR, to the fillet's start): its involute (outline 0) runs from the tip corner (d_a 82.2184 mm)
+            // down to the form circle (d_Ff 73.8384 mm), where the fillet (1) starts and runs down to the root (d_f 71.9992 mm).
+            // The involute ran up from the form circle, so a 5-point line ran from the tip corner across the tooth to the form point.
+            string[] pinion = { Iso6336RatingTests.Example(), "Gears", "Pinion", "set", "PYFT", "PinionTypeCutter", "dxf" };
+            double[] Diameters(string outline) => Printed(outline, "X").Zip(Printed(outline, "Y"), (a, b) => 2 * Math.Sqrt(a * a + b * b)).ToArray();
+            double[] involute = Diameters(Run(pinion.Concat(new[] { "0", "Vertices" }).ToArray()));
+            double[] fillet = Diameters(Run(pinion.Concat(new[] { "1", "Vertices" }).ToArray()));
+            Assert.Equal(82.2184, involute[0], 4);
+            Assert.Equal(73.8384, involute.Last(), 4);
+            Assert.Equal(involute.Last(), fillet[0], 9);
+            Assert.All(fillet, d => Assert.InRange(d, 71.9992 - 1e-4, fillet[0] + 1e-9));
         }
 
         [Fact]

@@ -389,7 +389,7 @@ namespace CALLEMEX.Tests
         {
             // A new train changed in its file to an undercut sun (18 teeth, m_n 3 mm, x -0.6, alpha_n 22.5 deg; 27-tooth planets and a
             // 72-tooth annulus at a 67.5 mm). The rack tip's path cuts the involute above the base circle (r_b 24.9447 mm), by hand at
-            // r 24.9761 mm: the flank's involute (outline 0) runs from it to the tip corner, where the tip arc (3) starts, and the fillet
+            // r 24.9761 mm: the flank's involute (outline 0) runs from the tip corner, where the tip arc (3) starts, down to it, and the fillet
             // (1) from it, into the tooth below, to the root circle (2, r_f 21.45 mm). Before, the fillet ran on above the crossing, its
             // branch in the space, to 25.0925 mm.
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
@@ -405,9 +405,9 @@ namespace CALLEMEX.Tests
                 var outlines = Enumerable.Range(0, 4).Select(n => Run(path, "Gears", "Sun", "dxf", n.ToString(), "Vertices"))
                     .Select(o => Values(o, "X").Zip(Values(o, "Y"), (x, y) => (r: Math.Sqrt(x * x + y * y), x, y)).ToList()).ToList();
                 double Gap((double r, double x, double y) a, (double r, double x, double y) b) => Math.Sqrt(Math.Pow(a.x - b.x, 2) + Math.Pow(a.y - b.y, 2));
-                Assert.InRange(Gap(outlines[0][0], outlines[1][0]), 0, 1e-3);
+                Assert.InRange(Gap(outlines[0].Last(), outlines[1][0]), 0, 1e-3);
                 Assert.InRange(Gap(outlines[1].Last(), outlines[2][0]), 0, 1e-3);
-                Assert.InRange(Gap(outlines[0].Last(), outlines[3][0]), 0, 1e-3);
+                Assert.InRange(Gap(outlines[0][0], outlines[3][0]), 0, 1e-3);
                 Assert.Equal(24.9761, outlines[1][0].r, 4);
                 Assert.Contains(outlines[1], p => Math.Atan2(p.x, p.y) < Math.Atan2(outlines[1][0].x, outlines[1][0].y));
                 Assert.All(outlines.SelectMany(o => o), p => Assert.InRange(p.r, 21.45 - 1e-6, 28.2 + 1e-6));
