@@ -1720,6 +1720,9 @@ namespace CALLEMEX
             // reference. It runs over the cutter angle taken the way round the hand's machine turns (a right hand's is
             // the mirror image: YED's tangent, TQD's signs), so that its walk from 0, which IRN takes above the guess
             // first, meets the tip point nearest the work for either hand, not the one across the cutter.
+            // The set-up's transforms are cleared first: the trial's settings have just been worked out (their change events
+            // held back), and the transforms cached by whatever read the set-up before were the earlier settings'.
+            ZPMT.MT();
             IRN solver = new IRN(new CRN(FilletSectionError), GetFilletSearchRange(section), 1E-11, 1E-11, section);
             solver.QD(0);
             solver.WU = 0.01;

@@ -188,6 +188,25 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void CallemexPitchAngleObjectiveIsAFunctionOfThePitchAngleAlone()
+        {
+            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
+            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            UUD drive = (UUD)manufacturing.PTET[0].XIMT.QZMT;
+            double pitch = drive.PBMT;
+            drive.MVMT();
+            // A trial (UUD.OBMT, with the settings' change events held back as EXV holds them) after the flank grid: the
+            // fillet search took the set-up's transforms the grid had cached, the last settings', for the trial's own
+            // (1.809 mm at the solved 13.035 deg, then 0 on the next call).
+            drive.SPMT.VT = true;
+            var objective = typeof(UUD).GetMethod("OBMT", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            double value = (double)objective.Invoke(drive, new object[] { pitch, new object[0] });
+            drive.SPMT.VT = false;
+            Assert.InRange(value, -1e-6, 1e-6);
+        }
+
+        [Fact]
         public void TheMeshConfigsFilletGridsGiveTheWheelsGridsThatCannotBeWorkedOutAsNoPoints()
         {
             var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
