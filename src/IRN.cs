@@ -42,6 +42,10 @@ namespace CALLEMEX
         // When set, the root is looked for only inside the range.
         public bool CM { get; set; } = true;
 
+        // When set, a sign change whose refined point is not close to zero (a jump of the function) is no root: the search
+        // goes on past it.
+        public bool YM { get; set; }
+
         // Interpolation used to refine a bracket: Linear is false position, anything else Brent.
         public InterpolationMethods FM { get; set; }
 
@@ -91,8 +95,8 @@ namespace CALLEMEX
                             if (b == a) break;
                         }
                         double fb = Evaluate(b);
-                        if (!double.IsNaN(fa) && !double.IsNaN(fb) && Math.Sign(fa) != Math.Sign(fb))
-                            return Refine(a, fa, b, fb);
+                        if (!double.IsNaN(fa) && !double.IsNaN(fb) && Math.Sign(fa) != Math.Sign(fb) && Root(Refine(a, fa, b, fb), out double root))
+                            return root;
                         a = b;
                         fa = fb;
                         h *= BU;
@@ -107,8 +111,8 @@ namespace CALLEMEX
                 double x = min + (max - min) * i / ScanIntervals;
                 double fx = Evaluate(x);
                 if (Math.Abs(fx) <= tolerance) return x;
-                if (!double.IsNaN(fPrevious) && !double.IsNaN(fx) && Math.Sign(fPrevious) != Math.Sign(fx))
-                    return Refine(previous, fPrevious, x, fx);
+                if (!double.IsNaN(fPrevious) && !double.IsNaN(fx) && Math.Sign(fPrevious) != Math.Sign(fx) && Root(Refine(previous, fPrevious, x, fx), out double root))
+                    return root;
                 previous = x;
                 fPrevious = fx;
             }
@@ -116,6 +120,12 @@ namespace CALLEMEX
         }
 
         private double Evaluate(double x) => function(x, arguments);
+
+        private bool Root(double x, out double root)
+        {
+            root = x;
+            return !YM || (!double.IsNaN(x) && Math.Abs(Evaluate(x)) <= Math.Sqrt(tolerance));
+        }
 
         private static double Clamp(double x, double min, double max) => double.IsNaN(min) || double.IsNaN(max) ? x : Math.Max(min, Math.Min(max, x));
 
@@ -129,6 +139,8 @@ namespace CALLEMEX
             {
                 double c = (a * fb - b * fa) / (fb - fa);
                 double fc = Evaluate(c);
+                // A trial the function cannot give (NaN) inside the bracket: no root is found there.
+                if (double.IsNaN(fc)) return double.NaN;
                 if (Math.Abs(fc) <= tolerance || Math.Abs(b - a) <= stepTolerance) return c;
                 if (Math.Sign(fc) == Math.Sign(fb))
                 {
@@ -178,6 +190,7 @@ namespace CALLEMEX
                     bisected = false;
                 }
                 double fs = Evaluate(s);
+                if (double.IsNaN(fs)) return double.NaN;
                 d = c;
                 c = b;
                 fc = fb;

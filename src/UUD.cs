@@ -236,13 +236,14 @@ namespace CALLEMEX
 
         /// <summary>
         /// Searches the pitch angle within ±25% of GAGT.CRCT, starting from CRCT. For example, 0.4
-        /// gives the range 0.3 to 0.5. Where that range holds no sign change, the pitch angles
-        /// between 0 and 90 deg are scanned for one, which is then refined.
+        /// gives the range 0.3 to 0.5; a sign change where the objective jumps is no root there, and the
+        /// search goes on past it. Where that range holds no root, the pitch angles
+        /// between 0 and 90 deg are scanned for a sign change, which is then refined.
         /// </summary>
         public override void EXV()
         {
             DoubleRange global16 = new DoubleRange(GAGT.CRCT * 0.75, GAGT.CRCT * 1.25);
-			IRN global30 = new IRN(new CRN(OBMT), global16, 1E-14, 1E-11);
+			IRN global30 = new IRN(new CRN(OBMT), global16, 1E-14, 1E-11) { YM = true };
 			global30.QD(GAGT.CRCT);
             pitchAngle = global30.FU();
             if (Double.IsNaN(pitchAngle))

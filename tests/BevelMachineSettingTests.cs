@@ -160,8 +160,7 @@ namespace CALLEMEX.Tests
             UUD drive = (UUD)manufacturing.PTET[0].XIMT.QZMT;
             // 13/40 at 30 deg: the bracket, 0.75 to 1.25 times the root angle 16.13 deg, holds no sign change (-0.370 mm at
             // 12.10 deg to -1.63 mm at 13.06 deg, then no heel root); the scan has 1.260 mm at 10.84 deg and 0.090 mm at
-            // 11.74 deg: its root, 11.81 deg by linear interpolation, lies below the bracket (all NaN before the scan; 12/37
-            // at 35 deg, scanned to 21.6 deg on the wheel rolled 3 mm toward its toe, now has its root at 15.97 deg inside).
+            // 11.74 deg: its root, 11.81 deg by linear interpolation, lies below the bracket (all NaN before the scan).
             Assert.InRange(drive.PBMT * 180 / Math.PI, 11.79, 11.83);
             Assert.True(drive.PBMT < 0.75 * drive.GAGT.CRCT);
             Assert.InRange(drive.FNMT, 2.78, 2.83);
@@ -204,6 +203,23 @@ namespace CALLEMEX.Tests
             double value = (double)objective.Invoke(drive, new object[] { pitch, new object[0] });
             drive.SPMT.VT = false;
             Assert.InRange(value, -1e-6, 1e-6);
+        }
+
+        [Fact]
+        public void CallemexPitchAngleSearchTakesNoJumpForARoot()
+        {
+            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            design.NFCT.SYO = 11;
+            design.DAGT.SYO = 34;
+            ((WFU)design).KDL = 35 * Math.PI / 180;
+            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
+            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            KDD drive = manufacturing.PTET[0].XIMT.QZMT;
+            // 11/34 at 35 deg: the drive's objective jumps back and forth across zero in its bracket (11.8 to 19.7 deg) and
+            // has no root there or in the scan; the bracket search took a jump at 15.845 deg (objective -0.729 mm) for one,
+            // and its settings were printed as solved.
+            Assert.True(double.IsNaN(((UUD)drive).PBMT) && double.IsNaN(drive.VQL) && double.IsNaN(drive.HOMT));
+            Assert.Contains(drive.AVMT.SZRG, error => error.ToString().Contains("Machine Setting cannot be calculated"));
         }
 
         [Fact]
