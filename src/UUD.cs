@@ -332,19 +332,12 @@ namespace CALLEMEX
                 global56 = 0.5;
             }
 
-            IRN global30 = new IRN(new CRN(YBMT), NBMT, 1E-11, 1E-11);
+            // A sign change where the objective jumps (the tilt's half turn) is no root: the search goes on past it.
+            IRN global30 = new IRN(new CRN(YBMT), NBMT, 1E-11, 1E-11) { YM = true };
 			global30.QD(global56);
 			// WU is set after QD and before FU, so it applies to this search.
 			global30.WU = 0.01;
             ZNMT = global30.FU();
-            // A sign change where the objective jumps (the tilt's half turn) is no root: the search goes on past it.
-            if (!double.IsNaN(ZNMT) && !global30.RM)
-            {
-                IRN past = new IRN(new CRN(YBMT), NBMT, 1E-11, 1E-11) { WU = 0.01 };
-                past.QD(ZNMT + 0.01);
-                ZNMT = past.FU();
-                ZNMT = past.RM ? ZNMT : double.NaN;
-            }
             return !double.IsNaN(ZNMT);
         }
 
