@@ -10,12 +10,26 @@ namespace CALLEMEX.Tests
 {
     public class BevelMachineSettingTests
     {
+        // A new spiral bevel set (14/43 teeth at 30 deg unless given) whose pinion is cut by the CALLEMEX method.
+        private static QMD Callemex(int pinionTeeth = 0, int wheelTeeth = 0, double spiralAngle = 0)
+        {
+            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            if (pinionTeeth > 0)
+            {
+                design.NFCT.SYO = pinionTeeth;
+                design.DAGT.SYO = wheelTeeth;
+            }
+            if (spiralAngle > 0)
+                ((WFU)design).KDL = spiralAngle * Math.PI / 180;
+            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
+            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            return manufacturing;
+        }
+
         [Fact]
         public void SpiralBevelPinionsSettingsMeetTheWheelOnThePitchLine()
         {
-            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
-            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
-            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            var manufacturing = Callemex();
             KDD settings = manufacturing.PTET[0].XIMT.QZMT;
             // A left hand pinion meshes with a right hand wheel.
             Assert.Equal(Hand.Left, settings.GAGT.YSRT);
@@ -56,9 +70,7 @@ namespace CALLEMEX.Tests
         [Fact]
         public void SpiralBevelPinionsMeanContactCurvaturesAreAGeneratedPinions()
         {
-            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
-            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
-            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            var manufacturing = Callemex();
             // The concave (drive) flank bends across its profile against its length (a saddle), the convex (coast)
             // one both ways alike; the contact direction search missed its root on both, and the pinion took the
             // wheel's curvatures (drive 12.60 / 5.94 / 0.76 1/m, now 10.28 / -63.19 / -10.09).
@@ -70,9 +82,7 @@ namespace CALLEMEX.Tests
         [Fact]
         public void SpiralBevelPinionsDriveSettingsByTheCallemexMethodAreThoseOfAGeneratedWheel()
         {
-            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
-            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
-            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            var manufacturing = Callemex();
             // The generating tilt wheel is generated (YTET took it for a formate one: its specified settings SJD and a
             // pinion generating gear of the wheel's cone, whose trial curvatures held no zero offset).
             Assert.IsType<HQD>(manufacturing.MIMT.ZWMT);
@@ -133,12 +143,7 @@ namespace CALLEMEX.Tests
         [Fact]
         public void APinionsCallemexSettingsThatAreNotSolvedAreNotGiven()
         {
-            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
-            design.NFCT.SYO = 12;
-            design.DAGT.SYO = 37;
-            ((WFU)design).KDL = 35 * Math.PI / 180;
-            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
-            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            var manufacturing = Callemex(12, 37, 35);
             // A coast flank whose pitch angle search finds no root (12/37 at 35 deg: below 19.5 deg its zero offset needs a
             // trial curvature below 0, from 19.7 to 24.3 deg the objective is -1.31 to -3.00 mm): its settings were the last
             // trial's, printed as solved (new spiral set: cutter radius 0.07063 m, CC angle 0.1022 rad); now NaN, and the
@@ -152,11 +157,7 @@ namespace CALLEMEX.Tests
         [Fact]
         public void CallemexPitchAngleSearchScansBeyondItsBracketForTheRoot()
         {
-            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
-            design.NFCT.SYO = 13;
-            design.DAGT.SYO = 40;
-            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
-            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            var manufacturing = Callemex(13, 40);
             UUD drive = (UUD)manufacturing.PTET[0].XIMT.QZMT;
             // 13/40 at 30 deg: the bracket, 0.75 to 1.25 times the root angle 16.13 deg, holds no sign change (-0.370 mm at
             // 12.10 deg to -1.63 mm at 13.06 deg, then no heel root); the scan has 1.260 mm at 10.84 deg and 0.090 mm at
@@ -171,12 +172,7 @@ namespace CALLEMEX.Tests
         [Fact]
         public void CallemexTrialCurvatureSearchPassesTheTiltsHalfTurn()
         {
-            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
-            design.NFCT.SYO = 16;
-            design.DAGT.SYO = 48;
-            ((WFU)design).KDL = 35 * Math.PI / 180;
-            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
-            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            var manufacturing = Callemex(16, 48, 35);
             UUD drive = (UUD)manufacturing.PTET[0].XIMT.QZMT;
             // 16/48 at 35 deg: walking up from 0.5 1/m, the drive's trial curvature meets the cutter distance's sign flip at
             // 0.5213 1/m (the tilt's half turn: offset +65.2 to -65.2 mm), which is no root; past it the offset is zero at
@@ -189,9 +185,7 @@ namespace CALLEMEX.Tests
         [Fact]
         public void CallemexPitchAngleObjectiveIsAFunctionOfThePitchAngleAlone()
         {
-            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
-            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
-            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            var manufacturing = Callemex();
             UUD drive = (UUD)manufacturing.PTET[0].XIMT.QZMT;
             double pitch = drive.PBMT;
             drive.MVMT();
@@ -208,12 +202,7 @@ namespace CALLEMEX.Tests
         [Fact]
         public void CallemexPitchAngleSearchTakesNoJumpForARoot()
         {
-            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
-            design.NFCT.SYO = 11;
-            design.DAGT.SYO = 34;
-            ((WFU)design).KDL = 35 * Math.PI / 180;
-            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
-            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            var manufacturing = Callemex(11, 34, 35);
             KDD drive = manufacturing.PTET[0].XIMT.QZMT;
             // 11/34 at 35 deg: the drive's objective jumps back and forth across zero in its bracket (11.8 to 19.7 deg) and
             // has no root there or in the scan; the bracket search took a jump at 15.845 deg (objective -0.729 mm) for one,
@@ -225,9 +214,7 @@ namespace CALLEMEX.Tests
         [Fact]
         public void TheMeshConfigsFilletGridsGiveTheWheelsGridsThatCannotBeWorkedOutAsNoPoints()
         {
-            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
-            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
-            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            var manufacturing = Callemex();
             // The tooth contact's wheel fillet grids (BMD.TD, GD) are null where a point fails ('Cannot calculate the
             // fillet grid'); the table of such a grid ended the mesh config's Fillet Grids in NullReferenceException.
             MMD mesh = ((ODD)manufacturing.PTET[0]).UAMT;
@@ -238,9 +225,7 @@ namespace CALLEMEX.Tests
         [Fact]
         public void SpiralBevelPinionsDriveFilletIsGeneratedByItsCuttersEdgeRadiusDownToItsFlank()
         {
-            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
-            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
-            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            var manufacturing = Callemex();
             KDD drive = manufacturing.PTET[0].XIMT.QZMT;
             // The fillet rows run over the edge radius's angle, 0 at the tip to 90 deg - 14 deg where it meets the blade;
             // the range was the circular arc blade's arc length to its tip, NaN for this straight blade's edge radius 0
@@ -262,10 +247,7 @@ namespace CALLEMEX.Tests
         [Fact]
         public void ThePinionsRoughSlotIsTurnedByItsOwnSettings()
         {
-            var design = (LNU)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
-            ((WFU)design).KDL = 35 * Math.PI / 180;
-            var manufacturing = (QMD)design.GetInjection(GearSetModes.BevelManufacturing);
-            manufacturing.WTET = ConicalMachineSettingCalculationMethods.CALLEMEX;
+            var manufacturing = Callemex(spiralAngle: 35);
             ODD pinion = (ODD)manufacturing.PTET[0];
             DED rough = pinion.YLMT;
             double turn = rough.HOMT, coneDistance = rough.HGET;
