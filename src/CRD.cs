@@ -63,12 +63,12 @@ namespace CALLEMEX
             if (cuts.Count == 0)
                 return new Proflare(MT.MaxY);
             // The gear is internal where its root lies outside its tip (a shaper's form is marked
-            // internal for an external gear, a rack's is not). Its form runs from the tooth centre
-            // line at the tip to the space centre at the root (the polar angle falling), an internal
-            // one the other way, and each cut is turned to run as it does.
+            // internal for an external gear, a rack's is not). Its form runs from the tip to the root,
+            // the cuts in their sections' order: an external one from the tooth centre line (pi/2) to
+            // the space centre (P below it), the polar angle falling; an internal one from its tooth
+            // centre line (P below pi/2) to its space centre at pi/2, the polar angle rising, as its
+            // design form lies and Proflare's envelope starts it; each cut is turned to run as it does.
             bool isInternal = cuts[cuts.Count - 1].Value.CR.XEY > cuts[0].Value.CR.XEY;
-            if (isInternal)
-                cuts.Reverse();
             var form = new Proflare(MT.MaxY) { IsInternal = isInternal };
             var sections = new KeyedList<FlankSections, IEnumerable<ETE>>();
             foreach (var cut in cuts)

@@ -266,9 +266,11 @@ namespace CALLEMEX
                 }
                 else
                 {
-                    // The cutter rotation is composed with a further fixed rotation of XBP.FT about
-                    // the same axis (the gear is set back by the matching half pitch in GearRotation).
-                    KGE cutterTransform = KGE.XT(new KGE(EZP.ZVOT, CutterRotationFunction), new WTE(new OOP(EZP.ZVOT, XBP.FT)));
+                    // An external gear's cutter rotation is composed with a further fixed rotation of
+                    // XBP.FT about the same axis, which turns the cutter's tooth to the gear centre (the
+                    // gear is set back by the matching half pitch in GearRotation); an internal gear's
+                    // cutter, inside it, keeps its tooth turned out to the gear's space at pi/2.
+                    KGE cutterTransform = KGE.XT(new KGE(EZP.ZVOT, CutterRotationFunction), new WTE(new OOP(EZP.ZVOT, HU.QBO == InternalExternalType.Internal ? 0 : XBP.FT)));
                     retr.CT = cutterTransform;
                     retr.RT = new HGE(GearRotation);
                     // The abs keeps the frame offset positive even if TG is negative.
@@ -303,15 +305,10 @@ namespace CALLEMEX
             }
             double angle = AngleFromCutterCenter(P, TT, GT);
             double rotation = RotationFunction(GT).LT(P, TT);
-            if (HU.QBO == InternalExternalType.Internal)
-            {
-                // The π/2 start is a constant, so only order 0 includes it. Higher orders are just the
-                // negated derivative sums.
-                return (TT == 0 ? Math.PI / 2 : 0) - angle - rotation;//90 degrees
-            }
 
             // An external gear's pitch point lies between the centres, at -π/2 from the cutter centre,
-            // which after the half turn of QT is the turn -angle - rotation - π. Of the two crossings
+            // which after the half turn of QT is the turn -angle - rotation - π; an internal gear's lies
+            // beyond the cutter centre, at +π/2, the same turn without the half turn. Of the two crossings
             // of the normal with the pitch circle, the one nearer the point is taken: the other where
             // the point's normal points away from the cutter centre (p · n < 0), whichever way the
             // piece runs.
@@ -390,10 +387,10 @@ namespace CALLEMEX
         {
             //if gear radius is smaller than cutter radius, then it flips
             double drehwinkel = CutterRotationFunction.LT(parameter, order) * ST.BNL.SYO / CGM.LG(HU);
-            if (order == 0)
+            if (order == 0 && HU.QBO == InternalExternalType.External)
             {
-                //This change is because the internal arcs are symmetrical rather than making the internal arc on both sides the same. 
-                // An external gear is set back alike, for the cutter's half turn in QT, so that a cutter tooth stands in a space.
+                // An external gear is set back by half a pitch, for the cutter's half turn in QT, so that a cutter tooth
+                // stands in a space; an internal gear's space stands at the cutter's unturned tooth.
                 drehwinkel -= XBP.FT / Math.Abs(CGM.LG(HU));
             }
             return drehwinkel;

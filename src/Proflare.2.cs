@@ -66,8 +66,9 @@ namespace CALLEMEX
         }
 
         // The root and the tip radius, as the first-commit callers take them (Geometry: XCL root
-        // diameter, FCL tip diameter; ManufacturedGear.RootRadius; ERM: root against root form).
-        public double EE => Radius(HX.SelectMany(Points), false);
+        // diameter, FCL tip diameter; ManufacturedGear.RootRadius; ERM: root against root form);
+        // an internal form's root is its outermost radius, signed as RootRadius is (negative).
+        public double EE => OriginSign() * Radius(HX.SelectMany(Points), IsInternal);
         public double JE => Radius(HX.SelectMany(Points), true);
 
         // The radius where the main profile ends at the tip (Geometry.ICL, tip form diameter), else
@@ -78,9 +79,10 @@ namespace CALLEMEX
         // else the innermost radius.
         public double QE => Radius(MainProfile != null ? Points(MainProfile) : HX.SelectMany(Points), false);
 
-        // The ends of the main profile at the root and at the tip.
-        public UZP LE => MainProfile == null ? UZP.COA : (MainProfile.ER.XEY <= MainProfile.JR.XEY ? MainProfile.ER : MainProfile.JR);
-        public UZP GE => MainProfile == null ? UZP.COA : (MainProfile.ER.XEY <= MainProfile.JR.XEY ? MainProfile.JR : MainProfile.ER);
+        // The ends of the main profile at the root and at the tip (an internal form's root end is
+        // its outer one).
+        public UZP LE => MainProfile == null ? UZP.COA : ((MainProfile.ER.XEY <= MainProfile.JR.XEY) != IsInternal ? MainProfile.ER : MainProfile.JR);
+        public UZP GE => MainProfile == null ? UZP.COA : ((MainProfile.ER.XEY <= MainProfile.JR.XEY) != IsInternal ? MainProfile.JR : MainProfile.ER);
 
         // The form point: where the main profile meets the fillet at the root.
         public UZP HE => LE;
