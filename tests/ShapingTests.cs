@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
 using CALLEMEX.Gears.Manufacturing.Cylindrical;
@@ -176,6 +177,36 @@ namespace CALLEMEX.Tests
             Assert.Equal(2.25, (cutter.NUQT - cutter.OUQT) / 2 / design.UBO, 9);
             Assert.Equal(2.25, shaper.EPJT + shaper.JPJT, 9);
             Assert.False(shaper.Status.EHGT);
+        }
+
+        [Fact]
+        public void AnAnnulusIsShapedToTheRootItsShaperCutsAndFinishedOnItsDesignInvolute()
+        {
+            // A new train's annulus (67 teeth, m_n 3.3 mm, alpha_n 22.5 deg) by its 23-tooth shaper (d_a0 88.11 mm). The shaper took
+            // an external gear's half turn and its pitch point on its own x axis, so nothing cut the annulus ('Unable to calculate
+            // gear shape. Sequence contains no matching element').
+            var train = (SDM)new SDM(LDM.LYY).MJY();
+            JKD annulus = train.SQFT.NTGT.Single(g => g.BNL.Name == "Annulus");
+            annulus.LYHT = CylindricalMftFinishingMethods.Shaping;
+            Assert.True(annulus.JQET(true));
+            Assert.True(annulus.JQET(false));
+            var rough = (XSD)annulus.WJET.UKQT;
+            var finish = (XSD)annulus.ZJET.UKQT;
+            Assert.False(rough.CalculationStatus.EHGT || finish.CalculationStatus.EHGT);
+            // x_0 = -x_2, so alpha_w = alpha and a_0 = (z_0 + z_2) m / 2 = -44 * 3.3 / 2 = -72.6 mm: d_f = 2 a_0 - d_a0 = -233.31 mm.
+            Assert.Equal(-0.0726, rough.HDUT, 9);
+            Assert.Equal(-0.23331, rough.RootDiameter, 9);
+            // The rough shaper's 0.04 mm protuberance leaves 2 * 0.04 / cos(22.5 deg) on the design's thickness, which the finish cuts.
+            Assert.Equal(finish.IUQT + 0.08e-3 / Math.Cos(22.5 * Math.PI / 180), rough.IUQT, 9);
+            // The finished flank, angle psi from the space centre: psi + inv(alpha) = e / d + inv(alpha_t) = 0.053082 rad.
+            GSM flank = finish.PEQT[FlankSections.MainProfile];
+            double e = Math.PI * 0.0033 - finish.IUQT;
+            for (int i = 0; i <= 8; i++)
+            {
+                var q = flank.VQ(flank.TRange.Min + flank.TRange.Spread * i / 8);
+                double alpha = Math.Acos(0.11055 * Math.Cos(22.5 * Math.PI / 180) / q.XEY);
+                Assert.Equal(e / 0.2211 + Math.Tan(22.5 * Math.PI / 180) - 22.5 * Math.PI / 180, Math.PI / 2 - q.PXET + Math.Tan(alpha) - alpha, 7);
+            }
         }
 }
 }
