@@ -233,11 +233,12 @@ namespace CALLEMEX
         {
             get
             {
-                // Reading this evaluates PT.
-                double maxRad = Math.Max(this.PT.MainProfile.ER.XEY, this.PT.MainProfile.JR.XEY);
-                // NaN when ST.DGTT exceeds the larger radius. Example: radius 50 and DGTT 30 give
-                // 40.
-                double radialHeight = Math.Sqrt(maxRad * maxRad - ST.DGTT * ST.DGTT);
+                // Reading this evaluates PT. The bore is the main profile's inner end; its roll length on
+                // the gear's base circle is signed as RG is (negative for an internal gear).
+                double boreRadius = Math.Min(this.PT.MainProfile.ER.XEY, this.PT.MainProfile.JR.XEY);
+                // NaN when the gear's base radius exceeds the bore radius. Example: radius 50 and base
+                // radius 30 give -40 for an internal gear.
+                double radialHeight = CGM.IG(HU) * Math.Sqrt(boreRadius * boreRadius - CGM.GT(HU) * CGM.GT(HU));
                 return radialHeight;
             }
         }

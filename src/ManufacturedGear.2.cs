@@ -1237,9 +1237,10 @@ namespace CALLEMEX
             get
             {
                 // When CGM.PG holds, the form side is the tip form diameter instead of the root
-                // form diameter.
+                // form diameter. An internal gear's diameters are negative, so their difference takes
+                // its sign: the clearance is how far the form circle lies beyond the base circle.
                 double formDiameter = CGM.PG(GearGeometry) ? TipFormDiameter : RootFormDiameter;
-                return (formDiameter - BaseDiameter) * 0.5;
+                return CGM.IG(GearGeometry) * (formDiameter - BaseDiameter) * 0.5;
             }
         }
 
@@ -1482,8 +1483,9 @@ namespace CALLEMEX
 
         private FinishStockPoint StockRemovedAtRadius(double radius)
         {
-            double finishedT = ((GSM)TransverseRightFlankShapeJustThisProcess).BD(radius);
-            double roughT = ((GSM)IdealisedRightFlankShape).BD(radius);
+            // An internal gear's radius is negative; the profiles are looked up at its size.
+            double finishedT = ((GSM)TransverseRightFlankShapeJustThisProcess).BD(Math.Abs(radius));
+            double roughT = ((GSM)IdealisedRightFlankShape).BD(Math.Abs(radius));
             // A radius outside either profile yields an Invalid point. That point carries NaN
             // scale and radii, so its lengths come out NaN.
             if (double.IsNaN(finishedT) || double.IsNaN(roughT))

@@ -99,15 +99,17 @@ namespace CALLEMEX
         }
 
         // The angle between the tangent of the main profile at the tip form point and the tooth
-        // centre line; NaN without a main profile.
+        // centre line; NaN without a main profile. An internal form's tip form point is the main
+        // profile's inner end, and its tooth centre line lies half a pitch (RackHeight) beyond the
+        // space centre on the y axis, on the side the tangent leans away from.
         public double NJ()
         {
             GSM main = MainProfile;
             if (main == null)
                 return double.NaN;
-            double t = main.ER.XEY <= main.JR.XEY ? main.TRange.Max : main.TRange.Min;
+            double t = (main.ER.XEY <= main.JR.XEY) != IsInternal ? main.TRange.Max : main.TRange.Min;
             UZP d = main.LQ(t);
-            return Math.Atan2(Math.Abs(d.QOA), Math.Abs(d.ROA));
+            return Math.Atan2(Math.Abs(d.QOA), Math.Abs(d.ROA)) + (IsInternal ? RackHeight : 0.0);
         }
 
         private static double AngleToRadius(UZP point, UZP tangent)
