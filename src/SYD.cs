@@ -29,6 +29,7 @@ namespace CALLEMEX
         public SYD(SYD P)
             : base(P)
         {
+            YKU = P.YKU;
         }
         #endregion
 
@@ -205,7 +206,7 @@ namespace CALLEMEX
                 modVal = TXT.RackHeight - modVal;
             }
 
-            YHE rightCuttingEdge = new YHE(CGM.DT((EYM)P) / 2, rightRadius - modVal);
+            YHE rightCuttingEdge = new YHE(Math.Abs(CGM.DT((EYM)P) / 2), rightRadius - modVal);
             // Only the size of TT counts; its sign is dropped.
             double X = Math.Abs(TT);
             double leftMost = (CGM.PG(P)) ? Math.Abs(CGM.DT((EYM)P) / 2) : rightCuttingEdge.TRange.Max;
@@ -242,8 +243,8 @@ namespace CALLEMEX
             }
 
             var indexPoint = theIntersection.ER.XEY;
-            // The start is clamped so it never lies below DT / 2.
-            var newRightCuttingEdgeGeom = rightCuttingEdge.VJ(new DoubleRange(Math.Max(indexPoint, CGM.DT((EYM)P) / 2), leftMost));
+            // The start is clamped so it never lies below DT / 2; an internal gear's runs from the base circle to the index point.
+            var newRightCuttingEdgeGeom = rightCuttingEdge.VJ(CGM.PG(P) ? new DoubleRange(leftMost, indexPoint) : new DoubleRange(Math.Max(indexPoint, CGM.DT((EYM)P) / 2), leftMost));
 
             if (CGM.PG(P))
             {
@@ -280,7 +281,7 @@ namespace CALLEMEX
             TXT.IsInternal = CGM.PG(P);
             // The results go onto a new SYD built from this one.
             var PNJT = new SYD(this);
-            PNJT.JBO = CGM.QU(P, rightCuttingEdge.CI(GT));
+            PNJT.JBO = CGM.QU(P, rightCuttingEdge.CI(Math.Abs(GT)));
             PNJT.INJT.TWJT = TXT;
             return PNJT;
         }
