@@ -30,7 +30,8 @@ public sealed class PZD : NSD
 				Proflare cutterSpec = GT.WJET.UKQT.BEQT;
 				GSM cutterSection = cutterSpec.MainProfile;
 				double operationLimit = GT.ERET;
-				double cutterLimit = cutterSpec.QE;
+				// An internal gear's involute ends at the root on its outer radius, signed as its diameters are.
+				double cutterLimit = cutterSpec.IsInternal ? -cutterSpec.KE : cutterSpec.QE;
 				double x = (double)a.ZBV * cutterSection.ER.XEY;
 				DoubleRange doubleRange = new DoubleRange(x, Math.Max(cutterLimit, operationLimit));
 				// A value strictly inside the range keeps YDL; otherwise twice the range midpoint
