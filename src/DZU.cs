@@ -1410,13 +1410,15 @@ namespace CALLEMEX
         public double QHXT(QYU P) => BWFT(P, CALLEMEX.Gears.Rating.Cylindrical.PlasticVDI2736.ToothArea.Flank);
 
         // Diameter of the mate in contact, on the line of action, with this gear's given diameter
-        // (SLFT: the mate's tip gives this gear's start of active profile; BLFT, WLFT).
+        // (SLFT: the mate's tip gives this gear's start of active profile; BLFT, WLFT). An internal
+        // mate's base tangent point lies beyond this gear's, away from the pitch point, so this gear's
+        // roll adds to the line of action between them; the diameter is signed as the mate's are.
         public double RYFT(QYU P, double TT)
         {
             DZU mate = P.OTGT(this);
             double lineOfAction = Math.Sqrt(KWP.RT(P.TDUT) - KWP.RT(DGTT + mate.DGTT));
             double roll = Math.Sqrt(Math.Max(0, KWP.RT(TT / 2) - KWP.RT(DGTT)));
-            return 2 * Math.Sqrt(KWP.RT(lineOfAction - roll) + KWP.RT(mate.DGTT));
+            return Math.Sign(mate.DGTT) * 2 * Math.Sqrt(KWP.RT(lineOfAction - Math.Sign(mate.DGTT) * roll) + KWP.RT(mate.DGTT));
         }
 
         // Diameter through a point, about the gear's centre.
