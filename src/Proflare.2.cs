@@ -138,13 +138,16 @@ namespace CALLEMEX
                 return deepest;
             double baseRadius = Math.Abs(CGM.GT(gear));
             double referenceDiameter = Math.Abs(CGM.RT(gear));
-            double halfAngle = CGM.RU(gear, normalThickness) / referenceDiameter + XBP.NU(CGM.UT(gear));
+            // An internal form's involute bounds its space, centred on the y axis: half a pitch less the
+            // tooth's half angle, and a fillet point beyond it lies in the tooth.
+            double share = CGM.RU(gear, normalThickness) / referenceDiameter;
+            double halfAngle = (IsInternal ? RackHeight - share : share) + XBP.NU(CGM.UT(gear));
             foreach (UZP point in fillet.HU(Samples))
             {
                 if (point.XEY <= baseRadius)
                     continue;
                 double involuteAngle = halfAngle - XBP.NU(Math.Acos(baseRadius / point.XEY));
-                double inside = (involuteAngle - Math.Atan2(point.QOA, point.ROA)) * point.XEY;
+                double inside = OriginSign() * (involuteAngle - Math.Atan2(point.QOA, point.ROA)) * point.XEY;
                 if (inside > depth)
                 {
                     depth = inside;
