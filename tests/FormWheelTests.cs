@@ -68,5 +68,32 @@ namespace CALLEMEX.Tests
             Assert.Equal(alphaA - gammaA, new CZD(virtualGear).ET(0.033), 9);
             Assert.False(double.IsNaN(pinion.ZJET.ORQT[0].YDQT));
         }
+
+        [Fact]
+        public void AnAnnulusIsGroundOnItsDesignInvoluteByAWheelItsGearsRadiusCaps()
+        {
+            // A new train's annulus (67 teeth, m_n 3.3 mm, alpha_n 22.5 deg), shaped, then form wheel ground. The wheel's flank lay
+            // on the negative base radius, through the gear centre, the wheel ground had the default 100 mm radius, and its pressure
+            // angle was taken at the diameter 0 (NaN): 'Please select a cutter.'
+            var train = (SDM)new SDM(LDM.LYY).MJY();
+            JKD annulus = System.Linq.Enumerable.Single(train.SQFT.NTGT, g => g.BNL.Name == "Annulus");
+            Assert.True(annulus.JQET(true));
+            annulus.LYHT = CylindricalMftFinishingMethods.FormWheelGrinding;
+            Assert.True(annulus.JQET(false));
+            Assert.False(annulus.ZJET.Status.EHGT);
+            var ground = (GSD)annulus.ZJET.UKQT;
+            // The wheel, 0.8 x 0.49 d_a = 85.636 mm in radius, is centred that far inside the least finish cutter radius, -115.800 mm.
+            Assert.Equal(-0.0301635, ground.HDUT, 7);
+            Assert.Equal(0.00338759, ground.IUQT, 8);
+            // Its 1.2 mm edge, tangent to the involute and to the wheel's root arc at r 115.830 mm, leaves the form circle at 230.3595 mm.
+            Assert.Equal(-0.2303595, ground.RootFormDiameter, 7);
+            GSM flank = ground.PEQT[FlankSections.MainProfile];
+            for (int i = 0; i <= 8; i++)
+            {
+                var q = flank.VQ(flank.TRange.Min + flank.TRange.Spread * i / 8);
+                double alpha = Math.Acos(0.11055 * Math.Cos(22.5 * Math.PI / 180) / q.XEY);
+                Assert.Equal(0.053082, Math.PI / 2 - q.PXET + Math.Tan(alpha) - alpha, 6);
+            }
+        }
     }
 }

@@ -207,6 +207,21 @@ namespace CALLEMEX.Tests
                 double alpha = Math.Acos(0.11055 * Math.Cos(22.5 * Math.PI / 180) / q.XEY);
                 Assert.Equal(e / 0.2211 + Math.Tan(22.5 * Math.PI / 180) - 22.5 * Math.PI / 180, Math.PI / 2 - q.PXET + Math.Tan(alpha) - alpha, 7);
             }
+            // The planet's tip (41.58 mm) meets the annulus on the internal mesh's line of action, beyond the planet's base tangent
+            // point: d = 2 sqrt(r_b^2 + (a sin alpha + sqrt(r_a^2 - r_b,planet^2))^2) = -230.130 mm (external pairs take the roll off it).
+            Assert.Equal(-0.230129762, finish.LowestSAPDiameter, 9);
+            // Its tip clears the shaper's base tangent point, sqrt(109.23^2 - 102.135^2) = 38.7 mm beyond its own against
+            // |a_0| sin(alpha_w) = 27.8 mm, the form circle lies 7.095 mm beyond the base circle, and the tangent at the tip form
+            // leans alpha_a + s_a / d_a = 0.362412 + 0.010554 rad from the tooth centre line.
+            Assert.False(finish.Undercut.Value);
+            Assert.Equal((0.21846 - 0.204269764638245) / 2, finish.BaseToFormRadiusClearance, 12);
+            Assert.Equal(0.372967, finish.ChamferTransverseAngleAtTipFormPoint, 6);
+            // The virtual gear's ISO 6336-3 root values at its worst section, loaded at the outer point of single contact of a
+            // 1.4897 contact ratio (the SAP above): by hand h_Fe 4.7224 mm, Y_F 0.8123, Y_S 3.4998.
+            GZD root = annulus.ZJET.QKQT;
+            Assert.Equal(4.7224e-3, root.PTQT, 7);
+            Assert.Equal(0.812, root.DDQT, 3);
+            Assert.Equal(3.500, root.UDQT, 3);
         }
 }
 }
