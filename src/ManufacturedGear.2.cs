@@ -1329,28 +1329,32 @@ namespace CALLEMEX
                         return new List<FinishStockPoint>();
 
                     // NaN candidates are dropped before taking the limiting radius, so a rough
-                    // gear with no undercut diameter still yields a window.
-                    double[] anyoneElse = VUV.BT<double>(new double[] { CGM.DT((EYM)GearGeometry) / 2d, ReferenceGear.RootRadius, ReferenceGear.ResidualFilletUndercutDiameter / 2d }, double.IsNaN).ToArray();
+                    // gear with no undercut diameter still yields a window. An internal gear's radii
+                    // are negative (the undercut diameter takes its sign here), so its root end, the
+                    // outer one, is still the largest; its base circle lies inside its tip form and
+                    // bounds no root end. The profiles are looked up at the radii's sizes.
+                    double[] anyoneElse = VUV.BT<double>(new double[] { CGM.PG(GearGeometry) ? double.NegativeInfinity : CGM.DT((EYM)GearGeometry) / 2d, ReferenceGear.RootRadius, CGM.IG(GearGeometry) * ReferenceGear.ResidualFilletUndercutDiameter / 2d }, double.IsNaN).ToArray();
                     Proflare finished = TransverseRightFlankShapeJustThisProcess;
-                    double minYAllowed = finished.MainProfile.BD(XBP.TG(anyoneElse));
+                    double minYAllowed = finished.MainProfile.BD(Math.Abs(XBP.TG(anyoneElse)));
                     if (double.IsNaN(minYAllowed))
                         minYAllowed = finished.MainProfile.TRange.Max;
-                    // This stays 5e-08 below the tip form radius for the same reason as the
-                    // min/max window: a lookup exactly at the curve end can return NaN.
-                    double maxYAllowed = finished.MainProfile.BD(TipFormDiameter / 2d - 5e-08);
+                    // This stays 5e-08 below the tip form radius (above an internal gear's) for
+                    // the same reason as the min/max window: a lookup exactly at the curve end can
+                    // return NaN.
+                    double maxYAllowed = finished.MainProfile.BD(Math.Abs(TipFormDiameter / 2d - 5e-08));
                     if (double.IsNaN(maxYAllowed))
                         maxYAllowed = finished.MainProfile.TRange.Min;
                     DoubleRange merge = DoubleRange.CreateRangeExplicit(maxYAllowed, minYAllowed);
                     GSM idealIn = finished.MainProfile.VJ(merge, false);
                     CEN refined = idealIn.IR(OverridableBase<int>.TGUG(Design.WQET), 3, 1e-10, 1e-10);
                     // The designed SAP point is spliced in among the sampled points at the
-                    // position set by radius, so the list always carries an entry at the SAP when
-                    // it lies on the profile.
+                    // position set by radius (rising along an internal gear's list), so the list
+                    // always carries an entry at the SAP when it lies on the profile.
                     double calcSap = finished.MainProfile.BD(Math.Abs(LowestSAPDiameter / 2d));
                     if (!double.IsNaN(calcSap))
                     {
                         UZP sapPoint = finished.MainProfile.VQ(calcSap);
-                        int izul = VUV.DT<UZP>(refined, p => p.XEY < sapPoint.XEY);
+                        int izul = VUV.DT<UZP>(refined, p => CGM.IG(GearGeometry) * p.XEY < CGM.IG(GearGeometry) * sapPoint.XEY);
                         refined.FCJT(izul, sapPoint);
                     }
                     // Each finished point is paired with the rough point at the same radius; the
@@ -1391,15 +1395,19 @@ namespace CALLEMEX
                     // The radius window runs from the largest of base radius, rough root radius
                     // and lowest SAP radius up to just below the tip form radius. The 5e-08 offset
                     // keeps the upper lookup inside the curve instead of landing on its end point.
-                    DoubleRange radii = DoubleRange.CreateRangeExplicit(XBP.TG(new double[] { CGM.DT((EYM)GearGeometry) / 2d, ReferenceGear.RootRadius, LowestSAPDiameter / 2d }), TipFormDiameter / 2d - 5e-08);
+                    // An internal gear's radii are negative, so the window runs from its root end,
+                    // the outer one, to just beyond its tip form; its base circle lies inside its
+                    // tip form and bounds no root end. The profiles are looked up at the radii's
+                    // sizes, and their points' radii take the gear's sign to be tested against it.
+                    DoubleRange radii = DoubleRange.CreateRangeExplicit(XBP.TG(new double[] { CGM.PG(GearGeometry) ? double.NegativeInfinity : CGM.DT((EYM)GearGeometry) / 2d, ReferenceGear.RootRadius, LowestSAPDiameter / 2d }), TipFormDiameter / 2d - 5e-08);
                     Proflare finishedShape = TransverseRightFlankShapeJustThisProcess;
                     // A radius that cannot be located falls back to an end of the parameter range.
                     // The lower radius maps to TRange.Max and the upper to TRange.Min, so the
                     // curve parameter runs opposite to radius here.
-                    double minYAllowed = finishedShape.MainProfile.BD(radii.Min);
+                    double minYAllowed = finishedShape.MainProfile.BD(Math.Abs(radii.Min));
                     if (double.IsNaN(minYAllowed))
                         minYAllowed = finishedShape.MainProfile.TRange.Max;
-                    double maxYAllowed = finishedShape.MainProfile.BD(radii.Max);
+                    double maxYAllowed = finishedShape.MainProfile.BD(Math.Abs(radii.Max));
                     if (double.IsNaN(maxYAllowed))
                         maxYAllowed = finishedShape.MainProfile.TRange.Min;
                     DoubleRange merge = DoubleRange.CreateRangeExplicit(maxYAllowed, minYAllowed);
@@ -1421,11 +1429,11 @@ namespace CALLEMEX
                     breaks.AddRange(finished.EU);
                     foreach (ETE segment in ((GSM)IdealisedRightFlankShape).UU)
                     {
-                        if (radii.ContainsStrictly(((GSM)segment).ER.XEY))
+                        if (radii.ContainsStrictly(CGM.IG(GearGeometry) * ((GSM)segment).ER.XEY))
                         {
                             breaks.Add(finished.BD(((GSM)segment).ER.XEY));
                         }
-                        if (radii.ContainsStrictly(((GSM)segment).JR.XEY))
+                        if (radii.ContainsStrictly(CGM.IG(GearGeometry) * ((GSM)segment).JR.XEY))
                         {
                             breaks.Add(finished.BD(((GSM)segment).JR.XEY));
                         }
