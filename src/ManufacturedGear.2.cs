@@ -1438,6 +1438,9 @@ namespace CALLEMEX
                             breaks.Add(finished.BD(((GSM)segment).JR.XEY));
                         }
                     }
+                    // A rough segment end past the finished flank's end (a flank that ends short of
+                    // the SAP) has no point on it, and bounds no interval of it.
+                    breaks.RemoveAll(double.IsNaN);
                     breaks.Sort();
                     double min = double.MaxValue;
                     double max = double.MinValue;
