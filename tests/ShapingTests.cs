@@ -210,6 +210,9 @@ namespace CALLEMEX.Tests
             // The planet's tip (41.58 mm) meets the annulus on the internal mesh's line of action, beyond the planet's base tangent
             // point: d = 2 sqrt(r_b^2 + (a sin alpha + sqrt(r_a^2 - r_b,planet^2))^2) = -230.130 mm (external pairs take the roll off it).
             Assert.Equal(-0.230129762, finish.LowestSAPDiameter, 9);
+            // The thinnest finish takes the thickest rough's stock down to the SAP, past the rough's root form (230.021 mm), where
+            // the protuberance's undercut leaves 64.349 um of arc by hand (the window's signed radii took in none of it: 67.48 um).
+            Assert.InRange(((XSD)annulus.ZJET.DKQT).MinimumFinishStockArcLength, 64.33e-6, 64.37e-6);
             // Its tip clears the shaper's base tangent point, sqrt(109.23^2 - 102.135^2) = 38.7 mm beyond its own against
             // |a_0| sin(alpha_w) = 27.8 mm, the form circle lies 7.095 mm beyond the base circle, and the tangent at the tip form
             // leans alpha_a + s_a / d_a = 0.362412 + 0.010554 rad from the tooth centre line.
