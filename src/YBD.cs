@@ -1076,10 +1076,12 @@ namespace CALLEMEX
             List<double> grid = edge.TRange.GriddedValues(200).ToList();
             int best = -1;
             double largest = 0d;
+            HRN found = null;
             for (int i = 0; i < grid.Count; i++)
             {
-                double value = beyond(offset(grid[i]));
-                if (value > largest) { largest = value; best = i; }
+                HRN candidate = offset(grid[i]);
+                double value = beyond(candidate);
+                if (value > largest) { largest = value; best = i; found = candidate; }
             }
             if (best < 0) return null;
             double low = grid[Math.Max(best - 1, 0)], high = grid[Math.Min(best + 1, grid.Count - 1)];
@@ -1088,7 +1090,9 @@ namespace CALLEMEX
                 double a = low + (high - low) / 3d, b = high - (high - low) / 3d;
                 if (beyond(offset(a)) < beyond(offset(b))) low = a; else high = b;
             }
-            return offset(0.5 * (low + high));
+            // Where the greatest offset lies where the edge's points stop having a main blade point
+            // nearest to them inside the blade, the refined point may fall just past it: the grid's is kept.
+            return offset(0.5 * (low + high)) ?? found;
         }
 
         private GSM FilletTransverse

@@ -26,8 +26,12 @@ namespace CALLEMEX
         public YYD()
         {
         }
+        // The shaper's own saved inputs (addendum and dedendum factors, edge, protuberance...) are copied as
+        // well as the cutter base's, and the thickness specification taken over by the base is solved for them.
         public YYD(YYD P) : base(P)
         {
+            PropertyCopier.SetProperties(this, P);
+            AEJT.ReSolve();
         }
 
         // Takes over the whole saved state of the shaper P, its tooth thickness specification too, as the
