@@ -91,5 +91,33 @@ namespace CALLEMEX.Tests
             Assert.True(lowest(edge.GWJT) > -1e-12);
             Assert.True(lowest(1.5 * edge.GWJT) < -1e-6);
         }
+
+        [Fact]
+        public void AShapedAnnulussOptimisationStartsFromACopyOfItsShaperAndItsRootFactorsByHand()
+        {
+            // The optimisation works on a copy of the rough shaper, which took only the cutter base's fields: a default shaper
+            // (addendum factor 1.25, s_n 0), whose virtual spur shaper's addendum factor came out -1.27, so it refused ('Nominal
+            // addendum factor for shaper must not be less than zero.'); the train's shaped sun alike. The copy's spline edge, fitted
+            // to the 40 um protuberance, read 0 at the nearly pointed 23-tooth shaper's far end of the fit and took a jump for a root.
+            var train = (SDM)new SDM(LDM.LYY).MJY();
+            JKD annulus = train.SQFT.NTGT.Single(g => g.BNL.Name == "Annulus");
+            annulus.LYHT = CylindricalMftFinishingMethods.Shaping;
+            Assert.True(annulus.JQET(true));
+            Assert.True(annulus.JQET(false));
+            var copy = new YYD((YYD)annulus.DJET);
+            Assert.Equal(((YYD)annulus.DJET).EPJT, copy.EPJT, 12);
+            copy.GNV();
+            Assert.Equal(40e-6, copy.KPJT, 9);
+            using (var optimisation = new PRD(annulus) { WMET = FilletOptimisationMethods.ISO })
+            {
+                // At the start: the load at the outer point of single contact, r_en = sqrt(102.1349^2 + (38.7254 + 9.5781 x 0.48974)^2)
+                // = 110.9797 mm, alpha_Fen = 0.425088 - inv(alpha_n) + (pi/2 + 2 x tan(alpha_n)) / 67 = 0.418894 rad; Y_F Y_S 2.61375
+                // and its penalties.
+                Assert.Equal(0.418894, optimisation.IMUT, 6);
+                var objective = (double)optimisation.YMET(out bool valid, out string message);
+                Assert.True(valid, message);
+                Assert.Equal(68.0425, objective, 4);
+            }
+        }
     }
 }
