@@ -99,11 +99,7 @@ namespace CALLEMEX.Tests
             // (addendum factor 1.25, s_n 0), whose virtual spur shaper's addendum factor came out -1.27, so it refused ('Nominal
             // addendum factor for shaper must not be less than zero.'); the train's shaped sun alike. The copy's spline edge, fitted
             // to the 40 um protuberance, read 0 at the nearly pointed 23-tooth shaper's far end of the fit and took a jump for a root.
-            var train = (SDM)new SDM(LDM.LYY).MJY();
-            JKD annulus = train.SQFT.NTGT.Single(g => g.BNL.Name == "Annulus");
-            annulus.LYHT = CylindricalMftFinishingMethods.Shaping;
-            Assert.True(annulus.JQET(true));
-            Assert.True(annulus.JQET(false));
+            JKD annulus = ShapingTests.Annulus(CylindricalMftFinishingMethods.Shaping);
             var copy = new YYD((YYD)annulus.DJET);
             Assert.Equal(((YYD)annulus.DJET).EPJT, copy.EPJT, 12);
             copy.GNV();

@@ -75,11 +75,7 @@ namespace CALLEMEX.Tests
             // A new train's annulus (67 teeth, m_n 3.3 mm, alpha_n 22.5 deg), shaped, then form wheel ground. The wheel's flank lay
             // on the negative base radius, through the gear centre, the wheel ground had the default 100 mm radius, and its pressure
             // angle was taken at the diameter 0 (NaN): 'Please select a cutter.'
-            var train = (SDM)new SDM(LDM.LYY).MJY();
-            JKD annulus = System.Linq.Enumerable.Single(train.SQFT.NTGT, g => g.BNL.Name == "Annulus");
-            Assert.True(annulus.JQET(true));
-            annulus.LYHT = CylindricalMftFinishingMethods.FormWheelGrinding;
-            Assert.True(annulus.JQET(false));
+            JKD annulus = ShapingTests.Annulus(CylindricalMftFinishingMethods.FormWheelGrinding);
             Assert.False(annulus.ZJET.Status.EHGT);
             var ground = (GSD)annulus.ZJET.UKQT;
             // The wheel, 0.8 x 0.49 d_a = 85.636 mm in radius, is centred that far inside the least finish cutter radius, -115.800 mm.

@@ -179,17 +179,24 @@ namespace CALLEMEX.Tests
             Assert.False(shaper.Status.EHGT);
         }
 
+        // A new train's annulus, roughed by its shaper and finished by the method given, its cutters made.
+        internal static JKD Annulus(CylindricalMftFinishingMethods finishing)
+        {
+            var train = (SDM)new SDM(LDM.LYY).MJY();
+            JKD annulus = train.SQFT.NTGT.Single(g => g.BNL.Name == "Annulus");
+            annulus.LYHT = finishing;
+            Assert.True(annulus.JQET(true));
+            Assert.True(annulus.JQET(false));
+            return annulus;
+        }
+
         [Fact]
         public void AnAnnulusIsShapedToTheRootItsShaperCutsAndFinishedOnItsDesignInvolute()
         {
             // A new train's annulus (67 teeth, m_n 3.3 mm, alpha_n 22.5 deg) by its 23-tooth shaper (d_a0 88.11 mm). The shaper took
             // an external gear's half turn and its pitch point on its own x axis, so nothing cut the annulus ('Unable to calculate
             // gear shape. Sequence contains no matching element').
-            var train = (SDM)new SDM(LDM.LYY).MJY();
-            JKD annulus = train.SQFT.NTGT.Single(g => g.BNL.Name == "Annulus");
-            annulus.LYHT = CylindricalMftFinishingMethods.Shaping;
-            Assert.True(annulus.JQET(true));
-            Assert.True(annulus.JQET(false));
+            JKD annulus = Annulus(CylindricalMftFinishingMethods.Shaping);
             var rough = (XSD)annulus.WJET.UKQT;
             var finish = (XSD)annulus.ZJET.UKQT;
             Assert.False(rough.CalculationStatus.EHGT || finish.CalculationStatus.EHGT);
