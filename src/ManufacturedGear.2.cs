@@ -1494,9 +1494,12 @@ namespace CALLEMEX
 
         private FinishStockPoint StockRemovedAtRadius(double radius)
         {
-            // An internal gear's radius is negative; the profiles are looked up at its size.
+            // An internal gear's radius is negative; the profiles are looked up at its size. Every point
+            // of the rough tip circle lies at the rough tip form radius when the tooth has no chamfer:
+            // the flank's point there is the circle's end, where the flank leaves it.
             double finishedT = ((GSM)TransverseRightFlankShapeJustThisProcess).BD(Math.Abs(radius));
-            double roughT = ((GSM)IdealisedRightFlankShape).BD(Math.Abs(radius));
+            Proflare rough = IdealisedRightFlankShape;
+            double roughT = Math.Max(((GSM)rough).BD(Math.Abs(radius)), Habitus.AreEqual(rough.TipCircle, null) ? rough.TRange.Min : rough.TipCircle.TRange.Max);
             // A radius outside either profile yields an Invalid point. That point carries NaN
             // scale and radii, so its lengths come out NaN.
             if (double.IsNaN(finishedT) || double.IsNaN(roughT))

@@ -94,5 +94,22 @@ namespace CALLEMEX.Tests
             pinion.LYHT = Gears.Manufacturing.Cylindrical.CylindricalMftFinishingMethods.FormWheelGrinding;
             Assert.Null(pinion.SJET);
         }
+
+        [Fact]
+        public void TheStockRemovedAtTheRoughTipFormIsTheFinishStockOnTheFlankThere()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            pinion.LYHT = Gears.Manufacturing.Cylindrical.CylindricalMftFinishingMethods.Shaping;
+            Assert.True(pinion.JQET(true));
+            Assert.True(pinion.JQET(false));
+            // The hobbed tooth has no chamfer: every point of its tip circle lies at the rough tip form radius, 41.1092 mm, and
+            // the lookup took the circle's on the tooth centre line (-955.8 um of arc). The flank's point there takes the design's
+            // finish stock, 0.04 mm normal: 0.04 / cos(beta_b 23.399 deg) x 41.1092 / 36.0406 (r_b) = 49.7139 um of arc.
+            ManufacturedGear.FinishStockPoint tip = pinion.ZJET.UKQT.StockRemovedAtRoughTipForm;
+            Assert.Equal(0.0411092, tip.Radius, 7);
+            Assert.Equal(49.7139e-6, tip.StockArcLength, 10);
+            Assert.Equal(0.04e-3, tip.NormalStockLength, 10);
+        }
     }
 }
