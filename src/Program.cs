@@ -235,8 +235,15 @@ namespace CALLEMEX
                     throw new ArgumentException("a bevel set's manufacturing configuration rates one load case: it has no duty cycle (QMD.NTV)");
                 for (; i + 3 < steps.Length && double.TryParse(steps[i + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out _); i += 3)
                 {
+                    // The first gear's torque is shared by its meshes (a train's sun by its planets); a mesh on from one of them (a
+                    // planet's with the annulus) takes that gear's speed and torque there, driving with the tangential force it takes, for the same hours.
+                    double speed = Number(steps[i + 1]), torque = Number(steps[i + 2]), cycles = Number(steps[i + 3]);
                     var load = configuration.MFW.GHL();
-                    ((WDU)load.Meshes[0]).ATRT(Number(steps[i + 1]), Number(steps[i + 2]), Number(steps[i + 3]));
+                    var meshes = load.Meshes.Cast<WDU>().ToList();
+                    var first = meshes.Where(m => m.ITGT == meshes[0].ITGT).ToList();
+                    first.ForEach(m => m.ATRT(speed, torque / first.Count, cycles));
+                    foreach (var (mesh, from) in meshes.Except(first).Select(m => (m, first.Single(f => f.PTGT == m.ITGT || f.PTGT == m.PTGT))))
+                        (mesh.ITGT == from.PTGT ? (Action<double, double, double>)mesh.ATRT : mesh.ITRT)(from.MGRT, -from.LTRT, cycles * from.MGRT / speed);
                     cases.Add(configuration.ZDGT(load, item is OTD ? GearSetModes.BevelLTCA : item is VQM ? GearSetModes.MicroGeometry : GearSetModes.CylindricalManufacturingPowerFlow));
                 }
                 if (cases.Count < 2)

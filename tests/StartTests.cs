@@ -132,6 +132,38 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void ANewTrainsRatingLoadsEveryMeshWithTheSunsTorqueSharedByItsPlanets()
+        {
+            // A new train (sun 23, three planets 22, annulus -67, m_n 3.3 mm, alpha_n 22.5 deg, b 40 mm) rated at its manufacturing
+            // configuration: the sun's 100 N m is shared by its three planets, each passing F_t = 2 (100/3) / 0.0759 = 878.3 N on to
+            // the annulus. ISO 6336-2: sigma_H = Z_B,D Z_H Z_E Z_eps sqrt(F_t (u + 1) / (d_1 b u)) sqrt(K_V K_Hbeta K_Halpha), d_1 the
+            // planet's 72.6 mm, u 23/22 and -67/22 (internal: Z_D 1); the sun's Z_D from its tip d_a 78.54 and the planet's 83.16 mm.
+            // Before, the first mesh alone took the 100 N m and the other planets and the annulus were not rated (S_H Infinity).
+            string output = NewAndShown("CylindricalGearPlanetaryTrainDesign", "Cylindrical Gear Set Manufacturing Configuration", "rate", "104.72", "100", "1e7", "Rating", "Gear Mesh Ratings");
+            var meshes = Regex.Split(output, "^\\[", RegexOptions.Multiline).Skip(1).ToDictionary(m => m.Substring(0, m.IndexOf(']')));
+            double Of(string mesh, string gear, string label) => Printed(meshes[mesh].Substring(meshes[mesh].IndexOf("[" + gear + "]")), label);
+            double alpha = Math.PI / 8, ft = 2 * 100.0 / 3 / 0.0759, zH = Math.Sqrt(2 / (Math.Cos(alpha) * Math.Sin(alpha))), zE = Math.Sqrt(206e9 / 0.91 / (2 * Math.PI));
+            Func<double, double, double> roll = (da, z) => Math.Sqrt(Math.Pow(da / (z * 0.0033 * Math.Cos(alpha)), 2) - 1);
+            double Stress(string mesh, double u, double z) => z * zH * zE * Math.Sqrt((4 - Printed(meshes[mesh], "Transverse Contact Ratio [&epsilon;<sub>&alpha;</sub>]")) / 3 * ft * (u + 1) / (0.0726 * 0.04 * u)
+                * Printed(meshes[mesh], "Dynamic Factor [K<sub>V</sub>]") * Printed(meshes[mesh], "Face Load Factor (Contact) [K<sub>H&beta;</sub>]") * Printed(meshes[mesh], "Transverse Load Factor (Contact) [K<sub>H&alpha;</sub>]"));
+            double epsilon = Printed(meshes["Sun to Planet (0 °)"], "Transverse Contact Ratio [&epsilon;<sub>&alpha;</sub>]");
+            double zD = Math.Tan(alpha) / Math.Sqrt((roll(0.07854, 23) - 2 * Math.PI / 23) * (roll(0.08316, 22) - (epsilon - 1) * 2 * Math.PI / 22));
+            foreach (string angle in new[] { "0", "120", "240" })
+            {
+                string sun = "Sun to Planet (" + angle + " °)", annulus = "Planet to Annulus (" + angle + " °)", planet = "Planet (" + angle + " °)";
+                Assert.Equal(ft, Printed(meshes[sun], "Nominal Tangential Load [F<sub>t nom</sub>]"), 9);
+                Assert.Equal(ft, Printed(meshes[annulus], "Nominal Tangential Load [F<sub>t nom</sub>]"), 9);
+                Assert.Equal(Stress(sun, 23.0 / 22, zD) / 1e6, Of(sun, "Sun", "Calculated Contact Stress [&sigma;<sub>H</sub>]") / 1e6, 6);
+                Assert.Equal(Stress(annulus, -67.0 / 22, 1) / 1e6, Of(annulus, "Annulus", "Calculated Contact Stress [&sigma;<sub>H</sub>]") / 1e6, 6);
+                foreach (var (mesh, gear) in new[] { (sun, "Sun"), (sun, planet), (annulus, planet), (annulus, "Annulus") })
+                {
+                    Assert.InRange(Of(mesh, gear, "Contact Safety Factor for Fatigue [S<sub>H</sub>]"), 1, 10);
+                    Assert.Equal(Of(mesh.Replace(angle + " °", "0 °"), gear.Replace(angle + " °", "0 °"), "Contact Safety Factor for Fatigue [S<sub>H</sub>]"), Of(mesh, gear, "Contact Safety Factor for Fatigue [S<sub>H</sub>]"));
+                }
+            }
+        }
+
+        [Fact]
         public void AnUnknownDesignTypeOrStepExitsWithTwo()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
