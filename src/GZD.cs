@@ -50,9 +50,9 @@ namespace CALLEMEX
             ZZU section = UT.HU;
             AWD design = UT.GU.DOV();
             HSD virtualSectionSet = design.QPV( ToVirtualSection( section), UT.TU);
-            // Half the difference of the two section diameters, plus the extra offset read from
-            // TT, sets the rack position used when the profile is generated.
-            double rackOffset = ( YZU.UT( section) - CGM.RT( (EYM) section)) / 2.0 + TT.LHET.JRET.YDET.JE;
+            // The virtual gear's tip radius, d_an = d_n + d_a - d halved: the diameters are signed (negative
+            // for an internal gear), the blank's tip radius is not, so it takes the gear's sign.
+            double rackOffset = ( YZU.UT( section) - CGM.RT( (EYM) section)) / 2.0 + CGM.IG( section) * TT.LHET.JRET.YDET.JE;
             Func<Proflare> profileProvider;
             if( testOnly)
             {
