@@ -1418,7 +1418,7 @@ namespace CALLEMEX
             DZU mate = P.OTGT(this);
             double lineOfAction = Math.Sqrt(KWP.RT(P.TDUT) - KWP.RT(DGTT + mate.DGTT));
             double roll = Math.Sqrt(Math.Max(0, KWP.RT(TT / 2) - KWP.RT(DGTT)));
-            return Math.Sign(mate.DGTT) * 2 * Math.Sqrt(KWP.RT(lineOfAction - Math.Sign(mate.DGTT) * roll) + KWP.RT(mate.DGTT));
+            return CGM.IG(mate) * 2 * Math.Sqrt(KWP.RT(lineOfAction - CGM.IG(mate) * roll) + KWP.RT(mate.DGTT));
         }
 
         // Diameter through a point, about the gear's centre.

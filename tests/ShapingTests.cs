@@ -255,6 +255,11 @@ namespace CALLEMEX.Tests
             // The planet's tip (41.58 mm) meets the annulus on the internal mesh's line of action, beyond the planet's base tangent
             // point: d = 2 sqrt(r_b^2 + (a sin alpha + sqrt(r_a^2 - r_b,planet^2))^2) = -230.130 mm (external pairs take the roll off it).
             Assert.Equal(-0.230129762, finish.LowestSAPDiameter, 9);
+            // At a NaN pressure angle the internal mesh's contact ratio is NaN, as the design prints it (the sign of the
+            // mate's NaN base radius threw).
+            var unset = (SDM)new SDM(LDM.LYY).MJY();
+            unset.MWRT[1].JBO = double.NaN;
+            Assert.True(double.IsNaN(unset.MWRT[1].FYGT));
             // The thinnest finish takes the thickest rough's stock down to the SAP, past the rough's root form (230.021 mm), where
             // the protuberance's undercut leaves 64.349 um of arc by hand (the window's signed radii took in none of it: 67.48 um).
             Assert.InRange(((XSD)annulus.ZJET.DKQT).MinimumFinishStockArcLength, 64.33e-6, 64.37e-6);
