@@ -834,9 +834,9 @@ namespace CALLEMEX
                         {
                             return TipEdgePoint;
                         }
-                        // Helical: the normal-plane point is mapped back to the transverse plane
-                        // with lead parameter ZNJT/tan(MBO).
-                        return ToTransversePoint(TipEdgePoint, CGM.YG(this), ZNJT / Math.Tan(MBO));
+                        // Helical: the transverse tip edge point is wound along its helix into the
+                        // normal section, the lead ZNJT/tan(beta) signed by hand as the helix angle is.
+                        return ToTransversePoint(TipEdgePoint, CGM.YG(this), ZNJT / Math.Tan(CGM.YG(this)));
                     default:
                         throw JMV.EG(BNL.IPJT);
                 }
@@ -2257,7 +2257,8 @@ namespace CALLEMEX
 
         private GSM CreateCatmullRomEdgeTransverse()
         {
-            return CatmullRomEdgeNormal.ED(curve => WTE.PT());
+            GSM edge = IsSpur ? CatmullRomEdgeNormal : LPM.KT(CatmullRomEdgeNormal, MBO, ZNJT).UT();
+            return edge.ED(curve => WTE.PT());
         }
 
         private UZP ComputeProtuberancePoint(string key)

@@ -619,8 +619,9 @@ namespace CALLEMEX
                 ba = dg.SYJT(ASGT);
                 sa = XBP.FT / 2 - ba.PXET;
 
-                // Tip thickness is the arc 2 * sa * ASGT. Example: ASGT 32.5 and sa 0.3 give 19.5.
-                UUJT = 2 * sa * ASGT;
+                // The normal tip thickness: the blade's transverse arc 2 * sa * ASGT across the tip
+                // helix, as the design turns it back to transverse. Spur: ASGT 32.5 and sa 0.3 give 19.5.
+                UUJT = 2 * sa * ASGT * Math.Cos(CGM.NG(dg.CBJT, HWO));
 
                 EIJT = 0.5 * dg.GWJT;
 
@@ -946,6 +947,9 @@ namespace CALLEMEX
                 // The radius is kept just below HBJT but never below 1e-7.
                 spur.KPV = Math.Max(sg.HBJT - 1e-9, minimum);
             }
+            // The virtual spur's blade is not the helical normal section to the micrometre (its tip
+            // is thinner), so its tip control distance is fitted to the protuberance on its own blade.
+            if (spur.IPJT == ShaperEdgeTypes.CatmullRomSpline && spur.NPV && !IOUT) spur.FitTipControlDistance();
             if (semiTopping)
             {
                 spur.CPJT = true;

@@ -115,5 +115,37 @@ namespace CALLEMEX.Tests
                 Assert.Equal(68.0425, objective, 4);
             }
         }
+
+        [Fact]
+        public void AHelicalShapersSplineEdgeHoldsItsProtuberanceInTheNormalSectionAsItsVirtualSpurShaperDoes()
+        {
+            // The example pinion (25 deg left hand) roughed by its 30-tooth shaper with a 40 um protuberance. The optimisation turns
+            // the shaper's edge into a Catmull-Rom spline in the normal section, its tip control distance fitted to the protuberance.
+            // The tip thickness is normal: the blade's transverse arc across the tip, 2 r_a (pi/2 - angle of the blade's tip point)
+            // = 1.22869 mm, times cos(beta_a), tan(beta_a) = (d_a0 / d_0) tan(25 deg) = (80.848 / 75.171) tan(25 deg): 1.09830 mm
+            // (it took the transverse arc, and a left-hand shaper's tip point was wound along a right-hand helix: the edge projected
+            // 0.39 to 0.65 mm, no fit).
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            pinion.PEET = CylindricalMftRoughingMethods.Shaping;
+            Assert.True(pinion.JQET(true));
+            Assert.True(pinion.JQET(false));
+            var shaper = (YYD)pinion.DJET;
+            shaper.GNV();
+            Assert.Equal(1.09830e-3, shaper.UUJT, 8);
+            Assert.Equal(40e-6, shaper.KPJT, 9);
+            Assert.False(shaper.Status.EHGT, shaper.Status.ToString());
+            // The virtual spur shaper (39.3 teeth) that cuts the ISO virtual gears: its tip 11 um thinner than the helical normal
+            // section's, its tip control distance is fitted on its own blade (it was taken over: 43.6 um, 'Shaper has not produced
+            // the desired protuberance').
+            var spur = (YYD)shaper.DOV();
+            Assert.Equal(40e-6, spur.KPJT, 9);
+            Assert.False(spur.Status.EHGT, spur.Status.ToString());
+            // The rough gear is cut by the spline edge mapped to the transverse section (it was taken unmapped: 'Unable to calculate
+            // gear shape').
+            pinion.LTV();
+            HAL rough = ((RSD)pinion.WJET.DKQT).CalculationStatus;
+            Assert.False(rough.EHGT, rough.ToString());
+        }
     }
 }
