@@ -445,7 +445,8 @@ namespace CALLEMEX
         [Description("The length of the arc top of the tooth.")]
         [MetadataProperty("Tip Thickness", "S<sub>a0F</sub>", MeasurementType.MeasuredLength)]
         [Category("Edge Design Parameters")]
-        public double UUJT { get => tipThickness; set { tipThickness = value; OnChanged(); } }
+        // A new tip refits the tip control distance to the protuberance, on the design rebuilt for it.
+        public double UUJT { get => tipThickness; set { tipThickness = value; if (IPJT == ShaperEdgeTypes.CatmullRomSpline && NPV) { Cache.AT(); FitTipControlDistance(); } OnChanged(); } }
 
         [Description("One of the parameters that control the shape of the fillet.")]
         [MetadataProperty("Tip Control Distance", MeasurementType.MeasuredLength)]
@@ -664,7 +665,8 @@ namespace CALLEMEX
 
                 double ar = UZP.HVIT(FPV.GOV, FPV.HOV).XEY;
 
-                DoubleRange sRound = new DoubleRange(0.000001, ar);
+                // The tip thickness runs across the whole tip, to twice the blade's distance from the centre line.
+                DoubleRange sRound = new DoubleRange(0.000001, 2 * ar);
 
                 r[i++] = DUN.AT<YYD>(x => x.UUJT, this, sRound, 1e-5);
 
