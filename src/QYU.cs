@@ -827,7 +827,8 @@ namespace CALLEMEX
         public bool AGY => ITGT.AGY || PTGT.AGY;
         // Virtual transverse contact ratio: εα / cos²(βb).
         public double SHDT => FYGT / (Math.Cos(QTGT.XSGT) * Math.Cos(QTGT.XSGT));
-        public double LNJT { get; set; }
+        // Base helix angle (signed by hand), its first gear's.
+        public double LNJT => ITGT.LNJT;
         // Overlap ratio (ISO 21771): εβ = b sin|β| / (π mn), over the mesh's face width.
         public double EDUT => UVGT * Math.Abs(Math.Sin(QTGT.MBO)) / (Math.PI * QTGT.UBO);
         // Operating normal pressure angle: tan(αwn) = tan(αwt) cos(βw).

@@ -32,7 +32,12 @@ namespace CALLEMEX.Tests
                 double penalty = 1e6 * (Math.Max(0, 5e-6 - pinion.ZJET.DKQT.AJQT) + Math.Max(0, 125e-6 - pinion.ZJET.ZRQT)
                     + Math.Max(0, pinion.WJET.MKQT.OUQT - pinion.BNL.TWO));
                 Assert.Equal(yF * yS + penalty, objective, 9);
-                Assert.Equal(3.2237, yF * yS, 4);
+                // The load at the outer point of single contact of the virtual gear (z_n 40.609, x -0.0121 of the finished
+                // Average s_n, eps_alpha_n = 1.48669 / cos^2(beta_b) = 1.76507): d_en 92.6557 mm, alpha_Fen = tan(alpha_en)
+                // - inv(alpha_n) - (pi/2 + 2 x tan(alpha_n)) / z_n = 0.325017 rad (0.368088 and Y_F Y_S 3.2237, eps_alpha_n taken
+                // as eps_alpha: the mesh's base helix angle read 0).
+                Assert.Equal(0.325017, load, 6);
+                Assert.Equal(2.7069, yF * yS, 4);
                 Assert.Equal(254.97, penalty, 2);
 
                 // The optimisation runs and its report tables take their rows in place (the row index of the
