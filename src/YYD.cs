@@ -665,8 +665,9 @@ namespace CALLEMEX
 
                 double ar = UZP.HVIT(FPV.GOV, FPV.HOV).XEY;
 
-                // The tip thickness runs across the whole tip, to twice the blade's distance from the centre line.
-                DoubleRange sRound = new DoubleRange(0.000001, 2 * ar);
+                // The tip thickness runs across the whole tip, to twice the blade's distance from the centre line,
+                // normal as the tip thickness is (InitialiseSplineEdge).
+                DoubleRange sRound = new DoubleRange(0.000001, 2 * ar * Math.Cos(CGM.NG(KNJT.CBJT, HWO)));
 
                 r[i++] = DUN.AT<YYD>(x => x.UUJT, this, sRound, 1e-5);
 

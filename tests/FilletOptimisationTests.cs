@@ -146,9 +146,10 @@ namespace CALLEMEX.Tests
             var spur = (YYD)shaper.DOV();
             Assert.Equal(40e-6, spur.KPJT, 9);
             Assert.False(spur.Status.EHGT, spur.Status.ToString());
-            // The optimiser varies the tip thickness up to the whole tip (it stopped at half: the start was cut to half and, its tip
-            // control distance not fitted, failed, so the first trial that passed was taken as better than the start).
-            Assert.True(shaper.TNV[2].WT.Max > shaper.UUJT);
+            // The optimiser varies the tip thickness up to the whole tip, the blade's normal chord across it, 10.6 nm under its arc (it
+            // stopped at half: the start was cut to half and, its tip control distance not fitted, failed, so the first trial that
+            // passed was taken as better than the start).
+            Assert.Equal(shaper.UUJT, shaper.TNV[2].WT.Max, 7);
             shaper.UUJT = 1e-3;
             Assert.Equal(40e-6, shaper.KPJT, 9);
             // The rough gear is cut by the spline edge mapped to the transverse section (it was taken unmapped: 'Unable to calculate
