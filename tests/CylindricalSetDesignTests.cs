@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Xml;
 using Xunit;
@@ -102,22 +103,28 @@ namespace CALLEMEX.Tests
             // above d_b 49.889 mm (it met none while the tip was moved the mirrored way, and the form circle was the closest
             // approach, the involute's start on the base circle, where the involute's parameter, YHE.BD, was NaN: 30 NaN
             // points on each tooth's involute, 4 on its tip arc).
+            DZU sun = Train("0.003", 0, new[] { "18", "27", "72" }, "0.0675").NTGT.OfType<DZU>().First();
+            Assert.Equal(0.0499522, sun.RSFT.PPFT.MMXT, 7);
+            var outlines = sun.GSFT.LXAT().Entities.OfType<WW.Cad.Model.Entities.DxfLwPolyline>().ToList();
+            Assert.All(outlines.SelectMany(o => o.Vertices), v => Assert.False(double.IsNaN(v.X) || double.IsNaN(v.Y)));
+            var start = outlines[0].Vertices[outlines[0].Vertices.Count - 1];
+            Assert.Equal(sun.RSFT.PPFT.MMXT / 2 * 1e3, Math.Sqrt(start.X * start.X + start.Y * start.Y), 9);
+        }
+
+        // A new train with its normal module, helix angle, teeth and centre distance edited in its file, as a user edits them.
+        internal static SDM Train(string module, double helix, string[] teeth, string centreDistance)
+        {
             using (var file = new RQV())
             {
                 new SDM(LDM.LYY).writeTo(file.UD);
                 XmlElement root = file.UD.DocumentElement;
-                root.SetAttribute("NormalModule", "0.003");
-                var teeth = new[] { "18", "27", "72" };
+                root.SetAttribute("NormalModule", module);
+                root.SetAttribute("HelixAngle", helix.ToString("R", CultureInfo.InvariantCulture));
                 foreach (var gear in root["Gears"].ChildNodes.Cast<XmlElement>().Select((g, i) => (g, i)))
                     gear.g.SetAttribute("NumberOfTeeth", teeth[gear.i]);
                 foreach (XmlElement mesh in root["Meshes"].ChildNodes)
-                    mesh.SetAttribute("CentreDistance", "0.0675");
-                DZU sun = ((DCU)DCU.CreateObject(file)).NTGT.OfType<DZU>().First();
-                Assert.Equal(0.0499522, sun.RSFT.PPFT.MMXT, 7);
-                var outlines = sun.GSFT.LXAT().Entities.OfType<WW.Cad.Model.Entities.DxfLwPolyline>().ToList();
-                Assert.All(outlines.SelectMany(o => o.Vertices), v => Assert.False(double.IsNaN(v.X) || double.IsNaN(v.Y)));
-                var start = outlines[0].Vertices[outlines[0].Vertices.Count - 1];
-                Assert.Equal(sun.RSFT.PPFT.MMXT / 2 * 1e3, Math.Sqrt(start.X * start.X + start.Y * start.Y), 9);
+                    mesh.SetAttribute("CentreDistance", centreDistance);
+                return (SDM)DCU.CreateObject(file);
             }
         }
 

@@ -1,8 +1,6 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Xml;
 using Xunit;
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
 using CALLEMEX.Gears.Manufacturing.Cylindrical;
@@ -199,33 +197,21 @@ namespace CALLEMEX.Tests
             // was cut from a blank whose tip circle took the signed d_n - d (-12.871 mm) on the unsigned tip radius, 98.683 mm, inside
             // the gear, so the rough kept the virtual shaper's root path as its tip (d_a -222.857 mm), the finish shaper's ran along
             // it, and the envelope of the two went on past 600 s.
-            using (var file = new RQV())
-            {
-                new SDM(LDM.LYY).writeTo(file.UD);
-                XmlElement root = file.UD.DocumentElement;
-                root.SetAttribute("NormalModule", "0.0025");
-                root.SetAttribute("HelixAngle", (15 * Math.PI / 180).ToString("R", CultureInfo.InvariantCulture));
-                var teeth = new[] { "20", "31", "82" };
-                foreach (var gear in root["Gears"].ChildNodes.Cast<XmlElement>().Select((g, i) => (g, i)))
-                    gear.g.SetAttribute("NumberOfTeeth", teeth[gear.i]);
-                foreach (XmlElement mesh in root["Meshes"].ChildNodes)
-                    mesh.SetAttribute("CentreDistance", "0.066");
-                JKD annulus = ((SDM)DCU.CreateObject(file)).SQFT.NTGT.Single(g => g.BNL.Name == "Annulus");
-                annulus.LYHT = CylindricalMftFinishingMethods.Shaping;
-                Assert.True(annulus.JQET(true) && annulus.JQET(false));
-                // d_an = d_n + d_a - d = -225.102347 - 210.236191 + 212.231617 mm (d_n = d / cos^2 beta_b, beta_b 13.8345 deg).
-                Assert.Equal(-0.223106921, annulus.WJET.QKQT.TipDiameter, 9);
-                GZD finish = annulus.ZJET.QKQT;
-                Assert.False(finish.CalculationStatus.EHGT);
-                Assert.Equal(-0.223106921, finish.TipDiameter, 9);
-                Assert.Equal(annulus.ZJET.UKQT.IUQT, finish.IUQT, 12);
-                // Its critical section, where the fillet's tangent leans 60 deg from the tooth centre line (by hand on its points:
-                // 3.65306 mm off the line, r 117.0812 mm): root chord 7.30611 mm, fillet radius 0.73924 mm; the actual gear's
-                // transverse root fillet radius is taken there.
-                Assert.Equal(7.30611e-3, finish.BTQT, 7);
-                Assert.Equal(0.73924e-3, finish.ZTQT, 7);
-                Assert.False(double.IsNaN(annulus.ZJET.UKQT.TransverseRootFilletRadius));
-            }
+            JKD annulus = CylindricalSetDesignTests.Train("0.0025", 15 * Math.PI / 180, new[] { "20", "31", "82" }, "0.066").SQFT.NTGT.Single(g => g.BNL.Name == "Annulus");
+            annulus.LYHT = CylindricalMftFinishingMethods.Shaping;
+            Assert.True(annulus.JQET(true) && annulus.JQET(false));
+            // d_an = d_n + d_a - d = -225.102347 - 210.236191 + 212.231617 mm (d_n = d / cos^2 beta_b, beta_b 13.8345 deg).
+            Assert.Equal(-0.223106921, annulus.WJET.QKQT.TipDiameter, 9);
+            GZD finish = annulus.ZJET.QKQT;
+            Assert.False(finish.CalculationStatus.EHGT);
+            Assert.Equal(-0.223106921, finish.TipDiameter, 9);
+            Assert.Equal(annulus.ZJET.UKQT.IUQT, finish.IUQT, 12);
+            // Its critical section, where the fillet's tangent leans 60 deg from the tooth centre line (by hand on its points:
+            // 3.65306 mm off the line, r 117.0812 mm): root chord 7.30611 mm, fillet radius 0.73924 mm; the actual gear's
+            // transverse root fillet radius is taken there.
+            Assert.Equal(7.30611e-3, finish.BTQT, 7);
+            Assert.Equal(0.73924e-3, finish.ZTQT, 7);
+            Assert.False(double.IsNaN(annulus.ZJET.UKQT.TransverseRootFilletRadius));
         }
 
         [Fact]
