@@ -427,7 +427,7 @@ namespace CALLEMEX
         [SFL("Mean Coefficient Of Friction of Maximum Flash Temperature", "&mu;<sub>m flmax</sub>", MeasurementType.SpecificNumber)]
         public double YDUT { get { return VQV(ODUT); } }
         [SFL("Gear Ratio", "u", MeasurementType.SpecificNumber)]
-        public double GVGT { get { return SKGT.SYO / ZKGT.SYO; } }
+        public double GVGT { get { return System.Math.Abs(SKGT.SYO / ZKGT.SYO); } }
         [SFL("Signed Gear Ratio", "u", MeasurementType.SpecificNumber)]
         public double BDUT { get { return SKGT.QHTT / ZKGT.QHTT; } }
         /// <summary>

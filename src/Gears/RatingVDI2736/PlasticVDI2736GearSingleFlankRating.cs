@@ -254,7 +254,7 @@ public abstract class PlasticVDI2736GearSingleFlankRating : CylindricalGearSingl
 	/// </summary>
 	private double ContactStressScale {
 		get {
-			double ratio = FUV.GVGT;
+			double ratio = FUV.BDUT;
 			return FUV.JQV * ZoneFactor * ContactRatioFactorContact * FUV.HelixAngleFactorContact *
 				Math.Sqrt( ( ratio + 1.0 ) / ( FUV.UVGT * FUV.ZKGT.YDL * ratio ) );
 		}
