@@ -81,9 +81,9 @@ namespace CALLEMEX
 
         /// <summary>
         /// Operating pitch diameter of a gear of the mesh: the centre distance shared in the ratio
-        /// of the tooth counts, an internal gear's count being negative.
+        /// of the tooth counts, an internal gear's count being negative; unsigned, an internal gear's too.
         /// </summary>
-        public double QAFT(DZU P) => Math.Abs(2.0 * HDUT * P.SYO / (ITGT.SYO + PTGT.SYO));
+        public double QAFT(DZU P) => Math.Abs(2.0 * HDUT * P.SYO / (ITGT.QHTT + PTGT.QHTT));
 
         // Pitch line velocity when the first gear turns at the angular speed P: the speed of its
         // working pitch circle.
