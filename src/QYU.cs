@@ -883,12 +883,13 @@ namespace CALLEMEX
         public double RBUT { get; set; }
         private readonly Overridable<double> toothLossFactor = new Overridable<double>(), frictionCoefficient = new Overridable<double>();
         // The tooth loss factor of VDI 2736-2, H_V = π (u + 1) / (z_1 u cos β_b) (1 - ε_α + ε_1² + ε_2²),
-        // the addendum contact ratios ε_i = z_i / 2π (tan α_a,i - tan α_wt) of the gears; an override kept.
+        // the addendum contact ratios ε_i = z_i / 2π (tan α_a,i - tan α_wt) of the gears, an internal gear's z_i
+        // (QHTT) negative; an override kept.
         public Overridable<double> EBUT
         {
             get
             {
-                double z1 = Math.Abs(ITGT.SYO), z2 = Math.Abs(PTGT.SYO), tanWt = Math.Tan(Math.Acos(ITGT.UYO / DFFT));
+                double z1 = ITGT.QHTT, z2 = PTGT.QHTT, tanWt = Math.Tan(Math.Acos(Math.Abs(ITGT.UYO) / DFFT));
                 double e1 = z1 / (2 * Math.PI) * (Math.Tan(Math.Acos(ITGT.UYO / ITGT.HWO)) - tanWt);
                 double e2 = z2 / (2 * Math.PI) * (Math.Tan(Math.Acos(PTGT.UYO / PTGT.HWO)) - tanWt);
                 toothLossFactor.SetCalculatedValue(Math.PI * (z2 / z1 + 1) / (z2 * Math.Cos(QTGT.XSGT)) * (1 - e1 - e2 + e1 * e1 + e2 * e2));
