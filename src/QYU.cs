@@ -80,10 +80,9 @@ namespace CALLEMEX
 
 
         /// <summary>
-        /// Operating pitch diameter of a gear of the mesh: the centre distance shared in the ratio
-        /// of the tooth counts, an internal gear's count being negative; unsigned, an internal gear's too.
+        /// Operating pitch diameter of a gear of the mesh (DZU.OLFT), unsigned, an internal gear's too.
         /// </summary>
-        public double QAFT(DZU P) => Math.Abs(2.0 * HDUT * P.SYO / (ITGT.QHTT + PTGT.QHTT));
+        public double QAFT(DZU P) => Math.Abs(P.OLFT(this));
 
         // Pitch line velocity when the first gear turns at the angular speed P: the speed of its
         // working pitch circle.
@@ -889,7 +888,7 @@ namespace CALLEMEX
         {
             get
             {
-                double z1 = ITGT.QHTT, z2 = PTGT.QHTT, tanWt = Math.Tan(Math.Acos(Math.Abs(ITGT.UYO) / DFFT));
+                double z1 = ITGT.QHTT, z2 = PTGT.QHTT, tanWt = Math.Tan(Math.Acos(ITGT.UYO / DFFT));
                 double e1 = z1 / (2 * Math.PI) * (Math.Tan(Math.Acos(ITGT.UYO / ITGT.HWO)) - tanWt);
                 double e2 = z2 / (2 * Math.PI) * (Math.Tan(Math.Acos(PTGT.UYO / PTGT.HWO)) - tanWt);
                 toothLossFactor.SetCalculatedValue(Math.PI * (z2 / z1 + 1) / (z2 * Math.Cos(QTGT.XSGT)) * (1 - e1 - e2 + e1 * e1 + e2 * e2));

@@ -164,6 +164,26 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void ATrainsPlanetAnnulusMeshTakesItsFrictionAndEfficiencyOnTheInternalMesh()
+        {
+            // The new train's planet-annulus mesh (22 and -67 teeth, alpha 22.5 deg, d_w 72.6 and 221.1 mm), rated as above. ISO/TR 14179-2 by
+            // hand: mu = 0.048 (w / (v_sum rho_red))^0.2 (eta_M in cP)^-0.05 Ra^0.25, the load floor w 150 N/mm, v_sum = 2 v sin alpha at the pitch line
+            // velocity 3.974124 m/s, rho_red = rho_1 rho_2 / (rho_2 - rho_1) = 20.683 mm (d_w sin(alpha) / 2 each), Ra 0.5 um; the efficiency
+            // 1 - f_m H_v. Before, the flash temperature took the gear ratio signed (NaN, so friction 1), the working pitch diameters the sum of the
+            // unsigned tooth counts (36.70 mm) and the tooth loss factor |z| (0.3116 where the mesh's H_v is 0.08587): efficiency 0.688.
+            string output = NewAndShown("CylindricalGearPlanetaryTrainDesign", "Cylindrical Gear Set Manufacturing Configuration", "rate", "104.72", "100", "1e7", "Rating", "Gear Mesh Ratings");
+            string mesh = Regex.Split(output, "^\\[", RegexOptions.Multiline).Single(m => m.StartsWith("Planet to Annulus (0 °)]"));
+            double alpha = Math.PI / 8, rho1 = 36.3 * Math.Sin(alpha), rho2 = 110.55 * Math.Sin(alpha);
+            double mu = 0.048 * Math.Pow(150 / (2 * 3.974124 * Math.Sin(alpha) * rho1 * rho2 / (rho2 - rho1)), 0.2)
+                * Math.Pow(1000 * Printed(mesh, "Lubricant Dynamic Viscosity at Tooth Temperature [&eta;<sub>M</sub>]"), -0.05) * Math.Pow(0.5, 0.25);
+            Assert.InRange(Printed(mesh, "Average Flash Temperature [&Theta;<sub>flm</sub>]"), 0, 100);
+            Assert.Equal(mu, Printed(mesh, "Mesh Coefficient of Friction (ISO/TR 14179-2:2001)"), 9);
+            Assert.InRange(Printed(mesh, "Mesh Coefficient of Friction (ISO TC60)"), 0, 0.1);
+            Assert.InRange(Printed(mesh, "Mesh Coefficient of Friction (O'Donoghue and Cameron)"), 0, 0.1);
+            Assert.Equal(1 - Printed(mesh, "Mesh Coefficient of Friction [f<sub>m</sub>]") * Printed(mesh, "Load Losses Factor [H<sub>v</sub>]"), Printed(mesh, "Mesh Efficiency"), 12);
+        }
+
+        [Fact]
         public void AnUnknownDesignTypeOrStepExitsWithTwo()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
