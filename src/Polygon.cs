@@ -40,15 +40,15 @@ namespace CALLEMEX
 
         /// <summary>
         /// Whether two edges that do not share a vertex meet; a point repeating the one before it
-        /// (where two pieces of a curve join) is one vertex.
+        /// (where two pieces of a curve join, within 1e-9 m as GSM.FindCrossings joins them) is one vertex.
         /// </summary>
         public static bool IsSelfIntersecting(IEnumerable<PlanePoint> points)
         {
             var p = new List<PlanePoint>();
             foreach (PlanePoint point in points)
-                if (p.Count == 0 || UZP.HVIT(point, p[p.Count - 1]).XEY > 1e-12)
+                if (p.Count == 0 || UZP.HVIT(point, p[p.Count - 1]).XEY > 1e-9 * System.Math.Max(1.0, point.XEY))
                     p.Add(point);
-            if (p.Count > 1 && UZP.HVIT(p[0], p[p.Count - 1]).XEY <= 1e-12)
+            if (p.Count > 1 && UZP.HVIT(p[0], p[p.Count - 1]).XEY <= 1e-9 * System.Math.Max(1.0, p[0].XEY))
                 p.RemoveAt(p.Count - 1);
             int n = p.Count;
             for (int i = 0; i < n; i++)

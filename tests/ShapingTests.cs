@@ -162,6 +162,26 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void AHelicalPinionRoughedByShapingHasItsAverageToothFinished()
+        {
+            // A 20/45 pair (m_n 2.5 mm, beta 15 deg, pinion x 0.5), the pinion shaped and hobbed. The rough's tip circle and flank join
+            // 1.07e-12 m apart (their crossing on the helical cut), so the loop between the rough's and the finish cut's paths crossed
+            // itself there (a join was one vertex within 1e-12 m) and the envelope kept the rough: the Average's s_n 4.90205 mm.
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, File.ReadAllText(Iso6336RatingTests.Example()).Replace("NormalModule=\"0.0022709308609519764\"", "NormalModule=\"0.0025\"")
+                .Replace("HelixAngle=\"0.43633231299858238\"", "HelixAngle=\"0.2617993877991494\"").Replace("NumberOfTeeth=\"31\"", "NumberOfTeeth=\"20\"")
+                .Replace("NumberOfTeeth=\"41\"", "NumberOfTeeth=\"45\"").Replace("RootGearAddendumModificationFactor=\"0\"", "RootGearAddendumModificationFactor=\"0.5\"")
+                .Replace("ThicknessData=\"0,,,,,0,,,\"", "ThicknessData=\"0.5,,,,,0,,,\"").Replace("CentreDistance=\"0.09\"", "CentreDistance=\"0.08530923\""));
+            JKD pinion = ((PWU)DCU.CreateObject(path)).SQFT.NTGT[0];
+            File.Delete(path);
+            pinion.PEET = CylindricalMftRoughingMethods.Shaping;
+            Assert.True(pinion.JQET(true) && pinion.JQET(false));
+            // The design's s_n pi m / 2 + 2 x m tan(20 deg) = 4.83692 mm, less half its 0.04 mm tolerance.
+            double nominal = Math.PI * 0.0025 / 2 + 2 * 0.5 * 0.0025 * Math.Tan(20 * Math.PI / 180);
+            Assert.Equal(nominal - 0.02e-3, pinion.ZJET.UKQT.ReferenceCircleToothThickness, 9);
+        }
+
+        [Fact]
         public void APinionTypeCuttersShaperTakesItsAddendumAndDedendumInNormalModules()
         {
             // The example pinion (helix 25 deg) given by a pinion type cutter (PinionTypeCutter.cs, built as AUM).
