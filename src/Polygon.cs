@@ -40,7 +40,7 @@ namespace CALLEMEX
 
         /// <summary>
         /// Whether two edges that do not share a vertex meet; a point repeating the one before it
-        /// (where two pieces of a curve join, within 1e-9 m as GSM.FindCrossings joins them) is one vertex.
+        /// (where two pieces of a curve join, within 1e-9 m as Habitus.FindCrossings joins them) is one vertex.
         /// </summary>
         public static bool IsSelfIntersecting(IEnumerable<PlanePoint> points)
         {
