@@ -31,6 +31,8 @@ namespace CALLEMEX
             "         ldp FILE [FILE]  imports the pinion's (and the wheel's) measured flank from an LDP file into a new micro geometry\n" +
             "                      of a cylindrical pair, which becomes its active one\n" +
             "         dxf          a cylindrical gear's drawing as a DXF model: its entities, the teeth's outlines\n" +
+            "         drawing [NAME [PHASE] [OPTION ...]]  lists the drawings the object offers by name with their options, or draws the one\n" +
+            "                      named (an animatable one at a phase, 0 to 1 a pitch) with the options named, else those on by default\n" +
             "         flanks FOLDER  writes the four flank files of a bevel pinion's manufacturing configuration into the folder\n" +
             "         optimise     runs the design's own optimiser on a duty cycle's rating (a spiral or hypoid bevel set's); licensed\n" +
             "         rate ...     at a cylindrical set's micro geometry: its loaded tooth contact of the load cases, over its duty cycle\n" +
@@ -129,9 +131,9 @@ namespace CALLEMEX
             }
             var printed = new List<object>();
             object[] items = item is IEnumerable list && !(item is string) && !Labelled(item).Any() ? list.Cast<object>().ToArray() : null;
-            if (items != null && (items.Length == 0 || items.Any(IsDesign)))
+            if (items != null && (items.Length == 0 || items.Any(IsDesign) || items.All(x => x is string)))
             {
-                // A list of designs prints as its count and its items' names, each a step away, as it does inside an object.
+                // A list of designs (or of words) prints as its count and its items' names, each a step away, as it does inside an object.
                 Console.WriteLine("[" + title + "]");
                 Console.WriteLine("  " + Text(items));
                 for (int n = 0; n < items.Length; n++)
@@ -196,7 +198,7 @@ namespace CALLEMEX
         private static IEnumerable<PropertyInfo> Labelled(object item) =>
             item.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => Label(p) != null && p.GetIndexParameters().Length == 0);
 
-        private static string Name(object item) => item.GetType().GetProperties().FirstOrDefault(p => p.Name == "Name" && p.PropertyType == typeof(string))?.GetValue(item) as string ?? item.GetType().Name;
+        private static string Name(object item) => item as string ?? item.GetType().GetProperties().FirstOrDefault(p => p.Name == "Name" && p.PropertyType == typeof(string))?.GetValue(item) as string ?? item.GetType().Name;
 
         private static bool IsButton(object value) => value is AOV || value is JOV;
 
@@ -206,7 +208,7 @@ namespace CALLEMEX
                 .Concat(item is IEnumerable list && !(item is string) ? list.Cast<object>().Select((x, n) => n + " " + Name(x)) : Enumerable.Empty<string>())
                 .Concat(item is DCU ? Enum.GetNames(typeof(GearSetModes)).Concat(new[] { "rate", "lubricant" }) : item is KKD || item is OTD || item is VQM ? new[] { "rate" } : Enumerable.Empty<string>())
                 .Concat(item is PWU ? new[] { "ldp", "tiff", "fca" } : Enumerable.Empty<string>()).Concat(item is PEU ? new[] { "search" } : Enumerable.Empty<string>())
-                .Concat(item is RQU ? new[] { "apdl" } : Enumerable.Empty<string>()).Concat(item is DZU ? new[] { "dxf" } : Enumerable.Empty<string>())
+                .Concat(item is RQU ? new[] { "apdl" } : Enumerable.Empty<string>()).Concat(item is DZU ? new[] { "dxf" } : Enumerable.Empty<string>()).Concat(item is XYM || item is CYM ? new[] { "drawing" } : Enumerable.Empty<string>())
                 .Concat(item is ODD ? new[] { "flanks" } : Enumerable.Empty<string>()).Concat(item is UXG || item is DED ? new[] { "optimise" } : Enumerable.Empty<string>())
                 .Concat(item is LLG ? new[] { "macro" } : Enumerable.Empty<string>()).Concat(new[] { "set" }).Distinct();
 
@@ -251,6 +253,27 @@ namespace CALLEMEX
                 KKG dutyCycle = configuration.SDGT("Duty Cycle");
                 cases.ForEach(dutyCycle.FGO);
                 return dutyCycle;
+            }
+            if ((item is XYM || item is CYM) && step == "drawing")
+            {
+                // The drawings the object offers by name (AvailableDrawings; AvailableContinuousAnimatableDrawings, drawn at a phase), listed with
+                // their options, or the one named drawn (CreateDrawable, CreateContinuousAnimatableDrawing) with the options named after it, else those on by default.
+                Func<string, object[], object> call = (member, arguments) => item.GetType().GetMethod(member)?.Invoke(item, arguments) ?? item.GetType().GetProperty(member)?.GetValue(item);
+                var still = (List<string>)call("AvailableDrawings", null) ?? new List<string>();
+                var animated = (List<string>)call("AvailableContinuousAnimatableDrawings", null) ?? new List<string>();
+                Func<string, List<LYM>> options = name => (List<LYM>)call(still.Contains(name) ? "OptionsForDrawing" : "OptionsForContinuousAnimatableDrawing", new object[] { name });
+                if (i + 1 == steps.Length)
+                    return still.Concat(animated.Select(name => name + " PHASE")).Select(name => name + ": " + string.Join(", ", options(name.Replace(" PHASE", "")).Select(o => o.UT + (o.Selected ? " (on)" : "")))).ToList();
+                string drawing = steps[++i];
+                if (!still.Contains(drawing) && !(animated.Contains(drawing) && i + 1 < steps.Length && double.TryParse(steps[i + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out _)))
+                    throw new ArgumentException("no drawing " + drawing + " on " + Name(item) + "; the drawings are: " + string.Join(", ", still.Concat(animated.Select(name => name + " PHASE"))));
+                double? phase = still.Contains(drawing) ? (double?)null : Number(steps[++i]);
+                List<LYM> offered = options(drawing);
+                var named = new List<string>();
+                for (; i + 1 < steps.Length && offered.Select(o => o.UT).Contains(steps[i + 1]); i++)
+                    named.Add(steps[i + 1]);
+                string[] selected = (named.Count > 0 ? named : offered.Where(o => o.Selected).Select(o => o.UT)).ToArray();
+                return phase == null ? call("CreateDrawable", new object[] { drawing, selected }) : call("CreateContinuousAnimatableDrawing", new object[] { drawing, phase.Value, selected });
             }
             if (item is DZU drawnGear && step == "dxf")
                 return drawnGear.GSFT.LXAT().Entities; // the gear drawing's DXF model (ERM): the outlines of its teeth, in the drawing's length unit

@@ -109,13 +109,9 @@ namespace CALLEMEX
             }
         }
 
-        public static SFL ED(Type type, string name)
-        {
-            SFL label = Labels(type, true).FirstOrDefault(a => a.Name == name) ?? Labels(type, true).FirstOrDefault(a => a.PropertyInfo.Name == name);
-            if (label == null)
-                throw new ArgumentException("No property of " + type.Name + " is labelled \"" + name + "\".", nameof(name));
-            return label;
-        }
+        // The label of that name (or of the property of that name) on the type, null where it has none, as its callers test.
+        public static SFL ED(Type type, string name) =>
+            Labels(type, true).FirstOrDefault(a => a.Name == name) ?? Labels(type, true).FirstOrDefault(a => a.PropertyInfo.Name == name);
 
         public static SFL ED(object owner, string name) => ED(owner.GetType(), name);
 
