@@ -508,16 +508,16 @@ namespace CALLEMEX
             double speedTerm = TTO * FUV.UVGT / 2000.0;
             double factorTerm = FUV.VYGT / (TT * FUV.PUV * FUV.MOUT * FUV.ZUTT * FUV.SWGT);
             double stressTerm = P / FUV.JQV;
-            // The stress ratio is squared, then scaled by this gear's ZDL and by the ZKGT gear's
-            // ZDL. For the ZKGT gear itself that means ZDL squared.
-            stressTerm = stressTerm * stressTerm * ZDL;
+            // The stress ratio is squared, then scaled by the sizes of this gear's ZDL and of the ZKGT
+            // gear's ZDL (an internal gear's is signed). For the ZKGT gear itself that means ZDL squared.
+            stressTerm = stressTerm * stressTerm * Math.Abs(ZDL);
             if (this == FUV.ZKGT)
             {
-                stressTerm *= ZDL;
+                stressTerm *= Math.Abs(ZDL);
             }
             else
             {
-                stressTerm *= FUV.OTGT(this).ZDL;
+                stressTerm *= Math.Abs(FUV.OTGT(this).ZDL);
             }
             return speedTerm * factorTerm * stressTerm * 1000.0;
         }

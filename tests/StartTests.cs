@@ -155,6 +155,12 @@ namespace CALLEMEX.Tests
                 Assert.Equal(ft, Printed(meshes[annulus], "Nominal Tangential Load [F<sub>t nom</sub>]"), 9);
                 Assert.Equal(Stress(sun, 23.0 / 22, zD) / 1e6, Of(sun, "Sun", "Calculated Contact Stress [&sigma;<sub>H</sub>]") / 1e6, 6);
                 Assert.Equal(Stress(annulus, -67.0 / 22, 1) / 1e6, Of(annulus, "Annulus", "Calculated Contact Stress [&sigma;<sub>H</sub>]") / 1e6, 6);
+                // AGMA 2101: P_az goes as n d_w (d_w1 sigma_HP / Z_E)^2, n d_w the same on both gears, so the annulus's is the planet's times
+                // (S_H annulus / S_H planet)^2 (1.12945), positive; it was negative, scaled by the annulus's signed d_w.
+                string agma = meshes[annulus].Substring(meshes[annulus].IndexOf("(AGMA 2101-D04)]"));
+                double Agma(string gear, string label) => Printed(agma.Substring(agma.IndexOf("[" + gear + "]")), label);
+                foreach (string power in new[] { "Pitting Resistance Power Rating [P<sub>az</sub>]", "Allowable Transmitted Power for Pitting Resistance at Unity Service Factor [P<sub>azu</sub>]" })
+                    Assert.Equal(Agma(planet, power) * Math.Pow(Agma("Annulus", "Contact Safety Factor for Fatigue [S<sub>H</sub>]") / Agma(planet, "Contact Safety Factor for Fatigue [S<sub>H</sub>]"), 2), Agma("Annulus", power), 6);
                 foreach (var (mesh, gear) in new[] { (sun, "Sun"), (sun, planet), (annulus, planet), (annulus, "Annulus") })
                 {
                     Assert.InRange(Of(mesh, gear, "Contact Safety Factor for Fatigue [S<sub>H</sub>]"), 1, 10);
