@@ -288,9 +288,9 @@ namespace CALLEMEX
 		}
 
 		/// <summary>
-		/// Generates a vector drawing of teeth.
+		/// Generates a vector drawing of teeth: the teeth themselves, which the drawing renders into its composite.
 		/// </summary>
-		public VYM EOV(params string[] options) => new VYM(this.IXAT().CU);
+		public VYM EOV(params string[] options) => new VYM(this.IXAT());
 
 		public string DrawingName => this.YIY;
 

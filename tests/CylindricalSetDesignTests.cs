@@ -70,6 +70,19 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void AGearsDrawingByNameHoldsItsTeethBetweenItsRootAndTipCircles()
+        {
+            // The example pinion's drawing by name ('Pinion Gear', ERM.EOV): its 31 teeth, each turned a pitch on, between
+            // d_f 71.999217 and d_a 82.218406 mm (it held them rendered, empty groups, every tooth unturned at the origin).
+            var pair = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            var teeth = (TBM)pair.CreateDrawable("Pinion Gear").Content;
+            Assert.Equal(31, teeth.Elements.Count);
+            Assert.Equal(2 * Math.PI / 31, teeth.Elements[1].Rotation, 12);
+            Assert.Equal(0.0719992168 / 2, teeth.Outline.Min(p => p.XEY), 9);
+            Assert.Equal(0.0822184057 / 2, teeth.Outline.Max(p => p.XEY), 9);
+        }
+
+        [Fact]
         public void AnAnnulusWarnsOfItsFaceWidthOverDiameterOnlyBelowTheConstraintsMinimum()
         {
             // The face width over the reference diameter's size, at least 0.06 by the default constraints: a new train's
