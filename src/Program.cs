@@ -264,9 +264,10 @@ namespace CALLEMEX
                 Func<string, List<LYM>> options = name => (List<LYM>)call(still.Contains(name) ? "OptionsForDrawing" : "OptionsForContinuousAnimatableDrawing", new object[] { name });
                 if (i + 1 == steps.Length)
                     return still.Concat(animated.Select(name => name + " PHASE")).Select(name => name + ": " + string.Join(", ", options(name.Replace(" PHASE", "")).Select(o => o.UT + (o.Selected ? " (on)" : "")))).ToList();
-                string drawing = steps[++i];
-                if (!still.Contains(drawing) && !(animated.Contains(drawing) && i + 1 < steps.Length && double.TryParse(steps[i + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out _)))
+                string drawing = steps[i + 1];
+                if (!still.Contains(drawing) && !(animated.Contains(drawing) && i + 2 < steps.Length && double.TryParse(steps[i + 2], NumberStyles.Float, CultureInfo.InvariantCulture, out _)))
                     throw new ArgumentException("no drawing " + drawing + " on " + Name(item) + "; the drawings are: " + string.Join(", ", still.Concat(animated.Select(name => name + " PHASE"))));
+                i++;
                 double? phase = still.Contains(drawing) ? (double?)null : Number(steps[++i]);
                 List<LYM> offered = options(drawing);
                 var named = new List<string>();

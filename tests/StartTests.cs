@@ -190,6 +190,25 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void TheDrawingStepListsTheDrawingsAndDrawsTheMeshAtTwoPhases()
+        {
+            // The example pair's mesh drawn by name at a phase with its operating pitch circles: d_w1 = 2 a z1 / (z1 + z2) = 77.5 mm and
+            // d_w2 = 102.5 mm (a 90 mm, 31/41 teeth), touching at the pitch point; from phase 0 to 0.5 the pinion turns pi / 31 and the
+            // wheel -pi / 41, half a pitch each, the same pitch-line travel (3.92699 mm) the two opposite ways.
+            string design = Iso6336RatingTests.Example();
+            Assert.Contains("Pinion to Wheel PHASE: Line of Action (on), Operating Pitch Circles, ", Run(design, "drawing"));
+            double[] At(string phase, string label) => Run(design, "drawing", "Pinion to Wheel", phase, "Operating Pitch Circles", "Content", "Elements").Split('\n')
+                .Where(l => l.TrimStart().StartsWith(label + " = ")).Select(l => double.Parse(l.Substring(l.IndexOf('=') + 1), CultureInfo.InvariantCulture)).ToArray();
+            Assert.Equal(new[] { 0.03875, 0.05125 }, At("0", "Radius"));
+            Assert.Equal(0.03875 + 0.05125, Printed(Run(design, "drawing", "Pinion to Wheel", "0", "Operating Pitch Circles", "Content", "Elements", "3", "Centre"), "X"), 12);
+            double[] turned = At("0.5", "Rotation").Zip(At("0", "Rotation"), (b, a) => b - a).ToArray();
+            Assert.Equal(Math.PI / 31, turned[0], 12);
+            Assert.Equal(-Math.PI / 41, turned[1], 12);
+            Assert.Equal((1, "drawing: no drawing Pinion on Design; the drawings are: Pinion Gear, Wheel Gear, Pinion Tooth, Wheel Tooth, Design Meshing PHASE, Pinion to Wheel PHASE\n"),
+                Failed(design, "drawing", "Pinion"));
+        }
+
+        [Fact]
         public void AnUnknownDesignTypeOrStepExitsWithTwo()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
