@@ -1159,14 +1159,15 @@ namespace CALLEMEX
 
         public override VYM CreateDrawable(string drawingName, params string[] selectedDrawingOptions)
         {
-            if (drawingName == DrawingName)
+            // The drawing of the mesh whose name matches, as listed; an empty drawable for any other name.
+            foreach (CCU mesh in JTGT)
             {
-                return EOV(selectedDrawingOptions);
+                if (drawingName == mesh.DrawingName)
+                {
+                    return ((WIU)mesh).EOV(selectedDrawingOptions);
+                }
             }
-            else
-            {
-                return new VYM();
-            }
+            return new VYM();
         }
 
         public override List<string> AvailableDrawings

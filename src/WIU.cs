@@ -130,6 +130,32 @@ namespace CALLEMEX
         public double ITCT => Math.Sin(DWET);
 
         public double PTCT => Math.Cos(DWET);
+
+        /// <summary>
+        /// The drawing of the mesh: both gears' teeth in the axial section (tip, toe, root and heel
+        /// lines, from the pitch apex, or an offset pair's crossing point), the pinion turned through
+        /// the shaft angle about it, so that a bevel pair's pitch cones touch along their pitch lines.
+        /// </summary>
+        public VYM EOV(params string[] P)
+        {
+            RNU wheel = DAGT.NAGT ? GAGT : DAGT;
+            RNU pinion = wheel == DAGT ? GAGT : DAGT;
+            double shaftAngle = DWET;
+            Func<UZP, UZP> wheelSection = point => point;
+            Func<UZP, UZP> pinionSection = point => new UZP(
+                point.QOA * Math.Cos(shaftAngle) + point.ROA * Math.Sin(shaftAngle),
+                point.QOA * Math.Sin(shaftAngle) - point.ROA * Math.Cos(shaftAngle));
+            var drawing = new TBM();
+            foreach (var (gear, section) in new[] { (wheel, wheelSection), (pinion, pinionSection) })
+            {
+                UZP[] corners = { section(gear.KJL), section(gear.CJL), section(gear.XJL), section(gear.FJL) };
+                for (int i = 0; i < corners.Length; i++)
+                {
+                    drawing.EM(new NBM(corners[i], corners[(i + 1) % corners.Length]));
+                }
+            }
+            return new VYM(drawing, true);
+        }
         public virtual double LJL { get; set; }
         public virtual double MEL { get; set; }
         public virtual double TQL { get; set; }

@@ -53,32 +53,6 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// The drawing of the mesh: both gears' teeth in the axial section (tip, toe, root and heel
-        /// lines), the pinion turned through the shaft angle about the common pitch apex so that
-        /// the pitch cones touch along their pitch lines.
-        /// </summary>
-        public VYM EOV(params string[] P)
-        {
-            YOU wheel = DAGT.NAGT ? GAGT : DAGT;
-            YOU pinion = wheel == DAGT ? GAGT : DAGT;
-            double shaftAngle = wheel.GQL + pinion.GQL;
-            System.Func<UZP, UZP> wheelSection = point => point;
-            System.Func<UZP, UZP> pinionSection = point => new UZP(
-                point.QOA * System.Math.Cos(shaftAngle) + point.ROA * System.Math.Sin(shaftAngle),
-                point.QOA * System.Math.Sin(shaftAngle) - point.ROA * System.Math.Cos(shaftAngle));
-            var drawing = new TBM();
-            foreach (var (gear, section) in new[] { (wheel, wheelSection), (pinion, pinionSection) })
-            {
-                UZP[] corners = { section(gear.KJL), section(gear.CJL), section(gear.XJL), section(gear.FJL) };
-                for (int i = 0; i < corners.Length; i++)
-                {
-                    drawing.EM(new NBM(corners[i], corners[(i + 1) % corners.Length]));
-                }
-            }
-            return new VYM(drawing, true);
-        }
-
-        /// <summary>
         /// Transverse contact ratio of the mesh: that of its ISO 10300 method B1 virtual cylindrical
         /// gears (drive flank), with the mesh's effective face width factor.
         /// </summary>

@@ -205,5 +205,16 @@ namespace CALLEMEX.Tests
             Assert.Equal(0.009227, pinion.FVKT, 6);
             Assert.Equal(0.009016, pinion.FTKT, 6);
         }
+
+        [Fact]
+        public void AKlingelnbergHypoidSetDrawsTheMeshItLists()
+        {
+            // The set lists its mesh's drawing and drew nothing for it (it took only the set's own name): both gears'
+            // axial sections, the pinion's turned through the shaft angle; the wheel's heel tip on d_ae2 / 2.
+            var set = (KXU)StartDesignRatingTests.NewDesign("KlingelnbergHypoidSetDesign");
+            var drawing = (TBM)set.CreateDrawable(set.AvailableDrawings.Single()).Content;
+            Assert.Equal(8, drawing.Elements.Count);
+            Assert.Equal(0.403158190 / 2, ((NBM)drawing.Elements[0]).Points[0].ROA, 9);
+        }
     }
 }
