@@ -131,9 +131,9 @@ namespace CALLEMEX
             }
             var printed = new List<object>();
             object[] items = item is IEnumerable list && !(item is string) && !Labelled(item).Any() ? list.Cast<object>().ToArray() : null;
-            if (items != null && (items.Length == 0 || items.Any(IsDesign) || items.All(x => x is string)))
+            if (items != null && (items.Length == 0 || items.Any(IsDesign)))
             {
-                // A list of designs (or of words) prints as its count and its items' names, each a step away, as it does inside an object.
+                // A list of designs prints as its count and its items' names, each a step away, as it does inside an object.
                 Console.WriteLine("[" + title + "]");
                 Console.WriteLine("  " + Text(items));
                 for (int n = 0; n < items.Length; n++)
@@ -198,7 +198,7 @@ namespace CALLEMEX
         private static IEnumerable<PropertyInfo> Labelled(object item) =>
             item.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => Label(p) != null && p.GetIndexParameters().Length == 0);
 
-        private static string Name(object item) => item as string ?? item.GetType().GetProperties().FirstOrDefault(p => p.Name == "Name" && p.PropertyType == typeof(string))?.GetValue(item) as string ?? item.GetType().Name;
+        private static string Name(object item) => item.GetType().GetProperties().FirstOrDefault(p => p.Name == "Name" && p.PropertyType == typeof(string))?.GetValue(item) as string ?? item.GetType().Name;
 
         private static bool IsButton(object value) => value is AOV || value is JOV;
 
@@ -262,8 +262,9 @@ namespace CALLEMEX
                 var still = (List<string>)call("AvailableDrawings", null) ?? new List<string>();
                 var animated = (List<string>)call("AvailableContinuousAnimatableDrawings", null) ?? new List<string>();
                 Func<string, List<LYM>> options = name => (List<LYM>)call(still.Contains(name) ? "OptionsForDrawing" : "OptionsForContinuousAnimatableDrawing", new object[] { name });
+                Func<string, string> listed = name => ": " + string.Join(", ", options(name).Select(o => o.UT + (o.Selected ? " (on)" : "")));
                 if (i + 1 == steps.Length)
-                    return still.Concat(animated.Select(name => name + " PHASE")).Select(name => name + ": " + string.Join(", ", options(name.Replace(" PHASE", "")).Select(o => o.UT + (o.Selected ? " (on)" : "")))).ToList();
+                    return still.Select(name => name + listed(name)).Concat(animated.Select(name => name + " PHASE" + listed(name))).ToList();
                 string drawing = steps[i + 1];
                 if (!still.Contains(drawing) && !(animated.Contains(drawing) && i + 2 < steps.Length && double.TryParse(steps[i + 2], NumberStyles.Float, CultureInfo.InvariantCulture, out _)))
                     throw new ArgumentException("no drawing " + drawing + " on " + Name(item) + "; the drawings are: " + string.Join(", ", still.Concat(animated.Select(name => name + " PHASE"))));
