@@ -8,7 +8,7 @@ using CALLEMEX.MathUtility;
 namespace CALLEMEX
 {
     // The conical gear cutter under its short names; the behaviour is Cutter's.
-    public abstract class HNU : Cutter
+    public abstract class HNU : Cutter, XYM, CYM
     {
         protected HNU() { }
         protected HNU(HNU P) : base(P) { }

@@ -261,7 +261,7 @@ namespace CALLEMEX
                 Func<string, object[], object> call = (member, arguments) => item.GetType().GetMethod(member)?.Invoke(item, arguments) ?? item.GetType().GetProperty(member)?.GetValue(item);
                 var still = (List<string>)call("AvailableDrawings", null) ?? new List<string>();
                 var animated = (List<string>)call("AvailableContinuousAnimatableDrawings", null) ?? new List<string>();
-                Func<string, List<LYM>> options = name => (List<LYM>)call(still.Contains(name) ? "OptionsForDrawing" : "OptionsForContinuousAnimatableDrawing", new object[] { name });
+                Func<string, IEnumerable<LYM>> options = name => (IEnumerable<LYM>)call(still.Contains(name) ? "OptionsForDrawing" : "OptionsForContinuousAnimatableDrawing", new object[] { name });
                 Func<string, string> listed = name => ": " + string.Join(", ", options(name).Select(o => o.UT + (o.Selected ? " (on)" : "")));
                 if (i + 1 == steps.Length)
                     return still.Select(name => name + listed(name)).Concat(animated.Select(name => name + " PHASE" + listed(name))).ToList();
@@ -270,7 +270,7 @@ namespace CALLEMEX
                     throw new ArgumentException("no drawing " + drawing + " on " + Name(item) + "; the drawings are: " + string.Join(", ", still.Concat(animated.Select(name => name + " PHASE"))));
                 i++;
                 double? phase = still.Contains(drawing) ? (double?)null : Number(steps[++i]);
-                List<LYM> offered = options(drawing);
+                List<LYM> offered = options(drawing).ToList();
                 var named = new List<string>();
                 for (; i + 1 < steps.Length && offered.Select(o => o.UT).Contains(steps[i + 1]); i++)
                     named.Add(steps[i + 1]);
