@@ -256,6 +256,8 @@ namespace CALLEMEX
             }
             if ((item is XYM || item is CYM) && step == "drawing")
             {
+                if (item is TCD)
+                    LicensingException.P(UVL.ProcessSimulation); // a process simulation's drawings are its run's, which its licence refuses (TCD.XNET)
                 // The drawings the object offers by name (AvailableDrawings; AvailableContinuousAnimatableDrawings, drawn at a phase), listed with
                 // their options, or the one named drawn (CreateDrawable, CreateContinuousAnimatableDrawing) with the options named after it, else those on by default.
                 Func<string, object[], object> call = (member, arguments) => item.GetType().GetMethod(member)?.Invoke(item, arguments) ?? item.GetType().GetProperty(member)?.GetValue(item);

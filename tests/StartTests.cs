@@ -206,6 +206,8 @@ namespace CALLEMEX.Tests
             Assert.Equal(-Math.PI / 41, turned[1], 12);
             Assert.Equal((1, "drawing: no drawing Pinion on Design; the drawings are: Pinion Gear, Wheel Gear, Pinion Tooth, Wheel Tooth, Design Meshing PHASE, Pinion to Wheel PHASE\n"),
                 Failed(design, "drawing", "Pinion"));
+            // A process simulation's drawings are those of its run, which its licence refuses.
+            Assert.Equal((1, "drawing: ProcessSimulation is not licensed.\n"), Failed(design, "Cylindrical Gear Set Manufacturing Configuration", "NTGT", "Pinion", "ProcessSimulations", "0", "drawing"));
         }
 
         [Fact]
