@@ -267,7 +267,8 @@ namespace CALLEMEX
         [Category("Manufactured Gear Geometry")]
         public double RawRootFormDiameter
         {
-            get { return ReferenceGear.RootFormDiameter; }
+            // A rough cut has no rough before it: NaN, which the tooth drawing leaves out.
+            get { return ReferenceGear?.RootFormDiameter ?? double.NaN; }
         }
 
         protected override IEnumerable<Expression<GXL>> invalidReportableProperties
