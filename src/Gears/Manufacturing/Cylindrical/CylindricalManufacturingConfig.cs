@@ -1341,13 +1341,16 @@ namespace CALLEMEX
             double z1 = Design.SYO, z2 = mate.Design.SYO;
             double centreDistance = (CGM.RT(Design) + CGM.RT(mate.Design)) / 2.0;
             double span = 3.0 * Math.PI / Math.Abs(z1);
+            // The line of centres (the x axis, its negative side where the centre distance is negative, an annulus's) turned onto
+            // the middle of the space beside the tooth drawn about +y (an annulus's drawing has a space there).
+            double space = Math.PI / 2.0 - (centreDistance < 0 ? Math.PI : Math.PI / Math.Abs(z1));
             var path = new List<UZP>();
             for (int i = 0; i <= count; i++)
             {
                 double own = -span + 2.0 * span * i / count;
                 double other = Math.PI - own * z1 / z2;
                 double x = centreDistance + mateTip * Math.Cos(other), y = mateTip * Math.Sin(other);
-                double c = Math.Cos(-own), s = Math.Sin(-own);
+                double c = Math.Cos(space - own), s = Math.Sin(space - own);
                 var point = new UZP(c * x - s * y, s * x + c * y);
                 if (Math.Sqrt(point.QOA * point.QOA + point.ROA * point.ROA) <= ownTip)
                     path.Add(point);
