@@ -1306,7 +1306,7 @@ namespace CALLEMEX
         }
 
         // The paths of the tips of the mating gears through this gear's tooth space, by mating
-        // configuration name, at the reference centre distance.
+        // configuration name, at the mesh's centre distance.
         public Dictionary<string, List<UZP>> AQET
         {
             get
@@ -1327,7 +1327,7 @@ namespace CALLEMEX
                             continue;
 
                         // 100 points along the mating tip path.
-                        tipPaths.Add(matingConfig.Name, TipPath(matingConfig, 100));
+                        tipPaths.Add(matingConfig.Name, TipPath(matingConfig, meshedConfig.BNL.HDUT, 100));
                     }
                     Cache["MatingGearTipPaths"] = tipPaths;
                 }
@@ -1335,11 +1335,12 @@ namespace CALLEMEX
             }
         }
 
-        private List<UZP> TipPath(JKD mate, int count)
+        private List<UZP> TipPath(JKD mate, double meshCentreDistance, int count)
         {
             double ownTip = OuterRadius(this), mateTip = OuterRadius(mate);
             double z1 = Design.SYO, z2 = mate.Design.SYO;
-            double centreDistance = (CGM.RT(Design) + CGM.RT(mate.Design)) / 2.0;
+            // Signed as the sum of the pitch diameters, an annulus's negative.
+            double centreDistance = Math.Sign(CGM.RT(Design) + CGM.RT(mate.Design)) * Math.Abs(meshCentreDistance);
             double span = 3.0 * Math.PI / Math.Abs(z1);
             // The line of centres (the x axis, its negative side where the centre distance is negative, an annulus's) turned onto
             // the middle of the space beside the tooth drawn about +y (an annulus's drawing has a space there).
