@@ -1359,8 +1359,9 @@ namespace CALLEMEX
             return path;
         }
 
+        // The largest radius of the gear's Average tooth as cut, within its tip circle (an external gear's tip radius).
         private static double OuterRadius(JKD gear) =>
-            gear.BJET.UKQT.BEQT.HU(100).Max(p => Math.Sqrt(p.QOA * p.QOA + p.ROA * p.ROA));
+            gear.BJET.UKQT.PEQT.HU(100).Max(p => Math.Sqrt(p.QOA * p.QOA + p.ROA * p.ROA));
 
         [ReportableProperty("Status")]
         public MRE StatusSummary
