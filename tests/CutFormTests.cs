@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 using CALLEMEX.Gears.Manufacturing.Cylindrical;
 
@@ -82,6 +83,26 @@ namespace CALLEMEX.Tests
             NSD rough = pinion.WJET;
             Assert.Equal(rough.DKQT.IUQT, rough.EKQT.IUQT, 12);
             Assert.Equal(rough.DKQT.VMQT, rough.EKQT.VMQT, 12);
+        }
+
+        [Fact]
+        public void ExamplePinionsRoughToothDrawsWithTheWheelsTipPathInTheSpaceBesideIt()
+        {
+            // Its default options threw on a rough cut (the Rough Root Form Diameter read the rough before it), and the wheel's
+            // tip path lay about the x axis, 84 deg from the tooth drawn about +y, at the reference centre distance 90.205 mm
+            // with the wheel's tip 0.11 mm past its tip circle: its deepest point at d 73.3175 mm.
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0], wheel = design.SQFT.NTGT[1];
+            Assert.True(pinion.JQET(true));
+            Assert.True(wheel.JQET(true));
+            Assert.True(wheel.JQET(false));
+            NSD rough = pinion.WJET;
+            string name = "Tooth Shape (Average Sn)";
+            var drawing = (TBM)rough.CreateDrawable(name, rough.OptionsForDrawing(name).Where(o => o.Selected).Select(o => o.UT).ToArray()).Content;
+            UZP deepest = drawing.Elements.OfType<NBM>().Single().Points.OrderBy(p => p.XEY).First();
+            // a' - r_a2 = 90 - 53.4341 mm (every third point of the path is drawn), in the middle of the space, 90 - 180/31 deg.
+            Assert.Equal(0.09 - 0.0534341, deepest.XEY, 3e-6);
+            Assert.Equal(Math.PI / 2 - Math.PI / 31, deepest.PXET, 1e-3);
         }
     }
 }
