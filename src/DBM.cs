@@ -14,7 +14,7 @@ namespace CALLEMEX
         }
 
         // An arc of the radius about the centre, from the start angle through the sweep.
-        public static void QT(TBM drawing, double radius, double sweep, double startAngle, UZP centre, PYM pen) =>
+        public static void QT(TBM drawing, double radius, double startAngle, double sweep, UZP centre, PYM pen) =>
             drawing.EM(new HBM(centre, radius, startAngle, sweep) { EU = new BBM { DT = pen } });
 
         // Text placed from the first point towards the second, turned by the angle.
