@@ -350,12 +350,14 @@ namespace CALLEMEX
             }
             if (item is JKD filletGear && step == "fillet" && i + 1 < steps.Length && Argument(steps[i + 1], typeof(FilletOptimisationMethods)) is FilletOptimisationMethods filletMethod)
             {
-                // The rough cutter's fillet optimisation (PRD) on a copy of the configuration by the method (ISO, WorstISO); its HTML report.
-                i++;
-                using (var optimisation = new PRD(filletGear) { WMET = filletMethod })
+                // The rough cutter's fillet optimisation (PRD) on a copy of the configuration by the method (ISO, WorstISO); its HTML report,
+                // or, before 'drawing', the optimiser itself, left undisposed for its drawings.
+                bool drawn = ++i + 1 < steps.Length && steps[i + 1] == "drawing";
+                var optimisation = new PRD(filletGear) { WMET = filletMethod };
+                using (drawn ? null : optimisation)
                 {
                     optimisation.OMET(MastaAPIUtility.TaskProgress.NullTaskProgress);
-                    return optimisation.CGHT;
+                    return drawn ? (object)optimisation : optimisation.CGHT;
                 }
             }
             if (item is RQU feMesh && step == "apdl" && i + 1 < steps.Length)
