@@ -650,7 +650,7 @@ edge, the resulting new Worst ISO Critical Section is redetermined."
             if (selectedDrawingOptions.Contains(OptionsNames.OriginalWorstIsoCriticalSection))
             {
                 TBM group = new TBM();
-                BYM section = new BYM(OptimisedDesign.WJET.QKQT.YGQT, z) { EU = { UT = new LBM(Color.Black, 1) , MT = DrawAction.FillAndStroke } };
+                BYM section = new BYM(OriginalAnalysis.YGQT, z) { EU = { UT = new LBM(Color.Black, 1) , MT = DrawAction.FillAndStroke } };
                 group.EM(section);
                 VYM sectionDrawable = new VYM(group, true);
                 drawable.FGO(sectionDrawable);
@@ -668,7 +668,7 @@ edge, the resulting new Worst ISO Critical Section is redetermined."
             if (selectedDrawingOptions.Contains(OptionsNames.OriginalIsoCriticalSection))
             {
                 TBM group = new TBM();
-                BYM section = new BYM(OptimisedDesign.WJET.QKQT.BGQT, z) { EU = { UT = new LBM(Color.DarkGray, 1), MT = DrawAction.FillAndStroke } };
+                BYM section = new BYM(OriginalAnalysis.BGQT, z) { EU = { UT = new LBM(Color.DarkGray, 1), MT = DrawAction.FillAndStroke } };
                 group.EM(section);
                 VYM sectionDrawable = new VYM(group, true);
                 drawable.FGO(sectionDrawable);

@@ -48,6 +48,10 @@ namespace CALLEMEX.Tests
                 Assert.Contains("ISO 6336 Critical Section", report);
                 Assert.Contains("rowspan=\"2\"", report);
                 Assert.DoesNotContain("NaN", report);
+                // The drawing's original ISO critical section is the report's original one, s_Fn / 2 off the tooth's centre line (it
+                // was the optimised cutter's, 2.54852 mm off, inside the original root circle).
+                var drawn = (BYM)((TBM)optimisation.CreateDrawable("Virtual Section", "Original ISO Critical Section").Children[0].Content).Elements[0];
+                Assert.Equal(4.83300, 2e3 * drawn.Centre.QOA, 5);
             }
         }
 
