@@ -269,7 +269,7 @@ namespace CALLEMEX
 				{
 					double baseDiameter = YDL * System.Math.Cos(QTGT.TSRT);
 					YHE involuteCurve = new YHE(baseDiameter / 2.0, InvoluteStartAngle(baseDiameter));
-					double startDiameter = YDL - 2.0 * SDL;
+					double startDiameter = YDL - 2.0 * HUL;
 					// The involute cannot start inside the base circle, so the start diameter is
 					// clamped up to it.
 					if (startDiameter < baseDiameter)

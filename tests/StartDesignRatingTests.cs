@@ -94,6 +94,17 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void NewWormSetsWheelGearIsDrawnFromItsThroatTipToItsRootDiameter()
+        {
+            // z_2 42, m 8 mm: d_a2 = d_2 + 2 h_a2 = 352 mm, d_f2 = d_2 - 2 h_f2 = 316.8 mm (h_f2 1.2 m), outside the base
+            // circle (d_2 cos 20 deg = 315.7 mm); the teeth were drawn down to d_2 - 2 h_a2 = 320 mm.
+            var design = (LCU)NewDesign("WormSetDesign");
+            var teeth = (TBM)design.CreateDrawable("Wheel Gear").Content;
+            Assert.Equal(0.3168 / 2, teeth.Outline.Min(p => p.XEY), 9);
+            Assert.Equal(0.352 / 2, teeth.Outline.Max(p => p.XEY), 9);
+        }
+
+        [Fact]
         public void NewFaceSetHasItsUndercutLimitAndIsRated()
         {
             var design = (TIU)NewDesign("FaceSetDesign");
