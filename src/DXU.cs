@@ -665,6 +665,8 @@ namespace CALLEMEX
             get
             {
                 var result = new List<string>();
+                foreach (CCU mesh in JTGT)
+                    result.Add(mesh.DrawingName);
                 return result;
             }
         }

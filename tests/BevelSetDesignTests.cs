@@ -216,5 +216,13 @@ namespace CALLEMEX.Tests
             Assert.Equal(8, drawing.Elements.Count);
             Assert.Equal(0.403158190 / 2, ((NBM)drawing.Elements[0]).Points[0].ROA, 9);
         }
+
+        [Fact]
+        public void AKlingelnbergSpiralSetListsItsMeshsDrawing()
+        {
+            // The set draws each mesh by name and listed none; it lists one per mesh, as the hypoid set.
+            var set = (DXU)StartDesignRatingTests.NewDesign("KlingelnbergSpiralBevelSetDesign");
+            Assert.Equal("Pinion to Wheel", set.AvailableDrawings.Single());
+        }
     }
 }
