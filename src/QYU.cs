@@ -380,16 +380,16 @@ namespace CALLEMEX
                 drawing.EM(new BYM(first, 0.5 * QAFT(ITGT)));
                 drawing.EM(new BYM(second, 0.5 * QAFT(PTGT)));
             }
-            if (TT.Contains(CKM.MNE.UT) && !IsInternal && distance > 0.0)
+            if (TT.Contains(CKM.MNE.UT) && distance > 0.0)
             {
                 // The radius to a tangent point stands at the working pressure angle to the line
-                // of centres; the tangent points are a sin(αwt) apart.
+                // of centres (from it, away from an internal second gear); the tangent points are a sin(αwt) apart.
                 double workingPressureAngle = WCFT(distance);
                 UZP along = UZP.EYDG(line, distance);
                 UZP across = new UZP(-along.ROA, along.QOA);
-                UZP radial = UZP.FUCT(UZP.SOIT(Math.Cos(workingPressureAngle), along), UZP.SOIT(Math.Sin(workingPressureAngle), across));
+                UZP radial = UZP.FUCT(UZP.SOIT(PTGT.ZBV * Math.Cos(workingPressureAngle), along), UZP.SOIT(Math.Sin(workingPressureAngle), across));
                 UZP start = UZP.FUCT(first, UZP.SOIT(0.5 * Math.Abs(ITGT.UYO), radial));
-                UZP direction = UZP.HVIT(UZP.SOIT(Math.Sin(workingPressureAngle), along), UZP.SOIT(Math.Cos(workingPressureAngle), across));
+                UZP direction = UZP.HVIT(UZP.SOIT(Math.Sin(workingPressureAngle), along), UZP.SOIT(PTGT.ZBV * Math.Cos(workingPressureAngle), across));
                 drawing.EM(new NBM(start, UZP.FUCT(start, UZP.SOIT(BCFT(distance), direction))));
             }
             return drawing;

@@ -98,6 +98,26 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void ATrainsPlanetToAnnulusLineOfActionIsTangentToBothBaseCircles()
+        {
+            // A new train's internal mesh, the planet at (74.25, 0) mm, the annulus at the origin, alpha_wt 22.5 deg: its line
+            // of action from the planet's base circle (r_b 36.3 cos alpha_wt = 33.5368 mm) at (105.2340, -12.8340) mm to the
+            // annulus's (r_b 110.55 cos alpha_wt = 102.1349 mm) at (94.3603, -39.0853) mm, each radius square to it, a sin alpha_wt
+            // = (102.1349 - 33.5368) tan alpha_wt = 28.4142 mm long (it drew none).
+            var train = (SDM)new SDM(LDM.LYY).MJY();
+            QYU mesh = train.JTGT[1];
+            Assert.Equal("Planet to Annulus", mesh.DrawingName);
+            var line = ((TBM)mesh.DrawingAtPhase(0, "Line of Action").Content).Elements.OfType<NBM>().Single().Points;
+            UZP planet = UZP.HVIT(line[0], new UZP(0.07425, 0)), annulus = line[1], along = UZP.HVIT(line[1], line[0]);
+            double angle = 22.5 * Math.PI / 180;
+            Assert.Equal(0.0363 * Math.Cos(angle), planet.XEY, 12);
+            Assert.Equal(0.11055 * Math.Cos(angle), annulus.XEY, 12);
+            Assert.Equal(0.0, along.QOA * planet.QOA + along.ROA * planet.ROA, 12);
+            Assert.Equal(0.0, along.QOA * annulus.QOA + along.ROA * annulus.ROA, 12);
+            Assert.Equal(0.07425 * Math.Sin(angle), along.XEY, 12);
+        }
+
+        [Fact]
         public void AMeshsNvhContactRatioRatingsAreItsOverlapAndTransverseContactRatios()
         {
             // Example mesh: epsilon_beta = b sin beta / (pi m_n) = 0.02 x 0.422618 / (pi x 2.270931 mm) = 1.184744;
