@@ -362,6 +362,17 @@ namespace CALLEMEX
 
         public VYM DrawingAtPhase(double P, params string[] TT) => new VYM(MeshingDrawing(P, TT), true);
 
+        // The teeth of the gear P (or its clone TT) with the tooth options DT named, as its gear drawing draws them, in
+        // its place: its tooth 0 (drawn about +y; an annulus's half a pitch from the space drawn there) turned to the angle
+        // the set phases it to, then by GT.
+        private TBM Teeth(DZU P, int TT, double GT, string[] DT)
+        {
+            TBM drawing = P.JXB(DT);
+            drawing.MU(QTGT.DJFT(P, true, TT) - XBP.XT + (P.IsInternal ? Math.PI / Math.Abs(P.QHTT) : 0.0) + GT);
+            drawing.JU = P.INFT(TT);
+            return drawing;
+        }
+
         private TBM MeshingDrawing(double P, string[] TT)
         {
             var placing = new IKM(QTGT);
@@ -369,8 +380,8 @@ namespace CALLEMEX
             angles.TryGetValue(ITGT, out double firstAngle);
             angles.TryGetValue(PTGT, out double secondAngle);
             TBM drawing = new TBM();
-            drawing.EM(placing.FFET(ITGT, FTGT, firstAngle));
-            drawing.EM(placing.FFET(PTGT, XTGT, secondAngle));
+            drawing.EM(Teeth(ITGT, FTGT, firstAngle, TT));
+            drawing.EM(Teeth(PTGT, XTGT, secondAngle, TT));
             UZP first = ITGT.INFT(FTGT);
             UZP second = PTGT.INFT(XTGT);
             UZP line = UZP.HVIT(second, first);

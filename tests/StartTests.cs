@@ -204,6 +204,8 @@ namespace CALLEMEX.Tests
             double[] turned = At("0.5", "Rotation").Zip(At("0", "Rotation"), (b, a) => b - a).ToArray();
             Assert.Equal(Math.PI / 31, turned[0], 12);
             Assert.Equal(-Math.PI / 41, turned[1], 12);
+            // Each gear is drawn as its teeth, with the tooth options on by default when none is named: the wheel's first tooth carries its base circle.
+            Assert.Contains("Text = Base Diameter = 95.3331 mm", Run(design, "drawing", "Pinion to Wheel", "0", "Content", "Elements", "1", "Elements", "0", "Elements"));
             Assert.Equal((1, "drawing: no drawing Pinion on Design; the drawings are: Pinion Gear, Wheel Gear, Pinion Tooth, Wheel Tooth, Design Meshing PHASE, Pinion to Wheel PHASE\n"),
                 Failed(design, "drawing", "Pinion"));
             // A process simulation's drawings are those of its run, which its licence refuses.
