@@ -204,6 +204,9 @@ namespace CALLEMEX.Tests
             double[] turned = At("0.5", "Rotation").Zip(At("0", "Rotation"), (b, a) => b - a).ToArray();
             Assert.Equal(Math.PI / 31, turned[0], 12);
             Assert.Equal(-Math.PI / 41, turned[1], 12);
+            // At phase 0 the pinion's tooth 0 (drawn about +y) faces the wheel on the line of centres, the wheel's space it.
+            Assert.Equal(-Math.PI / 2, At("0", "Rotation")[0], 12);
+            Assert.Equal(Math.PI / 2 + Math.PI / 41, At("0", "Rotation")[1], 12);
             // Each gear is drawn as its teeth, with the tooth options on by default when none is named: the wheel's first tooth carries its base circle.
             Assert.Contains("Text = Base Diameter = 95.3331 mm", Run(design, "drawing", "Pinion to Wheel", "0", "Content", "Elements", "1", "Elements", "0", "Elements"));
             Assert.Equal((1, "drawing: no drawing Pinion on Design; the drawings are: Pinion Gear, Wheel Gear, Pinion Tooth, Wheel Tooth, Design Meshing PHASE, Pinion to Wheel PHASE\n"),
