@@ -350,7 +350,7 @@ namespace CALLEMEX
 
         public double OMKT(Sections P)
         {
-            if (P == Sections.Inner)
+            if (P == Sections.Outer)
             {
                 return 0.5 * RIV.JEL / Math.Cos(GQL);
             }
