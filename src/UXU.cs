@@ -93,10 +93,11 @@ namespace CALLEMEX {
         var PinionCone = this.EIGT.OMKT(Gears.GearDesigns.Conical.Sections.Mean);
         var GearCone = this.QIGT.OMKT(Gears.GearDesigns.Conical.Sections.Mean);
         var startOfPinion = new HBM(UZP.KOA, PinionCone, -2 * Diameter1 + XBP.FT / 2, 4 * Diameter1);
-        var P1Line1 = new HBM(new UZP(0.0, PinionCone + GearCone), GearCone, -3 * Diameter2 + XBP.FT / 2, 5 * Diameter2);
+        var P1Line1 = new HBM(UZP.KOA, GearCone, -3 * Diameter2 + XBP.FT / 2, 5 * Diameter2);
         P1Line1.MU(XBP.FT + (XBP.FT / this.QIGT.NSGT));
         P2Outside.MU(XBP.FT + (XBP.FT / this.QIGT.NSGT));
         P2Outside.JU = UZP.FUCT(P2Outside.JU, new UZP(0.0, PinionCone + GearCone));
+        P1Line1.JU = UZP.FUCT(P1Line1.JU, new UZP(0.0, PinionCone + GearCone));
         Mesh.EM(P1Outside);
         Mesh.EM(P2Outside);
         Mesh.EM(startOfPinion);
