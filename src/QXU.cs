@@ -318,7 +318,7 @@ namespace CALLEMEX
             {
                 if (P == Sections.Mean)
                 {
-                    Cache[pz] = z = RIV.HMKT;
+                    Cache[pz] = z = (RIV.HMKT + 2 * RIV.KQKT * QTGT.MML * Math.Tan(QTGT.JBO)) / Math.Cos(RIV.KDL);
                 }
                 else if (P == Sections.Inner)
                 {

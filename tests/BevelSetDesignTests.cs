@@ -224,5 +224,19 @@ namespace CALLEMEX.Tests
             var set = (DXU)StartDesignRatingTests.NewDesign("KlingelnbergSpiralBevelSetDesign");
             Assert.Equal("Pinion to Wheel", set.AvailableDrawings.Single());
         }
+
+        [Fact]
+        public void AKlingelnbergSpiralSetsMeshDrawingDrawsThePinionsToothByHand()
+        {
+            // The drawing threw (QXU.OMKT read Outer as Inner); then the pinion's tooth came out pointed, its tip points
+            // crossed over (x -1.7734 mm), for it was rolled with m_n (pi/2 + 2 x_s) in place of its mean transverse
+            // thickness. The top tooth's tip point by hand in the mean transverse section, 9/54 teeth, m_n 10.5 mm,
+            // alpha_n 20 deg, beta_m 30 deg (alpha_tm 22.796 deg), x 0.5395, x_s 0.05: r_v = d_m / (2 cos delta) =
+            // 109.1192 / (2 cos 9.4623 deg) = 55.3122 mm, r_a = r_v + h_a = 71.4766 mm, s = m_n (pi/2 + 2 x_s + 2 x tan
+            // alpha_n) / cos beta_m = 25.0185 mm, x_a = r_a sin(s / (2 r_v) + inv alpha_tm - inv alpha_a) = 3.0554 mm.
+            var set = (DXU)StartDesignRatingTests.NewDesign("KlingelnbergSpiralBevelSetDesign");
+            var pinion = (TBM)((TBM)((TBM)set.CreateDrawable("Pinion to Wheel").Content).Elements[0]).Elements[1];
+            Assert.Equal(0.00305537, ((NBM)pinion.Elements[4]).Outline.Max(p => p.QOA), 8);
+        }
     }
 }
