@@ -343,7 +343,7 @@ namespace CALLEMEX
             get
             {
                 var n = NAGT;
-                return 2 * OMKT(Sections.Outer) / QTGT.GBO;
+                return 2 * OMKT(Sections.Outer) / (RIV.JEL / RIV.SYO);
             }
         }
 
