@@ -82,15 +82,15 @@ namespace CALLEMEX
                 var costf = TipRadius * Math.Cos(XBP.FT / NSGT);
 
                 var Pt5 = new UZP(sintf, costf);
-                // Mirrors Pt5 across the y axis. The GRCT rounding ends there.
+                // Mirrors Pt5 across the y axis. The mirrored TRCT rounding ends there.
                 var Pt10 = new UZP(-Pt5.QOA, Pt5.ROA);
 
                 // Index 0 is point 1 and index 4 is point 9, because each list holds five points.
                 var l1 = new NBM(new[] { pt2[0], pt1[0] });
 
-                var l2 = new NBM(new[] { pt4[4], Pt5 });
+                var l2 = new NBM(new[] { pt3[4], Pt5 });
 
-                var l3 = new NBM(new[] { pt3[4], Pt10 });
+                var l3 = new NBM(new[] { pt4[4], Pt10 });
 
                 pg.EM(l1);
                 pg.EM(l2);
