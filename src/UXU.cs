@@ -66,8 +66,8 @@ namespace CALLEMEX {
           return new TBM();
         }
 
-        var Diameter1 = 2 * XBP.FT / this.EIGT.RIV.PUKT;
-        var Diameter2 = 2 * XBP.FT / this.QIGT.RIV.PUKT;
+        var Diameter1 = 2 * XBP.FT / this.EIGT.NSGT;
+        var Diameter2 = 2 * XBP.FT / this.QIGT.NSGT;
         var P1Outside = new TBM();
         var P1TopProfile = this.EIGT.UMKT;
         var P1TopArc = P1TopProfile.GU() as TBM;
