@@ -6,17 +6,20 @@ namespace CALLEMEX
     using System.Linq;
 
     /// <summary>
-    /// A natural cubic spline y(x) through points, drawn as a curve.
+    /// A natural cubic spline y(x) through points, drawn as a curve through them in their order (x and y each a natural
+    /// spline of the length along them).
     /// </summary>
     public class WBM : WYM
     {
         private readonly double[] x;
         private readonly double[] y;
         private readonly double[] curvature;
+        private readonly List<UZP> given;
 
         public WBM(IEnumerable<UZP> P)
         {
-            var points = P.OrderBy(point => point.QOA).ToList();
+            given = P.ToList();
+            var points = given.OrderBy(point => point.QOA).ToList();
             x = points.Select(point => point.QOA).ToArray();
             y = points.Select(point => point.ROA).ToArray();
             curvature = SecondDerivatives(x, y);
@@ -25,19 +28,33 @@ namespace CALLEMEX
         // The x range the spline covers.
         public DoubleRange ED => new DoubleRange(x.First(), x.Last());
 
-        public UZP RC(double P) => new UZP(P, Evaluate(P, out _));
+        public UZP RC(double P) => new UZP(P, Evaluate(x, y, curvature, P, out _));
 
-        public override IEnumerable<UZP> Outline =>
-            x.Length == 1 ? new[] { Place(RC(x[0])) } : Enumerable.Range(0, 65).Select(i => Place(RC(x.First() + (x.Last() - x.First()) * i / 64.0)));
+        public override IEnumerable<UZP> Outline
+        {
+            get
+            {
+                if (x.Length == 1)
+                {
+                    return new[] { Place(RC(x[0])) };
+                }
+                var along = new double[given.Count];
+                for (int i = 1; i < given.Count; i++) along[i] = along[i - 1] + UZP.HVIT(given[i], given[i - 1]).XEY;
+                double[] gx = given.Select(point => point.QOA).ToArray(), gy = given.Select(point => point.ROA).ToArray();
+                double[] cx = SecondDerivatives(along, gx), cy = SecondDerivatives(along, gy);
+                return Enumerable.Range(0, 65).Select(i => along.Last() * i / 64.0)
+                    .Select(t => Place(new UZP(Evaluate(along, gx, cx, t, out _), Evaluate(along, gy, cy, t, out _))));
+            }
+        }
 
         // The slope dy/dx at P.
         public double KC(double P)
         {
-            Evaluate(P, out double slope);
+            Evaluate(x, y, curvature, P, out double slope);
             return slope;
         }
 
-        private double Evaluate(double at, out double slope)
+        private static double Evaluate(double[] x, double[] y, double[] curvature, double at, out double slope)
         {
             int n = x.Length;
             if (n == 1)

@@ -237,6 +237,15 @@ namespace CALLEMEX.Tests
             var set = (DXU)StartDesignRatingTests.NewDesign("KlingelnbergSpiralBevelSetDesign");
             var pinion = (TBM)((TBM)((TBM)set.CreateDrawable("Pinion to Wheel").Content).Elements[0]).Elements[1];
             Assert.Equal(0.00305537, ((NBM)pinion.Elements[4]).Outline.Max(p => p.QOA), 8);
+            // A 12/54 set (its face width kept to KN 3028): the pinion's flank and fillet splines run through their points
+            // in order, between its root and tip circles, r_v -+ h 65.0284 and 88.6534 mm (the flank's y(x) swung out to
+            // r 140.3 mm where it stands near square to x).
+            set = (DXU)StartDesignRatingTests.NewDesign("KlingelnbergSpiralBevelSetDesign");
+            set.ERKT = 12;
+            set.QRKT = 0.10785309397476;
+            pinion = (TBM)((TBM)((TBM)set.CreateDrawable("Pinion to Wheel").Content).Elements[0]).Elements[1];
+            Assert.Equal(0.0650284, pinion.Outline.Min(p => p.XEY), 7);
+            Assert.Equal(0.0886534, pinion.Outline.Max(p => p.XEY), 7);
         }
     }
 }
