@@ -6,8 +6,8 @@ namespace CALLEMEX
     using System.Linq;
 
     /// <summary>
-    /// A natural cubic spline y(x) through points, drawn as a curve through them in their order (x and y each a natural
-    /// spline of the length along them).
+    /// A natural cubic spline y(x) through points, drawn as a curve through them in their order (the cubic B-spline
+    /// through them by chord length, KDE).
     /// </summary>
     public class WBM : WYM
     {
@@ -28,7 +28,7 @@ namespace CALLEMEX
         // The x range the spline covers.
         public DoubleRange ED => new DoubleRange(x.First(), x.Last());
 
-        public UZP RC(double P) => new UZP(P, Evaluate(x, y, curvature, P, out _));
+        public UZP RC(double P) => new UZP(P, Evaluate(P, out _));
 
         public override IEnumerable<UZP> Outline
         {
@@ -38,23 +38,19 @@ namespace CALLEMEX
                 {
                     return new[] { Place(RC(x[0])) };
                 }
-                var along = new double[given.Count];
-                for (int i = 1; i < given.Count; i++) along[i] = along[i - 1] + UZP.HVIT(given[i], given[i - 1]).XEY;
-                double[] gx = given.Select(point => point.QOA).ToArray(), gy = given.Select(point => point.ROA).ToArray();
-                double[] cx = SecondDerivatives(along, gx), cy = SecondDerivatives(along, gy);
-                return Enumerable.Range(0, 65).Select(i => along.Last() * i / 64.0)
-                    .Select(t => Place(new UZP(Evaluate(along, gx, cx, t, out _), Evaluate(along, gy, cy, t, out _))));
+                var curve = new KDE(given.Select(point => point.WOIT()), 3);
+                return Enumerable.Range(0, 65).Select(i => Place(JZP.EG(curve.LQ(i / 64.0))));
             }
         }
 
         // The slope dy/dx at P.
         public double KC(double P)
         {
-            Evaluate(x, y, curvature, P, out double slope);
+            Evaluate(P, out double slope);
             return slope;
         }
 
-        private static double Evaluate(double[] x, double[] y, double[] curvature, double at, out double slope)
+        private double Evaluate(double at, out double slope)
         {
             int n = x.Length;
             if (n == 1)
