@@ -1816,7 +1816,7 @@ namespace CALLEMEX
 
         // The angle of clone TT's reference tooth, phased with the set, after the gear has turned
         // by P.
-        public double DYFT(double P, int TT) => QTGT.DJFT(this, true, TT) + P;
+        public double DYFT(double P, int TT) => QTGT.PhasedAngle(this, TT) + P;
 
         public double GetReferenceAngle(double P, int TT) => DYFT(P, TT);
 

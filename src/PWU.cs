@@ -1081,7 +1081,9 @@ namespace CALLEMEX
         /// <summary>
         /// The angle of the reference tooth of a gear (or its clone GT) at the face position DT from
         /// the middle of the face. With TT the gear is phased to mesh with the root gear, which
-        /// stands at its initial clocking angle (BUFT); else it stands at its own clocking angle.
+        /// stands at its initial clocking angle (BUFT), and the angle is the turn of its drawing
+        /// (tooth 0 drawn about +y, an annulus's half a pitch from the space drawn there) that
+        /// stands it so; else it stands at its own clocking angle.
         /// Along a mesh whose first gear A is phased, with ψ the direction of the line of centres
         /// (A to B for an external pair, annulus to pinion for an internal one), the mate B stands
         /// at θB = ψ + π + π/zB - (θA - ψ) zA/zB (external: a space of B faces each tooth of A on
@@ -1098,10 +1100,11 @@ namespace CALLEMEX
                 double sense = P.CLFT == CALLEMEX.Gears.Hand.Right ? 1.0 : -1.0;
                 angle += sense * DT * Tan(MBO) / radius;
             }
-            return angle;
+            return TT ? angle - XBP.XT + (P.IsInternal ? PI / Abs(P.QHTT) : 0.0) : angle;
         }
 
-        private double PhasedAngle(DZU P, int TT)
+        // The angle of clone TT's reference tooth from the x axis as the set phases it (DJFT before its drawing's turn).
+        internal double PhasedAngle(DZU P, int TT)
         {
             DZU root = YYTT;
             if (root == null)

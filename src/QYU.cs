@@ -368,7 +368,7 @@ namespace CALLEMEX
         private TBM Teeth(DZU P, int TT, double GT, string[] DT)
         {
             TBM drawing = P.JXB(DT);
-            drawing.MU(QTGT.DJFT(P, true, TT) - XBP.XT + (P.IsInternal ? Math.PI / Math.Abs(P.QHTT) : 0.0) + GT);
+            drawing.MU(QTGT.DJFT(P, true, TT) + GT);
             drawing.JU = P.INFT(TT);
             return drawing;
         }

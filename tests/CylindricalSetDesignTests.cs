@@ -118,6 +118,21 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void ATrainsSetDrawingTurnsEachGearAsItsMeshDrawingDoes()
+        {
+            // A new train: the sun's tooth 0 on the x axis faces a space of planet 0 at (74.25, 0) mm, whose teeth stand at odd
+            // multiples of pi/22 (tooth 0 at pi + pi/22), so a space faces an annulus tooth on the x axis (its tooth 0 at 24 pi/67).
+            // Each drawn with tooth 0 about +y (an annulus half a pitch on), so turned -pi/2, pi/2 + pi/22 = 1.713596 and
+            // 25 pi/67 - pi/2 = -0.398560 rad, as the mesh drawings at phase 0 turn them (it turned them 0, pi + pi/22 = 3.284392
+            // and 24 pi/67 = 1.125347 rad: the teeth crossed).
+            var train = (SDM)new SDM(LDM.LYY).MJY();
+            var set = ((TBM)((VYM)train.GearSetDrawing()).Content).Elements;
+            Assert.Equal(-Math.PI / 2, set[0].Rotation, 12);
+            Assert.Equal(Math.PI / 2 + Math.PI / 22, ((TBM)set[1]).Elements[0].Rotation, 12);
+            Assert.Equal(25 * Math.PI / 67 - Math.PI / 2, set[2].Rotation, 12);
+        }
+
+        [Fact]
         public void AMeshsNvhContactRatioRatingsAreItsOverlapAndTransverseContactRatios()
         {
             // Example mesh: epsilon_beta = b sin beta / (pi m_n) = 0.02 x 0.422618 / (pi x 2.270931 mm) = 1.184744;
