@@ -83,7 +83,7 @@ namespace CALLEMEX
                 // still gives a finite friction coefficient.
                 double FiT = Math.Max(QPGT / PKGT.UVGT, 150000);
 
-                double da_1 = SKGT.IKGT.KDL;
+                double da_1 = ZKGT.IKGT.KDL;
 
                 // The curvature radius and the weighted product term are scaled by 1000 before the
                 // power laws are applied, so both enter in the same unit.
