@@ -1491,6 +1491,7 @@ namespace CALLEMEX
             {
                 return;
             }
+            this.KWRT();
             try
             {
                 double startPressureAngle = CALLEMEX.Utility.UnitsAndMeasurements.UnitConversions.ToRadians(20.0);
@@ -2545,7 +2546,7 @@ namespace CALLEMEX
             {
                 if (this.IsGleasonCAGELink)
                 {
-                    this.GleasonDesign.PinionDedendumAngle = value;
+                    this.GleasonDesign.WheelDedendumAngle = value;
                     return;
                 }
                 this._specifiedWheelDedendumAngle = value;
