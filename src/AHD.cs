@@ -306,8 +306,8 @@ namespace CALLEMEX
         {
             get
             {
-                // Both UFV and HFV must be true. Otherwise the benefit is 0 for every grade.
-                if (UFV && HFV)
+                // Both UFV and TFV must be true. Otherwise the benefit is 0 for every grade.
+                if (UFV && TFV)
                 {
                     switch (CurrentQualityGrade)
                     {//ISO6336 5:2003 Annex A
