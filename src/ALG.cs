@@ -607,7 +607,7 @@ namespace CALLEMEX
                     yield return () => JDV;
                 }
 
-                if (!IHV.Contains(FailureModes.BendingStatic))
+                if (!IHV.Contains(FailureModes.ContactFatigue))
                 {
                     yield return () => QDV;
                 }
