@@ -109,10 +109,10 @@ namespace CALLEMEX
                     };
 
 
-                    // Mesh-level factors are copied only when both VZDT and LZDT are set;
+                    // Mesh-level factors are copied when either VZDT or LZDT is set;
                     // otherwise the pair carries just the names and the per-gear values from the
                     // initializer.
-                    if(this.QTGT.VZDT && this.QTGT.LZDT)
+                    if(this.QTGT.VZDT || this.QTGT.LZDT)
                     {
 
                     rateablePair.GBO = this.QTGT.MFW.GBO;
