@@ -54,7 +54,7 @@ namespace CALLEMEX
 		protected override List<UZP> ZAV(bool performCalculationOnOppositeFlank,
 			TaskProgress progress)
 		{
-			// Uses XVET.FYET - 1 as the head and appends the rotation range limits to the gridded
+			// Uses XVET.FYET - 1 as the head and appends the face-width range limits to the gridded
 			// face-width positions.
 			return USET(XVET.FYET - 1, performCalculationOnOppositeFlank, progress, true);
 		}
@@ -193,8 +193,8 @@ namespace CALLEMEX
 			var values = faceWidthRange.GriddedValues(leadBandCount, false).ToList();
 			if (addRangeLimits)
 			{
-				values.Add(RotationRange.Min);
-				values.Add(RotationRange.Max);
+				values.Add(faceWidthRange.Min);
+				values.Add(faceWidthRange.Max);
 			}
 
 			calculatedFaces = new List<QZP>();
