@@ -54,8 +54,8 @@ namespace CALLEMEX
             HV[60] = aD;
             HV[61] = inputs[4] * HV[60];
             HV[62] = inputs[169] / HV[61];
-            // Example: HV[62] = 2 gives 4 / 39.37 × 0.001 ≈ 0.0001016.
-            HV[63] = HV[62] * HV[62] / 39.37 * 0.001;
+            // Example: HV[62] = 2 gives 4 / 39.37 ≈ 0.1016.
+            HV[63] = HV[62] * HV[62] / 39.37;
         }
 
         public double[] UD
