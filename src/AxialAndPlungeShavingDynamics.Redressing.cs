@@ -110,9 +110,9 @@ namespace CALLEMEX
                 foreach (var p in base.invalidReportableProperties)
                     yield return p;
 
-                // Redressing outputs are reported when redressing is enabled, and always for
-                // 5-axis generation grinding.
-                if (!NoRedressing || Is5AxisGenerationGrinding)
+                // Redressing outputs are reported as invalid when redressing is disabled, and
+                // always for 5-axis generation grinding.
+                if (NoRedressing || Is5AxisGenerationGrinding)
                 {
                     yield return () => RedressingChart;
                     yield return () => RedressingSettings;
