@@ -276,8 +276,8 @@ namespace CALLEMEX
             {
                 double GNGT;
                 // For KVGT of 2 or less the factor is 1. Between 2 and 3.5, for example KVGT = 3,
-                // it is 1 + 0.2 * sqrt(1 * 2) ≈ 1.283. At 3.5 and above the result is NaN, which
-                // carries through every factor that uses it.
+                // it is 1 + 0.2 * sqrt(1 * 2) ≈ 1.283. At 3.5 and above the factor is limited to
+                // 1.3.
                 if (this.PKGT.KVGT <= 2)
                 {
                     GNGT = 1;
@@ -289,7 +289,7 @@ namespace CALLEMEX
                         GNGT = 1 + 0.2 * Math.Sqrt((this.PKGT.KVGT - 2) * (5 - this.PKGT.KVGT));
                     } else 
                     {
-                        GNGT = double.NaN;
+                        GNGT = 1.3;
                     }
                 }
                 return GNGT;
@@ -599,7 +599,7 @@ namespace CALLEMEX
                 {
                     return 0.60;
                 }
-                else { return 1.4 - (1 * 0 * UX); }
+                else { return 1.4 - (0.4 / 1.5 * UX); }
             }
         }
 
