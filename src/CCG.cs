@@ -247,7 +247,7 @@ namespace CALLEMEX
 					double d = EGV(horiz); //radius
 					// The vertical coordinate comes from the diameter at horiz, passed through the
 					// HGV formatter, so the axis matches the units of the HGV column.
-					double fUsefulVertical = UGV.QXY(d);
+					double fUsefulVertical = GGV.QXY(d);
 					double fUsefulHorizontal = QGV(vert); //derive the point position for the user-useful variable
 					// Each cell holds the position in user units plus the summed modification used
 					// for the contour value.
