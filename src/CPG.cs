@@ -300,7 +300,7 @@ namespace CALLEMEX
         /// </summary>
         [LHV("ISO 10300-1:2014", "19")]
         [SFL("Dynamic Factor for Method B (Super Critical Sector)", "K<sub>V-B</sub>", MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Dimensionless)]
-        public double GUDT => DynamicLoadRatio * FUDT + KUDT + 1d;
+        public double GUDT => DynamicLoadRatio * FUDT + KUDT;
 
         /// <summary>
         /// Dynamic factor (Method B, Intermediate)
