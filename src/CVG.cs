@@ -459,7 +459,7 @@ namespace CALLEMEX
             }
         }
 
-        [SFL("Local Lubricant Film Thickness", "h", MeasurementType.LargeDistance, new UVL[0])]
+        [SFL("Local Lubricant Film Thickness", "h", MeasurementType.LengthVeryShort, new UVL[0])]
         public double JHUT
         {
             get
