@@ -994,6 +994,10 @@ namespace CALLEMEX
             {
                 // The constant is clamped to the range 1 to 3, so roughness at or above 1.13e-6
                 // also gives the upper limit of 3.
+                if (this.GRV >= 0.00000113)
+                {
+                    return 3.0;
+                }
                 double val = 0.00000113 / (0.00000113 - this.GRV);
                 return extern_Math.Max(1.0, extern_Math.Min(3.0, val));
             }
