@@ -39,7 +39,6 @@ namespace CALLEMEX
         private static
             ToleranceMeasurement ToInvertedToleranceMeasurement(RelativeMeasurements GPURelativeMeasurement, bool useAllowance)
         {
-            useAllowance = false;
             switch (GPURelativeMeasurement)
             {
                 case RelativeMeasurements.Minimum:
@@ -63,7 +62,6 @@ namespace CALLEMEX
         /// </summary>
         private static ToleranceMeasurement ToDirectToleranceMeasurement(RelativeMeasurements GPURelativeMeasurement, bool useAllowance)
         {
-            useAllowance = false;
             switch (GPURelativeMeasurement)
             {
                 case RelativeMeasurements.Minimum:
