@@ -245,7 +245,7 @@ namespace CALLEMEX
                     // also the next start. Five entries give two points: (0,1,2) and (2,3,4). With
                     // an even count the last entry is never read, and fewer than three entries
                     // leave both arrays empty.
-                    for ( var i = 0; i < count - 1; i += 2 )
+                    for ( var i = 0; i < count - 2; i += 2 )
 
                     {
 
