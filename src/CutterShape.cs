@@ -437,9 +437,8 @@ namespace CALLEMEX
         }
         private List<KBD> CalculateMainBladePoints()
         {
-            // Only MOV is checked for null here, unlike the fillet case, where TM is checked as
-            // well.
-            if (GSM.XC(this.MOV, null))
+            // As in the fillet case, MOV and its section are both checked for null.
+            if (GSM.XC(this.MOV, null) || GSM.XC(this.MOV.MainProfile, null))
                 return null;
             return this.MOV.MainProfile.SD(OverridableBase<int>.TGUG(this.BNL.EAJT), 5, 1E-10, 1E-10)
                               .Select(x => new KBD(x))
