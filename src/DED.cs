@@ -616,6 +616,7 @@ namespace CALLEMEX
             finally
             {
                 isOptimising = false;
+                ZFY();
             }
         }
 
@@ -662,8 +663,8 @@ namespace CALLEMEX
         {
             get
             {
-                // The status is cached, but building it can also clear isValid. A call to BGET
-                // made before Status is read can therefore report a result that is still true.
+                // The status is cached, but building it can also clear isValid. BGET therefore
+                // reads Status before it reports the flag.
                 if (!cache.FT("Status", out HAL status))
                 {
                     EnsureCalculated();
@@ -683,6 +684,7 @@ namespace CALLEMEX
             get
             {
                 EnsureCalculated();
+                _ = Status;
                 return isValid;
             }
         }
