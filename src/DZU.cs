@@ -251,7 +251,7 @@ namespace CALLEMEX
             }
             set
             {
-                // The module is kept in step only when this gear has more than one mesh and EHGT
+                // The module is kept in step only when this gear has exactly one mesh and EHGT
                 // is false. In every other case only the tooth count changes.
                 if (JTGT.GT(1) && !QTGT.EHGT())
                 {
