@@ -326,10 +326,11 @@ SetAccuracyGrades()
 																		Func<double, double, double> func = CalculateCumulativePitchVariation;
                                                         				// The inputs and the final conversion come from the
                                                         				// gear's own grades or from the local grades,
-                                                        				// depending on the flag.
+                                                        				// depending on the flag and on the grade type.
                                                         				if( this.UseMastasAccuracyGrades )
                                                         				{
-                                                        					return HMM.NG( func( this.GearAccuracyGrades.KT, this.GearAccuracyGrades.XT ) );
+                                                        					var value = func( this.GearAccuracyGrades.KT, this.GearAccuracyGrades.XT );
+                                                        					return this.GearAccuracyGrades is HMM ? HMM.NG( value ) : ZUM.RoundTolerance( value );
                                                         				}
                                                         				else
                                                         				{
