@@ -26,9 +26,9 @@ namespace CALLEMEX {
 
         public DesignConstraint(DesignConstraint toBeCopied, MHM constraints) {
             KUL.UT(this, toBeCopied);
-            // Copies the copyable values, then takes the new parent directly. designConstraintsKey
-            // comes from the copied values.
-            this.m_DesignConstraintsConstraints = constraints;
+            // Copies the copyable values, then takes the new parent through the property, so
+            // designConstraintsKey follows the new parent.
+            this.DesignConstraintsConstraints = constraints;
         }
 
         #region Deletion
