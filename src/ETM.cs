@@ -401,8 +401,8 @@ namespace CALLEMEX
             {
                 case HeatTreatmentType.Carburizing:
                     // Below the effective case depth, stress is cut to zero only when the ignore
-                    // option is off.
-                    if (!this.TXXT && depthRatio > 1)
+                    // option is on.
+                    if (this.TXXT && depthRatio > 1)
                         return 0;
 
                     hardnessDifference = hardness - this.MXXT.Hardness;
