@@ -98,8 +98,8 @@ namespace CALLEMEX
                         _SIUnits = x[1].Contains("SI"); // SI or US
                         _numberofprofiledatasets = LJV.HD(x[2]);
                         _numberofleaddatasets = LJV.HD(x[3]);
-                        if (Math.Max(_numberofleaddatasets, _numberofleaddatasets) > 1 &&
-                            Math.Min(_numberofleaddatasets, _numberofleaddatasets) <= 1)
+                        if (Math.Max(_numberofprofiledatasets, _numberofleaddatasets) > 1 &&
+                            Math.Min(_numberofprofiledatasets, _numberofleaddatasets) > 1)
                             throw new FormatException(TOPOLOGYNOTSUPPORTED.ToString());
                     }
                     else if (parameters.Contains(TOOTH))
