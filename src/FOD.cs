@@ -229,9 +229,9 @@ namespace CALLEMEX
                 firstZ=lastZ;
                 endZStep=(endZ-firstZ)/endSteps;
             }
-            // The loop count comes from the entry zStep, but points are spaced by endZStep, so the
-            // two can cover different spans.
-            for(int i=0;i<=(int)Math.Abs((endZ-firstZ)/zStep);i++)
+            // The loop count comes from endSteps, and points are spaced by endZStep, so the sweep
+            // runs from firstZ to endZ.
+            for(int i=0;i<=(int)endSteps;i++)
             {
                 var z=firstZ+i*endZStep;
                 // The entry uses the maximum roll angle and direction -1, and the exit uses the
