@@ -149,7 +149,7 @@ namespace CALLEMEX
             QZP m_dpB = JZP.JT(m_dpA, P.YQ);
             // The z lift grows linearly with the tool angle YQ, which gives a helical tool.
             P.JE = m_dpB.LQUG(HU + 0.5 * LG * P.YQ / XBP.FT);
-            P.KE = new EZP(-P.DM * P.GA, P.DM * P.DA, HU + 0.5 * LG / XBP.FT);
+            P.KE = new EZP(-P.DM * P.GA, P.DM * P.DA, 0.5 * LG / XBP.FT);
             P.QE = new EZP(-P.GE * P.DA, -P.GE * P.GA, -P.UE);
             P.EE = JZP.HG(EZP.SOIT(P.KE, P.QE), true);
         }
