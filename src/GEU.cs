@@ -30,7 +30,7 @@ namespace CALLEMEX
 		public GEU(WGN chartInformation, HEU optimiser) : base(chartInformation, optimiser)
 		{
 			// If any reference value is missing, QBV recomputes it from the original design.
-			if (!PQRT.VRRG || !NQRT.VRRG || !NQRT.VRRG)
+			if (!PQRT.VRRG || !NQRT.VRRG || !OQRT.VRRG)
 			{
 				QBV();
 			}
