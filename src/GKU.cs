@@ -201,10 +201,10 @@ namespace CALLEMEX
          int counter = -1;
 
          // Bands are walked from counter -1. Band -1 covers everything below the first alignment's
-         // roll distance, the last index covers everything above the last one, and each index in
-         // between covers the open gap up to its successor. Both outer bands offer the first and
-         // last alignment as candidates, so the two ends of the list are treated as neighbours. At
-         // least one alignment is needed, or alignments[0] throws.
+         // roll distance, the last index covers the last one and everything above it, and each index
+         // in between covers its own roll distance and the gap up to its successor. Both outer bands
+         // offer the first and last alignment as candidates, so the two ends of the list are treated
+         // as neighbours. At least one alignment is needed, or alignments[0] throws.
          for (; counter != alignments.Count; counter++)
          {
             List<int> range;
@@ -225,7 +225,7 @@ namespace CALLEMEX
                test = new DoubleRange(alignments[counter].MT.UT, alignments[counter + 1].MT.UT);
             }               
 
-            if (test.ContainsStrictly(rolldistance))
+            if (test.ContainsStrictly(rolldistance) || (counter >= 0 && rolldistance == alignments[counter].MT.UT))
             {
                double difference = double.PositiveInfinity;
                int minI = -1;
