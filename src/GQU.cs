@@ -45,7 +45,7 @@ namespace CALLEMEX
 		public FOV CYQT => GetTooth(ContactResultType.AGMA925ScuffingFlashTemperature);
 		[Reportable("Scuffing Contact Temperature (AGMA 925-A03)", UVL.AGMA925Scuffing)]
 		public FOV FYQT => GetTooth(ContactResultType.AGMA925ScuffingContactTemperature);
-		[Reportable("Scuffing Safety Factor (AGMA 925-A03)", UVL.AGMA925Scuffing)]
+		[Reportable("Probability of Scuffing (AGMA 925-A03)", UVL.AGMA925Scuffing)]
 		public FOV XYQT => GetTooth(ContactResultType.AGMA925ProbabilityOfScuffing);
 		[Reportable("Scuffing Flash Temperature (DIN 3990-4:1987)", UVL.FlashTemperatureScuffing)]
 		public FOV AYQT => GetTooth(ContactResultType.DIN3990ScuffingFlashTemperature);
