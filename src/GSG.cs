@@ -576,7 +576,7 @@ namespace CALLEMEX
 								// The branch point is the stress at 1e7 cycles, where WRMT
 								// switches from the 219.77 curve to the 75.776 curve. Exponent
 								// 8.6207 is 1/0.116 and 20 is 1/0.05, inverting the power laws.
-								if (GT >= WRMT(P, TT, 10000000.0))
+								if (GT >= WRMT(P, TT, 10000000.0) / 1000000.0)
 								{
 									result = Math.Pow(219.77 / GT, 8.620689655172413);
 								}
@@ -589,11 +589,11 @@ namespace CALLEMEX
 						case PlasticMaterialClasses.PA66:
 							// Tests descend through the same 1e6 and 1e7 break points WRMT uses,
 							// so each stress is inverted with the log segment that produced it.
-							if (GT >= WRMT(P, TT, 1000000.0))
+							if (GT >= WRMT(P, TT, 1000000.0) / 1000000.0)
 							{
 								result = Math.Pow(Math.E, (GT - 75.001) / -4.343);
 							}
-							else if (GT >= WRMT(P, TT, 10000000.0))
+							else if (GT >= WRMT(P, TT, 10000000.0) / 1000000.0)
 							{
 								result = Math.Pow(Math.E, (GT - 44.9935) / -2.171);
 							}
