@@ -163,7 +163,7 @@ namespace CALLEMEX
                                (XBP.FT * ITGT.SDV.ELO);
                     int count = RVV;
                     double[] values = new double[count];
-                    for (int i = 0; i < count; ++i)
+                    for (int i = 1; i < count; ++i)
                     {
                         double T = 2 * i;
                         double value = coefficient * Math.Log((T + 1) / (T - 1));
