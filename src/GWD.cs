@@ -33,7 +33,7 @@ namespace CALLEMEX
 
         [System.ComponentModel.Description(
             "The distance between the point of interest on the input gear and the corresponding point on the real shaved gear.")]
-        [SFL("Error", CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Percentage)]
+        [SFL("Error", CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Length)]
         public double YRJT => MQU;
 
         public double QOA => SKU.QOA;
