@@ -658,9 +658,9 @@ namespace CALLEMEX
                 UZP point = this.GetCriticalPoint( theta);
                 UZP tangent = this.ZMQT( theta);
                 double radius = this.PGQT;
-                // The tangent slope ratio plus pi/2 is used as the normal angle, and the centre is
+                // The tangent angle plus pi/2 is used as the normal angle, and the centre is
                 // placed one radius along it from the point.
-                double normalAngle = tangent.ROA / tangent.QOA + 0.5 * XBP.FT;
+                double normalAngle = Math.Atan( tangent.ROA / tangent.QOA) + 0.5 * XBP.FT;
                 UZP centre = new UZP( point.QOA + radius * Math.Cos( normalAngle), point.ROA + radius * Math.Sin( normalAngle));
                 return centre;
             }
