@@ -695,7 +695,7 @@ namespace CALLEMEX
 
 		public void SetToleranceWithCyclicPitchRuleApplied(int toothIndex, Point2D position)
 		{
-			positions.SetPosition(toothIndex, position);
+			Positions.SetPosition(toothIndex, position);
 		}
 
 		public override void NTL(XmlElement element)
