@@ -464,13 +464,13 @@ namespace CALLEMEX
             MatrixMxN retV = new MatrixMxN(this.RVV, this.RVV);
             for (int ii = 0; ii < this.RVV; ii++)
             {
-                //OK, Matrix is symmetrical
+                //OK, coupling factors are symmetrical
                 for (int jj = 0; jj < ii; jj++)
                 {
                     // Only the lower triangle is iterated and mirrored, so the diagonal stays
-                    // zero. The division uses QWV(ii) for both cells, so the mirrored entry is
-                    // scaled by the row strip's width, not its own.
-                    retV[jj, ii] = retV[ii, jj] = (ii != jj) ? flatness[Math.Abs(ii - jj)] / this.QWV(ii) : 0;
+                    // zero. Each cell is divided by the width of its own row strip.
+                    retV[ii, jj] = (ii != jj) ? flatness[Math.Abs(ii - jj)] / this.QWV(ii) : 0;
+                    retV[jj, ii] = (ii != jj) ? flatness[Math.Abs(ii - jj)] / this.QWV(jj) : 0;
                 }
             }
             return retV;
