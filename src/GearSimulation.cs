@@ -120,6 +120,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.HobbingProcessSimulationNew
                     // One step per click: the first click sets the finishing method. The next
                     // click, if UOO holds, calls JQET(false). ErrorString and ErrorButtonText
                     // check the same conditions in the same order.
+                    if (Gear is null) return;
                     if (!HasManufacturingMethod)
                     {
                         Gear.LYHT = CylindricalMftFinishingMethods.WormGrinding;
