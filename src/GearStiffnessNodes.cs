@@ -122,8 +122,8 @@ namespace CALLEMEX
 
         public void InitialiseFirstInfluenceVectors()
         {
-            // The first array is sized the same way as the second, because
-            // EnumerateInfluenceVectorBytes walks both using the first array's bounds.
+            // The first array is sized the same way as the second, the fillet grid's rows by its
+            // columns.
             FirstInfluenceVectors = new Vector6D[GearStiffness.LVQT.UZV + 1, ColumnCount];
         }
 
@@ -255,7 +255,7 @@ namespace CALLEMEX
                 // Side 0 fills the first vectors and side 1 the second vectors. The argument
                 // passed to PXRT selects which element grid is used.
                 ENN[,] elements = StiffnessMesh.PXRT(side == 0);
-                for (int row = 0; row < GearStiffness.VCQT; row++)
+                for (int row = 0; row < elements.GetLength(0); row++)
                 {
                     for (int column = 0; column < ColumnCount; column++)
                     {
@@ -284,18 +284,23 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// Writes six doubles for every slot of both arrays, including slots that
-        /// ReadInfluenceVectors left empty. The writer and reader therefore agree only when every
-        /// element is present.
+        /// Writes six doubles for every element present in the mesh, in the same order that
+        /// ReadInfluenceVectors reads them.
         /// </summary>
         private IEnumerable<byte[]> EnumerateInfluenceVectorBytes()
         {
             for (int side = 0; side < 2; side++)
             {
-                for (int row = 0; row < FirstInfluenceVectors.GetLength(0); row++)
+                ENN[,] elements = StiffnessMesh.PXRT(side == 0);
+                for (int row = 0; row < elements.GetLength(0); row++)
                 {
-                    for (int column = 0; column < FirstInfluenceVectors.GetLength(1); column++)
+                    for (int column = 0; column < ColumnCount; column++)
                     {
+                        if (elements[row, column] is null)
+                        {
+                            continue;
+                        }
+
                         Vector6D[,] vectors = side == 0 ? FirstInfluenceVectors : SecondInfluenceVectors;
                         VectorND vector = vectors[row, column];
                         for (int i = 0; i < 6; i++)
