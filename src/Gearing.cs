@@ -87,6 +87,10 @@ namespace CALLEMEX
 				// default grid rather than clipped.
 				if (HasNoUsableSegments)
 				{
+					PT.MEET.Clear();
+					NT.MEET.Clear();
+					OT.DT.Clear();
+					VT.DT.Clear();
 					CT();
 					return;
 				}
@@ -110,6 +114,11 @@ namespace CALLEMEX
 				// The offset lists get the same end pinning and clamping as the profile segments.
 				foreach (var offsetSegments in new[] { OT.DT, VT.DT })
 				{
+					if (offsetSegments.Count == 0)
+					{
+						continue;
+					}
+
 					offsetSegments[0].DT = spacer.Min;
 					for (int i = 1; i < offsetSegments.Count - 1; i++)
 					{
@@ -257,9 +266,9 @@ namespace CALLEMEX
 			// helpers then return their seed values.
 			if (initialValue != double.PositiveInfinity && finalValue != double.NegativeInfinity && finalValue > initialValue && designed.Count > 0 && distortion.Count > 0 && stock.Count > 0 && steps > 0)
 			{
-				// With steps == 1 this divides by zero, giving an infinite or NaN step; the grid
-				// then holds only initialValue plus the curves' own points.
-				double step = (finalValue - initialValue) / (steps - 1);
+				// With steps == 1 the step is zero; the grid then holds only initialValue plus the
+				// curves' own points.
+				double step = steps > 1 ? (finalValue - initialValue) / (steps - 1) : 0.0;
 				List<double> rollDistances = new List<double>();
 				for (int i = 0; i < steps; i++)
 				{
