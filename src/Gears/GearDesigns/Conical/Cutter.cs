@@ -387,8 +387,8 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         /// <param name="alpha"></param>
         public void SetBladeAngle(bool convex, double alpha)
         {
-            // Unlike the properties, this bypasses sign checks and Invalidate, so cached geometry
-            // keeps its old values.
+            // Unlike the properties, this bypasses sign checks and Invalidate; it clears the cache
+            // but raises no OnModelChanged.
             if (convex)
             {
                 ConvexBlade.BladeAngle = alpha;
@@ -397,6 +397,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
             {
                 ConcaveBlade.BladeAngle = alpha;
             }
+            ClearCache();
         }
         /// <summary>
         ///     Gets or sets the nominal blade angle of the inner (convex) blade, as a positive value.
@@ -662,9 +663,9 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         /// <returns></returns>
         public double TopremLength(ActiveConicalFlank flankType)
         {
-            // Drive always maps to the concave values here, whatever the value of
-            // CuttingShaftAngleOutside, unlike EdgeRadius and BladeAngleFromStateFlank.
-            if (flankType == ActiveConicalFlank.Drive)
+            // The flank maps to its blade through ConcaveBladeFlank, as in EdgeRadius and
+            // BladeAngleFromStateFlank.
+            if (flankType == ConcaveBladeFlank)
             {
                 return TopremLengthConcave;
             }
@@ -726,7 +727,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         /// <returns></returns>
         public TopremLetter GetTopremLetter(ActiveConicalFlank flankType)
         {
-            if (flankType == ActiveConicalFlank.Drive)
+            if (flankType == ConcaveBladeFlank)
             {
                 return TopremLetterConcave;
             }
@@ -742,7 +743,7 @@ namespace CALLEMEX.Gears.GearDesigns.Conical
         /// <returns></returns>
         public double TopremAngle(ActiveConicalFlank flankType)
         {
-            if (flankType == ActiveConicalFlank.Drive)
+            if (flankType == ConcaveBladeFlank)
             {
                 return TopremAngleConcave;
             }
