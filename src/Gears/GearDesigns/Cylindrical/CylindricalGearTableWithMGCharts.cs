@@ -189,7 +189,7 @@ namespace CALLEMEX.Gears.GearDesigns.Cylindrical
                 {
                     report = validReportsDesigns[i].report;
                 }
-                node = report != null ? base.HtmlFor(report, parentNode, token) : base.HtmlFor(design, parentNode, token);
+                node.AddChild(report != null ? base.HtmlFor(report, parentNode, token) : base.HtmlFor(design, parentNode, token));
                 var gearNode = design.Gear;
                 var headingNode = new HtmlTable();
                 headingNode.AddText(gearNode.Name);
