@@ -88,9 +88,12 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical
                     }
                     else
                     {
-                        // Clearing the config while GearViewModel is null throws here, because
+                        // Clearing the config only needs to reach a wrapped view model that exists;
                         // only the non-null branch creates the placeholder.
-                        GearViewModel.Gear = null;
+                        if (GearViewModel != null)
+                        {
+                            GearViewModel.Gear = null;
+                        }
                     }
 
                     onPropertyChanged();
