@@ -164,8 +164,9 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.ShaveForNoise
             get
             {
                 GBD result = LUJT.WT;
-                // Every read adds another handler to the same shaver, so one shaver change can
-                // raise VUJT several times.
+                // Each read keeps exactly one handler on the shaver, so one shaver change raises
+                // VUJT once.
+                result.Changed -= OnShaverChanged;
                 result.Changed += OnShaverChanged;
                 return result;
             }
