@@ -342,8 +342,9 @@ namespace CALLEMEX
                 if (ovr.IYRG(value)) return;
                 if (!value.Overridden && !XBP.UD(OverridableBase<double>.TGUG(value), OverridableBase<double>.TGUG(ovr))) // if value of this tapeline is unchanged  we don't need to override the tapeline
                     WT.YGXT(backlashType, measurement, true, value.Value);
-                // This call always runs last, so the stored override flag always comes from value.
-                WT.YGXT(backlashType, measurement, value.Overridden, value.Value);
+                // Otherwise the stored override flag comes from value.
+                else
+                    WT.YGXT(backlashType, measurement, value.Overridden, value.Value);
             }
         }
     }
