@@ -545,7 +545,7 @@ namespace CALLEMEX
         {
             // For racks flagged VJET, minimum and maximum thickness are swapped. Average stays as
             // it is.
-            if (!KGXT.VJET)
+            if (KGXT?.VJET != true)
             {
                 return P;
             }
