@@ -908,7 +908,7 @@ namespace CALLEMEX
             double pitchRadius = RIV.ZBV * 0.5 * pitchDiameter;
             // The base radius is recomputed here from the pitch diameter. The profile method reads
             // RIV.DGTT instead.
-            double baseRadius = 0.5 * pitchDiameter * Math.Cos(pressureAngle) / cosHelix;
+            double baseRadius = 0.5 * pitchDiameter * Math.Cos(Math.Atan(Math.Tan(pressureAngle) / cosHelix));
             double tipDiameter = RIV.HWO;
             double thicknessAllowance = OverridableBase<double>.TGUG(RIV.JSFT.WTXT.ROXT);
             double transverseAllowance = thicknessAllowance / cosHelix;
@@ -1492,7 +1492,7 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// The profile check for shaper tooth index i reads key i+1 under Left, and key -(i+1)
+        /// The profile check for shaper tooth index i reads key -(i+1) under Left, and key i+1
         /// under Right. The keys follow the signs set in CalculateProfileErrors. If the left check
         /// fails, YIET is cleared and null is returned.
         /// </summary>
@@ -1505,7 +1505,7 @@ namespace CALLEMEX
             result[0] = new ZKD(this, 0.0);
             for (int i = 0; i < SAET.Length; i++)
             {
-                CEN profile = profiles[SAET[i] + 1];
+                CEN profile = profiles[-(SAET[i] + 1)];
                 BKD check = new BKD(this, System.Linq.Enumerable.ToArray(profile),
                     0.0, SAET[i], true, CylindricalFlanks.Left);
                 if (check.WT == null)
@@ -1518,7 +1518,7 @@ namespace CALLEMEX
             for (int i = 0; i < SAET.Length; i++)
             {
                 CEN profile;
-                profile = profiles[-(SAET[i] + 1)];
+                profile = profiles[SAET[i] + 1];
                 BKD check = new BKD(this, System.Linq.Enumerable.ToArray(profile), 0, SAET[i], true, CylindricalFlanks.Right);
                 result[0].UT(check);
             }
@@ -1553,9 +1553,9 @@ namespace CALLEMEX
             TaskProgress task = TT.CreateNewTask("Calculating Pitch Errors...", (long)(ZAET * 2), true, false, false);
             CEN pitch = GetPitchCurve(task);
             double[] result = new double[RIV.SYO];
-            // Reads pitch values at x from 0 up to count-1 for right, and from count up to
-            // 2*count-1 for left.
-            int offset = P == CylindricalFlanks.Right ? 0 : RIV.SYO;
+            // Reads the pitch values by position: 0 up to count-1 for left, the flank simulated
+            // first, and count up to 2*count-1 for right.
+            int offset = P == CylindricalFlanks.Left ? 0 : RIV.SYO;
             for (int i = 0; i < result.Length; i++)
             {
                 result[i] = pitch.KPUG(offset + i);
