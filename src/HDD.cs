@@ -1402,8 +1402,8 @@ namespace CALLEMEX
         private void SearchMeanContactPoint()
         {
             // The two optimised variables are NJ and OJ, each bounded by the matching parameter
-            // range of ZG.
-            var optimiser = new VUN(LJ, new IUN[] { DUN.AT<HDD>(x => x.NJ, this, ZG.LZO.ED), DUN.AT<HDD>(x => x.OJ, this, ZG.LZO.JD) });
+            // range of HD.
+            var optimiser = new VUN(LJ, new IUN[] { DUN.AT<HDD>(x => x.NJ, this, HD.LZO.ED), DUN.AT<HDD>(x => x.OJ, this, HD.LZO.JD) });
             optimiser.NQ();
             var point = HD.YZO(NJ, OJ);
 
