@@ -223,6 +223,7 @@ namespace CALLEMEX
 					// Changing the mesh always resets the gear to the first gear of the new mesh,
 					// which needs at least one gear.
 					selectedGear = value.SelectedItem.NTGT[0];
+					selectedGearIndex = 0;
 					selectedMesh = value.SelectedItem;
 					selectedMeshIndex = JTGT.IndexOf(selectedMesh);
 					// The gear list is replaced with the new mesh's gears, so KJRT then offers
