@@ -183,15 +183,14 @@ namespace CALLEMEX
 		private double KIDT => WEDT.PGDT;
 
 		/// <summary>
-		/// Solves WBGT·exp(θ·TZGT)·sin θ = target for θ. The target is picked by FCDT, not by P, so
-		/// P only changes the sign of the starting guess ±KIDT/2. If FCDT is constant, the drive
-		/// and coast results can differ only when the start leads the solver to a different root.
+		/// Solves WBGT·exp(θ·TZGT)·sin θ = target for θ. P picks the target, SADT for the drive
+		/// side and HIDT for the coast side, and the sign of the starting guess ±KIDT/2.
 		/// </summary>
 		private double CIDT(bool P)
 		{
 			double num = 0.5 * KIDT;
 			num *= (P ? 1.0 : (-1.0));
-			double target = (FCDT ? SADT : HIDT);
+			double target = (P ? SADT : HIDT);
 			DoubleRange xBPBound = new DoubleRange(0.0 - XBP.FT, XBP.FT);
 			// The residual is zero where the spiral radius WBGT·exp(θ·tan) reaches the
 			// tool-critical distance horizontally. For θ near 0 it is about WBGT·θ − target.
@@ -433,12 +432,12 @@ namespace CALLEMEX
 
 		/// <summary>
 		/// Finds the wheel angle at which the tooth-surface offset minus the tool distance for
-		/// pressure angle P equals SADT. The starting guess is the reciprocal of twice KIDT, which
-		/// is a different value from the half-angle guesses used elsewhere.
+		/// pressure angle P equals SADT. The starting guess is half of KIDT, like the half-angle
+		/// guesses used elsewhere.
 		/// </summary>
 		private double WPDT(double P)
 		{
-			double num = 1.0 / (2.0 * KIDT);
+			double num = 0.5 * KIDT;
 			double target = SADT;
 			DoubleRange xBPBound = new DoubleRange(0.0 - XBP.FT, XBP.FT);
 			Func<double, object[], double> function = (angle, args) =>
@@ -612,7 +611,7 @@ namespace CALLEMEX
 
 		[SFL("Pinion Tooth Strength Factor", "x<sub>N1</sub>", MeasurementType.Length, new UVL[] { })]
 		[LHV("ISO 10300-3:2014", "166")]
-		public double TODT => KPDT.RT() / ZNDT;
+		public double TODT => YNDT.RT() / ZNDT;
 
 		[LHV("ISO 10300-3:2014", "167")]
 		[SFL("Tooth Form Factor For Hypoid Gear", "Y<sub>Fa</sub>", MeasurementType.Spatial, new UVL[] { })]
