@@ -288,9 +288,9 @@ namespace CALLEMEX
                                 limit -= gashAngle;
                                 if (-offset > limit)
                                 {
-                                    // The clamp assigns the positive limit to offset, which
-                                    // changes its sign from negative to positive.
-                                    offset = limit;
+                                    // The clamp assigns the negated limit to offset, which
+                                    // keeps its sign negative.
+                                    offset = -limit;
                                 }
                             }
                         }
@@ -410,7 +410,7 @@ namespace CALLEMEX
         public List<PCD> VT(int count)
         {
             CCD swept;
-            if (m_isVertical)
+            if (m_isVertical && m_helixGeometry is object && m_offsetGeometry is object)
             {
                 swept = AT(count, QT);
             }
