@@ -166,8 +166,8 @@ namespace CALLEMEX
 
                 // With a spline edge, the protuberance length is the height from VPV down to the
                 // edge height ANV, taken along the protuberance angle. For example, a gap of 1 at
-                // an IPV of 0.1 rad gives about 0.995.
-                return BNL.DIJT == HobEdgeTypes.Arc ? base.INV : (VPV - ANV) * Math.Cos(IPV);
+                // an IPV of 0.1 rad gives about 1.005.
+                return BNL.DIJT == HobEdgeTypes.Arc ? base.INV : (VPV - ANV) / Math.Cos(IPV);
             }
         }
 
