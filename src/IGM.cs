@@ -47,7 +47,7 @@ namespace CALLEMEX
             var S8 = surfacePoint(P, TT, GT);
             // Trace.Assert checks that surfacePoint landed on the requested radius. On failure the
             // default listener shows or logs the message and execution continues.
-            Trace.Assert(XBP.UD(TT, JZP.YT(ref S8)), "Profile point not found at correct radius.");
+            Trace.Assert(XBP.UD(P, JZP.YT(ref S8)), "Profile point not found at correct radius.");
             return S8;
         }
 
