@@ -689,7 +689,7 @@ namespace CALLEMEX
             get
             {
                 // A zero value is used as the "not yet computed" marker. The ratio is cached once
-                // and is not refreshed if the shaver changes through QIXT.
+                // and is refreshed when the shaver changes through QIXT.
                 if ( gearRatio == 0 )
                     gearRatio = this.shaver.RBO / this.EME.RBO;
 
@@ -744,6 +744,8 @@ namespace CALLEMEX
             set
             {
                 shaver = value;
+                gearRatio = 0;
+                InvalidateAngles();
             }
         }
 
