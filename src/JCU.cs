@@ -255,9 +255,9 @@ namespace CALLEMEX
         /// <exception cref="System.IndexOutOfRangeException">Given <paramref name="P"/> is out of range.</exception>
         public virtual void FGL(int P)
         {
-            // Both the name and the count are reduced, keeping later clone names on their indices
-            // shifted down by one.
-            DJM.RemoveAt(P);
+            // The name, where the clone has one, and the count are reduced, keeping later clone
+            // names on their indices shifted down by one.
+            if (P < DJM.Count) DJM.RemoveAt(P);
             MJM--;
             QTGT.AWRT();
         }
@@ -297,10 +297,10 @@ namespace CALLEMEX
         /// <exception cref="System.IndexOutOfRangeException">Given <paramref name="P"/> is out of range.</exception>
         internal string RBRT(int P)
         {
-            // Past the end of the name list a default name is made; for example, index 2 on a gear
-            // named "Sun" gives "Sun (Clone 3)". Index -1 gives the plain gear name, and other
-            // negative indices reach DJM[P] and throw.
-            return DJM.Count <= P ? Name + (P > -1 ? " (Clone " + (P + 1) + ")" : "") : DJM[P];
+            // Past the end of the name list, or where no name is set, a default name is made; for
+            // example, index 2 on a gear named "Sun" gives "Sun (Clone 3)". Index -1 gives the plain
+            // gear name, and other negative indices reach DJM[P] and throw.
+            return DJM.Count <= P || (P > -1 && DJM[P] == null) ? Name + (P > -1 ? " (Clone " + (P + 1) + ")" : "") : DJM[P];
         }
 
         /// <summary>
