@@ -97,7 +97,7 @@ namespace CALLEMEX
 
         [LHV("ISO 10300-2:2014", "29")]
         [SFL("Angle Between Projection Of Wheel Axis And Direction Of Contact In Pitch Plane", "λ<sub>2</sub>", MeasurementType.Angle)]
-        public Double HDDT => YHDT - EHDT;
+        public Double HDDT => EHDT - VGDT;
 
         [SFL("Relative Base Face Width", "b<sub>nb</sub>", MeasurementType.NormalityError)]
         [LHV("ISO 10300-2:2014", "30")]
