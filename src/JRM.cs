@@ -344,7 +344,7 @@ namespace CALLEMEX
 			}
 			if (!this.leftGear.ZT)
 			{
-				return this.GAAT;
+				return this.DAAT(options);
 			}
 			if (!this.leftGear.JG || !this.rightGear.JG)
 			{
