@@ -202,7 +202,7 @@ namespace CALLEMEX {
     public double IUKT {
       get {
         var IR = VRL ? -QTGT.FHTT : QTGT.FHTT;
-        var SR = QTGT.WRKT / QTGT.MML + IR - QTGT.GDKT;
+        var SR = QTGT.GDKT + IR - QTGT.WRKT / QTGT.MML;
         return SR;
       }
     }
