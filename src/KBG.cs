@@ -740,7 +740,7 @@ namespace CALLEMEX
             get
             {
                 var runningIn = RSUT;
-                return SKGT.AHMT - runningIn;
+                return GGMT - runningIn;
             }
         }
         [SFL("Relative Mass per Unit Face Width", "m<sub>red</sub>", UVL.G)]
@@ -1928,7 +1928,7 @@ namespace CALLEMEX
                 {
                     // Counterpart for the recess end using the pinion relief. NaN unless the
                     // pinion relief is at least FDMT.
-                    var limit = FUUT(TUUT) + (FUUT(TUUT) - FUUT(DUUT)) * ((FYGT + 1) * (FYGT - 1) * (ADMT - FDMT)) / ((FYGT - 1) * IDMT + (3 * FYGT + 1) * ADMT);
+                    var limit = FUUT(TUUT) - (FUUT(TUUT) - FUUT(DUUT)) * ((FYGT + 1) * (FYGT - 1) * (ADMT - FDMT)) / ((FYGT - 1) * IDMT + (3 * FYGT + 1) * ADMT);
                     return limit;
                 }
                 return double.NaN;
