@@ -51,7 +51,7 @@ namespace CALLEMEX
         /// Gets and sets the edge radius of all cutter blades.
         /// </summary>
 
-        [SFL("All Cutter Edge Radius", MeasurementType.Angle)]
+        [SFL("All Cutter Edge Radius", MeasurementType.Length)]
         public List<double> HM
         {
             get
