@@ -418,7 +418,7 @@ namespace CALLEMEX
     {
       get
       {
-        return Enumerable.Range( 0, WBXT.Length + 1 ).Select( i => new UUM( this, i ) ).ToList();
+        return Enumerable.Range( 0, ZBXT.Length ).Select( i => new UUM( this, i ) ).ToList();
       }
     }
 
