@@ -615,7 +615,7 @@ namespace CALLEMEX
             }
         }
 
-      [SFL("Virtual Number Of Pinion Teeth At Mean Cone Distance", "z<sub>n1</sub>", MeasurementType.Angle)]
+      [SFL("Virtual Number Of Pinion Teeth At Mean Cone Distance", "z<sub>n1</sub>", MeasurementType.U)]
       public override double VML
         {
             get
