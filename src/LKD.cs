@@ -587,10 +587,10 @@ namespace CALLEMEX
             double[] ret = new double[DIET];
             for (int i = 0; i < DIET; i++)
             {
-                // Samples index i maps to i/DIET - 1, so arguments run from -1 up to just below 0
-                // (for DIET = 4: -1, -0.75, -0.5, -0.25); the array has exactly DIET entries, one
+                // Samples index i maps to i/(DIET - 1), so arguments run from 0 up to 1
+                // (for DIET = 5: 0, 0.25, 0.5, 0.75, 1); the array has exactly DIET entries, one
                 // per cutting point of VCET.
-                ret[i] = ((AWP)sine).RT(i / (double)DIET - 1);
+                ret[i] = ((AWP)sine).RT(i / (double)(DIET - 1));
             }
             return ret;
         }
