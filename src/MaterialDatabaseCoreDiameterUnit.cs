@@ -19,8 +19,9 @@ namespace CALLEMEX
             // formula.
             double microInches = 1e6 * UnitConversions.MetresToInches(roughness);
             // The factor 50/(50−Ra) passes while it is at most 3, i.e. Ra up to about 33.3 µin; at
-            // 50 µin it divides by zero, and above 50 it turns negative and still passes.
-            return 50.0 / (50.0 - microInches) <= 3;
+            // 50 µin it divides by zero, and above 50 it turns negative and fails.
+            double factor = 50.0 / (50.0 - microInches);
+            return factor > 0 && factor <= 3;
         }
 
         public double CalculateRootDiameter(double faceWidth, double tangentialLoad, double gearRatio, double gearNumerator, double gearDenominator, double gearRootFactor)
