@@ -21,8 +21,10 @@ namespace CALLEMEX
         protected EZP UT;
         private double mFirstParameter;
         private double mSecondParameter;
-        private bool mPointCalculated;
-        private bool mFilletCalculated;
+        private volatile bool mPointCalculated;
+        private bool mPointCalculating;
+        private volatile bool mFilletCalculated;
+        private bool mFilletCalculating;
         private QZP mLocation;
         private EZP mLocationNormal;
         private EZP mSecondNormal;
@@ -90,7 +92,7 @@ namespace CALLEMEX
             // test inside stops two threads from both computing.
             if (CM) return;
             lock (mPointLock)
-                if (!CM)
+                if (!CM && !mPointCalculating)
                     CalculatePoint();
         }
 
@@ -99,25 +101,33 @@ namespace CALLEMEX
         {
             if (FM) return;
             lock (mFilletLock)
-                if (!FM)
+                if (!FM && !mFilletCalculating)
                     CalculateFillet();
         }
 
         /// <summary>
-        /// The flag is set before the work so that property getters called from KU, which call PM
-        /// again, return at once instead of recursing.
+        /// An in-progress marker is set before the work so that property getters called from KU,
+        /// which call PM again, return at once instead of recursing; the calculated flag is set after.
         /// </summary>
         private void CalculatePoint()
         {
             lock (mPointLock)
             {
-                CM = true;
-                var point = QZP.COA;
-                var normal = EZP.COA;
-                // Resets point and normal to the defaults before KU fills them, so a failed
-                // calculation leaves no stale values.
-                AM(ref point, ref normal);
-                KU();
+                mPointCalculating = true;
+                try
+                {
+                    var point = QZP.COA;
+                    var normal = EZP.COA;
+                    // Resets point and normal to the defaults before KU fills them, so a failed
+                    // calculation leaves no stale values.
+                    AM(ref point, ref normal);
+                    KU();
+                }
+                finally
+                {
+                    CM = true;
+                    mPointCalculating = false;
+                }
             }
         }
 
@@ -125,14 +135,22 @@ namespace CALLEMEX
         {
             lock (mFilletLock)
             {
-                // Set first for the same reason as in CalculatePoint: CU may read fillet
+                // Marked in progress for the same reason as in CalculatePoint: CU may read fillet
                 // properties, which call NM.
-                FM = true;
-                var normal = EZP.COA;
-                // Fillet values start as NaN, so a CU that assigns nothing leaves them NaN rather
-                // than zero.
-                IM(ref normal, double.NaN, double.NaN, double.NaN);
-                CU();
+                mFilletCalculating = true;
+                try
+                {
+                    var normal = EZP.COA;
+                    // Fillet values start as NaN, so a CU that assigns nothing leaves them NaN
+                    // rather than zero.
+                    IM(ref normal, double.NaN, double.NaN, double.NaN);
+                    CU();
+                }
+                finally
+                {
+                    FM = true;
+                    mFilletCalculating = false;
+                }
             }
         }
 
