@@ -116,7 +116,7 @@ namespace CALLEMEX
             QYD currentCurve = this.FindPrevious<QYD>();
             // Falls back to the next QYD when the previous one lacks mutatable neighbours on both
             // sides.
-            if (!currentCurve.HasFlankLinks) {
+            if (currentCurve == null || !currentCurve.HasFlankLinks) {
               currentCurve = this.FindNext<QYD>();
             }
 
@@ -150,8 +150,8 @@ namespace CALLEMEX
               this.FCV = (this.MakeNewInstance(value));
               // A change of type on a QYD also refreshes the nearest QYD on either side.
               if (this is QYD) {
-                this.FindPrevious<QYD>().LFJT();
-                this.FindNext<QYD>().LFJT();
+                this.FindPrevious<QYD>()?.LFJT();
+                this.FindNext<QYD>()?.LFJT();
               }
 
               this.onPropertyChanged();
@@ -397,7 +397,7 @@ namespace CALLEMEX
               }
 
               bool success = false;
-              if (getangids != null) {
+              if (getangids != null && thearc != null) {
                 bool sameSide = IsGlobalCurveDownstream == thearc.ACJT.Contains(getangids);
                 // The sign flips when the adjusted curve and the global curve lie on the same
                 // side; the cosine of NWO scales the correction.
