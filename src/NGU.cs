@@ -47,7 +47,7 @@ namespace CALLEMEX
         public double UYQT => UCQT() * Math.Abs(SlidingVelocity());
         [SFL("Minimum Film Thickness (ISO/TR 15144-1:2014)", MeasurementType.LengthVeryShort)]
         public double TAB => EUGT.AZQT.QMMT(ContactPosition, UCQT(), MicropittingCoefficientOfFriction());
-        [SFL("Specific Film Thickness (ISO/TR 15144-1:2014)", MeasurementType = MeasurementType.LengthVeryShort)]
+        [SFL("Specific Film Thickness (ISO/TR 15144-1:2014)", MeasurementType = MeasurementType.Number)]
         public double MYQT => EUGT.AZQT.ZUMT(ContactPosition, UCQT(), MicropittingCoefficientOfFriction());
         [SFL("Micropitting Safety Factor (ISO/TR 15144-1:2014)", MeasurementType.SafetyFactor)]
         public double EYQT => EUGT.AZQT.BUMT(ContactPosition, UCQT(), MicropittingCoefficientOfFriction());
