@@ -303,7 +303,7 @@ namespace CALLEMEX
         public double MKDT => Cache.LT<double>("YiForHypoidGear", SolveYiForHypoidGear);
         [SFL("y<sub>I</sub>", "y<sub>I</sub>", MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Unitless)]
         [LHV("ISO 10300-2:2014", "35-45")]
-        public double EKDT => XBP.WG(CDDT, 0, -10E+08) ? FRDT : MKDT;
+        public double EKDT => KKDT ? FRDT : MKDT;
         [SFL("Face Width Factor", "Z<sub>FW</sub>", MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Unitless)]
         [LHV("ISO 10300-2:2014", "46")]
         public double JKDT
