@@ -1742,7 +1742,7 @@ namespace CALLEMEX
             double axial = MJL +
                        (point.QOA*ARCT - point.ROA*XRCT +
                         (IRL*XRCT));
-            double radial = point.QOA*XRCT + point.ROA*ARCT + QVKT - HUL*ARCT;
+            double radial = point.QOA*XRCT + point.ROA*ARCT + QVKT - IRL*ARCT;
             return new UZP(axial,radial);
         }
 
