@@ -194,7 +194,7 @@ namespace CALLEMEX
 
         public override TYP CT()
         {
-            if (KT == false)
+            if (KT == false || profileModifications.Count == 0)
             {
                 return null;
             }
