@@ -257,8 +257,8 @@ namespace CALLEMEX
 			{
 				result[index] = thetodRange[index + 1] - thetodRange[index];
 			}
-			// Compares the last value with the first; e.g. 1, 3, 4 gives 2, 1, 3.
-			result[result.Length - 1] = thetodRange[result.Length - 1] - thetodRange[0];
+			// Compares the last value with the first; e.g. 1, 3, 4 gives 2, 1, -3.
+			result[result.Length - 1] = thetodRange[0] - thetodRange[result.Length - 1];
 			return result;
 		}
 
