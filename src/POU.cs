@@ -25,9 +25,9 @@ namespace CALLEMEX
                     throw new FormatException("The file doesn't contain five columns.");
                 }
                 double transmissionError, deviationX, deviationY;
-                // Parsing uses the current culture, so a comma decimal separator would clash with
-                // the comma column split.
-                if (!double.TryParse(buffer[2], out transmissionError) || !double.TryParse(buffer[3], out deviationX) || !double.TryParse(buffer[4], out deviationY))
+                // Parsing uses the invariant culture, so the decimal separator is always a dot and
+                // does not clash with the comma column split.
+                if (!double.TryParse(buffer[2], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out transmissionError) || !double.TryParse(buffer[3], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out deviationX) || !double.TryParse(buffer[4], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out deviationY))
                 {
                     throw new FormatException("The line " + line + " contains invalid data.");
                 }
@@ -53,9 +53,8 @@ namespace CALLEMEX
                 sb.AppendLine(pair.Key.ToString());
                 sb.AppendLine(pair.Value.ToString());
             }
-            // Shows a modal summary of every parsed pair, which blocks until the user dismisses
-            // it.
-            System.Windows.Forms.MessageBox.Show(sb.ToString());
+            // Writes a summary of every parsed pair to the debug output.
+            System.Diagnostics.Debug.WriteLine(sb.ToString());
             // The reader is closed only on success. Any FormatException above leaves it open.
             sr.Close();
             return currentResults;
