@@ -352,8 +352,8 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// The helix search starts at 25°, capped by the range P, and runs only while the set is
-        /// valid. If the set is invalid afterwards, QWRT is applied.
+        /// The helix search starts at 25°, capped by the range P, and runs only while the set has
+        /// errors. If the set is invalid afterwards, QWRT is applied.
         /// </summary>
         public void UQFT(DoubleRange P)
         {
@@ -362,7 +362,7 @@ namespace CALLEMEX
                 FQFT(P, UnitConversions.ToRadians(25), true);
             }
 
-            if (!EHGT())
+            if (EHGT())
             {
                 QWRT();
             }
