@@ -895,7 +895,7 @@ namespace CALLEMEX
             }
 
 
-            if (C.FG.JT(ZGV.CT))
+            if (C.FG.JT(ZGV.CT) && NTGT.TG())
             {
                 NTGT[0].JSFT.ReSolve();
                 foreach (var nN in P["Gears"].Cast<XmlElement>())
