@@ -46,12 +46,13 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// Copies the [Property] fields from another instance, so any new state that must survive a
-        /// copy needs that attribute.
+        /// Copies the [Property] fields and the material from another instance, so any other new
+        /// state that must survive a copy needs that attribute.
         /// </summary>
         public PlasticSNCurve(PlasticSNCurve other)
         {
             PropertyCopier.SetProperties<PlasticSNCurve>(this, other);
+            plasticSNCurve = other.plasticSNCurve;
         }
 
         private static readonly TranslatableString0Parameters incorrectNumberOfRowsError = "The entered number of rows is not acceptable. At least 2 data points must be specified!";
