@@ -504,7 +504,7 @@ namespace CALLEMEX
     {
       double sign = OriginSign() * NumberHelper.Sign(point.X);
       var local = new PlanePoint(OriginSign() * Math.Abs(point.X), point.Y);
-      // Parameters come from MainProfile but are evaluated on the whole profile below. This throws
+      // Parameters come from MainProfile and are evaluated on MainProfile below. This throws
       // when MainProfile is undefined.
       IEnumerable<double> parameters = MainProfile.NearestParameters(local).ToList();
 
@@ -513,7 +513,7 @@ namespace CALLEMEX
         return SpacePoint.Origin;
       }
 
-      var nearest = SequenceExtensions.MinBy(parameters.Select(t => PointAt(t)), p => PlaneGeometry.Distance(local, p));
+      var nearest = SequenceExtensions.MinBy(parameters.Select(t => MainProfile.PointAt(t)), p => PlaneGeometry.Distance(local, p));
 
       return new SpacePoint(sign * nearest[0], nearest[1], 0d);
     }
