@@ -40,7 +40,7 @@ namespace CALLEMEX
                 CKM.Add(new DoubleRange(0.0254, 0.0127), new DoubleRange(0.5 / 1000, 0.75 / 1000));
                 CKM.Add(new DoubleRange(0.0127, 0.00847), new DoubleRange(0.3 / 1000, 0.4 / 1000));
                 CKM.Add(new DoubleRange(0.00847, 0.00635), new DoubleRange(0.2 / 1000, 0.24 / 1000));
-                CKM.Add(new DoubleRange(0.00635, 0.00423), new DoubleRange(0.25 / 1000, 0.2 / 1000));
+                CKM.Add(new DoubleRange(0.00635, 0.00423), new DoubleRange(0.15 / 1000, 0.2 / 1000));
                 CKM.Add(new DoubleRange(0.00423, 0.00254), new DoubleRange(0.1 / 1000, 0.15 / 1000));
                 CKM.Add(new DoubleRange(0.00254, 0.0), new DoubleRange(0.05 / 1000, 0.1 / 1000));
             }
