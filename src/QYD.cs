@@ -236,7 +236,7 @@ namespace CALLEMEX
                     // afterwards then keeps the same modification relative to the new nominal.
                     double modification = this.NFJT;
                     this.nominalPressureAngle = value;
-                    this.NWO = value - modification;
+                    this.NWO = value + modification;
                 }
             }
         }
@@ -830,15 +830,16 @@ namespace CALLEMEX
         {
             get
             {
-                // The getter reads the setting held by the XCJT() object. The setter writes this
-                // instance's field.
+                // The setting is the chain's: the getter and the setter both use the field of the
+                // XCJT() object, the chain's last curve.
                 return ((QYD) this.XCJT()).storedSetting;
             }
             set
             {
-                if (this.storedSetting != value)
+                QYD last = (QYD) this.XCJT();
+                if (last.storedSetting != value)
                 {
-                    this.storedSetting = value;
+                    last.storedSetting = value;
                     base.onPropertyChanged();
                 }
             }
