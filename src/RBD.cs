@@ -512,8 +512,7 @@ namespace CALLEMEX
 
                 double distance = toMainFlankEnd.XEY;
                 // Tangent length from the flank end point to the edge circle: √(d² − r²). If d < r
-                // the square root is NaN, and the check INV < 0 in ValidateProtuberance does not
-                // catch NaN.
+                // the square root is NaN, and the check in ValidateProtuberance also reports NaN.
                 double length = System.Math.Sqrt(KWP.RT(distance) - KWP.RT(KPV));
 
                 return length;
@@ -1019,9 +1018,10 @@ namespace CALLEMEX
             // limit.
             if (protuberanceAngleCheck.NT(0, 1e-10)) return false;
             if (BNL.KAJT&&protuberanceAngleCheck.AT<double>(x => x.ELJT, 1e-10) || !BNL.KAJT && protuberanceAngleCheck.AT<double>(x => x.JBO, 1e-10)) return false;
-            // This is a negative tangent length; the text asks to reduce the angle or increase the
-            // protuberance.
-            if(INV < 0)
+            // This is a negative or undefined tangent length; the text asks to reduce the angle or
+            // increase the protuberance.
+            double protuberanceLength = INV;
+            if(protuberanceLength < 0 || double.IsNaN(protuberanceLength))
             {
                 PXL.ET(results, ProtuberanceErrorTooSmall);
                 return false;
