@@ -378,14 +378,12 @@ public sealed class RDU : GTU, MSO, OEV
                 foreach (PDU tj in ti.SPQT.Cast<PDU>())
                 {
                     double[] stresses = tj.KVQT(ContactResultType.MaxPressure);
-                    bool[] hasContact = tj.IHRT.DT.Select(it => it.PT).ToArray();
 
-                    // The first and last entries of each contact line are always taken into
-                    // account, even when they have no contact, so that edge pressure is reported
-                    // at both ends. With no contact lines at all, the result stays at negative
-                    // infinity.
+                    // Only the first and last entries of each contact line, its two edges, are
+                    // taken, even when they have no contact. With no contact lines at all, the
+                    // result stays at negative infinity.
                     for (int k = 0; k < stresses.Length; k++)
-                        if (hasContact[k] || k == 0 || k == stresses.Length - 1)
+                        if (k == 0 || k == stresses.Length - 1)
                             if (resultMax < stresses[k])
                                 resultMax = stresses[k];
                 }
