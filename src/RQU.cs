@@ -211,6 +211,7 @@ namespace CALLEMEX
             LDM = null;
             NDM = null;
             IDM = null;
+            PDM = null;
             FCRT(false);
         }
 
