@@ -65,9 +65,9 @@ namespace CALLEMEX
             root = System.Math.Sqrt(root);
             if (otherRoot)
                 root *= -1;
-            // Dividing by the magnitude of sineCoefficient carries its sign into the root term, so
+            // Carrying the sign of sineCoefficient (positive when zero) into the root term means
             // the same otherRoot flag picks a consistent branch whatever the sign.
-            double angle = 2 * System.Math.Atan((sineCoefficient - root * sineCoefficient / System.Math.Abs(sineCoefficient)) / (cosineCoefficient + constant));
+            double angle = 2 * System.Math.Atan((sineCoefficient - root * (sineCoefficient < 0 ? -1.0 : 1.0)) / (cosineCoefficient + constant));
             return angle;
 
         }
