@@ -238,8 +238,8 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// All four measurements are reset to Unspecified and the values are cleared; RLTT is not
-        /// called here, and BGXT then runs MCL.
+        /// All four measurements are reset to Unspecified and the values are cleared; RLTT then
+        /// closes the batch, and BGXT then runs MCL.
         /// </summary>
         public virtual void UCL()
         {
@@ -249,6 +249,7 @@ namespace CALLEMEX
             ZKL[ RelativeMeasurements.Range ] = BacklashTypes.Unspecified;
             ZKL[ RelativeMeasurements.Average ] = BacklashTypes.Unspecified;
             OGXT = new BHM();
+            ZKL.RLTT();
         }
 
         public virtual void MCL()
