@@ -642,7 +642,7 @@ namespace CALLEMEX {
                     TLU[k].FWV();
                     // Loads are reset to zero for the first 10 outer iterations, or when a tooth's
                     // mean load is below 1, so a poor earlier guess is not carried over.
-                    if (iteration < 10 || Math.Abs(TLU[k].DOQT.Average()) < 1.0) {
+                    if (iteration < 10 || TLU[k].DOQT.Length == 0 || Math.Abs(TLU[k].DOQT.Average()) < 1.0) {
                         TLU[k].DOQT = new double[TLU[k].RVV];
                     }
                 }
