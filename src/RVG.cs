@@ -205,7 +205,7 @@ namespace CALLEMEX
             }
         }
 
-        [SFL("Specific Film Thickness With Filter Cutoff Wave Length", "&lambda;<sub>2bH</sub>", MeasurementType.LengthShort, new UVL[0])]
+        [SFL("Specific Film Thickness With Filter Cutoff Wave Length", "&lambda;<sub>2bH</sub>", MeasurementType.Dimensionless, new UVL[0])]
         public double MSDT
         {
             get
