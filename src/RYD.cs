@@ -338,6 +338,9 @@ namespace CALLEMEX
         /// </summary>
         public void LFJT()
         {
+            double rad = OXV;
+            BasicCurveTypes type = OCJT;
+
             // When both this edge and the previous fillet are real arcs, this edge is first
             // collapsed to a point before it is rebuilt in its own type.
             if ( OCJT != BasicCurveTypes.Point )
@@ -348,7 +351,7 @@ namespace CALLEMEX
                     FCV = ZPV( BasicCurveTypes.Point );
             }
 
-            FCV = ZPV( OCJT );
+            FCV = type == BasicCurveTypes.Fillet ? CreateFillet( rad ) : ZPV( type );
         }
 
         /// <summary>
