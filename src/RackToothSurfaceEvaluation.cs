@@ -35,8 +35,6 @@ namespace CALLEMEX
         /// Start index variation
         /// </summary>
         private BCV _startIndexVariation;
-
-        private readonly double _angleDivisor;
         #endregion
 
         /// <summary>
@@ -45,9 +43,6 @@ namespace CALLEMEX
         public EXD(NWD tool)
         {
             _tool = tool;
-            // Set once from tool.YDL in the constructor, so later changes to the tool do not
-            // change the divisor.
-            _angleDivisor = tool.YDL / 2;
         }
 
         #region Properties
@@ -223,7 +218,7 @@ namespace CALLEMEX
         private double ToVariationAngle(double length)
         {
             // A YDL of zero gives infinity or NaN here rather than throwing an exception.
-            return length / _angleDivisor;
+            return length / (_tool.YDL / 2);
         }
     }
 
