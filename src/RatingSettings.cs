@@ -458,8 +458,9 @@ namespace CALLEMEX
             set
             {
                 // The value is clamped to the range 0 to 1, so 1.7 is stored as 1 and -0.2 as 0;
-                // no change event is raised.
+                // a change event is raised.
                 agmaStressCycleFactorInfluenceFactor = Math.Min(1d, Math.Max(0d, value));
+                OnPropertyChanged(DefaultUpdateRequirement);
             }
         }
 
