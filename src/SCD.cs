@@ -122,10 +122,10 @@ namespace CALLEMEX
 					yield return () => ONET;
 					yield return () => BNET;
 					yield return () => VNET;
-					yield return () => VNET;
+					yield return () => WNET;
 					yield return () => DOET;
 					yield return () => ZNET;
-					yield return () => ZNET;
+					yield return () => YNET;
 					yield return () => LNET;
 					yield return () => UOET;
 					yield return () => GOET;
