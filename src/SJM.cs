@@ -245,6 +245,11 @@ namespace CALLEMEX
                     throw new ArgumentException("Evaluation Left Limit must be between 0 and the face width of the gear (" + ((GFV)SCV.SD).TEQG(this.REGT.JRV, true) + ")");
                 }
 
+                if (value >= this.AUAT)
+                {
+                    throw new ArgumentException("Evaluation lower limit must be less than upper limit");
+                }
+
                 this.KMGT = this.REGT.RGV(value);
             }
         }
