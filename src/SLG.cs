@@ -661,7 +661,7 @@ namespace CALLEMEX
             // otherwise it is cut back to the static limit.
             if (stress < this.MFUT(loadFactor) * this.NCV)
                 return strength;
-            strength = this.MFUT(loadFactor) * this.NCV + this.WFUT / (0.5 + Math.Abs(this.ZXUT) / this.KXUT);
+            strength = (this.MFUT(loadFactor) * this.NCV + this.WFUT) / (0.5 + Math.Abs(this.ZXUT) / this.KXUT);
             // Never returns more than the maximum achievable fatigue strength UAUT.
             if (strength <= this.UAUT)
                 return strength;
