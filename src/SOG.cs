@@ -420,7 +420,7 @@ namespace CALLEMEX
                     case 0: // neither member straddle mounted
                         if (application == TransmissionApplications.Automotive)
                         {
-                            return 0;
+                            return 1.25;
                         }
 
                         return 1.25;
