@@ -1423,7 +1423,7 @@ namespace CALLEMEX
                 results[76] = own40To61[53] * own40To61[53];
                 results[77] = (Math.Sqrt(UnitConversions.InchesToMetres(0.063)) * results[74] + results[75]) / results[76];
                 results[78] = results[70] + results[71] + results[77];
-                results[79] = own1To39[14] * own1To39[23] * UnitConversions.ToDegrees(6.0);
+                results[79] = own1To39[14] * own1To39[23] * UnitConversions.ToRadians(6.0);
                 results[80] = results[79];
                 results[81] = results[79];
                 results[82] = this.QTGT.TJL;
