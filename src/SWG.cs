@@ -81,7 +81,7 @@ namespace CALLEMEX
                         design.CEFT = pressure;
                         foreach (var module in design.MQFT.GriddedValues(GridDensity))
                         {
-                            design.UBO = module;
+                            design.UEFT = module;
 
                             // Only designs with errors are passed to AQFT before being rated.
                             if (design.EHGT())
