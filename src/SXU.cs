@@ -599,13 +599,13 @@ namespace CALLEMEX {
 				double thickness = GCKT;
 				double diameter = YKKT;
 				// Each pass widens the factor by the remaining shortfall below 0.3 modules, then
-				// shrinks the test diameter by 2 * factor * MML and measures again, so the loop
+				// sets the test diameter to the tip diameter less 2 * factor * MML and measures again, so the loop
 				// stops at the first diameter whose tip thickness reaches 0.3 * MML.
 				while (thickness < .3 * MML) {
 					// The tangent uses the tip pressure angle at the current diameter minus the
-					// thickness at the original tip diameter, which stays fixed across passes.
-					factor += (.3 - thickness / MML) / (2 * Tan(BKKT(diameter) - GCKT));
-					diameter -= 2 * factor * MML;
+					// tooth thickness half-angle at the current diameter.
+					factor += (.3 - thickness / MML) / (2 * Tan(BKKT(diameter) - SKKT(diameter)));
+					diameter = YKKT - 2 * factor * MML;
 					thickness = TCKT(diameter);
 				}
 				return factor;
