@@ -76,7 +76,7 @@ namespace CALLEMEX
             {
                 count++;
             }
-            if (System.Math.Abs(BackLength - GearParameters.FaceWidth) > 1e-08)
+            if (System.Math.Abs(BackLength) > 1e-08)
             {
                 count++;
             }
