@@ -432,16 +432,16 @@ namespace CALLEMEX
                 return false;
             }
 
-            // The mask keeps only MinimumThicknessReduction and UpperAllowance, so the second
-            // comparison, which also names AverageAllowance, can only match when AverageAllowance
-            // shares bits with this mask.
-            ToleranceMeasurement relativeMask = ToleranceMeasurement.MinimumThicknessReduction | ToleranceMeasurement.UpperAllowance;
+            // The mask keeps MinimumThicknessReduction, UpperAllowance and AverageAllowance, so
+            // the comparisons below can match their pairs, and all three together.
+            ToleranceMeasurement relativeMask = ToleranceMeasurement.MinimumThicknessReduction | ToleranceMeasurement.UpperAllowance | ToleranceMeasurement.AverageAllowance;
             ToleranceMeasurement relativePart = combined & relativeMask;
 
-            // MinimumThicknessReduction together with UpperAllowance is rejected as a pair
-            // regardless of what else is specified.
+            // MinimumThicknessReduction together with UpperAllowance or with AverageAllowance is
+            // rejected as a pair regardless of what else is specified.
             if (relativePart == (ToleranceMeasurement.MinimumThicknessReduction | ToleranceMeasurement.UpperAllowance) ||
-                relativePart == (ToleranceMeasurement.MinimumThicknessReduction | ToleranceMeasurement.AverageAllowance))
+                relativePart == (ToleranceMeasurement.MinimumThicknessReduction | ToleranceMeasurement.AverageAllowance) ||
+                relativePart == relativeMask)
             {
                 return false;
             }
