@@ -149,8 +149,8 @@ namespace CALLEMEX
         {
             // Reads the field width and not RR, so that the PM call inside the RR getter is not
             // run again during solving.
-            JE = GC.VECT(-YQ, width, RM == ActiveConicalFlank.Coast);
-            EE = GC.LECT(-YQ, width, RM == ActiveConicalFlank.Coast, OJ.YSRT);
+            JE = GC.VECT(-depth, width, RM == ActiveConicalFlank.Coast);
+            EE = GC.LECT(-depth, width, RM == ActiveConicalFlank.Coast, OJ.YSRT);
             QZP point = JE;
             EZP normal = EE;
             RC(in point, in normal);
