@@ -294,7 +294,7 @@ namespace CALLEMEX
                 double gearPosition = MFW.IXFT(meshMicroGeometry.MFW, profilePosition);
                 double gearModification = meshMicroGeometry.TJAT(flank).TZQT(gearPosition, facePosition);
                 double otherFacePosition = this.OTGT(meshMicroGeometry).MFW.XZFT(facePosition, MFW);
-                double otherGearPosition = MFW.IXFT(meshMicroGeometry.MFW, profilePosition);
+                double otherGearPosition = MFW.IXFT(this.OTGT(meshMicroGeometry).MFW, profilePosition);
                 double otherModification = this.OTGT(meshMicroGeometry).TJAT(flank).TZQT(otherGearPosition, otherFacePosition);
                 return gearModification + otherModification;
             }
