@@ -309,9 +309,9 @@ namespace CALLEMEX {
             ThicknessType thicknessType = Parent.TypeAssignment[measurement];
             // A measurement is shown read-only when it belongs to a different thickness type. If
             // the assignment holds the enum default, it counts as belonging elsewhere only when
-            // the parent has no recorded assignment for it. An unassigned measurement is editable
+            // the parent has a recorded assignment for it. An unassigned measurement is editable
             // on every type.
-            return (thicknessType != default(ThicknessType) || !Parent.MeasurementAssignments.IsAssigned(measurement)) &&
+            return (thicknessType != default(ThicknessType) || Parent.MeasurementAssignments.IsAssigned(measurement)) &&
                 thicknessType != type;
         }
 
