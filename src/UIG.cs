@@ -34,7 +34,7 @@ namespace CALLEMEX
             MeasurementType.Temperature)]
         public double ILGT => PKGT.ILGT;
         [SFL("Safety Factor Scoring", "L<sub>R</sub>",
-            MeasurementType.Length)]
+            MeasurementType.Number)]
         public double PLGT => PKGT.PLGT;
         [SFL("Rating Standard Name")]
         public override string TDV => "Gleason";
