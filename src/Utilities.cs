@@ -312,7 +312,7 @@ namespace CALLEMEX
 
             // Since the value classes has a collection an extra comparison is needed to see if the collections are the same
             // they use the SequenceEquals method so that they are compared in order too.
-            bool si = m_GearProperties.Select(x => x.IsInternal).SequenceEqual(other.m_GearProperties.Select(y => y.IsInternal));
+            bool si = m_GearProperties.SequenceEqual(other.m_GearProperties);
             if (!si)
                 return false;
             // Mesh entries are compared in order by ratio through YCG.Equals.
