@@ -145,7 +145,7 @@ namespace CALLEMEX
 			// are taken. The 1e-6 factor in front is the chain-rule term for the scaled intensity.
 			var xxx = YG * 1e-6 * f * unitFactor * Math.Pow(elasticity * 1e6, LG) * Math.Pow(vectorElasticityIntensity * 1e-6, YG - 1);
 			var yyy = miu_k * Math.Pow(rrr, WG);
-			var zzz = df * unitFactor * Math.Pow(elasticity * 1e6, LG) * Math.Pow(vectorElasticityIntensity * 1e-6, YG);
+			var zzz = f * df * unitFactor * Math.Pow(elasticity * 1e6, LG) * Math.Pow(vectorElasticityIntensity * 1e-6, YG);
 
 			GT = xxx / yyy; // miu_k * miu_kn * r_dw ^ WG = yyy
 			// Quotient-rule term for the dependence of miu_k on intensity.
