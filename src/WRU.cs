@@ -948,8 +948,8 @@ namespace CALLEMEX
                 {
                     yield return item;
                 }
-                if (this.MFW.GOFT &&
-                  !this.VPRT)
+                if (!this.MFW.GOFT ||
+                  this.VPRT)
                 {
                     yield return () => this.OPRT;
                 }
