@@ -1135,6 +1135,7 @@ namespace CALLEMEX
                 {
                     return;
                 }
+                XBP.OD(function, bracket, 1e-8, P);
             }
             // KPV is set again because the bracket search may have changed the dedendum, and with
             // it WDXT.
