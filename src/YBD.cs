@@ -696,7 +696,7 @@ namespace CALLEMEX
                 double radius = ((ETE)NWJT).FP(diameter / 2d, NIU, NIU);
                 // Helix angles are searched between the main gear's value at the tip diameter and
                 // its value at the radius where the main involute meets the semi-topping diameter.
-                DoubleRange helixRange = new DoubleRange(CGM.NG(CBJT, HWO), CGM.NG(CBJT, radius));
+                DoubleRange helixRange = new DoubleRange(CGM.NG(CBJT, HWO), CGM.NG(CBJT, radius * 2d));
                 // A given helix diameter fixes the helix angle directly and skips the search.
                 if (!double.IsNaN(helixDiameter))
                 {
