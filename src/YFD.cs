@@ -872,7 +872,7 @@ namespace CALLEMEX {
 		}		
 		protected double CLET {
 			get {
-				// A value of 0 marks MSD as not yet computed. CIV does not clear it.
+				// A value of 0 marks MSD as not yet computed. CIV clears it.
 				if (MSD == 0) {
 					MSD = XBP.FT * 2 / ((EYM)RIV).RBO;
 				}
@@ -1230,7 +1230,7 @@ namespace CALLEMEX {
 			double GE = BSD.ST * -(UHU * (DE * ED - EE * F) + DHU * FE) + BSD.HG * -(EE * ED + DE * F) + BSD.TG * (-DHU * (DE * ED - EE * F) + UHU * FE + UT); //vector[0]
 			double HE =	BSD.UG * -(UHU * (DE * ED - EE * F) + DHU * FE) + BSD.EG * -(EE * ED + DE * F) + BSD.JG * (-DHU * (DE * ED - EE * F) + UHU * FE + UT) + DT; //vector[1]
 			double IE = BSD.ST * -(UHU * (DE * UE - EE * TEC)) + BSD.HG * -(EE * UE + DE * TEC) + BSD.TG * (-DHU * (DE * UE - EE * TEC) + QT); //vector[0]
-			double JE = BSD.UG * -(UHU * (DE * UE - EE * TEC)) + BSD.EG * -(EE * UE + DE * TEC) + BSD.JG * (-DHU * (DE * UE - EE * TEC) + QT);  //vector[1]
+			double JE = BSD.UG * -(UHU * (DE * UE - EE * TEC)) + BSD.EG * -(EE * UE + DE * TEC) + BSD.JG * (-DHU * (DE * UE - EE * TEC) + QT) + JT;  //vector[1]
 			double KE = BSD.RG * -(UHU * (DE * UE - EE * TEC)) + BSD.KG * -(EE * UE + DE * TEC) + BSD.FG * (-DHU * (DE * UE - EE * TEC) + QT); //vector[2]
 			double LE = System.Math.Cos(P);
 			double ME = -System.Math.Sin(P) * MT;
@@ -1443,6 +1443,7 @@ namespace CALLEMEX {
 			this.HHU = null;
 			SHU = null;
 			ZHU = double.NaN;
+			MSD = 0;
 		}
 		public override string Name {
 			get {
