@@ -188,8 +188,9 @@ namespace CALLEMEX
 			{
 				return GUV(failureMode, XFGT);
 			}
-			// Same flank and AXGT filter as the per-flank combination in the overload above.
-			if (mesh.DDGT.AYV != face || !mesh.DDGT.AXGT)
+			// Same flank and AXGT filter as the per-flank combination in the overload above, except
+			// that Worst accepts the mesh on whichever flank it acts.
+			if ((face != GearFlanks.Worst && mesh.DDGT.AYV != face) || !mesh.DDGT.AXGT)
 			{
 				return GUV(failureMode, false);
 			}
