@@ -529,7 +529,7 @@ namespace CALLEMEX
         #region 只读公有属性
 
         [MetadataProperty("Whole Depth", MeasurementType.MeasuredLength)]
-        public double TUL => 2 * MPJT;
+        public double TUL => MPJT + HCJT;
 
         public double BPJT => EPJT;
 
