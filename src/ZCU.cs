@@ -470,9 +470,8 @@ namespace CALLEMEX
         {
             get
             {
-                // This is π/2 minus the absolute lead in length units, so the quantity mixes an
-                // angle with a length.
-                return XBP.FT / 2.0 - System.Math.Abs(ECJT);
+                // This is π/2 minus the absolute reference lead angle, giving the helix angle.
+                return XBP.FT / 2.0 - System.Math.Abs(XSRT);
             }
         }
 
