@@ -80,7 +80,7 @@ namespace CALLEMEX
         [CWV]
         public Func<FZV> FYQT => IKRT(CALLEMEX.Gears.LTCA.ContactResultType.AGMA925ScuffingContactTemperature);
 
-        [SFL("Scuffing Safety Factor (AGMA 925-A03)", UVL.AGMAScuffing)]
+        [SFL("Probability of Scuffing (AGMA 925-A03)", UVL.AGMAScuffing)]
         [CWV]
         public Func<FZV> XYQT => IKRT(CALLEMEX.Gears.LTCA.ContactResultType.AGMA925ProbabilityOfScuffing);
 
