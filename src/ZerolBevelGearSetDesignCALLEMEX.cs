@@ -334,7 +334,7 @@ namespace CALLEMEX
 			double num2 = P / num;
 			// Divides by the wheel's JRV in inches and by num, so JRV and GXCT must be non-zero;
 			// the square root needs IQL·sin(GQL) to be non-negative.
-			num2 -= 300.0 / (DAGT.JRV.MetresToInches() * num) * Math.Sqrt(GAGT.IQL.MetresToInches() * Math.Sin(DAGT.GQL));
+			num2 -= 300.0 / (DAGT.JRV.MetresToInches() * num) * Math.Sqrt(DAGT.IQL.MetresToInches() * Math.Sin(DAGT.GQL));
 			num2 -= 14.0 * DiametralPitch / num;
 			// The bracketed quantity is in minutes of arc: it is divided by 60 to give degrees,
 			// then converted to radians.
