@@ -90,7 +90,7 @@ namespace CALLEMEX
         }
 
         [NotNull]
-        [SFL( "All Cutter Edge Radius", MeasurementType.Angle )]
+        [SFL( "All Cutter Edge Radius", MeasurementType.Length )]
         public List<double> HM
         {
             get
