@@ -340,7 +340,7 @@ namespace CALLEMEX
                 return result;
             }
         }
-        [SFL("Virtual Number Of Pinion Teeth At Mean Cone Distance", "z<sub>n1</sub>", MeasurementType.Angle)]
+        [SFL("Virtual Number Of Pinion Teeth At Mean Cone Distance", "z<sub>n1</sub>", MeasurementType.NumberOfTeeth)]
         public override double VML
         {
             get
