@@ -75,6 +75,37 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void ExamplePinionStressCompliancesAreReadBackAsTheyAreWritten()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            var model = (RKU)design.AddNewFEModel();
+            model.JSV = 0;
+            WRU pinion = model.NTGT[0];
+            pinion.UZV = 2;
+            pinion.GenerateStiffnesses(null);
+            FHU node = pinion.EXQT.UFQT(0).JG.First(n => n.ZRGT == GearFlanks.FlankA);
+            node.XFQT();
+            node.FFQT();
+            foreach (var (vectors, fillet) in new[] { (node.LFQT, pinion.NXRT), (node.WFQT, pinion.OXRT) })
+                for (int row = 0; row < vectors.GetLength(0); row++)
+                    for (int column = 0; column < vectors.GetLength(1); column++)
+                        if (fillet[row, column] != null)
+                            vectors[row, column] = new MathUtility.Vector6D(Enumerable.Repeat(row + 0.1 * column, 6).ToArray());
+            // Six doubles for each fillet node of both flanks (it wrote every slot, thrown at an empty one, and read
+            // the flank grid's rows, 2 UZV + 1 of the linear order, off the fillet grid's UZV + 1).
+            byte[] bytes = node.BFQT().ToArray();
+            var written = node.LFQT;
+            using (var reader = new System.IO.BinaryReader(new System.IO.MemoryStream(bytes)))
+            {
+                node.YFQT(reader);
+                Assert.Equal(bytes.Length, reader.BaseStream.Position);
+            }
+            for (int row = 0; row < written.GetLength(0); row++)
+                for (int column = 0; column < written.GetLength(1); column++)
+                    Assert.Equal(written[row, column]?[0], node.LFQT[row, column]?[0]);
+        }
+
+        [Fact]
         public void ExamplePairMeshApdlScriptHoldsEveryNodeAndElementOfBothGears()
         {
             var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
