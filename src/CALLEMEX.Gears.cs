@@ -399,7 +399,7 @@ namespace CALLEMEX
 
         public double VQL { get => KOG; set => KOG = value; }
 
-        [SFL("Safety Factor Scoring", "L<sub>R</sub>", MeasurementType.HeatTransferCoefficient)]
+        [SFL("Safety Factor Scoring", "L<sub>R</sub>", MeasurementType.Number)]
         public double PLGT { get => COG; set => COG = value; }
 
         public bool JBGT { get => FOG; set => FOG = value; }
