@@ -64,7 +64,7 @@ namespace CALLEMEX
                         WAGT = { Name = GAGT.Name, OKGT = EDV(GAGT), TTO = DDGT.QGRT(GAGT.DDGT), HTO = GAGT.DDGT.HTO, TZO = DDGT.SMUT(GAGT.MFW), CLGT = GAGT.DDGT.EQV },
                         YAGT = { Name = DAGT.Name, OKGT = EDV(DAGT), TTO = DDGT.QGRT(DAGT.DDGT), HTO = DAGT.DDGT.HTO, TZO = DDGT.SMUT(DAGT.MFW), CLGT = DAGT.DDGT.EQV }
                     };
-                    if (QTGT.VZDT && QTGT.LZDT)
+                    if (QTGT.VZDT || QTGT.LZDT)
                     {
                         pair.GBO = QTGT.MFW.GBO;
                         pair.HYGT = Math.Min(MFW.GAGT.JRV, MFW.DAGT.JRV);
