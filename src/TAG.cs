@@ -72,8 +72,9 @@ namespace CALLEMEX
           bool includeDetails = true)
         {
             // Uses this gear's own static result only when IHV holds the mode, the rating's flank
-            // equals the requested flank, and AXGT is set. Every other case goes to the base.
-            return !this.IHV.Contains(failureMode) || rating.DDGT.AYV != flank || !rating.DDGT.AXGT ? base.HEO(rating, failureMode, flank, includeDetails) : ((XFG)this).HEO(failureMode, flank, includeDetails);
+            // equals the requested flank (Worst takes either), and AXGT is set. Every other case
+            // goes to the base.
+            return !this.IHV.Contains(failureMode) || (flank != CALLEMEX.Gears.GearFlanks.Worst && rating.DDGT.AYV != flank) || !rating.DDGT.AXGT ? base.HEO(rating, failureMode, flank, includeDetails) : ((XFG)this).HEO(failureMode, flank, includeDetails);
         }
 
         public override double TUV(JXG rating, FailureModes failureMode)
