@@ -279,6 +279,25 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void NewSpiralBevelSetsDynamicFactorAboveResonanceIsCv7PlusItsLoadTerm()
+        {
+            var method = BQG.LYY.LZTT;
+            try
+            {
+                BQG.LYY.LZTT = CALLEMEX.Gears.Materials.RatingMethods.ISO;
+                // At 40000 rpm the set runs super-critical (N = 1.92): K_V-B = K c_v5,6 + c_v7, c_v7 (0.75 here) the
+                // baseline (it added 1 more: 2.117).
+                XPG rating = ((ZAG)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign").CreateAnalysisResult(40000 * Math.PI / 30, 400, 1e7).JTGT[0]).ZYDT;
+                Assert.InRange(rating.PDDT, 1.5, 2.5);
+                Assert.InRange(rating.PUV, 1, 1.5);
+            }
+            finally
+            {
+                BQG.LYY.LZTT = method;
+            }
+        }
+
+        [Fact]
         public void NewBevelSetsAreRatedToIso10300MethodB2InUnitsOfTheMeanNormalModuleWithTheRootStressAtTheLoadPoint()
         {
             var method = BQG.LYY.LZTT;
