@@ -105,6 +105,25 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void AShiftedWormWheelsToothIsThickerByTwoXTanAlphaModulesAtItsReferenceDiameter()
+        {
+            // z_2 42, m 8 mm, 20 deg, x_2 0.5: s_2 = m (pi / 2 + 2 x_2 tan 20 deg), so the involute at d_2 = 336 mm lies
+            // s_2 / d_2 from the tooth's centre line.
+            var mesh = ((LCU)NewDesign("WormSetDesign")).MWRT[0];
+            mesh.ESRT = 0.5;
+            ETE flank = mesh.DAGT.EHKT;
+            double inner = flank.TRange.Min, outer = flank.TRange.Max;
+            bool outwards = flank.VQ(outer).XEY > flank.VQ(inner).XEY;
+            for (int i = 0; i < 100; i++)
+            {
+                double t = (inner + outer) / 2;
+                if (flank.VQ(t).XEY < 0.336 / 2 == outwards) inner = t; else outer = t;
+            }
+            double halfAngle = Math.Abs(Math.PI / 2 - flank.VQ(inner).PXET);
+            Assert.Equal(0.008 * (Math.PI / 2 + 2 * 0.5 * Math.Tan(20 * Math.PI / 180)) / 0.336, halfAngle, 9);
+        }
+
+        [Fact]
         public void NewFaceSetHasItsUndercutLimitAndIsRated()
         {
             var design = (TIU)NewDesign("FaceSetDesign");
