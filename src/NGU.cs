@@ -75,7 +75,7 @@ namespace CALLEMEX
         /// <summary>
         /// SOV reports this under AGMA925ProbabilityOfScuffing, and it is tagged as a plain number.
         /// </summary>
-        [SFL("Scuffing Safety Factor (AGMA 925-A03)", MeasurementType.Number)]
+        [SFL("Probability of Scuffing (AGMA 925-A03)", MeasurementType.Number)]
         public double XYQT => EUGT.WVGT.JLUT(ContactPosition, OKQT, ScuffingCoefficientOfFriction());
         [SFL("Scuffing Flash Temperature (DIN 3990-4:1987)", MeasurementType.Temperature)]
         public double AYQT => EUGT.SQUT.QQV(ContactPosition, OKQT, ScuffingCoefficientOfFriction());

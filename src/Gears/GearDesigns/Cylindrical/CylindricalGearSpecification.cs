@@ -347,7 +347,7 @@ namespace CALLEMEX.Gears.LTCA
         AGMA925ScuffingFlashTemperature,
         [Description("Scuffing Contact Temperature (AGMA 925-A03)")]
         AGMA925ScuffingContactTemperature,
-        [Description("Scuffing Safety Factor (AGMA 925-A03)")]
+        [Description("Probability of Scuffing (AGMA 925-A03)")]
         AGMA925ProbabilityOfScuffing,
         [Description("Scuffing Flash Temperature (DIN 3990-4:1987)")]
         DIN3990ScuffingFlashTemperature,
