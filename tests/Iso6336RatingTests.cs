@@ -53,6 +53,28 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void ExamplePairsDynamicFactorTakesTheLargerProfileFormDeviationOfItsGears()
+        {
+            // The pinion's profile at grade 9, the wheel's at 7: the pinion's form deviation is the larger.
+            string path = Path.GetTempFileName();
+            try
+            {
+                string text = File.ReadAllText(Example());
+                int at = text.IndexOf("ProfileISOQualityGrade=\"7\"");
+                File.WriteAllText(path, text.Substring(0, at) + "ProfileISOQualityGrade=\"9\"" + text.Substring(at + 26));
+                var design = (PWU)DCU.CreateObject(path);
+                KBG rating = ((VLG)((YLG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7)).JTGT[0]).ISORatingResults;
+                Assert.True(rating.ZKGT.AHMT > rating.SKGT.AHMT);
+                // ISO 6336-1: B_f = c' (f_falpha - y_f) / (K_A F_t / b), f_falpha the larger of pinion and wheel (it took the wheel's).
+                Assert.Equal(rating.HUDT * (rating.ZKGT.AHMT - rating.RSUT) / (rating.VXTT * rating.KDUT / 0.02), rating.YTMT, 9);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void SpurWheelRootFormDiameterIsWhereItsRackFilletEnds()
         {
             // The example made a spur pair 20/57, m 3 mm, a 116 mm, thickness fits f/26; the pinion unshifted, so the
