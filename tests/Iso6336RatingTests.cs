@@ -193,6 +193,23 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void ExamplePinionsLangResidualStressIsIgnoredBelowTheEffectiveCaseDepthWhereSoSet()
+        {
+            var design = (PWU)DCU.CreateObject(Example());
+            ETM caseHardening = ((DZU)design.NTGT[0]).UZFT.BKXT;
+            // Carburized, Lang's hardness profile and residual stress: sigma_RS = -1.25 (HV - HV_core) MPa up to 300 HV above the core.
+            caseHardening.NFXT = CALLEMEX.Gears.GearDesigns.Cylindrical.ResidualStressCalculationMethod.Lang;
+            caseHardening.PFXT = CALLEMEX.Gears.GearDesigns.Cylindrical.HardnessProfileCalculationMethod.Lang;
+            double hardness = caseHardening.AXXT.OT(1.1) - caseHardening.MXXT.Hardness;
+            Assert.InRange(hardness, 1, 300);
+            // Below the effective case depth (depth ratio 1.1) none while ignored there (the default), else Lang's; it was the reverse.
+            Assert.True(caseHardening.TXXT);
+            Assert.Equal(0, caseHardening.JXXT(1.1));
+            caseHardening.TXXT = false;
+            Assert.Equal(-1.25 * hardness, caseHardening.JXXT(1.1) / 1e6, 9);
+        }
+
+        [Fact]
         public void ExamplePairMeanStressRatioIsThatOfItsCaseHardenedSteel()
         {
             var design = (PWU)DCU.CreateObject(Example());
