@@ -37,6 +37,28 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void AGrindingWormsStartIndexVariationFollowsItsDiameterSetAfterTheInputWasMade()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            pinion.JQET(true);
+            pinion.LYHT = CALLEMEX.Gears.Manufacturing.Cylindrical.CylindricalMftFinishingMethods.WormGrinding;
+            pinion.JQET(false);
+            var worm = (JBD)pinion.QJET;
+            var input = new JID(pinion);
+            double Axial(YCD sections, int k) => sections.JT(2)[k].AT.FD(sections.JT(2)[k].AT.TRange.Min).IOA;
+
+            // The worm's tip diameter, and with it its reference diameter d, raised by 2 mm once the input and its
+            // error were made: 10 um of start index variation turns the start by 10 um / (d / 2) of the new d (the
+            // error kept the d it was made with).
+            worm.HWO += 2e-3;
+            double lead = Math.PI * design.UBO / Math.Cos(Math.Asin(design.UBO / worm.YDL));
+            var nominal = new YCD(worm, input);
+            input.ASET.UBET.JCIT[0] = 10e-6;
+            Assert.Equal(10e-6 / (worm.YDL / 2) / (2 * Math.PI) * lead, Axial(new YCD(worm, input), 0) - Axial(nominal, 0), 15);
+        }
+
+        [Fact]
         public void GrindingWormSectionsFollowItsLeadAndStartIndexVariation()
         {
             var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
