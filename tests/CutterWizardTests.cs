@@ -28,6 +28,24 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void CustomBladeKeepsItsPressureAngleModificationWhenItsNominalAngleChanges()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD configuration = design.SQFT.NTGT[0];
+            configuration.JQET(true);
+            var hob = (VYD)configuration.DJET;
+            hob.KAJT = true;
+            var main = hob.CAJT.OfType<QYD>().Single(c => c.YCJT == CutterFlankSections.MainProfile && c.FCV != null);
+
+            // The main profile turned 0.5 deg, then its nominal section pressure angle set to 21 deg: it keeps
+            // its 0.5 deg, its line standing at 21.5 deg.
+            main.NFJT = 0.5 * System.Math.PI / 180;
+            main.PFJT = 21 * System.Math.PI / 180;
+            Assert.Equal(0.5 * System.Math.PI / 180, main.NFJT, 12);
+            Assert.Equal(21.5 * System.Math.PI / 180, main.NWO, 12);
+        }
+
+        [Fact]
         public void CustomBladeIsCutByTheCutterSimulation()
         {
             var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
