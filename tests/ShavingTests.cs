@@ -193,6 +193,19 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void PlungeShavingOfTheDesignedGearReportsItsRedressingsUnlessItHasNone()
+        {
+            var model = new PlungeShavingDynamicsViewModel { Gear = PlungeShavedPinion() };
+            model.ProfileRangeCalculationSource = ActiveProfileRangeCalculationSource.DesignedGear;
+            var calculation = (HVD<FOD>)model.Calculation;
+
+            // Redressing is on by default, so its chart is reported; with "No Redressing?" it is not.
+            Assert.DoesNotContain(nameof(HVD<FOD>.RedressingChart), calculation.InvalidReportablePropertyStrings);
+            calculation.NoRedressing = true;
+            Assert.Contains(nameof(HVD<FOD>.RedressingChart), calculation.InvalidReportablePropertyStrings);
+        }
+
+        [Fact]
         public void PlungeShaverKeepsTheGearsNormalBasePitch()
         {
             var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
