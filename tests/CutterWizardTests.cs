@@ -46,6 +46,22 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void CustomBladesTopLandTakesAnArc()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD configuration = design.SQFT.NTGT[0];
+            configuration.JQET(true);
+            var hob = (VYD)configuration.DJET;
+            hob.KAJT = true;
+
+            // The top land ends the blade, with no section beyond it: made an arc, it refreshes the one
+            // neighbour it has.
+            var top = hob.CAJT.OfType<QYD>().Single(c => c.YCJT == CutterFlankSections.TopLand);
+            top.OCJT = Geometry.TwoD.Curves.BasicCurveTypes.Arc;
+            Assert.Equal(Geometry.TwoD.Curves.BasicCurveTypes.Arc, top.OCJT);
+        }
+
+        [Fact]
         public void CustomBladeIsCutByTheCutterSimulation()
         {
             var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
