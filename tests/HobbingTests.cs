@@ -77,6 +77,25 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void HobbingProcessSimulationsLeadTakesTheFaceEndsAsItsRangeLimits()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            pinion.JQET(true);
+            var simulation = pinion.ZRET;
+            simulation.PYET.DLET = 0.008;
+            APD lead = simulation.GHJT;
+            lead.HSET = 0;
+            lead.BAV(MastaAPIUtility.TaskProgress.NullTaskProgress);
+            var points = lead.USET(simulation.PYET.FYET - 1, true, MastaAPIUtility.TaskProgress.NullTaskProgress);
+
+            // The lead's range limits are the face ends, -b/2 and b/2 (b = 20 mm), on the true helix the hob cuts (they
+            // were the ends of the hob's rotation range taken as face positions, -9 and 9 mm here).
+            Assert.Equal(new[] { -0.01, 0.01 }, points.Select(p => p.QOA).Distinct().OrderBy(z => z).ToArray());
+            Assert.All(points, p => Assert.InRange(p.ROA, -1e-6, 1e-6));
+        }
+
+        [Fact]
         public void HobbingProcessSimulationRefusesAHobNotOfTheGearsNormalBasePitchAtOnce()
         {
             var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
