@@ -677,8 +677,8 @@ namespace CALLEMEX
 
             // These values are read here to fill the caches before the parallel loop.
             var rollSurface = JM;     // cache
-            var pinionBoundary = OU;  // cache
-            var wheelBoundary = NU;   // cache
+            var wheelBoundary = OU;   // cache
+            var pinionBoundary = NU;  // cache
 
             var contactLines = new ContactLine[rollAngles.Count];
             OHV.GT.MT(0, contactLines.Length, i => { contactLines[i] = ContactLineAt(rollAngles[i]); });
