@@ -248,7 +248,7 @@ namespace CALLEMEX
             var drive = RCRT(angle);
             var hPCSV = QTGT.JSV;
 
-            //First set the number of load strips
+            //First set the number of coupled teeth either side
             if (this is ERU)
             {
                 QTGT.HIRT(2);
@@ -341,7 +341,7 @@ namespace CALLEMEX
                 }
             }
 
-            // hPCSV holds the load strip setting that was in place before the HIRT(2) call above;
+            // hPCSV holds the number of coupled teeth either side that was in place before the HIRT(2) call above;
             // it is put back only when XT is false.
             if (!nDM.XT)
             {
