@@ -178,7 +178,7 @@ namespace CALLEMEX
         private DRU ConcaveProfile => (DRU)base.WFRT;
 
         /// <summary>
-        /// The radius of the point on the pinion first radial space that is one full element length into the mesh.
+        /// The radius of the first convex profile panel's flank-A boundary end less half of PFRT (a diameter, 2 |QZV| unless overridden).
         /// </summary>
         public double BIRT
         {
