@@ -85,7 +85,7 @@ namespace CALLEMEX.Tests
             // with unit normals, across the face from the inner cone distance A_o - F = 143.579 - 20 = 123.579 mm to the heel.
             // Each wheel file holds its named flank: developed onto its cone (about x), its mid row runs on an arc about the
             // cutter centre, of the outside blade's radius on the concave flank (80.2 mm) and the inside blade's on the convex
-            // (72.8 mm), R_c 76.2 mm between them (the two were swapped, issue 60).
+            // (72.8 mm), R_c 76.2 mm between them (the two were once swapped).
             string design = NewDesign("SpiralBevelGearSetDesign"), folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             Directory.CreateDirectory(folder);
             try
