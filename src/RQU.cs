@@ -246,7 +246,7 @@ namespace CALLEMEX
 
             var flanks = QCRT(angle);
             var drive = RCRT(angle);
-            var hPCSV = QTGT.JSV;
+            var coupledTeethBefore = QTGT.JSV;
 
             //First set the number of coupled teeth either side
             if (this is ERU)
@@ -262,11 +262,11 @@ namespace CALLEMEX
             // from YBV() for the current geometry.
             YCRT = null;
 
-            var nDM = QTGT.GIRT;
-            nDM.YT.Clear();
+            var deckOptions = QTGT.GIRT;
+            deckOptions.YT.Clear();
 
             // When XT is false the stiffness is always refreshed, so HFRT runs further down.
-            if (!nDM.XT)
+            if (!deckOptions.XT)
             {
                 JCRT = true;
             }
@@ -277,7 +277,7 @@ namespace CALLEMEX
 
             if (this is ERU)
             {
-                stringBuilder.Append(((SQU) PTGT).DPRT(nDM, drive));
+                stringBuilder.Append(((SQU) PTGT).DPRT(deckOptions, drive));
             }
             else
             {
@@ -289,40 +289,40 @@ namespace CALLEMEX
                 int firstGearNodes = DeckNodes(ITGT);
                 ITGT.GART().ForEach(node => node.DeckOffset = 0);
                 PTGT.GART().ForEach(node => node.DeckOffset = firstGearNodes);
-                stringBuilder.Append(((WRU) ITGT).DPRT(pilotCoordSys1, nDM, flanks, false));
-                stringBuilder.Append(((WRU) PTGT).DPRT(pilotCoordSys2, nDM, drive, false));
+                stringBuilder.Append(((WRU) ITGT).DPRT(pilotCoordSys1, deckOptions, flanks, false));
+                stringBuilder.Append(((WRU) PTGT).DPRT(pilotCoordSys2, deckOptions, drive, false));
             }
 
             if (!(this is ERU))
             {
                 //Try adding the masses
-                if (!nDM.XT)
+                if (!deckOptions.XT)
                 {
                     stringBuilder.Append(PTGT.TART);
                 }
 
                 //The pilot nodes and torque
-                stringBuilder.Append(YCRT.IJY(nDM, false));
+                stringBuilder.Append(YCRT.IJY(deckOptions, false));
                 stringBuilder.Append(LCRT.FG());
                 stringBuilder.Append(TZV(flanks, drive));
 
-                if (nDM.XT)
+                if (deckOptions.XT)
                 {
-                    stringBuilder.Append(BCRT.IJY(nDM, false));
+                    stringBuilder.Append(BCRT.IJY(deckOptions, false));
                     stringBuilder.Append(VCRT.FG());
                 }
 
                 //Make contact elements - d must be set before
-                stringBuilder.Append(NCRT(flanks, drive, nDM));
+                stringBuilder.Append(NCRT(flanks, drive, deckOptions));
 
-                if (!nDM.XT)
+                if (!deckOptions.XT)
                 {
                     stringBuilder.Append(SCRT());
                 }
 
-                if (JCRT && !nDM.XT)
+                if (JCRT && !deckOptions.XT)
                 {
-                    stringBuilder.Append(HFRT(nDM));
+                    stringBuilder.Append(HFRT(deckOptions));
                 }
 
                 stringBuilder.Append(TFRT);
@@ -330,7 +330,7 @@ namespace CALLEMEX
 
                 // Leaving PREP7 with IMMED,1 and FINISH makes sure the rotated databases have been
                 // saved before the solve, export and cleanup loops resume them by name.
-                if (!nDM.XT)
+                if (!deckOptions.XT)
                 {
                     stringBuilder.AppendLine("/PREP7");
                     stringBuilder.AppendLine("IMMED,1");
@@ -341,11 +341,11 @@ namespace CALLEMEX
                 }
             }
 
-            // hPCSV holds the number of coupled teeth either side that was in place before the HIRT(2) call above;
+            // coupledTeethBefore holds the number of coupled teeth either side that was in place before the HIRT(2) call above;
             // it is put back only when XT is false.
-            if (!nDM.XT)
+            if (!deckOptions.XT)
             {
-                QTGT.HIRT(hPCSV);
+                QTGT.HIRT(coupledTeethBefore);
             }
 
             return stringBuilder.ToString();
