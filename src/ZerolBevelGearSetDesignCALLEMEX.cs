@@ -329,16 +329,16 @@ namespace CALLEMEX
 
 		private double DedendumAngleCorrection(double P)
 		{
-			// Every term below is divided by num, which is twice GXCT over GBO.
-			double num = 2.0 * GXCT / GBO;
-			double num2 = P / num;
-			// Divides by the wheel's JRV in inches and by num, so JRV and GXCT must be non-zero;
+			// Every term below is divided by crownGearTeeth, which is twice GXCT over GBO.
+			double crownGearTeeth = 2.0 * GXCT / GBO;
+			double correctionMinutes = P / crownGearTeeth;
+			// Divides by the wheel's JRV in inches and by crownGearTeeth, so JRV and GXCT must be non-zero;
 			// the square root needs IQL·sin(GQL) to be non-negative.
-			num2 -= 300.0 / (DAGT.JRV.MetresToInches() * num) * Math.Sqrt(DAGT.IQL.MetresToInches() * Math.Sin(DAGT.GQL));
-			num2 -= 14.0 * DiametralPitch / num;
+			correctionMinutes -= 300.0 / (DAGT.JRV.MetresToInches() * crownGearTeeth) * Math.Sqrt(DAGT.IQL.MetresToInches() * Math.Sin(DAGT.GQL));
+			correctionMinutes -= 14.0 * DiametralPitch / crownGearTeeth;
 			// The bracketed quantity is in minutes of arc: it is divided by 60 to give degrees,
 			// then converted to radians.
-			return (num2 / 60.0).ToRadians();
+			return (correctionMinutes / 60.0).ToRadians();
 		}
 
 		public double ZZRT
