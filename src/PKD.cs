@@ -248,17 +248,17 @@ namespace CALLEMEX
 		/// <summary>
 		/// Builds the differences between consecutive values, closing with the difference between the last and the first value.
 		/// </summary>
-		/// <param name="thetodRange">The array of MeasurementValues</param>
-		protected double[] QG(double[] thetodRange)
+		/// <param name="values">The array of MeasurementValues</param>
+		protected double[] QG(double[] values)
 		{
-			var result = new double[thetodRange.Length];
+			var result = new double[values.Length];
 			// Needs at least one value; an empty array fails at the closing write.
 			for (var index = 0; index < result.Length - 1; index++)
 			{
-				result[index] = thetodRange[index + 1] - thetodRange[index];
+				result[index] = values[index + 1] - values[index];
 			}
 			// Compares the last value with the first; e.g. 1, 3, 4 gives 2, 1, -3.
-			result[result.Length - 1] = thetodRange[0] - thetodRange[result.Length - 1];
+			result[result.Length - 1] = values[0] - values[result.Length - 1];
 			return result;
 		}
 
