@@ -44,11 +44,11 @@ namespace CALLEMEX
         /// </summary>
         public override QZP HXL(double P, double TT, bool GT)
         {
-            var S8 = surfacePoint(P, TT, GT);
+            var point = surfacePoint(P, TT, GT);
             // Trace.Assert checks that surfacePoint landed on the requested radius. On failure the
             // default listener shows or logs the message and execution continues.
-            Trace.Assert(XBP.UD(P, JZP.YT(ref S8)), "Profile point not found at correct radius.");
-            return S8;
+            Trace.Assert(XBP.UD(P, JZP.YT(ref point)), "Profile point not found at correct radius.");
+            return point;
         }
 
         /// <summary>
