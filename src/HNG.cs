@@ -188,8 +188,8 @@ namespace CALLEMEX
 		/// </summary>
 		private double CIDT(bool P)
 		{
-			double num = 0.5 * KIDT;
-			num *= (P ? 1.0 : (-1.0));
+			double startingGuess = 0.5 * KIDT;
+			startingGuess *= (P ? 1.0 : (-1.0));
 			double target = (P ? SADT : HIDT);
 			DoubleRange xBPBound = new DoubleRange(0.0 - XBP.FT, XBP.FT);
 			// The residual is zero where the spiral radius WBGT·exp(θ·tan) reaches the
@@ -198,13 +198,13 @@ namespace CALLEMEX
 			// Every solver in this class works inside the symmetric interval ±XBP.FT with the same
 			// two tolerances. A root outside that interval is not reported.
 			IRN solver = new IRN(new CRN(function.Invoke), xBPBound, 1E-09, 1E-08, Array.Empty<object>());
-			solver.QD(num);
-			double num2 = ((FRN)solver).FU();
+			solver.QD(startingGuess);
+			double result = solver.FU();
 			// The NaN check leads to the same result either way, because the solver's NaN is
 			// returned unchanged.
-			if (!double.IsNaN(num2))
+			if (!double.IsNaN(result))
 			{
-				return num2;
+				return result;
 			}
 			return double.NaN;
 		}
@@ -437,7 +437,7 @@ namespace CALLEMEX
 		/// </summary>
 		private double WPDT(double P)
 		{
-			double num = 0.5 * KIDT;
+			double startingGuess = 0.5 * KIDT;
 			double target = SADT;
 			DoubleRange xBPBound = new DoubleRange(0.0 - XBP.FT, XBP.FT);
 			Func<double, object[], double> function = (angle, args) =>
@@ -448,8 +448,8 @@ namespace CALLEMEX
 				return offset - distance - target;
 			};
 			IRN solver = new IRN(new CRN(function.Invoke), xBPBound, 1E-09, 1E-08, Array.Empty<object>());
-			solver.QD(num);
-			double result = ((FRN)solver).FU();
+			solver.QD(startingGuess);
+			double result = solver.FU();
 			if (!double.IsNaN(result))
 			{
 				return result;
