@@ -312,12 +312,12 @@ namespace CALLEMEX
 
             // Since the value classes has a collection an extra comparison is needed to see if the collections are the same
             // they use the SequenceEquals method so that they are compared in order too.
-            bool si = m_GearProperties.SequenceEqual(other.m_GearProperties);
-            if (!si)
+            bool sameGears = m_GearProperties.SequenceEqual(other.m_GearProperties);
+            if (!sameGears)
                 return false;
             // Mesh entries are compared in order by ratio through YCG.Equals.
-            bool damp = m_GearMeshProperties.SequenceEqual(other.m_GearMeshProperties);
-            if (!damp)
+            bool sameMeshes = m_GearMeshProperties.SequenceEqual(other.m_GearMeshProperties);
+            if (!sameMeshes)
                 return false;
             
             return true;
