@@ -139,20 +139,20 @@ namespace CALLEMEX
 			df *= miu_kn;
 
 			// m/s
-			var rrr = GetCheckedPitchLineVelocity(TT, out var miu_dw);
+			var pitchLineVelocity = GetCheckedPitchLineVelocity(TT, out var miu_dw);
 
 			// Unit scaling: elasticity is scaled by 1e6 and intensity by 1e-6 before the powers
 			// are taken. The 1e-6 factor in front is the chain-rule term for the scaled intensity.
-			var xxx = YG * 1e-6 * f * unitFactor * Math.Pow(elasticity * 1e6, LG) * Math.Pow(vectorElasticityIntensity * 1e-6, YG - 1);
-			var yyy = miu_k * Math.Pow(rrr, WG);
-			var zzz = f * df * unitFactor * Math.Pow(elasticity * 1e6, LG) * Math.Pow(vectorElasticityIntensity * 1e-6, YG);
+			var numeratorDerivative = YG * 1e-6 * f * unitFactor * Math.Pow(elasticity * 1e6, LG) * Math.Pow(vectorElasticityIntensity * 1e-6, YG - 1);
+			var denominator = miu_k * Math.Pow(pitchLineVelocity, WG);
+			var frictionDerivativeTerm = f * df * unitFactor * Math.Pow(elasticity * 1e6, LG) * Math.Pow(vectorElasticityIntensity * 1e-6, YG);
 
-			GT = xxx / yyy; // miu_k * miu_kn * r_dw ^ WG = yyy
+			GT = numeratorDerivative / denominator; // miu_k * miu_kn * r_dw ^ WG = denominator
 			// Quotient-rule term for the dependence of miu_k on intensity.
-			GT -= zzz / (KWP.RT(miu_k) * Math.Pow(rrr, WG));
-			DT = -WG * miu_dw * unitFactor * Math.Pow(elasticity * 1e6, LG) * Math.Pow(vectorElasticityIntensity * 1e-6, YG) / (miu_k * Math.Pow(rrr, WG + 1));
+			GT -= frictionDerivativeTerm / (KWP.RT(miu_k) * Math.Pow(pitchLineVelocity, WG));
+			DT = -WG * miu_dw * unitFactor * Math.Pow(elasticity * 1e6, LG) * Math.Pow(vectorElasticityIntensity * 1e-6, YG) / (miu_k * Math.Pow(pitchLineVelocity, WG + 1));
 
-			var miu_beta = unitFactor * Math.Pow(elasticity * 1e6, LG) * Math.Pow(vectorElasticityIntensity * 1e-6, YG) / (miu_k * Math.Pow(rrr, WG));
+			var miu_beta = unitFactor * Math.Pow(elasticity * 1e6, LG) * Math.Pow(vectorElasticityIntensity * 1e-6, YG) / (miu_k * Math.Pow(pitchLineVelocity, WG));
 			var miu_gamma = miu_beta;
 
 			// A result of 1 means maximum friction. A value that fails the XBP.SU check is also
