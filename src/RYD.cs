@@ -338,7 +338,7 @@ namespace CALLEMEX
         /// </summary>
         public void LFJT()
         {
-            double rad = OXV;
+            double radius = OXV;
             BasicCurveTypes type = OCJT;
 
             // When both this edge and the previous fillet are real arcs, this edge is first
@@ -351,7 +351,7 @@ namespace CALLEMEX
                     FCV = ZPV( BasicCurveTypes.Point );
             }
 
-            FCV = type == BasicCurveTypes.Fillet ? CreateFillet( rad ) : ZPV( type );
+            FCV = type == BasicCurveTypes.Fillet ? CreateFillet( radius ) : ZPV( type );
         }
 
         /// <summary>
