@@ -122,13 +122,13 @@ namespace CALLEMEX
 
             // The previous curve is removed as well, unless its basic type is set; in that case
             // the next curve is removed instead.
-            RYD cratchit = (RYD)(this.KCJT);
-            if (cratchit.BasicType != (CALLEMEX.Geometry.TwoD.Curves.BasicCurveTypes.Unset)) {
-              cratchit = (RYD)(this.CCJT);
+            RYD removedNeighbour = (RYD)(this.KCJT);
+            if (removedNeighbour.BasicType != (CALLEMEX.Geometry.TwoD.Curves.BasicCurveTypes.Unset)) {
+              removedNeighbour = (RYD)(this.CCJT);
             }
 
             base.LGL();
-            ((LWD)cratchit).LGL();
+            ((LWD)removedNeighbour).LGL();
             // Refresh runs after both removals, so it sees the chain in its new state.
             currentCurve.LFJT();
           }
@@ -386,23 +386,23 @@ namespace CALLEMEX
 
             // An exact equality check, so setting the current value does nothing.
             if (value != this.Protuberance) {
-              var getangids = this.GetProtuberanceCurve();
-              QYD thearc;
+              var protuberanceCurve = this.GetProtuberanceCurve();
+              QYD adjustedCurve;
               // The curve that is adjusted depends on which side of this curve the global curve
               // lies and on the end flags of the protuberance curve.
               if (IsGlobalCurveDownstream) {
-                thearc = getangids.GXJT ? getangids : getangids.FindNext<QYD>();
+                adjustedCurve = protuberanceCurve.GXJT ? protuberanceCurve : protuberanceCurve.FindNext<QYD>();
               } else {
-                thearc = getangids.DXJT ? getangids.FindNext<QYD>() : getangids;
+                adjustedCurve = protuberanceCurve.DXJT ? protuberanceCurve.FindNext<QYD>() : protuberanceCurve;
               }
 
               bool success = false;
-              if (getangids != null && thearc != null) {
-                bool sameSide = IsGlobalCurveDownstream == thearc.ACJT.Contains(getangids);
+              if (protuberanceCurve != null && adjustedCurve != null) {
+                bool sameSide = IsGlobalCurveDownstream == adjustedCurve.ACJT.Contains(protuberanceCurve);
                 // The sign flips when the adjusted curve and the global curve lie on the same
                 // side; the cosine of NWO scales the correction.
-                double factor = (sameSide ? -1 : 1) * Math.Cos(thearc.NWO);
-                success = thearc.CXJT(() => factor * getangids.KXJT(this.IntersectProtuberanceLine(this.ProtuberanceLine), value));
+                double factor = (sameSide ? -1 : 1) * Math.Cos(adjustedCurve.NWO);
+                success = adjustedCurve.CXJT(() => factor * protuberanceCurve.KXJT(this.IntersectProtuberanceLine(this.ProtuberanceLine), value));
                 this.onPropertyChanged();
               }
 
