@@ -274,25 +274,25 @@ namespace CALLEMEX
         {
             get
             {
-                double GNGT;
+                double factor;
                 // For KVGT of 2 or less the factor is 1. Between 2 and 3.5, for example KVGT = 3,
                 // it is 1 + 0.2 * sqrt(1 * 2) ≈ 1.283. At 3.5 and above the factor is limited to
                 // 1.3.
                 if (this.PKGT.KVGT <= 2)
                 {
-                    GNGT = 1;
+                    factor = 1;
                 }
                 else
                 {
                     if (this.PKGT.KVGT > 2 && this.PKGT.KVGT < 3.5)
                     {
-                        GNGT = 1 + 0.2 * Math.Sqrt((this.PKGT.KVGT - 2) * (5 - this.PKGT.KVGT));
+                        factor = 1 + 0.2 * Math.Sqrt((this.PKGT.KVGT - 2) * (5 - this.PKGT.KVGT));
                     } else 
                     {
-                        GNGT = 1.3;
+                        factor = 1.3;
                     }
                 }
-                return GNGT;
+                return factor;
             }
         }
 
@@ -589,17 +589,17 @@ namespace CALLEMEX
             {
                 // This is the ratio of pinion ZOGT to wheel ZOGT. It is inverted when the pinion's
                 // ZIGT flag is set. Ratios up to 1.5 give 1.0, and ratios of 3 or more give 0.60.
-                double UX = this.ZKGT.IKGT.ZOGT / this.SKGT.IKGT.ZOGT;
-                if (this.ZKGT.IKGT.ZIGT) { UX = 1 / UX; }
-                if (UX <= 1.5)
+                double ratio = this.ZKGT.IKGT.ZOGT / this.SKGT.IKGT.ZOGT;
+                if (this.ZKGT.IKGT.ZIGT) { ratio = 1 / ratio; }
+                if (ratio <= 1.5)
                 {
                     return 1.0;
                 }
-                if (UX >= 3)
+                if (ratio >= 3)
                 {
                     return 0.60;
                 }
-                else { return 1.4 - (0.4 / 1.5 * UX); }
+                else { return 1.4 - (0.4 / 1.5 * ratio); }
             }
         }
 
