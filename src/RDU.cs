@@ -373,11 +373,11 @@ public sealed class RDU : GTU, MSO, OEV
         get
         {
             double resultMax = double.NegativeInfinity;
-            foreach (FDU ti in CZQT)
+            foreach (FDU loadDistribution in CZQT)
             {
-                foreach (PDU tj in ti.SPQT.Cast<PDU>())
+                foreach (PDU contactLine in loadDistribution.SPQT.Cast<PDU>())
                 {
-                    double[] stresses = tj.KVQT(ContactResultType.MaxPressure);
+                    double[] stresses = contactLine.KVQT(ContactResultType.MaxPressure);
 
                     // Only the first and last entries of each contact line, its two edges, are
                     // taken, even when they have no contact. With no contact lines at all, the
