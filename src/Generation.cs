@@ -338,9 +338,9 @@ namespace CALLEMEX
             }
             set
             {
-                var ovr = this[measurement];
-                if (ovr.IYRG(value)) return;
-                if (!value.Overridden && !XBP.UD(OverridableBase<double>.TGUG(value), OverridableBase<double>.TGUG(ovr))) // if value of this tapeline is unchanged  we don't need to override the tapeline
+                var current = this[measurement];
+                if (current.IYRG(value)) return;
+                if (!value.Overridden && !XBP.UD(OverridableBase<double>.TGUG(value), OverridableBase<double>.TGUG(current))) // if value of this tapeline is unchanged  we don't need to override the tapeline
                     WT.YGXT(backlashType, measurement, true, value.Value);
                 // Otherwise the stored override flag comes from value.
                 else
