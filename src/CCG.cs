@@ -215,7 +215,7 @@ namespace CALLEMEX
 			// Use resolution+1 points per axis so both ends, 0 and 1, are sampled. A resolution of
 			// 100 gives a 101 x 101 grid. A resolution of 0 makes the parameter divisions below
 			// produce NaN.
-			YOM ret = new YOM(resolution + 1, resolution + 1,
+			YOM mesh = new YOM(resolution + 1, resolution + 1,
 				GGV, SCV.VU, SCV.SU);
 			double minPar = 0.0;
 			double maxPar = 1.0;
@@ -226,22 +226,22 @@ namespace CALLEMEX
 				{
 					// The row index i drives the vertical (profile/roll) parameter, and the column
 					// index j drives the horizontal parameter.
-					double vert= (double)i / (double)resolution;
+					double vert= (double)i / resolution;
 					double horiz = minPar + (maxPar - minPar) * j / (double)resolution;
-					double tot = 0.0;
+					double modification = 0.0;
 					if (includeRelief)
 					{
 						// Relief is the only term that depends on both parameters. Profile uses
 						// only vert and longitudinal uses only horiz.
-						tot += LUGT.BTV(vert, horiz); //direction relief
+						modification += LUGT.BTV(vert, horiz); //direction relief
 					}
 					if (includeProfile)
 					{
-						tot += VUGT.BTV(vert); //profile modification
+						modification += VUGT.BTV(vert); //profile modification
 					}
 					if (includeLongitudinal)
 					{
-						tot += OUGT.BTV(horiz); //lead point invariant modification
+						modification += OUGT.BTV(horiz); //lead point invariant modification
 					}
 					// convert both parameters to coordinate positions
 					double d = EGV(horiz); //radius
@@ -251,10 +251,10 @@ namespace CALLEMEX
 					double fUsefulHorizontal = QGV(vert); //derive the point position for the user-useful variable
 					// Each cell holds the position in user units plus the summed modification used
 					// for the contour value.
-					ret.JCIT[i, j] = new OVP(fUsefulHorizontal, fUsefulVertical, tot);
+					mesh.JCIT[i, j] = new OVP(fUsefulHorizontal, fUsefulVertical, modification);
 				}
 			}
-			return ret;
+			return mesh;
 		}
 		/// <summary>
 		/// The <see cref="TKG"/>
