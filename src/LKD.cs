@@ -584,15 +584,15 @@ namespace CALLEMEX
         private double[] SinCurveErrors(CALLEMEX.Gears.CylindricalFlanks P)
         {
             DBP sine = P == CALLEMEX.Gears.CylindricalFlanks.Left ? leftSinCurve : rightSinCurve;
-            double[] ret = new double[DIET];
+            double[] errors = new double[DIET];
             for (int i = 0; i < DIET; i++)
             {
                 // Samples index i maps to i/(DIET - 1), so arguments run from 0 up to 1
                 // (for DIET = 5: 0, 0.25, 0.5, 0.75, 1); the array has exactly DIET entries, one
                 // per cutting point of VCET.
-                ret[i] = ((AWP)sine).RT(i / (double)(DIET - 1));
+                errors[i] = sine.RT(i / (double)(DIET - 1));
             }
-            return ret;
+            return errors;
         }
 
         /// <summary>
