@@ -295,8 +295,7 @@ namespace CALLEMEX
 		{
 			// This sums inv(α) and the shifted half tooth angle (π/2 + 2x·tan α)·m/d2.
 			double factor = XBP.NU(QTGT.TSRT) + (0.5 * XBP.FT + 2.0 * GearSet.ESRT * System.Math.Tan(QTGT.TSRT)) * QTGT.HSRT / YDL;
-			double result = factor * diameter;
-			return result;
+			return factor * diameter;
 		}
 
 		public override double MGL
