@@ -112,14 +112,14 @@ namespace CALLEMEX
 
     /// <summary>
     /// Limit value for the flank: the angle difference GBMT - PMCT rescales FMCT by
-    /// cos(GBMT)/cos(difference), then multiplies by the tangent of half of (half XBP.FT plus that
+    /// cos(GBMT)/cos(difference), then multiplies by the tangent of half of (half Math.PI plus that
     /// difference).
     /// </summary>
     public double CDET(ActiveConicalFlank P)
     {
       double num1 = this.GBMT(P) - this.PMCT(P);
       double num2 = this.FMCT(P) * Math.Cos(this.GBMT(P)) / Math.Cos(num1);
-      double num3 = num2 * Math.Tan(0.5 * (0.5 * XBP.FT + num1));
+      double num3 = num2 * Math.Tan(0.5 * (0.5 * Math.PI + num1));
       return num3;
     }
 

@@ -344,7 +344,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				double basePitch = XBP.FT * RIV.UBO * Math.Cos(RIV.JBO);
+				double basePitch = Math.PI * RIV.UBO * Math.Cos(RIV.JBO);
 				// Contact ratio is the engaged roll length divided by the base pitch, π·m·cos α.
 				double contactRatio = (TipFormRollLength + ShavingMeshing.ZG - ShavingMeshing.RG) / basePitch;
 				return contactRatio;

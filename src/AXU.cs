@@ -695,8 +695,8 @@ namespace CALLEMEX
                     // two members of the pair get equal and opposite shifts.
                     var thicknessShift = VRL ? QTGT.MRKT : -QTGT.MRKT;
                     //Thickness Factor
-                    factors[0, 148] = XBP.FT / 4 + thicknessShift - QTGT.WRKT * Math.Tan(QTGT.YEKT) / QTGT.MML - factors[0, 147] * (1 - Math.Sin(QTGT.YEKT)) / Math.Cos(QTGT.YEKT);
-                    factors[1, 148] = XBP.FT / 4 + thicknessShift - QTGT.WRKT * Math.Tan(QTGT.BEKT) / QTGT.MML - factors[1, 147] * (1 - Math.Sin(QTGT.BEKT)) / Math.Cos(QTGT.BEKT);
+                    factors[0, 148] = Math.PI / 4 + thicknessShift - QTGT.WRKT * Math.Tan(QTGT.YEKT) / QTGT.MML - factors[0, 147] * (1 - Math.Sin(QTGT.YEKT)) / Math.Cos(QTGT.YEKT);
+                    factors[1, 148] = Math.PI / 4 + thicknessShift - QTGT.WRKT * Math.Tan(QTGT.BEKT) / QTGT.MML - factors[1, 147] * (1 - Math.Sin(QTGT.BEKT)) / Math.Cos(QTGT.BEKT);
 
                     // The height shift flips sign on NAGT in the same way, but keyed to NAGT
                     // rather than VRL.
@@ -706,8 +706,8 @@ namespace CALLEMEX
 
                     for (int i = 0; i < 2; i++)
                     {
-                        factors[i, 150] = 2 / factors[i, 145] * (XBP.FT / 2 - factors[i, 148]) - XBP.FT / 3;
-                        var angle = XBP.FT / 6;
+                        factors[i, 150] = 2 / factors[i, 145] * (Math.PI / 2 - factors[i, 148]) - Math.PI / 3;
+                        var angle = Math.PI / 6;
                         double change = 0;
                         // Fixed-point iteration on the angle, started at FT/6, repeated until two
                         // successive values differ by no more than 1e-6; there is no iteration
@@ -725,19 +725,19 @@ namespace CALLEMEX
                     factors[1, 152] = Math.Acos(factors[1, 145] * Math.Cos(QTGT.BEKT) / (factors[1, 145] + 2 * SDL / QTGT.MML));
 
                     //Roll Angle
-                    factors[0, 153] = 1 / factors[0, 145] * (XBP.FT / 2 + 2 * (heightShift * Math.Tan(QTGT.YEKT) - thicknessShift)) + XBP.NU(QTGT.YEKT) - XBP.NU(factors[0, 152]);
-                    factors[1, 153] = 1 / factors[1, 145] * (XBP.FT / 2 + 2 * (heightShift * Math.Tan(QTGT.BEKT) - thicknessShift)) + XBP.NU(QTGT.BEKT) - XBP.NU(factors[1, 152]);
+                    factors[0, 153] = 1 / factors[0, 145] * (Math.PI / 2 + 2 * (heightShift * Math.Tan(QTGT.YEKT) - thicknessShift)) + XBP.NU(QTGT.YEKT) - XBP.NU(factors[0, 152]);
+                    factors[1, 153] = 1 / factors[1, 145] * (Math.PI / 2 + 2 * (heightShift * Math.Tan(QTGT.BEKT) - thicknessShift)) + XBP.NU(QTGT.BEKT) - XBP.NU(factors[1, 152]);
 
                     for (int i = 0; i < 2; i++)
                     {
                         factors[i, 154] = factors[i, 152] - factors[i, 153];
                     }
 
-                    factors[0, 155] = factors[0, 145] / 2 * (Math.Cos(QTGT.YEKT) / Math.Cos(factors[0, 154]) - Math.Cos(XBP.FT / 3 - factors[0, 151])) - 0.5 * (factors[0, 149] / Math.Cos(factors[0, 151]) - factors[0, 147]);
-                    factors[1, 155] = factors[1, 145] / 2 * (Math.Cos(QTGT.BEKT) / Math.Cos(factors[1, 154]) - Math.Cos(XBP.FT / 3 - factors[1, 151])) - 0.5 * (factors[1, 149] / Math.Cos(factors[1, 151]) - factors[1, 147]);
+                    factors[0, 155] = factors[0, 145] / 2 * (Math.Cos(QTGT.YEKT) / Math.Cos(factors[0, 154]) - Math.Cos(Math.PI / 3 - factors[0, 151])) - 0.5 * (factors[0, 149] / Math.Cos(factors[0, 151]) - factors[0, 147]);
+                    factors[1, 155] = factors[1, 145] / 2 * (Math.Cos(QTGT.BEKT) / Math.Cos(factors[1, 154]) - Math.Cos(Math.PI / 3 - factors[1, 151])) - 0.5 * (factors[1, 149] / Math.Cos(factors[1, 151]) - factors[1, 147]);
 
-                    factors[0, 156] = factors[0, 145] * Math.Sin(XBP.FT / 3 - factors[0, 151]) + Math.Sqrt(3) * (factors[0, 149] / Math.Cos(factors[0, 151]) - factors[0, 147]);
-                    factors[1, 156] = factors[1, 145] * Math.Sin(XBP.FT / 3 - factors[1, 151]) + Math.Sqrt(3) * (factors[1, 149] / Math.Cos(factors[1, 151]) - factors[1, 147]);
+                    factors[0, 156] = factors[0, 145] * Math.Sin(Math.PI / 3 - factors[0, 151]) + Math.Sqrt(3) * (factors[0, 149] / Math.Cos(factors[0, 151]) - factors[0, 147]);
+                    factors[1, 156] = factors[1, 145] * Math.Sin(Math.PI / 3 - factors[1, 151]) + Math.Sqrt(3) * (factors[1, 149] / Math.Cos(factors[1, 151]) - factors[1, 147]);
 
                     // Columns 156 of both rows are averaged so that both rows share one chord in
                     // the factors of columns 158 and 162.

@@ -1240,7 +1240,7 @@ namespace CALLEMEX
 			{
 				// The result is rounded to 6 decimals so that later comparisons see a stable
 				// value.
-				double num = this.UG.AXV / (Math.Tan(0.25 * XBP.FT - 0.5 * this.IG) + Math.Tan(0.25 * XBP.FT + 0.5 * this.PG));
+				double num = this.UG.AXV / (Math.Tan(0.25 * Math.PI - 0.5 * this.IG) + Math.Tan(0.25 * Math.PI + 0.5 * this.PG));
 				num = Math.Round(num, 6);
 				return num;
 			}
@@ -2110,7 +2110,7 @@ namespace CALLEMEX
 			AED[,] grid = new AED[this.FG, this.QG];
 			// The grinding depth runs from (FG-1)*step in row 0 down to 0 in the last row.
 			// Example: FG = 5 and a numerator of 2 give depths of 2, 1.5, 1, 0.5 and 0.
-			double step = (0.5 * XBP.FT - this.DU(flank) * this.UG.GBMT(flank)) / (double)(this.FG - 1);
+			double step = (0.5 * Math.PI - this.DU(flank) * this.UG.GBMT(flank)) / (double)(this.FG - 1);
 			AED[] outerPoints = new AED[this.FG];
 			AED[] innerPoints = new AED[this.FG];
 			OHV.GT.MT(0, this.FG, i =>

@@ -322,7 +322,7 @@ namespace CALLEMEX
         #endregion
 
         [SFL("Elasticity Factor", "Z<sub>E</sub>", MeasurementType.Factor)] 
-        public double ENGT { get { double ENGT = Math.Sqrt(1 / (XBP.FT * (((1 - (ZKGT.SDV.DWHT * ZKGT.SDV.DWHT)) / ZKGT.SDV.ELO) + ((1 - (SKGT.SDV.DWHT * SKGT.SDV.DWHT)) / SKGT.SDV.ELO))));
+        public double ENGT { get { double ENGT = Math.Sqrt(1 / (Math.PI * (((1 - (ZKGT.SDV.DWHT * ZKGT.SDV.DWHT)) / ZKGT.SDV.ELO) + ((1 - (SKGT.SDV.DWHT * SKGT.SDV.DWHT)) / SKGT.SDV.ELO))));
                     return ENGT;
             } }
 

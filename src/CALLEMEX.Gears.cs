@@ -60,7 +60,7 @@ namespace CALLEMEX
         [SFL("Pitch Line Velocity", MeasurementType.LinearVelocity)]
         public double AAGT => Math.Abs(ZKGT.IKGT.MYO / 2 * ZKGT.IKGT.TTO);
 
-        public double ZML => XBP.FT * PKGT.GBO;
+        public double ZML => Math.PI * PKGT.GBO;
 
         public virtual string MUO(SFL P) => P.Symbol;
 

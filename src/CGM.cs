@@ -188,7 +188,7 @@ namespace CALLEMEX
             // Zero counts as positive, so FT(0) returns +FT/2. Math.Sign alone would give 0 and
             // lose the magnitude.
             var S = P == 0 ? 1 : Math.Sign(P);
-            return S * ((XBP.FT / 2) - Math.Abs(P));
+            return S * ((Math.PI / 2) - Math.Abs(P));
         }
         /// <summary>
         /// Lead from the number of teeth, normal module and helix angle.
@@ -200,7 +200,7 @@ namespace CALLEMEX
         public static double XT(double P, double TT, double GT)
         {
             // A zero helix angle divides by zero and returns infinity.
-            return P * TT * XBP.FT / Math.Sin(GT);
+            return P * TT * Math.PI / Math.Sin(GT);
         }
         /// <summary>
         /// Rotation of the helix per unit of axial length.
@@ -234,7 +234,7 @@ namespace CALLEMEX
         public static double PT(this EYM P, double TT)
         {
             // The tangent term is multiplied by 4, and the sum is divided by the tooth count RBO.
-            return ((XBP.FT + (4 * TT * Math.Tan(P.JBO))) / 2 / P.RBO);
+            return ((Math.PI + (4 * TT * Math.Tan(P.JBO))) / 2 / P.RBO);
         }
         /// <summary>
         /// The Form Roll Angle for the External Rack Generator Tooth Shape at a Reference Profile Circle.
@@ -269,7 +269,7 @@ namespace CALLEMEX
         public static double VT(this EYM P, double TT)
         {
             // WT inverts this: WT(P, VT(P, x)) returns x when tan(JBO) is nonzero.
-            return ((TT / P.UBO) - (0.5 * XBP.FT)) / (2 * Math.Tan(P.JBO));
+            return ((TT / P.UBO) - (0.5 * Math.PI)) / (2 * Math.Tan(P.JBO));
         }
         /// <summary>
         /// To get the minimum profile radius to avoid undercut for external gear.
@@ -285,7 +285,7 @@ namespace CALLEMEX
         }
         public static double LT(double P, double TT, double GT)
         {
-            return (P - (0.5 * XBP.FT * TT)) / (2 * Math.Tan(GT));
+            return (P - (0.5 * Math.PI * TT)) / (2 * Math.Tan(GT));
         }
         /// <summary>
         /// Reverses the calculation of the minimum profile position.
@@ -296,7 +296,7 @@ namespace CALLEMEX
         public static double WT(this EYM P, double TT)
         {
             // Inverse of VT for the same gear.
-            return (((TT * 2 * Math.Tan(P.JBO)) + (0.5 * XBP.FT)) * P.UBO);
+            return (((TT * 2 * Math.Tan(P.JBO)) + (0.5 * Math.PI)) * P.UBO);
         }
         /// <summary>
         /// Internal Gear True Profile Involute Start Roll Amount
@@ -316,7 +316,7 @@ namespace CALLEMEX
         }
         public static double ZT(this EYM P)
         {
-            return XBP.FT * P.UBO;
+            return Math.PI * P.UBO;
         }
         /// <summary>
         /// Backlash shift for the given position number.
@@ -343,7 +343,7 @@ namespace CALLEMEX
                 S9 = Math.Abs(CGM.GT(P));
                 // GT is a 1-based position number. Position 1 adds no multiple of YT, and each
                 // further position adds one YT.
-                O = ((GT - 1) * S8) + (S9 * (((XBP.FT * S4 - S5)) / S6 + 2 * XBP.NU(S7)));
+                O = ((GT - 1) * S8) + (S9 * (((Math.PI * S4 - S5)) / S6 + 2 * XBP.NU(S7)));
                 O *= Math.Cos(P.MT());
                 return O;
             }
@@ -352,7 +352,7 @@ namespace CALLEMEX
                 var S = VT(P, TT);
                 // Position is offset by half a pitch (GT - 0.5) for external gears. For internal
                 // gears it is offset by a whole pitch per step from 1.
-                var VE = P.UBO * (Math.Cos(P.JBO) * (XBP.FT * (GT - 0.5) + P.RBO * XBP.NU(P.UT())) + 2 * S * Math.Sin(P.JBO));
+                var VE = P.UBO * (Math.Cos(P.JBO) * (Math.PI * (GT - 0.5) + P.RBO * XBP.NU(P.UT())) + 2 * S * Math.Sin(P.JBO));
                 return VE;
             }
         }
@@ -369,7 +369,7 @@ namespace CALLEMEX
             double UG = TT / Math.Cos(P.MT()) - ((GT - 1) * YT(P));
             var EG = Math.Abs(RT(P)) * ((UG / Math.Abs(DT(P)) - XBP.NU(UT(P))) * Math.Cos(P.MBO));
             if (P.QBO == InternalExternalType.Internal)
-                EG = XBP.FT * P.UBO - EG;
+                EG = Math.PI * P.UBO - EG;
             return EG;
         }
         public static double TG(this EYM P, double TT, double GT)
@@ -382,7 +382,7 @@ namespace CALLEMEX
                 return double.NaN;
             }
             // Clamped at zero, so a negative remaining angle never produces a negative span.
-            double S2 = Math.Max(0, ((((XBP.FT * S1) / P.RBO) - P.QG(TT, GT))));
+            double S2 = Math.Max(0, ((((Math.PI * S1) / P.RBO) - P.QG(TT, GT))));
             // TT must be nonzero. A zero TT passes the sign check and then divides by zero.
             double S4 = S2 / TT;
             double S5 = P.WD(GT).CI(S1);
@@ -408,7 +408,7 @@ namespace CALLEMEX
             }
             else
             {
-                S1 = (TT - P.IG() * GT) / (2 * Math.Cos(XBP.FT / (2 * P.RBO)));
+                S1 = (TT - P.IG() * GT) / (2 * Math.Cos(Math.PI / (2 * P.RBO)));
             }
             double S2 = Math.Abs(P.RT()) * Math.Cos(P.UT()) / (2 * S1);
             // If S2 exceeds 1 because S1 falls inside the base radius, Math.Acos returns NaN and
@@ -416,7 +416,7 @@ namespace CALLEMEX
             double S3 = Math.Acos(S2);
             // LG is signed by gear type, so the involute difference changes sign for internal
             // gears.
-            double S4 = P.UBO * P.LG() * (XBP.NU(S3) - XBP.NU(P.UT())) - GT / Math.Cos(P.JBO) + XBP.FT * P.UBO;
+            double S4 = P.UBO * P.LG() * (XBP.NU(S3) - XBP.NU(P.UT())) - GT / Math.Cos(P.JBO) + Math.PI * P.UBO;
             return S4;
         }
         /// <summary>
@@ -428,7 +428,7 @@ namespace CALLEMEX
         /// <returns></returns>
         public static double UG(this EYM P, double TT, double GT)
         {
-            double TP = (XBP.FT - TT / P.UBO) / P.RBO;
+            double TP = (Math.PI - TT / P.UBO) / P.RBO;
             double S2 = XBP.NU(P.UT()) + GT / (P.UBO * P.LG() * Math.Cos(P.JBO)) - P.IG() * TP;
             double S4 = XBP.LU(S2);
             double E3 = Math.Abs(DT(P)) / Math.Cos(S4);
@@ -437,7 +437,7 @@ namespace CALLEMEX
             {
                 return E3 + P.IG() * GT;
             }
-            return E3 * Math.Cos(XBP.FT / 2 / P.RBO) + P.IG() * GT;
+            return E3 * Math.Cos(Math.PI / 2 / P.RBO) + P.IG() * GT;
         }
         /// <summary>
         /// Tangent Angle at the Form Point with an angular modification at the specified offset.
@@ -555,7 +555,7 @@ namespace CALLEMEX
         public static double AG(this EYM P)
         {
             // One pitch arc on the pitch radius, projected by the helix cosine.
-            return XBP.FT * P.RT() / 2 / P.RBO * Math.Cos(P.MBO);
+            return Math.PI * P.RT() / 2 / P.RBO * Math.Cos(P.MBO);
         }
         /// <summary>
         /// Sign multiplier: -1 for an internal gear, 1 otherwise.
@@ -959,7 +959,7 @@ namespace CALLEMEX
         {
             // The range starts at the base radius and spans half of FT minus the arc height at TT. The involute takes
             // the base circle's radius, an internal gear's too (GT is negative there), and its callers radii as sizes.
-            double S2 = XBP.FT / 2 - P.YD(TT);
+            double S2 = Math.PI / 2 - P.YD(TT);
             double S3 = Math.Abs(P.GT());
             YHE PE = new YHE(S3, S2);
             return PE;
@@ -988,7 +988,7 @@ namespace CALLEMEX
         public static double BD(this EYM P)
         {
             // Twice FT divided by the tooth count.
-            return (2 * XBP.FT) / P.RBO;
+            return (2 * Math.PI) / P.RBO;
         }
         /// <summary>
         /// Work out the involute range.
@@ -1080,7 +1080,7 @@ namespace CALLEMEX
         /// <returns>Angular Height of the involute form height</returns>
         public static double ZT(double P)
         {
-            return XBP.FT * P;
+            return Math.PI * P;
         }
         /// <summary>
         /// Minimum Value for Profile Participation.
@@ -1120,7 +1120,7 @@ namespace CALLEMEX
         /// <returns></returns>
         public static double UU(double P, double TT)
         {
-            return (XBP.FT * (P)) / Math.Sin(TT);
+            return (Math.PI * (P)) / Math.Sin(TT);
         }
         /// <summary>
         /// Transverse pitch from the normal module.
@@ -1130,7 +1130,7 @@ namespace CALLEMEX
         /// <returns></returns>
         public static double MU(double P, double TT)
         {
-            return (XBP.FT) * P / Math.Cos(TT);
+            return (Math.PI) * P / Math.Cos(TT);
         }
         /// <summary>
         /// Angle difference.
@@ -1146,7 +1146,7 @@ namespace CALLEMEX
             if (P.QBO == InternalExternalType.Internal)
             {
                 // Internal gears are mirrored against two pitches' worth of angle.
-                double X = 2 * XBP.FT / P.RBO;
+                double X = 2 * Math.PI / P.RBO;
                 S2 = X - S2;
             }
             double O = S2 * S4;

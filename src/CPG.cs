@@ -391,7 +391,7 @@ namespace CALLEMEX
                 // term, and otherwise it is 0.75. At a ratio of exactly 2 the sine term is zero,
                 // giving 0.875.
                 if (SHDT > 2.5) { return 1d; }
-                else if (SHDT > 1.5d) { return .125 * System.Math.Sin(XBP.FT * (SHDT - 2d)) + .875; }
+                else if (SHDT > 1.5d) { return .125 * System.Math.Sin(Math.PI * (SHDT - 2d)) + .875; }
                 return 0.75d;
             }
         }
@@ -914,9 +914,9 @@ namespace CALLEMEX
             {
                 double PoissonsRatio1 = ZKGT.SDV.DWHT;
                 double PoissonsRatio2 = SKGT.SDV.DWHT;
-                // Depends on XBP.FT, the Poisson ratios and the moduli of both gears. A zero
+                // Depends on Math.PI, the Poisson ratios and the moduli of both gears. A zero
                 // modulus on either gear makes the term infinite and the factor zero.
-                return System.Math.Sqrt(1 / (XBP.FT * ((1d - KWP.RT(PoissonsRatio1)) / PinionModulus + (1 - KWP.RT(PoissonsRatio2)) / WheelModulus)));
+                return System.Math.Sqrt(1 / (Math.PI * ((1d - KWP.RT(PoissonsRatio1)) / PinionModulus + (1 - KWP.RT(PoissonsRatio2)) / WheelModulus)));
             }
         }
 

@@ -453,7 +453,7 @@ namespace CALLEMEX
         {
             get
             {
-                return 2.0 * XBP.FT * this.ZKGT.ZIUT / this.ZKGT.SYO;
+                return 2.0 * Math.PI * this.ZKGT.ZIUT / this.ZKGT.SYO;
             }
         }
 
@@ -461,7 +461,7 @@ namespace CALLEMEX
         {
             get
             {
-                return XBP.FT * Math.Cos(this.ZKGT.JBO);
+                return Math.PI * Math.Cos(this.ZKGT.JBO);
             }
         }
 
@@ -535,7 +535,7 @@ namespace CALLEMEX
         {
             get
             {
-                return XBP.FT / Math.Sin(this.ZKGT.MBO);
+                return Math.PI / Math.Sin(this.ZKGT.MBO);
             }
         }
 
@@ -1216,7 +1216,7 @@ namespace CALLEMEX
         {
             // Abs guards the square root against a negative product. The result is zero wherever
             // the load share is zero.
-            return extern_Math.Sqrt(extern_Math.Abs(8.0 * this.IQV(P) * this.HLUT * this.LSDT(P) / (XBP.FT * this.ZDUT)));
+            return extern_Math.Sqrt(extern_Math.Abs(8.0 * this.IQV(P) * this.HLUT * this.LSDT(P) / (Math.PI * this.ZDUT)));
         }
 
         public double GLUT

@@ -57,7 +57,7 @@ public sealed class CZD : KZD
 			CALLEMEX.Gears.GearDesigns.Cylindrical.ToleranceExtents toleranceExtents = ToleranceExtent();
 			thickness = OverridableBase<double>.TGUG(gearDesign.JSFT.WNJT[QQG.TT(toleranceExtents)]);
 		}
-		result = Math.Tan(pressureAngle) - XBP.NU(gearDesign.JBO) - (0.5 * XBP.FT + 2.0 * Math.Tan(gearDesign.JBO) * thickness) / YZU.GT(gearDesign);
+		result = Math.Tan(pressureAngle) - XBP.NU(gearDesign.JBO) - (0.5 * Math.PI + 2.0 * Math.Tan(gearDesign.JBO) * thickness) / YZU.GT(gearDesign);
 		return result;
 	}
 

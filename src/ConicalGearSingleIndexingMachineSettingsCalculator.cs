@@ -220,7 +220,7 @@ namespace CALLEMEX
             BBP PT = BBP.DEUG(new QZP(0, 0, -OD)); // m_mdaabbBBP1
             BBP DT = BBP.HEUG(FD); // m_mdaabbBBP2
             BBP UT = BBP.DEUG(new QZP(-BD, 0, 0)); // m_mdaabbBBP3
-            BBP VT = BBP.SMUG(-YT * XBP.FT / 2); // m_mdaabbBBP4
+            BBP VT = BBP.SMUG(-YT * Math.PI / 2); // m_mdaabbBBP4
 
             return BBP.SOIT(BBP.SOIT(BBP.SOIT(VT, UT), DT), PT);
         }

@@ -2,6 +2,6 @@ namespace CALLEMEX
 {
     public static class Constants
     {
-        public const double Pi = XBP.FT;
+        public const double Pi = System.Math.PI;
     }
 }

@@ -57,7 +57,7 @@ namespace CALLEMEX
 
         var gamma = CGM.GT(FUJT.ZAXT);
         var psi = CGM.WG(FUJT.ZAXT);
-        var r = XBP.FT*FUJT.ZAXT.UBO*Math.Cos(FUJT.ZAXT.JBO);
+        var r = Math.PI*FUJT.ZAXT.UBO*Math.Cos(FUJT.ZAXT.JBO);
 
         // One full pitch r*cos(psi)/gamma is split in the ratio q to 1-q. With q = 0.3 and a full
         // pitch of 10, the odd ranges are 3 long and the even ranges 7, so each odd/even pair

@@ -44,9 +44,9 @@ namespace CALLEMEX
         {
             get
             {
-                // Multiplies the normal module by XBP.FT and by the cosine of the normal pressure
+                // Multiplies the normal module by Math.PI and by the cosine of the normal pressure
                 // angle.
-                return XBP.FT * this.UBO * Math.Cos(this.JBO);
+                return Math.PI * this.UBO * Math.Cos(this.JBO);
             }
         }
         [SFL("Normal Module", "m<sub>Pn</sub>", MeasurementType.Length)]
@@ -210,10 +210,10 @@ namespace CALLEMEX
                     }
                 }
             }
-            // RBD drawings are rotated as a whole by XBP.FT after all sections are added.
+            // RBD drawings are rotated as a whole by Math.PI after all sections are added.
             if (this is RBD)
             {
-                drawing.MU(XBP.FT);
+                drawing.MU(Math.PI);
             }
             return drawing;
         }

@@ -102,7 +102,7 @@ namespace CALLEMEX
         /// Reference point for drawing the custom blade: the flank at the reference line, half the
         /// gap from the gap's middle, which for a tooth of half the pitch is a quarter of the pitch.
         /// </summary>
-        public virtual UZP APV => new UZP(XBP.FT * UBO / 4, 0);
+        public virtual UZP APV => new UZP(Math.PI * UBO / 4, 0);
 
         /// <summary>
         /// The tip transition curve of the cutter at a point; a cutter whose tip has no
@@ -113,7 +113,7 @@ namespace CALLEMEX
         /// <summary>
         /// The module or pressure angle cannot give a cutter (the databases' 'None' has neither).
         /// </summary>
-        protected bool DesignParameterErrors => !(UBO > 0) || !(JBO > 0 && JBO < XBP.FT / 2);
+        protected bool DesignParameterErrors => !(UBO > 0) || !(JBO > 0 && JBO < Math.PI / 2);
 
         #region Constructor
         /// <summary>

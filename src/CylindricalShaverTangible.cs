@@ -44,9 +44,9 @@ namespace CALLEMEX
 			{
 				case Gears.Manufacturing.Cylindrical.FlankSections.TipCircle:
 					// The tip section exists only while the main-profile end radius is below half
-					// of XBP.FT; otherwise the profile already reaches it and null is returned.
-					MathUtility.DoubleRange tipRange = MathUtility.DoubleRange.CreateRangeExplicit(GOV.PXET, XBP.FT / 2);
-					if(GOV.PXET < XBP.FT / 2)
+					// of System.Math.PI; otherwise the profile already reaches it and null is returned.
+					MathUtility.DoubleRange tipRange = MathUtility.DoubleRange.CreateRangeExplicit(GOV.PXET, System.Math.PI / 2);
+					if(GOV.PXET < System.Math.PI / 2)
 						return NHE.QA(UZP.KOA, this.BNL.HWO/ 2, tipRange, false);
 					break;
 				case Gears.Manufacturing.Cylindrical.FlankSections.MainProfile:
@@ -73,7 +73,7 @@ namespace CALLEMEX
 			{
 				BBP step;
 				if (!this.YCUT.FT("ToNextRightCuttingSurface", out step))
-					this.YCUT["ToNextRightCuttingSurface"] = step = BBP.TEUG(2 * XBP.FT / RBO);
+					this.YCUT["ToNextRightCuttingSurface"] = step = BBP.TEUG(2 * System.Math.PI / RBO);
 				return step;
 			}
 		}
@@ -168,7 +168,7 @@ namespace CALLEMEX
 			{
 				YHE shape;
 				if (!this.YCUT.FT("involuteFlankShape", out shape))
-					this.YCUT["involuteFlankShape"] = shape = new YHE(CGM.DT((EYM)this) / 2, XBP.FT / 2 - CGM.NT(this, this.XNV));
+					this.YCUT["involuteFlankShape"] = shape = new YHE(CGM.DT((EYM)this) / 2, System.Math.PI / 2 - CGM.NT(this, this.XNV));
 				return shape;
 			}
 		}
@@ -183,7 +183,7 @@ namespace CALLEMEX
 			{
 				double result;
 				if (!this.YCUT.FT("tForPointedTip", out result))
-					this.YCUT["tForPointedTip" ] = result = InvoluteShape.FI(XBP.FT /2);
+					this.YCUT["tForPointedTip" ] = result = InvoluteShape.FI(System.Math.PI /2);
 				return result;
 			}
 		}

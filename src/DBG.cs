@@ -86,9 +86,9 @@ namespace CALLEMEX
 					moment += GTUT / JRV * (Math.Pow(radiusOuter / 2, 4) - Math.Pow(radiusInner / 2, 4));
 				}
 
-				// The result is 0.5 * XBP.FT * Material.GWHT times the summed fourth-power radius
+				// The result is 0.5 * Math.PI * Material.GWHT times the summed fourth-power radius
 				// terms.
-				return 0.5 * XBP.FT * Material.GWHT * moment;
+				return 0.5 * Math.PI * Material.GWHT * moment;
 			}
 		}
 
@@ -250,8 +250,8 @@ namespace CALLEMEX
 			var paired = FUV.OTGT(this);
 			var beta0 = Math.Sqrt(KWP.RT(IKGT.RTUT / UYO) - 1);
 			var beta1 = Math.Sqrt(KWP.RT(paired.IKGT.RTUT / paired.UYO) - 1);
-			var length0 = 2 * XBP.FT / IKGT.QHTT;
-			var length1 = 2 * XBP.FT / paired.IKGT.QHTT;
+			var length0 = 2 * Math.PI / IKGT.QHTT;
+			var length1 = 2 * Math.PI / paired.IKGT.QHTT;
 			// Each flank subtracts whole multiples of its length term from its own beta: this gear
 			// uses P of them and the paired gear uses FUV.FYGT - P, so both remaining terms must
 			// stay positive for the square root to be real.
@@ -607,7 +607,7 @@ namespace CALLEMEX
 			get
 			{
 				// ISO 6336-2:2019(E) S.26
-				var epsilon_alpha_1 = QHTT / (2 * XBP.FT) * (Math.Sqrt(KWP.RT(RTUT / UYO) - 1) - Math.Tan(FUV.DDUT));
+				var epsilon_alpha_1 = QHTT / (2 * Math.PI) * (Math.Sqrt(KWP.RT(RTUT / UYO) - 1) - Math.Tan(FUV.DDUT));
 
 				return epsilon_alpha_1;
 			}

@@ -122,7 +122,7 @@ namespace CALLEMEX
         /// </summary>
         [SFL("Adjusted Pressure Angle", "α<sub>a</sub>", MeasurementType.Angle)]
         [LHV("ISO 10300-1:2014", "B 14")]
-        public double OHDT => ISGT.QTGT.MRL - XBP.FT / 2d * Math.Cos(DHDT.GQL) * Math.Cos(EHDT) / DHDT.SYO;
+        public double OHDT => ISGT.QTGT.MRL - Math.PI / 2d * Math.Cos(DHDT.GQL) * Math.Cos(EHDT) / DHDT.SYO;
 
         protected override double GEV => FHDT * 2d;
 
@@ -146,7 +146,7 @@ namespace CALLEMEX
         /// </summary>
         [LHV("ISO 10300-1:2014", "B 20")]
         [SFL("Relative Mean Normal Pitch for Virtual Cylindrical Gears", "p<sub>mn</sub>", MeasurementType.Single)]
-        public double WHDT => 2d * XBP.FT * UBO /
+        public double WHDT => 2d * Math.PI * UBO /
                                   ( QHDT * Math.Cos(RHDT) * ( KWP.RT(Math.Cos(JHDT)) + KWP.RT(Math.Cos(EHDT)) + 2d * KWP.RT(Math.Tan(RHDT)) ) );
 
 

@@ -636,7 +636,7 @@ namespace CALLEMEX
 
         public double ICXT(double P)
         {
-            return (XBP.FT - CGM.LG(TCXT) * XBP.NU(CGM.UT(TCXT))) * GCXT.UBO - P / Math.Cos(GCXT.JBO);
+            return (Math.PI - CGM.LG(TCXT) * XBP.NU(CGM.UT(TCXT))) * GCXT.UBO - P / Math.Cos(GCXT.JBO);
         }
 
         public bool PCXT(FXL P)
@@ -759,7 +759,7 @@ namespace CALLEMEX
             double teeth = Math.Abs(YZU.GT(TCXT));
 
             // Number of teeth spanned for the chordal span measurement
-            int spanTeeth = (int)(teeth / XBP.FT * Math.Acos(teeth * Math.Cos(GCXT.JBO) / (teeth + 2d * OverridableBase<double>.TGUG(WNJT.ROXT))) + 0.5d);
+            int spanTeeth = (int)(teeth / Math.PI * Math.Acos(teeth * Math.Cos(GCXT.JBO) / (teeth + 2d * OverridableBase<double>.TGUG(WNJT.ROXT))) + 0.5d);
 
             // And make sure the answer falls in the supported range
             return Math.Min(Math.Max(spanTeeth, SCXT), HFXT);

@@ -73,7 +73,7 @@ namespace CALLEMEX
             {
                 // Point width = (pi/2 + 2*MRKT - 2.5*tan(alpha n)) * mn. With MRKT = 0 and alpha n
                 // = 20 degrees: (1.571 - 0.910) * 0.0105, about 0.00694.
-                result = (XBP.FT / 2.0 + 2.0 * MRKT - 2.5 * Math.Tan(JBO)) * MML;
+                result = (Math.PI / 2.0 + 2.0 * MRKT - 2.5 * Math.Tan(JBO)) * MML;
                 Cache["PointWidthOfSpreadBladeOfWheelCutter"] = result;
             }
             return result;
@@ -200,7 +200,7 @@ namespace CALLEMEX
                 // B is recomputed from the current angle C and the previous C feeds the next pass.
                 // If the acos argument on the following line leaves [-1, 1], num becomes NaN, the
                 // difference test is false and the loop ends with NaN stored.
-                B = QML * (AML + 2.0 * (Math.Abs(MRKT) * MML + WRKT * Math.Tan(JBO))) / (XBP.FT * Math.Cos(C));
+                B = QML * (AML + 2.0 * (Math.Abs(MRKT) * MML + WRKT * Math.Tan(JBO))) / (Math.PI * Math.Cos(C));
                 // Law of cosines: num is the angle opposite VQL in the triangle with sides B, FRKT
                 // and VQL.
                 double num = Math.Acos((KWP.RT(B) + KWP.RT(FRKT) - KWP.RT(VQL)) / (2.0 * B * FRKT));
@@ -400,7 +400,7 @@ namespace CALLEMEX
         {
             get
             {
-                double result = (SGKT + HDKT) / (XBP.FT * Math.Cos(JBO)) * (1.0 - KWP.RT(Math.Sin(RRKT)) * KWP.RT(Math.Cos(JBO)));
+                double result = (SGKT + HDKT) / (Math.PI * Math.Cos(JBO)) * (1.0 - KWP.RT(Math.Sin(RRKT)) * KWP.RT(Math.Cos(JBO)));
                 return result;
             }
         }
@@ -492,7 +492,7 @@ namespace CALLEMEX
             DAGT.JRV = MML * ratio;
         }
         [SFL("Circular Pitch", "p", MeasurementType.Length)]
-        public override double ZML => XBP.FT * GCDT;
+        public override double ZML => Math.PI * GCDT;
         [Browsable(false)]
         public override double SML
         {
@@ -631,7 +631,7 @@ namespace CALLEMEX
             {
                 double crownWheelTeeth = QML;
                 double angle = KRKT;
-                double totalAngle = XBP.FT / 2.0 - RRKT + angle;
+                double totalAngle = Math.PI / 2.0 - RRKT + angle;
                 double distance = Math.Sqrt(KWP.RT(KML) + KWP.RT(VQL) - 2.0 * KML * VQL * Math.Cos(totalAngle));
                 double contactAngle = Math.Acos(KML * Math.Cos(RRKT) * (crownWheelTeeth + OCKT) / (distance * crownWheelTeeth));
                 double result = KML * Math.Cos(RRKT) * (Math.Tan(RRKT) + Math.Tan(contactAngle) / (1.0 + Math.Tan(angle) * (Math.Tan(RRKT) + Math.Tan(contactAngle))));

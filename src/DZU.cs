@@ -687,7 +687,7 @@ namespace CALLEMEX
             double pressureAngle = CGM.NG(this, P);
             // Half the base pitch at diameter P, taken from the pressure angle there. SYO must not
             // be zero.
-            double halfPitch = Math.Cos(pressureAngle) * Math.Abs(P) * XBP.FT / Math.Abs(SYO);
+            double halfPitch = Math.Cos(pressureAngle) * Math.Abs(P) * Math.PI / Math.Abs(SYO);
             return halfPitch - CGM.QG(this, P, TT);
         }
 
@@ -1788,7 +1788,7 @@ namespace CALLEMEX
             double rollAngle = CGM.RD(this, TT);
             double transverseAngle = CGM.UT((EYM)this);
             double halfBaseThicknessAngle = JWFT / (CGM.RT((EYM)this) * Math.Cos(MBO)) + Math.Tan(transverseAngle) - transverseAngle;
-            double tangentAngle = XBP.FT / 2 + halfBaseThicknessAngle - rollAngle;
+            double tangentAngle = Math.PI / 2 + halfBaseThicknessAngle - rollAngle;
             double baseRadius = Math.Abs(DGTT);
             double x = baseRadius * (Math.Cos(tangentAngle) - rollAngle * Math.Sin(tangentAngle));
             double y = baseRadius * (Math.Sin(tangentAngle) + rollAngle * Math.Cos(tangentAngle));

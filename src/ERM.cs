@@ -96,7 +96,7 @@ namespace CALLEMEX
 		/// Gets the angular offset of the tooth at a given index.
 		/// </summary>
 		/// <param name="index">The index.</param>
-		private double ToothOffset(int index) => index * 2 * XBP.FT / this.ToothCount;
+		private double ToothOffset(int index) => index * 2 * Math.PI / this.ToothCount;
 		#endregion Properties
 
 		#region Shared  Methods
@@ -181,7 +181,7 @@ namespace CALLEMEX
 			MOM pattern = new MOM(offsetOutline);
 			int firstTooth = 0;
 			int lastTooth = (int)this.ToothCount;
-			double pitchAngle = 2 * XBP.FT / this.ToothCount;
+			double pitchAngle = 2 * Math.PI / this.ToothCount;
 			if (sector.MT)
 			{
 				// Tooth indices cover the sector; ceiling on the end takes in a partly covered
@@ -245,7 +245,7 @@ namespace CALLEMEX
 		/// <summary>
 		/// Gets sites on the left flank of the most counter-clockwise tooth.
 		/// </summary>
-		public CEN NXAT => this.VXAT(new DoubleRange(0.0, XBP.FT * 2.0));
+		public CEN NXAT => this.VXAT(new DoubleRange(0.0, Math.PI * 2.0));
 
 		/// <summary>
 		/// Gets sites on the circumference.
@@ -264,7 +264,7 @@ namespace CALLEMEX
 			UZP centre = UZP.KOA;
 			CEN sites = new CEN();
 			// Pitch angle in radians; 24 teeth gives 2π/24, about 0.2618.
-			double pitchAngle = 2d * XBP.FT / this.ToothCount;
+			double pitchAngle = 2d * Math.PI / this.ToothCount;
 			for (int i = 0; i < this.ToothCount; i++)
 			{
 				// A tooth's sites are added only when its angular position falls within the
@@ -280,7 +280,7 @@ namespace CALLEMEX
 			}
 
 			// For a full-turn range the last site is added again, closing the loop.
-			if (XBP.UD(range.Spread, XBP.FT * 2.0))
+			if (XBP.UD(range.Spread, Math.PI * 2.0))
 			{
 				sites.FGO(sites.DG());
 			}
@@ -312,7 +312,7 @@ namespace CALLEMEX
 			double secondExtent = Math.Abs((profile.IsInternal ? profile.KE : profile.QE) * 2.0);
 			for (int i = 0; i < this.ToothCount; i++)
 			{
-				double angle = XBP.FT * 2.0 * i / this.ToothCount;
+				double angle = Math.PI * 2.0 * i / this.ToothCount;
 				foreach (bool isRight in IQV.EG)
 				{
 					KRM gear = (isRight ? this.rightGear : this.leftGear);

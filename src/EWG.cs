@@ -697,7 +697,7 @@ namespace CALLEMEX
         {
             get
             {
-                double result = 0.5 * XBP.FT + 2.0 * QPUT * Math.Tan(JBO) - 2.0 * IKGT.LLUT / IKGT.UBO;
+                double result = 0.5 * Math.PI + 2.0 * QPUT * Math.Tan(JBO) - 2.0 * IKGT.LLUT / IKGT.UBO;
                 return result;
             }
         }
@@ -771,10 +771,10 @@ namespace CALLEMEX
                     double angle;
                     if (!base.Cache.FT("AngleOfSurface", out angle))
                     {
-                        // The search starts at a quarter of XBP.FT. That seed is stored in the
+                        // The search starts at a quarter of Math.PI. That seed is stored in the
                         // cache before the loop because HNUT, GNUT and the geometry they use read
                         // PPUT, and PPUT returns the cached value while the search is running.
-                        base.Cache["AngleOfSurface"] = angle = 0.25 * XBP.FT;
+                        base.Cache["AngleOfSurface"] = angle = 0.25 * Math.PI;
                         int iterations = 0;
                         // This is a Newton iteration on HNUT. It stops once the residual is within
                         // 1e-6 or after 1000 steps, whichever comes first.
@@ -814,7 +814,7 @@ namespace CALLEMEX
             {
                 double baseTerm = EIUT.DNJT;
                 double radius = HPUT;
-                return baseTerm / radius * (NPUT - 0.5 * WPUT + XBP.FT / baseTerm);
+                return baseTerm / radius * (NPUT - 0.5 * WPUT + Math.PI / baseTerm);
             }
         }
 
@@ -882,11 +882,11 @@ namespace CALLEMEX
                 {
                     return PPUT / 2.0;
                 }
-                // A step above half of XBP.FT is replaced by the midpoint between the current
+                // A step above half of Math.PI is replaced by the midpoint between the current
                 // angle and that bound, so the estimate stays inside the interval.
-                if (next > XBP.FT / 2.0)
+                if (next > Math.PI / 2.0)
                 {
-                    return (PPUT + XBP.FT / 2.0) / 2.0;
+                    return (PPUT + Math.PI / 2.0) / 2.0;
                 }
                 return next;
             }

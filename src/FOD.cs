@@ -70,7 +70,7 @@ namespace CALLEMEX
             cosCrossingAngle=Math.Cos(crossingAngle);
 
             baseRadius=shaver.GT();
-            leadParameter=shaver.XT()/XBP.FT/2;
+            leadParameter=shaver.XT()/Math.PI/2;
             // The lead sign is flipped for the opposite hand, and every z/lead term follows it.
             if(shaver.EBO)
             {
@@ -85,7 +85,7 @@ namespace CALLEMEX
             minZ=-shaver.JRV/2;
             maxZ=shaver.JRV/2;
 
-            toothAngleOffset=XBP.FT/shaver.RBO-shaver.NT(shaver.XNV);
+            toothAngleOffset=Math.PI/shaver.RBO-shaver.NT(shaver.XNV);
             faceWidthRange=new MathUtility.DoubleRange(minZ,maxZ);
             
             toothRatio=gear.RBO/shaver.RBO;
@@ -123,12 +123,12 @@ namespace CALLEMEX
             faceWidthRange=new MathUtility.DoubleRange(minZ,maxZ);
             
             baseRadius=shaver.GT();
-            leadParameter=shaver.XT()/XBP.FT/2;
+            leadParameter=shaver.XT()/Math.PI/2;
             if(shaver.EBO)
             {
                 leadParameter=-leadParameter;
             }
-            toothAngleOffset=XBP.FT/shaver.RBO-shaver.NT(shaver.XNV);
+            toothAngleOffset=Math.PI/shaver.RBO-shaver.NT(shaver.XNV);
             toothRatio=gear.RBO/shaver.RBO;
             
             // Only the two accuracy levels are accepted. Any other setting throws before any
@@ -436,7 +436,7 @@ namespace CALLEMEX
         private double FindRotationAngle(double z, double rollAngle,bool rightFlank,int direction)
         {
             double rotationAngle=0;
-            var pitchAngle=(((XBP.FT*2)/shaver.RBO));
+            var pitchAngle=(((Math.PI*2)/shaver.RBO));
             var helixOffset=z/leadParameter;
             // The search direction is mirrored between flanks.
             var sign=rightFlank?-direction:direction;
@@ -621,7 +621,7 @@ namespace CALLEMEX
 
         private UZP GetTotalContactLength(double startAngle, double endAngle,List<UZP> contactLengths, UZP contactPoint)
         {
-            var pitchAngle=(((XBP.FT*2)/shaver.RBO));
+            var pitchAngle=(((Math.PI*2)/shaver.RBO));
             double totalLength=0;
             var rotationAngle=contactPoint.ROA;
             
@@ -710,7 +710,7 @@ namespace CALLEMEX
         {
             List<UZP> totals=new List<UZP>();
 
-            var pitchAngle=(((XBP.FT*2)/shaver.RBO));
+            var pitchAngle=(((Math.PI*2)/shaver.RBO));
 
             var startAngle=rightFlank?rightStartAngle:leftStartAngle;
             var endAngle=rightFlank?rightEndAngle:leftEndAngle;
@@ -895,7 +895,7 @@ namespace CALLEMEX
                 // Every read rebuilds the geometry and the contact lengths before the corner
                 // spread is taken.
                 this.WGJT();
-                var pitchAngle=2*XBP.FT/shaver.RBO;
+                var pitchAngle=2*Math.PI/shaver.RBO;
                 var spread=this.RightFlankAngleRange.Spread;
                 // The corner angle spread divided by the pitch gives the number of teeth passed.
                 // For example, a spread of 3 pitches gives 3.

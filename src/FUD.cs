@@ -136,9 +136,9 @@ namespace CALLEMEX
             {
                 double dblFn = KG - QD.CRCT;
                 double J = Math.Tan(dblFn) * Math.Cos(IG) / (Math.Cos(AG) + Math.Tan(dblFn) * Math.Sin(IG) * Math.Sin(AG));
-                // Scales the tangent ratio by 2·XBP.FT·OXV; divided by XBP.FT later, half of it
+                // Scales the tangent ratio by 2·Math.PI·OXV; divided by Math.PI later, half of it
                 // becomes the per-unit-angle lead added to z.
-                double dblB = (2 * XBP.FT * RD.OXV) * J;
+                double dblB = (2 * Math.PI * RD.OXV) * J;
                 return dblB;
             }
         }
@@ -148,8 +148,8 @@ namespace CALLEMEX
             QZP m_dpA = new QZP(P.DM, 0, -P.RR * P.UE);
             QZP m_dpB = JZP.JT(m_dpA, P.YQ);
             // The z lift grows linearly with the tool angle YQ, which gives a helical tool.
-            P.JE = m_dpB.LQUG(HU + 0.5 * LG * P.YQ / XBP.FT);
-            P.KE = new EZP(-P.DM * P.GA, P.DM * P.DA, 0.5 * LG / XBP.FT);
+            P.JE = m_dpB.LQUG(HU + 0.5 * LG * P.YQ / Math.PI);
+            P.KE = new EZP(-P.DM * P.GA, P.DM * P.DA, 0.5 * LG / Math.PI);
             P.QE = new EZP(-P.GE * P.DA, -P.GE * P.GA, -P.UE);
             P.EE = JZP.HG(EZP.SOIT(P.KE, P.QE), true);
         }
@@ -158,9 +158,9 @@ namespace CALLEMEX
         {
             QZP m_dpA = new QZP(P.DM, 0, HU - P.GX * (1 - Math.Sin(P.KM * P.HE + P.DX)));
             QZP m_dpB = JZP.JT(m_dpA, P.YQ);
-            P.JE = m_dpB.LQUG(HU + 0.5 * LG * P.YQ / XBP.FT);
+            P.JE = m_dpB.LQUG(HU + 0.5 * LG * P.YQ / Math.PI);
             EZP dp = new EZP(P.DM * Math.Cos(P.KM * P.HE + P.DX), 0, -P.DM * P.KM * Math.Sin(P.KM * P.HE + P.DX));
-            P.EE = JZP.HG(JZP.JT(EZP.FUCT(dp, new EZP(0, P.GE * 0.5 * LG / XBP.FT, 0)), P.YQ), true);
+            P.EE = JZP.HG(JZP.JT(EZP.FUCT(dp, new EZP(0, P.GE * 0.5 * LG / Math.PI, 0)), P.YQ), true);
         }
 
         /// <summary>
@@ -229,8 +229,8 @@ namespace CALLEMEX
         private BBP GD()
         {
             BBP PT = BBP.SMUG(-KG); // m_mdaabbBBP1
-            BBP DT = BBP.TEUG(-XBP.FT / 2); // m_mdaabbBBP2
-            BBP UT = BBP.SMUG(-XBP.FT / 2); // m_mdaabbBBP3
+            BBP DT = BBP.TEUG(-Math.PI / 2); // m_mdaabbBBP2
+            BBP UT = BBP.SMUG(-Math.PI / 2); // m_mdaabbBBP3
 
             BBP VT = BBP.DEUG(new QZP(VG - QD.EJL, 0, 0)); // m_mdaabbBBP4
 

@@ -116,7 +116,7 @@ namespace CALLEMEX
 			QZP point = new QZP(i, j, k);
 			// The point is rotated and then shifted by MEL in this order; swapping the two steps
 			// would move the point to a different place.
-			point = JZP.JT(ref point, (0.5 * XBP.FT) - this.BE.DWET);
+			point = JZP.JT(ref point, (0.5 * Math.PI) - this.BE.DWET);
 			point = point.VQUG(-this.BE.MEL);
 			return point;
 		}

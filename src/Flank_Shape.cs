@@ -21,7 +21,7 @@ namespace CALLEMEX
         {
             double pitchParameter = CGM.RG(HU, CGM.RT(HU), HU.XNV);
             UZP pitchPoint = CGM.JU(HU, CGM.RT(HU), pitchParameter);
-            double toothAngle = (XBP.FT / HU.RBO);
+            double toothAngle = (Math.PI / HU.RBO);
 
             QTE cuttingLine = QTE.WA(UZP.KOA, new UZP(0, 1));
             QTE limitLine = cuttingLine;
@@ -268,10 +268,10 @@ namespace CALLEMEX
                 else
                 {
                     // An external gear's cutter rotation is composed with a further fixed rotation of
-                    // XBP.FT about the same axis, which turns the cutter's tooth to the gear centre (the
+                    // Math.PI about the same axis, which turns the cutter's tooth to the gear centre (the
                     // gear is set back by the matching half pitch in GearRotation); an internal gear's
                     // cutter, inside it, keeps its tooth turned out to the gear's space at pi/2.
-                    KGE cutterTransform = KGE.XT(new KGE(EZP.ZVOT, CutterRotationFunction), new WTE(new OOP(EZP.ZVOT, HU.QBO == InternalExternalType.Internal ? 0 : XBP.FT)));
+                    KGE cutterTransform = KGE.XT(new KGE(EZP.ZVOT, CutterRotationFunction), new WTE(new OOP(EZP.ZVOT, HU.QBO == InternalExternalType.Internal ? 0 : Math.PI)));
                     retr.CT = cutterTransform;
                     retr.RT = new HGE(GearRotation);
                     // The abs keeps the frame offset positive even if TG is negative.
@@ -392,7 +392,7 @@ namespace CALLEMEX
             {
                 // An external gear is set back by half a pitch, for the cutter's half turn in QT, so that a cutter tooth
                 // stands in a space; an internal gear's space stands at the cutter's unturned tooth.
-                drehwinkel -= XBP.FT / Math.Abs(CGM.LG(HU));
+                drehwinkel -= Math.PI / Math.Abs(CGM.LG(HU));
             }
             return drehwinkel;
         }
@@ -426,9 +426,9 @@ namespace CALLEMEX
                 return CALLEMEX.MathUtility.DoubleRange.CreateRangeExplicit(-Math.PI, Math.PI);
             }
 
-            CALLEMEX.MathUtility.DoubleRange angleRange = CALLEMEX.MathUtility.DoubleRange.CreateRangeExplicit(-XBP.FT / 2, XBP.FT / 2);
+            CALLEMEX.MathUtility.DoubleRange angleRange = CALLEMEX.MathUtility.DoubleRange.CreateRangeExplicit(-Math.PI / 2, Math.PI / 2);
             // Example: HU.RBO = 60 and SYO = 20 give 3, so DU = [-0.5, 0.5] scales to [-1.5, 1.5]
-            // before intersecting with ±XBP.FT/2.
+            // before intersecting with ±Math.PI/2.
             double gearsize = Math.Abs(HU.RBO / ST.BNL.SYO); //we need to know how wide the gear is to know how far we can rotate it
 
             CALLEMEX.MathUtility.DoubleRange scaledRange = CALLEMEX.MathUtility.DoubleRange.CreateRangeExplicit(DU.Min * gearsize, DU.Max * gearsize);
@@ -582,7 +582,7 @@ namespace CALLEMEX
                     retr = new Proflare(HU.RBO);
                     retr.IsInternal = HU.QBO == InternalExternalType.Internal;
 
-                    double initialrolloutdistance = JD.FI(XBP.FT / 2);
+                    double initialrolloutdistance = JD.FI(Math.PI / 2);
 
                     CALLEMEX.MathUtility.DoubleRange rolloutvaluerange = new CALLEMEX.MathUtility.DoubleRange(ED, JD.VQ(initialrolloutdistance).XEY);
 
@@ -618,10 +618,10 @@ namespace CALLEMEX
 
                     UZP beststartpoint = retr.FilletProfile.JR;
 
-                    // External shapes run from the start point's angle to XBP.FT/2. Internal ones
-                    // run from XBP.FT/2 − XBP.FT/retr.VU to the start point's angle.
-                    double l = retr.IsInternal ? beststartpoint.PXET : (XBP.FT / 2 - XBP.FT / retr.MaxY);
-                    double x = retr.IsInternal ? (XBP.FT / 2) : beststartpoint.PXET;
+                    // External shapes run from the start point's angle to Math.PI/2. Internal ones
+                    // run from Math.PI/2 − Math.PI/retr.VU to the start point's angle.
+                    double l = retr.IsInternal ? beststartpoint.PXET : (Math.PI / 2 - Math.PI / retr.MaxY);
+                    double x = retr.IsInternal ? (Math.PI / 2) : beststartpoint.PXET;
                     double deltax = x - l;
                     double excludeshortsegments = beststartpoint.XEY;
 
@@ -646,8 +646,8 @@ namespace CALLEMEX
             get
             {
                 double shiftRatio = RG / CGM.BT(VG);
-                // Example: RG = 30, CGM.BT(VG) = 60 and XBP.FT/VG.RBO = 0.1 give a limit of 0.05.
-                double limit = shiftRatio * XBP.FT / VG.RBO;
+                // Example: RG = 30, CGM.BT(VG) = 60 and Math.PI/VG.RBO = 0.1 give a limit of 0.05.
+                double limit = shiftRatio * Math.PI / VG.RBO;
 
                 return new DoubleRange(-limit, limit);
             }
@@ -730,7 +730,7 @@ namespace CALLEMEX
             {
                 if (!ET.FT("FinishedInvolute", out YHE involute))
                 {
-                    involute = new YHE(CGM.GT(HU), XBP.FT / 2 - CGM.NT(HU, HU.XNV));
+                    involute = new YHE(CGM.GT(HU), Math.PI / 2 - CGM.NT(HU, HU.XNV));
                     ET["FinishedInvolute"] = involute;
                 }
                 return involute;
@@ -788,10 +788,10 @@ namespace CALLEMEX
             {
                 if (!ET.FT("LeastCentreDistanceCrossAngle", out double crossAngle))
                 {
-                    // The bracket spans XBP.FT/3 each side of HelixAngleSum. The result is cached
+                    // The bracket spans Math.PI/3 each side of HelixAngleSum. The result is cached
                     // under "LeastCentreDistanceCrossAngle".
-                    double a = HelixAngleSum - XBP.FT / 3.0;
-                    double b = HelixAngleSum + XBP.FT / 3.0;
+                    double a = HelixAngleSum - Math.PI / 3.0;
+                    double b = HelixAngleSum + Math.PI / 3.0;
                     DoubleRange betweenarange = new DoubleRange(Math.Min(a, b), Math.Max(a, b));
                     //both branches protect from the case that the helix angle sum were 0 (the cutter and gear are mechanically interpenetrating the same point which is illegal)
 
@@ -855,9 +855,9 @@ namespace CALLEMEX
                 if (!ET.FT("Phi0Range", out DoubleRange phiRange))
                 {
                     double ED2 = ED * CGM.IG(HU);
-                    // Searches between OD and 4·XBP.FT/VG.RBO for the rotation whose cutter point
+                    // Searches between OD and 4·Math.PI/VG.RBO for the rotation whose cutter point
                     // reaches radius ED2.
-                    double l1 = XD(ED2, new DoubleRange(OD, 4 * XBP.FT / VG.RBO));
+                    double l1 = XD(ED2, new DoubleRange(OD, 4 * Math.PI / VG.RBO));
                     // Mirrors l1 about OD, so the range is symmetric around OD. Example: OD = 0.2
                     // and l1 = 0.5 give l3 = −0.1, the range's Min, where the tip path starts.
                     double l3 = -l1 + 2 * OD;

@@ -235,7 +235,7 @@ namespace CALLEMEX
 		/// <summary>
 		/// Angular pitch of the shaver teeth.
 		/// </summary>
-		private double AngularPitch => 2*XBP.FT/SYO;
+		private double AngularPitch => 2*Math.PI/SYO;
 
 		/// <summary>
 		/// All three analysis roles return a new BBD built from this shaver each time.
@@ -445,7 +445,7 @@ namespace CALLEMEX
 			// feeds the nominal half-pitch thickness through 2·x·m·tan(pressure angle), the usual
 			// profile-shift thickness term.
 			double thicknessAllowance = HWO / (2d * UBO) - SYO / (2 * Math.Cos(BNJT)) - (1 - thicknessFactor);
-			AEJT.WTXT.ROXT = new Overridable<double>(((0.5 * XBP.FT * UBO + 2d * thicknessAllowance * UBO * Math.Tan(JBO))));
+			AEJT.WTXT.ROXT = new Overridable<double>(((0.5 * Math.PI * UBO + 2d * thicknessAllowance * UBO * Math.Tan(JBO))));
 			
 			// Geometry faults are checked before any mesh is built; if any are violated, a scaled
 			// penalty is returned so the solver is pushed away without meshing invalid geometry.
@@ -488,7 +488,7 @@ namespace CALLEMEX
 			VKJT = (P.MBO > CrossedAxesAngle) == P.EBO ? Hand.Right : Hand.Left;
 			var gear = new ZZU(P, P.XNV);
 			double formRadius = P.QWO / 2;
-			double datumShift = (P.XNV - 0.5 * XBP.FT * P.UBO) / (2 * Math.Tan(P.JBO));
+			double datumShift = (P.XNV - 0.5 * Math.PI * P.UBO) / (2 * Math.Tan(P.JBO));
 			double thicknessFactor = 1 - ((CGM.RT(P) - P.QWO) / 2 + datumShift) / P.UBO;
 			double tipAllowance = P.TWO / 2 + TT.XDQT * P.UBO;
 			double nominal = HWO, bestTip = nominal, bestFactor = thicknessFactor, best = double.PositiveInfinity;

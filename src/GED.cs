@@ -211,11 +211,11 @@ namespace CALLEMEX
                 {
                     // Same rule as the finishing row, using the roughing item's QNMT and the
                     // shared orientation.
-                    angle = 0.5 * (XBP.FT - NT) + LG.QNMT;
+                    angle = 0.5 * (Math.PI - NT) + LG.QNMT;
                 }
                 else
                 {
-                    angle = 0.5 * (XBP.FT - NT) - LG.QNMT;
+                    angle = 0.5 * (Math.PI - NT) - LG.QNMT;
                 }
 
                 return angle;

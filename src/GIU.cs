@@ -53,7 +53,7 @@ namespace CALLEMEX
         public double DYKT(bool P, bool TT) //So hub faces are P true, opposite hub faces are P false
         {
             // Starts from WYRT and steps back half of FT, so WYRT 30 with FT 10 gives 25.
-            double tempDistance = GAGT.WYRT - XBP.FT / 2;
+            double tempDistance = GAGT.WYRT - System.Math.PI / 2;
             // A second WYRT is added only when OT holds for DAGT and the two flags differ, for
             // example a hub face against an opposite-hub face.
             if (XBP.OT(DAGT.SYO) && P != TT)

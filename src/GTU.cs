@@ -160,7 +160,7 @@ namespace CALLEMEX
                     // coefficient. The array has RVV entries and is cached until the cache is
                     // cleared.
                     double coefficient = 2 * (1 - KWP.RT(ITGT.SDV.DWHT)) /
-                               (XBP.FT * ITGT.SDV.ELO);
+                               (Math.PI * ITGT.SDV.ELO);
                     int count = RVV;
                     double[] values = new double[count];
                     for (int i = 1; i < count; ++i)

@@ -354,19 +354,19 @@ namespace CALLEMEX
             {
                 // For internal gears the tangent angle is reduced by pi over the tooth count from
                 // CGM.LG. The same tooth rotation is applied in GetCriticalPoint.
-                tangentAngle -= Math.Abs( XBP.FT / CGM.LG( this.RIV));
+                tangentAngle -= Math.Abs( Math.PI / CGM.LG( this.RIV));
             }
             UZP outerPoint = new UZP( 1.2 * criticalPoint.QOA, criticalPoint.ROA - CGM.IG( this.RIV) * 0.2 * criticalPoint.QOA * Math.Tan( tangentAngle));
             UZP axisPoint = new UZP( 0, criticalPoint.ROA + CGM.IG( this.RIV) * criticalPoint.QOA * Math.Tan( tangentAngle));
             UZP mirroredPoint = new UZP( -criticalPoint.QOA, criticalPoint.ROA);
-            UZP filletCentre = new UZP( criticalPoint.QOA + Math.Cos( XBP.FT / 2 - tangentAngle) * radius, criticalPoint.ROA + CGM.IG( this.RIV) * Math.Sin( XBP.FT / 2 - tangentAngle) * radius);
+            UZP filletCentre = new UZP( criticalPoint.QOA + Math.Cos( Math.PI / 2 - tangentAngle) * radius, criticalPoint.ROA + CGM.IG( this.RIV) * Math.Sin( Math.PI / 2 - tangentAngle) * radius);
             if( CGM.PG( this.RIV))
             {
                 // For internal gears the construction points are mirrored about the critical
                 // point's height, and the fillet centre is then rotated by pi around that point.
                 axisPoint = new UZP( axisPoint.QOA, 2 * criticalPoint.ROA - axisPoint.ROA);
                 outerPoint = new UZP( outerPoint.QOA, 2 * criticalPoint.ROA - outerPoint.ROA);
-                filletCentre = new UZP( filletCentre.QOA, 2 * criticalPoint.ROA - filletCentre.ROA).IUY( XBP.FT, criticalPoint);
+                filletCentre = new UZP( filletCentre.QOA, 2 * criticalPoint.ROA - filletCentre.ROA).IUY( Math.PI, criticalPoint);
                 mirroredPoint = new UZP( mirroredPoint.QOA, 2 * criticalPoint.ROA - mirroredPoint.ROA);
             }
             NBM sectionLines = new NBM( outerPoint, axisPoint, mirroredPoint, criticalPoint, filletCentre);
@@ -429,7 +429,7 @@ namespace CALLEMEX
             UZP loadPoint = new UZP( 0, loadPointHeight);
             if( CGM.PG( this.RIV))
             {
-                contactPoint = HZP.PT( contactPoint, XBP.FT / Math.Abs( CGM.LG( this.RIV)));
+                contactPoint = HZP.PT( contactPoint, Math.PI / Math.Abs( CGM.LG( this.RIV)));
             }
 
             EBM loadLine = new EBM( loadPoint, contactPoint);
@@ -455,7 +455,7 @@ namespace CALLEMEX
             UZP point = this.BMQT( theta);
             if( CGM.PG( this.RIV))
             {
-                point = HZP.PT( point, XBP.FT / Math.Abs( CGM.LG( this.RIV)));
+                point = HZP.PT( point, Math.PI / Math.Abs( CGM.LG( this.RIV)));
             }
             return point;
         }
@@ -537,7 +537,7 @@ namespace CALLEMEX
             double tangentAngle = YZU.QT( this.JUQT.BNL, PLG.LYY.MJUT, this.JUQT.BNL.VHUT);
             if( CGM.PG( this.RIV))
             {
-                filletAngle = -( XBP.FT - filletAngle) - XBP.FT / CGM.LG( this.RIV);
+                filletAngle = -( Math.PI - filletAngle) - Math.PI / CGM.LG( this.RIV);
             }
             double residual = tangentAngle + filletAngle;
             return residual;
@@ -660,7 +660,7 @@ namespace CALLEMEX
                 double radius = this.PGQT;
                 // The tangent angle plus pi/2 is used as the normal angle, and the centre is
                 // placed one radius along it from the point.
-                double normalAngle = Math.Atan( tangent.ROA / tangent.QOA) + 0.5 * XBP.FT;
+                double normalAngle = Math.Atan( tangent.ROA / tangent.QOA) + 0.5 * Math.PI;
                 UZP centre = new UZP( point.QOA + radius * Math.Cos( normalAngle), point.ROA + radius * Math.Sin( normalAngle));
                 return centre;
             }
@@ -758,7 +758,7 @@ namespace CALLEMEX
             }
             else
             {
-                loadAngle = Math.Acos( CGM.DT( (EYM) this.RIV) / 2.0 * CGM.IG( this.RIV) / this.YUQT.XEY) - ( CGM.IG( this.RIV) * 0.5 * XBP.FT - this.YUQT.PXET);
+                loadAngle = Math.Acos( CGM.DT( (EYM) this.RIV) / 2.0 * CGM.IG( this.RIV) / this.YUQT.XEY) - ( CGM.IG( this.RIV) * 0.5 * Math.PI - this.YUQT.PXET);
             }
             return loadAngle;
         }

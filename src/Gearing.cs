@@ -391,7 +391,7 @@ namespace CALLEMEX
 					// The finishing stock curve is evaluated without a range check, unlike the
 					// profile.
 					double stockValue = VMN.UT(finishingStockCurve, rollDistance);
-					double halfThickness = (XBP.FT * ((EYM)GearGeometry).UBO - GearGeometry.XNV - stockValue) / 2.0;
+					double halfThickness = (Math.PI * ((EYM)GearGeometry).UBO - GearGeometry.XNV - stockValue) / 2.0;
 					double profileTerm = profileValue * Math.Cos(((EYM)GearGeometry).MBO) / Math.Cos(angle);
 					double heightTerm = (height - baseHeight) * Math.Tan(((EYM)GearGeometry).JBO);
 					double value = halfThickness - profileTerm + heightTerm;

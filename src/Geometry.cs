@@ -46,11 +46,11 @@ namespace CALLEMEX
 						WSU sffa = measurement.PPFT;
 						double jcla = sffa.JCL;
 						double jcl = jcla;
-						// XBP.FT / 6 appears as an angle here and in XT, so the tip radius is
+						// Math.PI / 6 appears as an angle here and in XT, so the tip radius is
 						// projected at that fixed angle.
-						return 2 * (0.25 * XBP.FT * DT.UBO +
+						return 2 * (0.25 * Math.PI * DT.UBO +
 						            (sffa.RMXT() - RackTipRadius) * Tan(DT.JBO) +
-						            (RackTipRadius - jcl) / Cos(DT.JBO) - RackTipRadius * Cos(XBP.FT / 6));
+						            (RackTipRadius - jcl) / Cos(DT.JBO) - RackTipRadius * Cos(Math.PI / 6));
 					}
 				}
 
@@ -164,7 +164,7 @@ namespace CALLEMEX
 				double al_e_n_2p = YZU.QT(DT, ZG, UT);
 				// The result depends on RG, and so on the tip radius, which in turn feeds the
 				// intermediate-angle solve through KG.
-				return (XBP.FT - 2 * RG / DT.UBO) / PG - al_e_n_2p;
+				return (Math.PI - 2 * RG / DT.UBO) / PG - al_e_n_2p;
 			}
 		}
 
@@ -189,11 +189,11 @@ namespace CALLEMEX
 					{
 						case RatingMethod.MethodB:
 							double hap = SNHFR.HBHT;
-							double x = 0.5 * (UD(P) - IG) / DT.UBO - (0.25 * XBP.FT + (hap - 0.5 * (UD(P) - IG) / DT.UBO) * Tan(DT.JBO)) * Tan(DT.JBO) - RackTipRadius / DT.UBO * (1 - Sin(XBP.FT / 6));
+							double x = 0.5 * (UD(P) - IG) / DT.UBO - (0.25 * Math.PI + (hap - 0.5 * (UD(P) - IG) / DT.UBO) * Tan(DT.JBO)) * Tan(DT.JBO) - RackTipRadius / DT.UBO * (1 - Sin(Math.PI / 6));
 							return x * DT.UBO;
 						case RatingMethod.MethodC:
 							double ha = SNHFR.HBHT;
-							double xza = 0.5 * (AG - IG) / DT.UBO - (0.25 * XBP.FT + (ha - 0.5 * (AG - IG) / DT.UBO) * Tan(DT.JBO)) * Tan(DT.JBO) - RackTipRadius / DT.UBO * (1 - Sin(XBP.FT / 6));
+							double xza = 0.5 * (AG - IG) / DT.UBO - (0.25 * Math.PI + (ha - 0.5 * (AG - IG) / DT.UBO) * Tan(DT.JBO)) * Tan(DT.JBO) - RackTipRadius / DT.UBO * (1 - Sin(Math.PI / 6));
 							return xza * DT.UBO;
 						default: throw JMV.EG(BG);
 					}
@@ -211,7 +211,7 @@ namespace CALLEMEX
 					case RatingMethod.MethodC:
 						{
 							return 0.5 * ((Cos(VG) - Sin(VG) * Tan(YG(P))) * AG / DT.UBO -
-							              PG * Cos(XBP.FT / 3 - QG) - FG / Cos(QG) + RackTipRadius / DT.UBO) * DT.UBO;
+							              PG * Cos(Math.PI / 3 - QG) - FG / Cos(QG) + RackTipRadius / DT.UBO) * DT.UBO;
 						}
 					default: throw JMV.EG(BG);
 				}
@@ -241,12 +241,12 @@ namespace CALLEMEX
 		}
 
 		/// <summary>
-		/// Solves x - (2*FG/PG)*tan(x) + KG = 0 for x, searching between 0 and XBP.FT/2. The search
-		/// starts at a quarter of XBP.FT, with 1e-9 tolerance on both the step and the residual.
+		/// Solves x - (2*FG/PG)*tan(x) + KG = 0 for x, searching between 0 and Math.PI/2. The search
+		/// starts at a quarter of Math.PI, with 1e-9 tolerance on both the step and the residual.
 		/// </summary>
 		private double CalculateIntermediateAngle()
 		{
-			double initialGuess = XBP.FT / 4;
+			double initialGuess = Math.PI / 4;
 			const double tolerance = 0.000000001;
 
 			double p = 2 * FG / PG;
@@ -257,7 +257,7 @@ namespace CALLEMEX
 				return x - p * Tan(x) + k;
 			}
 
-			var interval = new DoubleRange(0, XBP.FT / 2);
+			var interval = new DoubleRange(0, Math.PI / 2);
 			var function = new CRN(S);
 			var newtonFinder = new IRN(function, interval, tolerance, tolerance);
 			newtonFinder.QD(initialGuess);
@@ -321,7 +321,7 @@ namespace CALLEMEX
 			get
 			{
 				double al_wn =
-					(0.5 * XBP.FT + 2 * NG * Tan(DT.JBO)) / PG +
+					(0.5 * Math.PI + 2 * NG * Tan(DT.JBO)) / PG +
 					XBP.NU(DT.JBO) - XBP.NU(TipPressureAngle);
 				return al_wn;
 			}
@@ -405,7 +405,7 @@ namespace CALLEMEX
 
 		protected double GD(QYU P)
 		{
-			double al_wa = (0.5 * XBP.FT + 2 * NG * Tan(DT.JBO)) / PG + XBP.NU(DT.JBO) - XBP.NU(VirtualTipPressureAngle(P));
+			double al_wa = (0.5 * Math.PI + 2 * NG * Tan(DT.JBO)) / PG + XBP.NU(DT.JBO) - XBP.NU(VirtualTipPressureAngle(P));
 			return al_wa;
 		}
 
@@ -767,8 +767,8 @@ namespace CALLEMEX
 
 			double gamma_c = gamma_s + theta_c1;
 			UZP a = HZP.PT(new UZP(0, CGM.IG(gear) * ro_bc), -gamma_s);
-			DoubleRange zb = new DoubleRange(-XBP.FT / otherGear.RBO, XBP.FT / otherGear.RBO);
-			// TT sample rotations of the mating gear span plus or minus XBP.FT/RBO of the other
+			DoubleRange zb = new DoubleRange(-Math.PI / otherGear.RBO, Math.PI / otherGear.RBO);
+			// TT sample rotations of the mating gear span plus or minus Math.PI/RBO of the other
 			// gear, and each is mapped to this gear through the tooth ratio.
 			foreach (double i in zb.GriddedValues(TT, false))
 			{

@@ -208,9 +208,9 @@ namespace CALLEMEX
             {
                 double result;
                 if (flank == CylindricalFlanks.Left)
-                    result = 0.5 * Math.Sin(2 * XBP.FT * tooth / EIUT.SYO) * YFET;
+                    result = 0.5 * Math.Sin(2 * Math.PI * tooth / EIUT.SYO) * YFET;
                 else
-                    result = 0.5 * Math.Sin(2 * XBP.FT * tooth / EIUT.SYO) * BFET;
+                    result = 0.5 * Math.Sin(2 * Math.PI * tooth / EIUT.SYO) * BFET;
                 return result;
             }
             else
@@ -645,11 +645,11 @@ namespace CALLEMEX
             double eapRoll = RAET;
             double transverseModule = module / cosHelix;
             double transversePressureAngle = Math.Atan(Math.Tan(pressureAngle) / cosHelix);
-            double spaceAngle = RIV.ZBV * (XBP.FT * transverseModule - transverseAllowance) / pitchDiameter;
+            double spaceAngle = RIV.ZBV * (Math.PI * transverseModule - transverseAllowance) / pitchDiameter;
             // The right-flank start angle is the space-width angle minus the involute of the
             // transverse pressure angle. The left flank mirrors it across 2π.
             spaceAngles[1] = spaceAngle - RIV.ZBV * XBP.NU(transversePressureAngle);
-            spaceAngles[2] = 2.0 * XBP.FT - spaceAngles[1];
+            spaceAngles[2] = 2.0 * Math.PI - spaceAngles[1];
 
             /* Gear mounting error */
             double firstRunout = EXET;
@@ -711,9 +711,9 @@ namespace CALLEMEX
 
             // The warning threshold is 0.25πm, but the message reports 0.2πm as the limit.
             // Calculation continues either way.
-            if (circleFeed > 0.25 * XBP.FT * transverseModule)
+            if (circleFeed > 0.25 * Math.PI * transverseModule)
             {
-                double limit = 0.2 * XBP.FT * transverseModule;
+                double limit = 0.2 * Math.PI * transverseModule;
                 CALLEMEXConsole.WriteLine("Circle feed too big!\nIt must be less than" + limit.ToString());
             }
             double shaperPitchDiameter = module * shaperTeeth;
@@ -770,11 +770,11 @@ namespace CALLEMEX
                 {
                     CEN profile = new CEN();
                     toothNumber = tooth;
-                    toothAngle = 2.0 * XBP.FT * (toothNumber - 1.0) / shaperTeeth;
-                    startAngle = shaperStartAngle * flankSign + 2.0 * XBP.FT * (toothNumber - 1.0) / shaperTeeth;
-                    double toothSpace = spaceAngles[flankIndex] + RIV.ZBV * 2 * XBP.FT * (tooth - 1) / gearTeeth;
+                    toothAngle = 2.0 * Math.PI * (toothNumber - 1.0) / shaperTeeth;
+                    startAngle = shaperStartAngle * flankSign + 2.0 * Math.PI * (toothNumber - 1.0) / shaperTeeth;
+                    double toothSpace = spaceAngles[flankIndex] + RIV.ZBV * 2 * Math.PI * (tooth - 1) / gearTeeth;
                     // Reduces the space angle modulo 2π, toward zero.
-                    double reducedSpace = toothSpace - (int)(toothSpace / (2.0 * XBP.FT)) * 2 * XBP.FT;
+                    double reducedSpace = toothSpace - (int)(toothSpace / (2.0 * Math.PI)) * 2 * Math.PI;
                     for (index = 1; index < binCount; index++)
                         deviations[index] = -RIV.ZBV * 500;
                     for (int strokeIndex = (int)firstStrokes[flankIndex]; strokeIndex < lastStrokes[flankIndex]; strokeIndex++)
@@ -812,14 +812,14 @@ namespace CALLEMEX
                             if (Math.Abs(pointY) > 1.0E-10)
                                 arcTangent = Math.Atan(pointX / pointY);
                             if (pointX > 0.0 && pointY > 1.0E-10) polarAngle = arcTangent;
-                            if (pointX > 0.0 && pointY < -1.0E-10) polarAngle = XBP.FT + arcTangent;
-                            if (pointX < 0.0 && pointY < -1.0E-10) polarAngle = XBP.FT + arcTangent;
-                            if (pointX < 0.0 && pointY > 1.0E-10) polarAngle = 2.0 * XBP.FT + arcTangent;
+                            if (pointX > 0.0 && pointY < -1.0E-10) polarAngle = Math.PI + arcTangent;
+                            if (pointX < 0.0 && pointY < -1.0E-10) polarAngle = Math.PI + arcTangent;
+                            if (pointX < 0.0 && pointY > 1.0E-10) polarAngle = 2.0 * Math.PI + arcTangent;
                             if (Math.Abs(pointY) < 1.0E-10)
                             {
                                 if (pointX > 0.0)
-                                    polarAngle = 0.5 * XBP.FT;
-                                else polarAngle = 1.5 * XBP.FT;
+                                    polarAngle = 0.5 * Math.PI;
+                                else polarAngle = 1.5 * Math.PI;
                             }
                             // The deviation is the gap between the point's polar angle and the
                             // ideal involute angle at the same roll length, converted to arc
@@ -915,7 +915,7 @@ namespace CALLEMEX
             double faceWidth = RIV.JRV;
             double transverseModule = module / cosHelix;
             double transversePressureAngle = Math.Atan(Math.Tan(pressureAngle) / cosHelix);
-            double spaceAngle = RIV.ZBV * (XBP.FT * transverseModule - transverseAllowance) / pitchDiameter;
+            double spaceAngle = RIV.ZBV * (Math.PI * transverseModule - transverseAllowance) / pitchDiameter;
 
             /* Gear mounting error */
             double firstRunout = EXET;
@@ -968,9 +968,9 @@ namespace CALLEMEX
             double factor = UAET;
             double feedAngle = JAET;
 
-            if (circleFeed > 0.25 * XBP.FT * transverseModule)
+            if (circleFeed > 0.25 * Math.PI * transverseModule)
             {
-                double limit = 0.2 * XBP.FT * transverseModule;
+                double limit = 0.2 * Math.PI * transverseModule;
                 CALLEMEXConsole.WriteLine("Circle feed too big!\nIt must be less than" + limit.ToString());
             }
             double shaperPitchDiameter = module * shaperTeeth;
@@ -1028,13 +1028,13 @@ namespace CALLEMEX
                         pitchIndex -= (int)EIUT.SYO;
                     // The shaper pitch error, a length, is turned into an angle by dividing by the
                     // shaper radius (2/YDL).
-                    toothAngle = 2.0 * XBP.FT * (toothNumber - 1.0) / shaperTeeth + 2.0 * ShaperPitchError(pitchFlank, pitchIndex) / EIUT.YDL;
+                    toothAngle = 2.0 * Math.PI * (toothNumber - 1.0) / shaperTeeth + 2.0 * ShaperPitchError(pitchFlank, pitchIndex) / EIUT.YDL;
                     startAngle = shaperStartAngle * flankSign + toothAngle;
-                    double toothPosition = pitchRadius * (flankSign * spaceAngle + RIV.ZBV * 2 * XBP.FT * (tooth - 1) / gearTeeth);
+                    double toothPosition = pitchRadius * (flankSign * spaceAngle + RIV.ZBV * 2 * Math.PI * (tooth - 1) / gearTeeth);
                     // Keeps the nominal tooth position on the pitch arc non-negative, to match
                     // polar angles in the range 0 to 2π.
                     if (toothPosition < 0.0)
-                        toothPosition += 2.0 * XBP.FT * pitchRadius;
+                        toothPosition += 2.0 * Math.PI * pitchRadius;
                     for (index = 1; index < binCount; index++)
                         deviations[index] = -500.0;
                     int strokeFrom, strokeTo;
@@ -1079,13 +1079,13 @@ namespace CALLEMEX
                                 if (Math.Abs(pointY) > 1.0E-10)
                                     arcTangent = Math.Atan(pointX / pointY);
                                 if (pointX > 0.0 && pointY > 1.0E-10) polarAngle = arcTangent;
-                                if (pointX > 0.0 && pointY < -1.0E-10) polarAngle = XBP.FT + arcTangent;
-                                if (pointX < 0.0 && pointY < -1.0E-10) polarAngle = XBP.FT + arcTangent;
-                                if (pointX < 0.0 && pointY > 1.0E-10) polarAngle = 2.0 * XBP.FT + arcTangent;
+                                if (pointX > 0.0 && pointY < -1.0E-10) polarAngle = Math.PI + arcTangent;
+                                if (pointX < 0.0 && pointY < -1.0E-10) polarAngle = Math.PI + arcTangent;
+                                if (pointX < 0.0 && pointY > 1.0E-10) polarAngle = 2.0 * Math.PI + arcTangent;
                                 if (Math.Abs(pointY) < 1.0E-10 && pointX > 0.0)
-                                    polarAngle = 0.5 * XBP.FT;
+                                    polarAngle = 0.5 * Math.PI;
                                 if (Math.Abs(pointY) < 1.0E-10 && pointX < 0.0)
-                                    polarAngle = 1.5 * XBP.FT;
+                                    polarAngle = 1.5 * Math.PI;
                                 // Arc deviation from nominal, scaled by cos(helix) to convert a
                                 // transverse value to a normal one.
                                 deviation = flankSign * (pitchRadius * polarAngle - toothPosition) * cosHelix;
@@ -1115,13 +1115,13 @@ namespace CALLEMEX
                         if (Math.Abs(pointY) > 1.0E-10)
                             pitchArcTangent = Math.Atan(pointX / pointY);
                         if (pointX > 0.0 && pointY > 1.0E-10) polarAngle = pitchArcTangent;
-                        if (pointX > 0.0 && pointY < -1.0E-10) polarAngle = XBP.FT + pitchArcTangent;
-                        if (pointX < 0.0 && pointY < -1.0E-10) polarAngle = XBP.FT + pitchArcTangent;
-                        if (pointX < 0.0 && pointY > 1.0E-10) polarAngle = 2.0 * XBP.FT + pitchArcTangent;
+                        if (pointX > 0.0 && pointY < -1.0E-10) polarAngle = Math.PI + pitchArcTangent;
+                        if (pointX < 0.0 && pointY < -1.0E-10) polarAngle = Math.PI + pitchArcTangent;
+                        if (pointX < 0.0 && pointY > 1.0E-10) polarAngle = 2.0 * Math.PI + pitchArcTangent;
                         if (Math.Abs(pointY) < 1.0E-10 && pointX > 0.0)
-                            polarAngle = 0.5 * XBP.FT;
+                            polarAngle = 0.5 * Math.PI;
                         if (Math.Abs(pointY) < 1.0E-10 && pointX < 0.0)
-                            polarAngle = 1.5 * XBP.FT;
+                            polarAngle = 1.5 * Math.PI;
                         deviation = flankSign * (pitchRadius * polarAngle - toothPosition);
                         // Keeps the largest pitch deviation over all strokes for this tooth.
                         if (deviation >= pitchDeviations[tooth]) 
@@ -1631,7 +1631,7 @@ namespace CALLEMEX
         private static double WorkingPressureAngle(YYD shaper, DZU gear)
         {
             double offset = (OverridableBase<double>.TGUG(shaper.AEJT.WTXT.ROXT) / shaper.UBO - 
-                0.5 * XBP.FT) / (2.0 * System.Math.Tan(shaper.DVGT));
+                0.5 * Math.PI) / (2.0 * System.Math.Tan(shaper.DVGT));
             double involute = 2.0 * (offset + OverridableBase<double>.TGUG(gear.JSFT.WNJT.ROXT) * System.Math.Cos(gear.MBO))
                 * System.Math.Tan(gear.DVGT) / ToothSum(shaper, gear) + XBP.NU(gear.DVGT);
             double angle = XBP.LU(involute);

@@ -191,11 +191,11 @@ namespace CALLEMEX
 			double startingGuess = 0.5 * KIDT;
 			startingGuess *= (P ? 1.0 : (-1.0));
 			double target = (P ? SADT : HIDT);
-			DoubleRange xBPBound = new DoubleRange(0.0 - XBP.FT, XBP.FT);
+			DoubleRange xBPBound = new DoubleRange(0.0 - Math.PI, Math.PI);
 			// The residual is zero where the spiral radius WBGT·exp(θ·tan) reaches the
 			// tool-critical distance horizontally. For θ near 0 it is about WBGT·θ − target.
 			Func<double, object[], double> function = (angle, args) => WBGT * Math.Exp(angle * TZGT) * Math.Sin(angle) - target;
-			// Every solver in this class works inside the symmetric interval ±XBP.FT with the same
+			// Every solver in this class works inside the symmetric interval ±Math.PI with the same
 			// two tolerances. A root outside that interval is not reported.
 			IRN solver = new IRN(new CRN(function.Invoke), xBPBound, 1E-09, 1E-08, Array.Empty<object>());
 			solver.QD(startingGuess);
@@ -270,7 +270,7 @@ namespace CALLEMEX
 		private double YIDT()
 		{
 			double p = (0.0 - KIDT) / 2.0;
-			DoubleRange xBPBound = new DoubleRange(0.0 - XBP.FT, XBP.FT);
+			DoubleRange xBPBound = new DoubleRange(0.0 - Math.PI, Math.PI);
 			Func<double, object[], double> function = KODT;
 			IRN solver = new IRN(new CRN(function.Invoke), xBPBound, 1E-09, 1E-08, Array.Empty<object>());
 			solver.QD(p);
@@ -313,7 +313,7 @@ namespace CALLEMEX
 		private double GPDT()
 		{
 			double p = KIDT / 3.0;
-			DoubleRange xBPBound = new DoubleRange(0.0 - XBP.FT, XBP.FT);
+			DoubleRange xBPBound = new DoubleRange(0.0 - Math.PI, Math.PI);
 			Func<double, object[], double> function = CODT;
 			IRN solver = new IRN(new CRN(function.Invoke), xBPBound, 1E-09, 1E-08, Array.Empty<object>());
 			solver.QD(p);
@@ -358,7 +358,7 @@ namespace CALLEMEX
 			// The start is 2·QADT. At P = 0, tan P is 0 and PPDT divides by it, so the solver
 			// should stay away from zero.
 			double p = 2.0 * QADT;
-			DoubleRange xBPBound = new DoubleRange(0.0 - XBP.FT, XBP.FT);
+			DoubleRange xBPBound = new DoubleRange(0.0 - Math.PI, Math.PI);
 			Func<double, object[], double> function = FODT;
 			IRN solver = new IRN(new CRN(function.Invoke), xBPBound, 1E-09, 1E-08, Array.Empty<object>());
 			solver.QD(p);
@@ -439,7 +439,7 @@ namespace CALLEMEX
 		{
 			double startingGuess = 0.5 * KIDT;
 			double target = SADT;
-			DoubleRange xBPBound = new DoubleRange(0.0 - XBP.FT, XBP.FT);
+			DoubleRange xBPBound = new DoubleRange(0.0 - Math.PI, Math.PI);
 			Func<double, object[], double> function = (angle, args) =>
 			{
 				double radius = BPDT(angle);
@@ -493,7 +493,7 @@ namespace CALLEMEX
 		private double UNDT()
 		{
 			double p = NBGT;
-			DoubleRange xBPBound = new DoubleRange(0.0 - XBP.FT, XBP.FT);
+			DoubleRange xBPBound = new DoubleRange(0.0 - Math.PI, Math.PI);
 			Func<double, object[], double> function = XODT;
 			IRN solver = new IRN(new CRN(function.Invoke), xBPBound, 1E-09, 1E-08, Array.Empty<object>());
 			solver.QD(p);

@@ -52,10 +52,10 @@ namespace CALLEMEX
 			}
 		/// <summary>
 		/// Cached under a fixed key; when nothing is stored yet it defaults to a range of width
-		/// XBP.FT centred on zero.
+		/// System.Math.PI centred on zero.
 		/// </summary>
 		public  DoubleRange DU
-			=>((MGV<string, object>)this.ET).LT<DoubleRange>("GearRotationAngleRangeLimit",()=> DoubleRange.CreateRangeExplicit(-XBP.FT / 2, XBP.FT / 2));
+			=>((MGV<string, object>)this.ET).LT<DoubleRange>("GearRotationAngleRangeLimit",()=> DoubleRange.CreateRangeExplicit(-System.Math.PI / 2, System.Math.PI / 2));
 		private CRD CuttingMotion
 			{
 			get {

@@ -136,8 +136,8 @@ namespace CALLEMEX
             double hobHeight = hob.ZAJT;
             VYD heightHob = new VYD(hob) { ZAJT = hobHeight };
             ICD sweep = new ICD(heightHob);
-            double toothAngle = 2D * XBP.FT / teethCount;
-            double sectionAngle = XBP.FT * 2D / hob.TCJT;
+            double toothAngle = 2D * Math.PI / teethCount;
+            double sectionAngle = Math.PI * 2D / hob.TCJT;
             // Integer division, so any remainder of h below one multiple of TCJT is dropped. If h
             // is less than TCJT, no sections are made.
             int numberOfSections = h / hob.TCJT;
@@ -162,7 +162,7 @@ namespace CALLEMEX
                         double sectionRotation = sectionAngle * t;
                         // The fraction of a full turn, multiplied by the lead. Example: t = 1 of 4
                         // gives a quarter turn and adds ECJT/4 along z.
-                        double axialOffset = sectionRotation / (XBP.FT * 2D) * hob.ECJT;
+                        double axialOffset = sectionRotation / (Math.PI * 2D) * hob.ECJT;
                         var section = new PCD();
                         // The hand sign flips the whole axial placement, so a left-hand hob
                         // advances toward negative z.
@@ -215,8 +215,8 @@ namespace CALLEMEX
             var angleOffsets = m_offsetGeometry.KTJT;
             var sectionOffsets = m_helixGeometry.MBET;
             double toolOffset = m_offsetGeometry.DTJT;
-            double toothAngle = 2D * XBP.FT / teethCount;
-            double sectionAngle = XBP.FT * 2D / hob.TCJT;
+            double toothAngle = 2D * Math.PI / teethCount;
+            double sectionAngle = Math.PI * 2D / hob.TCJT;
             int numberOfSections = h / hob.TCJT;
             double outerRadius = hob.YDL / 2;
             double innerRadius = hob.HWO / 2;
@@ -246,7 +246,7 @@ namespace CALLEMEX
                     for (int t = 0; t < hob.TCJT; t++)
                     {
                         double sectionRotation = sectionAngle * t + sectionOffsets[t];
-                        double axialOffset = sectionRotation / (XBP.FT * 2D) * hob.ECJT;
+                        double axialOffset = sectionRotation / (Math.PI * 2D) * hob.ECJT;
                         var section = new PCD();
                         double zLocation = (axialOffset + z) * CT;
                         var origin = new QZP(0, 0, zLocation);
@@ -323,12 +323,12 @@ namespace CALLEMEX
         {
             // Tooth angle as a fraction of a full turn, multiplied by the absolute NGUT, gives the
             // axial drop applied in PT.
-            var lead = toothAngle / XBP.FT / 2 * Math.Abs(QT.NGUT);
+            var lead = toothAngle / Math.PI / 2 * Math.Abs(QT.NGUT);
             var obj = new List<GSM>();
             // The root search runs from slightly past zero (+0.1 of one tooth pitch) down to -1.1
             // tooth pitches, bracketing one tooth's sweep angle.
-            var searchRange = new DoubleRange(((XBP.FT * 2D) / QT.BAJT) * .1,
-                           -((XBP.FT * 2D) / QT.BAJT) * 1.1);
+            var searchRange = new DoubleRange(((Math.PI * 2D) / QT.BAJT) * .1,
+                           -((Math.PI * 2D) / QT.BAJT) * 1.1);
             foreach (ETE curve in profile.UU)
             {
                 // Ten samples along each curve. Samples where the search returns NaN are skipped,
@@ -391,7 +391,7 @@ namespace CALLEMEX
         public FYP OT(int count)
         {
             // One tooth pitch of sweep parameter, from 0 to 2π divided by the tooth count.
-            var range = new MU.DoubleRange(0, XBP.FT * 2 / FT);
+            var range = new MU.DoubleRange(0, Math.PI * 2 / FT);
 
             FYP results = new FYP();
             // Always uses the rolling sweep, even when the hob is vertical.
@@ -465,7 +465,7 @@ namespace CALLEMEX
         public FCD(GCD axialGeometry, bool reverseHand, double diametralPitch, double dS, int teethPerGear, MU.DoubleRange hobSizeRange) : base(reverseHand, dS, teethPerGear)
         {
             // Example: a diametral pitch of 4 gives an involute span of 2π/4 ≈ 1.571.
-            var span = 2 * XBP.FT / diametralPitch;
+            var span = 2 * Math.PI / diametralPitch;
             m_axialGeometry = axialGeometry;
             m_involuteRange = MU.DoubleRange.CreateRangeExplicit(0, span);
             m_k = diametralPitch;
@@ -480,7 +480,7 @@ namespace CALLEMEX
             m_k = point.BAJT;
             // ST returns m_k, which was assigned from BAJT on the line above. Assignment order
             // matters.
-            var span = 2 * XBP.FT / ST;
+            var span = 2 * Math.PI / ST;
             m_involuteRange = MU.DoubleRange.CreateRangeExplicit(0, span);
             m_toothGeometry = point;
             OG = QG();
@@ -493,7 +493,7 @@ namespace CALLEMEX
         public FCD(VYD point, CND helixGeometry) : base(point, helixGeometry)
         {
             m_k = point.BAJT;
-            var span = 2 * XBP.FT / ST;
+            var span = 2 * Math.PI / ST;
             m_involuteRange = MU.DoubleRange.CreateRangeExplicit(0, span);
             m_toothGeometry = point;
             OG = QG();
@@ -559,7 +559,7 @@ namespace CALLEMEX
                         var Y = v.ROA * Math.Sin(directionMultiply * angle * ET);
                         // Axial position advances linearly with angle, NG per full turn, and is
                         // stacked by VG for each extra whole depth.
-                        var Z = v.QOA + directionMultiply * NG / 2 / XBP.FT * angle
+                        var Z = v.QOA + directionMultiply * NG / 2 / Math.PI * angle
                               + VG * i;
                         curve.Add(new QZP(X, Y, Z));
                     }

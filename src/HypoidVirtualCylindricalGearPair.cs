@@ -52,7 +52,7 @@ namespace CALLEMEX
         /// Face contact ratio of hypoid gears (ISO 10300-1:2014 B 4b); equal to the bevel gears' b sin(beta_v) / (pi m_mn)
         /// when the direction of contact is square to the pitch tangent.
         /// </summary>
-        protected override double YMV => (Math.Cos(YHDT) / Math.Tan(AngleBetweenContactAndPitchTangent) + Math.Sin(YHDT)) * DAGT.JRV / (XBP.FT * DTDT);
+        protected override double YMV => (Math.Cos(YHDT) / Math.Tan(AngleBetweenContactAndPitchTangent) + Math.Sin(YHDT)) * DAGT.JRV / (Math.PI * DTDT);
 
         [SFL("Drive Flank Pressure Angel In Wheel Root Coordinates", "α<sub>Dnf</sub>", MeasurementType.Angle)]
         [LHV("ISO 10300-3:2014", "84")]
@@ -226,7 +226,7 @@ namespace CALLEMEX
 
         private static double FindRoot(CRN function, double initialGuess)
         {
-            var range = new DoubleRange(-XBP.FT, XBP.FT);
+            var range = new DoubleRange(-Math.PI, Math.PI);
             var solver = new IRN(function, range, 1e-09, 1e-08, Array.Empty<object>());
             solver.QD(initialGuess);
             return ((FRN)solver).FU();

@@ -258,23 +258,23 @@ namespace CALLEMEX
 
                 {
                     // Control points are built in profile coordinates and then passed through
-                    // HZP.PT with XBP.FT, the same way as the drawn profile, so that both line up.
-                    UZP tipPoint = HZP.PT(CurrentTipControlPoint, XBP.FT);
+                    // HZP.PT with Math.PI, the same way as the drawn profile, so that both line up.
+                    UZP tipPoint = HZP.PT(CurrentTipControlPoint, Math.PI);
                     BYM tipMarker = new BYM(tipPoint, markerSize * 0.2) { EU = { DT = tipPen, UT = tipFill, MT = Geometry.TwoD.DrawAction.Fill } };
                     drawing.EM(tipMarker);
 
                     // The dashed line joins each control point to the edge end it controls. This
                     // shows the tangent direction at that end.
-                    NBM tipLine = new NBM(tipPoint, HZP.PT(BVJT(), XBP.FT)) { EU = { DT = tipDashPen } };
+                    NBM tipLine = new NBM(tipPoint, HZP.PT(BVJT(), Math.PI)) { EU = { DT = tipDashPen } };
                     drawing.EM(tipLine);
                 }
 
                 {
-                    UZP bladePoint = HZP.PT(CurrentBladeControlPoint, XBP.FT);
+                    UZP bladePoint = HZP.PT(CurrentBladeControlPoint, Math.PI);
                     BYM bladeMarker = new BYM(bladePoint, markerSize * 0.2) { EU = { DT = bladePen, UT = bladeFill, MT = Geometry.TwoD.DrawAction.Fill } };
                     drawing.EM(bladeMarker);
 
-                    NBM bladeLine = new NBM(bladePoint, HZP.PT(PNV(), XBP.FT)) { EU = { DT = bladeDashPen } };
+                    NBM bladeLine = new NBM(bladePoint, HZP.PT(PNV(), Math.PI)) { EU = { DT = bladeDashPen } };
                     drawing.EM(bladeLine);
                 }
             }
@@ -359,14 +359,14 @@ namespace CALLEMEX
                 // The tip point sits on the straight flank at tipHeight, moved back from the
                 // half-width line by tipHeight times the tangent of JBO. For example, a height of
                 // 2 with a tangent of 0.1 moves it 0.2 toward the centre.
-                double tipX = 0.5 * XBP.FT * UBO - 0.5 * XNV - tipHeight * Math.Tan(JBO);
+                double tipX = 0.5 * Math.PI * UBO - 0.5 * XNV - tipHeight * Math.Tan(JBO);
                 UZP tipPoint = new UZP(tipX, tipHeight);
 
                 // The root point lies rootDepth below zero, with rootDepth being SDL less the edge
                 // height from BNL.XPV. A positive depth moves it outward by the same tangent, so
                 // both ends stay on one straight line.
                 double rootDepth = SDL - BNL.XPV;
-                double rootX = 0.5 * XBP.FT * UBO - 0.5 * XNV + rootDepth * Math.Tan(JBO);
+                double rootX = 0.5 * Math.PI * UBO - 0.5 * XNV + rootDepth * Math.Tan(JBO);
                 double rootY = -rootDepth;
                 UZP rootPoint = new UZP(rootX, rootY);
                 return QTE.MN(rootPoint, tipPoint);

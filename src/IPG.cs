@@ -182,8 +182,8 @@ namespace CALLEMEX
 			{
 				GPG pinion = MJDT.VirtualPinion;
 				GPG wheel = MJDT.VirtualWheel;
-				double pinionTerm = System.Math.Sqrt(KWP.RT(pinion.HWO / pinion.UYO) - 1.0) - PinionZoneFactor * XBP.FT / pinion.NSGT;
-				double wheelTerm = System.Math.Sqrt(KWP.RT(wheel.HWO / wheel.UYO) - 1.0) - WheelZoneFactor * XBP.FT / wheel.NSGT;
+				double pinionTerm = System.Math.Sqrt(KWP.RT(pinion.HWO / pinion.UYO) - 1.0) - PinionZoneFactor * Math.PI / pinion.NSGT;
+				double wheelTerm = System.Math.Sqrt(KWP.RT(wheel.HWO / wheel.UYO) - 1.0) - WheelZoneFactor * Math.PI / wheel.NSGT;
 				double factor = System.Math.Tan(pinion.DVGT) / System.Math.Sqrt(pinionTerm * wheelTerm);
 				return factor;
 			}
@@ -243,7 +243,7 @@ namespace CALLEMEX
 		{
 			double loadFactor = ContactLineLoadFactor(lineType, application);
 			double contactLineLength = MJDT.GGDT(lineType, application);
-			return 0.25 * loadFactor * contactLineLength * XBP.FT;
+			return 0.25 * loadFactor * contactLineLength * Math.PI;
 		}
 
 		[SFL("Area Above The Tip Contact Line For Contact", "A<sub>t</sub>", (MeasurementType)40, new UVL[0])]

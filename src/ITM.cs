@@ -139,8 +139,8 @@ namespace CALLEMEX
             else
                 solver = new KRN( BacklashFunction, BacklashJacobianFunction );
 
-            // Both unknowns are bounded to the range from minus XBP.FT/2 to plus XBP.FT/2.
-            solver.NG = new DoubleRange[] { new DoubleRange( -XBP.FT / 2, XBP.FT / 2 ), new DoubleRange( -XBP.FT / 2, XBP.FT / 2 ) };
+            // Both unknowns are bounded to the range from minus Math.PI/2 to plus Math.PI/2.
+            solver.NG = new DoubleRange[] { new DoubleRange( -Math.PI / 2, Math.PI / 2 ), new DoubleRange( -Math.PI / 2, Math.PI / 2 ) };
             // Damped: from the start below, a full Newton step on the involutes overshoots to the
             // bounds and stays there.
             solver.OG = true;
@@ -564,7 +564,7 @@ namespace CALLEMEX
 
                 // Dividing the active-profile length by this pitch gives a ratio of path length to
                 // pitch.
-                double pitch = XBP.FT * this.EME.UBO * Math.Cos( this.EME.JBO );
+                double pitch = Math.PI * this.EME.UBO * Math.Cos( this.EME.JBO );
                 var ratio = length / pitch;
                 return ratio;
             }

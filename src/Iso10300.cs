@@ -361,7 +361,7 @@ namespace CALLEMEX
                 // Uses the average of the two flank angles. For example, ERL = 0.3 and JRL = 0.4
                 // give 0.35. Dividing by its cosine enlarges the diameter passed to KWP.RT.
                 var meanAngle = (PKGT.ERL + PKGT.JRL) * 0.5;
-                var result = 0.125 * IKGT.SDV.GWHT * XBP.FT * KWP.RT(QEL / Math.Cos(meanAngle));
+                var result = 0.125 * IKGT.SDV.GWHT * Math.PI * KWP.RT(QEL / Math.Cos(meanAngle));
                 return result;
             }
         }

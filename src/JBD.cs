@@ -190,7 +190,7 @@ namespace CALLEMEX
 
             // UBO was assigned above, so the clearance term uses the new value from P.
             var vkw = ((CGM.RT(P) / 2) - P.TWO / 2) - (SOJT * UBO);
-            var RPV = new Overridable<double>(XBP.FT * P.UBO - P.XNV);
+            var RPV = new Overridable<double>(Math.PI * P.UBO - P.XNV);
             // The tip width must be set before KPV is computed, because TVJT reads it from the
             // rebuilt shape.
             QCJT(OverridableBase<double>.TGUG(RPV), vkw);

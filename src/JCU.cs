@@ -682,7 +682,7 @@ namespace CALLEMEX
         public double WYRT
         {
             // Divides by the tooth count, so a count of 0 gives infinity.
-            get { return XBP.FT / SYO; }
+            get { return Math.PI / SYO; }
         }
 
         /// <summary>
@@ -690,7 +690,7 @@ namespace CALLEMEX
         /// </summary>
         public double YYRT
         {
-            get { return (2.0 * XBP.FT) / SYO; }
+            get { return (2.0 * Math.PI) / SYO; }
         }
 
         /// <summary>

@@ -40,13 +40,13 @@ namespace CALLEMEX
         [LHV("ISO 10300-1:2014", "B 23")]
         public Double IGDT  => WMV;
 
-        protected override Double VMV => ZHDT * XBP.FT * DTDT / Math.Sin(VirtualWheel.MBO);
+        protected override Double VMV => ZHDT * Math.PI * DTDT / Math.Sin(VirtualWheel.MBO);
 
         protected override Double OMV => DAGT.JRV;
 
         [SFL("Angular Pitch Of Virtual Cylindrical Wheel", "θ<sub>v2</sub>", MeasurementType.Angle)]
         [LHV("ISO 10300-1:2014", "B 10")]
-        public Double PGDT => XBP.FT * DTDT / (QHDT * VirtualWheel.FHDT);
+        public Double PGDT => Math.PI * DTDT / (QHDT * VirtualWheel.FHDT);
 
         /// <summary>
         /// Wheel angle used in the contact line and base spiral angle relations of ISO 10300-2.
@@ -93,7 +93,7 @@ namespace CALLEMEX
 
         [SFL("Relative Mean Normal Base Pitch", "p<sub>nb</sub>", MeasurementType.NormalityError)]
         [LHV("ISO 10300-2:2014", "28")]
-        public Double SGDT => XBP.FT * DTDT * Math.Cos(WheelAngle) * CosMeanBaseSpiralAngle / (QHDT * Math.Cos(YHDT));
+        public Double SGDT => Math.PI * DTDT * Math.Cos(WheelAngle) * CosMeanBaseSpiralAngle / (QHDT * Math.Cos(YHDT));
 
         [LHV("ISO 10300-2:2014", "29")]
         [SFL("Angle Between Projection Of Wheel Axis And Direction Of Contact In Pitch Plane", "λ<sub>2</sub>", MeasurementType.Angle)]

@@ -260,7 +260,7 @@ namespace CALLEMEX
 			{
 				// Diameter circles span two pitch angles centred on XBP.XT, so they cover about
 				// one tooth.
-				double pitchAngle = 2.0*XBP.FT/Math.Abs(gear.BT);
+				double pitchAngle = 2.0*Math.PI/Math.Abs(gear.BT);
 				// Text height is 2% of the radial gap between the two IG points, so labels scale
 				// with the tooth.
 				double textHeight = Math.Abs(gear.IG.JR.ROA - gear.IG.ER.ROA) * 0.02;
@@ -323,7 +323,7 @@ namespace CALLEMEX
 							// Each element must expose a double "Radius" property; the cast throws
 							// otherwise.
 							double radius = (double)SFL.ED(element, "Radius").VG(element);
-							DBM.QT(drawing, radius, XBP.FT / 2.0, (0.0 - pitchAngle) / 2.0, centre, new PYM(Color.LightGray, 1.0) { CT = DashStyle.Dot });
+							DBM.QT(drawing, radius, Math.PI / 2.0, (0.0 - pitchAngle) / 2.0, centre, new PYM(Color.LightGray, 1.0) { CT = DashStyle.Dot });
 							DBM.DT(drawing,element.Name, HZP.PT(new UZP(0.0 - textHeight, radius + textHeight), (0.0 - pitchAngle) / 2.0), HZP.PT(new UZP(textHeight, radius), (0.0 - pitchAngle) / 2.0), textHeight, GBM.Alignment.LU, 0.0);
 						}
 					}
@@ -353,9 +353,9 @@ namespace CALLEMEX
 			TBM leftDrawing = this.DrawGear(this.leftGear, options);
 			// Each side is rotated by half a pitch (π over the tooth count) before mirroring,
 			// centring the tooth on the axis.
-			leftDrawing.MU(XBP.FT / Math.Abs(this.leftGear.BT));
+			leftDrawing.MU(Math.PI / Math.Abs(this.leftGear.BT));
 			TBM rightDrawing = this.DrawGear(this.rightGear, options);
-			rightDrawing.MU(XBP.FT / Math.Abs(this.rightGear.BT));
+			rightDrawing.MU(Math.PI / Math.Abs(this.rightGear.BT));
 			rightDrawing.DU(Axis.Y);
 			TBM drawing = new TBM();
 			drawing.EM(leftDrawing);

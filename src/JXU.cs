@@ -194,7 +194,7 @@ namespace CALLEMEX {
     public double AUKT {
       get {
         var IR = VRL ? QTGT.MRKT : -QTGT.MRKT;
-        var SR = XBP.FT / 4 + IR - Tan(QTGT.JBO) * QTGT.WRKT / QTGT.MML - QTGT.GDKT * (1 - Sin(QTGT.JBO)) / Cos(QTGT.JBO);
+        var SR = Math.PI / 4 + IR - Tan(QTGT.JBO) * QTGT.WRKT / QTGT.MML - QTGT.GDKT * (1 - Sin(QTGT.JBO)) / Cos(QTGT.JBO);
         return SR;
       }
     }
@@ -216,7 +216,7 @@ namespace CALLEMEX {
 
     public double IZGT {
       get {
-        var IR = 2 / PUKT * (XBP.FT / 2 - AUKT) - XBP.FT / 3;
+        var IR = 2 / PUKT * (Math.PI / 2 - AUKT) - Math.PI / 3;
         return IR;
       }
     }
@@ -384,11 +384,11 @@ namespace CALLEMEX {
 
       IR[98] = 1000 * QQKT;
       SR = VRL ? QTGT.MRKT : -QTGT.MRKT;
-      IR[99] = XBP.FT / 4 + SR - QTGT.WRKT * Tan(QTGT.JBO) / QTGT.MML - IR[98] * (1 - Sin(QTGT.JBO)) / Cos(QTGT.JBO);
+      IR[99] = Math.PI / 4 + SR - QTGT.WRKT * Tan(QTGT.JBO) / QTGT.MML - IR[98] * (1 - Sin(QTGT.JBO)) / Cos(QTGT.JBO);
       TR = NAGT ? QTGT.FHTT : -QTGT.FHTT;
       IR[100] = IR[98] + TR - QTGT.WRKT / QTGT.MML;
-      IR[101] = 2 / PUKT * (XBP.FT / 2 - IR[99]) - XBP.FT / 3;
-      XR = XBP.FT / 6;
+      IR[101] = 2 / PUKT * (Math.PI / 2 - IR[99]) - Math.PI / 3;
+      XR = Math.PI / 6;
       SU = 0.0;
 
       do {
@@ -398,13 +398,13 @@ namespace CALLEMEX {
       } while (SU > 0.000001);
 
       IR[102] = XR;
-      IR[103] = PUKT * Sin(XBP.FT / 3 - IR[102]) + Sqrt(3) * (IR[100] / Cos(IR[102]) - IR[98]);
+      IR[103] = PUKT * Sin(Math.PI / 3 - IR[102]) + Sqrt(3) * (IR[100] / Cos(IR[102]) - IR[98]);
       IR[104] = PUKT * QTGT.MML * Cos(QTGT.JBO);
       IR[105] = PUKT * QTGT.MML + 2 * SDL;
       IR[106] = Acos(IR[104] / IR[105]);
-      IR[107] = 1 / PUKT * (XBP.FT / 2 + 2 * (TR * Tan(QTGT.JBO) - SR)) + XBP.NU(QTGT.JBO) - XBP.NU(IR[106]);
+      IR[107] = 1 / PUKT * (Math.PI / 2 + 2 * (TR * Tan(QTGT.JBO) - SR)) + XBP.NU(QTGT.JBO) - XBP.NU(IR[106]);
       IR[108] = IR[106] - IR[107];
-      IR[109] = PUKT / 2 * (Cos(QTGT.JBO) / Cos(IR[108]) - Cos(XBP.FT / 3 - IR[102])) - 0.5 * (IR[100] / Cos(IR[102]) - IR[98]);
+      IR[109] = PUKT / 2 * (Cos(QTGT.JBO) / Cos(IR[108]) - Cos(Math.PI / 3 - IR[102])) - 0.5 * (IR[100] / Cos(IR[102]) - IR[98]);
       IR[110] = 6 * (IR[109] * Cos(IR[108])) / (KWP.RT(IR[103]) * Cos(QTGT.JBO));
       IR[111] = IR[103] / IR[109];
       IR[112] = IR[98] + 2 * KWP.RT(IR[100]) / (Cos(IR[102]) * (PUKT * KWP.RT(Cos(IR[102])) - 2 * IR[100]));
@@ -421,10 +421,10 @@ namespace CALLEMEX {
       }
     }
 
-    public double HMKT => QTGT.MML * (XBP.FT / 2) + SUKT;
+    public double HMKT => QTGT.MML * (Math.PI / 2) + SUKT;
 
-    public double EBGT => QTGT.ORKT * (XBP.FT / 2) + SUKT;
+    public double EBGT => QTGT.ORKT * (Math.PI / 2) + SUKT;
 
-    public double TMKT => QTGT.VRKT * (XBP.FT / 2) + SUKT;
+    public double TMKT => QTGT.VRKT * (Math.PI / 2) + SUKT;
   }
 }

@@ -133,17 +133,17 @@ namespace CALLEMEX
             double stepTolerance = 1e-08;
             List<UZP> result = new List<UZP>();
             contacts = new List<QZP>();
-            DoubleRange searchRange = new DoubleRange( 0, XBP.FT * 2 );
+            DoubleRange searchRange = new DoubleRange( 0, Math.PI * 2 );
 
             for ( int step = firstStep; step <= lastStep; step++ )
             {
                 // Rotation advances by a fraction 1/USD of the 2·FT turn per step. With USD = 4,
                 // step 1 gives FT/2.
-                double rotation = XBP.FT * 2 * step / USD;
+                double rotation = Math.PI * 2 * step / USD;
                 double shift = -this.RSD * step;
 
                 // The search window is FT/2 wide, centred on the step's shift.
-                DoubleRange angleRange = new DoubleRange( -XBP.FT / 4 + shift, XBP.FT / 4 + shift );
+                DoubleRange angleRange = new DoubleRange( -Math.PI / 4 + shift, Math.PI / 4 + shift );
 
                 for ( int j = 0; j < MIV.Count; j++ )
                 {
@@ -203,14 +203,14 @@ namespace CALLEMEX
                                     // FT/2. For example, both FT/2 + 0.1 and FT/2 − 0.1 yield 0.1.
                                     if ( JZP.YT( ref contact ) < HTU )
                                     {
-                                        if ( angle > XBP.FT / 2 )
+                                        if ( angle > Math.PI / 2 )
                                         {
-                                            angle -= XBP.FT / 2;
+                                            angle -= Math.PI / 2;
                                         }
 
                                         else
                                         {
-                                            angle = XBP.FT / 2 - angle;
+                                            angle = Math.PI / 2 - angle;
                                         }
 
                                         return angle;
@@ -305,15 +305,15 @@ namespace CALLEMEX
             List<UZP> result = new List<UZP>();
             contacts = new List<QZP>();
 
-            DoubleRange searchRange = new DoubleRange( 0, XBP.FT * 2 );
+            DoubleRange searchRange = new DoubleRange( 0, Math.PI * 2 );
             int maxIterations = 8;
 
             for ( int step = firstStep; step <= lastStep; step++ )
             {
-                double rotation = XBP.FT * 2 * step / USD;
+                double rotation = Math.PI * 2 * step / USD;
                 double shift = -this.RSD * step;
 
-                DoubleRange angleRange = new DoubleRange( -XBP.FT / 4 + shift, XBP.FT / 4 + shift );
+                DoubleRange angleRange = new DoubleRange( -Math.PI / 4 + shift, Math.PI / 4 + shift );
 
                 for ( int j = 0; j < MIV.Count; j++ )
                 {

@@ -133,7 +133,7 @@ namespace CALLEMEX
                     double u2 = this.EPGT.IKGT.OOGT / this.EPGT.IKGT.NOGT;
                     // A negative product under the root gives NaN, and since NaN < 1 is false, NaN
                     // is returned instead of being raised to 1; a zero product gives infinity.
-                    x1 = Math.Tan(PKGT.DVGT) / Math.Sqrt((XBP.FM(u1, 1) - 2.0 * XBP.FT / IKGT.SYO) * (XBP.FM(u2, 1) - (PKGT.JVGT - 1.0) * (2.0 * XBP.FT / EPGT.IKGT.SYO)));
+                    x1 = Math.Tan(PKGT.DVGT) / Math.Sqrt((XBP.FM(u1, 1) - 2.0 * Math.PI / IKGT.SYO) * (XBP.FM(u2, 1) - (PKGT.JVGT - 1.0) * (2.0 * Math.PI / EPGT.IKGT.SYO)));
                     if (x1 < 1)
                         x1 = 1;
                 }

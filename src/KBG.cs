@@ -673,7 +673,7 @@ namespace CALLEMEX
                     {
                         // CV7 changes smoothly between 0.75 at a contact ratio of 1.5 and 1 at
                         // 2.5, with 0.875 at 2.
-                        return 0.125 * Math.Sin(XBP.FT * (contactRatio - 2.0)) + 0.875;
+                        return 0.125 * Math.Sin(Math.PI * (contactRatio - 2.0)) + 0.875;
                     }
                     else if (contactRatio > 2.5)
                     {
@@ -2691,7 +2691,7 @@ namespace CALLEMEX
 
         public double PMMT(double P)
         {
-            return (2 * XBP.FT * KWP.RT(P) / KWP.RT(ZDUT));
+            return (2 * Math.PI * KWP.RT(P) / KWP.RT(ZDUT));
         }
 
         public double NMMT(double P)
@@ -2790,7 +2790,7 @@ namespace CALLEMEX
             var modulus = ZDUT;
             // The absolute value of ZJMT keeps flash temperature non-negative on both sides of the
             // pitch point.
-            var flashTemperature = Math.Sqrt(XBP.FT) / 2 * friction * contactStress * Math.Abs(ZJMT(P))
+            var flashTemperature = Math.Sqrt(Math.PI) / 2 * friction * contactStress * Math.Abs(ZJMT(P))
                 / (pinionThermalContact * Math.Sqrt(pinionVelocity) + wheelThermalContact * Math.Sqrt(wheelVelocity))
                 * Math.Sqrt((8 * radius * contactStress) / modulus);
             return flashTemperature;
@@ -2859,10 +2859,10 @@ namespace CALLEMEX
                 // ratios. From 2 upward the SYO form is used.
                 if (PKGT.FYGT < 2)
                 {
-                    return (KWP.RT(ZKGT.XHMT) + KWP.RT(SKGT.XHMT) + 1 - PKGT.FYGT) * (1.0 / ZKGT.QHTT + 1.0 / SKGT.QHTT) * XBP.FT
+                    return (KWP.RT(ZKGT.XHMT) + KWP.RT(SKGT.XHMT) + 1 - PKGT.FYGT) * (1.0 / ZKGT.QHTT + 1.0 / SKGT.QHTT) * Math.PI
                         / Math.Cos(ZKGT.XSGT);
                 }
-                return 0.5 * PKGT.FYGT * (1.0 / ZKGT.SYO + 1.0 / SKGT.SYO) * XBP.FT / Math.Cos(ZKGT.XSGT);
+                return 0.5 * PKGT.FYGT * (1.0 / ZKGT.SYO + 1.0 / SKGT.SYO) * Math.PI / Math.Cos(ZKGT.XSGT);
             }
         }
 

@@ -254,7 +254,7 @@ namespace CALLEMEX
                 if (ZT)
                     return Math.Abs(Math.Atan2(aUZP.QOA, aUZP.ROA)) > 0.0000000001;
                 else
-                    return Math.Abs(XBP.FT / BT - Math.Atan2(aUZP.QOA, aUZP.ROA)) > 0.0000000001;
+                    return Math.Abs(Math.PI / BT - Math.Atan2(aUZP.QOA, aUZP.ROA)) > 0.0000000001;
             }
         }
 
@@ -293,8 +293,8 @@ namespace CALLEMEX
             // angle up to half of FT. Otherwise it runs from 0.5*FT - FT/BT up to the point angle.
             bool TT = P == ZT;
             UZP GT = P ? KG : RG;
-            double DT = TT ? GT.PXET : (.5 * XBP.FT - XBP.FT / BT),
-                UT = (TT ? .5 * XBP.FT : GT.PXET) - DT;
+            double DT = TT ? GT.PXET : (.5 * Math.PI - Math.PI / BT),
+                UT = (TT ? .5 * Math.PI : GT.PXET) - DT;
             HBM MT = new HBM(UZP.KOA, GT.XEY, DT, UT);
             return MT;
         }

@@ -221,12 +221,12 @@ namespace CALLEMEX
         for ( Int32 i = 1; i < VTL; ++i )
         {
           // Stored angles cover planets 2 to VTL only, so they are used only when there are
-          // exactly VTL - 1 of them. Any other length falls back to even spacing of (XBP.FT * 2) /
+          // exactly VTL - 1 of them. Any other length falls back to even spacing of (Math.PI * 2) /
           // VTL per planet.
           if ( KNL.QBTT != null && KNL.QBTT.GetLength( 0 ) == VTL - 1 )
             angle = KNL.QBTT[ i - 1 ] ;
           else
-            angle = ( XBP.FT * 2 ) / VTL * i ;
+            angle = ( Math.PI * 2 ) / VTL * i ;
 
           position = QTB.PT( angle ) ;
           planetGear = (TBM)JXB().GU() ;

@@ -118,7 +118,7 @@ namespace CALLEMEX
             // widening over 1.25 times URKT on both flanks, all scaled by the normal module.
             if (!Cache.FT("PointWidthOfSpreadBladeOfWheelCutter", out result))
             {
-                result = MML * (XBP.FT / 2 - 2 * MRKT - 1.25 * (Math.Tan(KEKT) + Math.Tan(CEKT)) * URKT);
+                result = MML * (Math.PI / 2 - 2 * MRKT - 1.25 * (Math.Tan(KEKT) + Math.Tan(CEKT)) * URKT);
                 Cache["PointWidthOfSpreadBladeOfWheelCutter"] = result;
             }
             return result;
@@ -700,7 +700,7 @@ namespace CALLEMEX
         {
             // The transverse profile contact ratio for a given effective pressure angle. The
             // driving flank uses YEKT and the coasting flank uses BEKT.
-            double result = (GAGT.CQKT(P) + DAGT.CQKT(P)) / (XBP.FT * Math.Cos(P)) * (1 - KWP.RT(Math.Sin(RRKT)) * KWP.RT(Math.Cos(P)));
+            double result = (GAGT.CQKT(P) + DAGT.CQKT(P)) / (Math.PI * Math.Cos(P)) * (1 - KWP.RT(Math.Sin(RRKT)) * KWP.RT(Math.Cos(P)));
             return result;
         }
 
@@ -1082,7 +1082,7 @@ namespace CALLEMEX
             eq[190] = eq[189] * eq[169] - eq[170];
             eq[191] = eq[75] - 2 * eq[87];
             eq[192] = eq[12] * eq[169];
-            eq[193] = XBP.FT * eq[192] / eq[2];
+            eq[193] = Math.PI * eq[192] / eq[2];
             eq[194] = 1 / eq[189] + eq[166];
             eq[195] = 0.5 * eq[4] * eq[194] * eq[169] / eq[193];
             eq[196] = eq[185] - eq[187];
@@ -1287,7 +1287,7 @@ namespace CALLEMEX
                 double auxiliaryAngle = KRKT;
                 // The angle between the mean cone distance and the cutter radius VQL feeds the law
                 // of cosines on the next line.
-                double angle = XBP.FT / 2 - RRKT + auxiliaryAngle;
+                double angle = Math.PI / 2 - RRKT + auxiliaryAngle;
                 double distance = Math.Sqrt(KWP.RT(KML) + KWP.RT(VQL) - 2 * KML * VQL * Math.Cos(angle));
                 // Math.Acos gives NaN if the cosine argument exceeds 1, which happens when the
                 // cutter is too small for the cone distance.

@@ -409,7 +409,7 @@ namespace CALLEMEX
         /// <summary>
         /// Angle theta referenced in the macro
         /// </summary>
-        public double ACET => XIET * (0.5 * XBP.FT - RIV.MBO);
+        public double ACET => XIET * (0.5 * Math.PI - RIV.MBO);
 
         public double HDUT => ZKET + RIV.TSJT;
 
@@ -489,11 +489,11 @@ namespace CALLEMEX
             // The root is searched twice, once from the guess toward +FT/2 and once toward -FT/2;
             // whichever is valid and smaller in magnitude is kept.
             IRN solver = new IRN(new CRN(RollAngleFunction),
-                new CALLEMEX.MathUtility.DoubleRange(guess, .5 * XBP.FT), 1e-9, 1e-9,
+                new CALLEMEX.MathUtility.DoubleRange(guess, .5 * Math.PI), 1e-9, 1e-9,
                 new object[] { flank, g1, g2, g3, diameter });
             double root = ((FRN)solver).FU();
             solver = new IRN(new CRN(RollAngleFunction),
-                new CALLEMEX.MathUtility.DoubleRange(guess, -.5 * XBP.FT), 1e-9, 1e-9,
+                new CALLEMEX.MathUtility.DoubleRange(guess, -.5 * Math.PI), 1e-9, 1e-9,
                 new object[] { flank, g1, g2, g3, diameter });
             double pos = ((FRN)solver).FU();
             // NaN marks a failed search; if only one side failed the other is used, and NaN comes
@@ -776,7 +776,7 @@ namespace CALLEMEX
             double h = System.Math.Sqrt(r * r - rb * rb);
             if (double.IsNaN(h))
                 return UZP.COA;
-            double thetaB = 0.5 * XBP.FT / hf - RIV.ZBV * XBP.NU(beta)
+            double thetaB = 0.5 * Math.PI / hf - RIV.ZBV * XBP.NU(beta)
                 - mn * tipRel * System.Math.Tan(beta) / alpha;
             // Belt width is the roll length minus the involute arc relative to the reference angle
             // thetaB, then signed by flank.
@@ -937,7 +937,7 @@ namespace CALLEMEX
                     leftSpline);
                 // One pitch spacing, 2*FT/SYO; the circles are drawn from -half a pitch to +half a
                 // pitch around the tooth.
-                double spacing = 2 * XBP.FT / RIV.SYO;
+                double spacing = 2 * Math.PI / RIV.SYO;
                 HBM baseLine = new HBM(
                     UZP.KOA, RIV.ZNJT, -.5 * spacing, spacing);
                 HBM hfLine = new HBM(

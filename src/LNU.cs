@@ -830,8 +830,8 @@ namespace CALLEMEX
             get
             {
                 // The stored value is used only for an AGMAGleasonConicalGearSetDesign with GTL set; every other set scales GBO
-                // by XBP.FT.
-                return this is AGMAGleasonConicalGearSetDesign && this.GTL ? this.SHL.EHGT ? double.NaN : this.SHL.PBIT.NZIT.DT : XBP.FT * this.GBO;
+                // by Math.PI.
+                return this is AGMAGleasonConicalGearSetDesign && this.GTL ? this.SHL.EHGT ? double.NaN : this.SHL.PBIT.NZIT.DT : Math.PI * this.GBO;
             }
         }
 

@@ -13,7 +13,7 @@ namespace CALLEMEX {
             double shift = TU.MTQT? LT.XNV:CALLEMEX.Utility.Property.OverridableBase<double>.TGUG( (CALLEMEX.Utility.Property.OverridableBase<double>) LT.BNL.XNV );
             // The tip offset is the shift difference divided by twice the tangent of JBO. For
             // example, a difference of 0.2 with tan(JBO) = 0.364 gives about 0.275.
-            double offset = ( HU.XNV - (XBP.FT*LT.UBO-shift ))/( 2d * System.Math.Tan( LT.JBO ) );
+            double offset = ( HU.XNV - (Math.PI*LT.UBO-shift ))/( 2d * System.Math.Tan( LT.JBO ) );
             return offset;
         } }
         /// <summary>

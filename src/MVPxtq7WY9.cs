@@ -472,7 +472,7 @@ namespace CALLEMEX
             double[] angles = new double[this.VTL - 1];
             for (int i = 0; i < this.VTL - 1; i++)
             {
-                angles[i] = (i + 1) * XBP.FT * 2d / this.VTL;
+                angles[i] = (i + 1) * System.Math.PI * 2d / this.VTL;
             }
             return angles;
         }
@@ -562,7 +562,7 @@ namespace CALLEMEX
             {
                 // Regular spacing gives planet i an offset of i/VTL of a full turn, e.g. planet 2
                 // of 4 is at pi.
-                return (double)planetIndex / (double)this.VTL * 2d * XBP.FT;
+                return (double)planetIndex / (double)this.VTL * 2d * System.Math.PI;
             }
             if (planetIndex == 0)
             {

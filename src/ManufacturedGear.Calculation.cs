@@ -231,7 +231,7 @@ namespace CALLEMEX
             {
                 // Inverts s_n = m_n(pi/2 + 2x tan(alpha_n)). For example, s_n / m_n = pi/2 gives x
                 // = 0.
-                return (ReferenceCircleToothThickness / Design.BNL.UBO - 0.5 * XBP.FT) / (2d * Math.Tan(Design.BNL.JBO));
+                return (ReferenceCircleToothThickness / Design.BNL.UBO - 0.5 * Math.PI) / (2d * Math.Tan(Design.BNL.JBO));
             }
         }
 
@@ -489,7 +489,7 @@ namespace CALLEMEX
                     }
                     else if (z.ROA > 0)
                     {
-                        tot = fullTurn ? XBP.FT * 2 : 0;
+                        tot = fullTurn ? Math.PI * 2 : 0;
                     }
                     else
                     {
@@ -502,7 +502,7 @@ namespace CALLEMEX
                 }
                 else if (z.QOA < 0)
                 {
-                    tot = val + XBP.FT * 2;
+                    tot = val + Math.PI * 2;
                 }
                 return tot;
             }), pitch);
@@ -804,9 +804,9 @@ namespace CALLEMEX
             {
                 // When CGM.PG holds, the thickness angle is taken from the pitch, pi / |LG|, minus
                 // the value computed above.
-                thickness = XBP.FT / Math.Abs(CGM.LG(GearGeometry)) - thickness;
+                thickness = Math.PI / Math.Abs(CGM.LG(GearGeometry)) - thickness;
             }
-            var radiusPoint = new YHE(Math.Abs(CGM.DT((EYM)GearGeometry) / 2d), XBP.FT / 2d - thickness);
+            var radiusPoint = new YHE(Math.Abs(CGM.DT((EYM)GearGeometry) / 2d), Math.PI / 2d - thickness);
             double rad = CGM.IG(GearGeometry) * ((GSM)radiusPoint).BD(Math.Abs(RootDiameter) / 2d);
             double outRad = CGM.IG(GearGeometry) * ((GSM)radiusPoint).BD(Math.Abs(RootFormDiameter) / 2d);
             // Consistent means the root radius does not map beyond the form radius on this
@@ -1060,7 +1060,7 @@ namespace CALLEMEX
             // When CGM.PG holds, the path is adjusted by the angular pitch pi / |LG|.
             if (CGM.PG(GearGeometry))
             {
-                double width = XBP.FT / Math.Abs(CGM.LG(GearGeometry));
+                double width = Math.PI / Math.Abs(CGM.LG(GearGeometry));
                 p.NNUG(width);
             }
 

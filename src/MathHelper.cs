@@ -4,7 +4,7 @@ namespace CALLEMEX
 
     public static class MathHelper
     {
-        public const double Pi = XBP.FT;
+        public const double Pi = Math.PI;
 
         // The square, as its first-commit callers take it: Benedict and Kelley's friction divides by
         // v_s v_r^2 (its integral over the line of action holds only so), and the mortar probability

@@ -240,11 +240,11 @@ namespace CALLEMEX
         {
             get
             {
-                // Half of (XBP.FT - NT), shifted by VT, with the sign of VT set by the member
+                // Half of (Math.PI - NT), shifted by VT, with the sign of VT set by the member
                 // hand.
                 var result = Member.YSRT == Hand.Right
-                    ? .5 * (XBP.FT - this.NT) + ((KUD)Setting).VT
-                    : .5 * (XBP.FT - this.NT) - ((KUD)Setting).VT;
+                    ? .5 * (Math.PI - this.NT) + ((KUD)Setting).VT
+                    : .5 * (Math.PI - this.NT) - ((KUD)Setting).VT;
                 return result;
             }
         }

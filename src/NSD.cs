@@ -201,7 +201,7 @@ namespace CALLEMEX {
                     // For a cutter whose RIV.PG() is true, the points are transformed with PT
                     // using this ratio before plotting. Otherwise the raw points are used.
                     // Math.Abs keeps the ratio's sign independent of the sign of RIV.LG().
-                    var alpha = XBP.FT / Math.Abs(cutter.RIV.LG());
+                    var alpha = Math.PI / Math.Abs(cutter.RIV.LG());
                     foreach (var point in cutter.PEQT.MainProfile.BR(9)) { plotCurve.FGO(cutter.RIV.PG() ? point.PT(alpha) : point); }
                     plotCurve.VPUG();
                     if (cutter.RIV.PG())
@@ -675,7 +675,7 @@ namespace CALLEMEX {
             // Math.Acos returns NaN when the ratio falls outside the range -1 to 1. That case, and
             // any angle not strictly between 5° and 45°, leaves the cutter unchanged. For example,
             // a ratio of 0.5 gives about 1.047 rad (60°), which is rejected.
-            var radiusForMaxAlpha = Math.Acos(g.GAJT / XBP.FT / cutter.UBO);
+            var radiusForMaxAlpha = Math.Acos(g.GAJT / Math.PI / cutter.UBO);
 
             if (double.IsNaN(radiusForMaxAlpha) || !ValidMaxAlphaAngleRange.ContainsStrictly(radiusForMaxAlpha)) {
                 return cutter;

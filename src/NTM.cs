@@ -47,7 +47,7 @@ namespace CALLEMEX
         /// <summary>
         /// PIXT
         /// </summary>
-        private double PIXT => XBP.FT / ((EYM)EME).RBO - CGM.NT(EME, EME.XNV);
+        private double PIXT => Math.PI / ((EYM)EME).RBO - CGM.NT(EME, EME.XNV);
 
         /// <summary>
         /// NIXT
@@ -65,7 +65,7 @@ namespace CALLEMEX
             {
                 double DG = CGM.WG(EME), YN = CGM.WG(QIXT);
                 double KG = CGM.GT((EYM)QIXT), EG = CGM.GT((EYM)EME);
-                double UG1 = CGM.XT((EYM)EME) / XBP.FT / 2;
+                double UG1 = CGM.XT((EYM)EME) / Math.PI / 2;
                 if (((EYM)EME).EBO)
                 {
                     UG1 = -UG1;
@@ -88,7 +88,7 @@ namespace CALLEMEX
             // Setting TT mirrors the result: the Y component and the angle terms change sign.
             double WX = TT ?  -1 : 1;
             double TW1 = EPXT(P);
-            double EG1 = CGM.XT((EYM)QIXT) / XBP.FT / 2, UG1 = CGM.XT((EYM)EME) / XBP.FT / 2;
+            double EG1 = CGM.XT((EYM)QIXT) / Math.PI / 2, UG1 = CGM.XT((EYM)EME) / Math.PI / 2;
             // The EBO sign flips have to happen before EG1 and UG1 are used as divisors or factors
             // below.
             if (((EYM)QIXT).EBO)
@@ -300,10 +300,10 @@ namespace CALLEMEX
             double KG = CGM.GT((EYM)QIXT);
             double YN = CGM.WG(QIXT);
             double DPXT = ZIXT(P);
-            // Atan keeps IC within ±π/4 after halving. The second angle is offset by XBP.FT/2 from
+            // Atan keeps IC within ±π/4 after halving. The second angle is offset by Math.PI/2 from
             // IC. A zero TT divides by zero inside the denominator.
             double IC = 0.5 * System.Math.Atan(System.Math.Cos(YN) * System.Math.Sin(2 * DPXT) / ( System.Math.Cos(DG) * KG * EPXT(TT) / EG / TT + System.Math.Cos(YN) * System.Math.Cos(2 * DPXT)));
-            double IZXT = IC + XBP.FT / 2;
+            double IZXT = IC + Math.PI / 2;
             VIXT.Add(IC);
             VIXT.Add(IZXT);
             return VIXT;

@@ -111,8 +111,8 @@ namespace CALLEMEX
                 // one planet the loop is skipped and the result is true.
                 for (int planet = 1; planet < PlanetCount; planet++)
                 {
-                    double planetSpacing = 2d * XBP.FT / PlanetCount;
-                    double sunPitch = 2d * XBP.FT / Sun.Teeth;
+                    double planetSpacing = 2d * Math.PI / PlanetCount;
+                    double sunPitch = 2d * Math.PI / Sun.Teeth;
                     // Rounds each planet's ideal position to a whole sun pitch and maps it back
                     // through the ratio; spacing is feasible only if that lands within 0.01 degree
                     // of the even position for every planet.

@@ -263,7 +263,7 @@ namespace CALLEMEX
 		#region Datum tooth thickness
 
 		// Normal pitch.
-		public double TAJT => XBP.FT * UBO;
+		public double TAJT => Math.PI * UBO;
 
 		[Description(
 			"The normal tooth thickness at the datum height, determines the maximum cutter working depth when roughing a gear to a particular tooth thickness.")]
@@ -317,7 +317,7 @@ namespace CALLEMEX
 			{
 				// Computed from the magnitude of MCJT and then re-signed by hand, so both angles
 				// share the same sign.
-				double angle = XBP.FT / 2 - Math.Abs( MCJT );
+				double angle = Math.PI / 2 - Math.Abs( MCJT );
 				if( VKJT == Gears.Hand.Left ) angle = -angle;
 				return angle;
 			}
@@ -328,7 +328,7 @@ namespace CALLEMEX
 			get
 			{
 				// Dividing by cos(MCJT) grows without bound as the angle nears a right angle.
-				double radians = XBP.FT * UBO / Math.Cos( MCJT );
+				double radians = Math.PI * UBO / Math.Cos( MCJT );
 				if( VKJT == Gears.Hand.Left ) radians = -radians;
 				return radians;
 			}
@@ -337,9 +337,9 @@ namespace CALLEMEX
 		public double ECJT => NGUT * TCJT;
 
 		/// <summary>
-		/// The X offset is half of XBP.FT × UBO minus half the normal thickness.
+		/// The X offset is half of Math.PI × UBO minus half the normal thickness.
 		/// </summary>
-		public override UZP APV => new UZP( XBP.FT * UBO / 2 - 0.5 * Overridable<double>.TGUG( XNV ), 0 );
+		public override UZP APV => new UZP( Math.PI * UBO / 2 - 0.5 * Overridable<double>.TGUG( XNV ), 0 );
 
 		/// <summary>
 		/// Convert to standard tooth thickness.

@@ -160,12 +160,12 @@ namespace CALLEMEX
                             // point, so the same pitch can land in a different band when
                             // contact[0] crosses a multiple of DSD.
                             int index = (int)Math.Floor((origin - contact[0]) / DSD) + pitch;
-                            double shift = XBP.FT * 2 * index + (QSD * index * DSD + thread * CLET) * FSD;
+                            double shift = Math.PI * 2 * index + (QSD * index * DSD + thread * CLET) * FSD;
                             double axialShift;
                             QZP wormPoint = TransformToWorm(out axialShift, contact[2] + shift / USD, in rotated);
                             double lead = (axialShift - origin) * QSD + (QSD * (axialShift - contact[0]) - contact[0] * QSD) * FSD;
-                            double leadOffset = lead / USD / XBP.FT / 2 * toothWidth;
-                            double axial = wormPoint.IOA + angle * FSD / XBP.FT / 2 * toothWidth - leadOffset;
+                            double leadOffset = lead / USD / Math.PI / 2 * toothWidth;
+                            double axial = wormPoint.IOA + angle * FSD / Math.PI / 2 * toothWidth - leadOffset;
                             // Least where the axial offset is largest, the point the gear's tooth
                             // envelopes the worm's at: toothWidth 2 and axial 1.5 give 0.5.
                             return toothWidth - Math.Abs(axial);
@@ -179,7 +179,7 @@ namespace CALLEMEX
                     // The minimiser searches the tooth's whole pass through the mesh, ESD worm turns each way (the
                     // thread loop's bound), one part a turn (UE), and gives its best angle (CM off): the contact by
                     // the gear's root form lies more than half a turn from the axial section.
-                    var rootFinder = new YRN(new CRN(widthError.Invoke), new DoubleRange(-XBP.FT * 2 * ESD, XBP.FT * 2 * ESD), 1e-09, 1e-09)
+                    var rootFinder = new YRN(new CRN(widthError.Invoke), new DoubleRange(-Math.PI * 2 * ESD, Math.PI * 2 * ESD), 1e-09, 1e-09)
                     {
                         UE = 2 * ESD,
                         CM = false
@@ -196,13 +196,13 @@ namespace CALLEMEX
                             QZP surfacePoint = XBET.HXL(contact[0], contact[1], leftFlank);
                             QZP rotated = JZP.JT(ref surfacePoint, CLET * thread);
                             int index = pitch + (int)Math.Floor((origin - contact[0]) / DSD);
-                            double shift = XBP.FT * 2 * index + (QSD * index * DSD + thread * CLET) * FSD;
+                            double shift = Math.PI * 2 * index + (QSD * index * DSD + thread * CLET) * FSD;
                             double axialShift;
                             QZP wormPoint = TransformToWorm(out axialShift, contact[2] + shift / USD, in rotated);
                             QZP turned = JZP.JT(ref wormPoint, rootAngle * FSD);
                             double lead = (axialShift - origin) * QSD + (QSD * (axialShift - contact[0]) - contact[0] * QSD) * FSD;
-                            double leadOffset = lead / USD / XBP.FT / 2 * toothWidth;
-                            double axial = wormPoint.IOA + rootAngle * FSD / XBP.FT / 2 * toothWidth - leadOffset;
+                            double leadOffset = lead / USD / Math.PI / 2 * toothWidth;
+                            double axial = wormPoint.IOA + rootAngle * FSD / Math.PI / 2 * toothWidth - leadOffset;
                             // Half the absolute clearance moves the left flank one way and the
                             // right flank the other, so the two profiles open symmetrically about
                             // the tooth centre.
@@ -242,9 +242,9 @@ namespace CALLEMEX
         }
         private VectorND SolveContact(bool leftFlank, double position, double origin, DoubleRange radialRange, int thread, int pitch, double angle, double tolerance)
         {
-            // The rotation unknown is held within a quarter of XBP.FT on either side of the angle
+            // The rotation unknown is held within a quarter of Math.PI on either side of the angle
             // scaled by FSD, and the search starts at the middle of that window.
-            DoubleRange rotationRange = new DoubleRange(-XBP.FT / 4 + FSD * angle, XBP.FT / 4 + FSD * angle);
+            DoubleRange rotationRange = new DoubleRange(-Math.PI / 4 + FSD * angle, Math.PI / 4 + FSD * angle);
             KRN solver = new KRN(CreateContactFunction(leftFlank, position, origin, thread, pitch, angle), tolerance, false);
             double radius = MWET.TIXT(position);
             solver.NG = new DoubleRange[]
@@ -272,7 +272,7 @@ namespace CALLEMEX
             return new DRN(delegate (VectorND parameters)
             {
                 int index = (int)Math.Floor((origin - parameters[0]) / DSD) + pitch;
-                double shift = XBP.FT * 2 * index + (QSD * index * DSD + thread * CLET) * FSD;
+                double shift = Math.PI * 2 * index + (QSD * index * DSD + thread * CLET) * FSD;
                 QZP surfacePoint = XBET.HXL(parameters[0], parameters[1], leftFlank);
                 QZP rotated = JZP.JT(ref surfacePoint, CLET * thread);
                 double axialShift;
@@ -294,7 +294,7 @@ namespace CALLEMEX
             // parameter. The axial shift is returned so that callers can apply the same lead.
             double angle = rotation * USD * this.FSD;
             double axial = offset - CHU * angle;
-            double halfTurn = XBP.FT;
+            double halfTurn = Math.PI;
             var transform = new MZP(in point);
             transform.CT(-angle);
             transform.UT -= HDUT;

@@ -83,7 +83,7 @@ namespace CALLEMEX
                 // concave and convex widths R*tan(pi/4 - |angle|/2) sum exactly to AXV when both
                 // radii equal this value. Example: AXV = 2, both angles zero, tan(pi/4) = 1, so
                 // the radius is 2/(1+1) = 1.
-                double maximumEdgeRadius = MQL.AXV/(Math.Tan(XBP.FT/4 - Math.Abs(MQL.QKL)/2) + Math.Tan(XBP.FT/4 - Math.Abs(MQL.RKL)/2));
+                double maximumEdgeRadius = MQL.AXV/(Math.Tan(Math.PI/4 - Math.Abs(MQL.QKL)/2) + Math.Tan(Math.PI/4 - Math.Abs(MQL.RKL)/2));
                 return maximumEdgeRadius;
             }
         }
@@ -111,8 +111,8 @@ namespace CALLEMEX
                 WXL warning = PXL.ET(status, IncompatibleEdgeRadiiMessage);
                 // These width terms repeat the MVKT formula; they must stay in step with it or the
                 // suggested point width will not clear the check.
-                double concaveWidth = MQL.JKL * Math.Tan(XBP.FT / 4d - Math.Abs(MQL.QKL) / 2d);
-                double convexWidth = MQL.EKL * Math.Tan(XBP.FT / 4d - Math.Abs(MQL.RKL) / 2d);
+                double concaveWidth = MQL.JKL * Math.Tan(Math.PI / 4d - Math.Abs(MQL.QKL) / 2d);
+                double convexWidth = MQL.EKL * Math.Tan(Math.PI / 4d - Math.Abs(MQL.RKL) / 2d);
                 // Two fixes are offered: raise the set's point width to 1% above the summed edge
                 // widths, or shrink both edge radii through DVKT. The 1.01 factor leaves a margin
                 // so the check passes after the fix.
@@ -127,8 +127,8 @@ namespace CALLEMEX
         {
             get
             {
-                double concaveWidth = MQL.JKL * Math.Tan(XBP.FT / 4d - Math.Abs(MQL.QKL) / 2d);
-                double convexWidth = MQL.EKL * Math.Tan(XBP.FT / 4d - Math.Abs(MQL.RKL) / 2d);
+                double concaveWidth = MQL.JKL * Math.Tan(Math.PI / 4d - Math.Abs(MQL.QKL) / 2d);
+                double convexWidth = MQL.EKL * Math.Tan(Math.PI / 4d - Math.Abs(MQL.RKL) / 2d);
                 // Compatible when the width taken up by the concave edge (JKL with angle QKL) plus
                 // the convex edge (EKL with angle RKL) does not exceed the point width AXV.
                 // Equality counts as compatible.
@@ -1233,7 +1233,7 @@ namespace CALLEMEX
 
         public double LVKT
         {
-            get { return QTGT.KYGT/(XBP.FT*Math.Cos(KEL)); }
+            get { return QTGT.KYGT/(Math.PI*Math.Cos(KEL)); }
         }
 
         public double WVKT

@@ -112,9 +112,9 @@ namespace CALLEMEX
             // Curve slope turned into an angle, with the sign flipped for the flank side so that
             // left and right flanks mirror each other.
             double angle = -QT * Math.Atan(curve.KC(point.QOA));
-            // Contact rotation is searched within ±0.25·XBP.FT to tolerances of 1e-9; point and
+            // Contact rotation is searched within ±0.25·Math.PI to tolerances of 1e-9; point and
             // angle go to ContactResidual through args.
-            IRN solver = new IRN(new CRN(ContactResidual), new CALLEMEX.MathUtility.DoubleRange(-0.25 * XBP.FT, 0.25 * XBP.FT), 1E-09, 1E-09, new object[] { point, angle });
+            IRN solver = new IRN(new CRN(ContactResidual), new CALLEMEX.MathUtility.DoubleRange(-0.25 * Math.PI, 0.25 * Math.PI), 1E-09, 1E-09, new object[] { point, angle });
             double rotation = ((FRN)solver).FU();
             CALLEMEX.MathUtility.Vector6D pose = ComputePose(point, angle, rotation);
             // Height gap from the pose to the target plane, scaled by EFET, QFET and ZIET into a

@@ -88,7 +88,7 @@ namespace CALLEMEX
 
 					shaper.AEJT.WNJT.ROXT = new Overridable<double>();
 					shaper.AEJT.WTXT.ROXT = new Overridable<double>(
-						XBP.FT * UBO - RIV.ENFT, true, null, null);
+						Math.PI * UBO - RIV.ENFT, true, null, null);
 					var depthValue = CALLEMEX.Utility.Property.OverridableBase<double>.TGUG(shaper.AEJT.WNJT.ROXT);
 					shaper.EPJT = (OUQT - RIV.YDL) / (-2 * RIV.UBO)
 						- depthValue;
@@ -165,7 +165,7 @@ namespace CALLEMEX
 					var pYo = (RIV.YDL - OUQT) / 2;
 					var pHpP = JCL;
 					var R = pYo*Tan(DVGT);
-					var x = R + (-pHpP/Cos(JBO) + pR*Tan(XBP.FT/4 - JBO/2))/Cos(RIV.MBO);
+					var x = R + (-pHpP/Cos(JBO) + pR*Tan(Math.PI/4 - JBO/2))/Cos(RIV.MBO);
 					var y = -pYo + pR;
 					var R0 = new UZP(-x, -y);
 
@@ -190,7 +190,7 @@ namespace CALLEMEX
 
 					var rP = pR;
 					var rE = pR/Cos(RIV.MBO);
-					NHE roundedTip = CALLEMEX.NHE.GA(R0, rE, rP, 3 / 2.0 * XBP.FT - JBO + lambda, XBP.FT);
+					NHE roundedTip = CALLEMEX.NHE.GA(R0, rE, rP, 3 / 2.0 * Math.PI - JBO + lambda, Math.PI);
 
 					// If tip radius was overly large due to to sharp pointed gears, then truncate it, because the point was cutoff
 					if (!RIV.AGY && pHpP > 0)
@@ -241,7 +241,7 @@ namespace CALLEMEX
 			if (segmentIdx == 0 && !RIV.AGY)
 			{
 				var B2 = CGM.WD(RIV, CALLEMEX.Utility.Property.OverridableBase<double>.TGUG(RIV.JSFT.WTXT[QQG.TT(this.VCL)]));
-				var p = XBP.FT/2 - B2.WI(RIV.ZNJT);
+				var p = Math.PI/2 - B2.WI(RIV.ZNJT);
 				B1 -= p;
 			}
 
@@ -388,16 +388,16 @@ namespace CALLEMEX
 			var B1 = CALLEMEX.Utility.Property.OverridableBase<double>.TGUG(RIV.JSFT.WTXT.EOXT)
 				+ CALLEMEX.Utility.Property.OverridableBase<double>.TGUG(RIV.JSFT.WTXT.GZTT)/2;
 
-			var B2 = XBP.FT/4*RIV.UBO
-				*Tan((XBP.FT/2 + JBO)/2)
+			var B2 = Math.PI/4*RIV.UBO
+				*Tan((Math.PI/2 + JBO)/2)
 				*(1 - Sin(JBO));
 
 			var B3 = JCL / Cos(JBO)
-				*Tan((XBP.FT/2 + JBO)/2)
+				*Tan((Math.PI/2 + JBO)/2)
 				*(1 - Sin(JBO));
 
 			var B4 = B1/2
-				*Tan((XBP.FT/2 + JBO)/2)
+				*Tan((Math.PI/2 + JBO)/2)
 				*(1 - Sin(JBO));
 
 			var B5 = RIV.UYO
@@ -411,7 +411,7 @@ namespace CALLEMEX
 
 			var denominator = RIV.UBO
 				+ Tan(JBO)*RIV.UBO
-				*Tan((XBP.FT/2 + JBO)/2)
+				*Tan((Math.PI/2 + JBO)/2)
 				*(1 - Sin(JBO));
 
 			var B8 = B/denominator;

@@ -94,7 +94,7 @@ namespace CALLEMEX
         /// <summary>
         /// Places a fillet point in report coordinates and offsets Y by half of
         /// OriginalProfile.OUQT. When Gear.AGY is false, the point is first passed through HZP.PT
-        /// with XBP.FT / Gear.SYO and then GJUG.
+        /// with Math.PI / Gear.SYO and then GJUG.
         /// </summary>
         UZP TransformFilletPoint(UZP point)
         {
@@ -105,7 +105,7 @@ namespace CALLEMEX
             }
             else
             {
-                UZP temp = HZP.PT(point, XBP.FT / Gear.SYO).GJUG();
+                UZP temp = HZP.PT(point, Math.PI / Gear.SYO).GJUG();
                 pp = new UZP(temp.QOA, temp.ROA - OriginalProfile.OUQT / 2);
             }
             return pp;

@@ -72,9 +72,9 @@ namespace CALLEMEX
                 widthOffset = YAET.DJET.UOO ? ((JYM)RIV).LOV : toolData.LOV / 2;
             }
             shapeRangeEnd = toolData.HMQT;
-            // Angular pitch is 2·XBP.FT divided by hob.BAJT. A BAJT of zero gives an infinite or
+            // Angular pitch is 2·Math.PI divided by hob.BAJT. A BAJT of zero gives an infinite or
             // NaN pitch, and every contact position below inherits it.
-            angularPitch = XBP.FT * 2 / hob.BAJT;
+            angularPitch = Math.PI * 2 / hob.BAJT;
         }
 
         public override KGM RIV
@@ -206,11 +206,11 @@ namespace CALLEMEX
             // empty.
             for (int step = firstStep; step <= lastStep; step++)
             {
-                // Each step turns the cutter by 1/USD of 2·XBP.FT. The accepted angle window moves
+                // Each step turns the cutter by 1/USD of 2·Math.PI. The accepted angle window moves
                 // by -RSD per step at the same time.
-                var rotation = XBP.FT * 2 * step / USD;
+                var rotation = Math.PI * 2 * step / USD;
                 var shift = -RSD * step;
-                var angleRange = new DoubleRange(-XBP.FT / 4 + shift, XBP.FT / 4 + shift);
+                var angleRange = new DoubleRange(-Math.PI / 4 + shift, Math.PI / 4 + shift);
                 for (int index = 0; index < MIV.Count; index++)
                 {
                     var profile = profiles[index];
@@ -287,9 +287,9 @@ namespace CALLEMEX
 
             for (int step = firstStep; step <= lastStep; step++)
             {
-                var rotation = XBP.FT * 2 * step / USD;
+                var rotation = Math.PI * 2 * step / USD;
                 var shift = -RSD * step;
-                var angleRange = new DoubleRange(-XBP.FT / 4 + shift, XBP.FT / 4 + shift);
+                var angleRange = new DoubleRange(-Math.PI / 4 + shift, Math.PI / 4 + shift);
                 for (int index = 0; index < MIV.Count; index++)
                 {
                     var profile = profiles[index];

@@ -80,7 +80,7 @@ namespace CALLEMEX
     /// Uses pi/3 when PG holds for the gear and pi/6 otherwise.
     /// </summary>
     [SFL("Theta", "&Theta;", MeasurementType.Angle, new UVL[] { })]
-    public double ST => CGM.PG(DT) ? XBP.FT / 3 : XBP.FT / 6;
+    public double ST => CGM.PG(DT) ? Math.PI / 3 : Math.PI / 6;
 
     [SFL("Auxiliary Angle", "&Psi;", MeasurementType.Angle, new UVL[] { })]
     public double HG => ((MGV<string, object>)MT).LT<double>("AuxiliaryAngle", CalculateAuxiliaryAngle);
@@ -152,7 +152,7 @@ namespace CALLEMEX
       double involute = 2 * profileShiftSum / (AT + YZU.GT(DT)) * Math.Tan(DT.JBO) + XBP.NU(DT.JBO);
       const double tolerance = 1E-06;
       // Search range 0 to half of FT, both tolerances 1e-6.
-      IRN solver = new IRN(new CRN(InvoluteFunction), new DoubleRange(0, XBP.FT / 2), tolerance, tolerance, new object[] { involute });
+      IRN solver = new IRN(new CRN(InvoluteFunction), new DoubleRange(0, Math.PI / 2), tolerance, tolerance, new object[] { involute });
       // Initial guess is the cube root of three times the involute, the small-angle inversion of
       // inv(a) ≈ a³/3.
       solver.QD(Math.Pow(3 * involute, 1 / 3.0));
@@ -164,7 +164,7 @@ namespace CALLEMEX
       // Starts from pi over the tooth count plus theta, which also feeds the residual.
       double startAngle = Math.PI / YZU.GT(DT) + ST;
       const double tolerance = 1E-06;
-      IRN solver = new IRN(new CRN(AuxiliaryAngleFunction), new DoubleRange(0, XBP.FT / 2), tolerance, tolerance, new object[] { startAngle });
+      IRN solver = new IRN(new CRN(AuxiliaryAngleFunction), new DoubleRange(0, Math.PI / 2), tolerance, tolerance, new object[] { startAngle });
       solver.QD(startAngle);
       return ((FRN)solver).FU();
     }

@@ -168,9 +168,9 @@ namespace CALLEMEX
                 // integer cast truncates, and the added 1 then rounds the count up.
                 shaver.SYO = (int)((shaver.HWO - 2 * shaver.UBO) * System.Math.Cos(shaver.BNJT) / shaver.UBO) + 1;
                 shaver.JBO = pinion.JBO;
-                // The second term is multiplied by zero, so the radius reduces to 0.5 * XBP.FT *
+                // The second term is multiplied by zero, so the radius reduces to 0.5 * System.Math.PI *
                 // module.
-                var edgeRadius = (0.5 * XBP.FT - 0d * System.Math.Tan(shaver.JBO)) * shaver.UBO;
+                var edgeRadius = (0.5 * System.Math.PI - 0d * System.Math.Tan(shaver.JBO)) * shaver.UBO;
                 shaver.AEJT.WTXT.ROXT = new Overridable<double>(edgeRadius);
                 DBD.Instance.WWY(shaver);
                 // One shaver instance finishes both gears.

@@ -58,7 +58,7 @@ namespace CALLEMEX
 				// Acos gives NaN when its argument leaves [-1, 1]; no curve is built in that case.
 				if (double.IsNaN(B))
 					return null;
-				double T = 0, U = (XBP.FT * P.RIV.UBO - CALLEMEX.Utility.Property.OverridableBase<double>.TGUG(P.RIV.JSFT.WTXT[QQG.TT(P.VCL)])) / (P.RIV.ZBV * P.RIV.YDL * System.Math.Cos(P.RIV.MBO)), X = 0;
+				double T = 0, U = (System.Math.PI * P.RIV.UBO - CALLEMEX.Utility.Property.OverridableBase<double>.TGUG(P.RIV.JSFT.WTXT[QQG.TT(P.VCL)])) / (P.RIV.ZBV * P.RIV.YDL * System.Math.Cos(P.RIV.MBO)), X = 0;
 				int Y = 0, Z = 100;
 				bool AA = false;
 				double S = P.OUQT / 2;
@@ -85,7 +85,7 @@ namespace CALLEMEX
 				if (X <= eps)
 					X = eps;
 				double V = (P.RIV.ZBV * S - X) * System.Math.Sin(U - T), W = (P.RIV.ZBV * S - X) * System.Math.Cos(U - T);
-				JNP Q = new JNP(0.5 * XBP.FT + (U - T), System.Math.Tan(B) - XBP.NU(P.DVGT), false);
+				JNP Q = new JNP(0.5 * System.Math.PI + (U - T), System.Math.Tan(B) - XBP.NU(P.DVGT), false);
 				IZM R = new IZM(new UZP(V, W), X, Q);
 				UZP M = ((GSM)XT).VQ(((GSM)XT).BD(System.Math.Abs(P.MMXT / 2)));
 				// From the involute's form point along the line to the arc's end, then round the arc to the root

@@ -114,11 +114,11 @@ namespace CALLEMEX
             if (!UWD.LYY.JKJT)
                 return TU;
 
-            var u = XBP.FT;
+            var u = Math.PI;
             var UU = YT - u;
             var VU = Math.Asin(XT * Math.Sin(UU)) - UU;
-            var PU = XBP.FT - Math.Asin(XT * Math.Sin(UU)) - UU;
-            var WU = XBP.FT - Math.Asin(XT * Math.Sin(YT)) - YT;
+            var PU = Math.PI - Math.Asin(XT * Math.Sin(UU)) - UU;
+            var WU = Math.PI - Math.Asin(XT * Math.Sin(YT)) - YT;
 
             // Extra candidates are kept only if they reproduce the target Z within 1e-10 and
             // differ by more than 1e-10 from angles already found.

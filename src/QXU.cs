@@ -78,8 +78,8 @@ namespace CALLEMEX
                 pg.EM(A_B_G);
 
                 //get tip points
-                var sintf = TipRadius * Math.Sin(XBP.FT / NSGT);
-                var costf = TipRadius * Math.Cos(XBP.FT / NSGT);
+                var sintf = TipRadius * Math.Sin(Math.PI / NSGT);
+                var costf = TipRadius * Math.Cos(Math.PI / NSGT);
 
                 var Pt5 = new UZP(sintf, costf);
                 // Mirrors Pt5 across the y axis. The mirrored TRCT rounding ends there.
@@ -167,7 +167,7 @@ namespace CALLEMEX
         {
             if (P == ProfilePointCount)
             {
-                return 0.5 * XBP.FT - QTGT.DVGT;
+                return 0.5 * Math.PI - QTGT.DVGT;
             }
 
             if (P == ProfilePointCount + 1)

@@ -97,7 +97,7 @@ namespace CALLEMEX
                         {
                             return this.nominalPressureAngle;
                         }
-                        return (HZP.UT(this.FCV.ER, this.FCV.JR) - (XBP.FT / 2.0));
+                        return (HZP.UT(this.FCV.ER, this.FCV.JR) - (Math.PI / 2.0));
 
                     case BasicCurveTypes.Undefined:
                         return this.nominalPressureAngle;
@@ -117,7 +117,7 @@ namespace CALLEMEX
                         case BasicCurveTypes.Arc:
                         case BasicCurveTypes.BSpline:
                             {
-                                double angle = value + (XBP.FT / 2.0);
+                                double angle = value + (Math.PI / 2.0);
                                 double rise = this.FCV.JR.ROA - this.FCV.ER.ROA;
                                 double run = rise / Math.Tan(angle);
                                 LZM oldCurve = this.FCV;
@@ -499,7 +499,7 @@ namespace CALLEMEX
                 // built from the end point at the pressure angle instead.
                 if (XBP.NG(this.FCV.UR.BM, 1E-09))
                 {
-                    direction = EBM.XU(this.FCV.JR, HZP.PT(new UZP(1.0, 0.0), (XBP.FT / 2.0) + this.NWO));
+                    direction = EBM.XU(this.FCV.JR, HZP.PT(new UZP(1.0, 0.0), (Math.PI / 2.0) + this.NWO));
                 }
                 else
                 {
@@ -520,14 +520,14 @@ namespace CALLEMEX
 
         public void HXJT(double P)
         {
-            // At a pressure angle of XBP.FT / 2.0, the direction never reaches height P, so the
+            // At a pressure angle of Math.PI / 2.0, the direction never reaches height P, so the
             // end is left unchanged.
-            if ((this.FCV != null) && !XBP.BG(this.NWO, XBP.FT / 2.0, 1E-08))
+            if ((this.FCV != null) && !XBP.BG(this.NWO, Math.PI / 2.0, 1E-08))
             {
                 EBM direction;
                 if (XBP.NG(this.FCV.UR.BM, 1E-09))
                 {
-                    direction = EBM.XU(this.FCV.JR, HZP.PT(new UZP(1.0, 0.0), (XBP.FT / 2.0) + this.NWO));
+                    direction = EBM.XU(this.FCV.JR, HZP.PT(new UZP(1.0, 0.0), (Math.PI / 2.0) + this.NWO));
                 }
                 else
                 {
@@ -719,10 +719,10 @@ namespace CALLEMEX
                 if (value != this.QXJT)
                 {
                     bool satisfied;
-                    // When the pressure angle is within 1E-08 of XBP.FT / 2.0, changing a height
+                    // When the pressure angle is within 1E-08 of Math.PI / 2.0, changing a height
                     // cannot change the length. The start is then shifted along the first
                     // coordinate instead.
-                    if (!XBP.BG(this.NWO, XBP.FT / 2.0, 1E-08))
+                    if (!XBP.BG(this.NWO, Math.PI / 2.0, 1E-08))
                     {
                         QYD section = this.GXJT ? this : this.HFJT<QYD>(BasicCurveTypes.Undefined);
                         // Raising this section's own start height shortens it, so the step is
@@ -850,7 +850,7 @@ namespace CALLEMEX
             double offset = -P.CT(this.DFJT.LQ(P.MT));
             // Angle between the HRN direction and this section's flank direction. A zero sine here
             // makes the division unbounded.
-            double angle = this.DFJT.EA.PXET - ((XBP.FT / 2.0) + this.NWO);
+            double angle = this.DFJT.EA.PXET - ((Math.PI / 2.0) + this.NWO);
             double result = (TT - offset) / Math.Sin(angle);
             return result;
         }

@@ -195,11 +195,11 @@ namespace CALLEMEX
                         UZP centre = GOV;
                         // Centre of the edge-radius circle. It is offset from GOV by KPV·tan(π/4 −
                         // JBO/2) horizontally and by KPV vertically.
-                        UZP circleCentre = new UZP(centre.QOA + KPV*System.Math.Tan(XBP.FT/4 -  JBO/2), centre.ROA + KPV);
+                        UZP circleCentre = new UZP(centre.QOA + KPV*System.Math.Tan(Math.PI/4 -  JBO/2), centre.ROA + KPV);
 
                         UZP toMainFlankEnd = UZP. HVIT(ZVJT(),  circleCentre);
                         double distance= toMainFlankEnd.XEY;
-                        double direction= XBP.XU(XBP.FT + toMainFlankEnd.PXET);
+                        double direction= XBP.XU(Math.PI + toMainFlankEnd.PXET);
                         // This is the angle of the tangent from the main-flank end point to the
                         // edge circle. acos(r/d) is the half-angle of that tangent, added to the
                         // direction of the line.
@@ -249,12 +249,12 @@ namespace CALLEMEX
             double radius = EVJT();
 
             UZP centre = GOV;
-            UZP circleCentre = new UZP(centre.QOA + radius * System.Math.Tan(XBP.FT/4 -  JBO/2), centre.ROA + radius);
+            UZP circleCentre = new UZP(centre.QOA + radius * System.Math.Tan(Math.PI/4 -  JBO/2), centre.ROA + radius);
 
             UZP point = new UZP(circleCentre.QOA, centre.ROA);
             // The lowest point of the circle is rotated about its centre to the point where a
             // blade of angle P touches it.
-            point = point.IUY(-(XBP.FT/2 - P), circleCentre);
+            point = point.IUY(-(Math.PI/2 - P), circleCentre);
 
             EBM protuberanceLine = EBM.XU(point, HZP.PT(new UZP(0,1),P));
             EBM mainProfileLine = LLJT(FlankSections.MainProfile).UR;
@@ -316,11 +316,11 @@ namespace CALLEMEX
             {
                 UZP centre = GOV;
                 UZP circleCentre = 
-                    new UZP(centre.QOA + KPV*System.Math.Tan(XBP.FT/4 -  JBO/2),
+                    new UZP(centre.QOA + KPV*System.Math.Tan(Math.PI/4 -  JBO/2),
                         centre.ROA + KPV);
 
                 UZP point = new UZP(circleCentre.QOA, centre.ROA);
-                point = point.IUY(-(XBP.FT/2 - JBO), circleCentre);
+                point = point.IUY(-(Math.PI/2 - JBO), circleCentre);
 
                 // The line runs through the start of the main profile at the tip-side blade angle
                 // ELJT.
@@ -507,7 +507,7 @@ namespace CALLEMEX
                 if(!NPV) return 0.0;
 
                 UZP centre = GOV;
-                UZP circleCentre = new UZP(centre.QOA + KPV*System.Math.Tan(XBP.FT/4 -  JBO/2), centre.ROA + KPV);
+                UZP circleCentre = new UZP(centre.QOA + KPV*System.Math.Tan(Math.PI/4 -  JBO/2), centre.ROA + KPV);
                 UZP toMainFlankEnd = UZP. HVIT(ZVJT(),  circleCentre);
 
                 double distance = toMainFlankEnd.XEY;
@@ -531,7 +531,7 @@ namespace CALLEMEX
 
             // This is the radius of the circle tangent to both the tip line and the flank, using
             // the half-angle of the corner (π/2 + JBO)/2.
-            double radius = offset*System.Math.Tan((XBP.FT/2 + JBO)/2);
+            double radius = offset*System.Math.Tan((Math.PI/2 + JBO)/2);
             double limit=radius;
 
             return limit;
@@ -575,7 +575,7 @@ namespace CALLEMEX
 
                 UZP mainFlankEnd = ZVJT();
                 QTE flankLine =
-                    QTE.WA(GOV, HZP.PT(new UZP(1,0), XBP.FT/2+JBO));
+                    QTE.WA(GOV, HZP.PT(new UZP(1,0), Math.PI/2+JBO));
 
                 // This circle is fitted through the main flank end point and tangent to the flank
                 // and tip lines. Its radius is the limit.
@@ -639,7 +639,7 @@ namespace CALLEMEX
         protected UZP YVJT()
         {
             // Point on the tip line at half a pitch.
-            return new UZP(0.5*XBP.FT*UBO,-SDL);
+            return new UZP(0.5*Math.PI*UBO,-SDL);
         }
 
         /// + <summary>
@@ -682,7 +682,7 @@ namespace CALLEMEX
             // Without a protuberance, the main flank ends where the edge radius meets it, r·(1 −
             // sin JBO) above the tip. With a protuberance it ends at VPV.
             double height= SDL - (noProtuberance?  KPV*(1-System.Math.Sin(JBO)) : VPV);
-            double x = 0.5*XBP.FT*UBO - 0.5*XNV
+            double x = 0.5*Math.PI*UBO - 0.5*XNV
                        + height*System.Math.Tan(JBO);
             double y = -height;
 
@@ -697,7 +697,7 @@ namespace CALLEMEX
             // Without semi-topping, the main flank runs all the way to the dedendum line.
             double height = CPJT? WPV:HUL;
 
-            double x = 0.5* XBP.FT * UBO - 0.5*XNV - height*System.Math.Tan(JBO);
+            double x = 0.5* Math.PI * UBO - 0.5*XNV - height*System.Math.Tan(JBO);
 
             return new UZP(x,height);
         }
@@ -735,7 +735,7 @@ namespace CALLEMEX
             {
                 // The edge arc sweeps from the blade direction to the horizontal tip, so the angle
                 // is π/2 minus the blade angle.
-                double angle = 0.5*XBP.FT- (this.NPV?this.IPV:ELJT);
+                double angle = 0.5*Math.PI- (this.NPV?this.IPV:ELJT);
                 return angle;
             }
         }
@@ -760,12 +760,12 @@ namespace CALLEMEX
             double offset = this.TUL*.05;
             PYM pen = new PYM(Color.Gray, 1.0);
             pen.CT=DashStyle.Dash;
-            UZP centreLinePoint = new UZP(0.5*XNV - 0.5*XBP.FT*UBO,0);
+            UZP centreLinePoint = new UZP(0.5*XNV - 0.5*Math.PI*UBO,0);
 
             double lowerDimensionHeight = -(2*offset+HUL);
 
             // The pitch is negative because the drawing extends to the left.
-            double pitch = -XBP.FT*UBO;
+            double pitch = -Math.PI*UBO;
             double halfPitch = -0.5*pitch;
             if(P.Contains("Reference Marks"))
             {
@@ -817,7 +817,7 @@ namespace CALLEMEX
                 drawing.EM(dedendumLine);
 
                 NBM addendumLine = new NBM(
-                    new UZP(-0.5*XBP.FT*UBO, SDL),
+                    new UZP(-0.5*Math.PI*UBO, SDL),
                     new UZP(1.4*pitch, SDL)
                     );
                 addendumLine.EU.DT = new PYM(pen);
@@ -840,8 +840,8 @@ namespace CALLEMEX
                 }
 
                 NBM leftThicknessLine = new NBM(
-                    new UZP(-0.5*XNV -0.5*XBP.FT*UBO, 0),
-                    new UZP(-0.5*XNV -0.5*XBP.FT*UBO, lowerDimensionHeight)
+                    new UZP(-0.5*XNV -0.5*Math.PI*UBO, 0),
+                    new UZP(-0.5*XNV -0.5*Math.PI*UBO, lowerDimensionHeight)
                     );
                 leftThicknessLine.EU.DT = new PYM(pen);
                 drawing.EM(leftThicknessLine);
@@ -854,19 +854,19 @@ namespace CALLEMEX
                 drawing.EM(centreLine);
 
                 NBM rightThicknessLine = new NBM(
-                    new UZP(0.5*XBP.FT*UBO-0.5*XNV, SDL),
-                    new UZP(0.5*XBP.FT*UBO-0.5*XNV, lowerDimensionHeight)
+                    new UZP(0.5*Math.PI*UBO-0.5*XNV, SDL),
+                    new UZP(0.5*Math.PI*UBO-0.5*XNV, lowerDimensionHeight)
                     );
                 rightThicknessLine.EU.DT = new PYM(pen);
                 drawing.EM(rightThicknessLine);
 
                 DBM.KT(drawing,
-                       -1.35*XBP.FT*UBO,
+                       -1.35*Math.PI*UBO,
                        SCV.SD, SDL, -HUL,
                        "H<sub>P</sub>", offset , false);
 
-                double leftX = -WVJT-0.5*XBP.FT*UBO;
-                double rightX = WVJT-0.5*XBP.FT*UBO;
+                double leftX = -WVJT-0.5*Math.PI*UBO;
+                double rightX = WVJT-0.5*Math.PI*UBO;
                 double dimensionHeight = SDL+offset;
 
                 NBM leftMark = new NBM
@@ -895,7 +895,7 @@ namespace CALLEMEX
             if(chamfer!= null && P.Contains("Measurements"))
             {
                 DBM.KT(drawing,
-                       -1.25*XBP.FT*UBO,
+                       -1.25*Math.PI*UBO,
                        SCV.SD, SDL, -this.WPV,
                        "H<sub>aps</sub>", offset , false);
 
@@ -910,23 +910,23 @@ namespace CALLEMEX
                 if(P.Contains("Reference Marks"))
                 {
                     DBM.KT(drawing,
-                       -1.15*XBP.FT*UBO,
+                       -1.15*Math.PI*UBO,
                        SCV.SD, 0, -HUL,
                         "H<sub>fP</sub>", offset , false);
                     DBM.KT(drawing,
-                       -1.15*XBP.FT*UBO,
+                       -1.15*Math.PI*UBO,
                         SCV.SD, SDL, 0, "H<sub>aP</sub>",
                         offset , false);
                 }
                 DBM.KT(drawing,
                        -2 * offset,
-                       SCV.SD, -0.5*XNV -0.5*XBP.FT*UBO,
-                       0.5*XNV-0.5*XBP.FT*UBO,
+                       SCV.SD, -0.5*XNV -0.5*Math.PI*UBO,
+                       0.5*XNV-0.5*Math.PI*UBO,
                        "S<sub>Pn</sub>", offset , true);
 
                 DBM.KT(drawing, lowerDimensionHeight,
-                       SCV.SD, -0.5*XNV -0.5*XBP.FT*UBO,
-                       -0.5*XNV+0.5*XBP.FT*UBO,
+                       SCV.SD, -0.5*XNV -0.5*Math.PI*UBO,
+                       -0.5*XNV+0.5*Math.PI*UBO,
                        "P<sub>n</sub>", offset , true);
 
 
@@ -954,7 +954,7 @@ namespace CALLEMEX
                                 intersection.JT.GEY(),
                                 intersection.QT.GEY(),
                                 -YVJT().ROA+offset,
-                                -0.5*XNV+0.5*XBP.FT*UBO, // "- 1/2 Normal tooth thickness to the left of normal rack centreline"
+                                -0.5*XNV+0.5*Math.PI*UBO, // "- 1/2 Normal tooth thickness to the left of normal rack centreline"
                                 SCV.SD,
                                 offset,
                                 GBM.Alignment.Left
@@ -967,13 +967,13 @@ namespace CALLEMEX
                 {
                     // The arc parameter used is where the tangent direction is 3π/4 + JBO/2.
                     // Single() throws unless exactly one parameter matches.
-                    double t = arc.RD(3.0 * XBP.FT / 4.0 + JBO / 2.0, 1).Single();
+                    double t = arc.RD(3.0 * Math.PI / 4.0 + JBO / 2.0, 1).Single();
 
     DBM.AT(drawing,    
             arc.JQ.GEY(),
             arc.VQ(t).GEY(),
             -YVJT().ROA+offset*3,
-            -0.5*XNV+0.5*XBP.FT*UBO,
+            -0.5*XNV+0.5*Math.PI*UBO,
             SCV.SD,
             offset,
             GBM.Alignment.Left)
@@ -1126,7 +1126,7 @@ namespace CALLEMEX
             // These are the points on the section whose tangent lies at JBO + π/2. The depth is
             // measured there.
             foreach (double t in
-                P.RD(JBO + XBP.FT/2, 1)) {
+                P.RD(JBO + Math.PI/2, 1)) {
 
                 if (double.IsNaN(t)) {
                     return double.NaN;
@@ -1150,7 +1150,7 @@ namespace CALLEMEX
             get
             {
                 // This is half the space width at the semi-topping start height.
-                double halfSpace = 0.5*(XBP.FT*UBO-XNV) - (IIJT-SDL)*System.Math.Tan(JBO);
+                double halfSpace = 0.5*(Math.PI*UBO-XNV) - (IIJT-SDL)*System.Math.Tan(JBO);
                 // The result is the angle that would take the chamfer to the centre line exactly
                 // at the full depth.
                 return System.Math.Atan(halfSpace/(this.TUL-IIJT));
@@ -1174,7 +1174,7 @@ namespace CALLEMEX
                 GSM mainProfile= LLJT(FlankSections.MainProfile);
                 // The tangent angle at the start of the section, less π/2, gives the pressure
                 // angle.
-                return mainProfile.SK(mainProfile.TRange.Min) - XBP.FT/2;
+                return mainProfile.SK(mainProfile.TRange.Min) - Math.PI/2;
             }
         }
 
@@ -1243,13 +1243,13 @@ namespace CALLEMEX
             UZP centre = GOV;
 
             UZP circleCentre = new UZP(
-                centre.QOA + KPV*System.Math.Tan(XBP.FT/4 -  JBO/2),
+                centre.QOA + KPV*System.Math.Tan(Math.PI/4 -  JBO/2),
                 centre.ROA + KPV);
 
             // The arc starts at −π/2, pointing straight down to the tip line, and ends at the
             // blade angle minus π/2.
             IZM arc = new IZM(circleCentre, KPV,
-                new JNP(-XBP.FT/2, angle - XBP.FT/2));
+                new JNP(-Math.PI/2, angle - Math.PI/2));
 
             return arc;
         }
@@ -1269,7 +1269,7 @@ namespace CALLEMEX
         {
             get
             {
-                return new UZP(0.5*XBP.FT*UBO, - SDL);
+                return new UZP(0.5*Math.PI*UBO, - SDL);
             }
         }
 
@@ -1297,7 +1297,7 @@ namespace CALLEMEX
         {
             get
             {
-                return new UZP(XBP.FT*UBO/2-0.5*XNV, 0);
+                return new UZP(Math.PI*UBO/2-0.5*XNV, 0);
             }
         }
 
@@ -1365,7 +1365,7 @@ namespace CALLEMEX
             if(mainProfile!= null)
             {
                 return mainProfile.SK
-                    (mainProfile.TRange.Min) - XBP.FT/2;
+                    (mainProfile.TRange.Min) - Math.PI/2;
             }
             return JBO;
         }
@@ -1373,7 +1373,7 @@ namespace CALLEMEX
         BBP CalculateNextRightCuttingSurface()
         {
             // The next surface is one full pitch to the left.
-            QZP translation = new QZP(-XBP.FT* UBO, 0, 0);
+            QZP translation = new QZP(-Math.PI* UBO, 0, 0);
             return BBP.DEUG(ref translation);
         }
     }

@@ -75,7 +75,7 @@ namespace CALLEMEX
                 var pointRadius = Math.Sqrt(KWP.RT(tangentLength - normalDistance) + KWP.RT(baseRadius));
                 // Left flank mirrors the angle; the quarter-turn and helix terms bring the point
                 // into the start roll's frame.
-                var polarAngle = (adjustedRollAngle - Math.Acos(baseRadius / pointRadius) - rollAngle) * (LeftFlank ? -1 : 1) + XBP.FT / 2 - HelixRotation;
+                var polarAngle = (adjustedRollAngle - Math.Acos(baseRadius / pointRadius) - rollAngle) * (LeftFlank ? -1 : 1) + Math.PI / 2 - HelixRotation;
                 var profilePoint = new QZP(Math.Cos(polarAngle) * pointRadius, Math.Sin(polarAngle) * pointRadius, AxialPosition);
                 microGeometry = new YGM(AxialPosition, StartRoll, normalDistance, adjustedRollAngle, profilePoint);
             }
@@ -106,7 +106,7 @@ namespace CALLEMEX
                 var sign = StartRoll.QOA > 0 ? 1 : -1;
                 // NaN when Radius is below the base radius.
                 var pressureAngle = Math.Acos(CGM.GT((EYM)Profile) / Radius);
-                var polarAngle = -Math.Atan(StartRoll.ROA / StartRoll.QOA) + XBP.FT / 2 * sign - HelixRotation;
+                var polarAngle = -Math.Atan(StartRoll.ROA / StartRoll.QOA) + Math.PI / 2 * sign - HelixRotation;
                 var rollAngleOffset = pressureAngle + (LeftFlank ? polarAngle : -polarAngle);
                 return rollAngleOffset;
             }

@@ -527,7 +527,7 @@ namespace CALLEMEX
         public double CXUT(double loadFactor)
         {
             // Evaluated at the contact point, one tooth pitch angle of π/SYO from the planet line.
-            double angle = XBP.FT / this.SYO;
+            double angle = Math.PI / this.SYO;
             // Sum of the tangential-force bending (sign negative on the inner side), radial
             // compression, rim bending moment with its concentration factor, and the centrifugal
             // local stress.
@@ -540,7 +540,7 @@ namespace CALLEMEX
             {
                 // Midway between two planets, at half the planet spacing angle, where the rim
                 // bending moment is taken outside the contact zone.
-                double angle = XBP.FT / (2 * this.VTL);
+                double angle = Math.PI / (2 * this.VTL);
                 return 6d * (this.LXUT(this.JFUT, angle) + this.WXUT(this.IBDT, angle)) * this.XXUT / this.JRV / KWP.RT(this.DTUT) * this.VXUT + this.OFUT * this.TXUT;
             }
         }
@@ -560,7 +560,7 @@ namespace CALLEMEX
             get
             {
                 // 1.3 scales the distance of the critical point from 60 degrees (π/3).
-                return this.BFUT * Math.Cos(1.3d * (XBP.FT / 3d - this.IXUT));
+                return this.BFUT * Math.Cos(1.3d * (Math.PI / 3d - this.IXUT));
             }
         }
         [DisplayedProperty("Position of Maximum Local Stress", "&theta;<sub>&sigma;max</sub>", MeasurementType.Angle)]
@@ -583,7 +583,7 @@ namespace CALLEMEX
             get
             {
                 double position = -7.662 * (2 * this.DJV / this.TJV) + (4.59 + 0.562 / Math.Pow(this.DTUT / this.TJV, 1.6)) * Math.Pow(this.DJV / this.UBO, 0.54);
-                double limit = 35d * XBP.FT / 180d;
+                double limit = 35d * Math.PI / 180d;
                 if (position < limit)
                     return limit;
                 return position;
@@ -595,7 +595,7 @@ namespace CALLEMEX
             get
             {
                 double position = -4.014 * (2 * this.DJV / this.TJV) + 3.351 * (this.DJV / this.UBO) + 1.239;
-                double limit = 35d * XBP.FT / 180d;
+                double limit = 35d * Math.PI / 180d;
                 if (position < limit)
                     return limit;
                 return position;
@@ -606,7 +606,7 @@ namespace CALLEMEX
         {
             get
             {
-                return (0.324 * Math.Pow(this.DTUT / this.TJV, -2.561) + 1.418) * Math.Pow(2 * this.DJV / this.TJV, -0.3388) * Math.Cos(1.2d * Math.Pow(this.DTUT / this.TJV, 0.055d) * (XBP.FT / 3d - this.PXUT));
+                return (0.324 * Math.Pow(this.DTUT / this.TJV, -2.561) + 1.418) * Math.Pow(2 * this.DJV / this.TJV, -0.3388) * Math.Cos(1.2d * Math.Pow(this.DTUT / this.TJV, 0.055d) * (Math.PI / 3d - this.PXUT));
             }
         }
         [DisplayedProperty("Stress Concentration Factor Due To Bending Moment", "Y<sub>SMb</sub>", MeasurementType.Other)]
@@ -614,29 +614,29 @@ namespace CALLEMEX
         {
             get
             {
-                return (-0.201d * Math.Pow(this.DTUT / this.TJV, -1.102) + 1.595) * Math.Pow(2d * this.DJV / this.TJV, -0.3045) * Math.Cos(1.4d * (XBP.FT / 3d - this.NXUT));
+                return (-0.201d * Math.Pow(this.DTUT / this.TJV, -1.102) + 1.595) * Math.Pow(2d * this.DJV / this.TJV, -0.3045) * Math.Cos(1.4d * (Math.PI / 3d - this.NXUT));
             }
         }
         public double LXUT(double radialForce, double angle)
         {
-            double halfPitchAngle = XBP.FT / this.VTL;
+            double halfPitchAngle = Math.PI / this.VTL;
             // Valid only between neighbouring planets, within ±π/VTL of a planet; anything outside
             // throws, so callers must pass angles inside that range.
             if (-halfPitchAngle <= angle && angle <= halfPitchAngle)
             {
                 // Ring bending moment from radial force for a ring loaded by VTL equally spaced
                 // point loads.
-                double factor = this.VTL / (2 * XBP.FT) - Math.Cos(halfPitchAngle - Math.Abs(angle)) * 0.5d / Math.Sin(halfPitchAngle);
+                double factor = this.VTL / (2 * Math.PI) - Math.Cos(halfPitchAngle - Math.Abs(angle)) * 0.5d / Math.Sin(halfPitchAngle);
                 return -radialForce * Math.Abs(this.LFUT) * factor;
             }
             throw new InvalidOperationException("Angle outside recommended range");
         }
         public double WXUT(double tangentialForce, double angle)
         {
-            if (-XBP.FT / this.VTL <= angle && angle <= XBP.FT / this.VTL)
+            if (-Math.PI / this.VTL <= angle && angle <= Math.PI / this.VTL)
             {
-                double halfPitchAngle = XBP.FT / this.VTL;
-                double factor = Math.Abs(this.LFUT) * Math.Sin(halfPitchAngle - Math.Abs(angle)) * 0.5d / Math.Sin(halfPitchAngle) - this.VTL * (Math.Abs(this.LFUT) - this.YXUT) / (2d * XBP.FT) * (halfPitchAngle - Math.Abs(angle));
+                double halfPitchAngle = Math.PI / this.VTL;
+                double factor = Math.Abs(this.LFUT) * Math.Sin(halfPitchAngle - Math.Abs(angle)) * 0.5d / Math.Sin(halfPitchAngle) - this.VTL * (Math.Abs(this.LFUT) - this.YXUT) / (2d * Math.PI) * (halfPitchAngle - Math.Abs(angle));
                 // Sign follows the angle, so points before and after the load get moments of
                 // opposite sign and the moment at angle zero is zero.
                 return tangentialForce * factor * Math.Sign(angle);
@@ -688,12 +688,12 @@ namespace CALLEMEX
         public double TAUT(double loadFactor)
         {
             // One tooth pitch back from the load point.
-            double angle = -XBP.FT / Math.Abs(this.SYO);
+            double angle = -Math.PI / Math.Abs(this.SYO);
             return 6.0 * (this.LXUT(this.JFUT, angle) + this.WXUT(this.IBDT, angle)) * loadFactor / (this.JRV * KWP.RT(this.DTUT)) + this.OFUT;
         }
         public double GAUT(double loadFactor)
         {
-            double angle = XBP.FT / (2 * this.VTL);
+            double angle = Math.PI / (2 * this.VTL);
             return 6.0 * (this.LXUT(this.JFUT, angle) + this.WXUT(this.IBDT, angle)) * loadFactor / (this.JRV * KWP.RT(this.DTUT)) + this.OFUT;
         }
         public bool DAUT(double loadFactor)

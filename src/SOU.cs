@@ -401,7 +401,7 @@ namespace CALLEMEX
             get
             {
                 // Math.Abs keeps the factor non-negative; a zero sine makes it infinite.
-                return Math.Abs(6.0 * this.CMUT.LLGT * this.CMUT.BLGT / (XBP.FT * GBO * Math.Sin(this.XLGT + this.CMUT.ZLGT)));
+                return Math.Abs(6.0 * this.CMUT.LLGT * this.CMUT.BLGT / (Math.PI * GBO * Math.Sin(this.XLGT + this.CMUT.ZLGT)));
             }
         }
 
@@ -1032,7 +1032,7 @@ namespace CALLEMEX
                 drawing.EM((WYM)secondTipCurve);
                 drawing.EM((WYM)firstFilletCurve);
                 drawing.EM((WYM)secondFilletCurve);
-                UZP firstRootPoint = new UZP(this.RootDistance * Math.Sin(XBP.FT / this.NSGT), this.RootDistance * Math.Cos(XBP.FT / this.NSGT));
+                UZP firstRootPoint = new UZP(this.RootDistance * Math.Sin(Math.PI / this.NSGT), this.RootDistance * Math.Cos(Math.PI / this.NSGT));
                 // The second root point is the first with x negated.
                 UZP secondRootPoint = new UZP(-firstRootPoint.QOA, firstRootPoint.ROA);
                 NBM tipLine = new NBM(new UZP[2]
@@ -1125,10 +1125,10 @@ namespace CALLEMEX
 
         private double FilletAngle(int index)
         {
-            // Index 5 starts at 0.5·XBP.FT − DVGT; 6, 7 and 8 step down from it by 10°, 25° and
+            // Index 5 starts at 0.5·Math.PI − DVGT; 6, 7 and 8 step down from it by 10°, 25° and
             // 45°; index 9 (DMKT) is 0. Any other index throws.
             if (index == this.TipPointCount)
-                return 0.5 * XBP.FT - this.QTGT.DVGT;
+                return 0.5 * Math.PI - this.QTGT.DVGT;
             if (index == this.TipPointCount + 1)
                 return this.FilletAngle(this.TipPointCount) - UnitConversions.ToRadians(10.0);
             if (index == this.TipPointCount + 2)
@@ -1291,8 +1291,8 @@ namespace CALLEMEX
                 // follow this with sizes 62, 94, 113 and 145.
                 results = new double[40];
                 results[1] = this.SYO;
-                // NAGT picks between SYO/JEL and XBP.FT·JEL/SYO.
-                results[2] = this.NAGT ? this.SYO / this.RIV.JEL : XBP.FT * this.RIV.JEL / this.SYO;
+                // NAGT picks between SYO/JEL and Math.PI·JEL/SYO.
+                results[2] = this.NAGT ? this.SYO / this.RIV.JEL : Math.PI * this.RIV.JEL / this.SYO;
                 results[3] = this.RIV.JEL;
                 // The NAGT gear uses the full JRV, the other half of it.
                 results[4] = this.NAGT ? this.JRV : this.JRV / 2.0;
@@ -1650,7 +1650,7 @@ namespace CALLEMEX
                 throw new InvalidOperationException("This method should only be used for straight bevel teeth");
             int count = this.DMKT;
             // 2·DMKT rows for both flanks plus one, 19 with DMKT = 9. The last row starts as a
-            // copy of row 0 and is passed through JZP.JT with −2·XBP.FT/SYO.
+            // copy of row 0 and is passed through JZP.JT with −2·Math.PI/SYO.
             QZP[,] points = new QZP[count * 2 + 1, faceDistances.Length];
             for (int i = 0; i < faceDistances.Length; i++)
             {
@@ -1667,7 +1667,7 @@ namespace CALLEMEX
                     points[row++, faceDistances.Length - i - 1] = point;
                 }
                 points[row, faceDistances.Length - i - 1] = points[0, faceDistances.Length - i - 1];
-                points[row, faceDistances.Length - i - 1] = JZP.JT(ref points[row, faceDistances.Length - i - 1], -2.0 * XBP.FT / this.SYO);
+                points[row, faceDistances.Length - i - 1] = JZP.JT(ref points[row, faceDistances.Length - i - 1], -2.0 * Math.PI / this.SYO);
             }
             return points;
         }

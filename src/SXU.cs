@@ -239,7 +239,7 @@ namespace CALLEMEX {
 			set {
 				// The range is zero inclusive up to a quarter turn exclusive, so zero is accepted
 				// even though the message says it must be greater.
-				if (value < 0 || value >= 0.5 * XBP.FT)
+				if (value < 0 || value >= 0.5 * Math.PI)
 					throw new ArgumentException("Mean Spiral Angle has to be greater than zero and less than 90 Degrees");
 				meanSpiralAngle = value;
 				AWRT();
@@ -369,15 +369,15 @@ namespace CALLEMEX {
 			}
 		}
 
-		public double YRKT => XBP.FT * XRKT / QML - FML;
+		public double YRKT => Math.PI * XRKT / QML - FML;
 
 		public double BRKT => YRKT + 4 * MRKT * MML;
 
-		public double ZRKT => XBP.FT * ORKT / 2 - FML;
+		public double ZRKT => Math.PI * ORKT / 2 - FML;
 
 		public double SRKT => ZRKT + 4 * MRKT * MML;
 
-		public double HKKT => XBP.FT * VRKT / 2 - FML;
+		public double HKKT => Math.PI * VRKT / 2 - FML;
 
 		public double TKKT => HKKT + 4 * MRKT * MML;
 
@@ -550,7 +550,7 @@ namespace CALLEMEX {
 					 MeasurementType.NUMBER)]
 		public double ZKKT {
 			get {
-				double result = (VRKT * XBP.FT + 4 * MML * (MRKT + NML * Tan(JBO))) / (2 * VRKT * IML);
+				double result = (VRKT * Math.PI + 4 * MML * (MRKT + NML * Tan(JBO))) / (2 * VRKT * IML);
 				return result;
 			}
 		}
@@ -652,7 +652,7 @@ namespace CALLEMEX {
 			get {
 				double tipDiameter = MML * VML + 2 * (URKT + FHTT) * MML;
 				double tipPressureAngle = Acos(MML * VML * Cos(JBO) / tipDiameter);
-				double pitchHalfAngle = (XBP.FT + 4 * (MRKT + NML * Tan(JBO))) / (2 * VML);
+				double pitchHalfAngle = (Math.PI + 4 * (MRKT + NML * Tan(JBO))) / (2 * VML);
 				double tipHalfAngle = pitchHalfAngle + XBP.NU(JBO) - XBP.NU(tipPressureAngle);
 				double tipThickness = tipHalfAngle * tipDiameter;
 				return tipThickness;
@@ -701,7 +701,7 @@ namespace CALLEMEX {
 					 MeasurementType.NUMBER)]
 		public double ZHDT {
 			get {
-				double result = BML * QML / (2 * XBP.FT);
+				double result = BML * QML / (2 * Math.PI);
 				return result;
 			}
 		}

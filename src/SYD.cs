@@ -195,7 +195,7 @@ namespace CALLEMEX
         public SYD ONJT(FZD P, double TT, double GT)
         {
             Proflare TXT = new Proflare(CGM.LG(P));
-            double rightRadius = XBP.FT / 2;
+            double rightRadius = Math.PI / 2;
             double leftRadius = rightRadius - TXT.RackHeight;
             double modVal = CGM.NT(P, OverridableBase<double>.TGUG(P.AEJT.WTXT.ROXT));
 

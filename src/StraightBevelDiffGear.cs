@@ -113,9 +113,9 @@ namespace CALLEMEX
                 // Interference limit: combines this gear's geometry with that of the mate returned
                 // by EPGT, using its HTKT ratio and BHKT as well as this gear's BHKT and SHKT.
                 double value = (BHKT - SHKT - Math.Cos(Math.Asin(EPGT.HTKT) + QTGT.PressureAngle) / EPGT.HTKT * EPGT.BHKT * Math.Sin(QTGT.PressureAngle));
-                // XBP.FT / 4 - NWO / 2 is half the angle between a radial line and the flank at
+                // Math.PI / 4 - NWO / 2 is half the angle between a radial line and the flank at
                 // pressure angle NWO.
-                value /= (Math.Cos(QTGT.PressureAngle) * Math.Sin(XBP.FT / 4 - QTGT.PressureAngle / 2));
+                value /= (Math.Cos(QTGT.PressureAngle) * Math.Sin(Math.PI / 4 - QTGT.PressureAngle / 2));
                 return value;
             }
         }
@@ -128,7 +128,7 @@ namespace CALLEMEX
                 // Cutter-blade limit: the small-end point width WHKT must hold the edge radius on
                 // both blade corners, so it is halved and divided by the tangent of the same half
                 // angle.
-                double value = WHKT / (2 * Math.Tan(XBP.FT / 4 - QTGT.PressureAngle / 2));
+                double value = WHKT / (2 * Math.Tan(Math.PI / 4 - QTGT.PressureAngle / 2));
                 return value;
             }
         }

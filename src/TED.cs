@@ -375,8 +375,8 @@ namespace CALLEMEX
                 if (angle < 0)
                 {
                     // A negative angle is moved into the positive range by one full turn, assuming
-                    // XBP.FT is half a turn.
-                    angle += 2 * XBP.FT;
+                    // Math.PI is half a turn.
+                    angle += 2 * Math.PI;
                 }
 
                 return angle;
@@ -398,7 +398,7 @@ namespace CALLEMEX
                 // instead of plus.
                 if (IG.YSRT == ORURotations.Clock)
                 {
-                    angle += XBP.FT - NG.RNMT;
+                    angle += Math.PI - NG.RNMT;
                 }
                 else
                 {
@@ -408,7 +408,7 @@ namespace CALLEMEX
                 // below minus a full turn stay negative.
                 if (angle < 0)
                 {
-                    angle += 2 * XBP.FT;
+                    angle += 2 * Math.PI;
                 }
 
                 return angle;
@@ -427,11 +427,11 @@ namespace CALLEMEX
                 {
                     // The QNMT correction adds for clockwise rotation and subtracts otherwise; the
                     // 0.5·(FT − NT) base is the same in both.
-                    angle = 0.5 * (XBP.FT - NT) + NG.QNMT;
+                    angle = 0.5 * (Math.PI - NT) + NG.QNMT;
                 }
                 else
                 {
-                    angle = 0.5 * (XBP.FT - NT) - NG.QNMT;
+                    angle = 0.5 * (Math.PI - NT) - NG.QNMT;
                 }
 
                 return angle;

@@ -248,7 +248,7 @@ namespace CALLEMEX
 			get
 			{
 				double startRoll = EHKT.LQ(EHKT.TRange.Min).PXET;
-				GSM flank = XTE.PN(EHKT.ER, startRoll, startRoll + EHKT.ER.PXET - XBP.FT / 2.0);
+				GSM flank = XTE.PN(EHKT.ER, startRoll, startRoll + EHKT.ER.PXET - Math.PI / 2.0);
 				Proflare toothForm = new Proflare((double)this.SYO)
 				{
 					MainProfile = EHKT,
@@ -288,13 +288,13 @@ namespace CALLEMEX
 		private double InvoluteStartAngle(double diameter)
 		{
 			double thicknessAngle = ThicknessAtDiameter(diameter) / (this.ZBV * diameter);
-			return 0.5 * XBP.FT - thicknessAngle;
+			return 0.5 * Math.PI - thicknessAngle;
 		}
 
 		private double ThicknessAtDiameter(double diameter)
 		{
 			// This sums inv(α) and the shifted half tooth angle (π/2 + 2x·tan α)·m/d2.
-			double factor = XBP.NU(QTGT.TSRT) + (0.5 * XBP.FT + 2.0 * GearSet.ESRT * System.Math.Tan(QTGT.TSRT)) * QTGT.HSRT / YDL;
+			double factor = XBP.NU(QTGT.TSRT) + (0.5 * Math.PI + 2.0 * GearSet.ESRT * System.Math.Tan(QTGT.TSRT)) * QTGT.HSRT / YDL;
 			return factor * diameter;
 		}
 

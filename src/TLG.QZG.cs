@@ -289,9 +289,9 @@ namespace CALLEMEX
         [SFL("Elasticity Factor", "Z<sub>E</sub>", CALLEMEX.MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Index)]
         public virtual double JQV
         {
-            // The 1/π-style constant XBP.FT and Poisson terms KWP.RT feed the elasticity factor
+            // The 1/π-style constant Math.PI and Poisson terms KWP.RT feed the elasticity factor
             // from both gears' materials. This is consistent with the reduced modulus ZDUT below.
-            get { return System.Math.Sqrt(1 / (XBP.FT * (((1 - CALLEMEX.KWP.RT(ZKGT.Material.DWHT))) / ZKGT.Material.ELO + ((1 - CALLEMEX.KWP.RT(SKGT.Material.DWHT))) / SKGT.Material.ELO))); }
+            get { return System.Math.Sqrt(1 / (Math.PI * (((1 - CALLEMEX.KWP.RT(ZKGT.Material.DWHT))) / ZKGT.Material.ELO + ((1 - CALLEMEX.KWP.RT(SKGT.Material.DWHT))) / SKGT.Material.ELO))); }
         }
         /// <summary>
         /// FlashTemperaturSlidingSpeed
@@ -453,7 +453,7 @@ namespace CALLEMEX
         /// Base pitch in the transverse plane, 2π·r_b/z. It is used to locate the single-contact
         /// points.
         /// </summary>
-        public double SDUT { get { return (2 * XBP.FT) * ZKGT.DGTT / ZKGT.SYO; } }
+        public double SDUT { get { return (2 * Math.PI) * ZKGT.DGTT / ZKGT.SYO; } }
         public double HUUT { get { return System.Math.Abs(TDUT) * System.Math.Sin(DDUT); } }
         public double TUUT { get { var result = ZKGT.DGTT * System.Math.Tan(ZKGT.IGUT); return result; } }
         /// <summary>

@@ -127,8 +127,8 @@ namespace CALLEMEX {
                     var rootAngleRotation = BBP.HEUG( WT );
                     offset = new QZP( -YT, 0, 0 );
                     BBP centreToBackTranslation = BBP.DEUG( offset );
-                    // Quarter turn about the axis: XBP.FT/2, signed by hand.
-                    var halfTurn = BBP.SMUG( -handSign*XBP.FT/2.0 );
+                    // Quarter turn about the axis: Math.PI/2, signed by hand.
+                    var halfTurn = BBP.SMUG( -handSign*Math.PI/2.0 );
                     var result = BBP.SOIT( BBP.SOIT( BBP.SOIT( halfTurn, centreToBackTranslation ), rootAngleRotation ), offsetTranslation );
 
                     matrix = result;
@@ -341,7 +341,7 @@ namespace CALLEMEX {
             var moment = EZP.SOIT( positionVector, normalInMachine );
             double gearAngleOffset;
             // With no modified roll (NT and OT both zero) the ratio is constant, so the equation
-            // a*sin+b*cos=c is solved directly; otherwise a numeric solve over [-XBP.FT, XBP.FT]
+            // a*sin+b*cos=c is solved directly; otherwise a numeric solve over [-Math.PI, Math.PI]
             // is used.
             if( !TG ) {
                 var slidingBase = PT;
@@ -356,7 +356,7 @@ namespace CALLEMEX {
             else {
                 // Tolerances are 1e-6; the arguments array order (normal, moment) must match the
                 // casts in DG.
-                var solver = new IRN( new CRN( DG ), new CALLEMEX.MathUtility.DoubleRange( -XBP.FT, XBP.FT ), 1e-6, 1e-6, new object[] { normalInMachine, moment } );
+                var solver = new IRN( new CRN( DG ), new CALLEMEX.MathUtility.DoubleRange( -Math.PI, Math.PI ), 1e-6, 1e-6, new object[] { normalInMachine, moment } );
                 point.BM = solver.FU();
                 gearAngleOffset = -UG( point.BM );
             }

@@ -209,8 +209,8 @@ namespace CALLEMEX
             double radius = BME.HWO / 2;
             UZP tipPoint = ZME.VQ(radius);
             double startAngle = tipPoint.PXET;
-            // The arc sweeps from the tip point's angle to half of XBP.FT.
-            double sweepAngle = 0.5 * XBP.FT - startAngle;
+            // The arc sweeps from the tip point's angle to half of Math.PI.
+            double sweepAngle = 0.5 * Math.PI - startAngle;
             HBM arc = new HBM(UZP.KOA, tipPoint.XEY, startAngle, sweepAngle);
             IEnumerable<UZP> arcPoints = arc.HM(UWD.LYY.MKJT, true);
             // The left flank uses the arc points transformed by GJUG.

@@ -107,12 +107,12 @@ namespace CALLEMEX
                 if (!double.IsNaN(PKGT.CBGT)) return PKGT.CBGT;
                 var temp = 2.5*PKGT.FBGT/ZKGT.IKGT.SDV.XWGT;
                 temp *= Math.Pow(GYGT,0.6875);
-                temp *= Math.Sqrt(XBP.FT/4)*LLGT*WLGT*YLGT;
+                temp *= Math.Sqrt(Math.PI/4)*LLGT*WLGT*YLGT;
                 temp /= Math.Sqrt(ZKGT.AWGT/ZKGT.FLGT) + JWGT*Math.Sqrt(SKGT.AWGT/SKGT.FLGT);
                 return temp;
             }
         }
-        public double GWGT => 6*LLGT*UnitConversions.MetresToInches(BLGT)/(XBP.FT*PKGT.FBGT)
+        public double GWGT => 6*LLGT*UnitConversions.MetresToInches(BLGT)/(Math.PI*PKGT.FBGT)
             *Math.Sqrt(UWGT*OverridableBase<double>.TGUG(PKGT.YBDT)*ZUTT/(OverridableBase<double>.TGUG(PUV)*UnitConversions.MetresToInches(PKGT.HYGT)));
         [SFL("Contact Ellipse Width (Instantaneous)", "b", MeasurementType.Displacement)]
         public double DWGT => UnitConversions.InchesToMetres(GWGT);

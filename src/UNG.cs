@@ -208,7 +208,7 @@ namespace CALLEMEX
             var edgeRadius = CutterEdgeRadius(driveFlank);
             // The first term is (π/4 - thickness modification) scaled by DTDT. The tool addendum,
             // edge radius and protuberance then reduce it through the pressure angle.
-            var auxiliaryE = (XBP.FT / 4d - ThicknessModificationCoefficient) * DTDT - ToolAddendum * Math.Tan(pressureAngle) - (edgeRadius * (1 - Math.Sin(pressureAngle)) - protuberance) / Math.Cos(pressureAngle);
+            var auxiliaryE = (Math.PI / 4d - ThicknessModificationCoefficient) * DTDT - ToolAddendum * Math.Tan(pressureAngle) - (edgeRadius * (1 - Math.Sin(pressureAngle)) - protuberance) / Math.Cos(pressureAngle);
             return auxiliaryE;
         }
 
@@ -231,7 +231,7 @@ namespace CALLEMEX
         /// H depends on E, so any change to AuxiliaryE also moves theta, the fillet radius and the
         /// moment arm.
         /// </summary>
-        private double AuxiliaryH(bool driveFlank) => 2d / VirtualNumberOfTeeth(driveFlank) *( XBP.FT/ 2d - AuxiliaryE(driveFlank) / DTDT)-XBP.FT/3d;
+        private double AuxiliaryH(bool driveFlank) => 2d / VirtualNumberOfTeeth(driveFlank) *( Math.PI/ 2d - AuxiliaryE(driveFlank) / DTDT)-Math.PI/3d;
 
         [SFL("Auxiliary Quantities θ For Drive Side", "θ<sub>D</sub>",  MeasurementType.Unitless), LHV("ISO 10300-3:2014", "10")]
         public double NVDT => AuxiliaryTheta(true);
@@ -239,14 +239,14 @@ namespace CALLEMEX
         public double OVDT => AuxiliaryTheta(false);
         private double AuxiliaryTheta(bool driveFlank)
         {
-            var range= new DoubleRange(-XBP.FT, XBP.FT);
+            var range= new DoubleRange(-Math.PI, Math.PI);
           var factor = 2d * AuxiliaryG(driveFlank) / VirtualNumberOfTeeth(driveFlank);
             var auxiliaryH = AuxiliaryH(driveFlank);
             // Solves factor * tan(theta) - H - theta = 0 for theta within (-π, π), starting from
             // π/6. The root found depends on that start value, so changing it can change the
             // result.
             var solver = new IRN((theta, arguments) => factor * Math.Tan(theta) - auxiliaryH - theta , range, 1E-9, 1E-8);
-            solver.QD(XBP.FT / 6); var result=solver.FU();
+            solver.QD(Math.PI / 6); var result=solver.FU();
             return result;
         }
         #region Clauses
@@ -263,14 +263,14 @@ namespace CALLEMEX
             {
                 // The non-generated form is closed-form and needs no theta solve. It uses a fixed
                 // π/6 angle on the edge radius.
-                return XBP.FT * DTDT - 2 * AuxiliaryE(driveFlank) - 2 * CutterEdgeRadius(driveFlank) * Math.Cos(XBP.FT / 6);
+                return Math.PI * DTDT - 2 * AuxiliaryE(driveFlank) - 2 * CutterEdgeRadius(driveFlank) * Math.Cos(Math.PI / 6);
             }
             else
             {
                 var theta = AuxiliaryTheta(driveFlank);
                 // The generated form needs the solved theta, so every generated root thickness
                 // runs the iterative solver.
-                return DTDT * (VirtualNumberOfTeeth(driveFlank) * Math.Sin(XBP.FT / 3 - theta) + Math.Sqrt(3) * (AuxiliaryG(driveFlank) / Math.Cos(theta) - CutterEdgeRadius(driveFlank) / DTDT));
+                return DTDT * (VirtualNumberOfTeeth(driveFlank) * Math.Sin(Math.PI / 3 - theta) + Math.Sqrt(3) * (AuxiliaryG(driveFlank) / Math.Cos(theta) - CutterEdgeRadius(driveFlank) / DTDT));
             }
         }
 
@@ -313,7 +313,7 @@ namespace CALLEMEX
                 var  tanAngle= Math.Tan(XCDT(driveFlank));
                 // Closed form for non-generated gears based on tan(XCDT). The theta solve is not
                 // used here.
-                return ToolAddendum - CutterEdgeRadius(driveFlank) / 2 + DTDT - (XBP.FT / 4d + ThicknessModificationCoefficient - tanAngle) * DTDT * tanAngle;
+                return ToolAddendum - CutterEdgeRadius(driveFlank) / 2 + DTDT - (Math.PI / 4d + ThicknessModificationCoefficient - tanAngle) * DTDT * tanAngle;
             }
             else
             {
@@ -323,7 +323,7 @@ namespace CALLEMEX
                 var auxiliaryAngle = AuxiliaryAngle(driveFlank);
                 // The moment arm is taken along the load application direction at the virtual tip
                 // diameter, relative to the fillet contact point set by theta.
-                var momentArm = DTDT / 2d * ((Math.Cos(auxiliaryAngle) - Math.Sin(auxiliaryAngle) * Math.Tan(LoadApplicationAngle(driveFlank))) * VirtualTipDiameter(driveFlank) / DTDT - VirtualNumberOfTeeth(driveFlank) * Math.Cos(XBP.FT / 3 - theta) - auxiliaryG / Math.Cos(theta) + CutterEdgeRadius(driveFlank) / DTDT);
+                var momentArm = DTDT / 2d * ((Math.Cos(auxiliaryAngle) - Math.Sin(auxiliaryAngle) * Math.Tan(LoadApplicationAngle(driveFlank))) * VirtualTipDiameter(driveFlank) / DTDT - VirtualNumberOfTeeth(driveFlank) * Math.Cos(Math.PI / 3 - theta) - auxiliaryG / Math.Cos(theta) + CutterEdgeRadius(driveFlank) / DTDT);
                 return momentArm;
             }
         }
@@ -358,7 +358,7 @@ namespace CALLEMEX
             var pressureAngle = NormalPressureAngle(driveFlank);
             // (π/2 + 2(x·tan α + k)) / z, plus inv α minus inv α_an. XBP.NU supplies the involute
             // of each angle.
-            return 1 / VirtualNumberOfTeeth(driveFlank) * (XBP.FT / 2d + 2d * (ProfileShiftCoefficient * Math.Tan(pressureAngle) + ThicknessModificationCoefficient)) + XBP.NU(pressureAngle) - XBP.NU(TipPressureAngle(driveFlank));
+            return 1 / VirtualNumberOfTeeth(driveFlank) * (Math.PI / 2d + 2d * (ProfileShiftCoefficient * Math.Tan(pressureAngle) + ThicknessModificationCoefficient)) + XBP.NU(pressureAngle) - XBP.NU(TipPressureAngle(driveFlank));
         }
 
         [LHV("ISO 10300-3:2014", "18")]

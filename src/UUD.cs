@@ -471,17 +471,17 @@ namespace CALLEMEX
             double vertical = cutterRadius * sinTiltedRoot + WPMT * cosTiltedRoot - AAD;
             double radialX = (distance - horizontal * sinSwivel) * sinTilt - vertical * cosTilt;
             double radialY = horizontal * cosSwivel;
-            // Atan alone cannot tell the sign of radialX. The XBP.FT shift is added only when
+            // Atan alone cannot tell the sign of radialX. The Math.PI shift is added only when
             // radialX is negative.
             double cradleAngle = Math.Atan(radialY / radialX);
             if (radialX < 0.0)
             {
-                cradleAngle += XBP.FT;
+                cradleAngle += Math.PI;
             }
 
             double radialDistance = Math.Sqrt(radialX * radialX + radialY * radialY);
             double cradleRotation = cradleAngle + rotationValue;
-            double cradleWorkAngle = cradleAngle + workAngle + XBP.FT;
+            double cradleWorkAngle = cradleAngle + workAngle + Math.PI;
             double basePosition = vertical * sinTilt + (cone * Math.Cos(spiralDifference) - horizontal * sinSwivel) * cosTilt + sliding * sinMachineRoot - WPMT;
             double headPosition = cone * cosPitch - EOMT - GAGT.PRL;
             double correctedHead = headPosition - sliding;

@@ -511,14 +511,14 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// GammaB and GammaD lie the same distance 2·XBP.FT/(SYO·tan DDUT) inside GammaE and
+        /// GammaB and GammaD lie the same distance 2·System.Math.PI/(SYO·tan DDUT) inside GammaE and
         /// GammaA. The piecewise branches in IQV assume GammaA ≤ GammaB ≤ GammaD ≤ GammaE.
         /// </summary>
         private double GammaB
         {
             get
             {
-                return GammaE - 2.0 * XBP.FT / (ZKGT.SYO * Tan(DDUT));    // (71)
+                return GammaE - 2.0 * System.Math.PI / (ZKGT.SYO * Tan(DDUT));    // (71)
             }
         }
 
@@ -526,7 +526,7 @@ namespace CALLEMEX
         {
             get
             {
-                return GammaA + 2.0 * XBP.FT / (ZKGT.SYO * Tan(DDUT));    // (72)
+                return GammaA + 2.0 * System.Math.PI / (ZKGT.SYO * Tan(DDUT));    // (72)
             }
         }
 

@@ -66,8 +66,8 @@ namespace CALLEMEX {
           return new TBM();
         }
 
-        var Diameter1 = 2 * XBP.FT / this.EIGT.NSGT;
-        var Diameter2 = 2 * XBP.FT / this.QIGT.NSGT;
+        var Diameter1 = 2 * System.Math.PI / this.EIGT.NSGT;
+        var Diameter2 = 2 * System.Math.PI / this.QIGT.NSGT;
         var P1Outside = new TBM();
         var P1TopProfile = this.EIGT.UMKT;
         var P1TopArc = P1TopProfile.GU() as TBM;
@@ -92,10 +92,10 @@ namespace CALLEMEX {
         var Mesh = new TBM();
         var PinionCone = this.EIGT.OMKT(Gears.GearDesigns.Conical.Sections.Mean);
         var GearCone = this.QIGT.OMKT(Gears.GearDesigns.Conical.Sections.Mean);
-        var startOfPinion = new HBM(UZP.KOA, PinionCone, -2 * Diameter1 + XBP.FT / 2, 4 * Diameter1);
-        var P1Line1 = new HBM(UZP.KOA, GearCone, -3 * Diameter2 + XBP.FT / 2, 5 * Diameter2);
-        P1Line1.MU(XBP.FT + (XBP.FT / this.QIGT.NSGT));
-        P2Outside.MU(XBP.FT + (XBP.FT / this.QIGT.NSGT));
+        var startOfPinion = new HBM(UZP.KOA, PinionCone, -2 * Diameter1 + System.Math.PI / 2, 4 * Diameter1);
+        var P1Line1 = new HBM(UZP.KOA, GearCone, -3 * Diameter2 + System.Math.PI / 2, 5 * Diameter2);
+        P1Line1.MU(System.Math.PI + (System.Math.PI / this.QIGT.NSGT));
+        P2Outside.MU(System.Math.PI + (System.Math.PI / this.QIGT.NSGT));
         P2Outside.JU = UZP.FUCT(P2Outside.JU, new UZP(0.0, PinionCone + GearCone));
         P1Line1.JU = UZP.FUCT(P1Line1.JU, new UZP(0.0, PinionCone + GearCone));
         Mesh.EM(P1Outside);

@@ -106,9 +106,9 @@ namespace CALLEMEX
         {
             get
             {
-                // This gives half of XBP.FT, which is the shaft angle between the worm and the
+                // This gives half of Math.PI, which is the shaft angle between the worm and the
                 // wheel.
-                return XBP.FT / 2;
+                return Math.PI / 2;
             }
         }
 

@@ -62,7 +62,7 @@ namespace CALLEMEX
         {
             UGRT = P;
             ITGT.QTRT = P;
-            QTGT.HTO = GT * 2 * XBP.FT / P;
+            QTGT.HTO = GT * 2 * Math.PI / P;
             // Gear B turns opposite to gear A, scaled by IJMT: P = 100 and IJMT = 2 give MGRT =
             // -50, and a torque of 10 becomes 20 on gear B.
             MGRT = -P / MFW.IJMT(PTGT.MFW);
@@ -75,7 +75,7 @@ namespace CALLEMEX
         {
             MGRT = P;
             PTGT.QTRT = P;
-            QTGT.HTO = GT * 2 * XBP.FT / P;
+            QTGT.HTO = GT * 2 * Math.PI / P;
             UGRT = -P / MFW.IJMT(ITGT.MFW);
             ITGT.QTRT = UGRT;
             OTRT(ITGT.MFW, TT * MFW.IJMT(ITGT.MFW));
@@ -361,7 +361,7 @@ namespace CALLEMEX
         internal double RGRT(VDU P)
         {
             var a = KGRT(P);
-            return Math.Abs(a * P.HTO / (2 * XBP.FT));
+            return Math.Abs(a * P.HTO / (2 * Math.PI));
         }
         public double KGRT(VDU P)
         {

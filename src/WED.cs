@@ -267,8 +267,8 @@ namespace CALLEMEX
         {
             double sin = Math.Sin(P);
             double cos = Math.Cos(P);
-            // Offsets LQ.DZMT by half of XBP.FT before taking the tangent.
-            double coneAngle = LQ.DZMT + 0.5 * XBP.FT;
+            // Offsets LQ.DZMT by half of Math.PI before taking the tangent.
+            double coneAngle = LQ.DZMT + 0.5 * Math.PI;
             double coneTangent = Math.Tan(coneAngle);
             double termA = ET * cos * cos + JT * sin * cos - (JT * sin + ET * cos) * sin * coneTangent;
             double termB = (JT * cos * cos - ET * sin * cos - QT * MT) * coneTangent;

@@ -218,9 +218,9 @@ namespace CALLEMEX
 			}
 			set
 			{
-				// Rejects values below zero and at or above a quarter turn (XBP.FT / 2), so 90
+				// Rejects values below zero and at or above a quarter turn (Math.PI / 2), so 90
 				// degrees itself is refused even though zero is accepted.
-				if( value < 0 || value >= XBP.FT / 2 )
+				if( value < 0 || value >= Math.PI / 2 )
 					throw new ArgumentException( "Mean Spiral Angle has to be greater than zero and less than 90 Degrees" );
 
 				// When GTL is set the angle is written through SHL and the local field is left

@@ -607,7 +607,7 @@ namespace CALLEMEX
                 // The angle rotates one node across one rim sector. The part of the circle not
                 // covered by the SFRT modelled teeth is split into FFRT sectors. For example, with
                 // SFRT × pitch = 2π/3 and FFRT = 4, each sector spans π/3.
-                rotatedStartNode.FAUG = JZP.JT(startNode.FAUG, -(2 * XBP.FT - SFRT * angularPitch) / OverridableBase<Int32>.TGUG(FFRT));
+                rotatedStartNode.FAUG = JZP.JT(startNode.FAUG, -(2 * Math.PI - SFRT * angularPitch) / OverridableBase<Int32>.TGUG(FFRT));
                 Int32 endIndex;
                 // For linear elements the end node skips the root mid point, and the i++ below
                 // skips it in the loop as well. The root node list therefore needs an odd count in
@@ -618,7 +618,7 @@ namespace CALLEMEX
                 endNode.REMG.Add(22);
                 var rotatedEndNode = new ENN();
                 rotatedEndNode.REMG.Add(22);
-                rotatedEndNode.FAUG = JZP.JT(endNode.FAUG, -(2 * XBP.FT - SFRT * angularPitch) / OverridableBase<Int32>.TGUG(FFRT));
+                rotatedEndNode.FAUG = JZP.JT(endNode.FAUG, -(2 * Math.PI - SFRT * angularPitch) / OverridableBase<Int32>.TGUG(FFRT));
 
                 var ElementNode = new List<ENN>();
                 // With AGY the node order is reversed, which keeps each rim element in the same
@@ -666,7 +666,7 @@ namespace CALLEMEX
             }
             for (Int32 i = 0; i != OverridableBase<Int32>.TGUG(FFRT); i++)
             {
-                Double rotationAngle = i * (2 * XBP.FT - SFRT * angularPitch) / OverridableBase<Int32>.TGUG(FFRT);
+                Double rotationAngle = i * (2 * Math.PI - SFRT * angularPitch) / OverridableBase<Int32>.TGUG(FFRT);
                 if (MFW.AGY)
                 {
                     rotationAngle += MFW.YYRT;
@@ -895,8 +895,8 @@ namespace CALLEMEX
                         // Each stress is rotated out of the mirrored axial twist, flipped by π
                         // about BVOT, and rotated into this axial position's twist. Flank A and
                         // flank B values are swapped in the process.
-                        Vector6D transformedB = stressB.JRUG(EZP.ZVOT, -mirroredRotation).JRUG(EZP.BVOT, XBP.FT).JRUG(EZP.ZVOT, rotation);
-                        Vector6D transformedA = stressA.JRUG(EZP.ZVOT, -mirroredRotation).JRUG(EZP.BVOT, XBP.FT).JRUG(EZP.ZVOT, rotation);
+                        Vector6D transformedB = stressB.JRUG(EZP.ZVOT, -mirroredRotation).JRUG(EZP.BVOT, Math.PI).JRUG(EZP.ZVOT, rotation);
+                        Vector6D transformedA = stressA.JRUG(EZP.ZVOT, -mirroredRotation).JRUG(EZP.BVOT, Math.PI).JRUG(EZP.ZVOT, rotation);
                         mirroredNode.LFQT[i, j] = transformedB;
                         mirroredNode.WFQT[i, j] = transformedA;
                     }

@@ -791,7 +791,7 @@ namespace CALLEMEX
             // The largest edge radius that fits the tip land is the half-width times the tangent
             // of the half-angle between the flank and the tip. The mean thickness allowance widens
             // the land.
-            double edgeRadius = ((XBP.FT / 4.0 - HBHT.Value * Math.Tan(JBO)) * RIV.UBO + JCL / Math.Cos(JBO) + thickness / 2) * Math.Tan((XBP.FT / 2 + JBO) / 2);
+            double edgeRadius = ((Math.PI / 4.0 - HBHT.Value * Math.Tan(JBO)) * RIV.UBO + JCL / Math.Cos(JBO) + thickness / 2) * Math.Tan((Math.PI / 2 + JBO) / 2);
             // The radius is also capped by the whole tooth depth (addendum plus dedendum in
             // modules), and it is never allowed below 1e-6. Callers divide by WDXT or compare
             // against it, so it must stay positive. The 1e-6 floor means DUXT's "WDXT <= 0" test
@@ -805,7 +805,7 @@ namespace CALLEMEX
             // This is the straight tip land that remains once the protuberance section takes over
             // the flank below "height". Everything here is in modules until it is multiplied by
             // UBO.
-            double flatLength = (XBP.FT / 4.0 - (HBHT.Value - height) * Math.Tan(JBO) - height * Math.Tan(mainAngle)) * RIV.UBO;
+            double flatLength = (Math.PI / 4.0 - (HBHT.Value - height) * Math.Tan(JBO) - height * Math.Tan(mainAngle)) * RIV.UBO;
             // The edge radius is limited twice, by the flank tangency and by the tip land. The
             // smaller limit wins.
             double flankLimit = (flatLength + height * Math.Tan(mainAngle)) / Math.Cos(mainAngle);
@@ -820,7 +820,7 @@ namespace CALLEMEX
             // This solves RMXT for the dedendum that gives tip thickness P. Half of P minus half
             // the mean thickness is the RMXT value; the undercut's normal offset is removed, and
             // the rest is converted back to modules over tan JBO.
-            double dedendum = (XBP.FT / 4.0 - ((P - thickness) / 2 - JCL / Math.Cos(JBO)) / RIV.UBO) / Math.Tan(JBO);
+            double dedendum = (Math.PI / 4.0 - ((P - thickness) / 2 - JCL / Math.Cos(JBO)) / RIV.UBO) / Math.Tan(JBO);
 
             return dedendum;
         }
@@ -961,7 +961,7 @@ namespace CALLEMEX
             if (!RIV.AGY)
             {
                 double ratio = OUQT / NUQT;
-                double angle = XBP.FT / 2;
+                double angle = Math.PI / 2;
                 if (ratio <= 1)
                 {
                     // The target angle is used only when the root diameter is no larger than the
@@ -1097,7 +1097,7 @@ namespace CALLEMEX
             // Works out the residual fillet undercut that a root edge radius P would need. It is
             // accepted only between 0 and 0.1 modules, which is the same ceiling LDXT enforces. On
             // rejection JCL is left unchanged and false is returned.
-            double undercut = (P * (2 * Math.Tan((XBP.FT / 2 - JBO) / 2)) - (XBP.FT * UBO - VMXT - (RIV.YDL - OUQT) * Math.Tan(JBO))) * Math.Cos(JBO) / 2;
+            double undercut = (P * (2 * Math.Tan((Math.PI / 2 - JBO) / 2)) - (Math.PI * UBO - VMXT - (RIV.YDL - OUQT) * Math.Tan(JBO))) * Math.Cos(JBO) / 2;
             if (undercut > 0.1 * UBO || undercut < 0)
             {
                 return false;
@@ -1283,11 +1283,11 @@ namespace CALLEMEX
             {
                 if (value != chamferDefinition.APFT)
                 {
-                    // The angle may be 0 or more, but must be below half of XBP.FT. The message
+                    // The angle may be 0 or more, but must be below half of Math.PI. The message
                     // says "greater than 0", yet 0 itself is accepted.
-                    if (value < 0 || value >= 0.5 * XBP.FT)
+                    if (value < 0 || value >= 0.5 * Math.PI)
                     {
-                        throw new InvalidOperationException("Chamfer Angle must be greater than 0 and smaller than " + SCV.TT.TEQG(0.5 * XBP.FT, true));
+                        throw new InvalidOperationException("Chamfer Angle must be greater than 0 and smaller than " + SCV.TT.TEQG(0.5 * Math.PI, true));
                     }
                     chamferDefinition.APFT = value;
                     onPropertyChanged();
@@ -1546,7 +1546,7 @@ namespace CALLEMEX
         /// </summary>
         public double RMXT()
         {
-            return (XBP.FT / 4.0 - HBHT.Value * Math.Tan(JBO)) * RIV.UBO + JCL / Math.Cos(JBO);
+            return (Math.PI / 4.0 - HBHT.Value * Math.Tan(JBO)) * RIV.UBO + JCL / Math.Cos(JBO);
         }
 
         public double KMXT(double P)

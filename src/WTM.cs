@@ -692,8 +692,8 @@ namespace CALLEMEX
 			// Check that it's not going beyond the 2*PI/0 line
 			if (startAngle < 0 || endAngle < 0)
 			{
-				startAngle += 2 * XBP.FT;
-				endAngle += 2 * XBP.FT;
+				startAngle += 2 * Math.PI;
+				endAngle += 2 * Math.PI;
 			}
 
 			double minAngle = Math.Min(startAngle, endAngle);

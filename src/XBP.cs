@@ -10,8 +10,6 @@ namespace CALLEMEX
     /// </summary>
     public static class XBP
     {
-        public const double FT = Math.PI;
-
         public const double XT = Math.PI / 2.0;
 
         private const double DefaultTolerance = 1e-9;

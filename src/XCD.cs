@@ -44,7 +44,7 @@ namespace CALLEMEX
             // Acos needs IT/position to be within [-1, 1]. Positions below IT give NaN. Example:
             // at position == IT, Acos(1) = 0, so the result is AT/(2π) times the involute function
             // at zero.
-            return AT / 2 / XBP.FT * XBP.NU(Math.Acos(IT / position));
+            return AT / 2 / Math.PI * XBP.NU(Math.Acos(IT / position));
         }
     }
 }

@@ -47,7 +47,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				return XBP.FT * Module * Math.Cos(PressureAngle) / QHDT - FKDT/2;
+				return Math.PI * Module * Math.Cos(PressureAngle) / QHDT - FKDT/2;
 			}
 		}
 		[SFL("Location Of Point Of Load Application For Maximum Bending Stress On Path Of Action For Non Statically Loaded With Modified Contact Ratio Larger Than 2", "y<sub>J</sub>", MeasurementType.LinearDisplacement), LHV("ISO 10300-3:2014", "53")]
@@ -106,7 +106,7 @@ namespace CALLEMEX
 				double loadPoint = IEDT;
 				// This is the same expression equation 52 uses for its first term, recomputed here
 				// so each sum term steps by this amount.
-				double pitch = XBP.FT * Module * Math.Cos(PressureAngle) / QHDT;
+				double pitch = Math.PI * Module * Math.Cos(PressureAngle) / QHDT;
 				double quadratic = -4 * pitch.RT();
 				double linear = -8 * loadPoint * pitch;
 				double constant = relativeLength.RT();

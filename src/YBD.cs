@@ -398,11 +398,11 @@ namespace CALLEMEX
         private IZM BuildTipEllipseTransverse(bool withProtuberance)
         {
             YHE involute = SelectInvolute(withProtuberance);
-            // The arc runs from XBP.FT to 1.5·XBP.FT minus the polar angle of the involute point
+            // The arc runs from Math.PI to 1.5·Math.PI minus the polar angle of the involute point
             // at the tip radius. That is, it spans from the vertical axis to where the flank meets
             // the tip circle.
-            double endAngle = XBP.FT * 1.5 - involute.VQ(ASGT).PXET;
-            IZM arc = NHE.DA(UZP.KOA, ASGT, new DoubleRange(XBP.FT, endAngle));
+            double endAngle = Math.PI * 1.5 - involute.VQ(ASGT).PXET;
+            IZM arc = NHE.DA(UZP.KOA, ASGT, new DoubleRange(Math.PI, endAngle));
             return arc;
         }
 
@@ -569,10 +569,10 @@ namespace CALLEMEX
                 }
                 // The minimum height is measured from the tip down to the lower of two radii:
                 // where the protuberance edge circle starts, or where the main involute reaches
-                // angle XBP.FT/2 (the pointed-tooth radius).
+                // angle Math.PI/2 (the pointed-tooth radius).
                 double edgeStartRadius = EdgeCircleWithProtuberance.JR.ROA;
                 YHE involute = SelectInvolute(false);
-                double pointedRadius = involute.VQ(involute.FI(XBP.FT / 2d)).XEY;
+                double pointedRadius = involute.VQ(involute.FI(Math.PI / 2d)).XEY;
                 return ASGT - Math.Min(edgeStartRadius, pointedRadius);
             }
         }
@@ -601,9 +601,9 @@ namespace CALLEMEX
             UZP point = mainBlade.VQ(parameter);
             UZP tangent = mainBlade.LQ(parameter);
             // The residual finds the tip-arc point whose polar angle equals the blade tangent
-            // turned by XBP.FT. It then returns the angle between the chord (arc point to blade
+            // turned by Math.PI. It then returns the angle between the chord (arc point to blade
             // point) and the tangent. A zero means the line from the arc is tangent to the blade.
-            List<double> parameters = tipArc.RD(HZP.PT(tangent, XBP.FT).PXET, 1).ToList();
+            List<double> parameters = tipArc.RD(HZP.PT(tangent, Math.PI).PXET, 1).ToList();
             // If there is not exactly one such arc point, NaN is returned so the solver rejects
             // this parameter.
             if (!VUV.TG(parameters))
@@ -956,8 +956,8 @@ namespace CALLEMEX
                 // end point. It is offset sideways along the main blade direction tilted by the
                 // protuberance angle RPJT.
                 double height = VPV - BNL.XPV;
-                // This is the direction of the main blade at its end radius, turned by −XBP.FT/2.
-                double angle = MainBladeNormal.LQ(MainBladeEndRadius).PXET - XBP.FT * 0.5;
+                // This is the direction of the main blade at its end radius, turned by −Math.PI/2.
+                double angle = MainBladeNormal.LQ(MainBladeEndRadius).PXET - Math.PI * 0.5;
                 double x = MainBladeEndPoint.QOA - height * Math.Tan(angle - RPJT);
                 double y = MainBladeEndPoint.ROA + height;
                 return new UZP(x, y);
@@ -1016,10 +1016,10 @@ namespace CALLEMEX
         {
             get
             {
-                // The root arc runs from the semi-topping start angle to XBP.FT + XBP.FT/SYO, that
+                // The root arc runs from the semi-topping start angle to Math.PI + Math.PI/SYO, that
                 // is, half a pitch beyond the vertical.
-                double startAngle = 1.5 * XBP.FT - SemiToppingBladeStartPoint.PXET;
-                double endAngle = XBP.FT + XBP.FT / BNL.SYO;
+                double startAngle = 1.5 * Math.PI - SemiToppingBladeStartPoint.PXET;
+                double endAngle = Math.PI + Math.PI / BNL.SYO;
                 IZM arc = NHE.DA(UZP.KOA, TSJT, new DoubleRange(startAngle, endAngle));
                 return arc.KK();
             }
@@ -1164,8 +1164,8 @@ namespace CALLEMEX
             {
                 // The pitch circle is scaled by 1/cos(MBO) so it matches the normal-plane section.
                 double radius = ZNJT / Math.Cos(BNL.MBO);
-                double endAngle = XBP.FT + XBP.FT / BNL.SYO;
-                IZM arc = NHE.DA(UZP.KOA, radius, new DoubleRange(XBP.FT, endAngle));
+                double endAngle = Math.PI + Math.PI / BNL.SYO;
+                IZM arc = NHE.DA(UZP.KOA, radius, new DoubleRange(Math.PI, endAngle));
                 DoubleRange toothRange = new DoubleRange(TSJT, ASGT);
                 // Only if the pitch radius lies strictly inside the tooth is the measurement point
                 // taken from the profile.
@@ -1216,8 +1216,8 @@ namespace CALLEMEX
                 // transverse plane, then scaled by 1/cos(MBO) for the normal section.
                 double transverseRadius = ((ETE)SemiToppingInvolute).FP(BNL.VPJT * 0.5, 1e-10, 1e-10);
                 double radius = transverseRadius / Math.Cos(MBO);
-                double endAngle = XBP.FT + XBP.FT / BNL.SYO;
-                IZM arc = NHE.DA(UZP.KOA, radius, new DoubleRange(XBP.FT, endAngle));
+                double endAngle = Math.PI + Math.PI / BNL.SYO;
+                IZM arc = NHE.DA(UZP.KOA, radius, new DoubleRange(Math.PI, endAngle));
                 // If the semi-topping diameter lies beyond the chamfer's end, the sections after
                 // the chamfer are intersected instead.
                 if (BNL.VPJT > profile.KR.ROA * 2d)
@@ -1251,7 +1251,7 @@ namespace CALLEMEX
             double textHeight = toothHeight * 0.05;
             PYM dashedPen = new PYM(Color.Gray, 1d);
             dashedPen.CT = DashStyle.Dash;
-            double halfPitchAngle = XBP.FT / BNL.SYO;
+            double halfPitchAngle = Math.PI / BNL.SYO;
             // The offset angle is chosen so that a text-height step sits at the base circle.
             // Dimensions are stacked by multiples of it plus half a pitch (halfPitchAngle).
             double offsetAngle = textHeight / DGTT;
@@ -1322,7 +1322,7 @@ namespace CALLEMEX
                 }
                 if (HasProtuberanceBlade)
                 {
-                    DBM.XT(drawing, NearestMainBladePoint(ProtuberancePoint), ProtuberancePoint, ASGT, XBP.FT / 2d * UBO, (GFV)SCV.SD, textHeight, GBM.Alignment.Right);
+                    DBM.XT(drawing, NearestMainBladePoint(ProtuberancePoint), ProtuberancePoint, ASGT, Math.PI / 2d * UBO, (GFV)SCV.SD, textHeight, GBM.Alignment.Right);
                 }
                 // The offset is increased before use, so the pitch dimension is placed two steps
                 // (2.5 × text height) outside the tip.
@@ -1380,13 +1380,13 @@ namespace CALLEMEX
             PYM pen = new PYM(Color.Gray, 1d);
             pen.CT = DashStyle.Dash;
             double radius = point.XEY;
-            // A double-sided arc starts at XBP.FT/2 + angle and sweeps −2·angle, symmetric about
+            // A double-sided arc starts at Math.PI/2 + angle and sweeps −2·angle, symmetric about
             // the vertical. A single-sided arc sweeps −angle, beginning at the vertical.
-            double startAngle = XBP.FT / 2d + angle;
+            double startAngle = Math.PI / 2d + angle;
             double sweep = -angle;
             if (singleSided)
             {
-                startAngle = XBP.FT / 2d - sweep;
+                startAngle = Math.PI / 2d - sweep;
             }
             else
             {
@@ -1446,7 +1446,7 @@ namespace CALLEMEX
             UZP tangent = spline.YQ(1d).LUUG();
             // The residual is the curvature vector at t = 1 expressed in the main blade's end direction.
             // Zero x means it runs along the main blade.
-            double angle = MainBladeNormal.LQ(MainBladeEndRadius).PXET - XBP.FT * 0.5;
+            double angle = MainBladeNormal.LQ(MainBladeEndRadius).PXET - Math.PI * 0.5;
             return HZP.PT(tangent, -angle).QOA;
         }
 
@@ -1550,9 +1550,9 @@ namespace CALLEMEX
             get
             {
                 YHE involute = SelectInvolute(HasProtuberanceBlade);
-                // The pointed radius is where the involute reaches polar angle XBP.FT/2, that is,
+                // The pointed radius is where the involute reaches polar angle Math.PI/2, that is,
                 // where both flanks meet on the vertical.
-                double pointedRadius = involute.VQ(involute.FI(XBP.FT / 2.0)).XEY;
+                double pointedRadius = involute.VQ(involute.FI(Math.PI / 2.0)).XEY;
                 return pointedRadius * 2.0;
             }
         }
@@ -1657,7 +1657,7 @@ namespace CALLEMEX
             get
             {
                 // The point on the root circle half a pitch away from the vertical.
-                return HZP.PT(new UZP(TSJT, 0d), (XBP.FT / 2.0) - (XBP.FT / BNL.SYO));
+                return HZP.PT(new UZP(TSJT, 0d), (Math.PI / 2.0) - (Math.PI / BNL.SYO));
             }
         }
 
@@ -1713,7 +1713,7 @@ namespace CALLEMEX
                 YHE involute = NWJT;
                 // The edge radius counts toward the limit only when it is not treated as sharp.
                 double edgeAllowance = IgnoresEdgeRadius ? 0d : KPV;
-                double maximumAngle = CGM.NT(this, HSJT) - (XBP.FT / 2d - involute.VQ(involute.BD(ASGT - edgeAllowance)).PXET);
+                double maximumAngle = CGM.NT(this, HSJT) - (Math.PI / 2d - involute.VQ(involute.BD(ASGT - edgeAllowance)).PXET);
                 // The remaining angle at the tip is converted to a length at the base circle and
                 // projected by cos of the CGM.MT helix.
                 return maximumAngle * DGTT * Math.Cos(CGM.MT(this));
@@ -1739,7 +1739,7 @@ namespace CALLEMEX
         {
             // The protuberance involute is the main involute rotated by protuberance/base radius.
             // For example, 0.1 at base radius 50 rotates it by 0.002 rad.
-            double startAngle = XBP.FT / 2d - CGM.YD(CBJT, HSJT);
+            double startAngle = Math.PI / 2d - CGM.YD(CBJT, HSJT);
             double protuberance = OPV;
             if (!IsSpur)
             {
@@ -1827,13 +1827,13 @@ namespace CALLEMEX
 
         private IZM CreateTipEllipseTransverse()
         {
-            double angle = XBP.FT * 1.5 - TipEdgePoint.PXET;
+            double angle = Math.PI * 1.5 - TipEdgePoint.PXET;
             // An arc of zero span is returned as null rather than a degenerate arc.
-            if (XBP.WG(angle, XBP.FT, 1e-10))
+            if (XBP.WG(angle, Math.PI, 1e-10))
             {
                 return null;
             }
-            return NHE.DA(UZP.KOA, ASGT, new DoubleRange(XBP.FT, angle));
+            return NHE.DA(UZP.KOA, ASGT, new DoubleRange(Math.PI, angle));
         }
 
         private IZM CreateTipEllipseTransverseWide(string key)
@@ -1914,8 +1914,8 @@ namespace CALLEMEX
             }
             // The edge circle is trimmed where the tangent from the reference point touches it.
             // acos(KPV/distance) gives that tangent angle.
-            double endAngle = XBP.FT * 1.5 - UZP.HVIT(AssumedMainBladeReferencePoint, centre).PXET - Math.Acos(KPV / distance);
-            DoubleRange range = new DoubleRange((3.0 * XBP.FT / 2.0) - EdgeShapeNormalSmall.CQ.IFIT, endAngle);
+            double endAngle = Math.PI * 1.5 - UZP.HVIT(AssumedMainBladeReferencePoint, centre).PXET - Math.Acos(KPV / distance);
+            DoubleRange range = new DoubleRange((3.0 * Math.PI / 2.0) - EdgeShapeNormalSmall.CQ.IFIT, endAngle);
             IZM edge = EdgeShapeNormalSmall;
             return NHE.DA(edge.JQ, edge.UQ, range);
         }
@@ -2004,15 +2004,15 @@ namespace CALLEMEX
                 return null;
             }
 
-            // The circle is extended to 2·XBP.FT so it can cross the main blade, then trimmed at
+            // The circle is extended to 2·Math.PI so it can cross the main blade, then trimmed at
             // the first crossing.
-            DoubleRange range = new DoubleRange(3d * XBP.FT / 2d - edge.CQ.UKVT, XBP.FT * 2d);
+            DoubleRange range = new DoubleRange(3d * Math.PI / 2d - edge.CQ.UKVT, Math.PI * 2d);
             IZM arc = NHE.DA(edge.JQ, edge.UQ, range);
             GSM mainBlade = MainBladeForIntersection;
             List<GRN> intersections = mainBlade.SQ(arc);
             if (intersections.Count != 0)
             {
-                IZM trimmed = NHE.DA(edge.JQ, edge.UQ, new DoubleRange(3d * XBP.FT / 2d - edge.CQ.IFIT, 3d * XBP.FT / 2d - HZP.MT(intersections[0].QT, arc.JQ)));
+                IZM trimmed = NHE.DA(edge.JQ, edge.UQ, new DoubleRange(3d * Math.PI / 2d - edge.CQ.IFIT, 3d * Math.PI / 2d - HZP.MT(intersections[0].QT, arc.JQ)));
                 return trimmed;
             }
             return arc;
@@ -2303,9 +2303,9 @@ namespace CALLEMEX
 
         private BBP CreateToNextRightCuttingSurface()
         {
-            // The next cutting surface is one tooth pitch away: 2·XBP.FT divided by the tooth
+            // The next cutting surface is one tooth pitch away: 2·Math.PI divided by the tooth
             // count.
-            return BBP.TEUG(2d * XBP.FT / BNL.SYO);
+            return BBP.TEUG(2d * Math.PI / BNL.SYO);
         }
     }
 }

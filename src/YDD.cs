@@ -580,9 +580,9 @@ namespace CALLEMEX
 
         private double LegacyGetRfreeHalf(ActiveConicalFlank flank)
         {
-            // Free half-length of the flank, based on SUCT and half the angle left between XBP.FT
+            // Free half-length of the flank, based on SUCT and half the angle left between Math.PI
             // / 2 and the blade angle.
-            return IWMT.SUCT(flank) * Math.Tan(0.5 * (0.5* XBP.FT - Math.Abs(IWMT.GBMT(flank))));
+            return IWMT.SUCT(flank) * Math.Tan(0.5 * (0.5* Math.PI - Math.Abs(IWMT.GBMT(flank))));
         }
 
         private double LegacyGetRtotal(ActiveConicalFlank flank)
@@ -677,12 +677,12 @@ namespace CALLEMEX
             // depth term is used.
             if (temp < EYMT(flank))
             {
-                toReturn = temp/Math.Tan(0.5*(0.5*XBP.FT - Math.Abs(IWMT.GBMT(flank)) + MYMT(flank)));
+                toReturn = temp/Math.Tan(0.5*(0.5*Math.PI - Math.Abs(IWMT.GBMT(flank)) + MYMT(flank)));
             }
             else
             {
                 var arg = EYMT(flank) + (LegacyGetDreeHalf(flank) + AWMT.LDET)/Math.Cos(Math.Abs(IWMT.GBMT(flank)) - MYMT(flank));
-                toReturn = arg/Math.Tan(0.5*(0.5*XBP.FT - Math.Abs(IWMT.GBMT(flank)) + MYMT(flank)));
+                toReturn = arg/Math.Tan(0.5*(0.5*Math.PI - Math.Abs(IWMT.GBMT(flank)) + MYMT(flank)));
             }
 
             return toReturn;

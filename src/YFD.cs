@@ -320,14 +320,14 @@ namespace CALLEMEX {
 		protected void CVET() {
 			ZZD = TIV;
 			HTU = CGM.DT((EYM)RIV) / 2;
-			HSD = CGM.YG(GXM) - ZZD.MCJT + XBP.FT / 2 + XVET.CYET; //TS94.117a
+			HSD = CGM.YG(GXM) - ZZD.MCJT + Math.PI / 2 + XVET.CYET; //TS94.117a
 			DHU = System.Math.Sin(HSD);
 			UHU = System.Math.Cos(HSD);
 
 			DSD = XVET.GYET;
-			CHU = DSD / (XBP.FT * 2);
+			CHU = DSD / (Math.PI * 2);
 
-			TSD = HSD - XBP.FT / 2;
+			TSD = HSD - Math.PI / 2;
 			// rotation angle for roll
 			QSD = CGM.AT((EYM)RIV);
 			JSD = TWET.TCJT;
@@ -339,7 +339,7 @@ namespace CALLEMEX {
 				USD = JSD / ((EYM)RIV).RBO;
 			}
 			else {
-				USD = JSD / ((EYM)RIV).RBO / (1 - FSD * DSD * System.Math.Tan(CGM.YG(RIV)) / (XBP.FT * CGM.RT((EYM)RIV)));
+				USD = JSD / ((EYM)RIV).RBO / (1 - FSD * DSD * System.Math.Tan(CGM.YG(RIV)) / (Math.PI * CGM.RT((EYM)RIV)));
 			}
 			// TLET reads USD, JSD, CSD, TSD and DSD, so it must run after they are set here.
 			TLET();
@@ -679,8 +679,8 @@ namespace CALLEMEX {
 			SZD = MWET.HDUT; //TS98.117.43
 			ESD = (int)System.Math.Ceiling(MWET.SAXT / 2) + 2 * JSD;
 
-			RSD = (1 / USD - ((EYM)RIV).RBO / JSD) * XBP.FT * 2;//TS94.117.33
-			KSD = new DoubleRange(XBP.FT / 2 - CLET * 0.5,XBP.FT / 2 + CLET * 0.5);
+			RSD = (1 / USD - ((EYM)RIV).RBO / JSD) * Math.PI * 2;//TS94.117.33
+			KSD = new DoubleRange(Math.PI / 2 - CLET * 0.5,Math.PI / 2 + CLET * 0.5);
 			double E = MWET.AAXT;//TS94.117.36
 			double I = MWET.DUJT;
 			double J = CGM.GT((EYM)RIV);//TS94.117.37
@@ -874,7 +874,7 @@ namespace CALLEMEX {
 			get {
 				// A value of 0 marks MSD as not yet computed. CIV clears it.
 				if (MSD == 0) {
-					MSD = XBP.FT * 2 / ((EYM)RIV).RBO;
+					MSD = Math.PI * 2 / ((EYM)RIV).RBO;
 				}
 				return MSD;
 			}
@@ -1014,7 +1014,7 @@ namespace CALLEMEX {
 				// QOA > 0. Points at zero are always dropped.
 				List<UZP> TV = AV.Where(delegate(UZP EC){return EC.QOA * T > 0;}).ToList(); //TS98.108.9a - this removes non hobbing comtact - e.g. contact below origin
 				if (TV.Count != 0) {
-					return VUV.UT(TV,delegate(UZP FC){return T * (XBP.FT / 2 - FC.PXET);}); //TS94.108.29
+					return VUV.UT(TV,delegate(UZP FC){return T * (Math.PI / 2 - FC.PXET);}); //TS94.108.29
 				}
 			}
 			return new UZP(double.NaN,double.NaN);	
@@ -1178,7 +1178,7 @@ namespace CALLEMEX {
 			// Acos and Sqrt give NaN when the point radius A is below Q. That NaN is passed on as
 			// the interference size.
 			double W = System.Math.Acos(Q / A);
-			double AB = -System.Math.Atan(P.ROA / P.QOA) + XBP.FT / 2 *YB;
+			double AB = -System.Math.Atan(P.ROA / P.QOA) + Math.PI / 2 *YB;
 			double SB = W + (X?AB:-AB);
 			double TT2 = RHU + SB;
 			double WB = TT2 * Q; // the y value to return:
@@ -1195,7 +1195,7 @@ namespace CALLEMEX {
 		}
 
 		protected QZP WLET(double P,double TT,[System.Runtime.InteropServices.In, CEG] ref QZP GT,double DT,double UT) {			
-			double OBB = XBP.FT / 2 + TT;
+			double OBB = Math.PI / 2 + TT;
 			MZP A95 = new MZP(ref GT);
 			//P63.1.9.3.6
 			A95.CT(OBB);
@@ -1214,7 +1214,7 @@ namespace CALLEMEX {
 			return MZP.ET(A95);
 		}
 		protected void YLET(double P,double TT,[System.Runtime.InteropServices.In, CEG] ref QZP GT,double DT,double UT,double MT,[System.Runtime.InteropServices.In, CEG] ref EZP ET,double JT,double QT,[System.Runtime.InteropServices.In, CEG] ref EZP RT,out EZP KT,out EZP CT) {
-			double C = XBP.FT;
+			double C = Math.PI;
 			double E = C / 2 + TT;
 			double F = System.Math.Sin(E);
 			double ED = System.Math.Cos(E);

@@ -111,7 +111,7 @@ namespace CALLEMEX
 				double minFaceExtent = System.Math.Min( DAGT.YVCT, System.Math.Min( DAGT.ZVCT, DAGT.BVCT ) );
 				double MeanConeAngle = QTGT.PressureAngle;
 				// For example, a smallest face extent of 10 and NWO = 0 give D = 5 / tan(45°) = 5.
-				double D = 0.5 * minFaceExtent / Math.Tan( 0.25 * XBP.FT - 0.5 * MeanConeAngle );
+				double D = 0.5 * minFaceExtent / Math.Tan( 0.25 * Math.PI - 0.5 * MeanConeAngle );
 				return D;
 			}
 		}
@@ -125,7 +125,7 @@ namespace CALLEMEX
 			{
 				double minFaceExtent = System.Math.Min( GAGT.YVCT, System.Math.Min( GAGT.ZVCT, GAGT.BVCT ) );
 				double MeanConeAngle = QTGT.PressureAngle;
-				double D = 0.5 * minFaceExtent / Math.Tan( 0.25 * XBP.FT - 0.5 * MeanConeAngle );
+				double D = 0.5 * minFaceExtent / Math.Tan( 0.25 * Math.PI - 0.5 * MeanConeAngle );
 				return D;
 			}
 		}

@@ -37,11 +37,11 @@ namespace CALLEMEX
             DZU otherGear = pair.OTGT(gear);
             // Start angle is the direction between the two gear centres, turned back by a half
             // turn.
-            double angle = UZP.HVIT(otherGear.INFT(otherIndex), gear.INFT(ownIndex)).PXET - XBP.FT / 2d;
+            double angle = UZP.HVIT(otherGear.INFT(otherIndex), gear.INFT(ownIndex)).PXET - System.Math.PI / 2d;
             // An internal mating gear faces the other way, so a further half turn is added.
             if (otherGear.AGY)
             {
-                angle += XBP.FT;
+                angle += System.Math.PI;
             }
             // The offset angle applies only when the mating gear is a carrier and this gear is
             // not.

@@ -586,7 +586,7 @@ namespace CALLEMEX
         {
             double RD = P * UBO / Math.Cos(MBO) / 2 + (EPJT + OverridableBase<double>.TGUG(AEJT.WNJT.ROXT)) * UBO;
             double OD = P * UBO * Math.Cos(DVGT) / Math.Cos(MBO) / 2;
-            double fin = (XBP.FT + 4 * OverridableBase<double>.TGUG(AEJT.WNJT.ROXT) * Math.Tan(JBO)) / (2 * P) + XBP.NU(DVGT);
+            double fin = (Math.PI + 4 * OverridableBase<double>.TGUG(AEJT.WNJT.ROXT) * Math.Tan(JBO)) / (2 * P) + XBP.NU(DVGT);
             var f = KPV;
             var a = NPV ? OPV : 0;
 
@@ -618,7 +618,7 @@ namespace CALLEMEX
             {
                 dg = KNJT;
                 ba = dg.SYJT(ASGT);
-                sa = XBP.FT / 2 - ba.PXET;
+                sa = Math.PI / 2 - ba.PXET;
 
                 // The normal tip thickness: the blade's transverse arc 2 * sa * ASGT across the tip
                 // helix, as the design turns it back to transverse. Spur: ASGT 32.5 and sa 0.3 give 19.5.
@@ -648,7 +648,7 @@ namespace CALLEMEX
 
                 DoubleRange eRoundEnd = new DoubleRange(0.0001, 2);
                 DoubleRange eRoundStart = new DoubleRange(0.000001, 0.01);
-                DoubleRange pAngle = new DoubleRange(0, XBP.FT / 4);
+                DoubleRange pAngle = new DoubleRange(0, Math.PI / 4);
 
                 if (NPV)
                 {
@@ -716,7 +716,7 @@ namespace CALLEMEX
         /// </summary>
         public double JNJT => Math.Acos(MNJT / ENJT);
 
-        public double QNJT => 0.5 * XBP.FT + 2 * OverridableBase<double>.TGUG(AEJT.WNJT.ROXT) * Math.Tan(JBO);
+        public double QNJT => 0.5 * Math.PI + 2 * OverridableBase<double>.TGUG(AEJT.WNJT.ROXT) * Math.Tan(JBO);
 
         public double RNJT => XBP.NU(JBO) + QNJT / DNJT;
 

@@ -128,7 +128,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				return XBP.FT * QTGT.HSRT;
+				return Math.PI * QTGT.HSRT;
 			}
 		}
 		[SFL("Lead", "P<sub>z1</sub>", MeasurementType.Length)]
@@ -144,7 +144,7 @@ namespace CALLEMEX
 		{
 			get
 			{
-				return 0.5 * XBP.FT * QTGT.HSRT;
+				return 0.5 * Math.PI * QTGT.HSRT;
 			}
 		}
         [SFL("Normal Thickness", "s&#x304;<sub>n1</sub>", MeasurementType.Length)]
@@ -358,14 +358,14 @@ namespace CALLEMEX
 			Element rootArc = new Element();
 			// The pitch spans 2π/Z1 in angle, so the half pitch is π/Z1; both would divide by zero
 			// with zero starts.
-			double halfPitchAngle = XBP.FT / (double)CSRT;
-			double pitchAngle = 2.0 * XBP.FT / (double)CSRT;
+			double halfPitchAngle = Math.PI / (double)CSRT;
+			double pitchAngle = 2.0 * Math.PI / (double)CSRT;
 			// The flank stops where the fillet of radius ρf, tangent to the flank at pressure
 			// angle α, begins.
 			double flankDepth = SDL + HUL - KHTT * (1.0 - System.Math.Sin(QTGT.TSRT));
 			double tipThickness = ASRT - 2.0 * SDL * System.Math.Tan(QTGT.TSRT);
 			double depthStep = flankDepth / 10.0;
-			double filletStep = (XBP.FT / 2.0 - QTGT.TSRT) / 10.0;
+			double filletStep = (Math.PI / 2.0 - QTGT.TSRT) / 10.0;
 			double depth = 0.0;
 			// The flank is sampled in ten depth steps from the tip radius inward; the half
 			// thickness grows by tan α per unit depth.
@@ -377,7 +377,7 @@ namespace CALLEMEX
 			double filletAngle = 0.0;
 			// The fillet sweeps from the pressure angle to 90 degrees in ten steps and ends
 			// tangent to the root.
-			while (filletAngle <= XBP.FT / 2.0 - QTGT.TSRT)
+			while (filletAngle <= Math.PI / 2.0 - QTGT.TSRT)
 			{
 				axialFillet.FGO(HWO / 2.0 - SDL - HUL + KHTT * (1.0 - System.Math.Sin(QTGT.TSRT + filletAngle)), 0.5 * tipThickness + flankDepth * System.Math.Tan(QTGT.TSRT) + KHTT * System.Math.Cos(QTGT.TSRT) - KHTT * System.Math.Cos(QTGT.TSRT + filletAngle));
 				filletAngle += filletStep;
@@ -409,7 +409,7 @@ namespace CALLEMEX
 			profile = VMN.NT(VMN.PT(toothOutline));
 			profile.ZXIT(toothOutline);
 			double rotation = 0.0;
-			rotation += (XBP.FT - pitchAngle) / 2.0;
+			rotation += (Math.PI - pitchAngle) / 2.0;
 			rotation += WSRT / 2.0;
 			// Acos returns NaN when the wheel face width is more than 1.2 times the worm reference
 			// diameter.
@@ -437,7 +437,7 @@ namespace CALLEMEX
 			{
 				// Twist over the face width is 2π·b/lead; for example b equal to half the lead
 				// gives π. Left hand reverses the sign.
-				double twist = 2.0 * XBP.FT * this.JRV / ECJT;
+				double twist = 2.0 * Math.PI * this.JRV / ECJT;
 				if (YSRT == Gears.Hand.Left)
 				{
 					twist = -twist;
@@ -471,7 +471,7 @@ namespace CALLEMEX
             get
             {
                 // This is π/2 minus the absolute reference lead angle, giving the helix angle.
-                return XBP.FT / 2.0 - System.Math.Abs(XSRT);
+                return Math.PI / 2.0 - System.Math.Abs(XSRT);
             }
         }
 
