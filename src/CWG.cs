@@ -3,9 +3,7 @@ using System.ComponentModel;
 using System.Linq.Expressions;
 using System.Collections.Generic;
 using System.Linq;
-using extern_Math = System.Math;
 using CALLEMEX.Utility.Property;
-using XL = System.Linq.Expressions.Expression;
 using CALLEMEX.Gears;
 using CALLEMEX.Gears.GearDesigns.Cylindrical;
 using CALLEMEX.Gears.Rating.Cylindrical;
@@ -290,7 +288,7 @@ namespace CALLEMEX
         {
             get
             {
-                return (extern_Math.Sqrt(this.CDUT) * this.QOUT);
+                return (Math.Sqrt(this.CDUT) * this.QOUT);
             }
         }
 
@@ -298,7 +296,7 @@ namespace CALLEMEX
         {
             get
             {
-                return (this.JQV * extern_Math.Sqrt(this.YBDT * this.PUV * this.MOUT * this.ZUTT * this.SWGT / (this.ZKGT.ZDL * this.UVGT * this.VYGT)));
+                return (this.JQV * Math.Sqrt(this.YBDT * this.PUV * this.MOUT * this.ZUTT * this.SWGT / (this.ZKGT.ZDL * this.UVGT * this.VYGT)));
             }
         }
 
@@ -344,7 +342,7 @@ namespace CALLEMEX
             {
                 // For the dynamic factor, 196.85 converts IDUT from m/s to ft/min. For example, 10
                 // m/s gives 1968.5 ft/min.
-                result = extern_Math.Pow(1.0 * this.FOUT / (1.0 * this.FOUT + 1.0 * extern_Math.Sqrt(196.85 * this.IDUT)), -this.XOUT);
+                result = Math.Pow(1.0 * this.FOUT / (1.0 * this.FOUT + 1.0 * Math.Sqrt(196.85 * this.IDUT)), -this.XOUT);
             }
             return result;
         }
@@ -363,7 +361,7 @@ namespace CALLEMEX
         {
             get
             {
-                return extern_Math.Round(this.AIUT, 0) < 6.0;
+                return Math.Round(this.AIUT, 0) < 6.0;
             }
         }
 
@@ -373,7 +371,7 @@ namespace CALLEMEX
             {
                 // FOUT is only defined for accuracy numbers that round to between 6 and 12
                 // inclusive. Outside that range, any caller reaching it throws.
-                bool flag = this.COUT || extern_Math.Round(this.AIUT, 0) > 12.0;
+                bool flag = this.COUT || Math.Round(this.AIUT, 0) > 12.0;
                 double result;
                 if (flag)
                 {
@@ -393,7 +391,7 @@ namespace CALLEMEX
             {
                 // The exponent is 0.25·(Av-5)^0.667. For example, Av = 10 gives 0.25·5^0.667 ≈
                 // 0.73, and FOUT = 50 + 56·0.27 ≈ 65.1.
-                return 0.25 * extern_Math.Pow(this.AIUT - 5.0, 0.667);
+                return 0.25 * Math.Pow(this.AIUT - 5.0, 0.667);
             }
         }
 
@@ -403,7 +401,7 @@ namespace CALLEMEX
             get
             {
                 // The worse, higher accuracy number of the pinion and the wheel governs the mesh.
-                return extern_Math.Max(this.ZKGT.AIUT, this.SKGT.AIUT);
+                return Math.Max(this.ZKGT.AIUT, this.SKGT.AIUT);
             }
         }
 
@@ -482,7 +480,7 @@ namespace CALLEMEX
                 // KWP.RT squares its argument, as in MaximumPitchLineVelocity, so this is the
                 // wheel's outside-to-base radius difference of squares.
                 double radicand = KWP.RT(this.SKGT.SIUT) - KWP.RT(this.SKGT.ZIUT);
-                return this.ZBV * (this.WOUT - extern_Math.Sqrt(radicand));
+                return this.ZBV * (this.WOUT - Math.Sqrt(radicand));
             }
         }
 
@@ -509,7 +507,7 @@ namespace CALLEMEX
         {
             get
             {
-                return extern_Math.Sqrt(this.ZKGT.SIUT * this.ZKGT.SIUT - this.ZKGT.ZIUT * this.ZKGT.ZIUT);
+                return Math.Sqrt(this.ZKGT.SIUT * this.ZKGT.SIUT - this.ZKGT.ZIUT * this.ZKGT.ZIUT);
             }
         }
 
@@ -630,7 +628,7 @@ namespace CALLEMEX
                 else
                 {
                     double num = 1.0 - this.EDUT * (1.0 - this.EVUT * this.JVUT * this.TVUT / (this.KVUT * this.CVUT * this.LOUT));
-                    num = extern_Math.Sqrt(num);
+                    num = Math.Sqrt(num);
                     result = num;
                 }
                 return result;
@@ -641,7 +639,7 @@ namespace CALLEMEX
         {
             get
             {
-                return extern_Math.Sqrt(this.RVUT * this.RVUT - this.ZKGT.ZIUT * this.ZKGT.ZIUT);
+                return Math.Sqrt(this.RVUT * this.RVUT - this.ZKGT.ZIUT * this.ZKGT.ZIUT);
             }
         }
 
@@ -690,7 +688,7 @@ namespace CALLEMEX
                 double result;
                 if (flag)
                 {
-                    result = extern_Math.Sqrt(KWP.RT(this.RVUT) - KWP.RT(this.ZKGT.ZIUT));
+                    result = Math.Sqrt(KWP.RT(this.RVUT) - KWP.RT(this.ZKGT.ZIUT));
                 }
                 else
                 {
@@ -757,7 +755,7 @@ namespace CALLEMEX
             {
                 double bp = this.UVGT;
                 // The face width to pinion diameter ratio term is clamped to a minimum of 0.05.
-                double val = extern_Math.Max(0.05, 0.1 * bp / this.ZKGT.ZDL);
+                double val = Math.Max(0.05, 0.1 * bp / this.ZKGT.ZDL);
                 // The branch limits are in metres. The ×1000 and ×1e6 terms convert the face width
                 // to mm and mm² for the polynomial coefficients.
                 bool flag = bp <= 0.025;
@@ -999,7 +997,7 @@ namespace CALLEMEX
                     return 3.0;
                 }
                 double val = 0.00000113 / (0.00000113 - this.GRV);
-                return extern_Math.Max(1.0, extern_Math.Min(3.0, val));
+                return Math.Max(1.0, Math.Min(3.0, val));
             }
         }
 
@@ -1017,7 +1015,7 @@ namespace CALLEMEX
         {
             get
             {
-                return extern_Math.Sqrt(this.ZKGT.WPGT * this.ZKGT.WPGT + this.SKGT.WPGT * this.SKGT.WPGT);
+                return Math.Sqrt(this.ZKGT.WPGT * this.ZKGT.WPGT + this.SKGT.WPGT * this.SKGT.WPGT);
             }
         }
 
@@ -1216,7 +1214,7 @@ namespace CALLEMEX
         {
             // Abs guards the square root against a negative product. The result is zero wherever
             // the load share is zero.
-            return extern_Math.Sqrt(extern_Math.Abs(8.0 * this.IQV(P) * this.HLUT * this.LSDT(P) / (Math.PI * this.ZDUT)));
+            return Math.Sqrt(Math.Abs(8.0 * this.IQV(P) * this.HLUT * this.LSDT(P) / (Math.PI * this.ZDUT)));
         }
 
         public double GLUT
@@ -1244,11 +1242,11 @@ namespace CALLEMEX
                 bool flag2 = PLG.LYY.HJUT == ScuffingMethods.AGMA925A03;
                 if (flag2)
                 {
-                    result = 3.06 * extern_Math.Pow(this.DLUT, 0.56) * extern_Math.Pow(this.TSDT(P), 0.69) / extern_Math.Pow(this.GSDT(P), 0.1);
+                    result = 3.06 * Math.Pow(this.DLUT, 0.56) * Math.Pow(this.TSDT(P), 0.69) / Math.Pow(this.GSDT(P), 0.1);
                 }
                 else
                 {
-                    result = 2.65 * extern_Math.Pow(this.DLUT, 0.54) * extern_Math.Pow(this.TSDT(P), 0.7) / extern_Math.Pow(this.GSDT(P), 0.13);
+                    result = 2.65 * Math.Pow(this.DLUT, 0.54) * Math.Pow(this.TSDT(P), 0.7) / Math.Pow(this.GSDT(P), 0.13);
                 }
             }
             return result;
@@ -1305,8 +1303,8 @@ namespace CALLEMEX
                 // lets callers evaluate hypothetical load cases.
                 double num = TT ?? this.HLUT * this.IQV(P);
                 double num2 = GT ?? this.VQV(P);
-                double num3 = this.ULUT * num2 * num / extern_Math.Sqrt(this.TLUT(P));
-                double num4 = extern_Math.Abs(this.ZKGT.BTUT(P) - this.SKGT.BTUT(P)) / (this.ZKGT.YTUT * extern_Math.Sqrt(this.ZKGT.BTUT(P)) + this.SKGT.YTUT * extern_Math.Sqrt(this.SKGT.BTUT(P)));
+                double num3 = this.ULUT * num2 * num / Math.Sqrt(this.TLUT(P));
+                double num4 = Math.Abs(this.ZKGT.BTUT(P) - this.SKGT.BTUT(P)) / (this.ZKGT.YTUT * Math.Sqrt(this.ZKGT.BTUT(P)) + this.SKGT.YTUT * Math.Sqrt(this.SKGT.BTUT(P)));
                 result = num3 * num4;
             }
             return result;
@@ -1332,7 +1330,7 @@ namespace CALLEMEX
             }
             else
             {
-                result = 0.0127 * this.WVUT * extern_Math.Log10(29700.0 * this.IQV(P) * extern_Math.Abs(this.HLUT) / (this.WDUT * this.BZDT(P) * this.PDUT(P) * this.PDUT(P)));
+                result = 0.0127 * this.WVUT * Math.Log10(29700.0 * this.IQV(P) * Math.Abs(this.HLUT) / (this.WDUT * this.BZDT(P) * this.PDUT(P) * this.PDUT(P)));
             }
             return result;
         }
@@ -1458,7 +1456,7 @@ namespace CALLEMEX
             }
             else
             {
-                double num = this.USDT(P) / this.YVUT * extern_Math.Sqrt(0.5 * this.PKGT.DOUT / this.TLUT(P));
+                double num = this.USDT(P) / this.YVUT * Math.Sqrt(0.5 * this.PKGT.DOUT / this.TLUT(P));
                 result = num;
             }
             return result;
@@ -1498,7 +1496,7 @@ namespace CALLEMEX
                         bool flag3 = this.USDT(val) != 0.0;
                         if (flag3)
                         {
-                            minimum = extern_Math.Min(minimum, this.USDT(val));
+                            minimum = Math.Min(minimum, this.USDT(val));
                         }
                     }
                 });
@@ -1535,7 +1533,7 @@ namespace CALLEMEX
                         bool flag3 = this.USDT(val) != 0.0;
                         if (flag3)
                         {
-                            minimum = extern_Math.Min(minimum, this.MSDT(val));
+                            minimum = Math.Min(minimum, this.MSDT(val));
                         }
                     }
                 });
@@ -1734,21 +1732,21 @@ namespace CALLEMEX
                 // methods.
                 if (this.QMUT.HVXT != ScuffingTemperatureMethodsAGMA.FromTestGears)
                 {
-                    property = XL.Lambda<GXL>(XL.Convert(XL.Property(XL.Constant(this), typeof(TLG).GetMethod("get_XGUT")), typeof(object)), Array.Empty<ParameterExpression>());
+                    property = Expression.Lambda<GXL>(Expression.Convert(Expression.Property(Expression.Constant(this), typeof(TLG).GetMethod("get_XGUT")), typeof(object)), Array.Empty<ParameterExpression>());
                     yield return property;
                 }
                 // The five face load factors are flagged together when PKGT.WKUT is set.
                 if (this.PKGT.WKUT)
                 {
-                    property = XL.Lambda<GXL>(XL.Convert(XL.Property(XL.Constant(this), typeof(CWG).GetMethod("get_FVUT")), typeof(object)), Array.Empty<ParameterExpression>());
+                    property = Expression.Lambda<GXL>(Expression.Convert(Expression.Property(Expression.Constant(this), typeof(CWG).GetMethod("get_FVUT")), typeof(object)), Array.Empty<ParameterExpression>());
                     yield return property;
-                    property = XL.Lambda<GXL>(XL.Convert(XL.Property(XL.Constant(this), typeof(CWG).GetMethod("get_XVUT")), typeof(object)), Array.Empty<ParameterExpression>());
+                    property = Expression.Lambda<GXL>(Expression.Convert(Expression.Property(Expression.Constant(this), typeof(CWG).GetMethod("get_XVUT")), typeof(object)), Array.Empty<ParameterExpression>());
                     yield return property;
-                    property = XL.Lambda<GXL>(XL.Convert(XL.Property(XL.Constant(this), typeof(CWG).GetMethod("get_AVUT")), typeof(object)), Array.Empty<ParameterExpression>());
+                    property = Expression.Lambda<GXL>(Expression.Convert(Expression.Property(Expression.Constant(this), typeof(CWG).GetMethod("get_AVUT")), typeof(object)), Array.Empty<ParameterExpression>());
                     yield return property;
-                    property = XL.Lambda<GXL>(XL.Convert(XL.Property(XL.Constant(this), typeof(CWG).GetMethod("get_IVUT")), typeof(object)), Array.Empty<ParameterExpression>());
+                    property = Expression.Lambda<GXL>(Expression.Convert(Expression.Property(Expression.Constant(this), typeof(CWG).GetMethod("get_IVUT")), typeof(object)), Array.Empty<ParameterExpression>());
                     yield return property;
-                    property = XL.Lambda<GXL>(XL.Convert(XL.Property(XL.Constant(this), typeof(CWG).GetMethod("get_PVUT")), typeof(object)), Array.Empty<ParameterExpression>());
+                    property = Expression.Lambda<GXL>(Expression.Convert(Expression.Property(Expression.Constant(this), typeof(CWG).GetMethod("get_PVUT")), typeof(object)), Array.Empty<ParameterExpression>());
                     yield return property;
                 }
                 yield break;
@@ -1760,25 +1758,25 @@ namespace CALLEMEX
             get
             {
                 Expression<GXL> property;
-                property = XL.Lambda<GXL>(XL.Convert(XL.Property(XL.Constant(this), typeof(CWG).GetMethod("get_TOUT")), typeof(object)), Array.Empty<ParameterExpression>());
+                property = Expression.Lambda<GXL>(Expression.Convert(Expression.Property(Expression.Constant(this), typeof(CWG).GetMethod("get_TOUT")), typeof(object)), Array.Empty<ParameterExpression>());
                 yield return property;
-                property = XL.Lambda<GXL>(XL.Convert(XL.Property(XL.Constant(this), typeof(CWG).GetMethod("get_GOUT")), typeof(object)), Array.Empty<ParameterExpression>());
+                property = Expression.Lambda<GXL>(Expression.Convert(Expression.Property(Expression.Constant(this), typeof(CWG).GetMethod("get_GOUT")), typeof(object)), Array.Empty<ParameterExpression>());
                 yield return property;
-                property = XL.Lambda<GXL>(XL.Convert(XL.Property(XL.Constant(this), typeof(TLG).GetMethod("get_XQV")), typeof(object)), Array.Empty<ParameterExpression>());
+                property = Expression.Lambda<GXL>(Expression.Convert(Expression.Property(Expression.Constant(this), typeof(TLG).GetMethod("get_XQV")), typeof(object)), Array.Empty<ParameterExpression>());
                 yield return property;
-                property = XL.Lambda<GXL>(XL.Convert(XL.Property(XL.Constant(this), typeof(TLG).GetMethod("get_CQV")), typeof(object)), Array.Empty<ParameterExpression>());
+                property = Expression.Lambda<GXL>(Expression.Convert(Expression.Property(Expression.Constant(this), typeof(TLG).GetMethod("get_CQV")), typeof(object)), Array.Empty<ParameterExpression>());
                 yield return property;
-                property = XL.Lambda<GXL>(XL.Convert(XL.Property(XL.Constant(this), typeof(TLG).GetMethod("get_FQV")), typeof(object)), Array.Empty<ParameterExpression>());
+                property = Expression.Lambda<GXL>(Expression.Convert(Expression.Property(Expression.Constant(this), typeof(TLG).GetMethod("get_FQV")), typeof(object)), Array.Empty<ParameterExpression>());
                 yield return property;
-                property = XL.Lambda<GXL>(XL.Convert(XL.Property(XL.Constant(this), typeof(TLG).GetMethod("get_AQV")), typeof(object)), Array.Empty<ParameterExpression>());
+                property = Expression.Lambda<GXL>(Expression.Convert(Expression.Property(Expression.Constant(this), typeof(TLG).GetMethod("get_AQV")), typeof(object)), Array.Empty<ParameterExpression>());
                 yield return property;
-                property = XL.Lambda<GXL>(XL.Convert(XL.Property(XL.Constant(this), typeof(CWG).GetMethod("get_TAB")), typeof(object)), Array.Empty<ParameterExpression>());
+                property = Expression.Lambda<GXL>(Expression.Convert(Expression.Property(Expression.Constant(this), typeof(CWG).GetMethod("get_TAB")), typeof(object)), Array.Empty<ParameterExpression>());
                 yield return property;
-                property = XL.Lambda<GXL>(XL.Convert(XL.Property(XL.Constant(this), typeof(CWG).GetMethod("get_MLUT")), typeof(object)), Array.Empty<ParameterExpression>());
+                property = Expression.Lambda<GXL>(Expression.Convert(Expression.Property(Expression.Constant(this), typeof(CWG).GetMethod("get_MLUT")), typeof(object)), Array.Empty<ParameterExpression>());
                 yield return property;
-                property = XL.Lambda<GXL>(XL.Convert(XL.Property(XL.Constant(this), typeof(CWG).GetMethod("get_ELUT")), typeof(object)), Array.Empty<ParameterExpression>());
+                property = Expression.Lambda<GXL>(Expression.Convert(Expression.Property(Expression.Constant(this), typeof(CWG).GetMethod("get_ELUT")), typeof(object)), Array.Empty<ParameterExpression>());
                 yield return property;
-                property = XL.Lambda<GXL>(XL.Convert(XL.Property(XL.Constant(this), typeof(CWG).GetMethod("get_ALUT")), typeof(object)), Array.Empty<ParameterExpression>());
+                property = Expression.Lambda<GXL>(Expression.Convert(Expression.Property(Expression.Constant(this), typeof(CWG).GetMethod("get_ALUT")), typeof(object)), Array.Empty<ParameterExpression>());
                 yield return property;
                 yield break;
             }
