@@ -8,7 +8,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Linq.Expressions;
 using static System.Math;
-using REAL = System.Double;
 
 namespace CALLEMEX
 {
@@ -74,15 +73,15 @@ namespace CALLEMEX
         [SFL("Flat Tip Width", MeasurementType.Length)]
         [System.ComponentModel.Category("Edge Design Parameters")]
         [System.ComponentModel.Description("The width of the flat top of the worm grinder tooth.")]
-        public override REAL RPV { get { return CPV.LVJT; } set { throw new NotSupportedException(); } }
+        public override double RPV { get { return CPV.LVJT; } set { throw new NotSupportedException(); } }
 
         [SFL("Edge Height", MeasurementType.Length)]
         [System.ComponentModel.Category("Edge Design Parameters")]
         [System.ComponentModel.Description("This is the height of the edge circle from the tip.")]
-        public override REAL XPV { get { return CPV.CVJT; } set { throw new NotSupportedException(); } }
+        public override double XPV { get { return CPV.CVJT; } set { throw new NotSupportedException(); } }
 
-        public override REAL IPV { get { return UIU; } set { UIU = value; } }
-        REAL UIU;
+        public override double IPV { get { return UIU; } set { UIU = value; } }
+        double UIU;
 
         public override Boolean PPV
         {
@@ -119,7 +118,7 @@ namespace CALLEMEX
         /// <summary>
         /// Shorthand for the tip width of the cutting profile.
         /// </summary>
-        private REAL TVJT { get { return CPV.XVJT; } }
+        private double TVJT { get { return CPV.XVJT; } }
 
         public override XBD MNV { get { return HVJT; } }
 
@@ -200,13 +199,13 @@ namespace CALLEMEX
 		#region Unsupported Properties
 
         //Invalid Values
-        public override REAL VPV { get { return double.NaN; } set { throw new NotSupportedException("Protuberance not supported on worm grinder."); } }
+        public override double VPV { get { return double.NaN; } set { throw new NotSupportedException("Protuberance not supported on worm grinder."); } }
         /// <summary>
         /// Reports TWO instead of NaN, even though the setter always throws.
         /// </summary>
-        public override REAL WPV { get { return TWO; } set { throw new NotSupportedException("Semi Topping Start not supported on worm grinder."); } }
-        public override REAL OPV { get { return double.NaN; } set { throw new NotSupportedException("Protuberance not supported on worm grinder."); } }
-        public override REAL LPV { get { return double.NaN; } set { throw new NotSupportedException("Semi Topping Angle not supported on worm grinder."); } }
+        public override double WPV { get { return TWO; } set { throw new NotSupportedException("Semi Topping Start not supported on worm grinder."); } }
+        public override double OPV { get { return double.NaN; } set { throw new NotSupportedException("Protuberance not supported on worm grinder."); } }
+        public override double LPV { get { return double.NaN; } set { throw new NotSupportedException("Semi Topping Angle not supported on worm grinder."); } }
 
         protected override IEnumerable<Expression<GXL>> invalidReportableProperties
         {
