@@ -9,9 +9,6 @@ using WW.Cad.Model;
 using CALLEMEX.MastaAPIUtility;
 using CALLEMEX.Utility.Property;
 using System.ComponentModel;
-using Typens = System.Linq.Expressions.ExpressionType;
-using Function = System.Linq.Expressions.Expression;
-using Parameter = System.Linq.Expressions.ParameterExpression;
 
 namespace CALLEMEX
 {
