@@ -1,6 +1,5 @@
 using System;
 
-using sc = System.Collections;
 using CALLEMEX.Gears.GearDesigns.Conical;
 using CALLEMEX.MathUtility;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.ComponentModel;
-using SD = System.Drawing;
-using SWF = System.Windows.Forms;
 using SEG = CALLEMEX.Gears;
 using CALLEMEX.Gears;
 using CALLEMEX.MastaAPIUtility;
