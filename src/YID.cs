@@ -7,11 +7,6 @@ using CALLEMEX.MathUtility;
 using CALLEMEX.UtilityGUI;
 using CALLEMEX.UtilityGUI.Charts;
 
-
-using _Vector2 = global::OpenTK.Vector2;
-using _Vector3 = global::OpenTK.Vector3;
-using _Matrix4 = global::OpenTK.Matrix4;
-
 namespace CALLEMEX
 {
     /// <summary>
