@@ -193,6 +193,32 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void PlungeShavingRedressingChartGivesTheShaverTipInTheChosenProfileMeasurement()
+        {
+            var model = new PlungeShavingDynamicsViewModel { Gear = PlungeShavedPinion() };
+            model.Calculation.CMJT();
+            GBD shaver = model.Calculation.LUJT.WT;
+            var measurement = YDM.LYY.EWXT;
+            try
+            {
+                // With profiles measured as roll distance, each redressing's shaver tip is charted
+                // as the shaver's roll distance there, sqrt(da0^2 - db0^2) / 2.
+                YDM.LYY.EWXT = Gears.GearDesigns.Cylindrical.CylindricalGearProfileMeasurementType.RollDistance;
+                var points = model.RedressingChart.SeriesDataFor("Tip").ToList();
+                Assert.Equal(11, points.Count);
+                for (int i = 0; i < points.Count; i++)
+                {
+                    double tip = model.RedressingSettings[i].TipDiameter;
+                    Assert.Equal(0.5 * Math.Sqrt(tip * tip - shaver.UYO * shaver.UYO), points[i].Y, 9);
+                }
+            }
+            finally
+            {
+                YDM.LYY.EWXT = measurement;
+            }
+        }
+
+        [Fact]
         public void PlungeShavingOfTheDesignedGearReportsItsRedressingsUnlessItHasNone()
         {
             var model = new PlungeShavingDynamicsViewModel { Gear = PlungeShavedPinion() };

@@ -229,7 +229,7 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
             {
                 Chart2dDefinition chartDefinition = new Chart2dDefinition("Redressing Chart");
                 chartDefinition.YAxis.Title = YDM.PlungingPolynomial.YAxisTitle;
-                chartDefinition.YAxis.Measurement = YDM.PlungingPolynomial.YAxisMeasurement.Type;
+                chartDefinition.YAxis.Measurement = YDM.LYY.EWXT == CylindricalGearProfileMeasurementType.RollAngle ? MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Angle : YDM.PlungingPolynomial.YAxisMeasurement.Type;
                 chartDefinition.XAxis.Title = SelectedMeasurementMethod.GetTitle();
                 chartDefinition.XAxis.Measurement = MastaAPIUtility.UnitsAndMeasurements.MeasurementType.Length;
                 chartDefinition.ShowLegend = true;
@@ -292,11 +292,10 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
 
         private double diameterToCurrentMeasurementOnShaver(double diameter)
         {
-            // The diameter goes to a roll angle on the shaver and straight back, so every y value
-            // is a diameter as the shaver's own conversions give it rather than the raw stored
-            // number.
-            double rollAngle = calculationData.WT.ConvertDiameterToRollAngle(diameter);
-            return calculationData.WT.ConvertAngleToDiameter(rollAngle);
+            // The diameter goes to a roll distance on the shaver, then into the measurement
+            // currently chosen for the project.
+            GBD shaver = calculationData.WT;
+            return shaver.PD(shaver.ED(diameter));
         }
 
         [DisplayName("Shaver Tip Diameter Adjustment")]
