@@ -293,8 +293,8 @@ namespace CALLEMEX
 
     /// <summary>
     /// Below LowerBound uses the first range, [LowerBound, UpperBound) the middle one, and anything
-    /// else the upper one. YIntercept multiplies the viscosity and Slope is added, so the names are
-    /// swapped relative to the formula.
+    /// else the upper one. The range's line gives Slope times the viscosity plus YIntercept, as
+    /// the face width and helix angle lines do.
     /// </summary>
     public double FactorForOilKinematicViscosity( double oilKinematicViscosity )
     {
@@ -312,7 +312,7 @@ namespace CALLEMEX
         staticChartGroup = VGSpecs.Single( _ => _.Name == upperBound );
       }
 
-      return staticChartGroup.YIntercept * oilKinematicViscosity + staticChartGroup.Slope;
+      return staticChartGroup.Slope * oilKinematicViscosity + staticChartGroup.YIntercept;
     }
 
     [ReadableName( "Slope of Linear Equation Defining The Effect of Helix Angle", MeasurementType.PerLength )]

@@ -327,5 +327,17 @@ namespace CALLEMEX.Tests
             Assert.Equal(cases[1].DDGT.GTO.Name, dutyCycle.Gears[0].XKGT.Name);
             Assert.NotEqual(cases[0].DDGT.GTO.Name, cases[1].DDGT.GTO.Name);
         }
+
+        [Fact]
+        public void PocketingLossViscosityFactorIsItsRangesSlopeTimesTheViscosityPlusItsIntercept()
+        {
+            CylindricalPocketingPowerLoss coefficients = new PocketingPowerLossCoefficientData().DefaultItem;
+            ViewGenerationSpecification within = coefficients.SpecificationsForTheEffectOfOilKinematicViscosity[1];
+            within.Slope = 2e4;
+            within.YIntercept = 0.5;
+            // 10 mm^2/s lies within the bounds (0 to 50 mm^2/s): 2e4 s/m^2 x 1e-5 m^2/s + 0.5, as the face width and helix
+            // angle lines take theirs (it took 0.5 x 1e-5 + 2e4).
+            Assert.Equal(0.7, coefficients.FactorForOilKinematicViscosity(1e-5), 12);
+        }
     }
 }
