@@ -16,8 +16,8 @@ namespace CALLEMEX
 			: base(gear, parent)
 		{
 			// An edit made inside the border object must also invalidate this config, not only
-			// replacement through the setter.
-			DAMT.MeasurementBorderChanged += () => LTV();
+			// replacement through the setter, which moves this handler to the new border.
+			DAMT.MeasurementBorderChanged += LTV;
 		}
 
 		#region Public Properties
@@ -39,7 +39,9 @@ namespace CALLEMEX
 			}
 			set
 			{
+				MFD.MeasurementBorderChanged -= LTV;
 				MFD = value;
+				MFD.MeasurementBorderChanged += LTV;
 				LTV();
 			}
 		}

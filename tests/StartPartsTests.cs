@@ -181,5 +181,21 @@ namespace CALLEMEX.Tests
                 File.Delete(design);
             }
         }
+
+        [Fact]
+        public void ABevelPinionConfigsReplacedMeasurementBorderStillRenewsItsStatusWhenEdited()
+        {
+            // QTD.DAMT: a border set in place of the config's own is watched as its own was, so an edit of it renews the
+            // config's status: 5 % of the working depth at tip and root is under 0.6 mm, 10 % is not (the status
+            // still warned after the edit).
+            var design = StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+            var manufacturing = (QMD)design.GetInjection(CALLEMEX.Gears.GearSetModes.BevelManufacturing);
+            manufacturing.WTET = CALLEMEX.Gears.GearDesigns.Conical.ConicalMachineSettingCalculationMethods.CALLEMEX;
+            ODD pinion = manufacturing.PTET[0];
+            pinion.DAMT = new TDD(pinion.DAMT);
+            Assert.Contains("Measurement Border for", pinion.Status.ToString());
+            pinion.DAMT.PercentOfWorkingDepthAtTip = pinion.DAMT.PercentOfWorkingDepthAtRoot = 0.1;
+            Assert.DoesNotContain("Measurement Border for", pinion.Status.ToString());
+        }
     }
 }
