@@ -27,11 +27,12 @@ namespace CALLEMEX
 		public IKD(DZU gear, double[] testTolerances) : base(gear, testTolerances)
 		{
 			// Only the pitch-type fields are set here; the total, Rmax and tooth-to-tooth grades
-			// stay 0.
+			// stay 0. The spread of the values, the total cumulative pitch deviation, is graded
+			// against GU, as NKD grades it against the total pitch tolerance.
 			_pitchTolerance = gear.NLUT.VG(WG);
 			_lead = gear.NLUT.LG(YG);
 			_profile = gear.NLUT.JU(DG);
-			_helixAngleTolerance = gear.NLUT.QU(UG);
+			_helixAngleTolerance = gear.NLUT.QU(BG);
 		}
 
 		/// <summary>

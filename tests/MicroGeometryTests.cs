@@ -137,5 +137,19 @@ namespace CALLEMEX.Tests
             view.showContactPoints = false;
             Assert.Equal(0.25, ((CALLEMEX.UtilityGUI.DrawingLegend)view.drawingLegend).SizeAdjustor.Value);
         }
+
+        [Fact]
+        public void EccentricPinionsAgmaPitchGradeTakesItsTotalCumulativePitchDeviation()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            DZU pinion = ((QYU)design.OrderedMeshes.First()).ITGT;
+            // An eccentric pinion's 31 teeth 20 um sin(2 pi i / 31) off: single pitch deviations under 4.1 um, the total
+            // cumulative pitch deviation the spread of the points, nearly 40 um, graded against GU (it graded 0).
+            double[] points = Enumerable.Range(0, 31).Select(i => 20e-6 * Math.Sin(2 * Math.PI * i / 31)).ToArray();
+            var grades = new IKD(pinion, points);
+            Assert.Equal(pinion.NLUT.QU(points.Max() - points.Min()), grades.UG);
+            Assert.Equal(grades.UG, grades.ST);
+            Assert.True(grades.ST > grades.HG);
+        }
     }
 }
