@@ -43,8 +43,8 @@ namespace CALLEMEX
 		/// <param name="toleranceTypeUsed">The ToleranceTypes used</param>
 		public IKD(DZU gear, YKD[] testTolerances, ToleranceTypes toleranceTypeUsed) : base(gear, testTolerances, toleranceTypeUsed)
 		{
-			// Only profile and pitch types are graded; any other type throws after the base has
-			// already computed the statistics.
+			// Only profile and lead types are graded (pitch has the double[] form); any other type
+			// throws after the base has already computed the statistics.
 			if (JG == ToleranceTypes.Profile)
 			{
 				// Magnitudes are graded, so a deviation of -8 grades the same as +8.
@@ -52,7 +52,7 @@ namespace CALLEMEX
 				this._totalToleranceRmax = EG.NLUT.ZG(Math.Abs(PG));
 				this._toothToothTolerance = EG.NLUT.BG(Math.Abs(NG));
 			}
-			else if (JG == ToleranceTypes.Pitch)
+			else if (JG == ToleranceTypes.Lead)
 			{
 				this._totalOrRadialTolerance = EG.NLUT.YG(Math.Abs(IG));
 				this._totalToleranceRmax = EG.NLUT.TD(Math.Abs(PG));

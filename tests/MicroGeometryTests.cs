@@ -151,5 +151,23 @@ namespace CALLEMEX.Tests
             Assert.Equal(grades.UG, grades.ST);
             Assert.True(grades.ST > grades.HG);
         }
+
+        [Fact]
+        public void AMeasuredLeadTakesItsAgmaGradesFromTheHelixTolerances()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            DZU pinion = ((QYU)design.OrderedMeshes.First()).ITGT;
+            TCD simulation = design.SQFT.NTGT[0].ProcessSimulations[0];
+            // The left flank's lead crowned 6 um over the face width (b = 20 mm), as a process simulation grades its leads
+            // (it refused the lead: 'Wrong type of tolerances.'); the helix total, slope and form grades (AGMA 2015-1).
+            double b = pinion.JRV;
+            var points = Enumerable.Range(0, 21).Select(i => -b / 2 + b * i / 20).Select(x => new UZP(x, -6e-6 * 4 * x * x / (b * b))).ToArray();
+            var lead = new WKD(simulation, points, pinion.YDL / 2, 0, CALLEMEX.Gears.CylindricalFlanks.Left);
+            var grades = new IKD(pinion, new YKD[] { lead }, CALLEMEX.Gears.Manufacturing.Cylindrical.ToleranceTypes.Lead);
+            Assert.Equal(pinion.NLUT.YG(Math.Abs(lead.DG)), grades.YT);
+            Assert.Equal(pinion.NLUT.TD(Math.Abs(lead.EG)), grades.BT);
+            Assert.Equal(pinion.NLUT.HD(Math.Abs(lead.UG)), grades.ZT);
+            Assert.Equal(Math.Max(grades.YT, Math.Max(grades.BT, grades.ZT)), grades.ST);
+        }
     }
 }
