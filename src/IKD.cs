@@ -28,9 +28,10 @@ namespace CALLEMEX
 		{
 			// Only the pitch-type fields are set here; the total, Rmax and tooth-to-tooth grades
 			// stay 0. The spread of the values, the total cumulative pitch deviation, is graded
-			// against GU, as NKD grades it against the total pitch tolerance.
-			_pitchTolerance = gear.NLUT.VG(WG);
-			_lead = gear.NLUT.LG(YG);
+			// against GU, as NKD grades it against the total pitch tolerance. Magnitudes are graded,
+			// as in the other form: a pitch 8 um short grades as one 8 um long.
+			_pitchTolerance = gear.NLUT.VG(Math.Abs(WG));
+			_lead = gear.NLUT.LG(Math.Abs(YG));
 			_profile = gear.NLUT.JU(DG);
 			_helixAngleTolerance = gear.NLUT.QU(BG);
 		}
