@@ -374,15 +374,15 @@ namespace CALLEMEX
             => FUV.JOUT;
 
         /// <summary>
-        /// Convert the units of measurement from load to stress
+        /// Convert the units of measurement from contact stress to load
         /// </summary>
-        /// <param name="P">The load</param>
+        /// <param name="P">The contact stress</param>
         /// <param name="TT">Apply the gear set scale if true</param>
-        /// <returns>The stress</returns>
+        /// <returns>The load</returns>
         public override double PermissibleContactStressAt(double P, bool TT)
         {
-            // Contact stress goes as the square root of load, and PermissibleBendingStressAt below undoes this by
-            // squaring.
+            // Contact stress goes as the square root of load (FUV.JOUT), so the load is the square of the stress;
+            // PermissibleBendingStressAt below undoes this by taking the root.
             double stress = KWP.RT(P);
             if (TT)
             {
@@ -392,19 +392,19 @@ namespace CALLEMEX
         }
 
         /// <summary>
-        /// Convert the units of measurement from stress to load
+        /// Convert the units of measurement from load to contact stress
         /// </summary>
-        /// <param name="P">The stress</param>
+        /// <param name="P">The load</param>
         /// <param name="TT">Apply the gear set scale if true</param>
-        /// <returns>The load</returns>
+        /// <returns>The contact stress</returns>
         public override double PermissibleBendingStressAt(double P, bool TT)
         {
-            // This is the inverse of PermissibleContactStressAt. Math.Sqrt of a negative stress gives NaN.
+            // This is the inverse of PermissibleContactStressAt. Math.Sqrt of a negative load gives NaN.
             double load = Math.Sqrt(P);
             if (TT)
             {
-                // The gear set scale is multiplied by QOUT directly, while PermissibleContactStressAt divides by its
-                // square root. So PermissibleContactStressAt and PermissibleBendingStressAt are not exact inverses when TT is true.
+                // The root of the load is multiplied by QOUT, as FUV.JOUT does, while PermissibleContactStressAt
+                // divides the square by QOUT squared. So the two are exact inverses for either TT.
                 load *= FUV.QOUT;
             }
             return load;
