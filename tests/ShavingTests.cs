@@ -219,6 +219,26 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void DisposedPlungeShavingViewModelNoLongerAnswersSettingsChanges()
+        {
+            var model = new PlungeShavingDynamicsViewModel { Gear = PlungeShavedPinion() };
+            model.Dispose();
+            VND settings = VND.LYY;
+            var flank = settings.YTJT;
+
+            // A change to the shared plunge shaving settings after the view model is disposed
+            // reaches only the view models still in use.
+            try
+            {
+                settings.YTJT = flank == VND.PlungeShavingDynamicFlank.LeftFlank ? VND.PlungeShavingDynamicFlank.RightFlank : VND.PlungeShavingDynamicFlank.LeftFlank;
+            }
+            finally
+            {
+                settings.YTJT = flank;
+            }
+        }
+
+        [Fact]
         public void PlungeShavingOfTheDesignedGearReportsItsRedressingsUnlessItHasNone()
         {
             var model = new PlungeShavingDynamicsViewModel { Gear = PlungeShavedPinion() };

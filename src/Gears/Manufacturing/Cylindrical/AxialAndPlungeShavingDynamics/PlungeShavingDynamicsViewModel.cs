@@ -22,8 +22,17 @@ namespace CALLEMEX.Gears.Manufacturing.Cylindrical.AxialAndPlungeShavingDynamics
         {
             VND settings = VND.LYY;
             // Adds this view model to the singleton settings' Changed callbacks without replacing
-            // the existing ones. The singleton keeps a reference to this instance from then on.
+            // the existing ones. The singleton keeps a reference to this instance until Dispose.
             settings.Changed = CallBacks.Combine(settings.Changed, (ZSO)this);
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+
+            // A disposed view model has no calculation, so it stops listening to the settings.
+            VND settings = VND.LYY;
+            settings.Changed = CallBacks.Remove(settings.Changed, (ZSO)this);
         }
 
         void ZSO.CallBack(object sender)
