@@ -295,7 +295,7 @@ namespace CALLEMEX
             {
                 double A = 1.0 + VGKT * (URKT - FHTT);
                 double B = 1.0 + KWP.RT(CMUT.LBZ) * VGKT * (URKT + FHTT);
-                double C = KWP.RT(CMUT.LBZ) * VGKT * A / KWP.KT(XBP.FM(A, Math.Cos(DVGT))) - KWP.RT(CMUT.LBZ) * VGKT * B / KWP.KT(XBP.FM(B, Math.Cos(DVGT)));
+                double C = KWP.RT(CMUT.LBZ) * VGKT * A / KWP.KT(XBP.FM(A, Math.Cos(DVGT))) + KWP.RT(CMUT.LBZ) * VGKT * B / KWP.KT(XBP.FM(B, Math.Cos(DVGT)));
                 return C;
             }
         }
@@ -316,10 +316,10 @@ namespace CALLEMEX
             // straight away, so the next evaluation of BalanceEquation uses the new value.
             double B = A - BalanceEquation / BalanceEquationDerivative;
             FHTT = B;
-            // Converged when one step changes FHTT by 0.001 or less. The loop in YGKT has no
-            // iteration limit, so a derivative that reaches zero or steps that never shrink below
-            // the tolerance keep it running.
-            return Math.Abs(B - A) <= 0.001;
+            // Converged when one step changes FHTT by 0.001 or less. A NaN step (the balance
+            // equation undefined at FHTT) ends the loop in YGKT as well; FHTT is then unset and
+            // reads back as PML. The loop has no iteration limit.
+            return !(Math.Abs(B - A) > 0.001);
         }
         [SFL("Settling Angle", "&lambda;", MeasurementType.NumberOfTeeth)]
         public override double OML

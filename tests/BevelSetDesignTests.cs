@@ -247,5 +247,23 @@ namespace CALLEMEX.Tests
             Assert.Equal(0.0650284, pinion.Outline.Min(p => p.XEY), 7);
             Assert.Equal(0.0886534, pinion.Outline.Max(p => p.XEY), 7);
         }
+
+        [Fact]
+        public void AKlingelnbergSpiralSetsAddendumModificationBalanceEnds()
+        {
+            // 40/20 teeth: Newton's steps on the balance u^2 / sqrt(A^2 - cos^2 alpha_t) - 1 / sqrt(B^2 - cos^2 alpha_t) =
+            // (u^2 - 1) / sin alpha_t, A = 1 + V (s - x), B = 1 + u^2 V (s + x), end on its root, x 0.2370 (the derivative's
+            // second term had the wrong sign, and the steps ran on for ever).
+            var set = new DXU(40, 20);
+            Assert.True(System.Threading.Tasks.Task.Run(set.YGKT).Wait(TimeSpan.FromSeconds(10)));
+            double u2 = set.CMUT.LBZ * set.CMUT.LBZ, c = Math.Cos(set.DVGT);
+            double a = 1 + set.VGKT * (set.URKT - set.FHTT), b = 1 + u2 * set.VGKT * (set.URKT + set.FHTT);
+            Assert.Equal(0, u2 / Math.Sqrt(a * a - c * c) - 1 / Math.Sqrt(b * b - c * c) - (u2 - 1) / Math.Sin(set.DVGT), 6);
+            // 20/20 teeth at the minimum factor, x 3.987: A is below cos alpha_t, the balance undefined; the NaN step ends
+            // the loop (it ran on for ever), leaving the factor at the minimum.
+            var mitre = new DXU(20, 20);
+            Assert.True(System.Threading.Tasks.Task.Run(mitre.YGKT).Wait(TimeSpan.FromSeconds(10)));
+            Assert.Equal(mitre.PML, mitre.FHTT, 12);
+        }
     }
 }
