@@ -488,7 +488,7 @@ namespace CALLEMEX
         {
             // The module is computed before the face width because the width is derived from the
             // new module.
-            MML = NQL / (9.0 * Math.Sin(DAGT.GQL) + DAGT.SYO / Math.Cos(RRKT));
+            MML = NQL / (ratio * Math.Sin(DAGT.GQL) + DAGT.SYO / Math.Cos(RRKT));
             DAGT.JRV = MML * ratio;
         }
         [SFL("Circular Pitch", "p", MeasurementType.Length)]

@@ -249,6 +249,18 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void AKlingelnbergSpiralSetsModuleForAFaceWidthRatioKeepsItsMeanDiametersTogether()
+        {
+            // The module for b / m_n = 12 solves d_e2 - b sin(delta_2) = z_2 m_n / cos(beta_m) with b = 12 m_n (it took
+            // 9 m_n there, so the face width that makes the two mean diameters agree was not the one set).
+            var set = (DXU)StartDesignRatingTests.NewDesign("KlingelnbergSpiralBevelSetDesign");
+            set.XDKT(12);
+            Assert.Equal(12, set.CDKT, 9);
+            Assert.Equal(set.RDKT(), set.DAGT.JRV, 12);
+            Assert.Equal(set.EDKT(), set.MML, 12);
+        }
+
+        [Fact]
         public void AKlingelnbergSpiralSetsAddendumModificationBalanceEnds()
         {
             // 40/20 teeth: Newton's steps on the balance u^2 / sqrt(A^2 - cos^2 alpha_t) - 1 / sqrt(B^2 - cos^2 alpha_t) =
