@@ -22,12 +22,12 @@ namespace CALLEMEX
 
         /// <summary>
         /// The double[] form grades only pitch, so the three deviation grades stay zero and YT, BT
-        /// and ZT return 0.
+        /// and ZT return 0. Magnitudes are graded: a pitch 8 um short grades as one 8 um long.
         /// </summary>
         public NKD(DZU P, double[] TT) : base(P, TT)
         {
-            firstPitchQuality = P.HQMT.VG(WG);
-            secondPitchQuality = P.HQMT.LG(YG);
+            firstPitchQuality = P.HQMT.VG(Math.Abs(WG));
+            secondPitchQuality = P.HQMT.LG(Math.Abs(YG));
             thirdPitchQuality = P.HQMT.WG(BG);
         }
 

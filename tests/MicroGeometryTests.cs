@@ -171,17 +171,19 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
-        public void APinionsAgmaSinglePitchGradeIsTheSameForAToothStandingBackOrForward()
+        public void APinionsAgmaAndIsoSinglePitchGradesAreTheSameForAToothStandingBackOrForward()
         {
             var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
             DZU pinion = ((QYU)design.OrderedMeshes.First()).ITGT;
             // Tooth 5 of 31 10 um back, or forward: pitches 10 um short and long either side of it; the first of them, the
-            // single pitch deviation, graded by its size (back it graded 0, the finest).
+            // single pitch deviation, graded by its size to AGMA and ISO (back it graded 0, the finest).
             double[] back = new double[31], forward = new double[31];
             back[5] = -10e-6;
             forward[5] = 10e-6;
             Assert.Equal(pinion.NLUT.VG(10e-6), new IKD(pinion, back).HG);
             Assert.Equal(new IKD(pinion, forward).HG, new IKD(pinion, back).HG);
+            Assert.Equal(pinion.HQMT.VG(10e-6), new NKD(pinion, back).HG);
+            Assert.Equal(new NKD(pinion, forward).HG, new NKD(pinion, back).HG);
         }
     }
 }
