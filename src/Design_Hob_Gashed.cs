@@ -1393,12 +1393,14 @@ namespace CALLEMEX
 
         private double GetDefaultProtuberancePressureAngle()
         {
-            // The candidate angles are whole degrees, from at least 5° up to the ceiling of the
-            // nominal minimum protuberance pressure angle, with an upper bound from the floor of
-            // the value shown. An empty or inverted range gives no steps.
+            // The candidate angles of the protuberance blade from the main blade run from the
+            // ceiling of the nominal minimum protuberance pressure angle, at least 5°, up to the
+            // floor of the main pressure angle less that minimum, the largest that keeps the
+            // protuberance pressure angle within its valid range. An empty or inverted range gives
+            // no steps.
             var angleRangeInDegrees = DoubleRange.CreateRangeExplicit(
                 Math.Max((int)Math.Ceiling(UnitConversions.ToDegrees(VVJT.RVJT)), 5),
-                (int)Math.Floor(UnitConversions.ToDegrees(VVJT.GWJT)));
+                (int)Math.Floor(UnitConversions.ToDegrees(JBO - VVJT.RVJT)));
 
             // The steps are half a degree. For example, a range from 5 to 9 has a spread of 4,
             // which gives 8 steps.

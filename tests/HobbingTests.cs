@@ -138,6 +138,22 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void ExamplePinionsRoughHobTakesTheFirstProtuberanceAngleWhoseBladeEndsWithinTheAddendum()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            JKD pinion = design.SQFT.NTGT[0];
+            pinion.JQET(true);
+            var hob = (VYD)pinion.DJET;
+
+            // The rough hob leaves the allowance and mean finish stock as protuberance; its default angle from the
+            // main blade is the first of 5, 5.5, ... deg whose blade meets the main blade within the addendum: 5 deg,
+            // 0.92 mm above the tip (the search ran up to the blade control distance, 3.4 mm, taken as 0.2 deg, so it
+            // tried nothing and took the middle of the valid range, 9.87 deg).
+            Assert.Equal(5 * Math.PI / 180, hob.ProtuberanceAngleGamma, 12);
+            Assert.InRange(hob.VPV, 0, hob.SDL);
+        }
+
+        [Fact]
         public void RoughingHobWithProtuberanceProducesItWithArcAndFittedSplineEdges()
         {
             var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
