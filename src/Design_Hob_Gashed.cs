@@ -1337,8 +1337,9 @@ namespace CALLEMEX
             }
 
             // This runs whether or not there is a protuberance. It sets the edge radius to the
-            // specified value, limited by the reference diameter.
-            KPV = Min(protuberanceSpecification.GT, ReferenceDiameter);
+            // specified value (with a protuberance, the one the loop above left), limited by the
+            // reference diameter.
+            KPV = Min(NPV ? KPV : protuberanceSpecification.GT, ReferenceDiameter);
 
             if (semiTopping == null)
             {
