@@ -24,7 +24,7 @@ namespace CALLEMEX
         protected override IEnumerable<string> XFV { get { yield return PCMT; yield return NCMT; } }
 
         /// <inheritdoc/>
-        public override THD AFV => BQG.LYY.LZTT == RatingMethods.Gleason ? OCMT : VCMT;
+        public override THD AFV => BQG.LYY.LZTT == RatingMethods.Gleason ? VCMT : OCMT;
         /// <summary>
         /// Strongly typed alias to <see cref="NamedDatabase{T}.DefaultItem"/>. Where T is <see cref="THD"/>.
         /// </summary>
@@ -38,7 +38,7 @@ namespace CALLEMEX
         /// The default item name follows the active gear standard at the time it is read. It is not
         /// fixed when the database is created.
         /// </summary>
-        public override string DefaultItemName => BQG.LYY.LZTT == RatingMethods.Gleason ? NCMT : PCMT;
+        public override string DefaultItemName => BQG.LYY.LZTT == RatingMethods.Gleason ? PCMT : NCMT;
         #region Construction
         public UHD() { }
 

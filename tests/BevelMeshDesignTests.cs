@@ -147,10 +147,11 @@ namespace CALLEMEX.Tests
                 var rating = (EAG)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign").CreateAnalysisResult(104.72, 100, 1e7);
                 var flank = rating.JTGT[0].SYDT.ZKGT;
                 var pinion = rating.NTGT.First(gear => gear.Name == flank.Name);
-                // The static limit over the stress, 3440 / 768.17 MPa = 4.4782 (NaN before: the gear rated no static mode).
+                // The static limit over the stress, the Gleason default material's 1.9307 x 1723.718 / 768.17 MPa = 4.3323 (NaN
+                // before: the gear rated no static mode; 4.4782 on the AGMA default material, which the defaults swapped in).
                 Assert.Equal(flank.GetStaticLimit(CALLEMEX.Materials.FailureModes.ContactStatic) / flank.QMV, pinion.HEO(CALLEMEX.Materials.FailureModes.StaticContact).OVZ, 9);
-                Assert.InRange(pinion.HEO(CALLEMEX.Materials.FailureModes.StaticContact).OVZ, 4.47, 4.49);
-                Assert.InRange(pinion.HEO(CALLEMEX.Materials.FailureModes.StaticBending).OVZ, 13.9, 14.0);
+                Assert.InRange(pinion.HEO(CALLEMEX.Materials.FailureModes.StaticContact).OVZ, 4.32, 4.34);
+                Assert.InRange(pinion.HEO(CALLEMEX.Materials.FailureModes.StaticBending).OVZ, 17.9, 18.0);
             }
             finally
             {

@@ -81,6 +81,9 @@ namespace CALLEMEX.Tests
             {
                 BQG.LYY.LZTT = CALLEMEX.Gears.Materials.RatingMethods.Gleason;
                 DCU design = StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
+                // On the AGMA default material, whose curve slopes on past 10^9 cycles, so that the lighter case shares the damage.
+                foreach (RNU gear in ((LNU)design).NTGT)
+                    gear.SDV = UHD.Instance.OCMT;
                 UXG dutyCycle = design.EHL("Duty Cycle");
                 var cases = new[] { (104.72, 1000.0, 1e7), (157.08, 500.0, 1e8) }.Select(c => design.CreateAnalysisResult(c.Item1, c.Item2, c.Item3)).ToList();
                 cases.ForEach(dutyCycle.CXGT);
@@ -89,7 +92,7 @@ namespace CALLEMEX.Tests
                 double worst = pinions[0].HEO(CALLEMEX.Materials.FailureModes.Contact, flank).OVZ;
                 double duty = dutyCycle.Gears.First(gear => gear.Name == "Pinion").HEO(CALLEMEX.Materials.FailureModes.Contact, flank).OVZ;
                 // Miner: the cases' shares of the damage at the duty cycle's S_H add up to 100 % (the worst case's S_H, 0.93436,
-                // was kept, where it alone takes 100 % and the other 3.16 %); 0.93261, by hand the Gleason curve's slope
+                // was kept, where it alone takes 100 % and the other 3.16 %); 0.93261, by hand the AGMA curve's slope
                 // N ~ S^-16.61 (C_L = 3.4822 N^-0.0602): (0.93261 / 0.93436)^16.61 = 0.9694, the first case's share.
                 Assert.Equal(100, pinions.Sum(pinion => ((CXP)pinion.HEO(CALLEMEX.Materials.FailureModes.Contact, flank)).CRDG(duty)), 6);
                 Assert.InRange(duty, 0.9 * worst, 0.999 * worst);

@@ -66,19 +66,20 @@ namespace CALLEMEX.Tests
             double j = meshed.YWCT;
 
             // 14 / 43 teeth, outer module 6.35 mm, face 20 mm: S_t = W_t K_o K_s K_m / (K_v F m J) with
-            // W_t = 2 T1 / (z1 m); S_wt = s_at K_L / (K_T K_R), K_L = 1.683 N^-0.0323 (the AGMA curve, 0.80 at 10^10) at the
-            // wheel's 10^7 14/43 cycles; S_F = S_wt / S_t, and the flank's fatigue safety factor is read so.
+            // W_t = 2 T1 / (z1 m); S_wt = s_at K_L / (K_T K_R), with the Gleason default material's s_at 206.846 MPa and
+            // K_L = (6e6 / N)^(1 / 5.68) (its Gleason curve, 1 from 6e6) at the wheel's 10^7 14/43 cycles; S_F = S_wt / S_t,
+            // and the flank's fatigue safety factor is read so (the AGMA default material's before: the defaults were swapped).
             double wt = 2 * 100 / (14 * 0.00635), n = 1e7 * 14 / 43;
             double st = wt * mesh.ZYGT.Value * mesh.HLGT.Value * mesh.ZUTT / (mesh.PUV.Value * 0.02 * 0.00635 * j);
             Assert.Equal(st, wheel.MMV, 3);
-            Assert.Equal(275e6 * 1.683 * Math.Pow(n, -0.0323) / st, wheel.CMV, 5);
+            Assert.Equal(206.846e6 * Math.Pow(6e6 / n, 1 / 5.68) / st, wheel.CMV, 5);
             Assert.Equal(wheel.CMV, wheel.SafetyFactor(CALLEMEX.Materials.FailureModes.BendingFatigue), 9);
 
             // Scoring's assumed maximum pinion torque T_PA = min(s_at / Q, (s_ac / Z)^2), with the pinion's strength
             // factor Q (s_t = Q T, psi per lb in) of its driving concave flank and durability factor Z: here s_at / Q,
-            // 275 MPa = 39885 psi.
+            // 206.846 MPa = 30000 psi.
             var pinion = (SOU)rating.JTGT[0].MFW.MeshedPinion;
-            Assert.Equal(275e6 / 6894.757 / pinion.KUL * 0.1129848, mesh.MWGT, 2);
+            Assert.Equal(206.846e6 / 6894.757 / pinion.KUL * 0.1129848, mesh.MWGT, 2);
         }
 
         [Fact]
