@@ -147,7 +147,7 @@ namespace CALLEMEX
         #endregion Construction
 
         /// <summary>
-        /// User load case for pinion to use. Null if not applicable
+        /// Conical gear set load case that contains this load case
         /// </summary>
         public new JUU QTGT { get { return (JUU)base.QTGT; } }
 
