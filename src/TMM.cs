@@ -121,8 +121,7 @@ namespace CALLEMEX
 
         double GetMillimicrons2()
         {
-            // Fixed factor 1.42^-2, so this does not follow the method grade.
-            double returnValue = 7.2892d * Math.Pow(ScaledPitchDiameter, 0.177d) * Math.Pow(XU, 0.224d) * Math.Pow(1.42d, -2);
+            double returnValue = 7.2892d * Math.Pow(ScaledPitchDiameter, 0.177d) * Math.Pow(XU, 0.224d) * Math.Pow(1.42d, (double)(8 - MethodVariant.FSXT));
             double millimicrons = returnValue * 0.000001d;
             return millimicrons;
         }

@@ -28,6 +28,18 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void ExamplePinionsDataSheetToothToToothToleranceFollowsItsQualityNumber()
+        {
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            DZU pinion = ((QYU)design.OrderedMeshes.First()).ITGT;
+
+            // AGMA 2000: each tooth-to-tooth quality number finer takes a factor 1.42 off; ground 12 against shaved 10.
+            double shaved = pinion.MZFT.AccuracyGrades.ToothToothTolerance;
+            pinion.MZFT.ManufacturingOption = DallatiaDataSheetTolerances.DallatiaManufacturingOptionsEnum.FlankAndFullFilletGroundCBN;
+            Assert.InRange(pinion.MZFT.AccuracyGrades.ToothToothTolerance / shaved, 0.9 / 1.42 / 1.42, 1.1 / 1.42 / 1.42);
+        }
+
+        [Fact]
         public void ExamplePinionProfileTakesBarrellingAndTipReliefAndKeepsThemThroughACopy()
         {
             var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
