@@ -112,9 +112,9 @@ namespace CALLEMEX
 		private double MinimumPitchLineVelocity => OverridableBase<double>.TGUG(coefficients.RKMT);
 		
 		/// <summary>
-		/// This reads FKMT, the same coefficient as MaximumLoadIntensity.
+		/// This reads KKMT, the maximum pitch line velocity (25 m/s unless overridden).
 		/// </summary>
-		private double MaximumPitchLineVelocity => OverridableBase<double>.TGUG(coefficients.FKMT);
+		private double MaximumPitchLineVelocity => OverridableBase<double>.TGUG(coefficients.KKMT);
 
 		public double LG => OverridableBase<double>.TGUG(coefficients.MKMT);
 

@@ -25,6 +25,19 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void Iso14179Part1FrictionWithLimitsClipsThePitchLineVelocityTo25MetresPerSecond()
+        {
+            // A constants item with limits on; load intensity 60 P / (2 x 3 x 0.5^2 x 40) = P = 4 N/mm^2, in range, and
+            // 30 m/s lies above the 25 m/s velocity limit (though below the 14 N/mm^2 load limit).
+            var constants = DZG.Instance.EGO("Clipped Constants");
+            constants.QKMT = true;
+            var model = new VSG(20, 40, 0.5, 3, 0.05, constants, 0);
+            string reason = null;
+            Assert.False(model.DG(4e6, 30, ref reason));
+            Assert.Equal(model.TG(4e6, 25, out _, out _), model.TG(4e6, 30, out _, out _), 12);
+        }
+
+        [Fact]
         public void BenedictAndKelleyFrictionDividesByTheSquareOfTheRollingVelocity()
         {
             // f = 0.0127 C_R log10(3.17e8 W / (mu v_s v_r^2)), W in lbf/in, mu in cP, v in in/s; C_R = 1 on a smooth
