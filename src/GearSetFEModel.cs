@@ -409,6 +409,7 @@ namespace CALLEMEX
             }
             catch ( GearAnalysisException )
             {
+                throw;
             }
         }
 

@@ -206,5 +206,19 @@ namespace CALLEMEX.Tests
             var refusal = Assert.Throws<CALLEMEX.Gears.GearAnalysisException>(() => tiff.EUGT.FT(CALLEMEX.MastaAPIUtility.TaskProgress.NullTaskProgress));
             Assert.EndsWith("has no results: IdAndNameGroup is not licensed.", refusal.Message);
         }
+
+        [Fact]
+        public void FeDataOfAManufacturingConfigurationInErrorIsRefused()
+        {
+            // A 4 mm module leaves the example's centre distance no profile shift sum, so the design and its
+            // configuration are in error: generating the FE data of its manufactured flanks returned as done, with no stiffness.
+            var design = (PWU)DCU.CreateObject(Iso6336RatingTests.Example());
+            var model = (RKU)design.AddNewFEModel();
+            design.UBO = 0.004;
+            model.CORT = true;
+            model.FORT.LPFT = design.SQFT;
+            var refusal = Assert.Throws<GearAnalysisException>(() => model.GenerateFEData(CALLEMEX.MastaAPIUtility.TaskProgress.NullTaskProgress));
+            Assert.StartsWith("Cannot create FE Model for manufacturing configuration with errors.", refusal.Message);
+        }
     }
 }
