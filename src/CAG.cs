@@ -671,10 +671,16 @@ namespace CALLEMEX
         {
             get
             {
-                // JCDG selects the test torque for stages 7 to 11. Any other value, above or below
-                // that range, falls through to 534.5.
+                // JCDG selects the test torque for stages 1 to 11 (DIN 51354-2). Stage 12, the last,
+                // and any other value fall through to 534.5.
                 switch (PKGT.YUB.JCDG)
-                { case 7: return 183.4;
+                { case 1: return 3.3;
+                    case 2: return 13.7;
+                    case 3: return 35.3;
+                    case 4: return 60.8;
+                    case 5: return 94.1;
+                    case 6: return 135.3;
+                    case 7: return 183.4;
                     case 8: return 239.3;
                     case 9: return 302;
                     case 10: return 372.6;

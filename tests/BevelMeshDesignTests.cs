@@ -32,6 +32,17 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void AKlingelnbergMeshsAllowableScuffingTemperatureTakesItsOilsLoadStageBelowSeven()
+        {
+            var set = StartDesignRatingTests.NewDesign("KlingelnbergSpiralBevelSetDesign");
+            // The oil scuffs in FZG stage 6 (A/8.3/90, DIN 51354-2): T_1T 135.3 N m, not stage 12's 534.5 N m.
+            set.CDGT.YUB = new BAP(set.YUB) { JCDG = 6 };
+            var rating = (CAG)((IXG)((AXG)set.CreateAnalysisResult(104.72, 100, 1e7)).JTGT[0]).UIGT;
+            // KN 3030: theta_S int = 80 + 0.23 T_1T + X_W X_WrelT 0.2 T_1T (100 / nu_40)^0.02, the default oil's nu_40 100.
+            Assert.Equal(80 + 0.23 * 135.3 + rating.SUV * rating.BNGT * 0.2 * 135.3, rating.GOGT, 9);
+        }
+
+        [Fact]
         public void SpiralBevelMeshedGearsGiveTheirDurabilityAndLengthwiseCurvatureFactors()
         {
             var set = (AGMAGleasonConicalGearSetDesign)StartDesignRatingTests.NewDesign("SpiralBevelGearSetDesign");
