@@ -2577,9 +2577,9 @@ namespace CALLEMEX
         double TestGearContactStress(LBG testRating)
         {
             var stressFactors = new double[] { 764E6, 906E6, 1048E6, 1191E6, 1333E6, 1476E6 };
-            var loadStage = YUB.QCDG;
-            // Index 0 corresponds to load stage 5, so only stages 5 to 10 fit this six-entry
-            // array; other stages go out of bounds. Stress scales with the square root of
+            var loadStage = (int)new DoubleRange(5, 10).Clip(YUB.QCDG);
+            // Index 0 corresponds to load stage 5. The test runs stages 5 to 10 only, so, as in
+            // HMMT, other stages read the edge values. Stress scales with the square root of
             // tangential load times SKUT.
             var contactStress = stressFactors[loadStage - 5] * Math.Sqrt(testRating.PKGT.VXTT * testRating.PKGT.SKUT);
             return contactStress;

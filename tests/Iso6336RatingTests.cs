@@ -125,6 +125,17 @@ namespace CALLEMEX.Tests
         }
 
         [Fact]
+        public void MicropittingOfAnOilThatPassedTheLastTestStageIsRated()
+        {
+            // The GF-C/8.3/90 test runs load stages 5 to 10: an oil that passed them all (entered as stage 11) rates
+            // against the test gears' contact stress at stage 10, as Figure A.1 of ISO/TR 15144-1 reads its edge.
+            var design = (PWU)DCU.CreateObject(Example());
+            design.CDGT.YUB = new BAP(design.YUB) { QCDG = 11 };
+            KBG rating = ((VLG)((YLG)design.CreateAnalysisResult(1000 * Math.PI / 30, 100, 1e7)).JTGT[0]).ISORatingResults;
+            Assert.InRange(rating.YUMT, 0.1, 100);
+        }
+
+        [Fact]
         public void ExamplePairDin3990AndAgma2101TakeTheirOwnFactors()
         {
             var methods = RatingSettings.Instance.RatingMethod;
